@@ -1,0 +1,64 @@
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Security;
+
+internal partial class Module1
+{
+    /// <summary>
+    /// Native entry points are bound with cdecl, matching the C runtime functions these names stand
+    /// for.
+    /// </summary>
+    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [SuppressUnmanagedCodeSecurity]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    public unsafe extern static void exit(int p0);
+
+    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [SuppressUnmanagedCodeSecurity]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    public unsafe extern static _iobuf* __iob_func();
+
+    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [SuppressUnmanagedCodeSecurity]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    public unsafe extern static void* malloc(ulong p0);
+
+    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [SuppressUnmanagedCodeSecurity]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    public unsafe extern static void free(void* p0);
+
+    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [SuppressUnmanagedCodeSecurity]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    public unsafe extern static void* @new(ulong p0);
+
+    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [SuppressUnmanagedCodeSecurity]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    public unsafe extern static void delete(void* p0);
+
+    /// <summary>
+    /// Recursively frees a tree whose node pointer sits at offset 0, with child links at offsets 8
+    /// and 16; every freed link is zeroed so a second pass over the same tree frees nothing twice.
+    /// </summary>
+    internal unsafe static void FreeSbtree(sbt_t_shape** sbtree)
+    {
+        ulong num = *(ulong*)sbtree;
+        if (num != 0)
+        {
+            FreeSbtree((sbt_t_shape**)(num + 8uL));
+            // The slot is reread instead of reusing num, since the left-child call only touches
+            // memory reached through that child.
+            FreeSbtree((sbt_t_shape**)(*(ulong*)sbtree + 16uL));
+            num = *(ulong*)sbtree;
+            // Rechecked after both children are freed; a null slot here is skipped rather than
+            // passed to free.
+            if (num != 0)
+            {
+                free((void*)num);
+                *(long*)sbtree = 0L;
+            }
+        }
+    }
+}

@@ -1,0 +1,48 @@
+using System.Runtime.CompilerServices;
+using System.Drawing;
+
+namespace WelviVio.LIB;
+
+public static class Resource
+{
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static Image GetImage(string name)
+    {
+        return (Image)global::WelviVio.LIB.Resources.ResourceManager.GetObject(name, global::WelviVio.LIB.Resources.Culture);
+    }
+    public static Icon WelviVioIcon
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            return global::WelviVio.LIB.Resources.WelviVio;
+        }
+    }
+
+    public static Icon DortelinIcon
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            return global::WelviVio.LIB.Resources.Dortelin;
+        }
+    }
+
+    public static string Company
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            return global::WelviVio.LIB.Resources.WelviVioCompany;
+        }
+    }
+
+    public static string MessageBoxTitle
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            return global::WelviVio.LIB.Resources.MessageBoxTitle;
+        }
+    }
+}

@@ -1,0 +1,23 @@
+namespace WelviVio.HVAC
+{
+    /// <summary>
+    /// 标注类型
+    /// </summary>
+    public enum MarkType
+    {
+        /// <summary>
+        /// The explicit numbers keep each mark kind's value fixed wherever it is stored or compared
+        /// as a number.
+        /// </summary>
+        PipeDiameter = 0,
+        PipeLevel = 1,
+        PipeLine = 2,
+        RiserPipe = 3,
+        Slope = 4,
+        Duct = 5,
+        DuctTerminal = 6,
+        Equipment = 7,
+        Radiation = 8,
+        FloorPipe = 9
+    }
+}

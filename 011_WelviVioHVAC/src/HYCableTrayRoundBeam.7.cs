@@ -1,0 +1,286 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Electrical;
+using Autodesk.Revit.DB.Mechanical;
+using Autodesk.Revit.UI;
+using WelviVio.Revit;
+using WelviVio.Revit.Model.BimVersion;
+using System.Windows.Forms;
+using WelviVio.Job;
+using WelviVio.Controls;
+using WelviVio.IO;
+using WelviVio.Revit.Model;
+using WelviVio.Revit.Model.BimComponent;
+
+namespace WelviVio.HVAC
+{
+    public partial class HYCableTrayRoundBeam
+    {
+        #region  带圆弧四联通管道
+
+        /// <summary>
+        /// 创建四角通
+        /// </summary>
+        public void NewConduitPIANYICross(Conduit pipe1, XYZ ptPick1, Conduit pipe2, XYZ ptPick2
+            , Conduit pipe3, XYZ ptPick3, Conduit pipe4, XYZ ptPick4,
+            double distance, double angle, FamilyInstance familyInstance, bool bIsSJPY = true)
+        {
+            Document doc = pipe1.Document;
+            SubTransaction st = new SubTransaction(doc);
+            XYZ xyz;
+            // Offsets smaller than three conduit diameters trigger a prompt. Yes replaces the
+            // offset with three diameters and keeps its sign, No keeps the typed value, and Cancel
+            // or closing the dialog returns before any change is made. For example, with a
+            // diameter of 0.1 and a distance of -0.2, choosing Yes sets the distance to -0.3.
+            if (Math.Abs(distance) < 3 * GetConduitDiameter(pipe1))
+            {
+                DialogResult xReDo = ShowYesNoCancel("向上或向下偏移属性小，若正常绘制，请确保系统管线直径不超过：" + Math.Abs(distance / 4).ToString() + "（Revit内部单位）" +
+                    "   系统将自动创建管径三倍的偏移值，请确认。是：继续以默认偏移值创建   否：重新输入偏移值");
+                if (xReDo == DialogResult.Yes)
+                {
+                    if (distance < 0)
+                    {
+                        distance = -3 * GetConduitDiameter(pipe1);
+                    }
+                    else
+                    {
+                        distance = 3 * GetConduitDiameter(pipe1);
+                    }
+                }
+                else if (xReDo != DialogResult.No)
+                {
+                    return;
+                }
+            }
+            try
+            {
+                st.Start();
+
+                // All four conduits must be different elements. If any two share an Id, the code
+                // only shows a message and creates nothing.
+                if (pipe1.Id != pipe2.Id && pipe1.Id != pipe3.Id && pipe1.Id != pipe4.Id && pipe2.Id != pipe3.Id && pipe2.Id != pipe4.Id && pipe3.Id != pipe4.Id)
+                {
+                    HYPiping<Conduit> hY_1 = new HYPiping<Conduit>(pipe1, ptPick1);
+                    HYPiping<Conduit> hY_2 = new HYPiping<Conduit>(pipe2, ptPick2);
+                    HYPiping<Conduit> hY_3 = new HYPiping<Conduit>(pipe3, ptPick3);
+                    HYPiping<Conduit> hY_4 = new HYPiping<Conduit>(pipe4, ptPick4);
+
+                    XYZ ptproject_1 = hY_1.GetProject(ptPick1);
+                    XYZ ptproject_2 = hY_2.GetProject(ptPick2);
+                    XYZ ptproject_3 = hY_3.GetProject(ptPick3);
+                    XYZ ptproject_4 = hY_4.GetProject(ptPick4);
+                    // This is a probe point off the first conduit's curve. It is used only to get
+                    // a horizontal direction perpendicular to that conduit. If the probe lies on
+                    // the curve, a second probe point is used so the projection gives a non-zero
+                    // vector.
+                    XYZ oldxyz = new XYZ(100, 100, 100);
+                    if (hY_1.IsPointOnPipingCurve(oldxyz)) oldxyz = new XYZ(177, 258, 0);
+                    XYZ xyZ = hY_1.GetProject(oldxyz, false);
+                    // The probe is dropped to the height of its projection, so the difference is
+                    // horizontal and points away from the conduit.
+                    xyz = new XYZ(oldxyz.X, oldxyz.Y, xyZ.Z) - xyZ;
+                    xyz = xyz.Normalize();       //xyz为oldpoint在MEP上投影到Z等于0的XY平面上与原来的点组成的向量方向在立管
+                    XYZ ptpojectTrue = hY_1.StartConnector.Connector.Origin + xyz * 10;
+                    // If a point ten units along this direction from the start connector does not
+                    // pass the line test, the direction is flipped.
+                    if (new HYCreatePipeHelper().judgePointIsAnotherLine(hY_1.GetLocationCurve() as Line, ptpojectTrue) == false)
+                    {
+                        xyz = -1 * xyz.Normalize();
+                    }
+
+                    // 向上或向下偏移
+                    XYZ normal = null;
+                    // Only the sign of the distance is used here. The value is made absolute
+                    // further down, so the move direction comes from this normal alone.
+                    if (distance > 0)
+                    {
+                        normal = new XYZ(0, 0, 1);
+                    }
+                    else
+                    {
+                        normal = new XYZ(0, 0, -1);
+                    }
+
+                    ////在预计绘制管道端用平面取出管道
+                    List<Conduit> list_connectors_plane_1 = hY_1.Separate(ptproject_1);
+                    // Each conduit is split at its projected pick point. The code assumes every
+                    // split returns at least two pieces, because ElementAt(1) is read without
+                    // checking the count.
+                    List<Conduit> list_connectors_plane_2 = hY_2.Separate(ptproject_2);
+                    List<Conduit> list_connectors_plane_3 = hY_3.Separate(ptproject_3);
+                    List<Conduit> list_connectors_plane_4 = hY_4.Separate(ptproject_4);
+
+                    Conduit pipe_separate_project_1 = null;
+                    Conduit pipe_connect_project_1 = null;
+
+                    Conduit pipe_separate_project_2 = null;
+                    Conduit pipe_connect_project_2 = null;
+
+                    Conduit pipe_separate_project_3 = null;
+                    Conduit pipe_connect_project_3 = null;
+
+                    Conduit pipe_separate_project_4 = null;
+                    Conduit pipe_connect_project_4 = null;
+
+                    //这里的分离管子，找到连接管和分离管，并区别他们
+                    if ((GetConduitPoint(list_connectors_plane_1.ElementAt(0)).DistanceTo(ptproject_1) + GetConduitPoint(list_connectors_plane_1.ElementAt(0)).DistanceTo(ptproject_2))
+                        > (GetConduitPoint(list_connectors_plane_1.ElementAt(1)).DistanceTo(ptproject_1) + GetConduitPoint(list_connectors_plane_1.ElementAt(1)).DistanceTo(ptproject_2)))
+                    {
+                        pipe_separate_project_1 = list_connectors_plane_1.ElementAt(0);
+                        pipe_connect_project_1 = list_connectors_plane_1.ElementAt(1);
+                    }
+                    else
+                    {
+                        pipe_separate_project_1 = list_connectors_plane_1.ElementAt(1);
+                        pipe_connect_project_1 = list_connectors_plane_1.ElementAt(0);
+                    }
+                    if ((GetConduitPoint(list_connectors_plane_2.ElementAt(0)).DistanceTo(ptproject_2) + GetConduitPoint(list_connectors_plane_2.ElementAt(0)).DistanceTo(ptproject_1))
+                        > (GetConduitPoint(list_connectors_plane_2.ElementAt(1)).DistanceTo(ptproject_2) + GetConduitPoint(list_connectors_plane_2.ElementAt(1)).DistanceTo(ptproject_1)))
+                    {
+                        pipe_separate_project_2 = list_connectors_plane_2.ElementAt(0);
+                        pipe_connect_project_2 = list_connectors_plane_2.ElementAt(1);
+                    }
+                    else
+                    {
+                        pipe_separate_project_2 = list_connectors_plane_2.ElementAt(1);
+                        pipe_connect_project_2 = list_connectors_plane_2.ElementAt(0);
+                    }
+                    // Conduits 3 and 4 use the fitting's location point as the reference instead
+                    // of the opposite pick. The code assumes the fitting has a LocationPoint.
+                    if ((GetConduitPoint(list_connectors_plane_3.ElementAt(0)).DistanceTo(ptproject_3) + GetConduitPoint(list_connectors_plane_3.ElementAt(0)).DistanceTo((familyInstance.Location as LocationPoint).Point))
+                        > (GetConduitPoint(list_connectors_plane_3.ElementAt(1)).DistanceTo(ptproject_3) + GetConduitPoint(list_connectors_plane_3.ElementAt(1)).DistanceTo((familyInstance.Location as LocationPoint).Point)))
+                    {
+                        pipe_separate_project_3 = list_connectors_plane_3.ElementAt(0);
+                        pipe_connect_project_3 = list_connectors_plane_3.ElementAt(1);
+                    }
+                    else
+                    {
+                        pipe_separate_project_3 = list_connectors_plane_3.ElementAt(1);
+                        pipe_connect_project_3 = list_connectors_plane_3.ElementAt(0);
+                    }
+                    if ((GetConduitPoint(list_connectors_plane_4.ElementAt(0)).DistanceTo(ptproject_4) + GetConduitPoint(list_connectors_plane_4.ElementAt(0)).DistanceTo((familyInstance.Location as LocationPoint).Point))
+                        > (GetConduitPoint(list_connectors_plane_4.ElementAt(1)).DistanceTo(ptproject_4) + GetConduitPoint(list_connectors_plane_4.ElementAt(1)).DistanceTo((familyInstance.Location as LocationPoint).Point)))
+                    {
+                        pipe_separate_project_4 = list_connectors_plane_4.ElementAt(0);
+                        pipe_connect_project_4 = list_connectors_plane_4.ElementAt(1);
+                    }
+                    else
+                    {
+                        pipe_separate_project_4 = list_connectors_plane_4.ElementAt(1);
+                        pipe_connect_project_4 = list_connectors_plane_4.ElementAt(0);
+                    }
+
+                    List<ElementId> elementIds = new List<ElementId>();
+                    elementIds.Add(pipe_connect_project_1.Id);
+                    elementIds.Add(pipe_connect_project_2.Id);
+                    elementIds.Add(pipe_connect_project_3.Id);
+                    elementIds.Add(pipe_connect_project_4.Id);
+
+                    //向上或向下偏移
+                    distance = Math.Abs(distance);
+                    // Only the four inner pieces are moved. Regenerate makes their new geometry
+                    // readable before the link segment ends are computed from it.
+                    ElementTransformUtils.MoveElements(doc, elementIds, normal * Math.Abs(distance));
+                    doc.Regenerate();
+
+                    Conduit p1 = null;
+                    Conduit p2 = null;
+                    Conduit p3 = null;
+                    Conduit p4 = null;
+                    XYZ xyz_1 = null;
+                    XYZ xyz_2 = null;
+                    XYZ xyz_3 = null;
+                    XYZ xyz_4 = null;
+
+                    // This is an exact floating-point comparison. Only an angle equal to Math.PI /
+                    // 2 takes the vertical branch. Any other value, even one very close to it,
+                    // goes through Math.Tan.
+                    if (angle == Math.PI / 2)
+                    {
+                        xyz_1 = ptproject_1 + normal * Math.Abs(distance);
+                        xyz_2 = ptproject_2 + normal * Math.Abs(distance);
+                        xyz_3 = ptproject_3 + normal * Math.Abs(distance);
+                        xyz_4 = ptproject_4 + normal * Math.Abs(distance);
+
+                        p1 = BradaDor.NewMepCurve(pipe_separate_project_1, ptproject_1, xyz_1) as Conduit;
+                        p2 = BradaDor.NewMepCurve(pipe_separate_project_2, ptproject_2, xyz_2) as Conduit;
+                        p3 = BradaDor.NewMepCurve(pipe_separate_project_3, ptproject_3, xyz_3) as Conduit;
+                        p4 = BradaDor.NewMepCurve(pipe_separate_project_4, ptproject_4, xyz_4) as Conduit;
+
+                    }
+                    else
+                    {
+                        // The link segment climbs by the distance and runs horizontally by
+                        // distance / tan(angle) along the moved piece, away from the pick point.
+                        // For example, with a distance of 1 and an angle of PI/4, the top end sits
+                        // 1 up and 1 along.
+                        xyz_1 = ptproject_1 + normal * Math.Abs(distance) + (Math.Abs(distance) / Math.Tan(angle)) * (BradaDor.getLocationCurveDirectionfarAwayfromXYZ(pipe_connect_project_1, ptproject_1).Normalize());
+                        xyz_2 = ptproject_2 + normal * Math.Abs(distance) + (Math.Abs(distance) / Math.Tan(angle)) * (BradaDor.getLocationCurveDirectionfarAwayfromXYZ(pipe_connect_project_2, ptproject_2).Normalize());
+                        xyz_3 = ptproject_3 + normal * Math.Abs(distance) + (Math.Abs(distance) / Math.Tan(angle)) * (BradaDor.getLocationCurveDirectionfarAwayfromXYZ(pipe_connect_project_3, ptproject_3).Normalize());
+                        xyz_4 = ptproject_4 + normal * Math.Abs(distance) + (Math.Abs(distance) / Math.Tan(angle)) * (BradaDor.getLocationCurveDirectionfarAwayfromXYZ(pipe_connect_project_4, ptproject_4).Normalize());
+
+                        p1 = BradaDor.NewMepCurve(pipe_separate_project_1, ptproject_1, xyz_1) as Conduit;
+                        p2 = BradaDor.NewMepCurve(pipe_separate_project_2, ptproject_2, xyz_2) as Conduit;
+                        p3 = BradaDor.NewMepCurve(pipe_separate_project_3, ptproject_3, xyz_3) as Conduit;
+                        p4 = BradaDor.NewMepCurve(pipe_separate_project_4, ptproject_4, xyz_4) as Conduit;
+                    }
+
+                    //最后连接
+                    HYPiping<Conduit> hY_p1 = new HYPiping<Conduit>(pipe_connect_project_1);
+                    HYPiping<Conduit> hY_p2 = new HYPiping<Conduit>(pipe_connect_project_2);
+                    HYPiping<Conduit> hY_p3 = new HYPiping<Conduit>(pipe_connect_project_3);
+                    HYPiping<Conduit> hY_p4 = new HYPiping<Conduit>(pipe_connect_project_4);
+                    // Each computed top end must lie on its moved inner piece. If any one misses,
+                    // the user chooses whether to join anyway or to roll back the sub-transaction.
+                    if (!hY_p1.IsPointOnPipingCurve(xyz_1) || !hY_p2.IsPointOnPipingCurve(xyz_2) || !hY_p3.IsPointOnPipingCurve(xyz_3) || !hY_p4.IsPointOnPipingCurve(xyz_4))
+                    {
+                        if (System.Windows.Forms.MessageBox.Show("主圆弧对具有不满足直角或45度角，是否继续?"
+                            , Message.CaptionMessage(), MessageBoxButtons.YesNo, MessageBoxIcon.Question)
+                            != DialogResult.Yes)
+                        {
+                            st.RollBack();
+                            return;
+                        }
+                    }
+
+                    // Each conduit is joined in two steps: first the outer piece to the new
+                    // segment at the pick point, then the segment to the moved inner piece at its
+                    // top end.
+                    NewConduitBI(pipe_separate_project_1, p1, ptproject_1, ptproject_1);
+                    NewConduitBI(p1, pipe_connect_project_1, xyz_1, ptproject_1);
+
+                    NewConduitBI(pipe_separate_project_2, p2, ptproject_2, ptproject_2);
+                    NewConduitBI(p2, pipe_connect_project_2, xyz_2, ptproject_2);
+
+                    NewConduitBI(pipe_separate_project_3, p3, ptproject_3, ptproject_3);
+                    NewConduitBI(p3, pipe_connect_project_3, xyz_3, ptproject_3);
+
+                    NewConduitBI(pipe_separate_project_4, p4, ptproject_4, ptproject_4);
+                    NewConduitBI(p4, pipe_connect_project_4, xyz_4, ptproject_4);
+                }
+                else
+                {
+                    BelbeTec.Show("只能选择不同的线管");
+                }
+                // The finally block still runs after this return and ends the sub-transaction with
+                // true. On the rollback path it also runs after RollBack.
+                return;
+            }
+            catch (Exception)
+            {
+                // On an exception, the sub-transaction is ended with false, and then the finally
+                // block ends it again with true.
+                EndSubTransaction(st, false);
+                return;
+            }
+            finally
+            {
+                EndSubTransaction(st, true);
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,7 @@
+namespace AlnoVia.Utils.Generics
+{
+    /// <summary>
+    /// Caller-supplied equality test for two values of the same type.
+    /// </summary>
+    public delegate bool EqualsComparer<T>(T x, T y);
+}

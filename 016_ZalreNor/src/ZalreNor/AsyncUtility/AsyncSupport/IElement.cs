@@ -1,0 +1,7 @@
+namespace ZalreNor.AsyncUtility.AsyncSupport
+{
+    public interface IElement
+    {
+        object Interactive(IElement anotherElement);
+    }
+}

@@ -1,0 +1,38 @@
+using System;
+using NetTopologySuite.Geometries;
+using NetTopologySuite.Operation.Relate;
+using GeoAPI.Geometries;
+
+namespace ZalreNor.TopologySuite
+{
+    /// <summary>
+    /// 照顾Net提供的TopologySuite工具拓展类的基类
+    /// </summary>
+    public abstract class BaseRelateOperater
+    {
+        protected bool TryGetGeometryRelate(IGeometry inputGeometryOne, IGeometry inputGemetryTwo, out IntersectionMatrix relateResult)
+        {
+            return ComputeRelate(inputGeometryOne, inputGemetryTwo, out relateResult);
+        }
+
+        /// <summary>
+        /// Null inputs and any exception thrown by RelateOp both give false with a null matrix, so
+        /// callers never see a throw.
+        /// </summary>
+        internal static bool ComputeRelate(IGeometry inputGeometryOne, IGeometry inputGeometryTwo, out IntersectionMatrix relateResult)
+        {
+            relateResult = null;
+            if (inputGeometryOne == null || inputGeometryTwo == null)
+                return false;
+            try
+            {
+                relateResult = RelateOp.Relate(inputGeometryOne, inputGeometryTwo);
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+    }
+}

@@ -1,0 +1,359 @@
+using System;
+using System.Collections.Generic;
+using Autodesk.Revit.DB;
+using RevitCommon;
+using RevitColligate;
+using System.Runtime;
+using System.Runtime.CompilerServices;
+using ValteNia.相对墙板.合并墙板;
+
+namespace ValteNia
+{
+    /// <summary>
+    /// Builds the closed boundary outline of a rounded corner piece joining two wall panels that
+    /// meet at an angle. Each outline starts with the inner arc and must come back to its first
+    /// point, and any self-crossing result is rejected with CornerMakerException.
+    /// </summary>
+    public class ArcAngleCornerCurveMaker : IMakeCornerCurves
+    {
+        private static ArcAngleCornerCurveMaker _instance;
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private ArcAngleCornerCurveMaker()
+        {
+        }
+
+        /// <summary>
+        /// Lazy singleton with no locking, so two threads calling at once could each build an
+        /// instance. The class holds no state, so any instance gives the same results.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static ArcAngleCornerCurveMaker GetSingleChamferCornerCurveMaker()
+        {
+            bool flag = ArcAngleCornerCurveMaker._instance == null;
+            if (flag)
+            {
+                ArcAngleCornerCurveMaker._instance = new ArcAngleCornerCurveMaker();
+            }
+            return ArcAngleCornerCurveMaker._instance;
+        }
+
+        /// <summary>
+        /// startPoint_Mid and endPoint_Mind are the midpoints of the two straight edges that close
+        /// the outline at each panel. When the IsSimpleIsLDraftBoard test passes, the call goes to
+        /// GetCornerBoundryCurvesForIL.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public List<Curve> GetCornerBoundryCurves(ThreeInputDataPacker input, out XYZ startPoint_Mid, out XYZ endPoint_Mind)
+        {
+            List<Curve> list = new List<Curve>();
+            List<Curve> list2;
+            List<Curve> list3;
+            Utiltiy.GetExPointProjectedCurves(input.GetTwoInputData(0), input.GetTwoInputData(1), out list2, out list3);
+            XYZ p;
+            XYZ p2;
+            XYZ p3;
+            XYZ p4;
+            bool simpleIsLDraftBoard = Utiltiy.IsSimpleIsLDraftBoard(input, out p, out p2, out p3, out p4);
+            if (simpleIsLDraftBoard)
+            {
+                return this.GetCornerBoundryCurvesForIL(input, out startPoint_Mid, out endPoint_Mind);
+            }
+            // num and num2 are each panel direction's angle to the bisector, folded into [0, π/2]
+            // so the tangents below stay positive. For panels at 90° both are π/4.
+            XYZ normalize = Utiltiy.GetMidPoint(input.GetDriection(0), input.GetDriection(1)).Normalize();
+            double num = input.GetDriection(0).AngleTo(normalize);
+            double num2 = input.GetDriection(1).AngleTo(normalize);
+            bool flag = num > 1.5707963267948966;
+            if (flag)
+            {
+                num = 3.141592653589793 - num;
+            }
+            bool flag2 = num2 > 1.5707963267948966;
+            if (flag2)
+            {
+                num2 = 3.141592653589793 - num2;
+            }
+            // The inner arc radius is read only from the first panel's parameters.
+            double num3 = input.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Radius];
+            XYZ xyz = null;
+            XYZ xyz2 = null;
+            
+            // The tangent length from the corner to each arc tangent point is r·tan(π/2 − half
+            // angle). At 90° with r = 100 that is 100·tan(π/4) = 100 along each panel's
+            // perpendicular.
+            xyz = p.Add(Utiltiy.GetVerticalDirection(input.GetDriection(0)).Multiply(Math.Tan(1.5707963267948966 - num) * num3));
+            xyz2 = p.Add(Utiltiy.GetVerticalDirection(input.GetDriection(1)).Multiply(Math.Tan(1.5707963267948966 - num2) * num3));
+            p3 = list2[1].Project(xyz).XYZPoint;
+            p4 = list3[1].Project(xyz2).XYZPoint;
+            XYZ arcMidPoint = Utiltiy.GetArcMidPoint(xyz, xyz2, num3, input.GetDriection(0), null, null);
+            // Add, Normalize and the unary minus return new XYZ objects here, so this statement
+            // leaves xyz unchanged.
+            xyz.Add(-p).Normalize();
+            double num5;
+            XYZ driection3 = input.GetDriection(0);
+            XYZ driection4 = input.GetDriection(1);
+            double num4 = p3.DistanceTo(p2);
+            // The outer arc radius is the far-side offset times the tangent of the half angle. At
+            // 90° with an offset of 50 the radius is 50.
+            num5 = Math.Tan(num) * num4;
+            XYZ arcMidPoint2 = Utiltiy.GetArcMidPoint(p3, p4, num5, driection3, driection4, null);
+            startPoint_Mid = xyz.Add(p3).Divide(2.0);
+            endPoint_Mind = xyz2.Add(p4).Divide(2.0);
+            
+            // Exact double comparison. Widths that differ only by rounding fall through to the
+            // unequal-width branches.
+            bool flag3 = input.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Width] == input.GetTwoInputData(1).GetParameters(1)[UseParameterEnum.Width];
+            if (flag3)
+            {
+                // Equal widths give two concentric-style arcs joined by two straight edges: inner
+                // arc, edge 2, outer arc reversed, edge 1 back to the start.
+                list.Add(Arc.Create(xyz, xyz2, arcMidPoint));
+                list.Add(Line.CreateBound(xyz2, p4));
+                list.Add(Arc.Create(p4, p3, arcMidPoint2));
+                list.Add(Line.CreateBound(p3, xyz));
+                bool flag4 = Utiltiy.HasSelfIntersection(list);
+                if (flag4)
+                {
+                    throw new CornerMakerException(StaticRescource.StrError_cornerLineIntersection);
+                }
+                return list;
+            }
+
+            XYZ xyz3;
+            XYZ xyz5;
+            // line1 runs through p2 perpendicular to the bisector. The unbounded side edge is
+            // intersected with it to size the outer arc for unequal widths.
+            var dir = Utiltiy.GetVerticalDirection(Utiltiy.GetMidPoint(input.GetDriection(0), input.GetDriection(1)).Normalize());
+            Line line1 = Line.CreateUnbound(p2, dir);
+            IntersectionResultArray intersectionResultArray;
+
+            if(input.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Width] > input.GetTwoInputData(1).GetParameters(1)[UseParameterEnum.Width])
+            {
+                Line line2 = Line.CreateBound(xyz, p3);
+                xyz3 = p3;
+
+                // The edge is made unbounded so the intersection can fall beyond its end points. A
+                // miss, or any result other than Overlap, throws StrNonIntersection.
+                line2.MakeUnbound();
+                SetComparisonResult setComparisonResult2 = line1.Intersect(line2, out intersectionResultArray);
+                if (SetComparisonResult.Overlap != setComparisonResult2)
+                {
+                    throw new CornerMakerException(StaticRescource.StrNonIntersection);
+                }
+                XYZ xyz4 = intersectionResultArray[0].XYZPoint;
+                // The outer arc radius is taken as the distance from the wider panel's edge point
+                // to the crossing on line1. The other tangent point is then placed from p2 with
+                // the same r·tan rule.
+                num5 = xyz3.DistanceTo(xyz4);
+                xyz5 = p2.Add(Utiltiy.GetVerticalDirection(input.GetDriection(1)).Multiply(Math.Tan(1.5707963267948966 - num2) * num5));
+
+                XYZ arcMidPoint3 = Utiltiy.GetArcMidPoint(xyz3, xyz5, num5, input.GetDriection(0), input.GetDriection(1), null);
+                list.Add(Arc.Create(xyz, xyz2, arcMidPoint));
+                list.Add(Line.CreateBound(xyz2, p4));
+                // The extra straight segment p4→xyz5 takes up the width difference on the narrower
+                // panel's side.
+                list.Add(Line.CreateBound(p4, xyz5));
+                list.Add(Arc.Create(xyz5, xyz3, arcMidPoint3));
+                list.Add(Line.CreateBound(xyz3, xyz));
+                bool flag5 = Utiltiy.HasSelfIntersection(list);
+                if (flag5)
+                {
+                    throw new CornerMakerException(StaticRescource.StrError_cornerLineIntersection);
+                }
+                return list;
+            }
+            Line line3 = Line.CreateBound(xyz2, p4);
+            xyz5= p4;
+            line3.MakeUnbound();
+            SetComparisonResult setComparisonResult = line1.Intersect(line3, out intersectionResultArray);
+            if (SetComparisonResult.Overlap != setComparisonResult)
+            {
+                throw new CornerMakerException(StaticRescource.StrNonIntersection);
+            }
+            XYZ xyz6 = intersectionResultArray[0].XYZPoint;
+            num5 = xyz5.DistanceTo(xyz6);
+            xyz3= p2.Add(Utiltiy.GetVerticalDirection(input.GetDriection(0)).Multiply(Math.Tan(1.5707963267948966 - num) * num5));
+            XYZ arcMidPoint4 = Utiltiy.GetArcMidPoint(xyz3, xyz5, num5, input.GetDriection(0), input.GetDriection(1), null);
+            // This branch lists the inner arc reversed (xyz2→xyz), so the outline runs the other
+            // way round from the branch above.
+            list.Add(Arc.Create(xyz2, xyz, arcMidPoint));
+            list.Add(Line.CreateBound(xyz, p3));
+            list.Add(Line.CreateBound(p3, xyz3));
+            list.Add(Arc.Create(xyz3, xyz5, arcMidPoint4));
+            list.Add(Line.CreateBound(p4, xyz2));
+            bool flag6 = Utiltiy.HasSelfIntersection(list);
+            if (flag6)
+            {
+                throw new CornerMakerException(StaticRescource.StrError_cornerLineIntersection);
+            }
+            return list;
+        }
+        /// <summary>
+        /// The L-shaped case. startPoint is the inner corner and endPoint the outer one, both
+        /// reported by IsSimpleIsLDraftBoard. The out parameters o and ab receive the closing-edge
+        /// midpoints.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private List<Curve> GetCornerBoundryCurvesForIL(ThreeInputDataPacker m, out XYZ o, out XYZ ab)
+        {
+            var list = new List<Curve>();
+            var list_LineExProj1 = new List<Curve>();
+            var list_LineExProj2 = new List<Curve>();
+            Utiltiy.GetExPointProjectedCurves(m.GetTwoInputData(0), m.GetTwoInputData(1), out list_LineExProj1, out list_LineExProj2);
+            XYZ startPoint;
+            XYZ endPoint;
+            XYZ p;
+            XYZ p2;
+            Utiltiy.IsSimpleIsLDraftBoard(m, out startPoint, out endPoint, out p, out p2);
+            XYZ normalize = Utiltiy.GetMidPoint(m.GetDriection(0), m.GetDriection(1)).Normalize();
+            double num = m.GetDriection(0).AngleTo(normalize);
+            double num2 = m.GetDriection(1).AngleTo(normalize);
+            bool flag = num > 1.5707963267948966;
+            if (flag)
+            {
+                num = 3.141592653589793 - num;
+            }
+            bool flag2 = num2 > 1.5707963267948966;
+            if (flag2)
+            {
+                num2 = 3.141592653589793 - num2;
+            }
+            double num_radius = m.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Radius];
+            XYZ xyz = null;
+            XYZ xyz2 = null;
+
+            xyz = startPoint.Add(Utiltiy.GetVerticalDirection(m.GetDriection(0)).Multiply(Math.Tan(1.5707963267948966 - num) * num_radius));
+            xyz2 = startPoint.Add(Utiltiy.GetVerticalDirection(m.GetDriection(1)).Multiply(Math.Tan(1.5707963267948966 - num2) * num_radius));
+
+            // The second projection curves are rebuilt as unbounded lines, so projections cannot
+            // clamp to a segment end.
+            var lineBase = Line.CreateBound(list_LineExProj1[1].GetEndPoint(0), list_LineExProj1[1].GetEndPoint(1));
+            lineBase.MakeUnbound();
+            var lineBase2 = Line.CreateBound(list_LineExProj2[1].GetEndPoint(0), list_LineExProj2[1].GetEndPoint(1));
+            lineBase2.MakeUnbound();
+            var point1 = lineBase.Project(xyz);
+
+            p = point1.XYZPoint;
+            p2 = lineBase2.Project(xyz2).XYZPoint;
+            XYZ arcMidPoint = Utiltiy.GetArcMidPoint(xyz, xyz2, num_radius, m.GetDriection(0), null, null);
+
+            o = xyz.Add(p).Divide(2.0);
+            ab = xyz2.Add(p2).Divide(2.0);
+            XYZ xyz5;
+            bool IsWidth1_Gt_Width2 = m.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Width] > m.GetTwoInputData(1).GetParameters(1)[UseParameterEnum.Width];
+            if (IsWidth1_Gt_Width2)
+            {
+                XYZ xyz3;
+                XYZ xyz4;
+                // The check tests whether the p→endPoint edge runs perpendicular to the first
+                // panel. That decides which panel's width is added to the radius for the outer arc
+                // about endPoint.
+                bool flag4 = Line.CreateBound(p, endPoint).Direction.Normalize().IsAlmostEqualTo(Utiltiy.GetVerticalDirection(m.GetDriection(0)));
+                if (flag4)
+                {
+                    // The outer radius is the inner radius plus a panel width. With r = 100 and
+                    // width 30 the outer arc radius is 130.
+                    num_radius += m.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Width];
+                    xyz3 = endPoint.Add(Utiltiy.GetVerticalDirection(m.GetDriection(0)).Multiply(Math.Tan(1.5707963267948966 - num) * num_radius));
+                    xyz4 = endPoint.Add(Utiltiy.GetVerticalDirection(m.GetDriection(1)).Multiply(Math.Tan(1.5707963267948966 - num2) * num_radius));
+                    
+                    xyz5 = Utiltiy.GetArcMidPoint(xyz3, xyz4, num_radius, m.GetDriection(0), m.GetDriection(1), null);
+                    XYZ point2 = list_LineExProj1[0].Project(xyz3).XYZPoint;
+                    list.Add(Arc.Create(xyz, xyz2, arcMidPoint));
+                    list.Add(Line.CreateBound(xyz2, p2));
+                    list.Add(Line.CreateBound(p2, xyz4));
+                    list.Add(Arc.Create(xyz4, xyz3, xyz5));
+                    list.Add(Line.CreateBound(xyz3, point2));
+                    list.Add(Line.CreateBound(point2, xyz));
+                    // Recomputed because the first panel's closing edge now runs from xyz3 to
+                    // point2 instead of from xyz to p.
+                    o = point2.Add(xyz3).Divide(2.0);
+                    ab = xyz2.Add(p2).Divide(2.0);
+                    bool flag5 = Utiltiy.HasSelfIntersection(list);
+                    if (flag5)
+                    {
+                        throw new CornerMakerException(StaticRescource.StrError_cornerLineIntersection);
+                    }
+                    return list;
+                }
+                num_radius += m.GetTwoInputData(1).GetParameters(1)[UseParameterEnum.Width];
+                xyz3 = endPoint.Add(Utiltiy.GetVerticalDirection(m.GetDriection(0)).Multiply(Math.Tan(1.5707963267948966 - num) * num_radius));
+                xyz4 = endPoint.Add(Utiltiy.GetVerticalDirection(m.GetDriection(1)).Multiply(Math.Tan(1.5707963267948966 - num2) * num_radius));
+                
+                xyz5 = Utiltiy.GetArcMidPoint(xyz3, xyz4, num_radius, m.GetDriection(0), m.GetDriection(1), null);
+                XYZ point3 = list_LineExProj1[0].Project(xyz3).XYZPoint;
+                list.Add(Arc.Create(xyz, xyz2, arcMidPoint));
+                list.Add(Line.CreateBound(xyz2, p2));
+                list.Add(Line.CreateBound(p2, xyz4));
+                list.Add(Arc.Create(xyz4, xyz3, xyz5));
+                list.Add(Line.CreateBound(xyz3, point3));
+                list.Add(Line.CreateBound(point3, xyz));
+                o = point3.Add(xyz3).Divide(2.0);
+                ab = xyz2.Add(p2).Divide(2.0);
+                bool flag6 = Utiltiy.HasSelfIntersection(list);
+                if (flag6)
+                {
+                    throw new CornerMakerException(StaticRescource.StrError_cornerLineIntersection);
+                }
+                return list;
+
+
+
+
+            }
+            else if(m.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Width] < m.GetTwoInputData(1).GetParameters(1)[UseParameterEnum.Width])
+            {
+                XYZ xyz6;
+                XYZ xyz7;
+                bool flag7 = Line.CreateBound(p2, endPoint).Direction.Normalize().IsAlmostEqualTo(Utiltiy.GetVerticalDirection(m.GetDriection(1)));
+                if (flag7)
+                {
+                    num_radius += m.GetTwoInputData(1).GetParameters(1)[UseParameterEnum.Width];
+                    xyz6 = endPoint.Add(Utiltiy.GetVerticalDirection(m.GetDriection(0)).Multiply(Math.Tan(1.5707963267948966 - num) * num_radius));
+                    xyz7 = endPoint.Add(Utiltiy.GetVerticalDirection(m.GetDriection(1)).Multiply(Math.Tan(1.5707963267948966 - num2) * num_radius));
+                    
+                    xyz5 = Utiltiy.GetArcMidPoint(xyz6, xyz7, num_radius, m.GetDriection(0), m.GetDriection(1), null);
+                    XYZ point4 = list_LineExProj2[0].Project(xyz7).XYZPoint;
+                    // When the second panel is wider, the outline starts from xyz2 so it stays
+                    // consistent with the reversed order of the side edges.
+                    list.Add(Arc.Create(xyz2, xyz, arcMidPoint));
+                    list.Add(Line.CreateBound(xyz, p));
+                    list.Add(Line.CreateBound(p, xyz6));
+                    list.Add(Arc.Create(xyz6, xyz7, xyz5));
+                    list.Add(Line.CreateBound(xyz7, point4));
+                    list.Add(Line.CreateBound(point4, xyz2));
+                    o = xyz.Add(p).Divide(2.0);
+                    ab = point4.Add(xyz7).Divide(2.0);
+                    bool flag8 = Utiltiy.HasSelfIntersection(list);
+                    if (flag8)
+                    {
+                        throw new CornerMakerException(StaticRescource.StrError_cornerLineIntersection);
+                    }
+                    return list;
+                }
+                num_radius += m.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Width];
+                xyz6 = endPoint.Add(Utiltiy.GetVerticalDirection(m.GetDriection(0)).Multiply(Math.Tan(1.5707963267948966 - num) * num_radius));
+                xyz7 = endPoint.Add(Utiltiy.GetVerticalDirection(m.GetDriection(1)).Multiply(Math.Tan(1.5707963267948966 - num2) * num_radius));
+                
+                xyz5 = Utiltiy.GetArcMidPoint(xyz6, xyz7, num_radius, m.GetDriection(0), m.GetDriection(1), null);
+                XYZ point5 = list_LineExProj2[0].Project(xyz7).XYZPoint;
+                list.Add(Arc.Create(xyz2, xyz, arcMidPoint));
+                list.Add(Line.CreateBound(xyz, p));
+                list.Add(Line.CreateBound(p, xyz6));
+                list.Add(Arc.Create(xyz6, xyz7, xyz5));
+                list.Add(Line.CreateBound(xyz7, point5));
+                list.Add(Line.CreateBound(point5, xyz2));
+                o = xyz.Add(p).Divide(2.0);
+                ab = point5.Add(xyz7).Divide(2.0);
+                bool flag9 = Utiltiy.HasSelfIntersection(list);
+                if (flag9)
+                {
+                    throw new CornerMakerException(StaticRescource.StrError_cornerLineIntersection);
+                }
+                return list;
+            }
+            // Equal widths are not handled in the L-shaped case and always throw StrDontWantIf.
+            throw new CornerMakerException(StaticRescource.StrDontWantIf);
+        }
+    }
+}

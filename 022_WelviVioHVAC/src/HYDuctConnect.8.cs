@@ -1,0 +1,604 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+
+using Autodesk.Revit.Attributes;
+
+using Autodesk.Revit.UI;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Mechanical;
+using Autodesk.Revit.DB.Plumbing;
+using Autodesk.Revit.DB.Electrical;
+using Autodesk.Revit.DB.Structure;
+
+using WelviVio.Revit;
+using WelviVio.Revit.Enums;
+using WelviVio.Revit.RevitExtension;
+using HY.FamilyDBHelper;
+
+namespace WelviVio.HVAC
+{
+	public partial class HYDuctConnect
+	{
+		/// <summary>
+		/// 创建四通
+		/// </summary>
+		/// <param name="ducts">四个风管</param>
+		/// <param name="xyzs">风管1、2连接点，风管3、4链接点</param>
+		/// <param name="listName">四通族名</param>
+		/// <param name="connMSG">提示信息</param>
+		/// <returns>创建连接的四通构件</returns>
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public FamilyInstance NewCrossFitting(IList<Duct> ducts, IList<XYZ> xyzs, List<string> listName, ref string connMSG)
+		{
+			FamilyInstance crossFitting = null;
+			SubTransaction subTransaction = null;
+			FamilyInstance fi = null;
+			Document doc = null;
+			
+			try
+			{
+				if (ducts.Count != 4)
+				{
+					connMSG = HYRes.ConnectDucts;
+					return crossFitting;
+				}
+
+				doc = ducts[0].Document;
+
+				HYPiping<Duct> ductProcesser_1 = new HYPiping<Duct>(ducts[0], xyzs[0]);
+				HYPiping<Duct> ductProcesser_2 = new HYPiping<Duct>(ducts[1], xyzs[1]);
+				HYPiping<Duct> ductProcesser_3 = new HYPiping<Duct>(ducts[2], xyzs[2]);
+				HYPiping<Duct> ductProcesser_4 = new HYPiping<Duct>(ducts[3], xyzs[3]);
+				HYPiping<Duct> ductProcesser_Rod1 = null;
+				HYPiping<Duct> ductProcesser_Rod2 = null;
+				// All four picks on one duct give no crossing, so it returns with a message and
+				// nothing is created.
+				if (ductProcesser_1.Piping.Id.Equals(ductProcesser_2.Piping.Id) && ductProcesser_1.Piping.Id.Equals(ductProcesser_3.Piping.Id) && ductProcesser_1.Piping.Id.Equals(ductProcesser_4.Piping.Id))
+				{
+					connMSG = HYRes.ConnectDuctLinesFine;
+					return fi;
+				}
+				else
+				{
+					// A first-run duct that is also a second-run duct cannot form both runs of a
+					// cross.
+					if (ductProcesser_1.Piping.Id.Equals(ductProcesser_3.Piping.Id) ||
+						ductProcesser_1.Piping.Id.Equals(ductProcesser_4.Piping.Id))
+					{
+						connMSG = HYRes.Duct1AndDuct3sAndDuct4s;
+						return fi;
+					}
+
+					if (ductProcesser_2.Piping.Id.Equals(ductProcesser_3.Piping.Id) ||
+						ductProcesser_2.Piping.Id.Equals(ductProcesser_4.Piping.Id))
+					{
+						connMSG = HYRes.Duct2AndDuct3sAndDuct4s;
+						return fi;
+					}
+				}
+
+				XYZ ductStart_1 = ductProcesser_1.StartConnector.Origin;
+				XYZ ductEnd_1 = ductProcesser_1.EndConnector.Origin;
+				ObmeMex ductLine_1 = new ObmeMex(ductStart_1, ductEnd_1);
+
+				XYZ ductStart_2 = ductProcesser_2.StartConnector.Origin;
+				XYZ ductEnd_2 = ductProcesser_2.EndConnector.Origin;
+				ObmeMex ductLine_2 = new ObmeMex(ductStart_2, ductEnd_2);
+
+				XYZ ductStart_3 = ductProcesser_3.StartConnector.Origin;
+				XYZ ductEnd_3 = ductProcesser_3.EndConnector.Origin;
+				ObmeMex ductLine_2_3 = new ObmeMex(ductStart_3, ductEnd_3);
+
+				XYZ ductStart_4 = ductProcesser_4.StartConnector.Origin;
+				XYZ ductEnd_4 = ductProcesser_4.EndConnector.Origin;
+				ObmeMex ductLine_2_4 = new ObmeMex(ductStart_4, ductEnd_4);
+
+				if (!ductLine_1.IsParallel(ductLine_2.Line, 0.0001))
+				{
+					connMSG = HYRes.Duct1AndDuct2NotParallel;
+					return crossFitting;
+				}
+
+				if (!ductLine_2_3.IsParallel(ductLine_2_4.Line, 0.0001))
+				{
+					connMSG = HYRes.Duct3AndDuct4NotParallel;
+					return crossFitting;
+				}
+
+				if (!ductLine_1.IsVertical(ductLine_2_3.Line))
+				{
+					connMSG = HYRes.Duct1AndDuct3sAndDuct4sNotinPerpendicular;
+					return crossFitting;
+				}
+
+				// Foot of the perpendicular from each second-run duct onto the first run's line;
+				// if the second-run ducts are collinear, both points coincide at the crossing.
+				XYZ linePoint1 = BradaDor.GetDLineP(ductStart_3, ductEnd_3, ductStart_1, ductEnd_1);
+				XYZ linePoint2 = BradaDor.GetDLineP(ductStart_4, ductEnd_4, ductStart_1, ductEnd_1);
+
+				// Two points farther apart than twice the larger second-run diameter mean ducts 3
+				// and 4 are not on one line through the crossing.
+				if (linePoint1.DistanceTo(linePoint2) > MaxDiameter(ductProcesser_3, ductProcesser_4) * 2)
+				{
+					connMSG = HYRes.FittingNewLocitonNoExist;
+					return crossFitting;
+				}
+
+				XYZ linePoint11 = BradaDor.GetDLineP(ductStart_1, ductEnd_1, ductStart_3, ductEnd_3);
+				XYZ linePoint22 = BradaDor.GetDLineP(ductStart_1, ductEnd_1, ductStart_4, ductEnd_4);
+
+				if (linePoint11.DistanceTo(linePoint22) > MaxDiameter(ductProcesser_2, ductProcesser_1) * 2)
+				{
+					connMSG = HYRes.FittingNewLocitonNoExist;
+					return crossFitting;
+				}
+
+				bool isonline_1 = ductLine_1.IsPointOnLine(linePoint1);
+				bool isonline_2 = ductLine_2_3.IsPointOnLine(linePoint11);
+
+				// Checked after the on-line tests above, which already used these points.
+				if (linePoint1 == null || linePoint11 == null)
+				{
+					connMSG = HYRes.FittingNewLocitonNoExist;
+					return crossFitting;
+				}
+
+				HYRotateFamilyInstance moverFI = new HYRotateFamilyInstance();
+				double onLine = 0;
+				// When ducts 1 and 2 are one element, the duct is continuous through the crossing
+				// and is split at the crossing point into two pieces.
+				if (ductProcesser_1.Piping.UniqueId == ductProcesser_2.Piping.UniqueId)
+                {
+					if (!isonline_1)
+					{
+						connMSG = HYRes.First_2_3_NotOnOneLine;
+						return crossFitting;
+					}
+
+					IList<Duct> ducts12 = new List<Duct>();
+
+					ducts12 = ductProcesser_1.Separate(linePoint1);
+
+					// Each endpoint distance is summed to both ends of the second piece; the
+					// picked point closer to that piece makes it the branch side, so the first
+					// processor keeps the piece the user picked first.
+					double dis1 = xyzs[0].DistanceTo(ducts12[1].GetElementCurve(0)) + xyzs[0].DistanceTo(ducts12[1].GetElementCurve(1));
+					onLine = xyzs[1].DistanceTo(ducts12[1].GetElementCurve(0)) + xyzs[1].DistanceTo(ducts12[1].GetElementCurve(1));
+					if (dis1 > onLine)
+					{
+						ductProcesser_Rod1 = new HYPiping<Duct>(ducts12[1], ductProcesser_1.GlobalPoint);
+						ductProcesser_1 = new HYPiping<Duct>(ducts12[0], ductProcesser_1.GlobalPoint);
+					}
+					else
+					{
+						ductProcesser_Rod1 = new HYPiping<Duct>(ducts12[0], ductProcesser_1.GlobalPoint);
+						ductProcesser_1 = new HYPiping<Duct>(ducts12[1], ductProcesser_1.GlobalPoint);
+					}
+
+					// Regenerate before moving so the split pieces have updated geometry and
+					// connectors for the next steps.
+					doc.Regenerate();
+					moverFI.MovePiping(ductProcesser_Rod1.Piping);
+					moverFI.MovePiping(ductProcesser_1.Piping);
+				}
+				else
+				{
+					ductProcesser_Rod1 = new HYPiping<Duct>(ductProcesser_2.Piping, ductProcesser_2.GlobalPoint);					
+				}
+
+				// The second run is split the same way, at the foot point on its own line; the
+				// side is still judged from the first two picked points.
+				if (ductProcesser_3.Piping.UniqueId == ductProcesser_4.Piping.UniqueId)
+				{
+					if (!isonline_2)
+					{
+						connMSG = HYRes.Third_4_5_NotOnOneLine;
+						return crossFitting;
+					}
+
+					IList<Duct> ducts34 = new List<Duct>();
+
+					ducts34 = ductProcesser_3.Separate(linePoint11);
+
+					double dis1 = xyzs[0].DistanceTo(ducts34[1].GetElementCurve(0)) + xyzs[0].DistanceTo(ducts34[1].GetElementCurve(1));
+					onLine = xyzs[1].DistanceTo(ducts34[1].GetElementCurve(0)) + xyzs[1].DistanceTo(ducts34[1].GetElementCurve(1));
+
+					if (dis1 > onLine)
+					{
+						ductProcesser_Rod2 = new HYPiping<Duct>(ducts34[1], ductProcesser_3.GlobalPoint);
+						ductProcesser_3 = new HYPiping<Duct>(ducts34[0], ductProcesser_3.GlobalPoint);
+					}
+					else
+					{
+						ductProcesser_Rod2 = new HYPiping<Duct>(ducts34[0], ductProcesser_3.GlobalPoint);
+						ductProcesser_3 = new HYPiping<Duct>(ducts34[1], ductProcesser_3.GlobalPoint);
+					}
+
+					doc.Regenerate();
+					moverFI.MovePiping(ductProcesser_Rod2.Piping);
+					moverFI.MovePiping(ductProcesser_3.Piping);
+				}
+				else
+				{
+					ductProcesser_Rod2 = new HYPiping<Duct>(ductProcesser_4.Piping, ductProcesser_4.GlobalPoint);
+				}
+
+				Connector ctr_1 = ductProcesser_1.GetCloseConnector(linePoint1, false);
+				Connector ctr_1_R = ductProcesser_Rod1.GetCloseConnector(linePoint1, false);
+				Connector ctr_2 = ductProcesser_3.GetCloseConnector(linePoint1, false);
+				Connector ctr_2_R = ductProcesser_Rod2.GetCloseConnector(linePoint1, false);
+
+				// The fitting needs the two pieces of the first run to face each other, so their
+				// end connectors must point in opposite directions; a small tolerance allows for
+				// rounding left by the split.
+				if (!ctr_1.CoordinateSystem.BasisZ.IsAlmostEqualTo(-1 * ctr_1_R.CoordinateSystem.BasisZ, 0.003))
+				{
+					connMSG = HYRes.Duct1AndDuct2AndNotInAMiddle_Line;
+					return crossFitting;
+				}
+
+				// Same opposite-facing rule for the second run, checked with a tighter tolerance
+				// than the first.
+				if (!ctr_2.CoordinateSystem.BasisZ.IsAlmostEqualTo(-1 * ctr_2_R.CoordinateSystem.BasisZ, 0.0005))
+				{
+					connMSG = HYRes.Duct3AndDuct4AndNotInAMiddle_Line;
+					return crossFitting;
+				}
+
+				// With no family names given, connection is left to NewSomeConnect on the four
+				// prepared ducts and no fitting is returned.
+				if (listName == null)
+				{
+					IList<Duct> ductProcesses = new List<Duct>();
+					ductProcesses.Add(ductProcesser_1.Piping);
+					ductProcesses.Add(ductProcesser_Rod1.Piping);
+					ductProcesses.Add(ductProcesser_3.Piping);
+					ductProcesses.Add(ductProcesser_Rod2.Piping);
+					NewSomeConnect(ductProcesses);
+					return null;
+				}
+
+				string name = "";
+				// The duct relation picks the family: -1 rejects, 0, 1 and 2 index listName, and
+				// any other value falls back to the second name, so listName needs at least three
+				// entries.
+				int connR = ductProcesser_1.CheckDuctsRelation(ductProcesser_1.Piping,ductProcesser_3.Piping);
+				if (connR == -1)
+				{
+					connMSG = HYRes.Pro_None_FittinGzPDn;
+					return fi;
+				}
+				else if (connR == 0)
+				{
+					name = listName[0];
+				}
+				else if (connR == 1)
+				{
+					name = listName[1];
+				}
+				else if (connR == 2)
+				{
+					name = listName[2];
+				}
+				else
+				{
+					name = listName[1];
+				}
+
+				string exeMSG = "";
+				ConnectDuctManage dal = new ConnectDuctManage();
+				FamilySymbol fs = dal.GetFamilySymbol(name, doc, ref exeMSG);
+				if (fs == null)
+				{
+					if (!string.IsNullOrEmpty(exeMSG))
+					{
+						connMSG = exeMSG;
+						return fi;
+					}
+
+					connMSG = HYRes.Use_Famnot_FittinGzPDn;
+					return fi;
+				}
+
+				fs.Activate();
+				ConnectHelper helper = new ConnectHelper();
+				// The placement and connection steps run in a sub-transaction; the finally block
+				// rolls it back unless Commit was reached, including every early return below.
+				subTransaction = new SubTransaction(doc);
+				subTransaction.Start();
+				UnifiedModified.ActivateFamilySymbol(fs);
+				FamilyInstance fi_1 = doc.Create.NewFamilyInstance(linePoint1, fs, StructuralType.NonStructural);
+				doc.Regenerate();
+				// Size indices 1, 2, 4 and 5 follow the order main, main-out, branch, branch-out
+				// that the connector lookups below assume.
+				CopyDuctSizeToFitting(fi_1, ductProcesser_1.Piping, 1, false);
+				CopyDuctSizeToFitting(fi_1, ductProcesser_Rod1.Piping, 2, false);
+				CopyDuctSizeToFitting(fi_1, ductProcesser_3.Piping, 4, false);
+				CopyDuctSizeToFitting(fi_1, ductProcesser_Rod2.Piping, 5, false);
+				Connector tee0_1 = helper.GetTeeMainConnector(fi_1);
+				Connector tee0_2 = helper.GetTeeOutConnector(fi_1, tee0_1.CoordinateSystem.BasisZ);
+				// The first branch connector is taken as the one facing negative Y in the
+				// unrotated family.
+				Connector tee90_1 = helper.GetTeeOutConnector(fi_1, (new XYZ(0, -1, 0)));
+				Connector teeout = helper.GetTeeOutConnector(fi_1, tee90_1.CoordinateSystem.BasisZ);
+				// A small shift along the main connector, before rotation, moves the fitting off
+				// the exact crossing point.
+				moverFI.MoveFamilyInstance(fi_1, (tee0_1.CoordinateSystem.BasisZ) * 0.05);
+				// Rotation is about a vertical axis through the crossing, so the fitting only
+				// turns in plan.
+				Line ax = RevitExtension.ObmeMexEx.HYGetBound(linePoint1, linePoint1 + new XYZ(0, 0, 1));
+				ax.MakeUnbound();
+				double angle = 0.0;
+				if (tee0_1 != null && ctr_1 != null && !tee0_1.CoordinateSystem.BasisZ.IsAlmostEqualTo(-1 * ctr_1.CoordinateSystem.BasisZ))
+				{
+					angle = ctr_1.CoordinateSystem.BasisZ.AngleTo(-1 * tee0_1.CoordinateSystem.BasisZ);
+				}
+
+				// The angle has no sign, so a first turn can go the wrong way; if the connectors
+				// still do not face each other, the further turn of 2π − 2·angle amounts to the
+				// same turn the other way. Example: angle 0.5 rad, then 2π − 1.0 rad more, a net
+				// −0.5 rad.
+				if (angle > 0.0001)
+				{
+					ElementTransformUtils.RotateElement(doc, fi_1.Id, ax, angle);
+					doc.Regenerate();
+					if (!ctr_1.CoordinateSystem.BasisZ.IsAlmostEqualTo(-(tee0_1.CoordinateSystem.BasisZ)))
+					{
+						ElementTransformUtils.RotateElement(doc, fi_1.Id, ax, 2 * Math.PI - 2 * angle);
+						doc.Regenerate();
+					}
+				}
+
+				// If the branch connector is not placed against duct 3, the fitting is mirrored
+				// and the four connectors are taken again from the mirrored instance.
+				int looctionR = ductProcesser_1.CheckConnLocation(tee90_1, ctr_2);
+				if (looctionR != 1 && looctionR != 0)
+				{
+					IList<Connector> connectors = MirrorCrossAndGetConnectors(ref fi_1, tee0_1, tee0_2, tee90_1, teeout);
+					if (connectors.Count <= 0)
+					{
+						connMSG = HYRes.Tee90TeeMain_0Connector;
+						return fi;
+					}
+
+					tee0_2 = connectors[1];
+					tee0_1 = connectors[0];
+					tee90_1 = connectors[2];
+					teeout = connectors[3];
+				}
+
+				// Checked again after any mirroring: -1 means the branch crosses over duct 3, -2
+				// means it is placed wrongly.
+				looctionR = ductProcesser_1.CheckConnLocation(tee90_1, ctr_2);
+				if (looctionR == -1)
+				{
+					connMSG = HYRes.Duct3AndFittingCrossOver;
+					return fi;
+				}
+				else if (looctionR == -2)
+				{
+					connMSG = HYRes.DuctsAndFittingNotInRightLocation;
+					return fi;
+				}
+
+				looctionR = ductProcesser_1.CheckConnLocation(teeout, ctr_2_R);
+				if (looctionR == -1)
+				{
+					connMSG = HYRes.Duct4AndFittingCrossOver;
+					return fi;
+				}
+				else if (looctionR == -2)
+				{
+					connMSG = HYRes.DuctsAndFittingNotInRightLocation;
+					return fi;
+				}
+
+				Connector ductConnector = null;
+				Duct ductTemp = null;
+				FamilyInstance transition = null;
+				Connector connectorTemp1 = null;
+				Connector connectorTemp2 = null;
+
+				ctr_1.ConnectTo(tee0_1);
+				IList<Duct> ductProcessesSet = new List<Duct>();
+				ductProcessesSet.Add(ductProcesser_1.Piping);
+				ductProcessesSet.Add(ductProcesser_3.Piping);
+				ductProcessesSet.Add(ductProcesser_Rod1.Piping);
+				ductProcessesSet.Add(ductProcesser_Rod2.Piping);
+				// Reducers are set for all four ducts before any mismatched sizes are joined
+				// below.
+				dal.SetDuctReduceFitting(ductProcessesSet);
+				int resultInt1 = ductProcesser_1.CheckConnLocation(tee0_2, ctr_1_R);
+				// Result 1 means the connectors line up; equal sizes join directly, otherwise a
+				// transition is added.
+				if (resultInt1 == 1)
+				{
+					if (AreConnectorSizesEqual(tee0_2, ctr_1_R))
+					{
+						tee0_2.ConnectTo(ctr_1_R);
+					}
+					else
+					{
+						// A name containing this marker extends the first-run duct, not its far
+						// piece, to make the transition.
+						if (name.Contains(HYXyzJudgment.judgment))
+						{
+							ductConnector = ExtendDuctToConnector(ductProcesser_1.Piping, tee0_2, ref ductTemp);
+						}
+						else
+						{
+							ductConnector = ExtendDuctToConnector(ductProcesser_Rod1.Piping, tee0_2, ref ductTemp);
+						}
+
+						// The duct is only a temporary piece to build the transition against the
+						// real duct; it is deleted and the transition's free end is then joined to
+						// the fitting.
+						transition = doc.Create.NewTransitionFitting(ductConnector, ctr_1_R);
+						doc.DeleteElement(ductTemp);
+						doc.Regenerate();
+
+						connectorTemp2 = FindOpposingFreeConnector(fi_1, ctr_1_R);
+						connectorTemp1 = FindOpposingFreeConnector(transition, tee0_2);
+						if (connectorTemp2 != null && connectorTemp1 != null)
+						{
+							connectorTemp2.ConnectTo(connectorTemp1);
+						}
+					}
+				}
+				else
+				{
+					if (name.Contains(HYXyzJudgment.judgment))
+					{
+						ductConnector = ExtendDuctToConnector(ductProcesser_1.Piping, tee0_2, ref ductTemp);
+					}
+					else
+					{
+						ductConnector = ExtendDuctToConnector(ductProcesser_Rod1.Piping, tee0_2, ref ductTemp);
+					}
+
+					transition = doc.Create.NewTransitionFitting(ductConnector, ctr_1_R);
+					doc.DeleteElement(ductTemp);
+					doc.Regenerate();
+
+					connectorTemp2 = FindOpposingFreeConnector(fi_1, ctr_1_R);
+					connectorTemp1 = FindOpposingFreeConnector(transition, tee0_2);
+					if (connectorTemp2 != null && connectorTemp1 != null)
+					{
+						connectorTemp2.ConnectTo(connectorTemp1);
+					}
+				}
+
+				if (ductProcesser_1.CheckConnLocation(tee90_1, ctr_2) == 1)
+				{
+					if (AreConnectorSizesEqual(tee90_1, ctr_2))
+					{
+						tee90_1.ConnectTo(ctr_2);
+					}
+					else
+					{
+						ductConnector = ExtendDuctToConnector(ductProcesser_3.Piping, tee90_1, ref ductTemp);
+
+						transition = doc.Create.NewTransitionFitting(ductConnector, ctr_2);
+						doc.DeleteElement(ductTemp);
+						doc.Regenerate();
+
+						connectorTemp2 = FindOpposingFreeConnector(fi_1, ctr_2);
+						connectorTemp1 = FindOpposingFreeConnector(transition, tee90_1);
+						if (connectorTemp2 != null && connectorTemp1 != null)
+						{
+							connectorTemp2.ConnectTo(connectorTemp1);
+						}
+					}
+				}
+				else
+				{
+					ductConnector = ExtendDuctToConnector(ductProcesser_3.Piping, tee90_1, ref ductTemp);
+
+					transition = doc.Create.NewTransitionFitting(ductConnector, ctr_2);
+					doc.DeleteElement(ductTemp);
+					doc.Regenerate();
+
+					connectorTemp2 = FindOpposingFreeConnector(fi_1, ctr_2);
+					connectorTemp1 = FindOpposingFreeConnector(transition, tee90_1);
+					if (connectorTemp2 != null && connectorTemp1 != null)
+					{
+						connectorTemp2.ConnectTo(connectorTemp1);
+					}
+				}
+
+				if (ductProcesser_1.CheckConnLocation(teeout, ctr_2_R) == 1)
+				{
+					if (AreConnectorSizesEqual(teeout, ctr_2_R))
+					{
+						teeout.ConnectTo(ctr_2_R);
+					}
+					else
+					{
+						ductConnector = ExtendDuctToConnector(ductProcesser_Rod2.Piping, teeout, ref ductTemp);
+
+						transition = doc.Create.NewTransitionFitting(ductConnector, ctr_2_R);
+						doc.DeleteElement(ductTemp);
+						doc.Regenerate();
+
+						connectorTemp2 = FindOpposingFreeConnector(fi_1, ctr_2_R);
+						connectorTemp1 = FindOpposingFreeConnector(transition, teeout);
+						if (connectorTemp2 != null && connectorTemp1 != null)
+						{
+							connectorTemp2.ConnectTo(connectorTemp1);
+						}
+					}
+				}
+				else
+				{
+					ductConnector = ExtendDuctToConnector(ductProcesser_Rod2.Piping, teeout, ref ductTemp);
+
+					transition = doc.Create.NewTransitionFitting(ductConnector, ctr_2_R);
+					doc.DeleteElement(ductTemp);
+					doc.Regenerate();
+
+					connectorTemp2 = FindOpposingFreeConnector(fi_1, ctr_2_R);
+					connectorTemp1 = FindOpposingFreeConnector(transition, teeout);
+					if (connectorTemp2 != null && connectorTemp1 != null)
+					{
+						connectorTemp2.ConnectTo(connectorTemp1);
+					}
+				}
+
+				doc.Regenerate();
+				// The fitting height follows the larger of the two second-run ducts.
+				SetFittingHeight(fi_1, GetLargerDuctSize(ductProcesser_Rod2.Piping, ductProcesser_3.Piping));
+
+				// Secondary sizes cross over: indices 1 and 2 get half the second-run size, 4 and
+				// 5 half the first-run size.
+				double radius0_1 = ductProcesser_3.GetDiameter() / 2;
+				double radius2_3 = ductProcesser_1.GetDiameter() / 2;
+				SetSecondaryDimension(fi_1, radius0_1, 1);
+				SetSecondaryDimension(fi_1, radius0_1, 2);
+				SetSecondaryDimension(fi_1, radius2_3, 4);
+				SetSecondaryDimension(fi_1, radius2_3, 5);
+
+				moverFI.MovePiping(ductProcesser_1.Piping);
+				moverFI.MovePiping(ductProcesser_3.Piping);
+				moverFI.MovePiping(ductProcesser_Rod1.Piping);
+				moverFI.MovePiping(ductProcesser_Rod2.Piping);
+
+				subTransaction.Commit();
+				crossFitting = fi_1;
+			}
+			catch (Exception ex)
+			{
+				crossFitting = null;
+				// Rethrowing with throw ex resets the stack trace; the finally block still rolls
+				// back an uncommitted sub-transaction.
+				throw ex;
+			}
+			finally
+			{
+				if (subTransaction != null)
+				{
+					if (TransactionStatus.Committed != subTransaction.GetStatus())
+					{
+						subTransaction.RollBack();
+					}
+				}
+			}
+
+			return crossFitting;
+		}
+
+		/// <summary>
+		/// 判断直径大小
+		/// </summary>
+		/// <param name="ddd">风管1</param>
+		/// <param name="pipeProcesser_2">风管2</param>
+		/// <returns>风管直径大小</returns>
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private double MaxDiameter(HYPiping<Duct> ddd, HYPiping<Duct> pipeProcesser_2)
+		{
+			// Returns the larger of the two diameters; equal values return either one.
+			return ddd.GetDiameter() > pipeProcesser_2.GetDiameter() ? ddd.GetDiameter() : pipeProcesser_2.GetDiameter();
+		}
+	}
+}

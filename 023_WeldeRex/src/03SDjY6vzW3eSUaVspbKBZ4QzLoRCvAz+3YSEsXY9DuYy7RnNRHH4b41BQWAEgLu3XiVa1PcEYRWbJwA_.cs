@@ -1,0 +1,30 @@
+using System.Data.Common;
+using System.Windows.Forms;
+
+namespace WeldeRex
+{
+    /// <summary>
+    /// Filter used when listing or counting families by their checked state; All applies no filter
+    /// on that state.
+    /// </summary>
+    public enum CheckType
+    {
+        Checked,
+        UnCheck,
+        All
+    }
+
+    public enum ParamDefinitionType
+    {
+        CustomParam,
+        TypeParam,
+        InstanceParam,
+        /// <summary>
+        /// Member name is spelled as declared; renaming it changes the enum's public surface and
+        /// any name-based lookups.
+        /// </summary>
+        CaregoryParam,
+        ShareParam
+    }
+
+}

@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+using System.Data.Common;
+
+namespace WeldeRex
+{
+    public enum SubjectType
+	{
+		Architecture,
+		HVAC,
+		Electric,
+		Plumbing,
+		System,
+		Project,
+		Company,
+		MyCollect,
+	}
+
+	/// <summary>
+	/// Read access to discipline libraries of one SubjectType, plus a version string kept with the
+	/// library.
+	/// </summary>
+	public interface ISubjectTable
+	{
+		DbSubject this[System.Guid id] { get; }
+
+		List<DbSubject> AllSubject();
+		SubjectType SubjectType { get; }
+
+        string GetVersion();
+        void SetVersion(string ver);
+    }
+}

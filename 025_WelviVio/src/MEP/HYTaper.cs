@@ -1,0 +1,14 @@
+using System.Runtime;
+using Autodesk.Revit.DB;
+using WelviVio.Revit;
+using WelviVio.Numerics;
+
+namespace WelviVio.MEP
+{
+    /// <summary>
+    /// 变径管组件。
+    /// </summary>
+    public class HYTaper
+    {
+    }
+}

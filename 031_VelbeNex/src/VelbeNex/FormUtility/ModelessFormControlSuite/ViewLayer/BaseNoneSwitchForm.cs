@@ -1,0 +1,144 @@
+using VelbeNex.FormUtility.ModelessFormControlSuite.ModelLayer;
+using System.Windows.Forms;
+using Autodesk.Revit.UI;
+using Assist;
+
+namespace VelbeNex.FormUtility.ModelessFormControlSuite.ViewLayer
+{
+	/// <summary> 基础设定窗口类 </summary>
+	public class BaseNoneSwitchForm : Form, IModelessFormNoneSwitch
+	{
+		/// <summary> 使用的文档 </summary>
+		protected UIDocument m_useUiDocument;
+		/// <summary> Revit窗口操作句柄 </summary>
+		protected IWin32Window m_RevitHandle;
+
+		/// <summary> 用于判定继续操作的参数 </summary>
+		protected bool m_bIfContinueTag = false;
+		/// <summary> 用于判定中断操作的参数 </summary>
+		protected bool m_bIfBreakTag = true;
+		/// <summary> 用于判定是否为手动终止的参数 </summary>
+		protected bool m_bIfManualEsc = true;
+		/// <summary> 用于判定是否需要强制停止Revit操作（鼠标双击快速退出时会使用） </summary>
+		protected bool m_bDontSendEscTag = false;
+
+		/// <summary> 窗体组件容器 </summary>
+		private System.ComponentModel.IContainer components = null;
+
+		#region 基础方法
+
+		/// <summary> 基础设定窗口类构造方法 </summary>
+		/// <param name="inputDoc"> 文档 </param>
+		/// <param name="input"> Revit窗口操作句柄 </param>
+		public BaseNoneSwitchForm(UIDocument inputDoc, IWin32Window input)
+		{
+			m_useUiDocument = inputDoc;
+			m_RevitHandle = input;
+
+			InitializeComponent();
+		}
+
+		/// <summary> 改变继续参数，并发送消息 </summary>
+		protected void SendContinueMessage()
+		{
+			m_bIfContinueTag = true; m_bIfBreakTag = false; m_bIfManualEsc = false;
+			// 发送操作信息
+			SendEscMessageToRevitAndClearSelect();
+		}
+
+		/// <summary> 改变中断参数，并发送消息 </summary>
+		protected void SendBreakMessage()
+		{
+			m_bIfContinueTag = false; m_bIfBreakTag = true; m_bIfManualEsc = false;
+			// 发送操作信息
+			SendEscMessageToRevitAndClearSelect();
+		}
+
+		/// <summary> 释放方法重载 </summary>
+		/// <param name="disposing"> 是否释放 </param>
+		protected override void Dispose(bool disposing)
+		{
+			// Unless CloseForm set the flag, disposing the form marks break and sends Esc, so
+			// closing from the title bar also ends Revit's pending pick.
+			if (!m_bDontSendEscTag)
+			{
+				SendBreakMessage();
+			}
+
+			if (disposing && (components != null))
+			{
+				components.Dispose();
+			}
+			base.Dispose(disposing);
+		}
+
+		/// <summary> 初始化窗体组件 </summary>
+		private void InitializeComponent()
+		{
+			components = new System.ComponentModel.Container();
+			this.AutoScaleMode = AutoScaleMode.Font;
+			this.Text = "BaseNoneSwitchForm";
+		}
+
+		#endregion
+
+		#region 访问器
+
+		/// <summary> 获取是否用于判定中断操作的参数 </summary>
+		public bool IfBreak { get { return m_bIfBreakTag; } }
+
+		/// <summary> 获取是否用于判定继续操作的参数 </summary>
+		public bool IfContinue { get { return m_bIfContinueTag; } }
+
+		/// <summary> 用于判定是否为手动终止的参数 </summary>
+		public bool IfManualEsc { get { return m_bIfManualEsc; } }
+
+		#endregion
+
+		#region 枚举方法
+
+		/// <summary> 关闭窗口 </summary>
+		public void CloseForm()
+		{
+			if (!IsDisposed)
+			{
+				// The flag must be set before Close, because Close leads to Dispose, which reads
+				// it.
+				m_bDontSendEscTag = true;
+				Close();
+			}
+		}
+
+		/// <summary> 窗口重置为“继续”判断参数 </summary>
+		public void ResetContinueBreak()
+		{
+			// This restores the constructor defaults, where break is true. A loop reading IfBreak
+			// stops unless a button press later sets continue.
+			m_bIfContinueTag = false; m_bIfBreakTag = true; m_bIfManualEsc = true;
+		}
+
+		/// <summary> 向对应窗口发送 ESC 按键消息 </summary>
+		public void SendEscMessageToRevitAndClearSelect()
+		{
+			// The selection is cleared before Esc is sent, and this needs a live UI document even
+			// on the dispose path.
+			RevitVersionFuncs.ClearSelection(m_useUiDocument.Selection);
+			if (m_RevitHandle != null)
+			{
+				Utility.SendEscToHandle(m_RevitHandle);
+			}
+		}
+
+		/// <summary> 显示窗体，并根据窗体参数判定是否继续 </summary>
+		/// <param name="parentForm"> 对话框窗体 </param>
+		public void ShowForm(IWin32Window parentForm = null)
+		{
+			if (parentForm != null)
+				this.Show(parentForm);
+			else
+				this.Show();
+		}
+
+		#endregion
+	}
+}

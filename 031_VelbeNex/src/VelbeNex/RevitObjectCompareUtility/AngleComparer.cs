@@ -1,0 +1,44 @@
+using Autodesk.Revit.DB;
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+namespace VelbeNex.RevitObjectCompareUtility
+{
+	public class AngleComparer : IComparer<XYZ>
+	{
+		private XYZ _refPoint;
+
+		private XYZ _center;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public AngleComparer(XYZ refPoint, XYZ center)
+		{
+			_refPoint = refPoint;
+			_center = center;
+		}
+
+		/// <summary>
+		/// Orders points by counterclockwise angle about BasisZ from the reference direction;
+		/// values within 1E-06 of 2π count as 0 so that the reference direction sorts first.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public int Compare(XYZ pt1, XYZ pt2)
+		{
+			XYZ val = _refPoint - _center;
+			XYZ val2 = pt1 - _center;
+			XYZ val3 = pt2 - _center;
+			double num = val.AngleOnPlaneTo(val2, XYZ.BasisZ);
+			if (Math.Abs(num - 6.283185307179586) < 1E-06)
+			{
+				num = 0.0;
+			}
+			double num2 = val.AngleOnPlaneTo(val3, XYZ.BasisZ);
+			if (Math.Abs(num2 - 6.283185307179586) < 1E-06)
+			{
+				num2 = 0.0;
+			}
+			return num.CompareTo(num2);
+		}
+	}
+}

@@ -1,0 +1,545 @@
+using Autodesk.Revit.DB;
+using Gpc;
+using ZalreNor.Math;
+using PolygonSupport;
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Linq;
+using System.Runtime.CompilerServices;
+
+namespace VelbeNex.RevitTopologySuite.GPCAdapter
+{
+	/// <summary>
+	/// Converts a clipped polygon into loop groups of bound lines in the XY plane, each group being
+	/// a list of closed curve loops.
+	/// </summary>
+	public class GpcPolygonController
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static List<List<List<Curve>>> PolygonToArarCurve(IPolygon intPolygon)
+		{
+			GraphicsPath graphicsPath = intPolygon.ToGraphicsPath(ContourType.Shell, GraphicsPathType.Polygons);
+			GraphicsPath graphicsPath2 = intPolygon.ToGraphicsPath(ContourType.Hole, GraphicsPathType.Polygons);
+			PointF[] array = null;
+			bool flag = true;
+			// PathPoints can throw on an empty path, so a failure is recorded as "no points"
+			// rather than propagated.
+			try
+			{
+				array = graphicsPath.PathPoints;
+			}
+			catch
+			{
+				flag = false;
+			}
+			PointF[] array2 = null;
+			bool flag2 = true;
+			try
+			{
+				array2 = graphicsPath2.PathPoints;
+			}
+			catch
+			{
+				flag2 = false;
+			}
+			int num = 0;
+			if (flag)
+			{
+				num += array.Count();
+			}
+			if (flag2)
+			{
+				num += array2.Count();
+			}
+			PointF[] array3 = new PointF[num];
+			if (flag)
+			{
+				for (int i = 0; i < array.Count(); i++)
+				{
+					array3[i] = new PointF(array[i].X, array[i].Y);
+				}
+			}
+			if (flag2)
+			{
+				// Hole points are appended after the shell points, so array must be non-null here;
+				// if only the shell read failed, this line still reads array.Count().
+				for (int j = array.Count(); j < num; j++)
+				{
+					array3[j] = new PointF(array2[j - array.Count()].X, array2[j - array.Count()].Y);
+				}
+			}
+			List<List<List<Curve>>> result = null;
+			// Without readable shell points the result stays null even when hole points exist.
+			if (flag)
+			{
+				result = PointsToAreaCurves(array3);
+			}
+			return result;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static List<List<List<Curve>>> PointsToAreaCurves(PointF[] pts)
+		{
+			// Consecutive near-duplicates are dropped first so that SplitLoops only matches real
+			// loop closures.
+			List<List<XYZ>> list = SplitLoops(CompressPathPoints(pts));
+			List<List<List<XYZ>>> list2 = new List<List<List<XYZ>>>();
+			foreach (List<XYZ> item in list)
+			{
+				List<XYZ> lstCurPoint = new List<XYZ>();
+				List<List<XYZ>> list3 = new List<List<XYZ>>();
+				foreach (XYZ item2 in item)
+				{
+					// A repeated point closes the current loop; the closing point itself is not
+					// kept, and fragments of two or fewer points after cleaning are discarded.
+					if (ContainsPoint(lstCurPoint, item2))
+					{
+						List<XYZ> list4 = CleanLoopPoints(lstCurPoint);
+						if (list4.Count > 2)
+						{
+							list3.Add(list4);
+						}
+						lstCurPoint = new List<XYZ>();
+					}
+					else
+					{
+						lstCurPoint.Add(item2);
+					}
+				}
+				list2.Add(list3);
+			}
+			List<List<List<Curve>>> list5 = new List<List<List<Curve>>>();
+			foreach (List<List<XYZ>> item3 in list2)
+			{
+				List<List<Curve>> list6 = new List<List<Curve>>();
+				foreach (List<XYZ> item4 in item3)
+				{
+					List<Curve> list7 = new List<Curve>();
+					for (int j = 0; j < item4.Count; j++)
+					{
+						// Wrapping to index 0 adds the closing edge, so a loop of n points yields
+						// n lines.
+						int index = (j + 1) % item4.Count;
+						XYZ pt = new XYZ(item4[j].X, item4[j].Y, 0.0);
+						XYZ pt2 = new XYZ(item4[index].X, item4[index].Y, 0.0);
+						Curve item = Line.CreateBound(pt, pt2);
+						list7.Add(item);
+					}
+					list6.Add(list7);
+				}
+				list5.Add(list6);
+			}
+			return list5;
+		}
+
+		/// <summary>
+		/// Keeps the first point and skips any point within 1E-10 of the last kept one; input of
+		/// zero or one point gives an empty list.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static List<XYZ> CompressPathPoints(PointF[] pts)
+		{
+			List<XYZ> list = new List<XYZ>();
+			if (pts.Length > 1)
+			{
+				list.Add(new XYZ(pts[0].X, pts[0].Y, 0.0));
+				for (int i = 1; i < pts.Length; i++)
+				{
+					XYZ other = list[list.Count - 1];
+					XYZ val = new XYZ(pts[i].X, pts[i].Y, 0.0);
+					if (!(val.DistanceTo(other) < 1E-10))
+					{
+						list.Add(val);
+					}
+				}
+			}
+			return list;
+		}
+
+		/// <summary>
+		/// Shell and holes are tessellated and added as contours only when they have at least three
+		/// points; a null shell returns null, and an exception returns the polygon built so far.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static Polygon ConstructPolygon(List<Curve> lstInputShellCurves, List<List<Curve>> lstlstHolCurves = null)
+		{
+			Polygon p = null;
+			p = new Polygon();
+			try
+			{
+				List<XPoint2D> list = new List<XPoint2D>();
+				if (lstInputShellCurves == null)
+				{
+					return null;
+				}
+				list = CurvesToPoints(lstInputShellCurves);
+				if (list.Count > 2)
+				{
+					p.AddContour(list.ToArray(), false);
+				}
+				if (lstlstHolCurves != null)
+				{
+					foreach (List<Curve> lstHoleCurves in lstlstHolCurves)
+					{
+						list = CurvesToPoints(lstHoleCurves);
+						if (list.Count > 2)
+						{
+							p.AddContour(list.ToArray(), true);
+						}
+					}
+				}
+				return p;
+			}
+			catch (Exception)
+			{
+				return p;
+			}
+		}
+
+		/// <summary>
+		/// Flattens all contours of the given type into one point list; any exception yields
+		/// whatever points were gathered before it.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static List<XPoint2D> GetPolygonPoints(Polygon input, ContourType inputType)
+		{
+			List<XPoint2D> list = new List<XPoint2D>();
+			try
+			{
+				XPoint2DList[] contours = input.ToXPolygon(inputType);
+				for (int i = 0; i < contours.Length; i++)
+				{
+					foreach (XPoint2D point in contours[i].Vertex)
+					{
+						list.Add(point);
+					}
+				}
+			}
+			catch (Exception)
+			{
+			}
+			return list;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static List<List<Curve>> ConvertPointToAreaCurves(List<XPoint2D> pts)
+		{
+			// Appending the first point closes the ring so the final point can be detected as a
+			// repeat.
+			if (pts.Count > 1)
+			{
+				pts.Add(pts[0]);
+			}
+			List<XYZ> list = CompressPoints(pts);
+			List<XYZ> list2 = new List<XYZ>();
+			List<List<XYZ>> list3 = new List<List<XYZ>>();
+			for (int i = 0; i < list.Count; i++)
+			{
+				// Only the repeat at the last index ends a loop, so this produces at most one
+				// loop; points seen earlier are kept as part of it.
+				if (ContainsPoint(list2, list[i]) && i == list.Count - 1)
+				{
+					List<XYZ> list4 = CleanLoopPoints(list2);
+					if (list4.Count > 2)
+					{
+						list3.Add(list4);
+					}
+					list2 = new List<XYZ>();
+				}
+				else
+				{
+					list2.Add(list[i]);
+				}
+			}
+			List<List<Curve>> list5 = new List<List<Curve>>();
+			foreach (List<XYZ> item in list3)
+			{
+				List<Curve> list6 = new List<Curve>();
+				for (int j = 0; j < item.Count; j++)
+				{
+					int index = (j + 1) % item.Count;
+					XYZ pt = new XYZ(item[j].X, item[j].Y, 0.0);
+					XYZ pt2 = new XYZ(item[index].X, item[index].Y, 0.0);
+					Curve item2 = Line.CreateBound(pt, pt2);
+					list6.Add(item2);
+				}
+				list5.Add(list6);
+			}
+			return list5;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static List<XYZ> CompressPoints(List<XPoint2D> pts)
+		{
+			List<XYZ> list = new List<XYZ>();
+			if (pts.Count > 1)
+			{
+				list.Add(new XYZ(pts[0].X, pts[0].Y, 0.0));
+				for (int i = 1; i < pts.Count; i++)
+				{
+					XYZ other = list[list.Count - 1];
+					XYZ val = new XYZ(pts[i].X, pts[i].Y, 0.0);
+					if (!(val.DistanceTo(other) < 1E-10))
+					{
+						list.Add(val);
+					}
+				}
+			}
+			return list;
+		}
+
+		/// <summary>
+		/// Pairs each point with the first later or earlier point within 1E-06 to mark a loop range
+		/// from Start to End, then removes points of nested ranges from the enclosing loop.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static List<List<XYZ>> SplitLoops(List<XYZ> pList)
+		{
+			List<List<XYZ>> list = new List<List<XYZ>>();
+			List<int> list2 = new List<int>();
+			List<int> list3 = new List<int>();
+			for (int i = 0; i < pList.Count; i++)
+			{
+				XYZ xYZ = pList[i];
+				for (int j = 0; j < pList.Count; j++)
+				{
+					if (i == j)
+					{
+						continue;
+					}
+					XYZ xYZ2 = pList[j];
+					if (xYZ.DistanceTo(xYZ2) < 1E-06)
+					{
+						// A point already used as an end, or a partner already used as a start, is
+						// skipped so each closure is paired once.
+						if (list3.IndexOf(i) != -1 || list2.IndexOf(j) != -1)
+						{
+							break;
+						}
+						list2.Add(i);
+						list3.Add(j);
+						break;
+					}
+				}
+			}
+			List<RangeIndexPair> list4 = new List<RangeIndexPair>();
+			for (int k = 0; k < list2.Count; k++)
+			{
+				RangeIndexPair item = new RangeIndexPair
+				{
+					Start = list2[k],
+					End = list3[k]
+				};
+				list4.Add(item);
+			}
+			List<int> oList = new List<int>();
+			for (int l = 0; l < list4.Count; l++)
+			{
+				List<XYZ> list5 = new List<XYZ>();
+				for (int m = list4[l].Start; m <= list4[l].End; m++)
+				{
+					list5.Add(pList[m]);
+				}
+				List<RangeIndexPair> list7 = FindInnerRanges(ref oList, list4, list4[l]);
+				foreach (RangeIndexPair item2 in list7)
+				{
+					for (int n = item2.Start + 1; n <= item2.End; n++)
+					{
+						XYZ xYZ3 = pList[n];
+						for (int num = 0; num < list5.Count; num++)
+						{
+							// Removing while indexing forward skips the element that slides into
+							// the removed slot.
+							if (list5[num].DistanceTo(xYZ3) < 1E-06)
+							{
+								list5.RemoveAt(num);
+							}
+						}
+					}
+				}
+				list.Add(list5);
+			}
+			List<XYZ> list8 = new List<XYZ>();
+			List<List<XYZ>> list9 = new List<List<XYZ>>();
+			// Ranges nested inside another stay separate loops; all other ranges are merged into
+			// one final list, which is always appended even when empty.
+			for (int num2 = 0; num2 < list.Count; num2++)
+			{
+				if (oList.IndexOf(num2) == -1)
+				{
+					list8.AddRange(list[num2]);
+				}
+				else
+				{
+					list9.Add(list[num2]);
+				}
+			}
+			list9.Add(list8);
+			return list9;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static bool ContainsPoint(List<XYZ> lstCurPoint, XYZ mPt)
+		{
+			foreach (XYZ item in lstCurPoint)
+			{
+				if (mPt.IsAlmostEqualTo(item, 1E-10))
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static List<List<List<Curve>>> PointsToLoopCurves(List<XPoint2D> pts)
+		{
+			List<List<XYZ>> list2 = SplitLoops(CompressPoints(pts));
+			List<List<List<XYZ>>> list3 = new List<List<List<XYZ>>>();
+			foreach (List<XYZ> item in list2)
+			{
+				List<XYZ> lstCurPoint = new List<XYZ>();
+				List<List<XYZ>> list4 = new List<List<XYZ>>();
+				foreach (XYZ item2 in item)
+				{
+					if (ContainsPoint(lstCurPoint, item2))
+					{
+						List<XYZ> list5 = CleanLoopPoints(lstCurPoint);
+						if (list5.Count > 2)
+						{
+							list4.Add(list5);
+						}
+						lstCurPoint = new List<XYZ>();
+					}
+					else
+					{
+						lstCurPoint.Add(item2);
+					}
+				}
+				list3.Add(list4);
+			}
+			List<List<List<Curve>>> list6 = new List<List<List<Curve>>>();
+			foreach (List<List<XYZ>> item3 in list3)
+			{
+				List<List<Curve>> list7 = new List<List<Curve>>();
+				foreach (List<XYZ> item4 in item3)
+				{
+					List<Curve> list8 = new List<Curve>();
+					for (int j = 0; j < item4.Count; j++)
+					{
+						int index = (j + 1) % item4.Count;
+						XYZ pt = new XYZ(item4[j].X, item4[j].Y, 0.0);
+						XYZ pt2 = new XYZ(item4[index].X, item4[index].Y, 0.0);
+						Curve item = Line.CreateBound(pt, pt2);
+						list8.Add(item);
+					}
+					list7.Add(list8);
+				}
+				list6.Add(list7);
+			}
+			return list6;
+		}
+
+		/// <summary>
+		/// 处理原有路径上的一些重复点，包括重复的路径点
+		/// </summary>
+		/// <param name="lstCurPoint"></param>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static List<XYZ> CleanLoopPoints(List<XYZ> lstCurPoint)
+		{
+			if (lstCurPoint.Count < 2)
+			{
+				return lstCurPoint;
+			}
+			List<XYZ> list = new List<XYZ>();
+			for (int i = 0; i < lstCurPoint.Count; i++)
+			{
+				int index = (i + 1) % lstCurPoint.Count;
+				XYZ val = new XYZ(lstCurPoint[i].X, lstCurPoint[i].Y, 0.0);
+				XYZ val2 = new XYZ(lstCurPoint[index].X, lstCurPoint[index].Y, 0.0);
+				if (!(val.DistanceTo(val2) < UnitUtility.MMToFeet(0.8)))
+				{
+					list.Add(val);
+				}
+			}
+			List<XYZ> list2 = new List<XYZ>();
+			int count = list.Count;
+			for (int j = 0; j < count; j++)
+			{
+				XYZ val3 = list[(j + 1) % count] - list[j];
+				XYZ val4 = list[j] - list[(j - 1 + count) % count];
+				// Normalized directions equal within 1E-05 mean the point lies on a straight run.
+				if (!val4.Normalize().IsAlmostEqualTo(val3.Normalize(), 1E-05))
+				{
+					list2.Add(list[j]);
+				}
+			}
+			return list2;
+		}
+
+		/// <summary>
+		/// Collects ranges lying strictly inside searchingLoop and records their indices in
+		/// lstIgnoreInds so the caller keeps them as separate loops.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static List<RangeIndexPair> FindInnerRanges(ref List<int> lstIgnoreInds, List<RangeIndexPair> lstAllIndexs, RangeIndexPair searchingLoop)
+		{
+			List<RangeIndexPair> list = new List<RangeIndexPair>();
+			int num = 0;
+			for (int i = 0; i < lstAllIndexs.Count; i++)
+			{
+				RangeIndexPair val = lstAllIndexs[i];
+				if (val.Start > searchingLoop.Start && val.End < searchingLoop.End)
+				{
+					lstIgnoreInds.Add(i);
+					bool flag = false;
+					if (num == 0)
+					{
+						list.Add(lstAllIndexs[i]);
+					}
+					else
+					{
+						for (int j = 0; j < list.Count; j++)
+						{
+							RangeIndexPair val2 = list[j];
+							if (val2.Start > val.Start && val2.End < val.End)
+							{
+								list[j] = val;
+								continue;
+							}
+							if (val2.Start >= val.Start || val2.End <= val.End)
+							{
+								flag = true;
+							}
+						}
+						if (flag)
+						{
+							list.Add(val);
+						}
+					}
+					num++;
+				}
+			}
+			return list;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static List<XPoint2D> CurvesToPoints(List<Curve> curves)
+		{
+			List<XPoint2D> list = new List<XPoint2D>();
+			foreach (Curve curve in curves)
+			{
+				IList<XYZ> tessellated = curve.Tessellate();
+				// Starting at 1 skips each curve's start point, which equals the previous curve's
+				// end in a connected loop.
+				for (int i = 1; i < tessellated.Count; i++)
+				{
+					list.Add(new XPoint2D(tessellated[i].X, tessellated[i].Y));
+				}
+			}
+			return list;
+		}
+	}
+}

@@ -1,0 +1,730 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Windows.Forms;
+using Assist;
+using Autodesk.Revit.DB;
+using ZalreNor.Math;
+using VelbeNex.TransformUtility;
+
+namespace VelbeNex.XYZUtility
+{
+	/// <summary>
+	/// Static helpers for Revit XYZ points and vectors; most methods are extension-free and expect
+	/// non-null arguments unless they test for null themselves.
+	/// </summary>
+	public static class XYZUtilityMethod
+	{
+		/// <summary>
+		/// Default distance tolerance for treating a point as zero in RotateTo.
+		/// </summary>
+		public const double _epsPoint = 0.0001;
+		/// <summary>
+		/// Per-coordinate tolerance used by CompressArray and the direction tests.
+		/// </summary>
+		public const double _archPrecision = 1E-05;
+		/// <summary>
+		/// Returns a new XYZ with X replaced; a null input gives null rather than throwing, and
+		/// likewise for SetY and SetZ.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static XYZ SetX(this XYZ inputValue, double inputX)
+		{
+			bool flag = inputValue == null;
+			XYZ result;
+			if (flag)
+			{
+				result = null;
+			}
+			else
+			{
+				result = new XYZ(inputX, inputValue.Y, inputValue.Z);
+			}
+			return result;
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static XYZ SetY(this XYZ inputValue, double inputY)
+		{
+			bool flag = inputValue == null;
+			XYZ result;
+			if (flag)
+			{
+				result = null;
+			}
+			else
+			{
+				result = new XYZ(inputValue.X, inputY, inputValue.Z);
+			}
+			return result;
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static XYZ SetZ(this XYZ inputValue, double inputZ)
+		{
+			bool flag = inputValue == null;
+			XYZ result;
+			if (flag)
+			{
+				result = null;
+			}
+			else
+			{
+				result = new XYZ(inputValue.X, inputValue.Y, inputZ);
+			}
+			return result;
+		}
+		/// <summary>
+		/// Approximates each curve by its start, middle and end points, so arcs become three-point
+		/// chords and the result is only as exact as that sampling.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static int PointInPloygon(List<Curve> lstCurves, XYZ pt)
+		{
+			List<XYZ> xyzs = new List<XYZ>();
+			foreach (Curve current in lstCurves)
+			{
+				XYZ item = current.Evaluate(0.0, true);
+				XYZ item2 = current.Evaluate(0.5, true);
+				XYZ item3 = current.Evaluate(1.0, true);
+				xyzs.Add(item);
+				xyzs.Add(item2);
+				xyzs.Add(item3);
+			}
+			// Distinct compares XYZ references, so coincident points from adjacent curves stay in
+			// the list unless the API returns the same instance.
+			xyzs = xyzs.Distinct<XYZ>().ToList<XYZ>();
+			return XYZUtilityMethod.PointInPloygon(xyzs, pt);
+		}
+		/// <summary>
+		/// Returns 1 when pt is inside, 0 when it lies on the boundary or on a vertex, and -1 when
+		/// outside or when fewer than three points are given. Only X and Y decide the quadrant, so
+		/// the test is effectively in plan.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static int PointInPloygon(List<XYZ> vecPolypt, XYZ pt)
+		{
+			// Works on a copy so closing the ring does not modify the caller's list.
+			List<XYZ> list = vecPolypt.GetRange(0, vecPolypt.Count);
+			bool flag = list.Count < 3;
+			int result;
+			if (flag)
+			{
+				result = -1;
+			}
+			else
+			{
+				XYZ xyz = list[0];
+				XYZ xyz2 = list[list.Count - 1];
+				// Closes the ring by repeating the first point; the != compares references, so an
+				// already closed list whose ends are separate instances gets one more duplicate
+				// edge of zero length.
+				bool flag2 = xyz != xyz2;
+				if (flag2)
+				{
+					list.Add(xyz);
+				}
+				int num = 0;
+				List<XYZ> list2 = new List<XYZ>();
+				// Shifts every vertex so pt becomes the origin; the winding count below then only
+				// needs each vertex's quadrant.
+				XYZ xyz3 = new XYZ(0.0, 0.0, 0.0) - pt;
+				for (int i = 0; i < list.Count; i++)
+				{
+					XYZ item = list[i];
+					item += xyz3;
+					list2.Add(item);
+				}
+				XYZ xyz4 = pt;
+				xyz4 += xyz3;
+				// Quadrant of the first vertex: 0 for +X+Y, 1 for -X+Y, 2 for -X-Y, 3 for +X-Y,
+				// with the axes counted as the positive side.
+				int j = MathUtility.Greaterthan_Or_Equal(list2[0].X, 0.0) ? (MathUtility.Greaterthan_Or_Equal(list2[0].Y, 0.0) ? 0 : 3) : (MathUtility.Greaterthan_Or_Equal(list2[0].Y, 0.0) ? 1 : 2);
+				for (int i = 1; i < list2.Count; i++)
+				{
+					XYZ xyz5 = list2[i - 1];
+					XYZ xyz6 = list2[i];
+					// A vertex within 0.0001 of pt means pt is on the boundary.
+					bool flag3 = MathUtility.IsEqual(xyz4.DistanceTo(xyz5), 0.0, 0.0001);
+					if (flag3)
+					{
+						return 0;
+					}
+					XYZ xyz7 = new XYZ(xyz5.X, xyz5.Y, xyz5.Z);
+					XYZ xyz8 = new XYZ(xyz6.X, xyz6.Y, xyz6.Z);
+					xyz7 = xyz7.Normalize();
+					xyz8 = xyz8.Normalize();
+					// Cross product of the normalized edge end directions; its sign tells which
+					// way the edge turns around pt.
+					double num2 = xyz8.Y * xyz7.X - xyz8.X * xyz7.Y;
+					// Directions that are antiparallel, with opposite-signed components, mean the
+					// edge passes through pt, so pt is on the boundary.
+					bool flag4 = Math.Abs(num2) < 0.0001 && xyz7.X * xyz8.X <= 0.0001 && xyz7.Y * xyz8.Y <= 0.0001;
+					if (flag4)
+					{
+						result = 0;
+						return result;
+					}
+					int num3 = MathUtility.Greaterthan_Or_Equal(xyz6.X, 0.0) ? (MathUtility.Greaterthan_Or_Equal(xyz6.Y, 0.0) ? 0 : 3) : (MathUtility.Greaterthan_Or_Equal(xyz6.Y, 0.0) ? 1 : 2);
+					// Moving one quadrant counterclockwise adds 1, clockwise subtracts 1, and
+					// jumping two quadrants adds or subtracts 2 depending on the turn sign. A full
+					// loop sums to plus or minus 4.
+					bool flag5 = num3 == (j + 1) % 4;
+					if (flag5)
+					{
+						num++;
+					}
+					else
+					{
+						bool flag6 = num3 == (j + 2) % 4;
+						if (flag6)
+						{
+							bool flag7 = num2 > 0.0;
+							if (flag7)
+							{
+								num += 2;
+							}
+							else
+							{
+								num -= 2;
+							}
+						}
+						else
+						{
+							bool flag8 = num3 == (j + 3) % 4;
+							if (flag8)
+							{
+								num--;
+							}
+						}
+					}
+					j = num3;
+				}
+				bool flag9 = num == 0;
+				if (flag9)
+				{
+					result = -1;
+				}
+				else
+				{
+					// Any nonzero total other than 4 is reported as on the boundary.
+					bool flag10 = Math.Abs(num) == 4;
+					if (flag10)
+					{
+						result = 1;
+					}
+					else
+					{
+						result = 0;
+					}
+				}
+			}
+			return result;
+		}
+		/// <summary>
+		/// Compares the squared length of the cross product of pt2-pt1 and pt3-pt1 to zero, so the
+		/// tolerance applies to an area-squared value rather than to a distance.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static bool Is_Points_Collinear(XYZ pt1, XYZ pt2, XYZ pt3, double tolerance = 1E-09)
+		{
+			double num = pt2.X - pt1.X;
+			double num2 = pt2.Y - pt1.Y;
+			double num3 = pt2.Z - pt1.Z;
+			double num4 = pt3.X - pt1.X;
+			double num5 = pt3.Y - pt1.Y;
+			double num6 = pt3.Z - pt1.Z;
+			double value = num2 * num6 - num5 * num3;
+			double value2 = num4 * num3 - num * num6;
+			double value3 = num * num5 - num4 * num2;
+			return MathUtility.IsEqual(value * value + value2 * value2 + value3 * value3, 0.0, tolerance);
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static XYZ TransformPoint(XYZ point, Transform transform)
+		{
+			return TransformUtilityMethod.TransformPoint(point, transform);
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static XYZ CalculatMidPoint(XYZ ptStart, XYZ ptEnd)
+		{
+			XYZ xyz = ptEnd - ptStart;
+			return ptStart + xyz / 2.0;
+		}
+		/// <summary>
+		/// Midpoint of an arc from its ends, centre and normal; a normal with negative Z swaps the
+		/// ends so the arc is always taken counterclockwise. Example: ends (1,0,0) and (-1,0,0),
+		/// centre at the origin and normal +Z give (0,1,0).
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static XYZ CalculatMidPoint(XYZ ptStart, XYZ ptEnd, XYZ ptCenter, XYZ normal)
+		{
+			bool flag = MathUtility.LessThan(normal.Z, 0.0, 1E-09);
+			if (flag)
+			{
+				XYZ xyz = ptStart;
+				ptStart = ptEnd;
+				ptEnd = xyz;
+			}
+			double r = ptCenter.DistanceTo(ptStart);
+			XYZ p = (ptEnd - ptStart) / 2.0 + ptStart;
+			XYZ xyz2 = (ptEnd - ptStart).Normalize();
+			XYZ xyz3 = XYZ.BasisZ.CrossProduct(xyz2);
+			// When the centre coincides with the chord midpoint (a half circle), the arc midpoint
+			// lies along the left normal of the chord, offset by the radius.
+			bool flag2 = XYZUtilityMethod.IsEqual(ptCenter, p);
+			XYZ result;
+			if (flag2)
+			{
+				result = ptCenter - xyz3 * r;
+			}
+			else
+			{
+				XYZ normalizeXYZ = (ptCenter - p).Normalize();
+				// When the centre sits on the left of the chord, the arc midpoint is on the
+				// opposite side of the centre from the chord.
+				bool flag3 = XYZUtilityMethod.IsEqual(normalizeXYZ, xyz3);
+				if (flag3)
+				{
+					result = ptCenter - normalizeXYZ * r;
+				}
+				else
+				{
+					result = ptCenter + normalizeXYZ * r;
+				}
+			}
+			return result;
+		}
+		/// <summary>
+		/// Projects the point onto the face's infinite plane by moving to face coordinates, copying
+		/// the Z of the face origin and moving back.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static XYZ UnBoundPlanarFaceProject(PlanarFace inputFace, XYZ inputPoint)
+		{
+			Transform trans = TransformUtilityMethod.CalculateTransformFromPlanarFaceToXoY(inputFace);
+			XYZ xyz = TransformUtilityMethod.TransformPoint(inputFace.Origin, trans);
+			XYZ xyz2 = TransformUtilityMethod.TransformPoint(inputPoint, trans);
+			return TransformUtilityMethod.TransformPoint(xyz2.SetZ(xyz.Z), trans.Inverse);
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static XYZ Abs(XYZ input)
+		{
+			bool flag = input == null;
+			XYZ result;
+			if (flag)
+			{
+				result = null;
+			}
+			else
+			{
+				result = new XYZ(Math.Abs(input.X), Math.Abs(input.Y), Math.Abs(input.Z));
+			}
+			return result;
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static bool IsEqual(XYZ pt1, XYZ pt2)
+		{
+			return MathUtility.IsEqual(pt1.DistanceTo(pt2), 0.0);
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static bool IsEqual(XYZ pt1, XYZ pt2, double eps)
+		{
+			return MathUtility.Lessthan_Or_Equal(pt1.DistanceTo(pt2), eps);
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static bool IsPointEqual(XYZ pt1, XYZ pt2, double precision)
+		{
+			return Math.Abs(pt1.X - pt2.X) < precision && Math.Abs(pt1.Y - pt2.Y) < precision && Math.Abs(pt1.Z - pt2.Z) < precision;
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static bool IsParallel(XYZ a, XYZ b)
+		{
+			double num = a.AngleTo(b);
+			return num < 1E-09 || MathUtility.IsEqual(num, 3.141592653589793);
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static bool IsParallel(XYZ a, XYZ b, double tolerance)
+		{
+			double num = a.AngleTo(b);
+			return num < tolerance || MathUtility.IsEqual(num, 3.141592653589793, tolerance);
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static bool IsVertical(XYZ a, XYZ b)
+		{
+			return MathUtility.IsEqual(a.AngleTo(b), 1.5707963267948966);
+		}
+		/// <summary>
+		/// Foot of the perpendicular from point onto the infinite line through ptStart and ptEnd;
+		/// the parameter is not clamped, so the foot can lie beyond either end. A degenerate line
+		/// returns ptStart.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static XYZ CalculateFootPoint(XYZ ptStart, XYZ ptEnd, XYZ point)
+		{
+			bool flag = MathUtility.IsEqual(ptStart.DistanceTo(ptEnd), 0.0);
+			XYZ result;
+			if (flag)
+			{
+				result = ptStart;
+			}
+			else
+			{
+				double num = Math.Sqrt(((ptEnd.X - ptStart.X) * (ptEnd.X - ptStart.X)) + ((ptEnd.Y - ptStart.Y) * (ptEnd.Y - ptStart.Y)) + ((ptEnd.Z - ptStart.Z) * (ptEnd.Z - ptStart.Z)));
+				// Projection parameter t is the dot product of the direction and the offset
+				// divided by the squared length; for example (0,0,0)-(2,0,0) with point (1,5,0)
+				// gives t=0.5 and foot (1,0,0).
+				num = ((ptEnd.X - ptStart.X) * (point.X - ptStart.X) + (ptEnd.Y - ptStart.Y) * (point.Y - ptStart.Y) + (ptEnd.Z - ptStart.Z) * (point.Z - ptStart.Z)) / (num * num);
+				double x = ptStart.X + (ptEnd.X - ptStart.X) * num;
+				double y = ptStart.Y + (ptEnd.Y - ptStart.Y) * num;
+				double z = ptStart.Z + (ptEnd.Z - ptStart.Z) * num;
+				result = new XYZ(x, y, z);
+			}
+			return result;
+		}
+		/// <summary>
+		/// Closest point on the circle through ptStart around ptCenter, measured in plan at the
+		/// centre's height. A point directly above the centre normalizes a zero vector.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static XYZ CalculateFootPoint(XYZ ptStart, XYZ ptEnd, XYZ ptCenter, XYZ point)
+		{
+			double radius = ptCenter.DistanceTo(ptStart);
+			XYZ xyz = new XYZ(point.X, point.Y, ptCenter.Z) - ptCenter;
+			xyz = xyz.Normalize() * radius;
+			return ptCenter + xyz;
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static bool IsPointInArea(List<Curve> area, XYZ pt)
+		{
+			List<XYZ> list = new List<XYZ>();
+			foreach (Curve current in area)
+			{
+				list.AddRange(current.Tessellate());
+			}
+			return XYZUtilityMethod.PointInPloygon(list, pt) == 1;
+		}
+		/// <summary>
+		/// With ifUnBound set, a bound curve is extended before projecting, so a point on the
+		/// extension past an endpoint also counts.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static bool IsPointInCurve(Curve curve, XYZ point, bool ifUnBound = true)
+		{
+			Curve curve2 = curve.Clone();
+			bool flag = ifUnBound && curve2.IsBound;
+			if (flag)
+			{
+				curve2.MakeUnbound();
+			}
+			return point.IsAlmostEqualTo(curve2.Project(point).XYZPoint);
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static bool PointToString(XYZ point, out string pointString)
+		{
+			bool result;
+			try
+			{
+				pointString = point.ToString();
+				result = true;
+			}
+			catch
+			{
+				pointString = string.Empty;
+				result = false;
+			}
+			return result;
+		}
+		/// <summary>
+		/// Expects the form produced by PointToString: one enclosing character on each side and
+		/// three comma-separated numbers. Any parse failure returns false with a null point.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static bool StringToPoint(string pointString, out XYZ point)
+		{
+			bool result;
+			try
+			{
+				pointString = pointString.Substring(1, pointString.Length - 2);
+				string[] array = pointString.Split(new char[]
+				{
+					','
+				});
+				double x = Convert.ToDouble(array[0]);
+				double y = Convert.ToDouble(array[1]);
+				double z = Convert.ToDouble(array[2]);
+				point = new XYZ(x, y, z);
+				result = true;
+			}
+			catch
+			{
+				point = null;
+				result = false;
+			}
+			return result;
+		}
+		/// <summary>
+		/// Uses only X and Y: the line equation value is negative when pt lies to the left when
+		/// going from ptStart to ptEnd, and points on the line return false.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static bool PointAtLineLeft(XYZ pt, XYZ ptStart, XYZ ptEnd)
+		{
+			double a = ptEnd.Y - ptStart.Y;
+			double a2 = ptStart.X - ptEnd.X;
+			double value = ptEnd.X * ptStart.Y - ptStart.X * ptEnd.Y;
+			return a * pt.X + a2 * pt.Y + value < 0.0;
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static double GetAngle(XYZ ptCenter, XYZ ptOut)
+		{
+			XYZ a = ptOut - ptCenter;
+			return MathUtility.formatAngle(XYZ.BasisX.AngleOnPlaneTo(a, XYZ.BasisZ));
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static bool Is_Point_OnSegment(XYZ ptSOfArc, XYZ ptEOfArc, XYZ ptCenterOfArc, XYZ normal, XYZ pt, double tolerance = 1E-09)
+		{
+			bool flag = normal.Z < 0.0;
+			if (flag)
+			{
+				XYZ xyz = ptSOfArc;
+				ptSOfArc = ptEOfArc;
+				ptEOfArc = xyz;
+			}
+			double a = ptSOfArc.DistanceTo(ptCenterOfArc);
+			double b = ptEOfArc.DistanceTo(ptCenterOfArc);
+			bool flag2 = MathUtility.IsEqual(a, b, tolerance);
+			bool result;
+			if (flag2)
+			{
+				double a2 = pt.DistanceTo(ptCenterOfArc);
+				bool flag3 = MathUtility.IsEqual(a, a2, tolerance);
+				if (flag3)
+				{
+					double angle = XYZUtilityMethod.GetAngle(ptCenterOfArc, ptSOfArc);
+					double angle2 = XYZUtilityMethod.GetAngle(ptCenterOfArc, pt);
+					double angle3 = XYZUtilityMethod.GetAngle(ptCenterOfArc, ptEOfArc);
+					double angle4 = MathUtility.BetweenTheAngles(angle, angle2, true);
+					double angle5 = MathUtility.BetweenTheAngles(angle2, angle3, true);
+					double angle6 = MathUtility.BetweenTheAngles(angle, angle3, true);
+					// The point lies on the arc when the start-to-point and point-to-end sweeps
+					// add up to the full start-to-end sweep.
+					result = MathUtility.IsEqual(angle6, angle4 + angle5, tolerance);
+				}
+				else
+				{
+					result = false;
+				}
+			}
+			else
+			{
+				result = false;
+			}
+			return result;
+		}
+		/// <summary>
+		/// A bounding-box check along each axis with tolerance, followed by the collinearity test.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static bool Is_Point_OnSegment(XYZ ptSOfLine, XYZ ptEOfLine, XYZ pt, double tolerance = 1E-09)
+		{
+			double x = ptSOfLine.X;
+			double y = ptSOfLine.Y;
+			double z = ptSOfLine.Z;
+			double x2 = ptEOfLine.X;
+			double y2 = ptEOfLine.Y;
+			double z2 = ptEOfLine.Z;
+			bool flag = (MathUtility.Lessthan_Or_Equal(x, pt.X, tolerance) && MathUtility.Lessthan_Or_Equal(pt.X, x2, tolerance)) || (MathUtility.Lessthan_Or_Equal(x2, pt.X, tolerance) && MathUtility.Lessthan_Or_Equal(pt.X, x, tolerance));
+			if (flag)
+			{
+				bool flag2 = (MathUtility.Lessthan_Or_Equal(y, pt.Y, tolerance) && MathUtility.Lessthan_Or_Equal(pt.Y, y2, tolerance)) || (MathUtility.Lessthan_Or_Equal(y2, pt.Y, tolerance) && MathUtility.Lessthan_Or_Equal(pt.Y, y, tolerance));
+				if (flag2)
+				{
+					bool flag3 = (MathUtility.Lessthan_Or_Equal(z, pt.Z, tolerance) && MathUtility.Lessthan_Or_Equal(pt.Z, z2, tolerance)) || (MathUtility.Lessthan_Or_Equal(z2, pt.Z, tolerance) && MathUtility.Lessthan_Or_Equal(pt.Z, z, tolerance));
+					if (flag3)
+					{
+						return XYZUtilityMethod.Is_Points_Collinear(ptSOfLine, ptEOfLine, pt, tolerance);
+					}
+				}
+			}
+			return false;
+		}
+		/// <summary>
+		/// Removes points within _archPrecision of an already kept point, keeping the first
+		/// occurrence, then rewrites the caller's list in place and returns the new count.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static int CompressArray(List<XYZ> lstPoint)
+		{
+			List<XYZ> list = new List<XYZ>();
+			foreach (XYZ current in lstPoint)
+			{
+				bool flag = false;
+				foreach (XYZ current2 in list)
+				{
+					bool flag2 = XYZUtilityMethod.IsPointEqual(current, current2, XYZUtilityMethod._archPrecision);
+					if (flag2)
+					{
+						flag = true;
+					}
+				}
+				bool flag3 = !flag;
+				if (flag3)
+				{
+					list.Add(current);
+				}
+			}
+			lstPoint.Clear();
+			foreach (XYZ item in list)
+			{
+				lstPoint.Add(item);
+			}
+			return lstPoint.Count;
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static bool IsSameDirection(XYZ firstVec, XYZ secondVec)
+		{
+			XYZ xyz = firstVec.Normalize();
+			XYZ xyz2 = secondVec.Normalize();
+			double value = xyz.DotProduct(xyz2);
+			return MathUtility.IsEqual(value, 1.0, XYZUtilityMethod._archPrecision);
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static bool IsOppositeDirection(XYZ firstVec, XYZ secondVec)
+		{
+			XYZ xyz = firstVec.Normalize();
+			XYZ xyz2 = secondVec.Normalize();
+			double value = xyz.DotProduct(xyz2);
+			return MathUtility.IsEqual(value, -1.0, XYZUtilityMethod._archPrecision);
+		}
+		/// <summary>
+		/// Quadrant of ptTest relative to the segment midpoint, in axes where the segment direction
+		/// is one axis and its clockwise perpendicular is the other. The quadrant number runs 1 to
+		/// 4, and 0 is returned when no quadrant test matches, for example when ptTest equals the
+		/// midpoint and its normalized offset is zero.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static int GetPointQuadrant(XYZ ptStart, XYZ ptEnd, XYZ ptTest)
+		{
+			XYZ normalizeXYZ = (ptEnd - ptStart).Normalize();
+			Transform transform = RevitVersionFuncs.CreateRotationAtPoint(-XYZ.BasisZ, 1.5707963267948966, ptStart);
+			XYZ line = transform.OfVector(normalizeXYZ);
+			XYZ p = (ptStart + ptEnd) / 2.0;
+			XYZ normalizeXYZ2 = (ptTest - p).Normalize();
+			double num = normalizeXYZ2.DotProduct(line);
+			double num2 = normalizeXYZ2.DotProduct(normalizeXYZ);
+			// The 1E-05 slack puts points lying on an axis into the neighbouring quadrant rather
+			// than returning 0.
+			bool flag = num > -1E-05 && num2 > 0.0;
+			int result;
+			if (flag)
+			{
+				result = 1;
+			}
+			else
+			{
+				bool flag2 = num < 0.0 && num2 > -1E-05;
+				if (flag2)
+				{
+					result = 2;
+				}
+				else
+				{
+					bool flag3 = num < 1E-05 && num2 < 0.0;
+					if (flag3)
+					{
+						result = 3;
+					}
+					else
+					{
+						bool flag4 = num > 0.0 && num2 < 1E-05;
+						if (flag4)
+						{
+							result = 4;
+						}
+						else
+						{
+							result = 0;
+						}
+					}
+				}
+			}
+			return result;
+		}
+		/// <summary>
+		/// Only X and Y come from the points; the Z of ptMin and ptMax is kept from the incoming
+		/// values, so both must be non-null. An empty list yields zeros for X and Y.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void GetPolyBoundPts(List<XYZ> lstPoints, ref XYZ ptMin, ref XYZ ptMax)
+		{
+			double num = 0.0;
+			double num2 = 0.0;
+			double num3 = 0.0;
+			double num4 = 0.0;
+			for (int i = 0; i < lstPoints.Count; i++)
+			{
+				XYZ xyz = lstPoints.ElementAt(i);
+				bool flag = i == 0;
+				if (flag)
+				{
+					num = xyz.X;
+					num2 = xyz.Y;
+					num3 = xyz.X;
+					num4 = xyz.Y;
+				}
+				else
+				{
+					bool flag2 = xyz.X < num;
+					if (flag2)
+					{
+						num = xyz.X;
+					}
+					bool flag3 = xyz.Y < num2;
+					if (flag3)
+					{
+						num2 = xyz.Y;
+					}
+					bool flag4 = xyz.X > num3;
+					if (flag4)
+					{
+						num3 = xyz.X;
+					}
+					bool flag5 = xyz.Y > num4;
+					if (flag5)
+					{
+						num4 = xyz.Y;
+					}
+				}
+			}
+			ptMin = new XYZ(num, num2, ptMin.Z);
+			ptMax = new XYZ(num3, num4, ptMax.Z);
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static XYZ RotateTo(XYZ vt, XYZ origin, double angle, XYZ axis)
+		{
+			// A near-zero vector is returned unchanged, since rotating it about the origin changes
+			// nothing.
+			bool flag = XYZUtilityMethod.IsEqual(vt, XYZ.Zero, XYZUtilityMethod._epsPoint);
+			XYZ result;
+			if (flag)
+			{
+				result = vt;
+			}
+			else
+			{
+				Transform transform = RevitVersionFuncs.CreateRotationAtPoint(axis, angle, origin);
+				result = XYZUtilityMethod.TransformPoint(vt, transform);
+			}
+			return result;
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static XYZ RotateTo(XYZ vt, double angle, XYZ axis)
+		{
+			return XYZUtilityMethod.RotateTo(vt, XYZ.Zero, angle, axis);
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static XYZ Get2DXYZ(XYZ point3d)
+		{
+			return new XYZ(point3d.X, point3d.Y, 0.0);
+		}
+	}
+}

@@ -1,0 +1,25 @@
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Plumbing;
+using Autodesk.Revit.UI.Selection;
+
+namespace SelectionFilters.WallPipe
+{
+    internal class WallPipeSelectionFilter : ISelectionFilter
+    {
+        /// <summary>
+        /// Only walls and pipes can be picked, so a selection pairs a wall with a pipe.
+        /// </summary>
+        public bool AllowElement(Element elem)
+        {
+            return elem is Wall || elem is Pipe;
+        }
+
+        /// <summary>
+        /// Every reference on an allowed element is accepted.
+        /// </summary>
+        public bool AllowReference(Reference reference, XYZ position)
+        {
+            return true;
+        }
+    }
+}

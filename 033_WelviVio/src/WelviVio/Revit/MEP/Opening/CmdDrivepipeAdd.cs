@@ -1,0 +1,473 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using System.Xml;
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.ExtensibleStorage;
+using Autodesk.Revit.DB.Plumbing;
+using Autodesk.Revit.UI;
+using Autodesk.Revit.UI.Selection;
+using Assist;
+using DB;
+using WelviVio.Controls;
+using WelviVio.LIB;
+using WelviVio.LIB.DataLib;
+using WelviVio.LIB.Tools;
+using WelviVio.Revit;
+using WelviVio.Revit.MEP.PipingDBPro;
+using WelviVio.Revit.RevitExtension;
+using ZalreNor.WinForm;
+using HYRevitAPIPro;
+using BraleZa;
+using RevitOpeningTools;
+
+namespace WelviVio.Revit.MEP.Opening;
+
+/// <summary>
+/// Command that lets the user pick pipes repeatedly and places sleeve instances where each pipe
+/// crosses a qualifying wall, tagging each sleeve with its pipe's id.
+/// </summary>
+[Transaction(TransactionMode.Manual)]
+[Regeneration(RegenerationOption.Manual)]
+public class CmdDrivepipeAdd : IExternalCommand
+{
+	/// <summary>
+	/// Size table loaded on each run; queried by XPath on the sleeve family name and a DN value.
+	/// </summary>
+	private XmlDocument m_xmlDoc;
+
+	private FamilySymbol m_familySymbol;
+
+	/// <summary>
+	/// Every sleeve in the document that carries a pipe id; kept in step with placements and
+	/// deletions so a pipe's old sleeves can be removed before re-placing.
+	/// </summary>
+	private List<FamilyInstance> m_drivepipeList;
+
+	private ConfigDataOperate.OfferConfigData m_offerData;
+
+	/// <summary>
+	/// Schema GUID for the extensible-storage entity that records the pipe id; reading and writing
+	/// must use the same value.
+	/// </summary>
+	private static string s_key;
+
+	[DllImport("user32.dll", EntryPoint = "SendMessageA")]
+	public static extern int SendMessage(IntPtr hwnd, int wMsg, IntPtr wParam, IntPtr lParam);
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public Result Execute(ExternalCommandData cmdData, ref string msg, ElementSet elems)
+	{
+		try
+		{
+			CmdViewType cmdViewType = CmdViewType._3DView;
+			if (SwitchView.SetUsableView(cmdViewType, cmdData) != Result.Succeeded)
+			{
+				return Result.Failed;
+			}
+			string text = ConfigDataOperate.InitConfigDataFile();
+			m_offerData = new ConfigDataOperate.OfferConfigData(text);
+			m_xmlDoc = new XmlDocument();
+			m_xmlDoc.Load(Product.DataLocation + ContentTextLib.DrivepipeTypePath);
+			WindowHandle owner = new WindowHandle(Process.GetCurrentProcess().MainWindowHandle);
+			DlgAddDrivepipe dlgAddDrivepipe = new DlgAddDrivepipe(owner);
+			dlgAddDrivepipe.Show(owner);
+			// Window message 7 is sent to the main window after the modeless dialog opens.
+			int wMsg = 7;
+			SendMessage(owner.Handle, wMsg, IntPtr.Zero, IntPtr.Zero);
+			UIDocument activeUIDocument = cmdData.Application.ActiveUIDocument;
+			GetAllDrivepipe(activeUIDocument.Document);
+			List<Pipe> allShuDovePipe = new List<Pipe>();
+			// Loop ends only when picking fails or is cancelled without a selection-mode change; a
+			// mode change restarts picking with the new mode.
+			while (true)
+			{
+				if (SelectPipe(activeUIDocument, dlgAddDrivepipe.SelPipeType, allShuDovePipe))
+				{
+					DealSelectedPipes(cmdData.Application, dlgAddDrivepipe.DrivepipeType, allShuDovePipe);
+				}
+				else
+				{
+					if (!dlgAddDrivepipe.SelPipeTypeChange)
+					{
+						break;
+					}
+					dlgAddDrivepipe.SelPipeTypeChange = false;
+				}
+			}
+			dlgAddDrivepipe.Close();
+		}
+		catch (Exception ex)
+		{
+			BelbeTec.Show(ex.Message);
+			return Result.Failed;
+		}
+		return Result.Succeeded;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private void GetAllDrivepipe(Document doc)
+	{
+		// Rebuilt on every run so sleeves deleted or added outside this command are picked up.
+		m_drivepipeList = new List<FamilyInstance>();
+		List<Element> elementByClass = HYElementFilter.GetElementByClass(typeof(FamilyInstance), doc);
+		foreach (Element item in elementByClass)
+		{
+			FamilyInstance familyInstance = item as FamilyInstance;
+			// An instance counts as a sleeve only if it carries the pipe-id entity.
+			if (ReadPipeIdFromXData(familyInstance) != null)
+			{
+				m_drivepipeList.Add(familyInstance);
+			}
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private bool SelectPipe(UIDocument uiDoc, int nSelType, List<Pipe> allPipe)
+	{
+		try
+		{
+			// Cleared first so a cancelled pick leaves an empty list rather than the previous
+			// selection.
+			allPipe.Clear();
+			PipeFilter pipeFilter = new PipeFilter();
+			if (nSelType == 0)
+			{
+				Reference reference = uiDoc.Selection.PickObject(ObjectType.Element, pipeFilter, ContentTextLib.DrivepipePickmentDialog);
+				Element element = uiDoc.Document.GetElement(reference);
+				allPipe.Add(element as Pipe);
+			}
+			else
+			{
+				ICollection<Element> collection = uiDoc.Selection.PickElementsByRectangle(pipeFilter, ContentTextLib.DrivepipeRangePickmentDialog);
+				foreach (Element item in collection)
+				{
+					allPipe.Add(item as Pipe);
+				}
+			}
+		}
+		catch
+		{
+			return false;
+		}
+		return true;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private void DealSelectedPipes(UIApplication uiApp, int nTypeIndex, List<Pipe> allPipe)
+	{
+		string text = Drivepipename(nTypeIndex);
+		m_familySymbol = LoadFamily(uiApp, text);
+		if (m_familySymbol == null)
+		{
+			return;
+		}
+		int num = 0;
+		List<LinkFile> linkFiles = LinkFile.GetLinkFiles(uiApp.ActiveUIDocument.Document);
+		foreach (Pipe item in allPipe)
+		{
+			Line l = RevitOpeningUtils.GetLineByMEPCurve(item);
+			RevitDocumentExtension.GetHYEndPoint(l, 0);
+			RevitDocumentExtension.GetHYEndPoint(l, 1);
+			// Diameter is truncated to whole millimetres, so the DN key must match the table
+			// exactly, e.g. 100 mm gives "DN100".
+			int num2 = (int)AssistFunc.feetToMM(item.Diameter);
+			string text2 = QueryDncl(text, num2);
+			if (text2 == null)
+			{
+				// A single pipe gets an immediate message naming the missing size; with several
+				// pipes misses are only counted and summarised once.
+				if (allPipe.Count == 1)
+				{
+					string text3 = $"DN{num2}";
+					BelbeTec.Show(text + " 尺寸号\n" + text3 + "\n缺少配置");
+				}
+				else
+				{
+					num++;
+				}
+			}
+			else
+			{
+				AddDrivepipe(uiApp, item, linkFiles, text2);
+			}
+		}
+		if (num > 0)
+		{
+			BelbeTec.Show($"共{num}个水管未添加穿引管。\n未添加原因：未找到对应尺寸的配置文件。");
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private void AddDrivepipe(UIApplication uiApp, Pipe pipe, List<LinkFile> arrLinkFile, string sDncl)
+	{
+		Document document = uiApp.ActiveUIDocument.Document;
+		// Removes sleeves already placed for this pipe so rerunning does not duplicate them.
+		DeleteExistDrivepipeOfPipe(document, pipe.Id);
+		List<Wall> list = RevitOpeningUtils.GetWallIntersectPipeInCurrentDoc(pipe, document);
+		foreach (LinkFile arrLinkFile2 in arrLinkFile)
+		{
+			// Walls in linked files are searched as well as walls in the host document.
+			Document document2 = uiApp.Application.OpenDocumentFile(arrLinkFile2.FileName);
+			if (document2 != null)
+			{
+				list.AddRange(RevitOpeningUtils.GetWallIntersectPipeInCurrentDoc(pipe, document2));
+			}
+		}
+		Line lineByMEPCurve = RevitOpeningUtils.GetLineByMEPCurve(pipe);
+		XYZ direction = lineByMEPCurve.Direction;
+		// Pipe heading in plan, measured from X about Z; each sleeve is rotated by this angle.
+		double angle = XYZ.BasisX.AngleOnPlaneTo(direction, XYZ.BasisZ);
+		foreach (Wall item in list)
+		{
+			// Only basic, straight walls are used, and only when the wall direction is within
+			// 0.0001 rad of perpendicular to the pipe.
+			if (item.WallType.Kind != WallKind.Curtain && item.WallType.Kind != WallKind.Stacked && (item.Location as LocationCurve).Curve.GetType() != typeof(Arc) && !(Math.Abs(RevitOpeningUtils.GetWallDirection(item).AngleTo(direction) - Math.PI / 2.0) > 0.0001))
+			{
+				// Fixed 100 mm, passed as the sleeve's "宽度1" and, plus 0.5 ft, as its Height.
+				double num = AssistFunc.mmToFeet(100.0);
+				double width = item.WallType.Width;
+				List<XYZ> list2 = RevitOpeningUtils.CalculateWallPoints(lineByMEPCurve, item);
+				foreach (XYZ item2 in list2)
+				{
+					ElementId elementId = PlaceDrivepipe(document, item2, num, width, angle, sDncl);
+					if (elementId != null)
+					{
+						Element elem = document.GetElement(elementId);
+						WritePipeIdToXData(elem, pipe.Id);
+					}
+				}
+			}
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private FamilySymbol LoadFamily(UIApplication uiApp, string strFamilyName)
+	{
+		Document doc = uiApp.ActiveUIDocument.Document;
+		return DbOpeningBase.LoadOpeningFamily(doc, strFamilyName);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private ElementId PlaceDrivepipe(Document doc, XYZ loc, double height, double width, double angle, string sDncl)
+	{
+		Document document = doc;
+		Transaction val = new Transaction(document, "放置穿引管");
+		val.Start();
+		try
+		{
+			UnifiedModified.ActivateFamilySymbol(m_familySymbol);
+			FamilyInstance val2 = document.Create.NewFamilyInstance(loc, m_familySymbol, document.ActiveView);
+			// Regenerate before setting parameters so they exist on the new instance.
+			document.Regenerate();
+			val2.GetParameter("宽度").Set(width);
+			val2.GetParameter("宽度1").Set(height);
+			val2.GetParameter("Height").Set(height + 0.5);
+			Line line = ObmeMexEx.HYGetUnBound(loc, XYZ.BasisZ);
+			ElementTransformUtils.RotateElement(document, val2.Id, line, angle);
+			// Elevation is stored in metres as text, e.g. Z of 3.2808 ft gives 1000 mm, stored as
+			// "1.0000".
+			AddDrivepipeFamilyShareParameter(document, val2, AssistFunc.feetToMM(loc.Z) / 1000.0, sDncl);
+			m_drivepipeList.Add(val2);
+			val.Commit();
+			return val2.Id;
+		}
+		catch
+		{
+			val.RollBack();
+		}
+		return null;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private void DeleteExistDrivepipeOfPipe(Document doc, ElementId pipeId)
+	{
+		// One transaction deletes all of this pipe's sleeves together.
+		Transaction val = new Transaction(doc, "删除穿引管");
+		val.Start();
+		for (int i = 0; i < m_drivepipeList.Count; i++)
+		{
+			FamilyInstance val2 = m_drivepipeList[i];
+			if (ReadPipeIdFromXData(val2) == pipeId)
+			{
+				doc.Delete(val2.Id);
+				// Index is stepped back after removal so the next item, shifted into this slot, is
+				// not skipped.
+				m_drivepipeList.Remove(val2);
+				i--;
+			}
+		}
+		val.Commit();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private void AddDrivepipeFamilyShareParameter(Document doc, FamilyInstance inst, double height, string sDncl)
+	{
+		try
+		{
+			BuiltInCategory nCategory = (BuiltInCategory)inst.Category.Id.IntegerValue;
+			Dictionary<string, ParameterType> dictionary = new Dictionary<string, ParameterType>();
+			// Shared parameters are added to the category only when missing, so repeat placements
+			// do not re-insert them.
+			if (inst.GetParameter("预留孔标高") == null)
+			{
+				dictionary.Add("预留孔标高", ParameterType.Text);
+			}
+			if (inst.GetParameter("ConfigFileDimType") == null)
+			{
+				dictionary.Add("ConfigFileDimType", ParameterType.Text);
+			}
+			if (dictionary.Count > 0)
+			{
+				SharedParameter.InsertSharedParameter(doc, nCategory, "开洞数据属性, 设置IfcBuild", dictionary, false, true);
+			}
+			inst.GetParameter("预留孔标高").Set(height.ToString("0.0000"));
+			inst.GetParameter("ConfigFileDimType").Set(sDncl);
+			doc.Regenerate();
+		}
+		catch
+		{
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private string Drivepipename(int nTypeIndex)
+	{
+		// Maps the dialog's type index to a family name; out-of-range indexes fall back to index
+		// 0.
+		return nTypeIndex switch
+		{
+			0 => "DFS穿引管", 
+			1 => "2DFS穿引管", 
+			2 => "3DFS穿引管", 
+			3 => "穿引管", 
+			4 => "2穿引管", 
+			5 => "3穿引管", 
+			6 => "GLF穿引管", 
+			7 => "3穿引管", 
+			_ => "DFS穿引管", 
+		};
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private string BordTypeFromConfig(string sDrivepipeName)
+	{
+		// Order matters: names containing "DFS穿引管" must be matched before the plainer suffixes.
+		if (sDrivepipeName.Contains("DFS穿引管"))
+		{
+			return "DFS穿引管";
+		}
+		if (sDrivepipeName.Contains("2穿引管"))
+		{
+			return "2穿引管";
+		}
+		if (sDrivepipeName.Contains("3穿引管"))
+		{
+			return "3穿引管";
+		}
+		return "DFS穿引管";
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private string QueryDncl(string sDrivepipeName, int nSize)
+	{
+		string text = "Standard";
+		// The first test also matches "2DFS穿引管", so that branch is only reached by names without
+		// that substring; "Flex" column number is the settings enum plus one.
+		if (sDrivepipeName.Contains("DFS穿引管"))
+		{
+			text = $"Flex{(int)m_offerData.FlexWPDrivePipeDimType + 1}";
+		}
+		else if (sDrivepipeName.Contains("2DFS穿引管"))
+		{
+			text = $"Flex{(int)m_offerData.InFlexWPDrivePipeDimType + 1}";
+		}
+		else if (sDrivepipeName.Contains("GLF穿引管"))
+		{
+			text = $"Flex{(int)m_offerData.FlexSealDrivePipeDimType + 1}";
+		}
+		else if (sDrivepipeName.Contains("3穿引管"))
+		{
+			text = $"Flex{(int)m_offerData.InFlexSealDrivePipeDimType + 1}";
+		}
+		string result = QueryDnclFromConfig(sDrivepipeName, nSize, text);
+		if (result == null)
+		{
+			return null;
+		}
+		// Only the exact plain DFS name uses the short prefix format; all others use
+		// "type__column__value".
+		if (sDrivepipeName == "DFS穿引管")
+		{
+			return "DFS非柔性防水穿墙管" + result;
+		}
+		string text2 = BordTypeFromConfig(sDrivepipeName);
+		return text2 + "__" + text + "__" + result;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private string QueryDnclFromConfig(string sDrivepipeName, int ndn, string sDnclType)
+	{
+		try
+		{
+			string text = $"DN{ndn}";
+			return m_xmlDoc.SelectSingleNode("//" + sDrivepipeName + "//Item[@型号='" + text).Attributes[sDnclType].Value;
+		}
+		catch
+		{
+			return null;
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public ElementId ReadPipeIdFromXData(Element elem)
+	{
+		ElementId result = null;
+		Guid schemaGuid = new Guid(s_key);
+		Schema val = Schema.Lookup(schemaGuid);
+		if (val != null)
+		{
+			Entity entity = elem.GetEntity(val);
+			// Entity is returned even when unset, so the schema GUID check filters out empty
+			// entities.
+			if (entity != null && entity.SchemaGUID == schemaGuid)
+			{
+				Field field = val.GetField("PipeId");
+				result = new ElementId(entity.Get<int>(field));
+			}
+		}
+		return result;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void WritePipeIdToXData(Element elem, ElementId pipeId)
+	{
+		Transaction val = new Transaction(elem.Document);
+		val.Start("记录水管ID");
+		Guid guid = new Guid(s_key);
+		Schema val2 = Schema.Lookup(guid);
+		// Schema is created on first use in a session and reused afterwards.
+		if (val2 == null)
+		{
+			SchemaBuilder val3 = new SchemaBuilder(guid);
+			val3.SetSchemaName("PipeDrip");
+			val3.AddSimpleField("PipeId", typeof(int));
+			val2 = val3.Finish();
+		}
+		Entity val4 = new Entity(val2);
+		Field field = val2.GetField("PipeId");
+		val4.Set<int>(field, pipeId.IntegerValue);
+		elem.SetEntity(val4);
+		val.Commit();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	static CmdDrivepipeAdd()
+	{
+		s_key = "9c740052-ed6f-4285-8af0-f32292faf0c0";
+	}
+}

@@ -1,0 +1,11 @@
+namespace WelviVio.HVAC.Prefab.MachiningCount
+{
+    public enum MepTagType
+    {
+        /// <summary>
+        /// Unnumbered, so MT_PIPE is 0 and is also the default value.
+        /// </summary>
+        MT_PIPE,
+        MT_Fitting
+    }
+}

@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using Autodesk.Revit.DB;
+
+namespace XyzComparers
+{
+	/// <summary>
+	/// Compares points with a tolerance of 0.0001, so nearly coincident graph nodes count as one
+	/// point.
+	/// </summary>
+	internal class XyzEqualityComparer : IEqualityComparer<XYZ>
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool Equals(XYZ a, XYZ b)
+		{
+			return a.IsAlmostEqualTo(b, 0.0001);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public int GetHashCode(XYZ a)
+		{
+			// The hash is taken from the three coordinates formatted as text and joined into a
+			// single string.
+			string text = a.X.ToString(StringResources.StringResources.DIS4yb8Uth(326));
+			string text2 = a.Y.ToString(StringResources.StringResources.DIS4yb8Uth(326));
+			string text3 = a.Z.ToString(StringResources.StringResources.DIS4yb8Uth(326));
+			string text4 = StringResources.StringResources.DIS4yb8Uth(344) + text;
+			string str = text4 + StringResources.StringResources.DIS4yb8Uth(350);
+			string text5 = str + text2;
+			string str2 = text5 + StringResources.StringResources.DIS4yb8Uth(350);
+			string text6 = str2 + text3;
+			return (text6 + StringResources.StringResources.DIS4yb8Uth(356)).GetHashCode();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public XyzEqualityComparer()
+		{
+		}
+	}
+}
