@@ -3,6 +3,7 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
 using Autodesk.Windows;
 using App.Commands;
+using App.Ribbon;
 using WelviVio.LIB;
 using WelviVio.Public.Encrypt;
 using System;
@@ -408,8 +409,8 @@ namespace WelviVio.Public
             // built are searched for in BinLocation. FirstWork must run before it too, so the user
             // config file exists when GetDisciplineType reads it.
             SetPath(); FirstWork();
-            Globals.SetRibbonLocked(true);
-            Globals.cachedApplication = application;
+            RibbonManager.SetRibbonLocked(true);
+            RibbonManager.cachedApplication = application;
 
             try
             {
@@ -575,13 +576,13 @@ namespace WelviVio.Public
             Ribbon ribbon = new Ribbon();
             tabpanels = ribbon.CreateTabs(e, Product.BinLocation, datafiles, Product.ResLocation);
             // Reordering is skipped when tab creation gave nothing or when the ribbon has no tabs.
-            if (tabpanels == null || Globals.panelNames == null || Globals.panelNames.Count() == 0
+            if (tabpanels == null || RibbonManager.panelNames == null || RibbonManager.panelNames.Count() == 0
                 || ComponentManager.Ribbon == null || ComponentManager.Ribbon.Tabs == null || ComponentManager.Ribbon.Tabs.Count == 0)
                 return;
 
             linshiTab = new List<Autodesk.Windows.RibbonTab>();
 
-            foreach (var tab in Globals.panelNames)
+            foreach (var tab in RibbonManager.panelNames)
             {
                 var ribbonTab = ComponentManager.Ribbon.Tabs.FirstOrDefault(p => p.Title == tab);
                 if (ribbonTab != null)
@@ -688,7 +689,7 @@ namespace WelviVio.Public
             // current tooltip.
             var key = CommandInfo.JoinFields(tabname, panelname, item.Text);
             CommandInfo help = null;
-            if (!Globals.commandCache.TryGetValue(key, out help))
+            if (!RibbonManager.commandCache.TryGetValue(key, out help))
                 return;
 
             RibbonToolTip ribbonToolTip = new RibbonToolTip()

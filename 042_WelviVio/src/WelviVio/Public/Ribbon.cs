@@ -5,9 +5,9 @@ using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
 using App.Commands;
+using App.Ribbon;
 using Autodesk.Revit.UI;
-using HYControlsPro;
-using HYRevitAPIPro;
+using App.Extensions;
 
 namespace WelviVio.Public
 {
@@ -100,7 +100,7 @@ namespace WelviVio.Public
                 application.CreateRibbonTab(tabName);
 
                 // The tab name is recorded even if building its panels fails later.
-                TopMenuInfos.panelNames.Add(tabName);
+                RibbonManager.panelNames.Add(tabName);
 
                 var ribbonPanels = new List<RibbonPanel>();
 
@@ -560,7 +560,7 @@ namespace WelviVio.Public
                 case "ComboBox":
                     var nameExpl = XmlExtensions.GetNameAttribute(item);
 
-                    // This combo box is filled from TopMenuInfos.LoadConfigNodes instead of its
+                    // This combo box is filled from RibbonManager.LoadConfigNodes instead of its
                     // XML children. Each entry uses its "text" attribute as both name and text and
                     // gets the same blank.png, taken from two directory levels above the executing
                     // assembly. The break leaves the switch, so the XML children are never read.
@@ -570,7 +570,7 @@ namespace WelviVio.Public
 
                         var combox = (ComboBox)ribbonItemsStacked[i];
 
-                        var reCommands = TopMenuInfos.LoadConfigNodes();
+                        var reCommands = RibbonManager.LoadConfigNodes();
 
                         foreach (System.Xml.XmlNode itemrecent in reCommands)
                         {
@@ -644,7 +644,7 @@ namespace WelviVio.Public
             }
 
             // Keyed by the serialized info, so two identical commands give the same key.
-            TopMenuInfos.commandCache.Add(CommandInfo.Serialize(commandInfo), commandInfo);
+            RibbonManager.commandCache.Add(CommandInfo.Serialize(commandInfo), commandInfo);
         }
     }
 }

@@ -1,0 +1,166 @@
+// The example host: stands in for Revit in starting the add-in. It reads the .addin manifest,
+// loads the add-in, calls OnStartup, prints the ribbon the add-in registered, runs the commands
+// named on its command line on the model file it is given, then calls OnShutdown.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Xml.Linq;
+using Autodesk.Revit.UI;
+
+namespace RevitHost
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            if (args.Length == 0)
+            {
+                Console.WriteLine("usage: RevitHost <manifest.addin> [--model <model.xml>] [--command <CommandClass>]...");
+                return 2;
+            }
+            string manifest = Path.GetFullPath(args[0]);
+            string model = null;
+            var commands = new List<string>();
+            for (int i = 1; i + 1 < args.Length; i += 2)
+            {
+                if (args[i] == "--model") model = args[i + 1];
+                else if (args[i] == "--command") commands.Add(args[i + 1]);
+            }
+
+            var host = new AddInHost();
+            var applications = host.Start(manifest, Console.Out);
+            int failed = 0;
+            foreach (var command in commands)
+            {
+                var result = host.RunCommand(command, model, Console.Out);
+                if (result != Result.Succeeded && result != Result.Cancelled) failed++;
+            }
+            host.Shutdown(Console.Out);
+            return applications == 0 ? 1 : failed;
+        }
+    }
+
+    /// <summary>What Revit does with an add-in: load it, start it, run its commands, shut it down.</summary>
+    public class AddInHost
+    {
+        private readonly List<IExternalApplication> applications = new List<IExternalApplication>();
+        private readonly List<Assembly> assemblies = new List<Assembly>();
+        public UIControlledApplication ControlledApplication { get; } = new UIControlledApplication();
+
+        /// <summary>Loads each application the manifest names and calls its OnStartup; returns how many started.</summary>
+        public int Start(string manifest, TextWriter output)
+        {
+            int started = 0;
+            var root = XElement.Load(manifest);
+            foreach (var addIn in root.Elements("AddIn").Where(a => (string)a.Attribute("Type") == "Application"))
+            {
+                string assemblyPath = Path.Combine(Path.GetDirectoryName(manifest), ((string)addIn.Element("Assembly")).Replace('\\', '/'));
+                string className = (string)addIn.Element("FullClassName");
+                var assembly = Assembly.LoadFrom(assemblyPath);
+                assemblies.Add(assembly);
+                var application = (IExternalApplication)Activator.CreateInstance(assembly.GetType(className, true));
+                applications.Add(application);
+                Result result;
+                try
+                {
+                    result = application.OnStartup(ControlledApplication);
+                }
+                catch (Exception ex)
+                {
+                    output.WriteLine("OnStartup of " + className + " stopped: " + Describe(ex));
+                    continue;
+                }
+                output.WriteLine("OnStartup " + className + ": " + result);
+                if (result == Result.Succeeded) started++;
+            }
+            PrintRibbon(output);
+            return started;
+        }
+
+        public static void PrintRibbon(TextWriter output)
+        {
+            foreach (var tab in UIControlledApplication.Tabs)
+            {
+                output.WriteLine("tab \"" + tab.Key + "\"");
+                foreach (var panel in tab.Value)
+                {
+                    output.WriteLine("  panel \"" + panel.Name + "\"");
+                    foreach (var item in panel.GetItems())
+                    {
+                        output.WriteLine("    " + item);
+                        if (item is SplitButton split)
+                            foreach (var button in split.GetItems()) output.WriteLine("      " + button);
+                    }
+                }
+            }
+        }
+
+        /// <summary>Finds a command class by its full or short name in the loaded add-ins.</summary>
+        public Type FindCommand(string name)
+        {
+            foreach (var assembly in assemblies)
+            {
+                Type[] types;
+                try { types = assembly.GetTypes(); }
+                catch (ReflectionTypeLoadException ex) { types = ex.Types.Where(t => t != null).ToArray(); }
+                var type = types.FirstOrDefault(t => t.FullName == name) ?? types.FirstOrDefault(t => t.Name == name);
+                if (type != null) return type;
+            }
+            return null;
+        }
+
+        public Result RunCommand(string name, string model, TextWriter output)
+        {
+            var type = FindCommand(name);
+            if (type == null || !typeof(IExternalCommand).IsAssignableFrom(type))
+            {
+                output.WriteLine("command " + name + ": no such IExternalCommand");
+                return Result.Failed;
+            }
+            var commandData = CommandDataFactory.Create(model);
+            string message = string.Empty;
+            var elements = new Autodesk.Revit.DB.ElementSet();
+            Result result;
+            try
+            {
+                var command = (IExternalCommand)Activator.CreateInstance(type);
+                result = command.Execute(commandData, ref message, elements);
+            }
+            catch (Exception ex)
+            {
+                output.WriteLine("command " + type.FullName + " stopped: " + Describe(ex));
+                return Result.Failed;
+            }
+            output.WriteLine("command " + type.FullName + ": " + result + (string.IsNullOrEmpty(message) ? "" : " (" + message + ")"));
+            CommandDataFactory.PrintDocument(commandData, output);
+            return result;
+        }
+
+        public void Shutdown(TextWriter output)
+        {
+            foreach (var application in applications)
+            {
+                try
+                {
+                    output.WriteLine("OnShutdown " + application.GetType().FullName + ": " + application.OnShutdown(ControlledApplication));
+                }
+                catch (Exception ex)
+                {
+                    output.WriteLine("OnShutdown of " + application.GetType().FullName + " stopped: " + Describe(ex));
+                }
+            }
+        }
+
+        /// <summary>Names the innermost cause; WPF, which Mono lacks, is reported as such.</summary>
+        public static string Describe(Exception ex)
+        {
+            while ((ex is TargetInvocationException || ex is TypeInitializationException) && ex.InnerException != null) ex = ex.InnerException;
+            string text = ex.GetType().Name + ": " + ex.Message;
+            if (text.Contains("PresentationCore") || text.Contains("PresentationFramework") || text.Contains("System.Windows.Media"))
+                text += " (WPF does not run under Mono)";
+            return text;
+        }
+    }
+}
