@@ -17,7 +17,7 @@ namespace WelviVio.Controls
 
         private IContainer components;
 
-        private ProgressBar pbarTime;
+        private System.Windows.Forms.ProgressBar pbarTime;
 
         private Timer myTimer;
 

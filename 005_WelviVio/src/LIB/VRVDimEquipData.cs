@@ -1,4 +1,3 @@
-using WelviVio.BaseCommand.Data;
 
 namespace WelviVio.LIB
 {

@@ -6,6 +6,7 @@ using System.ComponentModel;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
+using License = Welvivio.ProductLicense.License;
 using LicenseCodeInfo = Welvivio.ProductLicense.LicenseCodeInfo;
 using LicenseStatus = Welvivio.ProductLicense.LicenseStatus;
 using TrialLicense = Welvivio.ProductLicense.TrialLicense;

@@ -6,8 +6,7 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 
 using hN57rn1PxiwMr6nT1d;
-using KmC75wacr7KSDr1fqi;
-using l8DowoTqjRm4b9POua;
+using WelviVio.Public.Licensing;
 
 using WelviVio.LIB;
 
@@ -68,16 +67,16 @@ namespace WelviVio.Public.Encrypt
             switch(type)
             {
                 case 1:
-                    licService = new P3YanlcuINAmT84xUE();
+                    licService = new SessionLicenseChecker();
                     break;
                 case 2:
                     {
-                        licService = new Yt3pH6HxEgHKQmX7rb(1200, 5);
+                        licService = new SessionLicenseChecker(1200, 5);
                     };
                     break;
                 case 3:
                     {
-                        licService = new Yt3pH6HxEgHKQmX7rb(1200, 5);
+                        licService = new SessionLicenseChecker(1200, 5);
                     };
                     break;
                 default:

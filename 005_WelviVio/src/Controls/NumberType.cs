@@ -1,0 +1,16 @@
+namespace WelviVio.Controls
+{
+    /// <summary>
+    /// Kind of number HYTextBox.IsInt accepts. none is checked like a decimal.
+    /// </summary>
+    public enum NumberType
+    {
+        none,
+        integer,
+        doubles,
+        /// <summary>
+        /// Another name for doubles.
+        /// </summary>
+        floatigPoint = doubles
+    }
+}

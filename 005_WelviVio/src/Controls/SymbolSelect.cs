@@ -1,0 +1,16 @@
+namespace WelviVio.Controls
+{
+    /// <summary>
+    /// Sign that HYTextBox.IsPositive allows. none puts no limit on the sign.
+    /// </summary>
+    public enum SymbolSelect
+    {
+        none,
+        positive,
+        negative,
+        /// <summary>
+        /// Another name for none: either sign.
+        /// </summary>
+        all = none
+    }
+}
