@@ -45,4 +45,13 @@ public static class Resource
             return global::WelviVio.LIB.Resources.MessageBoxTitle;
         }
     }
+
+    public static string WallDistance
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            return global::WelviVio.LIB.Resources.ResourceManager.GetString("WallDistance", global::WelviVio.LIB.Resources.Culture);
+        }
+    }
 }
