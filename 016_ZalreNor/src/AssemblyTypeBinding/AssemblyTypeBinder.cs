@@ -43,7 +43,7 @@ namespace AssemblyTypeBinding
         /// </summary>
         static AssemblyTypeBinder()
         {
-            currentAssemblies = global::App.AssemblyDiscovery.StaticHelper.LookupAssemblies(false);
+            currentAssemblies = global::App.AssemblyDiscovery.AssemblyFinderCommon.GetAllAssemblies(false);
             currentAssemblies = currentAssemblies.Distinct().ToList();
             // Distinct only drops repeated Assembly objects. Two different ones with the same full
             // name make ToDictionary throw, failing the type initializer.
@@ -73,7 +73,7 @@ namespace AssemblyTypeBinding
                 }
 
                 #region Load mainclass's internal types
-                global::App.AssemblyDiscovery.StaticHelper.RecordRelatedTypes(mainType, ref _classSerializeTypes, ref mycache);
+                global::App.AssemblyDiscovery.AssemblyFinderCommon.GetTypeRecursively(mainType, ref _classSerializeTypes, ref mycache);
                 #endregion
             }
         }
@@ -110,7 +110,7 @@ namespace AssemblyTypeBinding
 
             if (null != strongAssembly)
             {
-                resultType = global::App.AssemblyDiscovery.StaticHelper.GetTypeFromAssembly(typeName, strongAssembly);
+                resultType = global::App.AssemblyDiscovery.AssemblyFinderCommon.GetTypeByFullName(typeName, strongAssembly);
             }
             if (null == resultType)
             {
@@ -118,7 +118,7 @@ namespace AssemblyTypeBinding
                 // that yields the type wins.
                 foreach (Assembly assembly in currentAssemblies)
                 {
-                    resultType = global::App.AssemblyDiscovery.StaticHelper.GetTypeFromAssembly(typeName, assembly);
+                    resultType = global::App.AssemblyDiscovery.AssemblyFinderCommon.GetTypeByFullName(typeName, assembly);
                     if (null != resultType)
                     {
                         break;
@@ -403,7 +403,7 @@ namespace AssemblyTypeBinding
                     {
                         continue;
                     }
-                    global::App.AssemblyDiscovery.StaticHelper.RecordRelatedTypes(type, ref _classSerializeTypes, ref mycache);
+                    global::App.AssemblyDiscovery.AssemblyFinderCommon.GetTypeRecursively(type, ref _classSerializeTypes, ref mycache);
                 }
             }
             catch (global::System.Exception)

@@ -1,5 +1,5 @@
 using System.Windows.Forms;
-using aGukggogeA6q3kEyqW;
+using PropertyBinding;
 using ControlValueFactories;
 using ControlValueModels;
 using ConverterContracts;

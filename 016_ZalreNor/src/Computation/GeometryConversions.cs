@@ -1,5 +1,5 @@
 using System;
-using GeoAPI.Geometries;
+using NetTopologySuite.Geometries;
 using NetTopologySuite.Algorithm;
 using NetTopologySuite.Geometries;
 using GeometryBuilding;
@@ -49,7 +49,7 @@ namespace Computation
             {
                 // A collection input may give a MultiPoint, and then only its first coordinate is
                 // used. Any other point type is rejected.
-                IPoint interiorPoint = inputGeometry.InteriorPoint;
+                Point interiorPoint = inputGeometry.InteriorPoint;
                 if (interiorPoint is Point)
                 {
                     interiorCoordinate = interiorPoint.Coordinate;

@@ -81,7 +81,7 @@ namespace FormRemindModels
             // The first group whose name matches is returned; none found returns null.
             foreach (var group in groupChildren)
             {
-                if (group.vGvecOdug() == name)
+                if (group.GetItemName() == name)
                 {
                     result = group;
                     break;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using GeoAPI;
-using GeoAPI.Geometries;
+using NetTopologySuite;
+using NetTopologySuite.Geometries;
 using NetTopologySuite.Geometries;
 using System.Drawing;
 using System.Windows.Forms;
@@ -62,7 +62,7 @@ namespace GeometryBuilding
         /// </summary>
         /// <param name="lstGeometries"></param>
         /// <returns></returns>
-        internal IGeometry CombineGeometries(List<IGeometry> lstGeometries)
+        internal Geometry CombineGeometries(List<Geometry> lstGeometries)
         {
             return this.geometryFactory.BuildGeometry(lstGeometries);
         }
@@ -181,7 +181,7 @@ namespace GeometryBuilding
             if (lstCoords[0].Equals2D(lstCoords[lstCoords.Count - 1]))
             {
                 LinearRing linearring = null;
-                this.YjmIsTSNkF(lstCoords, out linearring);
+                this.TryCreateLinearRing(lstCoords, out linearring);
                 linestring = linearring;
                 return null != linestring;
             }

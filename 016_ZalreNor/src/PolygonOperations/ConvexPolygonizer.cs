@@ -5,7 +5,7 @@ using NetTopologySuite.Algorithm;
 using NetTopologySuite.Operation.Predicate;
 using ZalreNor.TopologySuite;
 using NetTopologySuite.Geometries;
-using GeoAPI.Geometries;
+using NetTopologySuite.Geometries;
 using NetTopologySuite.Operation.Polygonize;
 
 namespace PolygonOperations
@@ -22,7 +22,7 @@ namespace PolygonOperations
             try
             {
                 this.polygonizer = new Polygonizer();
-                List<IGeometry> lstGeos = new List<IGeometry>();
+                List<Geometry> lstGeos = new List<Geometry>();
                 lines = mergeLines ? LineMerging.LineMerger.MergeLines(lines, false) : lines;
                 foreach (var line in lines)
                 {
@@ -45,7 +45,7 @@ namespace PolygonOperations
         {
             try
             {
-                List<IGeometry> lstGeos = new List<IGeometry>();
+                List<Geometry> lstGeos = new List<Geometry>();
                 foreach (var item in lines)
                 {
                     lstGeos.Add(item);
@@ -114,7 +114,7 @@ namespace PolygonOperations
                 return null;
             }
             //是关联的
-            IGeometry polygonNode = null;
+            Geometry polygonNode = null;
             if (!BaseBooleanOperater.ComputeOverlay(first, second, BooleanOperatorKindEnum.Union, out polygonNode) || null == polygonNode || ! (polygonNode is Polygon))
             {
                 return null;

@@ -3,7 +3,7 @@ using ControlValueFactories;
 using ControlValueTransforms;
 using ConverterContracts;
 using ZalreNor.WinForm.WinFormRemindSuit;
-using pltEPOydeyER1MN0y2h;
+using MethodBinding;
 using ReflectionControlReaders;
 using RuleProviderContracts;
 using System;
@@ -11,7 +11,7 @@ using System.Drawing;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
-using wRZKgxyvtErmkWthEeQ;
+
 
 namespace RuleProviders
 {
@@ -80,7 +80,7 @@ namespace RuleProviders
             {
                 if (propertyName == secondSpecialProperty || propertyName == firstSpecialProperty)
                 {
-                    return hpCktRyyT1cGkR0PwDv.t57yB64JY3();
+                    return CheckedItemSerialization.CheckedItemApplier.GetInstance();
                 }
                 else
                 {
@@ -105,7 +105,7 @@ namespace RuleProviders
                     else if (t == typeof(string))
                     {
                         // Strings and every unlisted type share the same applier.
-                        return wRZKgxyvtErmkWthEeQ.H3bQsmyIdHqBkLFmrOI.FL8yDRUUjT();
+                        return new MethodValueBinder();
                     }
                     else if (t == typeof(int))
                     {
@@ -117,7 +117,7 @@ namespace RuleProviders
                     }
                     else
                     {
-                        return wRZKgxyvtErmkWthEeQ.H3bQsmyIdHqBkLFmrOI.FL8yDRUUjT();
+                        return new MethodValueBinder();
                     }
                 }
             }

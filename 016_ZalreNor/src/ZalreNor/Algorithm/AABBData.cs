@@ -1,4 +1,4 @@
-using GeoAPI.Geometries;
+using NetTopologySuite.Geometries;
 namespace ZalreNor.Algorithm
 {
     /// <summary>

@@ -1,11 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
 using NetTopologySuite.Geometries;
-using NetTopologySuite.Index.STRtree;
+using NetTopologySuite.Index.Strtree;
 using NetTopologySuite.Index.Quadtree;
 using System.Timers;
 using ZalreNor.Algorithm.Octree.Data;
 using ZalreNor.Algorithm.Octree;
+using Point = ZalreNor.Algorithm.Octree.Data.Point;
 using System.Runtime.CompilerServices;
 
 namespace ZalreNor.Algorithm
@@ -48,13 +49,13 @@ namespace ZalreNor.Algorithm
             input = input.Distinct().ToList();
             foreach (var item in input)
             {
-                octree.Add(item, item.GetBounds());
+                octree.Add(item, item.GetBoundingBox());
             }
             foreach (var item in input)
             {
                 var nears = new List<T>();
                 // The item's own bounds collide with themselves, so each list contains the item.
-                octree.GetColliding(nears, item.GetBounds());
+                octree.GetColliding(nears, item.GetBoundingBox());
                 dic.Add(item, nears);
             }
 

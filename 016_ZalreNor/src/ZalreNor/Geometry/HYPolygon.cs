@@ -1,4 +1,4 @@
-using GeoAPI.Geometries;
+using NetTopologySuite.Geometries;
 using ZalreNor.Math;
 using NetTopologySuite.Operation.Union;
 using System.Collections.Generic;

@@ -80,7 +80,7 @@ namespace ZalreNor.ObjectPersistentSuit
         {
             List<Type> foundTypes = new List<Type>();
 
-            foreach (Assembly assembly in global::App.AssemblyDiscovery.StaticHelper.LookupAssemblies(false))
+            foreach (Assembly assembly in global::App.AssemblyDiscovery.AssemblyFinderCommon.GetAllAssemblies(false))
             {
                 try
                 {

@@ -35,7 +35,7 @@ namespace ZalreNor.StringUtility
             while (i < strInput.Length)
             {
                 cutLength = (int)useCount;
-                cutLength = Math.Min(strInput.Length - i, cutLength);
+                cutLength = System.Math.Min(strInput.Length - i, cutLength);
                 //处理最后一个为空字符串的情况
                 if (cutLength == 0)
                 {
@@ -220,7 +220,7 @@ namespace ZalreNor.StringUtility
             {
                 // Math.Round takes only 0 to 15 digits and rounds midpoints to even ("2.5" with 0
                 // gives "2"); failure returns the input.
-                tempStr = Math.Round(double.Parse(inputStr), i).ToString();
+                tempStr = System.Math.Round(double.Parse(inputStr), i).ToString();
             }
             catch (Exception)
             {

@@ -1,7 +1,7 @@
 using NetTopologySuite.Geometries;
 using NetTopologySuite.Operation.Overlay;
 using System;
-using GeoAPI.Geometries;
+using NetTopologySuite.Geometries;
 using System.Windows;
 
 namespace ZalreNor.TopologySuite
@@ -11,7 +11,7 @@ namespace ZalreNor.TopologySuite
     /// </summary>
     public abstract class BaseBooleanOperater
     {
-        protected bool TryGetOperateResult(IGeometry inputGeometryOne, IGeometry inputGemetryTwo, BooleanOperatorKindEnum useKind, out IGeometry results)
+        protected bool TryGetOperateResult(NetTopologySuite.Geometries.Geometry inputGeometryOne, NetTopologySuite.Geometries.Geometry inputGemetryTwo, BooleanOperatorKindEnum useKind, out NetTopologySuite.Geometries.Geometry results)
         {
             return ComputeOverlay(inputGeometryOne, inputGemetryTwo, useKind, out results);
         }
@@ -20,7 +20,7 @@ namespace ZalreNor.TopologySuite
         /// Null inputs and any overlay exception give false. A null result also gives false, while
         /// an empty geometry counts as success.
         /// </summary>
-        internal static bool ComputeOverlay(IGeometry inputGeometryOne, IGeometry inputGeometryTwo, BooleanOperatorKindEnum useKind, out IGeometry results)
+        internal static bool ComputeOverlay(NetTopologySuite.Geometries.Geometry inputGeometryOne, NetTopologySuite.Geometries.Geometry inputGeometryTwo, BooleanOperatorKindEnum useKind, out NetTopologySuite.Geometries.Geometry results)
         {
             results = null;
             if (inputGeometryOne == null || inputGeometryTwo == null)

@@ -1,7 +1,7 @@
 using System;
 using NetTopologySuite.Geometries;
 using NetTopologySuite.Operation.Relate;
-using GeoAPI.Geometries;
+using NetTopologySuite.Geometries;
 
 namespace ZalreNor.TopologySuite
 {
@@ -10,7 +10,7 @@ namespace ZalreNor.TopologySuite
     /// </summary>
     public abstract class BaseRelateOperater
     {
-        protected bool TryGetGeometryRelate(IGeometry inputGeometryOne, IGeometry inputGemetryTwo, out IntersectionMatrix relateResult)
+        protected bool TryGetGeometryRelate(NetTopologySuite.Geometries.Geometry inputGeometryOne, NetTopologySuite.Geometries.Geometry inputGemetryTwo, out IntersectionMatrix relateResult)
         {
             return ComputeRelate(inputGeometryOne, inputGemetryTwo, out relateResult);
         }
@@ -19,7 +19,7 @@ namespace ZalreNor.TopologySuite
         /// Null inputs and any exception thrown by RelateOp both give false with a null matrix, so
         /// callers never see a throw.
         /// </summary>
-        internal static bool ComputeRelate(IGeometry inputGeometryOne, IGeometry inputGeometryTwo, out IntersectionMatrix relateResult)
+        internal static bool ComputeRelate(NetTopologySuite.Geometries.Geometry inputGeometryOne, NetTopologySuite.Geometries.Geometry inputGeometryTwo, out IntersectionMatrix relateResult)
         {
             relateResult = null;
             if (inputGeometryOne == null || inputGeometryTwo == null)

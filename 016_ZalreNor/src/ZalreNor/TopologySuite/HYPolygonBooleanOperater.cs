@@ -27,7 +27,7 @@ namespace ZalreNor.TopologySuite
             if (!convertHelper.TryConvertPolygon(inputPolygonOne, out polygon1, true) ||
                 !convertHelper.TryConvertPolygon(inputPolygonTwo, out polygon2, true))
                 return false;
-            GeoAPI.Geometries.IGeometry rawResult;
+            NetTopologySuite.Geometries.Geometry rawResult;
             if (!TryGetOperateResult(polygon1, polygon2, useKind, out rawResult))
                 return false;
 

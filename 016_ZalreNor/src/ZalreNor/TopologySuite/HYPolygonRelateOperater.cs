@@ -1,7 +1,7 @@
 using System;
 using GeometryBuilding;
 
-using GeoAPI.Geometries;
+using NetTopologySuite.Geometries;
 using NetTopologySuite.Geometries;
 
 namespace ZalreNor.TopologySuite

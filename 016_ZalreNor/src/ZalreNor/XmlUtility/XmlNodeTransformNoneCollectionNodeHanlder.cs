@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Xml;
-using YAHTdBvY1PCvExclWV;
+using XmlBinding;
 
 namespace ZalreNor.XmlUtility
 {
@@ -72,14 +72,14 @@ namespace ZalreNor.XmlUtility
                 XmlTypeDescriptor transformTypeInfo = this.m_dicTypeInfoManager[inputObjType];
                 // Types without an element name cannot be a node; returning false here also makes
                 // a parent skip such a child silently.
-                if (transformTypeInfo.g3fX9sOCv() == null || string.IsNullOrWhiteSpace(transformTypeInfo.g3fX9sOCv().ElementNodeName))
+                if (transformTypeInfo.GetClassAttribute() == null || string.IsNullOrWhiteSpace(transformTypeInfo.GetClassAttribute().ElementNodeName))
                     return false;
                 rootXmlInfoBean = new XmlNodeInformationBean();
-                rootXmlInfoBean.StrNodeName = transformTypeInfo.g3fX9sOCv().ElementNodeName;
+                rootXmlInfoBean.StrNodeName = transformTypeInfo.GetClassAttribute().ElementNodeName;
                 rootXmlInfoBean.LstSubNodes = new List<XmlNodeInformationBean>();
                 rootXmlInfoBean.LstKvpAttribute = new List<KeyValuePair<string, string>>();
                 //添加属性节点
-                foreach (var tmpAttributeKvp in transformTypeInfo.FbuvaXE2G())
+                foreach (var tmpAttributeKvp in transformTypeInfo.GetPropertyAttributes())
                 {
                     if (!string.IsNullOrWhiteSpace(tmpAttributeKvp.Value.UseXmlAttributeName))
                     {
@@ -91,7 +91,7 @@ namespace ZalreNor.XmlUtility
                     }
                 }
                 //添加子节点
-                foreach (var tmpPropertyInfo in transformTypeInfo.SffqeAHTd())
+                foreach (var tmpPropertyInfo in transformTypeInfo.GetEnumerableProperties())
                 {
                     // Each child property must hold an IEnumerable; a null value makes the foreach
                     // throw and the node fail. Items that cannot become nodes are skipped, not

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CacheNodes;
-using tnP3akyUMQTDCDQ5bD7;
+using ZalreNor.Algorithm;
 
 namespace ZalreNor.Algorithm.LRUCache
 {

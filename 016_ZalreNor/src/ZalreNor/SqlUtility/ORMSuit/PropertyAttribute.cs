@@ -1,6 +1,6 @@
 namespace ZalreNor.SqlUtility.ORMSuit
 {
-    using GeoAPI.Geometries;
+    using NetTopologySuite.Geometries;
     using NetTopologySuite.Geometries;
     using System;
     using System.Runtime.CompilerServices;
