@@ -32,8 +32,8 @@ namespace ZalreNor.TopologySuite
                 return false;
 
             // Results of other kinds, such as an empty or mixed collection, are rejected rather
-            // than partly converted.
-            if (!(rawResult is Polygon) && 
+            // than partly converted; so is an empty result (an empty polygon from NTS 2).
+            if (rawResult.IsEmpty || !(rawResult is Polygon) && 
                 !(rawResult is MultiPolygon))
                 return false;
             creatResults = new List<ZalreNor.Geometry.HYPolygon>();

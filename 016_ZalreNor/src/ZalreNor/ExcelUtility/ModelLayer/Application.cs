@@ -19,10 +19,9 @@ namespace ZalreNor.ExcelUtility.ModelLayer
         {
             try
             {
-                // The interop assembly's Application class when it is there (Excel's own, or the
-                // stand-in where Excel cannot be had), else binding by ProgID starts whichever Excel
-                // is registered. Any failure here is rethrown as the ArgumentException below.
-                _application_Instance = Activator.CreateInstance(Type.GetType("Microsoft.Office.Interop.Excel.ApplicationClass, Microsoft.Office.Interop.Excel") ?? Type.GetTypeFromProgID("Excel.Application"));
+                // The interop assembly's Application class starts Excel (or, where Excel cannot be
+                // had, the stand-in). Any failure here is rethrown as the ArgumentException below.
+                _application_Instance = Activator.CreateInstance(typeof(ApplicationClass));
                 // The window handle is used only to look up the Excel process id, which Quit needs
                 // to end the process.
                 _app_hWmd = new IntPtr(Hwnd);
