@@ -278,6 +278,21 @@ namespace WelviVio.Tests
             }
         }
 
+        // XML file helper (031 ControlInfoManager / SelectFloorUtility, 029 floor selection)
+
+        [Fact]
+        public void XmlHelperStartsAMissingFileWithItsRootAndReadsBackWhatWasSaved()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "zalrenor-" + Guid.NewGuid().ToString("N") + ".xml");
+            var helper = new ZalreNor.XmlUtility.XmlHelper(file, "Root");
+            Assert.Empty(helper.GetElements());
+            helper.XmlRootNode.AppendChild(helper.XmlDoc.CreateElement("File")).Attributes.Append(helper.XmlDoc.CreateAttribute("Name")).Value = "a.rvt";
+            helper.SaveXml(file);
+            var reread = new ZalreNor.XmlUtility.XmlHelper(file, "Root");
+            Assert.Equal("a.rvt", Assert.Single(reread.GetElements()).GetAttribute("Name"));
+            File.Delete(file);
+        }
+
         // Excel model layer (no caller in the other parts; the interop stand-in stores .xlsx files)
 
         [Fact]
