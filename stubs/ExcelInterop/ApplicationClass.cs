@@ -14,7 +14,7 @@ using ClosedXML.Excel;
 namespace Microsoft.Office.Interop.Excel
 {
     /// <summary>The application: created where Excel's ProgID cannot be had.</summary>
-    public class ApplicationClass
+    public partial class ApplicationClass
     {
         private readonly WorkbooksClass m_workbooks;
 
@@ -53,7 +53,7 @@ namespace Microsoft.Office.Interop.Excel
         }
     }
 
-    public class WorkbooksClass
+    public partial class WorkbooksClass
     {
         private readonly ApplicationClass m_application;
         private readonly List<WorkbookClass> m_books = new List<WorkbookClass>();
@@ -96,7 +96,7 @@ namespace Microsoft.Office.Interop.Excel
         }
     }
 
-    public class WorkbookClass
+    public partial class WorkbookClass
     {
         private XLWorkbook m_workbook;
         private string m_fullName;
@@ -162,7 +162,7 @@ namespace Microsoft.Office.Interop.Excel
         }
     }
 
-    public class WorksheetsClass
+    public partial class WorksheetsClass
     {
         private readonly WorkbookClass m_parent;
         private readonly XLWorkbook m_workbook;
@@ -185,7 +185,7 @@ namespace Microsoft.Office.Interop.Excel
         }
     }
 
-    public class WorksheetClass
+    public partial class WorksheetClass
     {
         private readonly WorkbookClass m_parent;
         private readonly IXLWorksheet m_sheet;
@@ -234,7 +234,7 @@ namespace Microsoft.Office.Interop.Excel
         }
     }
 
-    public class RangeClass
+    public partial class RangeClass
     {
         private readonly IXLRange m_range;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CacheNodes;
-using ZalreNor.Algorithm;
 
 namespace ZalreNor.Algorithm.LRUCache
 {
