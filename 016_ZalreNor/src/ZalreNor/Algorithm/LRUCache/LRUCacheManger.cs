@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CacheNodes;
-using tnP3akyUMQTDCDQ5bD7;
 
 namespace ZalreNor.Algorithm.LRUCache
 {
