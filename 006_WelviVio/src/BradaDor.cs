@@ -9,13 +9,14 @@ namespace WelviVio
     using Autodesk.Revit.DB.Mechanical;
     using System.Runtime.CompilerServices;
     using Autodesk.Revit.ApplicationServices;
+    using WelviVio.Revit.Strings;
 
     namespace Revit
     {
         /// <summary>
         /// Static helper with no state, so calls from any command are independent of each other.
         /// </summary>
-        public class BradaDor
+        public partial class BradaDor
         {
             #region 获取构件类型名称
             /// <summary>

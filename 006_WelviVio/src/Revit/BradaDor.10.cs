@@ -6,7 +6,6 @@ using Autodesk.Revit.DB.Architecture;
 using System.Linq;
 using Autodesk.Revit.UI;
 using System.Windows.Forms;
-using HYControlsPro.Revit;
 
 namespace WelviVio.Revit
 {

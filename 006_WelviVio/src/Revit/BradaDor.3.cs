@@ -11,8 +11,6 @@ using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using WelviVio.Revit.RevitExtension;
-using HYControlsPro.HYSystemMessageBoxProWPF;
-using HYControlsPro.HYTitleBar;
 
 namespace WelviVio.Revit
 {

@@ -6,7 +6,7 @@ namespace WelviVio.Revit
     /// Static lookup with no state; every call maps one internal piping system type name to a fixed
     /// Chinese display label.
     /// </summary>
-    public class BradaDor
+    public partial class BradaDor
     {
         /// <summary>	翻译Revit中文管道系统名称,只能翻译专有词汇,成功则返回翻译，否则返回未定义系统类型</summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -10,7 +10,7 @@ using System.Runtime.InteropServices;
 
 namespace WelviVio.Revit
 {
-    public class BradaDor
+    public partial class BradaDor
     {
         /// <summary>
         /// 获取空间属性类型的对象

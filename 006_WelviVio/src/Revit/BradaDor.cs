@@ -12,8 +12,6 @@ using Autodesk.Revit.DB.Plumbing;
 using System.Runtime.CompilerServices;
 using Autodesk.Revit.UI;
 
-using HYControlsPro;
-using WelviVio.Revit.Tools.MEP;
 using WelviVio.Revit.RevitExtension;
 
 namespace WelviVio.Revit

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Linq;
 using FamilyInstanceCreationData = Autodesk.Revit.Creation.FamilyInstanceCreationData;
 using Autodesk.Revit.DB.Structure;
-using WelviVio.ControlsPro.StyleDll;
 using System.Windows.Forms;
 using System.Runtime.CompilerServices;
 using Autodesk.Revit.DB.Plumbing;

@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using HYControlsPro.Revit;
 using System;
 using System.Collections.Generic;
 

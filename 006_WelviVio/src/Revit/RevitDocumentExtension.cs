@@ -13,7 +13,6 @@ using WelviVio.Revit;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.DB.Analysis;
-using HY_Environment;
 using Autodesk.Revit.UI.Events;
 using Autodesk.Revit.DB.Events;
 

@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Electrical;
 using Autodesk.Revit.DB.Mechanical;
-using QuataTix.Command;
 using System.Collections.Generic;
 using System.Linq;
 
