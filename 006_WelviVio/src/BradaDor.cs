@@ -9,7 +9,6 @@ namespace WelviVio
     using Autodesk.Revit.DB.Mechanical;
     using System.Runtime.CompilerServices;
     using Autodesk.Revit.ApplicationServices;
-    using WelviVio.Revit.Strings;
 
     namespace Revit
     {

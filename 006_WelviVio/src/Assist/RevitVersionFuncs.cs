@@ -401,16 +401,16 @@ namespace Assist
 
         public static ICollection<ElementId> CopyElements(Document sourceDocument, ICollection<ElementId> elementsToCopy, Document destinationDocument, Transform transform)
         {
-            // Type name clashes during the copy are handled by HYDuplicateTypeNamesHandler.
+            // Type name clashes during the copy are handled by HideAndAcceptDuplicateTypeNamesHandler.
             CopyPasteOptions copyOptions = new CopyPasteOptions();
-            copyOptions.SetDuplicateTypeNamesHandler(new HYDuplicateTypeNamesHandler());
+            copyOptions.SetDuplicateTypeNamesHandler(new HideAndAcceptDuplicateTypeNamesHandler());
             return ElementTransformUtils.CopyElements(sourceDocument, elementsToCopy, destinationDocument, transform, copyOptions);
         }
 
         public static ICollection<ElementId> CopyElements(View sourceView, ICollection<ElementId> elementsToCopy, View destinationView, Transform transform)
         {
             CopyPasteOptions copyOptions = new CopyPasteOptions();
-            copyOptions.SetDuplicateTypeNamesHandler(new HYDuplicateTypeNamesHandler());
+            copyOptions.SetDuplicateTypeNamesHandler(new HideAndAcceptDuplicateTypeNamesHandler());
             return ElementTransformUtils.CopyElements(sourceView, elementsToCopy, destinationView, transform, copyOptions);
         }
 

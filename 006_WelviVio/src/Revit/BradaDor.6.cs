@@ -3,7 +3,7 @@ using Autodesk.Revit.DB.Electrical;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.DB.Structure;
-using WelviVio.Revit.Strings;
+using StringProtection;
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;

@@ -399,6 +399,14 @@ namespace WelviVio.Revit
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool IsEndOrCurveOrPhysical(this Connector connector)
+        {
+            return connector.ConnectorType == ConnectorType.End
+                || connector.ConnectorType == ConnectorType.Curve
+                || connector.ConnectorType == ConnectorType.Physical;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public static double GetAngleTo(this Connector connector, Connector connectorOther)
         {
             var normal = connector.CoordinateSystem.BasisZ;

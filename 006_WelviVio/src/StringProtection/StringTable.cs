@@ -1,4 +1,4 @@
-namespace WelviVio.Revit.Strings
+namespace StringProtection
 {
     /// <summary>
     /// Text lookup for the hidden strings of this part; each entry answers with its own key as text.
