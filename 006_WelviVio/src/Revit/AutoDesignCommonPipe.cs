@@ -65,7 +65,7 @@ namespace WelviVio.Revit
                 Pipe pipe = elem as Pipe;
                 // Risers are never accepted in either mode; the system type is taken from the
                 // start connector only.
-                if (!pipe.isRiserPipe())
+                if (!BradaDor.isRiserPipe(pipe))
                 {
                     var pip = new HYPiping<Pipe>(pipe);
                     var sys = pip.StartConnector.Connector.PipeSystemType;

@@ -97,7 +97,7 @@ namespace WelviVio.Revit
                     // added as null curves.
                     if (item != null)
                     {
-                        var curve = item.GetBoundarySegmentCurve();
+                        var curve = UnifiedModified.GetBoundarySegmentCurve(item);
                         resultBuilder.Add(curve);
                     }
                 }

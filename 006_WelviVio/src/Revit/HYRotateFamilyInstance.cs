@@ -75,7 +75,7 @@ namespace WelviVio.Revit
             {
                 var basePoint = (fi.Location as LocationPoint).Point;
                 // Vertical axis through the insertion point, so the rotation is in plan.
-                axisLine = doc.CreatObmeMex(basePoint, new XYZ(0, 0, 1));
+                axisLine = doc.CreatObmeMex(basePoint, basePoint + new XYZ(0, 0, 1));
             }
             return axisLine;
         }
@@ -151,7 +151,7 @@ namespace WelviVio.Revit
             }
             Document doc = fi.Document;
             // The axis passes through basePnt along vector, so vector must not be zero.
-            Line axisLine = doc.CreatObmeMex(basePnt,vector);
+            Line axisLine = doc.CreatObmeMex(basePnt, basePnt + vector);
             //角度转弧度
             double realAngle = degree / 180 * Math.PI;
             elemsToRotate = new List<ElementId> { fi.Id };
@@ -175,7 +175,7 @@ namespace WelviVio.Revit
                 return "非族实例";
             }
             Document doc = fi.Document;
-            Line axisLine = doc.CreatObmeMex(basePnt, vector);
+            Line axisLine = doc.CreatObmeMex(basePnt, basePnt + vector);
             // This overload takes degree already in radians and does not convert it, unlike
             // RotateElem.
             ElementTransformUtils.RotateElement(doc,  fi.Id, axisLine,degree);

@@ -382,7 +382,7 @@ namespace WelviVio.Revit
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static Autodesk.Revit.DB.Line CreatObmeMex(this Document doc, XYZ point, XYZ endOrDirection, bool bound)
+		public static Autodesk.Revit.DB.Line CreatObmeMex(this Document doc, XYZ point, XYZ endOrDirection, bool bound = true)
 		{
 			Autodesk.Revit.DB.Line line = null;
 			if (bound)

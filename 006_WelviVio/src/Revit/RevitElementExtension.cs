@@ -407,6 +407,12 @@ namespace WelviVio.Revit
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
+        public static XYZ SetZToZero(this XYZ xyz)
+        {
+            return BradaDor.SetZToZero(xyz);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public static double GetAngleTo(this Connector connector, Connector connectorOther)
         {
             var normal = connector.CoordinateSystem.BasisZ;

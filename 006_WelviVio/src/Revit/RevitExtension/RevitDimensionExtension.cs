@@ -6,7 +6,6 @@ using System.Text;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
-using View = Autodesk.Revit.DB.View;
 
 namespace WelviVio.Revit.RevitExtension
 {
