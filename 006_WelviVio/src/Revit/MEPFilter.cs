@@ -214,7 +214,7 @@ namespace WelviVio.Revit
         public bool AllowElement(Element elem)
         {
             //定管道，不是立管
-            if (elem is Pipe && !(elem as Pipe).isRiserPipe()) return true;
+            if (elem is Pipe && !BradaDor.isRiserPipe(elem as Pipe)) return true;
             else return false;
         }
 
