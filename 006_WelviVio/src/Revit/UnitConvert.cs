@@ -6,7 +6,7 @@ namespace WelviVio.Revit
     /// Unit conversions between Revit's internal units (feet, cubic feet per second, kg/(ft·s²))
     /// and SI units: "Std" gives the Revit value, "Internal" the SI value.
     /// </summary>
-    public static class UnitConvert
+    public static partial class UnitConvert
     {
         private const double FootToMeter = 0.3048;
 

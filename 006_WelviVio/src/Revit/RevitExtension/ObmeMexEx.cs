@@ -5,7 +5,7 @@ namespace WelviVio.Revit.RevitExtension
     /// <summary>
     /// Line construction from two points, for callers that build ObmeMex-style segments.
     /// </summary>
-    public static class ObmeMexEx
+    public static partial class ObmeMexEx
     {
         /// <summary>
         /// 由两点生成有界直线
