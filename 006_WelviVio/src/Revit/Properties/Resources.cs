@@ -3,7 +3,7 @@ namespace WelviVio.Revit.Properties
     /// <summary>
     /// Message texts by key; the resource text is not at hand, so each entry answers with its key.
     /// </summary>
-    internal class Resources
+    internal partial class Resources
     {
         internal static string STR_Error_SearchBranch_1
         {
