@@ -15,7 +15,7 @@ namespace WelviVio
         /// <summary>
         /// Static helper with no state, so calls from any command are independent of each other.
         /// </summary>
-        public class BradaDor
+        public partial class BradaDor
         {
             #region 获取构件类型名称
             /// <summary>

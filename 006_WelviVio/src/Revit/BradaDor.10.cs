@@ -6,7 +6,6 @@ using Autodesk.Revit.DB.Architecture;
 using System.Linq;
 using Autodesk.Revit.UI;
 using System.Windows.Forms;
-using HYControlsPro.Revit;
 
 namespace WelviVio.Revit
 {
@@ -98,7 +97,7 @@ namespace WelviVio.Revit
                     // added as null curves.
                     if (item != null)
                     {
-                        var curve = item.GetBoundarySegmentCurve();
+                        var curve = UnifiedModified.GetBoundarySegmentCurve(item);
                         resultBuilder.Add(curve);
                     }
                 }

@@ -3,14 +3,14 @@ using Autodesk.Revit.DB.Electrical;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.DB.Structure;
-using WelviVio.Revit.Strings;
+using StringProtection;
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
 namespace WelviVio.Revit
 {
-    public class BradaDor
+    public partial class BradaDor
     {
         /// <summary>
         /// 获取空间属性类型的对象

@@ -13,7 +13,6 @@ using WelviVio.Revit;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.DB.Analysis;
-using HY_Environment;
 using Autodesk.Revit.UI.Events;
 using Autodesk.Revit.DB.Events;
 
@@ -383,7 +382,7 @@ namespace WelviVio.Revit
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static Autodesk.Revit.DB.Line CreatObmeMex(this Document doc, XYZ point, XYZ endOrDirection, bool bound)
+		public static Autodesk.Revit.DB.Line CreatObmeMex(this Document doc, XYZ point, XYZ endOrDirection, bool bound = true)
 		{
 			Autodesk.Revit.DB.Line line = null;
 			if (bound)
