@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using DataBase;
-using PubFunction;
 using System.Data;
 using System.ComponentModel;
 

@@ -9,7 +9,6 @@ using System.Data.SqlClient;
 using System.Data.OleDb;
 using System.Data.Odbc;
 using DataBase;
-using Utility;
 
 namespace DBService
 {

@@ -1,5 +1,4 @@
 using DataBase;
-using FENVEVEX.Controls;
 using System;
 using System.Collections;      //interface IEnumerable
 using System.ComponentModel;
@@ -7,7 +6,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using DBService.Messages;
 
 namespace DBService
 {

@@ -1,12 +1,9 @@
-using HYRoomService;
-using UserService;
 using DataBase;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using System.Windows.Forms;
-using ProjLib.Data;
 
 namespace DBService
 {

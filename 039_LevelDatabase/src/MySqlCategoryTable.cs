@@ -7,7 +7,6 @@ using System.Data.SqlClient;
 
 using MySql.Data.MySqlClient;
 
-using DBServicePro.DBProvider;
 
 namespace LevelDatabase
 {

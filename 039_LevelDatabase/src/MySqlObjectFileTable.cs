@@ -5,7 +5,6 @@ using System.Data.Common;
 
 using MySql.Data.MySqlClient;
 
-using DBServicePro.DBProvider;
 
 namespace LevelDatabase
 {
