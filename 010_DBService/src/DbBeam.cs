@@ -172,7 +172,7 @@ namespace DBService
                         // An arc section uses Parameter1 only, and Parameter2 is ignored on read.
                         param = new SectionParameter(Convert.ToDouble(table.Rows[i]["Parameter1"]));
                     }
-                    else if (secType == SectionType.Rec)
+                    else if (secType == SectionType.Rect)
                     {
                         // For a rectangular section, Parameter1 is h and Parameter2 is b, passed
                         // in that order.
@@ -245,7 +245,7 @@ namespace DBService
                 {
                     param = new SectionParameter(Convert.ToDouble(table.Rows[0]["Parameter1"]));
                 }
-                else if (secType == SectionType.Rec)
+                else if (secType == SectionType.Rect)
                 {
                     double h = Convert.ToDouble(table.Rows[0]["Parameter1"]);
                     double b = Convert.ToDouble(table.Rows[0]["Parameter2"]);
@@ -312,7 +312,7 @@ namespace DBService
                     {
                         param = new SectionParameter(Convert.ToDouble(table.Rows[i]["Parameter1"]));
                     }
-                    else if (secType == SectionType.Rec)
+                    else if (secType == SectionType.Rect)
                     {
                         double h = Convert.ToDouble(table.Rows[i]["Parameter1"]);
                         double b = Convert.ToDouble(table.Rows[i]["Parameter2"]);

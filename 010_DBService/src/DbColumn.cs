@@ -184,7 +184,7 @@ namespace DBService
                     var r = Convert.ToDouble(result.Rows[0]["Para1"]);
                     sectionParameter = new SectionParameter(r);
                 }
-                else if (sectionType == SectionType.Rectangle)
+                else if (sectionType == SectionType.Rect)
                 {
                     var width = Convert.ToDouble(result.Rows[0]["Para1"]);
                     var length = Convert.ToDouble(result.Rows[0]["Para2"]);
@@ -252,7 +252,7 @@ namespace DBService
                         var r = Convert.ToDouble(result.Rows[i]["Para1"]);
                         sectionParameter = new SectionParameter(r);
                     }
-                    else if (sectionType == SectionType.Rectangle)
+                    else if (sectionType == SectionType.Rect)
                     {
                         var width = Convert.ToDouble(result.Rows[i]["Para1"]);
                         var length = Convert.ToDouble(result.Rows[i]["Para2"]);
@@ -335,7 +335,7 @@ namespace DBService
                         var r = Convert.ToDouble(result.Rows[i]["Para1"]);
                         sectionParameter = new SectionParameter(r);
                     }
-                    else if (sectionType == SectionType.Rectangle)
+                    else if (sectionType == SectionType.Rect)
                     {
                         var width = Convert.ToDouble(result.Rows[i]["Para1"]);
                         var length = Convert.ToDouble(result.Rows[i]["Para2"]);

@@ -137,7 +137,7 @@ namespace DBService
                         // for it.
                         sParam = new SectionParameter(Convert.ToDouble(dt.Rows[i]["Parameter1"]));
                     }
-                    else if (sectionType == SectionType.Rectangle)
+                    else if (sectionType == SectionType.Rect)
                     {
                         // A rectangle stores width in Parameter1 and height in Parameter2, the
                         // same columns the insert and update write.
@@ -197,7 +197,7 @@ namespace DBService
                 {
                     sParam = new SectionParameter(Convert.ToDouble(dt.Rows[0]["Parameter1"]));
                 }
-                else if (sectionType == SectionType.Rectangle)
+                else if (sectionType == SectionType.Rect)
                 {
                     double width = Convert.ToDouble(dt.Rows[0]["Parameter1"]);
                     double height = Convert.ToDouble(dt.Rows[0]["Parameter2"]);
@@ -251,7 +251,7 @@ namespace DBService
                     {
                         sParam = new SectionParameter(Convert.ToDouble(dt.Rows[i]["Parameter1"]));
                     }
-                    else if (sectionType == SectionType.Rectangle)
+                    else if (sectionType == SectionType.Rect)
                     {
                         double width = Convert.ToDouble(dt.Rows[i]["Parameter1"]);
                         double height = Convert.ToDouble(dt.Rows[i]["Parameter2"]);

@@ -48,7 +48,7 @@ namespace DBService
                 // result is not cached and reflects the current project record.
                 DbProject project = DbProject.GetFromDB(_projectId, (DataBase.IDatabase)BimServerDB.Default);
                 string path = "";
-                if (ElementType == ElementType.Racc)
+                if (ElementType == ElementType.Rac)
                 {
                     path = project.RacFilePath;
                 }
@@ -242,7 +242,7 @@ namespace DBService
         {
             string id = "";
             // An empty string is returned for element types other than the three listed.
-            if (ElementType == ElementType.Racc)
+            if (ElementType == ElementType.Rac)
             {
                 id = "模型ID:" + ElementId.ToString();
             }

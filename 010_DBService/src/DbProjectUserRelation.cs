@@ -46,7 +46,7 @@ namespace DBService
                 // column.
                 switch (mUserType)
                 {
-                    case UserType.Architect:
+                    case UserType.ArchEngineer:
                         return "建筑师";
                     case UserType.MEPEngineer:
                         return "机电工程师";

@@ -1224,7 +1224,7 @@ namespace DBService
                         mDatabase.Connection.Open();
                     }
 
-                    string sql = $"insert into message(SenderId,ReceiveId,Message,ReadStatus,Created) values('{mId}','{user.Id}','{Escape(message)}','{(int)ReadStatus.UNREAD}','{DateTime.Now.ToString()}')";
+                    string sql = $"insert into message(SenderId,ReceiveId,Message,ReadStatus,Created) values('{mId}','{user.Id}','{Escape(message)}','{(int)ReadStatus.Unread}','{DateTime.Now.ToString()}')";
                     mDatabase.ExecuteCommand(sql);
                     if (mDatabase.Connection.State == ConnectionState.Open)
                     {
@@ -1337,7 +1337,7 @@ namespace DBService
                         mDatabase.Connection.Open();
                     }
 
-                    string sql = $"select * from message where ReadStatus={ (int)ReadStatus.UNREAD } and receiveid={Id}";
+                    string sql = $"select * from message where ReadStatus={ (int)ReadStatus.Unread } and receiveid={Id}";
                     DataTable dt = mDatabase.ExecQuery(sql);
                     if (mDatabase.Connection.State == ConnectionState.Open)
                     {

@@ -18,12 +18,12 @@ namespace DBService
         /// </summary>
         private void OnPageLoad(object sender, EventArgs e)
         {
-            // Lists only users whose status is Denied. The check box starts ticked, and the hidden
+            // Lists only users not yet registered. The check box starts ticked, and the hidden
             // column holds the id.
-            var userLisr = DbUser.GetAllUsers(DataBase.BimServerDB.Default);
+            var userLisr = DbUser.GetAllUsers(BimServerDB.Default);
             foreach (var user in userLisr)
             {
-                if (user.Status == DbUser.UserStatus.Denied)
+                if (user.Status == UserStatus.Unregistered)
                 {
                     dataGridView1.Rows.Add(user.Name, true, user.Id);
                 }
@@ -49,7 +49,7 @@ namespace DBService
             {
                 foreach (DataGridViewRow row in dataGridView1.Rows)
                 {
-                    var user = DbUser.GetFromDB(Convert.ToInt32(row.Cells["Column4"].Value), DataBase.BimServerDB.Default);
+                    var user = DbUser.GetFromDB(Convert.ToInt32(row.Cells["Column4"].Value), BimServerDB.Default);
                     if (user != null && (bool)row.Cells["Column2"].Value)
                     {
                         user.Verify();

@@ -18,6 +18,10 @@ namespace LevelDatabase
     {
         public const string dbFolder = "FamilyLib";
         public const string dbExName = ".db";
+        /// <summary>
+        /// The SQL Server library's object table.
+        /// </summary>
+        public virtual string DbTableName => "object";
         protected string mName;
         public abstract ISubjectTable SubjectTable { get; }
         public abstract ICategoryTable CategoryTable { get; }
@@ -139,7 +143,7 @@ namespace LevelDatabase
         {
             // Address, user name and password come from the DBServer section of the connection
             // file under the app root.
-            var xml = Assist.AssistFunc.GetAppRootPath() + @"\IMLibrary\ConnectFile\";
+            var xml = global::Assist.AssistFunc.GetAppRootPath() + @"\IMLibrary\ConnectFile\";
             var addr = DBService.XmlUtils.GetDataFromConfigFile(xml,
                         "SqlServerAdd", "DBServer");
             var urname = DBService.XmlUtils.GetDataFromConfigFile(xml,
@@ -161,7 +165,7 @@ namespace LevelDatabase
         }
         public static RelationDatabase GetMySqlDb(string configFileName, string dbName)
         {
-            var xml = Assist.AssistFunc.GetAppRootPath() + @"\IMLibrary\ConnectFile\";
+            var xml = global::Assist.AssistFunc.GetAppRootPath() + @"\IMLibrary\ConnectFile\";
             var addr = DBService.XmlUtils.GetDataFromConfigFile(xml,
                         "SqlServerAdd", "DBServer");
             var urname = DBService.XmlUtils.GetDataFromConfigFile(xml,
