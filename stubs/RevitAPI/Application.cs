@@ -1,0 +1,202 @@
+// Stands in for Revit's RevitAPI.dll (Autodesk.Revit.ApplicationServices, Attributes, Exceptions): the
+// application object with its version and open documents, the command attributes, and Revit's exceptions.
+using System;
+using System.Collections.Generic;
+using Autodesk.Revit.DB;
+
+namespace Autodesk.Revit.ApplicationServices
+{
+	public partial class Application
+	{
+		internal readonly List<Document> openDocuments = new List<Document>();
+
+		public Application()
+		{
+			Create = new Autodesk.Revit.Creation.Application();
+		}
+
+		public Autodesk.Revit.Creation.Application Create { get; }
+		public string VersionNumber { get; set; } = "2020";
+		public string VersionName { get; set; } = "Autodesk Revit 2020";
+		public string VersionBuild { get; set; } = "20200101_0000(x64)";
+		public string Language => "Chinese_Simplified";
+		public string Username { get; set; } = Environment.UserName;
+		public string SharedParametersFilename { get; set; } = string.Empty;
+		public double ShortCurveTolerance => 0.00256;
+
+		public DocumentSet Documents
+		{
+			get
+			{
+				DocumentSet set = new DocumentSet();
+				foreach (Document document in openDocuments) set.Insert(document);
+				return set;
+			}
+		}
+
+		/// <summary>The shared-parameter file named by SharedParametersFilename; null when none is set.</summary>
+		public DefinitionFile OpenSharedParameterFile()
+		{
+			if (string.IsNullOrEmpty(SharedParametersFilename)) return null;
+			DefinitionFile file;
+			if (!sharedFiles.TryGetValue(SharedParametersFilename, out file))
+			{
+				file = new DefinitionFile(SharedParametersFilename);
+				sharedFiles[SharedParametersFilename] = file;
+			}
+			return file;
+		}
+
+		private readonly Dictionary<string, DefinitionFile> sharedFiles = new Dictionary<string, DefinitionFile>();
+
+		public Document OpenDocumentFile(string fileName)
+		{
+			Document document = ModelFile.Load(fileName);
+			document.Application = this;
+			openDocuments.Add(document);
+			return document;
+		}
+
+		public Document NewProjectDocument(string templateFileName)
+		{
+			Document document = new Document { Application = this };
+			openDocuments.Add(document);
+			return document;
+		}
+
+		internal void Register(Document document)
+		{
+			document.Application = this;
+			if (!openDocuments.Contains(document)) openDocuments.Add(document);
+		}
+
+		public event EventHandler<Autodesk.Revit.DB.Events.DocumentOpenedEventArgs> DocumentOpened;
+		public event EventHandler<Autodesk.Revit.DB.Events.DocumentChangedEventArgs> DocumentChanged;
+	}
+
+	public partial class ControlledApplication
+	{
+		public string VersionNumber { get; set; } = "2020";
+		public string VersionName { get; set; } = "Autodesk Revit 2020";
+	}
+}
+
+namespace Autodesk.Revit.DB
+{
+	public partial class DocumentSet : System.Collections.IEnumerable
+	{
+		private readonly List<Document> items = new List<Document>();
+		public int Size => items.Count;
+		public bool IsEmpty => items.Count == 0;
+		public bool Insert(Document document) { if (items.Contains(document)) return false; items.Add(document); return true; }
+		public System.Collections.IEnumerator GetEnumerator() => items.GetEnumerator();
+	}
+}
+
+namespace Autodesk.Revit.DB.Events
+{
+	public partial class DocumentOpenedEventArgs : EventArgs
+	{
+		public Document Document { get; internal set; }
+	}
+
+	public partial class DocumentChangedEventArgs : EventArgs
+	{
+		public Document GetDocument() => document;
+		internal Document document;
+	}
+}
+
+namespace Autodesk.Revit.Attributes
+{
+	public enum TransactionMode
+	{
+		Automatic = 0,
+		Manual = 1,
+		ReadOnly = 2
+	}
+
+	public enum RegenerationOption
+	{
+		Automatic = 0,
+		Manual = 1
+	}
+
+	public enum JournalingMode
+	{
+		UsingCommandData = 0,
+		NoCommandData = 1
+	}
+
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = false)]
+	public partial class TransactionAttribute : Attribute
+	{
+		public TransactionAttribute(TransactionMode mode) { Mode = mode; }
+		public TransactionMode Mode { get; }
+	}
+
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = false)]
+	public partial class RegenerationAttribute : Attribute
+	{
+		public RegenerationAttribute(RegenerationOption option) { Option = option; }
+		public RegenerationOption Option { get; }
+	}
+
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = false)]
+	public partial class JournalingAttribute : Attribute
+	{
+		public JournalingAttribute(JournalingMode mode) { Mode = mode; }
+		public JournalingMode Mode { get; }
+	}
+}
+
+namespace Autodesk.Revit.Exceptions
+{
+	public partial class ApplicationException : System.ApplicationException
+	{
+		public ApplicationException() { }
+		public ApplicationException(string message) : base(message) { }
+	}
+
+	public partial class OperationCanceledException : ApplicationException
+	{
+		public OperationCanceledException() : base("The user aborted the pick operation.") { }
+		public OperationCanceledException(string message) : base(message) { }
+	}
+
+	public partial class InvalidOperationException : ApplicationException
+	{
+		public InvalidOperationException() { }
+		public InvalidOperationException(string message) : base(message) { }
+	}
+
+	public partial class ArgumentException : ApplicationException
+	{
+		public ArgumentException() { }
+		public ArgumentException(string message) : base(message) { }
+	}
+
+	public partial class ArgumentNullException : ArgumentException
+	{
+		public ArgumentNullException() { }
+		public ArgumentNullException(string message) : base(message) { }
+	}
+
+	public partial class ArgumentsInconsistentException : ArgumentException
+	{
+		public ArgumentsInconsistentException() { }
+		public ArgumentsInconsistentException(string message) : base(message) { }
+	}
+
+	public partial class ArgumentOutOfRangeException : ArgumentException
+	{
+		public ArgumentOutOfRangeException() { }
+		public ArgumentOutOfRangeException(string message) : base(message) { }
+	}
+
+	public partial class InvalidObjectException : InvalidOperationException
+	{
+		public InvalidObjectException() { }
+		public InvalidObjectException(string message) : base(message) { }
+	}
+}

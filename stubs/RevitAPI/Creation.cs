@@ -1,0 +1,247 @@
+// Stands in for Revit's RevitAPI.dll (Autodesk.Revit.Creation): the factories behind document.Create and
+// application.Create; what they make is added to the Document's memory.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
+
+namespace Autodesk.Revit.Creation
+{
+	public partial class Document
+	{
+		private readonly Autodesk.Revit.DB.Document document;
+
+		internal Document(Autodesk.Revit.DB.Document document)
+		{
+			this.document = document;
+		}
+
+		private FamilyInstance Place(XYZ location, FamilySymbol symbol, Element host, Level level, StructuralType structuralType, View view)
+		{
+			FamilyInstance instance = new FamilyInstance
+			{
+				Location = new LocationPoint(location),
+				Category = symbol?.Category,
+				Name = symbol?.Name ?? string.Empty,
+				StructuralType = structuralType,
+				Host = host
+			};
+			instance.typeId = symbol?.Id ?? ElementId.InvalidElementId;
+			instance.LevelId = level?.Id ?? host?.LevelId ?? LevelBelow(location)?.Id ?? ElementId.InvalidElementId;
+			if (view != null) instance.OwnerViewId = view.Id;
+			document.AddElement(instance);
+			instance.BuildConnectors();
+			Level placed = document.GetElement(instance.LevelId) as Level;
+			if (placed != null) instance.get_Parameter(BuiltInParameter.INSTANCE_FREE_HOST_OFFSET_PARAM).SetValue(location.Z - placed.Elevation);
+			instance.get_Parameter(BuiltInParameter.FAMILY_HOST_LEVEL_PARAM).SetValue(instance.LevelId);
+			return instance;
+		}
+
+		private Level LevelBelow(XYZ point)
+		{
+			List<Level> levels = document.AllElements().OfType<Level>().OrderBy(l => l.Elevation).ToList();
+			return levels.LastOrDefault(l => l.Elevation <= point.Z + 1e-6) ?? levels.FirstOrDefault();
+		}
+
+		public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, StructuralType structuralType)
+			=> Place(location, symbol, null, null, structuralType, null);
+
+		public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, Level level, StructuralType structuralType)
+			=> Place(location, symbol, null, level, structuralType, null);
+
+		public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, Element host, StructuralType structuralType)
+			=> Place(location, symbol, host, null, structuralType, null);
+
+		public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, Element host, Level level, StructuralType structuralType)
+			=> Place(location, symbol, host, level, structuralType, null);
+
+		public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, XYZ referenceDirection, Element host, StructuralType structuralType)
+		{
+			FamilyInstance instance = Place(location, symbol, host, null, structuralType, null);
+			Rotate(instance, XYZ.BasisX.AngleOnPlaneTo(referenceDirection, XYZ.BasisZ));
+			return instance;
+		}
+
+		public FamilyInstance NewFamilyInstance(XYZ origin, FamilySymbol symbol, View specView)
+			=> Place(origin, symbol, null, null, StructuralType.NonStructural, specView);
+
+		public FamilyInstance NewFamilyInstance(Line line, FamilySymbol symbol, View specView)
+		{
+			FamilyInstance instance = Place(line.GetEndPoint(0), symbol, null, null, StructuralType.NonStructural, specView);
+			instance.Location = new LocationCurve(line);
+			return instance;
+		}
+
+		public FamilyInstance NewFamilyInstance(Curve curve, FamilySymbol symbol, Level level, StructuralType structuralType)
+		{
+			FamilyInstance instance = Place(curve.GetEndPoint(0), symbol, null, level, structuralType, null);
+			instance.Location = new LocationCurve(curve);
+			return instance;
+		}
+
+		/// <summary>An instance on a face: placed at the point, its X axis along the reference direction.</summary>
+		public FamilyInstance NewFamilyInstance(Face face, XYZ location, XYZ referenceDirection, FamilySymbol symbol)
+		{
+			FamilyInstance instance = Place(location, symbol, null, null, StructuralType.NonStructural, null);
+			Rotate(instance, XYZ.BasisX.AngleOnPlaneTo(referenceDirection, XYZ.BasisZ));
+			return instance;
+		}
+
+		public FamilyInstance NewFamilyInstance(Reference reference, XYZ location, XYZ referenceDirection, FamilySymbol symbol)
+		{
+			FamilyInstance instance = Place(location, symbol, document.GetElement(reference), null, StructuralType.NonStructural, null);
+			Rotate(instance, XYZ.BasisX.AngleOnPlaneTo(referenceDirection, XYZ.BasisZ));
+			return instance;
+		}
+
+		private static void Rotate(FamilyInstance instance, double angle)
+		{
+			if (Math.Abs(angle) < 1e-12) return;
+			XYZ point = ((LocationPoint)instance.Location).Point;
+			ElementTransformUtils.RotateElement(instance.Document, instance.Id, Line.CreateUnbound(point, XYZ.BasisZ), angle);
+		}
+
+		public ICollection<ElementId> NewFamilyInstances2(List<FamilyInstanceCreationData> dataList)
+		{
+			List<ElementId> ids = new List<ElementId>();
+			foreach (FamilyInstanceCreationData data in dataList)
+			{
+				FamilyInstance instance = Place(data.Location, data.Symbol, data.Host, data.Level, data.StructuralType, null);
+				if (Math.Abs(data.RotateAngle) > 1e-12) Rotate(instance, data.RotateAngle);
+				ids.Add(instance.Id);
+			}
+			return ids;
+		}
+
+		public DetailCurve NewDetailCurve(View view, Curve geometryCurve)
+		{
+			DetailCurve curve = geometryCurve is Line ? new DetailLine() : (geometryCurve is Arc ? (DetailCurve)new DetailArc() : new DetailNurbSpline());
+			curve.GeometryCurve = geometryCurve;
+			curve.OwnerViewId = view.Id;
+			curve.Category = Category.Of(BuiltInCategory.OST_Lines);
+			document.AddElement(curve);
+			return curve;
+		}
+
+		public ModelCurve NewModelCurve(Curve geometryCurve, SketchPlane sketchPlane)
+		{
+			ModelCurve curve = geometryCurve is Line ? new ModelLine() : (geometryCurve is Arc ? (ModelCurve)new ModelArc() : new ModelNurbSpline());
+			curve.GeometryCurve = geometryCurve;
+			curve.SketchPlane = sketchPlane;
+			curve.Category = Category.Of(BuiltInCategory.OST_Lines);
+			document.AddElement(curve);
+			return curve;
+		}
+
+		public Group NewGroup(ICollection<ElementId> elementIds)
+		{
+			Group group = new Group { Category = Category.Of(BuiltInCategory.OST_IOSModelGroups) };
+			group.memberIds.AddRange(elementIds);
+			document.AddElement(group);
+			group.Name = "Group " + group.Id.IntegerValue;
+			foreach (ElementId id in elementIds)
+			{
+				Element member = document.GetElement(id);
+				if (member != null) member.GroupId = group.Id;
+			}
+			return group;
+		}
+
+		public Dimension NewDimension(View view, Line line, ReferenceArray references)
+		{
+			Dimension dimension = new Dimension { OwnerViewId = view.Id, Category = Category.Of(BuiltInCategory.OST_Dimensions) };
+			dimension.line = line;
+			dimension.references = references;
+			document.AddElement(dimension);
+			dimension.Measure();
+			return dimension;
+		}
+
+		public Dimension NewDimension(View view, Line line, ReferenceArray references, DimensionType dimensionType)
+		{
+			Dimension dimension = NewDimension(view, line, references);
+			dimension.typeId = dimensionType.Id;
+			return dimension;
+		}
+
+		public ReferencePlane NewReferencePlane2(XYZ bubbleEnd, XYZ freeEnd, XYZ thirdPnt, View view)
+		{
+			ReferencePlane plane = new ReferencePlane { BubbleEnd = bubbleEnd, FreeEnd = freeEnd, OwnerViewId = view?.Id ?? ElementId.InvalidElementId };
+			plane.Normal = freeEnd.Subtract(bubbleEnd).CrossProduct(thirdPnt.Subtract(bubbleEnd)).Normalize();
+			plane.Category = Category.Of(BuiltInCategory.OST_CLines);
+			document.AddElement(plane);
+			return plane;
+		}
+
+		public ReferencePlane NewReferencePlane(XYZ bubbleEnd, XYZ freeEnd, XYZ cutVec, View view)
+		{
+			return NewReferencePlane2(bubbleEnd, freeEnd, bubbleEnd.Add(cutVec), view);
+		}
+
+		public Autodesk.Revit.DB.Mechanical.Space NewSpace(Level level, UV point)
+		{
+			Autodesk.Revit.DB.Mechanical.Space space = new Autodesk.Revit.DB.Mechanical.Space { LevelId = level.Id, Category = Category.Of(BuiltInCategory.OST_MEPSpaces) };
+			space.Location = new LocationPoint(new XYZ(point.U, point.V, level.Elevation));
+			document.AddElement(space);
+			space.Name = "Space";
+			space.Number = space.Id.IntegerValue.ToString();
+			Autodesk.Revit.DB.Architecture.Room room = document.AllElements().OfType<Autodesk.Revit.DB.Architecture.Room>()
+				.FirstOrDefault(r => r.LevelId == level.Id && r.IsPointInRoom(((LocationPoint)space.Location).Point));
+			if (room != null)
+			{
+				space.boundary = room.boundary.Select(loop => loop.ToList()).ToList();
+				space.Room = room;
+			}
+			return space;
+		}
+
+		public Autodesk.Revit.DB.Architecture.RoomTag NewRoomTag(LinkElementId roomId, UV point, ElementId viewId)
+		{
+			Autodesk.Revit.DB.Architecture.Room room = document.GetElement(roomId.HostElementId) as Autodesk.Revit.DB.Architecture.Room;
+			Autodesk.Revit.DB.Architecture.RoomTag tag = new Autodesk.Revit.DB.Architecture.RoomTag
+			{
+				Room = room,
+				OwnerViewId = viewId,
+				Category = Category.Of(BuiltInCategory.OST_RoomTags),
+				Location = new LocationPoint(new XYZ(point.U, point.V, 0.0)),
+				TagHeadPosition = new XYZ(point.U, point.V, 0.0)
+			};
+			document.AddElement(tag);
+			return tag;
+		}
+
+		public Autodesk.Revit.DB.Mechanical.FlexDuct NewFlexDuct(IList<XYZ> points, Autodesk.Revit.DB.Mechanical.FlexDuctType ductType)
+		{
+			Autodesk.Revit.DB.Mechanical.FlexDuct duct = new Autodesk.Revit.DB.Mechanical.FlexDuct { Points = points.ToList(), Category = Category.Of(BuiltInCategory.OST_FlexDuctCurves) };
+			duct.typeId = ductType?.Id ?? ElementId.InvalidElementId;
+			duct.Location = new LocationCurve(Line.CreateBound(points.First(), points.Last()));
+			document.AddElement(duct);
+			return duct;
+		}
+
+		public ElementSet NewElementSet() => new ElementSet();
+		public CategorySet NewCategorySet() => new CategorySet();
+	}
+
+	/// <summary>The application-level factory (application.Create).</summary>
+	public partial class Application
+	{
+		public CategorySet NewCategorySet() => new CategorySet();
+		public ElementSet NewElementSet() => new ElementSet();
+		public InstanceBinding NewInstanceBinding(CategorySet categorySet) => new InstanceBinding(categorySet);
+		public TypeBinding NewTypeBinding(CategorySet categorySet) => new TypeBinding(categorySet);
+		public XYZ NewXYZ(double x, double y, double z) => new XYZ(x, y, z);
+	}
+}
+
+namespace Autodesk.Revit.DB
+{
+	public partial class LinkElementId
+	{
+		public LinkElementId(ElementId hostElementId) { HostElementId = hostElementId; }
+		public ElementId HostElementId { get; }
+		public ElementId LinkedElementId => ElementId.InvalidElementId;
+		public ElementId LinkInstanceId => ElementId.InvalidElementId;
+	}
+}

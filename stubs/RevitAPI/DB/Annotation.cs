@@ -1,0 +1,364 @@
+// Stands in for Revit's RevitAPI.dll (Autodesk.Revit.DB annotation and sketch elements): text notes, leaders,
+// dimensions, tags, detail and model curves, groups and filled regions, kept in the Document's memory.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+	[Flags]
+	public enum TextAlignFlags
+	{
+		TEF_ALIGN_TOP = 0,
+		TEF_ALIGN_LEFT = 0,
+		TEF_ALIGN_BOTTOM = 2,
+		TEF_ALIGN_VCENTER = 4,
+		TEF_ALIGN_RIGHT = 8,
+		TEF_ALIGN_HCENTER = 16
+	}
+
+	public enum HorizontalTextAlignment
+	{
+		Left = 0,
+		Center = 1,
+		Right = 2
+	}
+
+	public enum VerticalTextAlignment
+	{
+		Top = 0,
+		Middle = 1,
+		Bottom = 2
+	}
+
+	public enum TextNoteLeaderTypes
+	{
+		TNLT_STRAIGHT_L = 0,
+		TNLT_STRAIGHT_R = 1,
+		TNLT_ARC_L = 2,
+		TNLT_ARC_R = 3
+	}
+
+	public enum TextNoteLeaderStyles
+	{
+		TNLS_NONE = 0,
+		TNLS_ONE_SEG = 1,
+		TNLS_TWO_SEG = 2
+	}
+
+	public enum LeaderAtachement
+	{
+		TopLine = 0,
+		Midpoint = 1,
+		BottomLine = 2
+	}
+
+	public partial class Leader
+	{
+		internal Leader(XYZ end, XYZ elbow) { End = end; Elbow = elbow; }
+		public XYZ End { get; set; }
+		public XYZ Elbow { get; set; }
+		public XYZ Anchor { get; internal set; }
+	}
+
+	public partial class LeaderArray : IEnumerable
+	{
+		private readonly List<Leader> items = new List<Leader>();
+		public int Size => items.Count;
+		public bool IsEmpty => items.Count == 0;
+		[System.Runtime.CompilerServices.IndexerName("Items")]
+		public Leader this[int index] => items[index];
+		public Leader get_Item(int index) => items[index];
+		public void Append(Leader leader) => items.Add(leader);
+		public IEnumerator GetEnumerator() => items.GetEnumerator();
+	}
+
+	public partial class TextNoteOptions
+	{
+		public TextNoteOptions() { }
+		public TextNoteOptions(ElementId typeId) { TypeId = typeId; }
+		public ElementId TypeId { get; set; } = ElementId.InvalidElementId;
+		public HorizontalTextAlignment HorizontalAlignment { get; set; } = HorizontalTextAlignment.Left;
+		public VerticalTextAlignment VerticalAlignment { get; set; } = VerticalTextAlignment.Top;
+		public double Rotation { get; set; }
+		public bool KeepRotatedTextReadable { get; set; } = true;
+	}
+
+	public abstract partial class TextElement : Element
+	{
+		public string Text { get; set; } = string.Empty;
+		public XYZ Coord { get; set; } = XYZ.Zero;
+		public double Width { get; set; }
+		public double Height => Math.Max(1, Text.Split('\n').Length) * 3.5 / 304.8;
+		public XYZ BaseDirection { get; set; } = XYZ.BasisX;
+		public XYZ UpDirection { get; set; } = XYZ.BasisY;
+		public HorizontalTextAlignment HorizontalAlignment { get; set; }
+		public VerticalTextAlignment VerticalAlignment { get; set; }
+		public TextElementType Symbol => document?.GetElement(typeId) as TextElementType;
+		public override Location Location { get => new LocationPoint(Coord); set { if (value is LocationPoint point) Coord = point.Point; } }
+	}
+
+	public abstract partial class TextElementType : ElementType
+	{
+	}
+
+	public partial class TextNote : TextElement
+	{
+		private readonly LeaderArray leaders = new LeaderArray();
+
+		public TextNoteType TextNoteType
+		{
+			get => document?.GetElement(typeId) as TextNoteType;
+			set => ChangeTypeId(value.Id);
+		}
+
+		public LeaderArray GetLeaders() => leaders;
+		public int LeaderCount => leaders.Size;
+
+		public Leader AddLeader(TextNoteLeaderTypes leaderType)
+		{
+			XYZ direction = leaderType == TextNoteLeaderTypes.TNLT_STRAIGHT_L || leaderType == TextNoteLeaderTypes.TNLT_ARC_L ? BaseDirection.Negate() : BaseDirection;
+			Leader leader = new Leader(Coord.Add(direction.Multiply(1.0)), Coord.Add(direction.Multiply(0.5))) { Anchor = Coord };
+			leaders.Append(leader);
+			return leader;
+		}
+
+
+		public static TextNote Create(Document document, ElementId viewId, XYZ position, string text, ElementId typeId)
+		{
+			return Create(document, viewId, position, 0.0, text, new TextNoteOptions(typeId));
+		}
+
+		public static TextNote Create(Document document, ElementId viewId, XYZ position, string text, TextNoteOptions options)
+		{
+			return Create(document, viewId, position, 0.0, text, options);
+		}
+
+		public static TextNote Create(Document document, ElementId viewId, XYZ position, double width, string text, TextNoteOptions options)
+		{
+			TextNote note = new TextNote
+			{
+				Text = text ?? string.Empty,
+				Coord = position,
+				Width = width,
+				HorizontalAlignment = options.HorizontalAlignment,
+				VerticalAlignment = options.VerticalAlignment,
+				OwnerViewId = viewId,
+				Category = Category.Of(BuiltInCategory.OST_TextNotes)
+			};
+			if (Math.Abs(options.Rotation) > 1e-12)
+			{
+				Transform rotation = Transform.CreateRotation(XYZ.BasisZ, options.Rotation);
+				note.BaseDirection = rotation.OfVector(XYZ.BasisX);
+				note.UpDirection = rotation.OfVector(XYZ.BasisY);
+			}
+			note.typeId = options.TypeId != ElementId.InvalidElementId ? options.TypeId : (document.AllElements().OfType<TextNoteType>().FirstOrDefault()?.Id ?? ElementId.InvalidElementId);
+			document.AddElement(note);
+			return note;
+		}
+	}
+
+	public partial class TextNoteType : TextElementType
+	{
+	}
+
+	public partial class Dimension : Element
+	{
+		internal ReferenceArray references = new ReferenceArray();
+		internal Line line;
+		private readonly DimensionSegmentArray segments = new DimensionSegmentArray();
+
+		public View View => document?.GetElement(OwnerViewId) as View;
+		public Curve Curve => line;
+		public ReferenceArray References => references;
+		public DimensionSegmentArray Segments => segments;
+		public int NumberOfSegments => segments.Size;
+		public DimensionType DimensionType => document?.GetElement(typeId) as DimensionType;
+		public string ValueString => Value.HasValue ? Math.Round(Value.Value * 304.8).ToString() : string.Empty;
+		public double? Value { get; internal set; }
+		public XYZ Origin => line?.Origin;
+		public XYZ TextPosition { get; set; }
+		public bool IsTextPositionAdjustable() => true;
+		public XYZ LeaderEndPosition { get; set; }
+
+		/// <summary>Measures the distances between the referenced points along the dimension line.</summary>
+		internal void Measure()
+		{
+			List<double> positions = new List<double>();
+			foreach (Reference reference in references)
+			{
+				XYZ point = reference.GlobalPoint ?? (document?.GetElement(reference.ElementId)?.Location as LocationPoint)?.Point;
+				Curve curve = (document?.GetElement(reference.ElementId)?.Location as LocationCurve)?.Curve;
+				if (point == null && curve != null) point = curve.GetEndPoint(0);
+				if (point != null && line != null) positions.Add(point.Subtract(line.Origin).DotProduct(line.Direction));
+			}
+			if (positions.Count == 2) Value = Math.Abs(positions[1] - positions[0]);
+			else
+			{
+				for (int i = 1; i < positions.Count; i++) segments.Append(new DimensionSegment(Math.Abs(positions[i] - positions[i - 1])));
+			}
+			TextPosition = line?.Evaluate(0.5, true);
+		}
+	}
+
+	public partial class DimensionSegment
+	{
+		internal DimensionSegment(double value) { Value = value; }
+		public double? Value { get; }
+		public string ValueString => Value.HasValue ? Math.Round(Value.Value * 304.8).ToString() : string.Empty;
+		public XYZ Origin { get; internal set; }
+		public XYZ TextPosition { get; set; }
+		public bool IsTextPositionAdjustable() => true;
+	}
+
+	public partial class DimensionSegmentArray : IEnumerable
+	{
+		private readonly List<DimensionSegment> items = new List<DimensionSegment>();
+		public int Size => items.Count;
+		public bool IsEmpty => items.Count == 0;
+		[System.Runtime.CompilerServices.IndexerName("Items")]
+		public DimensionSegment this[int index] => items[index];
+		public DimensionSegment get_Item(int index) => items[index];
+		internal void Append(DimensionSegment segment) => items.Add(segment);
+		public IEnumerator GetEnumerator() => items.GetEnumerator();
+	}
+
+	public partial class DimensionType : ElementType
+	{
+	}
+
+	public enum TagMode
+	{
+		TM_ADDBY_CATEGORY = 0,
+		TM_ADDBY_MULTICATEGORY = 1,
+		TM_ADDBY_MATERIAL = 2
+	}
+
+	public enum TagOrientation
+	{
+		Horizontal = 0,
+		Vertical = 1,
+		AnyModelDirection = 2
+	}
+
+	public partial class IndependentTag : Element
+	{
+		public ElementId TaggedLocalElementId { get; internal set; } = ElementId.InvalidElementId;
+		public bool HasLeader { get; set; }
+		public XYZ TagHeadPosition { get; set; }
+		public TagOrientation TagOrientation { get; set; }
+		public string TagText => document?.GetElement(TaggedLocalElementId)?.Name ?? string.Empty;
+
+		public static IndependentTag Create(Document document, ElementId ownerDBViewId, Reference referenceToTag, bool addLeader, TagMode tagMode, TagOrientation tagOrientation, XYZ pnt)
+		{
+			IndependentTag tag = new IndependentTag
+			{
+				TaggedLocalElementId = referenceToTag.ElementId,
+				HasLeader = addLeader,
+				TagHeadPosition = pnt,
+				TagOrientation = tagOrientation,
+				OwnerViewId = ownerDBViewId,
+				Location = new LocationPoint(pnt)
+			};
+			Element tagged = document.GetElement(referenceToTag.ElementId);
+			document.AddElement(tag);
+			return tag;
+		}
+	}
+
+	public abstract partial class CurveElement : Element
+	{
+		public Curve GeometryCurve
+		{
+			get => (Location as LocationCurve)?.Curve;
+			set => Location = new LocationCurve(value);
+		}
+
+		public SketchPlane SketchPlane { get; set; }
+
+		public GraphicsStyle LineStyle
+		{
+			get => document?.GetElement(lineStyleId) as GraphicsStyle ?? Category?.GetGraphicsStyle(GraphicsStyleType.Projection);
+			set => lineStyleId = value?.Id ?? ElementId.InvalidElementId;
+		}
+
+		internal ElementId lineStyleId = ElementId.InvalidElementId;
+
+		public ICollection<ElementId> GetLineStyleIds()
+		{
+			return document?.AllElements().OfType<GraphicsStyle>().Select(g => g.Id).ToList() ?? new List<ElementId>();
+		}
+
+		public CurveElementType CurveElementType => CurveElementType.ModelCurve;
+	}
+
+	public enum CurveElementType
+	{
+		Invalid = -1,
+		ModelCurve = 0,
+		DetailCurve = 1,
+		SymbolicCurve = 2,
+		RoomSeparation = 3,
+		SpaceSeparation = 4
+	}
+
+	public partial class DetailCurve : CurveElement { }
+	public partial class DetailLine : DetailCurve { }
+	public partial class DetailArc : DetailCurve { }
+	public partial class DetailNurbSpline : DetailCurve { }
+	public partial class ModelCurve : CurveElement { }
+	public partial class ModelLine : ModelCurve { }
+	public partial class ModelArc : ModelCurve { }
+	public partial class ModelNurbSpline : ModelCurve { }
+
+	public partial class Group : Element
+	{
+		internal readonly List<ElementId> memberIds = new List<ElementId>();
+		public GroupType GroupType => document?.GetElement(typeId) as GroupType;
+		public IList<ElementId> GetMemberIds() => memberIds.ToList();
+
+		public ICollection<ElementId> UngroupMembers()
+		{
+			List<ElementId> ids = memberIds.ToList();
+			foreach (ElementId id in ids)
+			{
+				Element member = document.GetElement(id);
+				if (member != null) member.GroupId = ElementId.InvalidElementId;
+			}
+			document.Delete(Id);
+			return ids;
+		}
+	}
+
+	public partial class GroupType : ElementType
+	{
+	}
+
+	public partial class FilledRegion : Element
+	{
+		internal List<CurveLoop> boundaries = new List<CurveLoop>();
+		public IList<CurveLoop> GetBoundaries() => boundaries.ToList();
+
+		public static FilledRegion Create(Document document, ElementId typeId, ElementId viewId, IList<CurveLoop> boundaries)
+		{
+			FilledRegion region = new FilledRegion { OwnerViewId = viewId, Category = Category.Of(BuiltInCategory.OST_FilledRegion) };
+			region.typeId = typeId;
+			region.boundaries.AddRange(boundaries);
+			document.AddElement(region);
+			return region;
+		}
+	}
+
+	public partial class FilledRegionType : ElementType
+	{
+		public ElementId FillPatternId { get; set; } = ElementId.InvalidElementId;
+		public Color Color { get; set; } = new Color(0, 0, 0);
+		public bool IsMasking { get; set; }
+		public int LineWeight { get; set; } = 1;
+		public ElementId ForegroundPatternId { get => FillPatternId; set => FillPatternId = value; }
+		public Color ForegroundPatternColor { get => Color; set => Color = value; }
+		public ElementId BackgroundPatternId { get; set; } = ElementId.InvalidElementId;
+		public Color BackgroundPatternColor { get; set; } = new Color(255, 255, 255);
+	}
+}

@@ -1,0 +1,158 @@
+// Stands in for Revit's RevitAPI.dll (Autodesk.Revit.DB.Category): categories by built-in id with their names,
+// sub-categories and line styles, and the category sets used by bindings.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+	public partial class Category
+	{
+		private static readonly Dictionary<int, Category> builtIn = new Dictionary<int, Category>();
+		private readonly Dictionary<GraphicsStyleType, GraphicsStyle> styles = new Dictionary<GraphicsStyleType, GraphicsStyle>();
+
+		internal Category(ElementId id, string name)
+		{
+			Id = id;
+			Name = name;
+			SubCategories = new CategoryNameMap();
+		}
+
+		public ElementId Id { get; }
+		public string Name { get; internal set; }
+		public Category Parent { get; internal set; }
+		public CategoryNameMap SubCategories { get; }
+		public Color LineColor { get; set; } = new Color(0, 0, 0);
+		public Material Material { get; set; }
+		public bool AllowsBoundParameters => true;
+		public bool CanAddSubcategory => true;
+		public bool IsCuttable => false;
+		public CategoryType CategoryType => Id.IntegerValue <= -2000100 && Name.Contains("Tag") ? CategoryType.Annotation : CategoryType.Model;
+		public BuiltInCategory BuiltInCategory => Enum.IsDefined(typeof(BuiltInCategory), Id.IntegerValue) ? (BuiltInCategory)Id.IntegerValue : BuiltInCategory.INVALID;
+
+		private readonly Dictionary<GraphicsStyleType, int> lineWeights = new Dictionary<GraphicsStyleType, int>();
+		private readonly Dictionary<GraphicsStyleType, ElementId> linePatterns = new Dictionary<GraphicsStyleType, ElementId>();
+
+		public int? GetLineWeight(GraphicsStyleType graphicsStyleType) => lineWeights.TryGetValue(graphicsStyleType, out int weight) ? weight : 1;
+		public void SetLineWeight(int lineWeight, GraphicsStyleType graphicsStyleType) => lineWeights[graphicsStyleType] = lineWeight;
+		public ElementId GetLinePatternId(GraphicsStyleType graphicsStyleType) => linePatterns.TryGetValue(graphicsStyleType, out ElementId id) ? id : ElementId.InvalidElementId;
+		public void SetLinePatternId(ElementId linePatternId, GraphicsStyleType graphicsStyleType) => linePatterns[graphicsStyleType] = linePatternId;
+
+		public GraphicsStyle GetGraphicsStyle(GraphicsStyleType graphicsStyleType)
+		{
+			GraphicsStyle style;
+			if (!styles.TryGetValue(graphicsStyleType, out style))
+			{
+				style = new GraphicsStyle { Name = Name, GraphicsStyleCategory = this, GraphicsStyleType = graphicsStyleType };
+				styles[graphicsStyleType] = style;
+			}
+			return style;
+		}
+
+		/// <summary>The shared category object of a built-in id; its name is the id without the OST_ prefix.</summary>
+		public static Category Of(BuiltInCategory category)
+		{
+			lock (builtIn)
+			{
+				Category result;
+				if (!builtIn.TryGetValue((int)category, out result))
+				{
+					result = new Category(new ElementId((int)category), category.ToString().Replace("OST_", string.Empty));
+					builtIn[(int)category] = result;
+				}
+				return result;
+			}
+		}
+
+		public static Category GetCategory(Document document, BuiltInCategory categoryId) => Of(categoryId);
+
+		public static Category GetCategory(Document document, ElementId categoryId)
+		{
+			if (categoryId == null) return null;
+			if (Enum.IsDefined(typeof(BuiltInCategory), categoryId.IntegerValue)) return Of((BuiltInCategory)categoryId.IntegerValue);
+			return document.Settings.Categories.OfType<Category>().FirstOrDefault(c => c.Id == categoryId);
+		}
+
+		public override bool Equals(object obj) => obj is Category other && other.Id == Id;
+		public override int GetHashCode() => Id.IntegerValue;
+	}
+
+	public enum CategoryType
+	{
+		Invalid = 0,
+		Model = 1,
+		Annotation = 2,
+		AnalyticalModel = 4,
+		Internal = 5
+	}
+
+	public enum GraphicsStyleType
+	{
+		Projection = 1,
+		Cut = 2
+	}
+
+	public partial class Categories : IEnumerable
+	{
+		private readonly List<Category> subcategories = new List<Category>();
+		private static int nextSubcategoryId = -3000000;
+
+		public int Size => Enum.GetValues(typeof(BuiltInCategory)).Length - 1;
+		public bool IsEmpty => false;
+
+		public Category get_Item(BuiltInCategory categoryId) => Category.Of(categoryId);
+
+		public Category get_Item(string name)
+		{
+			foreach (BuiltInCategory category in Enum.GetValues(typeof(BuiltInCategory)))
+			{
+				if (category != BuiltInCategory.INVALID && Category.Of(category).Name == name) return Category.Of(category);
+			}
+			return subcategories.FirstOrDefault(c => c.Name == name);
+		}
+
+		public bool Contains(string name) => get_Item(name) != null;
+
+		public Category NewSubcategory(Category parentCategory, string name)
+		{
+			Category existing = parentCategory.SubCategories.get_Item(name);
+			if (existing != null) throw new Autodesk.Revit.Exceptions.ArgumentException("The name is already in use.");
+			Category subcategory = new Category(new ElementId(nextSubcategoryId--), name) { Parent = parentCategory };
+			parentCategory.SubCategories.Insert(name, subcategory);
+			subcategories.Add(subcategory);
+			return subcategory;
+		}
+
+		public IEnumerator GetEnumerator()
+		{
+			foreach (BuiltInCategory category in Enum.GetValues(typeof(BuiltInCategory)))
+			{
+				if (category != BuiltInCategory.INVALID) yield return Category.Of(category);
+			}
+		}
+	}
+
+	public partial class CategoryNameMap : IEnumerable
+	{
+		private readonly Dictionary<string, Category> items = new Dictionary<string, Category>();
+		public int Size => items.Count;
+		public bool IsEmpty => items.Count == 0;
+		public bool Contains(string key) => items.ContainsKey(key);
+		public Category get_Item(string key) => items.TryGetValue(key, out Category category) ? category : null;
+		public bool Insert(string key, Category item) { if (items.ContainsKey(key)) return false; items[key] = item; return true; }
+		public IEnumerator GetEnumerator() => items.Values.GetEnumerator();
+	}
+
+	public partial class CategorySet : IEnumerable
+	{
+		private readonly List<Category> items = new List<Category>();
+		public int Size => items.Count;
+		public bool IsEmpty => items.Count == 0;
+		public bool Insert(Category category) { if (Contains(category)) return false; items.Add(category); return true; }
+		public bool Contains(Category category) => items.Any(c => c.Id == category.Id);
+		public bool Erase(Category category) => items.RemoveAll(c => c.Id == category.Id) > 0;
+		public void Clear() => items.Clear();
+		public IEnumerator GetEnumerator() => items.GetEnumerator();
+	}
+}

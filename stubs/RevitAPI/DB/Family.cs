@@ -1,0 +1,168 @@
+// Stands in for Revit's RevitAPI.dll (Autodesk.Revit.DB families): families, family types (symbols) and
+// placed family instances with their MEP connectors, kept in the Document's memory.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB.Structure;
+
+namespace Autodesk.Revit.DB
+{
+	public partial class Family : Element
+	{
+		public Category FamilyCategory { get => Category; set => Category = value; }
+		public bool IsInPlace => false;
+		public bool IsEditable => true;
+
+		public ISet<ElementId> GetFamilySymbolIds()
+		{
+			return new HashSet<ElementId>(document?.AllElements().OfType<FamilySymbol>().Where(s => s.familyId == Id).Select(s => s.Id) ?? Enumerable.Empty<ElementId>());
+		}
+	}
+
+	public partial class FamilySymbol : ElementType
+	{
+		internal ElementId familyId = ElementId.InvalidElementId;
+
+		public Family Family => document?.GetElement(familyId) as Family;
+		public bool IsActive { get; private set; } = true;
+		public void Activate() => IsActive = true;
+
+		public override ElementType Duplicate(string name)
+		{
+			FamilySymbol copy = (FamilySymbol)base.Duplicate(name);
+			copy.familyId = familyId;
+			return copy;
+		}
+
+		/// <summary>Connectors the family's instances get: from the model file's connector list of this type.</summary>
+		internal readonly List<ConnectorTemplate> connectorTemplates = new List<ConnectorTemplate>();
+	}
+
+	internal class ConnectorTemplate
+	{
+		public XYZ Offset;
+		public XYZ Direction;
+		public Domain Domain;
+		public ConnectorProfileType Shape;
+		public double Radius;
+		public double Width;
+		public double Height;
+	}
+
+	public partial class FamilyInstance : Element
+	{
+		private MEPModel mepModel;
+
+		public FamilySymbol Symbol
+		{
+			get => document?.GetElement(typeId) as FamilySymbol;
+			set => ChangeTypeId(value.Id);
+		}
+
+		public MEPModel MEPModel => mepModel ?? (mepModel = new MEPModel(this));
+		public StructuralType StructuralType { get; internal set; }
+		public Element Host { get; internal set; }
+		public ElementId HostId => Host?.Id;
+		public Autodesk.Revit.DB.Architecture.Room Room => document?.AllElements().OfType<Autodesk.Revit.DB.Architecture.Room>().FirstOrDefault(r => Point != null && r.IsPointInRoom(Point));
+		public Autodesk.Revit.DB.Mechanical.Space Space => document?.AllElements().OfType<Autodesk.Revit.DB.Mechanical.Space>().FirstOrDefault(r => Point != null && r.IsPointInRoom(Point));
+		public Element SuperComponent { get; internal set; }
+		public bool Mirrored { get; internal set; }
+		public bool FacingFlipped { get; internal set; }
+		public bool HandFlipped { get; internal set; }
+		public bool CanFlipFacing => true;
+		public bool CanFlipHand => true;
+		public bool CanRotate => true;
+
+		private XYZ Point => (Location as LocationPoint)?.Point;
+		private double Rotation => (Location as LocationPoint)?.Rotation ?? 0.0;
+
+		public XYZ FacingOrientation => Transform.CreateRotation(XYZ.BasisZ, Rotation).OfVector(FacingFlipped ? XYZ.BasisY.Negate() : XYZ.BasisY);
+		public XYZ HandOrientation => Transform.CreateRotation(XYZ.BasisZ, Rotation).OfVector(HandFlipped ? XYZ.BasisX.Negate() : XYZ.BasisX);
+
+		public bool flipFacing() { FacingFlipped = !FacingFlipped; return true; }
+		public bool flipHand() { HandFlipped = !HandFlipped; return true; }
+
+		public Transform GetTransform()
+		{
+			Transform transform = Transform.CreateRotation(XYZ.BasisZ, Rotation);
+			transform.Origin = Point ?? XYZ.Zero;
+			return transform;
+		}
+
+		public Transform GetTotalTransform() => GetTransform();
+
+		public ICollection<ElementId> GetSubComponentIds() => new List<ElementId>();
+
+		internal override ElementId HostIdFor() => Host?.Id ?? ElementId.InvalidElementId;
+
+		/// <summary>Gives the new instance the connectors of its type, placed by the instance's transform.</summary>
+		internal void BuildConnectors()
+		{
+			FamilySymbol symbol = Symbol;
+			if (symbol == null) return;
+			Transform transform = GetTransform();
+			foreach (ConnectorTemplate template in symbol.connectorTemplates)
+			{
+				Connector connector = MEPModel.ConnectorManager.Add(transform.OfPoint(template.Offset), transform.OfVector(template.Direction), template.Domain, template.Shape);
+				connector.Radius = template.Radius;
+				connector.Width = template.Width;
+				connector.Height = template.Height;
+			}
+		}
+
+		internal override void OnDeleted()
+		{
+			foreach (Connector connector in MEPModel.ConnectorManager.connectors) connector.DisconnectAll();
+		}
+
+		protected override IEnumerable<XYZ> ExtraBoundingPoints()
+		{
+			XYZ point = Point;
+			if (point == null) return MEPModel.ConnectorManager.connectors.Select(c => c.Origin);
+			XYZ half = new XYZ(0.5, 0.5, 0.5);
+			return new[] { point.Subtract(half), point.Add(half) }.Concat(MEPModel.ConnectorManager.connectors.Select(c => c.Origin));
+		}
+	}
+
+	public partial class AnnotationSymbol : FamilyInstance
+	{
+		public AnnotationSymbolType AnnotationSymbolType => document?.GetElement(typeId) as AnnotationSymbolType;
+	}
+
+	public partial class AnnotationSymbolType : FamilySymbol
+	{
+	}
+}
+
+namespace Autodesk.Revit.Creation
+{
+	using Autodesk.Revit.DB;
+
+	public partial class FamilyInstanceCreationData
+	{
+		public FamilyInstanceCreationData(XYZ location, FamilySymbol symbol, StructuralType structuralType)
+		{
+			Location = location;
+			Symbol = symbol;
+			StructuralType = structuralType;
+		}
+
+		public FamilyInstanceCreationData(XYZ location, FamilySymbol symbol, Level level, StructuralType structuralType) : this(location, symbol, structuralType)
+		{
+			Level = level;
+		}
+
+		public FamilyInstanceCreationData(XYZ location, FamilySymbol symbol, Element host, Level level, StructuralType structuralType) : this(location, symbol, level, structuralType)
+		{
+			Host = host;
+		}
+
+		internal XYZ Location;
+		internal FamilySymbol Symbol;
+		internal StructuralType StructuralType;
+		internal Level Level;
+		internal Element Host;
+		public double RotateAngle { get; set; }
+		public Line Axis { get; set; }
+	}
+}

@@ -1,0 +1,265 @@
+// Stands in for Revit's RevitAPI.dll (Autodesk.Revit.DB graphics): colours, materials, graphics (line) styles,
+// line and fill patterns kept as elements in the Document.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+	public partial class Color
+	{
+		private readonly bool valid = true;
+
+		public Color(byte red, byte green, byte blue)
+		{
+			Red = red;
+			Green = green;
+			Blue = blue;
+		}
+
+		private Color() { valid = false; }
+
+		public byte Red { get; set; }
+		public byte Green { get; set; }
+		public byte Blue { get; set; }
+		public bool IsValid => valid;
+		public static Color InvalidColorValue => new Color();
+	}
+
+	public partial class Material : Element
+	{
+		public Color Color { get; set; } = new Color(128, 128, 128);
+		public int Transparency { get; set; }
+		public int Shininess { get; set; }
+		public int Smoothness { get; set; }
+		public string MaterialClass { get; set; } = string.Empty;
+		public string MaterialCategory { get; set; } = string.Empty;
+		public ElementId CutPatternId { get; set; } = ElementId.InvalidElementId;
+		public Color CutPatternColor { get; set; } = new Color(0, 0, 0);
+		public ElementId SurfacePatternId { get; set; } = ElementId.InvalidElementId;
+		public Color SurfacePatternColor { get; set; } = new Color(0, 0, 0);
+
+		public static ElementId Create(Document document, string name)
+		{
+			Material material = new Material { Name = name, Category = Category.Of(BuiltInCategory.OST_Materials) };
+			return document.AddElement(material);
+		}
+	}
+
+	public partial class GraphicsStyle : Element
+	{
+		public Category GraphicsStyleCategory { get; internal set; }
+		public GraphicsStyleType GraphicsStyleType { get; internal set; }
+	}
+
+	public partial class LinePatternSegment
+	{
+		public LinePatternSegment() { }
+		public LinePatternSegment(LinePatternSegmentType type, double length) { Type = type; Length = length; }
+		public LinePatternSegmentType Type { get; set; }
+		public double Length { get; set; }
+	}
+
+	public enum LinePatternSegmentType
+	{
+		Dash = 0,
+		Space = 1,
+		Dot = 2
+	}
+
+	public partial class LinePattern
+	{
+		private List<LinePatternSegment> segments = new List<LinePatternSegment>();
+		public LinePattern() { }
+		public LinePattern(string name) { Name = name; }
+		public string Name { get; set; }
+		public IList<LinePatternSegment> GetSegments() => segments.ToList();
+		public void SetSegments(IList<LinePatternSegment> segments) => this.segments = segments.ToList();
+	}
+
+	public partial class LinePatternElement : Element
+	{
+		private LinePattern pattern;
+
+		public LinePattern GetLinePattern() => pattern;
+
+		public void SetLinePattern(LinePattern linePattern)
+		{
+			pattern = linePattern;
+			Name = linePattern.Name;
+		}
+
+		public static ElementId GetSolidPatternId() => new ElementId(-3000010);
+
+		public static LinePatternElement Create(Document document, LinePattern linePattern)
+		{
+			LinePatternElement element = new LinePatternElement();
+			element.SetLinePattern(linePattern);
+			document.AddElement(element);
+			return element;
+		}
+
+		public static LinePatternElement GetLinePatternElementByName(Document document, string name)
+		{
+			return document.AllElements().OfType<LinePatternElement>().FirstOrDefault(e => e.Name == name);
+		}
+	}
+
+	public enum FillPatternTarget
+	{
+		Drafting = 0,
+		Model = 1
+	}
+
+	public enum FillPatternHostOrientation
+	{
+		ToView = 0,
+		ToHost = 1,
+		AsText = 2
+	}
+
+	public partial class FillPattern
+	{
+		public FillPattern() { }
+
+		public FillPattern(string name, FillPatternTarget target, FillPatternHostOrientation hostOrientation)
+		{
+			Name = name;
+			Target = target;
+			HostOrientation = hostOrientation;
+		}
+
+		public string Name { get; set; }
+		public FillPatternTarget Target { get; set; }
+		public FillPatternHostOrientation HostOrientation { get; set; }
+		public bool IsSolidFill { get; set; }
+	}
+
+	public partial class FillPatternElement : Element
+	{
+		private FillPattern pattern = new FillPattern();
+
+		public FillPattern GetFillPattern() => pattern;
+
+		public void SetFillPattern(FillPattern fillPattern)
+		{
+			pattern = fillPattern;
+			Name = fillPattern.Name;
+		}
+
+		public static FillPatternElement Create(Document document, FillPattern fillPattern)
+		{
+			FillPatternElement element = new FillPatternElement();
+			element.SetFillPattern(fillPattern);
+			document.AddElement(element);
+			return element;
+		}
+
+		public static FillPatternElement GetFillPatternElementByName(Document document, FillPatternTarget target, string name)
+		{
+			return document.AllElements().OfType<FillPatternElement>().FirstOrDefault(e => e.Name == name && e.pattern.Target == target);
+		}
+	}
+
+	public static partial class ElementTransformUtils
+	{
+		public static void MoveElement(Document document, ElementId elementToMove, XYZ translation)
+		{
+			Element element = document.GetElement(elementToMove);
+			if (element is TextElement text) text.Coord = text.Coord.Add(translation);
+			else element?.Location?.Move(translation);
+			if (element is FamilyInstance instance)
+			{
+				foreach (Connector connector in instance.MEPModel.ConnectorManager.connectors) connector.Origin = connector.Origin.Add(translation);
+			}
+		}
+
+		public static void MoveElements(Document document, ICollection<ElementId> elementsToMove, XYZ translation)
+		{
+			foreach (ElementId id in elementsToMove) MoveElement(document, id, translation);
+		}
+
+		public static void RotateElement(Document document, ElementId elementToRotate, Line axis, double angle)
+		{
+			Element element = document.GetElement(elementToRotate);
+			element?.Location?.Rotate(axis, angle);
+			if (element is FamilyInstance instance)
+			{
+				Transform rotation = Transform.CreateRotationAtPoint(axis.Direction, angle, axis.Origin);
+				foreach (Connector connector in instance.MEPModel.ConnectorManager.connectors) connector.Origin = rotation.OfPoint(connector.Origin);
+			}
+		}
+
+		public static void RotateElements(Document document, ICollection<ElementId> elementsToRotate, Line axis, double angle)
+		{
+			foreach (ElementId id in elementsToRotate) RotateElement(document, id, axis, angle);
+		}
+
+		public static ICollection<ElementId> CopyElement(Document document, ElementId elementToCopy, XYZ translation)
+		{
+			return CopyElements(document, new List<ElementId> { elementToCopy }, translation);
+		}
+
+		/// <summary>Copies elements (with their parameters and, for family instances, their connectors) and moves the copies.</summary>
+		public static ICollection<ElementId> CopyElements(Document document, ICollection<ElementId> elementsToCopy, XYZ translation)
+		{
+			List<ElementId> copies = new List<ElementId>();
+			foreach (ElementId id in elementsToCopy)
+			{
+				Element source = document.GetElement(id);
+				if (source == null) continue;
+				Element copy = source.CopyInto(document);
+				MoveElement(document, copy.Id, translation);
+				copies.Add(copy.Id);
+			}
+			return copies;
+		}
+
+		public static void MirrorElement(Document document, ElementId elementToMirror, Plane plane)
+		{
+			MirrorElements(document, new List<ElementId> { elementToMirror }, plane, true);
+		}
+
+		public static IList<ElementId> MirrorElements(Document document, ICollection<ElementId> elementsToMirror, Plane plane, bool mirrorCopies)
+		{
+			Transform reflection = Transform.CreateReflection(plane);
+			List<ElementId> results = new List<ElementId>();
+			foreach (ElementId id in elementsToMirror)
+			{
+				Element source = document.GetElement(id);
+				if (source == null) continue;
+				Element target = mirrorCopies ? source.CopyInto(document) : source;
+				if (target.Location is LocationPoint point) point.Point = reflection.OfPoint(point.Point);
+				else if (target.Location is LocationCurve curve) curve.Curve = curve.Curve.CreateTransformed(reflection);
+				if (target is FamilyInstance instance)
+				{
+					instance.Mirrored = !instance.Mirrored;
+					foreach (Connector connector in instance.MEPModel.ConnectorManager.connectors) connector.Origin = reflection.OfPoint(connector.Origin);
+				}
+				results.Add(target.Id);
+			}
+			return results;
+		}
+	}
+
+	public partial class Element
+	{
+		/// <summary>A copy of this element added to the document under a new id.</summary>
+		internal Element CopyInto(Document target)
+		{
+			Element copy = (Element)MemberwiseClone();
+			List<Parameter> parameters = parameterList;
+			copy.ResetCopy();
+			if (Location is LocationPoint point) copy.Location = new LocationPoint(point.Point) { Rotation = point.Rotation };
+			else if (Location is LocationCurve curve) copy.CopyCurveLocation(curve.Curve.Clone());
+			copy.AfterCopy(this);
+			target.AddElement(copy);
+			foreach (Parameter parameter in parameters) copy.parameterList.Add(parameter.CopyTo(copy));
+			return copy;
+		}
+
+		internal virtual void CopyCurveLocation(Curve curve) => Location = new LocationCurve(curve);
+
+		internal virtual void AfterCopy(Element source) { }
+	}
+}

@@ -1,0 +1,540 @@
+// Stands in for Revit's RevitAPI.dll (Autodesk.Revit.DB MEP base): connectors, connector managers and sets,
+// MEP curves and systems. Connectors keep their links to each other in memory.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+	public enum Domain
+	{
+		DomainUndefined = 0,
+		DomainHvac = 1,
+		DomainElectrical = 2,
+		DomainPiping = 3,
+		DomainCableTrayConduit = 4
+	}
+
+	public enum ConnectorProfileType
+	{
+		Invalid = -1,
+		Round = 0,
+		Rectangular = 1,
+		Oval = 2
+	}
+
+	[Flags]
+	public enum ConnectorType
+	{
+		Invalid = 0,
+		End = 1,
+		Curve = 2,
+		Physical = 3,
+		Reference = 4,
+		Logical = 8,
+		MasterSurface = 16,
+		NodeReference = 32,
+		MEPAccessory = 64,
+		AnyEnd = 129,
+		EndSurface = 128,
+		BlankEnd = 256
+	}
+
+	public enum FlowDirectionType
+	{
+		Bidirectional = 0,
+		In = 1,
+		Out = 2
+	}
+
+	public enum MEPSystemClassification
+	{
+		UndefinedSystemClassification = 0,
+		SupplyAir = 1,
+		ReturnAir = 2,
+		ExhaustAir = 3,
+		SupplyHydronic = 4,
+		ReturnHydronic = 5,
+		DomesticHotWater = 6,
+		DomesticColdWater = 7,
+		Sanitary = 8,
+		OtherPipe = 9,
+		FireProtectWet = 10,
+		FireProtectDry = 11,
+		UndefinedSystemType = 12,
+		Vent = 13,
+		Storm = 14
+	}
+
+	public partial class Connector
+	{
+		internal readonly List<Connector> links = new List<Connector>();
+
+		internal Connector(Element owner, int id, XYZ origin, XYZ direction, Domain domain, ConnectorProfileType shape)
+		{
+			Owner = owner;
+			Id = id;
+			Origin = origin;
+			this.direction = direction ?? XYZ.BasisX;
+			Domain = domain;
+			Shape = shape;
+			ConnectorType = ConnectorType.End;
+		}
+
+		private XYZ direction;
+
+		public Element Owner { get; }
+		public int Id { get; }
+		public XYZ Origin { get; set; }
+		public Domain Domain { get; }
+		public ConnectorProfileType Shape { get; internal set; }
+		public ConnectorType ConnectorType { get; internal set; }
+		public ConnectorManager ConnectorManager => (Owner as MEPCurve)?.ConnectorManager ?? (Owner as FamilyInstance)?.MEPModel?.ConnectorManager ?? (Owner as MEPSystem)?.ConnectorManager;
+		public FlowDirectionType Direction { get; internal set; } = FlowDirectionType.Bidirectional;
+		public string Description { get; internal set; } = string.Empty;
+		public double Angle { get; internal set; }
+		public double Flow { get; set; }
+		public double Demand { get; set; }
+		public double Coefficient { get; set; }
+		public bool IsMovable => Owner is MEPCurve;
+
+		private double radius;
+		public double Radius
+		{
+			get => radius > 0.0 || !(Owner is MEPCurve curve) ? radius : curve.Diameter / 2.0;
+			set => radius = value;
+		}
+
+		private double width;
+		public double Width
+		{
+			get => width > 0.0 || !(Owner is MEPCurve curve) ? width : curve.Width;
+			set => width = value;
+		}
+
+		private double height;
+		public double Height
+		{
+			get => height > 0.0 || !(Owner is MEPCurve curve) ? height : curve.Height;
+			set => height = value;
+		}
+
+		/// <summary>Frame of the connector: origin at the connector, BasisZ pointing out of the owner.</summary>
+		public Transform CoordinateSystem
+		{
+			get
+			{
+				XYZ z = direction.Normalize();
+				XYZ helper = Math.Abs(z.Z) < 0.9 ? XYZ.BasisZ : XYZ.BasisX;
+				XYZ x = helper.CrossProduct(z).Normalize();
+				Transform frame = Transform.Identity;
+				frame.Origin = Origin;
+				frame.BasisZ = z;
+				frame.BasisX = x;
+				frame.BasisY = z.CrossProduct(x);
+				return frame;
+			}
+		}
+
+		internal void SetDirection(XYZ outward) => direction = outward;
+
+		public MEPSystem MEPSystem => (Owner as MEPCurve)?.MEPSystem;
+
+		public Autodesk.Revit.DB.Plumbing.PipeSystemType PipeSystemType { get; internal set; } = Autodesk.Revit.DB.Plumbing.PipeSystemType.UndefinedSystemType;
+		public Autodesk.Revit.DB.Mechanical.DuctSystemType DuctSystemType { get; internal set; } = Autodesk.Revit.DB.Mechanical.DuctSystemType.UndefinedSystemType;
+
+		public bool IsConnected => links.Count > 0;
+
+		public ConnectorSet AllRefs
+		{
+			get
+			{
+				ConnectorSet set = new ConnectorSet();
+				foreach (Connector link in links) set.Insert(link);
+				return set;
+			}
+		}
+
+		public bool IsConnectedTo(Connector connector) => links.Contains(connector);
+
+		public void ConnectTo(Connector connector)
+		{
+			if (connector == null || connector == this || links.Contains(connector)) return;
+			links.Add(connector);
+			if (!connector.links.Contains(this)) connector.links.Add(this);
+		}
+
+		public void DisconnectFrom(Connector connector)
+		{
+			links.Remove(connector);
+			connector.links.Remove(this);
+		}
+
+		internal void DisconnectAll()
+		{
+			foreach (Connector link in links.ToList()) DisconnectFrom(link);
+		}
+	}
+
+	public partial class ConnectorSet : IEnumerable
+	{
+		private readonly List<Connector> items = new List<Connector>();
+		public int Size => items.Count;
+		public bool IsEmpty => items.Count == 0;
+		public bool Insert(Connector connector) { if (items.Contains(connector)) return false; items.Add(connector); return true; }
+		public bool Contains(Connector connector) => items.Contains(connector);
+		public bool Erase(Connector connector) => items.Remove(connector);
+		public void Clear() => items.Clear();
+		public IEnumerator GetEnumerator() => items.GetEnumerator();
+		public ConnectorSetIterator ForwardIterator() => new ConnectorSetIterator(items);
+		public ConnectorSetIterator ReverseIterator() { List<Connector> reversed = items.ToList(); reversed.Reverse(); return new ConnectorSetIterator(reversed); }
+	}
+
+	public partial class ConnectorSetIterator : IEnumerator
+	{
+		private readonly List<Connector> items;
+		private int position = -1;
+		internal ConnectorSetIterator(List<Connector> items) { this.items = items; }
+		public bool MoveNext() => ++position < items.Count;
+		public object Current => items[position];
+		public void Reset() => position = -1;
+	}
+
+	public partial class ConnectorManager
+	{
+		internal readonly List<Connector> connectors = new List<Connector>();
+
+		internal ConnectorManager(Element owner) { Owner = owner; }
+
+		public Element Owner { get; }
+
+		public ConnectorSet Connectors
+		{
+			get
+			{
+				ConnectorSet set = new ConnectorSet();
+				foreach (Connector connector in connectors) set.Insert(connector);
+				return set;
+			}
+		}
+
+		public ConnectorSet UnusedConnectors
+		{
+			get
+			{
+				ConnectorSet set = new ConnectorSet();
+				foreach (Connector connector in connectors.Where(c => !c.IsConnected)) set.Insert(connector);
+				return set;
+			}
+		}
+
+		public Connector Lookup(int index) => connectors.FirstOrDefault(c => c.Id == index);
+
+		internal Connector Add(XYZ origin, XYZ direction, Domain domain, ConnectorProfileType shape)
+		{
+			Connector connector = new Connector(Owner, connectors.Count, origin, direction, domain, shape);
+			connectors.Add(connector);
+			return connector;
+		}
+	}
+
+	public partial class MEPModel
+	{
+		internal MEPModel(Element owner) { ConnectorManager = new ConnectorManager(owner); }
+		public ConnectorManager ConnectorManager { get; }
+		public ElectricalSystemSet ElectricalSystems => new ElectricalSystemSet();
+		public ElectricalSystemSet AssignedElectricalSystems => new ElectricalSystemSet();
+	}
+
+	public partial class MechanicalFitting : MEPModel
+	{
+		internal MechanicalFitting(Element owner) : base(owner) { }
+		public PartType PartType { get; internal set; } = PartType.Undefined;
+	}
+
+	public enum PartType
+	{
+		Undefined = 0,
+		Elbow = 5,
+		Tee = 6,
+		Cross = 7,
+		Transition = 8,
+		Union = 9,
+		Cap = 10,
+		TapPerpendicular = 11,
+		TapAdjustable = 12
+	}
+
+	/// <summary>Pipes, ducts, cable trays, conduits and wires: a location curve with a connector at each end.</summary>
+	public abstract partial class MEPCurve : Element
+	{
+		protected MEPCurve()
+		{
+			ConnectorManager = new ConnectorManager(this);
+		}
+
+		public ConnectorManager ConnectorManager { get; }
+		public abstract Domain CurveDomain { get; }
+		protected virtual ConnectorProfileType Profile => ConnectorProfileType.Round;
+		protected virtual BuiltInParameter DiameterParameter => BuiltInParameter.RBS_CURVE_DIAMETER_PARAM;
+		protected virtual BuiltInParameter WidthParameter => BuiltInParameter.RBS_CURVE_WIDTH_PARAM;
+		protected virtual BuiltInParameter HeightParameter => BuiltInParameter.RBS_CURVE_HEIGHT_PARAM;
+
+		public virtual double Diameter
+		{
+			get => get_Parameter(DiameterParameter).AsDouble();
+			set => get_Parameter(DiameterParameter).SetValue(value);
+		}
+
+		public virtual double Width
+		{
+			get => get_Parameter(WidthParameter).AsDouble();
+			set => get_Parameter(WidthParameter).SetValue(value);
+		}
+
+		public virtual double Height
+		{
+			get => get_Parameter(HeightParameter).AsDouble();
+			set => get_Parameter(HeightParameter).SetValue(value);
+		}
+
+		public Level ReferenceLevel
+		{
+			get => document?.GetElement(LevelId) as Level;
+			set => LevelId = value?.Id ?? ElementId.InvalidElementId;
+		}
+
+		public double LevelOffset
+		{
+			get => get_Parameter(BuiltInParameter.RBS_OFFSET_PARAM).AsDouble();
+			set => get_Parameter(BuiltInParameter.RBS_OFFSET_PARAM).SetValue(value);
+		}
+
+		internal ElementId systemTypeId = ElementId.InvalidElementId;
+
+		public MEPSystem MEPSystem => document?.AllElements().OfType<MEPSystem>().FirstOrDefault(s => s.members.Contains(Id));
+
+		public void SetSystemType(ElementId systemTypeId)
+		{
+			this.systemTypeId = systemTypeId;
+			get_Parameter(SystemTypeParameter).SetValue(systemTypeId);
+		}
+
+		protected virtual BuiltInParameter SystemTypeParameter => BuiltInParameter.RBS_PIPING_SYSTEM_TYPE_PARAM;
+
+		private Location location;
+
+		/// <summary>Setting the curve moves the end connectors with it (connections are kept).</summary>
+		public override Location Location
+		{
+			get => location;
+			set
+			{
+				location = value;
+				if (value is LocationCurve locationCurve) locationCurve.owner = this;
+				SyncConnectors();
+			}
+		}
+
+		internal void SyncConnectors()
+		{
+			Curve curve = (location as LocationCurve)?.Curve;
+			if (curve == null || !curve.IsBound) return;
+			XYZ start = curve.GetEndPoint(0);
+			XYZ end = curve.GetEndPoint(1);
+			XYZ along = end.Subtract(start).Normalize();
+			while (ConnectorManager.connectors.Count < 2)
+			{
+				ConnectorManager.Add(start, along.Negate(), CurveDomain, Profile);
+			}
+			ConnectorManager.connectors[0].Origin = start;
+			ConnectorManager.connectors[0].SetDirection(along.Negate());
+			ConnectorManager.connectors[1].Origin = end;
+			ConnectorManager.connectors[1].SetDirection(along);
+		}
+
+		/// <summary>Sets up a new curve element between two points and adds it to the document.</summary>
+		internal static T Place<T>(T element, Document document, ElementId typeId, ElementId levelId, XYZ start, XYZ end, BuiltInCategory category) where T : MEPCurve
+		{
+			element.typeId = typeId;
+			element.LevelId = levelId;
+			element.Category = Category.Of(category);
+			ElementType type = document.GetElement(typeId) as ElementType;
+			element.Name = type?.Name ?? string.Empty;
+			element.Location = new LocationCurve(Line.CreateBound(start, end));
+			document.AddElement(element);
+			Level level = document.GetElement(levelId) as Level;
+			element.get_Parameter(BuiltInParameter.RBS_START_LEVEL_PARAM).SetValue(levelId);
+			element.LevelOffset = Math.Min(start.Z, end.Z) - (level?.Elevation ?? 0.0);
+			return element;
+		}
+
+		internal override void OnDeleted()
+		{
+			foreach (Connector connector in ConnectorManager.connectors) connector.DisconnectAll();
+		}
+
+		protected override void RefreshComputed(Parameter parameter)
+		{
+			base.RefreshComputed(parameter);
+			if (parameter.BuiltIn == BuiltInParameter.RBS_OFFSET_PARAM || parameter.BuiltIn == BuiltInParameter.RBS_START_LEVEL_OFFSET_PARAM)
+			{
+				Curve curve = (location as LocationCurve)?.Curve;
+				Level level = document?.GetElement(LevelId) as Level;
+				if (curve != null && curve.IsBound && !parameter.HasValue) parameter.SetValue(curve.GetEndPoint(0).Z - (level?.Elevation ?? 0.0));
+			}
+		}
+	}
+
+	public partial class LocationCurve
+	{
+		internal MEPCurve owner;
+		private Curve curve;
+
+		public Curve Curve
+		{
+			get => curve;
+			set
+			{
+				curve = value;
+				owner?.SyncConnectors();
+			}
+		}
+	}
+
+	public abstract partial class MEPCurveType : ElementType
+	{
+		public RoutingPreferenceManager RoutingPreferenceManager { get; } = new RoutingPreferenceManager();
+		public double Roughness { get; set; }
+		public ConnectorProfileType Shape { get; set; } = ConnectorProfileType.Round;
+	}
+
+	public abstract partial class MEPSystemType : ElementType
+	{
+		public MEPSystemClassification SystemClassification { get; set; }
+		public string Abbreviation { get; set; } = string.Empty;
+		public Color LineColor { get; set; } = new Color(0, 0, 0);
+		public ElementId MaterialId { get; set; } = ElementId.InvalidElementId;
+	}
+
+	public abstract partial class MEPSystem : Element
+	{
+		internal readonly List<ElementId> members = new List<ElementId>();
+
+		protected MEPSystem() { ConnectorManager = new ConnectorManager(this); }
+
+		public ConnectorManager ConnectorManager { get; }
+		public Element BaseEquipment { get; internal set; }
+		public Connector BaseEquipmentConnector { get; internal set; }
+		public bool IsEmpty => members.Count == 0;
+		public bool IsValid => true;
+
+		public ElementSet Elements
+		{
+			get
+			{
+				ElementSet set = new ElementSet();
+				foreach (ElementId id in members)
+				{
+					Element element = document?.GetElement(id);
+					if (element != null) set.Insert(element);
+				}
+				return set;
+			}
+		}
+
+		public void Add(ConnectorSet connectors)
+		{
+			foreach (Connector connector in connectors)
+			{
+				if (!members.Contains(connector.Owner.Id)) members.Add(connector.Owner.Id);
+			}
+		}
+
+		public void Remove(ICollection<ElementId> elementIds)
+		{
+			members.RemoveAll(id => elementIds.Contains(id));
+		}
+	}
+
+	public partial class RoutingPreferenceManager
+	{
+		private readonly Dictionary<RoutingPreferenceRuleGroupType, List<RoutingPreferenceRule>> rules = new Dictionary<RoutingPreferenceRuleGroupType, List<RoutingPreferenceRule>>();
+
+		private List<RoutingPreferenceRule> Group(RoutingPreferenceRuleGroupType groupType)
+		{
+			List<RoutingPreferenceRule> group;
+			if (!rules.TryGetValue(groupType, out group)) rules[groupType] = group = new List<RoutingPreferenceRule>();
+			return group;
+		}
+
+		public int GetNumberOfRules(RoutingPreferenceRuleGroupType groupType) => Group(groupType).Count;
+		public RoutingPreferenceRule GetRule(RoutingPreferenceRuleGroupType groupType, int index) => Group(groupType)[index];
+		public void AddRule(RoutingPreferenceRuleGroupType groupType, RoutingPreferenceRule rule) => Group(groupType).Add(rule);
+		public void AddRule(RoutingPreferenceRuleGroupType groupType, RoutingPreferenceRule rule, int index) => Group(groupType).Insert(Math.Min(index, Group(groupType).Count), rule);
+		public void RemoveRule(RoutingPreferenceRuleGroupType groupType, int index) => Group(groupType).RemoveAt(index);
+		public PreferredJunctionType PreferredJunctionType { get; set; } = PreferredJunctionType.Tee;
+	}
+
+	public enum PreferredJunctionType
+	{
+		Tee = 0,
+		Tap = 1
+	}
+
+	public enum RoutingPreferenceRuleGroupType
+	{
+		Undefined = -1,
+		Segments = 0,
+		Elbows = 1,
+		Junctions = 2,
+		Crosses = 3,
+		Transitions = 4,
+		Unions = 5,
+		MechanicalJoints = 6,
+		TransitionsRectangularToRound = 7,
+		TransitionsRectangularToOval = 8,
+		TransitionsOvalToRound = 9,
+		Caps = 10
+	}
+
+	public partial class RoutingPreferenceRule
+	{
+		public RoutingPreferenceRule(ElementId mepPartId, string description)
+		{
+			MEPPartId = mepPartId;
+			Description = description;
+		}
+
+		public ElementId MEPPartId { get; set; }
+		public string Description { get; set; }
+		public int NumberOfCriteria => 0;
+	}
+
+	public partial class MEPSize
+	{
+		public MEPSize(double nominalDiameter, double innerDiameter, double outerDiameter, bool usedInSizeLists, bool usedInSizing)
+		{
+			NominalDiameter = nominalDiameter;
+			InnerDiameter = innerDiameter;
+			OuterDiameter = outerDiameter;
+			UsedInSizeLists = usedInSizeLists;
+			UsedInSizing = usedInSizing;
+		}
+
+		public double NominalDiameter { get; }
+		public double InnerDiameter { get; }
+		public double OuterDiameter { get; }
+		public bool UsedInSizeLists { get; }
+		public bool UsedInSizing { get; }
+	}
+
+	public partial class ElectricalSystemSet : IEnumerable
+	{
+		private readonly List<Autodesk.Revit.DB.Electrical.ElectricalSystem> items = new List<Autodesk.Revit.DB.Electrical.ElectricalSystem>();
+		public int Size => items.Count;
+		public bool IsEmpty => items.Count == 0;
+		public IEnumerator GetEnumerator() => items.GetEnumerator();
+	}
+}

@@ -1,0 +1,142 @@
+// Stands in for Revit's RevitAPI.dll (Autodesk.Revit.DB.Mechanical): ducts, flex ducts, duct types,
+// mechanical system types and spaces, created into the Document's memory.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+
+namespace Autodesk.Revit.DB.Mechanical
+{
+	public enum DuctSystemType
+	{
+		UndefinedSystemType = 0,
+		SupplyAir = 1,
+		ReturnAir = 2,
+		ExhaustAir = 3,
+		Fitting = 4,
+		Global = 5
+	}
+
+	public partial class Duct : MEPCurve
+	{
+		public override Domain CurveDomain => Domain.DomainHvac;
+		protected override ConnectorProfileType Profile => DuctType?.Shape ?? ConnectorProfileType.Round;
+
+		public DuctType DuctType
+		{
+			get => document?.GetElement(typeId) as DuctType;
+			set => ChangeTypeId(value.Id);
+		}
+
+		protected override BuiltInParameter SystemTypeParameter => BuiltInParameter.RBS_DUCT_SYSTEM_TYPE_PARAM;
+
+		public static Duct Create(Document document, ElementId systemTypeId, ElementId ductTypeId, ElementId levelId, XYZ startPoint, XYZ endPoint)
+		{
+			Duct duct = Place(new Duct(), document, ductTypeId, levelId, startPoint, endPoint, BuiltInCategory.OST_DuctCurves);
+			duct.SetSystemType(systemTypeId);
+			duct.SetDefaultSize();
+			return duct;
+		}
+
+		public static Duct Create(Document document, ElementId ductTypeId, ElementId levelId, Connector startConnector, XYZ endPoint)
+		{
+			Duct duct = Place(new Duct(), document, ductTypeId, levelId, startConnector.Origin, endPoint, BuiltInCategory.OST_DuctCurves);
+			duct.TakeSize(startConnector);
+			duct.ConnectorManager.connectors[0].ConnectTo(startConnector);
+			return duct;
+		}
+
+		public static Duct Create(Document document, ElementId ductTypeId, ElementId levelId, Connector startConnector, Connector endConnector)
+		{
+			Duct duct = Create(document, ductTypeId, levelId, startConnector, endConnector.Origin);
+			duct.ConnectorManager.connectors[1].ConnectTo(endConnector);
+			return duct;
+		}
+
+		private void SetDefaultSize()
+		{
+			if (Profile == ConnectorProfileType.Round) Diameter = 250.0 / 304.8;
+			else
+			{
+				Width = 400.0 / 304.8;
+				Height = 250.0 / 304.8;
+			}
+		}
+
+		private void TakeSize(Connector connector)
+		{
+			if (connector.Shape == ConnectorProfileType.Round && connector.Radius > 0.0) Diameter = connector.Radius * 2.0;
+			else if (connector.Width > 0.0)
+			{
+				Width = connector.Width;
+				Height = connector.Height;
+			}
+			else SetDefaultSize();
+			if (connector.Owner is MEPCurve owner) SetSystemType(owner.systemTypeId);
+		}
+
+		internal override void ParameterChanged(Parameter parameter)
+		{
+			if (parameter.BuiltIn == BuiltInParameter.RBS_DUCT_SYSTEM_TYPE_PARAM) systemTypeId = parameter.AsElementId();
+		}
+	}
+
+	public partial class DuctType : MEPCurveType
+	{
+	}
+
+	public partial class FlexDuct : MEPCurve
+	{
+		public override Domain CurveDomain => Domain.DomainHvac;
+		public FlexDuctType FlexDuctType => document?.GetElement(typeId) as FlexDuctType;
+		public IList<XYZ> Points { get; set; } = new List<XYZ>();
+		public XYZ StartTangent { get; set; }
+		public XYZ EndTangent { get; set; }
+		protected override BuiltInParameter SystemTypeParameter => BuiltInParameter.RBS_DUCT_SYSTEM_TYPE_PARAM;
+	}
+
+	public partial class FlexDuctType : MEPCurveType
+	{
+	}
+
+	public partial class MechanicalSystemType : MEPSystemType
+	{
+	}
+
+	public partial class MechanicalSystem : MEPSystem
+	{
+		public DuctSystemType SystemType { get; set; }
+	}
+
+	public partial class DuctInsulation : Element
+	{
+	}
+
+	public enum SpaceType
+	{
+		NoSpaceType = -1,
+		kOffice = 0,
+		kCorridor = 1
+	}
+
+	public partial class Space : SpatialElement
+	{
+		public SpaceType SpaceType { get; set; } = SpaceType.NoSpaceType;
+		public Autodesk.Revit.DB.Architecture.Room Room { get; internal set; }
+		public Zone Zone { get; internal set; }
+	}
+
+	public partial class Zone : Element
+	{
+		public SpaceSet Spaces { get; } = new SpaceSet();
+	}
+
+	public partial class SpaceSet : System.Collections.IEnumerable
+	{
+		private readonly List<Space> items = new List<Space>();
+		public int Size => items.Count;
+		public bool IsEmpty => items.Count == 0;
+		public bool Insert(Space space) { if (items.Contains(space)) return false; items.Add(space); return true; }
+		public System.Collections.IEnumerator GetEnumerator() => items.GetEnumerator();
+	}
+}

@@ -1,0 +1,528 @@
+// Stands in for Revit's RevitAPI.dll (Autodesk.Revit.DB parameters): Parameter values kept on the element,
+// definitions, shared-parameter files and bindings, and the unit helpers callers use.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+	public enum StorageType
+	{
+		None = 0,
+		Integer = 1,
+		Double = 2,
+		String = 3,
+		ElementId = 4
+	}
+
+	public partial class Parameter
+	{
+		private object value;
+
+		internal Parameter(Element element, string name, BuiltInParameter builtIn, StorageType storageType)
+		{
+			Element = element;
+			BuiltIn = builtIn;
+			StorageType = storageType;
+			Definition = new InternalDefinition(name, builtIn);
+			Id = builtIn != BuiltInParameter.INVALID ? new ElementId((int)builtIn) : new ElementId(Math.Abs(name.GetHashCode() % 1000000) + 1000000);
+		}
+
+		internal BuiltInParameter BuiltIn { get; }
+		public Element Element { get; }
+		public Definition Definition { get; internal set; }
+		public ElementId Id { get; }
+		public StorageType StorageType { get; internal set; }
+		public bool IsReadOnly { get; internal set; }
+		public bool HasValue => value != null;
+		public bool IsShared => GUID != Guid.Empty;
+		public Guid GUID { get; internal set; } = Guid.Empty;
+		public bool UserModifiable => !IsReadOnly;
+
+		public double AsDouble()
+		{
+			if (value is double d) return d;
+			if (value is int i) return i;
+			double parsed;
+			if (value is string s && double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out parsed)) return parsed;
+			return 0.0;
+		}
+
+		public int AsInteger()
+		{
+			if (value is int i) return i;
+			if (value is double d) return (int)d;
+			if (value is ElementId id) return id.IntegerValue;
+			int parsed;
+			if (value is string s && int.TryParse(s, out parsed)) return parsed;
+			return 0;
+		}
+
+		public string AsString()
+		{
+			if (value == null) return null;
+			if (StorageType == StorageType.String) return value.ToString();
+			return null;
+		}
+
+		public ElementId AsElementId()
+		{
+			if (value is ElementId id) return id;
+			if (value is int i) return new ElementId(i);
+			return ElementId.InvalidElementId;
+		}
+
+		/// <summary>The value as the user would read it: lengths in millimetres, element ids as the element's name.</summary>
+		public string AsValueString()
+		{
+			if (value == null) return string.Empty;
+			switch (StorageType)
+			{
+				case StorageType.Double:
+					return UnitUtils.IsLength(BuiltIn, Definition.Name)
+						? Math.Round(AsDouble() * 304.8, 2).ToString(CultureInfo.InvariantCulture) + " mm"
+						: Math.Round(AsDouble(), 4).ToString(CultureInfo.InvariantCulture);
+				case StorageType.Integer:
+					return AsInteger().ToString();
+				case StorageType.ElementId:
+					Element target = Element?.Document?.GetElement(AsElementId());
+					return target != null ? target.Name : AsElementId().IntegerValue.ToString();
+				default:
+					return value.ToString();
+			}
+		}
+
+		public bool Set(double value)
+		{
+			if (IsReadOnly) return false;
+			if (StorageType == StorageType.None) StorageType = StorageType.Double;
+			this.value = StorageType == StorageType.Integer ? (object)(int)value : value;
+			Element?.ParameterChanged(this);
+			return true;
+		}
+
+		public bool Set(int value)
+		{
+			if (IsReadOnly) return false;
+			if (StorageType == StorageType.None) StorageType = StorageType.Integer;
+			this.value = StorageType == StorageType.Double ? (object)(double)value : (StorageType == StorageType.ElementId ? (object)new ElementId(value) : value);
+			Element?.ParameterChanged(this);
+			return true;
+		}
+
+		public bool Set(string value)
+		{
+			if (IsReadOnly) return false;
+			if (StorageType == StorageType.None || StorageType == StorageType.Double || StorageType == StorageType.Integer) StorageType = StorageType.String;
+			this.value = value;
+			Element?.ParameterChanged(this);
+			return true;
+		}
+
+		public bool Set(ElementId value)
+		{
+			if (IsReadOnly) return false;
+			StorageType = StorageType.ElementId;
+			this.value = value;
+			Element?.ParameterChanged(this);
+			return true;
+		}
+
+		public bool SetValueString(string valueString)
+		{
+			double parsed;
+			string text = (valueString ?? string.Empty).Replace("mm", string.Empty).Trim();
+			if (StorageType == StorageType.Double && double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out parsed))
+			{
+				return Set(UnitUtils.IsLength(BuiltIn, Definition.Name) ? parsed / 304.8 : parsed);
+			}
+			return Set(valueString);
+		}
+
+		/// <summary>Sets the value without the read-only check (Revit itself, the model file).</summary>
+		internal void SetValue(object newValue)
+		{
+			value = newValue;
+		}
+
+		internal object RawValue => value;
+
+		internal Parameter CopyTo(Element element)
+		{
+			Parameter copy = new Parameter(element, Definition.Name, BuiltIn, StorageType);
+			copy.value = value;
+			copy.IsReadOnly = IsReadOnly;
+			copy.GUID = GUID;
+			return copy;
+		}
+	}
+
+	public partial class Element
+	{
+		/// <summary>Keeps element state that mirrors a parameter in step with it.</summary>
+		internal virtual void ParameterChanged(Parameter parameter) { }
+	}
+
+	public abstract partial class Definition
+	{
+		public string Name { get; internal set; }
+		public virtual ParameterType ParameterType { get; internal set; } = ParameterType.Text;
+		public virtual BuiltInParameterGroup ParameterGroup { get; internal set; } = BuiltInParameterGroup.INVALID;
+	}
+
+	public partial class InternalDefinition : Definition
+	{
+		internal InternalDefinition(string name, BuiltInParameter builtIn)
+		{
+			Name = name;
+			BuiltInParameter = builtIn;
+		}
+
+		public BuiltInParameter BuiltInParameter { get; }
+	}
+
+	public partial class ExternalDefinition : Definition
+	{
+		internal ExternalDefinition(string name, ParameterType type, Guid guid)
+		{
+			Name = name;
+			ParameterType = type;
+			GUID = guid;
+		}
+
+		public Guid GUID { get; }
+		public bool Visible { get; internal set; } = true;
+		public string Description { get; internal set; } = string.Empty;
+		public DefinitionGroup OwnerGroup { get; internal set; }
+	}
+
+	public enum ParameterType
+	{
+		Invalid = 0,
+		Text = 1,
+		Integer = 2,
+		Number = 3,
+		Length = 4,
+		Area = 5,
+		Volume = 6,
+		Angle = 7,
+		URL = 8,
+		Material = 9,
+		YesNo = 10
+	}
+
+	public enum BuiltInParameterGroup
+	{
+		INVALID = -1,
+		PG_TEXT = -5000,
+		PG_IDENTITY_DATA = -5001,
+		PG_GEOMETRY = -5002,
+		PG_MECHANICAL = -5003,
+		PG_PLUMBING = -5004,
+		PG_ELECTRICAL = -5005,
+		PG_CONSTRAINTS = -5006,
+		PG_DATA = -5007,
+		PG_GENERAL = -5008
+	}
+
+	public partial class ParameterSet : IEnumerable
+	{
+		private readonly List<Parameter> items = new List<Parameter>();
+		public int Size => items.Count;
+		public bool IsEmpty => items.Count == 0;
+		public bool Insert(Parameter parameter) { if (items.Contains(parameter)) return false; items.Add(parameter); return true; }
+		public bool Contains(Parameter parameter) => items.Contains(parameter);
+		public IEnumerator GetEnumerator() => items.GetEnumerator();
+		public ParameterSetIterator ForwardIterator() => new ParameterSetIterator(items);
+	}
+
+	public partial class ParameterSetIterator
+	{
+		private readonly List<Parameter> items;
+		private int position = -1;
+		internal ParameterSetIterator(List<Parameter> items) { this.items = items; }
+		public bool MoveNext() => ++position < items.Count;
+		public object Current => items[position];
+		public void Reset() => position = -1;
+	}
+
+	public partial class ParameterMap : IEnumerable
+	{
+		private readonly Dictionary<string, Parameter> items = new Dictionary<string, Parameter>();
+		public int Size => items.Count;
+		public bool IsEmpty => items.Count == 0;
+		public bool Contains(string key) => items.ContainsKey(key);
+		public Parameter get_Item(string key) => items.TryGetValue(key, out Parameter parameter) ? parameter : null;
+		public bool Insert(string key, Parameter parameter) { if (items.ContainsKey(key)) return false; items[key] = parameter; return true; }
+		public IEnumerator GetEnumerator() => items.Values.GetEnumerator();
+	}
+
+	/// <summary>A shared-parameter file held in memory; read from the text file the application names when it exists.</summary>
+	public partial class DefinitionFile
+	{
+		internal DefinitionFile(string fileName)
+		{
+			Filename = fileName;
+			Groups = new DefinitionGroups(this);
+		}
+
+		public string Filename { get; }
+		public DefinitionGroups Groups { get; }
+	}
+
+	public partial class DefinitionGroups : IEnumerable<DefinitionGroup>
+	{
+		private readonly List<DefinitionGroup> items = new List<DefinitionGroup>();
+		private readonly DefinitionFile file;
+		internal DefinitionGroups(DefinitionFile file) { this.file = file; }
+		public int Size => items.Count;
+		public bool IsEmpty => items.Count == 0;
+		public DefinitionGroup get_Item(string name) => items.FirstOrDefault(g => g.Name == name);
+		[System.Runtime.CompilerServices.IndexerName("Items")]
+		public DefinitionGroup this[string name] => get_Item(name);
+
+		public DefinitionGroup Create(string name)
+		{
+			DefinitionGroup group = new DefinitionGroup(name);
+			items.Add(group);
+			return group;
+		}
+
+		public IEnumerator<DefinitionGroup> GetEnumerator() => items.GetEnumerator();
+		IEnumerator IEnumerable.GetEnumerator() => items.GetEnumerator();
+	}
+
+	public partial class DefinitionGroup
+	{
+		internal DefinitionGroup(string name)
+		{
+			Name = name;
+			Definitions = new Definitions(this);
+		}
+
+		public string Name { get; }
+		public Definitions Definitions { get; }
+	}
+
+	public partial class Definitions : IEnumerable<Definition>
+	{
+		private readonly List<Definition> items = new List<Definition>();
+		private readonly DefinitionGroup group;
+		internal Definitions(DefinitionGroup group) { this.group = group; }
+		public int Size => items.Count;
+		public bool IsEmpty => items.Count == 0;
+		public Definition get_Item(string name) => items.FirstOrDefault(d => d.Name == name);
+		[System.Runtime.CompilerServices.IndexerName("Items")]
+		public Definition this[string name] => get_Item(name);
+		public bool Contains(Definition definition) => items.Contains(definition);
+
+		public Definition Create(ExternalDefinitionCreationOptions options)
+		{
+			ExternalDefinition definition = new ExternalDefinition(options.Name, options.Type, options.GUID ?? Guid.NewGuid())
+			{
+				Visible = options.Visible,
+				Description = options.Description ?? string.Empty,
+				OwnerGroup = group
+			};
+			items.Add(definition);
+			return definition;
+		}
+
+		public Definition Create(string name, ParameterType type)
+		{
+			return Create(new ExternalDefinitionCreationOptions(name, type));
+		}
+
+		public Definition Create(string name, ParameterType type, bool visible)
+		{
+			return Create(new ExternalDefinitionCreationOptions(name, type) { Visible = visible });
+		}
+
+		public IEnumerator<Definition> GetEnumerator() => items.GetEnumerator();
+		IEnumerator IEnumerable.GetEnumerator() => items.GetEnumerator();
+	}
+
+	public partial class ExternalDefinitionCreationOptions
+	{
+		public ExternalDefinitionCreationOptions(string name, ParameterType type)
+		{
+			Name = name;
+			Type = type;
+		}
+
+		public string Name { get; set; }
+		public ParameterType Type { get; set; }
+		public Guid? GUID { get; set; }
+		public bool Visible { get; set; } = true;
+		public bool UserModifiable { get; set; } = true;
+		public string Description { get; set; }
+	}
+
+	public abstract partial class Binding
+	{
+	}
+
+	public abstract partial class ElementBinding : Binding
+	{
+		protected ElementBinding() { Categories = new CategorySet(); }
+		protected ElementBinding(CategorySet categories) { Categories = categories ?? new CategorySet(); }
+		public CategorySet Categories { get; set; }
+	}
+
+	public partial class InstanceBinding : ElementBinding
+	{
+		public InstanceBinding() { }
+		public InstanceBinding(CategorySet categories) : base(categories) { }
+	}
+
+	public partial class TypeBinding : ElementBinding
+	{
+		public TypeBinding() { }
+		public TypeBinding(CategorySet categories) : base(categories) { }
+	}
+
+	/// <summary>Project parameter bindings: binding a definition adds the parameter to the elements of the bound categories.</summary>
+	public partial class BindingMap : IEnumerable
+	{
+		private readonly Dictionary<Definition, Binding> items = new Dictionary<Definition, Binding>();
+		private readonly Document document;
+		internal BindingMap(Document document) { this.document = document; }
+
+		public int Size => items.Count;
+		public bool IsEmpty => items.Count == 0;
+		public bool Contains(Definition key) => items.Keys.Any(d => d.Name == key.Name);
+		public Binding get_Item(Definition key) => items.FirstOrDefault(p => p.Key.Name == key.Name).Value;
+
+		public bool Insert(Definition key, Binding item) => Insert(key, item, BuiltInParameterGroup.PG_DATA);
+
+		public bool Insert(Definition key, Binding item, BuiltInParameterGroup parameterGroup)
+		{
+			if (Contains(key)) return false;
+			items[key] = item;
+			Apply(key, item);
+			return true;
+		}
+
+		public bool ReInsert(Definition key, Binding item) => ReInsert(key, item, BuiltInParameterGroup.PG_DATA);
+
+		public bool ReInsert(Definition key, Binding item, BuiltInParameterGroup parameterGroup)
+		{
+			Definition existing = items.Keys.FirstOrDefault(d => d.Name == key.Name);
+			if (existing != null) items.Remove(existing);
+			items[key] = item;
+			Apply(key, item);
+			return true;
+		}
+
+		public bool Remove(Definition key)
+		{
+			Definition existing = items.Keys.FirstOrDefault(d => d.Name == key.Name);
+			return existing != null && items.Remove(existing);
+		}
+
+		private void Apply(Definition key, Binding item)
+		{
+			ElementBinding binding = item as ElementBinding;
+			if (binding == null || document == null) return;
+			StorageType storage = key.ParameterType == ParameterType.Text || key.ParameterType == ParameterType.URL ? StorageType.String
+				: (key.ParameterType == ParameterType.Integer || key.ParameterType == ParameterType.YesNo ? StorageType.Integer : StorageType.Double);
+			foreach (Element element in document.AllElements())
+			{
+				if (element.Category == null || !binding.Categories.Contains(element.Category)) continue;
+				if (binding is TypeBinding != element is ElementType) continue;
+				Parameter parameter = element.EnsureParameter(key.Name, storage);
+				if (key is ExternalDefinition external) parameter.GUID = external.GUID;
+			}
+		}
+
+		public DefinitionBindingMapIterator ForwardIterator() => new DefinitionBindingMapIterator(items.ToList());
+		public IEnumerator GetEnumerator() => items.Values.GetEnumerator();
+	}
+
+	public partial class DefinitionBindingMapIterator
+	{
+		private readonly List<KeyValuePair<Definition, Binding>> items;
+		private int position = -1;
+		internal DefinitionBindingMapIterator(List<KeyValuePair<Definition, Binding>> items) { this.items = items; }
+		public bool MoveNext() => ++position < items.Count;
+		public Definition Key => items[position].Key;
+		public object Current => items[position].Value;
+		public void Reset() => position = -1;
+	}
+
+	public enum UnitType
+	{
+		UT_Undefined = -2,
+		UT_Custom = -1,
+		UT_Length = 0,
+		UT_Area = 1,
+		UT_Volume = 2,
+		UT_Angle = 3,
+		UT_HVAC_Airflow = 4,
+		UT_Piping_Flow = 5,
+		UT_HVAC_Velocity = 6,
+		UT_Piping_Velocity = 7,
+		UT_PipeSize = 8,
+		UT_HVAC_DuctSize = 9,
+		UT_Slope = 10
+	}
+
+	public enum DisplayUnitType
+	{
+		DUT_UNDEFINED = -2,
+		DUT_CUSTOM = -1,
+		DUT_METERS = 0,
+		DUT_CENTIMETERS = 1,
+		DUT_MILLIMETERS = 2,
+		DUT_DECIMAL_FEET = 3,
+		DUT_DECIMAL_INCHES = 4,
+		DUT_SQUARE_METERS = 5,
+		DUT_CUBIC_METERS = 6,
+		DUT_DECIMAL_DEGREES = 7,
+		DUT_RADIANS = 8,
+		DUT_CUBIC_METERS_PER_HOUR = 9,
+		DUT_LITERS_PER_SECOND = 10,
+		DUT_METERS_PER_SECOND = 11,
+		DUT_GENERAL = 12
+	}
+
+	/// <summary>Conversion between internal units (feet, square feet, cubic feet, radians, cubic feet per second, feet per second) and display units.</summary>
+	public static partial class UnitUtils
+	{
+		private static double Factor(DisplayUnitType unit)
+		{
+			switch (unit)
+			{
+				case DisplayUnitType.DUT_METERS: return 0.3048;
+				case DisplayUnitType.DUT_CENTIMETERS: return 30.48;
+				case DisplayUnitType.DUT_MILLIMETERS: return 304.8;
+				case DisplayUnitType.DUT_DECIMAL_INCHES: return 12.0;
+				case DisplayUnitType.DUT_SQUARE_METERS: return 0.09290304;
+				case DisplayUnitType.DUT_CUBIC_METERS: return 0.028316846592;
+				case DisplayUnitType.DUT_DECIMAL_DEGREES: return 180.0 / Math.PI;
+				case DisplayUnitType.DUT_CUBIC_METERS_PER_HOUR: return 0.028316846592 * 3600.0;
+				case DisplayUnitType.DUT_LITERS_PER_SECOND: return 28.316846592;
+				case DisplayUnitType.DUT_METERS_PER_SECOND: return 0.3048;
+				default: return 1.0;
+			}
+		}
+
+		public static double Convert(double value, DisplayUnitType currentDisplayUnit, DisplayUnitType desiredDisplayUnit)
+		{
+			return ConvertToInternalUnits(value, currentDisplayUnit) * Factor(desiredDisplayUnit);
+		}
+
+		public static double ConvertFromInternalUnits(double value, DisplayUnitType displayUnit) => value * Factor(displayUnit);
+
+		public static double ConvertToInternalUnits(double value, DisplayUnitType displayUnit) => value / Factor(displayUnit);
+
+		internal static bool IsLength(BuiltInParameter builtIn, string name)
+		{
+			string text = builtIn != BuiltInParameter.INVALID ? builtIn.ToString() : (name ?? string.Empty);
+			return text.Contains("DIAM") || text.Contains("WIDTH") || text.Contains("HEIGHT") || text.Contains("LENGTH") || text.Contains("OFFSET")
+				|| text.Contains("ELEVATION") || text.Contains("SIZE") && !text.Contains("SCALE");
+		}
+	}
+}

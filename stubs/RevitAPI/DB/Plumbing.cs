@@ -1,0 +1,129 @@
+// Stands in for Revit's RevitAPI.dll (Autodesk.Revit.DB.Plumbing): pipes, pipe types, piping system types
+// and pipe segments, created into the Document's memory.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+
+namespace Autodesk.Revit.DB.Plumbing
+{
+	public enum PipeSystemType
+	{
+		UndefinedSystemType = 0,
+		SupplyHydronic = 1,
+		ReturnHydronic = 2,
+		DomesticHotWater = 3,
+		DomesticColdWater = 4,
+		Sanitary = 5,
+		Vent = 6,
+		Storm = 7,
+		OtherPipe = 8,
+		FireProtectWet = 9,
+		FireProtectDry = 10,
+		FireProtectPreaction = 11,
+		FireProtectOther = 12,
+		Fitting = 13,
+		Global = 14
+	}
+
+	public partial class Pipe : MEPCurve
+	{
+		public override Domain CurveDomain => Domain.DomainPiping;
+		protected override BuiltInParameter DiameterParameter => BuiltInParameter.RBS_PIPE_DIAMETER_PARAM;
+
+		public PipeType PipeType
+		{
+			get => document?.GetElement(typeId) as PipeType;
+			set => ChangeTypeId(value.Id);
+		}
+
+		public PipeSegment PipeSegment => document?.GetElement(get_Parameter(BuiltInParameter.RBS_PIPE_SEGMENT_PARAM).AsElementId()) as PipeSegment;
+
+		public PipingSystemType PipingSystemType => document?.GetElement(systemTypeId) as PipingSystemType;
+
+		public static Pipe Create(Document document, ElementId systemTypeId, ElementId pipeTypeId, ElementId levelId, XYZ startPoint, XYZ endPoint)
+		{
+			Pipe pipe = Place(new Pipe(), document, pipeTypeId, levelId, startPoint, endPoint, BuiltInCategory.OST_PipeCurves);
+			pipe.SetSystemType(systemTypeId);
+			pipe.Diameter = 100.0 / 304.8;
+			return pipe;
+		}
+
+		/// <summary>A pipe from a connector to a point: it starts at the connector, takes its size and is connected to it.</summary>
+		public static Pipe Create(Document document, ElementId pipeTypeId, ElementId levelId, Connector startConnector, XYZ endPoint)
+		{
+			Pipe pipe = Place(new Pipe(), document, pipeTypeId, levelId, startConnector.Origin, endPoint, BuiltInCategory.OST_PipeCurves);
+			pipe.Diameter = startConnector.Radius > 0.0 ? startConnector.Radius * 2.0 : 100.0 / 304.8;
+			if (startConnector.Owner is MEPCurve owner) pipe.SetSystemType(owner.systemTypeId);
+			pipe.ConnectorManager.connectors[0].ConnectTo(startConnector);
+			return pipe;
+		}
+
+		public static Pipe Create(Document document, ElementId pipeTypeId, ElementId levelId, Connector startConnector, Connector endConnector)
+		{
+			Pipe pipe = Create(document, pipeTypeId, levelId, startConnector, endConnector.Origin);
+			pipe.ConnectorManager.connectors[1].ConnectTo(endConnector);
+			return pipe;
+		}
+
+		protected override BuiltInParameter SystemTypeParameter => BuiltInParameter.RBS_PIPING_SYSTEM_TYPE_PARAM;
+
+		internal override void ParameterChanged(Parameter parameter)
+		{
+			if (parameter.BuiltIn == BuiltInParameter.RBS_PIPING_SYSTEM_TYPE_PARAM) systemTypeId = parameter.AsElementId();
+		}
+	}
+
+	public partial class PipeType : MEPCurveType
+	{
+	}
+
+	public partial class PipingSystemType : MEPSystemType
+	{
+		public PipeSystemType PipeSystemType => (PipeSystemType)Enum.Parse(typeof(PipeSystemType), SystemClassification == MEPSystemClassification.UndefinedSystemType
+			? "UndefinedSystemType" : (Enum.IsDefined(typeof(PipeSystemType), SystemClassification.ToString()) ? SystemClassification.ToString() : "OtherPipe"));
+	}
+
+	public partial class PipingSystem : MEPSystem
+	{
+		public PipeSystemType SystemType { get; set; }
+	}
+
+	public partial class PipeSegment : Segment
+	{
+	}
+
+	public partial class FlexPipe : MEPCurve
+	{
+		public override Domain CurveDomain => Domain.DomainPiping;
+	}
+
+	public partial class PipeInsulation : Element
+	{
+	}
+}
+
+namespace Autodesk.Revit.DB
+{
+	public partial class Segment : Element
+	{
+		private readonly List<MEPSize> sizes = new List<MEPSize>();
+
+		public ICollection<MEPSize> GetSizes() => sizes.ToList();
+
+		public void AddSize(MEPSize size)
+		{
+			sizes.RemoveAll(s => Math.Abs(s.NominalDiameter - size.NominalDiameter) < 1e-9);
+			sizes.Add(size);
+			sizes.Sort((a, b) => a.NominalDiameter.CompareTo(b.NominalDiameter));
+		}
+
+		public void RemoveSize(double nominalDiameter)
+		{
+			sizes.RemoveAll(s => Math.Abs(s.NominalDiameter - nominalDiameter) < 1e-9);
+		}
+
+		public double Roughness { get; set; }
+		public ElementId MaterialId { get; set; } = ElementId.InvalidElementId;
+	}
+}

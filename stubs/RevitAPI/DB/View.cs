@@ -1,0 +1,202 @@
+// Stands in for Revit's RevitAPI.dll (Autodesk.Revit.DB views): views with their type, scale, level, hidden
+// elements and graphic overrides kept in memory.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+	public enum ViewType
+	{
+		Undefined = 0,
+		FloorPlan = 1,
+		EngineeringPlan = 2,
+		AreaPlan = 3,
+		CeilingPlan = 4,
+		Elevation = 5,
+		Section = 6,
+		Detail = 7,
+		ThreeD = 8,
+		Schedule = 9,
+		DraftingView = 10,
+		DrawingSheet = 11,
+		Legend = 12,
+		Report = 13,
+		ProjectBrowser = 14,
+		SystemBrowser = 15,
+		CostReport = 16,
+		LoadsReport = 17,
+		PresureLossReport = 18,
+		ColumnSchedule = 19,
+		PanelSchedule = 20,
+		Walkthrough = 21,
+		Rendering = 22,
+		Internal = 23
+	}
+
+	public enum ViewDetailLevel
+	{
+		Undefined = 0,
+		Coarse = 1,
+		Medium = 2,
+		Fine = 3
+	}
+
+	public enum ViewFamily
+	{
+		Invalid = 0,
+		ThreeDimensional = 1,
+		FloorPlan = 2,
+		CeilingPlan = 3,
+		Drafting = 4,
+		StructuralPlan = 5
+	}
+
+	public partial class View : Element
+	{
+		internal readonly HashSet<ElementId> hiddenIds = new HashSet<ElementId>();
+		private readonly HashSet<int> hiddenCategories = new HashSet<int>();
+		private readonly Dictionary<int, OverrideGraphicSettings> overrides = new Dictionary<int, OverrideGraphicSettings>();
+
+		public ViewType ViewType { get; set; } = ViewType.FloorPlan;
+		public int Scale { get; set; } = 100;
+		public ViewDetailLevel DetailLevel { get; set; } = ViewDetailLevel.Medium;
+		public bool IsTemplate { get; set; }
+		public string Title => Name;
+		public XYZ Origin { get; set; } = XYZ.Zero;
+		public XYZ ViewDirection { get; set; } = XYZ.BasisZ;
+		public XYZ RightDirection { get; set; } = XYZ.BasisX;
+		public XYZ UpDirection { get; set; } = XYZ.BasisY;
+		public SketchPlane SketchPlane { get; set; }
+		public bool CanBePrinted => true;
+
+		public Level GenLevel => document?.GetElement(LevelId) as Level;
+
+		public void HideElements(ICollection<ElementId> elementIdSet)
+		{
+			foreach (ElementId id in elementIdSet) hiddenIds.Add(id);
+		}
+
+		public void UnhideElements(ICollection<ElementId> elementIdSet)
+		{
+			foreach (ElementId id in elementIdSet) hiddenIds.Remove(id);
+		}
+
+		public bool GetCategoryHidden(ElementId categoryId) => hiddenCategories.Contains(categoryId.IntegerValue);
+
+		public void SetCategoryHidden(ElementId categoryId, bool hide)
+		{
+			if (hide) hiddenCategories.Add(categoryId.IntegerValue);
+			else hiddenCategories.Remove(categoryId.IntegerValue);
+		}
+
+		public void SetElementOverrides(ElementId elementId, OverrideGraphicSettings overrideGraphicSettings)
+		{
+			overrides[elementId.IntegerValue] = overrideGraphicSettings;
+		}
+
+		public OverrideGraphicSettings GetElementOverrides(ElementId elementId)
+		{
+			OverrideGraphicSettings settings;
+			return overrides.TryGetValue(elementId.IntegerValue, out settings) ? settings : new OverrideGraphicSettings();
+		}
+	}
+
+	public partial class ViewPlan : View
+	{
+		public static ViewPlan Create(Document document, ElementId viewFamilyTypeId, ElementId levelId)
+		{
+			Level level = document.GetElement(levelId) as Level;
+			ViewPlan view = new ViewPlan { Name = level?.Name ?? "Plan", LevelId = levelId, ViewType = ViewType.FloorPlan, Category = Category.Of(BuiltInCategory.OST_Views) };
+			view.typeId = viewFamilyTypeId;
+			document.AddElement(view);
+			return view;
+		}
+	}
+
+	public partial class ViewDrafting : View
+	{
+		public static ViewDrafting Create(Document document, ElementId viewFamilyTypeId)
+		{
+			ViewDrafting view = new ViewDrafting { Name = "Drafting 1", ViewType = ViewType.DraftingView, Category = Category.Of(BuiltInCategory.OST_Views) };
+			view.typeId = viewFamilyTypeId;
+			document.AddElement(view);
+			view.Name = "Drafting " + view.Id.IntegerValue;
+			return view;
+		}
+	}
+
+	public partial class View3D : View
+	{
+		private BoundingBoxXYZ sectionBox;
+		private ViewOrientation3D orientation = new ViewOrientation3D(new XYZ(0, 0, 0), new XYZ(-1, 1, 2).Normalize(), new XYZ(1, 1, -1).Normalize());
+
+		public bool IsPerspective => false;
+		public bool IsSectionBoxActive { get; set; }
+		public bool IsLocked { get; private set; }
+
+		public static View3D CreateIsometric(Document document, ElementId viewFamilyTypeId)
+		{
+			View3D view = new View3D { ViewType = ViewType.ThreeD, Category = Category.Of(BuiltInCategory.OST_Views) };
+			view.typeId = viewFamilyTypeId;
+			document.AddElement(view);
+			view.Name = "3D View " + view.Id.IntegerValue;
+			return view;
+		}
+
+		public void SetOrientation(ViewOrientation3D newViewOrientation3D)
+		{
+			orientation = newViewOrientation3D;
+			Origin = orientation.EyePosition;
+			ViewDirection = orientation.ForwardDirection.Negate();
+			UpDirection = orientation.UpDirection;
+			RightDirection = orientation.UpDirection.CrossProduct(ViewDirection);
+		}
+
+		public ViewOrientation3D GetOrientation() => orientation;
+
+		public void SaveOrientationAndLock() => IsLocked = true;
+
+		public void SetSectionBox(BoundingBoxXYZ boundingBox)
+		{
+			sectionBox = boundingBox;
+			IsSectionBoxActive = true;
+		}
+
+		public BoundingBoxXYZ GetSectionBox() => sectionBox;
+	}
+
+	public partial class ViewOrientation3D
+	{
+		public ViewOrientation3D(XYZ eyePosition, XYZ upDirection, XYZ forwardDirection)
+		{
+			EyePosition = eyePosition;
+			UpDirection = upDirection;
+			ForwardDirection = forwardDirection;
+		}
+
+		public XYZ EyePosition { get; set; }
+		public XYZ UpDirection { get; set; }
+		public XYZ ForwardDirection { get; set; }
+	}
+
+	public partial class ViewFamilyType : ElementType
+	{
+		public ViewFamily ViewFamily { get; set; }
+	}
+
+	public partial class OverrideGraphicSettings
+	{
+		public Color ProjectionLineColor { get; private set; } = Color.InvalidColorValue;
+		public ElementId ProjectionLinePatternId { get; private set; } = ElementId.InvalidElementId;
+		public int ProjectionLineWeight { get; private set; } = -1;
+		public int Transparency { get; private set; }
+		public bool Halftone { get; private set; }
+
+		public OverrideGraphicSettings SetProjectionLineColor(Color color) { ProjectionLineColor = color; return this; }
+		public OverrideGraphicSettings SetProjectionLinePatternId(ElementId linePatternId) { ProjectionLinePatternId = linePatternId; return this; }
+		public OverrideGraphicSettings SetProjectionLineWeight(int lineWeight) { ProjectionLineWeight = lineWeight; return this; }
+		public OverrideGraphicSettings SetSurfaceTransparency(int transparency) { Transparency = transparency; return this; }
+		public OverrideGraphicSettings SetHalftone(bool halftone) { Halftone = halftone; return this; }
+	}
+}

@@ -1,0 +1,227 @@
+// Stands in for Revit's RevitAPIUI.dll (Autodesk.Revit.UI): the UI application and documents over in-memory
+// Documents, external-command plumbing, and TaskDialog writing its text to the console.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+
+namespace Autodesk.Revit.UI
+{
+	public enum Result
+	{
+		Failed = -1,
+		Succeeded = 0,
+		Cancelled = 1
+	}
+
+	public interface IExternalCommand
+	{
+		Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements);
+	}
+
+	public interface IExternalCommandAvailability
+	{
+		bool IsCommandAvailable(UIApplication applicationData, CategorySet selectedCategories);
+	}
+
+	/// <summary>What Revit hands a command; the host builds it with new ExternalCommandData(uiApplication).</summary>
+	public partial class ExternalCommandData
+	{
+		public ExternalCommandData(UIApplication application)
+		{
+			Application = application;
+			JournalData = new Dictionary<string, string>();
+		}
+
+		public UIApplication Application { get; }
+		public IDictionary<string, string> JournalData { get; set; }
+		public View View => Application.ActiveUIDocument?.Document.ActiveView;
+	}
+
+	public partial class UIApplication
+	{
+		private UIDocument activeUIDocument;
+
+		public UIApplication(Autodesk.Revit.ApplicationServices.Application application)
+		{
+			Application = application;
+		}
+
+		/// <summary>A UI application with the given document open and active.</summary>
+		public UIApplication(Document document) : this(document.Application ?? new Autodesk.Revit.ApplicationServices.Application())
+		{
+			Application.Register(document);
+			activeUIDocument = new UIDocument(document);
+		}
+
+		public Autodesk.Revit.ApplicationServices.Application Application { get; }
+		public UIDocument ActiveUIDocument => activeUIDocument;
+		public IntPtr MainWindowHandle => IntPtr.Zero;
+		public Rectangle DrawingAreaExtents => new Rectangle(0, 0, 1280, 800);
+		public Rectangle MainWindowExtents => new Rectangle(0, 0, 1280, 800);
+
+		public UIDocument OpenAndActivateDocument(string fileName)
+		{
+			Document document = Application.OpenDocumentFile(fileName);
+			activeUIDocument = new UIDocument(document);
+			return activeUIDocument;
+		}
+
+		public void PostCommand(RevitCommandId commandId) { }
+	}
+
+	public partial class RevitCommandId
+	{
+		private RevitCommandId(string name) { Name = name; }
+		public string Name { get; }
+		public static RevitCommandId LookupCommandId(string name) => new RevitCommandId(name);
+	}
+
+	public partial class UIDocument
+	{
+		public UIDocument(Document document)
+		{
+			Document = document;
+			Selection = new Autodesk.Revit.UI.Selection.Selection(document);
+		}
+
+		public Document Document { get; }
+		public Autodesk.Revit.UI.Selection.Selection Selection { get; }
+
+		public View ActiveView
+		{
+			get => Document.ActiveView;
+			set => Document.ActiveView = value;
+		}
+
+		public View ActiveGraphicalView => Document.ActiveView;
+
+		public void RefreshActiveView() { }
+		public void ShowElements(ElementId elementId) { }
+		public void ShowElements(ICollection<ElementId> elementIds) { }
+		public void ShowElements(Element element) { }
+
+		public IList<UIView> GetOpenUIViews()
+		{
+			View view = Document.ActiveView;
+			return view == null ? new List<UIView>() : new List<UIView> { new UIView(view.Id) };
+		}
+	}
+
+	/// <summary>An open view window; the stand-in reports a fixed drawing area.</summary>
+	public partial class UIView
+	{
+		internal UIView(ElementId viewId) { ViewId = viewId; }
+		public ElementId ViewId { get; }
+		private IList<XYZ> corners = new List<XYZ> { new XYZ(-50, -50, 0), new XYZ(50, 50, 0) };
+		public Rectangle GetWindowRectangle() => new Rectangle(0, 0, 1280, 800);
+		public IList<XYZ> GetZoomCorners() => corners.ToList();
+		public void ZoomAndCenterRectangle(XYZ viewCorner1, XYZ viewCorner2) => corners = new List<XYZ> { viewCorner1, viewCorner2 };
+		public void ZoomToFit() { }
+		public void Zoom(double zoomFactor) { }
+		public void Close() { }
+	}
+
+	public enum TaskDialogResult
+	{
+		None = 0,
+		Ok = 1,
+		Cancel = 2,
+		Retry = 4,
+		Yes = 6,
+		No = 7,
+		Close = 8,
+		CommandLink1 = 1001,
+		CommandLink2 = 1002,
+		CommandLink3 = 1003,
+		CommandLink4 = 1004
+	}
+
+	[Flags]
+	public enum TaskDialogCommonButtons
+	{
+		None = 0,
+		Ok = 1,
+		Yes = 2,
+		No = 4,
+		Cancel = 8,
+		Retry = 16,
+		Close = 32
+	}
+
+	/// <summary>Writes the dialog's text to the console and answers as a user accepting it (Ok, or Yes when offered).</summary>
+	public partial class TaskDialog
+	{
+		public TaskDialog(string title) { Title = title; }
+
+		public string Title { get; set; }
+		public string MainInstruction { get; set; }
+		public string MainContent { get; set; }
+		public string FooterText { get; set; }
+		public string ExpandedContent { get; set; }
+		public string VerificationText { get; set; }
+		public TaskDialogCommonButtons CommonButtons { get; set; } = TaskDialogCommonButtons.Ok;
+		public TaskDialogResult DefaultButton { get; set; } = TaskDialogResult.None;
+		public bool AllowCancellation { get; set; } = true;
+		public bool TitleAutoPrefix { get; set; } = true;
+
+		public TaskDialogResult Show()
+		{
+			Console.WriteLine("[TaskDialog] " + Title + ": " + string.Join(" ", new[] { MainInstruction, MainContent, ExpandedContent, FooterText }.Where(s => !string.IsNullOrEmpty(s))));
+			if (DefaultButton != TaskDialogResult.None) return DefaultButton;
+			if ((CommonButtons & TaskDialogCommonButtons.Yes) != 0) return TaskDialogResult.Yes;
+			if ((CommonButtons & TaskDialogCommonButtons.Ok) != 0) return TaskDialogResult.Ok;
+			return TaskDialogResult.Close;
+		}
+
+		public static TaskDialogResult Show(string title, string mainInstruction)
+		{
+			return new TaskDialog(title) { MainInstruction = mainInstruction }.Show();
+		}
+
+		public static TaskDialogResult Show(string title, string mainInstruction, TaskDialogCommonButtons buttons)
+		{
+			return new TaskDialog(title) { MainInstruction = mainInstruction, CommonButtons = buttons }.Show();
+		}
+
+		public static TaskDialogResult Show(string title, string mainInstruction, TaskDialogCommonButtons buttons, TaskDialogResult defaultButton)
+		{
+			return new TaskDialog(title) { MainInstruction = mainInstruction, CommonButtons = buttons, DefaultButton = defaultButton }.Show();
+		}
+	}
+
+	public partial class DockablePaneId
+	{
+		public DockablePaneId(Guid guid) { Guid = guid; }
+		public Guid Guid { get; }
+	}
+
+	public enum DockPosition
+	{
+		Top = 56,
+		Left = 59,
+		Right = 60,
+		Bottom = 61,
+		Tabbed = 62,
+		Floating = 63
+	}
+
+	public partial class DockablePaneState
+	{
+		public DockPosition DockPosition { get; set; } = DockPosition.Floating;
+		public System.Windows.Rect FloatingRectangle { get; set; }
+		public DockablePaneId TabBehind { get; set; }
+	}
+
+	public partial class DockablePaneProviderData
+	{
+		public System.Windows.FrameworkElement FrameworkElement { get; set; }
+		public DockablePaneState InitialState { get; set; } = new DockablePaneState();
+		public bool VisibleByDefault { get; set; } = true;
+	}
+
+	public interface IDockablePaneProvider
+	{
+		void SetupDockablePane(DockablePaneProviderData data);
+	}
+}
