@@ -1,0 +1,79 @@
+// Stands in for Revit's RevitAPI.dll (Autodesk.Revit.DB odds and ends): print parameters, copy-paste name
+// clash handling, parameter filters, the spatial geometry calculator and the family item factory base.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+	public enum BoxPlacement
+	{
+		Center = 0,
+		LowerLeft = 1,
+		Margins = 2
+	}
+
+	public partial class PrintParameters
+	{
+		public bool MaskCoincidentLines { get; set; }
+		public BoxPlacement PaperPlacement { get; set; } = BoxPlacement.Center;
+	}
+
+	public enum DuplicateTypeAction
+	{
+		UseDestinationTypes = 0,
+		Abort = 1
+	}
+
+	public partial class DuplicateTypeNamesHandlerArgs
+	{
+		internal DuplicateTypeNamesHandlerArgs(IList<ElementId> typeIds) { this.typeIds = typeIds; }
+		private readonly IList<ElementId> typeIds;
+		public ICollection<ElementId> GetTypeIds() => typeIds.ToList();
+	}
+
+	public interface IDuplicateTypeNamesHandler
+	{
+		DuplicateTypeAction OnDuplicateTypeNamesFound(DuplicateTypeNamesHandlerArgs args);
+	}
+
+	public partial class CopyPasteOptions
+	{
+		internal IDuplicateTypeNamesHandler handler;
+		public void SetDuplicateTypeNamesHandler(IDuplicateTypeNamesHandler handler) => this.handler = handler;
+	}
+
+	public enum ViewPlanType
+	{
+		FloorPlan = 1,
+		CeilingPlan = 2
+	}
+
+	public partial class ParameterFilterElement : Element
+	{
+		internal readonly List<ElementId> categoryIds = new List<ElementId>();
+		internal readonly List<ElementId> parameterIds = new List<ElementId>();
+		public ICollection<ElementId> GetCategories() => categoryIds.ToList();
+		public ICollection<ElementId> GetElementFilterParameters() => parameterIds.ToList();
+	}
+
+	/// <summary>Spatial element geometry; only the class is named by callers (via using static).</summary>
+	public partial class SpatialElementGeometryCalculator
+	{
+	}
+}
+
+namespace Autodesk.Revit.Creation
+{
+	public abstract partial class ItemFactoryBase
+	{
+	}
+
+	public partial class FamilyItemFactory : ItemFactoryBase
+	{
+	}
+
+	public partial class Document : ItemFactoryBase
+	{
+	}
+}
