@@ -399,6 +399,20 @@ namespace WelviVio.Revit
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool IsEndOrCurveOrPhysical(this Connector connector)
+        {
+            return connector.ConnectorType == ConnectorType.End
+                || connector.ConnectorType == ConnectorType.Curve
+                || connector.ConnectorType == ConnectorType.Physical;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static XYZ SetZToZero(this XYZ xyz)
+        {
+            return BradaDor.SetZToZero(xyz);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public static double GetAngleTo(this Connector connector, Connector connectorOther)
         {
             var normal = connector.CoordinateSystem.BasisZ;

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using View = Autodesk.Revit.DB.View;
 using Autodesk.Revit.DB.Architecture;
-using View = Autodesk.Revit.DB.View;
 
 namespace WelviVio.Revit.RevitExtension
 {
