@@ -1304,7 +1304,7 @@ namespace DBService
                         DbUser receiver = GetFromDB(Convert.ToInt32(dt.Rows[i]["ReceiveId"].ToString()), mDatabase);
                         DateTime created = Convert.ToDateTime(dt.Rows[i]["Created"].ToString());
                         string msg = dt.Rows[i]["Message"].ToString();
-                        ReadStatus status = (ReadStatus)Convert.ToInt32(dt.Rows[i]["Status"].ToString());
+                        ReadStatus status = (ReadStatus)Convert.ToInt32(dt.Rows[i]["ReadStatus"].ToString());
                         DbUserMessage userMessage = new DbUserMessage(id, sender, receiver, created, msg, status, mDatabase);
 
                         userMessage.UpdateToDb();

@@ -17,10 +17,8 @@ namespace LevelDatabase
 		{
 			get
 			{
-				// There are five arguments but only {0} to {3} appear in the format, so mName is
-				// what fills Initial Catalog, the user name fills User ID, the password fills PWD,
-				// and "INFORMATION_SCHEMA" is not used.
-				string connStr = String.Format("Data Source={0};Persist Security Info=yes;Initial Catalog={1};User ID={2};PWD={3}", this.connectData.IP, "INFORMATION_SCHEMA", this.mName, this.connectData.UserName, this.connectData.Password);
+				// The library's name is the database (Initial Catalog).
+				string connStr = String.Format("Data Source={0};Persist Security Info=yes;Initial Catalog={1};User ID={2};PWD={3}", this.connectData.IP, this.mName, this.connectData.UserName, this.connectData.Password);
 				return connStr;
 			}
 		}

@@ -48,10 +48,11 @@ namespace DBService
                 string userName = XmlUtils.GetDataFromConfigFile(ConfigName, "userName", "Default");
                 string pwd = XmlUtils.GetDataFromConfigFile(ConfigName, "userPwd", "Default");
                 string port = XmlUtils.GetDataFromConfigFile(ConfigName, "port", "Default");
+                string database = XmlUtils.GetDataFromConfigFile(ConfigName, "database", "Default");
                 try
                 {
                     string connStr = string.Format("server={0};Port={1};database={2};User Id={3};password={4}",
-                        server, "3306", userName, pwd, port);
+                        server, port, database, userName, pwd);
                    return new MySqlDB(connStr);
                 }
                 catch (Exception err)
