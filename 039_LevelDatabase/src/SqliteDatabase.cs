@@ -47,7 +47,7 @@ namespace LevelDatabase
         public SqliteDatabase(string fileName)
         {
             mName = fileName;
-            Sqlite = Assembly.LoadFrom(SqliteDatabase.SqlitePath); 
+            Sqlite = Assembly.Load("System.Data.SQLite");
             object cnn = Sqlite.CreateInstance(
         SQLiteConnection, true, BindingFlags.CreateInstance, null,
         new object[] { this.ConnStr}, null,new object[0]);
