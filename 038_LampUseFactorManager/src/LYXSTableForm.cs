@@ -30,7 +30,6 @@ namespace LampUseFactorManager
 
         private void LYXSTableForm_Load(object sender, EventArgs e)
         {
-            Icon = WelviVio.LIB.Resource.WelviVioIcon;
             LoadLamps();
         }
 

@@ -150,10 +150,11 @@ namespace LevelDatabase
 			try
 			{
 				// Columns are built from the schema table, one row per result column, in result
-				// order, so the index-based copy below lines up.
+				// order, so the index-based copy below lines up. The schema columns are named as in
+				// the same copy of this method in LampUseFactorManager.Database and DBService.BimServerDB.
 				for (int i = 1; i <= schemaTable.Rows.Count; i++)
 				{
-					dataTable.Columns.Add(schemaTable.Rows[i - 1][qAjWyAy0ZDyAkXXVMk.xc1BVZRu0Y(0)].ToString().Trim(), Type.GetType(schemaTable.Rows[i - 1][qAjWyAy0ZDyAkXXVMk.xc1BVZRu0Y(24)].ToString()));
+					dataTable.Columns.Add(schemaTable.Rows[i - 1]["ColumnName"].ToString().Trim(), Type.GetType(schemaTable.Rows[i - 1]["DataType"].ToString()));
 				}
 				while (o.Read())
 				{

@@ -152,11 +152,9 @@ namespace LevelDatabase
 			{
 				connection.Open();
 			}
-			// This deletes the rows whose ParentId equals this category's Id, and the WHERE clause
-			// does not match the category's own row. The second format argument is not used by the
-			// format string.
-			int i = this.DataBase.ExecuteCommand(String.Format("DELETE FROM FamilyCategory WHERE ParentId='{0}'", category.Guid.ToString(), category.ParentId));
-			// Returns false when no row matched, which includes a category with no children.
+			// Deletes the category's own row, as the SQLite and SQL Server tables do.
+			int i = this.DataBase.ExecuteCommand(String.Format("DELETE FROM FamilyCategory WHERE Id='{0}' AND ParentId='{1}'", category.Guid.ToString(), category.ParentId));
+			// Returns false when no row matched.
 			if (i > 0)
 			{
 				if (connection.State == ConnectionState.Open)

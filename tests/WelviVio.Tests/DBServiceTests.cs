@@ -1,0 +1,103 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using DBService;
+using Xunit;
+
+namespace WelviVio.Tests
+{
+    /// <summary>
+    /// Part 010 (DBService): the CmdDbConfig command and its dialog, and the BIM server's users,
+    /// departments and rights on the MariaDB that .ci/run starts and lays out from
+    /// Install/Data/DBService.sql (reached through Install/ProjectConfig).
+    /// </summary>
+    public class DBServiceTests
+    {
+        [Fact]
+        public void CmdDbConfigWithoutArchManRunningEndsSucceededWithoutDialog()
+        {
+            string message = "";
+            IExternalCommand command = new CmdDbConfig();
+            Result result = command.Execute(new ExternalCommandData(null), ref message, new ElementSet());
+            Assert.Equal(Result.Succeeded, result);
+            Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f is DlgConfig);
+        }
+
+        [Fact]
+        public void DlgConfigOpensUnderXvfbWithItsIcon()
+        {
+            using (var dlg = new DlgConfig())
+            {
+                dlg.Show();
+                Application.DoEvents();
+                Assert.True(dlg.Visible);
+                Assert.Equal(16, dlg.Icon.Width);
+                dlg.Close();
+            }
+        }
+
+        [Fact]
+        public void DefaultServerConnectsWithTheShippedSettings()
+        {
+            BimServerDB db = BimServerDB.Default;
+            db.Open();
+            DataTable rights = db.ExecQuery("SELECT Name FROM dbr");
+            db.Close();
+            Assert.Contains(rights.Rows.Cast<DataRow>(), r => (string)r[0] == DefaultRight.ADMINISTRATOR.ToString());
+        }
+
+        [Fact]
+        public void UserAddedToASubDepartmentIsListedThereAndInTheTree()
+        {
+            BimServerDB db = BimServerDB.Default;
+            string name = "u" + Guid.NewGuid().ToString("N").Substring(0, 10);
+            var user = new DbUser(name, name + "@example.org", DbUser.ToMd5("pw"), "测试");
+            user.AddToDb(db);
+            DbDepartment root = DbDepartment.GetDepartment(db, 1);
+            var department = new DbDepartment("d" + name, "test", 0);
+            root.AddSubDepartment(department);
+            try
+            {
+                user.ToDepartment(department.Id);
+                Assert.Equal(name, DbUser.GetUser(name, db).Name);
+                Assert.Equal(department.Id, user.Department.Id);
+                Assert.Equal(new[] { name }, department.GetAllUsers().Select(u => u.Name));
+
+                var tree = new TreeView();
+                DbDepartment.FillDepartmentTree(db, tree);
+                TreeNode top = tree.Nodes.Cast<TreeNode>().Single(n => ((DbDepartment)n.Tag).Id == 1);
+                Assert.Contains(top.Nodes.Cast<TreeNode>(), n => n.Text == department.Name);
+            }
+            finally
+            {
+                department.RemoveFromDb();
+                user.RemoveFromDb();
+            }
+            Assert.Null(DbDepartment.GetDepartment(db, department.Id));
+        }
+
+        [Fact]
+        public void RightsDecideWhatAUserMayDo()
+        {
+            BimServerDB db = BimServerDB.Default;
+            string name = "r" + Guid.NewGuid().ToString("N").Substring(0, 10);
+            var user = new DbUser(name, "", DbUser.ToMd5("pw"), "");
+            user.AddToDb(db);
+            try
+            {
+                Assert.False(user.CanDelFamily());
+                DbRight delFamily = DbRight.GetAllRights(db).Single(r => r.Name == DefaultRight.DELFAMILY.ToString());
+                user.AddRight(delFamily);
+                Assert.True(user.CanDelFamily());
+                Assert.False(user.IsAdmin());
+            }
+            finally
+            {
+                user.RemoveFromDb();
+            }
+        }
+    }
+}
