@@ -19,7 +19,8 @@ namespace Autodesk.Revit.ApplicationServices
 		public string VersionNumber { get; set; } = "2020";
 		public string VersionName { get; set; } = "Autodesk Revit 2020";
 		public string VersionBuild { get; set; } = "20200101_0000(x64)";
-		public string Language => "Chinese_Simplified";
+		public LanguageType Language { get; set; } = LanguageType.Chinese_Simplified;
+		public Color BackgroundColor { get; set; } = new Color(255, 255, 255);
 		public string Username { get; set; } = Environment.UserName;
 		public string SharedParametersFilename { get; set; } = string.Empty;
 		public double ShortCurveTolerance => 0.00256;
@@ -72,6 +73,22 @@ namespace Autodesk.Revit.ApplicationServices
 
 		public event EventHandler<Autodesk.Revit.DB.Events.DocumentOpenedEventArgs> DocumentOpened;
 		public event EventHandler<Autodesk.Revit.DB.Events.DocumentChangedEventArgs> DocumentChanged;
+	}
+
+	public enum LanguageType
+	{
+		Unknown = -1,
+		English_USA = 0,
+		German = 1,
+		Spanish = 2,
+		French = 3,
+		Italian = 4,
+		Dutch = 5,
+		Chinese_Simplified = 6,
+		Chinese_Traditional = 7,
+		Japanese = 8,
+		Korean = 9,
+		Russian = 10
 	}
 
 	public partial class ControlledApplication

@@ -209,7 +209,8 @@ namespace Autodesk.Revit.UI
 	public partial class DockablePaneState
 	{
 		public DockPosition DockPosition { get; set; } = DockPosition.Floating;
-		public System.Windows.Rect FloatingRectangle { get; set; }
+		public Rectangle FloatingRectangle { get; set; }
+		public void SetFloatingRectangle(Rectangle rect) => FloatingRectangle = rect;
 		public DockablePaneId TabBehind { get; set; }
 	}
 

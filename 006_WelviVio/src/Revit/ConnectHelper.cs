@@ -191,7 +191,7 @@ namespace WelviVio.Revit
             }
             string textNoteTypeName = "2.5mm 宋体";
             TextNoteType minName = allnote.First() as TextNoteType;
-            TextNoteType textNoteType = ((ElementType)minName).Duplicate(textNoteTypeName) as TextNoteType;
+            TextNoteType textNoteType = ((Autodesk.Revit.DB.ElementType)minName).Duplicate(textNoteTypeName) as TextNoteType;
             textNoteType.get_Parameter(BuiltInParameter.TEXT_FONT).Set("宋体");
             // 3 / 304.8 is 3 mm in feet.
             textNoteType.get_Parameter(BuiltInParameter.TEXT_SIZE).Set(3 / 304.8);

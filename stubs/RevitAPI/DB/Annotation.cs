@@ -97,6 +97,10 @@ namespace Autodesk.Revit.DB
 		public VerticalTextAlignment VerticalAlignment { get; set; }
 		public TextElementType Symbol => document?.GetElement(typeId) as TextElementType;
 		public override Location Location { get => new LocationPoint(Coord); set { if (value is LocationPoint point) Coord = point.Point; } }
+
+		/// <summary>Allowed text box widths in feet (paper space), the same for every text type here.</summary>
+		public static double GetMinimumAllowedWidth(Document document, ElementId typeId) => 1.0 / 304.8;
+		public static double GetMaximumAllowedWidth(Document document, ElementId typeId) => 3000.0 / 304.8;
 	}
 
 	public abstract partial class TextElementType : ElementType
@@ -209,6 +213,7 @@ namespace Autodesk.Revit.DB
 		public string ValueString => Value.HasValue ? Math.Round(Value.Value * 304.8).ToString() : string.Empty;
 		public XYZ Origin { get; internal set; }
 		public XYZ TextPosition { get; set; }
+		public XYZ LeaderEndPosition { get; set; }
 		public bool IsTextPositionAdjustable() => true;
 	}
 

@@ -35,6 +35,10 @@ namespace Autodesk.Revit.DB
 		}
 
 		public Level Level => document?.GetElement(LevelId) as Level;
+		public Level UpperLimit { get => document?.GetElement(upperLimitId) as Level ?? Level; set => upperLimitId = value?.Id ?? ElementId.InvalidElementId; }
+		private ElementId upperLimitId = ElementId.InvalidElementId;
+		public double LimitOffset { get; set; } = 3000.0 / 304.8;
+		public double BaseOffset { get; set; }
 
 		public IList<IList<BoundarySegment>> GetBoundarySegments(SpatialElementBoundaryOptions options)
 		{
@@ -102,7 +106,6 @@ namespace Autodesk.Revit.DB.Architecture
 	{
 		public double UnboundedHeight { get; set; } = 3000.0 / 304.8;
 		public double Volume => Area * UnboundedHeight;
-		public double BaseOffset { get; set; }
 	}
 
 	public partial class RoomTag : Element

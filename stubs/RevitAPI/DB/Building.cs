@@ -6,7 +6,23 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-	public partial class Level : Element
+	/// <summary>Levels and grids: their extents in a view are their own curve (no view-specific extents are kept).</summary>
+	public abstract partial class DatumPlane : Element
+	{
+		public IList<Curve> GetCurvesInView(DatumExtentType extentMode, View view)
+		{
+			Curve curve = (Location as LocationCurve)?.Curve;
+			return curve == null ? new List<Curve>() : new List<Curve> { curve };
+		}
+	}
+
+	public enum DatumExtentType
+	{
+		Model = 0,
+		ViewSpecific = 1
+	}
+
+	public partial class Level : DatumPlane
 	{
 		private double elevation;
 
@@ -100,6 +116,8 @@ namespace Autodesk.Revit.DB
 
 	public partial class CompoundStructureLayer
 	{
+		public CompoundStructureLayer() { }
+
 		public CompoundStructureLayer(double width, MaterialFunctionAssignment function, ElementId materialId)
 		{
 			Width = width;
@@ -112,7 +130,15 @@ namespace Autodesk.Revit.DB
 		public ElementId MaterialId { get; set; }
 	}
 
-	public partial class Wall : Element
+	public partial class HostObject : Element
+	{
+	}
+
+	public partial class WallFoundation : Element
+	{
+	}
+
+	public partial class Wall : HostObject
 	{
 		public WallType WallType
 		{
@@ -165,8 +191,17 @@ namespace Autodesk.Revit.DB
 		}
 	}
 
-	public partial class Grid : Element
+	public partial class Grid : DatumPlane
 	{
+		public double BottomExtent { get; private set; } = -100.0;
+		public double TopExtent { get; private set; } = 100.0;
+
+		public void SetVerticalExtents(double bottom, double top)
+		{
+			BottomExtent = bottom;
+			TopExtent = top;
+		}
+
 		public Curve Curve => (Location as LocationCurve)?.Curve;
 		public bool IsCurved => Curve is Arc;
 

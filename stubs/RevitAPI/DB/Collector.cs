@@ -94,6 +94,7 @@ namespace Autodesk.Revit.DB
 		protected ElementFilter(bool inverted) { Inverted = inverted; }
 		public bool Inverted { get; }
 		public bool PassesElement(Element element) => Passes(element) != Inverted;
+		public bool PassesFilter(Element element) => PassesElement(element);
 		public bool PassesElement(Document document, ElementId id) => PassesElement(document.GetElement(id));
 		protected abstract bool Passes(Element element);
 		public void Dispose() { }

@@ -230,6 +230,24 @@ namespace Autodesk.Revit.DB
 
 		public bool CanBeHidden(View view) => true;
 
+		public ICollection<ElementId> GetMaterialIds(bool returnPaintMaterials)
+		{
+			List<ElementId> ids = new List<ElementId>();
+			foreach (Parameter parameter in parameterList)
+			{
+				if (parameter.StorageType == StorageType.ElementId && document?.GetElement(parameter.AsElementId()) is Material) ids.Add(parameter.AsElementId());
+			}
+			return ids;
+		}
+
+		public bool IsExternalFileReference() => this is RevitLinkType;
+
+		public ExternalFileReference GetExternalFileReference()
+		{
+			RevitLinkType link = this as RevitLinkType;
+			return link == null ? null : new ExternalFileReference(ExternalFileReferenceType.RevitLink, link.PathName);
+		}
+
 		public bool IsHidden(View view) => view != null && view.hiddenIds.Contains(Id);
 
 		public void Dispose() { }

@@ -126,6 +126,9 @@ namespace Autodesk.Revit.DB
 
 	public partial class AnnotationSymbol : FamilyInstance
 	{
+		private readonly LeaderArray leaders = new LeaderArray();
+		public LeaderArray GetLeaders() => leaders;
+
 		public AnnotationSymbolType AnnotationSymbolType => document?.GetElement(typeId) as AnnotationSymbolType;
 	}
 

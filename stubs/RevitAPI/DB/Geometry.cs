@@ -145,6 +145,17 @@ namespace Autodesk.Revit.DB
 		public IntersectionResult get_Item(int index) => items[index];
 		public void Append(IntersectionResult item) => items.Add(item);
 		public IEnumerator GetEnumerator() => items.GetEnumerator();
+		public IntersectionResultArrayIterator ForwardIterator() => new IntersectionResultArrayIterator(items);
+	}
+
+	public partial class IntersectionResultArrayIterator
+	{
+		private readonly List<IntersectionResult> items;
+		private int position = -1;
+		internal IntersectionResultArrayIterator(List<IntersectionResult> items) { this.items = items; }
+		public bool MoveNext() => ++position < items.Count;
+		public object Current => items[position];
+		public void Reset() => position = -1;
 	}
 
 	public abstract partial class GeometryObject
@@ -535,6 +546,8 @@ namespace Autodesk.Revit.DB
 
 		public IList<XYZ> CtrlPoints => controlPoints;
 
+		public static Curve CreateCurve(IList<XYZ> controlPoints, IList<double> weights) => Create(controlPoints, weights);
+
 		public static NurbSpline Create(IList<XYZ> controlPoints, IList<double> weights)
 		{
 			NurbSpline spline = new NurbSpline();
@@ -730,6 +743,8 @@ namespace Autodesk.Revit.DB
 			transform.Origin = n.Multiply(2.0 * plane.Origin.DotProduct(n));
 			return transform;
 		}
+
+		public XYZ get_Basis(int index) => index == 0 ? BasisX : (index == 1 ? BasisY : BasisZ);
 
 		public XYZ OfVector(XYZ vector) => BasisX.Multiply(vector.X).Add(BasisY.Multiply(vector.Y)).Add(BasisZ.Multiply(vector.Z));
 

@@ -34,10 +34,10 @@ namespace Autodesk.Revit.DB
 		public int Smoothness { get; set; }
 		public string MaterialClass { get; set; } = string.Empty;
 		public string MaterialCategory { get; set; } = string.Empty;
-		public ElementId CutPatternId { get; set; } = ElementId.InvalidElementId;
-		public Color CutPatternColor { get; set; } = new Color(0, 0, 0);
-		public ElementId SurfacePatternId { get; set; } = ElementId.InvalidElementId;
-		public Color SurfacePatternColor { get; set; } = new Color(0, 0, 0);
+		public ElementId CutForegroundPatternId { get; set; } = ElementId.InvalidElementId;
+		public Color CutForegroundPatternColor { get; set; } = new Color(0, 0, 0);
+		public ElementId SurfaceForegroundPatternId { get; set; } = ElementId.InvalidElementId;
+		public Color SurfaceForegroundPatternColor { get; set; } = new Color(0, 0, 0);
 
 		public static ElementId Create(Document document, string name)
 		{
@@ -163,6 +163,40 @@ namespace Autodesk.Revit.DB
 
 	public static partial class ElementTransformUtils
 	{
+		/// <summary>Copies elements between documents (or views); name clashes of types keep the destination's types.</summary>
+		public static ICollection<ElementId> CopyElements(Document sourceDocument, ICollection<ElementId> elementsToCopy, Document destinationDocument, Transform transform, CopyPasteOptions options)
+		{
+			List<ElementId> copies = new List<ElementId>();
+			foreach (ElementId id in elementsToCopy)
+			{
+				Element source = sourceDocument.GetElement(id);
+				if (source == null) continue;
+				if (source is ElementType && destinationDocument.AllElements().OfType<ElementType>().Any(t => t.Name == source.Name && t.GetType() == source.GetType()))
+				{
+					continue;
+				}
+				Element copy = source.CopyInto(destinationDocument);
+				if (transform != null && !transform.IsIdentity)
+				{
+					if (copy.Location is LocationPoint point) point.Point = transform.OfPoint(point.Point);
+					else if (copy.Location is LocationCurve curve) curve.Curve = curve.Curve.CreateTransformed(transform);
+				}
+				copies.Add(copy.Id);
+			}
+			return copies;
+		}
+
+		public static ICollection<ElementId> CopyElements(View sourceView, ICollection<ElementId> elementsToCopy, View destinationView, Transform transform, CopyPasteOptions options)
+		{
+			ICollection<ElementId> copies = CopyElements(sourceView.Document, elementsToCopy, destinationView.Document, transform, options);
+			foreach (ElementId id in copies)
+			{
+				Element copy = destinationView.Document.GetElement(id);
+				if (copy.OwnerViewId != ElementId.InvalidElementId) copy.OwnerViewId = destinationView.Id;
+			}
+			return copies;
+		}
+
 		public static void MoveElement(Document document, ElementId elementToMove, XYZ translation)
 		{
 			Element element = document.GetElement(elementToMove);

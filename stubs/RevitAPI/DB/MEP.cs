@@ -144,6 +144,8 @@ namespace Autodesk.Revit.DB
 		public Autodesk.Revit.DB.Plumbing.PipeSystemType PipeSystemType { get; internal set; } = Autodesk.Revit.DB.Plumbing.PipeSystemType.UndefinedSystemType;
 		public Autodesk.Revit.DB.Mechanical.DuctSystemType DuctSystemType { get; internal set; } = Autodesk.Revit.DB.Mechanical.DuctSystemType.UndefinedSystemType;
 
+		public Autodesk.Revit.DB.Electrical.ElectricalSystemType ElectricalSystemType { get; internal set; }
+
 		public bool IsConnected => links.Count > 0;
 
 		public ConnectorSet AllRefs

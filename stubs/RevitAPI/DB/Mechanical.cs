@@ -124,6 +124,7 @@ namespace Autodesk.Revit.DB.Mechanical
 		public SpaceType SpaceType { get; set; } = SpaceType.NoSpaceType;
 		public Autodesk.Revit.DB.Architecture.Room Room { get; internal set; }
 		public Zone Zone { get; internal set; }
+		public double OutdoorAirPerPerson { get; set; }
 	}
 
 	public partial class Zone : Element
@@ -138,5 +139,16 @@ namespace Autodesk.Revit.DB.Mechanical
 		public bool IsEmpty => items.Count == 0;
 		public bool Insert(Space space) { if (items.Contains(space)) return false; items.Add(space); return true; }
 		public System.Collections.IEnumerator GetEnumerator() => items.GetEnumerator();
+		public SpaceSetIterator ForwardIterator() => new SpaceSetIterator(items);
+	}
+
+	public partial class SpaceSetIterator
+	{
+		private readonly List<Space> items;
+		private int position = -1;
+		internal SpaceSetIterator(List<Space> items) { this.items = items; }
+		public bool MoveNext() => ++position < items.Count;
+		public object Current => items[position];
+		public void Reset() => position = -1;
 	}
 }

@@ -69,6 +69,15 @@ namespace Autodesk.Revit.DB.Structure
 		}
 	}
 
+	public partial class AreaLoad
+	{
+		public static AreaLoad Create(Document document, IList<CurveLoop> loops, XYZ forceVector, AreaLoadType symbol)
+		{
+			List<XYZ> points = loops.SelectMany(loop => loop.Select(curve => curve.GetEndPoint(0))).ToList();
+			return Create(document, points, forceVector, symbol);
+		}
+	}
+
 	public partial class PointLoadType : ElementType { }
 	public partial class LineLoadType : ElementType { }
 	public partial class AreaLoadType : ElementType { }

@@ -114,6 +114,45 @@ namespace Autodesk.Revit.DB
 		}
 	}
 
+	public partial class ViewPlan
+	{
+		private PlanViewRange viewRange;
+
+		/// <summary>The plan's view range; by default every plane is on the plan's level (cut 1200 mm, top 2300 mm, bottom and depth 0).</summary>
+		public PlanViewRange GetViewRange() => viewRange ?? (viewRange = new PlanViewRange(LevelId));
+		public void SetViewRange(PlanViewRange newViewRange) => viewRange = newViewRange;
+	}
+
+	public enum PlanViewPlane
+	{
+		TopClipPlane = 0,
+		CutPlane = 1,
+		BottomClipPlane = 2,
+		UnderlayBottom = 3,
+		ViewDepthPlane = 4
+	}
+
+	public partial class PlanViewRange
+	{
+		private readonly Dictionary<PlanViewPlane, ElementId> levels = new Dictionary<PlanViewPlane, ElementId>();
+		private readonly Dictionary<PlanViewPlane, double> offsets = new Dictionary<PlanViewPlane, double>();
+
+		internal PlanViewRange(ElementId levelId)
+		{
+			foreach (PlanViewPlane plane in Enum.GetValues(typeof(PlanViewPlane))) levels[plane] = levelId;
+			offsets[PlanViewPlane.TopClipPlane] = 2300.0 / 304.8;
+			offsets[PlanViewPlane.CutPlane] = 1200.0 / 304.8;
+			offsets[PlanViewPlane.BottomClipPlane] = 0.0;
+			offsets[PlanViewPlane.UnderlayBottom] = 0.0;
+			offsets[PlanViewPlane.ViewDepthPlane] = 0.0;
+		}
+
+		public ElementId GetLevelId(PlanViewPlane planViewPlane) => levels[planViewPlane];
+		public void SetLevelId(PlanViewPlane planViewPlane, ElementId levelId) => levels[planViewPlane] = levelId;
+		public double GetOffset(PlanViewPlane planViewPlane) => offsets[planViewPlane];
+		public void SetOffset(PlanViewPlane planViewPlane, double offset) => offsets[planViewPlane] = offset;
+	}
+
 	public partial class ViewDrafting : View
 	{
 		public static ViewDrafting Create(Document document, ElementId viewFamilyTypeId)
@@ -198,5 +237,13 @@ namespace Autodesk.Revit.DB
 		public OverrideGraphicSettings SetProjectionLineWeight(int lineWeight) { ProjectionLineWeight = lineWeight; return this; }
 		public OverrideGraphicSettings SetSurfaceTransparency(int transparency) { Transparency = transparency; return this; }
 		public OverrideGraphicSettings SetHalftone(bool halftone) { Halftone = halftone; return this; }
+		public Color SurfaceForegroundPatternColor { get; private set; } = Color.InvalidColorValue;
+		public Color SurfaceBackgroundPatternColor { get; private set; } = Color.InvalidColorValue;
+		public ElementId CutForegroundPatternId { get; private set; } = ElementId.InvalidElementId;
+		public Color CutForegroundPatternColor { get; private set; } = Color.InvalidColorValue;
+		public OverrideGraphicSettings SetSurfaceForegroundPatternColor(Color color) { SurfaceForegroundPatternColor = color; return this; }
+		public OverrideGraphicSettings SetSurfaceBackgroundPatternColor(Color color) { SurfaceBackgroundPatternColor = color; return this; }
+		public OverrideGraphicSettings SetCutForegroundPatternId(ElementId fillPatternId) { CutForegroundPatternId = fillPatternId; return this; }
+		public OverrideGraphicSettings SetCutForegroundPatternColor(Color color) { CutForegroundPatternColor = color; return this; }
 	}
 }
