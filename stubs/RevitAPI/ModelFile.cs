@@ -161,6 +161,7 @@ namespace Autodesk.Revit.DB
 
 				Specific(element, item);
 				document.AddElement(element);
+				if (element.Category == null && !(element is ElementType)) element.Category = document.GetElement(element.typeId)?.Category;
 				if (element is FamilyInstance instance) instance.BuildConnectors();
 				if (element is Level level) level.Elevation = level.Elevation;
 				if (element is MEPCurve mepCurve)

@@ -110,6 +110,20 @@ namespace Autodesk.Revit.DB
 			}
 		}
 
+		/// <summary>A copy gets its own, unconnected connectors at the same places.</summary>
+		internal override void AfterCopy(Element source)
+		{
+			FamilyInstance original = (FamilyInstance)source;
+			mepModel = new MEPModel(this);
+			foreach (Connector connector in original.MEPModel.ConnectorManager.connectors)
+			{
+				Connector copy = mepModel.ConnectorManager.Add(connector.Origin, connector.CoordinateSystem.BasisZ, connector.Domain, connector.Shape);
+				copy.Radius = connector.Radius;
+				copy.Width = connector.Width;
+				copy.Height = connector.Height;
+			}
+		}
+
 		internal override void OnDeleted()
 		{
 			foreach (Connector connector in MEPModel.ConnectorManager.connectors) connector.DisconnectAll();

@@ -284,9 +284,9 @@ namespace Autodesk.Revit.DB
 			Element copy = (Element)MemberwiseClone();
 			List<Parameter> parameters = parameterList;
 			copy.ResetCopy();
+			copy.AfterCopy(this);
 			if (Location is LocationPoint point) copy.Location = new LocationPoint(point.Point) { Rotation = point.Rotation };
 			else if (Location is LocationCurve curve) copy.CopyCurveLocation(curve.Curve.Clone());
-			copy.AfterCopy(this);
 			target.AddElement(copy);
 			foreach (Parameter parameter in parameters) copy.parameterList.Add(parameter.CopyTo(copy));
 			return copy;

@@ -276,8 +276,15 @@ namespace Autodesk.Revit.DB
 			ConnectorManager = new ConnectorManager(this);
 		}
 
-		public ConnectorManager ConnectorManager { get; }
+		public ConnectorManager ConnectorManager { get; private set; }
 		public abstract Domain CurveDomain { get; }
+
+		/// <summary>A copy gets its own, unconnected end connectors.</summary>
+		internal override void AfterCopy(Element source)
+		{
+			ConnectorManager = new ConnectorManager(this);
+			location = null;
+		}
 		protected virtual ConnectorProfileType Profile => ConnectorProfileType.Round;
 		protected virtual BuiltInParameter DiameterParameter => BuiltInParameter.RBS_CURVE_DIAMETER_PARAM;
 		protected virtual BuiltInParameter WidthParameter => BuiltInParameter.RBS_CURVE_WIDTH_PARAM;
