@@ -70,9 +70,6 @@ namespace Autodesk.Revit.ApplicationServices
 			document.Application = this;
 			if (!openDocuments.Contains(document)) openDocuments.Add(document);
 		}
-
-		public event EventHandler<Autodesk.Revit.DB.Events.DocumentOpenedEventArgs> DocumentOpened;
-		public event EventHandler<Autodesk.Revit.DB.Events.DocumentChangedEventArgs> DocumentChanged;
 	}
 
 	public enum LanguageType
@@ -107,20 +104,6 @@ namespace Autodesk.Revit.DB
 		public bool IsEmpty => items.Count == 0;
 		public bool Insert(Document document) { if (items.Contains(document)) return false; items.Add(document); return true; }
 		public System.Collections.IEnumerator GetEnumerator() => items.GetEnumerator();
-	}
-}
-
-namespace Autodesk.Revit.DB.Events
-{
-	public partial class DocumentOpenedEventArgs : EventArgs
-	{
-		public Document Document { get; internal set; }
-	}
-
-	public partial class DocumentChangedEventArgs : EventArgs
-	{
-		public Document GetDocument() => document;
-		internal Document document;
 	}
 }
 

@@ -28,7 +28,7 @@ namespace Autodesk.Revit.DB
 		public bool AllowsBoundParameters => true;
 		public bool CanAddSubcategory => true;
 		public bool IsCuttable => false;
-		public CategoryType CategoryType => Id.IntegerValue <= -2000100 && Name.Contains("Tag") ? CategoryType.Annotation : CategoryType.Model;
+		public CategoryType CategoryType => Name.EndsWith("Tags") || Name == "TextNotes" || Name == "Dimensions" || Name == "GenericAnnotation" ? CategoryType.Annotation : CategoryType.Model;
 		public BuiltInCategory BuiltInCategory => Enum.IsDefined(typeof(BuiltInCategory), Id.IntegerValue) ? (BuiltInCategory)Id.IntegerValue : BuiltInCategory.INVALID;
 
 		private readonly Dictionary<GraphicsStyleType, int> lineWeights = new Dictionary<GraphicsStyleType, int>();

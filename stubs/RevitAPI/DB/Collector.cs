@@ -19,8 +19,9 @@ namespace Autodesk.Revit.DB
 
 		public FilteredElementCollector(Document document, ElementId viewId) : this(document)
 		{
-			conditions.Add(e => !(e is ElementType) && !(e is View) && (e.OwnerViewId == ElementId.InvalidElementId || e.OwnerViewId == viewId)
-				&& !(e is Family) && !(e is Level && false));
+			// Elements visible in the view: model elements and the view's own annotation (not types, views or families).
+			conditions.Add(e => !(e is ElementType) && !(e is View) && !(e is Family) && (e.OwnerViewId == ElementId.InvalidElementId || e.OwnerViewId == viewId)
+				&& !(document.GetElement(viewId) is View view && e.IsHidden(view)));
 		}
 
 		public FilteredElementCollector(Document document, ICollection<ElementId> elementIds) : this(document)

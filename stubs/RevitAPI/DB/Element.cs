@@ -153,7 +153,7 @@ namespace Autodesk.Revit.DB
 		{
 			string text = parameterId.ToString();
 			if (parameterId == BuiltInParameter.ELEM_TYPE_PARAM || text.EndsWith("_ID") || text.EndsWith("LEVEL_PARAM") || text.EndsWith("SYSTEM_TYPE_PARAM")
-				|| parameterId == BuiltInParameter.PHASE_FILTER_PARAM || parameterId == BuiltInParameter.TEXT_FONT && false)
+				|| parameterId == BuiltInParameter.PHASE_FILTER_PARAM || parameterId == BuiltInParameter.WALL_BASE_CONSTRAINT || parameterId == BuiltInParameter.RBS_PIPE_SEGMENT_PARAM)
 			{
 				return StorageType.ElementId;
 			}
@@ -298,9 +298,13 @@ namespace Autodesk.Revit.DB
 		public XYZ Point { get; set; }
 		public double Rotation { get; set; }
 
+		/// <summary>The family instance this location belongs to: its connectors move with it.</summary>
+		internal FamilyInstance owner;
+
 		public override bool Move(XYZ translation)
 		{
 			Point = Point.Add(translation);
+			owner?.TransformConnectors(Transform.CreateTranslation(translation));
 			return true;
 		}
 
@@ -309,6 +313,7 @@ namespace Autodesk.Revit.DB
 			Transform rotation = Transform.CreateRotationAtPoint(axis.Direction, angle, axis.Origin);
 			Point = rotation.OfPoint(Point);
 			Rotation += angle;
+			owner?.TransformConnectors(rotation);
 			return true;
 		}
 	}

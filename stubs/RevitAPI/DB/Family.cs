@@ -73,6 +73,27 @@ namespace Autodesk.Revit.DB
 		public bool CanFlipHand => true;
 		public bool CanRotate => true;
 
+		private Location location;
+
+		public override Location Location
+		{
+			get => location;
+			set
+			{
+				location = value;
+				if (value is LocationPoint point) point.owner = this;
+			}
+		}
+
+		internal void TransformConnectors(Transform transform)
+		{
+			foreach (Connector connector in MEPModel.ConnectorManager.connectors)
+			{
+				connector.Origin = transform.OfPoint(connector.Origin);
+				connector.SetDirection(transform.OfVector(connector.CoordinateSystem.BasisZ));
+			}
+		}
+
 		private XYZ Point => (Location as LocationPoint)?.Point;
 		private double Rotation => (Location as LocationPoint)?.Rotation ?? 0.0;
 

@@ -202,8 +202,6 @@ namespace Autodesk.Revit.DB
 
 		public void MakeBound(double startParameter, double endParameter)
 		{
-			XYZ start = EvaluateRaw(startParameter);
-			XYZ end = EvaluateRaw(endParameter);
 			SetBounds(startParameter, endParameter);
 			bound = true;
 		}
@@ -512,8 +510,7 @@ namespace Autodesk.Revit.DB
 
 		protected override void Reverse()
 		{
-			// Mirror the frame so the arc runs the other way with the same parameter range.
-			yDirection = yDirection.Negate();
+			// Flip the normal and start the frame at the old end, so the arc runs the other way over the same sweep.
 			normal = normal.Negate();
 			double sweep = endAngle - startAngle;
 			xDirection = ends[1].Subtract(center).Normalize();

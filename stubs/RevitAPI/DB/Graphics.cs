@@ -180,6 +180,7 @@ namespace Autodesk.Revit.DB
 				{
 					if (copy.Location is LocationPoint point) point.Point = transform.OfPoint(point.Point);
 					else if (copy.Location is LocationCurve curve) curve.Curve = curve.Curve.CreateTransformed(transform);
+					(copy as FamilyInstance)?.TransformConnectors(transform);
 				}
 				copies.Add(copy.Id);
 			}
@@ -202,10 +203,6 @@ namespace Autodesk.Revit.DB
 			Element element = document.GetElement(elementToMove);
 			if (element is TextElement text) text.Coord = text.Coord.Add(translation);
 			else element?.Location?.Move(translation);
-			if (element is FamilyInstance instance)
-			{
-				foreach (Connector connector in instance.MEPModel.ConnectorManager.connectors) connector.Origin = connector.Origin.Add(translation);
-			}
 		}
 
 		public static void MoveElements(Document document, ICollection<ElementId> elementsToMove, XYZ translation)
@@ -217,11 +214,6 @@ namespace Autodesk.Revit.DB
 		{
 			Element element = document.GetElement(elementToRotate);
 			element?.Location?.Rotate(axis, angle);
-			if (element is FamilyInstance instance)
-			{
-				Transform rotation = Transform.CreateRotationAtPoint(axis.Direction, angle, axis.Origin);
-				foreach (Connector connector in instance.MEPModel.ConnectorManager.connectors) connector.Origin = rotation.OfPoint(connector.Origin);
-			}
 		}
 
 		public static void RotateElements(Document document, ICollection<ElementId> elementsToRotate, Line axis, double angle)
@@ -268,7 +260,7 @@ namespace Autodesk.Revit.DB
 				if (target is FamilyInstance instance)
 				{
 					instance.Mirrored = !instance.Mirrored;
-					foreach (Connector connector in instance.MEPModel.ConnectorManager.connectors) connector.Origin = reflection.OfPoint(connector.Origin);
+					instance.TransformConnectors(reflection);
 				}
 				results.Add(target.Id);
 			}
