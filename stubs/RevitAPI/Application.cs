@@ -18,22 +18,10 @@ namespace Autodesk.Revit.ApplicationServices
 		public Autodesk.Revit.Creation.Application Create { get; }
 		public string VersionNumber { get; set; } = "2020";
 		public string VersionName { get; set; } = "Autodesk Revit 2020";
-		public string VersionBuild { get; set; } = "20200101_0000(x64)";
 		public LanguageType Language { get; set; } = LanguageType.Chinese_Simplified;
 		public Color BackgroundColor { get; set; } = new Color(255, 255, 255);
 		public string Username { get; set; } = Environment.UserName;
 		public string SharedParametersFilename { get; set; } = string.Empty;
-		public double ShortCurveTolerance => 0.00256;
-
-		public DocumentSet Documents
-		{
-			get
-			{
-				DocumentSet set = new DocumentSet();
-				foreach (Document document in openDocuments) set.Insert(document);
-				return set;
-			}
-		}
 
 		/// <summary>The shared-parameter file named by SharedParametersFilename; null when none is set.</summary>
 		public DefinitionFile OpenSharedParameterFile()
@@ -58,13 +46,6 @@ namespace Autodesk.Revit.ApplicationServices
 			return document;
 		}
 
-		public Document NewProjectDocument(string templateFileName)
-		{
-			Document document = new Document { Application = this };
-			openDocuments.Add(document);
-			return document;
-		}
-
 		internal void Register(Document document)
 		{
 			document.Application = this;
@@ -76,16 +57,7 @@ namespace Autodesk.Revit.ApplicationServices
 	{
 		Unknown = -1,
 		English_USA = 0,
-		German = 1,
-		Spanish = 2,
-		French = 3,
-		Italian = 4,
-		Dutch = 5,
-		Chinese_Simplified = 6,
-		Chinese_Traditional = 7,
-		Japanese = 8,
-		Korean = 9,
-		Russian = 10
+		Chinese_Simplified = 6
 	}
 
 	public partial class ControlledApplication
@@ -97,14 +69,6 @@ namespace Autodesk.Revit.ApplicationServices
 
 namespace Autodesk.Revit.DB
 {
-	public partial class DocumentSet : System.Collections.IEnumerable
-	{
-		private readonly List<Document> items = new List<Document>();
-		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
-		public bool Insert(Document document) { if (items.Contains(document)) return false; items.Add(document); return true; }
-		public System.Collections.IEnumerator GetEnumerator() => items.GetEnumerator();
-	}
 }
 
 namespace Autodesk.Revit.Attributes
@@ -124,7 +88,6 @@ namespace Autodesk.Revit.Attributes
 
 	public enum JournalingMode
 	{
-		UsingCommandData = 0,
 		NoCommandData = 1
 	}
 
@@ -194,9 +157,4 @@ namespace Autodesk.Revit.Exceptions
 		public ArgumentOutOfRangeException(string message) : base(message) { }
 	}
 
-	public partial class InvalidObjectException : InvalidOperationException
-	{
-		public InvalidObjectException() { }
-		public InvalidObjectException(string message) : base(message) { }
-	}
 }

@@ -174,11 +174,6 @@ namespace Autodesk.Revit.Creation
 			return plane;
 		}
 
-		public ReferencePlane NewReferencePlane(XYZ bubbleEnd, XYZ freeEnd, XYZ cutVec, View view)
-		{
-			return NewReferencePlane2(bubbleEnd, freeEnd, bubbleEnd.Add(cutVec), view);
-		}
-
 		public Autodesk.Revit.DB.Mechanical.Space NewSpace(Level level, UV point)
 		{
 			Autodesk.Revit.DB.Mechanical.Space space = new Autodesk.Revit.DB.Mechanical.Space { LevelId = level.Id, Category = Category.Of(BuiltInCategory.OST_MEPSpaces) };
@@ -231,7 +226,6 @@ namespace Autodesk.Revit.Creation
 		public ElementSet NewElementSet() => new ElementSet();
 		public InstanceBinding NewInstanceBinding(CategorySet categorySet) => new InstanceBinding(categorySet);
 		public TypeBinding NewTypeBinding(CategorySet categorySet) => new TypeBinding(categorySet);
-		public XYZ NewXYZ(double x, double y, double z) => new XYZ(x, y, z);
 	}
 }
 
@@ -242,6 +236,5 @@ namespace Autodesk.Revit.DB
 		public LinkElementId(ElementId hostElementId) { HostElementId = hostElementId; }
 		public ElementId HostElementId { get; }
 		public ElementId LinkedElementId => ElementId.InvalidElementId;
-		public ElementId LinkInstanceId => ElementId.InvalidElementId;
 	}
 }

@@ -14,14 +14,12 @@ namespace Autodesk.Revit.UI.Selection
 		PointOnElement = 2,
 		Edge = 3,
 		Face = 4,
-		LinkedElement = 5,
-		Subelement = 6
+		LinkedElement = 5
 	}
 
 	public enum PickBoxStyle
 	{
 		Crossing = 0,
-		Enclosing = 1,
 		Directional = 2
 	}
 
@@ -32,11 +30,9 @@ namespace Autodesk.Revit.UI.Selection
 		Endpoints = 1,
 		Midpoints = 2,
 		Nearest = 4,
-		WorkPlaneGrid = 8,
 		Intersections = 16,
 		Centers = 32,
 		Perpendicular = 128,
-		Tangents = 256,
 		Quadrants = 512,
 		Points = 1024
 	}

@@ -19,11 +19,6 @@ namespace Autodesk.Revit.UI
 		Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements);
 	}
 
-	public interface IExternalCommandAvailability
-	{
-		bool IsCommandAvailable(UIApplication applicationData, CategorySet selectedCategories);
-	}
-
 	/// <summary>What Revit hands a command; the host builds it with new ExternalCommandData(uiApplication).</summary>
 	public partial class ExternalCommandData
 	{
@@ -58,7 +53,6 @@ namespace Autodesk.Revit.UI
 		public UIDocument ActiveUIDocument => activeUIDocument;
 		public IntPtr MainWindowHandle => IntPtr.Zero;
 		public Rectangle DrawingAreaExtents => new Rectangle(0, 0, 1280, 800);
-		public Rectangle MainWindowExtents => new Rectangle(0, 0, 1280, 800);
 
 		public UIDocument OpenAndActivateDocument(string fileName)
 		{
@@ -74,7 +68,6 @@ namespace Autodesk.Revit.UI
 	{
 		private RevitCommandId(string name) { Name = name; }
 		public string Name { get; }
-		public static RevitCommandId LookupCommandId(string name) => new RevitCommandId(name);
 	}
 
 	public partial class UIDocument
@@ -93,8 +86,6 @@ namespace Autodesk.Revit.UI
 			get => Document.ActiveView;
 			set => Document.ActiveView = value;
 		}
-
-		public View ActiveGraphicalView => Document.ActiveView;
 
 		public void RefreshActiveView() { }
 		public void ShowElements(ElementId elementId) { }
@@ -130,26 +121,10 @@ namespace Autodesk.Revit.UI
 		Retry = 4,
 		Yes = 6,
 		No = 7,
-		Close = 8,
-		CommandLink1 = 1001,
-		CommandLink2 = 1002,
-		CommandLink3 = 1003,
-		CommandLink4 = 1004
+		Close = 8
 	}
 
-	[Flags]
-	public enum TaskDialogCommonButtons
-	{
-		None = 0,
-		Ok = 1,
-		Yes = 2,
-		No = 4,
-		Cancel = 8,
-		Retry = 16,
-		Close = 32
-	}
-
-	/// <summary>Writes the dialog's text to the console and answers as a user accepting it (Ok, or Yes when offered).</summary>
+	/// <summary>Writes the dialog's text to the console and answers as a user pressing Ok.</summary>
 	public partial class TaskDialog
 	{
 		public TaskDialog(string title) { Title = title; }
@@ -159,34 +134,16 @@ namespace Autodesk.Revit.UI
 		public string MainContent { get; set; }
 		public string FooterText { get; set; }
 		public string ExpandedContent { get; set; }
-		public string VerificationText { get; set; }
-		public TaskDialogCommonButtons CommonButtons { get; set; } = TaskDialogCommonButtons.Ok;
-		public TaskDialogResult DefaultButton { get; set; } = TaskDialogResult.None;
-		public bool AllowCancellation { get; set; } = true;
-		public bool TitleAutoPrefix { get; set; } = true;
 
 		public TaskDialogResult Show()
 		{
 			Console.WriteLine("[TaskDialog] " + Title + ": " + string.Join(" ", new[] { MainInstruction, MainContent, ExpandedContent, FooterText }.Where(s => !string.IsNullOrEmpty(s))));
-			if (DefaultButton != TaskDialogResult.None) return DefaultButton;
-			if ((CommonButtons & TaskDialogCommonButtons.Yes) != 0) return TaskDialogResult.Yes;
-			if ((CommonButtons & TaskDialogCommonButtons.Ok) != 0) return TaskDialogResult.Ok;
-			return TaskDialogResult.Close;
+			return TaskDialogResult.Ok;
 		}
 
 		public static TaskDialogResult Show(string title, string mainInstruction)
 		{
 			return new TaskDialog(title) { MainInstruction = mainInstruction }.Show();
-		}
-
-		public static TaskDialogResult Show(string title, string mainInstruction, TaskDialogCommonButtons buttons)
-		{
-			return new TaskDialog(title) { MainInstruction = mainInstruction, CommonButtons = buttons }.Show();
-		}
-
-		public static TaskDialogResult Show(string title, string mainInstruction, TaskDialogCommonButtons buttons, TaskDialogResult defaultButton)
-		{
-			return new TaskDialog(title) { MainInstruction = mainInstruction, CommonButtons = buttons, DefaultButton = defaultButton }.Show();
 		}
 	}
 
@@ -196,33 +153,16 @@ namespace Autodesk.Revit.UI
 		public Guid Guid { get; }
 	}
 
-	public enum DockPosition
-	{
-		Top = 56,
-		Left = 59,
-		Right = 60,
-		Bottom = 61,
-		Tabbed = 62,
-		Floating = 63
-	}
-
 	public partial class DockablePaneState
 	{
-		public DockPosition DockPosition { get; set; } = DockPosition.Floating;
 		public Rectangle FloatingRectangle { get; set; }
 		public void SetFloatingRectangle(Rectangle rect) => FloatingRectangle = rect;
-		public DockablePaneId TabBehind { get; set; }
 	}
 
 	public partial class DockablePaneProviderData
 	{
 		public System.Windows.FrameworkElement FrameworkElement { get; set; }
 		public DockablePaneState InitialState { get; set; } = new DockablePaneState();
-		public bool VisibleByDefault { get; set; } = true;
 	}
 
-	public interface IDockablePaneProvider
-	{
-		void SetupDockablePane(DockablePaneProviderData data);
-	}
 }

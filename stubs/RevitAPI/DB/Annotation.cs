@@ -35,23 +35,11 @@ namespace Autodesk.Revit.DB
 	public enum TextNoteLeaderTypes
 	{
 		TNLT_STRAIGHT_L = 0,
-		TNLT_STRAIGHT_R = 1,
-		TNLT_ARC_L = 2,
-		TNLT_ARC_R = 3
+		TNLT_ARC_L = 2
 	}
 
 	public enum TextNoteLeaderStyles
 	{
-		TNLS_NONE = 0,
-		TNLS_ONE_SEG = 1,
-		TNLS_TWO_SEG = 2
-	}
-
-	public enum LeaderAtachement
-	{
-		TopLine = 0,
-		Midpoint = 1,
-		BottomLine = 2
 	}
 
 	public partial class Leader
@@ -82,7 +70,6 @@ namespace Autodesk.Revit.DB
 		public HorizontalTextAlignment HorizontalAlignment { get; set; } = HorizontalTextAlignment.Left;
 		public VerticalTextAlignment VerticalAlignment { get; set; } = VerticalTextAlignment.Top;
 		public double Rotation { get; set; }
-		public bool KeepRotatedTextReadable { get; set; } = true;
 	}
 
 	public abstract partial class TextElement : Element
@@ -127,7 +114,6 @@ namespace Autodesk.Revit.DB
 			leaders.Append(leader);
 			return leader;
 		}
-
 
 		public static TextNote Create(Document document, ElementId viewId, XYZ position, string text, ElementId typeId)
 		{
@@ -177,7 +163,6 @@ namespace Autodesk.Revit.DB
 		public Curve Curve => line;
 		public ReferenceArray References => references;
 		public DimensionSegmentArray Segments => segments;
-		public int NumberOfSegments => segments.Size;
 		public DimensionType DimensionType => document?.GetElement(typeId) as DimensionType;
 		public string ValueString => Value.HasValue ? Math.Round(Value.Value * 304.8).ToString() : string.Empty;
 		public double? Value { get; internal set; }
@@ -235,16 +220,13 @@ namespace Autodesk.Revit.DB
 
 	public enum TagMode
 	{
-		TM_ADDBY_CATEGORY = 0,
-		TM_ADDBY_MULTICATEGORY = 1,
-		TM_ADDBY_MATERIAL = 2
+		TM_ADDBY_CATEGORY = 0
 	}
 
 	public enum TagOrientation
 	{
 		Horizontal = 0,
-		Vertical = 1,
-		AnyModelDirection = 2
+		Vertical = 1
 	}
 
 	public partial class IndependentTag : Element
@@ -295,17 +277,6 @@ namespace Autodesk.Revit.DB
 			return document?.AllElements().OfType<GraphicsStyle>().Select(g => g.Id).ToList() ?? new List<ElementId>();
 		}
 
-		public CurveElementType CurveElementType => CurveElementType.ModelCurve;
-	}
-
-	public enum CurveElementType
-	{
-		Invalid = -1,
-		ModelCurve = 0,
-		DetailCurve = 1,
-		SymbolicCurve = 2,
-		RoomSeparation = 3,
-		SpaceSeparation = 4
 	}
 
 	public partial class DetailCurve : CurveElement { }
@@ -323,17 +294,6 @@ namespace Autodesk.Revit.DB
 		public GroupType GroupType => document?.GetElement(typeId) as GroupType;
 		public IList<ElementId> GetMemberIds() => memberIds.ToList();
 
-		public ICollection<ElementId> UngroupMembers()
-		{
-			List<ElementId> ids = memberIds.ToList();
-			foreach (ElementId id in ids)
-			{
-				Element member = document.GetElement(id);
-				if (member != null) member.GroupId = ElementId.InvalidElementId;
-			}
-			document.Delete(Id);
-			return ids;
-		}
 	}
 
 	public partial class GroupType : ElementType
@@ -363,7 +323,5 @@ namespace Autodesk.Revit.DB
 		public int LineWeight { get; set; } = 1;
 		public ElementId ForegroundPatternId { get => FillPatternId; set => FillPatternId = value; }
 		public Color ForegroundPatternColor { get => Color; set => Color = value; }
-		public ElementId BackgroundPatternId { get; set; } = ElementId.InvalidElementId;
-		public Color BackgroundPatternColor { get; set; } = new Color(255, 255, 255);
 	}
 }

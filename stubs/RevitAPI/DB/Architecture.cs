@@ -67,15 +67,12 @@ namespace Autodesk.Revit.DB
 	public partial class SpatialElementBoundaryOptions
 	{
 		public SpatialElementBoundaryLocation SpatialElementBoundaryLocation { get; set; } = SpatialElementBoundaryLocation.Finish;
-		public bool StoreFreeBoundaryFaces { get; set; }
 	}
 
 	public enum SpatialElementBoundaryLocation
 	{
 		Finish = 0,
-		Center = 1,
-		CoreBoundary = 2,
-		CoreCenter = 3
+		Center = 1
 	}
 
 	public enum SpatialElementType

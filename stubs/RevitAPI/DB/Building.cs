@@ -92,13 +92,8 @@ namespace Autodesk.Revit.DB
 			layers.Add(new CompoundStructureLayer(width, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId));
 		}
 
-		public int LayerCount => layers.Count;
 		public IList<CompoundStructureLayer> GetLayers() => layers.ToList();
 		public double GetWidth() => layers.Sum(l => l.Width);
-		public double GetLayerWidth(int layerIndex) => layers[layerIndex].Width;
-		public void SetLayerWidth(int layerIndex, double width) => layers[layerIndex].Width = width;
-		public int GetFirstCoreLayerIndex() => 0;
-		public int GetLastCoreLayerIndex() => layers.Count - 1;
 		public void SetLayers(IList<CompoundStructureLayer> newLayers) { layers.Clear(); layers.AddRange(newLayers); }
 	}
 
@@ -106,12 +101,7 @@ namespace Autodesk.Revit.DB
 	{
 		None = 0,
 		Structure = 1,
-		Substrate = 2,
-		Insulation = 3,
-		Finish1 = 4,
-		Finish2 = 5,
-		Membrane = 100,
-		StructuralDeck = 200
+		Insulation = 3
 	}
 
 	public partial class CompoundStructureLayer
@@ -160,7 +150,6 @@ namespace Autodesk.Revit.DB
 		}
 
 		public void Flip() => Flipped = !Flipped;
-		public bool IsStackedWall => WallType?.Kind == WallKind.Stacked;
 		public IList<ElementId> GetStackedWallMemberIds() => new List<ElementId>();
 
 		public static Wall Create(Document document, Curve curve, ElementId levelId, bool structural)
@@ -203,7 +192,6 @@ namespace Autodesk.Revit.DB
 		}
 
 		public Curve Curve => (Location as LocationCurve)?.Curve;
-		public bool IsCurved => Curve is Arc;
 
 		public static Grid Create(Document document, Line line) => Place(document, line);
 		public static Grid Create(Document document, Arc arc) => Place(document, arc);

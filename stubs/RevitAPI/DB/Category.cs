@@ -26,17 +26,13 @@ namespace Autodesk.Revit.DB
 		public Color LineColor { get; set; } = new Color(0, 0, 0);
 		public Material Material { get; set; }
 		public bool AllowsBoundParameters => true;
-		public bool CanAddSubcategory => true;
-		public bool IsCuttable => false;
 		public CategoryType CategoryType => Name.EndsWith("Tags") || Name == "TextNotes" || Name == "Dimensions" || Name == "GenericAnnotation" ? CategoryType.Annotation : CategoryType.Model;
 		public BuiltInCategory BuiltInCategory => Enum.IsDefined(typeof(BuiltInCategory), Id.IntegerValue) ? (BuiltInCategory)Id.IntegerValue : BuiltInCategory.INVALID;
 
 		private readonly Dictionary<GraphicsStyleType, int> lineWeights = new Dictionary<GraphicsStyleType, int>();
 		private readonly Dictionary<GraphicsStyleType, ElementId> linePatterns = new Dictionary<GraphicsStyleType, ElementId>();
 
-		public int? GetLineWeight(GraphicsStyleType graphicsStyleType) => lineWeights.TryGetValue(graphicsStyleType, out int weight) ? weight : 1;
 		public void SetLineWeight(int lineWeight, GraphicsStyleType graphicsStyleType) => lineWeights[graphicsStyleType] = lineWeight;
-		public ElementId GetLinePatternId(GraphicsStyleType graphicsStyleType) => linePatterns.TryGetValue(graphicsStyleType, out ElementId id) ? id : ElementId.InvalidElementId;
 		public void SetLinePatternId(ElementId linePatternId, GraphicsStyleType graphicsStyleType) => linePatterns[graphicsStyleType] = linePatternId;
 
 		public GraphicsStyle GetGraphicsStyle(GraphicsStyleType graphicsStyleType)

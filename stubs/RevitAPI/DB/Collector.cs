@@ -38,27 +38,18 @@ namespace Autodesk.Revit.DB
 
 		public FilteredElementCollector OfClass(Type type) => Where(e => type.IsInstanceOfType(e));
 		public FilteredElementCollector OfCategory(BuiltInCategory category) => Where(e => e.Category != null && e.Category.Id.IntegerValue == (int)category);
-		public FilteredElementCollector OfCategoryId(ElementId categoryId) => Where(e => e.Category != null && e.Category.Id == categoryId);
 		public FilteredElementCollector WhereElementIsNotElementType() => Where(e => !(e is ElementType));
 		public FilteredElementCollector WhereElementIsElementType() => Where(e => e is ElementType);
-		public FilteredElementCollector WhereElementIsViewIndependent() => Where(e => e.OwnerViewId == ElementId.InvalidElementId);
 		public FilteredElementCollector OwnedByView(ElementId viewId) => Where(e => e.OwnerViewId == viewId);
 		public FilteredElementCollector WherePasses(ElementFilter filter) => Where(filter.PassesElement);
-		public FilteredElementCollector Excluding(ICollection<ElementId> idsToExclude)
-		{
-			HashSet<int> ids = new HashSet<int>(idsToExclude.Select(id => id.IntegerValue));
-			return Where(e => !ids.Contains(e.Id.IntegerValue));
-		}
 
 		private IEnumerable<Element> Matches() => document.AllElements().Where(e => conditions.All(c => c(e)));
 
 		public IList<Element> ToElements() => Matches().ToList();
 		public ICollection<ElementId> ToElementIds() => Matches().Select(e => e.Id).ToList();
 		public Element FirstElement() => Matches().FirstOrDefault();
-		public ElementId FirstElementId() => Matches().FirstOrDefault()?.Id ?? ElementId.InvalidElementId;
 		public int GetElementCount() => Matches().Count();
 		public FilteredElementIterator GetElementIterator() => new FilteredElementIterator(Matches().ToList());
-		public FilteredElementIdIterator GetElementIdIterator() => new FilteredElementIdIterator(Matches().Select(e => e.Id).ToList());
 
 		public IEnumerator<Element> GetEnumerator() => Matches().GetEnumerator();
 		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
@@ -74,7 +65,6 @@ namespace Autodesk.Revit.DB
 		public Element Current => items[position];
 		object IEnumerator.Current => Current;
 		public void Reset() => position = -1;
-		public bool IsDone() => position >= items.Count;
 		public void Dispose() { }
 	}
 
@@ -118,7 +108,6 @@ namespace Autodesk.Revit.DB
 		public ElementCategoryFilter(BuiltInCategory category, bool inverted) : base(inverted) { categoryId = new ElementId(category); }
 		public ElementCategoryFilter(ElementId categoryId) : this(categoryId, false) { }
 		public ElementCategoryFilter(ElementId categoryId, bool inverted) : base(inverted) { this.categoryId = categoryId; }
-		public ElementId CategoryId => categoryId;
 		protected override bool Passes(Element element) => element.Category != null && element.Category.Id == categoryId;
 	}
 
@@ -208,7 +197,6 @@ namespace Autodesk.Revit.DB
 	{
 		protected readonly List<ElementFilter> filters;
 		protected ElementLogicalFilter(IList<ElementFilter> filters) : base(false) { this.filters = filters.ToList(); }
-		public IList<ElementFilter> GetFilters() => filters.ToList();
 	}
 
 	public partial class LogicalOrFilter : ElementLogicalFilter

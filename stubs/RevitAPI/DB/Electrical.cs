@@ -17,15 +17,8 @@ namespace Autodesk.Revit.DB.Electrical
 	{
 		UndefinedSystemType = 0,
 		Data = 1,
-		PowerCircuit = 2,
-		PowerBalanced = 3,
-		PowerUnBalanced = 4,
-		Telephone = 5,
 		Security = 6,
-		FireAlarm = 7,
-		NurseCall = 8,
-		Controls = 9,
-		Communication = 10
+		Controls = 9
 	}
 
 	/// <summary>A wire drawn in a view through its vertices; its ends join the given connectors.</summary>
@@ -47,12 +40,6 @@ namespace Autodesk.Revit.DB.Electrical
 		public void RemoveVertex(int index)
 		{
 			vertices.RemoveAt(index);
-			Reshape();
-		}
-
-		public void SetVertex(int index, XYZ vertexPoint)
-		{
-			vertices[index] = vertexPoint;
 			Reshape();
 		}
 
@@ -129,9 +116,6 @@ namespace Autodesk.Revit.DB.Electrical
 	{
 		public ElectricalSystemType SystemType { get; internal set; }
 		public string PanelName => BaseEquipment?.Name ?? string.Empty;
-		public string CircuitNumber => get_Parameter(BuiltInParameter.RBS_ELEC_CIRCUIT_NUMBER).AsString() ?? Id.IntegerValue.ToString();
-
-		public void SelectPanel(FamilyInstance panel) { BaseEquipment = panel; }
 
 		public static ElectricalSystem Create(Document document, IList<ElementId> electricalComponents, ElectricalSystemType electricalSystemType)
 		{

@@ -66,7 +66,6 @@ namespace Autodesk.Revit.DB
 		public bool Pinned { get; set; }
 		public bool IsValidObject => document != null && document.Contains(Id);
 		public ElementId CreatedPhaseId { get; set; } = ElementId.InvalidElementId;
-		public ElementId DemolishedPhaseId { get; set; } = ElementId.InvalidElementId;
 		public ElementId WorksetId { get; set; } = ElementId.InvalidElementId;
 
 		public ElementId GetTypeId() => typeId;
@@ -98,8 +97,6 @@ namespace Autodesk.Revit.DB
 				return map;
 			}
 		}
-
-		public IList<Parameter> GetOrderedParameters() => parameterList.ToList();
 
 		public IList<Parameter> GetParameters(string name) => parameterList.Where(p => p.Definition.Name == name).ToList();
 
@@ -205,12 +202,6 @@ namespace Autodesk.Revit.DB
 
 		protected virtual IEnumerable<XYZ> ExtraBoundingPoints() => Enumerable.Empty<XYZ>();
 
-		public virtual ICollection<ElementId> GetDependentElements(ElementFilter filter)
-		{
-			if (document == null) return new List<ElementId>();
-			return document.AllElements().Where(e => e.HostIdFor() == Id && (filter == null || filter.PassesElement(e))).Select(e => e.Id).ToList();
-		}
-
 		internal virtual ElementId HostIdFor() => ElementId.InvalidElementId;
 
 		public Autodesk.Revit.DB.ExtensibleStorage.Entity GetEntity(Autodesk.Revit.DB.ExtensibleStorage.Schema schema)
@@ -223,8 +214,6 @@ namespace Autodesk.Revit.DB
 		{
 			if (entity.Schema != null) entities[entity.Schema.GUID] = entity;
 		}
-
-		public bool DeleteEntity(Autodesk.Revit.DB.ExtensibleStorage.Schema schema) => entities.Remove(schema.GUID);
 
 		internal Dictionary<Guid, Autodesk.Revit.DB.ExtensibleStorage.Entity> entities = new Dictionary<Guid, Autodesk.Revit.DB.ExtensibleStorage.Entity>();
 
@@ -269,8 +258,6 @@ namespace Autodesk.Revit.DB
 			return copy;
 		}
 
-		public bool CanBeDeleted => true;
-		public bool CanBeRenamed => true;
 	}
 
 	public partial class Element
@@ -335,7 +322,6 @@ namespace Autodesk.Revit.DB
 			return true;
 		}
 
-		public ElementArray get_ElementsAtJoin(int end) => new ElementArray();
 	}
 
 	public enum ElementReferenceType
@@ -343,10 +329,7 @@ namespace Autodesk.Revit.DB
 		REFERENCE_TYPE_NONE = 0,
 		REFERENCE_TYPE_LINEAR = 1,
 		REFERENCE_TYPE_SURFACE = 2,
-		REFERENCE_TYPE_FOREIGN = 3,
-		REFERENCE_TYPE_INSTANCE = 4,
-		REFERENCE_TYPE_CUT_EDGE = 5,
-		REFERENCE_TYPE_MESH = 6
+		REFERENCE_TYPE_CUT_EDGE = 5
 	}
 
 	public partial class Reference
@@ -390,13 +373,6 @@ namespace Autodesk.Revit.DB
 		public UV UVPoint { get; internal set; }
 		public ElementReferenceType ElementReferenceType { get; internal set; }
 
-		public string ConvertToStableRepresentation(Document document) => ElementId.IntegerValue.ToString();
-
-		public static Reference ParseFromStableRepresentation(Document document, string representation)
-		{
-			int id;
-			return int.TryParse(representation, out id) ? new Reference(new ElementId(id), null) : null;
-		}
 	}
 
 	public partial class ReferenceArray : IEnumerable
@@ -418,7 +394,6 @@ namespace Autodesk.Revit.DB
 		private readonly Reference reference;
 		public double Proximity { get; }
 		public Reference GetReference() => reference;
-		public Transform GetInstanceTransform() => Transform.Identity;
 	}
 
 	public partial class ElementSet : IEnumerable

@@ -42,7 +42,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 		}
 
 		public Field GetField(string fieldName) => fields.FirstOrDefault(f => f.FieldName == fieldName);
-		public IList<Field> ListFields() => fields.ToList();
 	}
 
 	public partial class SchemaBuilder

@@ -10,7 +10,6 @@ namespace Autodesk.Revit.DB
 	public partial class Family : Element
 	{
 		public Category FamilyCategory { get => Category; set => Category = value; }
-		public bool IsInPlace => false;
 		public bool IsEditable => true;
 
 		public ISet<ElementId> GetFamilySymbolIds()
@@ -65,13 +64,9 @@ namespace Autodesk.Revit.DB
 		public ElementId HostId => Host?.Id;
 		public Autodesk.Revit.DB.Architecture.Room Room => document?.AllElements().OfType<Autodesk.Revit.DB.Architecture.Room>().FirstOrDefault(r => Point != null && r.IsPointInRoom(Point));
 		public Autodesk.Revit.DB.Mechanical.Space Space => document?.AllElements().OfType<Autodesk.Revit.DB.Mechanical.Space>().FirstOrDefault(r => Point != null && r.IsPointInRoom(Point));
-		public Element SuperComponent { get; internal set; }
 		public bool Mirrored { get; internal set; }
 		public bool FacingFlipped { get; internal set; }
 		public bool HandFlipped { get; internal set; }
-		public bool CanFlipFacing => true;
-		public bool CanFlipHand => true;
-		public bool CanRotate => true;
 
 		private Location location;
 
@@ -100,9 +95,6 @@ namespace Autodesk.Revit.DB
 		public XYZ FacingOrientation => Transform.CreateRotation(XYZ.BasisZ, Rotation).OfVector(FacingFlipped ? XYZ.BasisY.Negate() : XYZ.BasisY);
 		public XYZ HandOrientation => Transform.CreateRotation(XYZ.BasisZ, Rotation).OfVector(HandFlipped ? XYZ.BasisX.Negate() : XYZ.BasisX);
 
-		public bool flipFacing() { FacingFlipped = !FacingFlipped; return true; }
-		public bool flipHand() { HandFlipped = !HandFlipped; return true; }
-
 		public Transform GetTransform()
 		{
 			Transform transform = Transform.CreateRotation(XYZ.BasisZ, Rotation);
@@ -111,8 +103,6 @@ namespace Autodesk.Revit.DB
 		}
 
 		public Transform GetTotalTransform() => GetTransform();
-
-		public ICollection<ElementId> GetSubComponentIds() => new List<ElementId>();
 
 		internal override ElementId HostIdFor() => Host?.Id ?? ElementId.InvalidElementId;
 

@@ -42,7 +42,6 @@ namespace Autodesk.Revit.DB
 		public double TripleProduct(XYZ middle, XYZ right) => DotProduct(middle.CrossProduct(right));
 		public double GetLength() => Math.Sqrt(X * X + Y * Y + Z * Z);
 		public bool IsZeroLength() => GetLength() < Tolerance;
-		public bool IsUnitLength() => Math.Abs(GetLength() - 1.0) < 1e-9;
 
 		public XYZ Normalize()
 		{
@@ -96,8 +95,6 @@ namespace Autodesk.Revit.DB
 		public double U { get; }
 		public double V { get; }
 		public static UV Zero => new UV(0.0, 0.0);
-		public static UV BasisU => new UV(1.0, 0.0);
-		public static UV BasisV => new UV(0.0, 1.0);
 		public UV Add(UV source) => new UV(U + source.U, V + source.V);
 		public UV Subtract(UV source) => new UV(U - source.U, V - source.V);
 		public UV Multiply(double value) => new UV(U * value, V * value);
@@ -113,9 +110,6 @@ namespace Autodesk.Revit.DB
 
 	public enum SetComparisonResult
 	{
-		LeftEmpty = 1,
-		RightEmpty = 2,
-		BothEmpty = 3,
 		Disjoint = 4,
 		Overlap = 8,
 		Subset = 16,
@@ -131,8 +125,6 @@ namespace Autodesk.Revit.DB
 		public UV UVPoint { get; set; }
 		public double Parameter { get; set; }
 		public double Distance { get; set; }
-		public Edge EdgeObject { get; set; }
-		public double EdgeParameter { get; set; }
 	}
 
 	public partial class IntersectionResultArray : IEnumerable
@@ -160,8 +152,6 @@ namespace Autodesk.Revit.DB
 
 	public abstract partial class GeometryObject
 	{
-		public ElementId GraphicsStyleId { get; set; } = ElementId.InvalidElementId;
-		public bool IsElementGeometry => true;
 		public Visibility Visibility => Visibility.Visible;
 	}
 
@@ -541,8 +531,6 @@ namespace Autodesk.Revit.DB
 
 		protected NurbSpline() { }
 
-		public IList<XYZ> CtrlPoints => controlPoints;
-
 		public static Curve CreateCurve(IList<XYZ> controlPoints, IList<double> weights) => Create(controlPoints, weights);
 
 		public static NurbSpline Create(IList<XYZ> controlPoints, IList<double> weights)
@@ -703,7 +691,6 @@ namespace Autodesk.Revit.DB
 		public bool IsIdentity => Origin.IsZeroLength() && BasisX.IsAlmostEqualTo(XYZ.BasisX) && BasisY.IsAlmostEqualTo(XYZ.BasisY) && BasisZ.IsAlmostEqualTo(XYZ.BasisZ);
 
 		public double Determinant => BasisX.TripleProduct(BasisY, BasisZ);
-		public bool HasReflection => Determinant < 0.0;
 
 		public static Transform CreateTranslation(XYZ vector)
 		{
@@ -777,10 +764,6 @@ namespace Autodesk.Revit.DB
 			}
 		}
 
-		public bool AlmostEqual(Transform right)
-		{
-			return Origin.IsAlmostEqualTo(right.Origin) && BasisX.IsAlmostEqualTo(right.BasisX) && BasisY.IsAlmostEqualTo(right.BasisY) && BasisZ.IsAlmostEqualTo(right.BasisZ);
-		}
 	}
 
 	public partial class Plane : GeometryObject
@@ -826,11 +809,6 @@ namespace Autodesk.Revit.DB
 			return new Plane(basisX, basisY, origin);
 		}
 
-		public static Plane CreateByThreePoints(XYZ point1, XYZ point2, XYZ point3)
-		{
-			return CreateByNormalAndOrigin(point2.Subtract(point1).CrossProduct(point3.Subtract(point1)), point1);
-		}
-
 		public void Project(XYZ point, out UV uv, out double distance)
 		{
 			XYZ v = point.Subtract(Origin);
@@ -845,8 +823,6 @@ namespace Autodesk.Revit.DB
 		public XYZ Max { get; set; } = XYZ.Zero;
 		public Transform Transform { get; set; } = Transform.Identity;
 		public bool Enabled { get; set; } = true;
-		public bool get_MinEnabled(int dimension) => true;
-		public bool get_MaxEnabled(int dimension) => true;
 	}
 
 	public partial class Outline
@@ -893,9 +869,6 @@ namespace Autodesk.Revit.DB
 		}
 
 		public void Append(Curve curve) => curves.Add(curve);
-		public int NumberOfCurves() => curves.Count;
-		public bool IsOpen() => curves.Count == 0 || !curves.Last().GetEndPoint(1).IsAlmostEqualTo(curves.First().GetEndPoint(0), 1e-6);
-		public double GetExactLength() => curves.Sum(c => c.Length);
 		public IEnumerator<Curve> GetEnumerator() => curves.GetEnumerator();
 		IEnumerator IEnumerable.GetEnumerator() => curves.GetEnumerator();
 	}
@@ -925,17 +898,6 @@ namespace Autodesk.Revit.DB
 		public void Reset() => position = -1;
 	}
 
-	public partial class CurveArrArray : IEnumerable
-	{
-		private readonly List<CurveArray> items = new List<CurveArray>();
-		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
-		[System.Runtime.CompilerServices.IndexerName("Items")]
-		public CurveArray this[int index] => items[index];
-		public CurveArray get_Item(int index) => items[index];
-		public void Append(CurveArray curves) => items.Add(curves);
-		public IEnumerator GetEnumerator() => items.GetEnumerator();
-	}
 }
 
 namespace Autodesk.Revit.DB

@@ -45,7 +45,6 @@ namespace Autodesk.Revit.DB
 	{
 		public Reference Reference => new Reference(this);
 		public double Area { get; internal set; }
-		public ElementId MaterialElementId { get; internal set; } = ElementId.InvalidElementId;
 		public EdgeArrayArray EdgeLoops { get; } = new EdgeArrayArray();
 		public abstract XYZ ComputeNormal(UV point);
 		public abstract XYZ Evaluate(UV params1);

@@ -30,10 +30,6 @@ namespace Autodesk.Revit.DB
 	{
 		public Color Color { get; set; } = new Color(128, 128, 128);
 		public int Transparency { get; set; }
-		public int Shininess { get; set; }
-		public int Smoothness { get; set; }
-		public string MaterialClass { get; set; } = string.Empty;
-		public string MaterialCategory { get; set; } = string.Empty;
 		public ElementId CutForegroundPatternId { get; set; } = ElementId.InvalidElementId;
 		public Color CutForegroundPatternColor { get; set; } = new Color(0, 0, 0);
 		public ElementId SurfaceForegroundPatternId { get; set; } = ElementId.InvalidElementId;
@@ -113,9 +109,6 @@ namespace Autodesk.Revit.DB
 
 	public enum FillPatternHostOrientation
 	{
-		ToView = 0,
-		ToHost = 1,
-		AsText = 2
 	}
 
 	public partial class FillPattern
@@ -132,7 +125,6 @@ namespace Autodesk.Revit.DB
 		public string Name { get; set; }
 		public FillPatternTarget Target { get; set; }
 		public FillPatternHostOrientation HostOrientation { get; set; }
-		public bool IsSolidFill { get; set; }
 	}
 
 	public partial class FillPatternElement : Element
@@ -155,10 +147,6 @@ namespace Autodesk.Revit.DB
 			return element;
 		}
 
-		public static FillPatternElement GetFillPatternElementByName(Document document, FillPatternTarget target, string name)
-		{
-			return document.AllElements().OfType<FillPatternElement>().FirstOrDefault(e => e.Name == name && e.pattern.Target == target);
-		}
 	}
 
 	public static partial class ElementTransformUtils

@@ -22,12 +22,7 @@ namespace Autodesk.Revit.DB
 
 	public enum ExternalFileReferenceType
 	{
-		CADLink = 0,
-		DWFMarkup = 1,
-		RevitLink = 2,
-		KeynoteTable = 3,
-		AssemblyCodeTable = 4,
-		Decal = 5
+		RevitLink = 2
 	}
 
 	public partial class ModelPath
@@ -40,7 +35,6 @@ namespace Autodesk.Revit.DB
 	public static partial class ModelPathUtils
 	{
 		public static string ConvertModelPathToUserVisiblePath(ModelPath path) => path?.CentralServerPath ?? string.Empty;
-		public static ModelPath ConvertUserVisiblePathToModelPath(string path) => new ModelPath(path);
 	}
 
 	public partial class ExternalFileReference
@@ -54,7 +48,6 @@ namespace Autodesk.Revit.DB
 
 		public ExternalFileReferenceType ExternalFileReferenceType { get; }
 		public ModelPath GetAbsolutePath() => new ModelPath(path);
-		public ModelPath GetPath() => new ModelPath(path);
 	}
 
 	public static partial class ExternalFileUtils
@@ -94,7 +87,6 @@ namespace Autodesk.Revit.DB
 	{
 		None = 0,
 		Elements = 1,
-		ElementsAndTypes = 2,
 		All = 3
 	}
 
@@ -281,7 +273,6 @@ namespace Autodesk.Revit.DB
 	{
 		internal Mesh(IList<XYZ> vertices) { Vertices = vertices; }
 		public IList<XYZ> Vertices { get; }
-		public int NumTriangles => Math.Max(0, Vertices.Count - 2);
 	}
 
 	public partial class PlanarFace
@@ -324,9 +315,6 @@ namespace Autodesk.Revit.DB.Analysis
 {
 	public enum EnergyAnalysisDetailModelTier
 	{
-		NotComputed = 0,
-		FirstLevelBoundaries = 1,
-		SecondLevelBoundaries = 2,
 		Final = 3
 	}
 

@@ -34,11 +34,7 @@ namespace Autodesk.Revit.DB
 		Reference = 4,
 		Logical = 8,
 		MasterSurface = 16,
-		NodeReference = 32,
-		MEPAccessory = 64,
-		AnyEnd = 129,
-		EndSurface = 128,
-		BlankEnd = 256
+		EndSurface = 128
 	}
 
 	public enum FlowDirectionType
@@ -95,9 +91,7 @@ namespace Autodesk.Revit.DB
 		public string Description { get; internal set; } = string.Empty;
 		public double Angle { get; internal set; }
 		public double Flow { get; set; }
-		public double Demand { get; set; }
 		public double Coefficient { get; set; }
-		public bool IsMovable => Owner is MEPCurve;
 
 		private double radius;
 		public double Radius
@@ -190,7 +184,6 @@ namespace Autodesk.Revit.DB
 		public void Clear() => items.Clear();
 		public IEnumerator GetEnumerator() => items.GetEnumerator();
 		public ConnectorSetIterator ForwardIterator() => new ConnectorSetIterator(items);
-		public ConnectorSetIterator ReverseIterator() { List<Connector> reversed = items.ToList(); reversed.Reverse(); return new ConnectorSetIterator(reversed); }
 	}
 
 	public partial class ConnectorSetIterator : IEnumerator
@@ -245,8 +238,6 @@ namespace Autodesk.Revit.DB
 	{
 		internal MEPModel(Element owner) { ConnectorManager = new ConnectorManager(owner); }
 		public ConnectorManager ConnectorManager { get; }
-		public ElectricalSystemSet ElectricalSystems => new ElectricalSystemSet();
-		public ElectricalSystemSet AssignedElectricalSystems => new ElectricalSystemSet();
 	}
 
 	public partial class MechanicalFitting : MEPModel
@@ -263,7 +254,6 @@ namespace Autodesk.Revit.DB
 		Cross = 7,
 		Transition = 8,
 		Union = 9,
-		Cap = 10,
 		TapPerpendicular = 11,
 		TapAdjustable = 12
 	}
@@ -435,7 +425,6 @@ namespace Autodesk.Revit.DB
 
 		public ConnectorManager ConnectorManager { get; }
 		public Element BaseEquipment { get; internal set; }
-		public Connector BaseEquipmentConnector { get; internal set; }
 		public bool IsEmpty => members.Count == 0;
 		public bool IsValid => true;
 
@@ -483,13 +472,6 @@ namespace Autodesk.Revit.DB
 		public void AddRule(RoutingPreferenceRuleGroupType groupType, RoutingPreferenceRule rule) => Group(groupType).Add(rule);
 		public void AddRule(RoutingPreferenceRuleGroupType groupType, RoutingPreferenceRule rule, int index) => Group(groupType).Insert(Math.Min(index, Group(groupType).Count), rule);
 		public void RemoveRule(RoutingPreferenceRuleGroupType groupType, int index) => Group(groupType).RemoveAt(index);
-		public PreferredJunctionType PreferredJunctionType { get; set; } = PreferredJunctionType.Tee;
-	}
-
-	public enum PreferredJunctionType
-	{
-		Tee = 0,
-		Tap = 1
 	}
 
 	public enum RoutingPreferenceRuleGroupType
@@ -503,8 +485,6 @@ namespace Autodesk.Revit.DB
 		Unions = 5,
 		MechanicalJoints = 6,
 		TransitionsRectangularToRound = 7,
-		TransitionsRectangularToOval = 8,
-		TransitionsOvalToRound = 9,
 		Caps = 10
 	}
 
@@ -518,7 +498,6 @@ namespace Autodesk.Revit.DB
 
 		public ElementId MEPPartId { get; set; }
 		public string Description { get; set; }
-		public int NumberOfCriteria => 0;
 	}
 
 	public partial class MEPSize
@@ -539,11 +518,4 @@ namespace Autodesk.Revit.DB
 		public bool UsedInSizing { get; }
 	}
 
-	public partial class ElectricalSystemSet : IEnumerable
-	{
-		private readonly List<Autodesk.Revit.DB.Electrical.ElectricalSystem> items = new List<Autodesk.Revit.DB.Electrical.ElectricalSystem>();
-		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
-		public IEnumerator GetEnumerator() => items.GetEnumerator();
-	}
 }

@@ -90,8 +90,6 @@ namespace Autodesk.Revit.DB.Mechanical
 		public override Domain CurveDomain => Domain.DomainHvac;
 		public FlexDuctType FlexDuctType => document?.GetElement(typeId) as FlexDuctType;
 		public IList<XYZ> Points { get; set; } = new List<XYZ>();
-		public XYZ StartTangent { get; set; }
-		public XYZ EndTangent { get; set; }
 		protected override BuiltInParameter SystemTypeParameter => BuiltInParameter.RBS_DUCT_SYSTEM_TYPE_PARAM;
 	}
 
@@ -114,9 +112,7 @@ namespace Autodesk.Revit.DB.Mechanical
 
 	public enum SpaceType
 	{
-		NoSpaceType = -1,
-		kOffice = 0,
-		kCorridor = 1
+		NoSpaceType = -1
 	}
 
 	public partial class Space : SpatialElement

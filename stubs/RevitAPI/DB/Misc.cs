@@ -9,14 +9,12 @@ namespace Autodesk.Revit.DB
 	public enum BoxPlacement
 	{
 		Center = 0,
-		LowerLeft = 1,
 		Margins = 2
 	}
 
 	public partial class PrintParameters
 	{
 		public bool MaskCoincidentLines { get; set; }
-		public BoxPlacement PaperPlacement { get; set; } = BoxPlacement.Center;
 	}
 
 	public enum DuplicateTypeAction
@@ -29,7 +27,6 @@ namespace Autodesk.Revit.DB
 	{
 		internal DuplicateTypeNamesHandlerArgs(IList<ElementId> typeIds) { this.typeIds = typeIds; }
 		private readonly IList<ElementId> typeIds;
-		public ICollection<ElementId> GetTypeIds() => typeIds.ToList();
 	}
 
 	public interface IDuplicateTypeNamesHandler

@@ -455,7 +455,6 @@ namespace Autodesk.Revit.DB
 	public enum UnitType
 	{
 		UT_Undefined = -2,
-		UT_Custom = -1,
 		UT_Length = 0,
 		UT_Area = 1,
 		UT_Volume = 2,
@@ -465,23 +464,19 @@ namespace Autodesk.Revit.DB
 		UT_HVAC_Velocity = 6,
 		UT_Piping_Velocity = 7,
 		UT_PipeSize = 8,
-		UT_HVAC_DuctSize = 9,
-		UT_Slope = 10
+		UT_HVAC_DuctSize = 9
 	}
 
 	public enum DisplayUnitType
 	{
 		DUT_UNDEFINED = -2,
-		DUT_CUSTOM = -1,
 		DUT_METERS = 0,
 		DUT_CENTIMETERS = 1,
 		DUT_MILLIMETERS = 2,
-		DUT_DECIMAL_FEET = 3,
 		DUT_DECIMAL_INCHES = 4,
 		DUT_SQUARE_METERS = 5,
 		DUT_CUBIC_METERS = 6,
 		DUT_DECIMAL_DEGREES = 7,
-		DUT_RADIANS = 8,
 		DUT_CUBIC_METERS_PER_HOUR = 9,
 		DUT_LITERS_PER_SECOND = 10,
 		DUT_METERS_PER_SECOND = 11,

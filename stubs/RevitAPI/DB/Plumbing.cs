@@ -20,7 +20,6 @@ namespace Autodesk.Revit.DB.Plumbing
 		OtherPipe = 8,
 		FireProtectWet = 9,
 		FireProtectDry = 10,
-		FireProtectPreaction = 11,
 		FireProtectOther = 12,
 		Fitting = 13,
 		Global = 14

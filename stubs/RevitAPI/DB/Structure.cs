@@ -11,10 +11,7 @@ namespace Autodesk.Revit.DB.Structure
 	{
 		NonStructural = 0,
 		Beam = 1,
-		Brace = 2,
-		Column = 3,
-		Footing = 4,
-		UnknownFraming = 5
+		Column = 3
 	}
 
 	public partial class Rebar : Element
@@ -28,7 +25,6 @@ namespace Autodesk.Revit.DB.Structure
 	{
 		public XYZ ForceVector { get; set; } = XYZ.Zero;
 		public XYZ MomentVector { get; set; } = XYZ.Zero;
-		public ElementId LoadCaseId { get; set; } = ElementId.InvalidElementId;
 	}
 
 	public partial class PointLoad : LoadBase

@@ -23,14 +23,6 @@ namespace Autodesk.Revit.DB
 		Legend = 12,
 		Report = 13,
 		ProjectBrowser = 14,
-		SystemBrowser = 15,
-		CostReport = 16,
-		LoadsReport = 17,
-		PresureLossReport = 18,
-		ColumnSchedule = 19,
-		PanelSchedule = 20,
-		Walkthrough = 21,
-		Rendering = 22,
 		Internal = 23
 	}
 
@@ -48,8 +40,7 @@ namespace Autodesk.Revit.DB
 		ThreeDimensional = 1,
 		FloorPlan = 2,
 		CeilingPlan = 3,
-		Drafting = 4,
-		StructuralPlan = 5
+		Drafting = 4
 	}
 
 	public partial class View : Element
@@ -95,11 +86,6 @@ namespace Autodesk.Revit.DB
 			overrides[elementId.IntegerValue] = overrideGraphicSettings;
 		}
 
-		public OverrideGraphicSettings GetElementOverrides(ElementId elementId)
-		{
-			OverrideGraphicSettings settings;
-			return overrides.TryGetValue(elementId.IntegerValue, out settings) ? settings : new OverrideGraphicSettings();
-		}
 	}
 
 	public partial class ViewPlan : View
@@ -120,7 +106,6 @@ namespace Autodesk.Revit.DB
 
 		/// <summary>The plan's view range; by default every plane is on the plan's level (cut 1200 mm, top 2300 mm, bottom and depth 0).</summary>
 		public PlanViewRange GetViewRange() => viewRange ?? (viewRange = new PlanViewRange(LevelId));
-		public void SetViewRange(PlanViewRange newViewRange) => viewRange = newViewRange;
 	}
 
 	public enum PlanViewPlane
@@ -148,7 +133,6 @@ namespace Autodesk.Revit.DB
 		}
 
 		public ElementId GetLevelId(PlanViewPlane planViewPlane) => levels[planViewPlane];
-		public void SetLevelId(PlanViewPlane planViewPlane, ElementId levelId) => levels[planViewPlane] = levelId;
 		public double GetOffset(PlanViewPlane planViewPlane) => offsets[planViewPlane];
 		public void SetOffset(PlanViewPlane planViewPlane, double offset) => offsets[planViewPlane] = offset;
 	}
@@ -170,7 +154,6 @@ namespace Autodesk.Revit.DB
 		private BoundingBoxXYZ sectionBox;
 		private ViewOrientation3D orientation = new ViewOrientation3D(new XYZ(0, 0, 0), new XYZ(-1, 1, 2).Normalize(), new XYZ(1, 1, -1).Normalize());
 
-		public bool IsPerspective => false;
 		public bool IsSectionBoxActive { get; set; }
 		public bool IsLocked { get; private set; }
 
@@ -191,8 +174,6 @@ namespace Autodesk.Revit.DB
 			UpDirection = orientation.UpDirection;
 			RightDirection = orientation.UpDirection.CrossProduct(ViewDirection);
 		}
-
-		public ViewOrientation3D GetOrientation() => orientation;
 
 		public void SaveOrientationAndLock() => IsLocked = true;
 
@@ -230,13 +211,10 @@ namespace Autodesk.Revit.DB
 		public ElementId ProjectionLinePatternId { get; private set; } = ElementId.InvalidElementId;
 		public int ProjectionLineWeight { get; private set; } = -1;
 		public int Transparency { get; private set; }
-		public bool Halftone { get; private set; }
 
 		public OverrideGraphicSettings SetProjectionLineColor(Color color) { ProjectionLineColor = color; return this; }
 		public OverrideGraphicSettings SetProjectionLinePatternId(ElementId linePatternId) { ProjectionLinePatternId = linePatternId; return this; }
 		public OverrideGraphicSettings SetProjectionLineWeight(int lineWeight) { ProjectionLineWeight = lineWeight; return this; }
-		public OverrideGraphicSettings SetSurfaceTransparency(int transparency) { Transparency = transparency; return this; }
-		public OverrideGraphicSettings SetHalftone(bool halftone) { Halftone = halftone; return this; }
 		public Color SurfaceForegroundPatternColor { get; private set; } = Color.InvalidColorValue;
 		public Color SurfaceBackgroundPatternColor { get; private set; } = Color.InvalidColorValue;
 		public ElementId CutForegroundPatternId { get; private set; } = ElementId.InvalidElementId;
