@@ -25,11 +25,9 @@ namespace Autodesk.Revit.UI
 		public ExternalCommandData(UIApplication application)
 		{
 			Application = application;
-			JournalData = new Dictionary<string, string>();
 		}
 
 		public UIApplication Application { get; }
-		public IDictionary<string, string> JournalData { get; set; }
 		public View View => Application.ActiveUIDocument?.Document.ActiveView;
 	}
 
@@ -60,15 +58,8 @@ namespace Autodesk.Revit.UI
 			activeUIDocument = new UIDocument(document);
 			return activeUIDocument;
 		}
-
-		public void PostCommand(RevitCommandId commandId) { }
 	}
 
-	public partial class RevitCommandId
-	{
-		private RevitCommandId(string name) { Name = name; }
-		public string Name { get; }
-	}
 
 	public partial class UIDocument
 	{
@@ -109,7 +100,6 @@ namespace Autodesk.Revit.UI
 		public IList<XYZ> GetZoomCorners() => corners.ToList();
 		public void ZoomAndCenterRectangle(XYZ viewCorner1, XYZ viewCorner2) => corners = new List<XYZ> { viewCorner1, viewCorner2 };
 		public void ZoomToFit() { }
-		public void Zoom(double zoomFactor) { }
 		public void Close() { }
 	}
 
@@ -161,8 +151,6 @@ namespace Autodesk.Revit.UI
 
 	public partial class DockablePaneProviderData
 	{
-		public System.Windows.FrameworkElement FrameworkElement { get; set; }
 		public DockablePaneState InitialState { get; set; } = new DockablePaneState();
 	}
-
 }
