@@ -35,6 +35,10 @@ namespace Autodesk.Revit.DB
 		}
 
 		public Level Level => document?.GetElement(LevelId) as Level;
+		public Level UpperLimit { get => document?.GetElement(upperLimitId) as Level ?? Level; set => upperLimitId = value?.Id ?? ElementId.InvalidElementId; }
+		private ElementId upperLimitId = ElementId.InvalidElementId;
+		public double LimitOffset { get; set; } = 3000.0 / 304.8;
+		public double BaseOffset { get; set; }
 
 		public IList<IList<BoundarySegment>> GetBoundarySegments(SpatialElementBoundaryOptions options)
 		{
@@ -63,15 +67,12 @@ namespace Autodesk.Revit.DB
 	public partial class SpatialElementBoundaryOptions
 	{
 		public SpatialElementBoundaryLocation SpatialElementBoundaryLocation { get; set; } = SpatialElementBoundaryLocation.Finish;
-		public bool StoreFreeBoundaryFaces { get; set; }
 	}
 
 	public enum SpatialElementBoundaryLocation
 	{
 		Finish = 0,
-		Center = 1,
-		CoreBoundary = 2,
-		CoreCenter = 3
+		Center = 1
 	}
 
 	public enum SpatialElementType
@@ -102,7 +103,6 @@ namespace Autodesk.Revit.DB.Architecture
 	{
 		public double UnboundedHeight { get; set; } = 3000.0 / 304.8;
 		public double Volume => Area * UnboundedHeight;
-		public double BaseOffset { get; set; }
 	}
 
 	public partial class RoomTag : Element

@@ -6,7 +6,23 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-	public partial class Level : Element
+	/// <summary>Levels and grids: their extents in a view are their own curve (no view-specific extents are kept).</summary>
+	public abstract partial class DatumPlane : Element
+	{
+		public IList<Curve> GetCurvesInView(DatumExtentType extentMode, View view)
+		{
+			Curve curve = (Location as LocationCurve)?.Curve;
+			return curve == null ? new List<Curve>() : new List<Curve> { curve };
+		}
+	}
+
+	public enum DatumExtentType
+	{
+		Model = 0,
+		ViewSpecific = 1
+	}
+
+	public partial class Level : DatumPlane
 	{
 		private double elevation;
 
@@ -76,13 +92,8 @@ namespace Autodesk.Revit.DB
 			layers.Add(new CompoundStructureLayer(width, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId));
 		}
 
-		public int LayerCount => layers.Count;
 		public IList<CompoundStructureLayer> GetLayers() => layers.ToList();
 		public double GetWidth() => layers.Sum(l => l.Width);
-		public double GetLayerWidth(int layerIndex) => layers[layerIndex].Width;
-		public void SetLayerWidth(int layerIndex, double width) => layers[layerIndex].Width = width;
-		public int GetFirstCoreLayerIndex() => 0;
-		public int GetLastCoreLayerIndex() => layers.Count - 1;
 		public void SetLayers(IList<CompoundStructureLayer> newLayers) { layers.Clear(); layers.AddRange(newLayers); }
 	}
 
@@ -90,16 +101,13 @@ namespace Autodesk.Revit.DB
 	{
 		None = 0,
 		Structure = 1,
-		Substrate = 2,
-		Insulation = 3,
-		Finish1 = 4,
-		Finish2 = 5,
-		Membrane = 100,
-		StructuralDeck = 200
+		Insulation = 3
 	}
 
 	public partial class CompoundStructureLayer
 	{
+		public CompoundStructureLayer() { }
+
 		public CompoundStructureLayer(double width, MaterialFunctionAssignment function, ElementId materialId)
 		{
 			Width = width;
@@ -112,7 +120,15 @@ namespace Autodesk.Revit.DB
 		public ElementId MaterialId { get; set; }
 	}
 
-	public partial class Wall : Element
+	public partial class HostObject : Element
+	{
+	}
+
+	public partial class WallFoundation : Element
+	{
+	}
+
+	public partial class Wall : HostObject
 	{
 		public WallType WallType
 		{
@@ -134,7 +150,6 @@ namespace Autodesk.Revit.DB
 		}
 
 		public void Flip() => Flipped = !Flipped;
-		public bool IsStackedWall => WallType?.Kind == WallKind.Stacked;
 		public IList<ElementId> GetStackedWallMemberIds() => new List<ElementId>();
 
 		public static Wall Create(Document document, Curve curve, ElementId levelId, bool structural)
@@ -165,10 +180,18 @@ namespace Autodesk.Revit.DB
 		}
 	}
 
-	public partial class Grid : Element
+	public partial class Grid : DatumPlane
 	{
+		public double BottomExtent { get; private set; } = -100.0;
+		public double TopExtent { get; private set; } = 100.0;
+
+		public void SetVerticalExtents(double bottom, double top)
+		{
+			BottomExtent = bottom;
+			TopExtent = top;
+		}
+
 		public Curve Curve => (Location as LocationCurve)?.Curve;
-		public bool IsCurved => Curve is Arc;
 
 		public static Grid Create(Document document, Line line) => Place(document, line);
 		public static Grid Create(Document document, Arc arc) => Place(document, arc);

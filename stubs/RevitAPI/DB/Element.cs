@@ -66,7 +66,6 @@ namespace Autodesk.Revit.DB
 		public bool Pinned { get; set; }
 		public bool IsValidObject => document != null && document.Contains(Id);
 		public ElementId CreatedPhaseId { get; set; } = ElementId.InvalidElementId;
-		public ElementId DemolishedPhaseId { get; set; } = ElementId.InvalidElementId;
 		public ElementId WorksetId { get; set; } = ElementId.InvalidElementId;
 
 		public ElementId GetTypeId() => typeId;
@@ -98,8 +97,6 @@ namespace Autodesk.Revit.DB
 				return map;
 			}
 		}
-
-		public IList<Parameter> GetOrderedParameters() => parameterList.ToList();
 
 		public IList<Parameter> GetParameters(string name) => parameterList.Where(p => p.Definition.Name == name).ToList();
 
@@ -153,7 +150,7 @@ namespace Autodesk.Revit.DB
 		{
 			string text = parameterId.ToString();
 			if (parameterId == BuiltInParameter.ELEM_TYPE_PARAM || text.EndsWith("_ID") || text.EndsWith("LEVEL_PARAM") || text.EndsWith("SYSTEM_TYPE_PARAM")
-				|| parameterId == BuiltInParameter.PHASE_FILTER_PARAM || parameterId == BuiltInParameter.TEXT_FONT && false)
+				|| parameterId == BuiltInParameter.PHASE_FILTER_PARAM || parameterId == BuiltInParameter.WALL_BASE_CONSTRAINT || parameterId == BuiltInParameter.RBS_PIPE_SEGMENT_PARAM)
 			{
 				return StorageType.ElementId;
 			}
@@ -205,12 +202,6 @@ namespace Autodesk.Revit.DB
 
 		protected virtual IEnumerable<XYZ> ExtraBoundingPoints() => Enumerable.Empty<XYZ>();
 
-		public virtual ICollection<ElementId> GetDependentElements(ElementFilter filter)
-		{
-			if (document == null) return new List<ElementId>();
-			return document.AllElements().Where(e => e.HostIdFor() == Id && (filter == null || filter.PassesElement(e))).Select(e => e.Id).ToList();
-		}
-
 		internal virtual ElementId HostIdFor() => ElementId.InvalidElementId;
 
 		public Autodesk.Revit.DB.ExtensibleStorage.Entity GetEntity(Autodesk.Revit.DB.ExtensibleStorage.Schema schema)
@@ -224,11 +215,27 @@ namespace Autodesk.Revit.DB
 			if (entity.Schema != null) entities[entity.Schema.GUID] = entity;
 		}
 
-		public bool DeleteEntity(Autodesk.Revit.DB.ExtensibleStorage.Schema schema) => entities.Remove(schema.GUID);
-
 		internal Dictionary<Guid, Autodesk.Revit.DB.ExtensibleStorage.Entity> entities = new Dictionary<Guid, Autodesk.Revit.DB.ExtensibleStorage.Entity>();
 
 		public bool CanBeHidden(View view) => true;
+
+		public ICollection<ElementId> GetMaterialIds(bool returnPaintMaterials)
+		{
+			List<ElementId> ids = new List<ElementId>();
+			foreach (Parameter parameter in parameterList)
+			{
+				if (parameter.StorageType == StorageType.ElementId && document?.GetElement(parameter.AsElementId()) is Material) ids.Add(parameter.AsElementId());
+			}
+			return ids;
+		}
+
+		public bool IsExternalFileReference() => this is RevitLinkType;
+
+		public ExternalFileReference GetExternalFileReference()
+		{
+			RevitLinkType link = this as RevitLinkType;
+			return link == null ? null : new ExternalFileReference(ExternalFileReferenceType.RevitLink, link.PathName);
+		}
 
 		public bool IsHidden(View view) => view != null && view.hiddenIds.Contains(Id);
 
@@ -251,8 +258,6 @@ namespace Autodesk.Revit.DB
 			return copy;
 		}
 
-		public bool CanBeDeleted => true;
-		public bool CanBeRenamed => true;
 	}
 
 	public partial class Element
@@ -280,9 +285,13 @@ namespace Autodesk.Revit.DB
 		public XYZ Point { get; set; }
 		public double Rotation { get; set; }
 
+		/// <summary>The family instance this location belongs to: its connectors move with it.</summary>
+		internal FamilyInstance owner;
+
 		public override bool Move(XYZ translation)
 		{
 			Point = Point.Add(translation);
+			owner?.TransformConnectors(Transform.CreateTranslation(translation));
 			return true;
 		}
 
@@ -291,6 +300,7 @@ namespace Autodesk.Revit.DB
 			Transform rotation = Transform.CreateRotationAtPoint(axis.Direction, angle, axis.Origin);
 			Point = rotation.OfPoint(Point);
 			Rotation += angle;
+			owner?.TransformConnectors(rotation);
 			return true;
 		}
 	}
@@ -312,7 +322,6 @@ namespace Autodesk.Revit.DB
 			return true;
 		}
 
-		public ElementArray get_ElementsAtJoin(int end) => new ElementArray();
 	}
 
 	public enum ElementReferenceType
@@ -320,10 +329,7 @@ namespace Autodesk.Revit.DB
 		REFERENCE_TYPE_NONE = 0,
 		REFERENCE_TYPE_LINEAR = 1,
 		REFERENCE_TYPE_SURFACE = 2,
-		REFERENCE_TYPE_FOREIGN = 3,
-		REFERENCE_TYPE_INSTANCE = 4,
-		REFERENCE_TYPE_CUT_EDGE = 5,
-		REFERENCE_TYPE_MESH = 6
+		REFERENCE_TYPE_CUT_EDGE = 5
 	}
 
 	public partial class Reference
@@ -367,13 +373,6 @@ namespace Autodesk.Revit.DB
 		public UV UVPoint { get; internal set; }
 		public ElementReferenceType ElementReferenceType { get; internal set; }
 
-		public string ConvertToStableRepresentation(Document document) => ElementId.IntegerValue.ToString();
-
-		public static Reference ParseFromStableRepresentation(Document document, string representation)
-		{
-			int id;
-			return int.TryParse(representation, out id) ? new Reference(new ElementId(id), null) : null;
-		}
 	}
 
 	public partial class ReferenceArray : IEnumerable
@@ -395,7 +394,6 @@ namespace Autodesk.Revit.DB
 		private readonly Reference reference;
 		public double Proximity { get; }
 		public Reference GetReference() => reference;
-		public Transform GetInstanceTransform() => Transform.Identity;
 	}
 
 	public partial class ElementSet : IEnumerable

@@ -30,14 +30,10 @@ namespace Autodesk.Revit.DB
 	{
 		public Color Color { get; set; } = new Color(128, 128, 128);
 		public int Transparency { get; set; }
-		public int Shininess { get; set; }
-		public int Smoothness { get; set; }
-		public string MaterialClass { get; set; } = string.Empty;
-		public string MaterialCategory { get; set; } = string.Empty;
-		public ElementId CutPatternId { get; set; } = ElementId.InvalidElementId;
-		public Color CutPatternColor { get; set; } = new Color(0, 0, 0);
-		public ElementId SurfacePatternId { get; set; } = ElementId.InvalidElementId;
-		public Color SurfacePatternColor { get; set; } = new Color(0, 0, 0);
+		public ElementId CutForegroundPatternId { get; set; } = ElementId.InvalidElementId;
+		public Color CutForegroundPatternColor { get; set; } = new Color(0, 0, 0);
+		public ElementId SurfaceForegroundPatternId { get; set; } = ElementId.InvalidElementId;
+		public Color SurfaceForegroundPatternColor { get; set; } = new Color(0, 0, 0);
 
 		public static ElementId Create(Document document, string name)
 		{
@@ -113,9 +109,6 @@ namespace Autodesk.Revit.DB
 
 	public enum FillPatternHostOrientation
 	{
-		ToView = 0,
-		ToHost = 1,
-		AsText = 2
 	}
 
 	public partial class FillPattern
@@ -132,7 +125,6 @@ namespace Autodesk.Revit.DB
 		public string Name { get; set; }
 		public FillPatternTarget Target { get; set; }
 		public FillPatternHostOrientation HostOrientation { get; set; }
-		public bool IsSolidFill { get; set; }
 	}
 
 	public partial class FillPatternElement : Element
@@ -155,23 +147,50 @@ namespace Autodesk.Revit.DB
 			return element;
 		}
 
-		public static FillPatternElement GetFillPatternElementByName(Document document, FillPatternTarget target, string name)
-		{
-			return document.AllElements().OfType<FillPatternElement>().FirstOrDefault(e => e.Name == name && e.pattern.Target == target);
-		}
 	}
 
 	public static partial class ElementTransformUtils
 	{
+		/// <summary>Copies elements between documents (or views); name clashes of types keep the destination's types.</summary>
+		public static ICollection<ElementId> CopyElements(Document sourceDocument, ICollection<ElementId> elementsToCopy, Document destinationDocument, Transform transform, CopyPasteOptions options)
+		{
+			List<ElementId> copies = new List<ElementId>();
+			foreach (ElementId id in elementsToCopy)
+			{
+				Element source = sourceDocument.GetElement(id);
+				if (source == null) continue;
+				if (source is ElementType && destinationDocument.AllElements().OfType<ElementType>().Any(t => t.Name == source.Name && t.GetType() == source.GetType()))
+				{
+					continue;
+				}
+				Element copy = source.CopyInto(destinationDocument);
+				if (transform != null && !transform.IsIdentity)
+				{
+					if (copy.Location is LocationPoint point) point.Point = transform.OfPoint(point.Point);
+					else if (copy.Location is LocationCurve curve) curve.Curve = curve.Curve.CreateTransformed(transform);
+					(copy as FamilyInstance)?.TransformConnectors(transform);
+				}
+				copies.Add(copy.Id);
+			}
+			return copies;
+		}
+
+		public static ICollection<ElementId> CopyElements(View sourceView, ICollection<ElementId> elementsToCopy, View destinationView, Transform transform, CopyPasteOptions options)
+		{
+			ICollection<ElementId> copies = CopyElements(sourceView.Document, elementsToCopy, destinationView.Document, transform, options);
+			foreach (ElementId id in copies)
+			{
+				Element copy = destinationView.Document.GetElement(id);
+				if (copy.OwnerViewId != ElementId.InvalidElementId) copy.OwnerViewId = destinationView.Id;
+			}
+			return copies;
+		}
+
 		public static void MoveElement(Document document, ElementId elementToMove, XYZ translation)
 		{
 			Element element = document.GetElement(elementToMove);
 			if (element is TextElement text) text.Coord = text.Coord.Add(translation);
 			else element?.Location?.Move(translation);
-			if (element is FamilyInstance instance)
-			{
-				foreach (Connector connector in instance.MEPModel.ConnectorManager.connectors) connector.Origin = connector.Origin.Add(translation);
-			}
 		}
 
 		public static void MoveElements(Document document, ICollection<ElementId> elementsToMove, XYZ translation)
@@ -183,11 +202,6 @@ namespace Autodesk.Revit.DB
 		{
 			Element element = document.GetElement(elementToRotate);
 			element?.Location?.Rotate(axis, angle);
-			if (element is FamilyInstance instance)
-			{
-				Transform rotation = Transform.CreateRotationAtPoint(axis.Direction, angle, axis.Origin);
-				foreach (Connector connector in instance.MEPModel.ConnectorManager.connectors) connector.Origin = rotation.OfPoint(connector.Origin);
-			}
 		}
 
 		public static void RotateElements(Document document, ICollection<ElementId> elementsToRotate, Line axis, double angle)
@@ -234,7 +248,7 @@ namespace Autodesk.Revit.DB
 				if (target is FamilyInstance instance)
 				{
 					instance.Mirrored = !instance.Mirrored;
-					foreach (Connector connector in instance.MEPModel.ConnectorManager.connectors) connector.Origin = reflection.OfPoint(connector.Origin);
+					instance.TransformConnectors(reflection);
 				}
 				results.Add(target.Id);
 			}
@@ -250,9 +264,9 @@ namespace Autodesk.Revit.DB
 			Element copy = (Element)MemberwiseClone();
 			List<Parameter> parameters = parameterList;
 			copy.ResetCopy();
+			copy.AfterCopy(this);
 			if (Location is LocationPoint point) copy.Location = new LocationPoint(point.Point) { Rotation = point.Rotation };
 			else if (Location is LocationCurve curve) copy.CopyCurveLocation(curve.Curve.Clone());
-			copy.AfterCopy(this);
 			target.AddElement(copy);
 			foreach (Parameter parameter in parameters) copy.parameterList.Add(parameter.CopyTo(copy));
 			return copy;

@@ -90,8 +90,6 @@ namespace Autodesk.Revit.DB.Mechanical
 		public override Domain CurveDomain => Domain.DomainHvac;
 		public FlexDuctType FlexDuctType => document?.GetElement(typeId) as FlexDuctType;
 		public IList<XYZ> Points { get; set; } = new List<XYZ>();
-		public XYZ StartTangent { get; set; }
-		public XYZ EndTangent { get; set; }
 		protected override BuiltInParameter SystemTypeParameter => BuiltInParameter.RBS_DUCT_SYSTEM_TYPE_PARAM;
 	}
 
@@ -114,9 +112,7 @@ namespace Autodesk.Revit.DB.Mechanical
 
 	public enum SpaceType
 	{
-		NoSpaceType = -1,
-		kOffice = 0,
-		kCorridor = 1
+		NoSpaceType = -1
 	}
 
 	public partial class Space : SpatialElement
@@ -124,6 +120,7 @@ namespace Autodesk.Revit.DB.Mechanical
 		public SpaceType SpaceType { get; set; } = SpaceType.NoSpaceType;
 		public Autodesk.Revit.DB.Architecture.Room Room { get; internal set; }
 		public Zone Zone { get; internal set; }
+		public double OutdoorAirPerPerson { get; set; }
 	}
 
 	public partial class Zone : Element
@@ -138,5 +135,16 @@ namespace Autodesk.Revit.DB.Mechanical
 		public bool IsEmpty => items.Count == 0;
 		public bool Insert(Space space) { if (items.Contains(space)) return false; items.Add(space); return true; }
 		public System.Collections.IEnumerator GetEnumerator() => items.GetEnumerator();
+		public SpaceSetIterator ForwardIterator() => new SpaceSetIterator(items);
+	}
+
+	public partial class SpaceSetIterator
+	{
+		private readonly List<Space> items;
+		private int position = -1;
+		internal SpaceSetIterator(List<Space> items) { this.items = items; }
+		public bool MoveNext() => ++position < items.Count;
+		public object Current => items[position];
+		public void Reset() => position = -1;
 	}
 }
