@@ -76,6 +76,8 @@ namespace RevitHost
                 if (result == Result.Succeeded) started++;
             }
             PrintRibbon(output);
+            if (Type.GetType("System.Windows.Media.Imaging.BitmapImage, PresentationCore") == null)
+                output.WriteLine("WPF (PresentationCore) does not run under Mono: ribbon code that makes button images stopped there, so the panels and buttons it would add are missing above");
             return started;
         }
 

@@ -48,7 +48,9 @@ namespace Autodesk.Revit.UI
 
         public List<RibbonPanel> GetRibbonPanels() => GetRibbonPanels("Add-Ins");
 
-        public List<RibbonPanel> GetRibbonPanels(string tabName)
+        public List<RibbonPanel> GetRibbonPanels(string tabName) => PanelsOf(tabName);
+
+        internal static List<RibbonPanel> PanelsOf(string tabName)
         {
             var tab = Tabs.FirstOrDefault(t => t.Key == tabName);
             if (tab.Value == null)
@@ -60,6 +62,14 @@ namespace Autodesk.Revit.UI
 
         /// <summary>Raises Idling once, as Revit does when it has nothing else to do.</summary>
         public void RaiseIdling(object sender) => Idling?.Invoke(sender, new IdlingEventArgs());
+    }
+}
+
+namespace Autodesk.Revit.UI
+{
+    public partial class UIApplication
+    {
+        public List<RibbonPanel> GetRibbonPanels(string tabName) => UIControlledApplication.PanelsOf(tabName);
     }
 }
 

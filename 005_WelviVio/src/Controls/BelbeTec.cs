@@ -3,6 +3,8 @@ using System.Windows.Forms;
 
 namespace WelviVio.Controls
 {
+    using Resources = WelviVio.LIB.Resources;
+
     public class BelbeTec
     {
         /// <summary>
