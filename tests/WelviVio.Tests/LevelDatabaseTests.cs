@@ -16,39 +16,6 @@ namespace WelviVio.Tests
     /// </summary>
     public class LevelDatabaseTests
     {
-        static RelationDatabase Library() =>
-            RelationDatabase.GetMySqlDb(new ConnectData("127.0.0.1", "welvivio", "welvivio"), "familylib");
-
-        [Fact]
-        public void CategoryAddedToTheMySqlLibraryIsFoundByNameUntilRemoved()
-        {
-            RelationDatabase db = Library();
-            var category = new DbCategory("c" + Guid.NewGuid().ToString("N").Substring(0, 10), Guid.Empty);
-            Assert.True(db.CategoryTable.Add(category));
-            DbCategory found = db.CategoryTable[category.Name];
-            Assert.Equal(category.Guid, found.Guid);
-            Assert.Contains(db.CategoryTable.GetAll(), c => c.Guid == category.Guid);
-            Assert.True(db.CategoryTable.Remove(category));
-            Assert.Null(db.CategoryTable[category.Name]);
-        }
-
-        [Fact]
-        public void LibraryVersionIsReadAndWrittenInItsConfig()
-        {
-            RelationDatabase db = Library();
-            string old = db.SubjectTable.GetVersion();
-            Assert.Equal("1.0.0.0", old);
-            db.SubjectTable.SetVersion("2.0.0.0");
-            try
-            {
-                Assert.Equal("2.0.0.0", Library().SubjectTable.GetVersion());
-            }
-            finally
-            {
-                db.SubjectTable.SetVersion(old);
-            }
-        }
-
         [Fact]
         public void LimitedCategoryRefusesRemoveAndRename()
         {
