@@ -17,19 +17,21 @@ namespace RevitHost
         {
             if (args.Length == 0)
             {
-                Console.WriteLine("usage: RevitHost <manifest.addin> [--model <model.xml>] [--command <CommandClass>]...");
+                Console.WriteLine("usage: RevitHost <manifest.addin> [--model <model.xml>] [--command <CommandClass>]... [--close-dialogs <ms>]");
                 return 2;
             }
             string manifest = Path.GetFullPath(args[0]);
             string model = null;
             var commands = new List<string>();
+            int closeDialogsAfter = 0;
             for (int i = 1; i + 1 < args.Length; i += 2)
             {
                 if (args[i] == "--model") model = args[i + 1];
                 else if (args[i] == "--command") commands.Add(args[i + 1]);
+                else if (args[i] == "--close-dialogs") closeDialogsAfter = int.Parse(args[i + 1]);
             }
 
-            var host = new AddInHost();
+            var host = new AddInHost { CloseDialogsAfter = closeDialogsAfter };
             var applications = host.Start(manifest, Console.Out);
             int failed = 0;
             foreach (var command in commands)
@@ -48,6 +50,9 @@ namespace RevitHost
         private readonly List<IExternalApplication> applications = new List<IExternalApplication>();
         private readonly List<Assembly> assemblies = new List<Assembly>();
         public UIControlledApplication ControlledApplication { get; } = new UIControlledApplication();
+
+        /// <summary>When above zero, a dialog a command opens is closed after this many milliseconds, as a user would.</summary>
+        public int CloseDialogsAfter { get; set; }
 
         /// <summary>Loads each application the manifest names and calls its OnStartup; returns how many started.</summary>
         public int Start(string manifest, TextWriter output)
@@ -125,6 +130,16 @@ namespace RevitHost
             string message = string.Empty;
             var elements = new Autodesk.Revit.DB.ElementSet();
             Result result;
+            var timer = new System.Windows.Forms.Timer { Interval = Math.Max(CloseDialogsAfter, 1) };
+            timer.Tick += (sender, e) =>
+            {
+                foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList())
+                {
+                    output.WriteLine("dialog \"" + form.Text + "\" (" + form.GetType().FullName + ") closed by the host");
+                    form.Close();
+                }
+            };
+            if (CloseDialogsAfter > 0) timer.Start();
             try
             {
                 var command = (IExternalCommand)Activator.CreateInstance(type);
@@ -134,6 +149,10 @@ namespace RevitHost
             {
                 output.WriteLine("command " + type.FullName + " stopped: " + Describe(ex));
                 return Result.Failed;
+            }
+            finally
+            {
+                timer.Dispose();
             }
             output.WriteLine("command " + type.FullName + ": " + result + (string.IsNullOrEmpty(message) ? "" : " (" + message + ")"));
             CommandDataFactory.PrintDocument(commandData, output);

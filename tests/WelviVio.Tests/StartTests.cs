@@ -24,6 +24,18 @@ namespace WelviVio.Tests
         }
 
         [Fact]
+        public void CmdUpdataReportsTheFailedUpdateCheckAndSucceeds()
+        {
+            var host = new RevitHost.AddInHost { CloseDialogsAfter = 500 };
+            var output = new StringWriter();
+            host.Start(Manifest, output);
+            var result = host.RunCommand("CmdUpdata", null, output);
+            host.Shutdown(output);
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Contains("MessageBoxForm) closed by the host", output.ToString());
+        }
+
+        [Fact]
         public void EveryCommandInTheMenuDataIsAnExternalCommandOfTheAddIn()
         {
             var menu = new WelviVio.Public.Application().GetHYMenuInfos();
