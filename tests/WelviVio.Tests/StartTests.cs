@@ -19,7 +19,8 @@ namespace WelviVio.Tests
             var output = new StringWriter();
             host.Start(Manifest, output);
             host.Shutdown(output);
-            Assert.Contains("OnStartup WelviVio.Public.Application: ", output.ToString());
+            Assert.Contains("OnStartup WelviVio.Public.Application: Succeeded", output.ToString());
+            Assert.NotEmpty(UIControlledApplication.Tabs);
             Assert.Contains("OnShutdown WelviVio.Public.Application: Succeeded", output.ToString());
         }
 
@@ -49,6 +50,36 @@ namespace WelviVio.Tests
                 Assert.True(type != null, command.ClassName + " is not in the add-in");
                 Assert.True(typeof(IExternalCommand).IsAssignableFrom(type), command.ClassName + " is no IExternalCommand");
             }
+        }
+    
+        [Fact]
+        public void DisciplineIsAOneBasedBitOfTheConfiguredValue()
+        {
+            Assert.True(WelviVio.Public.Application.HasDiscipline(5, 3));
+            Assert.True(WelviVio.Public.Application.HasDiscipline(5, 1));
+            Assert.False(WelviVio.Public.Application.HasDiscipline(5, 2));
+            Assert.False(WelviVio.Public.Application.HasDiscipline(-1, 0));
+        }
+
+        [Fact]
+        public void MenuDataListsButtonsOfPanelsSplitsAndStacksAndSkipsBadFiles()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "menu" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string good = Path.Combine(dir, "good.xml"), bad = Path.Combine(dir, "bad.xml");
+            File.WriteAllText(bad, "<Root><Tab>");
+            File.WriteAllText(good, @"<Root><Tab><Panel name='P'>
+  <WelviVioButton name='a' class='A.dll' assembly='N.A' />
+  <SplitButton name='s'><WelviVioButton name='b' class='A.dll' assembly='N.B' /><textBox name='t' /></SplitButton>
+  <StackedControl name='k'><WelviVioButton name='c' class='A.dll' assembly='N.C' /><ComboBox name='x' /></StackedControl>
+  <textBox name='u' />
+</Panel></Tab></Root>");
+            var menu = new WelviVio.Public.Ribbon().GetHYMenuInfos(new[] { bad, Path.Combine(dir, "missing.xml"), good }, "bin", "res");
+            var commands = menu.TableInofList.Single().CommandInfoList;
+            Assert.Equal(new[] { "a", "b", "t", "c" }, commands.Select(c => c.CmdName));
+            Assert.Equal("N.B", commands[1].ClassName);
+            Assert.Equal("bin\\A.dll", commands[0].DllName);
+            Assert.Equal("k", commands[3].PanelName);
         }
     }
 }
