@@ -10,17 +10,11 @@ namespace Autodesk.Revit.ApplicationServices
 	{
 		internal readonly List<Document> openDocuments = new List<Document>();
 
-		public Application()
-		{
-			Create = new Autodesk.Revit.Creation.Application();
-		}
-
 		public Autodesk.Revit.Creation.Application Create { get; }
 		public string VersionNumber { get; set; } = "2020";
 		public string VersionName { get; set; } = "Autodesk Revit 2020";
 		public LanguageType Language { get; set; } = LanguageType.Chinese_Simplified;
 		public Color BackgroundColor { get; set; } = new Color(255, 255, 255);
-		public string Username { get; set; } = Environment.UserName;
 		public string SharedParametersFilename { get; set; } = string.Empty;
 
 		/// <summary>The shared-parameter file named by SharedParametersFilename; null when none is set.</summary>
@@ -38,14 +32,6 @@ namespace Autodesk.Revit.ApplicationServices
 
 		private readonly Dictionary<string, DefinitionFile> sharedFiles = new Dictionary<string, DefinitionFile>();
 
-		public Document OpenDocumentFile(string fileName)
-		{
-			Document document = ModelFile.Load(fileName);
-			document.Application = this;
-			openDocuments.Add(document);
-			return document;
-		}
-
 		internal void Register(Document document)
 		{
 			document.Application = this;
@@ -55,15 +41,12 @@ namespace Autodesk.Revit.ApplicationServices
 
 	public enum LanguageType
 	{
-		Unknown = -1,
 		English_USA = 0,
 		Chinese_Simplified = 6
 	}
 
 	public partial class ControlledApplication
 	{
-		public string VersionNumber { get; set; } = "2020";
-		public string VersionName { get; set; } = "Autodesk Revit 2020";
 	}
 }
 
@@ -75,14 +58,11 @@ namespace Autodesk.Revit.Attributes
 {
 	public enum TransactionMode
 	{
-		Automatic = 0,
-		Manual = 1,
-		ReadOnly = 2
+		Manual = 1
 	}
 
 	public enum RegenerationOption
 	{
-		Automatic = 0,
 		Manual = 1
 	}
 
@@ -123,8 +103,6 @@ namespace Autodesk.Revit.Exceptions
 
 	public partial class OperationCanceledException : ApplicationException
 	{
-		public OperationCanceledException() : base("The user aborted the pick operation.") { }
-		public OperationCanceledException(string message) : base(message) { }
 	}
 
 	public partial class InvalidOperationException : ApplicationException
@@ -141,8 +119,6 @@ namespace Autodesk.Revit.Exceptions
 
 	public partial class ArgumentNullException : ArgumentException
 	{
-		public ArgumentNullException() { }
-		public ArgumentNullException(string message) : base(message) { }
 	}
 
 	public partial class ArgumentsInconsistentException : ArgumentException
@@ -153,8 +129,6 @@ namespace Autodesk.Revit.Exceptions
 
 	public partial class ArgumentOutOfRangeException : ArgumentException
 	{
-		public ArgumentOutOfRangeException() { }
-		public ArgumentOutOfRangeException(string message) : base(message) { }
 	}
 
 }

@@ -148,23 +148,6 @@ namespace Autodesk.Revit.Creation
 			return group;
 		}
 
-		public Dimension NewDimension(View view, Line line, ReferenceArray references)
-		{
-			Dimension dimension = new Dimension { OwnerViewId = view.Id, Category = Category.Of(BuiltInCategory.OST_Dimensions) };
-			dimension.line = line;
-			dimension.references = references;
-			document.AddElement(dimension);
-			dimension.Measure();
-			return dimension;
-		}
-
-		public Dimension NewDimension(View view, Line line, ReferenceArray references, DimensionType dimensionType)
-		{
-			Dimension dimension = NewDimension(view, line, references);
-			dimension.typeId = dimensionType.Id;
-			return dimension;
-		}
-
 		public ReferencePlane NewReferencePlane2(XYZ bubbleEnd, XYZ freeEnd, XYZ thirdPnt, View view)
 		{
 			ReferencePlane plane = new ReferencePlane { BubbleEnd = bubbleEnd, FreeEnd = freeEnd, OwnerViewId = view?.Id ?? ElementId.InvalidElementId };
@@ -235,6 +218,5 @@ namespace Autodesk.Revit.DB
 	{
 		public LinkElementId(ElementId hostElementId) { HostElementId = hostElementId; }
 		public ElementId HostElementId { get; }
-		public ElementId LinkedElementId => ElementId.InvalidElementId;
 	}
 }

@@ -9,31 +9,18 @@ namespace Autodesk.Revit.UI.Selection
 {
 	public enum ObjectType
 	{
-		Nothing = 0,
-		Element = 1,
-		PointOnElement = 2,
-		Edge = 3,
-		Face = 4,
-		LinkedElement = 5
+		Element = 1
 	}
 
 	public enum PickBoxStyle
 	{
-		Crossing = 0,
-		Directional = 2
+		Crossing = 0
 	}
 
 	[Flags]
 	public enum ObjectSnapTypes
 	{
 		None = 0,
-		Endpoints = 1,
-		Midpoints = 2,
-		Nearest = 4,
-		Intersections = 16,
-		Centers = 32,
-		Perpendicular = 128,
-		Quadrants = 512,
 		Points = 1024
 	}
 
@@ -69,10 +56,6 @@ namespace Autodesk.Revit.UI.Selection
 			document.SelectedIds.AddRange(elementIds);
 		}
 
-		public Reference PickObject(ObjectType objectType) => PickObject(objectType, null, null);
-		public Reference PickObject(ObjectType objectType, string statusPrompt) => PickObject(objectType, null, statusPrompt);
-		public Reference PickObject(ObjectType objectType, ISelectionFilter selectionFilter) => PickObject(objectType, selectionFilter, null);
-
 		/// <summary>Next queued element pick that the filter allows; skipped picks are ones the filter would not let the user make.</summary>
 		public Reference PickObject(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt)
 		{
@@ -85,21 +68,12 @@ namespace Autodesk.Revit.UI.Selection
 			}
 		}
 
-		public IList<Reference> PickObjects(ObjectType objectType) => PickObjects(objectType, null, null);
-		public IList<Reference> PickObjects(ObjectType objectType, string statusPrompt) => PickObjects(objectType, null, statusPrompt);
-		public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter) => PickObjects(objectType, selectionFilter, null);
-
 		public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt)
 		{
 			Prompt(statusPrompt);
 			PickAnswer answer = Queue.Next(PickKind.Objects);
 			return answer.ElementIds.Select(id => ToReference(new PickAnswer { ElementIds = new List<int> { id }, Point = answer.Point }, objectType))
 				.Where(r => Allowed(r, selectionFilter)).ToList();
-		}
-
-		public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt, IList<Reference> pPreSelected)
-		{
-			return PickObjects(objectType, selectionFilter, statusPrompt);
 		}
 
 		public IList<Element> PickElementsByRectangle() => PickElementsByRectangle(null, null);
@@ -123,8 +97,6 @@ namespace Autodesk.Revit.UI.Selection
 			PickAnswer answer = Queue.Next(PickKind.Point);
 			return answer.Point;
 		}
-
-		public PickedBox PickBox(PickBoxStyle style) => PickBox(style, null);
 
 		public PickedBox PickBox(PickBoxStyle style, string statusPrompt)
 		{

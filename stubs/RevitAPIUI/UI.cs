@@ -49,17 +49,8 @@ namespace Autodesk.Revit.UI
 
 		public Autodesk.Revit.ApplicationServices.Application Application { get; }
 		public UIDocument ActiveUIDocument => activeUIDocument;
-		public IntPtr MainWindowHandle => IntPtr.Zero;
 		public Rectangle DrawingAreaExtents => new Rectangle(0, 0, 1280, 800);
-
-		public UIDocument OpenAndActivateDocument(string fileName)
-		{
-			Document document = Application.OpenDocumentFile(fileName);
-			activeUIDocument = new UIDocument(document);
-			return activeUIDocument;
-		}
 	}
-
 
 	public partial class UIDocument
 	{
@@ -77,17 +68,6 @@ namespace Autodesk.Revit.UI
 			get => Document.ActiveView;
 			set => Document.ActiveView = value;
 		}
-
-		public void RefreshActiveView() { }
-		public void ShowElements(ElementId elementId) { }
-		public void ShowElements(ICollection<ElementId> elementIds) { }
-		public void ShowElements(Element element) { }
-
-		public IList<UIView> GetOpenUIViews()
-		{
-			View view = Document.ActiveView;
-			return view == null ? new List<UIView>() : new List<UIView> { new UIView(view.Id) };
-		}
 	}
 
 	/// <summary>An open view window; the stand-in reports a fixed drawing area.</summary>
@@ -98,20 +78,13 @@ namespace Autodesk.Revit.UI
 		private IList<XYZ> corners = new List<XYZ> { new XYZ(-50, -50, 0), new XYZ(50, 50, 0) };
 		public Rectangle GetWindowRectangle() => new Rectangle(0, 0, 1280, 800);
 		public IList<XYZ> GetZoomCorners() => corners.ToList();
-		public void ZoomAndCenterRectangle(XYZ viewCorner1, XYZ viewCorner2) => corners = new List<XYZ> { viewCorner1, viewCorner2 };
-		public void ZoomToFit() { }
-		public void Close() { }
 	}
 
 	public enum TaskDialogResult
 	{
 		None = 0,
 		Ok = 1,
-		Cancel = 2,
-		Retry = 4,
-		Yes = 6,
-		No = 7,
-		Close = 8
+		No = 7
 	}
 
 	/// <summary>Writes the dialog's text to the console and answers as a user pressing Ok.</summary>
@@ -139,7 +112,6 @@ namespace Autodesk.Revit.UI
 
 	public partial class DockablePaneId
 	{
-		public DockablePaneId(Guid guid) { Guid = guid; }
 		public Guid Guid { get; }
 	}
 

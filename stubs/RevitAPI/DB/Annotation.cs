@@ -27,9 +27,7 @@ namespace Autodesk.Revit.DB
 
 	public enum VerticalTextAlignment
 	{
-		Top = 0,
-		Middle = 1,
-		Bottom = 2
+		Top = 0
 	}
 
 	public enum TextNoteLeaderTypes
@@ -53,8 +51,6 @@ namespace Autodesk.Revit.DB
 	public partial class LeaderArray : IEnumerable
 	{
 		private readonly List<Leader> items = new List<Leader>();
-		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
 		[System.Runtime.CompilerServices.IndexerName("Items")]
 		public Leader this[int index] => items[index];
 		public Leader get_Item(int index) => items[index];
@@ -82,7 +78,6 @@ namespace Autodesk.Revit.DB
 		public XYZ UpDirection { get; set; } = XYZ.BasisY;
 		public HorizontalTextAlignment HorizontalAlignment { get; set; }
 		public VerticalTextAlignment VerticalAlignment { get; set; }
-		public TextElementType Symbol => document?.GetElement(typeId) as TextElementType;
 		public override Location Location { get => new LocationPoint(Coord); set { if (value is LocationPoint point) Coord = point.Point; } }
 
 		/// <summary>Allowed text box widths in feet (paper space), the same for every text type here.</summary>
@@ -105,7 +100,6 @@ namespace Autodesk.Revit.DB
 		}
 
 		public LeaderArray GetLeaders() => leaders;
-		public int LeaderCount => leaders.Size;
 
 		public Leader AddLeader(TextNoteLeaderTypes leaderType)
 		{
@@ -161,14 +155,12 @@ namespace Autodesk.Revit.DB
 
 		public View View => document?.GetElement(OwnerViewId) as View;
 		public Curve Curve => line;
-		public ReferenceArray References => references;
 		public DimensionSegmentArray Segments => segments;
 		public DimensionType DimensionType => document?.GetElement(typeId) as DimensionType;
 		public string ValueString => Value.HasValue ? Math.Round(Value.Value * 304.8).ToString() : string.Empty;
 		public double? Value { get; internal set; }
 		public XYZ Origin => line?.Origin;
 		public XYZ TextPosition { get; set; }
-		public bool IsTextPositionAdjustable() => true;
 		public XYZ LeaderEndPosition { get; set; }
 
 		/// <summary>Measures the distances between the referenced points along the dimension line.</summary>
@@ -206,7 +198,6 @@ namespace Autodesk.Revit.DB
 	{
 		private readonly List<DimensionSegment> items = new List<DimensionSegment>();
 		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
 		[System.Runtime.CompilerServices.IndexerName("Items")]
 		public DimensionSegment this[int index] => items[index];
 		public DimensionSegment get_Item(int index) => items[index];
@@ -220,13 +211,10 @@ namespace Autodesk.Revit.DB
 
 	public enum TagMode
 	{
-		TM_ADDBY_CATEGORY = 0
 	}
 
 	public enum TagOrientation
 	{
-		Horizontal = 0,
-		Vertical = 1
 	}
 
 	public partial class IndependentTag : Element
@@ -235,7 +223,6 @@ namespace Autodesk.Revit.DB
 		public bool HasLeader { get; set; }
 		public XYZ TagHeadPosition { get; set; }
 		public TagOrientation TagOrientation { get; set; }
-		public string TagText => document?.GetElement(TaggedLocalElementId)?.Name ?? string.Empty;
 
 		public static IndependentTag Create(Document document, ElementId ownerDBViewId, Reference referenceToTag, bool addLeader, TagMode tagMode, TagOrientation tagOrientation, XYZ pnt)
 		{
@@ -276,7 +263,6 @@ namespace Autodesk.Revit.DB
 		{
 			return document?.AllElements().OfType<GraphicsStyle>().Select(g => g.Id).ToList() ?? new List<ElementId>();
 		}
-
 	}
 
 	public partial class DetailCurve : CurveElement { }
@@ -291,9 +277,7 @@ namespace Autodesk.Revit.DB
 	public partial class Group : Element
 	{
 		internal readonly List<ElementId> memberIds = new List<ElementId>();
-		public GroupType GroupType => document?.GetElement(typeId) as GroupType;
 		public IList<ElementId> GetMemberIds() => memberIds.ToList();
-
 	}
 
 	public partial class GroupType : ElementType
@@ -320,7 +304,6 @@ namespace Autodesk.Revit.DB
 		public ElementId FillPatternId { get; set; } = ElementId.InvalidElementId;
 		public Color Color { get; set; } = new Color(0, 0, 0);
 		public bool IsMasking { get; set; }
-		public int LineWeight { get; set; } = 1;
 		public ElementId ForegroundPatternId { get => FillPatternId; set => FillPatternId = value; }
 		public Color ForegroundPatternColor { get => Color; set => Color = value; }
 	}

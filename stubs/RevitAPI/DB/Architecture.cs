@@ -78,8 +78,7 @@ namespace Autodesk.Revit.DB
 	public enum SpatialElementType
 	{
 		Room = 0,
-		Space = 1,
-		Area = 2
+		Space = 1
 	}
 
 	public partial class BoundarySegment
@@ -101,8 +100,6 @@ namespace Autodesk.Revit.DB.Architecture
 {
 	public partial class Room : SpatialElement
 	{
-		public double UnboundedHeight { get; set; } = 3000.0 / 304.8;
-		public double Volume => Area * UnboundedHeight;
 	}
 
 	public partial class RoomTag : Element

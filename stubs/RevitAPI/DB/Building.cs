@@ -56,16 +56,10 @@ namespace Autodesk.Revit.DB
 
 	public enum WallKind
 	{
-		Unknown = -1,
-		Basic = 0,
-		Curtain = 1,
-		Stacked = 2
 	}
 
 	public partial class WallType : ElementType
 	{
-		public WallKind Kind { get; set; } = WallKind.Basic;
-
 		public double Width
 		{
 			get => get_Parameter(BuiltInParameter.WALL_ATTR_WIDTH_PARAM).AsDouble();
@@ -100,8 +94,7 @@ namespace Autodesk.Revit.DB
 	public enum MaterialFunctionAssignment
 	{
 		None = 0,
-		Structure = 1,
-		Insulation = 3
+		Structure = 1
 	}
 
 	public partial class CompoundStructureLayer
@@ -149,7 +142,6 @@ namespace Autodesk.Revit.DB
 			}
 		}
 
-		public void Flip() => Flipped = !Flipped;
 		public IList<ElementId> GetStackedWallMemberIds() => new List<ElementId>();
 
 		public static Wall Create(Document document, Curve curve, ElementId levelId, bool structural)

@@ -25,8 +25,6 @@ namespace Autodesk.Revit.DB
 		public CategoryNameMap SubCategories { get; }
 		public Color LineColor { get; set; } = new Color(0, 0, 0);
 		public Material Material { get; set; }
-		public bool AllowsBoundParameters => true;
-		public CategoryType CategoryType => Name.EndsWith("Tags") || Name == "TextNotes" || Name == "Dimensions" || Name == "GenericAnnotation" ? CategoryType.Annotation : CategoryType.Model;
 		public BuiltInCategory BuiltInCategory => Enum.IsDefined(typeof(BuiltInCategory), Id.IntegerValue) ? (BuiltInCategory)Id.IntegerValue : BuiltInCategory.INVALID;
 
 		private readonly Dictionary<GraphicsStyleType, int> lineWeights = new Dictionary<GraphicsStyleType, int>();
@@ -76,26 +74,18 @@ namespace Autodesk.Revit.DB
 
 	public enum CategoryType
 	{
-		Invalid = 0,
-		Model = 1,
-		Annotation = 2,
-		AnalyticalModel = 4,
-		Internal = 5
+		Model = 1
 	}
 
 	public enum GraphicsStyleType
 	{
-		Projection = 1,
-		Cut = 2
+		Projection = 1
 	}
 
 	public partial class Categories : IEnumerable
 	{
 		private readonly List<Category> subcategories = new List<Category>();
 		private static int nextSubcategoryId = -3000000;
-
-		public int Size => Enum.GetValues(typeof(BuiltInCategory)).Length - 1;
-		public bool IsEmpty => false;
 
 		public Category get_Item(BuiltInCategory categoryId) => Category.Of(categoryId);
 
@@ -132,8 +122,6 @@ namespace Autodesk.Revit.DB
 	public partial class CategoryNameMap : IEnumerable
 	{
 		private readonly Dictionary<string, Category> items = new Dictionary<string, Category>();
-		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
 		public bool Contains(string key) => items.ContainsKey(key);
 		public Category get_Item(string key) => items.TryGetValue(key, out Category category) ? category : null;
 		public bool Insert(string key, Category item) { if (items.ContainsKey(key)) return false; items[key] = item; return true; }
@@ -143,11 +131,8 @@ namespace Autodesk.Revit.DB
 	public partial class CategorySet : IEnumerable
 	{
 		private readonly List<Category> items = new List<Category>();
-		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
 		public bool Insert(Category category) { if (Contains(category)) return false; items.Add(category); return true; }
 		public bool Contains(Category category) => items.Any(c => c.Id == category.Id);
-		public bool Erase(Category category) => items.RemoveAll(c => c.Id == category.Id) > 0;
 		public void Clear() => items.Clear();
 		public IEnumerator GetEnumerator() => items.GetEnumerator();
 	}

@@ -9,16 +9,12 @@ namespace Autodesk.Revit.DB.Electrical
 {
 	public enum WiringType
 	{
-		Arc = 0,
 		Chamfer = 1
 	}
 
 	public enum ElectricalSystemType
 	{
-		UndefinedSystemType = 0,
-		Data = 1,
-		Security = 6,
-		Controls = 9
+		UndefinedSystemType = 0
 	}
 
 	/// <summary>A wire drawn in a view through its vertices; its ends join the given connectors.</summary>
@@ -50,9 +46,6 @@ namespace Autodesk.Revit.DB.Electrical
 				Location = new LocationCurve(Line.CreateBound(vertices.First(), vertices.Last()));
 			}
 		}
-
-		public Connector StartConnector => ConnectorManager.Lookup(0);
-		public Connector EndConnector => ConnectorManager.Lookup(1);
 
 		public static Wire Create(Document document, ElementId wireTypeId, ElementId viewId, WiringType wiringType, IList<XYZ> vertexPoints, Connector startConnectorTo, Connector endConnectorTo)
 		{
@@ -115,7 +108,6 @@ namespace Autodesk.Revit.DB.Electrical
 	public partial class ElectricalSystem : MEPSystem
 	{
 		public ElectricalSystemType SystemType { get; internal set; }
-		public string PanelName => BaseEquipment?.Name ?? string.Empty;
 
 		public static ElectricalSystem Create(Document document, IList<ElementId> electricalComponents, ElectricalSystemType electricalSystemType)
 		{

@@ -19,7 +19,6 @@ namespace Autodesk.Revit.DB
 
 		public static ElementId InvalidElementId => new ElementId(-1);
 
-		public int Compare(ElementId id) => IntegerValue.CompareTo(id.IntegerValue);
 		public int CompareTo(ElementId other) => other == null ? 1 : IntegerValue.CompareTo(other.IntegerValue);
 		public bool Equals(ElementId other) => !ReferenceEquals(other, null) && other.IntegerValue == IntegerValue;
 		public override bool Equals(object obj) => Equals(obj as ElementId);
@@ -61,12 +60,7 @@ namespace Autodesk.Revit.DB
 		public virtual Location Location { get; set; }
 		public ElementId LevelId { get; set; } = ElementId.InvalidElementId;
 		public ElementId OwnerViewId { get; set; } = ElementId.InvalidElementId;
-		public bool ViewSpecific => OwnerViewId != ElementId.InvalidElementId;
 		public ElementId GroupId { get; set; } = ElementId.InvalidElementId;
-		public bool Pinned { get; set; }
-		public bool IsValidObject => document != null && document.Contains(Id);
-		public ElementId CreatedPhaseId { get; set; } = ElementId.InvalidElementId;
-		public ElementId WorksetId { get; set; } = ElementId.InvalidElementId;
 
 		public ElementId GetTypeId() => typeId;
 
@@ -97,8 +91,6 @@ namespace Autodesk.Revit.DB
 				return map;
 			}
 		}
-
-		public IList<Parameter> GetParameters(string name) => parameterList.Where(p => p.Definition.Name == name).ToList();
 
 		/// <summary>The element's parameter of that built-in kind; one without a value is made when the element has none yet.</summary>
 		public Parameter get_Parameter(BuiltInParameter parameterId)
@@ -204,20 +196,11 @@ namespace Autodesk.Revit.DB
 
 		internal virtual ElementId HostIdFor() => ElementId.InvalidElementId;
 
+		/// <summary>No entities are stored in the stand-in: an empty entity (without schema) comes back.</summary>
 		public Autodesk.Revit.DB.ExtensibleStorage.Entity GetEntity(Autodesk.Revit.DB.ExtensibleStorage.Schema schema)
 		{
-			Autodesk.Revit.DB.ExtensibleStorage.Entity entity;
-			return entities.TryGetValue(schema.GUID, out entity) ? entity : new Autodesk.Revit.DB.ExtensibleStorage.Entity();
+			return new Autodesk.Revit.DB.ExtensibleStorage.Entity();
 		}
-
-		public void SetEntity(Autodesk.Revit.DB.ExtensibleStorage.Entity entity)
-		{
-			if (entity.Schema != null) entities[entity.Schema.GUID] = entity;
-		}
-
-		internal Dictionary<Guid, Autodesk.Revit.DB.ExtensibleStorage.Entity> entities = new Dictionary<Guid, Autodesk.Revit.DB.ExtensibleStorage.Entity>();
-
-		public bool CanBeHidden(View view) => true;
 
 		public ICollection<ElementId> GetMaterialIds(bool returnPaintMaterials)
 		{
@@ -257,7 +240,6 @@ namespace Autodesk.Revit.DB
 			foreach (Parameter parameter in parameterList) copy.parameterList.Add(parameter.CopyTo(copy));
 			return copy;
 		}
-
 	}
 
 	public partial class Element
@@ -268,7 +250,6 @@ namespace Autodesk.Revit.DB
 			uniqueId = null;
 			document = null;
 			parameterList = new List<Parameter>();
-			entities = new Dictionary<Guid, Autodesk.Revit.DB.ExtensibleStorage.Entity>();
 		}
 	}
 
@@ -321,15 +302,12 @@ namespace Autodesk.Revit.DB
 			Curve = Curve.CreateTransformed(Transform.CreateRotationAtPoint(axis.Direction, angle, axis.Origin));
 			return true;
 		}
-
 	}
 
 	public enum ElementReferenceType
 	{
 		REFERENCE_TYPE_NONE = 0,
-		REFERENCE_TYPE_LINEAR = 1,
-		REFERENCE_TYPE_SURFACE = 2,
-		REFERENCE_TYPE_CUT_EDGE = 5
+		REFERENCE_TYPE_LINEAR = 1
 	}
 
 	public partial class Reference
@@ -372,14 +350,11 @@ namespace Autodesk.Revit.DB
 		public XYZ GlobalPoint { get; internal set; }
 		public UV UVPoint { get; internal set; }
 		public ElementReferenceType ElementReferenceType { get; internal set; }
-
 	}
 
 	public partial class ReferenceArray : IEnumerable
 	{
 		private readonly List<Reference> items = new List<Reference>();
-		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
 		[System.Runtime.CompilerServices.IndexerName("Items")]
 		public Reference this[int index] => items[index];
 		public Reference get_Item(int index) => items[index];
@@ -400,14 +375,12 @@ namespace Autodesk.Revit.DB
 	{
 		private readonly List<Element> items = new List<Element>();
 		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
 		public bool Insert(Element element)
 		{
 			if (items.Any(e => e.Id == element.Id)) return false;
 			items.Add(element);
 			return true;
 		}
-		public bool Erase(Element element) => items.RemoveAll(e => e.Id == element.Id) > 0;
 		public bool Contains(Element element) => items.Any(e => e.Id == element.Id);
 		public void Clear() => items.Clear();
 		public IEnumerator GetEnumerator() => items.GetEnumerator();
@@ -427,8 +400,6 @@ namespace Autodesk.Revit.DB
 	public partial class ElementArray : IEnumerable
 	{
 		private readonly List<Element> items = new List<Element>();
-		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
 		[System.Runtime.CompilerServices.IndexerName("Items")]
 		public Element this[int index] => items[index];
 		public Element get_Item(int index) => items[index];

@@ -111,10 +111,7 @@ namespace Autodesk.Revit.DB
 	public enum SetComparisonResult
 	{
 		Disjoint = 4,
-		Overlap = 8,
-		Subset = 16,
-		Superset = 32,
-		Equal = 64
+		Overlap = 8
 	}
 
 	public partial class IntersectionResult
@@ -130,7 +127,6 @@ namespace Autodesk.Revit.DB
 	public partial class IntersectionResultArray : IEnumerable
 	{
 		private readonly List<IntersectionResult> items = new List<IntersectionResult>();
-		public int Size => items.Count;
 		public bool IsEmpty => items.Count == 0;
 		[System.Runtime.CompilerServices.IndexerName("Items")]
 		public IntersectionResult this[int index] => items[index];
@@ -152,12 +148,10 @@ namespace Autodesk.Revit.DB
 
 	public abstract partial class GeometryObject
 	{
-		public Visibility Visibility => Visibility.Visible;
 	}
 
 	public enum Visibility
 	{
-		Invisible = 0,
 		Visible = 1
 	}
 
@@ -167,7 +161,6 @@ namespace Autodesk.Revit.DB
 		protected bool bound = true;
 
 		public bool IsBound => bound;
-		public bool IsCyclic => this is Arc arc && !arc.IsBound;
 
 		public XYZ GetEndPoint(int index) => ends[index];
 
@@ -190,12 +183,6 @@ namespace Autodesk.Revit.DB
 
 		public abstract void MakeUnbound();
 
-		public void MakeBound(double startParameter, double endParameter)
-		{
-			SetBounds(startParameter, endParameter);
-			bound = true;
-		}
-
 		protected abstract XYZ EvaluateRaw(double parameter);
 		protected abstract void SetBounds(double startParameter, double endParameter);
 
@@ -203,26 +190,9 @@ namespace Autodesk.Revit.DB
 
 		public abstract Curve CreateTransformed(Transform transform);
 
-		public Curve CreateReversed()
-		{
-			Curve reversed = Clone();
-			reversed.Reverse();
-			return reversed;
-		}
-
 		protected abstract void Reverse();
 
 		public abstract IList<XYZ> Tessellate();
-
-		public Transform ComputeDerivatives(double parameter, bool normalized)
-		{
-			XYZ origin = Evaluate(parameter, normalized);
-			XYZ tangent = Tangent(parameter, normalized);
-			Transform result = Transform.Identity;
-			result.Origin = origin;
-			result.BasisX = tangent;
-			return result;
-		}
 
 		protected abstract XYZ Tangent(double parameter, bool normalized);
 
@@ -368,8 +338,6 @@ namespace Autodesk.Revit.DB
 		public XYZ Center => center;
 		public double Radius => radius;
 		public XYZ Normal => normal;
-		public XYZ XDirection => xDirection;
-		public XYZ YDirection => yDirection;
 
 		public static Arc Create(XYZ end0, XYZ end1, XYZ pointOnArc)
 		{
@@ -763,7 +731,6 @@ namespace Autodesk.Revit.DB
 				return result;
 			}
 		}
-
 	}
 
 	public partial class Plane : GeometryObject
@@ -822,7 +789,6 @@ namespace Autodesk.Revit.DB
 		public XYZ Min { get; set; } = XYZ.Zero;
 		public XYZ Max { get; set; } = XYZ.Zero;
 		public Transform Transform { get; set; } = Transform.Identity;
-		public bool Enabled { get; set; } = true;
 	}
 
 	public partial class Outline
@@ -835,13 +801,6 @@ namespace Autodesk.Revit.DB
 
 		public XYZ MinimumPoint { get; set; }
 		public XYZ MaximumPoint { get; set; }
-		public bool IsEmpty => MinimumPoint.X > MaximumPoint.X || MinimumPoint.Y > MaximumPoint.Y || MinimumPoint.Z > MaximumPoint.Z;
-
-		public void AddPoint(XYZ point)
-		{
-			MinimumPoint = new XYZ(Math.Min(MinimumPoint.X, point.X), Math.Min(MinimumPoint.Y, point.Y), Math.Min(MinimumPoint.Z, point.Z));
-			MaximumPoint = new XYZ(Math.Max(MaximumPoint.X, point.X), Math.Max(MaximumPoint.Y, point.Y), Math.Max(MaximumPoint.Z, point.Z));
-		}
 
 		public bool Contains(XYZ point, double tolerance)
 		{
@@ -876,8 +835,6 @@ namespace Autodesk.Revit.DB
 	public partial class CurveArray : IEnumerable
 	{
 		private readonly List<Curve> items = new List<Curve>();
-		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
 		[System.Runtime.CompilerServices.IndexerName("Items")]
 		public Curve this[int index] { get => items[index]; set => items[index] = value; }
 		public Curve get_Item(int index) => items[index];

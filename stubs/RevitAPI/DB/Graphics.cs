@@ -8,8 +8,6 @@ namespace Autodesk.Revit.DB
 {
 	public partial class Color
 	{
-		private readonly bool valid = true;
-
 		public Color(byte red, byte green, byte blue)
 		{
 			Red = red;
@@ -17,19 +15,17 @@ namespace Autodesk.Revit.DB
 			Blue = blue;
 		}
 
-		private Color() { valid = false; }
+		private Color() { }
 
 		public byte Red { get; set; }
 		public byte Green { get; set; }
 		public byte Blue { get; set; }
-		public bool IsValid => valid;
 		public static Color InvalidColorValue => new Color();
 	}
 
 	public partial class Material : Element
 	{
 		public Color Color { get; set; } = new Color(128, 128, 128);
-		public int Transparency { get; set; }
 		public ElementId CutForegroundPatternId { get; set; } = ElementId.InvalidElementId;
 		public Color CutForegroundPatternColor { get; set; } = new Color(0, 0, 0);
 		public ElementId SurfaceForegroundPatternId { get; set; } = ElementId.InvalidElementId;
@@ -77,8 +73,6 @@ namespace Autodesk.Revit.DB
 	{
 		private LinePattern pattern;
 
-		public LinePattern GetLinePattern() => pattern;
-
 		public void SetLinePattern(LinePattern linePattern)
 		{
 			pattern = linePattern;
@@ -94,11 +88,6 @@ namespace Autodesk.Revit.DB
 			document.AddElement(element);
 			return element;
 		}
-
-		public static LinePatternElement GetLinePatternElementByName(Document document, string name)
-		{
-			return document.AllElements().OfType<LinePatternElement>().FirstOrDefault(e => e.Name == name);
-		}
 	}
 
 	public enum FillPatternTarget
@@ -113,25 +102,12 @@ namespace Autodesk.Revit.DB
 
 	public partial class FillPattern
 	{
-		public FillPattern() { }
-
-		public FillPattern(string name, FillPatternTarget target, FillPatternHostOrientation hostOrientation)
-		{
-			Name = name;
-			Target = target;
-			HostOrientation = hostOrientation;
-		}
-
 		public string Name { get; set; }
-		public FillPatternTarget Target { get; set; }
-		public FillPatternHostOrientation HostOrientation { get; set; }
 	}
 
 	public partial class FillPatternElement : Element
 	{
 		private FillPattern pattern = new FillPattern();
-
-		public FillPattern GetFillPattern() => pattern;
 
 		public void SetFillPattern(FillPattern fillPattern)
 		{
@@ -146,7 +122,6 @@ namespace Autodesk.Revit.DB
 			document.AddElement(element);
 			return element;
 		}
-
 	}
 
 	public static partial class ElementTransformUtils

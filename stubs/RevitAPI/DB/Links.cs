@@ -72,21 +72,18 @@ namespace Autodesk.Revit.DB
 
 	public enum NavisworksCoordinates
 	{
-		Internal = 0,
 		Shared = 1
 	}
 
 	public enum NavisworksExportScope
 	{
 		Model = 0,
-		View = 1,
-		SelectedElements = 2
+		View = 1
 	}
 
 	public enum NavisworksParameters
 	{
 		None = 0,
-		Elements = 1,
 		All = 3
 	}
 
@@ -179,8 +176,6 @@ namespace Autodesk.Revit.DB
 	public enum FindReferenceTarget
 	{
 		Element = 0,
-		Mesh = 1,
-		Edge = 2,
 		Curve = 3,
 		Face = 4,
 		All = 5

@@ -9,7 +9,6 @@ namespace Autodesk.Revit.DB
 {
 	public enum Domain
 	{
-		DomainUndefined = 0,
 		DomainHvac = 1,
 		DomainElectrical = 2,
 		DomainPiping = 3,
@@ -27,14 +26,10 @@ namespace Autodesk.Revit.DB
 	[Flags]
 	public enum ConnectorType
 	{
-		Invalid = 0,
 		End = 1,
 		Curve = 2,
 		Physical = 3,
-		Reference = 4,
-		Logical = 8,
-		MasterSurface = 16,
-		EndSurface = 128
+		Reference = 4
 	}
 
 	public enum FlowDirectionType
@@ -54,13 +49,7 @@ namespace Autodesk.Revit.DB
 		ReturnHydronic = 5,
 		DomesticHotWater = 6,
 		DomesticColdWater = 7,
-		Sanitary = 8,
-		OtherPipe = 9,
-		FireProtectWet = 10,
-		FireProtectDry = 11,
-		UndefinedSystemType = 12,
-		Vent = 13,
-		Storm = 14
+		UndefinedSystemType = 12
 	}
 
 	public partial class Connector
@@ -89,9 +78,6 @@ namespace Autodesk.Revit.DB
 		public ConnectorManager ConnectorManager => (Owner as MEPCurve)?.ConnectorManager ?? (Owner as FamilyInstance)?.MEPModel?.ConnectorManager ?? (Owner as MEPSystem)?.ConnectorManager;
 		public FlowDirectionType Direction { get; internal set; } = FlowDirectionType.Bidirectional;
 		public string Description { get; internal set; } = string.Empty;
-		public double Angle { get; internal set; }
-		public double Flow { get; set; }
-		public double Coefficient { get; set; }
 
 		private double radius;
 		public double Radius
@@ -177,10 +163,8 @@ namespace Autodesk.Revit.DB
 	{
 		private readonly List<Connector> items = new List<Connector>();
 		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
 		public bool Insert(Connector connector) { if (items.Contains(connector)) return false; items.Add(connector); return true; }
 		public bool Contains(Connector connector) => items.Contains(connector);
-		public bool Erase(Connector connector) => items.Remove(connector);
 		public void Clear() => items.Clear();
 		public IEnumerator GetEnumerator() => items.GetEnumerator();
 		public ConnectorSetIterator ForwardIterator() => new ConnectorSetIterator(items);
@@ -243,19 +227,10 @@ namespace Autodesk.Revit.DB
 	public partial class MechanicalFitting : MEPModel
 	{
 		internal MechanicalFitting(Element owner) : base(owner) { }
-		public PartType PartType { get; internal set; } = PartType.Undefined;
 	}
 
 	public enum PartType
 	{
-		Undefined = 0,
-		Elbow = 5,
-		Tee = 6,
-		Cross = 7,
-		Transition = 8,
-		Union = 9,
-		TapPerpendicular = 11,
-		TapAdjustable = 12
 	}
 
 	/// <summary>Pipes, ducts, cable trays, conduits and wires: a location curve with a connector at each end.</summary>
@@ -405,7 +380,6 @@ namespace Autodesk.Revit.DB
 	public abstract partial class MEPCurveType : ElementType
 	{
 		public RoutingPreferenceManager RoutingPreferenceManager { get; } = new RoutingPreferenceManager();
-		public double Roughness { get; set; }
 		public ConnectorProfileType Shape { get; set; } = ConnectorProfileType.Round;
 	}
 
@@ -413,8 +387,6 @@ namespace Autodesk.Revit.DB
 	{
 		public MEPSystemClassification SystemClassification { get; set; }
 		public string Abbreviation { get; set; } = string.Empty;
-		public Color LineColor { get; set; } = new Color(0, 0, 0);
-		public ElementId MaterialId { get; set; } = ElementId.InvalidElementId;
 	}
 
 	public abstract partial class MEPSystem : Element
@@ -424,9 +396,6 @@ namespace Autodesk.Revit.DB
 		protected MEPSystem() { ConnectorManager = new ConnectorManager(this); }
 
 		public ConnectorManager ConnectorManager { get; }
-		public Element BaseEquipment { get; internal set; }
-		public bool IsEmpty => members.Count == 0;
-		public bool IsValid => true;
 
 		public ElementSet Elements
 		{
@@ -448,11 +417,6 @@ namespace Autodesk.Revit.DB
 			{
 				if (!members.Contains(connector.Owner.Id)) members.Add(connector.Owner.Id);
 			}
-		}
-
-		public void Remove(ICollection<ElementId> elementIds)
-		{
-			members.RemoveAll(id => elementIds.Contains(id));
 		}
 	}
 
@@ -483,7 +447,6 @@ namespace Autodesk.Revit.DB
 		Crosses = 3,
 		Transitions = 4,
 		Unions = 5,
-		MechanicalJoints = 6,
 		TransitionsRectangularToRound = 7,
 		Caps = 10
 	}

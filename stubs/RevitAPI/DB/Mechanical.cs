@@ -10,11 +10,7 @@ namespace Autodesk.Revit.DB.Mechanical
 	public enum DuctSystemType
 	{
 		UndefinedSystemType = 0,
-		SupplyAir = 1,
-		ReturnAir = 2,
-		ExhaustAir = 3,
-		Fitting = 4,
-		Global = 5
+		ReturnAir = 2
 	}
 
 	public partial class Duct : MEPCurve
@@ -88,7 +84,6 @@ namespace Autodesk.Revit.DB.Mechanical
 	public partial class FlexDuct : MEPCurve
 	{
 		public override Domain CurveDomain => Domain.DomainHvac;
-		public FlexDuctType FlexDuctType => document?.GetElement(typeId) as FlexDuctType;
 		public IList<XYZ> Points { get; set; } = new List<XYZ>();
 		protected override BuiltInParameter SystemTypeParameter => BuiltInParameter.RBS_DUCT_SYSTEM_TYPE_PARAM;
 	}
@@ -112,14 +107,11 @@ namespace Autodesk.Revit.DB.Mechanical
 
 	public enum SpaceType
 	{
-		NoSpaceType = -1
 	}
 
 	public partial class Space : SpatialElement
 	{
-		public SpaceType SpaceType { get; set; } = SpaceType.NoSpaceType;
 		public Autodesk.Revit.DB.Architecture.Room Room { get; internal set; }
-		public Zone Zone { get; internal set; }
 		public double OutdoorAirPerPerson { get; set; }
 	}
 
@@ -131,8 +123,6 @@ namespace Autodesk.Revit.DB.Mechanical
 	public partial class SpaceSet : System.Collections.IEnumerable
 	{
 		private readonly List<Space> items = new List<Space>();
-		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
 		public bool Insert(Space space) { if (items.Contains(space)) return false; items.Add(space); return true; }
 		public System.Collections.IEnumerator GetEnumerator() => items.GetEnumerator();
 		public SpaceSetIterator ForwardIterator() => new SpaceSetIterator(items);

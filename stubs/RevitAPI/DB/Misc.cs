@@ -8,8 +8,7 @@ namespace Autodesk.Revit.DB
 {
 	public enum BoxPlacement
 	{
-		Center = 0,
-		Margins = 2
+		Center = 0
 	}
 
 	public partial class PrintParameters
@@ -42,8 +41,7 @@ namespace Autodesk.Revit.DB
 
 	public enum ViewPlanType
 	{
-		FloorPlan = 1,
-		CeilingPlan = 2
+		FloorPlan = 1
 	}
 
 	public partial class ParameterFilterElement : Element

@@ -39,7 +39,6 @@ namespace Autodesk.Revit.DB
 		public bool HasValue => value != null;
 		public bool IsShared => GUID != Guid.Empty;
 		public Guid GUID { get; internal set; } = Guid.Empty;
-		public bool UserModifiable => !IsReadOnly;
 
 		public double AsDouble()
 		{
@@ -130,17 +129,6 @@ namespace Autodesk.Revit.DB
 			return true;
 		}
 
-		public bool SetValueString(string valueString)
-		{
-			double parsed;
-			string text = (valueString ?? string.Empty).Replace("mm", string.Empty).Trim();
-			if (StorageType == StorageType.Double && double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out parsed))
-			{
-				return Set(UnitUtils.IsLength(BuiltIn, Definition.Name) ? parsed / 304.8 : parsed);
-			}
-			return Set(valueString);
-		}
-
 		/// <summary>Sets the value without the read-only check (Revit itself, the model file).</summary>
 		internal void SetValue(object newValue)
 		{
@@ -200,14 +188,10 @@ namespace Autodesk.Revit.DB
 
 	public enum ParameterType
 	{
-		Invalid = 0,
 		Text = 1,
 		Integer = 2,
 		Number = 3,
 		Length = 4,
-		Area = 5,
-		Volume = 6,
-		Angle = 7,
 		URL = 8,
 		Material = 9,
 		YesNo = 10
@@ -216,22 +200,12 @@ namespace Autodesk.Revit.DB
 	public enum BuiltInParameterGroup
 	{
 		INVALID = -1,
-		PG_TEXT = -5000,
-		PG_IDENTITY_DATA = -5001,
-		PG_GEOMETRY = -5002,
-		PG_MECHANICAL = -5003,
-		PG_PLUMBING = -5004,
-		PG_ELECTRICAL = -5005,
-		PG_CONSTRAINTS = -5006,
-		PG_DATA = -5007,
-		PG_GENERAL = -5008
+		PG_DATA = -5007
 	}
 
 	public partial class ParameterSet : IEnumerable
 	{
 		private readonly List<Parameter> items = new List<Parameter>();
-		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
 		public bool Insert(Parameter parameter) { if (items.Contains(parameter)) return false; items.Add(parameter); return true; }
 		public bool Contains(Parameter parameter) => items.Contains(parameter);
 		public IEnumerator GetEnumerator() => items.GetEnumerator();
@@ -251,8 +225,6 @@ namespace Autodesk.Revit.DB
 	public partial class ParameterMap : IEnumerable
 	{
 		private readonly Dictionary<string, Parameter> items = new Dictionary<string, Parameter>();
-		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
 		public bool Contains(string key) => items.ContainsKey(key);
 		public Parameter get_Item(string key) => items.TryGetValue(key, out Parameter parameter) ? parameter : null;
 		public bool Insert(string key, Parameter parameter) { if (items.ContainsKey(key)) return false; items[key] = parameter; return true; }
@@ -277,8 +249,6 @@ namespace Autodesk.Revit.DB
 		private readonly List<DefinitionGroup> items = new List<DefinitionGroup>();
 		private readonly DefinitionFile file;
 		internal DefinitionGroups(DefinitionFile file) { this.file = file; }
-		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
 		public DefinitionGroup get_Item(string name) => items.FirstOrDefault(g => g.Name == name);
 		[System.Runtime.CompilerServices.IndexerName("Items")]
 		public DefinitionGroup this[string name] => get_Item(name);
@@ -311,8 +281,6 @@ namespace Autodesk.Revit.DB
 		private readonly List<Definition> items = new List<Definition>();
 		private readonly DefinitionGroup group;
 		internal Definitions(DefinitionGroup group) { this.group = group; }
-		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
 		public Definition get_Item(string name) => items.FirstOrDefault(d => d.Name == name);
 		[System.Runtime.CompilerServices.IndexerName("Items")]
 		public Definition this[string name] => get_Item(name);
@@ -390,8 +358,6 @@ namespace Autodesk.Revit.DB
 		private readonly Document document;
 		internal BindingMap(Document document) { this.document = document; }
 
-		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
 		public bool Contains(Definition key) => items.Keys.Any(d => d.Name == key.Name);
 		public Binding get_Item(Definition key) => items.FirstOrDefault(p => p.Key.Name == key.Name).Value;
 
@@ -414,12 +380,6 @@ namespace Autodesk.Revit.DB
 			items[key] = item;
 			Apply(key, item);
 			return true;
-		}
-
-		public bool Remove(Definition key)
-		{
-			Definition existing = items.Keys.FirstOrDefault(d => d.Name == key.Name);
-			return existing != null && items.Remove(existing);
 		}
 
 		private void Apply(Definition key, Binding item)
@@ -447,7 +407,6 @@ namespace Autodesk.Revit.DB
 		private int position = -1;
 		internal DefinitionBindingMapIterator(List<KeyValuePair<Definition, Binding>> items) { this.items = items; }
 		public bool MoveNext() => ++position < items.Count;
-		public Definition Key => items[position].Key;
 		public object Current => items[position].Value;
 		public void Reset() => position = -1;
 	}
@@ -469,7 +428,6 @@ namespace Autodesk.Revit.DB
 
 	public enum DisplayUnitType
 	{
-		DUT_UNDEFINED = -2,
 		DUT_METERS = 0,
 		DUT_CENTIMETERS = 1,
 		DUT_MILLIMETERS = 2,
@@ -502,11 +460,6 @@ namespace Autodesk.Revit.DB
 				case DisplayUnitType.DUT_METERS_PER_SECOND: return 0.3048;
 				default: return 1.0;
 			}
-		}
-
-		public static double Convert(double value, DisplayUnitType currentDisplayUnit, DisplayUnitType desiredDisplayUnit)
-		{
-			return ConvertToInternalUnits(value, currentDisplayUnit) * Factor(desiredDisplayUnit);
 		}
 
 		public static double ConvertFromInternalUnits(double value, DisplayUnitType displayUnit) => value * Factor(displayUnit);

@@ -9,9 +9,7 @@ namespace Autodesk.Revit.DB.Structure
 {
 	public enum StructuralType
 	{
-		NonStructural = 0,
-		Beam = 1,
-		Column = 3
+		NonStructural = 0
 	}
 
 	public partial class Rebar : Element

@@ -8,35 +8,22 @@ namespace Autodesk.Revit.DB
 {
 	public enum ViewType
 	{
-		Undefined = 0,
 		FloorPlan = 1,
 		EngineeringPlan = 2,
-		AreaPlan = 3,
 		CeilingPlan = 4,
 		Elevation = 5,
-		Section = 6,
-		Detail = 7,
 		ThreeD = 8,
-		Schedule = 9,
-		DraftingView = 10,
-		DrawingSheet = 11,
-		Legend = 12,
-		Report = 13,
-		ProjectBrowser = 14,
-		Internal = 23
+		DraftingView = 10
 	}
 
 	public enum ViewDetailLevel
 	{
-		Undefined = 0,
-		Coarse = 1,
 		Medium = 2,
 		Fine = 3
 	}
 
 	public enum ViewFamily
 	{
-		Invalid = 0,
 		ThreeDimensional = 1,
 		FloorPlan = 2,
 		CeilingPlan = 3,
@@ -59,7 +46,6 @@ namespace Autodesk.Revit.DB
 		public XYZ RightDirection { get; set; } = XYZ.BasisX;
 		public XYZ UpDirection { get; set; } = XYZ.BasisY;
 		public SketchPlane SketchPlane { get; set; }
-		public bool CanBePrinted => true;
 
 		public Level GenLevel => document?.GetElement(LevelId) as Level;
 
@@ -85,7 +71,6 @@ namespace Autodesk.Revit.DB
 		{
 			overrides[elementId.IntegerValue] = overrideGraphicSettings;
 		}
-
 	}
 
 	public partial class ViewPlan : View
@@ -134,7 +119,6 @@ namespace Autodesk.Revit.DB
 
 		public ElementId GetLevelId(PlanViewPlane planViewPlane) => levels[planViewPlane];
 		public double GetOffset(PlanViewPlane planViewPlane) => offsets[planViewPlane];
-		public void SetOffset(PlanViewPlane planViewPlane, double offset) => offsets[planViewPlane] = offset;
 	}
 
 	public partial class ViewDrafting : View
@@ -182,8 +166,6 @@ namespace Autodesk.Revit.DB
 			sectionBox = boundingBox;
 			IsSectionBoxActive = true;
 		}
-
-		public BoundingBoxXYZ GetSectionBox() => sectionBox;
 	}
 
 	public partial class ViewOrientation3D
@@ -210,7 +192,6 @@ namespace Autodesk.Revit.DB
 		public Color ProjectionLineColor { get; private set; } = Color.InvalidColorValue;
 		public ElementId ProjectionLinePatternId { get; private set; } = ElementId.InvalidElementId;
 		public int ProjectionLineWeight { get; private set; } = -1;
-		public int Transparency { get; private set; }
 
 		public OverrideGraphicSettings SetProjectionLineColor(Color color) { ProjectionLineColor = color; return this; }
 		public OverrideGraphicSettings SetProjectionLinePatternId(ElementId linePatternId) { ProjectionLinePatternId = linePatternId; return this; }
