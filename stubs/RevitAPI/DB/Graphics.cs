@@ -46,7 +46,6 @@ namespace Autodesk.Revit.DB
 
 	public partial class LinePatternSegment
 	{
-		public LinePatternSegment() { }
 		public LinePatternSegment(LinePatternSegmentType type, double length) { Type = type; Length = length; }
 		public LinePatternSegmentType Type { get; set; }
 		public double Length { get; set; }
@@ -61,83 +60,49 @@ namespace Autodesk.Revit.DB
 
 	public partial class LinePattern
 	{
-		private List<LinePatternSegment> segments = new List<LinePatternSegment>();
-		public LinePattern() { }
 		public LinePattern(string name) { Name = name; }
 		public string Name { get; set; }
-		public IList<LinePatternSegment> GetSegments() => segments.ToList();
-		public void SetSegments(IList<LinePatternSegment> segments) => this.segments = segments.ToList();
+
+		/// <summary>Dashes only matter for drawing, which the stand-in does not do; they are not kept.</summary>
+		public void SetSegments(IList<LinePatternSegment> segments) { }
 	}
 
 	public partial class LinePatternElement : Element
 	{
-		private LinePattern pattern;
-
-		public void SetLinePattern(LinePattern linePattern)
-		{
-			pattern = linePattern;
-			Name = linePattern.Name;
-		}
-
 		public static ElementId GetSolidPatternId() => new ElementId(-3000010);
 
 		public static LinePatternElement Create(Document document, LinePattern linePattern)
 		{
-			LinePatternElement element = new LinePatternElement();
-			element.SetLinePattern(linePattern);
+			LinePatternElement element = new LinePatternElement { Name = linePattern.Name };
 			document.AddElement(element);
 			return element;
 		}
-	}
-
-	public enum FillPatternTarget
-	{
-		Drafting = 0,
-		Model = 1
-	}
-
-	public enum FillPatternHostOrientation
-	{
-	}
-
-	public partial class FillPattern
-	{
-		public string Name { get; set; }
 	}
 
 	public partial class FillPatternElement : Element
 	{
-		private FillPattern pattern = new FillPattern();
-
-		public void SetFillPattern(FillPattern fillPattern)
-		{
-			pattern = fillPattern;
-			Name = fillPattern.Name;
-		}
-
-		public static FillPatternElement Create(Document document, FillPattern fillPattern)
-		{
-			FillPatternElement element = new FillPatternElement();
-			element.SetFillPattern(fillPattern);
-			document.AddElement(element);
-			return element;
-		}
 	}
 
 	public static partial class ElementTransformUtils
 	{
-		/// <summary>Copies elements between documents (or views); name clashes of types keep the destination's types.</summary>
+		/// <summary>
+		/// Copies elements between documents (or views). Types whose names the destination already has are reported to the
+		/// options' handler: Abort copies nothing, otherwise the destination's types are kept and those are not copied.
+		/// </summary>
 		public static ICollection<ElementId> CopyElements(Document sourceDocument, ICollection<ElementId> elementsToCopy, Document destinationDocument, Transform transform, CopyPasteOptions options)
 		{
 			List<ElementId> copies = new List<ElementId>();
+			Func<Element, bool> clashes = source => source is ElementType
+				&& destinationDocument.AllElements().OfType<ElementType>().Any(t => t.Name == source.Name && t.GetType() == source.GetType());
+			bool anyClash = elementsToCopy.Select(sourceDocument.GetElement).Any(e => e != null && clashes(e));
+			if (anyClash && options?.handler != null && options.handler.OnDuplicateTypeNamesFound(new DuplicateTypeNamesHandlerArgs()) == DuplicateTypeAction.Abort)
+			{
+				return copies;
+			}
 			foreach (ElementId id in elementsToCopy)
 			{
 				Element source = sourceDocument.GetElement(id);
-				if (source == null) continue;
-				if (source is ElementType && destinationDocument.AllElements().OfType<ElementType>().Any(t => t.Name == source.Name && t.GetType() == source.GetType()))
-				{
-					continue;
-				}
+				if (source == null || clashes(source)) continue;
 				Element copy = source.CopyInto(destinationDocument);
 				if (transform != null && !transform.IsIdentity)
 				{

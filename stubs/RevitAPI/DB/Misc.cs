@@ -24,8 +24,7 @@ namespace Autodesk.Revit.DB
 
 	public partial class DuplicateTypeNamesHandlerArgs
 	{
-		internal DuplicateTypeNamesHandlerArgs(IList<ElementId> typeIds) { this.typeIds = typeIds; }
-		private readonly IList<ElementId> typeIds;
+		internal DuplicateTypeNamesHandlerArgs() { }
 	}
 
 	public interface IDuplicateTypeNamesHandler

@@ -237,7 +237,7 @@ namespace Autodesk.Revit.DB
 		internal DefinitionFile(string fileName)
 		{
 			Filename = fileName;
-			Groups = new DefinitionGroups(this);
+			Groups = new DefinitionGroups();
 		}
 
 		public string Filename { get; }
@@ -247,8 +247,7 @@ namespace Autodesk.Revit.DB
 	public partial class DefinitionGroups : IEnumerable<DefinitionGroup>
 	{
 		private readonly List<DefinitionGroup> items = new List<DefinitionGroup>();
-		private readonly DefinitionFile file;
-		internal DefinitionGroups(DefinitionFile file) { this.file = file; }
+		internal DefinitionGroups() { }
 		public DefinitionGroup get_Item(string name) => items.FirstOrDefault(g => g.Name == name);
 		[System.Runtime.CompilerServices.IndexerName("Items")]
 		public DefinitionGroup this[string name] => get_Item(name);

@@ -135,37 +135,29 @@ namespace Autodesk.Revit.DB
 
 	public partial class View3D : View
 	{
-		private BoundingBoxXYZ sectionBox;
-		private ViewOrientation3D orientation = new ViewOrientation3D(new XYZ(0, 0, 0), new XYZ(-1, 1, 2).Normalize(), new XYZ(1, 1, -1).Normalize());
-
-		public bool IsSectionBoxActive { get; set; }
-		public bool IsLocked { get; private set; }
-
 		public static View3D CreateIsometric(Document document, ElementId viewFamilyTypeId)
 		{
 			View3D view = new View3D { ViewType = ViewType.ThreeD, Category = Category.Of(BuiltInCategory.OST_Views) };
 			view.typeId = viewFamilyTypeId;
 			document.AddElement(view);
 			view.Name = "3D View " + view.Id.IntegerValue;
+			// Revit's default isometric: looking down from the south-east.
+			view.SetOrientation(new ViewOrientation3D(XYZ.Zero, new XYZ(-1, 1, 2).Normalize(), new XYZ(-1, 1, -1).Normalize()));
 			return view;
 		}
 
 		public void SetOrientation(ViewOrientation3D newViewOrientation3D)
 		{
-			orientation = newViewOrientation3D;
-			Origin = orientation.EyePosition;
-			ViewDirection = orientation.ForwardDirection.Negate();
-			UpDirection = orientation.UpDirection;
-			RightDirection = orientation.UpDirection.CrossProduct(ViewDirection);
+			Origin = newViewOrientation3D.EyePosition;
+			ViewDirection = newViewOrientation3D.ForwardDirection.Negate();
+			UpDirection = newViewOrientation3D.UpDirection;
+			RightDirection = UpDirection.CrossProduct(ViewDirection);
 		}
 
-		public void SaveOrientationAndLock() => IsLocked = true;
+		/// <summary>Locking and section boxes only change what Revit draws; the stand-in draws nothing and keeps neither.</summary>
+		public void SaveOrientationAndLock() { }
 
-		public void SetSectionBox(BoundingBoxXYZ boundingBox)
-		{
-			sectionBox = boundingBox;
-			IsSectionBoxActive = true;
-		}
+		public void SetSectionBox(BoundingBoxXYZ boundingBox) { }
 	}
 
 	public partial class ViewOrientation3D
