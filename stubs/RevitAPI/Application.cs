@@ -17,20 +17,12 @@ namespace Autodesk.Revit.ApplicationServices
 		public Color BackgroundColor { get; set; } = new Color(255, 255, 255);
 		public string SharedParametersFilename { get; set; } = string.Empty;
 
-		/// <summary>The shared-parameter file named by SharedParametersFilename; null when none is set.</summary>
+		/// <summary>The shared-parameter file named by SharedParametersFilename, read afresh; null when no such file exists.</summary>
 		public DefinitionFile OpenSharedParameterFile()
 		{
-			if (string.IsNullOrEmpty(SharedParametersFilename)) return null;
-			DefinitionFile file;
-			if (!sharedFiles.TryGetValue(SharedParametersFilename, out file))
-			{
-				file = new DefinitionFile(SharedParametersFilename);
-				sharedFiles[SharedParametersFilename] = file;
-			}
-			return file;
+			if (string.IsNullOrEmpty(SharedParametersFilename) || !System.IO.File.Exists(SharedParametersFilename)) return null;
+			return DefinitionFile.Read(SharedParametersFilename);
 		}
-
-		private readonly Dictionary<string, DefinitionFile> sharedFiles = new Dictionary<string, DefinitionFile>();
 
 		internal void Register(Document document)
 		{

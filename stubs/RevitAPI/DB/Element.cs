@@ -223,8 +223,6 @@ namespace Autodesk.Revit.DB
 		public bool IsHidden(View view) => view != null && view.hiddenIds.Contains(Id);
 
 		public void Dispose() { }
-
-		public override string ToString() => GetType().FullName;
 	}
 
 	public partial class ElementType : Element

@@ -150,11 +150,6 @@ namespace Autodesk.Revit.DB
 	{
 	}
 
-	public enum Visibility
-	{
-		Visible = 1
-	}
-
 	public abstract partial class Curve : GeometryObject
 	{
 		protected XYZ[] ends = new XYZ[2];
@@ -184,17 +179,12 @@ namespace Autodesk.Revit.DB
 		public abstract void MakeUnbound();
 
 		protected abstract XYZ EvaluateRaw(double parameter);
-		protected abstract void SetBounds(double startParameter, double endParameter);
 
 		public abstract Curve Clone();
 
 		public abstract Curve CreateTransformed(Transform transform);
 
-		protected abstract void Reverse();
-
 		public abstract IList<XYZ> Tessellate();
-
-		protected abstract XYZ Tangent(double parameter, bool normalized);
 
 		public SetComparisonResult Intersect(Curve curve)
 		{
@@ -271,8 +261,6 @@ namespace Autodesk.Revit.DB
 			return EvaluateRaw(normalized ? start + parameter * (end - start) : parameter);
 		}
 
-		protected override XYZ Tangent(double parameter, bool normalized) => direction;
-
 		public override IntersectionResult Project(XYZ point)
 		{
 			double t = point.Subtract(origin).DotProduct(direction);
@@ -286,14 +274,6 @@ namespace Autodesk.Revit.DB
 			bound = false;
 		}
 
-		protected override void SetBounds(double startParameter, double endParameter)
-		{
-			start = startParameter;
-			end = endParameter;
-			ends[0] = EvaluateRaw(start);
-			ends[1] = EvaluateRaw(end);
-		}
-
 		public override Curve Clone()
 		{
 			Line line = (Line)MemberwiseClone();
@@ -305,19 +285,6 @@ namespace Autodesk.Revit.DB
 		{
 			if (!bound) return CreateUnbound(transform.OfPoint(origin), transform.OfVector(direction));
 			return CreateBound(transform.OfPoint(ends[0]), transform.OfPoint(ends[1]));
-		}
-
-		protected override void Reverse()
-		{
-			XYZ newStart = ends[1];
-			XYZ newEnd = ends[0];
-			origin = bound ? newStart : origin;
-			direction = direction.Negate();
-			double length = end - start;
-			start = 0.0;
-			end = length;
-			ends[0] = newStart;
-			ends[1] = newEnd;
 		}
 
 		public override IList<XYZ> Tessellate() => new List<XYZ> { ends[0], ends[1] };
@@ -391,12 +358,14 @@ namespace Autodesk.Revit.DB
 			return Create(plane.Origin, radius, startAngle, endAngle, plane.XVec, plane.YVec);
 		}
 
+		/// <summary>Angle of the point around the centre, counted from the start angle onwards (in [start, start + 2PI)).</summary>
 		private double AngleOf(XYZ point)
 		{
 			XYZ v = point.Subtract(center);
-			double angle = Math.Atan2(v.DotProduct(yDirection), v.DotProduct(xDirection));
+			double angle = Math.Atan2(v.DotProduct(yDirection), v.DotProduct(xDirection)) - startAngle;
+			angle %= 2.0 * Math.PI;
 			if (angle < 0.0) angle += 2.0 * Math.PI;
-			return angle;
+			return startAngle + angle;
 		}
 
 		public override double Length => bound ? radius * (endAngle - startAngle) : 2.0 * Math.PI * radius;
@@ -411,12 +380,6 @@ namespace Autodesk.Revit.DB
 		public override XYZ Evaluate(double parameter, bool normalized)
 		{
 			return EvaluateRaw(normalized ? startAngle + parameter * (endAngle - startAngle) : parameter);
-		}
-
-		protected override XYZ Tangent(double parameter, bool normalized)
-		{
-			double angle = normalized ? startAngle + parameter * (endAngle - startAngle) : parameter;
-			return xDirection.Multiply(-Math.Sin(angle)).Add(yDirection.Multiply(Math.Cos(angle)));
 		}
 
 		public override IntersectionResult Project(XYZ point)
@@ -439,14 +402,6 @@ namespace Autodesk.Revit.DB
 			bound = false;
 		}
 
-		protected override void SetBounds(double startParameter, double endParameter)
-		{
-			startAngle = startParameter;
-			endAngle = endParameter;
-			ends[0] = EvaluateRaw(startAngle);
-			ends[1] = EvaluateRaw(endAngle);
-		}
-
 		public override Curve Clone()
 		{
 			Arc arc = (Arc)MemberwiseClone();
@@ -464,20 +419,6 @@ namespace Autodesk.Revit.DB
 			arc.ends[0] = transform.OfPoint(ends[0]);
 			arc.ends[1] = transform.OfPoint(ends[1]);
 			return arc;
-		}
-
-		protected override void Reverse()
-		{
-			// Flip the normal and start the frame at the old end, so the arc runs the other way over the same sweep.
-			normal = normal.Negate();
-			double sweep = endAngle - startAngle;
-			xDirection = ends[1].Subtract(center).Normalize();
-			yDirection = normal.CrossProduct(xDirection);
-			startAngle = 0.0;
-			endAngle = sweep;
-			XYZ first = ends[0];
-			ends[0] = ends[1];
-			ends[1] = first;
 		}
 
 		public override IList<XYZ> Tessellate()
@@ -501,7 +442,7 @@ namespace Autodesk.Revit.DB
 
 		public static Curve CreateCurve(IList<XYZ> controlPoints, IList<double> weights) => Create(controlPoints, weights);
 
-		public static NurbSpline Create(IList<XYZ> controlPoints, IList<double> weights)
+		internal static NurbSpline Create(IList<XYZ> controlPoints, IList<double> weights)
 		{
 			NurbSpline spline = new NurbSpline();
 			spline.controlPoints = controlPoints.ToList();
@@ -537,13 +478,6 @@ namespace Autodesk.Revit.DB
 
 		public override XYZ Evaluate(double parameter, bool normalized) => EvaluateRaw(normalized ? parameter * PolylineLength() : parameter);
 
-		protected override XYZ Tangent(double parameter, bool normalized)
-		{
-			double d = 1e-6 * Math.Max(1.0, PolylineLength());
-			double raw = normalized ? parameter * PolylineLength() : parameter;
-			return EvaluateRaw(raw + d).Subtract(EvaluateRaw(raw)).Normalize();
-		}
-
 		public override IntersectionResult Project(XYZ point)
 		{
 			IntersectionResult best = null;
@@ -562,10 +496,8 @@ namespace Autodesk.Revit.DB
 		}
 
 		public override void MakeUnbound() { bound = false; }
-		protected override void SetBounds(double startParameter, double endParameter) { }
 		public override Curve Clone() { NurbSpline s = (NurbSpline)MemberwiseClone(); s.controlPoints = controlPoints.ToList(); s.ends = (XYZ[])ends.Clone(); return s; }
 		public override Curve CreateTransformed(Transform transform) => Create(controlPoints.Select(transform.OfPoint).ToList(), controlPoints.Select(p => 1.0).ToList());
-		protected override void Reverse() { controlPoints.Reverse(); ends[0] = controlPoints.First(); ends[1] = controlPoints.Last(); }
 		public override IList<XYZ> Tessellate() => controlPoints.ToList();
 	}
 
@@ -855,10 +787,6 @@ namespace Autodesk.Revit.DB
 		public void Reset() => position = -1;
 	}
 
-}
-
-namespace Autodesk.Revit.DB
-{
 	public partial class Rectangle
 	{
 		public Rectangle() { }

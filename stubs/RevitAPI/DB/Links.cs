@@ -246,12 +246,9 @@ namespace Autodesk.Revit.DB
 		public override IntersectionResult Project(XYZ point) => new IntersectionResult(XYZ.Zero, 0.0, point.GetLength());
 		public override void MakeUnbound() { }
 		protected override XYZ EvaluateRaw(double parameter) => XYZ.Zero;
-		protected override void SetBounds(double startParameter, double endParameter) { }
 		public override Curve Clone() => this;
 		public override Curve CreateTransformed(Transform transform) => this;
-		protected override void Reverse() { }
 		public override IList<XYZ> Tessellate() => new List<XYZ>();
-		protected override XYZ Tangent(double parameter, bool normalized) => XYZ.BasisX;
 	}
 
 	public partial class DirectShape : Element

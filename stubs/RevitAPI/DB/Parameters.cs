@@ -93,38 +93,24 @@ namespace Autodesk.Revit.DB
 			}
 		}
 
-		public bool Set(double value)
-		{
-			if (IsReadOnly) return false;
-			if (StorageType == StorageType.None) StorageType = StorageType.Double;
-			this.value = StorageType == StorageType.Integer ? (object)(int)value : value;
-			Element?.ParameterChanged(this);
-			return true;
-		}
+		/// <summary>
+		/// Sets a double. Like Revit, a value of another storage type is refused (false); a parameter that has no value yet
+		/// (one the stand-in made on first use) takes the storage type of the first value set.
+		/// </summary>
+		public bool Set(double value) => Store(StorageType.Double, value);
 
-		public bool Set(int value)
-		{
-			if (IsReadOnly) return false;
-			if (StorageType == StorageType.None) StorageType = StorageType.Integer;
-			this.value = StorageType == StorageType.Double ? (object)(double)value : (StorageType == StorageType.ElementId ? (object)new ElementId(value) : value);
-			Element?.ParameterChanged(this);
-			return true;
-		}
+		public bool Set(int value) => Store(StorageType.Integer, value);
 
-		public bool Set(string value)
-		{
-			if (IsReadOnly) return false;
-			if (StorageType == StorageType.None || StorageType == StorageType.Double || StorageType == StorageType.Integer) StorageType = StorageType.String;
-			this.value = value;
-			Element?.ParameterChanged(this);
-			return true;
-		}
+		public bool Set(string value) => Store(StorageType.String, value);
 
-		public bool Set(ElementId value)
+		public bool Set(ElementId value) => Store(StorageType.ElementId, value);
+
+		private bool Store(StorageType storageType, object newValue)
 		{
 			if (IsReadOnly) return false;
-			StorageType = StorageType.ElementId;
-			this.value = value;
+			if (!HasValue) StorageType = storageType;
+			if (StorageType != storageType) return false;
+			value = newValue;
 			Element?.ParameterChanged(this);
 			return true;
 		}
@@ -134,8 +120,6 @@ namespace Autodesk.Revit.DB
 		{
 			value = newValue;
 		}
-
-		internal object RawValue => value;
 
 		internal Parameter CopyTo(Element element)
 		{
@@ -231,30 +215,92 @@ namespace Autodesk.Revit.DB
 		public IEnumerator GetEnumerator() => items.Values.GetEnumerator();
 	}
 
-	/// <summary>A shared-parameter file held in memory; read from the text file the application names when it exists.</summary>
+	/// <summary>
+	/// A shared-parameter file: a tab-separated text file of groups ("GROUP id name") and parameters
+	/// ("PARAM guid name datatype datacategory groupid visible description usermodifiable"). It is read when opened and
+	/// written again whenever a group or a definition is added.
+	/// </summary>
 	public partial class DefinitionFile
 	{
 		internal DefinitionFile(string fileName)
 		{
 			Filename = fileName;
-			Groups = new DefinitionGroups();
+			Groups = new DefinitionGroups(this);
 		}
 
 		public string Filename { get; }
 		public DefinitionGroups Groups { get; }
+
+		internal static DefinitionFile Read(string fileName)
+		{
+			DefinitionFile file = new DefinitionFile(fileName);
+			Dictionary<string, DefinitionGroup> byId = new Dictionary<string, DefinitionGroup>();
+			List<string[]> parameters = new List<string[]>();
+			foreach (string line in System.IO.File.ReadAllLines(fileName))
+			{
+				string[] fields = line.Split('\t');
+				if (fields[0] == "GROUP" && fields.Length >= 3) byId[fields[1]] = file.Groups.Add(new DefinitionGroup(file, fields[2]));
+				else if (fields[0] == "PARAM" && fields.Length >= 6) parameters.Add(fields);
+			}
+			foreach (string[] fields in parameters)
+			{
+				DefinitionGroup group;
+				if (!byId.TryGetValue(fields[5], out group)) continue;
+				ParameterType type;
+				if (!Enum.TryParse(fields[3], true, out type)) type = ParameterType.Text;
+				group.Definitions.Add(new ExternalDefinition(fields[2], type, new Guid(fields[1]))
+				{
+					Visible = fields.Length <= 6 || fields[6] != "0",
+					Description = fields.Length > 7 ? fields[7] : string.Empty,
+					OwnerGroup = group
+				});
+			}
+			return file;
+		}
+
+		internal void Write()
+		{
+			List<string> lines = new List<string>
+			{
+				"# This is a Revit shared parameter file.",
+				"# Do not edit manually.",
+				"*META\tVERSION\tMINVERSION",
+				"META\t2\t1",
+				"*GROUP\tID\tNAME"
+			};
+			List<DefinitionGroup> groups = Groups.ToList();
+			for (int i = 0; i < groups.Count; i++) lines.Add("GROUP\t" + (i + 1) + "\t" + groups[i].Name);
+			lines.Add("*PARAM\tGUID\tNAME\tDATATYPE\tDATACATEGORY\tGROUP\tVISIBLE\tDESCRIPTION\tUSERMODIFIABLE");
+			for (int i = 0; i < groups.Count; i++)
+			{
+				foreach (ExternalDefinition definition in groups[i].Definitions.OfType<ExternalDefinition>())
+				{
+					lines.Add(string.Join("\t", "PARAM", definition.GUID.ToString(), definition.Name, definition.ParameterType.ToString().ToUpperInvariant(), string.Empty,
+						(i + 1).ToString(), definition.Visible ? "1" : "0", definition.Description, "1"));
+				}
+			}
+			System.IO.File.WriteAllLines(Filename, lines);
+		}
 	}
 
 	public partial class DefinitionGroups : IEnumerable<DefinitionGroup>
 	{
 		private readonly List<DefinitionGroup> items = new List<DefinitionGroup>();
-		internal DefinitionGroups() { }
+		private readonly DefinitionFile file;
+		internal DefinitionGroups(DefinitionFile file) { this.file = file; }
 		public DefinitionGroup get_Item(string name) => items.FirstOrDefault(g => g.Name == name);
 		[System.Runtime.CompilerServices.IndexerName("Items")]
 		public DefinitionGroup this[string name] => get_Item(name);
 
 		public DefinitionGroup Create(string name)
 		{
-			DefinitionGroup group = new DefinitionGroup(name);
+			DefinitionGroup group = Add(new DefinitionGroup(file, name));
+			file.Write();
+			return group;
+		}
+
+		internal DefinitionGroup Add(DefinitionGroup group)
+		{
 			items.Add(group);
 			return group;
 		}
@@ -265,10 +311,10 @@ namespace Autodesk.Revit.DB
 
 	public partial class DefinitionGroup
 	{
-		internal DefinitionGroup(string name)
+		internal DefinitionGroup(DefinitionFile file, string name)
 		{
 			Name = name;
-			Definitions = new Definitions(this);
+			Definitions = new Definitions(file, this);
 		}
 
 		public string Name { get; }
@@ -278,8 +324,15 @@ namespace Autodesk.Revit.DB
 	public partial class Definitions : IEnumerable<Definition>
 	{
 		private readonly List<Definition> items = new List<Definition>();
+		private readonly DefinitionFile file;
 		private readonly DefinitionGroup group;
-		internal Definitions(DefinitionGroup group) { this.group = group; }
+
+		internal Definitions(DefinitionFile file, DefinitionGroup group)
+		{
+			this.file = file;
+			this.group = group;
+		}
+
 		public Definition get_Item(string name) => items.FirstOrDefault(d => d.Name == name);
 		[System.Runtime.CompilerServices.IndexerName("Items")]
 		public Definition this[string name] => get_Item(name);
@@ -293,19 +346,12 @@ namespace Autodesk.Revit.DB
 				Description = options.Description ?? string.Empty,
 				OwnerGroup = group
 			};
-			items.Add(definition);
+			Add(definition);
+			file.Write();
 			return definition;
 		}
 
-		public Definition Create(string name, ParameterType type)
-		{
-			return Create(new ExternalDefinitionCreationOptions(name, type));
-		}
-
-		public Definition Create(string name, ParameterType type, bool visible)
-		{
-			return Create(new ExternalDefinitionCreationOptions(name, type) { Visible = visible });
-		}
+		internal void Add(Definition definition) => items.Add(definition);
 
 		public IEnumerator<Definition> GetEnumerator() => items.GetEnumerator();
 		IEnumerator IEnumerable.GetEnumerator() => items.GetEnumerator();
