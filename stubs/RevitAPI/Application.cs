@@ -37,9 +37,6 @@ namespace Autodesk.Revit.ApplicationServices
 		Chinese_Simplified = 6
 	}
 
-	public partial class ControlledApplication
-	{
-	}
 }
 
 namespace Autodesk.Revit.DB

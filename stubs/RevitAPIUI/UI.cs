@@ -110,11 +110,6 @@ namespace Autodesk.Revit.UI
 		}
 	}
 
-	public partial class DockablePaneId
-	{
-		public Guid Guid { get; }
-	}
-
 	public partial class DockablePaneState
 	{
 		public Rectangle FloatingRectangle { get; set; }

@@ -85,10 +85,6 @@ namespace Autodesk.Revit.DB
 		public static double GetMaximumAllowedWidth(Document document, ElementId typeId) => 3000.0 / 304.8;
 	}
 
-	public abstract partial class TextElementType : ElementType
-	{
-	}
-
 	public partial class TextNote : TextElement
 	{
 		private readonly LeaderArray leaders = new LeaderArray();
@@ -143,7 +139,7 @@ namespace Autodesk.Revit.DB
 		}
 	}
 
-	public partial class TextNoteType : TextElementType
+	public partial class TextNoteType : ElementType
 	{
 	}
 
@@ -251,14 +247,7 @@ namespace Autodesk.Revit.DB
 
 		public SketchPlane SketchPlane { get; set; }
 
-		public GraphicsStyle LineStyle
-		{
-			get => document?.GetElement(lineStyleId) as GraphicsStyle ?? Category?.GetGraphicsStyle(GraphicsStyleType.Projection);
-			set => lineStyleId = value?.Id ?? ElementId.InvalidElementId;
-		}
-
-		internal ElementId lineStyleId = ElementId.InvalidElementId;
-
+		/// <summary>The line styles a curve can take: the document's graphics styles.</summary>
 		public ICollection<ElementId> GetLineStyleIds()
 		{
 			return document?.AllElements().OfType<GraphicsStyle>().Select(g => g.Id).ToList() ?? new List<ElementId>();
@@ -278,10 +267,6 @@ namespace Autodesk.Revit.DB
 	{
 		internal readonly List<ElementId> memberIds = new List<ElementId>();
 		public IList<ElementId> GetMemberIds() => memberIds.ToList();
-	}
-
-	public partial class GroupType : ElementType
-	{
 	}
 
 	public partial class FilledRegion : Element

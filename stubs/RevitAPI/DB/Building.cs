@@ -54,10 +54,6 @@ namespace Autodesk.Revit.DB
 	{
 	}
 
-	public enum WallKind
-	{
-	}
-
 	public partial class WallType : ElementType
 	{
 		public double Width

@@ -53,7 +53,9 @@ namespace Autodesk.Revit.DB
 		OST_Views = -2000182,
 		OST_Walls = -2000183,
 		OST_Windows = -2000184,
-		OST_Wire = -2000185
+		OST_Wire = -2000185,
+		OST_PipingSystem = -2000186,
+		OST_DuctSystem = -2000187
 	}
 
 	public enum BuiltInParameter

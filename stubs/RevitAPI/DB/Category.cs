@@ -10,7 +10,6 @@ namespace Autodesk.Revit.DB
 	public partial class Category
 	{
 		private static readonly Dictionary<int, Category> builtIn = new Dictionary<int, Category>();
-		private readonly Dictionary<GraphicsStyleType, GraphicsStyle> styles = new Dictionary<GraphicsStyleType, GraphicsStyle>();
 
 		internal Category(ElementId id, string name)
 		{
@@ -27,25 +26,12 @@ namespace Autodesk.Revit.DB
 		public Material Material { get; set; }
 		public BuiltInCategory BuiltInCategory => Enum.IsDefined(typeof(BuiltInCategory), Id.IntegerValue) ? (BuiltInCategory)Id.IntegerValue : BuiltInCategory.INVALID;
 
-		private readonly Dictionary<GraphicsStyleType, int> lineWeights = new Dictionary<GraphicsStyleType, int>();
-		private readonly Dictionary<GraphicsStyleType, ElementId> linePatterns = new Dictionary<GraphicsStyleType, ElementId>();
-
-		public void SetLineWeight(int lineWeight, GraphicsStyleType graphicsStyleType) => lineWeights[graphicsStyleType] = lineWeight;
-		public void SetLinePatternId(ElementId linePatternId, GraphicsStyleType graphicsStyleType) => linePatterns[graphicsStyleType] = linePatternId;
-
-		public GraphicsStyle GetGraphicsStyle(GraphicsStyleType graphicsStyleType)
-		{
-			GraphicsStyle style;
-			if (!styles.TryGetValue(graphicsStyleType, out style))
-			{
-				style = new GraphicsStyle { Name = Name, GraphicsStyleCategory = this, GraphicsStyleType = graphicsStyleType };
-				styles[graphicsStyleType] = style;
-			}
-			return style;
-		}
+		/// <summary>Line weight and pattern only change how Revit draws the category; the stand-in draws nothing and keeps neither.</summary>
+		public void SetLineWeight(int lineWeight, GraphicsStyleType graphicsStyleType) { }
+		public void SetLinePatternId(ElementId linePatternId, GraphicsStyleType graphicsStyleType) { }
 
 		/// <summary>The shared category object of a built-in id; its name is the id without the OST_ prefix.</summary>
-		public static Category Of(BuiltInCategory category)
+		internal static Category Of(BuiltInCategory category)
 		{
 			lock (builtIn)
 			{
@@ -65,16 +51,11 @@ namespace Autodesk.Revit.DB
 		{
 			if (categoryId == null) return null;
 			if (Enum.IsDefined(typeof(BuiltInCategory), categoryId.IntegerValue)) return Of((BuiltInCategory)categoryId.IntegerValue);
-			return document.Settings.Categories.OfType<Category>().FirstOrDefault(c => c.Id == categoryId);
+			return document.Settings.Categories.Subcategory(categoryId);
 		}
 
 		public override bool Equals(object obj) => obj is Category other && other.Id == Id;
 		public override int GetHashCode() => Id.IntegerValue;
-	}
-
-	public enum CategoryType
-	{
-		Model = 1
 	}
 
 	public enum GraphicsStyleType
@@ -82,10 +63,16 @@ namespace Autodesk.Revit.DB
 		Projection = 1
 	}
 
+	/// <summary>The document's categories: the built-in ones (shared by all documents) and the sub-categories made in this document.</summary>
 	public partial class Categories : IEnumerable
 	{
 		private readonly List<Category> subcategories = new List<Category>();
 		private static int nextSubcategoryId = -3000000;
+		private readonly Document document;
+
+		internal Categories(Document document) { this.document = document; }
+
+		internal Category Subcategory(ElementId id) => subcategories.FirstOrDefault(c => c.Id == id);
 
 		public Category get_Item(BuiltInCategory categoryId) => Category.Of(categoryId);
 
@@ -107,6 +94,9 @@ namespace Autodesk.Revit.DB
 			Category subcategory = new Category(new ElementId(nextSubcategoryId--), name) { Parent = parentCategory };
 			parentCategory.SubCategories.Insert(name, subcategory);
 			subcategories.Add(subcategory);
+			// A sub-category is a line style: its graphics style is an element of the document.
+			GraphicsStyle style = new GraphicsStyle { Name = name, GraphicsStyleCategory = subcategory, GraphicsStyleType = GraphicsStyleType.Projection };
+			document.AddElement(style);
 			return subcategory;
 		}
 

@@ -68,18 +68,6 @@ namespace Autodesk.Revit.DB
 		public void Dispose() { }
 	}
 
-	public partial class FilteredElementIdIterator : IEnumerator<ElementId>
-	{
-		private readonly List<ElementId> items;
-		private int position = -1;
-		internal FilteredElementIdIterator(List<ElementId> items) { this.items = items; }
-		public bool MoveNext() => ++position < items.Count;
-		public ElementId Current => items[position];
-		object IEnumerator.Current => Current;
-		public void Reset() => position = -1;
-		public void Dispose() { }
-	}
-
 	public abstract partial class ElementFilter : IDisposable
 	{
 		protected ElementFilter(bool inverted) { Inverted = inverted; }
@@ -127,13 +115,6 @@ namespace Autodesk.Revit.DB
 		protected override bool Passes(Element element) => element.OwnerViewId == viewId;
 	}
 
-	public partial class ElementIsElementTypeFilter : ElementQuickFilter
-	{
-		public ElementIsElementTypeFilter() : base(false) { }
-		public ElementIsElementTypeFilter(bool inverted) : base(inverted) { }
-		protected override bool Passes(Element element) => element is ElementType;
-	}
-
 	public partial class BoundingBoxIntersectsFilter : ElementQuickFilter
 	{
 		private readonly Outline outline;
@@ -150,19 +131,6 @@ namespace Autodesk.Revit.DB
 		}
 	}
 
-	public partial class BoundingBoxIsInsideFilter : ElementQuickFilter
-	{
-		private readonly Outline outline;
-		public BoundingBoxIsInsideFilter(Outline outline) : base(false) { this.outline = outline; }
-		public BoundingBoxIsInsideFilter(Outline outline, bool inverted) : base(inverted) { this.outline = outline; }
-
-		protected override bool Passes(Element element)
-		{
-			BoundingBoxXYZ box = element.get_BoundingBox(null);
-			return box != null && outline.Contains(box.Min, 0.0) && outline.Contains(box.Max, 0.0);
-		}
-	}
-
 	/// <summary>Element-against-element test done on bounding boxes (solid geometry is not kept by this stand-in).</summary>
 	public partial class ElementIntersectsElementFilter : ElementSlowFilter
 	{
@@ -175,20 +143,6 @@ namespace Autodesk.Revit.DB
 			if (element.Id == target.Id) return false;
 			BoundingBoxXYZ a = element.get_BoundingBox(null);
 			BoundingBoxXYZ b = target.get_BoundingBox(null);
-			return a != null && b != null && new Outline(a.Min, a.Max).Intersects(new Outline(b.Min, b.Max), 0.0);
-		}
-	}
-
-	public partial class ElementIntersectsSolidFilter : ElementSlowFilter
-	{
-		private readonly Solid solid;
-		public ElementIntersectsSolidFilter(Solid solid) : this(solid, false) { }
-		public ElementIntersectsSolidFilter(Solid solid, bool inverted) : base(inverted) { this.solid = solid; }
-
-		protected override bool Passes(Element element)
-		{
-			BoundingBoxXYZ a = element.get_BoundingBox(null);
-			BoundingBoxXYZ b = solid.GetBoundingBox();
 			return a != null && b != null && new Outline(a.Min, a.Max).Intersects(new Outline(b.Min, b.Max), 0.0);
 		}
 	}

@@ -84,10 +84,6 @@ namespace Autodesk.Revit.DB.Electrical
 		}
 	}
 
-	public partial class CableTrayType : MEPCurveType
-	{
-	}
-
 	public partial class Conduit : MEPCurve
 	{
 		public override Domain CurveDomain => Domain.DomainCableTrayConduit;
@@ -99,10 +95,6 @@ namespace Autodesk.Revit.DB.Electrical
 			conduit.Diameter = 20.0 / 304.8;
 			return conduit;
 		}
-	}
-
-	public partial class ConduitType : MEPCurveType
-	{
 	}
 
 	public partial class ElectricalSystem : MEPSystem

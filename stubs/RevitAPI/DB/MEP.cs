@@ -49,6 +49,10 @@ namespace Autodesk.Revit.DB
 		ReturnHydronic = 5,
 		DomesticHotWater = 6,
 		DomesticColdWater = 7,
+		Sanitary = 8,
+		OtherPipe = 9,
+		FireProtectWet = 10,
+		FireProtectDry = 11,
 		UndefinedSystemType = 12
 	}
 
@@ -119,10 +123,16 @@ namespace Autodesk.Revit.DB
 
 		internal void SetDirection(XYZ outward) => direction = outward;
 
-		public MEPSystem MEPSystem => (Owner as MEPCurve)?.MEPSystem;
+		/// <summary>The curve this connector belongs to, or else the first curve joined to it (whose system a fixture's connector takes).</summary>
+		private MEPCurve SystemCurve => Owner as MEPCurve ?? links.Select(l => l.Owner).OfType<MEPCurve>().FirstOrDefault();
 
-		public Autodesk.Revit.DB.Plumbing.PipeSystemType PipeSystemType { get; internal set; } = Autodesk.Revit.DB.Plumbing.PipeSystemType.UndefinedSystemType;
-		public Autodesk.Revit.DB.Mechanical.DuctSystemType DuctSystemType { get; internal set; } = Autodesk.Revit.DB.Mechanical.DuctSystemType.UndefinedSystemType;
+		public MEPSystem MEPSystem => SystemCurve?.MEPSystem;
+
+		public Autodesk.Revit.DB.Plumbing.PipeSystemType PipeSystemType
+			=> (SystemCurve?.SystemType as Autodesk.Revit.DB.Plumbing.PipingSystemType)?.PipeSystemType ?? Autodesk.Revit.DB.Plumbing.PipeSystemType.UndefinedSystemType;
+
+		public Autodesk.Revit.DB.Mechanical.DuctSystemType DuctSystemType
+			=> (SystemCurve?.SystemType as Autodesk.Revit.DB.Mechanical.MechanicalSystemType)?.DuctSystemType ?? Autodesk.Revit.DB.Mechanical.DuctSystemType.UndefinedSystemType;
 
 		public Autodesk.Revit.DB.Electrical.ElectricalSystemType ElectricalSystemType { get; internal set; }
 
@@ -224,15 +234,6 @@ namespace Autodesk.Revit.DB
 		public ConnectorManager ConnectorManager { get; }
 	}
 
-	public partial class MechanicalFitting : MEPModel
-	{
-		internal MechanicalFitting(Element owner) : base(owner) { }
-	}
-
-	public enum PartType
-	{
-	}
-
 	/// <summary>Pipes, ducts, cable trays, conduits and wires: a location curve with a connector at each end.</summary>
 	public abstract partial class MEPCurve : Element
 	{
@@ -287,7 +288,30 @@ namespace Autodesk.Revit.DB
 
 		internal ElementId systemTypeId = ElementId.InvalidElementId;
 
-		public MEPSystem MEPSystem => document?.AllElements().OfType<MEPSystem>().FirstOrDefault(s => s.members.Contains(Id));
+		internal MEPSystemType SystemType => document?.GetElement(systemTypeId) as MEPSystemType;
+
+		/// <summary>
+		/// The system the curve is in: one it was added to, or else (as Revit makes one for every system type in use) the
+		/// document's system of the curve's system type, made on first request.
+		/// </summary>
+		public MEPSystem MEPSystem
+		{
+			get
+			{
+				if (document == null) return null;
+				MEPSystem system = document.AllElements().OfType<MEPSystem>().FirstOrDefault(s => s.members.Contains(Id) || (s.byType && s.typeId == systemTypeId));
+				if (system != null || SystemType == null) return system;
+				system = NewSystem(SystemType);
+				if (system == null) return null;
+				system.byType = true;
+				system.typeId = systemTypeId;
+				system.Name = SystemType.Name + " 1";
+				document.AddElement(system);
+				return system;
+			}
+		}
+
+		internal virtual MEPSystem NewSystem(MEPSystemType systemType) => null;
 
 		public void SetSystemType(ElementId systemTypeId)
 		{
@@ -386,12 +410,20 @@ namespace Autodesk.Revit.DB
 	public abstract partial class MEPSystemType : ElementType
 	{
 		public MEPSystemClassification SystemClassification { get; set; }
-		public string Abbreviation { get; set; } = string.Empty;
+
+		public string Abbreviation
+		{
+			get => get_Parameter(BuiltInParameter.RBS_SYSTEM_ABBREVIATION_PARAM).AsString() ?? string.Empty;
+			set => get_Parameter(BuiltInParameter.RBS_SYSTEM_ABBREVIATION_PARAM).SetValue(value);
+		}
 	}
 
 	public abstract partial class MEPSystem : Element
 	{
 		internal readonly List<ElementId> members = new List<ElementId>();
+
+		/// <summary>A system standing for every curve of its system type (typeId).</summary>
+		internal bool byType;
 
 		protected MEPSystem() { ConnectorManager = new ConnectorManager(this); }
 
@@ -406,6 +438,10 @@ namespace Autodesk.Revit.DB
 				{
 					Element element = document?.GetElement(id);
 					if (element != null) set.Insert(element);
+				}
+				if (byType && document != null)
+				{
+					foreach (MEPCurve curve in document.AllElements().OfType<MEPCurve>().Where(c => c.systemTypeId == typeId)) set.Insert(curve);
 				}
 				return set;
 			}

@@ -10,7 +10,9 @@ namespace Autodesk.Revit.DB.Mechanical
 	public enum DuctSystemType
 	{
 		UndefinedSystemType = 0,
-		ReturnAir = 2
+		SupplyAir = 1,
+		ReturnAir = 2,
+		ExhaustAir = 3
 	}
 
 	public partial class Duct : MEPCurve
@@ -25,6 +27,11 @@ namespace Autodesk.Revit.DB.Mechanical
 		}
 
 		protected override BuiltInParameter SystemTypeParameter => BuiltInParameter.RBS_DUCT_SYSTEM_TYPE_PARAM;
+
+		internal override MEPSystem NewSystem(MEPSystemType systemType)
+		{
+			return new MechanicalSystem { SystemType = (systemType as MechanicalSystemType)?.DuctSystemType ?? DuctSystemType.UndefinedSystemType, Category = Category.Of(BuiltInCategory.OST_DuctSystem) };
+		}
 
 		public static Duct Create(Document document, ElementId systemTypeId, ElementId ductTypeId, ElementId levelId, XYZ startPoint, XYZ endPoint)
 		{
@@ -94,6 +101,19 @@ namespace Autodesk.Revit.DB.Mechanical
 
 	public partial class MechanicalSystemType : MEPSystemType
 	{
+		internal DuctSystemType DuctSystemType
+		{
+			get
+			{
+				switch (SystemClassification)
+				{
+					case MEPSystemClassification.SupplyAir: return DuctSystemType.SupplyAir;
+					case MEPSystemClassification.ReturnAir: return DuctSystemType.ReturnAir;
+					case MEPSystemClassification.ExhaustAir: return DuctSystemType.ExhaustAir;
+					default: return DuctSystemType.UndefinedSystemType;
+				}
+			}
+		}
 	}
 
 	public partial class MechanicalSystem : MEPSystem
@@ -105,6 +125,7 @@ namespace Autodesk.Revit.DB.Mechanical
 	{
 	}
 
+	/// <summary>Space types; callers name them only by number.</summary>
 	public enum SpaceType
 	{
 	}

@@ -49,14 +49,13 @@ namespace Autodesk.Revit.DB.Plumbing
 			return pipe;
 		}
 
-		public static Pipe Create(Document document, ElementId pipeTypeId, ElementId levelId, Connector startConnector, Connector endConnector)
-		{
-			Pipe pipe = Create(document, pipeTypeId, levelId, startConnector, endConnector.Origin);
-			pipe.ConnectorManager.connectors[1].ConnectTo(endConnector);
-			return pipe;
-		}
 
 		protected override BuiltInParameter SystemTypeParameter => BuiltInParameter.RBS_PIPING_SYSTEM_TYPE_PARAM;
+
+		internal override MEPSystem NewSystem(MEPSystemType systemType)
+		{
+			return new PipingSystem { SystemType = (systemType as PipingSystemType)?.PipeSystemType ?? PipeSystemType.UndefinedSystemType, Category = Category.Of(BuiltInCategory.OST_PipingSystem) };
+		}
 
 		internal override void ParameterChanged(Parameter parameter)
 		{
@@ -70,8 +69,16 @@ namespace Autodesk.Revit.DB.Plumbing
 
 	public partial class PipingSystemType : MEPSystemType
 	{
-		public PipeSystemType PipeSystemType => (PipeSystemType)Enum.Parse(typeof(PipeSystemType), SystemClassification == MEPSystemClassification.UndefinedSystemType
-			? "UndefinedSystemType" : (Enum.IsDefined(typeof(PipeSystemType), SystemClassification.ToString()) ? SystemClassification.ToString() : "OtherPipe"));
+		/// <summary>The pipe system type of the classification (classifications that are no pipe system count as other pipe).</summary>
+		public PipeSystemType PipeSystemType
+		{
+			get
+			{
+				PipeSystemType type;
+				if (SystemClassification == MEPSystemClassification.UndefinedSystemType) return PipeSystemType.UndefinedSystemType;
+				return Enum.TryParse(SystemClassification.ToString(), out type) ? type : PipeSystemType.OtherPipe;
+			}
+		}
 	}
 
 	public partial class PipingSystem : MEPSystem
