@@ -53,32 +53,8 @@ namespace Autodesk.Revit.Creation
 		public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, Element host, StructuralType structuralType)
 			=> Place(location, symbol, host, null, structuralType, null);
 
-		public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, Element host, Level level, StructuralType structuralType)
-			=> Place(location, symbol, host, level, structuralType, null);
-
-		public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, XYZ referenceDirection, Element host, StructuralType structuralType)
-		{
-			FamilyInstance instance = Place(location, symbol, host, null, structuralType, null);
-			Rotate(instance, XYZ.BasisX.AngleOnPlaneTo(referenceDirection, XYZ.BasisZ));
-			return instance;
-		}
-
 		public FamilyInstance NewFamilyInstance(XYZ origin, FamilySymbol symbol, View specView)
 			=> Place(origin, symbol, null, null, StructuralType.NonStructural, specView);
-
-		public FamilyInstance NewFamilyInstance(Line line, FamilySymbol symbol, View specView)
-		{
-			FamilyInstance instance = Place(line.GetEndPoint(0), symbol, null, null, StructuralType.NonStructural, specView);
-			instance.Location = new LocationCurve(line);
-			return instance;
-		}
-
-		public FamilyInstance NewFamilyInstance(Curve curve, FamilySymbol symbol, Level level, StructuralType structuralType)
-		{
-			FamilyInstance instance = Place(curve.GetEndPoint(0), symbol, null, level, structuralType, null);
-			instance.Location = new LocationCurve(curve);
-			return instance;
-		}
 
 		/// <summary>An instance on a face: placed at the point, its X axis along the reference direction.</summary>
 		public FamilyInstance NewFamilyInstance(Face face, XYZ location, XYZ referenceDirection, FamilySymbol symbol)
@@ -104,14 +80,7 @@ namespace Autodesk.Revit.Creation
 
 		public ICollection<ElementId> NewFamilyInstances2(List<FamilyInstanceCreationData> dataList)
 		{
-			List<ElementId> ids = new List<ElementId>();
-			foreach (FamilyInstanceCreationData data in dataList)
-			{
-				FamilyInstance instance = Place(data.Location, data.Symbol, data.Host, data.Level, data.StructuralType, null);
-				if (Math.Abs(data.RotateAngle) > 1e-12) Rotate(instance, data.RotateAngle);
-				ids.Add(instance.Id);
-			}
-			return ids;
+			return dataList.Select(data => Place(data.Location, data.Symbol, null, data.Level, data.StructuralType, null).Id).ToList();
 		}
 
 		public DetailCurve NewDetailCurve(View view, Curve geometryCurve)
@@ -197,9 +166,6 @@ namespace Autodesk.Revit.Creation
 			document.AddElement(duct);
 			return duct;
 		}
-
-		public ElementSet NewElementSet() => new ElementSet();
-		public CategorySet NewCategorySet() => new CategorySet();
 	}
 
 	/// <summary>The application-level factory (application.Create).</summary>

@@ -50,10 +50,12 @@ namespace Autodesk.Revit.DB
 			return boundary.SelectMany(loop => loop.SelectMany(s => new[] { s.GetCurve().GetEndPoint(0), s.GetCurve().GetEndPoint(1) }));
 		}
 
+		/// <summary>Inside the outer boundary loop (in plan) and between the level and the upper limit plus limit offset.</summary>
 		public bool IsPointInRoom(XYZ point)
 		{
 			List<BoundarySegment> loop = boundary.FirstOrDefault();
 			if (loop == null) return false;
+			if (Level != null && (point.Z < Level.Elevation - 1e-6 || point.Z > UpperLimit.Elevation + LimitOffset + 1e-6)) return false;
 			bool inside = false;
 			foreach (BoundarySegment segment in loop)
 			{

@@ -163,28 +163,17 @@ namespace Autodesk.Revit.Creation
 
 	public partial class FamilyInstanceCreationData
 	{
-		public FamilyInstanceCreationData(XYZ location, FamilySymbol symbol, StructuralType structuralType)
+		public FamilyInstanceCreationData(XYZ location, FamilySymbol symbol, Level level, StructuralType structuralType)
 		{
 			Location = location;
 			Symbol = symbol;
-			StructuralType = structuralType;
-		}
-
-		public FamilyInstanceCreationData(XYZ location, FamilySymbol symbol, Level level, StructuralType structuralType) : this(location, symbol, structuralType)
-		{
 			Level = level;
-		}
-
-		public FamilyInstanceCreationData(XYZ location, FamilySymbol symbol, Element host, Level level, StructuralType structuralType) : this(location, symbol, level, structuralType)
-		{
-			Host = host;
+			StructuralType = structuralType;
 		}
 
 		internal XYZ Location;
 		internal FamilySymbol Symbol;
 		internal StructuralType StructuralType;
 		internal Level Level;
-		internal Element Host;
-		public double RotateAngle { get; set; }
 	}
 }

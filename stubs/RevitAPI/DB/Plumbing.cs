@@ -49,7 +49,6 @@ namespace Autodesk.Revit.DB.Plumbing
 			return pipe;
 		}
 
-
 		protected override BuiltInParameter SystemTypeParameter => BuiltInParameter.RBS_PIPING_SYSTEM_TYPE_PARAM;
 
 		internal override MEPSystem NewSystem(MEPSystemType systemType)
