@@ -160,7 +160,7 @@ namespace Autodesk.Revit.Creation
 
 		public Autodesk.Revit.DB.Mechanical.FlexDuct NewFlexDuct(IList<XYZ> points, Autodesk.Revit.DB.Mechanical.FlexDuctType ductType)
 		{
-			Autodesk.Revit.DB.Mechanical.FlexDuct duct = new Autodesk.Revit.DB.Mechanical.FlexDuct { Points = points.ToList(), Category = Category.Of(BuiltInCategory.OST_FlexDuctCurves) };
+			Autodesk.Revit.DB.Mechanical.FlexDuct duct = new Autodesk.Revit.DB.Mechanical.FlexDuct { Category = Category.Of(BuiltInCategory.OST_FlexDuctCurves) };
 			duct.typeId = ductType?.Id ?? ElementId.InvalidElementId;
 			duct.Location = new LocationCurve(Line.CreateBound(points.First(), points.Last()));
 			document.AddElement(duct);

@@ -50,8 +50,6 @@ namespace Autodesk.Revit.DB
 			return document;
 		}
 
-		public static Document Parse(string xml) => Load(XDocument.Parse(xml).Root);
-
 		private static Document Load(XElement root)
 		{
 			double scale = (string)root.Attribute("units") == "mm" ? 1.0 / 304.8 : 1.0;

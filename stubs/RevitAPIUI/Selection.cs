@@ -20,8 +20,7 @@ namespace Autodesk.Revit.UI.Selection
 	[Flags]
 	public enum ObjectSnapTypes
 	{
-		None = 0,
-		Points = 1024
+		None = 0
 	}
 
 	public interface ISelectionFilter

@@ -28,7 +28,6 @@ namespace Autodesk.Revit.UI
 		}
 
 		public UIApplication Application { get; }
-		public View View => Application.ActiveUIDocument?.Document.ActiveView;
 	}
 
 	public partial class UIApplication
@@ -75,16 +74,12 @@ namespace Autodesk.Revit.UI
 	{
 		internal UIView(ElementId viewId) { ViewId = viewId; }
 		public ElementId ViewId { get; }
-		private IList<XYZ> corners = new List<XYZ> { new XYZ(-50, -50, 0), new XYZ(50, 50, 0) };
 		public Rectangle GetWindowRectangle() => new Rectangle(0, 0, 1280, 800);
-		public IList<XYZ> GetZoomCorners() => corners.ToList();
 	}
 
 	public enum TaskDialogResult
 	{
-		None = 0,
-		Ok = 1,
-		No = 7
+		Ok = 1
 	}
 
 	/// <summary>Writes the dialog's text to the console and answers as a user pressing Ok.</summary>
@@ -94,13 +89,10 @@ namespace Autodesk.Revit.UI
 
 		public string Title { get; set; }
 		public string MainInstruction { get; set; }
-		public string MainContent { get; set; }
-		public string FooterText { get; set; }
-		public string ExpandedContent { get; set; }
 
 		public TaskDialogResult Show()
 		{
-			Console.WriteLine("[TaskDialog] " + Title + ": " + string.Join(" ", new[] { MainInstruction, MainContent, ExpandedContent, FooterText }.Where(s => !string.IsNullOrEmpty(s))));
+			Console.WriteLine("[TaskDialog] " + Title + ": " + MainInstruction);
 			return TaskDialogResult.Ok;
 		}
 

@@ -107,7 +107,6 @@ namespace Autodesk.Revit.DB.Architecture
 	public partial class RoomTag : Element
 	{
 		public Room Room { get; internal set; }
-		public bool HasLeader { get; set; }
 		public XYZ TagHeadPosition { get; set; }
 	}
 }

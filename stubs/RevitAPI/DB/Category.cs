@@ -95,7 +95,7 @@ namespace Autodesk.Revit.DB
 			parentCategory.SubCategories.Insert(name, subcategory);
 			subcategories.Add(subcategory);
 			// A sub-category is a line style: its graphics style is an element of the document.
-			GraphicsStyle style = new GraphicsStyle { Name = name, GraphicsStyleCategory = subcategory, GraphicsStyleType = GraphicsStyleType.Projection };
+			GraphicsStyle style = new GraphicsStyle { Name = name };
 			document.AddElement(style);
 			return subcategory;
 		}

@@ -48,7 +48,6 @@ namespace Autodesk.Revit.DB
 		public IList<Element> ToElements() => Matches().ToList();
 		public ICollection<ElementId> ToElementIds() => Matches().Select(e => e.Id).ToList();
 		public Element FirstElement() => Matches().FirstOrDefault();
-		public int GetElementCount() => Matches().Count();
 		public FilteredElementIterator GetElementIterator() => new FilteredElementIterator(Matches().ToList());
 
 		public IEnumerator<Element> GetEnumerator() => Matches().GetEnumerator();
@@ -70,64 +69,50 @@ namespace Autodesk.Revit.DB
 
 	public abstract partial class ElementFilter : IDisposable
 	{
-		protected ElementFilter(bool inverted) { Inverted = inverted; }
-		public bool Inverted { get; }
-		public bool PassesElement(Element element) => Passes(element) != Inverted;
 		public bool PassesFilter(Element element) => PassesElement(element);
-		public bool PassesElement(Document document, ElementId id) => PassesElement(document.GetElement(id));
-		protected abstract bool Passes(Element element);
+		internal abstract bool PassesElement(Element element);
 		public void Dispose() { }
 	}
 
 	public abstract partial class ElementQuickFilter : ElementFilter
 	{
-		protected ElementQuickFilter(bool inverted) : base(inverted) { }
 	}
 
 	public abstract partial class ElementSlowFilter : ElementFilter
 	{
-		protected ElementSlowFilter(bool inverted) : base(inverted) { }
 	}
 
 	public partial class ElementCategoryFilter : ElementQuickFilter
 	{
 		private readonly ElementId categoryId;
-		public ElementCategoryFilter(BuiltInCategory category) : this(category, false) { }
-		public ElementCategoryFilter(BuiltInCategory category, bool inverted) : base(inverted) { categoryId = new ElementId(category); }
-		public ElementCategoryFilter(ElementId categoryId) : this(categoryId, false) { }
-		public ElementCategoryFilter(ElementId categoryId, bool inverted) : base(inverted) { this.categoryId = categoryId; }
-		protected override bool Passes(Element element) => element.Category != null && element.Category.Id == categoryId;
+		public ElementCategoryFilter(BuiltInCategory category) { categoryId = new ElementId((int)category); }
+		internal override bool PassesElement(Element element) => element.Category != null && element.Category.Id == categoryId;
 	}
 
 	public partial class ElementClassFilter : ElementQuickFilter
 	{
 		private readonly Type type;
-		public ElementClassFilter(Type type) : this(type, false) { }
-		public ElementClassFilter(Type type, bool inverted) : base(inverted) { this.type = type; }
-		protected override bool Passes(Element element) => type.IsInstanceOfType(element);
+		public ElementClassFilter(Type type) { this.type = type; }
+		internal override bool PassesElement(Element element) => type.IsInstanceOfType(element);
 	}
 
 	public partial class ElementOwnerViewFilter : ElementQuickFilter
 	{
 		private readonly ElementId viewId;
-		public ElementOwnerViewFilter(ElementId viewId) : this(viewId, false) { }
-		public ElementOwnerViewFilter(ElementId viewId, bool inverted) : base(inverted) { this.viewId = viewId; }
-		protected override bool Passes(Element element) => element.OwnerViewId == viewId;
+		public ElementOwnerViewFilter(ElementId viewId) { this.viewId = viewId; }
+		internal override bool PassesElement(Element element) => element.OwnerViewId == viewId;
 	}
 
+	/// <summary>Elements whose bounding box meets the outline.</summary>
 	public partial class BoundingBoxIntersectsFilter : ElementQuickFilter
 	{
 		private readonly Outline outline;
-		private readonly double tolerance;
-		public BoundingBoxIntersectsFilter(Outline outline) : this(outline, 0.0, false) { }
-		public BoundingBoxIntersectsFilter(Outline outline, bool inverted) : this(outline, 0.0, inverted) { }
-		public BoundingBoxIntersectsFilter(Outline outline, double tolerance) : this(outline, tolerance, false) { }
-		public BoundingBoxIntersectsFilter(Outline outline, double tolerance, bool inverted) : base(inverted) { this.outline = outline; this.tolerance = tolerance; }
+		public BoundingBoxIntersectsFilter(Outline outline) { this.outline = outline; }
 
-		protected override bool Passes(Element element)
+		internal override bool PassesElement(Element element)
 		{
 			BoundingBoxXYZ box = element.get_BoundingBox(null);
-			return box != null && outline.Intersects(new Outline(box.Min, box.Max), tolerance);
+			return box != null && outline.Intersects(new Outline(box.Min, box.Max), 0.0);
 		}
 	}
 
@@ -135,10 +120,9 @@ namespace Autodesk.Revit.DB
 	public partial class ElementIntersectsElementFilter : ElementSlowFilter
 	{
 		private readonly Element target;
-		public ElementIntersectsElementFilter(Element element) : this(element, false) { }
-		public ElementIntersectsElementFilter(Element element, bool inverted) : base(inverted) { target = element; }
+		public ElementIntersectsElementFilter(Element element) { target = element; }
 
-		protected override bool Passes(Element element)
+		internal override bool PassesElement(Element element)
 		{
 			if (element.Id == target.Id) return false;
 			BoundingBoxXYZ a = element.get_BoundingBox(null);
@@ -150,20 +134,18 @@ namespace Autodesk.Revit.DB
 	public abstract partial class ElementLogicalFilter : ElementFilter
 	{
 		protected readonly List<ElementFilter> filters;
-		protected ElementLogicalFilter(IList<ElementFilter> filters) : base(false) { this.filters = filters.ToList(); }
+		protected ElementLogicalFilter(IList<ElementFilter> filters) { this.filters = filters.ToList(); }
 	}
 
 	public partial class LogicalOrFilter : ElementLogicalFilter
 	{
-		public LogicalOrFilter(ElementFilter filter1, ElementFilter filter2) : base(new List<ElementFilter> { filter1, filter2 }) { }
 		public LogicalOrFilter(IList<ElementFilter> filters) : base(filters) { }
-		protected override bool Passes(Element element) => filters.Any(f => f.PassesElement(element));
+		internal override bool PassesElement(Element element) => filters.Any(f => f.PassesElement(element));
 	}
 
 	public partial class LogicalAndFilter : ElementLogicalFilter
 	{
-		public LogicalAndFilter(ElementFilter filter1, ElementFilter filter2) : base(new List<ElementFilter> { filter1, filter2 }) { }
 		public LogicalAndFilter(IList<ElementFilter> filters) : base(filters) { }
-		protected override bool Passes(Element element) => filters.All(f => f.PassesElement(element));
+		internal override bool PassesElement(Element element) => filters.All(f => f.PassesElement(element));
 	}
 }

@@ -109,11 +109,5 @@ namespace Autodesk.Revit.DB.Electrical
 			system.Name = system.Id.IntegerValue.ToString();
 			return system;
 		}
-
-		public static ElectricalSystem Create(Connector connector, ElectricalSystemType electricalSystemType)
-		{
-			Document document = connector.Owner.Document;
-			return Create(document, new List<ElementId> { connector.Owner.Id }, electricalSystemType);
-		}
 	}
 }

@@ -10,12 +10,8 @@ namespace Autodesk.Revit.DB
 	public partial class ElementId : IComparable<ElementId>, IEquatable<ElementId>
 	{
 		public ElementId(int id) { IntegerValue = id; }
-		public ElementId(long id) { IntegerValue = (int)id; }
-		public ElementId(BuiltInCategory id) { IntegerValue = (int)id; }
-		public ElementId(BuiltInParameter id) { IntegerValue = (int)id; }
 
 		public int IntegerValue { get; }
-		public long Value => IntegerValue;
 
 		public static ElementId InvalidElementId => new ElementId(-1);
 
@@ -79,16 +75,6 @@ namespace Autodesk.Revit.DB
 				ParameterSet set = new ParameterSet();
 				foreach (Parameter parameter in parameterList) set.Insert(parameter);
 				return set;
-			}
-		}
-
-		public ParameterMap ParametersMap
-		{
-			get
-			{
-				ParameterMap map = new ParameterMap();
-				foreach (Parameter parameter in parameterList) map.Insert(parameter.Definition.Name, parameter);
-				return map;
 			}
 		}
 
@@ -310,7 +296,7 @@ namespace Autodesk.Revit.DB
 
 	public partial class Reference
 	{
-		public Reference(Element element)
+		internal Reference(Element element)
 		{
 			ElementId = element.Id;
 			GlobalPoint = (element.Location as LocationPoint)?.Point;
@@ -334,19 +320,9 @@ namespace Autodesk.Revit.DB
 			ElementReferenceType = ElementReferenceType.REFERENCE_TYPE_LINEAR;
 		}
 
-		internal Reference(GeometryObject geometry)
-		{
-			ElementId = ElementId.InvalidElementId;
-			GeometryObject = geometry;
-			ElementReferenceType = ElementReferenceType.REFERENCE_TYPE_LINEAR;
-		}
-
-		internal GeometryObject GeometryObject;
-
 		public ElementId ElementId { get; internal set; }
 		public ElementId LinkedElementId { get; internal set; } = ElementId.InvalidElementId;
 		public XYZ GlobalPoint { get; internal set; }
-		public UV UVPoint { get; internal set; }
 		public ElementReferenceType ElementReferenceType { get; internal set; }
 	}
 

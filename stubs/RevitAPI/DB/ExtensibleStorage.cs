@@ -10,7 +10,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 	{
 		private Schema() { }
 
-		public Guid GUID { get; }
 		public string SchemaName { get; }
 
 		public static Schema Lookup(Guid guid) => null;

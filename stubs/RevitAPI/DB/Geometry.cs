@@ -94,17 +94,6 @@ namespace Autodesk.Revit.DB
 		public UV(double u, double v) { U = u; V = v; }
 		public double U { get; }
 		public double V { get; }
-		public static UV Zero => new UV(0.0, 0.0);
-		public UV Add(UV source) => new UV(U + source.U, V + source.V);
-		public UV Subtract(UV source) => new UV(U - source.U, V - source.V);
-		public UV Multiply(double value) => new UV(U * value, V * value);
-		public double GetLength() => Math.Sqrt(U * U + V * V);
-		public double DistanceTo(UV source) => Subtract(source).GetLength();
-		public UV Normalize() { double l = GetLength(); return l < XYZ.Tolerance ? this : new UV(U / l, V / l); }
-		public bool IsAlmostEqualTo(UV source) => Math.Abs(U - source.U) <= 1e-9 && Math.Abs(V - source.V) <= 1e-9;
-		public static UV operator +(UV left, UV right) => left.Add(right);
-		public static UV operator -(UV left, UV right) => left.Subtract(right);
-		public static UV operator *(UV left, double value) => left.Multiply(value);
 		public override string ToString() => string.Format("({0:0.000000000}, {1:0.000000000})", U, V);
 	}
 
@@ -160,10 +149,8 @@ namespace Autodesk.Revit.DB
 		public XYZ GetEndPoint(int index) => ends[index];
 
 		public Reference GetEndPointReference(int index) => new Reference(ends[index]);
-		public Reference Reference => new Reference(this);
 
 		public abstract double Length { get; }
-		public virtual double ApproximateLength => Length;
 
 		public double GetEndParameter(int index) => index == 0 ? StartParameter : EndParameter;
 		protected virtual double StartParameter => 0.0;
@@ -301,10 +288,6 @@ namespace Autodesk.Revit.DB
 		private double endAngle;
 
 		protected Arc() { }
-
-		public XYZ Center => center;
-		public double Radius => radius;
-		public XYZ Normal => normal;
 
 		public static Arc Create(XYZ end0, XYZ end1, XYZ pointOnArc)
 		{
@@ -571,14 +554,6 @@ namespace Autodesk.Revit.DB
 
 	public partial class Transform
 	{
-		public Transform(Transform source)
-		{
-			Origin = source.Origin;
-			BasisX = source.BasisX;
-			BasisY = source.BasisY;
-			BasisZ = source.BasisZ;
-		}
-
 		private Transform() { }
 
 		public XYZ Origin { get; set; } = XYZ.Zero;
@@ -707,20 +682,12 @@ namespace Autodesk.Revit.DB
 		{
 			return new Plane(basisX, basisY, origin);
 		}
-
-		public void Project(XYZ point, out UV uv, out double distance)
-		{
-			XYZ v = point.Subtract(Origin);
-			uv = new UV(v.DotProduct(XVec), v.DotProduct(YVec));
-			distance = Math.Abs(v.DotProduct(Normal));
-		}
 	}
 
 	public partial class BoundingBoxXYZ
 	{
 		public XYZ Min { get; set; } = XYZ.Zero;
 		public XYZ Max { get; set; } = XYZ.Zero;
-		public Transform Transform { get; set; } = Transform.Identity;
 	}
 
 	public partial class Outline
@@ -734,12 +701,6 @@ namespace Autodesk.Revit.DB
 		public XYZ MinimumPoint { get; set; }
 		public XYZ MaximumPoint { get; set; }
 
-		public bool Contains(XYZ point, double tolerance)
-		{
-			return point.X >= MinimumPoint.X - tolerance && point.X <= MaximumPoint.X + tolerance && point.Y >= MinimumPoint.Y - tolerance
-				&& point.Y <= MaximumPoint.Y + tolerance && point.Z >= MinimumPoint.Z - tolerance && point.Z <= MaximumPoint.Z + tolerance;
-		}
-
 		public bool Intersects(Outline outline, double tolerance)
 		{
 			return MinimumPoint.X <= outline.MaximumPoint.X + tolerance && MaximumPoint.X >= outline.MinimumPoint.X - tolerance
@@ -752,13 +713,6 @@ namespace Autodesk.Revit.DB
 	{
 		private readonly List<Curve> curves = new List<Curve>();
 
-		public static CurveLoop Create(IList<Curve> curves)
-		{
-			CurveLoop loop = new CurveLoop();
-			foreach (Curve curve in curves) loop.Append(curve);
-			return loop;
-		}
-
 		public void Append(Curve curve) => curves.Add(curve);
 		public IEnumerator<Curve> GetEnumerator() => curves.GetEnumerator();
 		IEnumerator IEnumerable.GetEnumerator() => curves.GetEnumerator();
@@ -767,29 +721,12 @@ namespace Autodesk.Revit.DB
 	public partial class CurveArray : IEnumerable
 	{
 		private readonly List<Curve> items = new List<Curve>();
-		[System.Runtime.CompilerServices.IndexerName("Items")]
-		public Curve this[int index] { get => items[index]; set => items[index] = value; }
-		public Curve get_Item(int index) => items[index];
 		public void Append(Curve curve) => items.Add(curve);
-		public void Insert(Curve curve, int index) => items.Insert(index, curve);
-		public void Clear() => items.Clear();
 		public IEnumerator GetEnumerator() => items.GetEnumerator();
-		public CurveArrayIterator ForwardIterator() => new CurveArrayIterator(items);
-	}
-
-	public partial class CurveArrayIterator
-	{
-		private readonly List<Curve> items;
-		private int position = -1;
-		internal CurveArrayIterator(List<Curve> items) { this.items = items; }
-		public bool MoveNext() => ++position < items.Count;
-		public object Current => items[position];
-		public void Reset() => position = -1;
 	}
 
 	public partial class Rectangle
 	{
-		public Rectangle() { }
 		public Rectangle(int left, int top, int right, int bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
 		public int Left { get; set; }
 		public int Top { get; set; }

@@ -15,33 +15,21 @@ namespace Autodesk.Revit.DB
 			Blue = blue;
 		}
 
-		private Color() { }
-
 		public byte Red { get; set; }
 		public byte Green { get; set; }
 		public byte Blue { get; set; }
-		public static Color InvalidColorValue => new Color();
 	}
 
 	public partial class Material : Element
 	{
-		public Color Color { get; set; } = new Color(128, 128, 128);
 		public ElementId CutForegroundPatternId { get; set; } = ElementId.InvalidElementId;
 		public Color CutForegroundPatternColor { get; set; } = new Color(0, 0, 0);
 		public ElementId SurfaceForegroundPatternId { get; set; } = ElementId.InvalidElementId;
 		public Color SurfaceForegroundPatternColor { get; set; } = new Color(0, 0, 0);
-
-		public static ElementId Create(Document document, string name)
-		{
-			Material material = new Material { Name = name, Category = Category.Of(BuiltInCategory.OST_Materials) };
-			return document.AddElement(material);
-		}
 	}
 
 	public partial class GraphicsStyle : Element
 	{
-		public Category GraphicsStyleCategory { get; internal set; }
-		public GraphicsStyleType GraphicsStyleType { get; internal set; }
 	}
 
 	public partial class LinePatternSegment

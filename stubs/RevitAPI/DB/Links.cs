@@ -16,8 +16,6 @@ namespace Autodesk.Revit.DB
 	{
 		internal Document linkDocument;
 		public Document GetLinkDocument() => linkDocument;
-		public Transform GetTotalTransform() => Transform.Identity;
-		public Transform GetTransform() => Transform.Identity;
 	}
 
 	public enum ExternalFileReferenceType
@@ -29,7 +27,6 @@ namespace Autodesk.Revit.DB
 	{
 		internal ModelPath(string path) { CentralServerPath = path; }
 		public string CentralServerPath { get; }
-		public bool Empty => string.IsNullOrEmpty(CentralServerPath);
 	}
 
 	public static partial class ModelPathUtils
@@ -175,10 +172,7 @@ namespace Autodesk.Revit.DB
 
 	public enum FindReferenceTarget
 	{
-		Element = 0,
-		Curve = 3,
-		Face = 4,
-		All = 5
+		Face = 4
 	}
 
 	/// <summary>Casts a ray through the document: hits are elements whose location curve the ray crosses in plan.</summary>
@@ -190,11 +184,8 @@ namespace Autodesk.Revit.DB
 		public ReferenceIntersector(ElementFilter filter, FindReferenceTarget targetType, View3D view3d)
 		{
 			this.filter = filter;
-			TargetType = targetType;
 			view = view3d;
 		}
-
-		public FindReferenceTarget TargetType { get; set; }
 
 		public IList<ReferenceWithContext> Find(XYZ origin, XYZ direction)
 		{
@@ -317,11 +308,9 @@ namespace Autodesk.Revit.DB.Analysis
 
 	public partial class EnergyAnalysisDetailModel : Element
 	{
-		public EnergyAnalysisDetailModelTier Tier { get; private set; }
-
 		public static EnergyAnalysisDetailModel Create(Document document, EnergyAnalysisDetailModelOptions options)
 		{
-			EnergyAnalysisDetailModel model = new EnergyAnalysisDetailModel { Tier = options.Tier, Name = "Energy Analysis Model" };
+			EnergyAnalysisDetailModel model = new EnergyAnalysisDetailModel { Name = "Energy Analysis Model" };
 			document.AddElement(model);
 			return model;
 		}

@@ -79,9 +79,7 @@ namespace Autodesk.Revit.DB
 		public Domain Domain { get; }
 		public ConnectorProfileType Shape { get; internal set; }
 		public ConnectorType ConnectorType { get; internal set; }
-		public ConnectorManager ConnectorManager => (Owner as MEPCurve)?.ConnectorManager ?? (Owner as FamilyInstance)?.MEPModel?.ConnectorManager ?? (Owner as MEPSystem)?.ConnectorManager;
 		public FlowDirectionType Direction { get; internal set; } = FlowDirectionType.Bidirectional;
-		public string Description { get; internal set; } = string.Empty;
 
 		private double radius;
 		public double Radius
@@ -174,8 +172,6 @@ namespace Autodesk.Revit.DB
 		private readonly List<Connector> items = new List<Connector>();
 		public int Size => items.Count;
 		public bool Insert(Connector connector) { if (items.Contains(connector)) return false; items.Add(connector); return true; }
-		public bool Contains(Connector connector) => items.Contains(connector);
-		public void Clear() => items.Clear();
 		public IEnumerator GetEnumerator() => items.GetEnumerator();
 		public ConnectorSetIterator ForwardIterator() => new ConnectorSetIterator(items);
 	}
@@ -204,16 +200,6 @@ namespace Autodesk.Revit.DB
 			{
 				ConnectorSet set = new ConnectorSet();
 				foreach (Connector connector in connectors) set.Insert(connector);
-				return set;
-			}
-		}
-
-		public ConnectorSet UnusedConnectors
-		{
-			get
-			{
-				ConnectorSet set = new ConnectorSet();
-				foreach (Connector connector in connectors.Where(c => !c.IsConnected)) set.Insert(connector);
 				return set;
 			}
 		}
@@ -272,12 +258,6 @@ namespace Autodesk.Revit.DB
 		{
 			get => get_Parameter(HeightParameter).AsDouble();
 			set => get_Parameter(HeightParameter).SetValue(value);
-		}
-
-		public Level ReferenceLevel
-		{
-			get => document?.GetElement(LevelId) as Level;
-			set => LevelId = value?.Id ?? ElementId.InvalidElementId;
 		}
 
 		public double LevelOffset
@@ -424,36 +404,6 @@ namespace Autodesk.Revit.DB
 
 		/// <summary>A system standing for every curve of its system type (typeId).</summary>
 		internal bool byType;
-
-		protected MEPSystem() { ConnectorManager = new ConnectorManager(this); }
-
-		public ConnectorManager ConnectorManager { get; }
-
-		public ElementSet Elements
-		{
-			get
-			{
-				ElementSet set = new ElementSet();
-				foreach (ElementId id in members)
-				{
-					Element element = document?.GetElement(id);
-					if (element != null) set.Insert(element);
-				}
-				if (byType && document != null)
-				{
-					foreach (MEPCurve curve in document.AllElements().OfType<MEPCurve>().Where(c => c.systemTypeId == typeId)) set.Insert(curve);
-				}
-				return set;
-			}
-		}
-
-		public void Add(ConnectorSet connectors)
-		{
-			foreach (Connector connector in connectors)
-			{
-				if (!members.Contains(connector.Owner.Id)) members.Add(connector.Owner.Id);
-			}
-		}
 	}
 
 	public partial class RoutingPreferenceManager

@@ -91,7 +91,6 @@ namespace Autodesk.Revit.DB.Mechanical
 	public partial class FlexDuct : MEPCurve
 	{
 		public override Domain CurveDomain => Domain.DomainHvac;
-		public IList<XYZ> Points { get; set; } = new List<XYZ>();
 		protected override BuiltInParameter SystemTypeParameter => BuiltInParameter.RBS_DUCT_SYSTEM_TYPE_PARAM;
 	}
 
@@ -144,7 +143,6 @@ namespace Autodesk.Revit.DB.Mechanical
 	public partial class SpaceSet : System.Collections.IEnumerable
 	{
 		private readonly List<Space> items = new List<Space>();
-		public bool Insert(Space space) { if (items.Contains(space)) return false; items.Add(space); return true; }
 		public System.Collections.IEnumerator GetEnumerator() => items.GetEnumerator();
 		public SpaceSetIterator ForwardIterator() => new SpaceSetIterator(items);
 	}

@@ -8,7 +8,6 @@ namespace Autodesk.Revit.DB
 {
 	public enum BoxPlacement
 	{
-		Center = 0
 	}
 
 	public partial class PrintParameters
@@ -45,10 +44,8 @@ namespace Autodesk.Revit.DB
 
 	public partial class ParameterFilterElement : Element
 	{
-		internal readonly List<ElementId> categoryIds = new List<ElementId>();
-		internal readonly List<ElementId> parameterIds = new List<ElementId>();
-		public ICollection<ElementId> GetCategories() => categoryIds.ToList();
-		public ICollection<ElementId> GetElementFilterParameters() => parameterIds.ToList();
+		/// <summary>Filter rules are not made in the stand-in, so a filter tests no parameters.</summary>
+		public ICollection<ElementId> GetElementFilterParameters() => new List<ElementId>();
 	}
 
 	/// <summary>Spatial element geometry; only the class is named by callers (via using static).</summary>

@@ -27,13 +27,11 @@ namespace Autodesk.Revit.DB
 			BuiltIn = builtIn;
 			StorageType = storageType;
 			Definition = new InternalDefinition(name, builtIn);
-			Id = builtIn != BuiltInParameter.INVALID ? new ElementId((int)builtIn) : new ElementId(Math.Abs(name.GetHashCode() % 1000000) + 1000000);
 		}
 
 		internal BuiltInParameter BuiltIn { get; }
 		public Element Element { get; }
 		public Definition Definition { get; internal set; }
-		public ElementId Id { get; }
 		public StorageType StorageType { get; internal set; }
 		public bool IsReadOnly { get; internal set; }
 		public bool HasValue => value != null;
@@ -141,7 +139,6 @@ namespace Autodesk.Revit.DB
 	{
 		public string Name { get; internal set; }
 		public virtual ParameterType ParameterType { get; internal set; } = ParameterType.Text;
-		public virtual BuiltInParameterGroup ParameterGroup { get; internal set; } = BuiltInParameterGroup.INVALID;
 	}
 
 	public partial class InternalDefinition : Definition
@@ -167,7 +164,6 @@ namespace Autodesk.Revit.DB
 		public Guid GUID { get; }
 		public bool Visible { get; internal set; } = true;
 		public string Description { get; internal set; } = string.Empty;
-		public DefinitionGroup OwnerGroup { get; internal set; }
 	}
 
 	public enum ParameterType
@@ -191,28 +187,7 @@ namespace Autodesk.Revit.DB
 	{
 		private readonly List<Parameter> items = new List<Parameter>();
 		public bool Insert(Parameter parameter) { if (items.Contains(parameter)) return false; items.Add(parameter); return true; }
-		public bool Contains(Parameter parameter) => items.Contains(parameter);
 		public IEnumerator GetEnumerator() => items.GetEnumerator();
-		public ParameterSetIterator ForwardIterator() => new ParameterSetIterator(items);
-	}
-
-	public partial class ParameterSetIterator
-	{
-		private readonly List<Parameter> items;
-		private int position = -1;
-		internal ParameterSetIterator(List<Parameter> items) { this.items = items; }
-		public bool MoveNext() => ++position < items.Count;
-		public object Current => items[position];
-		public void Reset() => position = -1;
-	}
-
-	public partial class ParameterMap : IEnumerable
-	{
-		private readonly Dictionary<string, Parameter> items = new Dictionary<string, Parameter>();
-		public bool Contains(string key) => items.ContainsKey(key);
-		public Parameter get_Item(string key) => items.TryGetValue(key, out Parameter parameter) ? parameter : null;
-		public bool Insert(string key, Parameter parameter) { if (items.ContainsKey(key)) return false; items[key] = parameter; return true; }
-		public IEnumerator GetEnumerator() => items.Values.GetEnumerator();
 	}
 
 	/// <summary>
@@ -252,7 +227,6 @@ namespace Autodesk.Revit.DB
 				{
 					Visible = fields.Length <= 6 || fields[6] != "0",
 					Description = fields.Length > 7 ? fields[7] : string.Empty,
-					OwnerGroup = group
 				});
 			}
 			return file;
@@ -289,8 +263,6 @@ namespace Autodesk.Revit.DB
 		private readonly DefinitionFile file;
 		internal DefinitionGroups(DefinitionFile file) { this.file = file; }
 		public DefinitionGroup get_Item(string name) => items.FirstOrDefault(g => g.Name == name);
-		[System.Runtime.CompilerServices.IndexerName("Items")]
-		public DefinitionGroup this[string name] => get_Item(name);
 
 		public DefinitionGroup Create(string name)
 		{
@@ -314,7 +286,7 @@ namespace Autodesk.Revit.DB
 		internal DefinitionGroup(DefinitionFile file, string name)
 		{
 			Name = name;
-			Definitions = new Definitions(file, this);
+			Definitions = new Definitions(file);
 		}
 
 		public string Name { get; }
@@ -325,26 +297,16 @@ namespace Autodesk.Revit.DB
 	{
 		private readonly List<Definition> items = new List<Definition>();
 		private readonly DefinitionFile file;
-		private readonly DefinitionGroup group;
 
-		internal Definitions(DefinitionFile file, DefinitionGroup group)
-		{
-			this.file = file;
-			this.group = group;
-		}
+		internal Definitions(DefinitionFile file) { this.file = file; }
 
 		public Definition get_Item(string name) => items.FirstOrDefault(d => d.Name == name);
-		[System.Runtime.CompilerServices.IndexerName("Items")]
-		public Definition this[string name] => get_Item(name);
-		public bool Contains(Definition definition) => items.Contains(definition);
 
 		public Definition Create(ExternalDefinitionCreationOptions options)
 		{
-			ExternalDefinition definition = new ExternalDefinition(options.Name, options.Type, options.GUID ?? Guid.NewGuid())
+			ExternalDefinition definition = new ExternalDefinition(options.Name, options.Type, Guid.NewGuid())
 			{
 				Visible = options.Visible,
-				Description = options.Description ?? string.Empty,
-				OwnerGroup = group
 			};
 			Add(definition);
 			file.Write();
@@ -367,10 +329,8 @@ namespace Autodesk.Revit.DB
 
 		public string Name { get; set; }
 		public ParameterType Type { get; set; }
-		public Guid? GUID { get; set; }
 		public bool Visible { get; set; } = true;
 		public bool UserModifiable { get; set; } = true;
-		public string Description { get; set; }
 	}
 
 	public abstract partial class Binding
@@ -386,13 +346,11 @@ namespace Autodesk.Revit.DB
 
 	public partial class InstanceBinding : ElementBinding
 	{
-		public InstanceBinding() { }
 		public InstanceBinding(CategorySet categories) : base(categories) { }
 	}
 
 	public partial class TypeBinding : ElementBinding
 	{
-		public TypeBinding() { }
 		public TypeBinding(CategorySet categories) : base(categories) { }
 	}
 
@@ -404,7 +362,6 @@ namespace Autodesk.Revit.DB
 		internal BindingMap(Document document) { this.document = document; }
 
 		public bool Contains(Definition key) => items.Keys.Any(d => d.Name == key.Name);
-		public Binding get_Item(Definition key) => items.FirstOrDefault(p => p.Key.Name == key.Name).Value;
 
 		public bool Insert(Definition key, Binding item) => Insert(key, item, BuiltInParameterGroup.PG_DATA);
 
@@ -442,18 +399,7 @@ namespace Autodesk.Revit.DB
 			}
 		}
 
-		public DefinitionBindingMapIterator ForwardIterator() => new DefinitionBindingMapIterator(items.ToList());
 		public IEnumerator GetEnumerator() => items.Values.GetEnumerator();
-	}
-
-	public partial class DefinitionBindingMapIterator
-	{
-		private readonly List<KeyValuePair<Definition, Binding>> items;
-		private int position = -1;
-		internal DefinitionBindingMapIterator(List<KeyValuePair<Definition, Binding>> items) { this.items = items; }
-		public bool MoveNext() => ++position < items.Count;
-		public object Current => items[position].Value;
-		public void Reset() => position = -1;
 	}
 
 	public enum UnitType

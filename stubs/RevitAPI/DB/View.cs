@@ -1,5 +1,5 @@
 // Stands in for Revit's RevitAPI.dll (Autodesk.Revit.DB views): views with their type, scale, level, hidden
-// elements and graphic overrides kept in memory.
+// elements and hidden categories kept in memory.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -34,17 +34,14 @@ namespace Autodesk.Revit.DB
 	{
 		internal readonly HashSet<ElementId> hiddenIds = new HashSet<ElementId>();
 		private readonly HashSet<int> hiddenCategories = new HashSet<int>();
-		private readonly Dictionary<int, OverrideGraphicSettings> overrides = new Dictionary<int, OverrideGraphicSettings>();
 
 		public ViewType ViewType { get; set; } = ViewType.FloorPlan;
 		public int Scale { get; set; } = 100;
 		public ViewDetailLevel DetailLevel { get; set; } = ViewDetailLevel.Medium;
 		public bool IsTemplate { get; set; }
 		public string Title => Name;
-		public XYZ Origin { get; set; } = XYZ.Zero;
 		public XYZ ViewDirection { get; set; } = XYZ.BasisZ;
 		public XYZ RightDirection { get; set; } = XYZ.BasisX;
-		public XYZ UpDirection { get; set; } = XYZ.BasisY;
 		public SketchPlane SketchPlane { get; set; }
 
 		public Level GenLevel => document?.GetElement(LevelId) as Level;
@@ -67,10 +64,8 @@ namespace Autodesk.Revit.DB
 			else hiddenCategories.Remove(categoryId.IntegerValue);
 		}
 
-		public void SetElementOverrides(ElementId elementId, OverrideGraphicSettings overrideGraphicSettings)
-		{
-			overrides[elementId.IntegerValue] = overrideGraphicSettings;
-		}
+		/// <summary>Overrides only change drawing; see OverrideGraphicSettings.</summary>
+		public void SetElementOverrides(ElementId elementId, OverrideGraphicSettings overrideGraphicSettings) { }
 	}
 
 	public partial class ViewPlan : View
@@ -97,9 +92,7 @@ namespace Autodesk.Revit.DB
 	{
 		TopClipPlane = 0,
 		CutPlane = 1,
-		BottomClipPlane = 2,
-		UnderlayBottom = 3,
-		ViewDepthPlane = 4
+		BottomClipPlane = 2
 	}
 
 	public partial class PlanViewRange
@@ -113,8 +106,6 @@ namespace Autodesk.Revit.DB
 			offsets[PlanViewPlane.TopClipPlane] = 2300.0 / 304.8;
 			offsets[PlanViewPlane.CutPlane] = 1200.0 / 304.8;
 			offsets[PlanViewPlane.BottomClipPlane] = 0.0;
-			offsets[PlanViewPlane.UnderlayBottom] = 0.0;
-			offsets[PlanViewPlane.ViewDepthPlane] = 0.0;
 		}
 
 		public ElementId GetLevelId(PlanViewPlane planViewPlane) => levels[planViewPlane];
@@ -148,10 +139,8 @@ namespace Autodesk.Revit.DB
 
 		public void SetOrientation(ViewOrientation3D newViewOrientation3D)
 		{
-			Origin = newViewOrientation3D.EyePosition;
 			ViewDirection = newViewOrientation3D.ForwardDirection.Negate();
-			UpDirection = newViewOrientation3D.UpDirection;
-			RightDirection = UpDirection.CrossProduct(ViewDirection);
+			RightDirection = newViewOrientation3D.UpDirection.CrossProduct(ViewDirection);
 		}
 
 		/// <summary>Locking and section boxes only change what Revit draws; the stand-in draws nothing and keeps neither.</summary>
@@ -179,22 +168,15 @@ namespace Autodesk.Revit.DB
 		public ViewFamily ViewFamily { get; set; }
 	}
 
+	/// <summary>Graphic overrides only change how Revit draws; the stand-in draws nothing, so the settings are not kept.</summary>
 	public partial class OverrideGraphicSettings
 	{
-		public Color ProjectionLineColor { get; private set; } = Color.InvalidColorValue;
-		public ElementId ProjectionLinePatternId { get; private set; } = ElementId.InvalidElementId;
-		public int ProjectionLineWeight { get; private set; } = -1;
-
-		public OverrideGraphicSettings SetProjectionLineColor(Color color) { ProjectionLineColor = color; return this; }
-		public OverrideGraphicSettings SetProjectionLinePatternId(ElementId linePatternId) { ProjectionLinePatternId = linePatternId; return this; }
-		public OverrideGraphicSettings SetProjectionLineWeight(int lineWeight) { ProjectionLineWeight = lineWeight; return this; }
-		public Color SurfaceForegroundPatternColor { get; private set; } = Color.InvalidColorValue;
-		public Color SurfaceBackgroundPatternColor { get; private set; } = Color.InvalidColorValue;
-		public ElementId CutForegroundPatternId { get; private set; } = ElementId.InvalidElementId;
-		public Color CutForegroundPatternColor { get; private set; } = Color.InvalidColorValue;
-		public OverrideGraphicSettings SetSurfaceForegroundPatternColor(Color color) { SurfaceForegroundPatternColor = color; return this; }
-		public OverrideGraphicSettings SetSurfaceBackgroundPatternColor(Color color) { SurfaceBackgroundPatternColor = color; return this; }
-		public OverrideGraphicSettings SetCutForegroundPatternId(ElementId fillPatternId) { CutForegroundPatternId = fillPatternId; return this; }
-		public OverrideGraphicSettings SetCutForegroundPatternColor(Color color) { CutForegroundPatternColor = color; return this; }
+		public OverrideGraphicSettings SetProjectionLineColor(Color color) => this;
+		public OverrideGraphicSettings SetProjectionLinePatternId(ElementId linePatternId) => this;
+		public OverrideGraphicSettings SetProjectionLineWeight(int lineWeight) => this;
+		public OverrideGraphicSettings SetSurfaceForegroundPatternColor(Color color) => this;
+		public OverrideGraphicSettings SetSurfaceBackgroundPatternColor(Color color) => this;
+		public OverrideGraphicSettings SetCutForegroundPatternId(ElementId fillPatternId) => this;
+		public OverrideGraphicSettings SetCutForegroundPatternColor(Color color) => this;
 	}
 }
