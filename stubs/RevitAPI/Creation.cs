@@ -119,7 +119,7 @@ namespace Autodesk.Revit.Creation
 
 		public ReferencePlane NewReferencePlane2(XYZ bubbleEnd, XYZ freeEnd, XYZ thirdPnt, View view)
 		{
-			ReferencePlane plane = new ReferencePlane { BubbleEnd = bubbleEnd, FreeEnd = freeEnd, OwnerViewId = view?.Id ?? ElementId.InvalidElementId };
+			ReferencePlane plane = new ReferencePlane { BubbleEnd = bubbleEnd, OwnerViewId = view?.Id ?? ElementId.InvalidElementId };
 			plane.Normal = freeEnd.Subtract(bubbleEnd).CrossProduct(thirdPnt.Subtract(bubbleEnd)).Normalize();
 			plane.Category = Category.Of(BuiltInCategory.OST_CLines);
 			document.AddElement(plane);

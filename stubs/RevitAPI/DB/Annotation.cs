@@ -45,15 +45,11 @@ namespace Autodesk.Revit.DB
 		internal Leader(XYZ end, XYZ elbow) { End = end; Elbow = elbow; }
 		public XYZ End { get; set; }
 		public XYZ Elbow { get; set; }
-		public XYZ Anchor { get; internal set; }
 	}
 
 	public partial class LeaderArray : IEnumerable
 	{
 		private readonly List<Leader> items = new List<Leader>();
-		[System.Runtime.CompilerServices.IndexerName("Items")]
-		public Leader this[int index] => items[index];
-		public Leader get_Item(int index) => items[index];
 		public void Append(Leader leader) => items.Add(leader);
 		public IEnumerator GetEnumerator() => items.GetEnumerator();
 	}
@@ -70,15 +66,23 @@ namespace Autodesk.Revit.DB
 
 	public abstract partial class TextElement : Element
 	{
+		protected TextElement() { Location = new LocationPoint(XYZ.Zero); }
+
 		public string Text { get; set; } = string.Empty;
-		public XYZ Coord { get; set; } = XYZ.Zero;
+
+		/// <summary>The text's insertion point: the point of its location, so moving the element moves it.</summary>
+		public XYZ Coord
+		{
+			get => ((LocationPoint)Location).Point;
+			set => ((LocationPoint)Location).Point = value;
+		}
+
 		public double Width { get; set; }
 		public double Height => Math.Max(1, Text.Split('\n').Length) * 3.5 / 304.8;
 		public XYZ BaseDirection { get; set; } = XYZ.BasisX;
 		public XYZ UpDirection { get; set; } = XYZ.BasisY;
 		public HorizontalTextAlignment HorizontalAlignment { get; set; }
 		public VerticalTextAlignment VerticalAlignment { get; set; }
-		public override Location Location { get => new LocationPoint(Coord); set { if (value is LocationPoint point) Coord = point.Point; } }
 
 		/// <summary>Allowed text box widths in feet (paper space), the same for every text type here.</summary>
 		public static double GetMinimumAllowedWidth(Document document, ElementId typeId) => 1.0 / 304.8;
@@ -100,7 +104,7 @@ namespace Autodesk.Revit.DB
 		public Leader AddLeader(TextNoteLeaderTypes leaderType)
 		{
 			XYZ direction = leaderType == TextNoteLeaderTypes.TNLT_STRAIGHT_L || leaderType == TextNoteLeaderTypes.TNLT_ARC_L ? BaseDirection.Negate() : BaseDirection;
-			Leader leader = new Leader(Coord.Add(direction.Multiply(1.0)), Coord.Add(direction.Multiply(0.5))) { Anchor = Coord };
+			Leader leader = new Leader(Coord.Add(direction.Multiply(1.0)), Coord.Add(direction.Multiply(0.5)));
 			leaders.Append(leader);
 			return leader;
 		}
@@ -149,33 +153,42 @@ namespace Autodesk.Revit.DB
 		internal Line line;
 		private readonly DimensionSegmentArray segments = new DimensionSegmentArray();
 
-		public View View => document?.GetElement(OwnerViewId) as View;
 		public Curve Curve => line;
 		public DimensionSegmentArray Segments => segments;
 		public DimensionType DimensionType => document?.GetElement(typeId) as DimensionType;
 		public string ValueString => Value.HasValue ? Math.Round(Value.Value * 304.8).ToString() : string.Empty;
 		public double? Value { get; internal set; }
-		public XYZ Origin => line?.Origin;
+		public XYZ Origin { get; private set; }
 		public XYZ TextPosition { get; set; }
 		public XYZ LeaderEndPosition { get; set; }
 
-		/// <summary>Measures the distances between the referenced points along the dimension line.</summary>
+		/// <summary>
+		/// Measures the referenced points along the dimension line: two references give one value, more give a segment
+		/// between each neighbouring pair. Origins (and text positions) are the middles of what is measured.
+		/// </summary>
 		internal void Measure()
 		{
 			List<double> positions = new List<double>();
 			foreach (Reference reference in references)
 			{
-				XYZ point = reference.GlobalPoint ?? (document?.GetElement(reference.ElementId)?.Location as LocationPoint)?.Point;
-				Curve curve = (document?.GetElement(reference.ElementId)?.Location as LocationCurve)?.Curve;
-				if (point == null && curve != null) point = curve.GetEndPoint(0);
-				if (point != null && line != null) positions.Add(point.Subtract(line.Origin).DotProduct(line.Direction));
+				Element element = document?.GetElement(reference.ElementId);
+				XYZ point = reference.GlobalPoint ?? (element?.Location as LocationPoint)?.Point ?? (element?.Location as LocationCurve)?.Curve?.GetEndPoint(0);
+				if (point != null) positions.Add(point.Subtract(line.Origin).DotProduct(line.Direction));
 			}
-			if (positions.Count == 2) Value = Math.Abs(positions[1] - positions[0]);
+			positions.Sort();
+			Func<double, XYZ> along = t => line.Origin.Add(line.Direction.Multiply(t));
+			if (positions.Count >= 2) Origin = along((positions.First() + positions.Last()) / 2.0);
+			if (positions.Count == 2) Value = positions[1] - positions[0];
 			else
 			{
-				for (int i = 1; i < positions.Count; i++) segments.Append(new DimensionSegment(Math.Abs(positions[i] - positions[i - 1])));
+				for (int i = 1; i < positions.Count; i++)
+				{
+					XYZ middle = along((positions[i] + positions[i - 1]) / 2.0);
+					segments.Append(new DimensionSegment(positions[i] - positions[i - 1]) { Origin = middle, TextPosition = middle, LeaderEndPosition = middle });
+				}
 			}
-			TextPosition = line?.Evaluate(0.5, true);
+			TextPosition = Origin;
+			LeaderEndPosition = Origin;
 		}
 	}
 
@@ -196,7 +209,6 @@ namespace Autodesk.Revit.DB
 		public int Size => items.Count;
 		[System.Runtime.CompilerServices.IndexerName("Items")]
 		public DimensionSegment this[int index] => items[index];
-		public DimensionSegment get_Item(int index) => items[index];
 		internal void Append(DimensionSegment segment) => items.Add(segment);
 		public IEnumerator GetEnumerator() => items.GetEnumerator();
 	}
@@ -231,7 +243,6 @@ namespace Autodesk.Revit.DB
 				OwnerViewId = ownerDBViewId,
 				Location = new LocationPoint(pnt)
 			};
-			Element tagged = document.GetElement(referenceToTag.ElementId);
 			document.AddElement(tag);
 			return tag;
 		}
@@ -271,25 +282,12 @@ namespace Autodesk.Revit.DB
 
 	public partial class FilledRegion : Element
 	{
-		internal List<CurveLoop> boundaries = new List<CurveLoop>();
-		public IList<CurveLoop> GetBoundaries() => boundaries.ToList();
-
-		public static FilledRegion Create(Document document, ElementId typeId, ElementId viewId, IList<CurveLoop> boundaries)
-		{
-			FilledRegion region = new FilledRegion { OwnerViewId = viewId, Category = Category.Of(BuiltInCategory.OST_FilledRegion) };
-			region.typeId = typeId;
-			region.boundaries.AddRange(boundaries);
-			document.AddElement(region);
-			return region;
-		}
 	}
 
 	public partial class FilledRegionType : ElementType
 	{
-		public ElementId FillPatternId { get; set; } = ElementId.InvalidElementId;
-		public Color Color { get; set; } = new Color(0, 0, 0);
 		public bool IsMasking { get; set; }
-		public ElementId ForegroundPatternId { get => FillPatternId; set => FillPatternId = value; }
-		public Color ForegroundPatternColor { get => Color; set => Color = value; }
+		public ElementId ForegroundPatternId { get; set; } = ElementId.InvalidElementId;
+		public Color ForegroundPatternColor { get; set; } = new Color(0, 0, 0);
 	}
 }

@@ -38,6 +38,11 @@ namespace Autodesk.Revit.DB
 
 		public double ProjectElevation => elevation;
 
+		internal override void ParameterChanged(Parameter parameter)
+		{
+			if (parameter.BuiltIn == BuiltInParameter.LEVEL_ELEV) elevation = parameter.AsDouble();
+		}
+
 		public static Level Create(Document document, double elevation)
 		{
 			Level level = new Level { Category = Category.Of(BuiltInCategory.OST_Levels) };
@@ -119,24 +124,7 @@ namespace Autodesk.Revit.DB
 
 	public partial class Wall : HostObject
 	{
-		public WallType WallType
-		{
-			get => document?.GetElement(typeId) as WallType;
-			set => ChangeTypeId(value.Id);
-		}
-
-		public double Width => WallType?.Width ?? get_Parameter(BuiltInParameter.WALL_ATTR_WIDTH_PARAM).AsDouble();
-		public bool Flipped { get; private set; }
-		public XYZ Orientation
-		{
-			get
-			{
-				Curve curve = (Location as LocationCurve)?.Curve;
-				if (!(curve is Line line)) return XYZ.BasisY;
-				XYZ normal = line.Direction.CrossProduct(XYZ.BasisZ).Normalize();
-				return Flipped ? normal.Negate() : normal;
-			}
-		}
+		public double Width => (document?.GetElement(typeId) as WallType)?.Width ?? get_Parameter(BuiltInParameter.WALL_ATTR_WIDTH_PARAM).AsDouble();
 
 		public IList<ElementId> GetStackedWallMemberIds() => new List<ElementId>();
 
@@ -151,7 +139,6 @@ namespace Autodesk.Revit.DB
 			Wall wall = new Wall { Category = Category.Of(BuiltInCategory.OST_Walls), Location = new LocationCurve(curve), LevelId = levelId };
 			wall.typeId = wallTypeId;
 			wall.Name = (document.GetElement(wallTypeId) as WallType)?.Name ?? "Wall";
-			wall.Flipped = flip;
 			wall.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).SetValue(height);
 			wall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).SetValue(offset);
 			wall.get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT).SetValue(levelId);
@@ -170,16 +157,8 @@ namespace Autodesk.Revit.DB
 
 	public partial class Grid : DatumPlane
 	{
-		public double BottomExtent { get; private set; } = -100.0;
-		public double TopExtent { get; private set; } = 100.0;
-
-		public void SetVerticalExtents(double bottom, double top)
-		{
-			BottomExtent = bottom;
-			TopExtent = top;
-		}
-
-		public Curve Curve => (Location as LocationCurve)?.Curve;
+		/// <summary>A grid's vertical extents only bound where Revit draws it; the stand-in keeps no extents.</summary>
+		public void SetVerticalExtents(double bottom, double top) { }
 
 		public static Grid Create(Document document, Line line) => Place(document, line);
 		public static Grid Create(Document document, Arc arc) => Place(document, arc);
@@ -191,8 +170,6 @@ namespace Autodesk.Revit.DB
 			grid.Name = document.AllElements().OfType<Grid>().Count().ToString();
 			return grid;
 		}
-
-		public Reference GetReference() => new Reference(this);
 	}
 
 	public partial class GridType : ElementType
@@ -231,22 +208,12 @@ namespace Autodesk.Revit.DB
 			document.AddElement(sketchPlane);
 			return sketchPlane;
 		}
-
-		public static SketchPlane Create(Document document, ElementId levelId)
-		{
-			Level level = document.GetElement(levelId) as Level;
-			SketchPlane sketchPlane = Create(document, Plane.CreateByNormalAndOrigin(XYZ.BasisZ, new XYZ(0, 0, level?.Elevation ?? 0.0)));
-			sketchPlane.LevelId = levelId;
-			return sketchPlane;
-		}
 	}
 
 	public partial class ReferencePlane : Element
 	{
-		public XYZ BubbleEnd { get; internal set; }
-		public XYZ FreeEnd { get; internal set; }
-		public XYZ Direction => FreeEnd.Subtract(BubbleEnd).Normalize();
-		public XYZ Normal { get; internal set; }
+		internal XYZ BubbleEnd;
+		internal XYZ Normal;
 		public Plane GetPlane() => Plane.CreateByNormalAndOrigin(Normal, BubbleEnd);
 		public Reference GetReference() => new Reference(this);
 	}

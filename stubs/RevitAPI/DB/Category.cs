@@ -45,9 +45,7 @@ namespace Autodesk.Revit.DB
 			}
 		}
 
-		public static Category GetCategory(Document document, BuiltInCategory categoryId) => Of(categoryId);
-
-		public static Category GetCategory(Document document, ElementId categoryId)
+		internal static Category GetCategory(Document document, ElementId categoryId)
 		{
 			if (categoryId == null) return null;
 			if (Enum.IsDefined(typeof(BuiltInCategory), categoryId.IntegerValue)) return Of((BuiltInCategory)categoryId.IntegerValue);

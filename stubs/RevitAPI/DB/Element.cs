@@ -128,7 +128,7 @@ namespace Autodesk.Revit.DB
 		{
 			string text = parameterId.ToString();
 			if (parameterId == BuiltInParameter.ELEM_TYPE_PARAM || text.EndsWith("_ID") || text.EndsWith("LEVEL_PARAM") || text.EndsWith("SYSTEM_TYPE_PARAM")
-				|| parameterId == BuiltInParameter.PHASE_FILTER_PARAM || parameterId == BuiltInParameter.WALL_BASE_CONSTRAINT || parameterId == BuiltInParameter.RBS_PIPE_SEGMENT_PARAM)
+				|| parameterId == BuiltInParameter.PHASE_FILTER_PARAM || parameterId == BuiltInParameter.WALL_BASE_CONSTRAINT)
 			{
 				return StorageType.ElementId;
 			}

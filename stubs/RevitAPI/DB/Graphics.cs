@@ -117,8 +117,7 @@ namespace Autodesk.Revit.DB
 		public static void MoveElement(Document document, ElementId elementToMove, XYZ translation)
 		{
 			Element element = document.GetElement(elementToMove);
-			if (element is TextElement text) text.Coord = text.Coord.Add(translation);
-			else element?.Location?.Move(translation);
+			element?.Location?.Move(translation);
 		}
 
 		public static void MoveElements(Document document, ICollection<ElementId> elementsToMove, XYZ translation)
