@@ -10,7 +10,7 @@ namespace Autodesk.Revit.ApplicationServices
 	{
 		internal readonly List<Document> openDocuments = new List<Document>();
 
-		public Autodesk.Revit.Creation.Application Create { get; }
+		public Autodesk.Revit.Creation.Application Create { get; } = new Autodesk.Revit.Creation.Application();
 		public string VersionNumber { get; set; } = "2020";
 		public string VersionName { get; set; } = "Autodesk Revit 2020";
 		public LanguageType Language { get; set; } = LanguageType.Chinese_Simplified;
@@ -36,11 +36,6 @@ namespace Autodesk.Revit.ApplicationServices
 		English_USA = 0,
 		Chinese_Simplified = 6
 	}
-
-}
-
-namespace Autodesk.Revit.DB
-{
 }
 
 namespace Autodesk.Revit.Attributes
@@ -119,5 +114,4 @@ namespace Autodesk.Revit.Exceptions
 	public partial class ArgumentOutOfRangeException : ArgumentException
 	{
 	}
-
 }

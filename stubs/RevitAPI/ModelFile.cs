@@ -1,40 +1,46 @@
 // Stands in for Revit's RevitAPI.dll (opening a model): Revit reads .rvt files; this stand-in reads a small XML
-// model into an in-memory Document instead.
+// model into an in-memory Document instead (ModelFile.Load(path)).
 //
-// Format (lengths in feet, Revit's internal unit, unless <model units="mm">):
+// Format (lengths in feet, Revit's internal unit, unless <model units="mm">; angles in radians):
 // <model title="Sample" path="C:\Projects\Sample.rvt" units="mm">
 //   <element id="11" class="Level" name="Level 1" elevation="0"/>
-//   <element id="21" class="PipeType" name="Standard"/>
+//   <element id="21" class="PipeType" name="Standard"/>                    (DuctType may have shape="Rectangular")
 //   <element id="22" class="PipingSystemType" name="Cold Water" classification="DomesticColdWater" abbreviation="J"/>
+//   <element id="25" class="WallType" name="Generic 200" width="200"/>
 //   <element id="31" class="FamilySymbol" category="OST_PlumbingFixtures" family="Sink" name="Sink 600">
 //     <connector domain="DomainPiping" shape="Round" x="0" y="300" z="0" dx="0" dy="1" dz="0" radius="10"/>
-//   </element>
-//   <element id="101" class="Pipe" type="21" system="22" level="11" diameter="50">
-//     <curve x1="0" y1="0" z1="3000" x2="5000" y2="0" z2="3000"/>
-//     <param name="RBS_PIPE_COMMENTS_PARAM" storage="String" value="riser"/>   (built-in name or any user name)
-//   </element>
+//   </element>                                    (connector offsets/directions are in the family's own frame;
+//                                                  width/height instead of radius for rectangular connectors)
+//   <element id="101" class="Pipe" type="21" system="22" level="11" diameter="50">     (Duct: width/height or diameter)
+//     <curve x1="0" y1="0" z1="3000" x2="5000" y2="0" z2="3000"/>          (add xm/ym/zm, a point on it, for an arc)
+//     <param name="RBS_PIPE_COMMENTS_PARAM" value="riser"/>               (a BuiltInParameter name or any user name;
+//   </element>                                       storage="String|Double|Integer|ElementId", length="true" scales a
+//                                                    Double by the model's units, readOnly="true")
 //   <element id="201" class="FamilyInstance" type="31" level="11"><point x="0" y="0" z="0" rotation="0"/></element>
-//   <element class="Wall" type=".." level=".." height="3000"><curve .../></element>
-//   <element class="Room" level=".." name="Kitchen" number="101"><loop><pt x="0" y="0"/>...</loop></element>
+//   <element class="Wall" type="25" level="11" height="3000"><curve .../></element>
+//   <element class="Room" level="11" name="Kitchen" number="101">               (also Space)
+//     <loop><pt x="0" y="0" element="121"/><pt .../>...</loop>        (element: what bounds the side from this point)
+//   </element>
 //   <element class="ViewPlan" viewType="FloorPlan" level="11" scale="100" name="Level 1"/>
-//   <element class="TextNote" view=".." text="Hello"><point .../></element>
-//   <element class="DetailLine" view=".."><curve .../></element>
-//   <connect from="101:1" to="201:0"/>                       (element id : connector index)
-//   <activeView id="301"/>
+//   <element class="TextNote" view="301" text="Hello"><point .../></element>
+//   <element class="DetailLine" view="301"><curve .../></element>
+//   <connect from="101:1" to="201:0"/>                       (element id : connector index; a curve's ends are 0 and 1)
+//   <activeView id="301"/>                                   (else the first view)
 //   <selection ids="101 201"/>
-//   <picks>                                                   (answered in order; when empty, picks throw
-//     <pick ids="101" x=".." y=".." z=".."/>                   Autodesk.Revit.Exceptions.OperationCanceledException)
-//     <pick ids="101 102"/>          <pick x=".." y=".." z=".."/>
-//     <pick x1=".." y1=".." z1=".." x2=".." y2=".." z2=".."/>  (PickBox)     <pick cancel="true"/>
+//   <picks>                        (answered in order by Selection; with none left, or at <pick cancel="true"/>, a pick
+//                                   throws Autodesk.Revit.Exceptions.OperationCanceledException as when Esc is pressed)
+//     <pick ids="101" x=".." y=".." z=".."/>                  PickObject (the point is optional)
+//     <pick ids="101 102"/>                                   PickObjects, PickElementsByRectangle
+//     <pick x=".." y=".." z=".."/>                            PickPoint
+//     <pick x1=".." y1=".." z1=".." x2=".." y2=".." z2=".."/>  PickBox
 //   </picks>
 // </model>
-// Attributes on any element: id, class, name, category (BuiltInCategory name), type (type element id), level,
-// view (owner view id). The class is the Revit API class name (Wall, Pipe, Duct, FamilyInstance, Level, ...).
+// Attributes on any element: id, class, name, category (BuiltInCategory name; instances default to their type's),
+// type (type element id), level, view (owner view id), uniqueId. The class is the Revit API class name.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using System.Xml.Linq;
 using Autodesk.Revit.DB.Architecture;
 using Autodesk.Revit.DB.Mechanical;
@@ -161,7 +167,6 @@ namespace Autodesk.Revit.DB
 				document.AddElement(element);
 				if (element.Category == null && !(element is ElementType)) element.Category = document.GetElement(element.typeId)?.Category;
 				if (element is FamilyInstance instance) instance.BuildConnectors();
-				if (element is Level level) level.Elevation = level.Elevation;
 				if (element is MEPCurve mepCurve)
 				{
 					if (item.Attribute("system") != null) mepCurve.SetSystemType(Id(item, "system"));
@@ -249,11 +254,12 @@ namespace Autodesk.Revit.DB
 						if (item.Attribute("number") != null) spatial.get_Parameter(BuiltInParameter.ROOM_NUMBER).SetValue((string)item.Attribute("number"));
 						foreach (XElement loop in item.Elements("loop"))
 						{
-							List<XYZ> points = loop.Elements("pt").Select(p => new XYZ(Length(p, "x"), Length(p, "y"), Length(p, "z"))).ToList();
+							List<XElement> corners = loop.Elements("pt").ToList();
+							List<XYZ> points = corners.Select(p => new XYZ(Length(p, "x"), Length(p, "y"), Length(p, "z"))).ToList();
 							List<BoundarySegment> segments = new List<BoundarySegment>();
 							for (int i = 0; i < points.Count; i++)
 							{
-								segments.Add(new BoundarySegment(Line.CreateBound(points[i], points[(i + 1) % points.Count]), ElementId.InvalidElementId));
+								segments.Add(new BoundarySegment(Line.CreateBound(points[i], points[(i + 1) % points.Count]), Id(corners[i], "element")));
 							}
 							spatial.boundary.Add(segments);
 						}

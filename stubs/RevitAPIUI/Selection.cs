@@ -17,12 +17,6 @@ namespace Autodesk.Revit.UI.Selection
 		Crossing = 0
 	}
 
-	[Flags]
-	public enum ObjectSnapTypes
-	{
-		None = 0
-	}
-
 	public interface ISelectionFilter
 	{
 		bool AllowElement(Element elem);
@@ -62,7 +56,7 @@ namespace Autodesk.Revit.UI.Selection
 			while (true)
 			{
 				PickAnswer answer = Queue.Next(PickKind.Object);
-				Reference reference = ToReference(answer, objectType);
+				Reference reference = ToReference(answer.ElementIds.FirstOrDefault(), answer.Point);
 				if (Allowed(reference, selectionFilter)) return reference;
 			}
 		}
@@ -71,13 +65,8 @@ namespace Autodesk.Revit.UI.Selection
 		{
 			Prompt(statusPrompt);
 			PickAnswer answer = Queue.Next(PickKind.Objects);
-			return answer.ElementIds.Select(id => ToReference(new PickAnswer { ElementIds = new List<int> { id }, Point = answer.Point }, objectType))
-				.Where(r => Allowed(r, selectionFilter)).ToList();
+			return answer.ElementIds.Select(id => ToReference(id, answer.Point)).Where(r => Allowed(r, selectionFilter)).ToList();
 		}
-
-		public IList<Element> PickElementsByRectangle() => PickElementsByRectangle(null, null);
-		public IList<Element> PickElementsByRectangle(string statusPrompt) => PickElementsByRectangle(null, statusPrompt);
-		public IList<Element> PickElementsByRectangle(ISelectionFilter selectionFilter) => PickElementsByRectangle(selectionFilter, null);
 
 		public IList<Element> PickElementsByRectangle(ISelectionFilter selectionFilter, string statusPrompt)
 		{
@@ -86,11 +75,7 @@ namespace Autodesk.Revit.UI.Selection
 			return answer.ElementIds.Select(id => document.GetElement(new ElementId(id))).Where(e => e != null && (selectionFilter == null || selectionFilter.AllowElement(e))).ToList();
 		}
 
-		public XYZ PickPoint() => PickPoint(ObjectSnapTypes.None, null);
-		public XYZ PickPoint(string statusPrompt) => PickPoint(ObjectSnapTypes.None, statusPrompt);
-		public XYZ PickPoint(ObjectSnapTypes snapSettings) => PickPoint(snapSettings, null);
-
-		public XYZ PickPoint(ObjectSnapTypes snapSettings, string statusPrompt)
+		public XYZ PickPoint(string statusPrompt)
 		{
 			Prompt(statusPrompt);
 			PickAnswer answer = Queue.Next(PickKind.Point);
@@ -109,22 +94,17 @@ namespace Autodesk.Revit.UI.Selection
 			if (!string.IsNullOrEmpty(statusPrompt)) Console.WriteLine("[Pick] " + statusPrompt);
 		}
 
-		private Reference ToReference(PickAnswer answer, ObjectType objectType)
+		/// <summary>A reference to the picked element, at the picked point when the pick gives one (else at the element).</summary>
+		private Reference ToReference(int id, XYZ point)
 		{
-			int id = answer.ElementIds.FirstOrDefault();
 			Element element = document.GetElement(new ElementId(id));
-			if (element == null) return new Reference(new ElementId(id), answer.Point);
-			Reference reference = new Reference(element);
-			if (answer.Point != null) reference = new Reference(element.Id, answer.Point);
-			return reference;
+			return element == null || point != null ? new Reference(new ElementId(id), point) : new Reference(element);
 		}
 
 		private bool Allowed(Reference reference, ISelectionFilter selectionFilter)
 		{
-			if (selectionFilter == null) return true;
 			Element element = document.GetElement(reference);
-			if (element == null || !selectionFilter.AllowElement(element)) return false;
-			return true;
+			return element != null && (selectionFilter == null || selectionFilter.AllowElement(element));
 		}
 	}
 }

@@ -206,7 +206,8 @@ namespace Autodesk.Revit.DB
 			return link == null ? null : new ExternalFileReference(ExternalFileReferenceType.RevitLink, link.PathName);
 		}
 
-		public bool IsHidden(View view) => view != null && view.hiddenIds.Contains(Id);
+		/// <summary>Hidden in the view by itself or by its category.</summary>
+		public bool IsHidden(View view) => view != null && (view.hiddenIds.Contains(Id) || (Category != null && view.GetCategoryHidden(Category.Id)));
 
 		public void Dispose() { }
 	}

@@ -417,6 +417,7 @@ namespace Autodesk.Revit.DB
 		}
 	}
 
+	/// <summary>A spline kept as the polyline through its control points: lengths, points and projections are taken on that polyline.</summary>
 	public partial class NurbSpline : Curve
 	{
 		private List<XYZ> controlPoints = new List<XYZ>();

@@ -14,8 +14,8 @@ namespace Autodesk.Revit.DB
 
 	public partial class RevitLinkInstance : Element
 	{
-		internal Document linkDocument;
-		public Document GetLinkDocument() => linkDocument;
+		/// <summary>Linked models are not loaded by the stand-in, so there is no link document.</summary>
+		public Document GetLinkDocument() => null;
 	}
 
 	public enum ExternalFileReferenceType
@@ -74,13 +74,11 @@ namespace Autodesk.Revit.DB
 
 	public enum NavisworksExportScope
 	{
-		Model = 0,
 		View = 1
 	}
 
 	public enum NavisworksParameters
 	{
-		None = 0,
 		All = 3
 	}
 
@@ -215,11 +213,11 @@ namespace Autodesk.Revit.DB
 		}
 	}
 
-	public partial class Ellipse : Curve
+	/// <summary>Ellipses are made as splines through points on them (see CreateCurve); no Ellipse object itself is made.</summary>
+	public abstract partial class Ellipse : Curve
 	{
 		private Ellipse() { }
 
-		/// <summary>Full or partial ellipse; stored as its tessellation through a spline.</summary>
 		public static Curve CreateCurve(XYZ center, double xRadius, double yRadius, XYZ xAxis, XYZ yAxis, double startParameter, double endParameter)
 		{
 			List<XYZ> points = new List<XYZ>();
@@ -231,15 +229,6 @@ namespace Autodesk.Revit.DB
 			}
 			return NurbSpline.Create(points, points.Select(p => 1.0).ToList());
 		}
-
-		public override double Length => 0.0;
-		public override XYZ Evaluate(double parameter, bool normalized) => XYZ.Zero;
-		public override IntersectionResult Project(XYZ point) => new IntersectionResult(XYZ.Zero, 0.0, point.GetLength());
-		public override void MakeUnbound() { }
-		protected override XYZ EvaluateRaw(double parameter) => XYZ.Zero;
-		public override Curve Clone() => this;
-		public override Curve CreateTransformed(Transform transform) => this;
-		public override IList<XYZ> Tessellate() => new List<XYZ>();
 	}
 
 	public partial class DirectShape : Element
@@ -262,7 +251,7 @@ namespace Autodesk.Revit.DB
 	{
 		internal List<XYZ> outline = new List<XYZ>();
 
-		/// <summary>The face's outline points as mesh vertices (a fan triangulation of the planar outline).</summary>
+		/// <summary>The face's outline points as the mesh's vertices.</summary>
 		public Mesh Triangulate() => new Mesh(outline.ToList());
 	}
 }

@@ -61,10 +61,8 @@ namespace Autodesk.Revit.DB.Structure
 			document.AddElement(load);
 			return load;
 		}
-	}
 
-	public partial class AreaLoad
-	{
+		/// <summary>An area load over loops of curves: the curves' start points are its corner points.</summary>
 		public static AreaLoad Create(Document document, IList<CurveLoop> loops, XYZ forceVector, AreaLoadType symbol)
 		{
 			List<XYZ> points = loops.SelectMany(loop => loop.Select(curve => curve.GetEndPoint(0))).ToList();

@@ -78,13 +78,10 @@ namespace Autodesk.Revit.DB
 			document.AddElement(view);
 			return view;
 		}
-	}
 
-	public partial class ViewPlan
-	{
 		private PlanViewRange viewRange;
 
-		/// <summary>The plan's view range; by default every plane is on the plan's level (cut 1200 mm, top 2300 mm, bottom and depth 0).</summary>
+		/// <summary>The plan's view range: every plane on the plan's level, top 2300 mm, cut 1200 mm, bottom 0 above it.</summary>
 		public PlanViewRange GetViewRange() => viewRange ?? (viewRange = new PlanViewRange(LevelId));
 	}
 
@@ -116,7 +113,7 @@ namespace Autodesk.Revit.DB
 	{
 		public static ViewDrafting Create(Document document, ElementId viewFamilyTypeId)
 		{
-			ViewDrafting view = new ViewDrafting { Name = "Drafting 1", ViewType = ViewType.DraftingView, Category = Category.Of(BuiltInCategory.OST_Views) };
+			ViewDrafting view = new ViewDrafting { ViewType = ViewType.DraftingView, Category = Category.Of(BuiltInCategory.OST_Views) };
 			view.typeId = viewFamilyTypeId;
 			document.AddElement(view);
 			view.Name = "Drafting " + view.Id.IntegerValue;
