@@ -1,4 +1,3 @@
-// Stands in for Revit's RevitAPIUI.dll (namespaces): declares the namespaces callers import.
-namespace Autodesk.Revit.UI { internal static class NamespaceMarker { } }
-namespace Autodesk.Revit.UI.Selection { internal static class NamespaceMarker { } }
+// Stands in for Revit's RevitAPIUI.dll (namespaces): Autodesk.Revit.UI.Events is imported by callers; the marker keeps
+// the namespace in the assembly until its event types are written.
 namespace Autodesk.Revit.UI.Events { internal static class NamespaceMarker { } }
