@@ -11,10 +11,10 @@ namespace Autodesk.Revit.ApplicationServices
 		internal readonly List<Document> openDocuments = new List<Document>();
 
 		public Autodesk.Revit.Creation.Application Create { get; } = new Autodesk.Revit.Creation.Application();
-		public string VersionNumber { get; set; } = "2020";
-		public string VersionName { get; set; } = "Autodesk Revit 2020";
-		public LanguageType Language { get; set; } = LanguageType.Chinese_Simplified;
-		public Color BackgroundColor { get; set; } = new Color(255, 255, 255);
+		public string VersionNumber { get; internal set; } = "2020";
+		public string VersionName { get; internal set; } = "Autodesk Revit 2020";
+		public LanguageType Language { get; internal set; } = LanguageType.Chinese_Simplified;
+		public Color BackgroundColor { get; internal set; } = new Color(255, 255, 255);
 		public string SharedParametersFilename { get; set; } = string.Empty;
 
 		/// <summary>The shared-parameter file named by SharedParametersFilename, read afresh; null when no such file exists.</summary>

@@ -52,11 +52,11 @@ namespace Autodesk.Revit.DB
 		}
 
 		public virtual string Name { get => name; set => name = value ?? string.Empty; }
-		public Category Category { get; set; }
-		public virtual Location Location { get; set; }
-		public ElementId LevelId { get; set; } = ElementId.InvalidElementId;
-		public ElementId OwnerViewId { get; set; } = ElementId.InvalidElementId;
-		public ElementId GroupId { get; set; } = ElementId.InvalidElementId;
+		public Category Category { get; internal set; }
+		public virtual Location Location { get; internal set; }
+		public ElementId LevelId { get; internal set; } = ElementId.InvalidElementId;
+		public ElementId OwnerViewId { get; internal set; } = ElementId.InvalidElementId;
+		public ElementId GroupId { get; internal set; } = ElementId.InvalidElementId;
 
 		public ElementId GetTypeId() => typeId;
 
@@ -214,7 +214,7 @@ namespace Autodesk.Revit.DB
 
 	public partial class ElementType : Element
 	{
-		public string FamilyName { get; set; } = string.Empty;
+		public string FamilyName { get; internal set; } = string.Empty;
 
 		public virtual ElementType Duplicate(string name)
 		{

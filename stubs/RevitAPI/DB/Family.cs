@@ -71,7 +71,7 @@ namespace Autodesk.Revit.DB
 		public override Location Location
 		{
 			get => location;
-			set
+			internal set
 			{
 				location = value;
 				if (value is LocationPoint point) point.owner = this;

@@ -107,10 +107,9 @@ namespace Autodesk.Revit.DB
 	{
 		public IntersectionResult() { }
 		public IntersectionResult(XYZ point, double parameter, double distance) { XYZPoint = point; Parameter = parameter; Distance = distance; }
-		public XYZ XYZPoint { get; set; }
-		public UV UVPoint { get; set; }
-		public double Parameter { get; set; }
-		public double Distance { get; set; }
+		public XYZ XYZPoint { get; internal set; }
+		public double Parameter { get; internal set; }
+		public double Distance { get; internal set; }
 	}
 
 	public partial class IntersectionResultArray : IEnumerable

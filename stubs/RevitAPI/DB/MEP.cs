@@ -307,7 +307,7 @@ namespace Autodesk.Revit.DB
 		public override Location Location
 		{
 			get => location;
-			set
+			internal set
 			{
 				location = value;
 				if (value is LocationCurve locationCurve) locationCurve.owner = this;
@@ -389,7 +389,7 @@ namespace Autodesk.Revit.DB
 
 	public abstract partial class MEPSystemType : ElementType
 	{
-		public MEPSystemClassification SystemClassification { get; set; }
+		public MEPSystemClassification SystemClassification { get; internal set; }
 
 		public string Abbreviation
 		{

@@ -35,13 +35,13 @@ namespace Autodesk.Revit.DB
 		internal readonly HashSet<ElementId> hiddenIds = new HashSet<ElementId>();
 		private readonly HashSet<int> hiddenCategories = new HashSet<int>();
 
-		public ViewType ViewType { get; set; } = ViewType.FloorPlan;
+		public ViewType ViewType { get; internal set; } = ViewType.FloorPlan;
 		public int Scale { get; set; } = 100;
 		public ViewDetailLevel DetailLevel { get; set; } = ViewDetailLevel.Medium;
-		public bool IsTemplate { get; set; }
+		public bool IsTemplate { get; internal set; }
 		public string Title => Name;
-		public XYZ ViewDirection { get; set; } = XYZ.BasisZ;
-		public XYZ RightDirection { get; set; } = XYZ.BasisX;
+		public XYZ ViewDirection { get; internal set; } = XYZ.BasisZ;
+		public XYZ RightDirection { get; internal set; } = XYZ.BasisX;
 		public SketchPlane SketchPlane { get; set; }
 
 		public Level GenLevel => document?.GetElement(LevelId) as Level;
