@@ -1,5 +1,5 @@
 // Stands in for Revit's RevitAPI.dll (Autodesk.Revit.ApplicationServices, Attributes, Exceptions): the
-// application object with its version and open documents, the command attributes, and Revit's exceptions.
+// application object (version, language, shared-parameter file), the command attributes, and Revit's exceptions.
 using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
@@ -8,8 +8,6 @@ namespace Autodesk.Revit.ApplicationServices
 {
 	public partial class Application
 	{
-		internal readonly List<Document> openDocuments = new List<Document>();
-
 		public Autodesk.Revit.Creation.Application Create { get; } = new Autodesk.Revit.Creation.Application();
 		public string VersionNumber { get; internal set; } = "2020";
 		public string VersionName { get; internal set; } = "Autodesk Revit 2020";
@@ -27,7 +25,6 @@ namespace Autodesk.Revit.ApplicationServices
 		internal void Register(Document document)
 		{
 			document.Application = this;
-			if (!openDocuments.Contains(document)) openDocuments.Add(document);
 		}
 	}
 
