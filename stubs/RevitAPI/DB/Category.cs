@@ -10,7 +10,6 @@ namespace Autodesk.Revit.DB
 	public partial class Category
 	{
 		private static readonly Dictionary<int, Category> builtIn = new Dictionary<int, Category>();
-		private readonly Dictionary<GraphicsStyleType, GraphicsStyle> styles = new Dictionary<GraphicsStyleType, GraphicsStyle>();
 
 		internal Category(ElementId id, string name)
 		{
@@ -25,29 +24,14 @@ namespace Autodesk.Revit.DB
 		public CategoryNameMap SubCategories { get; }
 		public Color LineColor { get; set; } = new Color(0, 0, 0);
 		public Material Material { get; set; }
-		public bool AllowsBoundParameters => true;
-		public CategoryType CategoryType => Name.EndsWith("Tags") || Name == "TextNotes" || Name == "Dimensions" || Name == "GenericAnnotation" ? CategoryType.Annotation : CategoryType.Model;
 		public BuiltInCategory BuiltInCategory => Enum.IsDefined(typeof(BuiltInCategory), Id.IntegerValue) ? (BuiltInCategory)Id.IntegerValue : BuiltInCategory.INVALID;
 
-		private readonly Dictionary<GraphicsStyleType, int> lineWeights = new Dictionary<GraphicsStyleType, int>();
-		private readonly Dictionary<GraphicsStyleType, ElementId> linePatterns = new Dictionary<GraphicsStyleType, ElementId>();
-
-		public void SetLineWeight(int lineWeight, GraphicsStyleType graphicsStyleType) => lineWeights[graphicsStyleType] = lineWeight;
-		public void SetLinePatternId(ElementId linePatternId, GraphicsStyleType graphicsStyleType) => linePatterns[graphicsStyleType] = linePatternId;
-
-		public GraphicsStyle GetGraphicsStyle(GraphicsStyleType graphicsStyleType)
-		{
-			GraphicsStyle style;
-			if (!styles.TryGetValue(graphicsStyleType, out style))
-			{
-				style = new GraphicsStyle { Name = Name, GraphicsStyleCategory = this, GraphicsStyleType = graphicsStyleType };
-				styles[graphicsStyleType] = style;
-			}
-			return style;
-		}
+		/// <summary>Line weight and pattern only change how Revit draws the category; the stand-in draws nothing and keeps neither.</summary>
+		public void SetLineWeight(int lineWeight, GraphicsStyleType graphicsStyleType) { }
+		public void SetLinePatternId(ElementId linePatternId, GraphicsStyleType graphicsStyleType) { }
 
 		/// <summary>The shared category object of a built-in id; its name is the id without the OST_ prefix.</summary>
-		public static Category Of(BuiltInCategory category)
+		internal static Category Of(BuiltInCategory category)
 		{
 			lock (builtIn)
 			{
@@ -61,41 +45,32 @@ namespace Autodesk.Revit.DB
 			}
 		}
 
-		public static Category GetCategory(Document document, BuiltInCategory categoryId) => Of(categoryId);
-
-		public static Category GetCategory(Document document, ElementId categoryId)
+		internal static Category GetCategory(Document document, ElementId categoryId)
 		{
 			if (categoryId == null) return null;
 			if (Enum.IsDefined(typeof(BuiltInCategory), categoryId.IntegerValue)) return Of((BuiltInCategory)categoryId.IntegerValue);
-			return document.Settings.Categories.OfType<Category>().FirstOrDefault(c => c.Id == categoryId);
+			return document.Settings.Categories.Subcategory(categoryId);
 		}
 
 		public override bool Equals(object obj) => obj is Category other && other.Id == Id;
 		public override int GetHashCode() => Id.IntegerValue;
 	}
 
-	public enum CategoryType
-	{
-		Invalid = 0,
-		Model = 1,
-		Annotation = 2,
-		AnalyticalModel = 4,
-		Internal = 5
-	}
-
 	public enum GraphicsStyleType
 	{
-		Projection = 1,
-		Cut = 2
+		Projection = 1
 	}
 
+	/// <summary>The document's categories: the built-in ones (shared by all documents) and the sub-categories made in this document.</summary>
 	public partial class Categories : IEnumerable
 	{
 		private readonly List<Category> subcategories = new List<Category>();
 		private static int nextSubcategoryId = -3000000;
+		private readonly Document document;
 
-		public int Size => Enum.GetValues(typeof(BuiltInCategory)).Length - 1;
-		public bool IsEmpty => false;
+		internal Categories(Document document) { this.document = document; }
+
+		internal Category Subcategory(ElementId id) => subcategories.FirstOrDefault(c => c.Id == id);
 
 		public Category get_Item(BuiltInCategory categoryId) => Category.Of(categoryId);
 
@@ -117,6 +92,9 @@ namespace Autodesk.Revit.DB
 			Category subcategory = new Category(new ElementId(nextSubcategoryId--), name) { Parent = parentCategory };
 			parentCategory.SubCategories.Insert(name, subcategory);
 			subcategories.Add(subcategory);
+			// A sub-category is a line style: its graphics style is an element of the document.
+			GraphicsStyle style = new GraphicsStyle { Name = name };
+			document.AddElement(style);
 			return subcategory;
 		}
 
@@ -132,8 +110,6 @@ namespace Autodesk.Revit.DB
 	public partial class CategoryNameMap : IEnumerable
 	{
 		private readonly Dictionary<string, Category> items = new Dictionary<string, Category>();
-		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
 		public bool Contains(string key) => items.ContainsKey(key);
 		public Category get_Item(string key) => items.TryGetValue(key, out Category category) ? category : null;
 		public bool Insert(string key, Category item) { if (items.ContainsKey(key)) return false; items[key] = item; return true; }
@@ -143,11 +119,8 @@ namespace Autodesk.Revit.DB
 	public partial class CategorySet : IEnumerable
 	{
 		private readonly List<Category> items = new List<Category>();
-		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
 		public bool Insert(Category category) { if (Contains(category)) return false; items.Add(category); return true; }
 		public bool Contains(Category category) => items.Any(c => c.Id == category.Id);
-		public bool Erase(Category category) => items.RemoveAll(c => c.Id == category.Id) > 0;
 		public void Clear() => items.Clear();
 		public IEnumerator GetEnumerator() => items.GetEnumerator();
 	}

@@ -27,19 +27,16 @@ namespace Autodesk.Revit.DB
 			BuiltIn = builtIn;
 			StorageType = storageType;
 			Definition = new InternalDefinition(name, builtIn);
-			Id = builtIn != BuiltInParameter.INVALID ? new ElementId((int)builtIn) : new ElementId(Math.Abs(name.GetHashCode() % 1000000) + 1000000);
 		}
 
 		internal BuiltInParameter BuiltIn { get; }
 		public Element Element { get; }
 		public Definition Definition { get; internal set; }
-		public ElementId Id { get; }
 		public StorageType StorageType { get; internal set; }
 		public bool IsReadOnly { get; internal set; }
 		public bool HasValue => value != null;
 		public bool IsShared => GUID != Guid.Empty;
 		public Guid GUID { get; internal set; } = Guid.Empty;
-		public bool UserModifiable => !IsReadOnly;
 
 		public double AsDouble()
 		{
@@ -94,51 +91,26 @@ namespace Autodesk.Revit.DB
 			}
 		}
 
-		public bool Set(double value)
+		/// <summary>
+		/// Sets a double. Like Revit, a value of another storage type is refused (false); a parameter that has no value yet
+		/// (one the stand-in made on first use) takes the storage type of the first value set.
+		/// </summary>
+		public bool Set(double value) => Store(StorageType.Double, value);
+
+		public bool Set(int value) => Store(StorageType.Integer, value);
+
+		public bool Set(string value) => Store(StorageType.String, value);
+
+		public bool Set(ElementId value) => Store(StorageType.ElementId, value);
+
+		private bool Store(StorageType storageType, object newValue)
 		{
 			if (IsReadOnly) return false;
-			if (StorageType == StorageType.None) StorageType = StorageType.Double;
-			this.value = StorageType == StorageType.Integer ? (object)(int)value : value;
+			if (!HasValue) StorageType = storageType;
+			if (StorageType != storageType) return false;
+			value = newValue;
 			Element?.ParameterChanged(this);
 			return true;
-		}
-
-		public bool Set(int value)
-		{
-			if (IsReadOnly) return false;
-			if (StorageType == StorageType.None) StorageType = StorageType.Integer;
-			this.value = StorageType == StorageType.Double ? (object)(double)value : (StorageType == StorageType.ElementId ? (object)new ElementId(value) : value);
-			Element?.ParameterChanged(this);
-			return true;
-		}
-
-		public bool Set(string value)
-		{
-			if (IsReadOnly) return false;
-			if (StorageType == StorageType.None || StorageType == StorageType.Double || StorageType == StorageType.Integer) StorageType = StorageType.String;
-			this.value = value;
-			Element?.ParameterChanged(this);
-			return true;
-		}
-
-		public bool Set(ElementId value)
-		{
-			if (IsReadOnly) return false;
-			StorageType = StorageType.ElementId;
-			this.value = value;
-			Element?.ParameterChanged(this);
-			return true;
-		}
-
-		public bool SetValueString(string valueString)
-		{
-			double parsed;
-			string text = (valueString ?? string.Empty).Replace("mm", string.Empty).Trim();
-			if (StorageType == StorageType.Double && double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out parsed))
-			{
-				return Set(UnitUtils.IsLength(BuiltIn, Definition.Name) ? parsed / 304.8 : parsed);
-			}
-			return Set(valueString);
 		}
 
 		/// <summary>Sets the value without the read-only check (Revit itself, the model file).</summary>
@@ -146,8 +118,6 @@ namespace Autodesk.Revit.DB
 		{
 			value = newValue;
 		}
-
-		internal object RawValue => value;
 
 		internal Parameter CopyTo(Element element)
 		{
@@ -169,7 +139,6 @@ namespace Autodesk.Revit.DB
 	{
 		public string Name { get; internal set; }
 		public virtual ParameterType ParameterType { get; internal set; } = ParameterType.Text;
-		public virtual BuiltInParameterGroup ParameterGroup { get; internal set; } = BuiltInParameterGroup.INVALID;
 	}
 
 	public partial class InternalDefinition : Definition
@@ -195,19 +164,14 @@ namespace Autodesk.Revit.DB
 		public Guid GUID { get; }
 		public bool Visible { get; internal set; } = true;
 		public string Description { get; internal set; } = string.Empty;
-		public DefinitionGroup OwnerGroup { get; internal set; }
 	}
 
 	public enum ParameterType
 	{
-		Invalid = 0,
 		Text = 1,
 		Integer = 2,
 		Number = 3,
 		Length = 4,
-		Area = 5,
-		Volume = 6,
-		Angle = 7,
 		URL = 8,
 		Material = 9,
 		YesNo = 10
@@ -216,50 +180,21 @@ namespace Autodesk.Revit.DB
 	public enum BuiltInParameterGroup
 	{
 		INVALID = -1,
-		PG_TEXT = -5000,
-		PG_IDENTITY_DATA = -5001,
-		PG_GEOMETRY = -5002,
-		PG_MECHANICAL = -5003,
-		PG_PLUMBING = -5004,
-		PG_ELECTRICAL = -5005,
-		PG_CONSTRAINTS = -5006,
-		PG_DATA = -5007,
-		PG_GENERAL = -5008
+		PG_DATA = -5007
 	}
 
 	public partial class ParameterSet : IEnumerable
 	{
 		private readonly List<Parameter> items = new List<Parameter>();
-		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
 		public bool Insert(Parameter parameter) { if (items.Contains(parameter)) return false; items.Add(parameter); return true; }
-		public bool Contains(Parameter parameter) => items.Contains(parameter);
 		public IEnumerator GetEnumerator() => items.GetEnumerator();
-		public ParameterSetIterator ForwardIterator() => new ParameterSetIterator(items);
 	}
 
-	public partial class ParameterSetIterator
-	{
-		private readonly List<Parameter> items;
-		private int position = -1;
-		internal ParameterSetIterator(List<Parameter> items) { this.items = items; }
-		public bool MoveNext() => ++position < items.Count;
-		public object Current => items[position];
-		public void Reset() => position = -1;
-	}
-
-	public partial class ParameterMap : IEnumerable
-	{
-		private readonly Dictionary<string, Parameter> items = new Dictionary<string, Parameter>();
-		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
-		public bool Contains(string key) => items.ContainsKey(key);
-		public Parameter get_Item(string key) => items.TryGetValue(key, out Parameter parameter) ? parameter : null;
-		public bool Insert(string key, Parameter parameter) { if (items.ContainsKey(key)) return false; items[key] = parameter; return true; }
-		public IEnumerator GetEnumerator() => items.Values.GetEnumerator();
-	}
-
-	/// <summary>A shared-parameter file held in memory; read from the text file the application names when it exists.</summary>
+	/// <summary>
+	/// A shared-parameter file: a tab-separated text file of groups ("GROUP id name") and parameters
+	/// ("PARAM guid name datatype datacategory groupid visible description usermodifiable"). It is read when opened and
+	/// written again whenever a group or a definition is added.
+	/// </summary>
 	public partial class DefinitionFile
 	{
 		internal DefinitionFile(string fileName)
@@ -270,6 +205,56 @@ namespace Autodesk.Revit.DB
 
 		public string Filename { get; }
 		public DefinitionGroups Groups { get; }
+
+		internal static DefinitionFile Read(string fileName)
+		{
+			DefinitionFile file = new DefinitionFile(fileName);
+			Dictionary<string, DefinitionGroup> byId = new Dictionary<string, DefinitionGroup>();
+			List<string[]> parameters = new List<string[]>();
+			foreach (string line in System.IO.File.ReadAllLines(fileName))
+			{
+				string[] fields = line.Split('\t');
+				if (fields[0] == "GROUP" && fields.Length >= 3) byId[fields[1]] = file.Groups.Add(new DefinitionGroup(file, fields[2]));
+				else if (fields[0] == "PARAM" && fields.Length >= 6) parameters.Add(fields);
+			}
+			foreach (string[] fields in parameters)
+			{
+				DefinitionGroup group;
+				if (!byId.TryGetValue(fields[5], out group)) continue;
+				ParameterType type;
+				if (!Enum.TryParse(fields[3], true, out type)) type = ParameterType.Text;
+				group.Definitions.Add(new ExternalDefinition(fields[2], type, new Guid(fields[1]))
+				{
+					Visible = fields.Length <= 6 || fields[6] != "0",
+					Description = fields.Length > 7 ? fields[7] : string.Empty,
+				});
+			}
+			return file;
+		}
+
+		internal void Write()
+		{
+			List<string> lines = new List<string>
+			{
+				"# This is a Revit shared parameter file.",
+				"# Do not edit manually.",
+				"*META\tVERSION\tMINVERSION",
+				"META\t2\t1",
+				"*GROUP\tID\tNAME"
+			};
+			List<DefinitionGroup> groups = Groups.ToList();
+			for (int i = 0; i < groups.Count; i++) lines.Add("GROUP\t" + (i + 1) + "\t" + groups[i].Name);
+			lines.Add("*PARAM\tGUID\tNAME\tDATATYPE\tDATACATEGORY\tGROUP\tVISIBLE\tDESCRIPTION\tUSERMODIFIABLE");
+			for (int i = 0; i < groups.Count; i++)
+			{
+				foreach (ExternalDefinition definition in groups[i].Definitions.OfType<ExternalDefinition>())
+				{
+					lines.Add(string.Join("\t", "PARAM", definition.GUID.ToString(), definition.Name, definition.ParameterType.ToString().ToUpperInvariant(), string.Empty,
+						(i + 1).ToString(), definition.Visible ? "1" : "0", definition.Description, "1"));
+				}
+			}
+			System.IO.File.WriteAllLines(Filename, lines);
+		}
 	}
 
 	public partial class DefinitionGroups : IEnumerable<DefinitionGroup>
@@ -277,15 +262,17 @@ namespace Autodesk.Revit.DB
 		private readonly List<DefinitionGroup> items = new List<DefinitionGroup>();
 		private readonly DefinitionFile file;
 		internal DefinitionGroups(DefinitionFile file) { this.file = file; }
-		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
 		public DefinitionGroup get_Item(string name) => items.FirstOrDefault(g => g.Name == name);
-		[System.Runtime.CompilerServices.IndexerName("Items")]
-		public DefinitionGroup this[string name] => get_Item(name);
 
 		public DefinitionGroup Create(string name)
 		{
-			DefinitionGroup group = new DefinitionGroup(name);
+			DefinitionGroup group = Add(new DefinitionGroup(file, name));
+			file.Write();
+			return group;
+		}
+
+		internal DefinitionGroup Add(DefinitionGroup group)
+		{
 			items.Add(group);
 			return group;
 		}
@@ -296,10 +283,10 @@ namespace Autodesk.Revit.DB
 
 	public partial class DefinitionGroup
 	{
-		internal DefinitionGroup(string name)
+		internal DefinitionGroup(DefinitionFile file, string name)
 		{
 			Name = name;
-			Definitions = new Definitions(this);
+			Definitions = new Definitions(file);
 		}
 
 		public string Name { get; }
@@ -309,36 +296,24 @@ namespace Autodesk.Revit.DB
 	public partial class Definitions : IEnumerable<Definition>
 	{
 		private readonly List<Definition> items = new List<Definition>();
-		private readonly DefinitionGroup group;
-		internal Definitions(DefinitionGroup group) { this.group = group; }
-		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
+		private readonly DefinitionFile file;
+
+		internal Definitions(DefinitionFile file) { this.file = file; }
+
 		public Definition get_Item(string name) => items.FirstOrDefault(d => d.Name == name);
-		[System.Runtime.CompilerServices.IndexerName("Items")]
-		public Definition this[string name] => get_Item(name);
-		public bool Contains(Definition definition) => items.Contains(definition);
 
 		public Definition Create(ExternalDefinitionCreationOptions options)
 		{
-			ExternalDefinition definition = new ExternalDefinition(options.Name, options.Type, options.GUID ?? Guid.NewGuid())
+			ExternalDefinition definition = new ExternalDefinition(options.Name, options.Type, Guid.NewGuid())
 			{
 				Visible = options.Visible,
-				Description = options.Description ?? string.Empty,
-				OwnerGroup = group
 			};
-			items.Add(definition);
+			Add(definition);
+			file.Write();
 			return definition;
 		}
 
-		public Definition Create(string name, ParameterType type)
-		{
-			return Create(new ExternalDefinitionCreationOptions(name, type));
-		}
-
-		public Definition Create(string name, ParameterType type, bool visible)
-		{
-			return Create(new ExternalDefinitionCreationOptions(name, type) { Visible = visible });
-		}
+		internal void Add(Definition definition) => items.Add(definition);
 
 		public IEnumerator<Definition> GetEnumerator() => items.GetEnumerator();
 		IEnumerator IEnumerable.GetEnumerator() => items.GetEnumerator();
@@ -354,10 +329,8 @@ namespace Autodesk.Revit.DB
 
 		public string Name { get; set; }
 		public ParameterType Type { get; set; }
-		public Guid? GUID { get; set; }
 		public bool Visible { get; set; } = true;
 		public bool UserModifiable { get; set; } = true;
-		public string Description { get; set; }
 	}
 
 	public abstract partial class Binding
@@ -373,13 +346,11 @@ namespace Autodesk.Revit.DB
 
 	public partial class InstanceBinding : ElementBinding
 	{
-		public InstanceBinding() { }
 		public InstanceBinding(CategorySet categories) : base(categories) { }
 	}
 
 	public partial class TypeBinding : ElementBinding
 	{
-		public TypeBinding() { }
 		public TypeBinding(CategorySet categories) : base(categories) { }
 	}
 
@@ -390,10 +361,7 @@ namespace Autodesk.Revit.DB
 		private readonly Document document;
 		internal BindingMap(Document document) { this.document = document; }
 
-		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
 		public bool Contains(Definition key) => items.Keys.Any(d => d.Name == key.Name);
-		public Binding get_Item(Definition key) => items.FirstOrDefault(p => p.Key.Name == key.Name).Value;
 
 		public bool Insert(Definition key, Binding item) => Insert(key, item, BuiltInParameterGroup.PG_DATA);
 
@@ -416,12 +384,6 @@ namespace Autodesk.Revit.DB
 			return true;
 		}
 
-		public bool Remove(Definition key)
-		{
-			Definition existing = items.Keys.FirstOrDefault(d => d.Name == key.Name);
-			return existing != null && items.Remove(existing);
-		}
-
 		private void Apply(Definition key, Binding item)
 		{
 			ElementBinding binding = item as ElementBinding;
@@ -437,19 +399,7 @@ namespace Autodesk.Revit.DB
 			}
 		}
 
-		public DefinitionBindingMapIterator ForwardIterator() => new DefinitionBindingMapIterator(items.ToList());
 		public IEnumerator GetEnumerator() => items.Values.GetEnumerator();
-	}
-
-	public partial class DefinitionBindingMapIterator
-	{
-		private readonly List<KeyValuePair<Definition, Binding>> items;
-		private int position = -1;
-		internal DefinitionBindingMapIterator(List<KeyValuePair<Definition, Binding>> items) { this.items = items; }
-		public bool MoveNext() => ++position < items.Count;
-		public Definition Key => items[position].Key;
-		public object Current => items[position].Value;
-		public void Reset() => position = -1;
 	}
 
 	public enum UnitType
@@ -469,7 +419,6 @@ namespace Autodesk.Revit.DB
 
 	public enum DisplayUnitType
 	{
-		DUT_UNDEFINED = -2,
 		DUT_METERS = 0,
 		DUT_CENTIMETERS = 1,
 		DUT_MILLIMETERS = 2,
@@ -502,11 +451,6 @@ namespace Autodesk.Revit.DB
 				case DisplayUnitType.DUT_METERS_PER_SECOND: return 0.3048;
 				default: return 1.0;
 			}
-		}
-
-		public static double Convert(double value, DisplayUnitType currentDisplayUnit, DisplayUnitType desiredDisplayUnit)
-		{
-			return ConvertToInternalUnits(value, currentDisplayUnit) * Factor(desiredDisplayUnit);
 		}
 
 		public static double ConvertFromInternalUnits(double value, DisplayUnitType displayUnit) => value * Factor(displayUnit);
