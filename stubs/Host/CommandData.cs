@@ -11,7 +11,7 @@ namespace RevitHost
     {
         public static ExternalCommandData Create(string model)
         {
-            var document = string.IsNullOrEmpty(model) ? ModelFile.Parse("<model/>") : ModelFile.Load(model);
+            var document = string.IsNullOrEmpty(model) ? new Document() : ModelFile.Load(model);
             return new ExternalCommandData(new UIApplication(document));
         }
 
