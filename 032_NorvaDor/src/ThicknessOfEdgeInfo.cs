@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using WelviVio.Revit;
 
-using HYRevit;
 
 namespace NorvaDor
 {

@@ -14,13 +14,13 @@ namespace LinkFilterTransforms
 {
     internal class TransformedLinkFilterSet : ScopedFilterBase
     {
-        private List<uswililcKWMLMALHM07> filters;
+        private List<WrapperFilterAssit> filters;
         private CustomGetElementFilter customFilter;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal TransformedLinkFilterSet(List<uswililcKWMLMALHM07> lstFilter, Transform inputTransform, CustomGetElementFilter getFilter = null) : base(inputTransform)
+        internal TransformedLinkFilterSet(List<WrapperFilterAssit> lstFilter, Transform inputTransform, CustomGetElementFilter getFilter = null) : base(inputTransform)
         {
-            this.filters = new List<uswililcKWMLMALHM07>();
+            this.filters = new List<WrapperFilterAssit>();
             
             if (lstFilter != null)
             {
@@ -28,7 +28,7 @@ namespace LinkFilterTransforms
             }
             else
             {
-                this.filters = new List<uswililcKWMLMALHM07>();
+                this.filters = new List<WrapperFilterAssit>();
             }
 
             this.customFilter = getFilter;
@@ -62,7 +62,7 @@ namespace LinkFilterTransforms
         internal TransformedLinkFilterSet WithTransform(Transform inputTransform)
         {
             // Copies the filter list so the new set does not share the list object with this one.
-            List<uswililcKWMLMALHM07> lstFilter = new List<uswililcKWMLMALHM07>();
+            List<WrapperFilterAssit> lstFilter = new List<WrapperFilterAssit>();
             lstFilter.AddRange(this.filters);
 
             // Composes the added transform with the current one, so nested links accumulate their

@@ -1,6 +1,7 @@
 namespace LoopWork
 {
   using System.Windows.Forms;
+  using Autodesk.Revit.UI;
   using VelbeNex.FormUtility.ModelessFormControlSuite.ControlLayer;
 
   /// <summary>
@@ -9,6 +10,14 @@ namespace LoopWork
   /// </summary>
   internal class MessageLoopSwitch : BaseLoopMangerSwitch
   {
+    /// <summary>
+    /// The sample form chooses line or arc; the factory gives the point picker and the stack for it.
+    /// </summary>
+    internal MessageLoopSwitch(UIDocument uiDoc, IWin32Window parentHandle)
+      : base(uiDoc, new SampleAndTest.ModelessFormControlSuite.SampleForm(uiDoc, parentHandle), new StackFactory.OperateStackFactory(uiDoc), parentHandle)
+    {
+    }
+
     protected override void DoBeforeContinue()
     {
       MessageBox.Show(StringTable.StringLookup.ftR4lRkGqW(306));

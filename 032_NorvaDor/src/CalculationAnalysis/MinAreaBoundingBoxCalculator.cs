@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
-using HYRevit;
-using HYCodeBase;
 
 namespace NorvaDor.CalculationAnalysis
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using WelviVio.Revit;
 
-using HYRevit;
 
 namespace NorvaDor.CurveUtility
 {

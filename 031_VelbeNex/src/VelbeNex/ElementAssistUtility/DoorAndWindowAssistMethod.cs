@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using HYCodeBase.FileUtility;
 using ZalreNor.Math;
 
 namespace VelbeNex.ElementAssistUtility

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
-using VelbeNex.Assist;
 using Autodesk.Revit.UI;
 
 namespace VelbeNex.ElementAssistUtility

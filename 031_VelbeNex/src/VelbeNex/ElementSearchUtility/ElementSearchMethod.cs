@@ -1,6 +1,4 @@
 using Autodesk.Revit.DB;
-using VelbeNex_CSharpLibrary.ISelectionFilter;
-using VelbeNex_CSharpLibrary.SearchCategory;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
-using VelbeNex.UnknowUtility;
 
 namespace VelbeNex.FaceCalculateUtility
 {

@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Visual;
 using Autodesk.Revit.DB.Structure;
-using VelbeNex_CSharpLibrary.ISelectionFilter;
 
 namespace VelbeNex.FaceCalculateUtility
 {

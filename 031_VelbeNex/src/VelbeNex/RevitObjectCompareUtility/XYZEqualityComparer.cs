@@ -1,7 +1,6 @@
 #region Namespaces
 using Autodesk.Revit.DB;
 using ZalreNor.CommonUtility.CompareUtility;
-using ZalreNor.CommonUtility.StringUtility;
 using System.Collections.Generic;
 #endregion // Namespaces
 

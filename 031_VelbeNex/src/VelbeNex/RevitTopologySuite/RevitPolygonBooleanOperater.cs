@@ -12,7 +12,7 @@ namespace VelbeNex.RevitTopologySuite
     /// <summary>
     /// Revit面布尔运算器
     /// </summary>
-    public class RevitPolygonBooleanOperater : B2cDfUly6mr1PNtB97t.BooleanOperationBase
+    public class RevitPolygonBooleanOperater : BaseBooleanOperater
     {
         /// <summary>
         /// 两个面合一数据的面集合

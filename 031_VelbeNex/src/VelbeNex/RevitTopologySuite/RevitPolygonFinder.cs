@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using System;
-using HYCodeBase;
 using ZalreNor.Geometry;
 using PolygonConversion;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using HYCodeBase;
 using ZalreNor.Geometry;
 using PolygonConversion;
 

@@ -50,7 +50,7 @@ namespace VelbeNex.TransactionUtility
                 faceException = ex;
                 // The exception may come from Start itself, so rollback is attempted only if the
                 // transaction actually began.
-                if (useTransaction.IfHasStarted())
+                if (useTransaction.HasStarted())
                 {
                     useTransaction.RollBack();
                 }
@@ -256,7 +256,7 @@ namespace VelbeNex.ShortPathSuite
             m_ShortestPath = new ShortestPath(m_Graph);
 
             List<ElementId> ids = null;
-            if (m_ShortestPath.RouteShortestPath(startPoint, endPoint, out ids, out shortPath) == ShortestPath.Status.Found)
+            if (m_ShortestPath.RouteShortestPath(startPoint, endPoint, out ids, out shortPath) == RouteResult.eOK)
             {
                 return shortPath;
             }

@@ -1,6 +1,4 @@
 using Autodesk.Revit.DB;
-using HYCodeBase;
-using HYCodeBase.DataStructure;
 using ZalreNor.Math;
 using System.Runtime.CompilerServices;
 

@@ -3,7 +3,6 @@ using Autodesk.Revit.DB;
 
 using VelbeNex.TransactionUtility;
 using VelbeNex.XYZUtility;
-using VelbeNex.MessageUtility;
 using TextNoteRotation;
 
 namespace VelbeNex.ElementEditUtility.TextNoteEditUtility

@@ -5,7 +5,6 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using VelbeNex.CurveUtility.LineGroupSuite;
 using VelbeNex.ElementFilterUtility;
-using VelbeNex.SampleAndTest.CmdLineGroupTest;
 using System.Collections.Generic;
 using System.Linq;
 
