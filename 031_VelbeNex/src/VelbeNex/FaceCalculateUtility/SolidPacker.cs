@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Visual;
 using Autodesk.Revit.DB.Structure;
 
 namespace VelbeNex.FaceCalculateUtility
