@@ -246,7 +246,7 @@ namespace NorvaDor
 				XYZ point = center + Geometry.RotateTo(p3, val, basisZ);
 				return Arc.Create(p, p2, point);
 			}
-			return p.SelriMex(p2);
+			return p.HYGetBound(p2);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -12,6 +12,9 @@ using WelviVio.Revit.RevitExtension;
 using static WelviVio.Revit.RevitDocumentExtension;
 using ZalreNor.Math;
 using static ZalreNor.Math.MathUtility;
+using VelbeNex.XYZUtility;
+using XYZUtility = VelbeNex.XYZUtility;
+using BoundingBoxUtility = VelbeNex.BoundingBoxUtility;
 
 namespace NorvaDor
 {
@@ -348,7 +351,7 @@ namespace NorvaDor
             XYZ start = ptCenter + vec1;
             XYZ end = ptCenter + vec2;
             XYZ mid = ptCenter + vec3;
-            return CreatHYArc(app, start, end, mid);
+            return app.CreatHYArc(start, end, mid);
         }
 
 
@@ -373,18 +376,18 @@ namespace NorvaDor
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static double GetBulge(XYZ SP, XYZ EP, XYZ CenterPt,bool isAnticlockwise)
         {
-            return CurveUtility.CurveUtilityMethod.GetBulge(SP,EP,CenterPt,isAnticlockwise);
+            return VelbeNex.CurveUtility.CurveUtilityMethod.GetBulge(SP,EP,CenterPt,isAnticlockwise);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void GetRadiusWithBulge(XYZ SP,XYZ EP,double dBulge,ref double dRadius)
         {
-            CurveUtility.CurveUtilityMethod.GetRadiusWithBulge(SP,EP,dBulge,ref dRadius);
+            VelbeNex.CurveUtility.CurveUtilityMethod.GetRadiusWithBulge(SP,EP,dBulge,ref dRadius);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void GetCenterWithBulge(XYZ SP,XYZ EP,double dBulge,ref XYZ ptCenter)
         {
-            CurveUtility.CurveUtilityMethod.GetCenterWithBulge(SP,EP, dBulge, ref  ptCenter);
+            VelbeNex.CurveUtility.CurveUtilityMethod.GetCenterWithBulge(SP,EP, dBulge, ref  ptCenter);
         }
 
 
@@ -393,7 +396,7 @@ namespace NorvaDor
         public static void GetArcInfoWithBulge(XYZ SP,XYZ EP,double dBulge,ref XYZ ptCenter,ref double dRadius,ref double dSAngle,ref double dEAngle)
         {
             
-            CurveUtility.CurveUtilityMethod.GetArcInfoWithBulge(SP, EP, dBulge,ref  ptCenter, ref dRadius, ref dSAngle, ref dEAngle);
+            VelbeNex.CurveUtility.CurveUtilityMethod.GetArcInfoWithBulge(SP, EP, dBulge,ref  ptCenter, ref dRadius, ref dSAngle, ref dEAngle);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool Is_Point_OnSegment(XYZ ptSOfLine, XYZ ptEOfLine, XYZ pt, double tolerance = 1e-9)
@@ -1100,7 +1103,7 @@ namespace NorvaDor
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static XYZ Centroid (CurveArray closePolyline)
         {
-            return closePolyline.Centroid();
+            return BradaDor.Centroid(closePolyline);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static double AoArea(List<Curve> arCurve)
@@ -1175,7 +1178,7 @@ namespace NorvaDor
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool IsAntiClockwise(List<XYZ> loop)
         {
-            return CurveUtility.CurveUtilityMethod.IsAntiClockwise(loop);
+            return VelbeNex.CurveUtility.CurveUtilityMethod.IsAntiClockwise(loop);
         }
     }
 }

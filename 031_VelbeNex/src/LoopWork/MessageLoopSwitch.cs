@@ -1,5 +1,6 @@
 namespace LoopWork
 {
+  using StringTable = VelbeNex.StringTable;
   using System.Windows.Forms;
   using Autodesk.Revit.UI;
   using VelbeNex.FormUtility.ModelessFormControlSuite.ControlLayer;

@@ -1,5 +1,6 @@
 namespace RevitInteractiveUtility
 {
+  using StringTable = VelbeNex.StringTable;
   using System;
   using System.Collections.Generic;
   using Autodesk.Revit.DB;

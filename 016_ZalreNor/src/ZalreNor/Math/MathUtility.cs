@@ -36,7 +36,7 @@ namespace ZalreNor.Math
         /// <param name="val1"></param>
         /// <param name="val2"></param>
         /// <returns></returns>
-        public static bool LessThan(double val1, double val2)
+        public static bool LessThan(this double val1, double val2)
         {
             // The difference must be below -eps, so two values that are 1e-10 apart are not
             // counted as less-than.
@@ -49,7 +49,7 @@ namespace ZalreNor.Math
         /// <param name="val1"></param>
         /// <param name="val2"></param>
         /// <returns></returns>
-        public static bool LessThan(double val1, double val2, double eps)
+        public static bool LessThan(this double val1, double val2, double eps)
         {
             return val1 - val2 < -eps;  // approximately negative value
         }
@@ -60,7 +60,7 @@ namespace ZalreNor.Math
         /// <param name="val1"></param>
         /// <param name="val2"></param>
         /// <returns></returns>
-        public static bool GreaterThan(double val1, double val2)
+        public static bool GreaterThan(this double val1, double val2)
         {
             return val1 - val2 > _epsDouble;  // approximately positive value
         }
@@ -71,7 +71,7 @@ namespace ZalreNor.Math
         /// <param name="val1"></param>
         /// <param name="val2"></param>
         /// <returns></returns>
-        public static bool GreaterThan(double val1, double val2, double eps)
+        public static bool GreaterThan(this double val1, double val2, double eps)
         {
             return val1 - val2 > eps;  // approximately positive value
         }
@@ -82,7 +82,7 @@ namespace ZalreNor.Math
         /// <param name="val1"></param>
         /// <param name="val2"></param>
         /// <returns></returns>
-        public static bool IsEqual(double val1, double val2)
+        public static bool IsEqual(this double val1, double val2)
         {
             // Equal means neither value is less than the other by more than eps, so a difference
             // of exactly eps still counts as equal.
@@ -95,7 +95,7 @@ namespace ZalreNor.Math
         /// <param name="val1"></param>
         /// <param name="val2"></param>
         /// <returns></returns>
-        public static bool IsEqual(double val1, double val2, double eps)
+        public static bool IsEqual(this double val1, double val2, double eps)
         {
             return !LessThan(val1, val2, eps) && !LessThan(val2, val1, eps);
         }
@@ -106,7 +106,7 @@ namespace ZalreNor.Math
         /// <param name="val1"></param>
         /// <param name="val2"></param>
         /// <returns></returns>
-        public static bool Lessthan_Or_Equal(double val1, double val2)
+        public static bool Lessthan_Or_Equal(this double val1, double val2)
         {
             return !GreaterThan(val1, val2);
         }
@@ -117,7 +117,7 @@ namespace ZalreNor.Math
         /// <param name="val1"></param>
         /// <param name="val2"></param>
         /// <returns></returns>
-        public static bool Lessthan_Or_Equal(double val1, double val2, double eps)
+        public static bool Lessthan_Or_Equal(this double val1, double val2, double eps)
         {
             return !GreaterThan(val1, val2, eps);
         }
@@ -128,7 +128,7 @@ namespace ZalreNor.Math
         /// <param name="val1"></param>
         /// <param name="val2"></param>
         /// <returns></returns>
-        public static bool Greaterthan_Or_Equal(double val1, double val2)
+        public static bool Greaterthan_Or_Equal(this double val1, double val2)
         {
             return !LessThan(val1, val2);
         }
@@ -139,7 +139,7 @@ namespace ZalreNor.Math
         /// <param name="val1"></param>
         /// <param name="val2"></param>
         /// <returns></returns>
-        public static bool Greaterthan_Or_Equal(double val1, double val2, double eps)
+        public static bool Greaterthan_Or_Equal(this double val1, double val2, double eps)
         {
             return !LessThan(val1, val2, eps);
         }

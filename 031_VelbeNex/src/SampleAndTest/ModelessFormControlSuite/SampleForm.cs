@@ -1,5 +1,6 @@
 namespace SampleAndTest.ModelessFormControlSuite
 {
+  using StringTable = VelbeNex.StringTable;
   using System.ComponentModel;
   using System.Drawing;
   using System.Windows.Forms;

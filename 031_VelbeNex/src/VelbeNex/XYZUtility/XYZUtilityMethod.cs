@@ -78,7 +78,7 @@ namespace VelbeNex.XYZUtility
 		/// chords and the result is only as exact as that sampling.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static int PointInPloygon(List<Curve> lstCurves, XYZ pt)
+		public static int PointInPloygon(this List<Curve> lstCurves, XYZ pt)
 		{
 			List<XYZ> xyzs = new List<XYZ>();
 			foreach (Curve current in lstCurves)
@@ -101,7 +101,7 @@ namespace VelbeNex.XYZUtility
 		/// the test is effectively in plan.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static int PointInPloygon(List<XYZ> vecPolypt, XYZ pt)
+		public static int PointInPloygon(this List<XYZ> vecPolypt, XYZ pt)
 		{
 			// Works on a copy so closing the ring does not modify the caller's list.
 			List<XYZ> list = vecPolypt.GetRange(0, vecPolypt.Count);
@@ -239,7 +239,7 @@ namespace VelbeNex.XYZUtility
 			return MathUtility.IsEqual(value * value + value2 * value2 + value3 * value3, 0.0, tolerance);
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static XYZ TransformPoint(XYZ point, Transform transform)
+		public static XYZ TransformPoint(this XYZ point, Transform transform)
 		{
 			return TransformUtilityMethod.TransformPoint(point, transform);
 		}
@@ -321,12 +321,12 @@ namespace VelbeNex.XYZUtility
 			return result;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static bool IsEqual(XYZ pt1, XYZ pt2)
+		public static bool IsEqual(this XYZ pt1, XYZ pt2)
 		{
 			return MathUtility.IsEqual(pt1.DistanceTo(pt2), 0.0);
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static bool IsEqual(XYZ pt1, XYZ pt2, double eps)
+		public static bool IsEqual(this XYZ pt1, XYZ pt2, double eps)
 		{
 			return MathUtility.Lessthan_Or_Equal(pt1.DistanceTo(pt2), eps);
 		}
@@ -480,7 +480,7 @@ namespace VelbeNex.XYZUtility
 			return MathUtility.formatAngle(XYZ.BasisX.AngleOnPlaneTo(a, XYZ.BasisZ));
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static bool Is_Point_OnSegment(XYZ ptSOfArc, XYZ ptEOfArc, XYZ ptCenterOfArc, XYZ normal, XYZ pt, double tolerance = 1E-09)
+		public static bool Is_Point_OnSegment(this XYZ ptSOfArc, XYZ ptEOfArc, XYZ ptCenterOfArc, XYZ normal, XYZ pt, double tolerance = 1E-09)
 		{
 			bool flag = normal.Z < 0.0;
 			if (flag)
@@ -524,7 +524,7 @@ namespace VelbeNex.XYZUtility
 		/// A bounding-box check along each axis with tolerance, followed by the collinearity test.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static bool Is_Point_OnSegment(XYZ ptSOfLine, XYZ ptEOfLine, XYZ pt, double tolerance = 1E-09)
+		public static bool Is_Point_OnSegment(this XYZ ptSOfLine, XYZ ptEOfLine, XYZ pt, double tolerance = 1E-09)
 		{
 			double x = ptSOfLine.X;
 			double y = ptSOfLine.Y;
@@ -699,7 +699,7 @@ namespace VelbeNex.XYZUtility
 			ptMax = new XYZ(num3, num4, ptMax.Z);
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static XYZ RotateTo(XYZ vt, XYZ origin, double angle, XYZ axis)
+		public static XYZ RotateTo(this XYZ vt, XYZ origin, double angle, XYZ axis)
 		{
 			// A near-zero vector is returned unchanged, since rotating it about the origin changes
 			// nothing.
@@ -717,7 +717,7 @@ namespace VelbeNex.XYZUtility
 			return result;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static XYZ RotateTo(XYZ vt, double angle, XYZ axis)
+		public static XYZ RotateTo(this XYZ vt, double angle, XYZ axis)
 		{
 			return XYZUtilityMethod.RotateTo(vt, XYZ.Zero, angle, axis);
 		}
