@@ -112,7 +112,7 @@ internal partial class Module1
 
     internal unsafe static void gpc_polygon_to_tristrip(gpc_polygon* polygon, gpc_tristrip* result)
     {
-        PathsD union = Clipper.Union(ReadPaths(polygon), FillRule.EvenOdd, ClipDecimalPlaces);
+        PathsD union = Clipper.BooleanOp(ClipType.Union, ReadPaths(polygon), new PathsD(), FillRule.EvenOdd, ClipDecimalPlaces);
         WriteTriangles(union, result);
     }
 

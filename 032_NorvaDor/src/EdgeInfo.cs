@@ -81,7 +81,7 @@ namespace NorvaDor
 					return null;
 				}
 				XYZ center = null;
-				Geometry.GetCenterWithBulge(_StartPoint, _EndPoint, _Bulge, out center);
+				Geometry.GetCenterWithBulge(_StartPoint, _EndPoint, _Bulge, ref center);
 				return center;
 			}
 		}
@@ -233,7 +233,7 @@ namespace NorvaDor
 			}
 			if (IsArc)
 			{
-				Geometry.GetArcInfoWithBulge(p, p2, Bulge, out var center, out var _, out var startAngle, out var endAngle);
+				XYZ center = null; double radius = 0.0, startAngle = 0.0, endAngle = 0.0; Geometry.GetArcInfoWithBulge(p, p2, Bulge, ref center, ref radius, ref startAngle, ref endAngle);
 				// The midpoint is found by rotating the start vector half the swept angle about
 				// the bulge-signed axis, giving Arc.Create a third point on the arc.
 				double val = Geometry.BetweenTheAngles(startAngle, endAngle, true) / 2.0;
@@ -254,7 +254,7 @@ namespace NorvaDor
 		{
 			if (IsArc)
 			{
-				Geometry.GetCenterWithBulge(StartPoint, EndPoint, Bulge, out var center);
+				XYZ center = null; Geometry.GetCenterWithBulge(StartPoint, EndPoint, Bulge, ref center);
 				double num = center.DistanceTo(StartPoint);
 				double angle = Geometry.getAngle(center, StartPoint);
 				double angle2 = Geometry.getAngle(center, EndPoint);
@@ -278,7 +278,7 @@ namespace NorvaDor
 			// assumed to lie on the arc.
 			if (IsArc)
 			{
-				Geometry.GetCenterWithBulge(StartPoint, EndPoint, Bulge, out var center);
+				XYZ center = null; Geometry.GetCenterWithBulge(StartPoint, EndPoint, Bulge, ref center);
 				double num = center.DistanceTo(StartPoint);
 				double angle = Geometry.getAngle(center, StartPoint);
 				double angle2 = Geometry.getAngle(center, pt);

@@ -5,7 +5,7 @@ namespace PolygonConversion
     using ZalreNor.Math;
     using VelbeNex.CurveUtility;
     using VelbeNex.RevitTopologySuite;
-    using CurveChaining;
+    using LKmkiSlWCWrNkn5CFjK;
     using System;
     using System.Collections.Generic;
     using System.Linq;

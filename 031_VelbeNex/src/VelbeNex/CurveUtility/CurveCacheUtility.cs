@@ -30,7 +30,7 @@ namespace VelbeNex.CurveUtility
 
             Dictionary<int, XYZ> endPointDict = null;
             // Curves not yet cached get an empty dictionary that is filled lazily per index.
-            if (!_cache.TryGet(inputCurve, ref endPointDict))
+            if (!_cache.TryGet(inputCurve, out endPointDict))
             {
                 endPointDict = new Dictionary<int, XYZ>();
                 _cache.Set(inputCurve, endPointDict);

@@ -99,7 +99,7 @@ namespace VelbeNex.RevitTopologySuite
 
             List<HYPolygon> creatResultPolygon = null;
 
-            if (!new HYPolygonBooleanOperater().TryGetOperateResult(polygonOne, polygonTwo, inputKind, ref creatResultPolygon))
+            if (!new HYPolygonBooleanOperater().TryGetOperateResult(polygonOne, polygonTwo, inputKind, out creatResultPolygon))
             {
                 return false;
             }

@@ -183,13 +183,13 @@ namespace VelbeNex.RevitTopologySuite
             HYPointXYZ hypntNow = null;
             // Conversion can succeed while the centroid still cannot be found, for example for a
             // polygon not in one plane.
-            if (!hyplgNow.TryGetCenterPoint(ref hypntNow))
+            if (!hyplgNow.TryGetCenterPoint(out hypntNow))
             {
                 return false;
             }
             // The two-dimensional point is lifted back to three dimensions using the working Z
             // worked out at construction.
-            centerPoint = PolygonConverter.ToRevitPoint(hypntNow, this.NowZ);
+            centerPoint = PolygonConverter.ToXYZ(hypntNow, this.NowZ);
             return true;
         }
 
@@ -212,12 +212,12 @@ namespace VelbeNex.RevitTopologySuite
             }
             //获取当前简单多边形内部的一个点
             HYPointXYZ hypntNow = null;
-            if (!hyplgNow.TryGetOneInnerPoint(ref hypntNow))
+            if (!hyplgNow.TryGetOneInnerPoint(out hypntNow))
             {
                 return false;
             }
             // Like the centre point, the inner point is placed at the bean's working Z.
-            innerPoint = PolygonConverter.ToRevitPoint(hypntNow, this.NowZ);
+            innerPoint = PolygonConverter.ToXYZ(hypntNow, this.NowZ);
             return true;
         }
 
@@ -263,7 +263,7 @@ namespace VelbeNex.RevitTopologySuite
                 }
             }
             //尝试获取数据工作基准Z坐标
-            if (TryGetDataBeanProjectZWithRevitXYZ(lstInput, out dOriZ))
+            if (IsSingleLevel(lstInput, out dOriZ))
             {
                 NowZ = dOriZ;
             }
@@ -385,7 +385,7 @@ namespace VelbeNex.RevitTopologySuite
                 }
             }
             //尝试获取数据工作基准Z坐标
-            if (TryGetDataBeanProjectZWithRevitXYZ(lstCuvesInput, out dOriZ))
+            if (IsSingleLevel(lstCuvesInput, out dOriZ))
             {
                 // If no Z can be found, NowZ keeps whatever value it had and no error is raised,
                 // unlike the internal constructor.

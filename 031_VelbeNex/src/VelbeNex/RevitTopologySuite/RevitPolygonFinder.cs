@@ -40,7 +40,7 @@ namespace VelbeNex.RevitTopologySuite
             //尝试获取基准Z坐标
             double dProjectZNow;
             // A null list returns false, but curves with no common working Z throw instead.
-            if (!RevitOperationDataBean.TryGetDataBeanProjectZWithRevitXYZ(lstInputCurves, out dProjectZNow))
+            if (!RevitOperationDataBean.IsSingleLevel(lstInputCurves, out dProjectZNow))
             {
                 //转化失败:
                 throw new ArgumentException();
@@ -80,7 +80,7 @@ namespace VelbeNex.RevitTopologySuite
             }
             //调用并获取数据:
             List<HYPolygon> lstFindHypg = null,lstCreateHypg = null;
-            if (!m_hypFinder.TryGetPolygons(hypmpsCurves, ref lstFindHypg,ref lstCreateHypg, ifSplitInput))
+            if (!m_hypFinder.TryGetPolygons(hypmpsCurves, out lstFindHypg,out lstCreateHypg, ifSplitInput))
             {
                 return false;
             }
@@ -115,7 +115,7 @@ namespace VelbeNex.RevitTopologySuite
             }
             //尝试获取基准Z坐标
             double dProjectZNow;
-            if (!RevitOperationDataBean.TryGetDataBeanProjectZWithRevitXYZ(lstInputCurves, out dProjectZNow))
+            if (!RevitOperationDataBean.IsSingleLevel(lstInputCurves, out dProjectZNow))
             {
                 //转化失败:
                 throw new ArgumentException();
@@ -142,7 +142,7 @@ namespace VelbeNex.RevitTopologySuite
             }
             //调用并获取数据:
             HYPolygon resPolygon = null;
-            if (!m_hypFinder.TryGetConvexHullPolygon(hypmpsCurves,ref resPolygon))
+            if (!m_hypFinder.TryGetConvexHullPolygon(hypmpsCurves,out resPolygon))
             {
                 return false;
             }

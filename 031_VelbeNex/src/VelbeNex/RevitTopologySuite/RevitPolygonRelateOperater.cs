@@ -16,9 +16,9 @@ namespace VelbeNex.RevitTopologySuite
         /// </summary>
         public bool TryGetPolygonRelate(RevitPolygonDataBean inputOne,RevitPolygonDataBean inputTwo,out TopologyRelateKindEnum relateResult)
         {
-            // NotOverlops is only a default for the out parameter; it carries no meaning when
+            // Disjoint is only a default for the out parameter; it carries no meaning when
             // false is returned.
-            relateResult = TopologyRelateKindEnum.NotOverlops;
+            relateResult = TopologyRelateKindEnum.Disjoint;
             //解析并转换数据:
             HYPolygon polygonOne = null, polygonTwo = null;
             // Each bean is converted at its own precision degree, so the two polygons may be
@@ -29,7 +29,7 @@ namespace VelbeNex.RevitTopologySuite
                 return false;
             }
             //调用:
-            return new HYPolygonRelateOperater().TryGetGeometryRelate(polygonOne, polygonTwo, ref relateResult);
+            return new HYPolygonRelateOperater().TryGetGeometryRelate(polygonOne, polygonTwo, out relateResult);
         }
     }
 }

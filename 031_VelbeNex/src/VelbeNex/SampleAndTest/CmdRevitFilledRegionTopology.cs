@@ -44,7 +44,7 @@ namespace VelbeNex.SampleAndTest
             // Only when the intersection succeeds are new regions made and both picked regions
             // deleted, all in one transaction.
             if (oper.TryGetBooleanResult(firstPolygon,
-                    secondPolygon, BooleanOperatorKindEnum.INTERSECTION, out lstAllResult))
+                    secondPolygon, BooleanOperatorKindEnum.Intersection, out lstAllResult))
             {
                 Transaction trans = new Transaction(doc, "使用拓扑");
                 trans.Start();
