@@ -92,6 +92,9 @@ namespace Autodesk.Revit.DB
 		OST_Windows = -2000184,
 		OST_Wire = -2000185,
 		OST_Zones = -2000186,
+		// For 031_VelbeNex:
+		OST_ElectricalCircuitTags = -2000990,
+		OST_SpecialityEquipment = -2000991,
 	}
 
 	public enum BuiltInParameter
@@ -175,5 +178,10 @@ namespace Autodesk.Revit.DB
 		WALL_BASE_CONSTRAINT = -1000174,
 		WALL_BASE_OFFSET = -1000175,
 		WALL_USER_HEIGHT_PARAM = -1000176,
+		// For 031_VelbeNex:
+		SYMBOL_FAMILY_NAME_PARAM = -1000990,
+		DOOR_WIDTH = -1000991,
+		TEXT_ALIGN_HORZ = -1000992,
+		RVT_LINK_REFERENCE_TYPE = -1000993,
 	}
 }

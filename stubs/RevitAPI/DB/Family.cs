@@ -49,7 +49,7 @@ namespace Autodesk.Revit.DB
 		public double Height;
 	}
 
-	public partial class FamilyInstance : Element
+	public partial class FamilyInstance : Instance
 	{
 		private MEPModel mepModel;
 

@@ -12,7 +12,7 @@ namespace Autodesk.Revit.DB
 		public string PathName { get; set; } = string.Empty;
 	}
 
-	public partial class RevitLinkInstance : Element
+	public partial class RevitLinkInstance : Instance
 	{
 		internal Document linkDocument;
 		public Document GetLinkDocument() => linkDocument;

@@ -1,8 +1,12 @@
 // Stands in for Revit's RevitAPI.dll: the members parts 031_VelbeNex and 032_NorvaDor call that the
-// rest of the stand-in does not hold yet (UV boxes, ceilings, areas, the
-// contains-point filter, dimension style types).
+// rest of the stand-in does not hold yet (UV boxes, ceilings, areas, openings, section views, the
+// instance base, the contains-point filter, dimension style types, face loops and intersections,
+// transformed geometry, file version info).
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
 
 namespace Autodesk.Revit.DB
 {
@@ -65,5 +69,301 @@ namespace Autodesk.Revit.DB
 			BoundingBoxXYZ box = element.get_BoundingBox(null);
 			return box != null && new Outline(box.Min, box.Max).Contains(Point, Tolerance);
 		}
+	}
+
+	public partial class Opening : Element
+	{
+	}
+
+	public partial class ViewSection : View
+	{
+	}
+
+	/// <summary>The base of placed instances; the transform is the one the concrete instance keeps.</summary>
+	public abstract partial class Instance : Element
+	{
+		public Transform GetTotalTransform()
+		{
+			if (this is FamilyInstance familyInstance) return familyInstance.GetTotalTransform();
+			if (this is RevitLinkInstance linkInstance) return linkInstance.GetTotalTransform();
+			return Transform.Identity;
+		}
+	}
+
+	public enum DisplayStyle
+	{
+		Undefined = -1,
+		Wireframe = 1,
+		HLR = 2,
+		Shading = 3,
+		ShadingWithEdges = 4,
+		Rendering = 5,
+		Realistic = 6,
+		FlatColors = 7,
+		RealisticWithEdges = 8
+	}
+
+	/// <summary>Horizontal alignment of text, with the values of the TEXT_ALIGN_HORZ parameter.</summary>
+	public enum HorizontalAlign
+	{
+		Left = 64,
+		Center = 128,
+		Right = 256
+	}
+
+	public partial class View
+	{
+		public DisplayStyle DisplayStyle { get; set; } = DisplayStyle.Wireframe;
+	}
+
+	public partial class ViewPlan
+	{
+		/// <summary>The view's extents on the sheet: the model's elements' extents divided by the scale.</summary>
+		public BoundingBoxUV Outline
+		{
+			get
+			{
+				BoundingBoxXYZ box = null;
+				if (document != null)
+				{
+					List<BoundingBoxXYZ> boxes = new FilteredElementCollector(document).WhereElementIsNotElementType().ToElements()
+						.Select(e => e.get_BoundingBox(null)).Where(b => b != null).ToList();
+					if (boxes.Count > 0)
+					{
+						box = new BoundingBoxXYZ
+						{
+							Min = new XYZ(boxes.Min(b => b.Min.X), boxes.Min(b => b.Min.Y), boxes.Min(b => b.Min.Z)),
+							Max = new XYZ(boxes.Max(b => b.Max.X), boxes.Max(b => b.Max.Y), boxes.Max(b => b.Max.Z))
+						};
+					}
+				}
+				if (box == null) return new BoundingBoxUV();
+				return new BoundingBoxUV(box.Min.X / Scale, box.Min.Y / Scale, box.Max.X / Scale, box.Max.Y / Scale);
+			}
+		}
+	}
+
+	public partial class Categories
+	{
+		[System.Runtime.CompilerServices.IndexerName("Items")]
+		public Category this[BuiltInCategory categoryId] => get_Item(categoryId);
+	}
+
+	public partial class BoundingBoxIsInsideFilter
+	{
+		public BoundingBoxIsInsideFilter(Outline outline, double tolerance, bool inverted) : base(inverted)
+		{
+			this.outline = outline;
+			Tolerance = tolerance;
+		}
+
+		public double Tolerance { get; }
+		public Outline GetBoundingBox() => outline;
+	}
+
+	public partial class BoundingBoxIntersectsFilter
+	{
+		public double Tolerance => tolerance;
+		public Outline GetBoundingBox() => outline;
+	}
+
+	public partial class ElementIntersectsSolidFilter
+	{
+		public Solid GetSolid() => solid;
+	}
+
+	public abstract partial class Curve
+	{
+		public void SetGraphicsStyleId(ElementId id) => GraphicsStyleId = id;
+	}
+
+	public abstract partial class Face
+	{
+		/// <summary>The edge loops as curve loops; a planar face without edges gives its outline as one loop of lines.</summary>
+		public IList<CurveLoop> GetEdgesAsCurveLoops()
+		{
+			List<CurveLoop> loops = new List<CurveLoop>();
+			foreach (EdgeArray edges in EdgeLoops)
+			{
+				CurveLoop loop = new CurveLoop();
+				foreach (Edge edge in edges) loop.Append(edge.AsCurve());
+				loops.Add(loop);
+			}
+			if (loops.Count == 0 && this is PlanarFace planar && planar.outline.Count > 2)
+			{
+				CurveLoop loop = new CurveLoop();
+				for (int i = 0; i < planar.outline.Count; i++)
+				{
+					XYZ start = planar.outline[i];
+					XYZ end = planar.outline[(i + 1) % planar.outline.Count];
+					if (!start.IsAlmostEqualTo(end)) loop.Append(Line.CreateBound(start, end));
+				}
+				loops.Add(loop);
+			}
+			return loops;
+		}
+
+		/// <summary>The face's triangles (planar faces only; other faces give no vertices).</summary>
+		public Mesh Triangulate(double levelOfDetail) => this is PlanarFace planar ? planar.Triangulate() : new Mesh(new List<XYZ>());
+
+		/// <summary>
+		/// Where a line meets a planar face: the line is cut with the face's plane and the point
+		/// must lie inside the face's loops (even-odd). Other faces and curves do not intersect.
+		/// </summary>
+		public SetComparisonResult Intersect(Curve curve, out IntersectionResultArray results)
+		{
+			results = new IntersectionResultArray();
+			PlanarFace planar = this as PlanarFace;
+			Line line = curve as Line;
+			if (planar == null || line == null) return SetComparisonResult.Disjoint;
+			XYZ normal = planar.FaceNormal;
+			XYZ origin = line.IsBound ? line.GetEndPoint(0) : line.Origin;
+			XYZ direction = line.Direction;
+			double denominator = normal.DotProduct(direction);
+			if (Math.Abs(denominator) < 1e-12) return SetComparisonResult.Disjoint;
+			double t = normal.DotProduct(planar.Origin - origin) / denominator;
+			if (line.IsBound && (t < -1e-9 || t > line.Length + 1e-9)) return SetComparisonResult.Disjoint;
+			XYZ point = origin + direction * t;
+			if (!IsInsideLoops(planar, point)) return SetComparisonResult.Disjoint;
+			IntersectionResult hit = planar.Project(point);
+			hit.XYZPoint = point;
+			hit.Parameter = t;
+			results.Append(hit);
+			return SetComparisonResult.Overlap;
+		}
+
+		private static bool IsInsideLoops(PlanarFace face, XYZ point)
+		{
+			IList<CurveLoop> loops = face.GetEdgesAsCurveLoops();
+			if (loops.Count == 0) return true;
+			double u = (point - face.Origin).DotProduct(face.XVector);
+			double v = (point - face.Origin).DotProduct(face.YVector);
+			bool inside = false;
+			foreach (CurveLoop loop in loops)
+			{
+				foreach (Curve edge in loop)
+				{
+					IList<XYZ> points = edge.Tessellate();
+					for (int i = 0; i + 1 < points.Count; i++)
+					{
+						double u1 = (points[i] - face.Origin).DotProduct(face.XVector), v1 = (points[i] - face.Origin).DotProduct(face.YVector);
+						double u2 = (points[i + 1] - face.Origin).DotProduct(face.XVector), v2 = (points[i + 1] - face.Origin).DotProduct(face.YVector);
+						if ((v1 > v) != (v2 > v) && u < (u2 - u1) * (v - v1) / (v2 - v1) + u1) inside = !inside;
+					}
+				}
+			}
+			return inside;
+		}
+	}
+
+	public partial class GeometryElement
+	{
+		/// <summary>A copy with every curve moved by the transform (other geometry is kept as it is).</summary>
+		public GeometryElement GetTransformed(Transform transform)
+		{
+			GeometryElement result = new GeometryElement();
+			foreach (GeometryObject item in items)
+			{
+				if (item is Curve curve) result.Add(curve.CreateTransformed(transform));
+				else if (item is Solid solid) result.Add(SolidUtils.CreateTransformed(solid, transform));
+				else result.Add(item);
+			}
+			return result;
+		}
+	}
+
+	public partial class GeometryInstance
+	{
+		public GeometryElement SymbolGeometry => symbolGeometry;
+		public GeometryElement GetInstanceGeometry(Transform transform) => symbolGeometry.GetTransformed(transform.Multiply(Transform));
+		public GeometryElement GetSymbolGeometry(Transform transform) => symbolGeometry.GetTransformed(transform);
+	}
+
+	public static partial class SolidUtils
+	{
+		/// <summary>A copy of the solid moved by the transform: its edges, planar faces and box.</summary>
+		public static Solid CreateTransformed(Solid solid, Transform transform)
+		{
+			Solid result = new Solid { Volume = solid.Volume };
+			foreach (Edge edge in solid.Edges) result.Edges.Append(new Edge(edge.AsCurve().CreateTransformed(transform)));
+			foreach (Face face in solid.Faces)
+			{
+				if (face is PlanarFace planar)
+				{
+					PlanarFace moved = new PlanarFace(new Plane(transform.OfVector(planar.XVector), transform.OfVector(planar.YVector), transform.OfPoint(planar.Origin)))
+					{
+						Area = planar.Area
+					};
+					moved.outline.AddRange(planar.outline.Select(transform.OfPoint));
+					foreach (EdgeArray edges in planar.EdgeLoops)
+					{
+						EdgeArray movedEdges = new EdgeArray();
+						foreach (Edge edge in edges) movedEdges.Append(new Edge(edge.AsCurve().CreateTransformed(transform)));
+						moved.EdgeLoops.Append(movedEdges);
+					}
+					result.Faces.Append(moved);
+				}
+				else
+				{
+					result.Faces.Append(face);
+				}
+			}
+			if (solid.box != null)
+			{
+				XYZ[] corners =
+				{
+					transform.OfPoint(solid.box.Min), transform.OfPoint(solid.box.Max),
+					transform.OfPoint(new XYZ(solid.box.Min.X, solid.box.Max.Y, solid.box.Min.Z)), transform.OfPoint(new XYZ(solid.box.Max.X, solid.box.Min.Y, solid.box.Max.Z))
+				};
+				result.box = new BoundingBoxXYZ
+				{
+					Min = new XYZ(corners.Min(p => p.X), corners.Min(p => p.Y), corners.Min(p => p.Z)),
+					Max = new XYZ(corners.Max(p => p.X), corners.Max(p => p.Y), corners.Max(p => p.Z))
+				};
+			}
+			return result;
+		}
+	}
+
+	/// <summary>What the saved file says about itself; the version GUID is derived from the file's content.</summary>
+	public partial class BasicFileInfo
+	{
+		private readonly string path;
+
+		private BasicFileInfo(string path) { this.path = path; }
+
+		public static BasicFileInfo Extract(string file)
+		{
+			if (!File.Exists(file)) throw new FileNotFoundException("The file does not exist: " + file);
+			return new BasicFileInfo(file);
+		}
+
+		public DocumentVersion GetDocumentVersion()
+		{
+			using (MD5 md5 = MD5.Create())
+			{
+				return new DocumentVersion(new Guid(md5.ComputeHash(File.ReadAllBytes(path))), 1);
+			}
+		}
+	}
+
+	public partial class DocumentVersion
+	{
+		public DocumentVersion(Guid versionGUID, int numberOfSaves)
+		{
+			VersionGUID = versionGUID;
+			NumberOfSaves = numberOfSaves;
+		}
+
+		public Guid VersionGUID { get; }
+		public int NumberOfSaves { get; }
+	}
+}
+
+namespace Autodesk.Revit.Creation
+{
+	public partial class Application
+	{
+		public Autodesk.Revit.DB.Options NewGeometryOptions() => new Autodesk.Revit.DB.Options();
 	}
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
+using Assist;
 using Autodesk.Revit.UI;
 
 namespace VelbeNex.ElementAssistUtility

@@ -62,7 +62,7 @@ namespace VelbeNex.FaceCalculateUtility
                 IsDoubleNormal = false;
                 foreach (var subitem in m_lstAllSpiltBoxPacker)
                 {
-                    if (item.IsFaceLocatedInSplitBoxPackerInsideJudgement(subitem))
+                    if (item.CheckSplitBox(subitem))
                     {
                         lstSplitBoxPacker.Add(subitem);
                     }

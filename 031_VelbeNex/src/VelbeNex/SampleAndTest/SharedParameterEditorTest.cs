@@ -38,9 +38,9 @@ namespace VelbeNex.SampleAndTest
                 "YHPara01",
                 GroupName,
                 CategorysToAppry,
-                isInstance: true,
-                paraInsertGroup: BuiltInParameterGroup.INVALID,
-                type: ParameterType.Text);
+                bIfTypeBinding: false,
+                inputParameterGroup: BuiltInParameterGroup.INVALID,
+                defType: ParameterType.Text);
 
             // Each call repeats the same path, group, categories and settings; only the parameter
             // name changes.
@@ -49,9 +49,9 @@ namespace VelbeNex.SampleAndTest
            "YHPara02",
            GroupName,
            CategorysToAppry,
-           isInstance: true,
-           paraInsertGroup: BuiltInParameterGroup.INVALID,
-           type: ParameterType.Text);
+           bIfTypeBinding: false,
+           inputParameterGroup: BuiltInParameterGroup.INVALID,
+           defType: ParameterType.Text);
 
             // Parameters go to the shared file under the fixed folder path, so that directory must
             // exist on the machine running the test.
@@ -60,9 +60,9 @@ namespace VelbeNex.SampleAndTest
                 "Value1",
                 GroupName,
                 CategorysToAppry,
-                isInstance: true,
-                paraInsertGroup: BuiltInParameterGroup.INVALID,
-                type: ParameterType.Text);
+                bIfTypeBinding: false,
+                inputParameterGroup: BuiltInParameterGroup.INVALID,
+                defType: ParameterType.Text);
 
             // Succeeded is returned regardless of what the create calls did.
             return Result.Succeeded;

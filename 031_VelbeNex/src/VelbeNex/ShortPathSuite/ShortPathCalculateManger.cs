@@ -57,13 +57,13 @@ namespace VelbeNex.ShortPathSuite
                     return new BaseCurveBean(a, true);
                 })
                 .ToList();
-            // Blocked curves are wrapped with isCanNotGo set, keeping them apart from the walkable
+            // Blocked curves are wrapped with ifCanGo false, keeping them apart from the walkable
             // group passed first.
             this.lstCurveCanNotGo = lstCurveCanNotGo
                 .Where(a => null != a)
                 .Select(a =>
                 {
-                    return new BaseCurveBean(a,isCanNotGo:true);
+                    return new BaseCurveBean(a, ifCanGo: false);
                 })
                 .ToList();
 
@@ -81,7 +81,7 @@ namespace VelbeNex.ShortPathSuite
                 .Where(a => (object)a.Key != null)
                 .Select(a =>
                 {
-                    return new BaseEndPointPacker(a.Key, isStart: false, a.Value);
+                    return new BaseEndPointPacker(a.Key, ifIsStartPoint: false, a.Value);
                 }).ToList();
             // The calculator is built once from both curve groups and reused for every start and
             // end pair.

@@ -157,7 +157,7 @@ namespace VelbeNex.ElementSearchUtility.LinkDocumentSuite
                                 tmpTransForm = tmpTransForm.Inverse;
                             }
 
-                            listResult.AddRange(CollectLinkedResultsRecursive(curRevitLinkInstance.GetLinkDocument(), curRevitLinkInstance, listTmpLinkInstancePack, singleFilter.QuickGetLinkElementValidatorFilter(tmpTransForm), packTransform, bIfSearchLinkContainLink));
+                            listResult.AddRange(CollectLinkedResultsRecursive(curRevitLinkInstance.GetLinkDocument(), curRevitLinkInstance, listTmpLinkInstancePack, singleFilter.WithInverseTransform(tmpTransForm), packTransform, bIfSearchLinkContainLink));
                         }
                     }
                 }
