@@ -30,10 +30,6 @@ namespace Autodesk.Revit.DB
 	{
 		public Color Color { get; set; } = new Color(128, 128, 128);
 		public int Transparency { get; set; }
-		public int Shininess { get; set; }
-		public int Smoothness { get; set; }
-		public string MaterialClass { get; set; } = string.Empty;
-		public string MaterialCategory { get; set; } = string.Empty;
 		public ElementId CutForegroundPatternId { get; set; } = ElementId.InvalidElementId;
 		public Color CutForegroundPatternColor { get; set; } = new Color(0, 0, 0);
 		public ElementId SurfaceForegroundPatternId { get; set; } = ElementId.InvalidElementId;
@@ -113,9 +109,6 @@ namespace Autodesk.Revit.DB
 
 	public enum FillPatternHostOrientation
 	{
-		ToView = 0,
-		ToHost = 1,
-		AsText = 2
 	}
 
 	public partial class FillPattern
@@ -132,7 +125,6 @@ namespace Autodesk.Revit.DB
 		public string Name { get; set; }
 		public FillPatternTarget Target { get; set; }
 		public FillPatternHostOrientation HostOrientation { get; set; }
-		public bool IsSolidFill { get; set; }
 	}
 
 	public partial class FillPatternElement : Element
@@ -155,10 +147,6 @@ namespace Autodesk.Revit.DB
 			return element;
 		}
 
-		public static FillPatternElement GetFillPatternElementByName(Document document, FillPatternTarget target, string name)
-		{
-			return document.AllElements().OfType<FillPatternElement>().FirstOrDefault(e => e.Name == name && e.pattern.Target == target);
-		}
 	}
 
 	public static partial class ElementTransformUtils
@@ -180,6 +168,7 @@ namespace Autodesk.Revit.DB
 				{
 					if (copy.Location is LocationPoint point) point.Point = transform.OfPoint(point.Point);
 					else if (copy.Location is LocationCurve curve) curve.Curve = curve.Curve.CreateTransformed(transform);
+					(copy as FamilyInstance)?.TransformConnectors(transform);
 				}
 				copies.Add(copy.Id);
 			}
@@ -202,10 +191,6 @@ namespace Autodesk.Revit.DB
 			Element element = document.GetElement(elementToMove);
 			if (element is TextElement text) text.Coord = text.Coord.Add(translation);
 			else element?.Location?.Move(translation);
-			if (element is FamilyInstance instance)
-			{
-				foreach (Connector connector in instance.MEPModel.ConnectorManager.connectors) connector.Origin = connector.Origin.Add(translation);
-			}
 		}
 
 		public static void MoveElements(Document document, ICollection<ElementId> elementsToMove, XYZ translation)
@@ -217,11 +202,6 @@ namespace Autodesk.Revit.DB
 		{
 			Element element = document.GetElement(elementToRotate);
 			element?.Location?.Rotate(axis, angle);
-			if (element is FamilyInstance instance)
-			{
-				Transform rotation = Transform.CreateRotationAtPoint(axis.Direction, angle, axis.Origin);
-				foreach (Connector connector in instance.MEPModel.ConnectorManager.connectors) connector.Origin = rotation.OfPoint(connector.Origin);
-			}
 		}
 
 		public static void RotateElements(Document document, ICollection<ElementId> elementsToRotate, Line axis, double angle)
@@ -268,7 +248,7 @@ namespace Autodesk.Revit.DB
 				if (target is FamilyInstance instance)
 				{
 					instance.Mirrored = !instance.Mirrored;
-					foreach (Connector connector in instance.MEPModel.ConnectorManager.connectors) connector.Origin = reflection.OfPoint(connector.Origin);
+					instance.TransformConnectors(reflection);
 				}
 				results.Add(target.Id);
 			}
