@@ -174,7 +174,8 @@ namespace Autodesk.Revit.DB
 
 	public abstract partial class Curve
 	{
-		public void SetGraphicsStyleId(ElementId id) => GraphicsStyleId = id;
+		internal ElementId graphicsStyleId = ElementId.InvalidElementId;
+		public void SetGraphicsStyleId(ElementId id) => graphicsStyleId = id;
 	}
 
 	public abstract partial class Face
