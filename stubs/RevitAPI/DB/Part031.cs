@@ -368,3 +368,38 @@ namespace Autodesk.Revit.Creation
 		public Autodesk.Revit.DB.Options NewGeometryOptions() => new Autodesk.Revit.DB.Options();
 	}
 }
+
+namespace Autodesk.Revit.DB
+{
+	public partial class FilledRegion
+	{
+		/// <summary>One solid with one planar face: its edge loops are the boundaries (the first the outer one).</summary>
+		public override GeometryElement get_Geometry(Options options)
+		{
+			GeometryElement geometry = new GeometryElement();
+			if (boundaries.Count == 0) return geometry;
+			List<XYZ> outer = boundaries[0].Select(c => c.GetEndPoint(0)).ToList();
+			PlanarFace face = new PlanarFace(new Plane(XYZ.BasisX, XYZ.BasisY, new XYZ(0.0, 0.0, outer.Count > 0 ? outer[0].Z : 0.0)));
+			face.outline.AddRange(outer);
+			double area = 0.0;
+			for (int i = 0; i < outer.Count; i++) area += outer[i].X * outer[(i + 1) % outer.Count].Y - outer[(i + 1) % outer.Count].X * outer[i].Y;
+			face.Area = Math.Abs(area) / 2.0;
+			Solid solid = new Solid();
+			foreach (CurveLoop loop in boundaries)
+			{
+				EdgeArray edges = new EdgeArray();
+				foreach (Curve curve in loop)
+				{
+					edges.Append(new Edge(curve));
+					solid.Edges.Append(new Edge(curve));
+				}
+				face.EdgeLoops.Append(edges);
+			}
+			solid.Faces.Append(face);
+			geometry.Add(solid);
+			return geometry;
+		}
+
+		protected override IEnumerable<XYZ> ExtraBoundingPoints() => boundaries.SelectMany(loop => loop.SelectMany(c => c.Tessellate()));
+	}
+}
