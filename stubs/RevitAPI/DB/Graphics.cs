@@ -201,6 +201,15 @@ namespace Autodesk.Revit.DB
 		public static void RotateElement(Document document, ElementId elementToRotate, Line axis, double angle)
 		{
 			Element element = document.GetElement(elementToRotate);
+			if (element is TextElement text)
+			{
+				// A text element's location is worked out from its Coord: turn the point and the text's directions.
+				Transform rotation = Transform.CreateRotationAtPoint(axis.Direction, angle, axis.Origin);
+				text.Coord = rotation.OfPoint(text.Coord);
+				text.BaseDirection = rotation.OfVector(text.BaseDirection);
+				text.UpDirection = rotation.OfVector(text.UpDirection);
+				return;
+			}
 			element?.Location?.Rotate(axis, angle);
 		}
 

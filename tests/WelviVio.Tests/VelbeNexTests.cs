@@ -1,0 +1,415 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Gpc;
+using VelbeNex.CurveUtility.CurveGroupSuite;
+using VelbeNex.DocumentUtiltiy;
+using VelbeNex.ElementSearchUtility.LinkDocumentSuite;
+using VelbeNex.RevitTopologySuite;
+using VelbeNex.SampleAndTest;
+using VelbeNex.SampleAndTest.HalfNSquareSupportTest;
+using VelbeNex.SampleAndTest.MultilineTextTest;
+using VelbeNex.SampleAndTest.ROMSuitTest;
+using VelbeNex.TransactionUtility;
+using Xunit;
+using ZalreNor.TopologySuite;
+
+namespace WelviVio.Tests
+{
+    /// <summary>
+    /// Runs 031_VelbeNex's commands as the example host does (a model file opened into a UIApplication), and
+    /// whatever a job needs to be seen: dialogs closed and their text kept, TaskDialog's console text.
+    /// </summary>
+    internal static class VelbeNexJobs
+    {
+        internal static readonly string Models = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(StartTests.BinDir)), "tests", "WelviVio.Tests", "Models");
+
+        /// <summary>The model as the host opens it; picks, when given, replace the file's.</summary>
+        internal static ExternalCommandData Open(string model, string picks = null)
+        {
+            string xml = File.ReadAllText(Path.Combine(Models, model));
+            if (picks != null)
+            {
+                xml = Regex.Replace(xml, "<picks>.*?</picks>", string.Empty, RegexOptions.Singleline);
+                xml = xml.Replace("</model>", "<picks>" + picks + "</picks></model>");
+            }
+            return new ExternalCommandData(new UIApplication(ModelFile.Parse(xml)));
+        }
+
+        /// <summary>Runs the command; what it writes to the console (TaskDialog, picks) comes back in output.</summary>
+        internal static Result Run(IExternalCommand command, ExternalCommandData data, out string output)
+        {
+            string message = string.Empty;
+            TextWriter console = Console.Out;
+            StringWriter writer = new StringWriter();
+            Console.SetOut(writer);
+            try
+            {
+                return command.Execute(data, ref message, new ElementSet());
+            }
+            finally
+            {
+                Console.SetOut(console);
+                output = writer.ToString();
+            }
+        }
+
+        /// <summary>Runs the command and closes each dialog it opens, keeping the dialogs' text.</summary>
+        internal static Result RunClosingDialogs(IExternalCommand command, ExternalCommandData data, List<string> dialogText)
+        {
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 })
+            {
+                timer.Tick += (sender, e) =>
+                {
+                    foreach (System.Windows.Forms.Form form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList())
+                    {
+                        dialogText.Add(form.Text + ": " + string.Join(" ", AllText(form).Concat(FieldText(form))));
+                        form.Close();
+                    }
+                };
+                timer.Start();
+                return Run(command, data, out string output);
+            }
+        }
+
+        private static IEnumerable<string> AllText(System.Windows.Forms.Control control)
+        {
+            foreach (System.Windows.Forms.Control child in control.Controls)
+            {
+                yield return child.Text;
+                foreach (string text in AllText(child)) yield return text;
+            }
+        }
+
+        /// <summary>Text a dialog paints itself (Mono's message box keeps its message in a field).</summary>
+        private static IEnumerable<string> FieldText(System.Windows.Forms.Form form) =>
+            form.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(form)).Where(t => t != null);
+
+        internal static Document Doc(ExternalCommandData data) => data.Application.ActiveUIDocument.Document;
+
+        internal static List<T> All<T>(Document document) where T : Element =>
+            new FilteredElementCollector(document).WhereElementIsNotElementType().ToElements().OfType<T>().ToList();
+
+        internal static double Mm(double feet) => Math.Round(feet * 304.8, 3);
+
+        internal static double Area(FilledRegion region)
+        {
+            List<XYZ> points = region.GetBoundaries()[0].Select(c => c.GetEndPoint(0)).ToList();
+            double area = 0.0;
+            for (int i = 0; i < points.Count; i++) area += points[i].X * points[(i + 1) % points.Count].Y - points[(i + 1) % points.Count].X * points[i].Y;
+            return Math.Round(Math.Abs(area) / 2.0 * 304.8 * 304.8 / 1e6, 3);
+        }
+    }
+
+    /// <summary>031_VelbeNex: the commands the ribbon registers, run on small models, and the rules they rest on.</summary>
+    public class VelbeNexTests
+    {
+        // Curve commands on model lines: two collinear pieces, one line crossing them, one apart.
+
+        [Fact]
+        public void CmdColinearGroupMergesTheCollinearModelLines()
+        {
+            ExternalCommandData data = VelbeNexJobs.Open("velbenex-lines.xml");
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.Run(new CmdColinearGroup(), data, out string output));
+            List<Curve> curves = VelbeNexJobs.All<ModelCurve>(VelbeNexJobs.Doc(data)).Select(c => c.GeometryCurve).ToList();
+            Assert.Equal(3, curves.Count);
+            Assert.Contains(curves, c => VelbeNexJobs.Mm(c.Length) == 6000.0);
+            Assert.Contains("Test: Done", output);
+        }
+
+        [Fact]
+        public void CmdCurveGroupTestReportsTheIntersectionGroupsInItsDialog()
+        {
+            List<string> dialogs = new List<string>();
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.RunClosingDialogs(new CmdCurveGroupTest(), VelbeNexJobs.Open("velbenex-lines.xml"), dialogs));
+            Assert.Contains(dialogs, d => d.Contains("选择对象4个") && d.Contains("分组个数为2"));
+        }
+
+        [Fact]
+        public void CurveGroupsJoinCurvesThatTouchOrCross()
+        {
+            List<Curve> curves = new List<Curve>
+            {
+                Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0)),
+                Line.CreateBound(new XYZ(5, -5, 0), new XYZ(5, 5, 0)),
+                Line.CreateBound(new XYZ(20, 0, 0), new XYZ(30, 0, 0))
+            };
+            List<List<Curve>> groups = CurveGroupManger.GroupCurvesByIntersection(curves);
+            Assert.Equal(new[] { 1, 2 }, groups.Select(g => g.Count).OrderBy(n => n));
+        }
+
+        [Fact]
+        public void CmdNotAsyncSupportTestChecksEveryPairAndCountsTheCurves()
+        {
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.Run(new CmdNotAsyncSupportTest(), VelbeNexJobs.Open("velbenex-lines.xml"), out string output));
+            Assert.Contains("被分了4类", output);
+        }
+
+        [Fact]
+        public void CmdAsyncSupportTestRunsThePairsThroughTheAdapters()
+        {
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.Run(new CmdAsyncSupportTest(), VelbeNexJobs.Open("velbenex-lines.xml"), out string output));
+            Assert.Contains("经过清理完成共花费时间", output);
+        }
+
+        [Fact]
+        public void CmdCreateRandomCurveAddsAThousandModelLinesInTheGivenRange()
+        {
+            ExternalCommandData data = VelbeNexJobs.Open("velbenex-lines.xml");
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.Run(new CmdCreateRandomCurve(), data, out _));
+            List<ModelCurve> curves = VelbeNexJobs.All<ModelCurve>(VelbeNexJobs.Doc(data));
+            Assert.Equal(1004, curves.Count);
+        }
+
+        [Fact]
+        public void CmdLineGroupTestOnAModelWithoutLinesSaysSoAndEnds()
+        {
+            ExternalCommandData data = VelbeNexJobs.Open("velbenex-room.xml");
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.Run(new CmdLineGroupTest(), data, out string output));
+            Assert.Contains("文档中没有线条,不进行处理!", output);
+        }
+
+        [Fact]
+        public void CmdLineGroupTestChecksTheOrderOfTheModelLines()
+        {
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.Run(new CmdLineGroupTest(), VelbeNexJobs.Open("velbenex-lines.xml"), out string output));
+            Assert.DoesNotContain("文档中没有线条", output);
+        }
+
+        // Topology commands on detail lines and filled regions.
+
+        [Fact]
+        public void CmdRevitFilledRegionTopologyReplacesTwoRegionsByTheirIntersection()
+        {
+            ExternalCommandData data = VelbeNexJobs.Open("velbenex-annotation.xml");
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.Run(new CmdRevitFilledRegionTopology(), data, out _));
+            FilledRegion region = Assert.Single(VelbeNexJobs.All<FilledRegion>(VelbeNexJobs.Doc(data)));
+            Assert.Equal(4.0, VelbeNexJobs.Area(region));
+        }
+
+        [Fact]
+        public void CmdRevitFilledRegionTopologyStopsWhenThePickIsNoFilledRegion()
+        {
+            ExternalCommandData data = VelbeNexJobs.Open("velbenex-annotation.xml", "<pick ids=\"601\"/><pick ids=\"502\"/>");
+            Assert.Throws<NullReferenceException>(() => VelbeNexJobs.Run(new CmdRevitFilledRegionTopology(), data, out _));
+            Assert.Equal(2, VelbeNexJobs.All<FilledRegion>(VelbeNexJobs.Doc(data)).Count);
+        }
+
+        [Theory]
+        [InlineData(typeof(CmdRevitDetailCurvePolygonFind))]
+        [InlineData(typeof(CmdRevitDetailCurveConvexHullPolygonFind))]
+        [InlineData(typeof(CmdRevitDetailCurvePolygonMergedFind))]
+        public void DetailCurvePolygonCommandsTurnTheClosedDetailLinesIntoAFilledRegion(Type command)
+        {
+            ExternalCommandData data = VelbeNexJobs.Open("velbenex-annotation.xml", "<pick ids=\"401 402 403 404\"/>");
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.Run((IExternalCommand)Activator.CreateInstance(command), data, out _));
+            Document document = VelbeNexJobs.Doc(data);
+            Assert.Empty(VelbeNexJobs.All<DetailCurve>(document));
+            Assert.Contains(VelbeNexJobs.All<FilledRegion>(document), r => VelbeNexJobs.Area(r) == 12.0);
+        }
+
+        [Fact]
+        public void PolygonFinderRefusesCurvesOnDifferentLevels()
+        {
+            List<Curve> curves = new List<Curve>
+            {
+                Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0)),
+                Line.CreateBound(new XYZ(10, 0, 5), new XYZ(10, 10, 5))
+            };
+            Assert.Throws<ArgumentException>(() => new RevitPolygonFinder().TryGetPolygon(curves, out _, out _));
+        }
+
+        [Fact]
+        public void PolygonBooleanOfTwoSquaresGivesTheirOverlap()
+        {
+            RevitPolygonDataBean one = new RevitPolygonDataBean(Square(0, 0, 10));
+            RevitPolygonDataBean two = new RevitPolygonDataBean(Square(5, 5, 10));
+            Assert.True(new RevitPolygonBooleanOperater().TryGetBooleanResult(one, two, BooleanOperatorKindEnum.Intersection, out List<RevitPolygonDataBean> result));
+            RevitPolygonDataBean overlap = Assert.Single(result);
+            Assert.Equal(20.0, Math.Round(overlap.LstRevitCurve.Sum(c => c.Length), 6));
+        }
+
+        private static List<Curve> Square(double x, double y, double size)
+        {
+            XYZ[] p = { new XYZ(x, y, 0), new XYZ(x + size, y, 0), new XYZ(x + size, y + size, 0), new XYZ(x, y + size, 0) };
+            return Enumerable.Range(0, 4).Select(i => (Curve)Line.CreateBound(p[i], p[(i + 1) % 4])).ToList();
+        }
+
+        // Text.
+
+        [Fact]
+        public void CmdTextNoteRoateTurnsThePickedNoteBy135Degrees()
+        {
+            ExternalCommandData data = VelbeNexJobs.Open("velbenex-annotation.xml", "<pick ids=\"601\"/>");
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.Run(new CmdTextNoteRoate(), data, out _));
+            TextNote note = (TextNote)VelbeNexJobs.Doc(data).GetElement(new ElementId(601));
+            Assert.Equal(135.0, Math.Round(XYZ.BasisX.AngleTo(note.BaseDirection) * 180.0 / Math.PI, 6));
+        }
+
+        [Fact]
+        public void AFailedTransactionWorkIsRolledBackAndReported()
+        {
+            Document document = VelbeNexJobs.Doc(VelbeNexJobs.Open("velbenex-annotation.xml"));
+            bool done = RevitTransactionManger.DoTransaction(document, value =>
+            {
+                document.Delete(new ElementId(601));
+                throw new InvalidOperationException((string)value);
+            }, "no", out Exception failure);
+            Assert.False(done);
+            Assert.Equal("no", failure.Message);
+            Assert.NotNull(document.GetElement(new ElementId(601)));
+        }
+
+        [Fact]
+        public void CmdMultilintTextTestPlacesThreeNotesOfTheFourthTextType()
+        {
+            ExternalCommandData data = VelbeNexJobs.Open("velbenex-annotation.xml");
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.Run(new CmdMultilintTextTest(), data, out _));
+            List<TextNote> created = VelbeNexJobs.All<TextNote>(VelbeNexJobs.Doc(data)).Where(n => n.Id.IntegerValue != 601).ToList();
+            Assert.Equal(3, created.Count);
+            Assert.All(created, n => Assert.Equal(30, n.GetTypeId().IntegerValue));
+        }
+
+        [Fact]
+        public void CmdMultilintTextTestNeedsFourTextTypes()
+        {
+            ExternalCommandData data = VelbeNexJobs.Open("velbenex-lines.xml");
+            Assert.Throws<ArgumentOutOfRangeException>(() => VelbeNexJobs.Run(new CmdMultilintTextTest(), data, out _));
+        }
+
+        // Rooms, walls and links.
+
+        [Fact]
+        public void CmdShortPathTestSaysSoWhenThePickIsNoRoom()
+        {
+            ExternalCommandData data = VelbeNexJobs.Open("velbenex-room.xml", "<pick ids=\"121\"/>");
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.Run(new CmdShortPathTest(), data, out string output));
+            Assert.Contains("您选择的对象不是房间!", output);
+            Assert.Empty(VelbeNexJobs.All<ModelCurve>(VelbeNexJobs.Doc(data)));
+        }
+
+        [Fact]
+        public void CmdOfClassAndCmdOfViewLimitSearchTheWalls()
+        {
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.Run(new CmdOfClass(), VelbeNexJobs.Open("velbenex-room.xml"), out _));
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.Run(new CmdOfViewLimit(), VelbeNexJobs.Open("velbenex-room.xml"), out _));
+        }
+
+        [Fact]
+        public void LinkCollectorFindsTheWallsAndTheViewLimitKeepsThoseInside()
+        {
+            Document document = VelbeNexJobs.Doc(VelbeNexJobs.Open("velbenex-room.xml"));
+            FilteredElementCollectorLinkDocument all = new FilteredElementCollectorLinkDocument(document);
+            all.OfCalss(typeof(Wall));
+            Assert.Equal(4, all.ToBeans().Count);
+            FilteredElementCollectorLinkDocument limited = new FilteredElementCollectorLinkDocument(document);
+            limited.OfCalss(typeof(Wall));
+            limited.AddViewLimit(new BoundingBoxIsInsideFilter(new Outline(new XYZ(-1, -1, -1), new XYZ(31, 1, 20))));
+            Assert.Single(limited.ToBeans());
+        }
+
+        [Fact]
+        public void TestCmdLindDocStopsWithoutALinkedModel()
+        {
+            Assert.Throws<InvalidOperationException>(() => VelbeNexJobs.Run(new TestCmdLindDoc(), VelbeNexJobs.Open("velbenex-room.xml"), out _));
+        }
+
+        [Fact]
+        public void TestCmdCurrentDocLocatesThePickedElement()
+        {
+            ExternalCommandData data = VelbeNexJobs.Open("velbenex-annotation.xml", "<pick ids=\"601\"/>");
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.Run(new TestCmdCurrentDoc(), data, out _));
+        }
+
+        // The document's GUID, shared parameters, the ORM suite.
+
+        [Fact]
+        public void CmdGetDocumentGuidReadsTheSavedFile()
+        {
+            string path = Path.Combine(VelbeNexJobs.Models, "velbenex-lines.xml");
+            ExternalCommandData data = new ExternalCommandData(new UIApplication(ModelFile.Load(path)));
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.Run(new CmdGetDocumentGuid(), data, out _));
+            Assert.True(DocumentUtilityMethod.TryGetDocumentGuid(VelbeNexJobs.Doc(data), out string guid));
+            Assert.True(Guid.TryParse(guid, out _));
+        }
+
+        [Fact]
+        public void ADocumentNeverSavedHasNoGuid()
+        {
+            Assert.False(DocumentUtilityMethod.TryGetDocumentGuid(VelbeNexJobs.Doc(VelbeNexJobs.Open("velbenex-lines.xml")), out string guid));
+            Assert.Null(guid);
+        }
+
+        [Fact]
+        public void SharedParameterEditorTestEndsSucceeded()
+        {
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.Run(new SharedParameterEditorTest(), VelbeNexJobs.Open("velbenex-room.xml"), out _));
+        }
+
+        [Fact]
+        public void CmdORMSuitTestSavesItsEntitiesInTheSqliteFile()
+        {
+            File.Delete("Test.db");
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.Run(new CmdORMSuitTest(), VelbeNexJobs.Open("velbenex-lines.xml"), out _));
+            Assert.True(new FileInfo("Test.db").Length > 0);
+        }
+
+        // 004_Gpc: the polygon clipper 031 joins through GpcPolygonController.
+
+        [Fact]
+        public void GpcPolygonClipIntersectsTwoSquares()
+        {
+            using (Polygon one = new Polygon())
+            using (Polygon two = new Polygon())
+            {
+                one.AddContour(new[] { new XPoint2D(0, 0), new XPoint2D(10, 0), new XPoint2D(10, 10), new XPoint2D(0, 10) }, false);
+                two.AddContour(new[] { new XPoint2D(5, 5), new XPoint2D(15, 5), new XPoint2D(15, 15), new XPoint2D(5, 15) }, false);
+                using (Polygon overlap = (Polygon)one.ClipPolygon(two, ClipOp.Intersection))
+                {
+                    Assert.Equal(1, overlap.Count());
+                    XPoint2D[] points = overlap.ToXPolygon(ContourType.Shell)[0].Vertex;
+                    Assert.Equal(4, points.Length);
+                    Assert.Equal(5.0, points.Min(p => p.X), 6);
+                    Assert.Equal(10.0, points.Max(p => p.Y), 6);
+                }
+            }
+        }
+
+        [Fact]
+        public void GpcDifferenceWithAnInnerSquareLeavesAHole()
+        {
+            using (Polygon outer = new Polygon())
+            using (Polygon inner = new Polygon())
+            {
+                outer.AddContour(new[] { new XPoint2D(0, 0), new XPoint2D(10, 0), new XPoint2D(10, 10), new XPoint2D(0, 10) }, false);
+                inner.AddContour(new[] { new XPoint2D(4, 4), new XPoint2D(6, 4), new XPoint2D(6, 6), new XPoint2D(4, 6) }, false);
+                using (Polygon ring = (Polygon)outer.ClipPolygon(inner, ClipOp.Difference))
+                {
+                    Assert.Single(ring.ToXPolygon(ContourType.Shell));
+                    Assert.Single(ring.ToXPolygon(ContourType.Hole));
+                }
+            }
+        }
+
+        [Fact]
+        public void ADisposedGpcPolygonRefusesToClip()
+        {
+            Polygon one = new Polygon();
+            one.Dispose();
+            Assert.Throws<ObjectDisposedException>(() => one.ClipPolygon(new Polygon(), ClipOp.Union));
+        }
+
+        [Fact]
+        public void GpcControllerTurnsAPointRingIntoOneClosedLoop()
+        {
+            List<XPoint2D> ring = new List<XPoint2D> { new XPoint2D(0, 0), new XPoint2D(10, 0), new XPoint2D(10, 10), new XPoint2D(0, 10) };
+            List<List<Curve>> loops = VelbeNex.RevitTopologySuite.GPCAdapter.GpcPolygonController.ConvertPointToAreaCurves(ring);
+            Assert.Equal(4, Assert.Single(loops).Count);
+        }
+    }
+}
