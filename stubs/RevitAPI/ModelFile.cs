@@ -16,6 +16,7 @@
 //   <element id="201" class="FamilyInstance" type="31" level="11"><point x="0" y="0" z="0" rotation="0"/></element>
 //   <element class="Wall" type=".." level=".." height="3000"><curve .../></element>
 //   <element class="Room" level=".." name="Kitchen" number="101"><loop><pt x="0" y="0"/>...</loop></element>
+//                         (a pt may name the element bounding the segment from it to the next: element="121")
 //   <element class="FilledRegion" type=".." view=".."><loop><pt x="0" y="0"/>...</loop></element>   (first loop outer, others holes)
 //   <element class="ViewPlan" viewType="FloorPlan" level="11" scale="100" name="Level 1"/>
 //   <element class="TextNote" view=".." text="Hello"><point .../></element>
@@ -253,10 +254,11 @@ namespace Autodesk.Revit.DB
 						foreach (XElement loop in item.Elements("loop"))
 						{
 							List<XYZ> points = loop.Elements("pt").Select(p => new XYZ(Length(p, "x"), Length(p, "y"), Length(p, "z"))).ToList();
+							List<XElement> bounding = loop.Elements("pt").ToList();
 							List<BoundarySegment> segments = new List<BoundarySegment>();
 							for (int i = 0; i < points.Count; i++)
 							{
-								segments.Add(new BoundarySegment(Line.CreateBound(points[i], points[(i + 1) % points.Count]), ElementId.InvalidElementId));
+								segments.Add(new BoundarySegment(Line.CreateBound(points[i], points[(i + 1) % points.Count]), Id(bounding[i], "element")));
 							}
 							spatial.boundary.Add(segments);
 						}

@@ -294,6 +294,31 @@ namespace WelviVio.Tests
         }
 
         [Fact]
+        public void CmdShortPathTestDrawsTheWayBetweenThePickedPoints()
+        {
+            ExternalCommandData data = VelbeNexJobs.Open("velbenex-room.xml");
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.Run(new CmdShortPathTest(), data, out _));
+            Curve way = Assert.Single(VelbeNexJobs.All<ModelCurve>(VelbeNexJobs.Doc(data))).GeometryCurve;
+            Assert.Equal(Math.Round(Math.Sqrt(7000.0 * 7000.0 + 4000.0 * 4000.0), 3), VelbeNexJobs.Mm(way.Length));
+        }
+
+        [Fact]
+        public void ShortestPathGoesRoundAndReportsUnconnectedPoints()
+        {
+            VelbeNex.ShortPathSuite.UndirectGraph graph = new VelbeNex.ShortPathSuite.UndirectGraph();
+            graph.AddEdge(XYZ.Zero, new XYZ(10, 0, 0), null);
+            graph.AddEdge(new XYZ(10, 0, 0), new XYZ(10, 10, 0), null);
+            graph.AddEdge(XYZ.Zero, new XYZ(0, 30, 0), null);
+            graph.AddEdge(new XYZ(0, 30, 0), new XYZ(10, 10, 0), null);
+            graph.AddEdge(new XYZ(50, 50, 0), new XYZ(60, 50, 0), null);
+            VelbeNex.ShortPathSuite.ShortestPath path = new VelbeNex.ShortPathSuite.ShortestPath(graph);
+            Assert.Equal(VelbeNex.ShortPathSuite.RouteResult.eOK, path.RouteShortestPath(XYZ.Zero, new XYZ(10, 10, 0), out _, out List<XYZ> points));
+            Assert.Equal(3, points.Count);
+            Assert.Equal(VelbeNex.ShortPathSuite.RouteResult.eUnconnected, new VelbeNex.ShortPathSuite.ShortestPath(graph).RouteShortestPath(XYZ.Zero, new XYZ(60, 50, 0), out _, out _));
+            Assert.Equal(VelbeNex.ShortPathSuite.RouteResult.eInvalidVertex, path.RouteShortestPath(XYZ.Zero, new XYZ(99, 0, 0), out _, out _));
+        }
+
+        [Fact]
         public void CmdOfClassAndCmdOfViewLimitSearchTheWalls()
         {
             Assert.Equal(Result.Succeeded, VelbeNexJobs.Run(new CmdOfClass(), VelbeNexJobs.Open("velbenex-room.xml"), out _));
