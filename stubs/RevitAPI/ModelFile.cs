@@ -18,6 +18,7 @@
 //   <element class="Room" level=".." name="Kitchen" number="101"><loop><pt x="0" y="0"/>...</loop></element>
 //                         (a pt may name the element bounding the segment from it to the next: element="121")
 //   <element class="FilledRegion" type=".." view=".."><loop><pt x="0" y="0"/>...</loop></element>   (first loop outer, others holes)
+//   <element class="RevitLinkInstance" name="Linked"><model ...>...</model></element>          (the linked model inline)
 //   <element class="ViewPlan" viewType="FloorPlan" level="11" scale="100" name="Level 1"/>
 //   <element class="TextNote" view=".." text="Hello"><point .../></element>
 //   <element class="DetailLine" view=".."><curve .../></element>
@@ -262,6 +263,9 @@ namespace Autodesk.Revit.DB
 							}
 							spatial.boundary.Add(segments);
 						}
+						break;
+					case RevitLinkInstance link when item.Element("model") != null:
+						link.linkDocument = Load(item.Element("model"));
 						break;
 					case FilledRegion region:
 						foreach (XElement loop in item.Elements("loop"))

@@ -326,12 +326,12 @@ namespace WelviVio.Tests
         }
 
         [Fact]
-        public void LinkCollectorFindsTheWallsAndTheViewLimitKeepsThoseInside()
+        public void LinkCollectorFindsTheWallsOfHostAndLinkAndTheViewLimitKeepsThoseInside()
         {
             Document document = VelbeNexJobs.Doc(VelbeNexJobs.Open("velbenex-room.xml"));
             FilteredElementCollectorLinkDocument all = new FilteredElementCollectorLinkDocument(document);
             all.OfCalss(typeof(Wall));
-            Assert.Equal(4, all.ToBeans().Count);
+            Assert.Equal(5, all.ToBeans().Count);
             FilteredElementCollectorLinkDocument limited = new FilteredElementCollectorLinkDocument(document);
             limited.OfCalss(typeof(Wall));
             limited.AddViewLimit(new BoundingBoxIsInsideFilter(new Outline(new XYZ(-1, -1, -1), new XYZ(31, 1, 20))));
@@ -339,16 +339,27 @@ namespace WelviVio.Tests
         }
 
         [Fact]
-        public void TestCmdLindDocStopsWithoutALinkedModel()
+        public void TestCmdLindDocDrawsABoxAroundTheLinkedWall()
         {
-            Assert.Throws<InvalidOperationException>(() => VelbeNexJobs.Run(new TestCmdLindDoc(), VelbeNexJobs.Open("velbenex-room.xml"), out _));
+            ExternalCommandData data = VelbeNexJobs.Open("velbenex-room.xml");
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.Run(new TestCmdLindDoc(), data, out _));
+            List<ModelCurve> box = VelbeNexJobs.All<ModelCurve>(VelbeNexJobs.Doc(data));
+            Assert.Equal(12, box.Count);
+            Assert.Equal(box.Select(c => c.Id).OrderBy(i => i.IntegerValue), data.Application.ActiveUIDocument.Selection.GetElementIds().OrderBy(i => i.IntegerValue));
         }
 
         [Fact]
-        public void TestCmdCurrentDocLocatesThePickedElement()
+        public void TestCmdLindDocStopsWithoutALinkedModel()
+        {
+            Assert.Throws<InvalidOperationException>(() => VelbeNexJobs.Run(new TestCmdLindDoc(), VelbeNexJobs.Open("velbenex-lines.xml"), out _));
+        }
+
+        [Fact]
+        public void TestCmdCurrentDocSelectsThePickedElement()
         {
             ExternalCommandData data = VelbeNexJobs.Open("velbenex-annotation.xml", "<pick ids=\"601\"/>");
             Assert.Equal(Result.Succeeded, VelbeNexJobs.Run(new TestCmdCurrentDoc(), data, out _));
+            Assert.Equal(new[] { 601 }, data.Application.ActiveUIDocument.Selection.GetElementIds().Select(i => i.IntegerValue));
         }
 
         // The document's GUID, shared parameters, the ORM suite.
