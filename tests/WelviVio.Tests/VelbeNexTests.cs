@@ -326,6 +326,17 @@ namespace WelviVio.Tests
         }
 
         [Fact]
+        public void FaceCalculateTestDrawsTheOutlineOfEachWallFace()
+        {
+            ExternalCommandData data = VelbeNexJobs.Open("velbenex-room.xml");
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.Run(new FaceCalculateTest(), data, out _));
+            Document document = VelbeNexJobs.Doc(data);
+            // 4 walls of 6 faces, once by element and once by solid; 4 edges to each face.
+            Assert.Equal(48, VelbeNexJobs.All<SketchPlane>(document).Count);
+            Assert.Equal(192, VelbeNexJobs.All<ModelCurve>(document).Count);
+        }
+
+        [Fact]
         public void LinkCollectorFindsTheWallsOfHostAndLinkAndTheViewLimitKeepsThoseInside()
         {
             Document document = VelbeNexJobs.Doc(VelbeNexJobs.Open("velbenex-room.xml"));

@@ -403,3 +403,53 @@ namespace Autodesk.Revit.DB
 		protected override IEnumerable<XYZ> ExtraBoundingPoints() => boundaries.SelectMany(loop => loop.SelectMany(c => c.Tessellate()));
 	}
 }
+
+namespace Autodesk.Revit.DB
+{
+	public partial class Wall
+	{
+		/// <summary>A straight wall's body: the box over its location line, as wide as its type and as high as its height.</summary>
+		public override GeometryElement get_Geometry(Options options)
+		{
+			GeometryElement geometry = new GeometryElement();
+			if (!((Location as LocationCurve)?.Curve is Line line) || !line.IsBound) return geometry;
+			double height = get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM)?.AsDouble() ?? 10.0;
+			XYZ start = line.GetEndPoint(0), end = line.GetEndPoint(1);
+			XYZ side = line.Direction.CrossProduct(XYZ.BasisZ).Normalize().Multiply(Width / 2.0);
+			XYZ up = XYZ.BasisZ.Multiply(height);
+			XYZ[] bottom = { start.Add(side), end.Add(side), end.Subtract(side), start.Subtract(side) };
+			XYZ[] top = bottom.Select(p => p.Add(up)).ToArray();
+			Solid solid = new Solid { Volume = line.Length * Width * height };
+			AddFace(solid, new[] { bottom[0], bottom[3], bottom[2], bottom[1] });
+			AddFace(solid, top);
+			for (int i = 0; i < 4; i++)
+			{
+				AddFace(solid, new[] { bottom[i], bottom[(i + 1) % 4], top[(i + 1) % 4], top[i] });
+				solid.Edges.Append(new Edge(Line.CreateBound(bottom[i], bottom[(i + 1) % 4])));
+				solid.Edges.Append(new Edge(Line.CreateBound(top[i], top[(i + 1) % 4])));
+				solid.Edges.Append(new Edge(Line.CreateBound(bottom[i], top[i])));
+			}
+			List<XYZ> corners = bottom.Concat(top).ToList();
+			solid.box = new BoundingBoxXYZ
+			{
+				Min = new XYZ(corners.Min(p => p.X), corners.Min(p => p.Y), corners.Min(p => p.Z)),
+				Max = new XYZ(corners.Max(p => p.X), corners.Max(p => p.Y), corners.Max(p => p.Z))
+			};
+			geometry.Add(solid);
+			return geometry;
+		}
+
+		/// <summary>A planar face over four corners given counter-clockwise seen from outside.</summary>
+		private static void AddFace(Solid solid, XYZ[] corners)
+		{
+			XYZ xVec = corners[1].Subtract(corners[0]);
+			XYZ yVec = corners[3].Subtract(corners[0]);
+			PlanarFace face = new PlanarFace(new Plane(xVec, yVec, corners[0])) { Area = xVec.GetLength() * yVec.GetLength() };
+			face.outline.AddRange(corners);
+			EdgeArray edges = new EdgeArray();
+			for (int i = 0; i < corners.Length; i++) edges.Append(new Edge(Line.CreateBound(corners[i], corners[(i + 1) % corners.Length])));
+			face.EdgeLoops.Append(edges);
+			solid.Faces.Append(face);
+		}
+	}
+}
