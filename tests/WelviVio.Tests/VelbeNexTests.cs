@@ -393,9 +393,18 @@ namespace WelviVio.Tests
         }
 
         [Fact]
-        public void SharedParameterEditorTestEndsSucceeded()
+        public void SharedParameterEditorTestBindsItsThreeParametersToWallsAndColumns()
         {
-            Assert.Equal(Result.Succeeded, VelbeNexJobs.Run(new SharedParameterEditorTest(), VelbeNexJobs.Open("velbenex-room.xml"), out _));
+            ExternalCommandData data = VelbeNexJobs.Open("velbenex-room.xml");
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.Run(new SharedParameterEditorTest(), data, out _));
+            List<string> names = new List<string>();
+            DefinitionBindingMapIterator bindings = VelbeNexJobs.Doc(data).ParameterBindings.ForwardIterator();
+            while (bindings.MoveNext())
+            {
+                names.Add(bindings.Key.Name);
+                Assert.IsType<InstanceBinding>(bindings.Current);
+            }
+            Assert.Equal(new[] { "Value1", "YHPara01", "YHPara02" }, names.OrderBy(n => n, StringComparer.Ordinal));
         }
 
         [Fact]
