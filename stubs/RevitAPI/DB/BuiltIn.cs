@@ -54,7 +54,10 @@ namespace Autodesk.Revit.DB
 		OST_Windows = -2000184,
 		OST_Wire = -2000185,
 		OST_PipingSystem = -2000186,
-		OST_DuctSystem = -2000187
+		OST_DuctSystem = -2000187,
+		// For 031_VelbeNex:
+		OST_ElectricalCircuitTags = -2000990,
+		OST_SpecialityEquipment = -2000991
 	}
 
 	public enum BuiltInParameter
@@ -112,5 +115,10 @@ namespace Autodesk.Revit.DB
 		WALL_USER_HEIGHT_PARAM = -1000176,
 		ROOM_HEIGHT = -1000177,
 		ROOM_NAME = -1000178,
+		// For 031_VelbeNex:
+		SYMBOL_FAMILY_NAME_PARAM = -1000990,
+		DOOR_WIDTH = -1000991,
+		TEXT_ALIGN_HORZ = -1000992,
+		RVT_LINK_REFERENCE_TYPE = -1000993
 	}
 }

@@ -48,7 +48,7 @@ namespace Autodesk.Revit.DB
 		public double Height;
 	}
 
-	public partial class FamilyInstance : Element
+	public partial class FamilyInstance : Instance
 	{
 		private MEPModel mepModel;
 

@@ -12,7 +12,7 @@ namespace Autodesk.Revit.DB
 		public string PathName { get; set; } = string.Empty;
 	}
 
-	public partial class RevitLinkInstance : Element
+	public partial class RevitLinkInstance : Instance
 	{
 		/// <summary>Linked models are not loaded by the stand-in, so there is no link document.</summary>
 		public Document GetLinkDocument() => null;
