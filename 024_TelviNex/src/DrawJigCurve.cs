@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
 using System.Windows.Forms;
-using HYControlsPro;
 
 namespace TelviNex
 {

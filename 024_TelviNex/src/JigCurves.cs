@@ -4,7 +4,6 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 
 using TelviNex.Jig;
-using HYRevitAPIPro;
 using Autodesk.Revit.Attributes;
 
 namespace TelviNex

@@ -5,7 +5,6 @@ using System;
 using System.Diagnostics;
 using ZalreNor.WinForm;
 using System.Drawing.Drawing2D;
-using HYRevitAPIPro;
 using Autodesk.Revit.UI.Selection;
 using TelviNex.Jig;
 using System.Windows.Forms;

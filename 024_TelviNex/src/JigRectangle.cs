@@ -2,7 +2,6 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using System.Collections.Generic;
-using HYRevitAPIPro;
 using TelviNex.Jig;
 
 namespace TelviNex

@@ -2,7 +2,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using TelviNex.Jig;
-using HYRevitAPIPro;
 using System.Collections.Generic;
 using System.Windows;
 using Autodesk.Revit.Attributes;

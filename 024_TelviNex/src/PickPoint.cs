@@ -1,7 +1,6 @@
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
 using System.Windows.Forms;
-using HYRevitAPIPro;
 using TelviNex.Jig;
 using ZalreNor.WinForm;
 using Autodesk.Revit.Attributes;

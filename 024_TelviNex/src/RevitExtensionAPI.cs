@@ -16,9 +16,6 @@ using Excp = Autodesk.Revit.Exceptions;
 using System.Runtime.CompilerServices;
 using System.Drawing.Drawing2D;
 
-using HYControlsPro;
-using HYRevitAPIPro;
-using HYCodeBasePro;
 
 ////////////////////////////////////////////////////////////////////////////
 // 支持 Jig 的相关操作.
