@@ -160,7 +160,7 @@ namespace Win32Interop
         [System.Runtime.InteropServices.DllImport("User32.dll", EntryPoint = "SendMessageA")]
         public static extern int SendMessageA(System.IntPtr hWnd, int msg, System.IntPtr wParam, System.Text.StringBuilder text);
         [System.Runtime.InteropServices.DllImport("User32.dll", EntryPoint = "SendMessage", CharSet = System.Runtime.InteropServices.CharSet.Auto)]
-        public static extern int SendMessage(System.IntPtr hWnd, int msg, System.IntPtr wParam, System.IntPtr lParam);
+        public static extern int SendMessage(System.IntPtr hWnd, uint msg, System.IntPtr wParam, System.IntPtr lParam);
         [System.Runtime.InteropServices.DllImport("User32.dll", EntryPoint = "GetWindowRect")]
         public static extern int GetWindowRect(System.IntPtr hWnd, out NativeRect rect);
         [System.Runtime.InteropServices.DllImport("User32.dll", EntryPoint = "GetClientRect")]

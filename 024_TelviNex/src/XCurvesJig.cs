@@ -179,7 +179,7 @@ namespace TelviNex
                 {
                     Win32Interop.NativeMethods.NativeRect wndRect;
                     Win32Interop.NativeMethods.GetClientRect(m_hMDIActiveChildClientWnd, out wndRect);
-                    Rectangle renderRect = new Rectangle(wndRect.Left, wndRect.Top, wndRect.Right - wndRect.Left, wndRect.Bottom - wndRect.Top);
+                    System.Drawing.Rectangle renderRect = new System.Drawing.Rectangle(wndRect.Left, wndRect.Top, wndRect.Right - wndRect.Left, wndRect.Bottom - wndRect.Top);
                     BufferedGraphics bufferGraphic = BufferedGraphicsManager.Current.Allocate(g, renderRect);
                     Graphics graphic = bufferGraphic.Graphics;
                     graphic.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
