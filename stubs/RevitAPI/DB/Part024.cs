@@ -28,3 +28,9 @@ namespace Autodesk.Revit.DB
 	{
 	}
 }
+
+namespace Autodesk.Revit.DB.Visual
+{
+	/// <summary>Marks the namespace that two jig files of 024_TelviNex import.</summary>
+	internal static class Part024NamespaceMarker { }
+}
