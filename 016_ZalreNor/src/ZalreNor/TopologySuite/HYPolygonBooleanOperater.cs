@@ -27,13 +27,13 @@ namespace ZalreNor.TopologySuite
             if (!convertHelper.TryConvertPolygon(inputPolygonOne, out polygon1, true) ||
                 !convertHelper.TryConvertPolygon(inputPolygonTwo, out polygon2, true))
                 return false;
-            GeoAPI.Geometries.IGeometry rawResult;
+            NetTopologySuite.Geometries.Geometry rawResult;
             if (!TryGetOperateResult(polygon1, polygon2, useKind, out rawResult))
                 return false;
 
             // Results of other kinds, such as an empty or mixed collection, are rejected rather
-            // than partly converted.
-            if (!(rawResult is Polygon) && 
+            // than partly converted; so is an empty result (an empty polygon from NTS 2).
+            if (rawResult.IsEmpty || !(rawResult is Polygon) && 
                 !(rawResult is MultiPolygon))
                 return false;
             creatResults = new List<ZalreNor.Geometry.HYPolygon>();
