@@ -5,6 +5,7 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
+using View = Autodesk.Revit.DB.View;
 using Autodesk.Revit.DB.Architecture;
 
 namespace WelviVio.Revit.RevitExtension
