@@ -33,7 +33,9 @@ namespace TelviNex
             // The form is shown modeless and owned by the main window, so it stays on top without
             // blocking the point picks.
             LineJigForm winForm=new LineJigForm();
-            winForm.Show(wh);
+            // Mono's Show(owner) needs the owner to be one of its own windows, so a zero handle (no
+            // main window) shows the form without an owner.
+            winForm.Show(h == IntPtr.Zero ? null : wh);
 
             XLineJig m_Jig = new XLineJig(uidoc,winForm);
 

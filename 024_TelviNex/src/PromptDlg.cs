@@ -50,7 +50,9 @@ namespace TelviNex
 
             // The form is shown modeless right away with the host window as owner, so it stays
             // above the host and can still coexist with its input.
-            Show(new JigWindowHandle(m_hWndRevit));
+            // Mono's Show(owner) needs the owner to be one of its own windows, so a zero handle shows
+            // the box without an owner.
+            Show(m_hWndRevit == IntPtr.Zero ? null : new JigWindowHandle(m_hWndRevit));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -231,7 +231,9 @@ namespace TelviNex
                 if (JigTransparentForm == null)
                 {
                     JigTransparentForm = new JigTransparentForm();
-                    JigTransparentForm.Show(windowHandle);
+                    // Mono's Show(owner) needs the owner to be one of its own windows, so a zero handle
+                    // (no main window) shows the overlay without an owner.
+                    JigTransparentForm.Show(windowHandle.Handle == IntPtr.Zero ? null : windowHandle);
                 }
 
                 // A new pen is made on every enable, in the reverse of the view background colour
