@@ -38,7 +38,11 @@ namespace RevitHost
                 if (result != Result.Succeeded && result != Result.Cancelled) failed++;
             }
             host.Shutdown(Console.Out);
-            return applications == 0 ? 1 : failed;
+            // Revit's process ends here even when an add-in leaves a window open (such as a jig's
+            // overlay); under Mono an open form keeps the process running, so the host exits.
+            int exitCode = applications == 0 ? 1 : failed;
+            Environment.Exit(exitCode);
+            return exitCode;
         }
     }
 
