@@ -69,6 +69,10 @@ namespace WelviVio.Tests
             Assert.Equal(2, lines.Count);
             Same(P(3000, 0), lines[1].GetEndPoint(0));
             Same(P(3000, 2000), lines[1].GetEndPoint(1));
+            // Its line form is closed again; the jig overlay, shared by all jigs, stays open.
+            var forms = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList();
+            Assert.DoesNotContain(forms, f => f is TelviNex.Jig.LineJigForm);
+            Assert.Contains(forms, f => f is JigTransparentForm && f.Visible);
         }
 
         [Fact]
