@@ -53,32 +53,8 @@ namespace Autodesk.Revit.Creation
 		public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, Element host, StructuralType structuralType)
 			=> Place(location, symbol, host, null, structuralType, null);
 
-		public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, Element host, Level level, StructuralType structuralType)
-			=> Place(location, symbol, host, level, structuralType, null);
-
-		public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, XYZ referenceDirection, Element host, StructuralType structuralType)
-		{
-			FamilyInstance instance = Place(location, symbol, host, null, structuralType, null);
-			Rotate(instance, XYZ.BasisX.AngleOnPlaneTo(referenceDirection, XYZ.BasisZ));
-			return instance;
-		}
-
 		public FamilyInstance NewFamilyInstance(XYZ origin, FamilySymbol symbol, View specView)
 			=> Place(origin, symbol, null, null, StructuralType.NonStructural, specView);
-
-		public FamilyInstance NewFamilyInstance(Line line, FamilySymbol symbol, View specView)
-		{
-			FamilyInstance instance = Place(line.GetEndPoint(0), symbol, null, null, StructuralType.NonStructural, specView);
-			instance.Location = new LocationCurve(line);
-			return instance;
-		}
-
-		public FamilyInstance NewFamilyInstance(Curve curve, FamilySymbol symbol, Level level, StructuralType structuralType)
-		{
-			FamilyInstance instance = Place(curve.GetEndPoint(0), symbol, null, level, structuralType, null);
-			instance.Location = new LocationCurve(curve);
-			return instance;
-		}
 
 		/// <summary>An instance on a face: placed at the point, its X axis along the reference direction.</summary>
 		public FamilyInstance NewFamilyInstance(Face face, XYZ location, XYZ referenceDirection, FamilySymbol symbol)
@@ -104,14 +80,7 @@ namespace Autodesk.Revit.Creation
 
 		public ICollection<ElementId> NewFamilyInstances2(List<FamilyInstanceCreationData> dataList)
 		{
-			List<ElementId> ids = new List<ElementId>();
-			foreach (FamilyInstanceCreationData data in dataList)
-			{
-				FamilyInstance instance = Place(data.Location, data.Symbol, data.Host, data.Level, data.StructuralType, null);
-				if (Math.Abs(data.RotateAngle) > 1e-12) Rotate(instance, data.RotateAngle);
-				ids.Add(instance.Id);
-			}
-			return ids;
+			return dataList.Select(data => Place(data.Location, data.Symbol, null, data.Level, data.StructuralType, null).Id).ToList();
 		}
 
 		public DetailCurve NewDetailCurve(View view, Curve geometryCurve)
@@ -148,26 +117,9 @@ namespace Autodesk.Revit.Creation
 			return group;
 		}
 
-		public Dimension NewDimension(View view, Line line, ReferenceArray references)
-		{
-			Dimension dimension = new Dimension { OwnerViewId = view.Id, Category = Category.Of(BuiltInCategory.OST_Dimensions) };
-			dimension.line = line;
-			dimension.references = references;
-			document.AddElement(dimension);
-			dimension.Measure();
-			return dimension;
-		}
-
-		public Dimension NewDimension(View view, Line line, ReferenceArray references, DimensionType dimensionType)
-		{
-			Dimension dimension = NewDimension(view, line, references);
-			dimension.typeId = dimensionType.Id;
-			return dimension;
-		}
-
 		public ReferencePlane NewReferencePlane2(XYZ bubbleEnd, XYZ freeEnd, XYZ thirdPnt, View view)
 		{
-			ReferencePlane plane = new ReferencePlane { BubbleEnd = bubbleEnd, FreeEnd = freeEnd, OwnerViewId = view?.Id ?? ElementId.InvalidElementId };
+			ReferencePlane plane = new ReferencePlane { BubbleEnd = bubbleEnd, OwnerViewId = view?.Id ?? ElementId.InvalidElementId };
 			plane.Normal = freeEnd.Subtract(bubbleEnd).CrossProduct(thirdPnt.Subtract(bubbleEnd)).Normalize();
 			plane.Category = Category.Of(BuiltInCategory.OST_CLines);
 			document.AddElement(plane);
@@ -208,15 +160,12 @@ namespace Autodesk.Revit.Creation
 
 		public Autodesk.Revit.DB.Mechanical.FlexDuct NewFlexDuct(IList<XYZ> points, Autodesk.Revit.DB.Mechanical.FlexDuctType ductType)
 		{
-			Autodesk.Revit.DB.Mechanical.FlexDuct duct = new Autodesk.Revit.DB.Mechanical.FlexDuct { Points = points.ToList(), Category = Category.Of(BuiltInCategory.OST_FlexDuctCurves) };
+			Autodesk.Revit.DB.Mechanical.FlexDuct duct = new Autodesk.Revit.DB.Mechanical.FlexDuct { Category = Category.Of(BuiltInCategory.OST_FlexDuctCurves) };
 			duct.typeId = ductType?.Id ?? ElementId.InvalidElementId;
 			duct.Location = new LocationCurve(Line.CreateBound(points.First(), points.Last()));
 			document.AddElement(duct);
 			return duct;
 		}
-
-		public ElementSet NewElementSet() => new ElementSet();
-		public CategorySet NewCategorySet() => new CategorySet();
 	}
 
 	/// <summary>The application-level factory (application.Create).</summary>
@@ -235,6 +184,5 @@ namespace Autodesk.Revit.DB
 	{
 		public LinkElementId(ElementId hostElementId) { HostElementId = hostElementId; }
 		public ElementId HostElementId { get; }
-		public ElementId LinkedElementId => ElementId.InvalidElementId;
 	}
 }

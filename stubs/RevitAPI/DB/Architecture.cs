@@ -50,10 +50,12 @@ namespace Autodesk.Revit.DB
 			return boundary.SelectMany(loop => loop.SelectMany(s => new[] { s.GetCurve().GetEndPoint(0), s.GetCurve().GetEndPoint(1) }));
 		}
 
+		/// <summary>Inside the outer boundary loop (in plan) and between the level and the upper limit plus limit offset.</summary>
 		public bool IsPointInRoom(XYZ point)
 		{
 			List<BoundarySegment> loop = boundary.FirstOrDefault();
 			if (loop == null) return false;
+			if (Level != null && (point.Z < Level.Elevation - 1e-6 || point.Z > UpperLimit.Elevation + LimitOffset + 1e-6)) return false;
 			bool inside = false;
 			foreach (BoundarySegment segment in loop)
 			{
@@ -78,8 +80,7 @@ namespace Autodesk.Revit.DB
 	public enum SpatialElementType
 	{
 		Room = 0,
-		Space = 1,
-		Area = 2
+		Space = 1
 	}
 
 	public partial class BoundarySegment
@@ -101,14 +102,11 @@ namespace Autodesk.Revit.DB.Architecture
 {
 	public partial class Room : SpatialElement
 	{
-		public double UnboundedHeight { get; set; } = 3000.0 / 304.8;
-		public double Volume => Area * UnboundedHeight;
 	}
 
 	public partial class RoomTag : Element
 	{
 		public Room Room { get; internal set; }
-		public bool HasLeader { get; set; }
 		public XYZ TagHeadPosition { get; set; }
 	}
 }
