@@ -19,7 +19,8 @@ namespace WelviVio.Tests
         /// <summary>A plan view with a text note (151) and a detail line (152), and the picks given (mm).</summary>
         private static ExternalCommandData Open(string picks)
         {
-            Document document = ModelFile.Parse(
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "telvinex-" + Guid.NewGuid().ToString("N") + ".xml");
+            System.IO.File.WriteAllText(path,
                 "<model title=\"TelviNex\" units=\"mm\">" +
                 "<element id=\"11\" class=\"Level\" name=\"Level 1\" elevation=\"0\"/>" +
                 "<element id=\"26\" class=\"TextNoteType\" name=\"3.5mm\"/>" +
@@ -27,6 +28,8 @@ namespace WelviVio.Tests
                 "<element id=\"151\" class=\"TextNote\" type=\"26\" view=\"201\" text=\"Cold water main\"><point x=\"3000\" y=\"300\" z=\"0\"/></element>" +
                 "<element id=\"152\" class=\"DetailLine\" view=\"201\"><curve x1=\"0\" y1=\"-1000\" z1=\"0\" x2=\"6000\" y2=\"-1000\" z2=\"0\"/></element>" +
                 "<activeView id=\"201\"/><picks>" + picks + "</picks></model>");
+            Document document = ModelFile.Load(path);
+            System.IO.File.Delete(path);
             return new ExternalCommandData(new UIApplication(document));
         }
 
