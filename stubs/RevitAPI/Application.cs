@@ -8,6 +8,8 @@ namespace Autodesk.Revit.ApplicationServices
 {
 	public partial class Application
 	{
+		internal readonly List<Document> openDocuments = new List<Document>();
+
 		public Autodesk.Revit.Creation.Application Create { get; } = new Autodesk.Revit.Creation.Application();
 		public string VersionNumber { get; internal set; } = "2020";
 		public string VersionName { get; internal set; } = "Autodesk Revit 2020";
@@ -18,21 +20,43 @@ namespace Autodesk.Revit.ApplicationServices
 		/// <summary>The shared-parameter file named by SharedParametersFilename, read afresh; null when no such file exists.</summary>
 		public DefinitionFile OpenSharedParameterFile()
 		{
-			if (string.IsNullOrEmpty(SharedParametersFilename) || !System.IO.File.Exists(SharedParametersFilename)) return null;
-			return DefinitionFile.Read(SharedParametersFilename);
+			if (string.IsNullOrEmpty(SharedParametersFilename)) return null;
+			// Windows paths name their folders with '\': read on this system with its own separator.
+			string path = SharedParametersFilename.Replace('\\', System.IO.Path.DirectorySeparatorChar);
+			if (!System.IO.File.Exists(path)) return null;
+			return DefinitionFile.Read(path);
+		}
+
+		public Document OpenDocumentFile(string fileName)
+		{
+			Document document = ModelFile.Load(fileName);
+			Register(document);
+			return document;
 		}
 
 		internal void Register(Document document)
 		{
 			document.Application = this;
+			if (!openDocuments.Contains(document)) openDocuments.Add(document);
 		}
 	}
 
 	public enum LanguageType
 	{
+		Unknown = -1,
 		English_USA = 0,
 		Chinese_Simplified = 6
 	}
+
+	public partial class ControlledApplication
+	{
+		public string VersionNumber { get; set; } = "2020";
+		public string VersionName { get; set; } = "Autodesk Revit 2020";
+	}
+}
+
+namespace Autodesk.Revit.DB
+{
 }
 
 namespace Autodesk.Revit.Attributes
@@ -44,6 +68,7 @@ namespace Autodesk.Revit.Attributes
 
 	public enum RegenerationOption
 	{
+		Automatic = 0,
 		Manual = 1
 	}
 
@@ -84,6 +109,8 @@ namespace Autodesk.Revit.Exceptions
 
 	public partial class OperationCanceledException : ApplicationException
 	{
+		public OperationCanceledException() : base("The user aborted the pick operation.") { }
+		public OperationCanceledException(string message) : base(message) { }
 	}
 
 	public partial class InvalidOperationException : ApplicationException
@@ -100,6 +127,8 @@ namespace Autodesk.Revit.Exceptions
 
 	public partial class ArgumentNullException : ArgumentException
 	{
+		public ArgumentNullException() { }
+		public ArgumentNullException(string message) : base(message) { }
 	}
 
 	public partial class ArgumentsInconsistentException : ArgumentException
@@ -110,5 +139,8 @@ namespace Autodesk.Revit.Exceptions
 
 	public partial class ArgumentOutOfRangeException : ArgumentException
 	{
+		public ArgumentOutOfRangeException() { }
+		public ArgumentOutOfRangeException(string message) : base(message) { }
 	}
+
 }

@@ -53,8 +53,32 @@ namespace Autodesk.Revit.Creation
 		public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, Element host, StructuralType structuralType)
 			=> Place(location, symbol, host, null, structuralType, null);
 
+		public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, Element host, Level level, StructuralType structuralType)
+			=> Place(location, symbol, host, level, structuralType, null);
+
+		public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, XYZ referenceDirection, Element host, StructuralType structuralType)
+		{
+			FamilyInstance instance = Place(location, symbol, host, null, structuralType, null);
+			Rotate(instance, XYZ.BasisX.AngleOnPlaneTo(referenceDirection, XYZ.BasisZ));
+			return instance;
+		}
+
 		public FamilyInstance NewFamilyInstance(XYZ origin, FamilySymbol symbol, View specView)
 			=> Place(origin, symbol, null, null, StructuralType.NonStructural, specView);
+
+		public FamilyInstance NewFamilyInstance(Line line, FamilySymbol symbol, View specView)
+		{
+			FamilyInstance instance = Place(line.GetEndPoint(0), symbol, null, null, StructuralType.NonStructural, specView);
+			instance.Location = new LocationCurve(line);
+			return instance;
+		}
+
+		public FamilyInstance NewFamilyInstance(Curve curve, FamilySymbol symbol, Level level, StructuralType structuralType)
+		{
+			FamilyInstance instance = Place(curve.GetEndPoint(0), symbol, null, level, structuralType, null);
+			instance.Location = new LocationCurve(curve);
+			return instance;
+		}
 
 		/// <summary>An instance on a face: placed at the point, its X axis along the reference direction.</summary>
 		public FamilyInstance NewFamilyInstance(Face face, XYZ location, XYZ referenceDirection, FamilySymbol symbol)
@@ -117,6 +141,23 @@ namespace Autodesk.Revit.Creation
 			return group;
 		}
 
+		public Dimension NewDimension(View view, Line line, ReferenceArray references)
+		{
+			Dimension dimension = new Dimension { OwnerViewId = view.Id, Category = Category.Of(BuiltInCategory.OST_Dimensions) };
+			dimension.line = line;
+			dimension.references = references;
+			document.AddElement(dimension);
+			dimension.Measure();
+			return dimension;
+		}
+
+		public Dimension NewDimension(View view, Line line, ReferenceArray references, DimensionType dimensionType)
+		{
+			Dimension dimension = NewDimension(view, line, references);
+			dimension.typeId = dimensionType.Id;
+			return dimension;
+		}
+
 		public ReferencePlane NewReferencePlane2(XYZ bubbleEnd, XYZ freeEnd, XYZ thirdPnt, View view)
 		{
 			ReferencePlane plane = new ReferencePlane { BubbleEnd = bubbleEnd, OwnerViewId = view?.Id ?? ElementId.InvalidElementId };
@@ -166,6 +207,9 @@ namespace Autodesk.Revit.Creation
 			document.AddElement(duct);
 			return duct;
 		}
+
+		public ElementSet NewElementSet() => new ElementSet();
+		public CategorySet NewCategorySet() => new CategorySet();
 	}
 
 	/// <summary>The application-level factory (application.Create).</summary>
@@ -184,5 +228,6 @@ namespace Autodesk.Revit.DB
 	{
 		public LinkElementId(ElementId hostElementId) { HostElementId = hostElementId; }
 		public ElementId HostElementId { get; }
+		public ElementId LinkedElementId => ElementId.InvalidElementId;
 	}
 }

@@ -49,6 +49,10 @@ namespace Autodesk.Revit.UI.Selection
 			document.SelectedIds.AddRange(elementIds);
 		}
 
+		public Reference PickObject(ObjectType objectType) => PickObject(objectType, null, null);
+		public Reference PickObject(ObjectType objectType, string statusPrompt) => PickObject(objectType, null, statusPrompt);
+		public Reference PickObject(ObjectType objectType, ISelectionFilter selectionFilter) => PickObject(objectType, selectionFilter, null);
+
 		/// <summary>Next queued element pick that the filter allows; skipped picks are ones the filter would not let the user make.</summary>
 		public Reference PickObject(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt)
 		{
@@ -61,12 +65,24 @@ namespace Autodesk.Revit.UI.Selection
 			}
 		}
 
+		public IList<Reference> PickObjects(ObjectType objectType, string statusPrompt) => PickObjects(objectType, null, statusPrompt);
+		public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter) => PickObjects(objectType, selectionFilter, null);
+
 		public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt)
 		{
 			Prompt(statusPrompt);
 			PickAnswer answer = Queue.Next(PickKind.Objects);
 			return answer.ElementIds.Select(id => ToReference(id, answer.Point)).Where(r => Allowed(r, selectionFilter)).ToList();
 		}
+
+		public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt, IList<Reference> pPreSelected)
+		{
+			return PickObjects(objectType, selectionFilter, statusPrompt);
+		}
+
+		public IList<Element> PickElementsByRectangle() => PickElementsByRectangle(null, null);
+		public IList<Element> PickElementsByRectangle(string statusPrompt) => PickElementsByRectangle(null, statusPrompt);
+		public IList<Element> PickElementsByRectangle(ISelectionFilter selectionFilter) => PickElementsByRectangle(selectionFilter, null);
 
 		public IList<Element> PickElementsByRectangle(ISelectionFilter selectionFilter, string statusPrompt)
 		{
@@ -75,12 +91,16 @@ namespace Autodesk.Revit.UI.Selection
 			return answer.ElementIds.Select(id => document.GetElement(new ElementId(id))).Where(e => e != null && (selectionFilter == null || selectionFilter.AllowElement(e))).ToList();
 		}
 
+		public XYZ PickPoint() => PickPoint((string)null);
+
 		public XYZ PickPoint(string statusPrompt)
 		{
 			Prompt(statusPrompt);
 			PickAnswer answer = Queue.Next(PickKind.Point);
 			return answer.Point;
 		}
+
+		public PickedBox PickBox(PickBoxStyle style) => PickBox(style, null);
 
 		public PickedBox PickBox(PickBoxStyle style, string statusPrompt)
 		{

@@ -28,6 +28,7 @@ namespace Autodesk.Revit.UI
 		}
 
 		public UIApplication Application { get; }
+		public View View => Application.ActiveUIDocument?.Document.ActiveView;
 	}
 
 	public partial class UIApplication
@@ -48,7 +49,15 @@ namespace Autodesk.Revit.UI
 
 		public Autodesk.Revit.ApplicationServices.Application Application { get; }
 		public UIDocument ActiveUIDocument => activeUIDocument;
+		public IntPtr MainWindowHandle => IntPtr.Zero;
 		public Rectangle DrawingAreaExtents => new Rectangle(0, 0, 1280, 800);
+
+		public UIDocument OpenAndActivateDocument(string fileName)
+		{
+			Document document = Application.OpenDocumentFile(fileName);
+			activeUIDocument = new UIDocument(document);
+			return activeUIDocument;
+		}
 	}
 
 	public partial class UIDocument
@@ -67,6 +76,11 @@ namespace Autodesk.Revit.UI
 			get => Document.ActiveView;
 			set => Document.ActiveView = value;
 		}
+
+		public void RefreshActiveView() { }
+		public void ShowElements(ElementId elementId) { }
+		public void ShowElements(ICollection<ElementId> elementIds) { }
+		public void ShowElements(Element element) { }
 	}
 
 	/// <summary>An open view window; the stand-in reports a fixed drawing area.</summary>
@@ -75,6 +89,9 @@ namespace Autodesk.Revit.UI
 		internal UIView(ElementId viewId) { ViewId = viewId; }
 		public ElementId ViewId { get; }
 		public Rectangle GetWindowRectangle() => new Rectangle(0, 0, 1280, 800);
+		public void ZoomAndCenterRectangle(XYZ viewCorner1, XYZ viewCorner2) { }
+		public void ZoomToFit() { }
+		public void Close() { }
 	}
 
 	public enum TaskDialogResult
@@ -89,6 +106,9 @@ namespace Autodesk.Revit.UI
 
 		public string Title { get; set; }
 		public string MainInstruction { get; set; }
+		public string MainContent { get; set; }
+		public string FooterText { get; set; }
+		public string ExpandedContent { get; set; }
 
 		public TaskDialogResult Show()
 		{
@@ -100,6 +120,12 @@ namespace Autodesk.Revit.UI
 		{
 			return new TaskDialog(title) { MainInstruction = mainInstruction }.Show();
 		}
+	}
+
+	public partial class DockablePaneId
+	{
+		public DockablePaneId(Guid guid) { Guid = guid; }
+		public Guid Guid { get; }
 	}
 
 	public partial class DockablePaneState

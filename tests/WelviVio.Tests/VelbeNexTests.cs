@@ -395,6 +395,9 @@ namespace WelviVio.Tests
         [Fact]
         public void SharedParameterEditorTestBindsItsThreeParametersToWallsAndColumns()
         {
+            // Revit opens only a shared-parameter file that exists: the one the command names starts empty.
+            Directory.CreateDirectory("D:/TestCache");
+            File.WriteAllText(@"D:\TestCache\temp", string.Empty);
             ExternalCommandData data = VelbeNexJobs.Open("velbenex-room.xml");
             Assert.Equal(Result.Succeeded, VelbeNexJobs.Run(new SharedParameterEditorTest(), data, out _));
             List<string> names = new List<string>();

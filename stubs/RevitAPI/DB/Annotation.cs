@@ -45,11 +45,17 @@ namespace Autodesk.Revit.DB
 		internal Leader(XYZ end, XYZ elbow) { End = end; Elbow = elbow; }
 		public XYZ End { get; set; }
 		public XYZ Elbow { get; set; }
+		public XYZ Anchor { get; internal set; }
 	}
 
 	public partial class LeaderArray : IEnumerable
 	{
 		private readonly List<Leader> items = new List<Leader>();
+		public int Size => items.Count;
+		public bool IsEmpty => items.Count == 0;
+		[System.Runtime.CompilerServices.IndexerName("Items")]
+		public Leader this[int index] => items[index];
+		public Leader get_Item(int index) => items[index];
 		public void Append(Leader leader) => items.Add(leader);
 		public IEnumerator GetEnumerator() => items.GetEnumerator();
 	}
@@ -83,10 +89,15 @@ namespace Autodesk.Revit.DB
 		public XYZ UpDirection { get; set; } = XYZ.BasisY;
 		public HorizontalTextAlignment HorizontalAlignment { get; set; }
 		public VerticalTextAlignment VerticalAlignment { get; set; }
+		public TextElementType Symbol => document?.GetElement(typeId) as TextElementType;
 
 		/// <summary>Allowed text box widths in feet (paper space), the same for every text type here.</summary>
 		public static double GetMinimumAllowedWidth(Document document, ElementId typeId) => 1.0 / 304.8;
 		public static double GetMaximumAllowedWidth(Document document, ElementId typeId) => 3000.0 / 304.8;
+	}
+
+	public abstract partial class TextElementType : ElementType
+	{
 	}
 
 	public partial class TextNote : TextElement
@@ -100,6 +111,7 @@ namespace Autodesk.Revit.DB
 		}
 
 		public LeaderArray GetLeaders() => leaders;
+		public int LeaderCount => leaders.Size;
 
 		public Leader AddLeader(TextNoteLeaderTypes leaderType)
 		{
@@ -153,13 +165,16 @@ namespace Autodesk.Revit.DB
 		internal Line line;
 		private readonly DimensionSegmentArray segments = new DimensionSegmentArray();
 
+		public View View => document?.GetElement(OwnerViewId) as View;
 		public Curve Curve => line;
+		public ReferenceArray References => references;
 		public DimensionSegmentArray Segments => segments;
 		public DimensionType DimensionType => document?.GetElement(typeId) as DimensionType;
 		public string ValueString => Value.HasValue ? Math.Round(Value.Value * 304.8).ToString() : string.Empty;
 		public double? Value { get; internal set; }
 		public XYZ Origin { get; private set; }
 		public XYZ TextPosition { get; set; }
+		public bool IsTextPositionAdjustable() => true;
 		public XYZ LeaderEndPosition { get; set; }
 
 		/// <summary>
@@ -207,8 +222,10 @@ namespace Autodesk.Revit.DB
 	{
 		private readonly List<DimensionSegment> items = new List<DimensionSegment>();
 		public int Size => items.Count;
+		public bool IsEmpty => items.Count == 0;
 		[System.Runtime.CompilerServices.IndexerName("Items")]
 		public DimensionSegment this[int index] => items[index];
+		public DimensionSegment get_Item(int index) => items[index];
 		internal void Append(DimensionSegment segment) => items.Add(segment);
 		public IEnumerator GetEnumerator() => items.GetEnumerator();
 	}
@@ -219,10 +236,13 @@ namespace Autodesk.Revit.DB
 
 	public enum TagMode
 	{
+		TM_ADDBY_CATEGORY = 0
 	}
 
 	public enum TagOrientation
 	{
+		Horizontal = 0,
+		Vertical = 1
 	}
 
 	public partial class IndependentTag : Element
@@ -231,6 +251,7 @@ namespace Autodesk.Revit.DB
 		public bool HasLeader { get; set; }
 		public XYZ TagHeadPosition { get; set; }
 		public TagOrientation TagOrientation { get; set; }
+		public string TagText => document?.GetElement(TaggedLocalElementId)?.Name ?? string.Empty;
 
 		public static IndependentTag Create(Document document, ElementId ownerDBViewId, Reference referenceToTag, bool addLeader, TagMode tagMode, TagOrientation tagOrientation, XYZ pnt)
 		{
@@ -243,6 +264,7 @@ namespace Autodesk.Revit.DB
 				OwnerViewId = ownerDBViewId,
 				Location = new LocationPoint(pnt)
 			};
+			Element tagged = document.GetElement(referenceToTag.ElementId);
 			document.AddElement(tag);
 			return tag;
 		}
@@ -258,11 +280,20 @@ namespace Autodesk.Revit.DB
 
 		public SketchPlane SketchPlane { get; set; }
 
+		public GraphicsStyle LineStyle
+		{
+			get => document?.GetElement(lineStyleId) as GraphicsStyle ?? Category?.GetGraphicsStyle(GraphicsStyleType.Projection);
+			set => lineStyleId = value?.Id ?? ElementId.InvalidElementId;
+		}
+
+		internal ElementId lineStyleId = ElementId.InvalidElementId;
+
 		/// <summary>The line styles a curve can take: the document's graphics styles.</summary>
 		public ICollection<ElementId> GetLineStyleIds()
 		{
 			return document?.AllElements().OfType<GraphicsStyle>().Select(g => g.Id).ToList() ?? new List<ElementId>();
 		}
+
 	}
 
 	public partial class DetailCurve : CurveElement { }
@@ -277,15 +308,34 @@ namespace Autodesk.Revit.DB
 	public partial class Group : Element
 	{
 		internal readonly List<ElementId> memberIds = new List<ElementId>();
+		public GroupType GroupType => document?.GetElement(typeId) as GroupType;
 		public IList<ElementId> GetMemberIds() => memberIds.ToList();
+
+	}
+
+	public partial class GroupType : ElementType
+	{
 	}
 
 	public partial class FilledRegion : Element
 	{
+		internal List<CurveLoop> boundaries = new List<CurveLoop>();
+		public IList<CurveLoop> GetBoundaries() => boundaries.ToList();
+
+		public static FilledRegion Create(Document document, ElementId typeId, ElementId viewId, IList<CurveLoop> boundaries)
+		{
+			FilledRegion region = new FilledRegion { OwnerViewId = viewId, Category = Category.Of(BuiltInCategory.OST_FilledRegion) };
+			region.typeId = typeId;
+			region.boundaries.AddRange(boundaries);
+			document.AddElement(region);
+			return region;
+		}
 	}
 
 	public partial class FilledRegionType : ElementType
 	{
+		public ElementId FillPatternId { get; set; } = ElementId.InvalidElementId;
+		public Color Color { get; set; } = new Color(0, 0, 0);
 		public bool IsMasking { get; set; }
 		public ElementId ForegroundPatternId { get; set; } = ElementId.InvalidElementId;
 		public Color ForegroundPatternColor { get; set; } = new Color(0, 0, 0);

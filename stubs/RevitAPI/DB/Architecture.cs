@@ -102,11 +102,14 @@ namespace Autodesk.Revit.DB.Architecture
 {
 	public partial class Room : SpatialElement
 	{
+		public double UnboundedHeight { get; set; } = 3000.0 / 304.8;
+		public double Volume => Area * UnboundedHeight;
 	}
 
 	public partial class RoomTag : Element
 	{
 		public Room Room { get; internal set; }
+		public bool HasLeader { get; set; }
 		public XYZ TagHeadPosition { get; set; }
 	}
 }

@@ -59,8 +59,18 @@ namespace Autodesk.Revit.DB
 	{
 	}
 
+	public enum WallKind
+	{
+		Unknown = -1,
+		Basic = 0,
+		Curtain = 1,
+		Stacked = 2
+	}
+
 	public partial class WallType : ElementType
 	{
+		public WallKind Kind { get; set; } = WallKind.Basic;
+
 		public double Width
 		{
 			get => get_Parameter(BuiltInParameter.WALL_ATTR_WIDTH_PARAM).AsDouble();
@@ -124,8 +134,26 @@ namespace Autodesk.Revit.DB
 
 	public partial class Wall : HostObject
 	{
-		public double Width => (document?.GetElement(typeId) as WallType)?.Width ?? get_Parameter(BuiltInParameter.WALL_ATTR_WIDTH_PARAM).AsDouble();
+		public WallType WallType
+		{
+			get => document?.GetElement(typeId) as WallType;
+			set => ChangeTypeId(value.Id);
+		}
 
+		public double Width => (document?.GetElement(typeId) as WallType)?.Width ?? get_Parameter(BuiltInParameter.WALL_ATTR_WIDTH_PARAM).AsDouble();
+		public bool Flipped { get; private set; }
+		public XYZ Orientation
+		{
+			get
+			{
+				Curve curve = (Location as LocationCurve)?.Curve;
+				if (!(curve is Line line)) return XYZ.BasisY;
+				XYZ normal = line.Direction.CrossProduct(XYZ.BasisZ).Normalize();
+				return Flipped ? normal.Negate() : normal;
+			}
+		}
+
+		public void Flip() => Flipped = !Flipped;
 		public IList<ElementId> GetStackedWallMemberIds() => new List<ElementId>();
 
 		public static Wall Create(Document document, Curve curve, ElementId levelId, bool structural)
@@ -139,6 +167,7 @@ namespace Autodesk.Revit.DB
 			Wall wall = new Wall { Category = Category.Of(BuiltInCategory.OST_Walls), Location = new LocationCurve(curve), LevelId = levelId };
 			wall.typeId = wallTypeId;
 			wall.Name = (document.GetElement(wallTypeId) as WallType)?.Name ?? "Wall";
+			wall.Flipped = flip;
 			wall.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).SetValue(height);
 			wall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).SetValue(offset);
 			wall.get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT).SetValue(levelId);
@@ -170,6 +199,8 @@ namespace Autodesk.Revit.DB
 			grid.Name = document.AllElements().OfType<Grid>().Count().ToString();
 			return grid;
 		}
+
+		public Reference GetReference() => new Reference(this);
 	}
 
 	public partial class GridType : ElementType
@@ -206,6 +237,14 @@ namespace Autodesk.Revit.DB
 		{
 			SketchPlane sketchPlane = new SketchPlane { plane = plane };
 			document.AddElement(sketchPlane);
+			return sketchPlane;
+		}
+
+		public static SketchPlane Create(Document document, ElementId levelId)
+		{
+			Level level = document.GetElement(levelId) as Level;
+			SketchPlane sketchPlane = Create(document, Plane.CreateByNormalAndOrigin(XYZ.BasisZ, new XYZ(0, 0, level?.Elevation ?? 0.0)));
+			sketchPlane.LevelId = levelId;
 			return sketchPlane;
 		}
 	}

@@ -10,6 +10,18 @@ namespace Autodesk.Revit.DB
 	public partial class Category
 	{
 		private static readonly Dictionary<int, Category> builtIn = new Dictionary<int, Category>();
+		private readonly Dictionary<GraphicsStyleType, GraphicsStyle> styles = new Dictionary<GraphicsStyleType, GraphicsStyle>();
+
+		public GraphicsStyle GetGraphicsStyle(GraphicsStyleType graphicsStyleType)
+		{
+			GraphicsStyle style;
+			if (!styles.TryGetValue(graphicsStyleType, out style))
+			{
+				style = new GraphicsStyle { Name = Name, GraphicsStyleCategory = this, GraphicsStyleType = graphicsStyleType };
+				styles[graphicsStyleType] = style;
+			}
+			return style;
+		}
 
 		internal Category(ElementId id, string name)
 		{
@@ -24,6 +36,8 @@ namespace Autodesk.Revit.DB
 		public CategoryNameMap SubCategories { get; }
 		public Color LineColor { get; set; } = new Color(0, 0, 0);
 		public Material Material { get; set; }
+		public bool AllowsBoundParameters => true;
+		public CategoryType CategoryType => Name.EndsWith("Tags") || Name == "TextNotes" || Name == "Dimensions" || Name == "GenericAnnotation" ? CategoryType.Annotation : CategoryType.Model;
 		public BuiltInCategory BuiltInCategory => Enum.IsDefined(typeof(BuiltInCategory), Id.IntegerValue) ? (BuiltInCategory)Id.IntegerValue : BuiltInCategory.INVALID;
 
 		/// <summary>Line weight and pattern only change how Revit draws the category; the stand-in draws nothing and keeps neither.</summary>
@@ -56,9 +70,19 @@ namespace Autodesk.Revit.DB
 		public override int GetHashCode() => Id.IntegerValue;
 	}
 
+	public enum CategoryType
+	{
+		Invalid = 0,
+		Model = 1,
+		Annotation = 2,
+		AnalyticalModel = 4,
+		Internal = 5
+	}
+
 	public enum GraphicsStyleType
 	{
-		Projection = 1
+		Projection = 1,
+		Cut = 2
 	}
 
 	/// <summary>The document's categories: the built-in ones (shared by all documents) and the sub-categories made in this document.</summary>
@@ -110,6 +134,8 @@ namespace Autodesk.Revit.DB
 	public partial class CategoryNameMap : IEnumerable
 	{
 		private readonly Dictionary<string, Category> items = new Dictionary<string, Category>();
+		public int Size => items.Count;
+		public bool IsEmpty => items.Count == 0;
 		public bool Contains(string key) => items.ContainsKey(key);
 		public Category get_Item(string key) => items.TryGetValue(key, out Category category) ? category : null;
 		public bool Insert(string key, Category item) { if (items.ContainsKey(key)) return false; items[key] = item; return true; }
@@ -119,8 +145,11 @@ namespace Autodesk.Revit.DB
 	public partial class CategorySet : IEnumerable
 	{
 		private readonly List<Category> items = new List<Category>();
+		public int Size => items.Count;
+		public bool IsEmpty => items.Count == 0;
 		public bool Insert(Category category) { if (Contains(category)) return false; items.Add(category); return true; }
 		public bool Contains(Category category) => items.Any(c => c.Id == category.Id);
+		public bool Erase(Category category) => items.RemoveAll(c => c.Id == category.Id) > 0;
 		public void Clear() => items.Clear();
 		public IEnumerator GetEnumerator() => items.GetEnumerator();
 	}

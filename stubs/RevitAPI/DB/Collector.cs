@@ -48,6 +48,7 @@ namespace Autodesk.Revit.DB
 		public IList<Element> ToElements() => Matches().ToList();
 		public ICollection<ElementId> ToElementIds() => Matches().Select(e => e.Id).ToList();
 		public Element FirstElement() => Matches().FirstOrDefault();
+		public int GetElementCount() => Matches().Count();
 		public FilteredElementIterator GetElementIterator() => new FilteredElementIterator(Matches().ToList());
 
 		public IEnumerator<Element> GetEnumerator() => Matches().GetEnumerator();
@@ -67,9 +68,22 @@ namespace Autodesk.Revit.DB
 		public void Dispose() { }
 	}
 
+	public partial class FilteredElementIdIterator : IEnumerator<ElementId>
+	{
+		private readonly List<ElementId> items;
+		private int position = -1;
+		internal FilteredElementIdIterator(List<ElementId> items) { this.items = items; }
+		public bool MoveNext() => ++position < items.Count;
+		public ElementId Current => items[position];
+		object IEnumerator.Current => Current;
+		public void Reset() => position = -1;
+		public void Dispose() { }
+	}
+
 	public abstract partial class ElementFilter : IDisposable
 	{
 		public bool PassesFilter(Element element) => PassesElement(element);
+		public bool Inverted { get; internal set; }
 		internal abstract bool PassesElement(Element element);
 		public void Dispose() { }
 	}
@@ -104,15 +118,37 @@ namespace Autodesk.Revit.DB
 	}
 
 	/// <summary>Elements whose bounding box meets the outline.</summary>
+	public partial class ElementIsElementTypeFilter : ElementQuickFilter
+	{
+		public ElementIsElementTypeFilter() : this(false) { }
+		public ElementIsElementTypeFilter(bool inverted) { Inverted = inverted; }
+		internal override bool PassesElement(Element element) => (element is ElementType) != Inverted;
+	}
+
 	public partial class BoundingBoxIntersectsFilter : ElementQuickFilter
 	{
 		private readonly Outline outline;
+		private readonly double tolerance;
 		public BoundingBoxIntersectsFilter(Outline outline) { this.outline = outline; }
+		public BoundingBoxIntersectsFilter(Outline outline, double tolerance, bool inverted) { this.outline = outline; this.tolerance = tolerance; Inverted = inverted; }
 
 		internal override bool PassesElement(Element element)
 		{
 			BoundingBoxXYZ box = element.get_BoundingBox(null);
-			return box != null && outline.Intersects(new Outline(box.Min, box.Max), 0.0);
+			return (box != null && outline.Intersects(new Outline(box.Min, box.Max), tolerance)) != Inverted;
+		}
+	}
+
+	public partial class BoundingBoxIsInsideFilter : ElementQuickFilter
+	{
+		private readonly Outline outline;
+				public BoundingBoxIsInsideFilter(Outline outline) : this(outline, false) { }
+		public BoundingBoxIsInsideFilter(Outline outline, bool inverted) { this.outline = outline; Inverted = inverted; }
+
+		internal override bool PassesElement(Element element)
+		{
+			BoundingBoxXYZ box = element.get_BoundingBox(null);
+			return (box != null && outline.Contains(box.Min, Tolerance) && outline.Contains(box.Max, Tolerance)) != Inverted;
 		}
 	}
 
@@ -131,6 +167,20 @@ namespace Autodesk.Revit.DB
 		}
 	}
 
+	public partial class ElementIntersectsSolidFilter : ElementSlowFilter
+	{
+		private readonly Solid solid;
+				public ElementIntersectsSolidFilter(Solid solid) : this(solid, false) { }
+		public ElementIntersectsSolidFilter(Solid solid, bool inverted) { this.solid = solid; Inverted = inverted; }
+
+		internal override bool PassesElement(Element element)
+		{
+			BoundingBoxXYZ a = element.get_BoundingBox(null);
+			BoundingBoxXYZ b = solid.GetBoundingBox();
+			return (a != null && b != null && new Outline(a.Min, a.Max).Intersects(new Outline(b.Min, b.Max), 0.0)) != Inverted;
+		}
+	}
+
 	public abstract partial class ElementLogicalFilter : ElementFilter
 	{
 		protected readonly List<ElementFilter> filters;
@@ -139,12 +189,14 @@ namespace Autodesk.Revit.DB
 
 	public partial class LogicalOrFilter : ElementLogicalFilter
 	{
+		public LogicalOrFilter(ElementFilter filter1, ElementFilter filter2) : base(new List<ElementFilter> { filter1, filter2 }) { }
 		public LogicalOrFilter(IList<ElementFilter> filters) : base(filters) { }
 		internal override bool PassesElement(Element element) => filters.Any(f => f.PassesElement(element));
 	}
 
 	public partial class LogicalAndFilter : ElementLogicalFilter
 	{
+		public LogicalAndFilter(ElementFilter filter1, ElementFilter filter2) : base(new List<ElementFilter> { filter1, filter2 }) { }
 		public LogicalAndFilter(IList<ElementFilter> filters) : base(filters) { }
 		internal override bool PassesElement(Element element) => filters.All(f => f.PassesElement(element));
 	}

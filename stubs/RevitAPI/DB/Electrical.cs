@@ -9,6 +9,7 @@ namespace Autodesk.Revit.DB.Electrical
 {
 	public enum WiringType
 	{
+		Arc = 0,
 		Chamfer = 1
 	}
 
@@ -47,6 +48,9 @@ namespace Autodesk.Revit.DB.Electrical
 			}
 		}
 
+		public Connector StartConnector => ConnectorManager.Lookup(0);
+		public Connector EndConnector => ConnectorManager.Lookup(1);
+
 		public static Wire Create(Document document, ElementId wireTypeId, ElementId viewId, WiringType wiringType, IList<XYZ> vertexPoints, Connector startConnectorTo, Connector endConnectorTo)
 		{
 			Wire wire = new Wire { WiringType = wiringType };
@@ -84,6 +88,10 @@ namespace Autodesk.Revit.DB.Electrical
 		}
 	}
 
+	public partial class CableTrayType : MEPCurveType
+	{
+	}
+
 	public partial class Conduit : MEPCurve
 	{
 		public override Domain CurveDomain => Domain.DomainCableTrayConduit;
@@ -97,9 +105,14 @@ namespace Autodesk.Revit.DB.Electrical
 		}
 	}
 
+	public partial class ConduitType : MEPCurveType
+	{
+	}
+
 	public partial class ElectricalSystem : MEPSystem
 	{
 		public ElectricalSystemType SystemType { get; internal set; }
+		public string PanelName => BaseEquipment?.Name ?? string.Empty;
 
 		public static ElectricalSystem Create(Document document, IList<ElementId> electricalComponents, ElectricalSystemType electricalSystemType)
 		{
@@ -108,6 +121,12 @@ namespace Autodesk.Revit.DB.Electrical
 			document.AddElement(system);
 			system.Name = system.Id.IntegerValue.ToString();
 			return system;
+		}
+
+		public static ElectricalSystem Create(Connector connector, ElectricalSystemType electricalSystemType)
+		{
+			Document document = connector.Owner.Document;
+			return Create(document, new List<ElementId> { connector.Owner.Id }, electricalSystemType);
 		}
 	}
 }

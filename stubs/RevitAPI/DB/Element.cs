@@ -10,11 +10,16 @@ namespace Autodesk.Revit.DB
 	public partial class ElementId : IComparable<ElementId>, IEquatable<ElementId>
 	{
 		public ElementId(int id) { IntegerValue = id; }
+		public ElementId(long id) { IntegerValue = (int)id; }
+		public ElementId(BuiltInCategory id) { IntegerValue = (int)id; }
+		public ElementId(BuiltInParameter id) { IntegerValue = (int)id; }
 
 		public int IntegerValue { get; }
+		public long Value => IntegerValue;
 
 		public static ElementId InvalidElementId => new ElementId(-1);
 
+		public int Compare(ElementId id) => IntegerValue.CompareTo(id.IntegerValue);
 		public int CompareTo(ElementId other) => other == null ? 1 : IntegerValue.CompareTo(other.IntegerValue);
 		public bool Equals(ElementId other) => !ReferenceEquals(other, null) && other.IntegerValue == IntegerValue;
 		public override bool Equals(object obj) => Equals(obj as ElementId);
@@ -77,6 +82,18 @@ namespace Autodesk.Revit.DB
 				return set;
 			}
 		}
+
+		public ParameterMap ParametersMap
+		{
+			get
+			{
+				ParameterMap map = new ParameterMap();
+				foreach (Parameter parameter in parameterList) map.Insert(parameter.Definition.Name, parameter);
+				return map;
+			}
+		}
+
+		public IList<Parameter> GetParameters(string name) => parameterList.Where(p => p.Definition.Name == name).ToList();
 
 		/// <summary>The element's parameter of that built-in kind; one without a value is made when the element has none yet.</summary>
 		public Parameter get_Parameter(BuiltInParameter parameterId)
@@ -188,6 +205,10 @@ namespace Autodesk.Revit.DB
 			return new Autodesk.Revit.DB.ExtensibleStorage.Entity();
 		}
 
+		internal Dictionary<Guid, Autodesk.Revit.DB.ExtensibleStorage.Entity> entities = new Dictionary<Guid, Autodesk.Revit.DB.ExtensibleStorage.Entity>();
+
+		public bool CanBeHidden(View view) => true;
+
 		public ICollection<ElementId> GetMaterialIds(bool returnPaintMaterials)
 		{
 			List<ElementId> ids = new List<ElementId>();
@@ -210,6 +231,8 @@ namespace Autodesk.Revit.DB
 		public bool IsHidden(View view) => view != null && (view.hiddenIds.Contains(Id) || (Category != null && view.GetCategoryHidden(Category.Id)));
 
 		public void Dispose() { }
+
+		public override string ToString() => GetType().FullName;
 	}
 
 	public partial class ElementType : Element
@@ -225,6 +248,7 @@ namespace Autodesk.Revit.DB
 			foreach (Parameter parameter in parameterList) copy.parameterList.Add(parameter.CopyTo(copy));
 			return copy;
 		}
+
 	}
 
 	public partial class Element
@@ -235,6 +259,7 @@ namespace Autodesk.Revit.DB
 			uniqueId = null;
 			document = null;
 			parameterList = new List<Parameter>();
+			entities = new Dictionary<Guid, Autodesk.Revit.DB.ExtensibleStorage.Entity>();
 		}
 	}
 
@@ -287,6 +312,7 @@ namespace Autodesk.Revit.DB
 			Curve = Curve.CreateTransformed(Transform.CreateRotationAtPoint(axis.Direction, angle, axis.Origin));
 			return true;
 		}
+
 	}
 
 	public enum ElementReferenceType
@@ -321,15 +347,28 @@ namespace Autodesk.Revit.DB
 			ElementReferenceType = ElementReferenceType.REFERENCE_TYPE_LINEAR;
 		}
 
+		internal Reference(GeometryObject geometry)
+		{
+			ElementId = ElementId.InvalidElementId;
+			GeometryObject = geometry;
+			ElementReferenceType = ElementReferenceType.REFERENCE_TYPE_LINEAR;
+		}
+
+		internal GeometryObject GeometryObject;
+
 		public ElementId ElementId { get; internal set; }
 		public ElementId LinkedElementId { get; internal set; } = ElementId.InvalidElementId;
 		public XYZ GlobalPoint { get; internal set; }
+		public UV UVPoint { get; internal set; }
 		public ElementReferenceType ElementReferenceType { get; internal set; }
+
 	}
 
 	public partial class ReferenceArray : IEnumerable
 	{
 		private readonly List<Reference> items = new List<Reference>();
+		public int Size => items.Count;
+		public bool IsEmpty => items.Count == 0;
 		[System.Runtime.CompilerServices.IndexerName("Items")]
 		public Reference this[int index] => items[index];
 		public Reference get_Item(int index) => items[index];
@@ -350,12 +389,14 @@ namespace Autodesk.Revit.DB
 	{
 		private readonly List<Element> items = new List<Element>();
 		public int Size => items.Count;
+		public bool IsEmpty => items.Count == 0;
 		public bool Insert(Element element)
 		{
 			if (items.Any(e => e.Id == element.Id)) return false;
 			items.Add(element);
 			return true;
 		}
+		public bool Erase(Element element) => items.RemoveAll(e => e.Id == element.Id) > 0;
 		public bool Contains(Element element) => items.Any(e => e.Id == element.Id);
 		public void Clear() => items.Clear();
 		public IEnumerator GetEnumerator() => items.GetEnumerator();
@@ -375,6 +416,8 @@ namespace Autodesk.Revit.DB
 	public partial class ElementArray : IEnumerable
 	{
 		private readonly List<Element> items = new List<Element>();
+		public int Size => items.Count;
+		public bool IsEmpty => items.Count == 0;
 		[System.Runtime.CompilerServices.IndexerName("Items")]
 		public Element this[int index] => items[index];
 		public Element get_Item(int index) => items[index];

@@ -61,9 +61,11 @@ namespace Autodesk.Revit.DB
 		public MEPModel MEPModel => mepModel ?? (mepModel = new MEPModel(this));
 		public StructuralType StructuralType { get; internal set; }
 		public Element Host { get; internal set; }
+		public ElementId HostId => Host?.Id;
 		public Autodesk.Revit.DB.Architecture.Room Room => document?.AllElements().OfType<Autodesk.Revit.DB.Architecture.Room>().FirstOrDefault(r => Point != null && r.IsPointInRoom(Point));
 		public Autodesk.Revit.DB.Mechanical.Space Space => document?.AllElements().OfType<Autodesk.Revit.DB.Mechanical.Space>().FirstOrDefault(r => Point != null && r.IsPointInRoom(Point));
 		public bool Mirrored { get; internal set; }
+		public bool FacingFlipped { get; internal set; }
 		public bool HandFlipped { get; internal set; }
 
 		private Location location;
@@ -90,6 +92,7 @@ namespace Autodesk.Revit.DB
 		private XYZ Point => (Location as LocationPoint)?.Point;
 		private double Rotation => (Location as LocationPoint)?.Rotation ?? 0.0;
 
+		public XYZ FacingOrientation => Transform.CreateRotation(XYZ.BasisZ, Rotation).OfVector(FacingFlipped ? XYZ.BasisY.Negate() : XYZ.BasisY);
 		public XYZ HandOrientation => Transform.CreateRotation(XYZ.BasisZ, Rotation).OfVector(HandFlipped ? XYZ.BasisX.Negate() : XYZ.BasisX);
 
 		public Transform GetTransform()
@@ -150,6 +153,8 @@ namespace Autodesk.Revit.DB
 	{
 		private readonly LeaderArray leaders = new LeaderArray();
 		public LeaderArray GetLeaders() => leaders;
+
+		public AnnotationSymbolType AnnotationSymbolType => document?.GetElement(typeId) as AnnotationSymbolType;
 	}
 
 	public partial class AnnotationSymbolType : FamilySymbol
@@ -163,17 +168,29 @@ namespace Autodesk.Revit.Creation
 
 	public partial class FamilyInstanceCreationData
 	{
-		public FamilyInstanceCreationData(XYZ location, FamilySymbol symbol, Level level, StructuralType structuralType)
+		public FamilyInstanceCreationData(XYZ location, FamilySymbol symbol, StructuralType structuralType)
 		{
 			Location = location;
 			Symbol = symbol;
-			Level = level;
 			StructuralType = structuralType;
+		}
+
+		public FamilyInstanceCreationData(XYZ location, FamilySymbol symbol, Level level, StructuralType structuralType) : this(location, symbol, structuralType)
+		{
+			Level = level;
+		}
+
+		public FamilyInstanceCreationData(XYZ location, FamilySymbol symbol, Element host, Level level, StructuralType structuralType) : this(location, symbol, level, structuralType)
+		{
+			Host = host;
 		}
 
 		internal XYZ Location;
 		internal FamilySymbol Symbol;
 		internal StructuralType StructuralType;
 		internal Level Level;
+		internal Element Host;
+		public double RotateAngle { get; set; }
+		public Line Axis { get; set; }
 	}
 }

@@ -94,6 +94,17 @@ namespace Autodesk.Revit.DB
 		public UV(double u, double v) { U = u; V = v; }
 		public double U { get; }
 		public double V { get; }
+		public static UV Zero => new UV(0.0, 0.0);
+		public UV Add(UV source) => new UV(U + source.U, V + source.V);
+		public UV Subtract(UV source) => new UV(U - source.U, V - source.V);
+		public UV Multiply(double value) => new UV(U * value, V * value);
+		public double GetLength() => Math.Sqrt(U * U + V * V);
+		public double DistanceTo(UV source) => Subtract(source).GetLength();
+		public UV Normalize() { double l = GetLength(); return l < XYZ.Tolerance ? this : new UV(U / l, V / l); }
+		public bool IsAlmostEqualTo(UV source) => Math.Abs(U - source.U) <= 1e-9 && Math.Abs(V - source.V) <= 1e-9;
+		public static UV operator +(UV left, UV right) => left.Add(right);
+		public static UV operator -(UV left, UV right) => left.Subtract(right);
+		public static UV operator *(UV left, double value) => left.Multiply(value);
 		public override string ToString() => string.Format("({0:0.000000000}, {1:0.000000000})", U, V);
 	}
 
@@ -108,6 +119,7 @@ namespace Autodesk.Revit.DB
 		public IntersectionResult() { }
 		public IntersectionResult(XYZ point, double parameter, double distance) { XYZPoint = point; Parameter = parameter; Distance = distance; }
 		public XYZ XYZPoint { get; internal set; }
+		public UV UVPoint { get; internal set; }
 		public double Parameter { get; internal set; }
 		public double Distance { get; internal set; }
 	}
@@ -115,6 +127,7 @@ namespace Autodesk.Revit.DB
 	public partial class IntersectionResultArray : IEnumerable
 	{
 		private readonly List<IntersectionResult> items = new List<IntersectionResult>();
+		public int Size => items.Count;
 		public bool IsEmpty => items.Count == 0;
 		[System.Runtime.CompilerServices.IndexerName("Items")]
 		public IntersectionResult this[int index] => items[index];
@@ -136,6 +149,13 @@ namespace Autodesk.Revit.DB
 
 	public abstract partial class GeometryObject
 	{
+		public Visibility Visibility => Visibility.Visible;
+	}
+
+	public enum Visibility
+	{
+		Invisible = 0,
+		Visible = 1
 	}
 
 	public abstract partial class Curve : GeometryObject
@@ -144,12 +164,15 @@ namespace Autodesk.Revit.DB
 		protected bool bound = true;
 
 		public bool IsBound => bound;
+		public bool IsCyclic => this is Arc arc && !arc.IsBound;
 
 		public XYZ GetEndPoint(int index) => ends[index];
 
 		public Reference GetEndPointReference(int index) => new Reference(ends[index]);
+		public Reference Reference => new Reference(this);
 
 		public abstract double Length { get; }
+		public virtual double ApproximateLength => Length;
 
 		public double GetEndParameter(int index) => index == 0 ? StartParameter : EndParameter;
 		protected virtual double StartParameter => 0.0;
@@ -164,13 +187,41 @@ namespace Autodesk.Revit.DB
 
 		public abstract void MakeUnbound();
 
+		public void MakeBound(double startParameter, double endParameter)
+		{
+			SetBounds(startParameter, endParameter);
+			bound = true;
+		}
+
 		protected abstract XYZ EvaluateRaw(double parameter);
+		protected abstract void SetBounds(double startParameter, double endParameter);
 
 		public abstract Curve Clone();
 
 		public abstract Curve CreateTransformed(Transform transform);
 
+		public Curve CreateReversed()
+		{
+			Curve reversed = Clone();
+			reversed.Reverse();
+			return reversed;
+		}
+
+		protected abstract void Reverse();
+
 		public abstract IList<XYZ> Tessellate();
+
+		public Transform ComputeDerivatives(double parameter, bool normalized)
+		{
+			XYZ origin = Evaluate(parameter, normalized);
+			XYZ tangent = Tangent(parameter, normalized);
+			Transform result = Transform.Identity;
+			result.Origin = origin;
+			result.BasisX = tangent;
+			return result;
+		}
+
+		protected abstract XYZ Tangent(double parameter, bool normalized);
 
 		public SetComparisonResult Intersect(Curve curve)
 		{
@@ -247,6 +298,8 @@ namespace Autodesk.Revit.DB
 			return EvaluateRaw(normalized ? start + parameter * (end - start) : parameter);
 		}
 
+		protected override XYZ Tangent(double parameter, bool normalized) => direction;
+
 		public override IntersectionResult Project(XYZ point)
 		{
 			double t = point.Subtract(origin).DotProduct(direction);
@@ -260,6 +313,14 @@ namespace Autodesk.Revit.DB
 			bound = false;
 		}
 
+		protected override void SetBounds(double startParameter, double endParameter)
+		{
+			start = startParameter;
+			end = endParameter;
+			ends[0] = EvaluateRaw(start);
+			ends[1] = EvaluateRaw(end);
+		}
+
 		public override Curve Clone()
 		{
 			Line line = (Line)MemberwiseClone();
@@ -271,6 +332,19 @@ namespace Autodesk.Revit.DB
 		{
 			if (!bound) return CreateUnbound(transform.OfPoint(origin), transform.OfVector(direction));
 			return CreateBound(transform.OfPoint(ends[0]), transform.OfPoint(ends[1]));
+		}
+
+		protected override void Reverse()
+		{
+			XYZ newStart = ends[1];
+			XYZ newEnd = ends[0];
+			origin = bound ? newStart : origin;
+			direction = direction.Negate();
+			double length = end - start;
+			start = 0.0;
+			end = length;
+			ends[0] = newStart;
+			ends[1] = newEnd;
 		}
 
 		public override IList<XYZ> Tessellate() => new List<XYZ> { ends[0], ends[1] };
@@ -287,6 +361,10 @@ namespace Autodesk.Revit.DB
 		private double endAngle;
 
 		protected Arc() { }
+
+		public XYZ Normal => normal;
+		public XYZ XDirection => xDirection;
+		public XYZ YDirection => yDirection;
 
 		public static Arc Create(XYZ end0, XYZ end1, XYZ pointOnArc)
 		{
@@ -364,6 +442,12 @@ namespace Autodesk.Revit.DB
 			return EvaluateRaw(normalized ? startAngle + parameter * (endAngle - startAngle) : parameter);
 		}
 
+		protected override XYZ Tangent(double parameter, bool normalized)
+		{
+			double angle = normalized ? startAngle + parameter * (endAngle - startAngle) : parameter;
+			return xDirection.Multiply(-Math.Sin(angle)).Add(yDirection.Multiply(Math.Cos(angle)));
+		}
+
 		public override IntersectionResult Project(XYZ point)
 		{
 			XYZ v = point.Subtract(center);
@@ -384,6 +468,14 @@ namespace Autodesk.Revit.DB
 			bound = false;
 		}
 
+		protected override void SetBounds(double startParameter, double endParameter)
+		{
+			startAngle = startParameter;
+			endAngle = endParameter;
+			ends[0] = EvaluateRaw(startAngle);
+			ends[1] = EvaluateRaw(endAngle);
+		}
+
 		public override Curve Clone()
 		{
 			Arc arc = (Arc)MemberwiseClone();
@@ -401,6 +493,20 @@ namespace Autodesk.Revit.DB
 			arc.ends[0] = transform.OfPoint(ends[0]);
 			arc.ends[1] = transform.OfPoint(ends[1]);
 			return arc;
+		}
+
+		protected override void Reverse()
+		{
+			// Flip the normal and start the frame at the old end, so the arc runs the other way over the same sweep.
+			normal = normal.Negate();
+			double sweep = endAngle - startAngle;
+			xDirection = ends[1].Subtract(center).Normalize();
+			yDirection = normal.CrossProduct(xDirection);
+			startAngle = 0.0;
+			endAngle = sweep;
+			XYZ first = ends[0];
+			ends[0] = ends[1];
+			ends[1] = first;
 		}
 
 		public override IList<XYZ> Tessellate()
@@ -461,6 +567,13 @@ namespace Autodesk.Revit.DB
 
 		public override XYZ Evaluate(double parameter, bool normalized) => EvaluateRaw(normalized ? parameter * PolylineLength() : parameter);
 
+		protected override XYZ Tangent(double parameter, bool normalized)
+		{
+			double d = 1e-6 * Math.Max(1.0, PolylineLength());
+			double raw = normalized ? parameter * PolylineLength() : parameter;
+			return EvaluateRaw(raw + d).Subtract(EvaluateRaw(raw)).Normalize();
+		}
+
 		public override IntersectionResult Project(XYZ point)
 		{
 			IntersectionResult best = null;
@@ -479,8 +592,10 @@ namespace Autodesk.Revit.DB
 		}
 
 		public override void MakeUnbound() { bound = false; }
+		protected override void SetBounds(double startParameter, double endParameter) { }
 		public override Curve Clone() { NurbSpline s = (NurbSpline)MemberwiseClone(); s.controlPoints = controlPoints.ToList(); s.ends = (XYZ[])ends.Clone(); return s; }
 		public override Curve CreateTransformed(Transform transform) => Create(controlPoints.Select(transform.OfPoint).ToList(), controlPoints.Select(p => 1.0).ToList());
+		protected override void Reverse() { controlPoints.Reverse(); ends[0] = controlPoints.First(); ends[1] = controlPoints.Last(); }
 		public override IList<XYZ> Tessellate() => controlPoints.ToList();
 	}
 
@@ -554,6 +669,14 @@ namespace Autodesk.Revit.DB
 
 	public partial class Transform
 	{
+		public Transform(Transform source)
+		{
+			Origin = source.Origin;
+			BasisX = source.BasisX;
+			BasisY = source.BasisY;
+			BasisZ = source.BasisZ;
+		}
+
 		private Transform() { }
 
 		public XYZ Origin { get; set; } = XYZ.Zero;
@@ -638,6 +761,7 @@ namespace Autodesk.Revit.DB
 				return result;
 			}
 		}
+
 	}
 
 	public partial class Plane : GeometryObject
@@ -682,12 +806,20 @@ namespace Autodesk.Revit.DB
 		{
 			return new Plane(basisX, basisY, origin);
 		}
+
+		public void Project(XYZ point, out UV uv, out double distance)
+		{
+			XYZ v = point.Subtract(Origin);
+			uv = new UV(v.DotProduct(XVec), v.DotProduct(YVec));
+			distance = Math.Abs(v.DotProduct(Normal));
+		}
 	}
 
 	public partial class BoundingBoxXYZ
 	{
 		public XYZ Min { get; set; } = XYZ.Zero;
 		public XYZ Max { get; set; } = XYZ.Zero;
+		public bool Enabled { get; set; } = true;
 	}
 
 	public partial class Outline
@@ -700,6 +832,19 @@ namespace Autodesk.Revit.DB
 
 		public XYZ MinimumPoint { get; set; }
 		public XYZ MaximumPoint { get; set; }
+		public bool IsEmpty => MinimumPoint.X > MaximumPoint.X || MinimumPoint.Y > MaximumPoint.Y || MinimumPoint.Z > MaximumPoint.Z;
+
+		public void AddPoint(XYZ point)
+		{
+			MinimumPoint = new XYZ(Math.Min(MinimumPoint.X, point.X), Math.Min(MinimumPoint.Y, point.Y), Math.Min(MinimumPoint.Z, point.Z));
+			MaximumPoint = new XYZ(Math.Max(MaximumPoint.X, point.X), Math.Max(MaximumPoint.Y, point.Y), Math.Max(MaximumPoint.Z, point.Z));
+		}
+
+		public bool Contains(XYZ point, double tolerance)
+		{
+			return point.X >= MinimumPoint.X - tolerance && point.X <= MaximumPoint.X + tolerance && point.Y >= MinimumPoint.Y - tolerance
+				&& point.Y <= MaximumPoint.Y + tolerance && point.Z >= MinimumPoint.Z - tolerance && point.Z <= MaximumPoint.Z + tolerance;
+		}
 
 		public bool Intersects(Outline outline, double tolerance)
 		{
@@ -713,6 +858,13 @@ namespace Autodesk.Revit.DB
 	{
 		private readonly List<Curve> curves = new List<Curve>();
 
+		public static CurveLoop Create(IList<Curve> curves)
+		{
+			CurveLoop loop = new CurveLoop();
+			foreach (Curve curve in curves) loop.Append(curve);
+			return loop;
+		}
+
 		public void Append(Curve curve) => curves.Add(curve);
 		public IEnumerator<Curve> GetEnumerator() => curves.GetEnumerator();
 		IEnumerator IEnumerable.GetEnumerator() => curves.GetEnumerator();
@@ -721,12 +873,35 @@ namespace Autodesk.Revit.DB
 	public partial class CurveArray : IEnumerable
 	{
 		private readonly List<Curve> items = new List<Curve>();
+		public int Size => items.Count;
+		public bool IsEmpty => items.Count == 0;
+		[System.Runtime.CompilerServices.IndexerName("Items")]
+		public Curve this[int index] { get => items[index]; set => items[index] = value; }
+		public Curve get_Item(int index) => items[index];
 		public void Append(Curve curve) => items.Add(curve);
+		public void Insert(Curve curve, int index) => items.Insert(index, curve);
+		public void Clear() => items.Clear();
 		public IEnumerator GetEnumerator() => items.GetEnumerator();
+		public CurveArrayIterator ForwardIterator() => new CurveArrayIterator(items);
 	}
 
+	public partial class CurveArrayIterator
+	{
+		private readonly List<Curve> items;
+		private int position = -1;
+		internal CurveArrayIterator(List<Curve> items) { this.items = items; }
+		public bool MoveNext() => ++position < items.Count;
+		public object Current => items[position];
+		public void Reset() => position = -1;
+	}
+
+}
+
+namespace Autodesk.Revit.DB
+{
 	public partial class Rectangle
 	{
+		public Rectangle() { }
 		public Rectangle(int left, int top, int right, int bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
 		public int Left { get; set; }
 		public int Top { get; set; }

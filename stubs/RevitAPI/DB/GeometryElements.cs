@@ -10,6 +10,8 @@ namespace Autodesk.Revit.DB
 	public partial class Options
 	{
 		public bool ComputeReferences { get; set; }
+		public bool IncludeNonVisibleObjects { get; set; }
+		public ViewDetailLevel DetailLevel { get; set; } = ViewDetailLevel.Medium;
 		public View View { get; set; }
 	}
 
@@ -34,12 +36,19 @@ namespace Autodesk.Revit.DB
 	public partial class GeometryInstance : GeometryObject
 	{
 		private readonly GeometryElement symbolGeometry = new GeometryElement();
+		public Transform Transform { get; internal set; } = Transform.Identity;
 		public GeometryElement GetInstanceGeometry() => symbolGeometry;
+		public GeometryElement GetSymbolGeometry() => symbolGeometry;
 	}
 
 	public abstract partial class Face : GeometryObject
 	{
+		public Reference Reference => new Reference(this);
+		public double Area { get; internal set; }
 		public EdgeArrayArray EdgeLoops { get; } = new EdgeArrayArray();
+		public abstract XYZ ComputeNormal(UV point);
+		public abstract XYZ Evaluate(UV params1);
+		public abstract IntersectionResult Project(XYZ point);
 	}
 
 	public partial class PlanarFace : Face
@@ -48,11 +57,28 @@ namespace Autodesk.Revit.DB
 		private readonly Plane plane;
 		public XYZ FaceNormal => plane.Normal;
 		public XYZ Origin => plane.Origin;
+		public XYZ XVector => plane.XVec;
+		public XYZ YVector => plane.YVec;
+		public override XYZ ComputeNormal(UV point) => plane.Normal;
+		public override XYZ Evaluate(UV params1) => plane.Origin.Add(plane.XVec.Multiply(params1.U)).Add(plane.YVec.Multiply(params1.V));
+
+		public override IntersectionResult Project(XYZ point)
+		{
+			UV uv;
+			double distance;
+			plane.Project(point, out uv, out distance);
+			return new IntersectionResult(Evaluate(uv), 0.0, distance) { UVPoint = uv };
+		}
 	}
 
 	public partial class FaceArray : IEnumerable
 	{
 		private readonly List<Face> items = new List<Face>();
+		public int Size => items.Count;
+		public bool IsEmpty => items.Count == 0;
+		[System.Runtime.CompilerServices.IndexerName("Items")]
+		public Face this[int index] => items[index];
+		public Face get_Item(int index) => items[index];
 		public void Append(Face face) => items.Add(face);
 		public IEnumerator GetEnumerator() => items.GetEnumerator();
 	}
@@ -61,19 +87,33 @@ namespace Autodesk.Revit.DB
 	{
 		private readonly Curve curve;
 		internal Edge(Curve curve) { this.curve = curve; }
+		public Curve AsCurve() => curve;
 		public double ApproximateLength => curve.Length;
+		public Reference Reference => new Reference(this);
 		public IList<XYZ> Tessellate() => curve.Tessellate();
 	}
 
 	public partial class EdgeArray : IEnumerable
 	{
 		private readonly List<Edge> items = new List<Edge>();
+		public int Size => items.Count;
+		public bool IsEmpty => items.Count == 0;
+		[System.Runtime.CompilerServices.IndexerName("Items")]
+		public Edge this[int index] => items[index];
+		public Edge get_Item(int index) => items[index];
+		public void Append(Edge edge) => items.Add(edge);
 		public IEnumerator GetEnumerator() => items.GetEnumerator();
 	}
 
 	public partial class EdgeArrayArray : IEnumerable
 	{
 		private readonly List<EdgeArray> items = new List<EdgeArray>();
+		public int Size => items.Count;
+		public bool IsEmpty => items.Count == 0;
+		[System.Runtime.CompilerServices.IndexerName("Items")]
+		public EdgeArray this[int index] => items[index];
+		public EdgeArray get_Item(int index) => items[index];
+		public void Append(EdgeArray edges) => items.Add(edges);
 		public IEnumerator GetEnumerator() => items.GetEnumerator();
 	}
 
@@ -81,5 +121,9 @@ namespace Autodesk.Revit.DB
 	{
 		public FaceArray Faces { get; } = new FaceArray();
 		public EdgeArray Edges { get; } = new EdgeArray();
+		public double Volume { get; internal set; }
+		public double SurfaceArea => Faces.Cast<Face>().Sum(f => f.Area);
+		internal BoundingBoxXYZ box;
+		public BoundingBoxXYZ GetBoundingBox() => box;
 	}
 }

@@ -14,8 +14,11 @@ namespace Autodesk.Revit.DB
 
 	public partial class RevitLinkInstance : Instance
 	{
-		/// <summary>Linked models are not loaded by the stand-in, so there is no link document.</summary>
-		public Document GetLinkDocument() => null;
+		/// <summary>The linked model, when the model file holds it inline; else null.</summary>
+		internal Document linkDocument;
+		public Document GetLinkDocument() => linkDocument;
+		public new Transform GetTotalTransform() => Transform.Identity;
+		public Transform GetTransform() => Transform.Identity;
 	}
 
 	public enum ExternalFileReferenceType
@@ -27,6 +30,7 @@ namespace Autodesk.Revit.DB
 	{
 		internal ModelPath(string path) { CentralServerPath = path; }
 		public string CentralServerPath { get; }
+		public bool Empty => string.IsNullOrEmpty(CentralServerPath);
 	}
 
 	public static partial class ModelPathUtils
@@ -69,6 +73,7 @@ namespace Autodesk.Revit.DB
 
 	public enum NavisworksCoordinates
 	{
+		Internal = 0,
 		Shared = 1
 	}
 
@@ -79,6 +84,8 @@ namespace Autodesk.Revit.DB
 
 	public enum NavisworksParameters
 	{
+		None = 0,
+		Elements = 1,
 		All = 3
 	}
 
@@ -182,8 +189,11 @@ namespace Autodesk.Revit.DB
 		public ReferenceIntersector(ElementFilter filter, FindReferenceTarget targetType, View3D view3d)
 		{
 			this.filter = filter;
+			TargetType = targetType;
 			view = view3d;
 		}
+
+		public FindReferenceTarget TargetType { get; set; }
 
 		public IList<ReferenceWithContext> Find(XYZ origin, XYZ direction)
 		{
@@ -218,6 +228,7 @@ namespace Autodesk.Revit.DB
 	{
 		private Ellipse() { }
 
+		/// <summary>Full or partial ellipse; stored as its tessellation through a spline.</summary>
 		public static Curve CreateCurve(XYZ center, double xRadius, double yRadius, XYZ xAxis, XYZ yAxis, double startParameter, double endParameter)
 		{
 			List<XYZ> points = new List<XYZ>();
@@ -229,6 +240,18 @@ namespace Autodesk.Revit.DB
 			}
 			return NurbSpline.Create(points, points.Select(p => 1.0).ToList());
 		}
+
+		public override double Length => 0.0;
+		public override XYZ Evaluate(double parameter, bool normalized) => XYZ.Zero;
+		public override IntersectionResult Project(XYZ point) => new IntersectionResult(XYZ.Zero, 0.0, point.GetLength());
+		public override void MakeUnbound() { }
+		protected override XYZ EvaluateRaw(double parameter) => XYZ.Zero;
+		protected override void SetBounds(double startParameter, double endParameter) { }
+		public override Curve Clone() => this;
+		public override Curve CreateTransformed(Transform transform) => this;
+		protected override void Reverse() { }
+		public override IList<XYZ> Tessellate() => new List<XYZ>();
+		protected override XYZ Tangent(double parameter, bool normalized) => XYZ.BasisX;
 	}
 
 	public partial class DirectShape : Element
@@ -297,6 +320,8 @@ namespace Autodesk.Revit.DB.Analysis
 
 	public partial class EnergyAnalysisDetailModel : Element
 	{
+		public EnergyAnalysisDetailModelTier Tier { get; private set; }
+
 		public static EnergyAnalysisDetailModel Create(Document document, EnergyAnalysisDetailModelOptions options)
 		{
 			EnergyAnalysisDetailModel model = new EnergyAnalysisDetailModel { Name = "Energy Analysis Model" };

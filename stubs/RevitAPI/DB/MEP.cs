@@ -9,6 +9,7 @@ namespace Autodesk.Revit.DB
 {
 	public enum Domain
 	{
+		DomainUndefined = 0,
 		DomainHvac = 1,
 		DomainElectrical = 2,
 		DomainPiping = 3,
@@ -26,6 +27,7 @@ namespace Autodesk.Revit.DB
 	[Flags]
 	public enum ConnectorType
 	{
+		Invalid = 0,
 		End = 1,
 		Curve = 2,
 		Physical = 3,
@@ -79,7 +81,12 @@ namespace Autodesk.Revit.DB
 		public Domain Domain { get; }
 		public ConnectorProfileType Shape { get; internal set; }
 		public ConnectorType ConnectorType { get; internal set; }
+		public ConnectorManager ConnectorManager => (Owner as MEPCurve)?.ConnectorManager ?? (Owner as FamilyInstance)?.MEPModel?.ConnectorManager ?? (Owner as MEPSystem)?.ConnectorManager;
 		public FlowDirectionType Direction { get; internal set; } = FlowDirectionType.Bidirectional;
+		public string Description { get; internal set; } = string.Empty;
+		public double Angle { get; internal set; }
+		public double Flow { get; set; }
+		public double Coefficient { get; set; }
 
 		private double radius;
 		public double Radius
@@ -171,7 +178,11 @@ namespace Autodesk.Revit.DB
 	{
 		private readonly List<Connector> items = new List<Connector>();
 		public int Size => items.Count;
+		public bool IsEmpty => items.Count == 0;
 		public bool Insert(Connector connector) { if (items.Contains(connector)) return false; items.Add(connector); return true; }
+		public bool Contains(Connector connector) => items.Contains(connector);
+		public bool Erase(Connector connector) => items.Remove(connector);
+		public void Clear() => items.Clear();
 		public IEnumerator GetEnumerator() => items.GetEnumerator();
 		public ConnectorSetIterator ForwardIterator() => new ConnectorSetIterator(items);
 	}
@@ -204,6 +215,16 @@ namespace Autodesk.Revit.DB
 			}
 		}
 
+		public ConnectorSet UnusedConnectors
+		{
+			get
+			{
+				ConnectorSet set = new ConnectorSet();
+				foreach (Connector connector in connectors.Where(c => !c.IsConnected)) set.Insert(connector);
+				return set;
+			}
+		}
+
 		public Connector Lookup(int index) => connectors.FirstOrDefault(c => c.Id == index);
 
 		internal Connector Add(XYZ origin, XYZ direction, Domain domain, ConnectorProfileType shape)
@@ -218,6 +239,24 @@ namespace Autodesk.Revit.DB
 	{
 		internal MEPModel(Element owner) { ConnectorManager = new ConnectorManager(owner); }
 		public ConnectorManager ConnectorManager { get; }
+	}
+
+	public partial class MechanicalFitting : MEPModel
+	{
+		internal MechanicalFitting(Element owner) : base(owner) { }
+		public PartType PartType { get; internal set; } = PartType.Undefined;
+	}
+
+	public enum PartType
+	{
+		Undefined = 0,
+		Elbow = 5,
+		Tee = 6,
+		Cross = 7,
+		Transition = 8,
+		Union = 9,
+		TapPerpendicular = 11,
+		TapAdjustable = 12
 	}
 
 	/// <summary>Pipes, ducts, cable trays, conduits and wires: a location curve with a connector at each end.</summary>
@@ -258,6 +297,12 @@ namespace Autodesk.Revit.DB
 		{
 			get => get_Parameter(HeightParameter).AsDouble();
 			set => get_Parameter(HeightParameter).SetValue(value);
+		}
+
+		public Level ReferenceLevel
+		{
+			get => document?.GetElement(LevelId) as Level;
+			set => LevelId = value?.Id ?? ElementId.InvalidElementId;
 		}
 
 		public double LevelOffset
@@ -384,6 +429,7 @@ namespace Autodesk.Revit.DB
 	public abstract partial class MEPCurveType : ElementType
 	{
 		public RoutingPreferenceManager RoutingPreferenceManager { get; } = new RoutingPreferenceManager();
+		public double Roughness { get; set; }
 		public ConnectorProfileType Shape { get; set; } = ConnectorProfileType.Round;
 	}
 
@@ -401,6 +447,11 @@ namespace Autodesk.Revit.DB
 	public abstract partial class MEPSystem : Element
 	{
 		internal readonly List<ElementId> members = new List<ElementId>();
+
+		protected MEPSystem() { ConnectorManager = new ConnectorManager(this); }
+
+		public ConnectorManager ConnectorManager { get; }
+		public Element BaseEquipment { get; internal set; }
 
 		/// <summary>A system standing for every curve of its system type (typeId).</summary>
 		internal bool byType;
@@ -433,6 +484,7 @@ namespace Autodesk.Revit.DB
 		Crosses = 3,
 		Transitions = 4,
 		Unions = 5,
+		MechanicalJoints = 6,
 		TransitionsRectangularToRound = 7,
 		Caps = 10
 	}

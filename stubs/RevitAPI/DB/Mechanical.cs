@@ -91,6 +91,8 @@ namespace Autodesk.Revit.DB.Mechanical
 	public partial class FlexDuct : MEPCurve
 	{
 		public override Domain CurveDomain => Domain.DomainHvac;
+		public FlexDuctType FlexDuctType => document?.GetElement(typeId) as FlexDuctType;
+		public IList<XYZ> Points { get; set; } = new List<XYZ>();
 		protected override BuiltInParameter SystemTypeParameter => BuiltInParameter.RBS_DUCT_SYSTEM_TYPE_PARAM;
 	}
 
@@ -127,11 +129,14 @@ namespace Autodesk.Revit.DB.Mechanical
 	/// <summary>Space types; callers name them only by number.</summary>
 	public enum SpaceType
 	{
+		NoSpaceType = -1
 	}
 
 	public partial class Space : SpatialElement
 	{
+		public SpaceType SpaceType { get; set; } = SpaceType.NoSpaceType;
 		public Autodesk.Revit.DB.Architecture.Room Room { get; internal set; }
+		public Zone Zone { get; internal set; }
 		public double OutdoorAirPerPerson { get; set; }
 	}
 
@@ -143,6 +148,9 @@ namespace Autodesk.Revit.DB.Mechanical
 	public partial class SpaceSet : System.Collections.IEnumerable
 	{
 		private readonly List<Space> items = new List<Space>();
+		public int Size => items.Count;
+		public bool IsEmpty => items.Count == 0;
+		public bool Insert(Space space) { if (items.Contains(space)) return false; items.Add(space); return true; }
 		public System.Collections.IEnumerator GetEnumerator() => items.GetEnumerator();
 		public SpaceSetIterator ForwardIterator() => new SpaceSetIterator(items);
 	}

@@ -8,6 +8,8 @@ namespace Autodesk.Revit.DB
 {
 	public enum BoxPlacement
 	{
+		Center = 0,
+		Margins = 2
 	}
 
 	public partial class PrintParameters

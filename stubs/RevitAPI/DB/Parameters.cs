@@ -27,16 +27,19 @@ namespace Autodesk.Revit.DB
 			BuiltIn = builtIn;
 			StorageType = storageType;
 			Definition = new InternalDefinition(name, builtIn);
+			Id = builtIn != BuiltInParameter.INVALID ? new ElementId((int)builtIn) : new ElementId(Math.Abs(name.GetHashCode() % 1000000) + 1000000);
 		}
 
 		internal BuiltInParameter BuiltIn { get; }
 		public Element Element { get; }
 		public Definition Definition { get; internal set; }
+		public ElementId Id { get; }
 		public StorageType StorageType { get; internal set; }
 		public bool IsReadOnly { get; internal set; }
 		public bool HasValue => value != null;
 		public bool IsShared => GUID != Guid.Empty;
 		public Guid GUID { get; internal set; } = Guid.Empty;
+		public bool UserModifiable => !IsReadOnly;
 
 		public double AsDouble()
 		{
@@ -113,11 +116,24 @@ namespace Autodesk.Revit.DB
 			return true;
 		}
 
+		public bool SetValueString(string valueString)
+		{
+			double parsed;
+			string text = (valueString ?? string.Empty).Replace("mm", string.Empty).Trim();
+			if (StorageType == StorageType.Double && double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out parsed))
+			{
+				return Set(UnitUtils.IsLength(BuiltIn, Definition.Name) ? parsed / 304.8 : parsed);
+			}
+			return Set(valueString);
+		}
+
 		/// <summary>Sets the value without the read-only check (Revit itself, the model file).</summary>
 		internal void SetValue(object newValue)
 		{
 			value = newValue;
 		}
+
+		internal object RawValue => value;
 
 		internal Parameter CopyTo(Element element)
 		{
@@ -139,6 +155,7 @@ namespace Autodesk.Revit.DB
 	{
 		public string Name { get; internal set; }
 		public virtual ParameterType ParameterType { get; internal set; } = ParameterType.Text;
+		public virtual BuiltInParameterGroup ParameterGroup { get; internal set; } = BuiltInParameterGroup.INVALID;
 	}
 
 	public partial class InternalDefinition : Definition
@@ -164,14 +181,19 @@ namespace Autodesk.Revit.DB
 		public Guid GUID { get; }
 		public bool Visible { get; internal set; } = true;
 		public string Description { get; internal set; } = string.Empty;
+		public DefinitionGroup OwnerGroup { get; internal set; }
 	}
 
 	public enum ParameterType
 	{
+		Invalid = 0,
 		Text = 1,
 		Integer = 2,
 		Number = 3,
 		Length = 4,
+		Area = 5,
+		Volume = 6,
+		Angle = 7,
 		URL = 8,
 		Material = 9,
 		YesNo = 10
@@ -186,8 +208,33 @@ namespace Autodesk.Revit.DB
 	public partial class ParameterSet : IEnumerable
 	{
 		private readonly List<Parameter> items = new List<Parameter>();
+		public int Size => items.Count;
+		public bool IsEmpty => items.Count == 0;
 		public bool Insert(Parameter parameter) { if (items.Contains(parameter)) return false; items.Add(parameter); return true; }
+		public bool Contains(Parameter parameter) => items.Contains(parameter);
 		public IEnumerator GetEnumerator() => items.GetEnumerator();
+		public ParameterSetIterator ForwardIterator() => new ParameterSetIterator(items);
+	}
+
+	public partial class ParameterSetIterator
+	{
+		private readonly List<Parameter> items;
+		private int position = -1;
+		internal ParameterSetIterator(List<Parameter> items) { this.items = items; }
+		public bool MoveNext() => ++position < items.Count;
+		public object Current => items[position];
+		public void Reset() => position = -1;
+	}
+
+	public partial class ParameterMap : IEnumerable
+	{
+		private readonly Dictionary<string, Parameter> items = new Dictionary<string, Parameter>();
+		public int Size => items.Count;
+		public bool IsEmpty => items.Count == 0;
+		public bool Contains(string key) => items.ContainsKey(key);
+		public Parameter get_Item(string key) => items.TryGetValue(key, out Parameter parameter) ? parameter : null;
+		public bool Insert(string key, Parameter parameter) { if (items.ContainsKey(key)) return false; items[key] = parameter; return true; }
+		public IEnumerator GetEnumerator() => items.Values.GetEnumerator();
 	}
 
 	/// <summary>
@@ -262,7 +309,11 @@ namespace Autodesk.Revit.DB
 		private readonly List<DefinitionGroup> items = new List<DefinitionGroup>();
 		private readonly DefinitionFile file;
 		internal DefinitionGroups(DefinitionFile file) { this.file = file; }
+		public int Size => items.Count;
+		public bool IsEmpty => items.Count == 0;
 		public DefinitionGroup get_Item(string name) => items.FirstOrDefault(g => g.Name == name);
+		[System.Runtime.CompilerServices.IndexerName("Items")]
+		public DefinitionGroup this[string name] => get_Item(name);
 
 		public DefinitionGroup Create(string name)
 		{
@@ -301,12 +352,16 @@ namespace Autodesk.Revit.DB
 		internal Definitions(DefinitionFile file) { this.file = file; }
 
 		public Definition get_Item(string name) => items.FirstOrDefault(d => d.Name == name);
+		[System.Runtime.CompilerServices.IndexerName("Items")]
+		public Definition this[string name] => get_Item(name);
+		public bool Contains(Definition definition) => items.Contains(definition);
 
 		public Definition Create(ExternalDefinitionCreationOptions options)
 		{
 			ExternalDefinition definition = new ExternalDefinition(options.Name, options.Type, Guid.NewGuid())
 			{
 				Visible = options.Visible,
+				Description = options.Description ?? string.Empty,
 			};
 			Add(definition);
 			file.Write();
@@ -329,8 +384,10 @@ namespace Autodesk.Revit.DB
 
 		public string Name { get; set; }
 		public ParameterType Type { get; set; }
+		public Guid? GUID { get; set; }
 		public bool Visible { get; set; } = true;
 		public bool UserModifiable { get; set; } = true;
+		public string Description { get; set; }
 	}
 
 	public abstract partial class Binding
@@ -346,11 +403,13 @@ namespace Autodesk.Revit.DB
 
 	public partial class InstanceBinding : ElementBinding
 	{
+		public InstanceBinding() { }
 		public InstanceBinding(CategorySet categories) : base(categories) { }
 	}
 
 	public partial class TypeBinding : ElementBinding
 	{
+		public TypeBinding() { }
 		public TypeBinding(CategorySet categories) : base(categories) { }
 	}
 
@@ -361,7 +420,10 @@ namespace Autodesk.Revit.DB
 		private readonly Document document;
 		internal BindingMap(Document document) { this.document = document; }
 
+		public int Size => items.Count;
+		public bool IsEmpty => items.Count == 0;
 		public bool Contains(Definition key) => items.Keys.Any(d => d.Name == key.Name);
+		public Binding get_Item(Definition key) => items.FirstOrDefault(p => p.Key.Name == key.Name).Value;
 
 		public bool Insert(Definition key, Binding item) => Insert(key, item, BuiltInParameterGroup.PG_DATA);
 
@@ -384,6 +446,12 @@ namespace Autodesk.Revit.DB
 			return true;
 		}
 
+		public bool Remove(Definition key)
+		{
+			Definition existing = items.Keys.FirstOrDefault(d => d.Name == key.Name);
+			return existing != null && items.Remove(existing);
+		}
+
 		private void Apply(Definition key, Binding item)
 		{
 			ElementBinding binding = item as ElementBinding;
@@ -399,7 +467,19 @@ namespace Autodesk.Revit.DB
 			}
 		}
 
+		public DefinitionBindingMapIterator ForwardIterator() => new DefinitionBindingMapIterator(items.ToList());
 		public IEnumerator GetEnumerator() => items.Values.GetEnumerator();
+	}
+
+	public partial class DefinitionBindingMapIterator
+	{
+		private readonly List<KeyValuePair<Definition, Binding>> items;
+		private int position = -1;
+		internal DefinitionBindingMapIterator(List<KeyValuePair<Definition, Binding>> items) { this.items = items; }
+		public bool MoveNext() => ++position < items.Count;
+		public Definition Key => items[position].Key;
+		public object Current => items[position].Value;
+		public void Reset() => position = -1;
 	}
 
 	public enum UnitType
@@ -419,6 +499,7 @@ namespace Autodesk.Revit.DB
 
 	public enum DisplayUnitType
 	{
+		DUT_UNDEFINED = -2,
 		DUT_METERS = 0,
 		DUT_CENTIMETERS = 1,
 		DUT_MILLIMETERS = 2,
@@ -451,6 +532,11 @@ namespace Autodesk.Revit.DB
 				case DisplayUnitType.DUT_METERS_PER_SECOND: return 0.3048;
 				default: return 1.0;
 			}
+		}
+
+		public static double Convert(double value, DisplayUnitType currentDisplayUnit, DisplayUnitType desiredDisplayUnit)
+		{
+			return ConvertToInternalUnits(value, currentDisplayUnit) * Factor(desiredDisplayUnit);
 		}
 
 		public static double ConvertFromInternalUnits(double value, DisplayUnitType displayUnit) => value * Factor(displayUnit);

@@ -55,19 +55,20 @@ namespace Autodesk.Revit.DB
 	{
 		public BoundingBoxContainsPointFilter(XYZ point) : this(point, 0.0, false) { }
 		public BoundingBoxContainsPointFilter(XYZ point, double tolerance) : this(point, tolerance, false) { }
-		public BoundingBoxContainsPointFilter(XYZ point, double tolerance, bool inverted) : base(inverted)
+		public BoundingBoxContainsPointFilter(XYZ point, double tolerance, bool inverted)
 		{
 			Point = point;
 			Tolerance = tolerance;
+			Inverted = inverted;
 		}
 
 		public XYZ Point { get; }
 		public double Tolerance { get; }
 
-		protected override bool Passes(Element element)
+		internal override bool PassesElement(Element element)
 		{
 			BoundingBoxXYZ box = element.get_BoundingBox(null);
-			return box != null && new Outline(box.Min, box.Max).Contains(Point, Tolerance);
+			return (box != null && new Outline(box.Min, box.Max).Contains(Point, Tolerance)) != Inverted;
 		}
 	}
 
@@ -151,9 +152,8 @@ namespace Autodesk.Revit.DB
 
 	public partial class BoundingBoxIsInsideFilter
 	{
-		public BoundingBoxIsInsideFilter(Outline outline, double tolerance, bool inverted) : base(inverted)
+		public BoundingBoxIsInsideFilter(Outline outline, double tolerance, bool inverted) : this(outline, inverted)
 		{
-			this.outline = outline;
 			Tolerance = tolerance;
 		}
 

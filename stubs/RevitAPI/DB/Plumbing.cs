@@ -15,6 +15,8 @@ namespace Autodesk.Revit.DB.Plumbing
 		DomesticHotWater = 3,
 		DomesticColdWater = 4,
 		Sanitary = 5,
+		Vent = 6,
+		Storm = 7,
 		OtherPipe = 8,
 		FireProtectWet = 9,
 		FireProtectDry = 10
@@ -30,6 +32,10 @@ namespace Autodesk.Revit.DB.Plumbing
 			get => document?.GetElement(typeId) as PipeType;
 			set => ChangeTypeId(value.Id);
 		}
+
+		public PipeSegment PipeSegment => document?.GetElement(get_Parameter(BuiltInParameter.RBS_PIPE_SEGMENT_PARAM).AsElementId()) as PipeSegment;
+
+		public PipingSystemType PipingSystemType => document?.GetElement(systemTypeId) as PipingSystemType;
 
 		public static Pipe Create(Document document, ElementId systemTypeId, ElementId pipeTypeId, ElementId levelId, XYZ startPoint, XYZ endPoint)
 		{
@@ -118,5 +124,8 @@ namespace Autodesk.Revit.DB
 		{
 			sizes.RemoveAll(s => Math.Abs(s.NominalDiameter - nominalDiameter) < 1e-9);
 		}
+
+		public double Roughness { get; set; }
+		public ElementId MaterialId { get; set; } = ElementId.InvalidElementId;
 	}
 }

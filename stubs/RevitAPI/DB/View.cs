@@ -8,22 +8,29 @@ namespace Autodesk.Revit.DB
 {
 	public enum ViewType
 	{
+		Undefined = 0,
 		FloorPlan = 1,
 		EngineeringPlan = 2,
+		AreaPlan = 3,
 		CeilingPlan = 4,
 		Elevation = 5,
+		Section = 6,
+		Detail = 7,
 		ThreeD = 8,
 		DraftingView = 10
 	}
 
 	public enum ViewDetailLevel
 	{
+		Undefined = 0,
+		Coarse = 1,
 		Medium = 2,
 		Fine = 3
 	}
 
 	public enum ViewFamily
 	{
+		Invalid = 0,
 		ThreeDimensional = 1,
 		FloorPlan = 2,
 		CeilingPlan = 3,
@@ -34,6 +41,7 @@ namespace Autodesk.Revit.DB
 	{
 		internal readonly HashSet<ElementId> hiddenIds = new HashSet<ElementId>();
 		private readonly HashSet<int> hiddenCategories = new HashSet<int>();
+		private readonly Dictionary<int, OverrideGraphicSettings> overrides = new Dictionary<int, OverrideGraphicSettings>();
 
 		public ViewType ViewType { get; internal set; } = ViewType.FloorPlan;
 		public int Scale { get; set; } = 100;
@@ -43,6 +51,7 @@ namespace Autodesk.Revit.DB
 		public XYZ ViewDirection { get; internal set; } = XYZ.BasisZ;
 		public XYZ RightDirection { get; internal set; } = XYZ.BasisX;
 		public SketchPlane SketchPlane { get; set; }
+		public bool CanBePrinted => true;
 
 		public Level GenLevel => document?.GetElement(LevelId) as Level;
 
@@ -78,7 +87,10 @@ namespace Autodesk.Revit.DB
 			document.AddElement(view);
 			return view;
 		}
+	}
 
+	public partial class ViewPlan
+	{
 		private PlanViewRange viewRange;
 
 		/// <summary>The plan's view range: every plane on the plan's level, top 2300 mm, cut 1200 mm, bottom 0 above it.</summary>
@@ -89,7 +101,9 @@ namespace Autodesk.Revit.DB
 	{
 		TopClipPlane = 0,
 		CutPlane = 1,
-		BottomClipPlane = 2
+		BottomClipPlane = 2,
+		UnderlayBottom = 3,
+		ViewDepthPlane = 4
 	}
 
 	public partial class PlanViewRange
@@ -103,10 +117,13 @@ namespace Autodesk.Revit.DB
 			offsets[PlanViewPlane.TopClipPlane] = 2300.0 / 304.8;
 			offsets[PlanViewPlane.CutPlane] = 1200.0 / 304.8;
 			offsets[PlanViewPlane.BottomClipPlane] = 0.0;
+			offsets[PlanViewPlane.UnderlayBottom] = 0.0;
+			offsets[PlanViewPlane.ViewDepthPlane] = 0.0;
 		}
 
 		public ElementId GetLevelId(PlanViewPlane planViewPlane) => levels[planViewPlane];
 		public double GetOffset(PlanViewPlane planViewPlane) => offsets[planViewPlane];
+		public void SetOffset(PlanViewPlane planViewPlane, double offset) => offsets[planViewPlane] = offset;
 	}
 
 	public partial class ViewDrafting : View
@@ -123,6 +140,12 @@ namespace Autodesk.Revit.DB
 
 	public partial class View3D : View
 	{
+		private BoundingBoxXYZ sectionBox;
+		private ViewOrientation3D orientation = new ViewOrientation3D(new XYZ(0, 0, 0), new XYZ(-1, 1, 2).Normalize(), new XYZ(1, 1, -1).Normalize());
+
+		public bool IsSectionBoxActive { get; set; }
+		public bool IsLocked { get; private set; }
+
 		public static View3D CreateIsometric(Document document, ElementId viewFamilyTypeId)
 		{
 			View3D view = new View3D { ViewType = ViewType.ThreeD, Category = Category.Of(BuiltInCategory.OST_Views) };
@@ -143,7 +166,13 @@ namespace Autodesk.Revit.DB
 		/// <summary>Locking and section boxes only change what Revit draws; the stand-in draws nothing and keeps neither.</summary>
 		public void SaveOrientationAndLock() { }
 
-		public void SetSectionBox(BoundingBoxXYZ boundingBox) { }
+		public void SetSectionBox(BoundingBoxXYZ boundingBox)
+		{
+			sectionBox = boundingBox;
+			IsSectionBoxActive = true;
+		}
+
+		public BoundingBoxXYZ GetSectionBox() => sectionBox;
 	}
 
 	public partial class ViewOrientation3D
