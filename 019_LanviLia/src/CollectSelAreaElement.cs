@@ -4,8 +4,6 @@ using VelbeNex.ElementSearchUtility.LinkDocumentSuite;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using TableTools;
-using TableTools.Utilities;
 using TopologySearch;
 
 namespace LanviLia
@@ -257,7 +255,7 @@ namespace LanviLia
             // Only closed loops formed by the selected curves come back. Open chains produce no
             // area.
             var res = searcher.GetFullFloorEdgeLoops(lstSourcePole,
-                    StructureLoopSearcher.SearchEdgeLocation.CenterLine);
+                    StructureLoopSearcher.SearchEdgeLocation.SEL_Center);
             foreach (var wallLoopCurves in res)
             {
                 LinkCurve linkCurve = new LinkCurve(wallLoopCurves);

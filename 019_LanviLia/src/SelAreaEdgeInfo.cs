@@ -5,7 +5,6 @@ namespace LanviLia
     using WelviVio.Revit.RevitExtension;
     using Autodesk.Revit.DB;
     using Autodesk.Revit.ApplicationServices;
-    using Transfer.Utils;
 
     public class SelAreaEdgeInfo
     {
@@ -210,7 +209,7 @@ namespace LanviLia
                 // Half of the swept angle from start to end. Rotating the start radius by it about
                 // the bulge-signed normal gives a point on the arc, which fixes the side the
                 // three-point arc bulges to. For example, a sweep of π/2 gives a rotation of π/4.
-                double midAngle = Transfer.Utils.Geometry.BetweenTheAngles(startAngle, endAngle, true) / 2;
+                double midAngle = NorvaDor.Geometry.BetweenTheAngles(startAngle, endAngle, true) / 2;
 
                 XYZ normal = XYZ.BasisZ;
                 if (Bulge.LessThan(0))
@@ -243,12 +242,12 @@ namespace LanviLia
 
                 var startAngle = center.getAngle(StartPoint);
                 var endAngle = center.getAngle(EndPoint);
-                double angle = Transfer.Utils.Geometry.BetweenTheAngles(startAngle, endAngle, true);
+                double angle = NorvaDor.Geometry.BetweenTheAngles(startAngle, endAngle, true);
                 // A negative bulge runs the other way round the centre, so the sweep is measured
                 // from end to start to keep it the arc's own span.
                 if (Bulge.LessThan(0))
                 {
-                    angle = Transfer.Utils.Geometry.BetweenTheAngles(endAngle, startAngle, true);
+                    angle = NorvaDor.Geometry.BetweenTheAngles(endAngle, startAngle, true);
                 }
                 return angle * radius;
             }
@@ -273,12 +272,12 @@ namespace LanviLia
 
                 var startAngle = center.getAngle(StartPoint);
                 var endAngle = center.getAngle(pt);
-                double angle = Transfer.Utils.Geometry.BetweenTheAngles(startAngle, endAngle, true);
+                double angle = NorvaDor.Geometry.BetweenTheAngles(startAngle, endAngle, true);
                 // Same direction rule as Length(). pt is measured only by its angle about the
                 // centre, so a point off the arc gives its arc length along the circle.
                 if (Bulge.LessThan(0))
                 {
-                    angle = Transfer.Utils.Geometry.BetweenTheAngles(endAngle, startAngle, true);
+                    angle = NorvaDor.Geometry.BetweenTheAngles(endAngle, startAngle, true);
                 }
                 return angle * radius;
             }

@@ -13,12 +13,9 @@ using Autodesk.Revit.UI.Selection;
 
 using LanviLia;
 using WelviVio.Revit.RevitExtension;
-using LanviLia.Assist;
-using Transfer.Utils;
 using WelviVio.Revit.RevitExtension;
 using WelviVio.Controls;
 using WelviVio.Revit;
-using WelviVio.Revit.Element_Extension;
 using System.Runtime.InteropServices;
 
 using ZalreNor.WinForm;

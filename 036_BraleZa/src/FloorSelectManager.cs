@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using VelbeNex.CommonUtility;
 using VelbeNex.FormUtility;
 using System;
 using System.Collections.Generic;

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
+using View = Autodesk.Revit.DB.View;
 using Autodesk.Revit.UI;
 
 using Assist;

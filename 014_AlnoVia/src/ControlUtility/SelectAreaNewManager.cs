@@ -7,7 +7,6 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using DB = Autodesk.Revit.DB;
 
-using Transfer.Utils;
 using LanviLia;
 
 using WelviVio.Controls;

@@ -7,7 +7,6 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using ZallaNo.OutWallSearch;
-using HYArchKernel;
 using NorvaDor;
 using BraleZa;
 

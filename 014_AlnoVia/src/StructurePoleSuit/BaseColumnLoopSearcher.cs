@@ -4,12 +4,8 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using WelviVio.Revit;
 using WelviVio.Revit.RevitExtension;
-using VelbeNex.Base;
 using VelbeNex.RevitObjectCompareUtility;
 using NorvaDor;
-using BraleZaPro.CurveHandle;
-using StructureObjectLibrary.StructurePoleSuit;
-using StructurePoleSuit.ParamClass;
 
 namespace AlnoVia.StructurePoleSuit
 {

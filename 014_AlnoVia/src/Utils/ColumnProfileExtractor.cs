@@ -1,6 +1,6 @@
 using System;
 using Assist;
-using Geometry = Assist.Geometry;
+using Geometry = NorvaDor.Geometry;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using System.Collections.Generic;

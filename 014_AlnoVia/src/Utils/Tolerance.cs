@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using CodeBase;
 using System.Runtime.CompilerServices;
 
 namespace AlnoVia.Utils

@@ -1,7 +1,3 @@
-using HYArchKernel.Assist;
-using HYRevitAPI.HyRevit;
-using HYRevitAPI.HySelect;
-using HYRevitAPI.HyUtils;
 using System;
 using System.Collections.Generic;
 using NorvaDor;

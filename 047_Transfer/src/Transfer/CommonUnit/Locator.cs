@@ -4,7 +4,6 @@ using System.Linq;
 
 using Autodesk.Revit.DB;
 
-using Transfer.Utils;
 using WelviVio.Revit;
 
 namespace Transfer.CommonUnit
