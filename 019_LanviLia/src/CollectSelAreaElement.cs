@@ -1,3 +1,5 @@
+using TopologySearch.LoopSearch;
+using NorvaDor;
 using Assist;
 using WelviVio.Revit;
 using VelbeNex.ElementSearchUtility.LinkDocumentSuite;

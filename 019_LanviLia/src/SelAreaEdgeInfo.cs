@@ -1,5 +1,8 @@
 namespace LanviLia
 {
+    using ZalreNor.Math;
+    using VelbeNex.XYZUtility;
+    using NorvaDor;
     using System;
     using WelviVio.Revit;
     using WelviVio.Revit.RevitExtension;
@@ -26,7 +29,7 @@ namespace LanviLia
                 }
 
                 XYZ c = null;
-                StartPoint.GetCenterWithBulge(EndPoint, Bulge, ref c);
+                Geometry.GetCenterWithBulge(StartPoint, EndPoint, Bulge, ref c);
                 return c;
             }
         }
@@ -198,7 +201,7 @@ namespace LanviLia
                 double radius = 0;
                 double startAngle = 0;
                 double endAngle = 0;
-                p1.GetArcInfoWithBulge(
+                Geometry.GetArcInfoWithBulge(p1, 
                     p2,
                     Bulge,
                     ref center,
@@ -237,11 +240,11 @@ namespace LanviLia
             if (IsArc)
             {
                 XYZ center = null;
-                StartPoint.GetCenterWithBulge(EndPoint, Bulge, ref center);
+                Geometry.GetCenterWithBulge(StartPoint, EndPoint, Bulge, ref center);
                 var radius = center.DistanceTo(StartPoint);
 
-                var startAngle = center.getAngle(StartPoint);
-                var endAngle = center.getAngle(EndPoint);
+                var startAngle = Geometry.getAngle(center, StartPoint);
+                var endAngle = Geometry.getAngle(center, EndPoint);
                 double angle = NorvaDor.Geometry.BetweenTheAngles(startAngle, endAngle, true);
                 // A negative bulge runs the other way round the centre, so the sweep is measured
                 // from end to start to keep it the arc's own span.
@@ -267,11 +270,11 @@ namespace LanviLia
             if (IsArc)
             {
                 XYZ center = null;
-                StartPoint.GetCenterWithBulge(EndPoint, Bulge, ref center);
+                Geometry.GetCenterWithBulge(StartPoint, EndPoint, Bulge, ref center);
                 var radius = center.DistanceTo(StartPoint);
 
-                var startAngle = center.getAngle(StartPoint);
-                var endAngle = center.getAngle(pt);
+                var startAngle = Geometry.getAngle(center, StartPoint);
+                var endAngle = Geometry.getAngle(center, pt);
                 double angle = NorvaDor.Geometry.BetweenTheAngles(startAngle, endAngle, true);
                 // Same direction rule as Length(). pt is measured only by its angle about the
                 // centre, so a point off the arc gives its arc length along the circle.

@@ -1,3 +1,6 @@
+using AlnoVia.ControlUtility;
+using Assist;
+using NorvaDor;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -18,7 +18,7 @@ using BoundingBoxUtility = VelbeNex.BoundingBoxUtility;
 
 namespace NorvaDor
 {
-    public class Geometry
+    public partial class Geometry
     {
         public enum OverlapType
         {

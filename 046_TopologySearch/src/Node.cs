@@ -87,7 +87,7 @@ namespace TopologySearch
                 // CurEndPoint gives the far end seen from this node; a null result is skipped
                 // rather than compared.
                 XYZ other = m_PoleList[i].CurEndPoint(m_Position);
-                if (other != null && NorvaDor.Geometry.IsEqual(ptOtherNode, other, NorvaDor.XYZComparer._eps))
+                if (other != null && NorvaDor.Geometry.IsEqual(ptOtherNode, other, NorvaDor.XYZComparer.Epsilon))
                 {
                     poleIndexList.Add(i);
                 }

@@ -154,7 +154,7 @@ namespace TopologySearch
                 if (IsArcPole)
                 {
                     XYZ ptCenterArc = null;
-                    NorvaDor.Geometry.GetCenterWithBulge(m_ptStart, m_ptEnd, m_bulge, out ptCenterArc);
+                    NorvaDor.Geometry.GetCenterWithBulge(m_ptStart, m_ptEnd, m_bulge, ref ptCenterArc);
                     halfWidth = m_ptPositiveStart.DistanceTo(ptCenterArc) - Radius;
                 }
                 else
@@ -180,7 +180,7 @@ namespace TopologySearch
                 if (IsArcPole)
                 {
                     XYZ ptCenterArc = null;
-                    NorvaDor.Geometry.GetCenterWithBulge(m_ptStart, m_ptEnd, m_bulge, out ptCenterArc);
+                    NorvaDor.Geometry.GetCenterWithBulge(m_ptStart, m_ptEnd, m_bulge, ref ptCenterArc);
 
                     halfWidth = Radius - m_ptNegativeStart.DistanceTo(ptCenterArc);
                 }
@@ -208,8 +208,8 @@ namespace TopologySearch
                     return null;
                 }
 
-                XYZ ptCenter;
-                NorvaDor.Geometry.GetCenterWithBulge(m_ptStart, m_ptEnd, m_bulge, out ptCenter);
+                XYZ ptCenter = null;
+                NorvaDor.Geometry.GetCenterWithBulge(m_ptStart, m_ptEnd, m_bulge, ref ptCenter);
 
                 return ptCenter;
             }
@@ -228,8 +228,8 @@ namespace TopologySearch
                     return double.MaxValue;
                 }
 
-                double radius;
-                NorvaDor.Geometry.GetRadiusWithBulge(m_ptStart, m_ptEnd, m_bulge, out radius);
+                double radius = 0;
+                NorvaDor.Geometry.GetRadiusWithBulge(m_ptStart, m_ptEnd, m_bulge, ref radius);
 
                 return radius;
             }
@@ -306,23 +306,23 @@ namespace TopologySearch
             // are computed but discarded.
             if (IsArcPole != rhs.IsArcPole)
             {
-                return NorvaDor.Geometry.OverlapType.NoOverlap;
+                return NorvaDor.Geometry.OverlapType._OT_None;
             }
 
-            NorvaDor.Geometry.OverlapType overlapType = NorvaDor.Geometry.OverlapType.NoOverlap;
+            NorvaDor.Geometry.OverlapType overlapType = NorvaDor.Geometry.OverlapType._OT_None;
             if (IsArcPole)
             {
-                XYZ ptOverlapStart;
-                XYZ ptOverlapEnd;
+                XYZ ptOverlapStart = null;
+                XYZ ptOverlapEnd = null;
                 overlapType = NorvaDor.Geometry.IsOverlapOfTwoArc(StartPoint, EndPoint, Center, Normal,
-                    rhs.StartPoint, rhs.EndPoint, rhs.Center, rhs.Normal, out ptOverlapStart, out ptOverlapEnd);
+                    rhs.StartPoint, rhs.EndPoint, rhs.Center, rhs.Normal, ref ptOverlapStart, ref ptOverlapEnd);
             }
             else
             {
-                XYZ ptOverlapStart;
-                XYZ ptOverlapEnd;
+                XYZ ptOverlapStart = null;
+                XYZ ptOverlapEnd = null;
                 overlapType = NorvaDor.Geometry.IsOverlapOfTwoLine(StartPoint, EndPoint, rhs.StartPoint, rhs.EndPoint,
-                    out ptOverlapStart, out ptOverlapEnd);
+                    ref ptOverlapStart, ref ptOverlapEnd);
             }
 
             return overlapType;
@@ -397,8 +397,8 @@ namespace TopologySearch
         [MethodImpl(MethodImplOptions.NoInlining)]
         private bool IsSamePoint2D(XYZ lhs, XYZ rhs)
         {
-            if (NorvaDor.Geometry.IsEqual(lhs.X, rhs.X, NorvaDor.XYZComparer._eps)
-                && NorvaDor.Geometry.IsEqual(lhs.Y, rhs.Y, NorvaDor.XYZComparer._eps))
+            if (NorvaDor.Geometry.IsEqual(lhs.X, rhs.X, NorvaDor.XYZComparer.Epsilon)
+                && NorvaDor.Geometry.IsEqual(lhs.Y, rhs.Y, NorvaDor.XYZComparer.Epsilon))
             {
                 return true;
             }
@@ -471,8 +471,8 @@ namespace TopologySearch
             if (IsArcPole)
             {
                 // 先求圆心
-                XYZ ptCenter;
-                NorvaDor.Geometry.GetCenterWithBulge(StartPoint, EndPoint, Bulge, out ptCenter);
+                XYZ ptCenter = null;
+                NorvaDor.Geometry.GetCenterWithBulge(StartPoint, EndPoint, Bulge, ref ptCenter);
 
                 // 再求弧度
                 double radius = ptCenter.DistanceTo(StartPoint);
@@ -564,7 +564,7 @@ namespace TopologySearch
                 else if (NorvaDor.Geometry.LessThan(m_bulge, 0))
                 {
                     XYZ ptCenter = new XYZ(0, 0, 0);
-                    NorvaDor.Geometry.GetCenterWithBulge(m_ptStart, m_ptEnd, m_bulge, out ptCenter);
+                    NorvaDor.Geometry.GetCenterWithBulge(m_ptStart, m_ptEnd, m_bulge, ref ptCenter);
 
                     curAngle = NorvaDor.Geometry.getAngle(ptCenter, m_ptStart);
                     curAngle = NorvaDor.Geometry.formatAngle(curAngle - Math.PI / 2);
@@ -572,7 +572,7 @@ namespace TopologySearch
                 else
                 {
                     XYZ ptCenter = new XYZ(0, 0, 0);
-                    NorvaDor.Geometry.GetCenterWithBulge(m_ptStart, m_ptEnd, m_bulge, out ptCenter);
+                    NorvaDor.Geometry.GetCenterWithBulge(m_ptStart, m_ptEnd, m_bulge, ref ptCenter);
                     curAngle = NorvaDor.Geometry.getAngle(ptCenter, m_ptStart);
                     curAngle = NorvaDor.Geometry.formatAngle(curAngle + Math.PI / 2);
                 }
@@ -590,7 +590,7 @@ namespace TopologySearch
                 else if (NorvaDor.Geometry.LessThan(m_bulge, 0))
                 {
                     XYZ ptCenter = new XYZ(0, 0, 0);
-                    NorvaDor.Geometry.GetCenterWithBulge(m_ptStart, m_ptEnd, m_bulge, out ptCenter);
+                    NorvaDor.Geometry.GetCenterWithBulge(m_ptStart, m_ptEnd, m_bulge, ref ptCenter);
 
                     curAngle = NorvaDor.Geometry.getAngle(ptCenter, m_ptEnd);
                     curAngle = NorvaDor.Geometry.formatAngle(curAngle + Math.PI / 2);
@@ -598,7 +598,7 @@ namespace TopologySearch
                 else
                 {
                     XYZ ptCenter = new XYZ(0, 0, 0);
-                    NorvaDor.Geometry.GetCenterWithBulge(m_ptStart, m_ptEnd, m_bulge, out ptCenter);
+                    NorvaDor.Geometry.GetCenterWithBulge(m_ptStart, m_ptEnd, m_bulge, ref ptCenter);
                     curAngle = NorvaDor.Geometry.getAngle(ptCenter, m_ptEnd);
                     curAngle = NorvaDor.Geometry.formatAngle(curAngle - Math.PI / 2);
                 }
@@ -970,7 +970,7 @@ namespace TopologySearch
             double posiHalfWidth2 = 0;
             double negaHalfWidth2 = 0;
 
-            if (NorvaDor.Geometry.IsEqual(pole1.StartPoint, pole2.EndPoint, NorvaDor.XYZComparer._eps))
+            if (NorvaDor.Geometry.IsEqual(pole1.StartPoint, pole2.EndPoint, NorvaDor.XYZComparer.Epsilon))
             {
                 // pole2 runs into pole1, so the merged pole runs pole2.Start to pole1.End.
                 ptStart = pole2.StartPoint;
@@ -980,7 +980,7 @@ namespace TopologySearch
                 posiHalfWidth2 = pole2.PositiveHalfWidth;
                 negaHalfWidth2 = pole2.NegativeHalfWidth;
             }
-            else if (NorvaDor.Geometry.IsEqual(pole1.StartPoint, pole2.StartPoint, NorvaDor.XYZComparer._eps))
+            else if (NorvaDor.Geometry.IsEqual(pole1.StartPoint, pole2.StartPoint, NorvaDor.XYZComparer.Epsilon))
             {
                 // The poles meet start to start, so pole1 is reversed. Its positive and negative
                 // widths swap, and the merged pole starts at pole1.End.
@@ -991,7 +991,7 @@ namespace TopologySearch
                 posiHalfWidth2 = pole2.PositiveHalfWidth;
                 negaHalfWidth2 = pole2.NegativeHalfWidth;
             }
-            else if (NorvaDor.Geometry.IsEqual(pole1.EndPoint, pole2.StartPoint, NorvaDor.XYZComparer._eps))
+            else if (NorvaDor.Geometry.IsEqual(pole1.EndPoint, pole2.StartPoint, NorvaDor.XYZComparer.Epsilon))
             {
                 ptStart = pole1.StartPoint;
                 ptEnd = pole2.EndPoint;
@@ -1000,7 +1000,7 @@ namespace TopologySearch
                 posiHalfWidth2 = pole2.PositiveHalfWidth;
                 negaHalfWidth2 = pole2.NegativeHalfWidth;
             }
-            else if (NorvaDor.Geometry.IsEqual(pole1.EndPoint, pole2.EndPoint, NorvaDor.XYZComparer._eps))
+            else if (NorvaDor.Geometry.IsEqual(pole1.EndPoint, pole2.EndPoint, NorvaDor.XYZComparer.Epsilon))
             {
                 // The poles meet end to end, so pole2 is reversed and its widths swap.
                 ptStart = pole1.StartPoint;
@@ -1015,8 +1015,8 @@ namespace TopologySearch
                 return false;
             }
 
-            if (!NorvaDor.Geometry.IsEqual(posiHalfWidth, posiHalfWidth2, NorvaDor.XYZComparer._eps) ||
-                !NorvaDor.Geometry.IsEqual(negaHalfWidth, negaHalfWidth2, NorvaDor.XYZComparer._eps))
+            if (!NorvaDor.Geometry.IsEqual(posiHalfWidth, posiHalfWidth2, NorvaDor.XYZComparer.Epsilon) ||
+                !NorvaDor.Geometry.IsEqual(negaHalfWidth, negaHalfWidth2, NorvaDor.XYZComparer.Epsilon))
             {
                 return false;
             }
@@ -1029,7 +1029,7 @@ namespace TopologySearch
                     return false;
                 }
                 // 如果圆弧起点和终点相同 则无法判断方向 不能合并
-                if (NorvaDor.Geometry.IsEqual(ptStart, ptEnd, NorvaDor.XYZComparer._eps))
+                if (NorvaDor.Geometry.IsEqual(ptStart, ptEnd, NorvaDor.XYZComparer.Epsilon))
                 {
                     return false;
                 }
@@ -1064,7 +1064,7 @@ namespace TopologySearch
                 mergePole = Pole2D.NewStructure2DPole(pole1.ComponentId, ptStart, ptEnd, posiHalfWidth, negaHalfWidth);
             }
 
-            if (NorvaDor.Geometry.IsEqual(mergePole.Length(), 0, NorvaDor.XYZComparer._eps))
+            if (NorvaDor.Geometry.IsEqual(mergePole.Length(), 0, NorvaDor.XYZComparer.Epsilon))
             {
                 return false;
             }

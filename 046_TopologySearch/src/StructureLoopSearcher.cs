@@ -32,13 +32,13 @@ namespace TopologySearch
         /// </summary>
         public StructureLoopSearcher(ExternalCommandData cmdData)
         {
-            // m_eps keeps the tolerance in force before any change. XYZComparer._eps is static, so
+            // m_eps keeps the tolerance in force before any change. XYZComparer.Epsilon is static, so
             // any change here applies to every user of the comparer.
-            m_eps = XYZComparer._eps;
+            m_eps = XYZComparer.Epsilon;
 
             m_cmdData = cmdData;
             m_doc = cmdData.Application.ActiveUIDocument.Document;
-            m_eps = XYZComparer._eps;
+            m_eps = XYZComparer.Epsilon;
         }
 
         /// <summary>
@@ -46,14 +46,14 @@ namespace TopologySearch
         /// </summary>
         public StructureLoopSearcher(ExternalCommandData cmdData, double dEps)
         {
-            m_eps = XYZComparer._eps;
+            m_eps = XYZComparer.Epsilon;
 
             m_cmdData = cmdData;
             m_doc = cmdData.Application.ActiveUIDocument.Document;
-            m_eps = XYZComparer._eps;
+            m_eps = XYZComparer.Epsilon;
             // The caller's tolerance is set only after the old value is saved. The old value is
             // restored when the finalizer runs, and the garbage collector decides when that is.
-            XYZComparer._eps = dEps;
+            XYZComparer.Epsilon = dEps;
         }
 
         /// <summary>
@@ -62,10 +62,10 @@ namespace TopologySearch
         /// <param name="doc">当前文档</param>
         public StructureLoopSearcher(Document doc)
         {
-            m_eps = XYZComparer._eps;
+            m_eps = XYZComparer.Epsilon;
 
             m_doc = doc;
-            m_eps = XYZComparer._eps;
+            m_eps = XYZComparer.Epsilon;
         }
 
         /// <summary>
@@ -74,11 +74,11 @@ namespace TopologySearch
         /// <param name="doc">当前文档</param>
         public StructureLoopSearcher(Document doc, double dEps)
         {
-            m_eps = XYZComparer._eps;
+            m_eps = XYZComparer.Epsilon;
 
             m_doc = doc;
-            m_eps = XYZComparer._eps;
-            XYZComparer._eps = dEps;
+            m_eps = XYZComparer.Epsilon;
+            XYZComparer.Epsilon = dEps;
         }
 
         /// <summary>
@@ -87,7 +87,7 @@ namespace TopologySearch
         ~StructureLoopSearcher()
         {
             // This puts back the static tolerance saved at construction.
-            XYZComparer._eps = m_eps;
+            XYZComparer.Epsilon = m_eps;
         }
 
         /// <summary>
@@ -944,8 +944,8 @@ namespace TopologySearch
 
                 // Ends are pushed out by eps so poles that meet only at an end still register a
                 // crossing.
-                XYZ extendStart = pole.ExtendStartPoint(XYZComparer._eps);
-                XYZ extendEnd = pole.ExtendEndPoint(XYZComparer._eps);
+                XYZ extendStart = pole.ExtendStartPoint(XYZComparer.Epsilon);
+                XYZ extendEnd = pole.ExtendEndPoint(XYZComparer.Epsilon);
                 Curve extendedCurve = null;
                 try
                 {
@@ -1038,7 +1038,7 @@ namespace TopologySearch
                         XYZ endPoint = sortedPoints[j + 1];
                         // Pieces shorter than eps are dropped, so points that nearly coincide do
                         // not make tiny poles.
-                        if (NorvaDor.Geometry.LessThan(startPoint.DistanceTo(endPoint), XYZComparer._eps))
+                        if (NorvaDor.Geometry.LessThan(startPoint.DistanceTo(endPoint), XYZComparer.Epsilon))
                         {
                             continue;
                         }
@@ -1716,9 +1716,9 @@ namespace TopologySearch
         {
             foreach (Node2D node in nodeInfos)
             {
-                // Positions match within XYZComparer._eps, so a constructor that changes that
+                // Positions match within XYZComparer.Epsilon, so a constructor that changes that
                 // tolerance also changes which endpoints join up here.
-                if (NorvaDor.Geometry.IsEqual(position.DistanceTo(node.Position), 0, XYZComparer._eps))
+                if (NorvaDor.Geometry.IsEqual(position.DistanceTo(node.Position), 0, XYZComparer.Epsilon))
                 {
                     return node;
                 }
@@ -1785,7 +1785,7 @@ namespace TopologySearch
                     for (int j = 0; j < edges.Count; j++)
                     {
                         NorvaDor.EdgeInfo edge = edges[j];
-                        if (NorvaDor.Geometry.IsEqual(edge.StartPoint.DistanceTo(edge.EndPoint), 0, XYZComparer._eps))
+                        if (NorvaDor.Geometry.IsEqual(edge.StartPoint.DistanceTo(edge.EndPoint), 0, XYZComparer.Epsilon))
                         {
                             continue;
                         }
@@ -1850,7 +1850,7 @@ namespace TopologySearch
                         }
 
                         UV endUv = new UV(endPoint.X, endPoint.Y);
-                        int uvIndex = coveredPositions.FindIndex(uv => NorvaDor.Geometry.IsEqual(uv.DistanceTo(endUv), 0, XYZComparer._eps));
+                        int uvIndex = coveredPositions.FindIndex(uv => NorvaDor.Geometry.IsEqual(uv.DistanceTo(endUv), 0, XYZComparer.Epsilon));
                         if (uvIndex == -1)
                         {
                             poleIndex++;

@@ -9,7 +9,8 @@ namespace Autodesk.Revit.UI.Selection
 {
 	public enum ObjectType
 	{
-		Element = 1
+		Element = 1,
+		Face = 4
 	}
 
 	public enum PickBoxStyle

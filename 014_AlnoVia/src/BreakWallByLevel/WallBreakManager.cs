@@ -1,3 +1,4 @@
+using NorvaDor;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,3 +1,4 @@
+using NorvaDor;
 using Assist;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -151,7 +152,7 @@ namespace AlnoVia.Common
                     Arc offsetArc;
                     try
                     {
-                        offsetArc = Geometry.OffsetArc(uiApp.Application, arc, offset);
+                        offsetArc = Geometry.OffsetArc(arc, offset, uiApp.Application);
                     }
                     catch (Exception)
                     {
@@ -221,7 +222,7 @@ namespace AlnoVia.Common
                 {
                     try
                     {
-                        XYZ midPoint = AxisAssistFunc.CalculatMidPoint(startPoint, endPoint, arc.Center, arc.Normal);
+                        XYZ midPoint = Geometry.CalculatMidPoint(startPoint, endPoint, arc.Center, arc.Normal);
                         resultCurves.Add(Arc.Create(startPoint, endPoint, midPoint));
                     }
                     catch
@@ -262,7 +263,7 @@ namespace AlnoVia.Common
                 paras.Add(pole);
             }
             StructureLoopSearcher search = new StructureLoopSearcher(cmdData);
-            var loops = search.GetFullFloorEdgeLoops(paras, StructureLoopSearcher.SearchEdgeLocation.rightEdgeLine);
+            var loops = search.GetFullFloorEdgeLoops(paras, StructureLoopSearcher.SearchEdgeLocation.SEL_Inside);
             return loops;
         }
 
@@ -282,7 +283,7 @@ namespace AlnoVia.Common
                 paras.Add(pole);
             }
             StructureLoopSearcher search = new StructureLoopSearcher(cmdData);
-            var loops = search.GetFullFloorEdgeLoops(paras, StructureLoopSearcher.SearchEdgeLocation.rightEdgeLine);
+            var loops = search.GetFullFloorEdgeLoops(paras, StructureLoopSearcher.SearchEdgeLocation.SEL_Inside);
             return loops;
         }
 
@@ -332,7 +333,7 @@ namespace AlnoVia.Common
                 paras.Add(pole);
             }
             StructureLoopSearcher search = new StructureLoopSearcher(cmdData);
-            var loops = search.GetFullFloorEdgeLoops(paras, StructureLoopSearcher.SearchEdgeLocation.rightEdgeLine);
+            var loops = search.GetFullFloorEdgeLoops(paras, StructureLoopSearcher.SearchEdgeLocation.SEL_Inside);
             return loops;
         }
 

@@ -1,3 +1,4 @@
+using NorvaDor;
 using Assist;
 using Autodesk.Revit.DB;
 using AlnoVia.Utils;

@@ -1,3 +1,4 @@
+using NorvaDor;
 using Assist;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;

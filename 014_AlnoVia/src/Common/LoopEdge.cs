@@ -1,3 +1,4 @@
+using NorvaDor;
 using System;
 using Autodesk.Revit.DB;
 using AlnoVia.Utils;

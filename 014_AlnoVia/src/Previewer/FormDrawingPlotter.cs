@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Autodesk.Revit.DB;
+using VelbeNex.XYZUtility;
 using NorvaDor;
 using Assist;
 
@@ -200,11 +201,11 @@ namespace AlnoVia.Previewer
                     if (null != line)
                     {
                         if (null == boundingbox)
-                            boundingbox = line.CalculateBoundingBox2D();
+                            boundingbox = Geometry.CalculateBoundingBox2D(line);
                         else
                         {
-                            BoundingBoxUV box = line.CalculateBoundingBox2D();
-                            boundingbox = boundingbox.BoundingBoxesMerge(box);
+                            BoundingBoxUV box = Geometry.CalculateBoundingBox2D(line);
+                            boundingbox = Geometry.BoundingBoxesMerge(boundingbox, box);
                         }
                     }
                     else
@@ -213,11 +214,11 @@ namespace AlnoVia.Previewer
                         if (null != arc)
                         {
                             if (null == boundingbox)
-                                boundingbox = arc.CalculateBoundingBox2D();
+                                boundingbox = Geometry.CalculateBoundingBox2D(arc);
                             else
                             {
-                                BoundingBoxUV box = arc.CalculateBoundingBox2D();
-                                boundingbox = boundingbox.BoundingBoxesMerge(box);
+                                BoundingBoxUV box = Geometry.CalculateBoundingBox2D(arc);
+                                boundingbox = Geometry.BoundingBoxesMerge(boundingbox, box);
                             }
                         }
                     }
@@ -283,7 +284,7 @@ namespace AlnoVia.Previewer
             XYZ normal = arc.Normal;
             double startAngle = 0.0;
             double endAngle = 0.0;
-            arc.GetArcAngles(ref startAngle, ref endAngle);
+            Geometry.GetArcAngles(arc, ref startAngle, ref endAngle);
 
             // The Y flip mirrors angles, and GDI+ measures angles clockwise. An arc from a to b is
             // therefore drawn from 2π−b to 2π−a. For example, 0..π/2 becomes 3π/2..2π.

@@ -157,11 +157,11 @@ namespace AlnoVia.StructurePoleSuit
                     XYZ ptFinalEnd = item.EndPoint;
 
                     //构造正向或负向异型牛腿附加线
-                    if (item.IsValidSideLineOfPositive() == RebarSide.Postive)
+                    if (item.IsValidSideLineOfPositive() == Structure2DPole._tagSideLineValidType._Valide)
                     {
                         AddCurveToProfile(item.PositiveStartPoint, item.PositiveEndPoint, item.Bulge, ref profileTemp);
                     }
-                    if (item.IsValidSideLineOfNegative() == RebarSide.Postive)
+                    if (item.IsValidSideLineOfNegative() == Structure2DPole._tagSideLineValidType._Valide)
                     {
                         AddCurveToProfile(item.NegativeStartPoint, item.NegativeEndPoint, item.Bulge, ref profileTemp);
                     }

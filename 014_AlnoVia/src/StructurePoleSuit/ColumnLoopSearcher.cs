@@ -568,8 +568,8 @@ namespace AlnoVia.StructurePoleSuit
                 bool isDispayExtentCurve = true;
                 // An end part with a valid link on either side line only gets its centre line in
                 // the hide list. An end part with no such link gets its shorter-side line shown.
-                if (part.IsValidSideLineOfPositive() != LinkDirectionFlags.NONE
-                    || part.IsValidSideLineOfNegative() != LinkDirectionFlags.NONE)
+                if (part.IsValidSideLineOfPositive() != Structure2DPole._tagSideLineValidType._ZeroLength
+                    || part.IsValidSideLineOfNegative() != Structure2DPole._tagSideLineValidType._ZeroLength)
                 {
                     isDispayExtentCurve = false;
                 }

@@ -121,7 +121,7 @@ namespace AlnoVia.StructurePoleSuit
             {
                 // The extendLength argument does not pass through ValidatingOfExtendLength here,
                 // so a negative value within the wall length is stored as given.
-                _ExtendLength = ((PositiveHalfWidth + NegativeHalfWidth) / 2.0) + Common.MMToFeet(100.0);
+                _ExtendLength = ((PositiveHalfWidth + NegativeHalfWidth) / 2.0) + TopologySearch.LoopSearch.Common.MMToFeet(100.0);
             }
             else
             {
@@ -298,7 +298,7 @@ namespace AlnoVia.StructurePoleSuit
             // Unless the wall is being split, a target shorter than the average half-width plus 10
             // mm is ignored and the end stays where it was.
             if (bIfWallSplit == false
-               && Geometry.LessThan(System.Math.Abs(newLength), (PositiveHalfWidth + NegativeHalfWidth) / 2.0 + Common.MMToFeet(10.0)))
+               && Geometry.LessThan(System.Math.Abs(newLength), (PositiveHalfWidth + NegativeHalfWidth) / 2.0 + TopologySearch.LoopSearch.Common.MMToFeet(10.0)))
             {
                 return ptChange;
             }

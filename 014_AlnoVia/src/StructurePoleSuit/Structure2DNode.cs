@@ -145,7 +145,7 @@ namespace AlnoVia.StructurePoleSuit
         public void AnticlockwiseSortElements()
         {
             // Sorted by angle around Position, starting from 0.0.
-            _PoleList.Sort(new CompareStructure2DPole(_Position, 0.0));
+            _PoleList.Sort(new Struture2DPoleComparer(_Position, 0.0));
         }
 
         /// <summary>

@@ -58,7 +58,7 @@ namespace AlnoVia.StructurePoleSuit
             // Angle tolerance passed to the topology search; only the outer boundary loops are
             // asked for.
             double tmpAngle = 0.001;
-            TopologySearch.StructureLoopSearcher.SearchEdgeLocation thePosition = TopologySearch.StructureLoopSearcher.SearchEdgeLocation.outBound;
+            TopologySearch.StructureLoopSearcher.SearchEdgeLocation thePosition = TopologySearch.StructureLoopSearcher.SearchEdgeLocation.SEL_Outside;
             TopologySearch.StructureLoopSearcher structLoop = new TopologySearch.StructureLoopSearcher(m_Revit, tmpAngle);
             returnCurveList = structLoop.GetFullFloorEdgeLoops(testList,thePosition);
             return returnCurveList;
@@ -176,8 +176,8 @@ namespace AlnoVia.StructurePoleSuit
                     // A valid side line on either side means this pole was trimmed into a
                     // degenerate state, and the node at its other end is treated as lying too
                     // close to this one.
-                    if (Structure2DPole._tagSideLineValidType.isNotValidSideLine != tarNegativeSideLineValid
-                        || Structure2DPole._tagSideLineValidType.isNotValidSideLine != tarPositiveSideLineValid)
+                    if (Structure2DPole._tagSideLineValidType._ZeroLength != tarNegativeSideLineValid
+                        || Structure2DPole._tagSideLineValidType._ZeroLength != tarPositiveSideLineValid)
                     {
                         int tarNodeIndex = FindNodeIndexByPos(theNodes, curPole.CurOutNodePosition(curPos));
                         if (-1 != tarNodeIndex)

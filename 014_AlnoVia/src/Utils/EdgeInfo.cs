@@ -1,3 +1,4 @@
+using NorvaDor;
 using System;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
@@ -50,7 +51,7 @@ namespace AlnoVia.Utils
                     return null;
 
                 XYZ center = null;
-                Geometry.GetCenterWithBulge(StartPoint, EndPoint, Bulge, out center);
+                Geometry.GetCenterWithBulge(StartPoint, EndPoint, Bulge, ref center);
                 return center;
             }
         }
@@ -269,8 +270,8 @@ namespace AlnoVia.Utils
                 double radius = 0;
                 double startAngle = 0;
                 double endAngle = 0;
-                Geometry.GetArcInfoWithBulge(startPoint, endPoint, Bulge, out centerPoint,
-                    out radius, out startAngle, out endAngle);
+                Geometry.GetArcInfoWithBulge(startPoint, endPoint, Bulge, ref centerPoint,
+                    ref radius, ref startAngle, ref endAngle);
 
                 // Half the swept angle: rotating the start radius by it lands on the arc midpoint,
                 // the third point the arc builder needs.
@@ -301,7 +302,7 @@ namespace AlnoVia.Utils
             if (IsArc)
             {
                 XYZ center = null;
-                Geometry.GetCenterWithBulge(StartPoint, EndPoint, Bulge, out center);
+                Geometry.GetCenterWithBulge(StartPoint, EndPoint, Bulge, ref center);
                 var radius = center.DistanceTo(StartPoint);
                 var startAngle = Geometry.getAngle(center, StartPoint);
                 var endAngle = Geometry.getAngle(center, EndPoint);
@@ -330,7 +331,7 @@ namespace AlnoVia.Utils
             if (IsArc)
             {
                 XYZ center = null;
-                Geometry.GetCenterWithBulge(StartPoint, EndPoint, Bulge, out center);
+                Geometry.GetCenterWithBulge(StartPoint, EndPoint, Bulge, ref center);
                 var radius = center.DistanceTo(StartPoint);
                 var startAngle = Geometry.getAngle(center, StartPoint);
                 var endAngle = Geometry.getAngle(center, pt);

@@ -1,3 +1,4 @@
+using NorvaDor;
 using System;
 
 namespace AlnoVia.Utils

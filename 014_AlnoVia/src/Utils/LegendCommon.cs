@@ -1,3 +1,4 @@
+using NorvaDor;
 using WelviVio.Revit;
 using System;
 using System.Collections.Generic;

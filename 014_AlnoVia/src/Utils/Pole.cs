@@ -1,3 +1,4 @@
+using NorvaDor;
 using Autodesk.Revit.DB;
 using System;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using NorvaDor;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 

@@ -280,9 +280,9 @@ namespace Autodesk.Revit.DB
 
 		public SketchPlane SketchPlane { get; set; }
 
-		public GraphicsStyle LineStyle
+		public Element LineStyle
 		{
-			get => document?.GetElement(lineStyleId) as GraphicsStyle ?? Category?.GetGraphicsStyle(GraphicsStyleType.Projection);
+			get => document?.GetElement(lineStyleId) ?? Category?.GetGraphicsStyle(GraphicsStyleType.Projection);
 			set => lineStyleId = value?.Id ?? ElementId.InvalidElementId;
 		}
 

@@ -318,7 +318,9 @@ namespace Autodesk.Revit.DB
 	public enum ElementReferenceType
 	{
 		REFERENCE_TYPE_NONE = 0,
-		REFERENCE_TYPE_LINEAR = 1
+		REFERENCE_TYPE_LINEAR = 1,
+		REFERENCE_TYPE_SURFACE = 2,
+		REFERENCE_TYPE_CUT_EDGE = 5
 	}
 
 	public partial class Reference

@@ -111,7 +111,10 @@ namespace Autodesk.Revit.DB
 	public enum SetComparisonResult
 	{
 		Disjoint = 4,
-		Overlap = 8
+		Overlap = 8,
+		Subset = 16,
+		Superset = 32,
+		Equal = 64
 	}
 
 	public partial class IntersectionResult

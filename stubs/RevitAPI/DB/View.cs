@@ -17,7 +17,10 @@ namespace Autodesk.Revit.DB
 		Section = 6,
 		Detail = 7,
 		ThreeD = 8,
-		DraftingView = 10
+		DraftingView = 10,
+		DrawingSheet = 13,
+		Legend = 14,
+		Schedule = 16
 	}
 
 	public enum ViewDetailLevel

@@ -1,3 +1,4 @@
+using NorvaDor;
 using System.Drawing.Drawing2D;
 using System.Runtime.CompilerServices;
 using Autodesk.Revit.DB;

@@ -1,3 +1,4 @@
+using NorvaDor;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Autodesk.Revit.DB;

@@ -1,3 +1,4 @@
+using Rectangle = System.Drawing.Rectangle;
 using System;
 using System.Collections.Generic;
 using System.Linq;

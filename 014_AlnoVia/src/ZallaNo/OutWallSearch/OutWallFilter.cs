@@ -658,12 +658,12 @@ namespace ZallaNo.OutWallSearch
             switch (overlapType)
             {
                 //没有交点
-                case Geometry.OverlapType.NoOverlap:
+                case Geometry.OverlapType._OT_None:
                     {
                         break;
                     }
                 //close but not overlap.
-                case Geometry.OverlapType.TouchButNotOverlap:
+                case Geometry.OverlapType._OT_Linked:
                     {
                         break;
                     }
@@ -679,12 +679,12 @@ namespace ZallaNo.OutWallSearch
             switch (overlapType)
             {
                 //没有交点
-                case Geometry.OverlapType.NoOverlap:
+                case Geometry.OverlapType._OT_None:
                     {
                         break;
                     }
                 //close but not overlap.
-                case Geometry.OverlapType.TouchButNotOverlap:
+                case Geometry.OverlapType._OT_Linked:
                     {
                         break;
                     }
@@ -724,12 +724,12 @@ namespace ZallaNo.OutWallSearch
             switch (overlapType)
             {
                 //没有交点
-                case Geometry.OverlapType.NoOverlap:
+                case Geometry.OverlapType._OT_None:
                     {
                         break;
                     }
                 //close but not overlap.
-                case Geometry.OverlapType.TouchButNotOverlap:
+                case Geometry.OverlapType._OT_Linked:
                     {
                         break;
                     }
@@ -749,12 +749,12 @@ namespace ZallaNo.OutWallSearch
             switch (overlapType)
             {
                 //没有交点
-                case Geometry.OverlapType.NoOverlap:
+                case Geometry.OverlapType._OT_None:
                     {
                         break;
                     }
                 //close but not overlap.
-                case Geometry.OverlapType.TouchButNotOverlap:
+                case Geometry.OverlapType._OT_Linked:
                     {
                         break;
                     }

@@ -1,3 +1,4 @@
+using Assist;
 using System;
 using System.Collections.Generic;
 using NorvaDor;
@@ -275,9 +276,9 @@ namespace ZallaNo.OutWallSearch
                 var intersectionType = OverlapFinder.OverlapFind(wallCenterLineSegment, outwallSegment, ref firstPnt, ref secondPnt);
                 switch (intersectionType)
                 {
-                    case Geometry.OverlapType.SAME:
+                    case Geometry.OverlapType._OT_Equality:
                         break;
-                    case Geometry.OverlapType.NOTOVERLAP:
+                    case Geometry.OverlapType._OT_None:
                         break;
                     default:
                         double dis = firstPnt.DistanceTo(secondPnt);

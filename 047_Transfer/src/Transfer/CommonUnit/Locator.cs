@@ -1,3 +1,6 @@
+using ZalreNor.Math;
+using VelbeNex.XYZUtility;
+using NorvaDor;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -102,7 +105,7 @@ namespace Transfer.CommonUnit
                     return null;
                 }
                 XYZ center = null;
-                Geometry.GetCenterWithBulge(startPoint, endPoint, bulge, out center);
+                Geometry.GetCenterWithBulge(startPoint, endPoint, bulge, ref center);
                 return center;
             }
         }
@@ -157,10 +160,10 @@ namespace Transfer.CommonUnit
         {
             if (IsArc && rhs.IsArc)
             {
-                XYZ startOverlapPoint, endOverlapPoint;
+                XYZ startOverlapPoint = null, endOverlapPoint = null;
 
                 Geometry.OverlapType ret = Geometry.IsOverlapOfTwoArc(copy3DXYZ2XYin2DXYZ(StartPoint), copy3DXYZ2XYin2DXYZ(EndPoint), copy3DXYZ2XYin2DXYZ(Center),
-                                                                     copy3DXYZ2XYin2DXYZ(rhs.StartPoint), copy3DXYZ2XYin2DXYZ(rhs.EndPoint), copy3DXYZ2XYin2DXYZ(rhs.Center), out startOverlapPoint, out endOverlapPoint);
+                                                                     copy3DXYZ2XYin2DXYZ(rhs.StartPoint), copy3DXYZ2XYin2DXYZ(rhs.EndPoint), copy3DXYZ2XYin2DXYZ(rhs.Center), ref startOverlapPoint, ref endOverlapPoint);
                 if (ret != Geometry.OverlapType._OT_None && ret != Geometry.OverlapType._OT_Linked)
                 {
                     if (IsOnTheCurve(point))
@@ -177,9 +180,9 @@ namespace Transfer.CommonUnit
             
             else if (!IsArc && !rhs.IsArc)
             {
-                XYZ startOverlapPoint, endOverlapPoint;
+                XYZ startOverlapPoint = null, endOverlapPoint = null;
                 Geometry.OverlapType ret = Geometry.IsOverlapOfTwoLine(copy3DXYZ2XYin2DXYZ(StartPoint), copy3DXYZ2XYin2DXYZ(EndPoint),
-                                                                copy3DXYZ2XYin2DXYZ(rhs.StartPoint), copy3DXYZ2XYin2DXYZ(rhs.EndPoint), out startOverlapPoint, out endOverlapPoint);
+                                                                copy3DXYZ2XYin2DXYZ(rhs.StartPoint), copy3DXYZ2XYin2DXYZ(rhs.EndPoint), ref startOverlapPoint, ref endOverlapPoint);
                 if (ret != Geometry.OverlapType._OT_None && ret != Geometry.OverlapType._OT_Linked)
                 {
                     if (IsOnTheCurve(point))
@@ -222,7 +225,7 @@ namespace Transfer.CommonUnit
                 XYZ footPoint = Geometry.CalculateFootPoint(localStartPoint, localEndPoint,
                                         localCenter, point);
                 
-                if (Transfer.Utils.Geometry.Is_Point_OnSegment(
+                if (Geometry.Is_Point_OnSegment(
                                         localStartPoint, localEndPoint, localCenter,
                                         normalVector, footPoint))
                 {
@@ -273,9 +276,9 @@ namespace Transfer.CommonUnit
                     // with radius 2 becoming 3, an end at (2,0) moves to (3,0).
                     tmpFCI.startPoint = thisCent + (thisStartPoint - thisCent).Normalize() * newRadius;
                     tmpFCI.endPoint = thisCent + (thisEndPoint - thisCent).Normalize() * newRadius;
-                    XYZ startOverlapPoint, endOverlapPoint;
+                    XYZ startOverlapPoint = null, endOverlapPoint = null;
                     Geometry.OverlapType ret = Geometry.IsOverlapOfTwoArc(copy3DXYZ2XYin2DXYZ(rhsStartPoint), copy3DXYZ2XYin2DXYZ(rhsEndPoint), copy3DXYZ2XYin2DXYZ(rhsCent),
-                                                                         copy3DXYZ2XYin2DXYZ(tmpFCI.startPoint), copy3DXYZ2XYin2DXYZ(tmpFCI.endPoint), copy3DXYZ2XYin2DXYZ(thisCent), out startOverlapPoint, out endOverlapPoint);
+                                                                         copy3DXYZ2XYin2DXYZ(tmpFCI.startPoint), copy3DXYZ2XYin2DXYZ(tmpFCI.endPoint), copy3DXYZ2XYin2DXYZ(thisCent), ref startOverlapPoint, ref endOverlapPoint);
                     if (ret != Geometry.OverlapType._OT_None && ret != Geometry.OverlapType._OT_Linked)
                     {
                         if (tmpFCI.IsOnTheCurve(ptCopy))
@@ -302,9 +305,9 @@ namespace Transfer.CommonUnit
                     tmpFCI.startPoint += vectorOffset;
                     tmpFCI.endPoint += vectorOffset;
 
-                    XYZ startOverlapPoint, endOverlapPoint;
+                    XYZ startOverlapPoint = null, endOverlapPoint = null;
                     Geometry.OverlapType ret = Geometry.IsOverlapOfTwoLine(copy3DXYZ2XYin2DXYZ(rhsStartPoint), copy3DXYZ2XYin2DXYZ(rhsEndPoint),
-                                                                    copy3DXYZ2XYin2DXYZ(tmpFCI.StartPoint), copy3DXYZ2XYin2DXYZ(tmpFCI.EndPoint), out startOverlapPoint, out endOverlapPoint);
+                                                                    copy3DXYZ2XYin2DXYZ(tmpFCI.StartPoint), copy3DXYZ2XYin2DXYZ(tmpFCI.EndPoint), ref startOverlapPoint, ref endOverlapPoint);
                     if (ret != Geometry.OverlapType._OT_None && ret != Geometry.OverlapType._OT_Linked)
                     {
                         if (tmpFCI.IsOnTheCurve(ptCopy))
@@ -402,7 +405,7 @@ namespace Transfer.CommonUnit
                 XYZ center = null;
                 // The center is found from the original points. It is moved by the transform after
                 // this, but its Z is not flattened.
-                Geometry.GetCenterWithBulge(fci.StartPoint, fci.EndPoint, fci.Bulge, out center);
+                Geometry.GetCenterWithBulge(fci.StartPoint, fci.EndPoint, fci.Bulge, ref center);
 
                 //Bulge need re calculat;
                 center = center.TransformPoint(transform);
@@ -463,7 +466,7 @@ namespace Transfer.CommonUnit
         public static FamilyInstance MirrorParasiticElement(Document document, FamilyInstance instance, Plane plane, bool isCopy, bool bSetParamater = true)
         {
             double sillHeight = 0;
-            bool isSillExist = ParameterCopier.GetSillHeightParam(instance, out sillHeight);
+            bool isSillExist = ParameterCopier.GetSillHeightParam(instance, ref sillHeight);
 
             // The sill height is set to 0 for the mirror and then written back to both the
             // original and the new instance.

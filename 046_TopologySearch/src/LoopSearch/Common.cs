@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+
+namespace TopologySearch.LoopSearch
+{
+    /// <summary>
+    /// Shared helpers of the loop search: unit conversion, the prompt texts, and the ordering of the points that
+    /// cut a curve.
+    /// </summary>
+    public class Common
+    {
+        /// <summary>Millimetres to feet (Revit's internal length).</summary>
+        public static double MMToFeet(double value)
+        {
+            return value / 304.8;
+        }
+
+        /// <summary>The loop search's prompt texts by key; the text table was not shipped, so it is empty.</summary>
+        public static Dictionary<string, string> GetDictionary()
+        {
+            return new Dictionary<string, string>();
+        }
+
+        /// <summary>The text under the key; a key the table lacks answers with the key itself.</summary>
+        public static string GetDicString(Dictionary<string, string> dictionary, string key)
+        {
+            string value;
+            return dictionary != null && dictionary.TryGetValue(key, out value) ? value : key;
+        }
+
+        /// <summary>The points in the order they lie along the curve, each point once.</summary>
+        public static List<XYZ> UniqueAndSortIntersectPoints(Curve curve, List<XYZ> points)
+        {
+            List<XYZ> sorted = points.OrderBy(point => curve.Project(point).Parameter).ToList();
+            List<XYZ> unique = new List<XYZ>();
+            foreach (XYZ point in sorted)
+            {
+                if (unique.Count == 0 || !unique[unique.Count - 1].IsAlmostEqualTo(point))
+                {
+                    unique.Add(point);
+                }
+            }
+            return unique;
+        }
+    }
+}
