@@ -251,6 +251,7 @@ namespace Autodesk.Revit.DB
 						break;
 					case Wall wall:
 						wall.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).SetValue(Length(item, "height", 10.0));
+						wall.get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT).SetValue(wall.LevelId);
 						break;
 					case SpatialElement spatial:
 						if (item.Attribute("number") != null) spatial.get_Parameter(BuiltInParameter.ROOM_NUMBER).SetValue((string)item.Attribute("number"));

@@ -14,7 +14,7 @@ namespace ZallaNo.OutWallSearch
         public static Geometry.OverlapType OverlapFind(EdgeInfo edgeInfo1, EdgeInfo edgeInfo2, ref XYZ ptStart, ref XYZ ptEnd)
         {
             Geometry.OverlapType overlapType = Geometry.OverlapType._OT_None;
-            // A line is never compared with an arc, so that pair always reports NoOverlap.
+            // A line is never compared with an arc, so that pair always reports no overlap.
             if (edgeInfo1.IsArc != edgeInfo2.IsArc)
             {
                 return overlapType;

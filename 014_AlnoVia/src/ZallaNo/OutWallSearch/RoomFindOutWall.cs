@@ -271,12 +271,12 @@ namespace ZallaNo.OutWallSearch
             {
                 XYZ firstPnt = null;
                 XYZ secondPnt = null;
-                // The overlap type decides the case: SAME and NOTOVERLAP never count as a hit, and
+                // The overlap type decides the case: touching end to end and no overlap never count as a hit, and
                 // any other type is measured through the two returned points.
                 var intersectionType = OverlapFinder.OverlapFind(wallCenterLineSegment, outwallSegment, ref firstPnt, ref secondPnt);
                 switch (intersectionType)
                 {
-                    case Geometry.OverlapType._OT_Equality:
+                    case Geometry.OverlapType._OT_Linked:
                         break;
                     case Geometry.OverlapType._OT_None:
                         break;

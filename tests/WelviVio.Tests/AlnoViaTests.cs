@@ -1,0 +1,140 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using NorvaDor;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Xunit;
+using ZallaNo.OutWallSearch;
+
+namespace WelviVio.Tests
+{
+    /// <summary>014_AlnoVia: the outer-wall search commands on a closed outline of walls, and the rules they rest on.</summary>
+    public class AlnoViaTests
+    {
+        private static readonly string Model = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(StartTests.BinDir)), "tests", "models", "alnovia-walls.xml");
+
+        /// <summary>Runs a command through the example host on the model (its picks replaced when given), with what it prints and shows.</summary>
+        private static string Run(string command, string picks = null)
+        {
+            string model = Model;
+            if (picks != null)
+            {
+                model = Path.Combine(Path.GetTempPath(), "alnovia-" + Guid.NewGuid().ToString("N") + ".xml");
+                string text = File.ReadAllText(Model);
+                int start = text.IndexOf("<picks>"), end = text.IndexOf("</picks>") + "</picks>".Length;
+                File.WriteAllText(model, text.Substring(0, start) + picks + text.Substring(end));
+            }
+            var host = new RevitHost.AddInHost { CloseDialogsAfter = 500 };
+            var output = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                host.Start(StartTests.Manifest, output);
+                host.RunCommand(command, model, output);
+                host.Shutdown(output);
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return output.ToString();
+        }
+
+        [Fact]
+        public void CmdOutWallSearchTest2DrawsTheCentreLinesOfTheFourOuterWalls()
+        {
+            string output = Run("CmdOutWallSearchTest2");
+            Assert.Contains("CmdOutWallSearchTest2: Succeeded", output);
+            // The model's one detail line and one for each outer wall; the free wall inside draws none.
+            Assert.Contains("DetailLine: 5", output);
+        }
+
+        [Fact]
+        public void CmdOutWallSearchTest1TellsWhetherThePickedWallIsAnOuterWall()
+        {
+            Assert.Contains("[TaskDialog] 121: 是外墙", Run("CmdOutWallSearchTest1"));
+            // The wall standing free inside the outline has the room on both faces.
+            Assert.Contains("[TaskDialog] 125: 不是外墙", Run("CmdOutWallSearchTest1", "<picks><pick ids=\"125\"/><pick ids=\"401\"/></picks>"));
+        }
+
+        [Fact]
+        public void CmdOutWallSearchTest1EndsQuietlyWhenThePickIsCancelled()
+        {
+            string output = Run("CmdOutWallSearchTest1", "<picks/>");
+            Assert.Contains("CmdOutWallSearchTest1: Succeeded", output);
+            Assert.DoesNotContain("[TaskDialog]", output);
+        }
+
+        // The rules the search rests on.
+
+        [Fact]
+        public void OverlapFinderComparesFacesInPlanAndNeverALineWithAnArc()
+        {
+            XYZ start = null, end = null;
+            var face = new EdgeInfo(new XYZ(0, 0, 0), new XYZ(10, 0, 0), 0);
+            Assert.Equal(NorvaDor.Geometry.OverlapType._OT_FirstIncludeSecond,
+                OverlapFinder.OverlapFind(face, new EdgeInfo(new XYZ(2, 0, 5), new XYZ(8, 0, 5), 0), ref start, ref end));
+            Assert.Equal(NorvaDor.Geometry.OverlapType._OT_None,
+                OverlapFinder.OverlapFind(face, new EdgeInfo(new XYZ(0, 0, 0), new XYZ(10, 0, 0), 1.0), ref start, ref end));
+            Assert.Equal(NorvaDor.Geometry.OverlapType._OT_None,
+                OverlapFinder.OverlapFind(face, new EdgeInfo(new XYZ(0, 1, 0), new XYZ(10, 1, 0), 0), ref start, ref end));
+        }
+
+        [Fact]
+        public void AWallIsOuterUnlessRoomsMeetBothItsFaces()
+        {
+            var centre = new EdgeInfo(new XYZ(0, 0, 0), new XYZ(10, 0, 0), 0);
+            var positive = new EdgeInfo(new XYZ(0, 0.5, 0), new XYZ(10, 0.5, 0), 0);
+            var negative = new EdgeInfo(new XYZ(0, -0.5, 0), new XYZ(10, -0.5, 0), 0);
+            var orientation = WallData.OutWallOrientations.OWO_Two_Sided;
+
+            var wall = new WallData(positive, negative, centre, null, new ElementId(1));
+            // A wall no room meets is kept, with no side to face out.
+            Assert.True(wall.IsOutWall(ref orientation));
+            Assert.Equal(WallData.OutWallOrientations.OWO_None, orientation);
+            wall.AddPositiveFindedInfo(new EdgeInfo(new XYZ(0, 0, 0), new XYZ(10, 0, 0), 0));
+            Assert.True(wall.IsOutWall(ref orientation));
+            Assert.Equal(WallData.OutWallOrientations.OWO_Positive, orientation);
+            // Rooms on both faces all along: an inner wall.
+            wall.AddNegativeFindedInfo(new EdgeInfo(new XYZ(0, 0, 0), new XYZ(10, 0, 0), 0));
+            Assert.False(wall.IsOutWall(ref orientation));
+            Assert.Empty(wall.GetOutWallSegmentCenterLine());
+        }
+
+        [Fact]
+        public void CurvesThatContinueEachOtherCombineIntoOne()
+        {
+            Curve line = Assist.CurveAssistFunc.Combine2Curve(null, Line.CreateBound(XYZ.Zero, new XYZ(5, 0, 0)), Line.CreateBound(new XYZ(5, 0, 0), new XYZ(9, 0, 0)));
+            Assert.Equal(9.0, line.Length, 6);
+            // Turning, folding back, or not meeting: no one curve.
+            Assert.Null(Assist.CurveAssistFunc.Combine2Curve(null, Line.CreateBound(XYZ.Zero, new XYZ(5, 0, 0)), Line.CreateBound(new XYZ(5, 0, 0), new XYZ(5, 4, 0))));
+            Assert.Null(Assist.CurveAssistFunc.Combine2Curve(null, Line.CreateBound(XYZ.Zero, new XYZ(5, 0, 0)), Line.CreateBound(new XYZ(5, 0, 0), new XYZ(2, 0, 0))));
+            Assert.Null(Assist.CurveAssistFunc.Combine2Curve(null, Line.CreateBound(XYZ.Zero, new XYZ(5, 0, 0)), Line.CreateBound(new XYZ(6, 0, 0), new XYZ(9, 0, 0))));
+            Curve arc = Assist.CurveAssistFunc.Combine2Curve(null, Arc.Create(new XYZ(1, 0, 0), new XYZ(0, 1, 0), new XYZ(Math.Sqrt(0.5), Math.Sqrt(0.5), 0)),
+                Arc.Create(new XYZ(0, 1, 0), new XYZ(-1, 0, 0), new XYZ(-Math.Sqrt(0.5), Math.Sqrt(0.5), 0)));
+            Assert.Equal(Math.PI, arc.Length, 6);
+        }
+
+        [Fact]
+        public void APointNearASideIsOnThePolygonNeitherInsideNorOutside()
+        {
+            var square = new List<XYZ> { XYZ.Zero, new XYZ(10, 0, 0), new XYZ(10, 10, 0), new XYZ(0, 10, 0) };
+            Assert.Equal(1, NorvaDor.Geometry.PointInPloygon(square, new XYZ(5, 5, 0), 0.0001, 0.0001));
+            Assert.Equal(0, NorvaDor.Geometry.PointInPloygon(square, new XYZ(5, 0.00005, 0), 0.0001, 0.0001));
+            Assert.Equal(-1, NorvaDor.Geometry.PointInPloygon(square, new XYZ(15, 5, 0), 0.0001, 0.0001));
+        }
+
+        [Fact]
+        public void LoopSearchSortsTheCutPointsAlongTheCurveOnce()
+        {
+            var points = TopologySearch.LoopSearch.Common.UniqueAndSortIntersectPoints(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0)),
+                new List<XYZ> { new XYZ(10, 0, 0), new XYZ(4, 0, 0), XYZ.Zero, new XYZ(4, 0, 0) });
+            Assert.Equal(new[] { 0.0, 4.0, 10.0 }, points.Select(p => p.X));
+            // The loop search's texts were not shipped: each answers with its key.
+            Assert.Equal("LOOPSEARCH_TITLE", TopologySearch.LoopSearch.Common.GetDicString(TopologySearch.LoopSearch.Common.GetDictionary(), "LOOPSEARCH_TITLE"));
+        }
+    }
+}

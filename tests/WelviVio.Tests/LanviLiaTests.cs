@@ -1,0 +1,60 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using LanviLia;
+using Xunit;
+
+namespace WelviVio.Tests
+{
+    /// <summary>019_LanviLia: the area selection's operations on detail curves, and its edges with bulges.</summary>
+    public class LanviLiaTests
+    {
+        private static UIApplication Open(string elements)
+        {
+            string path = Path.Combine(Path.GetTempPath(), "lanvilia-" + Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(path, "<model title='Area' units='mm'><element id='11' class='Level' name='Level 1' elevation='0'/>"
+                + "<element id='301' class='ViewPlan' viewType='FloorPlan' level='11' scale='100' name='Level 1'/>" + elements + "<activeView id='301'/></model>");
+            return RevitHost.CommandDataFactory.Create(path).Application;
+        }
+
+        private static string Line(int id, int x1, int y1, int x2, int y2)
+        {
+            return "<element id='" + id + "' class='DetailLine' view='301'><curve x1='" + x1 + "' y1='" + y1 + "' z1='0' x2='" + x2 + "' y2='" + y2 + "' z2='0'/></element>";
+        }
+
+        [Fact]
+        public void DetailCurvesClosingAnAreaGiveItsCornerPoints()
+        {
+            UIApplication app = Open(Line(401, 0, 0, 3000, 0) + Line(402, 3000, 0, 3000, 2000) + Line(403, 3000, 2000, 0, 2000) + Line(404, 0, 2000, 0, 0));
+            var areas = new CollectSelAreaElement(app).GetAreaPointArr(new List<ElementId> { new ElementId(401), new ElementId(402), new ElementId(403), new ElementId(404) });
+            List<XYZ> area = Assert.Single(areas);
+            Assert.Equal(8, area.Count);
+            Assert.Equal(3000 / 304.8, area.Max(p => p.X), 6);
+            Assert.Equal(2000 / 304.8, area.Max(p => p.Y), 6);
+        }
+
+        [Fact]
+        public void DetailCurvesLeftOpenGiveNoArea()
+        {
+            UIApplication app = Open(Line(401, 0, 0, 3000, 0) + Line(402, 3000, 0, 3000, 2000) + Line(403, 3000, 2000, 0, 2000));
+            Assert.Empty(new CollectSelAreaElement(app).GetAreaPointArr(new List<ElementId> { new ElementId(401), new ElementId(402), new ElementId(403) }));
+        }
+
+        [Fact]
+        public void AnEdgeWithABulgeIsAnArcAboutTheCentreItsBulgeGives()
+        {
+            // A bulge of 1 is a half circle: the centre is the middle of the chord.
+            var half = new SelAreaEdgeInfo(XYZ.Zero, new XYZ(2, 0, 0), 1.0);
+            Assert.True(half.IsArc);
+            Assert.True(half.Center.IsAlmostEqualTo(new XYZ(1, 0, 0)));
+            Assert.Equal(Math.PI, half.Length(), 6);
+            var straight = new SelAreaEdgeInfo(XYZ.Zero, new XYZ(2, 0, 0), 0.0);
+            Assert.False(straight.IsArc);
+            Assert.Null(straight.Center);
+            Assert.Equal(2.0, straight.Length(), 9);
+        }
+    }
+}
