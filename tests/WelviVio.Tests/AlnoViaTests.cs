@@ -16,9 +16,9 @@ namespace WelviVio.Tests
         private static readonly string Model = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(StartTests.BinDir)), "tests", "models", "alnovia-walls.xml");
 
         /// <summary>Runs a command through the example host on the model (its picks replaced when given), with what it prints and shows.</summary>
-        private static string Run(string command, string picks = null)
+        private static string Run(string command, string picks = null, string model = null)
         {
-            string model = Model;
+            model = model ?? Model;
             if (picks != null)
             {
                 model = Path.Combine(Path.GetTempPath(), "alnovia-" + Guid.NewGuid().ToString("N") + ".xml");
@@ -66,6 +66,17 @@ namespace WelviVio.Tests
             string output = Run("CmdOutWallSearchTest1", "<picks/>");
             Assert.Contains("CmdOutWallSearchTest1: Succeeded", output);
             Assert.DoesNotContain("[TaskDialog]", output);
+        }
+
+        [Fact]
+        public void WithoutAPlanViewTheSearchSaysSoAndFails()
+        {
+            string model = Path.Combine(Path.GetTempPath(), "alnovia-" + Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(model, "<model title='No view'><element id='11' class='Level' name='Level 1' elevation='0'/></model>");
+            string output = Run("CmdOutWallSearchTest2", model: model);
+            Assert.Contains("MessageBoxForm) closed by the host", output);
+            Assert.Contains("CmdOutWallSearchTest2: Failed", output);
+            Assert.DoesNotContain("DetailLine", output);
         }
 
         // The rules the search rests on.
