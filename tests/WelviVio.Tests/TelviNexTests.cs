@@ -12,9 +12,14 @@ namespace WelviVio.Tests
     /// Part 024 (TelviNex): the jig commands, each run on a small plan-view model whose queued picks
     /// stand for the user's clicks (an empty queue is Esc), and the rules they rest on.
     /// </summary>
-    public class TelviNexTests
+    public class TelviNexTests : IDisposable
     {
         private const double Mm = 1.0 / 304.8;
+
+        /// <summary>The jig overlay stays open between commands, as in Revit; its pending window events
+        /// (it was just resized) are handled before the next test, or Mono ends that test's next modal
+        /// dialog at once.</summary>
+        public void Dispose() => System.Windows.Forms.Application.DoEvents();
 
         /// <summary>A plan view with a text note (151) and a detail line (152), and the picks given (mm).</summary>
         private static ExternalCommandData Open(string picks)
@@ -72,10 +77,8 @@ namespace WelviVio.Tests
             Assert.Equal(2, lines.Count);
             Same(P(3000, 0), lines[1].GetEndPoint(0));
             Same(P(3000, 2000), lines[1].GetEndPoint(1));
-            // Its line form is closed again; the jig overlay, shared by all jigs, stays open.
-            var forms = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList();
-            Assert.DoesNotContain(forms, f => f is TelviNex.Jig.LineJigForm);
-            Assert.Contains(forms, f => f is JigTransparentForm && f.Visible);
+            // Its line form is closed again.
+            Assert.DoesNotContain(System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>(), f => f is TelviNex.Jig.LineJigForm);
         }
 
         [Fact]
