@@ -8,8 +8,6 @@ namespace Autodesk.Revit.DB
 {
 	public enum BoxPlacement
 	{
-		Center = 0,
-		Margins = 2
 	}
 
 	public partial class PrintParameters
@@ -25,8 +23,7 @@ namespace Autodesk.Revit.DB
 
 	public partial class DuplicateTypeNamesHandlerArgs
 	{
-		internal DuplicateTypeNamesHandlerArgs(IList<ElementId> typeIds) { this.typeIds = typeIds; }
-		private readonly IList<ElementId> typeIds;
+		internal DuplicateTypeNamesHandlerArgs() { }
 	}
 
 	public interface IDuplicateTypeNamesHandler
@@ -42,16 +39,13 @@ namespace Autodesk.Revit.DB
 
 	public enum ViewPlanType
 	{
-		FloorPlan = 1,
-		CeilingPlan = 2
+		FloorPlan = 1
 	}
 
 	public partial class ParameterFilterElement : Element
 	{
-		internal readonly List<ElementId> categoryIds = new List<ElementId>();
-		internal readonly List<ElementId> parameterIds = new List<ElementId>();
-		public ICollection<ElementId> GetCategories() => categoryIds.ToList();
-		public ICollection<ElementId> GetElementFilterParameters() => parameterIds.ToList();
+		/// <summary>Filter rules are not made in the stand-in, so a filter tests no parameters.</summary>
+		public ICollection<ElementId> GetElementFilterParameters() => new List<ElementId>();
 	}
 
 	/// <summary>Spatial element geometry; only the class is named by callers (via using static).</summary>
