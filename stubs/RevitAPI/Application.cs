@@ -47,6 +47,7 @@ namespace Autodesk.Revit.Attributes
 
 	public enum RegenerationOption
 	{
+		Automatic = 0,
 		Manual = 1
 	}
 

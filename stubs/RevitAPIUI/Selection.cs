@@ -9,12 +9,24 @@ namespace Autodesk.Revit.UI.Selection
 {
 	public enum ObjectType
 	{
-		Element = 1
+		Element = 1,
+		PointOnElement = 2,
+		Edge = 3,
+		Face = 4,
+		LinkedElement = 5
 	}
 
 	public enum PickBoxStyle
 	{
-		Crossing = 0
+		Crossing = 0,
+		Directional = 2
+	}
+
+	[Flags]
+	public enum ObjectSnapTypes
+	{
+		None = 0,
+		Nearest = 4
 	}
 
 	public interface ISelectionFilter
