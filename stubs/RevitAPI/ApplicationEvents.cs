@@ -1,7 +1,9 @@
 // Stands in for Revit's RevitAPI.dll (Autodesk.Revit.ApplicationServices): the application's document and failure
 // events, opening model files, new family documents, and the ControlledApplication handed to add-ins at start-up.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Events;
 
@@ -15,7 +17,12 @@ namespace Autodesk.Revit.ApplicationServices
 		public event EventHandler<DocumentOpeningEventArgs> DocumentOpening;
 		public event EventHandler<FailuresProcessingEventArgs> FailuresProcessing;
 
+		private readonly List<Document> openedDocuments = new List<Document>();
+
 		public string Username { get; set; } = Environment.UserName;
+
+		/// <summary>A document this application opened or made, found by its path.</summary>
+		internal Document OpenedDocument(string pathName) => openedDocuments.FirstOrDefault(d => string.Equals(d.PathName, pathName, StringComparison.OrdinalIgnoreCase));
 
 		/// <summary>Reads the stand-in's model file (see ModelFile) and keeps the document open.</summary>
 		public Document OpenDocumentFile(string fileName)
@@ -23,6 +30,7 @@ namespace Autodesk.Revit.ApplicationServices
 			DocumentOpening?.Invoke(this, new DocumentOpeningEventArgs());
 			Document document = ModelFile.Load(fileName);
 			Register(document);
+			openedDocuments.Add(document);
 			return document;
 		}
 
@@ -36,6 +44,7 @@ namespace Autodesk.Revit.ApplicationServices
 				IsFamilyDocument = true
 			};
 			Register(document);
+			openedDocuments.Add(document);
 			return document;
 		}
 

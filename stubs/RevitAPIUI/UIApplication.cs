@@ -41,11 +41,13 @@ namespace Autodesk.Revit.UI
 			PostedCommands.Add(commandId);
 		}
 
-		/// <summary>Activates the document already open under that path, else reads the model file.</summary>
+		/// <summary>Activates the document already open under that path (the active one or one the application opened), else reads the model file.</summary>
 		public UIDocument OpenAndActivateDocument(string fileName)
 		{
-			Document document = Application.openDocuments.FirstOrDefault(d => string.Equals(d.PathName, fileName, StringComparison.OrdinalIgnoreCase))
-				?? Application.OpenDocumentFile(fileName);
+			Document active = activeUIDocument?.Document;
+			Document document = active != null && string.Equals(active.PathName, fileName, StringComparison.OrdinalIgnoreCase)
+				? active
+				: Application.OpenedDocument(fileName) ?? Application.OpenDocumentFile(fileName);
 			View previous = activeUIDocument?.Document.ActiveView;
 			if (document.ActiveView != null) ViewActivating?.Invoke(this, new ViewActivatingEventArgs(previous, document.ActiveView));
 			activeUIDocument = new UIDocument(document);
