@@ -44,6 +44,7 @@ namespace Autodesk.Revit.Attributes
 
 	public enum RegenerationOption
 	{
+		Automatic = 0,
 		Manual = 1
 	}
 
