@@ -78,7 +78,9 @@ namespace RevitHost
                     continue;
                 }
                 output.WriteLine("OnStartup " + className + ": " + result);
-                if (result == Result.Succeeded) started++;
+                if (result != Result.Succeeded) continue;
+                UIControlledApplication.ExternalApplications.Add(application);
+                started++;
             }
             PrintRibbon(output);
             if (Type.GetType("System.Windows.Media.Imaging.BitmapImage, PresentationCore") == null)
