@@ -16,8 +16,6 @@ namespace Autodesk.Revit.DB
 	{
 		internal Document linkDocument;
 		public Document GetLinkDocument() => linkDocument;
-		public Transform GetTotalTransform() => Transform.Identity;
-		public Transform GetTransform() => Transform.Identity;
 	}
 
 	public enum ExternalFileReferenceType
@@ -29,7 +27,6 @@ namespace Autodesk.Revit.DB
 	{
 		internal ModelPath(string path) { CentralServerPath = path; }
 		public string CentralServerPath { get; }
-		public bool Empty => string.IsNullOrEmpty(CentralServerPath);
 	}
 
 	public static partial class ModelPathUtils
@@ -72,21 +69,18 @@ namespace Autodesk.Revit.DB
 
 	public enum NavisworksCoordinates
 	{
-		Internal = 0,
 		Shared = 1
 	}
 
 	public enum NavisworksExportScope
 	{
 		Model = 0,
-		View = 1,
-		SelectedElements = 2
+		View = 1
 	}
 
 	public enum NavisworksParameters
 	{
 		None = 0,
-		Elements = 1,
 		All = 3
 	}
 
@@ -178,12 +172,7 @@ namespace Autodesk.Revit.DB
 
 	public enum FindReferenceTarget
 	{
-		Element = 0,
-		Mesh = 1,
-		Edge = 2,
-		Curve = 3,
-		Face = 4,
-		All = 5
+		Face = 4
 	}
 
 	/// <summary>Casts a ray through the document: hits are elements whose location curve the ray crosses in plan.</summary>
@@ -195,11 +184,8 @@ namespace Autodesk.Revit.DB
 		public ReferenceIntersector(ElementFilter filter, FindReferenceTarget targetType, View3D view3d)
 		{
 			this.filter = filter;
-			TargetType = targetType;
 			view = view3d;
 		}
-
-		public FindReferenceTarget TargetType { get; set; }
 
 		public IList<ReferenceWithContext> Find(XYZ origin, XYZ direction)
 		{
@@ -251,12 +237,9 @@ namespace Autodesk.Revit.DB
 		public override IntersectionResult Project(XYZ point) => new IntersectionResult(XYZ.Zero, 0.0, point.GetLength());
 		public override void MakeUnbound() { }
 		protected override XYZ EvaluateRaw(double parameter) => XYZ.Zero;
-		protected override void SetBounds(double startParameter, double endParameter) { }
 		public override Curve Clone() => this;
 		public override Curve CreateTransformed(Transform transform) => this;
-		protected override void Reverse() { }
 		public override IList<XYZ> Tessellate() => new List<XYZ>();
-		protected override XYZ Tangent(double parameter, bool normalized) => XYZ.BasisX;
 	}
 
 	public partial class DirectShape : Element
@@ -325,11 +308,9 @@ namespace Autodesk.Revit.DB.Analysis
 
 	public partial class EnergyAnalysisDetailModel : Element
 	{
-		public EnergyAnalysisDetailModelTier Tier { get; private set; }
-
 		public static EnergyAnalysisDetailModel Create(Document document, EnergyAnalysisDetailModelOptions options)
 		{
-			EnergyAnalysisDetailModel model = new EnergyAnalysisDetailModel { Tier = options.Tier, Name = "Energy Analysis Model" };
+			EnergyAnalysisDetailModel model = new EnergyAnalysisDetailModel { Name = "Energy Analysis Model" };
 			document.AddElement(model);
 			return model;
 		}

@@ -1,5 +1,5 @@
 // Stands in for Revit's RevitAPI.dll (Autodesk.Revit.DB views): views with their type, scale, level, hidden
-// elements and graphic overrides kept in memory.
+// elements and hidden categories kept in memory.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,35 +8,22 @@ namespace Autodesk.Revit.DB
 {
 	public enum ViewType
 	{
-		Undefined = 0,
 		FloorPlan = 1,
 		EngineeringPlan = 2,
-		AreaPlan = 3,
 		CeilingPlan = 4,
 		Elevation = 5,
-		Section = 6,
-		Detail = 7,
 		ThreeD = 8,
-		Schedule = 9,
-		DraftingView = 10,
-		DrawingSheet = 11,
-		Legend = 12,
-		Report = 13,
-		ProjectBrowser = 14,
-		Internal = 23
+		DraftingView = 10
 	}
 
 	public enum ViewDetailLevel
 	{
-		Undefined = 0,
-		Coarse = 1,
 		Medium = 2,
 		Fine = 3
 	}
 
 	public enum ViewFamily
 	{
-		Invalid = 0,
 		ThreeDimensional = 1,
 		FloorPlan = 2,
 		CeilingPlan = 3,
@@ -47,19 +34,15 @@ namespace Autodesk.Revit.DB
 	{
 		internal readonly HashSet<ElementId> hiddenIds = new HashSet<ElementId>();
 		private readonly HashSet<int> hiddenCategories = new HashSet<int>();
-		private readonly Dictionary<int, OverrideGraphicSettings> overrides = new Dictionary<int, OverrideGraphicSettings>();
 
 		public ViewType ViewType { get; set; } = ViewType.FloorPlan;
 		public int Scale { get; set; } = 100;
 		public ViewDetailLevel DetailLevel { get; set; } = ViewDetailLevel.Medium;
 		public bool IsTemplate { get; set; }
 		public string Title => Name;
-		public XYZ Origin { get; set; } = XYZ.Zero;
 		public XYZ ViewDirection { get; set; } = XYZ.BasisZ;
 		public XYZ RightDirection { get; set; } = XYZ.BasisX;
-		public XYZ UpDirection { get; set; } = XYZ.BasisY;
 		public SketchPlane SketchPlane { get; set; }
-		public bool CanBePrinted => true;
 
 		public Level GenLevel => document?.GetElement(LevelId) as Level;
 
@@ -81,11 +64,8 @@ namespace Autodesk.Revit.DB
 			else hiddenCategories.Remove(categoryId.IntegerValue);
 		}
 
-		public void SetElementOverrides(ElementId elementId, OverrideGraphicSettings overrideGraphicSettings)
-		{
-			overrides[elementId.IntegerValue] = overrideGraphicSettings;
-		}
-
+		/// <summary>Overrides only change drawing; see OverrideGraphicSettings.</summary>
+		public void SetElementOverrides(ElementId elementId, OverrideGraphicSettings overrideGraphicSettings) { }
 	}
 
 	public partial class ViewPlan : View
@@ -112,9 +92,7 @@ namespace Autodesk.Revit.DB
 	{
 		TopClipPlane = 0,
 		CutPlane = 1,
-		BottomClipPlane = 2,
-		UnderlayBottom = 3,
-		ViewDepthPlane = 4
+		BottomClipPlane = 2
 	}
 
 	public partial class PlanViewRange
@@ -128,13 +106,10 @@ namespace Autodesk.Revit.DB
 			offsets[PlanViewPlane.TopClipPlane] = 2300.0 / 304.8;
 			offsets[PlanViewPlane.CutPlane] = 1200.0 / 304.8;
 			offsets[PlanViewPlane.BottomClipPlane] = 0.0;
-			offsets[PlanViewPlane.UnderlayBottom] = 0.0;
-			offsets[PlanViewPlane.ViewDepthPlane] = 0.0;
 		}
 
 		public ElementId GetLevelId(PlanViewPlane planViewPlane) => levels[planViewPlane];
 		public double GetOffset(PlanViewPlane planViewPlane) => offsets[planViewPlane];
-		public void SetOffset(PlanViewPlane planViewPlane, double offset) => offsets[planViewPlane] = offset;
 	}
 
 	public partial class ViewDrafting : View
@@ -151,39 +126,27 @@ namespace Autodesk.Revit.DB
 
 	public partial class View3D : View
 	{
-		private BoundingBoxXYZ sectionBox;
-		private ViewOrientation3D orientation = new ViewOrientation3D(new XYZ(0, 0, 0), new XYZ(-1, 1, 2).Normalize(), new XYZ(1, 1, -1).Normalize());
-
-		public bool IsSectionBoxActive { get; set; }
-		public bool IsLocked { get; private set; }
-
 		public static View3D CreateIsometric(Document document, ElementId viewFamilyTypeId)
 		{
 			View3D view = new View3D { ViewType = ViewType.ThreeD, Category = Category.Of(BuiltInCategory.OST_Views) };
 			view.typeId = viewFamilyTypeId;
 			document.AddElement(view);
 			view.Name = "3D View " + view.Id.IntegerValue;
+			// Revit's default isometric: looking down from the south-east.
+			view.SetOrientation(new ViewOrientation3D(XYZ.Zero, new XYZ(-1, 1, 2).Normalize(), new XYZ(-1, 1, -1).Normalize()));
 			return view;
 		}
 
 		public void SetOrientation(ViewOrientation3D newViewOrientation3D)
 		{
-			orientation = newViewOrientation3D;
-			Origin = orientation.EyePosition;
-			ViewDirection = orientation.ForwardDirection.Negate();
-			UpDirection = orientation.UpDirection;
-			RightDirection = orientation.UpDirection.CrossProduct(ViewDirection);
+			ViewDirection = newViewOrientation3D.ForwardDirection.Negate();
+			RightDirection = newViewOrientation3D.UpDirection.CrossProduct(ViewDirection);
 		}
 
-		public void SaveOrientationAndLock() => IsLocked = true;
+		/// <summary>Locking and section boxes only change what Revit draws; the stand-in draws nothing and keeps neither.</summary>
+		public void SaveOrientationAndLock() { }
 
-		public void SetSectionBox(BoundingBoxXYZ boundingBox)
-		{
-			sectionBox = boundingBox;
-			IsSectionBoxActive = true;
-		}
-
-		public BoundingBoxXYZ GetSectionBox() => sectionBox;
+		public void SetSectionBox(BoundingBoxXYZ boundingBox) { }
 	}
 
 	public partial class ViewOrientation3D
@@ -205,23 +168,15 @@ namespace Autodesk.Revit.DB
 		public ViewFamily ViewFamily { get; set; }
 	}
 
+	/// <summary>Graphic overrides only change how Revit draws; the stand-in draws nothing, so the settings are not kept.</summary>
 	public partial class OverrideGraphicSettings
 	{
-		public Color ProjectionLineColor { get; private set; } = Color.InvalidColorValue;
-		public ElementId ProjectionLinePatternId { get; private set; } = ElementId.InvalidElementId;
-		public int ProjectionLineWeight { get; private set; } = -1;
-		public int Transparency { get; private set; }
-
-		public OverrideGraphicSettings SetProjectionLineColor(Color color) { ProjectionLineColor = color; return this; }
-		public OverrideGraphicSettings SetProjectionLinePatternId(ElementId linePatternId) { ProjectionLinePatternId = linePatternId; return this; }
-		public OverrideGraphicSettings SetProjectionLineWeight(int lineWeight) { ProjectionLineWeight = lineWeight; return this; }
-		public Color SurfaceForegroundPatternColor { get; private set; } = Color.InvalidColorValue;
-		public Color SurfaceBackgroundPatternColor { get; private set; } = Color.InvalidColorValue;
-		public ElementId CutForegroundPatternId { get; private set; } = ElementId.InvalidElementId;
-		public Color CutForegroundPatternColor { get; private set; } = Color.InvalidColorValue;
-		public OverrideGraphicSettings SetSurfaceForegroundPatternColor(Color color) { SurfaceForegroundPatternColor = color; return this; }
-		public OverrideGraphicSettings SetSurfaceBackgroundPatternColor(Color color) { SurfaceBackgroundPatternColor = color; return this; }
-		public OverrideGraphicSettings SetCutForegroundPatternId(ElementId fillPatternId) { CutForegroundPatternId = fillPatternId; return this; }
-		public OverrideGraphicSettings SetCutForegroundPatternColor(Color color) { CutForegroundPatternColor = color; return this; }
+		public OverrideGraphicSettings SetProjectionLineColor(Color color) => this;
+		public OverrideGraphicSettings SetProjectionLinePatternId(ElementId linePatternId) => this;
+		public OverrideGraphicSettings SetProjectionLineWeight(int lineWeight) => this;
+		public OverrideGraphicSettings SetSurfaceForegroundPatternColor(Color color) => this;
+		public OverrideGraphicSettings SetSurfaceBackgroundPatternColor(Color color) => this;
+		public OverrideGraphicSettings SetCutForegroundPatternId(ElementId fillPatternId) => this;
+		public OverrideGraphicSettings SetCutForegroundPatternColor(Color color) => this;
 	}
 }
