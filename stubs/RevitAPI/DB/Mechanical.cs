@@ -12,9 +12,7 @@ namespace Autodesk.Revit.DB.Mechanical
 		UndefinedSystemType = 0,
 		SupplyAir = 1,
 		ReturnAir = 2,
-		ExhaustAir = 3,
-		Fitting = 4,
-		Global = 5
+		ExhaustAir = 3
 	}
 
 	public partial class Duct : MEPCurve
@@ -29,6 +27,11 @@ namespace Autodesk.Revit.DB.Mechanical
 		}
 
 		protected override BuiltInParameter SystemTypeParameter => BuiltInParameter.RBS_DUCT_SYSTEM_TYPE_PARAM;
+
+		internal override MEPSystem NewSystem(MEPSystemType systemType)
+		{
+			return new MechanicalSystem { SystemType = (systemType as MechanicalSystemType)?.DuctSystemType ?? DuctSystemType.UndefinedSystemType, Category = Category.Of(BuiltInCategory.OST_DuctSystem) };
+		}
 
 		public static Duct Create(Document document, ElementId systemTypeId, ElementId ductTypeId, ElementId levelId, XYZ startPoint, XYZ endPoint)
 		{
@@ -88,7 +91,6 @@ namespace Autodesk.Revit.DB.Mechanical
 	public partial class FlexDuct : MEPCurve
 	{
 		public override Domain CurveDomain => Domain.DomainHvac;
-		public FlexDuctType FlexDuctType => document?.GetElement(typeId) as FlexDuctType;
 		public IList<XYZ> Points { get; set; } = new List<XYZ>();
 		protected override BuiltInParameter SystemTypeParameter => BuiltInParameter.RBS_DUCT_SYSTEM_TYPE_PARAM;
 	}
@@ -99,6 +101,19 @@ namespace Autodesk.Revit.DB.Mechanical
 
 	public partial class MechanicalSystemType : MEPSystemType
 	{
+		internal DuctSystemType DuctSystemType
+		{
+			get
+			{
+				switch (SystemClassification)
+				{
+					case MEPSystemClassification.SupplyAir: return DuctSystemType.SupplyAir;
+					case MEPSystemClassification.ReturnAir: return DuctSystemType.ReturnAir;
+					case MEPSystemClassification.ExhaustAir: return DuctSystemType.ExhaustAir;
+					default: return DuctSystemType.UndefinedSystemType;
+				}
+			}
+		}
 	}
 
 	public partial class MechanicalSystem : MEPSystem
@@ -110,16 +125,14 @@ namespace Autodesk.Revit.DB.Mechanical
 	{
 	}
 
+	/// <summary>Space types; callers name them only by number.</summary>
 	public enum SpaceType
 	{
-		NoSpaceType = -1
 	}
 
 	public partial class Space : SpatialElement
 	{
-		public SpaceType SpaceType { get; set; } = SpaceType.NoSpaceType;
 		public Autodesk.Revit.DB.Architecture.Room Room { get; internal set; }
-		public Zone Zone { get; internal set; }
 		public double OutdoorAirPerPerson { get; set; }
 	}
 
@@ -131,8 +144,6 @@ namespace Autodesk.Revit.DB.Mechanical
 	public partial class SpaceSet : System.Collections.IEnumerable
 	{
 		private readonly List<Space> items = new List<Space>();
-		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
 		public bool Insert(Space space) { if (items.Contains(space)) return false; items.Add(space); return true; }
 		public System.Collections.IEnumerator GetEnumerator() => items.GetEnumerator();
 		public SpaceSetIterator ForwardIterator() => new SpaceSetIterator(items);

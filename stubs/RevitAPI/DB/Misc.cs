@@ -8,8 +8,7 @@ namespace Autodesk.Revit.DB
 {
 	public enum BoxPlacement
 	{
-		Center = 0,
-		Margins = 2
+		Center = 0
 	}
 
 	public partial class PrintParameters
@@ -25,8 +24,7 @@ namespace Autodesk.Revit.DB
 
 	public partial class DuplicateTypeNamesHandlerArgs
 	{
-		internal DuplicateTypeNamesHandlerArgs(IList<ElementId> typeIds) { this.typeIds = typeIds; }
-		private readonly IList<ElementId> typeIds;
+		internal DuplicateTypeNamesHandlerArgs() { }
 	}
 
 	public interface IDuplicateTypeNamesHandler
@@ -42,8 +40,7 @@ namespace Autodesk.Revit.DB
 
 	public enum ViewPlanType
 	{
-		FloorPlan = 1,
-		CeilingPlan = 2
+		FloorPlan = 1
 	}
 
 	public partial class ParameterFilterElement : Element
