@@ -10,40 +10,18 @@ namespace Autodesk.Revit.ApplicationServices
 	{
 		internal readonly List<Document> openDocuments = new List<Document>();
 
-		public Application()
-		{
-			Create = new Autodesk.Revit.Creation.Application();
-		}
-
 		public Autodesk.Revit.Creation.Application Create { get; }
 		public string VersionNumber { get; set; } = "2020";
 		public string VersionName { get; set; } = "Autodesk Revit 2020";
 		public LanguageType Language { get; set; } = LanguageType.Chinese_Simplified;
 		public Color BackgroundColor { get; set; } = new Color(255, 255, 255);
-		public string Username { get; set; } = Environment.UserName;
 		public string SharedParametersFilename { get; set; } = string.Empty;
 
-		/// <summary>The shared-parameter file named by SharedParametersFilename; null when none is set.</summary>
+		/// <summary>The shared-parameter file named by SharedParametersFilename, read afresh; null when no such file exists.</summary>
 		public DefinitionFile OpenSharedParameterFile()
 		{
-			if (string.IsNullOrEmpty(SharedParametersFilename)) return null;
-			DefinitionFile file;
-			if (!sharedFiles.TryGetValue(SharedParametersFilename, out file))
-			{
-				file = new DefinitionFile(SharedParametersFilename);
-				sharedFiles[SharedParametersFilename] = file;
-			}
-			return file;
-		}
-
-		private readonly Dictionary<string, DefinitionFile> sharedFiles = new Dictionary<string, DefinitionFile>();
-
-		public Document OpenDocumentFile(string fileName)
-		{
-			Document document = ModelFile.Load(fileName);
-			document.Application = this;
-			openDocuments.Add(document);
-			return document;
+			if (string.IsNullOrEmpty(SharedParametersFilename) || !System.IO.File.Exists(SharedParametersFilename)) return null;
+			return DefinitionFile.Read(SharedParametersFilename);
 		}
 
 		internal void Register(Document document)
@@ -55,16 +33,10 @@ namespace Autodesk.Revit.ApplicationServices
 
 	public enum LanguageType
 	{
-		Unknown = -1,
 		English_USA = 0,
 		Chinese_Simplified = 6
 	}
 
-	public partial class ControlledApplication
-	{
-		public string VersionNumber { get; set; } = "2020";
-		public string VersionName { get; set; } = "Autodesk Revit 2020";
-	}
 }
 
 namespace Autodesk.Revit.DB
@@ -75,14 +47,11 @@ namespace Autodesk.Revit.Attributes
 {
 	public enum TransactionMode
 	{
-		Automatic = 0,
-		Manual = 1,
-		ReadOnly = 2
+		Manual = 1
 	}
 
 	public enum RegenerationOption
 	{
-		Automatic = 0,
 		Manual = 1
 	}
 
@@ -123,8 +92,6 @@ namespace Autodesk.Revit.Exceptions
 
 	public partial class OperationCanceledException : ApplicationException
 	{
-		public OperationCanceledException() : base("The user aborted the pick operation.") { }
-		public OperationCanceledException(string message) : base(message) { }
 	}
 
 	public partial class InvalidOperationException : ApplicationException
@@ -141,8 +108,6 @@ namespace Autodesk.Revit.Exceptions
 
 	public partial class ArgumentNullException : ArgumentException
 	{
-		public ArgumentNullException() { }
-		public ArgumentNullException(string message) : base(message) { }
 	}
 
 	public partial class ArgumentsInconsistentException : ArgumentException
@@ -153,8 +118,6 @@ namespace Autodesk.Revit.Exceptions
 
 	public partial class ArgumentOutOfRangeException : ArgumentException
 	{
-		public ArgumentOutOfRangeException() { }
-		public ArgumentOutOfRangeException(string message) : base(message) { }
 	}
 
 }

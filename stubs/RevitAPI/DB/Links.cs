@@ -72,21 +72,18 @@ namespace Autodesk.Revit.DB
 
 	public enum NavisworksCoordinates
 	{
-		Internal = 0,
 		Shared = 1
 	}
 
 	public enum NavisworksExportScope
 	{
 		Model = 0,
-		View = 1,
-		SelectedElements = 2
+		View = 1
 	}
 
 	public enum NavisworksParameters
 	{
 		None = 0,
-		Elements = 1,
 		All = 3
 	}
 
@@ -179,8 +176,6 @@ namespace Autodesk.Revit.DB
 	public enum FindReferenceTarget
 	{
 		Element = 0,
-		Mesh = 1,
-		Edge = 2,
 		Curve = 3,
 		Face = 4,
 		All = 5
@@ -251,12 +246,9 @@ namespace Autodesk.Revit.DB
 		public override IntersectionResult Project(XYZ point) => new IntersectionResult(XYZ.Zero, 0.0, point.GetLength());
 		public override void MakeUnbound() { }
 		protected override XYZ EvaluateRaw(double parameter) => XYZ.Zero;
-		protected override void SetBounds(double startParameter, double endParameter) { }
 		public override Curve Clone() => this;
 		public override Curve CreateTransformed(Transform transform) => this;
-		protected override void Reverse() { }
 		public override IList<XYZ> Tessellate() => new List<XYZ>();
-		protected override XYZ Tangent(double parameter, bool normalized) => XYZ.BasisX;
 	}
 
 	public partial class DirectShape : Element

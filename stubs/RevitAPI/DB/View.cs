@@ -8,35 +8,22 @@ namespace Autodesk.Revit.DB
 {
 	public enum ViewType
 	{
-		Undefined = 0,
 		FloorPlan = 1,
 		EngineeringPlan = 2,
-		AreaPlan = 3,
 		CeilingPlan = 4,
 		Elevation = 5,
-		Section = 6,
-		Detail = 7,
 		ThreeD = 8,
-		Schedule = 9,
-		DraftingView = 10,
-		DrawingSheet = 11,
-		Legend = 12,
-		Report = 13,
-		ProjectBrowser = 14,
-		Internal = 23
+		DraftingView = 10
 	}
 
 	public enum ViewDetailLevel
 	{
-		Undefined = 0,
-		Coarse = 1,
 		Medium = 2,
 		Fine = 3
 	}
 
 	public enum ViewFamily
 	{
-		Invalid = 0,
 		ThreeDimensional = 1,
 		FloorPlan = 2,
 		CeilingPlan = 3,
@@ -59,7 +46,6 @@ namespace Autodesk.Revit.DB
 		public XYZ RightDirection { get; set; } = XYZ.BasisX;
 		public XYZ UpDirection { get; set; } = XYZ.BasisY;
 		public SketchPlane SketchPlane { get; set; }
-		public bool CanBePrinted => true;
 
 		public Level GenLevel => document?.GetElement(LevelId) as Level;
 
@@ -85,7 +71,6 @@ namespace Autodesk.Revit.DB
 		{
 			overrides[elementId.IntegerValue] = overrideGraphicSettings;
 		}
-
 	}
 
 	public partial class ViewPlan : View
@@ -134,7 +119,6 @@ namespace Autodesk.Revit.DB
 
 		public ElementId GetLevelId(PlanViewPlane planViewPlane) => levels[planViewPlane];
 		public double GetOffset(PlanViewPlane planViewPlane) => offsets[planViewPlane];
-		public void SetOffset(PlanViewPlane planViewPlane, double offset) => offsets[planViewPlane] = offset;
 	}
 
 	public partial class ViewDrafting : View
@@ -151,39 +135,29 @@ namespace Autodesk.Revit.DB
 
 	public partial class View3D : View
 	{
-		private BoundingBoxXYZ sectionBox;
-		private ViewOrientation3D orientation = new ViewOrientation3D(new XYZ(0, 0, 0), new XYZ(-1, 1, 2).Normalize(), new XYZ(1, 1, -1).Normalize());
-
-		public bool IsSectionBoxActive { get; set; }
-		public bool IsLocked { get; private set; }
-
 		public static View3D CreateIsometric(Document document, ElementId viewFamilyTypeId)
 		{
 			View3D view = new View3D { ViewType = ViewType.ThreeD, Category = Category.Of(BuiltInCategory.OST_Views) };
 			view.typeId = viewFamilyTypeId;
 			document.AddElement(view);
 			view.Name = "3D View " + view.Id.IntegerValue;
+			// Revit's default isometric: looking down from the south-east.
+			view.SetOrientation(new ViewOrientation3D(XYZ.Zero, new XYZ(-1, 1, 2).Normalize(), new XYZ(-1, 1, -1).Normalize()));
 			return view;
 		}
 
 		public void SetOrientation(ViewOrientation3D newViewOrientation3D)
 		{
-			orientation = newViewOrientation3D;
-			Origin = orientation.EyePosition;
-			ViewDirection = orientation.ForwardDirection.Negate();
-			UpDirection = orientation.UpDirection;
-			RightDirection = orientation.UpDirection.CrossProduct(ViewDirection);
+			Origin = newViewOrientation3D.EyePosition;
+			ViewDirection = newViewOrientation3D.ForwardDirection.Negate();
+			UpDirection = newViewOrientation3D.UpDirection;
+			RightDirection = UpDirection.CrossProduct(ViewDirection);
 		}
 
-		public void SaveOrientationAndLock() => IsLocked = true;
+		/// <summary>Locking and section boxes only change what Revit draws; the stand-in draws nothing and keeps neither.</summary>
+		public void SaveOrientationAndLock() { }
 
-		public void SetSectionBox(BoundingBoxXYZ boundingBox)
-		{
-			sectionBox = boundingBox;
-			IsSectionBoxActive = true;
-		}
-
-		public BoundingBoxXYZ GetSectionBox() => sectionBox;
+		public void SetSectionBox(BoundingBoxXYZ boundingBox) { }
 	}
 
 	public partial class ViewOrientation3D
@@ -210,7 +184,6 @@ namespace Autodesk.Revit.DB
 		public Color ProjectionLineColor { get; private set; } = Color.InvalidColorValue;
 		public ElementId ProjectionLinePatternId { get; private set; } = ElementId.InvalidElementId;
 		public int ProjectionLineWeight { get; private set; } = -1;
-		public int Transparency { get; private set; }
 
 		public OverrideGraphicSettings SetProjectionLineColor(Color color) { ProjectionLineColor = color; return this; }
 		public OverrideGraphicSettings SetProjectionLinePatternId(ElementId linePatternId) { ProjectionLinePatternId = linePatternId; return this; }
