@@ -18,6 +18,7 @@ namespace WelviVio.HVAC
         DuctTerminal = 6,
         Equipment = 7,
         Radiation = 8,
-        FloorPipe = 9
+        FloorPipe = 9,
+        PIPESYSTEMSYMBOL = 10
     }
 }

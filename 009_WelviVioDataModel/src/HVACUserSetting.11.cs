@@ -3,18 +3,16 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Xml;
 using WelviVio.LIB;
-using MarkSettingPro;
 
 namespace WelviVio.DataModel
 {
-    public class HVACUserSetting
+    public partial class HVACUserSetting
     {
         /// <summary>
         /// Writes go to the file at xmlPath, never to this in-memory document, so a Get after a
         /// Write returns what doc held when it was loaded until doc is loaded again.
         /// </summary>
-        private XmlDocument doc;
-        private string xmlPath;
+        private string xmlPath => curfilePath;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string[] GetSprinklerDistance()

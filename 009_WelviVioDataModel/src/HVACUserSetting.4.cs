@@ -1,6 +1,7 @@
 using Autodesk.Revit.DB.Mechanical;
 using WelviVio.LIB;
 using System;
+using System.Text;
 
 namespace WelviVio.DataModel
 {

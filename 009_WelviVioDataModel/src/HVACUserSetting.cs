@@ -6,10 +6,20 @@ using System.Xml;
 using WelviVio.LIB;
 namespace WelviVio.DataModel
 {
-    public class HVACUserSetting
+    public partial class HVACUserSetting
     {
         private XmlDocument doc;
         string curfilePath = "";
+        // The other pieces of this class read the document and the file path under these names.
+        private XmlDocument FJXpbkiM0N => doc;
+        private string oKOpYd6NuP => curfilePath;
+        private XmlDocument xmlDocWrite => doc;
+        private string strWritePath => curfilePath;
+        // Group names the duct, sector, pipe arrangement and pipe connection settings are kept under.
+        private const string DuctConnectSetting = "DuctConnectSetting";
+        private const string SectorLayoutSetting = "SectorLayoutSetting";
+        private const string PipeArrangement = "PipeArrangement";
+        private const string PipeConnSetting = "PipeConnSetting";
         public HVACUserSetting()
         {
             // The per-user file lives under UserDataLocation, and the shipped default under

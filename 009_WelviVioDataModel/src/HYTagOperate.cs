@@ -329,7 +329,7 @@ namespace WelviVio.DataModel
                 if (doTaggId == 0)
                 {
                     FamilySymbol fs = null;
-                    if (doc.LoadFamilySymbol(markFamilyPath, currString, new Assist.FamilyOptions(), out fs))
+                    if (doc.LoadFamilySymbol(markFamilyPath, currString, new HYFamilyOptions(), out fs))
                     {
                         if (fs != null)
                         {
@@ -455,11 +455,11 @@ namespace WelviVio.DataModel
             switch (markType)
             {
                 case MarkTagType.duct:
-                    sb = new WelviVio.Revit.SearchBranch(WelviVio.Revit.ElementType.duct, uidoc);
+                    sb = new WelviVio.Revit.SearchBranch(WelviVio.Revit.ElementType.Duct, uidoc);
                     sb.PickFirstElement(new DuctFilter(), "选择一根管道对其进行连接分支");
                     break;
                 case MarkTagType.pipe:
-                    sb = new WelviVio.Revit.SearchBranch(WelviVio.Revit.ElementType.pipe, uidoc);
+                    sb = new WelviVio.Revit.SearchBranch(WelviVio.Revit.ElementType.Pipe, uidoc);
                     sb.PickFirstElement(new PipeFilter(), "选择一根管道对其进行连接分支");
                     break;
                 case MarkTagType.terminal:

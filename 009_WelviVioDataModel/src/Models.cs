@@ -261,7 +261,7 @@ namespace WelviVio.DataModel
 			{
 				ElectricalRoomType ERT = new ElectricalRoomType()
 				{
-					KID = node.Attributes["KID"].Value,
+					KeyId = node.Attributes["KID"].Value,
 					KeyName = node.Attributes["KeyName"].Value,
 					TypeID = node.Attributes["TypeID"].Value,
 					TypeName = node.Attributes["TypeName"].Value
@@ -282,7 +282,7 @@ namespace WelviVio.DataModel
 			XmlNode XmlNodes = defaultDocument.DocumentElement;
 			ElectricalRoomType electricalRoomType = new ElectricalRoomType()
 			{
-				KID = XmlNodes.ChildNodes[0].Attributes["KID"].Value,
+				KeyId = XmlNodes.ChildNodes[0].Attributes["KID"].Value,
 				KeyName = XmlNodes.ChildNodes[0].Attributes["KeyName"].Value,
 				TypeID = XmlNodes.ChildNodes[0].Attributes["TypeID"].Value,
 				TypeName = XmlNodes.ChildNodes[0].Attributes["TypeName"].Value
@@ -298,7 +298,7 @@ namespace WelviVio.DataModel
 			foreach (ElectricalRoomType ERT in listRoomType)
 			{
 				XmlElement XmlElement = this.document.CreateElement("机房要素");
-				XmlElement.SetAttribute("KID", ERT.KID);
+				XmlElement.SetAttribute("KID", ERT.KeyId);
 				XmlElement.SetAttribute("KeyName", ERT.KeyName);
 				XmlElement.SetAttribute("TypeID", ERT.TypeID);
 				XmlElement.SetAttribute("TypeName", ERT.TypeName);

@@ -347,25 +347,25 @@ namespace WelviVio.DataModel
                     slp.RoomUseId,
                 slp.DongJiSNSJWD,//动机设计湿球温度
                   slp.DongJiSNSJXDSD,//动机设计相对湿度
-                   slp.XiaJiSNSJWD,//小机设计湿球温度
-                  slp.XiaJiSNSJXDSD,//小机设计相对湿度
+                   slp.SummerIndoorTemperature,//小机设计湿球温度
+                  slp.SummerIndoorHumidity,//小机设计相对湿度
                   slp.RenYuanMD,//人员密度
                   slp.ZhaoMingBZ,//照明编制
-                  slp.SheBeiBZ,//设备编制
+                  slp.EquipmentDensity,//设备编制
                   slp.XinFengL,//新风量
-                  slp.ZaoYin,//噪音
+                  slp.NoiseLevel,//噪音
                 slp.ZongLengZB,//总冷指标
                 slp.ZongReZB,//总热指标
-                 slp.WeiHuLZB,//围护冷负荷指标
+                 slp.MaintenanceCoolingIndex,//围护冷负荷指标
                  slp.RenYuanLZB,//人员冷负荷指标
                 slp.XinFengLZB,//新风冷负荷指标
-                 slp.QiTaLZB,//其他冷负荷指标
-                  slp.WeiHuRZB,//围护热负荷指标
-                  slp.RenYuanRZB,//人员热负荷指标
+                 slp.OtherCoolingIndex,//其他冷负荷指标
+                  slp.MaintenanceHeatingIndex,//围护热负荷指标
+                  slp.OccupantHeatingIndex,//人员热负荷指标
                   slp.XinFengRZB,//新风热负荷指标
                   slp.LaoDongQD,//劳动强度等级
-                  slp.ShiNeiZDFS,//室内转速风速
-                 slp.QiTaRZB,//其他热负荷指标
+                  slp.IndoorCoefficient,//室内转速风速
+                 slp.OtherHeatingIndex,//其他热负荷指标
                   "\"" + EscapeSqlText(slp.XinFengSJB) + "\"",//新风设计参数
                  "\"" + EscapeSqlText(slp.RenYuanSJB) + "\"",//人员设计参数
                   "\"" + EscapeSqlText(slp.ZhaoMingSJB) + "\"",//照明设计参数
@@ -377,16 +377,16 @@ namespace WelviVio.DataModel
                   slp.DianZiGL,//设备功率
                   slp.RenYuanZS,//人员指数
                 slp.YongShuiBZ,//用水标准
-                    slp.ZhaoDu,//照度
+                    slp.Illuminance,//照度
                 slp.DianDongTSSYXS,//动力同时使用系数
                 slp.DianReTSSYXS,//热同时使用系数
                     slp.DianZiTSSYXS,//设备同时使用系数
-                    slp.YunXuSJWDBD,//运动电热负荷设计逐时进风湿球温度
-                slp.YunXuDJSJWDBD,//运动电热负荷设计进风湿球温度
-                    slp.YunXuSJXDSDBD,//运动电热负荷设计逐时进风相对湿度
-                slp.YunXuDJSJXDSDBD,//运动电热负荷设计进风相对湿度
+                    slp.AllowedIndoorTempFluctuation,//运动电热负荷设计逐时进风湿球温度
+                slp.AllowedCoolingTempFluctuation,//运动电热负荷设计进风湿球温度
+                    slp.AllowedIndoorHumidityFluctuation,//运动电热负荷设计逐时进风相对湿度
+                slp.AllowedCoolingHumidityFluctuation,//运动电热负荷设计进风相对湿度
                     slp.DongJiCNSNSJWD,//冬季动机风量
-                    slp.DongJiCNSJXDSD,//冬季动机干球温度
+                    slp.WinterSupplyHumidity,//冬季动机干球温度
                         1, slp.Id));
         }
 
@@ -403,35 +403,35 @@ namespace WelviVio.DataModel
                 DianZiGL = Convert.ToDouble(GetParaValue(o, "设备功率(W/㎡)")),
                 DianZiSJB = Convert.ToString(GetParaValue(o, "设备设计参数")),
                 DianZiTSSYXS = Convert.ToDouble(GetParaValue(o, "设备同时使用系数")),
-                DongJiCNSJXDSD = Convert.ToDouble(GetParaValue(o, "冬季动机干球温度(℃)")),
+                WinterSupplyHumidity = Convert.ToDouble(GetParaValue(o, "冬季动机干球温度(℃)")),
                 DongJiCNSNSJWD = Convert.ToDouble(GetParaValue(o, "冬季动机风量(m3/h)")),
                 DongJiSNSJWD = Convert.ToDouble(GetParaValue(o, "动机设计湿球温度(℃)")),
                 DongJiSNSJXDSD = Convert.ToDouble(GetParaValue(o, "动机设计相对湿度(%)")),
                 LaoDongQD = Convert.ToInt32(GetParaValue(o, "劳动强度等级")),
-                QiTaLZB = Convert.ToDouble(GetParaValue(o, "其他冷负荷指标(W/㎡)")),
-                QiTaRZB = Convert.ToDouble(GetParaValue(o, "其他热负荷指标(W/㎡)")),
+                OtherCoolingIndex = Convert.ToDouble(GetParaValue(o, "其他冷负荷指标(W/㎡)")),
+                OtherHeatingIndex = Convert.ToDouble(GetParaValue(o, "其他热负荷指标(W/㎡)")),
                 RenYuanMD = Convert.ToDouble(GetParaValue(o, "人员密度(人/㎡)")),
                 RenYuanZS = Convert.ToDouble(GetParaValue(o, "人员指数")),
                 RenYuanLZB = Convert.ToDouble(GetParaValue(o, "人员冷负荷指标(W/㎡)")),
-                RenYuanRZB = Convert.ToDouble(GetParaValue(o, "人员热负荷指标(W/㎡)")),
+                OccupantHeatingIndex = Convert.ToDouble(GetParaValue(o, "人员热负荷指标(W/㎡)")),
                 RenYuanSJB = Convert.ToString(GetParaValue(o, "人员设计参数")),
-                SheBeiBZ = Convert.ToDouble(GetParaValue(o, "设备编制")),
-                ShiNeiZDFS = Convert.ToDouble(GetParaValue(o, "室内转速风速")),
-                WeiHuLZB = Convert.ToDouble(GetParaValue(o, "围护冷负荷指标(W/㎡)")),
-                WeiHuRZB = Convert.ToDouble(GetParaValue(o, "围护热负荷指标(W/㎡)")),
-                XiaJiSNSJWD = Convert.ToDouble(GetParaValue(o, "小机设计湿球温度(℃)")),
-                XiaJiSNSJXDSD = Convert.ToDouble(GetParaValue(o, "小机设计相对湿度(%)")),
+                EquipmentDensity = Convert.ToDouble(GetParaValue(o, "设备编制")),
+                IndoorCoefficient = Convert.ToDouble(GetParaValue(o, "室内转速风速")),
+                MaintenanceCoolingIndex = Convert.ToDouble(GetParaValue(o, "围护冷负荷指标(W/㎡)")),
+                MaintenanceHeatingIndex = Convert.ToDouble(GetParaValue(o, "围护热负荷指标(W/㎡)")),
+                SummerIndoorTemperature = Convert.ToDouble(GetParaValue(o, "小机设计湿球温度(℃)")),
+                SummerIndoorHumidity = Convert.ToDouble(GetParaValue(o, "小机设计相对湿度(%)")),
                 XinFengL = Convert.ToDouble(GetParaValue(o, "新风量")),
                 XinFengLZB = Convert.ToDouble(GetParaValue(o, "新风冷负荷指标(W/㎡)")),
                 XinFengRZB = Convert.ToDouble(GetParaValue(o, "新风热负荷指标(W/㎡)")),
                 XinFengSJB = Convert.ToString(GetParaValue(o, "新风设计参数")),
                 YongShuiBZ = Convert.ToDouble(GetParaValue(o, "用水标准")),
-                YunXuDJSJWDBD = Convert.ToDouble(GetParaValue(o, "运动电热负荷设计进风湿球温度(℃)")),
-                YunXuDJSJXDSDBD = Convert.ToDouble(GetParaValue(o, "运动电热负荷设计进风相对湿度(%)")),
-                YunXuSJWDBD = Convert.ToDouble(GetParaValue(o, "动机设计湿球温度")),
-                YunXuSJXDSDBD = Convert.ToDouble(GetParaValue(o, "运动电热负荷设计逐时进风相对湿度(%)")),
-                ZaoYin = Convert.ToDouble(GetParaValue(o, "噪音")),
-                ZhaoDu = Convert.ToDouble(GetParaValue(o, "照度")),
+                AllowedCoolingTempFluctuation = Convert.ToDouble(GetParaValue(o, "运动电热负荷设计进风湿球温度(℃)")),
+                AllowedCoolingHumidityFluctuation = Convert.ToDouble(GetParaValue(o, "运动电热负荷设计进风相对湿度(%)")),
+                AllowedIndoorTempFluctuation = Convert.ToDouble(GetParaValue(o, "动机设计湿球温度")),
+                AllowedIndoorHumidityFluctuation = Convert.ToDouble(GetParaValue(o, "运动电热负荷设计逐时进风相对湿度(%)")),
+                NoiseLevel = Convert.ToDouble(GetParaValue(o, "噪音")),
+                Illuminance = Convert.ToDouble(GetParaValue(o, "照度")),
                 ZhaoMingBZ = Convert.ToDouble(GetParaValue(o, "照明编制")),
                 ZhaoMingSJB = Convert.ToString(GetParaValue(o, "照明设计参数")),
                 ZongLengZB = Convert.ToDouble(GetParaValue(o, "总冷指标(W/㎡)")),
@@ -474,25 +474,25 @@ namespace WelviVio.DataModel
                   slp.RoomUseId,
                 slp.DongJiSNSJWD,//动机设计湿球温度
                   slp.DongJiSNSJXDSD,//动机设计相对湿度
-                   slp.XiaJiSNSJWD,//小机设计湿球温度
-                  slp.XiaJiSNSJXDSD,//小机设计相对湿度
+                   slp.SummerIndoorTemperature,//小机设计湿球温度
+                  slp.SummerIndoorHumidity,//小机设计相对湿度
                   slp.RenYuanMD,//人员密度
                   slp.ZhaoMingBZ,//照明编制
-                  slp.SheBeiBZ,//设备编制
+                  slp.EquipmentDensity,//设备编制
                   slp.XinFengL,//新风量
-                  slp.ZaoYin,//噪音
+                  slp.NoiseLevel,//噪音
                 slp.ZongLengZB,//总冷指标
                 slp.ZongReZB,//总热指标
-                 slp.WeiHuLZB,//围护冷负荷指标
+                 slp.MaintenanceCoolingIndex,//围护冷负荷指标
                  slp.RenYuanLZB,//人员冷负荷指标
                 slp.XinFengLZB,//新风冷负荷指标
-                 slp.QiTaLZB,//其他冷负荷指标
-                  slp.WeiHuRZB,//围护热负荷指标
-                  slp.RenYuanRZB,//人员热负荷指标
+                 slp.OtherCoolingIndex,//其他冷负荷指标
+                  slp.MaintenanceHeatingIndex,//围护热负荷指标
+                  slp.OccupantHeatingIndex,//人员热负荷指标
                   slp.XinFengRZB,//新风热负荷指标
                   slp.LaoDongQD,//劳动强度等级
-                  slp.ShiNeiZDFS,//室内转速风速
-                 slp.QiTaRZB,//其他热负荷指标
+                  slp.IndoorCoefficient,//室内转速风速
+                 slp.OtherHeatingIndex,//其他热负荷指标
                   "\"" + EscapeSqlText(slp.XinFengSJB) + "\"",//新风设计参数
                  "\"" + EscapeSqlText(slp.RenYuanSJB) + "\"",//人员设计参数
                   "\"" + EscapeSqlText(slp.ZhaoMingSJB) + "\"",//照明设计参数
@@ -504,16 +504,16 @@ namespace WelviVio.DataModel
                   slp.DianZiGL,//设备功率
                   slp.RenYuanZS,//人员指数
                 slp.YongShuiBZ,//用水标准
-                    slp.ZhaoDu,//照度
+                    slp.Illuminance,//照度
                 slp.DianDongTSSYXS,//动力同时使用系数
                 slp.DianReTSSYXS,//热同时使用系数
                     slp.DianZiTSSYXS,//设备同时使用系数
-                    slp.YunXuSJWDBD,//运动电热负荷设计逐时进风湿球温度
-                slp.YunXuDJSJWDBD,//运动电热负荷设计进风湿球温度
-                    slp.YunXuSJXDSDBD,//运动电热负荷设计逐时进风相对湿度
-                slp.YunXuDJSJXDSDBD,//运动电热负荷设计进风相对湿度
+                    slp.AllowedIndoorTempFluctuation,//运动电热负荷设计逐时进风湿球温度
+                slp.AllowedCoolingTempFluctuation,//运动电热负荷设计进风湿球温度
+                    slp.AllowedIndoorHumidityFluctuation,//运动电热负荷设计逐时进风相对湿度
+                slp.AllowedCoolingHumidityFluctuation,//运动电热负荷设计进风相对湿度
                     slp.DongJiCNSNSJWD,//冬季动机风量
-                    slp.DongJiCNSJXDSD,//冬季动机干球温度
+                    slp.WinterSupplyHumidity,//冬季动机干球温度
                     1));
         }
 
@@ -864,7 +864,7 @@ namespace WelviVio.DataModel
                             XAttribute att = new XAttribute("ProfileId", item.TsName);
                             item1.Add(att);
                             XElement child1 = new XElement(xn + "Value");
-                            item1.Add(new XElement(xn + "Value", item.T0), new XElement(xn + "Value", item.T1), new XElement(xn + "Value", item.T2), new XElement(xn + "Value", item.T3), new XElement(xn + "Value", item.T4), new XElement(xn + "Value", item.T5), new XElement(xn + "Value", item.T6), new XElement(xn + "Value", item.T7), new XElement(xn + "Value", item.T8), new XElement(xn + "Value", item.T9), new XElement(xn + "Value", item.T10), new XElement(xn + "Value", item.T11), new XElement(xn + "Value", item.T12), new XElement(xn + "Value", item.T13), new XElement(xn + "Value", item.T14), new XElement(xn + "Value", item.T15), new XElement(xn + "Value", item.T16), new XElement(xn + "Value", item.T17), new XElement(xn + "Value", item.T18), new XElement(xn + "Value", item.T19), new XElement(xn + "Value", item.T20), new XElement(xn + "Value", item.T21), new XElement(xn + "Value", item.T22), new XElement(xn + "Value", item.T23));
+                            item1.Add(new XElement(xn + "Value", item.Period0), new XElement(xn + "Value", item.Period1), new XElement(xn + "Value", item.Period2), new XElement(xn + "Value", item.Period3), new XElement(xn + "Value", item.Period4), new XElement(xn + "Value", item.Period5), new XElement(xn + "Value", item.Period6), new XElement(xn + "Value", item.Period7), new XElement(xn + "Value", item.Period8), new XElement(xn + "Value", item.Period9), new XElement(xn + "Value", item.Period10), new XElement(xn + "Value", item.Period11), new XElement(xn + "Value", item.Period12), new XElement(xn + "Value", item.Period13), new XElement(xn + "Value", item.Period14), new XElement(xn + "Value", item.Period15), new XElement(xn + "Value", item.Period16), new XElement(xn + "Value", item.Period17), new XElement(xn + "Value", item.Period18), new XElement(xn + "Value", item.Period19), new XElement(xn + "Value", item.Period20), new XElement(xn + "Value", item.Period21), new XElement(xn + "Value", item.Period22), new XElement(xn + "Value", item.Period23));
 
                         }
                     }
@@ -916,30 +916,30 @@ namespace WelviVio.DataModel
                     ta.Id = string.IsNullOrEmpty(item.GetAttribute("编号")) ? 0 : Convert.ToInt32(item.GetAttribute("编号"));
                     ta.Version = 1;
 
-                    ta.T0 = string.IsNullOrEmpty(item.GetAttribute("T0")) ? 0 : Convert.ToDouble(item.GetAttribute("T0"));
-                    ta.T1 = string.IsNullOrEmpty(item.GetAttribute("T1")) ? 0 : Convert.ToDouble(item.GetAttribute("T1"));
-                    ta.T2 = string.IsNullOrEmpty(item.GetAttribute("T2")) ? 0 : Convert.ToDouble(item.GetAttribute("T2"));
-                    ta.T3 = string.IsNullOrEmpty(item.GetAttribute("T3")) ? 0 : Convert.ToDouble(item.GetAttribute("T3"));
-                    ta.T4 = string.IsNullOrEmpty(item.GetAttribute("T4")) ? 0 : Convert.ToDouble(item.GetAttribute("T4"));
-                    ta.T5 = string.IsNullOrEmpty(item.GetAttribute("T5")) ? 0 : Convert.ToDouble(item.GetAttribute("T5"));
-                    ta.T6 = string.IsNullOrEmpty(item.GetAttribute("T6")) ? 0 : Convert.ToDouble(item.GetAttribute("T6"));
-                    ta.T7 = string.IsNullOrEmpty(item.GetAttribute("T7")) ? 0 : Convert.ToDouble(item.GetAttribute("T7"));
-                    ta.T8 = string.IsNullOrEmpty(item.GetAttribute("T8")) ? 0 : Convert.ToDouble(item.GetAttribute("T8"));
-                    ta.T9 = string.IsNullOrEmpty(item.GetAttribute("T9")) ? 0 : Convert.ToDouble(item.GetAttribute("T9"));
-                    ta.T10 = string.IsNullOrEmpty(item.GetAttribute("T10")) ? 0 : Convert.ToDouble(item.GetAttribute("T10"));
-                    ta.T11 = string.IsNullOrEmpty(item.GetAttribute("T11")) ? 0 : Convert.ToDouble(item.GetAttribute("T11"));
-                    ta.T12 = string.IsNullOrEmpty(item.GetAttribute("T12")) ? 0 : Convert.ToDouble(item.GetAttribute("T12"));
-                    ta.T13 = string.IsNullOrEmpty(item.GetAttribute("T13")) ? 0 : Convert.ToDouble(item.GetAttribute("T13"));
-                    ta.T14 = string.IsNullOrEmpty(item.GetAttribute("T14")) ? 0 : Convert.ToDouble(item.GetAttribute("T14"));
-                    ta.T15 = string.IsNullOrEmpty(item.GetAttribute("T15")) ? 0 : Convert.ToDouble(item.GetAttribute("T15"));
-                    ta.T16 = string.IsNullOrEmpty(item.GetAttribute("T16")) ? 0 : Convert.ToDouble(item.GetAttribute("T16"));
-                    ta.T17 = string.IsNullOrEmpty(item.GetAttribute("T17")) ? 0 : Convert.ToDouble(item.GetAttribute("T17"));
-                    ta.T18 = string.IsNullOrEmpty(item.GetAttribute("T18")) ? 0 : Convert.ToDouble(item.GetAttribute("T18"));
-                    ta.T19 = string.IsNullOrEmpty(item.GetAttribute("T19")) ? 0 : Convert.ToDouble(item.GetAttribute("T19"));
-                    ta.T20 = string.IsNullOrEmpty(item.GetAttribute("T20")) ? 0 : Convert.ToDouble(item.GetAttribute("T20"));
-                    ta.T21 = string.IsNullOrEmpty(item.GetAttribute("T21")) ? 0 : Convert.ToDouble(item.GetAttribute("T21"));
-                    ta.T22 = string.IsNullOrEmpty(item.GetAttribute("T22")) ? 0 : Convert.ToDouble(item.GetAttribute("T22"));
-                    ta.T23 = string.IsNullOrEmpty(item.GetAttribute("T23")) ? 0 : Convert.ToDouble(item.GetAttribute("T23"));
+                    ta.Period0 = string.IsNullOrEmpty(item.GetAttribute("T0")) ? 0 : Convert.ToDouble(item.GetAttribute("T0"));
+                    ta.Period1 = string.IsNullOrEmpty(item.GetAttribute("T1")) ? 0 : Convert.ToDouble(item.GetAttribute("T1"));
+                    ta.Period2 = string.IsNullOrEmpty(item.GetAttribute("T2")) ? 0 : Convert.ToDouble(item.GetAttribute("T2"));
+                    ta.Period3 = string.IsNullOrEmpty(item.GetAttribute("T3")) ? 0 : Convert.ToDouble(item.GetAttribute("T3"));
+                    ta.Period4 = string.IsNullOrEmpty(item.GetAttribute("T4")) ? 0 : Convert.ToDouble(item.GetAttribute("T4"));
+                    ta.Period5 = string.IsNullOrEmpty(item.GetAttribute("T5")) ? 0 : Convert.ToDouble(item.GetAttribute("T5"));
+                    ta.Period6 = string.IsNullOrEmpty(item.GetAttribute("T6")) ? 0 : Convert.ToDouble(item.GetAttribute("T6"));
+                    ta.Period7 = string.IsNullOrEmpty(item.GetAttribute("T7")) ? 0 : Convert.ToDouble(item.GetAttribute("T7"));
+                    ta.Period8 = string.IsNullOrEmpty(item.GetAttribute("T8")) ? 0 : Convert.ToDouble(item.GetAttribute("T8"));
+                    ta.Period9 = string.IsNullOrEmpty(item.GetAttribute("T9")) ? 0 : Convert.ToDouble(item.GetAttribute("T9"));
+                    ta.Period10 = string.IsNullOrEmpty(item.GetAttribute("T10")) ? 0 : Convert.ToDouble(item.GetAttribute("T10"));
+                    ta.Period11 = string.IsNullOrEmpty(item.GetAttribute("T11")) ? 0 : Convert.ToDouble(item.GetAttribute("T11"));
+                    ta.Period12 = string.IsNullOrEmpty(item.GetAttribute("T12")) ? 0 : Convert.ToDouble(item.GetAttribute("T12"));
+                    ta.Period13 = string.IsNullOrEmpty(item.GetAttribute("T13")) ? 0 : Convert.ToDouble(item.GetAttribute("T13"));
+                    ta.Period14 = string.IsNullOrEmpty(item.GetAttribute("T14")) ? 0 : Convert.ToDouble(item.GetAttribute("T14"));
+                    ta.Period15 = string.IsNullOrEmpty(item.GetAttribute("T15")) ? 0 : Convert.ToDouble(item.GetAttribute("T15"));
+                    ta.Period16 = string.IsNullOrEmpty(item.GetAttribute("T16")) ? 0 : Convert.ToDouble(item.GetAttribute("T16"));
+                    ta.Period17 = string.IsNullOrEmpty(item.GetAttribute("T17")) ? 0 : Convert.ToDouble(item.GetAttribute("T17"));
+                    ta.Period18 = string.IsNullOrEmpty(item.GetAttribute("T18")) ? 0 : Convert.ToDouble(item.GetAttribute("T18"));
+                    ta.Period19 = string.IsNullOrEmpty(item.GetAttribute("T19")) ? 0 : Convert.ToDouble(item.GetAttribute("T19"));
+                    ta.Period20 = string.IsNullOrEmpty(item.GetAttribute("T20")) ? 0 : Convert.ToDouble(item.GetAttribute("T20"));
+                    ta.Period21 = string.IsNullOrEmpty(item.GetAttribute("T21")) ? 0 : Convert.ToDouble(item.GetAttribute("T21"));
+                    ta.Period22 = string.IsNullOrEmpty(item.GetAttribute("T22")) ? 0 : Convert.ToDouble(item.GetAttribute("T22"));
+                    ta.Period23 = string.IsNullOrEmpty(item.GetAttribute("T23")) ? 0 : Convert.ToDouble(item.GetAttribute("T23"));
                     list.Add(ta);
                 }
             }

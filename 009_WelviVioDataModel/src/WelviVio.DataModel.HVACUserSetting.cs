@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Text;
 using WelviVio.LIB;
 using WelviVio.Revit;
 using Autodesk.Revit.DB;

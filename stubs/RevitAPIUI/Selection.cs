@@ -20,7 +20,8 @@ namespace Autodesk.Revit.UI.Selection
 	[Flags]
 	public enum ObjectSnapTypes
 	{
-		None = 0
+		None = 0,
+		Nearest = 4
 	}
 
 	public interface ISelectionFilter

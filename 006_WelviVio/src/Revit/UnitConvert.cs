@@ -19,6 +19,14 @@ namespace WelviVio.Revit
         }
 
         /// <summary>
+        /// Revit内部单位转为显示单位
+        /// </summary>
+        public static double CovertFromAPI(DisplayUnitType displayUnitType, double value)
+        {
+            return UnitUtils.ConvertFromInternalUnits(value, displayUnitType);
+        }
+
+        /// <summary>
         /// 米 转 英尺
         /// </summary>
         public static double LengthToStd(this double value)

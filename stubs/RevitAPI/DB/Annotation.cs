@@ -219,10 +219,12 @@ namespace Autodesk.Revit.DB
 
 	public enum TagMode
 	{
+		TM_ADDBY_CATEGORY = 0
 	}
 
 	public enum TagOrientation
 	{
+		Horizontal = 0
 	}
 
 	public partial class IndependentTag : Element

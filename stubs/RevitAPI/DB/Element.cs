@@ -182,10 +182,10 @@ namespace Autodesk.Revit.DB
 
 		internal virtual ElementId HostIdFor() => ElementId.InvalidElementId;
 
-		/// <summary>No entities are stored in the stand-in: an empty entity (without schema) comes back.</summary>
+		/// <summary>The entity last set on the element under this schema, or an empty entity (without schema).</summary>
 		public Autodesk.Revit.DB.ExtensibleStorage.Entity GetEntity(Autodesk.Revit.DB.ExtensibleStorage.Schema schema)
 		{
-			return new Autodesk.Revit.DB.ExtensibleStorage.Entity();
+			return schema != null && entities.TryGetValue(schema, out Autodesk.Revit.DB.ExtensibleStorage.Entity entity) ? entity : new Autodesk.Revit.DB.ExtensibleStorage.Entity();
 		}
 
 		public ICollection<ElementId> GetMaterialIds(bool returnPaintMaterials)
@@ -296,7 +296,7 @@ namespace Autodesk.Revit.DB
 
 	public partial class Reference
 	{
-		internal Reference(Element element)
+		public Reference(Element element)
 		{
 			ElementId = element.Id;
 			GlobalPoint = (element.Location as LocationPoint)?.Point;

@@ -1,7 +1,8 @@
-// Stands in for Revit's RevitAPI.dll (Autodesk.Revit.DB.ExtensibleStorage): the callers only look schemas up and
-// read entities; nothing in the stand-in creates schemas, so none exist and elements carry no stored entities.
+// Stands in for Revit's RevitAPI.dll (Autodesk.Revit.DB.ExtensibleStorage): schemas made by SchemaBuilder are kept
+// for the session and found again by Lookup; elements keep the entities set on them (stubs/RevitAPI/DB/Part009.cs).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 
 namespace Autodesk.Revit.DB.ExtensibleStorage
@@ -10,13 +11,13 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 	{
 		private Schema() { }
 
-		public string SchemaName { get; }
+		public string SchemaName { get; private set; }
 
-		public static Schema Lookup(Guid guid) => null;
+		public static Schema Lookup(Guid guid) => registry.TryGetValue(guid, out Schema schema) ? schema : null;
 
-		public static IList<Schema> ListSchemas() => new List<Schema>();
+		public static IList<Schema> ListSchemas() => registry.Values.ToList();
 
-		public Field GetField(string fieldName) => null;
+		public Field GetField(string fieldName) => fields.FirstOrDefault(f => f.FieldName == fieldName);
 	}
 
 	public partial class Field
@@ -29,8 +30,8 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 	{
 		internal Entity() { }
 
-		public Schema Schema { get; }
+		public Schema Schema { get; private set; }
 
-		public T Get<T>(Field field, DisplayUnitType unitType) => default(T);
+		public T Get<T>(Field field, DisplayUnitType unitType) => Get<T>(field);
 	}
 }

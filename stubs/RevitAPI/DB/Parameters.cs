@@ -429,7 +429,10 @@ namespace Autodesk.Revit.DB
 		DUT_CUBIC_METERS_PER_HOUR = 9,
 		DUT_LITERS_PER_SECOND = 10,
 		DUT_METERS_PER_SECOND = 11,
-		DUT_GENERAL = 12
+		DUT_GENERAL = 12,
+		DUT_KILOWATTS = 13,
+		DUT_CELSIUS = 14,
+		DUT_PERCENTAGE = 15
 	}
 
 	/// <summary>Conversion between internal units (feet, square feet, cubic feet, radians, cubic feet per second, feet per second) and display units.</summary>
@@ -449,13 +452,15 @@ namespace Autodesk.Revit.DB
 				case DisplayUnitType.DUT_CUBIC_METERS_PER_HOUR: return 0.028316846592 * 3600.0;
 				case DisplayUnitType.DUT_LITERS_PER_SECOND: return 28.316846592;
 				case DisplayUnitType.DUT_METERS_PER_SECOND: return 0.3048;
+				case DisplayUnitType.DUT_KILOWATTS: return 0.09290304 / 1000.0;
+				case DisplayUnitType.DUT_PERCENTAGE: return 100.0;
 				default: return 1.0;
 			}
 		}
 
-		public static double ConvertFromInternalUnits(double value, DisplayUnitType displayUnit) => value * Factor(displayUnit);
+		public static double ConvertFromInternalUnits(double value, DisplayUnitType displayUnit) => displayUnit == DisplayUnitType.DUT_CELSIUS ? value - 273.15 : value * Factor(displayUnit);
 
-		public static double ConvertToInternalUnits(double value, DisplayUnitType displayUnit) => value / Factor(displayUnit);
+		public static double ConvertToInternalUnits(double value, DisplayUnitType displayUnit) => displayUnit == DisplayUnitType.DUT_CELSIUS ? value + 273.15 : value / Factor(displayUnit);
 
 		internal static bool IsLength(BuiltInParameter builtIn, string name)
 		{

@@ -25,6 +25,13 @@ namespace System.Text
             return result;
         }
         /// <summary>
+        /// 字符串是否为空
+        /// </summary>
+        public static bool IsEmpty(this string str)
+        {
+            return string.IsNullOrEmpty(str);
+        }
+        /// <summary>
         /// 字符串转浮点数
         /// </summary>
         public static double ToDouble(this string str, double def = 0.0)
