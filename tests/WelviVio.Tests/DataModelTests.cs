@@ -59,6 +59,18 @@ namespace WelviVio.Tests
             Assert.Equal("600", new HVACUserSetting().GetAirPressureTankSetting()["TankDiameter"]);
         }
 
+        [Fact]
+        public void HvacSectionNotYetWrittenReadsAsItsDefaults()
+        {
+            UserFile("HVACUserSetting.xml");
+
+            DuctInsulationParam insulation = new HVACUserSetting().GetDuctInsulationThickness();
+
+            Assert.Equal(50, insulation.Thickness);
+            Assert.Equal(30, insulation.WarmMediumTemp);
+            Assert.Equal(26, insulation.SummerDesignTemp);
+        }
+
         // ---- global user settings (Config.xml) ----
 
         [Fact]
