@@ -52,11 +52,11 @@ namespace Autodesk.Revit.DB
 		}
 
 		public virtual string Name { get => name; set => name = value ?? string.Empty; }
-		public Category Category { get; set; }
-		public virtual Location Location { get; set; }
-		public ElementId LevelId { get; set; } = ElementId.InvalidElementId;
-		public ElementId OwnerViewId { get; set; } = ElementId.InvalidElementId;
-		public ElementId GroupId { get; set; } = ElementId.InvalidElementId;
+		public Category Category { get; internal set; }
+		public virtual Location Location { get; internal set; }
+		public ElementId LevelId { get; internal set; } = ElementId.InvalidElementId;
+		public ElementId OwnerViewId { get; internal set; } = ElementId.InvalidElementId;
+		public ElementId GroupId { get; internal set; } = ElementId.InvalidElementId;
 
 		public ElementId GetTypeId() => typeId;
 
@@ -206,14 +206,15 @@ namespace Autodesk.Revit.DB
 			return link == null ? null : new ExternalFileReference(ExternalFileReferenceType.RevitLink, link.PathName);
 		}
 
-		public bool IsHidden(View view) => view != null && view.hiddenIds.Contains(Id);
+		/// <summary>Hidden in the view by itself or by its category.</summary>
+		public bool IsHidden(View view) => view != null && (view.hiddenIds.Contains(Id) || (Category != null && view.GetCategoryHidden(Category.Id)));
 
 		public void Dispose() { }
 	}
 
 	public partial class ElementType : Element
 	{
-		public string FamilyName { get; set; } = string.Empty;
+		public string FamilyName { get; internal set; } = string.Empty;
 
 		public virtual ElementType Duplicate(string name)
 		{

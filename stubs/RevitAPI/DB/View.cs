@@ -35,13 +35,13 @@ namespace Autodesk.Revit.DB
 		internal readonly HashSet<ElementId> hiddenIds = new HashSet<ElementId>();
 		private readonly HashSet<int> hiddenCategories = new HashSet<int>();
 
-		public ViewType ViewType { get; set; } = ViewType.FloorPlan;
+		public ViewType ViewType { get; internal set; } = ViewType.FloorPlan;
 		public int Scale { get; set; } = 100;
 		public ViewDetailLevel DetailLevel { get; set; } = ViewDetailLevel.Medium;
-		public bool IsTemplate { get; set; }
+		public bool IsTemplate { get; internal set; }
 		public string Title => Name;
-		public XYZ ViewDirection { get; set; } = XYZ.BasisZ;
-		public XYZ RightDirection { get; set; } = XYZ.BasisX;
+		public XYZ ViewDirection { get; internal set; } = XYZ.BasisZ;
+		public XYZ RightDirection { get; internal set; } = XYZ.BasisX;
 		public SketchPlane SketchPlane { get; set; }
 
 		public Level GenLevel => document?.GetElement(LevelId) as Level;
@@ -78,13 +78,10 @@ namespace Autodesk.Revit.DB
 			document.AddElement(view);
 			return view;
 		}
-	}
 
-	public partial class ViewPlan
-	{
 		private PlanViewRange viewRange;
 
-		/// <summary>The plan's view range; by default every plane is on the plan's level (cut 1200 mm, top 2300 mm, bottom and depth 0).</summary>
+		/// <summary>The plan's view range: every plane on the plan's level, top 2300 mm, cut 1200 mm, bottom 0 above it.</summary>
 		public PlanViewRange GetViewRange() => viewRange ?? (viewRange = new PlanViewRange(LevelId));
 	}
 
@@ -116,7 +113,7 @@ namespace Autodesk.Revit.DB
 	{
 		public static ViewDrafting Create(Document document, ElementId viewFamilyTypeId)
 		{
-			ViewDrafting view = new ViewDrafting { Name = "Drafting 1", ViewType = ViewType.DraftingView, Category = Category.Of(BuiltInCategory.OST_Views) };
+			ViewDrafting view = new ViewDrafting { ViewType = ViewType.DraftingView, Category = Category.Of(BuiltInCategory.OST_Views) };
 			view.typeId = viewFamilyTypeId;
 			document.AddElement(view);
 			view.Name = "Drafting " + view.Id.IntegerValue;
