@@ -119,7 +119,7 @@ namespace Autodesk.Revit.Creation
 
 		public ReferencePlane NewReferencePlane2(XYZ bubbleEnd, XYZ freeEnd, XYZ thirdPnt, View view)
 		{
-			ReferencePlane plane = new ReferencePlane { BubbleEnd = bubbleEnd, FreeEnd = freeEnd, OwnerViewId = view?.Id ?? ElementId.InvalidElementId };
+			ReferencePlane plane = new ReferencePlane { BubbleEnd = bubbleEnd, OwnerViewId = view?.Id ?? ElementId.InvalidElementId };
 			plane.Normal = freeEnd.Subtract(bubbleEnd).CrossProduct(thirdPnt.Subtract(bubbleEnd)).Normalize();
 			plane.Category = Category.Of(BuiltInCategory.OST_CLines);
 			document.AddElement(plane);
@@ -160,7 +160,7 @@ namespace Autodesk.Revit.Creation
 
 		public Autodesk.Revit.DB.Mechanical.FlexDuct NewFlexDuct(IList<XYZ> points, Autodesk.Revit.DB.Mechanical.FlexDuctType ductType)
 		{
-			Autodesk.Revit.DB.Mechanical.FlexDuct duct = new Autodesk.Revit.DB.Mechanical.FlexDuct { Points = points.ToList(), Category = Category.Of(BuiltInCategory.OST_FlexDuctCurves) };
+			Autodesk.Revit.DB.Mechanical.FlexDuct duct = new Autodesk.Revit.DB.Mechanical.FlexDuct { Category = Category.Of(BuiltInCategory.OST_FlexDuctCurves) };
 			duct.typeId = ductType?.Id ?? ElementId.InvalidElementId;
 			duct.Location = new LocationCurve(Line.CreateBound(points.First(), points.Last()));
 			document.AddElement(duct);

@@ -10,12 +10,8 @@ namespace Autodesk.Revit.DB
 	public partial class ElementId : IComparable<ElementId>, IEquatable<ElementId>
 	{
 		public ElementId(int id) { IntegerValue = id; }
-		public ElementId(long id) { IntegerValue = (int)id; }
-		public ElementId(BuiltInCategory id) { IntegerValue = (int)id; }
-		public ElementId(BuiltInParameter id) { IntegerValue = (int)id; }
 
 		public int IntegerValue { get; }
-		public long Value => IntegerValue;
 
 		public static ElementId InvalidElementId => new ElementId(-1);
 
@@ -82,16 +78,6 @@ namespace Autodesk.Revit.DB
 			}
 		}
 
-		public ParameterMap ParametersMap
-		{
-			get
-			{
-				ParameterMap map = new ParameterMap();
-				foreach (Parameter parameter in parameterList) map.Insert(parameter.Definition.Name, parameter);
-				return map;
-			}
-		}
-
 		/// <summary>The element's parameter of that built-in kind; one without a value is made when the element has none yet.</summary>
 		public Parameter get_Parameter(BuiltInParameter parameterId)
 		{
@@ -142,7 +128,7 @@ namespace Autodesk.Revit.DB
 		{
 			string text = parameterId.ToString();
 			if (parameterId == BuiltInParameter.ELEM_TYPE_PARAM || text.EndsWith("_ID") || text.EndsWith("LEVEL_PARAM") || text.EndsWith("SYSTEM_TYPE_PARAM")
-				|| parameterId == BuiltInParameter.PHASE_FILTER_PARAM || parameterId == BuiltInParameter.WALL_BASE_CONSTRAINT || parameterId == BuiltInParameter.RBS_PIPE_SEGMENT_PARAM)
+				|| parameterId == BuiltInParameter.PHASE_FILTER_PARAM || parameterId == BuiltInParameter.WALL_BASE_CONSTRAINT)
 			{
 				return StorageType.ElementId;
 			}
@@ -220,7 +206,8 @@ namespace Autodesk.Revit.DB
 			return link == null ? null : new ExternalFileReference(ExternalFileReferenceType.RevitLink, link.PathName);
 		}
 
-		public bool IsHidden(View view) => view != null && view.hiddenIds.Contains(Id);
+		/// <summary>Hidden in the view by itself or by its category.</summary>
+		public bool IsHidden(View view) => view != null && (view.hiddenIds.Contains(Id) || (Category != null && view.GetCategoryHidden(Category.Id)));
 
 		public void Dispose() { }
 	}
@@ -310,7 +297,7 @@ namespace Autodesk.Revit.DB
 
 	public partial class Reference
 	{
-		public Reference(Element element)
+		internal Reference(Element element)
 		{
 			ElementId = element.Id;
 			GlobalPoint = (element.Location as LocationPoint)?.Point;
@@ -334,19 +321,9 @@ namespace Autodesk.Revit.DB
 			ElementReferenceType = ElementReferenceType.REFERENCE_TYPE_LINEAR;
 		}
 
-		internal Reference(GeometryObject geometry)
-		{
-			ElementId = ElementId.InvalidElementId;
-			GeometryObject = geometry;
-			ElementReferenceType = ElementReferenceType.REFERENCE_TYPE_LINEAR;
-		}
-
-		internal GeometryObject GeometryObject;
-
 		public ElementId ElementId { get; internal set; }
 		public ElementId LinkedElementId { get; internal set; } = ElementId.InvalidElementId;
 		public XYZ GlobalPoint { get; internal set; }
-		public UV UVPoint { get; internal set; }
 		public ElementReferenceType ElementReferenceType { get; internal set; }
 	}
 
