@@ -104,7 +104,7 @@ namespace Autodesk.Revit.DB.Architecture
 	{
 	}
 
-	public partial class RoomTag : Element
+	public partial class RoomTag : SpatialElementTag
 	{
 		public Room Room { get; internal set; }
 		public XYZ TagHeadPosition { get; set; }

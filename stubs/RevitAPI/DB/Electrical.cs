@@ -68,7 +68,7 @@ namespace Autodesk.Revit.DB.Electrical
 	{
 	}
 
-	public partial class CableTray : MEPCurve
+	public partial class CableTray : CableTrayConduitBase
 	{
 		public override Domain CurveDomain => Domain.DomainCableTrayConduit;
 		protected override ConnectorProfileType Profile => ConnectorProfileType.Rectangular;
@@ -84,7 +84,7 @@ namespace Autodesk.Revit.DB.Electrical
 		}
 	}
 
-	public partial class Conduit : MEPCurve
+	public partial class Conduit : CableTrayConduitBase
 	{
 		public override Domain CurveDomain => Domain.DomainCableTrayConduit;
 		protected override BuiltInParameter DiameterParameter => BuiltInParameter.RBS_CONDUIT_DIAMETER_PARAM;

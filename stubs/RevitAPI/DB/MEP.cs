@@ -12,7 +12,8 @@ namespace Autodesk.Revit.DB
 		DomainHvac = 1,
 		DomainElectrical = 2,
 		DomainPiping = 3,
-		DomainCableTrayConduit = 4
+		DomainCableTrayConduit = 4,
+		DomainUndefined = 0
 	}
 
 	public enum ConnectorProfileType
@@ -29,7 +30,13 @@ namespace Autodesk.Revit.DB
 		End = 1,
 		Curve = 2,
 		Physical = 3,
-		Reference = 4
+		Reference = 4,
+		Logical = 8,
+		LogicalCurve = 10,
+		MasterSurface = 16,
+		EndSurface = 32,
+		PhysicalSurface = 64,
+		FabricationHanger = 128
 	}
 
 	public enum FlowDirectionType
@@ -53,7 +60,8 @@ namespace Autodesk.Revit.DB
 		OtherPipe = 9,
 		FireProtectWet = 10,
 		FireProtectDry = 11,
-		UndefinedSystemType = 12
+		UndefinedSystemType = 12,
+		CondensateDrain = 13
 	}
 
 	public partial class Connector
@@ -434,7 +442,8 @@ namespace Autodesk.Revit.DB
 		Transitions = 4,
 		Unions = 5,
 		TransitionsRectangularToRound = 7,
-		Caps = 10
+		Caps = 10,
+		MechanicalJoints = 11
 	}
 
 	public partial class RoutingPreferenceRule

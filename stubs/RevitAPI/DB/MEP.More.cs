@@ -1,0 +1,120 @@
+// Stands in for Revit's RevitAPI.dll (Autodesk.Revit.DB MEP, more): part types of fittings, connector flow
+// and the line graphics of MEP system types.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+	public enum PartType
+	{
+		Undefined = 0,
+		Elbow = 1,
+		Tee = 2,
+		Cross = 3,
+		Transition = 4,
+		Union = 5,
+		TapPerpendicular = 6,
+		TapAdjustable = 7,
+		BreaksInto = 8
+	}
+
+	public partial class MEPModel
+	{
+		/// <summary>The MEP model an instance gets: a fitting's for the fitting categories, else the plain one.</summary>
+		internal static MEPModel For(FamilyInstance owner)
+		{
+			BuiltInCategory category = owner.Category?.BuiltInCategory ?? BuiltInCategory.INVALID;
+			switch (category)
+			{
+				case BuiltInCategory.OST_DuctFitting:
+				case BuiltInCategory.OST_PipeFitting:
+				case BuiltInCategory.OST_CableTrayFitting:
+				case BuiltInCategory.OST_ConduitFitting:
+					return new Autodesk.Revit.DB.Mechanical.MechanicalFitting(owner);
+				default:
+					return new MEPModel(owner);
+			}
+		}
+	}
+
+	public partial class Connector
+	{
+		public double Flow { get; set; }
+		public bool IsValidObject => Owner == null || Owner.Document == null || Owner.Document.GetElement(Owner.Id) != null;
+	}
+
+	public abstract partial class MEPSystemType
+	{
+		public Color LineColor { get; set; } = new Color(0, 0, 0);
+		public ElementId LinePatternId { get; set; } = ElementId.InvalidElementId;
+		public int LineWeight { get; set; } = 1;
+	}
+}
+
+namespace Autodesk.Revit.DB
+{
+	public abstract partial class MEPSystem
+	{
+		private ConnectorManager connectorManager;
+
+		public ConnectorManager ConnectorManager => connectorManager ?? (connectorManager = new ConnectorManager(this));
+
+		/// <summary>The elements added to the system, and for a system of a system type every curve of that type.</summary>
+		public ElementSet Elements
+		{
+			get
+			{
+				ElementSet set = new ElementSet();
+				foreach (ElementId id in members)
+				{
+					Element element = document?.GetElement(id);
+					if (element != null) set.Insert(element);
+				}
+				if (byType && document != null)
+				{
+					foreach (MEPCurve curve in document.AllElements().OfType<MEPCurve>().Where(c => c.systemTypeId == typeId)) set.Insert(curve);
+				}
+				return set;
+			}
+		}
+
+		public void Add(ConnectorSet connectors)
+		{
+			foreach (Connector connector in connectors)
+			{
+				if (!members.Contains(connector.Owner.Id)) members.Add(connector.Owner.Id);
+			}
+		}
+	}
+}
+
+namespace Autodesk.Revit.DB
+{
+	public partial class Connector
+	{
+		public ConnectorManager ConnectorManager => (Owner as MEPCurve)?.ConnectorManager ?? (Owner as FamilyInstance)?.MEPModel?.ConnectorManager ?? (Owner as MEPSystem)?.ConnectorManager;
+	}
+
+	public partial class ConnectorManager
+	{
+		public ConnectorSet UnusedConnectors
+		{
+			get
+			{
+				ConnectorSet set = new ConnectorSet();
+				foreach (Connector connector in connectors.Where(c => !c.IsConnected)) set.Insert(connector);
+				return set;
+			}
+		}
+	}
+
+	public abstract partial class MEPCurve
+	{
+		public Level ReferenceLevel
+		{
+			get => document?.GetElement(LevelId) as Level;
+			set => LevelId = value?.Id ?? ElementId.InvalidElementId;
+		}
+	}
+}
