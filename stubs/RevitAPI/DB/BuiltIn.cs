@@ -55,10 +55,10 @@ namespace Autodesk.Revit.DB
 		OST_Wire = -2000185,
 		OST_PipingSystem = -2000186,
 		OST_DuctSystem = -2000187,
-		OST_CableTrayFitting = -2000301,
-		OST_ConduitFitting = -2000302,
-		OST_HVAC_Zones = -2000303,
-		OST_MEPSpaceTags = -2000304
+		OST_CableTrayFitting = -2000901,
+		OST_ConduitFitting = -2000902,
+		OST_HVAC_Zones = -2000903,
+		OST_MEPSpaceTags = -2000904
 	}
 
 	public enum BuiltInParameter
