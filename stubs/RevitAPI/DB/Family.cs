@@ -58,7 +58,7 @@ namespace Autodesk.Revit.DB
 			set => ChangeTypeId(value.Id);
 		}
 
-		public MEPModel MEPModel => mepModel ?? (mepModel = MEPModel.For(this));
+		public MEPModel MEPModel => mepModel = MEPModel.For(this, mepModel);
 		public StructuralType StructuralType { get; internal set; }
 		public Element Host { get; internal set; }
 		public Autodesk.Revit.DB.Architecture.Room Room => document?.AllElements().OfType<Autodesk.Revit.DB.Architecture.Room>().FirstOrDefault(r => Point != null && r.IsPointInRoom(Point));
@@ -122,7 +122,7 @@ namespace Autodesk.Revit.DB
 		internal override void AfterCopy(Element source)
 		{
 			FamilyInstance original = (FamilyInstance)source;
-			mepModel = MEPModel.For(this);
+			mepModel = MEPModel.For(this, null);
 			foreach (Connector connector in original.MEPModel.ConnectorManager.connectors)
 			{
 				Connector copy = mepModel.ConnectorManager.Add(connector.Origin, connector.CoordinateSystem.BasisZ, connector.Domain, connector.Shape);

@@ -21,9 +21,17 @@ namespace Autodesk.Revit.DB
 
 	public partial class MEPModel
 	{
-		/// <summary>The MEP model an instance gets: a fitting's for the fitting categories, else the plain one.</summary>
-		internal static MEPModel For(FamilyInstance owner)
+		/// <summary>A model that takes over the connectors of another (an instance's plain model becoming a fitting's).</summary>
+		internal MEPModel(ConnectorManager connectorManager) { ConnectorManager = connectorManager; }
+
+		/// <summary>
+		/// The MEP model of an instance: a fitting's for the fitting categories, else the plain one. An instance whose
+		/// category is set after its model was first asked for (a fitting made without a fitting family) gets a fitting's
+		/// model then, with the same connectors.
+		/// </summary>
+		internal static MEPModel For(FamilyInstance owner, MEPModel current)
 		{
+			if (current is Autodesk.Revit.DB.Mechanical.MechanicalFitting) return current;
 			BuiltInCategory category = owner.Category?.BuiltInCategory ?? BuiltInCategory.INVALID;
 			switch (category)
 			{
@@ -31,9 +39,9 @@ namespace Autodesk.Revit.DB
 				case BuiltInCategory.OST_PipeFitting:
 				case BuiltInCategory.OST_CableTrayFitting:
 				case BuiltInCategory.OST_ConduitFitting:
-					return new Autodesk.Revit.DB.Mechanical.MechanicalFitting(owner);
+					return current == null ? new Autodesk.Revit.DB.Mechanical.MechanicalFitting(owner) : new Autodesk.Revit.DB.Mechanical.MechanicalFitting(current.ConnectorManager);
 				default:
-					return new MEPModel(owner);
+					return current ?? new MEPModel(owner);
 			}
 		}
 	}

@@ -11,8 +11,33 @@ namespace Autodesk.Revit.DB.Mechanical
 	public partial class MechanicalFitting : MEPModel
 	{
 		internal MechanicalFitting(Element owner) : base(owner) { }
+		internal MechanicalFitting(ConnectorManager connectorManager) : base(connectorManager) { }
 
-		public PartType PartType { get; internal set; } = PartType.Undefined;
+		private PartType partType = PartType.Undefined;
+
+		/// <summary>
+		/// The part type the fitting family declares; Revit reads it from the family. Here, unless set, it follows from the
+		/// connectors: a tap joins a curve's side, four make a cross, three a tee, two in line a union (same size) or a
+		/// transition, two at an angle an elbow.
+		/// </summary>
+		public PartType PartType
+		{
+			get
+			{
+				if (partType != PartType.Undefined) return partType;
+				List<Connector> connectors = ConnectorManager.connectors;
+				if (connectors.Any(c => c.links.Any(l => l.ConnectorType == ConnectorType.Curve))) return PartType.TapAdjustable;
+				if (connectors.Count >= 4) return PartType.Cross;
+				if (connectors.Count == 3) return PartType.Tee;
+				if (connectors.Count != 2) return PartType.Undefined;
+				XYZ first = connectors[0].CoordinateSystem.BasisZ, second = connectors[1].CoordinateSystem.BasisZ;
+				if (first.DotProduct(second) > -0.9999) return PartType.Elbow;
+				bool sameSize = connectors[0].Shape == connectors[1].Shape && Math.Abs(connectors[0].Radius - connectors[1].Radius) < 1e-6
+					&& Math.Abs(connectors[0].Width - connectors[1].Width) < 1e-6 && Math.Abs(connectors[0].Height - connectors[1].Height) < 1e-6;
+				return sameSize ? PartType.Union : PartType.Transition;
+			}
+			internal set => partType = value;
+		}
 	}
 
 	public enum OccupancyUnit
