@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Xml.Linq;
 using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.DB.Mechanical;
 
@@ -171,50 +170,12 @@ namespace Autodesk.Revit.DB
 		Curtain = 1,
 		Stacked = 2
 	}
-
-	public static partial class ModelFile
-	{
-		public static Document Parse(string xml) => Load(XElement.Parse(xml));
-	}
 }
 
 namespace Autodesk.Revit.DB.Mechanical
 {
-	public enum OccupancyUnit
-	{
-		PeoplePerArea = 0,
-		AreaperPerson = 1
-	}
-
-	public partial class Space
-	{
-		/// <summary>The zone whose spaces hold this space.</summary>
-		public Zone Zone => document?.AllElements().OfType<Zone>().FirstOrDefault(z => z.Spaces.Cast<Space>().Any(s => s.Id == Id));
-		public OccupancyUnit OccupancyUnit { get; set; }
-		public double AreaperPerson { get; set; }
-	}
-
 	public partial class Zone
 	{
 		public Phase Phase { get; internal set; }
-		public double CoolingSetPoint { get; set; }
-		public double HeatingSetPoint { get; set; }
-		public double DehumidificationSetPoint { get; set; }
-		public double HumidificationSetPoint { get; set; }
-	}
-}
-
-namespace Autodesk.Revit.Creation
-{
-	using Autodesk.Revit.DB;
-	public partial class Document
-	{
-		/// <summary>A new, empty zone on the level, kept in the document.</summary>
-		public Zone NewZone(Level level, Phase phase)
-		{
-			Zone zone = new Zone { Phase = phase, LevelId = level?.Id ?? ElementId.InvalidElementId, Category = Category.Of(BuiltInCategory.OST_HVAC_Zones) };
-			document.AddElement(zone);
-			return zone;
-		}
 	}
 }
