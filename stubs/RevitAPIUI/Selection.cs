@@ -9,12 +9,17 @@ namespace Autodesk.Revit.UI.Selection
 {
 	public enum ObjectType
 	{
-		Element = 1
+		Element = 1,
+		PointOnElement = 2,
+		Edge = 3,
+		Face = 4,
+		LinkedElement = 5
 	}
 
 	public enum PickBoxStyle
 	{
-		Crossing = 0
+		Crossing = 0,
+		Directional = 2
 	}
 
 	[Flags]

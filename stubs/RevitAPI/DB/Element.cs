@@ -182,10 +182,10 @@ namespace Autodesk.Revit.DB
 
 		internal virtual ElementId HostIdFor() => ElementId.InvalidElementId;
 
-		/// <summary>The entity last set on the element under this schema, or an empty entity (without schema).</summary>
+		/// <summary>The entity stored under the schema (Element.s3ui.cs); an empty entity (without schema) when none is.</summary>
 		public Autodesk.Revit.DB.ExtensibleStorage.Entity GetEntity(Autodesk.Revit.DB.ExtensibleStorage.Schema schema)
 		{
-			return schema != null && entities.TryGetValue(schema, out Autodesk.Revit.DB.ExtensibleStorage.Entity entity) ? entity : new Autodesk.Revit.DB.ExtensibleStorage.Entity();
+			return StoredEntity(schema);
 		}
 
 		public ICollection<ElementId> GetMaterialIds(bool returnPaintMaterials)
