@@ -297,7 +297,7 @@ namespace Autodesk.Revit.DB
 
 	public partial class Reference
 	{
-		internal Reference(Element element)
+		public Reference(Element element)
 		{
 			ElementId = element.Id;
 			GlobalPoint = (element.Location as LocationPoint)?.Point;
