@@ -15,7 +15,9 @@ namespace Autodesk.Revit.DB
 		TEF_ALIGN_BOTTOM = 2,
 		TEF_ALIGN_VCENTER = 4,
 		TEF_ALIGN_RIGHT = 8,
-		TEF_ALIGN_HCENTER = 16
+		TEF_ALIGN_HCENTER = 16,
+		TEF_ALIGN_CENTER = 16,
+		TEF_ALIGN_MIDDLE = 4
 	}
 
 	public enum HorizontalTextAlignment
@@ -139,7 +141,7 @@ namespace Autodesk.Revit.DB
 		}
 	}
 
-	public partial class TextNoteType : ElementType
+	public partial class TextNoteType : TextElementType
 	{
 	}
 
@@ -207,10 +209,13 @@ namespace Autodesk.Revit.DB
 
 	public enum TagMode
 	{
+		TM_ADDBY_CATEGORY
 	}
 
 	public enum TagOrientation
 	{
+		Horizontal,
+		Vertical
 	}
 
 	public partial class IndependentTag : Element

@@ -305,7 +305,9 @@ namespace Autodesk.Revit.DB
 	public enum ElementReferenceType
 	{
 		REFERENCE_TYPE_NONE = 0,
-		REFERENCE_TYPE_LINEAR = 1
+		REFERENCE_TYPE_LINEAR = 1,
+		REFERENCE_TYPE_CUT_EDGE = 2,
+		REFERENCE_TYPE_SURFACE = 3
 	}
 
 	public partial class Reference

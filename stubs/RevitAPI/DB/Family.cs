@@ -48,7 +48,7 @@ namespace Autodesk.Revit.DB
 		public double Height;
 	}
 
-	public partial class FamilyInstance : Element
+	public partial class FamilyInstance : Instance
 	{
 		private MEPModel mepModel;
 
@@ -92,7 +92,7 @@ namespace Autodesk.Revit.DB
 
 		public XYZ HandOrientation => Transform.CreateRotation(XYZ.BasisZ, Rotation).OfVector(HandFlipped ? XYZ.BasisX.Negate() : XYZ.BasisX);
 
-		public Transform GetTransform()
+		public override Transform GetTransform()
 		{
 			Transform transform = Transform.CreateRotation(XYZ.BasisZ, Rotation);
 			transform.Origin = Point ?? XYZ.Zero;

@@ -111,7 +111,9 @@ namespace Autodesk.Revit.DB
 	public enum SetComparisonResult
 	{
 		Disjoint = 4,
-		Overlap = 8
+		Overlap = 8,
+		Subset = 16,
+		Superset = 32
 	}
 
 	public partial class IntersectionResult
@@ -770,6 +772,8 @@ namespace Autodesk.Revit.DB
 		[System.Runtime.CompilerServices.IndexerName("Items")]
 		public Curve this[int index] { get => items[index]; set => items[index] = value; }
 		public Curve get_Item(int index) => items[index];
+		public int Size => items.Count;
+		public bool IsEmpty => items.Count == 0;
 		public void Append(Curve curve) => items.Add(curve);
 		public void Insert(Curve curve, int index) => items.Insert(index, curve);
 		public void Clear() => items.Clear();

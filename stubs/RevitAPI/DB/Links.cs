@@ -12,12 +12,12 @@ namespace Autodesk.Revit.DB
 		public string PathName { get; set; } = string.Empty;
 	}
 
-	public partial class RevitLinkInstance : Element
+	public partial class RevitLinkInstance : Instance
 	{
 		internal Document linkDocument;
 		public Document GetLinkDocument() => linkDocument;
 		public Transform GetTotalTransform() => Transform.Identity;
-		public Transform GetTransform() => Transform.Identity;
+		public override Transform GetTransform() => Transform.Identity;
 	}
 
 	public enum ExternalFileReferenceType

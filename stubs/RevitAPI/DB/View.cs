@@ -13,13 +13,21 @@ namespace Autodesk.Revit.DB
 		CeilingPlan = 4,
 		Elevation = 5,
 		ThreeD = 8,
-		DraftingView = 10
+		DraftingView = 10,
+		AreaPlan = 11,
+		Detail = 12,
+		DrawingSheet = 13,
+		Legend = 14,
+		ProjectBrowser = 15,
+		Schedule = 16,
+		Section = 17
 	}
 
 	public enum ViewDetailLevel
 	{
 		Medium = 2,
-		Fine = 3
+		Fine = 3,
+		Coarse = 1
 	}
 
 	public enum ViewFamily
