@@ -8,14 +8,61 @@ using Autodesk.Revit.DB.Structure;
 
 namespace Autodesk.Revit.Creation
 {
-	public partial class Document
+	/// <summary>The factory shared by project and family documents (curves, groups).</summary>
+	public abstract partial class ItemFactoryBase
 	{
-		private readonly Autodesk.Revit.DB.Document document;
+		protected readonly Autodesk.Revit.DB.Document document;
 
-		internal Document(Autodesk.Revit.DB.Document document)
+		internal ItemFactoryBase(Autodesk.Revit.DB.Document document)
 		{
 			this.document = document;
 		}
+
+		public DetailCurve NewDetailCurve(View view, Curve geometryCurve)
+		{
+			DetailCurve curve = geometryCurve is Line ? new DetailLine() : (geometryCurve is Arc ? (DetailCurve)new DetailArc() : new DetailNurbSpline());
+			curve.GeometryCurve = geometryCurve;
+			curve.OwnerViewId = view.Id;
+			curve.Category = Category.Of(BuiltInCategory.OST_Lines);
+			document.AddElement(curve);
+			return curve;
+		}
+
+		public ModelCurve NewModelCurve(Curve geometryCurve, SketchPlane sketchPlane)
+		{
+			ModelCurve curve = geometryCurve is Line ? new ModelLine() : (geometryCurve is Arc ? (ModelCurve)new ModelArc() : new ModelNurbSpline());
+			curve.GeometryCurve = geometryCurve;
+			curve.SketchPlane = sketchPlane;
+			curve.Category = Category.Of(BuiltInCategory.OST_Lines);
+			document.AddElement(curve);
+			return curve;
+		}
+
+		public Group NewGroup(ICollection<ElementId> elementIds)
+		{
+			Group group = new Group { Category = Category.Of(BuiltInCategory.OST_IOSModelGroups) };
+			group.memberIds.AddRange(elementIds);
+			document.AddElement(group);
+			group.Name = "Group " + group.Id.IntegerValue;
+			foreach (ElementId id in elementIds)
+			{
+				Element member = document.GetElement(id);
+				if (member != null) member.GroupId = group.Id;
+			}
+			return group;
+		}
+
+	}
+
+	/// <summary>The factory of a family document (document.FamilyCreate).</summary>
+	public partial class FamilyItemFactory : ItemFactoryBase
+	{
+		internal FamilyItemFactory(Autodesk.Revit.DB.Document document) : base(document) { }
+	}
+
+	public partial class Document : ItemFactoryBase
+	{
+		internal Document(Autodesk.Revit.DB.Document document) : base(document) { }
 
 		private FamilyInstance Place(XYZ location, FamilySymbol symbol, Element host, Level level, StructuralType structuralType, View view)
 		{
@@ -80,41 +127,7 @@ namespace Autodesk.Revit.Creation
 
 		public ICollection<ElementId> NewFamilyInstances2(List<FamilyInstanceCreationData> dataList)
 		{
-			return dataList.Select(data => Place(data.Location, data.Symbol, null, data.Level, data.StructuralType, null).Id).ToList();
-		}
-
-		public DetailCurve NewDetailCurve(View view, Curve geometryCurve)
-		{
-			DetailCurve curve = geometryCurve is Line ? new DetailLine() : (geometryCurve is Arc ? (DetailCurve)new DetailArc() : new DetailNurbSpline());
-			curve.GeometryCurve = geometryCurve;
-			curve.OwnerViewId = view.Id;
-			curve.Category = Category.Of(BuiltInCategory.OST_Lines);
-			document.AddElement(curve);
-			return curve;
-		}
-
-		public ModelCurve NewModelCurve(Curve geometryCurve, SketchPlane sketchPlane)
-		{
-			ModelCurve curve = geometryCurve is Line ? new ModelLine() : (geometryCurve is Arc ? (ModelCurve)new ModelArc() : new ModelNurbSpline());
-			curve.GeometryCurve = geometryCurve;
-			curve.SketchPlane = sketchPlane;
-			curve.Category = Category.Of(BuiltInCategory.OST_Lines);
-			document.AddElement(curve);
-			return curve;
-		}
-
-		public Group NewGroup(ICollection<ElementId> elementIds)
-		{
-			Group group = new Group { Category = Category.Of(BuiltInCategory.OST_IOSModelGroups) };
-			group.memberIds.AddRange(elementIds);
-			document.AddElement(group);
-			group.Name = "Group " + group.Id.IntegerValue;
-			foreach (ElementId id in elementIds)
-			{
-				Element member = document.GetElement(id);
-				if (member != null) member.GroupId = group.Id;
-			}
-			return group;
+			return dataList.Select(data => Place(data.Location, data.Symbol, data.Host, data.Level, data.StructuralType, null).Id).ToList();
 		}
 
 		public ReferencePlane NewReferencePlane2(XYZ bubbleEnd, XYZ freeEnd, XYZ thirdPnt, View view)

@@ -46,6 +46,14 @@ namespace Autodesk.Revit.DB
 		public IEnumerator GetEnumerator() => items.GetEnumerator();
 	}
 
+	public partial class ModelCurveArray : IEnumerable
+	{
+		private readonly List<ModelCurve> items = new List<ModelCurve>();
+		public int Size => items.Count;
+		public void Append(ModelCurve curve) => items.Add(curve);
+		public IEnumerator GetEnumerator() => items.GetEnumerator();
+	}
+
 	public partial class FillPattern
 	{
 	}
@@ -58,8 +66,32 @@ namespace Autodesk.Revit.DB
 	{
 	}
 
+	/// <summary>A closed region of a level's plan; the stand-in finds none (see Document.get_PlanTopology).</summary>
 	public partial class PlanCircuit : Element
 	{
+		internal ElementId levelId = ElementId.InvalidElementId;
+		internal List<List<Autodesk.Revit.DB.BoundarySegment>> boundary = new List<List<Autodesk.Revit.DB.BoundarySegment>>();
+		public double Area { get; internal set; }
+		public bool IsRoomLocated { get; internal set; }
+	}
+
+	public partial class PlanCircuitSet : IEnumerable<PlanCircuit>
+	{
+		internal readonly List<PlanCircuit> items = new List<PlanCircuit>();
+		public int Size => items.Count;
+		public IEnumerator<PlanCircuit> GetEnumerator() => items.GetEnumerator();
+		IEnumerator IEnumerable.GetEnumerator() => items.GetEnumerator();
+	}
+
+	public partial class PlanTopology
+	{
+		public PlanCircuitSet Circuits { get; } = new PlanCircuitSet();
+	}
+
+	public partial class Document
+	{
+		/// <summary>Working out a level's closed regions from its walls is Revit's: the stand-in's topology has no circuits.</summary>
+		public PlanTopology get_PlanTopology(Level level) => new PlanTopology();
 	}
 
 	public partial class GenericForm : Element

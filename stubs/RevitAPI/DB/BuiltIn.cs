@@ -84,7 +84,9 @@ namespace Autodesk.Revit.DB
 		OST_SpecialityEquipment = -2000325,
 		OST_StructuralFraming = -2000326,
 		OST_StructuralFramingOpening = -2000327,
-		OST_Viewers = -2000328
+		OST_Viewers = -2000328,
+		OST_SpotElevations = -2000329,
+		OST_AreaTags = -2000330
 	}
 
 	public enum BuiltInParameter

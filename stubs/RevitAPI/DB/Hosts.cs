@@ -46,6 +46,8 @@ namespace Autodesk.Revit.DB
 
 	public partial class Opening : Element
 	{
+		public Element Host { get; internal set; }
+		public CurveArray BoundaryCurves { get; internal set; } = new CurveArray();
 	}
 
 	public partial class WallType
@@ -67,10 +69,14 @@ namespace Autodesk.Revit.DB
 
 	public partial class SpatialElementTag : Element
 	{
+		public XYZ TagHeadPosition { get; set; }
+		public bool HasLeader { get; set; }
+		public XYZ LeaderEnd { get; set; }
 	}
 
 	public partial class AreaTag : SpatialElementTag
 	{
+		public Area Area { get; internal set; }
 	}
 
 	public partial class GroupType : ElementType
