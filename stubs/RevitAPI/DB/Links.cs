@@ -261,19 +261,13 @@ namespace Autodesk.Revit.DB
 		}
 	}
 
+	/// <summary>A face's triangulation (Face.Triangulate): its vertices and a fan of triangles.</summary>
 	public partial class Mesh : GeometryObject
 	{
 		internal Mesh(IList<XYZ> vertices) { Vertices = vertices; }
 		public IList<XYZ> Vertices { get; }
 	}
 
-	public partial class PlanarFace
-	{
-		internal List<XYZ> outline = new List<XYZ>();
-
-		/// <summary>The face's outline points as mesh vertices (a fan triangulation of the planar outline).</summary>
-		public Mesh Triangulate() => new Mesh(outline.ToList());
-	}
 }
 
 namespace Autodesk.Revit.DB.Structure
