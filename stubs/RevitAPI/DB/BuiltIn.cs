@@ -86,7 +86,11 @@ namespace Autodesk.Revit.DB
 		OST_StructuralFramingOpening = -2000327,
 		OST_Viewers = -2000328,
 		OST_SpotElevations = -2000329,
-		OST_AreaTags = -2000330
+		OST_AreaTags = -2000330,
+		OST_Sheets = -2000331,
+		OST_Viewports = -2000332,
+		OST_Assemblies = -2000333,
+		OST_Schedules = -2000334
 	}
 
 	public enum BuiltInParameter

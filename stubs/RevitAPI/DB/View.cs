@@ -162,10 +162,14 @@ namespace Autodesk.Revit.DB
 			RightDirection = UpDirection.CrossProduct(ViewDirection);
 		}
 
-		/// <summary>Locking and section boxes only change what Revit draws; the stand-in draws nothing and keeps neither.</summary>
-		public void SaveOrientationAndLock() { }
+		/// <summary>Locking and section boxes only change what Revit draws; the stand-in keeps them for callers to read back.</summary>
+		public void SaveOrientationAndLock() => IsLocked = true;
 
-		public void SetSectionBox(BoundingBoxXYZ boundingBox) { }
+		public void SetSectionBox(BoundingBoxXYZ boundingBox)
+		{
+			sectionBox = boundingBox;
+			IsSectionBoxActive = true;
+		}
 	}
 
 	public partial class ViewOrientation3D
