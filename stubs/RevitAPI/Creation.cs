@@ -44,6 +44,9 @@ namespace Autodesk.Revit.Creation
 			group.memberIds.AddRange(elementIds);
 			document.AddElement(group);
 			group.Name = "Group " + group.Id.IntegerValue;
+			GroupType groupType = new GroupType { Name = group.Name, Category = group.Category };
+			document.AddElement(groupType);
+			group.typeId = groupType.Id;
 			foreach (ElementId id in elementIds)
 			{
 				Element member = document.GetElement(id);

@@ -98,6 +98,7 @@ namespace Autodesk.Revit.DB
 			// A sub-category is a line style: its graphics style is an element of the document.
 			GraphicsStyle style = new GraphicsStyle { Name = name, GraphicsStyleCategory = subcategory, GraphicsStyleType = GraphicsStyleType.Projection };
 			document.AddElement(style);
+			subcategory.graphicsStyles[GraphicsStyleType.Projection] = style;
 			return subcategory;
 		}
 

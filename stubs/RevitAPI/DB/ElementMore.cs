@@ -57,6 +57,9 @@ namespace Autodesk.Revit.DB
 		}
 
 		public WorksetTable GetWorksetTable() => new WorksetTable();
+
+		/// <summary>Joining geometry is Revit's to regenerate; the stand-in keeps no joins.</summary>
+		public void AutoJoinElements() { }
 	}
 
 	public partial class Units

@@ -99,7 +99,6 @@ namespace Autodesk.Revit.DB
 			return transform;
 		}
 
-		public Transform GetTotalTransform() => GetTransform();
 
 		internal override ElementId HostIdFor() => Host?.Id ?? ElementId.InvalidElementId;
 

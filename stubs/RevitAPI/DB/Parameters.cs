@@ -615,6 +615,7 @@ namespace Autodesk.Revit.DB
 
 	public enum DisplayUnitType
 	{
+		DUT_UNDEFINED = -2,
 		DUT_METERS = 0,
 		DUT_CENTIMETERS = 1,
 		DUT_MILLIMETERS = 2,
