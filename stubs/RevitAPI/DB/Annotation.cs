@@ -154,7 +154,11 @@ namespace Autodesk.Revit.DB
 		public View View => document?.GetElement(OwnerViewId) as View;
 		public Curve Curve => line;
 		public DimensionSegmentArray Segments => segments;
-		public DimensionType DimensionType => document?.GetElement(typeId) as DimensionType;
+		public DimensionType DimensionType
+		{
+			get => document?.GetElement(typeId) as DimensionType;
+			set => ChangeTypeId(value.Id);
+		}
 		public string ValueString => Value.HasValue ? Math.Round(Value.Value * 304.8).ToString() : string.Empty;
 		public double? Value { get; internal set; }
 		public XYZ Origin => line?.Origin;

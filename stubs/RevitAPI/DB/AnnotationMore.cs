@@ -161,10 +161,14 @@ namespace Autodesk.Revit.DB
 
 	public partial class FillGrid
 	{
-		public double Angle { get; set; }
-		public XYZ Origin { get; set; } = XYZ.Zero;
-		public double Offset { get; set; }
-		public double Shift { get; set; }
+		public double Angle { get; internal set; }
+		public XYZ Origin { get; internal set; } = XYZ.Zero;
+		public double Offset { get; internal set; }
+		public double Shift { get; internal set; }
+		internal List<double> segments = new List<double>();
+
+		/// <summary>Dash and space lengths along the grid's lines (none: a solid line).</summary>
+		public IList<double> GetSegments() => segments.ToList();
 	}
 
 	public partial class FillPattern

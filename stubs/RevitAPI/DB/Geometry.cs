@@ -105,6 +105,7 @@ namespace Autodesk.Revit.DB
 		public static UV operator +(UV left, UV right) => left.Add(right);
 		public static UV operator -(UV left, UV right) => left.Subtract(right);
 		public static UV operator *(UV left, double value) => left.Multiply(value);
+		public static UV operator /(UV left, double value) => left.Multiply(1.0 / value);
 		public override string ToString() => string.Format("({0:0.000000000}, {1:0.000000000})", U, V);
 	}
 
