@@ -38,6 +38,11 @@ namespace Autodesk.Revit.DB
 
 		public double ProjectElevation => elevation;
 
+		internal override void ParameterChanged(Parameter parameter)
+		{
+			if (parameter.BuiltIn == BuiltInParameter.LEVEL_ELEV) elevation = parameter.AsDouble();
+		}
+
 		public static Level Create(Document document, double elevation)
 		{
 			Level level = new Level { Category = Category.Of(BuiltInCategory.OST_Levels) };

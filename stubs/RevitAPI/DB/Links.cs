@@ -14,9 +14,8 @@ namespace Autodesk.Revit.DB
 
 	public partial class RevitLinkInstance : Instance
 	{
-		internal Document linkDocument;
-		public Document GetLinkDocument() => linkDocument;
-		public Transform GetTotalTransform() => Transform.Identity;
+		/// <summary>Linked models are not loaded by the stand-in, so there is no link document.</summary>
+		public Document GetLinkDocument() => null;
 		public override Transform GetTransform() => Transform.Identity;
 	}
 
@@ -175,10 +174,7 @@ namespace Autodesk.Revit.DB
 
 	public enum FindReferenceTarget
 	{
-		Element = 0,
-		Curve = 3,
-		Face = 4,
-		All = 5
+		Face = 4
 	}
 
 	/// <summary>Casts a ray through the document: hits are elements whose location curve the ray crosses in plan.</summary>
@@ -224,7 +220,8 @@ namespace Autodesk.Revit.DB
 		}
 	}
 
-	public partial class Ellipse : Curve
+	/// <summary>Ellipses are made as splines through points on them (see CreateCurve); no Ellipse object itself is made.</summary>
+	public abstract partial class Ellipse : Curve
 	{
 		private Ellipse() { }
 
@@ -315,7 +312,7 @@ namespace Autodesk.Revit.DB.Analysis
 
 		public static EnergyAnalysisDetailModel Create(Document document, EnergyAnalysisDetailModelOptions options)
 		{
-			EnergyAnalysisDetailModel model = new EnergyAnalysisDetailModel { Tier = options.Tier, Name = "Energy Analysis Model" };
+			EnergyAnalysisDetailModel model = new EnergyAnalysisDetailModel { Name = "Energy Analysis Model" };
 			document.AddElement(model);
 			return model;
 		}

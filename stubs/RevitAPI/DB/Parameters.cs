@@ -455,7 +455,7 @@ namespace Autodesk.Revit.DB
 		internal DefinitionGroup(DefinitionFile file, string name)
 		{
 			Name = name;
-			Definitions = new Definitions(file, this);
+			Definitions = new Definitions(file);
 		}
 
 		public string Name { get; }
@@ -468,11 +468,7 @@ namespace Autodesk.Revit.DB
 		private readonly DefinitionFile file;
 		private readonly DefinitionGroup group;
 
-		internal Definitions(DefinitionFile file, DefinitionGroup group)
-		{
-			this.file = file;
-			this.group = group;
-		}
+		internal Definitions(DefinitionFile file) { this.file = file; }
 
 		public Definition get_Item(string name) => items.FirstOrDefault(d => d.Name == name);
 		[System.Runtime.CompilerServices.IndexerName("Items")]
@@ -481,7 +477,7 @@ namespace Autodesk.Revit.DB
 
 		public Definition Create(ExternalDefinitionCreationOptions options)
 		{
-			ExternalDefinition definition = new ExternalDefinition(options.Name, options.Type, options.GUID ?? Guid.NewGuid())
+			ExternalDefinition definition = new ExternalDefinition(options.Name, options.Type, Guid.NewGuid())
 			{
 				Visible = options.Visible,
 				Description = options.Description ?? string.Empty,

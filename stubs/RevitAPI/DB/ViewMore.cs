@@ -158,7 +158,7 @@ namespace Autodesk.Revit.DB
 	{
 		private XYZ boxCenter;
 
-		public ElementId SheetId { get; private set; } = ElementId.InvalidElementId;
+		internal ElementId SheetId { get; private set; } = ElementId.InvalidElementId;
 		public ElementId ViewId { get; private set; } = ElementId.InvalidElementId;
 
 		public static Viewport Create(Document document, ElementId viewSheetId, ElementId viewId, XYZ point)
