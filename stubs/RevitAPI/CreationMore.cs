@@ -13,12 +13,8 @@ namespace Autodesk.Revit.Creation
 	/// <summary>The face of a host an opening is cut from.</summary>
 	public enum eRefFace
 	{
-		CenterY = 0,
-		CenterZ = 1,
 		Top = 2,
-		Bottom = 3,
-		Left = 4,
-		Right = 5
+		Left = 4
 	}
 
 	public partial class ItemFactoryBase

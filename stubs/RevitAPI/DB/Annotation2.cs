@@ -20,14 +20,7 @@ namespace Autodesk.Revit.DB
 
 	public enum DimensionStyleType
 	{
-		Linear = 0,
-		Angular = 1,
-		Radial = 2,
-		ArcLength = 3,
-		SpotElevation = 4,
-		SpotCoordinate = 5,
-		Diameter = 6,
-		SpotSlope = 7
+		Linear = 0
 	}
 
 	public enum LeaderEndCondition

@@ -10,16 +10,13 @@ namespace Autodesk.Revit.DB
 	{
 		Continue = 0,
 		ProceedWithRollBack = 1,
-		ProceedWithCommit = 2,
-		WaitForUserInput = 3
+		ProceedWithCommit = 2
 	}
 
 	public enum FailureSeverity
 	{
-		None = 0,
 		Warning = 1,
-		Error = 2,
-		DocumentCorruption = 3
+		Error = 2
 	}
 
 	public partial class FailureDefinitionId : IEquatable<FailureDefinitionId>

@@ -57,7 +57,6 @@ namespace Autodesk.Revit.DB
 
 	public enum WallKind
 	{
-		Unknown = -1,
 		Basic = 0,
 		Curtain = 1,
 		Stacked = 2

@@ -19,12 +19,10 @@ namespace Autodesk.Revit.DB
 
 	public enum DisplayStyle
 	{
-		Undefined = -1,
 		Wireframe = 1,
 		HLR = 2,
 		Shading = 3,
 		ShadingWithEdges = 4,
-		Rendering = 5,
 		Realistic = 6,
 		FlatColors = 7,
 		RealisticWithEdges = 8
@@ -33,7 +31,6 @@ namespace Autodesk.Revit.DB
 	public enum ViewDuplicateOption
 	{
 		Duplicate = 0,
-		WithDetailing = 1,
 		AsDependent = 2
 	}
 
@@ -61,7 +58,6 @@ namespace Autodesk.Revit.DB
 	public enum ImageResolution
 	{
 		DPI_72 = 0,
-		DPI_150 = 1,
 		DPI_300 = 2,
 		DPI_600 = 3
 	}
@@ -81,14 +77,12 @@ namespace Autodesk.Revit.DB
 
 	public enum FitDirectionType
 	{
-		Horizontal = 0,
-		Vertical = 1
+		Horizontal = 0
 	}
 
 	public enum ExportRange
 	{
 		CurrentView = 0,
-		VisibleRegionOfCurrentView = 1,
 		SetOfViews = 2
 	}
 }

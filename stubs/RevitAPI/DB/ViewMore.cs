@@ -49,7 +49,7 @@ namespace Autodesk.Revit.DB
 
 		public bool CanViewBeDuplicated(ViewDuplicateOption duplicateOption) => !IsTemplate && !(this is ViewSheet && duplicateOption == ViewDuplicateOption.AsDependent);
 
-		/// <summary>A new view of the same kind and settings; with detailing, the view's own annotation is copied into it.</summary>
+		/// <summary>A new view of the same kind and settings; a dependent view also gets a copy of the view's own annotation.</summary>
 		public ElementId Duplicate(ViewDuplicateOption duplicateOption)
 		{
 			if (!CanViewBeDuplicated(duplicateOption)) throw new Autodesk.Revit.Exceptions.InvalidOperationException("The view cannot be duplicated.");
