@@ -133,4 +133,34 @@ namespace Autodesk.Revit.DB
 			}
 		}
 	}
+
+	/// <summary>What a saved model file says about itself, read from the file.</summary>
+	public partial class BasicFileInfo
+	{
+		private readonly string path;
+
+		private BasicFileInfo(string path) { this.path = path; }
+
+		public static BasicFileInfo Extract(string file)
+		{
+			if (!System.IO.File.Exists(file)) throw new Autodesk.Revit.Exceptions.ArgumentException("The file does not exist.");
+			return new BasicFileInfo(file);
+		}
+
+		/// <summary>The saved version: its GUID is taken from the file's contents, so each save that changes the file gives a new one.</summary>
+		public DocumentVersion GetDocumentVersion()
+		{
+			using (System.Security.Cryptography.MD5 md5 = System.Security.Cryptography.MD5.Create())
+			{
+				return new DocumentVersion(new Guid(md5.ComputeHash(System.IO.File.ReadAllBytes(path))));
+			}
+		}
+	}
+
+	public partial class DocumentVersion
+	{
+		internal DocumentVersion(Guid versionGuid) { VersionGUID = versionGuid; }
+
+		public Guid VersionGUID { get; }
+	}
 }

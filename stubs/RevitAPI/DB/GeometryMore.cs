@@ -334,4 +334,71 @@ namespace Autodesk.Revit.DB
 	{
 		public int Size => items.Count;
 	}
+
+	public static partial class GeometryCreationUtilities
+	{
+		/// <summary>A prism: the profile loops swept along the direction by the distance, with planar bottom, top and side faces.</summary>
+		public static Solid CreateExtrusionGeometry(IList<CurveLoop> profileLoops, XYZ extrusionDir, double extrusionDist)
+		{
+			if (extrusionDist <= 0.0) throw new Autodesk.Revit.Exceptions.ArgumentsInconsistentException("The extrusion distance must be positive.");
+			XYZ direction = extrusionDir.Normalize();
+			XYZ offset = direction.Multiply(extrusionDist);
+			Transform up = Transform.CreateTranslation(offset);
+			List<XYZ> corners = profileLoops.SelectMany(loop => loop.SelectMany(c => c.Tessellate())).ToList();
+			XYZ centroid = corners.Aggregate(XYZ.Zero, (sum, p) => sum.Add(p)).Divide(Math.Max(1, corners.Count)).Add(offset.Divide(2.0));
+			Solid solid = new Solid();
+
+			PlanarFace Cap(bool top)
+			{
+				Curve first = profileLoops[0].First();
+				XYZ x = first.GetEndPoint(1).Subtract(first.GetEndPoint(0)).Normalize();
+				XYZ normal = top ? direction : direction.Negate();
+				PlanarFace face = new PlanarFace(new Plane(x, normal.CrossProduct(x), top ? first.GetEndPoint(0).Add(offset) : first.GetEndPoint(0)));
+				foreach (CurveLoop loop in profileLoops)
+				{
+					EdgeArray edges = new EdgeArray();
+					foreach (Curve curve in loop) edges.Append(new Edge(top ? curve.CreateTransformed(up) : curve.Clone()));
+					face.EdgeLoops.Append(edges);
+				}
+				return face;
+			}
+
+			solid.Faces.Append(Cap(false));
+			solid.Faces.Append(Cap(true));
+			foreach (CurveLoop loop in profileLoops)
+			{
+				foreach (Curve curve in loop)
+				{
+					XYZ start = curve.GetEndPoint(0), end = curve.GetEndPoint(1);
+					XYZ x = end.Subtract(start).Normalize();
+					XYZ normal = x.CrossProduct(direction).Normalize();
+					if (start.Add(end).Divide(2.0).Add(offset.Divide(2.0)).Subtract(centroid).DotProduct(normal) < 0.0) normal = normal.Negate();
+					PlanarFace side = new PlanarFace(new Plane(x, normal.CrossProduct(x), start));
+					EdgeArray edges = new EdgeArray();
+					edges.Append(new Edge(curve.Clone()));
+					edges.Append(new Edge(Line.CreateBound(end, end.Add(offset))));
+					edges.Append(new Edge(curve.CreateTransformed(up).CreateReversed()));
+					edges.Append(new Edge(Line.CreateBound(start.Add(offset), start)));
+					side.EdgeLoops.Append(edges);
+					solid.Faces.Append(side);
+					solid.Edges.Append(new Edge(curve.Clone()));
+					solid.Edges.Append(new Edge(curve.CreateTransformed(up)));
+					solid.Edges.Append(new Edge(Line.CreateBound(start, start.Add(offset))));
+				}
+			}
+			List<XYZ> all = corners.Concat(corners.Select(p => p.Add(offset))).ToList();
+			solid.box = new BoundingBoxXYZ
+			{
+				Min = new XYZ(all.Min(p => p.X), all.Min(p => p.Y), all.Min(p => p.Z)),
+				Max = new XYZ(all.Max(p => p.X), all.Max(p => p.Y), all.Max(p => p.Z))
+			};
+			return solid;
+		}
+	}
+
+	public static partial class OptionalFunctionalityUtils
+	{
+		/// <summary>The Navisworks exporter is a separate Autodesk install, not present here.</summary>
+		public static bool IsNavisworksExporterAvailable() => false;
+	}
 }
