@@ -47,12 +47,13 @@ namespace Autodesk.Revit.DB
 
 		public bool IsReadOnly => false;
 
-		/// <summary>Closes the document; the stand-in keeps nothing open, so there is nothing to save or release.</summary>
-		public bool Close() => true;
+		/// <summary>Closes the document, saving it first when asked and it has changes and a file (the stand-in holds nothing else open).</summary>
+		public bool Close() => Close(true);
 
 		public bool Close(bool saveModified)
 		{
 			if (saveModified && IsModified && !string.IsNullOrEmpty(PathName)) Save();
+			Application?.openDocuments.Remove(this);
 			return true;
 		}
 
