@@ -1,7 +1,7 @@
-// Stands in for Revit's RevitAPI.dll (namespaces): Autodesk.Revit.DB.Events is imported by callers that use none of
-// its types; the marker keeps the namespace in the assembly.
+// Stands in for Revit's RevitAPI.dll (namespaces): Autodesk.Revit.DB.Events, .Visual, .IFC, .Lighting and .Macros are
+// imported by callers that use none of their types; the markers keep the namespaces in the assembly.
 namespace Autodesk.Revit.DB.Events { internal static class NamespaceMarker { } }
-namespace Autodesk.Revit.Creation { internal static class NamespaceMarker { } }
-namespace Autodesk.Revit.ApplicationServices { internal static class NamespaceMarker { } }
-namespace Autodesk.Revit.Attributes { internal static class NamespaceMarker { } }
-namespace Autodesk.Revit.Exceptions { internal static class NamespaceMarker { } }
+namespace Autodesk.Revit.DB.Visual { internal static class NamespaceMarker { } }
+namespace Autodesk.Revit.DB.IFC { internal static class NamespaceMarker { } }
+namespace Autodesk.Revit.DB.Lighting { internal static class NamespaceMarker { } }
+namespace Autodesk.Revit.DB.Macros { internal static class NamespaceMarker { } }
