@@ -52,7 +52,7 @@ namespace Autodesk.Revit.DB
 
 	public partial class WallType
 	{
-		public WallKind Kind { get; set; } = WallKind.Basic;
+		public WallKind Kind { get; internal set; } = WallKind.Basic;
 	}
 
 	public enum WallKind
