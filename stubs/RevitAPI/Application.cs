@@ -8,6 +8,8 @@ namespace Autodesk.Revit.ApplicationServices
 {
 	public partial class Application
 	{
+		internal readonly List<Document> openDocuments = new List<Document>();
+
 		public Autodesk.Revit.Creation.Application Create { get; } = new Autodesk.Revit.Creation.Application();
 		public string VersionNumber { get; internal set; } = "2020";
 		public string VersionName { get; internal set; } = "Autodesk Revit 2020";
@@ -25,6 +27,7 @@ namespace Autodesk.Revit.ApplicationServices
 		internal void Register(Document document)
 		{
 			document.Application = this;
+			if (!openDocuments.Contains(document)) openDocuments.Add(document);
 		}
 	}
 
@@ -33,6 +36,11 @@ namespace Autodesk.Revit.ApplicationServices
 		English_USA = 0,
 		Chinese_Simplified = 6
 	}
+
+}
+
+namespace Autodesk.Revit.DB
+{
 }
 
 namespace Autodesk.Revit.Attributes
@@ -112,4 +120,5 @@ namespace Autodesk.Revit.Exceptions
 	public partial class ArgumentOutOfRangeException : ArgumentException
 	{
 	}
+
 }

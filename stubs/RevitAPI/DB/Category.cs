@@ -58,7 +58,8 @@ namespace Autodesk.Revit.DB
 
 	public enum GraphicsStyleType
 	{
-		Projection = 1
+		Projection = 1,
+		Cut = 2
 	}
 
 	/// <summary>The document's categories: the built-in ones (shared by all documents) and the sub-categories made in this document.</summary>
@@ -95,6 +96,7 @@ namespace Autodesk.Revit.DB
 			// A sub-category is a line style: its graphics style is an element of the document.
 			GraphicsStyle style = new GraphicsStyle { Name = name };
 			document.AddElement(style);
+			subcategory.graphicsStyles[GraphicsStyleType.Projection] = style;
 			return subcategory;
 		}
 

@@ -24,8 +24,8 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 			SchemaName = schemaName;
 		}
 
-		internal Guid GUID { get; }
 
+		public Guid GUID { get; }
 		public string SchemaName { get; }
 
 		public static Schema Lookup(Guid guid)

@@ -66,34 +66,8 @@ namespace Autodesk.Revit.DB
 	{
 		private ConnectorManager connectorManager;
 
-		public ConnectorManager ConnectorManager => connectorManager ?? (connectorManager = new ConnectorManager(this));
 
-		/// <summary>The elements added to the system, and for a system of a system type every curve of that type.</summary>
-		public ElementSet Elements
-		{
-			get
-			{
-				ElementSet set = new ElementSet();
-				foreach (ElementId id in members)
-				{
-					Element element = document?.GetElement(id);
-					if (element != null) set.Insert(element);
-				}
-				if (byType && document != null)
-				{
-					foreach (MEPCurve curve in document.AllElements().OfType<MEPCurve>().Where(c => c.systemTypeId == typeId)) set.Insert(curve);
-				}
-				return set;
-			}
-		}
 
-		public void Add(ConnectorSet connectors)
-		{
-			foreach (Connector connector in connectors)
-			{
-				if (!members.Contains(connector.Owner.Id)) members.Add(connector.Owner.Id);
-			}
-		}
 	}
 }
 
@@ -101,28 +75,13 @@ namespace Autodesk.Revit.DB
 {
 	public partial class Connector
 	{
-		public ConnectorManager ConnectorManager => (Owner as MEPCurve)?.ConnectorManager ?? (Owner as FamilyInstance)?.MEPModel?.ConnectorManager ?? (Owner as MEPSystem)?.ConnectorManager;
 	}
 
 	public partial class ConnectorManager
 	{
-		public ConnectorSet UnusedConnectors
-		{
-			get
-			{
-				ConnectorSet set = new ConnectorSet();
-				foreach (Connector connector in connectors.Where(c => !c.IsConnected)) set.Insert(connector);
-				return set;
-			}
-		}
 	}
 
 	public abstract partial class MEPCurve
 	{
-		public Level ReferenceLevel
-		{
-			get => document?.GetElement(LevelId) as Level;
-			set => LevelId = value?.Id ?? ElementId.InvalidElementId;
-		}
 	}
 }
