@@ -1,5 +1,5 @@
 // Stands in for Revit's RevitAPI.dll (Autodesk.Revit.ApplicationServices, Attributes, Exceptions): the
-// application object with its version and open documents, the command attributes, and Revit's exceptions.
+// application object (version, language, shared-parameter file), the command attributes, and Revit's exceptions.
 using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
@@ -8,81 +8,42 @@ namespace Autodesk.Revit.ApplicationServices
 {
 	public partial class Application
 	{
-		internal readonly List<Document> openDocuments = new List<Document>();
-
-		public Application()
-		{
-			Create = new Autodesk.Revit.Creation.Application();
-		}
-
-		public Autodesk.Revit.Creation.Application Create { get; }
-		public string VersionNumber { get; set; } = "2020";
-		public string VersionName { get; set; } = "Autodesk Revit 2020";
-		public LanguageType Language { get; set; } = LanguageType.Chinese_Simplified;
-		public Color BackgroundColor { get; set; } = new Color(255, 255, 255);
-		public string Username { get; set; } = Environment.UserName;
+		public Autodesk.Revit.Creation.Application Create { get; } = new Autodesk.Revit.Creation.Application();
+		public string VersionNumber { get; internal set; } = "2020";
+		public string VersionName { get; internal set; } = "Autodesk Revit 2020";
+		public LanguageType Language { get; internal set; } = LanguageType.Chinese_Simplified;
+		public Color BackgroundColor { get; internal set; } = new Color(255, 255, 255);
 		public string SharedParametersFilename { get; set; } = string.Empty;
 
-		/// <summary>The shared-parameter file named by SharedParametersFilename; null when none is set.</summary>
+		/// <summary>The shared-parameter file named by SharedParametersFilename, read afresh; null when no such file exists.</summary>
 		public DefinitionFile OpenSharedParameterFile()
 		{
-			if (string.IsNullOrEmpty(SharedParametersFilename)) return null;
-			DefinitionFile file;
-			if (!sharedFiles.TryGetValue(SharedParametersFilename, out file))
-			{
-				file = new DefinitionFile(SharedParametersFilename);
-				sharedFiles[SharedParametersFilename] = file;
-			}
-			return file;
-		}
-
-		private readonly Dictionary<string, DefinitionFile> sharedFiles = new Dictionary<string, DefinitionFile>();
-
-		public Document OpenDocumentFile(string fileName)
-		{
-			Document document = ModelFile.Load(fileName);
-			document.Application = this;
-			openDocuments.Add(document);
-			return document;
+			if (string.IsNullOrEmpty(SharedParametersFilename) || !System.IO.File.Exists(SharedParametersFilename)) return null;
+			return DefinitionFile.Read(SharedParametersFilename);
 		}
 
 		internal void Register(Document document)
 		{
 			document.Application = this;
-			if (!openDocuments.Contains(document)) openDocuments.Add(document);
 		}
 	}
 
 	public enum LanguageType
 	{
-		Unknown = -1,
 		English_USA = 0,
 		Chinese_Simplified = 6
 	}
-
-	public partial class ControlledApplication
-	{
-		public string VersionNumber { get; set; } = "2020";
-		public string VersionName { get; set; } = "Autodesk Revit 2020";
-	}
-}
-
-namespace Autodesk.Revit.DB
-{
 }
 
 namespace Autodesk.Revit.Attributes
 {
 	public enum TransactionMode
 	{
-		Automatic = 0,
-		Manual = 1,
-		ReadOnly = 2
+		Manual = 1
 	}
 
 	public enum RegenerationOption
 	{
-		Automatic = 0,
 		Manual = 1
 	}
 
@@ -123,8 +84,6 @@ namespace Autodesk.Revit.Exceptions
 
 	public partial class OperationCanceledException : ApplicationException
 	{
-		public OperationCanceledException() : base("The user aborted the pick operation.") { }
-		public OperationCanceledException(string message) : base(message) { }
 	}
 
 	public partial class InvalidOperationException : ApplicationException
@@ -141,8 +100,6 @@ namespace Autodesk.Revit.Exceptions
 
 	public partial class ArgumentNullException : ArgumentException
 	{
-		public ArgumentNullException() { }
-		public ArgumentNullException(string message) : base(message) { }
 	}
 
 	public partial class ArgumentsInconsistentException : ArgumentException
@@ -153,8 +110,5 @@ namespace Autodesk.Revit.Exceptions
 
 	public partial class ArgumentOutOfRangeException : ArgumentException
 	{
-		public ArgumentOutOfRangeException() { }
-		public ArgumentOutOfRangeException(string message) : base(message) { }
 	}
-
 }

@@ -9,32 +9,12 @@ namespace Autodesk.Revit.UI.Selection
 {
 	public enum ObjectType
 	{
-		Nothing = 0,
-		Element = 1,
-		PointOnElement = 2,
-		Edge = 3,
-		Face = 4,
-		LinkedElement = 5
+		Element = 1
 	}
 
 	public enum PickBoxStyle
 	{
-		Crossing = 0,
-		Directional = 2
-	}
-
-	[Flags]
-	public enum ObjectSnapTypes
-	{
-		None = 0,
-		Endpoints = 1,
-		Midpoints = 2,
-		Nearest = 4,
-		Intersections = 16,
-		Centers = 32,
-		Perpendicular = 128,
-		Quadrants = 512,
-		Points = 1024
+		Crossing = 0
 	}
 
 	public interface ISelectionFilter
@@ -69,10 +49,6 @@ namespace Autodesk.Revit.UI.Selection
 			document.SelectedIds.AddRange(elementIds);
 		}
 
-		public Reference PickObject(ObjectType objectType) => PickObject(objectType, null, null);
-		public Reference PickObject(ObjectType objectType, string statusPrompt) => PickObject(objectType, null, statusPrompt);
-		public Reference PickObject(ObjectType objectType, ISelectionFilter selectionFilter) => PickObject(objectType, selectionFilter, null);
-
 		/// <summary>Next queued element pick that the filter allows; skipped picks are ones the filter would not let the user make.</summary>
 		public Reference PickObject(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt)
 		{
@@ -80,31 +56,17 @@ namespace Autodesk.Revit.UI.Selection
 			while (true)
 			{
 				PickAnswer answer = Queue.Next(PickKind.Object);
-				Reference reference = ToReference(answer, objectType);
+				Reference reference = ToReference(answer.ElementIds.FirstOrDefault(), answer.Point);
 				if (Allowed(reference, selectionFilter)) return reference;
 			}
 		}
-
-		public IList<Reference> PickObjects(ObjectType objectType) => PickObjects(objectType, null, null);
-		public IList<Reference> PickObjects(ObjectType objectType, string statusPrompt) => PickObjects(objectType, null, statusPrompt);
-		public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter) => PickObjects(objectType, selectionFilter, null);
 
 		public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt)
 		{
 			Prompt(statusPrompt);
 			PickAnswer answer = Queue.Next(PickKind.Objects);
-			return answer.ElementIds.Select(id => ToReference(new PickAnswer { ElementIds = new List<int> { id }, Point = answer.Point }, objectType))
-				.Where(r => Allowed(r, selectionFilter)).ToList();
+			return answer.ElementIds.Select(id => ToReference(id, answer.Point)).Where(r => Allowed(r, selectionFilter)).ToList();
 		}
-
-		public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt, IList<Reference> pPreSelected)
-		{
-			return PickObjects(objectType, selectionFilter, statusPrompt);
-		}
-
-		public IList<Element> PickElementsByRectangle() => PickElementsByRectangle(null, null);
-		public IList<Element> PickElementsByRectangle(string statusPrompt) => PickElementsByRectangle(null, statusPrompt);
-		public IList<Element> PickElementsByRectangle(ISelectionFilter selectionFilter) => PickElementsByRectangle(selectionFilter, null);
 
 		public IList<Element> PickElementsByRectangle(ISelectionFilter selectionFilter, string statusPrompt)
 		{
@@ -113,18 +75,12 @@ namespace Autodesk.Revit.UI.Selection
 			return answer.ElementIds.Select(id => document.GetElement(new ElementId(id))).Where(e => e != null && (selectionFilter == null || selectionFilter.AllowElement(e))).ToList();
 		}
 
-		public XYZ PickPoint() => PickPoint(ObjectSnapTypes.None, null);
-		public XYZ PickPoint(string statusPrompt) => PickPoint(ObjectSnapTypes.None, statusPrompt);
-		public XYZ PickPoint(ObjectSnapTypes snapSettings) => PickPoint(snapSettings, null);
-
-		public XYZ PickPoint(ObjectSnapTypes snapSettings, string statusPrompt)
+		public XYZ PickPoint(string statusPrompt)
 		{
 			Prompt(statusPrompt);
 			PickAnswer answer = Queue.Next(PickKind.Point);
 			return answer.Point;
 		}
-
-		public PickedBox PickBox(PickBoxStyle style) => PickBox(style, null);
 
 		public PickedBox PickBox(PickBoxStyle style, string statusPrompt)
 		{
@@ -138,22 +94,17 @@ namespace Autodesk.Revit.UI.Selection
 			if (!string.IsNullOrEmpty(statusPrompt)) Console.WriteLine("[Pick] " + statusPrompt);
 		}
 
-		private Reference ToReference(PickAnswer answer, ObjectType objectType)
+		/// <summary>A reference to the picked element, at the picked point when the pick gives one (else at the element).</summary>
+		private Reference ToReference(int id, XYZ point)
 		{
-			int id = answer.ElementIds.FirstOrDefault();
 			Element element = document.GetElement(new ElementId(id));
-			if (element == null) return new Reference(new ElementId(id), answer.Point);
-			Reference reference = new Reference(element);
-			if (answer.Point != null) reference = new Reference(element.Id, answer.Point);
-			return reference;
+			return element == null || point != null ? new Reference(new ElementId(id), point) : new Reference(element);
 		}
 
 		private bool Allowed(Reference reference, ISelectionFilter selectionFilter)
 		{
-			if (selectionFilter == null) return true;
 			Element element = document.GetElement(reference);
-			if (element == null || !selectionFilter.AllowElement(element)) return false;
-			return true;
+			return element != null && (selectionFilter == null || selectionFilter.AllowElement(element));
 		}
 	}
 }

@@ -27,9 +27,7 @@ namespace Autodesk.Revit.DB
 
 	public enum VerticalTextAlignment
 	{
-		Top = 0,
-		Middle = 1,
-		Bottom = 2
+		Top = 0
 	}
 
 	public enum TextNoteLeaderTypes
@@ -47,17 +45,11 @@ namespace Autodesk.Revit.DB
 		internal Leader(XYZ end, XYZ elbow) { End = end; Elbow = elbow; }
 		public XYZ End { get; set; }
 		public XYZ Elbow { get; set; }
-		public XYZ Anchor { get; internal set; }
 	}
 
 	public partial class LeaderArray : IEnumerable
 	{
 		private readonly List<Leader> items = new List<Leader>();
-		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
-		[System.Runtime.CompilerServices.IndexerName("Items")]
-		public Leader this[int index] => items[index];
-		public Leader get_Item(int index) => items[index];
 		public void Append(Leader leader) => items.Add(leader);
 		public IEnumerator GetEnumerator() => items.GetEnumerator();
 	}
@@ -74,24 +66,27 @@ namespace Autodesk.Revit.DB
 
 	public abstract partial class TextElement : Element
 	{
+		protected TextElement() { Location = new LocationPoint(XYZ.Zero); }
+
 		public string Text { get; set; } = string.Empty;
-		public XYZ Coord { get; set; } = XYZ.Zero;
+
+		/// <summary>The text's insertion point: the point of its location, so moving the element moves it.</summary>
+		public XYZ Coord
+		{
+			get => ((LocationPoint)Location).Point;
+			set => ((LocationPoint)Location).Point = value;
+		}
+
 		public double Width { get; set; }
 		public double Height => Math.Max(1, Text.Split('\n').Length) * 3.5 / 304.8;
 		public XYZ BaseDirection { get; set; } = XYZ.BasisX;
 		public XYZ UpDirection { get; set; } = XYZ.BasisY;
 		public HorizontalTextAlignment HorizontalAlignment { get; set; }
 		public VerticalTextAlignment VerticalAlignment { get; set; }
-		public TextElementType Symbol => document?.GetElement(typeId) as TextElementType;
-		public override Location Location { get => new LocationPoint(Coord); set { if (value is LocationPoint point) Coord = point.Point; } }
 
 		/// <summary>Allowed text box widths in feet (paper space), the same for every text type here.</summary>
 		public static double GetMinimumAllowedWidth(Document document, ElementId typeId) => 1.0 / 304.8;
 		public static double GetMaximumAllowedWidth(Document document, ElementId typeId) => 3000.0 / 304.8;
-	}
-
-	public abstract partial class TextElementType : ElementType
-	{
 	}
 
 	public partial class TextNote : TextElement
@@ -105,12 +100,11 @@ namespace Autodesk.Revit.DB
 		}
 
 		public LeaderArray GetLeaders() => leaders;
-		public int LeaderCount => leaders.Size;
 
 		public Leader AddLeader(TextNoteLeaderTypes leaderType)
 		{
 			XYZ direction = leaderType == TextNoteLeaderTypes.TNLT_STRAIGHT_L || leaderType == TextNoteLeaderTypes.TNLT_ARC_L ? BaseDirection.Negate() : BaseDirection;
-			Leader leader = new Leader(Coord.Add(direction.Multiply(1.0)), Coord.Add(direction.Multiply(0.5))) { Anchor = Coord };
+			Leader leader = new Leader(Coord.Add(direction.Multiply(1.0)), Coord.Add(direction.Multiply(0.5)));
 			leaders.Append(leader);
 			return leader;
 		}
@@ -149,7 +143,7 @@ namespace Autodesk.Revit.DB
 		}
 	}
 
-	public partial class TextNoteType : TextElementType
+	public partial class TextNoteType : ElementType
 	{
 	}
 
@@ -159,35 +153,42 @@ namespace Autodesk.Revit.DB
 		internal Line line;
 		private readonly DimensionSegmentArray segments = new DimensionSegmentArray();
 
-		public View View => document?.GetElement(OwnerViewId) as View;
 		public Curve Curve => line;
-		public ReferenceArray References => references;
 		public DimensionSegmentArray Segments => segments;
 		public DimensionType DimensionType => document?.GetElement(typeId) as DimensionType;
 		public string ValueString => Value.HasValue ? Math.Round(Value.Value * 304.8).ToString() : string.Empty;
 		public double? Value { get; internal set; }
-		public XYZ Origin => line?.Origin;
+		public XYZ Origin { get; private set; }
 		public XYZ TextPosition { get; set; }
-		public bool IsTextPositionAdjustable() => true;
 		public XYZ LeaderEndPosition { get; set; }
 
-		/// <summary>Measures the distances between the referenced points along the dimension line.</summary>
+		/// <summary>
+		/// Measures the referenced points along the dimension line: two references give one value, more give a segment
+		/// between each neighbouring pair. Origins (and text positions) are the middles of what is measured.
+		/// </summary>
 		internal void Measure()
 		{
 			List<double> positions = new List<double>();
 			foreach (Reference reference in references)
 			{
-				XYZ point = reference.GlobalPoint ?? (document?.GetElement(reference.ElementId)?.Location as LocationPoint)?.Point;
-				Curve curve = (document?.GetElement(reference.ElementId)?.Location as LocationCurve)?.Curve;
-				if (point == null && curve != null) point = curve.GetEndPoint(0);
-				if (point != null && line != null) positions.Add(point.Subtract(line.Origin).DotProduct(line.Direction));
+				Element element = document?.GetElement(reference.ElementId);
+				XYZ point = reference.GlobalPoint ?? (element?.Location as LocationPoint)?.Point ?? (element?.Location as LocationCurve)?.Curve?.GetEndPoint(0);
+				if (point != null) positions.Add(point.Subtract(line.Origin).DotProduct(line.Direction));
 			}
-			if (positions.Count == 2) Value = Math.Abs(positions[1] - positions[0]);
+			positions.Sort();
+			Func<double, XYZ> along = t => line.Origin.Add(line.Direction.Multiply(t));
+			if (positions.Count >= 2) Origin = along((positions.First() + positions.Last()) / 2.0);
+			if (positions.Count == 2) Value = positions[1] - positions[0];
 			else
 			{
-				for (int i = 1; i < positions.Count; i++) segments.Append(new DimensionSegment(Math.Abs(positions[i] - positions[i - 1])));
+				for (int i = 1; i < positions.Count; i++)
+				{
+					XYZ middle = along((positions[i] + positions[i - 1]) / 2.0);
+					segments.Append(new DimensionSegment(positions[i] - positions[i - 1]) { Origin = middle, TextPosition = middle, LeaderEndPosition = middle });
+				}
 			}
-			TextPosition = line?.Evaluate(0.5, true);
+			TextPosition = Origin;
+			LeaderEndPosition = Origin;
 		}
 	}
 
@@ -206,10 +207,8 @@ namespace Autodesk.Revit.DB
 	{
 		private readonly List<DimensionSegment> items = new List<DimensionSegment>();
 		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
 		[System.Runtime.CompilerServices.IndexerName("Items")]
 		public DimensionSegment this[int index] => items[index];
-		public DimensionSegment get_Item(int index) => items[index];
 		internal void Append(DimensionSegment segment) => items.Add(segment);
 		public IEnumerator GetEnumerator() => items.GetEnumerator();
 	}
@@ -220,13 +219,10 @@ namespace Autodesk.Revit.DB
 
 	public enum TagMode
 	{
-		TM_ADDBY_CATEGORY = 0
 	}
 
 	public enum TagOrientation
 	{
-		Horizontal = 0,
-		Vertical = 1
 	}
 
 	public partial class IndependentTag : Element
@@ -235,7 +231,6 @@ namespace Autodesk.Revit.DB
 		public bool HasLeader { get; set; }
 		public XYZ TagHeadPosition { get; set; }
 		public TagOrientation TagOrientation { get; set; }
-		public string TagText => document?.GetElement(TaggedLocalElementId)?.Name ?? string.Empty;
 
 		public static IndependentTag Create(Document document, ElementId ownerDBViewId, Reference referenceToTag, bool addLeader, TagMode tagMode, TagOrientation tagOrientation, XYZ pnt)
 		{
@@ -248,7 +243,6 @@ namespace Autodesk.Revit.DB
 				OwnerViewId = ownerDBViewId,
 				Location = new LocationPoint(pnt)
 			};
-			Element tagged = document.GetElement(referenceToTag.ElementId);
 			document.AddElement(tag);
 			return tag;
 		}
@@ -264,19 +258,11 @@ namespace Autodesk.Revit.DB
 
 		public SketchPlane SketchPlane { get; set; }
 
-		public GraphicsStyle LineStyle
-		{
-			get => document?.GetElement(lineStyleId) as GraphicsStyle ?? Category?.GetGraphicsStyle(GraphicsStyleType.Projection);
-			set => lineStyleId = value?.Id ?? ElementId.InvalidElementId;
-		}
-
-		internal ElementId lineStyleId = ElementId.InvalidElementId;
-
+		/// <summary>The line styles a curve can take: the document's graphics styles.</summary>
 		public ICollection<ElementId> GetLineStyleIds()
 		{
 			return document?.AllElements().OfType<GraphicsStyle>().Select(g => g.Id).ToList() ?? new List<ElementId>();
 		}
-
 	}
 
 	public partial class DetailCurve : CurveElement { }
@@ -291,37 +277,17 @@ namespace Autodesk.Revit.DB
 	public partial class Group : Element
 	{
 		internal readonly List<ElementId> memberIds = new List<ElementId>();
-		public GroupType GroupType => document?.GetElement(typeId) as GroupType;
 		public IList<ElementId> GetMemberIds() => memberIds.ToList();
-
-	}
-
-	public partial class GroupType : ElementType
-	{
 	}
 
 	public partial class FilledRegion : Element
 	{
-		internal List<CurveLoop> boundaries = new List<CurveLoop>();
-		public IList<CurveLoop> GetBoundaries() => boundaries.ToList();
-
-		public static FilledRegion Create(Document document, ElementId typeId, ElementId viewId, IList<CurveLoop> boundaries)
-		{
-			FilledRegion region = new FilledRegion { OwnerViewId = viewId, Category = Category.Of(BuiltInCategory.OST_FilledRegion) };
-			region.typeId = typeId;
-			region.boundaries.AddRange(boundaries);
-			document.AddElement(region);
-			return region;
-		}
 	}
 
 	public partial class FilledRegionType : ElementType
 	{
-		public ElementId FillPatternId { get; set; } = ElementId.InvalidElementId;
-		public Color Color { get; set; } = new Color(0, 0, 0);
 		public bool IsMasking { get; set; }
-		public int LineWeight { get; set; } = 1;
-		public ElementId ForegroundPatternId { get => FillPatternId; set => FillPatternId = value; }
-		public Color ForegroundPatternColor { get => Color; set => Color = value; }
+		public ElementId ForegroundPatternId { get; set; } = ElementId.InvalidElementId;
+		public Color ForegroundPatternColor { get; set; } = new Color(0, 0, 0);
 	}
 }

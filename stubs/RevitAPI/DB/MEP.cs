@@ -9,7 +9,6 @@ namespace Autodesk.Revit.DB
 {
 	public enum Domain
 	{
-		DomainUndefined = 0,
 		DomainHvac = 1,
 		DomainElectrical = 2,
 		DomainPiping = 3,
@@ -27,14 +26,10 @@ namespace Autodesk.Revit.DB
 	[Flags]
 	public enum ConnectorType
 	{
-		Invalid = 0,
 		End = 1,
 		Curve = 2,
 		Physical = 3,
-		Reference = 4,
-		Logical = 8,
-		MasterSurface = 16,
-		EndSurface = 128
+		Reference = 4
 	}
 
 	public enum FlowDirectionType
@@ -58,9 +53,7 @@ namespace Autodesk.Revit.DB
 		OtherPipe = 9,
 		FireProtectWet = 10,
 		FireProtectDry = 11,
-		UndefinedSystemType = 12,
-		Vent = 13,
-		Storm = 14
+		UndefinedSystemType = 12
 	}
 
 	public partial class Connector
@@ -86,12 +79,7 @@ namespace Autodesk.Revit.DB
 		public Domain Domain { get; }
 		public ConnectorProfileType Shape { get; internal set; }
 		public ConnectorType ConnectorType { get; internal set; }
-		public ConnectorManager ConnectorManager => (Owner as MEPCurve)?.ConnectorManager ?? (Owner as FamilyInstance)?.MEPModel?.ConnectorManager ?? (Owner as MEPSystem)?.ConnectorManager;
 		public FlowDirectionType Direction { get; internal set; } = FlowDirectionType.Bidirectional;
-		public string Description { get; internal set; } = string.Empty;
-		public double Angle { get; internal set; }
-		public double Flow { get; set; }
-		public double Coefficient { get; set; }
 
 		private double radius;
 		public double Radius
@@ -133,10 +121,16 @@ namespace Autodesk.Revit.DB
 
 		internal void SetDirection(XYZ outward) => direction = outward;
 
-		public MEPSystem MEPSystem => (Owner as MEPCurve)?.MEPSystem;
+		/// <summary>The curve this connector belongs to, or else the first curve joined to it (whose system a fixture's connector takes).</summary>
+		private MEPCurve SystemCurve => Owner as MEPCurve ?? links.Select(l => l.Owner).OfType<MEPCurve>().FirstOrDefault();
 
-		public Autodesk.Revit.DB.Plumbing.PipeSystemType PipeSystemType { get; internal set; } = Autodesk.Revit.DB.Plumbing.PipeSystemType.UndefinedSystemType;
-		public Autodesk.Revit.DB.Mechanical.DuctSystemType DuctSystemType { get; internal set; } = Autodesk.Revit.DB.Mechanical.DuctSystemType.UndefinedSystemType;
+		public MEPSystem MEPSystem => SystemCurve?.MEPSystem;
+
+		public Autodesk.Revit.DB.Plumbing.PipeSystemType PipeSystemType
+			=> (SystemCurve?.SystemType as Autodesk.Revit.DB.Plumbing.PipingSystemType)?.PipeSystemType ?? Autodesk.Revit.DB.Plumbing.PipeSystemType.UndefinedSystemType;
+
+		public Autodesk.Revit.DB.Mechanical.DuctSystemType DuctSystemType
+			=> (SystemCurve?.SystemType as Autodesk.Revit.DB.Mechanical.MechanicalSystemType)?.DuctSystemType ?? Autodesk.Revit.DB.Mechanical.DuctSystemType.UndefinedSystemType;
 
 		public Autodesk.Revit.DB.Electrical.ElectricalSystemType ElectricalSystemType { get; internal set; }
 
@@ -177,11 +171,7 @@ namespace Autodesk.Revit.DB
 	{
 		private readonly List<Connector> items = new List<Connector>();
 		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
 		public bool Insert(Connector connector) { if (items.Contains(connector)) return false; items.Add(connector); return true; }
-		public bool Contains(Connector connector) => items.Contains(connector);
-		public bool Erase(Connector connector) => items.Remove(connector);
-		public void Clear() => items.Clear();
 		public IEnumerator GetEnumerator() => items.GetEnumerator();
 		public ConnectorSetIterator ForwardIterator() => new ConnectorSetIterator(items);
 	}
@@ -214,16 +204,6 @@ namespace Autodesk.Revit.DB
 			}
 		}
 
-		public ConnectorSet UnusedConnectors
-		{
-			get
-			{
-				ConnectorSet set = new ConnectorSet();
-				foreach (Connector connector in connectors.Where(c => !c.IsConnected)) set.Insert(connector);
-				return set;
-			}
-		}
-
 		public Connector Lookup(int index) => connectors.FirstOrDefault(c => c.Id == index);
 
 		internal Connector Add(XYZ origin, XYZ direction, Domain domain, ConnectorProfileType shape)
@@ -238,24 +218,6 @@ namespace Autodesk.Revit.DB
 	{
 		internal MEPModel(Element owner) { ConnectorManager = new ConnectorManager(owner); }
 		public ConnectorManager ConnectorManager { get; }
-	}
-
-	public partial class MechanicalFitting : MEPModel
-	{
-		internal MechanicalFitting(Element owner) : base(owner) { }
-		public PartType PartType { get; internal set; } = PartType.Undefined;
-	}
-
-	public enum PartType
-	{
-		Undefined = 0,
-		Elbow = 5,
-		Tee = 6,
-		Cross = 7,
-		Transition = 8,
-		Union = 9,
-		TapPerpendicular = 11,
-		TapAdjustable = 12
 	}
 
 	/// <summary>Pipes, ducts, cable trays, conduits and wires: a location curve with a connector at each end.</summary>
@@ -298,12 +260,6 @@ namespace Autodesk.Revit.DB
 			set => get_Parameter(HeightParameter).SetValue(value);
 		}
 
-		public Level ReferenceLevel
-		{
-			get => document?.GetElement(LevelId) as Level;
-			set => LevelId = value?.Id ?? ElementId.InvalidElementId;
-		}
-
 		public double LevelOffset
 		{
 			get => get_Parameter(BuiltInParameter.RBS_OFFSET_PARAM).AsDouble();
@@ -312,7 +268,30 @@ namespace Autodesk.Revit.DB
 
 		internal ElementId systemTypeId = ElementId.InvalidElementId;
 
-		public MEPSystem MEPSystem => document?.AllElements().OfType<MEPSystem>().FirstOrDefault(s => s.members.Contains(Id));
+		internal MEPSystemType SystemType => document?.GetElement(systemTypeId) as MEPSystemType;
+
+		/// <summary>
+		/// The system the curve is in: one it was added to, or else (as Revit makes one for every system type in use) the
+		/// document's system of the curve's system type, made on first request.
+		/// </summary>
+		public MEPSystem MEPSystem
+		{
+			get
+			{
+				if (document == null) return null;
+				MEPSystem system = document.AllElements().OfType<MEPSystem>().FirstOrDefault(s => s.members.Contains(Id) || (s.byType && s.typeId == systemTypeId));
+				if (system != null || SystemType == null) return system;
+				system = NewSystem(SystemType);
+				if (system == null) return null;
+				system.byType = true;
+				system.typeId = systemTypeId;
+				system.Name = SystemType.Name + " 1";
+				document.AddElement(system);
+				return system;
+			}
+		}
+
+		internal virtual MEPSystem NewSystem(MEPSystemType systemType) => null;
 
 		public void SetSystemType(ElementId systemTypeId)
 		{
@@ -328,7 +307,7 @@ namespace Autodesk.Revit.DB
 		public override Location Location
 		{
 			get => location;
-			set
+			internal set
 			{
 				location = value;
 				if (value is LocationCurve locationCurve) locationCurve.owner = this;
@@ -405,55 +384,26 @@ namespace Autodesk.Revit.DB
 	public abstract partial class MEPCurveType : ElementType
 	{
 		public RoutingPreferenceManager RoutingPreferenceManager { get; } = new RoutingPreferenceManager();
-		public double Roughness { get; set; }
 		public ConnectorProfileType Shape { get; set; } = ConnectorProfileType.Round;
 	}
 
 	public abstract partial class MEPSystemType : ElementType
 	{
-		public MEPSystemClassification SystemClassification { get; set; }
-		public string Abbreviation { get; set; } = string.Empty;
-		public Color LineColor { get; set; } = new Color(0, 0, 0);
-		public ElementId MaterialId { get; set; } = ElementId.InvalidElementId;
+		public MEPSystemClassification SystemClassification { get; internal set; }
+
+		public string Abbreviation
+		{
+			get => get_Parameter(BuiltInParameter.RBS_SYSTEM_ABBREVIATION_PARAM).AsString() ?? string.Empty;
+			set => get_Parameter(BuiltInParameter.RBS_SYSTEM_ABBREVIATION_PARAM).SetValue(value);
+		}
 	}
 
 	public abstract partial class MEPSystem : Element
 	{
 		internal readonly List<ElementId> members = new List<ElementId>();
 
-		protected MEPSystem() { ConnectorManager = new ConnectorManager(this); }
-
-		public ConnectorManager ConnectorManager { get; }
-		public Element BaseEquipment { get; internal set; }
-		public bool IsEmpty => members.Count == 0;
-		public bool IsValid => true;
-
-		public ElementSet Elements
-		{
-			get
-			{
-				ElementSet set = new ElementSet();
-				foreach (ElementId id in members)
-				{
-					Element element = document?.GetElement(id);
-					if (element != null) set.Insert(element);
-				}
-				return set;
-			}
-		}
-
-		public void Add(ConnectorSet connectors)
-		{
-			foreach (Connector connector in connectors)
-			{
-				if (!members.Contains(connector.Owner.Id)) members.Add(connector.Owner.Id);
-			}
-		}
-
-		public void Remove(ICollection<ElementId> elementIds)
-		{
-			members.RemoveAll(id => elementIds.Contains(id));
-		}
+		/// <summary>A system standing for every curve of its system type (typeId).</summary>
+		internal bool byType;
 	}
 
 	public partial class RoutingPreferenceManager
@@ -483,7 +433,6 @@ namespace Autodesk.Revit.DB
 		Crosses = 3,
 		Transitions = 4,
 		Unions = 5,
-		MechanicalJoints = 6,
 		TransitionsRectangularToRound = 7,
 		Caps = 10
 	}

@@ -15,14 +15,9 @@ namespace Autodesk.Revit.DB.Plumbing
 		DomesticHotWater = 3,
 		DomesticColdWater = 4,
 		Sanitary = 5,
-		Vent = 6,
-		Storm = 7,
 		OtherPipe = 8,
 		FireProtectWet = 9,
-		FireProtectDry = 10,
-		FireProtectOther = 12,
-		Fitting = 13,
-		Global = 14
+		FireProtectDry = 10
 	}
 
 	public partial class Pipe : MEPCurve
@@ -35,10 +30,6 @@ namespace Autodesk.Revit.DB.Plumbing
 			get => document?.GetElement(typeId) as PipeType;
 			set => ChangeTypeId(value.Id);
 		}
-
-		public PipeSegment PipeSegment => document?.GetElement(get_Parameter(BuiltInParameter.RBS_PIPE_SEGMENT_PARAM).AsElementId()) as PipeSegment;
-
-		public PipingSystemType PipingSystemType => document?.GetElement(systemTypeId) as PipingSystemType;
 
 		public static Pipe Create(Document document, ElementId systemTypeId, ElementId pipeTypeId, ElementId levelId, XYZ startPoint, XYZ endPoint)
 		{
@@ -58,14 +49,12 @@ namespace Autodesk.Revit.DB.Plumbing
 			return pipe;
 		}
 
-		public static Pipe Create(Document document, ElementId pipeTypeId, ElementId levelId, Connector startConnector, Connector endConnector)
-		{
-			Pipe pipe = Create(document, pipeTypeId, levelId, startConnector, endConnector.Origin);
-			pipe.ConnectorManager.connectors[1].ConnectTo(endConnector);
-			return pipe;
-		}
-
 		protected override BuiltInParameter SystemTypeParameter => BuiltInParameter.RBS_PIPING_SYSTEM_TYPE_PARAM;
+
+		internal override MEPSystem NewSystem(MEPSystemType systemType)
+		{
+			return new PipingSystem { SystemType = (systemType as PipingSystemType)?.PipeSystemType ?? PipeSystemType.UndefinedSystemType, Category = Category.Of(BuiltInCategory.OST_PipingSystem) };
+		}
 
 		internal override void ParameterChanged(Parameter parameter)
 		{
@@ -79,8 +68,16 @@ namespace Autodesk.Revit.DB.Plumbing
 
 	public partial class PipingSystemType : MEPSystemType
 	{
-		public PipeSystemType PipeSystemType => (PipeSystemType)Enum.Parse(typeof(PipeSystemType), SystemClassification == MEPSystemClassification.UndefinedSystemType
-			? "UndefinedSystemType" : (Enum.IsDefined(typeof(PipeSystemType), SystemClassification.ToString()) ? SystemClassification.ToString() : "OtherPipe"));
+		/// <summary>The pipe system type of the classification (classifications that are no pipe system count as other pipe).</summary>
+		public PipeSystemType PipeSystemType
+		{
+			get
+			{
+				PipeSystemType type;
+				if (SystemClassification == MEPSystemClassification.UndefinedSystemType) return PipeSystemType.UndefinedSystemType;
+				return Enum.TryParse(SystemClassification.ToString(), out type) ? type : PipeSystemType.OtherPipe;
+			}
+		}
 	}
 
 	public partial class PipingSystem : MEPSystem
@@ -121,8 +118,5 @@ namespace Autodesk.Revit.DB
 		{
 			sizes.RemoveAll(s => Math.Abs(s.NominalDiameter - nominalDiameter) < 1e-9);
 		}
-
-		public double Roughness { get; set; }
-		public ElementId MaterialId { get; set; } = ElementId.InvalidElementId;
 	}
 }

@@ -9,9 +9,7 @@ namespace Autodesk.Revit.DB.Structure
 {
 	public enum StructuralType
 	{
-		NonStructural = 0,
-		Beam = 1,
-		Column = 3
+		NonStructural = 0
 	}
 
 	public partial class Rebar : Element
@@ -63,10 +61,8 @@ namespace Autodesk.Revit.DB.Structure
 			document.AddElement(load);
 			return load;
 		}
-	}
 
-	public partial class AreaLoad
-	{
+		/// <summary>An area load over loops of curves: the curves' start points are its corner points.</summary>
 		public static AreaLoad Create(Document document, IList<CurveLoop> loops, XYZ forceVector, AreaLoadType symbol)
 		{
 			List<XYZ> points = loops.SelectMany(loop => loop.Select(curve => curve.GetEndPoint(0))).ToList();
