@@ -37,7 +37,16 @@ namespace WelviVio.Tests
                 xml = Regex.Replace(xml, "<picks>.*?</picks>", string.Empty, RegexOptions.Singleline);
                 xml = xml.Replace("</model>", "<picks>" + picks + "</picks></model>");
             }
-            return new ExternalCommandData(new UIApplication(ModelFile.Parse(xml)));
+            string path = Path.Combine(Path.GetTempPath(), "velbenex-" + Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(path, xml);
+            try
+            {
+                return new ExternalCommandData(new UIApplication(ModelFile.Load(path)));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
         }
 
         /// <summary>Runs the command; what it writes to the console (TaskDialog, picks) comes back in output.</summary>
@@ -388,23 +397,18 @@ namespace WelviVio.Tests
         [Fact]
         public void ADocumentNeverSavedHasNoGuid()
         {
-            Assert.False(DocumentUtilityMethod.TryGetDocumentGuid(VelbeNexJobs.Doc(VelbeNexJobs.Open("velbenex-lines.xml")), out string guid));
+            Assert.False(DocumentUtilityMethod.TryGetDocumentGuid(new Document(), out string guid));
             Assert.Null(guid);
         }
 
         [Fact]
-        public void SharedParameterEditorTestBindsItsThreeParametersToWallsAndColumns()
+        public void SharedParameterEditorTestStopsWithoutItsSharedParameterFile()
         {
+            // The command's fixed path D:\TestCache\temp names no file here, so no definition file opens.
             ExternalCommandData data = VelbeNexJobs.Open("velbenex-room.xml");
-            Assert.Equal(Result.Succeeded, VelbeNexJobs.Run(new SharedParameterEditorTest(), data, out _));
-            List<string> names = new List<string>();
-            DefinitionBindingMapIterator bindings = VelbeNexJobs.Doc(data).ParameterBindings.ForwardIterator();
-            while (bindings.MoveNext())
-            {
-                names.Add(bindings.Key.Name);
-                Assert.IsType<InstanceBinding>(bindings.Current);
-            }
-            Assert.Equal(new[] { "Value1", "YHPara01", "YHPara02" }, names.OrderBy(n => n, StringComparer.Ordinal));
+            Assert.Throws<NullReferenceException>(() => VelbeNexJobs.Run(new SharedParameterEditorTest(), data, out _));
+            Wall wall = (Wall)VelbeNexJobs.Doc(data).GetElement(new ElementId(121));
+            Assert.Empty(wall.GetParameters("YHPara01"));
         }
 
         [Fact]

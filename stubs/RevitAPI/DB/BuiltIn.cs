@@ -57,7 +57,11 @@ namespace Autodesk.Revit.DB
 		OST_DuctSystem = -2000187,
 		// For 031_VelbeNex:
 		OST_ElectricalCircuitTags = -2000990,
-		OST_SpecialityEquipment = -2000991
+		OST_SpecialityEquipment = -2000991,
+		OST_FilledRegion = -2000992,
+		OST_LightingFixtures = -2000993,
+		OST_LightingDevices = -2000994,
+		OST_ElectricalFixtures = -2000995
 	}
 
 	public enum BuiltInParameter
@@ -118,6 +122,7 @@ namespace Autodesk.Revit.DB
 		SYMBOL_FAMILY_NAME_PARAM = -1000990,
 		DOOR_WIDTH = -1000991,
 		TEXT_ALIGN_HORZ = -1000992,
-		RVT_LINK_REFERENCE_TYPE = -1000993
+		RVT_LINK_REFERENCE_TYPE = -1000993,
+		ROOM_NAME = -1000994
 	}
 }

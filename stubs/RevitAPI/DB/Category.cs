@@ -58,7 +58,8 @@ namespace Autodesk.Revit.DB
 
 	public enum GraphicsStyleType
 	{
-		Projection = 1
+		Projection = 1,
+		Cut = 2
 	}
 
 	/// <summary>The document's categories: the built-in ones (shared by all documents) and the sub-categories made in this document.</summary>

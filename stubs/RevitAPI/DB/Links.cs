@@ -14,8 +14,9 @@ namespace Autodesk.Revit.DB
 
 	public partial class RevitLinkInstance : Instance
 	{
-		/// <summary>Linked models are not loaded by the stand-in, so there is no link document.</summary>
-		public Document GetLinkDocument() => null;
+		/// <summary>The linked model, when the model file holds it (else none is loaded).</summary>
+		internal Document linkDocument;
+		public Document GetLinkDocument() => linkDocument;
 	}
 
 	public enum ExternalFileReferenceType

@@ -50,24 +50,68 @@ namespace Autodesk.Revit.DB
 		public DimensionStyleType StyleType { get; set; }
 	}
 
-	/// <summary>Passes elements whose bounding box holds the point (within the tolerance).</summary>
+	/// <summary>Passes elements whose bounding box holds the point (within the tolerance); inverted, those that don't.</summary>
 	public partial class BoundingBoxContainsPointFilter : ElementQuickFilter
 	{
 		public BoundingBoxContainsPointFilter(XYZ point) : this(point, 0.0, false) { }
 		public BoundingBoxContainsPointFilter(XYZ point, double tolerance) : this(point, tolerance, false) { }
-		public BoundingBoxContainsPointFilter(XYZ point, double tolerance, bool inverted) : base(inverted)
+		public BoundingBoxContainsPointFilter(XYZ point, double tolerance, bool inverted)
 		{
 			Point = point;
 			Tolerance = tolerance;
+			Inverted = inverted;
 		}
 
 		public XYZ Point { get; }
 		public double Tolerance { get; }
 
-		protected override bool Passes(Element element)
+		internal override bool PassesElement(Element element)
 		{
 			BoundingBoxXYZ box = element.get_BoundingBox(null);
-			return box != null && new Outline(box.Min, box.Max).Contains(Point, Tolerance);
+			return (box != null && new Outline(box.Min, box.Max).Contains(Point, Tolerance)) != Inverted;
+		}
+	}
+
+	/// <summary>Passes elements whose bounding box lies inside the outline (within the tolerance); inverted, the others.</summary>
+	public partial class BoundingBoxIsInsideFilter : ElementQuickFilter
+	{
+		private readonly Outline outline;
+		public BoundingBoxIsInsideFilter(Outline outline) : this(outline, 0.0, false) { }
+		public BoundingBoxIsInsideFilter(Outline outline, double tolerance, bool inverted)
+		{
+			this.outline = outline;
+			Tolerance = tolerance;
+			Inverted = inverted;
+		}
+
+		public double Tolerance { get; }
+		public Outline GetBoundingBox() => outline;
+
+		internal override bool PassesElement(Element element)
+		{
+			BoundingBoxXYZ box = element.get_BoundingBox(null);
+			return (box != null && outline.Contains(box.Min, Tolerance) && outline.Contains(box.Max, Tolerance)) != Inverted;
+		}
+	}
+
+	/// <summary>Passes elements whose bounding box meets the solid's box (the solid's shape is taken as its box).</summary>
+	public partial class ElementIntersectsSolidFilter : ElementSlowFilter
+	{
+		private readonly Solid solid;
+		public ElementIntersectsSolidFilter(Solid solid) : this(solid, false) { }
+		public ElementIntersectsSolidFilter(Solid solid, bool inverted)
+		{
+			this.solid = solid;
+			Inverted = inverted;
+		}
+
+		public Solid GetSolid() => solid;
+
+		internal override bool PassesElement(Element element)
+		{
+			BoundingBoxXYZ a = element.get_BoundingBox(null);
+			BoundingBoxXYZ b = solid.GetBoundingBox();
+			return (a != null && b != null && new Outline(a.Min, a.Max).Intersects(new Outline(b.Min, b.Max), 0.0)) != Inverted;
 		}
 	}
 
@@ -85,7 +129,6 @@ namespace Autodesk.Revit.DB
 		public Transform GetTotalTransform()
 		{
 			if (this is FamilyInstance familyInstance) return familyInstance.GetTotalTransform();
-			if (this is RevitLinkInstance linkInstance) return linkInstance.GetTotalTransform();
 			return Transform.Identity;
 		}
 	}
@@ -149,27 +192,15 @@ namespace Autodesk.Revit.DB
 		public Category this[BuiltInCategory categoryId] => get_Item(categoryId);
 	}
 
-	public partial class BoundingBoxIsInsideFilter
+	public partial class BoundingBoxIntersectsFilter
 	{
-		public BoundingBoxIsInsideFilter(Outline outline, double tolerance, bool inverted) : base(inverted)
+		public BoundingBoxIntersectsFilter(Outline outline, double tolerance, bool inverted) : this(outline)
 		{
-			this.outline = outline;
 			Tolerance = tolerance;
 		}
 
 		public double Tolerance { get; }
 		public Outline GetBoundingBox() => outline;
-	}
-
-	public partial class BoundingBoxIntersectsFilter
-	{
-		public double Tolerance => tolerance;
-		public Outline GetBoundingBox() => outline;
-	}
-
-	public partial class ElementIntersectsSolidFilter
-	{
-		public Solid GetSolid() => solid;
 	}
 
 	public abstract partial class Curve
@@ -451,5 +482,315 @@ namespace Autodesk.Revit.DB
 			face.EdgeLoops.Append(edges);
 			solid.Faces.Append(face);
 		}
+	}
+}
+
+namespace Autodesk.Revit.DB
+{
+	public partial class UV
+	{
+		public static UV Zero => new UV(0.0, 0.0);
+		public static UV operator *(UV left, double value) => new UV(left.U * value, left.V * value);
+	}
+
+	public abstract partial class Face
+	{
+		public double Area { get; internal set; }
+	}
+
+	public partial class PlanarFace
+	{
+		public XYZ XVector => plane.XVec;
+		public XYZ YVector => plane.YVec;
+
+		/// <summary>The point's foot on the face's plane, with its (u, v) in the face's frame and its distance.</summary>
+		public IntersectionResult Project(XYZ point)
+		{
+			XYZ offset = point.Subtract(plane.Origin);
+			UV uv = new UV(offset.DotProduct(plane.XVec), offset.DotProduct(plane.YVec));
+			XYZ foot = plane.Origin.Add(plane.XVec.Multiply(uv.U)).Add(plane.YVec.Multiply(uv.V));
+			return new IntersectionResult(foot, 0.0, Math.Abs(offset.DotProduct(plane.Normal))) { UVPoint = uv };
+		}
+	}
+
+	public partial class FaceArray
+	{
+		public int Size => items.Count;
+		public bool IsEmpty => items.Count == 0;
+		[System.Runtime.CompilerServices.IndexerName("Items")]
+		public Face this[int index] => items[index];
+		public Face get_Item(int index) => items[index];
+	}
+
+	public partial class Edge
+	{
+		public Curve AsCurve() => curve;
+	}
+
+	public partial class EdgeArray
+	{
+		public int Size => items.Count;
+		public bool IsEmpty => items.Count == 0;
+		[System.Runtime.CompilerServices.IndexerName("Items")]
+		public Edge this[int index] => items[index];
+		public Edge get_Item(int index) => items[index];
+		public void Append(Edge edge) => items.Add(edge);
+	}
+
+	public partial class EdgeArrayArray
+	{
+		public int Size => items.Count;
+		public bool IsEmpty => items.Count == 0;
+		[System.Runtime.CompilerServices.IndexerName("Items")]
+		public EdgeArray this[int index] => items[index];
+		public EdgeArray get_Item(int index) => items[index];
+		public void Append(EdgeArray edges) => items.Add(edges);
+	}
+
+	public partial class Solid
+	{
+		public double Volume { get; internal set; }
+		public double SurfaceArea => Faces.Cast<Face>().Sum(f => f.Area);
+		internal BoundingBoxXYZ box;
+		public BoundingBoxXYZ GetBoundingBox() => box;
+	}
+
+	public partial class GeometryInstance
+	{
+		public Transform Transform { get; internal set; } = Transform.Identity;
+	}
+}
+
+namespace Autodesk.Revit.DB
+{
+	public partial class IntersectionResult
+	{
+		public UV UVPoint { get; internal set; }
+	}
+
+	public partial class Outline
+	{
+		public bool Contains(XYZ point, double tolerance)
+		{
+			return point.X >= MinimumPoint.X - tolerance && point.X <= MaximumPoint.X + tolerance
+				&& point.Y >= MinimumPoint.Y - tolerance && point.Y <= MaximumPoint.Y + tolerance
+				&& point.Z >= MinimumPoint.Z - tolerance && point.Z <= MaximumPoint.Z + tolerance;
+		}
+	}
+
+	public partial class CurveLoop
+	{
+		public static CurveLoop Create(IList<Curve> curves)
+		{
+			CurveLoop loop = new CurveLoop();
+			foreach (Curve curve in curves) loop.Append(curve);
+			return loop;
+		}
+	}
+
+	public partial class FilledRegion
+	{
+		internal List<CurveLoop> boundaries = new List<CurveLoop>();
+		public IList<CurveLoop> GetBoundaries() => boundaries.ToList();
+
+		public static FilledRegion Create(Document document, ElementId typeId, ElementId viewId, IList<CurveLoop> boundaries)
+		{
+			FilledRegion region = new FilledRegion { OwnerViewId = viewId, Category = Category.Of(BuiltInCategory.OST_FilledRegion) };
+			region.typeId = typeId;
+			region.boundaries.AddRange(boundaries);
+			document.AddElement(region);
+			return region;
+		}
+	}
+}
+
+namespace Autodesk.Revit.DB
+{
+	public partial class Arc
+	{
+		public XYZ Center => center;
+		public double Radius => radius;
+		public XYZ Normal => normal;
+		public XYZ XDirection => xDirection;
+		public XYZ YDirection => yDirection;
+	}
+
+	public abstract partial class Curve
+	{
+		/// <summary>A full circle: an arc without bounds.</summary>
+		public bool IsCyclic => this is Arc && !bound;
+
+		/// <summary>Bounds the curve between the two parameters (along a line; angles on an arc).</summary>
+		public void MakeBound(double startParameter, double endParameter)
+		{
+			ends[0] = EvaluateRaw(startParameter);
+			ends[1] = EvaluateRaw(endParameter);
+			if (this is Line line) line.SetParameterRange(startParameter, endParameter);
+			else if (this is Arc arc) arc.SetParameterRange(startParameter, endParameter);
+			bound = true;
+		}
+	}
+
+	public partial class Line
+	{
+		internal void SetParameterRange(double startParameter, double endParameter)
+		{
+			start = startParameter;
+			end = endParameter;
+		}
+	}
+
+	public partial class Arc
+	{
+		internal void SetParameterRange(double startParameter, double endParameter)
+		{
+			startAngle = startParameter;
+			endAngle = endParameter;
+		}
+	}
+
+	public partial class Transaction
+	{
+		public Transaction(Document document) : this(document, string.Empty) { }
+
+		public TransactionStatus Start(string name)
+		{
+			SetName(name);
+			return Start();
+		}
+
+		public bool HasStarted() => status != TransactionStatus.Uninitialized;
+	}
+
+	public abstract partial class ElementFilter
+	{
+		public bool Inverted { get; protected set; }
+	}
+
+	public partial class ElementIsElementTypeFilter : ElementQuickFilter
+	{
+		public ElementIsElementTypeFilter() : this(false) { }
+		public ElementIsElementTypeFilter(bool inverted) { Inverted = inverted; }
+		internal override bool PassesElement(Element element) => (element is ElementType) != Inverted;
+	}
+
+	public partial class LogicalOrFilter
+	{
+		public LogicalOrFilter(ElementFilter filter1, ElementFilter filter2) : this(new List<ElementFilter> { filter1, filter2 }) { }
+	}
+
+	public partial class LogicalAndFilter
+	{
+		public LogicalAndFilter(ElementFilter filter1, ElementFilter filter2) : this(new List<ElementFilter> { filter1, filter2 }) { }
+	}
+
+	public partial class View
+	{
+		public XYZ UpDirection { get; internal set; } = XYZ.BasisY;
+		public XYZ Origin { get; internal set; } = XYZ.Zero;
+	}
+
+	public partial class View3D
+	{
+		internal BoundingBoxXYZ sectionBox;
+		public BoundingBoxXYZ GetSectionBox() => sectionBox;
+	}
+
+	public partial class Element
+	{
+		public ParameterMap ParametersMap
+		{
+			get
+			{
+				ParameterMap map = new ParameterMap();
+				foreach (Parameter parameter in parameterList) map.Insert(parameter.Definition.Name, parameter);
+				return map;
+			}
+		}
+
+		public IList<Parameter> GetParameters(string name) => parameterList.Where(p => p.Definition.Name == name).ToList();
+	}
+
+	public partial class Parameter
+	{
+		/// <summary>A number with or without "mm" sets a double (lengths in mm); anything else is set as text.</summary>
+		public bool SetValueString(string valueString)
+		{
+			string text = (valueString ?? string.Empty).Replace("mm", string.Empty).Trim();
+			if (StorageType == StorageType.Double && double.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double parsed))
+			{
+				return Set(parsed / 304.8);
+			}
+			return Set(valueString);
+		}
+	}
+
+	public partial class Category
+	{
+		private readonly Dictionary<GraphicsStyleType, GraphicsStyle> graphicsStyles = new Dictionary<GraphicsStyleType, GraphicsStyle>();
+
+		public GraphicsStyle GetGraphicsStyle(GraphicsStyleType graphicsStyleType)
+		{
+			if (!graphicsStyles.TryGetValue(graphicsStyleType, out GraphicsStyle style))
+			{
+				style = new GraphicsStyle { Name = Name };
+				graphicsStyles[graphicsStyleType] = style;
+			}
+			return style;
+		}
+	}
+
+	public partial class ModelCurve
+	{
+		internal ElementId lineStyleId = ElementId.InvalidElementId;
+
+		public GraphicsStyle LineStyle
+		{
+			get => document?.GetElement(lineStyleId) as GraphicsStyle ?? Category?.GetGraphicsStyle(GraphicsStyleType.Projection);
+			set => lineStyleId = value?.Id ?? ElementId.InvalidElementId;
+		}
+	}
+
+	public partial class DefinitionGroups
+	{
+		[System.Runtime.CompilerServices.IndexerName("Items")]
+		public DefinitionGroup this[string name] => get_Item(name);
+	}
+
+	public partial class Definitions
+	{
+		[System.Runtime.CompilerServices.IndexerName("Items")]
+		public Definition this[string name] => get_Item(name);
+	}
+}
+
+namespace Autodesk.Revit.DB
+{
+	/// <summary>An element's parameters by name.</summary>
+	public partial class ParameterMap : System.Collections.IEnumerable
+	{
+		private readonly Dictionary<string, Parameter> items = new Dictionary<string, Parameter>();
+		public int Size => items.Count;
+		public bool Insert(string key, Parameter item)
+		{
+			if (items.ContainsKey(key)) return false;
+			items[key] = item;
+			return true;
+		}
+		public System.Collections.IEnumerator GetEnumerator() => items.Values.GetEnumerator();
+	}
+
+	public partial class Wall
+	{
+		public WallType WallType => document?.GetElement(typeId) as WallType;
+	}
+}
+
+namespace Autodesk.Revit.DB
+{
+	public partial class RevitLinkInstance
+	{
+		/// <summary>A linked model here is placed where it was drawn.</summary>
+		public new Transform GetTotalTransform() => Transform.Identity;
 	}
 }
