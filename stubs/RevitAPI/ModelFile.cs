@@ -58,9 +58,6 @@ namespace Autodesk.Revit.DB
 			return document;
 		}
 
-		/// <summary>A model given as text (the host's empty model, "&lt;model/&gt;").</summary>
-		public static Document Parse(string xml) => Load(XDocument.Parse(xml).Root);
-
 		private static Document Load(XElement root)
 		{
 			double scale = (string)root.Attribute("units") == "mm" ? 1.0 / 304.8 : 1.0;

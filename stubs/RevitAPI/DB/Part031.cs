@@ -779,11 +779,6 @@ namespace Autodesk.Revit.DB
 		}
 		public System.Collections.IEnumerator GetEnumerator() => items.Values.GetEnumerator();
 	}
-
-	public partial class Wall
-	{
-		public WallType WallType => document?.GetElement(typeId) as WallType;
-	}
 }
 
 namespace Autodesk.Revit.DB
