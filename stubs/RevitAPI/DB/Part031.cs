@@ -1,7 +1,8 @@
 // Stands in for Revit's RevitAPI.dll: the members parts 031_VelbeNex and 032_NorvaDor call that the
-// rest of the stand-in does not hold yet (UV boxes, ceilings, areas, openings, section views, the
-// instance base, the contains-point filter, dimension style types, face loops and intersections,
-// transformed geometry, file version info).
+// rest of the stand-in does not hold (UV boxes, ceilings, areas, openings, section views, the instance
+// base, bounding-box and solid filters, dimension style types, faces, edges and solids with their loops,
+// projections and intersections, arcs' frames, bounding curves, transformed geometry, wall bodies,
+// filled regions with their faces, transactions by name, parameters by name, line styles, file version info).
 using System;
 using System.Collections.Generic;
 using System.IO;
