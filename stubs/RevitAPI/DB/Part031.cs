@@ -609,8 +609,6 @@ namespace Autodesk.Revit.DB
 {
 	public partial class Arc
 	{
-		public XYZ Center => center;
-		public double Radius => radius;
 		public XYZ Normal => normal;
 		public XYZ XDirection => xDirection;
 		public XYZ YDirection => yDirection;
@@ -652,14 +650,6 @@ namespace Autodesk.Revit.DB
 
 	public partial class Transaction
 	{
-		public Transaction(Document document) : this(document, string.Empty) { }
-
-		public TransactionStatus Start(string name)
-		{
-			SetName(name);
-			return Start();
-		}
-
 		public bool HasStarted() => status != TransactionStatus.Uninitialized;
 	}
 
@@ -683,12 +673,6 @@ namespace Autodesk.Revit.DB
 	public partial class LogicalAndFilter
 	{
 		public LogicalAndFilter(ElementFilter filter1, ElementFilter filter2) : this(new List<ElementFilter> { filter1, filter2 }) { }
-	}
-
-	public partial class View
-	{
-		public XYZ UpDirection { get; internal set; } = XYZ.BasisY;
-		public XYZ Origin { get; internal set; } = XYZ.Zero;
 	}
 
 	public partial class View3D
