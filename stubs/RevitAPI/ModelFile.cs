@@ -21,6 +21,8 @@
 //   <element class="Room" level="11" name="Kitchen" number="101">               (also Space)
 //     <loop><pt x="0" y="0" element="121"/><pt .../>...</loop>        (element: what bounds the side from this point)
 //   </element>
+//   <element class="FilledRegion" type=".." view=".."><loop><pt x="0" y="0"/>...</loop></element>   (first loop outer, others holes)
+//   <element class="RevitLinkInstance" name="Linked"><model ...>...</model></element>          (the linked model inline)
 //   <element class="ViewPlan" viewType="FloorPlan" level="11" scale="100" name="Level 1"/>
 //   <element class="TextNote" view="301" text="Hello"><point .../></element>
 //   <element class="DetailLine" view="301"><curve .../></element>
@@ -264,6 +266,16 @@ namespace Autodesk.Revit.DB
 								segments.Add(new BoundarySegment(Line.CreateBound(points[i], points[(i + 1) % points.Count]), Id(corners[i], "element")));
 							}
 							spatial.boundary.Add(segments);
+						}
+						break;
+					case RevitLinkInstance link when item.Element("model") != null:
+						link.linkDocument = Load(item.Element("model"));
+						break;
+					case FilledRegion region:
+						foreach (XElement loop in item.Elements("loop"))
+						{
+							List<XYZ> points = loop.Elements("pt").Select(p => new XYZ(Length(p, "x"), Length(p, "y"), Length(p, "z"))).ToList();
+							region.boundaries.Add(CurveLoop.Create(points.Select((p, i) => (Curve)Line.CreateBound(p, points[(i + 1) % points.Count])).ToList()));
 						}
 						break;
 				}

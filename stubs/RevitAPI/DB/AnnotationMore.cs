@@ -43,7 +43,7 @@ namespace Autodesk.Revit.DB
 	{
 		internal readonly Dictionary<GraphicsStyleType, GraphicsStyle> graphicsStyles = new Dictionary<GraphicsStyleType, GraphicsStyle>();
 
-		/// <summary>The category's style of that kind (sub-categories made in a document have a projection style; others none).</summary>
+		/// <summary>The category's style of that kind (sub-categories made in a document have a projection and a cut style; others none).</summary>
 		public GraphicsStyle GetGraphicsStyle(GraphicsStyleType graphicsStyleType) => graphicsStyles.TryGetValue(graphicsStyleType, out GraphicsStyle style) ? style : null;
 
 		/// <summary>Project parameters bind to top-level categories, not to sub-categories.</summary>

@@ -93,10 +93,13 @@ namespace Autodesk.Revit.DB
 			Category subcategory = new Category(new ElementId(nextSubcategoryId--), name) { Parent = parentCategory };
 			parentCategory.SubCategories.Insert(name, subcategory);
 			subcategories.Add(subcategory);
-			// A sub-category is a line style: its graphics style is an element of the document.
-			GraphicsStyle style = new GraphicsStyle { Name = name };
-			document.AddElement(style);
-			subcategory.graphicsStyles[GraphicsStyleType.Projection] = style;
+			// A sub-category is a line style: its projection and cut graphics styles are elements of the document.
+			foreach (GraphicsStyleType styleType in new[] { GraphicsStyleType.Projection, GraphicsStyleType.Cut })
+			{
+				GraphicsStyle style = new GraphicsStyle { Name = name };
+				document.AddElement(style);
+				subcategory.graphicsStyles[styleType] = style;
+			}
 			return subcategory;
 		}
 

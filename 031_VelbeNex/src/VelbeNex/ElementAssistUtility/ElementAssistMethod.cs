@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
-using VelbeNex.Assist;
+using Assist;
 using Autodesk.Revit.UI;
 
 namespace VelbeNex.ElementAssistUtility
