@@ -15,7 +15,7 @@ namespace WeldeRex
         public CompanyDbData(string serverIp, string userName, string password)
         {
             _connectData = new ConnectData(serverIp, userName, password);
-            this.type = DatabaseType.DT_COMPANY;
+            this.type = DatabaseType.Company;
         }
     }
 }

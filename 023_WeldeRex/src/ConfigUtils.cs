@@ -6,7 +6,6 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using LampUseFactorManager;
 using DBService;
-using DBService.Other;
 using System.Windows;
 
 namespace WeldeRex

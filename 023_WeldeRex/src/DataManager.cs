@@ -5,8 +5,6 @@ using Autodesk.Revit.Attributes;
 using DBService;
 using DBService.CommonService;
 using LampUseFactorManager;
-using HY.Revit.Base;
-using HY.Revit.DB;
 
 namespace WeldeRex
 {

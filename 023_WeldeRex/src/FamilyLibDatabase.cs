@@ -12,7 +12,6 @@ using System.Reflection;
 using System.IO;
 using Microsoft.Win32;
 using DBService;
-using Model;
 
 using Assist;
 
@@ -968,13 +967,13 @@ namespace WeldeRex
             try
             {
                 LampUseFactorManager.DatabaseType f;
-                // Any database that is not SQLite is reported as SqlServer to the lamp factor
+                // Any database that is not SQLite (Local) is reported as Server (SQL Server) to the lamp factor
                 // manager. Failures are ignored so they never fail the import.
-                if (this is SqliteDatabase) f = LampUseFactorManager.DatabaseType.Sqlite;
-                else f = LampUseFactorManager.DatabaseType.SqlServer;
+                if (this is SqliteDatabase) f = LampUseFactorManager.DatabaseType.Local;
+                else f = LampUseFactorManager.DatabaseType.Server;
                 LampUseFactorManager.DatabaseType f2;
-                if (a is SqliteDatabase) f2 = LampUseFactorManager.DatabaseType.Sqlite;
-                else f2 = LampUseFactorManager.DatabaseType.SqlServer;
+                if (a is SqliteDatabase) f2 = LampUseFactorManager.DatabaseType.Local;
+                else f2 = LampUseFactorManager.DatabaseType.Server;
                 // The source database comes first and the target second, matching the parameter
                 // order of the call.
                 LampUseFactorManager.UtilizationFactor.DataDownloadServer(f2, a.ConnStr, f, this.ConnStr);

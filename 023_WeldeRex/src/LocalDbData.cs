@@ -14,7 +14,7 @@ namespace WeldeRex
         public LocalDbData(string dbPath)
         {
             this._databasePath = dbPath;
-            this.type = DatabaseType.DT_LOCAL;
+            this.type = DatabaseType.Local;
         }
     }
 }

@@ -14,7 +14,7 @@ namespace WeldeRex
         public LocalProjectDbData(string dbPath)
         {
             this._databasePath = dbPath;
-            this.type = DatabaseType.DT_LOACLPROJECT;
+            this.type = DatabaseType.LocalProject;
         }
     }
 }

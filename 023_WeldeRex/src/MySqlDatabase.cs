@@ -57,7 +57,7 @@ namespace WeldeRex
         }
 
         public override ITypeTable TypeTable {
-            get { return new MySqlTypeTable(this); }
+            get { return new MyTypeTable(this); }
         }
 
         public override IFamilyFileTable FamilyFileTable {

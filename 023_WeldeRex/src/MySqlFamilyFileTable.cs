@@ -2,10 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Reflection;
-using WeldeRex.Assist;
 using System.IO;
 using MySql.Data.MySqlClient;
 using System.Data.Common;
+using Assist;
 
 namespace WeldeRex
 {

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.IO;
 using MySql.Data.MySqlClient;
 using System.Data.Common;
-using WeldeRex.Assist;
 
 namespace WeldeRex
 {

@@ -49,7 +49,7 @@ namespace WeldeRex
 
                     // The three inserts differ only in the text written to 参数类型 and in whether
                     // 单位格式 is included.
-                    if (item.ParamDefinitionType == ParamDefinitionType.FamilyParam)
+                    if (item.ParamDefinitionType == ParamDefinitionType.CustomParam)
                     {
                         database.ExecuteCommand(string.Format("insert into iscore_clfgl_fampara(整族GUID,参数名称,参数类型,中文名称, 参数排序, 参数单位, 是否限制参数, 参数值类型, 参数组类型, 单位格式, 参数说明) values('{0}','{1}','{2}','{3}',{4},'{5}',{6},{7},{8},'{9}','{10}')",
                                                 family.Guid.ToString(), Escape(item.Name), "族参数", Escape(item.CustomName), item.Order, Escape(item.Unit), limit, item.ParameterType, item.BuiltInParameterGroup, item.DisplayUnitType, Escape(item.Description)), tr);

@@ -1,5 +1,6 @@
 using WeldeRex;
 using Assist;
+using Family = WeldeRex.MySqlColumns.Family;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -114,7 +115,7 @@ namespace WeldeRex
             {
                 selectCmd = string.Format( @"select * from familylibdb.dimfamily where ParentId = '{0}' ", parent.Guid.ToString() );
             }
-            else if (checkType == CheckType.UnChecked)
+            else if (checkType == CheckType.UnCheck)
             {
                 selectCmd = string.Format( @"select * from familylibdb.dimfamily where ParentId = '{0}' and Checked = {1}",
                     parent.Guid.ToString(), 1 );
@@ -152,7 +153,7 @@ namespace WeldeRex
             {
                 selectCmd = string.Format( @"select * from familylibdb.dimfamily" );
             }
-            else if (checkType == CheckType.UnChecked)
+            else if (checkType == CheckType.UnCheck)
             {
                 selectCmd = string.Format( @"select * from familylibdb.dimfamily where Checked = {0}", 1 );
             }
@@ -368,7 +369,7 @@ namespace WeldeRex
                 {
                     selectCmd = string.Format( @"select * from familylibdb.dimfamily where ParentId = '{0}' ", parent.Guid.ToString() );
                 }
-                else if (checkType == CheckType.UnChecked)
+                else if (checkType == CheckType.UnCheck)
                 {
                     selectCmd = string.Format( @"select * from familylibdb.dimfamily where ParentId = '{0}' and Checked = {1}",
                         parent.Guid.ToString(), 1 );
@@ -629,7 +630,7 @@ namespace WeldeRex
                     cmd = string.Format( @"select * from familylibdb.dimfamily where ParentId = '{0}'  limit {1} offset {2}",
                         parent.Guid.ToString(), end - start, start );
                 }
-                else if (checkType == CheckType.UnChecked)
+                else if (checkType == CheckType.UnCheck)
                 {
                     cmd = string.Format( @"select * from familylibdb.dimfamily where ParentId = '{0}' and Checked = {1} limit {2} offset {3}",
                         parent.Guid.ToString(), 1, end - start, start );

@@ -16,7 +16,7 @@ namespace WeldeRex
         public ServerDbData(string serverIp, string userName, string password)
         {
             _connectData = new ConnectData(serverIp, userName, password);
-            this.type = DatabaseType.DT_SERVER;
+            this.type = DatabaseType.Server;
         }
     }
 }

@@ -101,7 +101,7 @@ namespace WeldeRex
         /// </summary>
         public override ITypeTable TypeTable
         {
-            get { return new SqlServerTypeTable(this); }
+            get { return new TypeTable(this); }
         }
 
         /// <summary>

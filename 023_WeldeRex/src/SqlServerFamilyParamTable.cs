@@ -48,7 +48,7 @@ namespace WeldeRex
                     {
                         i = 0;
                     }
-                    if (dpd.ParamDefinitionType == ParamDefinitionType.ProjectParam)
+                    if (dpd.ParamDefinitionType == ParamDefinitionType.CustomParam)
                     {
                         // The Revit enums are written by their names through ToString. The readers
                         // parse those same names back with Enum.Parse, so renaming an enum member

@@ -112,7 +112,7 @@ namespace WeldeRex
                 // Count, which uses Families.
                 commondString = string.Format("SELECT * FROM {0}", parent.Guid.ToString());
             }
-            else if (checkType == CheckType.CheckTrue)
+            else if (checkType == CheckType.Checked)
             {
                 commondString = string.Format("SELECT * FROM {0} WHERE Limit='{1}'", parent.Guid.ToString(), 1);
             }
@@ -135,7 +135,7 @@ namespace WeldeRex
             {
                 commondString = string.Format("SELECT * FROM Families");
             }
-            else if (checkType == CheckType.CheckTrue)
+            else if (checkType == CheckType.Checked)
             {
                 commondString = string.Format("SELECT * FROM Families WHERE Limit='{0}'", 1);
             }
@@ -252,7 +252,7 @@ namespace WeldeRex
                 {
                     commondString = string.Format("SELECT * FROM Families WHERE ParentId='{0}'", parent.Guid.ToString());
                 }
-                else if (checkType == CheckType.CheckTrue)
+                else if (checkType == CheckType.Checked)
                 {
                     commondString = string.Format("SELECT * FROM Families WHERE ParentId='{0}' AND Limit='{1}'", parent.Guid.ToString(), 1);
                 }
@@ -411,7 +411,7 @@ namespace WeldeRex
                     // included; they are not row positions.
                     commondString = string.Format("SELECT * FROM Families WHERE ParentID='{0}' AND ID>='{1}' AND ID<='{2}'", parent.Guid.ToString(), start, end);
                 }
-                else if (checkType == CheckType.CheckTrue)
+                else if (checkType == CheckType.Checked)
                 {
                     commondString = string.Format("SELECT * FROM Families WHERE ParentID='{0}' AND Limit='{1}' AND ID>='{2}' AND ID<='{3}'", parent.Guid.ToString(), 1, start, end);
                 }

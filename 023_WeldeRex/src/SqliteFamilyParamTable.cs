@@ -55,11 +55,11 @@ namespace WeldeRex
                     }
                     // Definitions of any other ParamDefinitionType are skipped without a row, and
                     // Add still returns true.
-                    if (pd.ParamDefinitionType == ParamDefinitionType.FamilyParam)
+                    if (pd.ParamDefinitionType == ParamDefinitionType.CustomParam)
                     {
                         // Enum values are written through string.Format without quotes. On read,
                         // Enum.Parse accepts either a name or numeric text.
-                        _database.ExecuteCommand(string.Format("Insert Into T_FamilyParameterMap (bimFamilyGuid,paramName,paramDefinitionType,paramCustomName,paramOrder,paramUnit,paramLimit,paramType,paramBuiltInGroup,paramUnitType, paramDescription) Values('{0}','{1}',{2},'{3}',{4},'{5}',{6},{7},{8},{9},'{10}')", family.Guid.ToString(), EscapeSql(pd.Name), (int)ParamDefinitionType.FamilyParam, EscapeSql(pd.CustomName), pd.Order, EscapeSql(pd.Unit), lim, pd.ParameterType, pd.BuiltInParameterGroup, pd.DisplayUnitType, EscapeSql(pd.Description)), tr);
+                        _database.ExecuteCommand(string.Format("Insert Into T_FamilyParameterMap (bimFamilyGuid,paramName,paramDefinitionType,paramCustomName,paramOrder,paramUnit,paramLimit,paramType,paramBuiltInGroup,paramUnitType, paramDescription) Values('{0}','{1}',{2},'{3}',{4},'{5}',{6},{7},{8},{9},'{10}')", family.Guid.ToString(), EscapeSql(pd.Name), (int)ParamDefinitionType.CustomParam, EscapeSql(pd.CustomName), pd.Order, EscapeSql(pd.Unit), lim, pd.ParameterType, pd.BuiltInParameterGroup, pd.DisplayUnitType, EscapeSql(pd.Description)), tr);
                     }
                     else if (pd.ParamDefinitionType == ParamDefinitionType.TypeParam)
                     {

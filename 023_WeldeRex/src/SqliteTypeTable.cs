@@ -273,7 +273,7 @@ namespace WeldeRex
                 for (int i = 0; i < family.ParamDefinitionList.Count; i++)
                 {
                     string str = ConvertType(family.ParamDefinitionList[i].StorageType);
-                    if (family.ParamDefinitionList[i].ParamDefinitionType == ParamDefinitionType.OriginalParam || family.ParamDefinitionList[i].ParamDefinitionType == ParamDefinitionType.TypeParam)
+                    if (family.ParamDefinitionList[i].ParamDefinitionType == ParamDefinitionType.CustomParam || family.ParamDefinitionList[i].ParamDefinitionType == ParamDefinitionType.TypeParam)
                     {
                         cmd += string.Format("{0} {1},", family.ParamDefinitionList[i].Name.Trim(), str);
                     }
@@ -483,7 +483,7 @@ namespace WeldeRex
             if (doModify)
             {
                 watch.Start("重载族开始时间");
-                fm = familyDoc.LoadFamily(doc, new Assist.FamilyOptions());
+                fm = familyDoc.LoadFamily(doc, new WelviVio.Revit.HYFamilyOptions());
                 result = GetFamilySymbolByName(fm, name);
                 watch.Stop();
             }
@@ -575,14 +575,14 @@ namespace WeldeRex
                     DbParamDefinition temp = paramTable[family, param_name];
                     // Only original parameters are handled here; stored type values are not
                     // written to an existing type.
-                    if (temp != null && temp.ParamDefinitionType == ParamDefinitionType.OriginalParam)
+                    if (temp != null && temp.ParamDefinitionType == ParamDefinitionType.CustomParam)
                     {
                         // Empty or null stored values are skipped, so they never create a
                         // parameter.
                         if (reader.Rows[0][i] != null && Convert.ToString(reader.Rows[0][i]) != "")
                         {
                             DbParameter param = new DbParameter(temp, reader.Rows[0][i]);
-                            if (param.ParamDefinition.ParamDefinitionType == ParamDefinitionType.OriginalParam && familySymbol.GetParameter(param.ParamDefinition.Name) == null)
+                            if (param.ParamDefinition.ParamDefinitionType == ParamDefinitionType.CustomParam && familySymbol.GetParameter(param.ParamDefinition.Name) == null)
                             {
                                 if (familyDoc == null)
                                 {
@@ -737,7 +737,7 @@ namespace WeldeRex
                                             subTran.RollBack();
                                         }
                                     }
-                                    else if (param.ParamDefinition.ParamDefinitionType == ParamDefinitionType.OriginalParam)
+                                    else if (param.ParamDefinition.ParamDefinitionType == ParamDefinitionType.CustomParam)
                                     {
                                         var subTran = new SubTransaction(familyDoc);
                                         subTran.Start();
@@ -823,7 +823,7 @@ namespace WeldeRex
             if (doModify)
             {
                 //修改后的内存族重载到当前文档中
-                fm = familyDoc.LoadFamily(doc, new Assist.FamilyOptions());
+                fm = familyDoc.LoadFamily(doc, new WelviVio.Revit.HYFamilyOptions());
                 result = GetFamilySymbolByName(fm, name);
             }
             if (familyDoc != null)

@@ -234,7 +234,7 @@ namespace WeldeRex
                 for (int i = 0; i < _family.ParamDefinitionList.Count; i++)
                 {
                     string paramDbDataTypeStr = StorageType2DbDataType(_family.ParamDefinitionList[i].StorageType);
-                    if (_family.ParamDefinitionList[i].ParamDefinitionType == ParamDefinitionType.Parameter || _family.ParamDefinitionList[i].ParamDefinitionType == ParamDefinitionType.TypeParam)
+                    if (_family.ParamDefinitionList[i].ParamDefinitionType == ParamDefinitionType.CustomParam || _family.ParamDefinitionList[i].ParamDefinitionType == ParamDefinitionType.TypeParam)
                     {
                         comstr += string.Format(",{0} {1}", _family.ParamDefinitionList[i].Name.Trim(), paramDbDataTypeStr);
                     }
@@ -410,9 +410,9 @@ namespace WeldeRex
             if (EditValve)
             {
                 watch.Start("加载修改后的族文件");
-                // Each edit session reloads the edited family into the project with FamilyOptions,
+                // Each edit session reloads the edited family into the project with HYFamilyOptions,
                 // so this symbol comes from the reloaded family, not the one found before editing.
-                loadedFamily = EditFamilyDoc.LoadFamily(rvt, new FamilyOptions());
+                loadedFamily = EditFamilyDoc.LoadFamily(rvt, new HYFamilyOptions());
                 familySymbol = findFamilySymbolInFamily(loadedFamily, _typeName);
                 watch.Stop();
             }
@@ -504,12 +504,12 @@ namespace WeldeRex
                     DbParamDefinition paramDefinition = familyParamTable[_family, paramName];
 
                     // 一般参数且有值
-                    if (paramDefinition != null && paramDefinition.ParamDefinitionType == ParamDefinitionType.Parameter && dt.Rows[0][col] != null && Convert.ToString(dt.Rows[0][col]) != "")
+                    if (paramDefinition != null && paramDefinition.ParamDefinitionType == ParamDefinitionType.CustomParam && dt.Rows[0][col] != null && Convert.ToString(dt.Rows[0][col]) != "")
                     {
                         DbParameter dbParameter = new DbParameter(paramDefinition, dt.Rows[0][col]);
 
                         // 族类型中还没有这个参数，就添加这个参数
-                        if (dbParameter.ParamDefinition.ParamDefinitionType == ParamDefinitionType.Parameter && familySymbol.GetParameter(dbParameter.ParamDefinition.Name) == null)
+                        if (dbParameter.ParamDefinition.ParamDefinitionType == ParamDefinitionType.CustomParam && familySymbol.GetParameter(dbParameter.ParamDefinition.Name) == null)
                         {
                             if (EditFamilyDoc == null)
                             {
@@ -663,7 +663,7 @@ namespace WeldeRex
                                             subTrans1.RollBack();
                                         }
                                     }
-                                    else if (dbParameter.ParamDefinition.ParamDefinitionType == ParamDefinitionType.Parameter)
+                                    else if (dbParameter.ParamDefinition.ParamDefinitionType == ParamDefinitionType.CustomParam)
                                     {
                                         // 一般参数
                                         SubTransaction subTrans = new SubTransaction(EditFamilyDoc);
@@ -750,7 +750,7 @@ namespace WeldeRex
             }
             if (EditValve)
             {
-                loadedFamily = EditFamilyDoc.LoadFamily(rvt, new FamilyOptions());
+                loadedFamily = EditFamilyDoc.LoadFamily(rvt, new HYFamilyOptions());
                 familySymbol = findFamilySymbolInFamily(loadedFamily, _typeName);
             }
 

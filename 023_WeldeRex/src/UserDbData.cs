@@ -12,7 +12,7 @@ namespace WeldeRex
         public UserDbData(string dbPath)
         {
             this._databasePath = dbPath;
-            this.type = LampUseFactorManager.DatabaseType.DT_USER;
+            this.type = LampUseFactorManager.DatabaseType.User;
         }
     }
 }
