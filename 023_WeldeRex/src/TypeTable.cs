@@ -666,8 +666,8 @@ namespace WeldeRex
                                     else if (dbParameter.ParamDefinition.ParamDefinitionType == ParamDefinitionType.CustomParam)
                                     {
                                         // 一般参数
-                                        SubTransaction subTrans = new SubTransaction(EditFamilyDoc);
-                                        subTrans.Start();
+                                        SubTransaction subTrans2 = new SubTransaction(EditFamilyDoc);
+                                        subTrans2.Start();
                                         try
                                         {
                                             // 添加新参数前先设置参数生效
@@ -691,11 +691,11 @@ namespace WeldeRex
                                                         break;
                                                 }
                                             }
-                                            subTrans.Commit();
+                                            subTrans2.Commit();
                                         }
                                         catch
                                         {
-                                            subTrans.RollBack();
+                                            subTrans2.RollBack();
                                         }
                                     }
                                 }

@@ -196,10 +196,10 @@ namespace Autodesk.Revit.DB
 
 		internal virtual ElementId HostIdFor() => ElementId.InvalidElementId;
 
-		/// <summary>No entities are stored in the stand-in: an empty entity (without schema) comes back.</summary>
+		/// <summary>The entity stored under the schema (SetEntity); an empty entity (without schema) when there is none.</summary>
 		public Autodesk.Revit.DB.ExtensibleStorage.Entity GetEntity(Autodesk.Revit.DB.ExtensibleStorage.Schema schema)
 		{
-			return new Autodesk.Revit.DB.ExtensibleStorage.Entity();
+			return StoredEntity(schema);
 		}
 
 		public ICollection<ElementId> GetMaterialIds(bool returnPaintMaterials)

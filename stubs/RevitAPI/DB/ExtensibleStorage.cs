@@ -1,5 +1,5 @@
-// Stands in for Revit's RevitAPI.dll (Autodesk.Revit.DB.ExtensibleStorage): the callers only look schemas up and
-// read entities; nothing in the stand-in creates schemas, so none exist and elements carry no stored entities.
+// Stands in for Revit's RevitAPI.dll (Autodesk.Revit.DB.ExtensibleStorage): schemas made with SchemaBuilder
+// (DB/Part023.cs) are found again by Lookup, and entities set on elements are read back; until then none exist.
 using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
@@ -13,11 +13,11 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 		public Guid GUID { get; }
 		public string SchemaName { get; }
 
-		public static Schema Lookup(Guid guid) => null;
+		public static Schema Lookup(Guid guid) => Find(guid);
 
-		public static IList<Schema> ListSchemas() => new List<Schema>();
+		public static IList<Schema> ListSchemas() => All();
 
-		public Field GetField(string fieldName) => null;
+		public Field GetField(string fieldName) => FindField(fieldName);
 	}
 
 	public partial class Field
@@ -25,13 +25,13 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 		private Field() { }
 	}
 
-	/// <summary>An entity read from an element; with no schema it stands for "nothing stored".</summary>
+	/// <summary>An entity stored on an element; one without schema stands for "nothing stored".</summary>
 	public partial class Entity
 	{
 		internal Entity() { }
 
 		public Schema Schema { get; }
 
-		public T Get<T>(Field field, DisplayUnitType unitType) => default(T);
+		public T Get<T>(Field field, DisplayUnitType unitType) => field == null ? default(T) : Get<T>(field);
 	}
 }
