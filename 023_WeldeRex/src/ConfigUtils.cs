@@ -23,12 +23,12 @@ namespace WeldeRex
             // LastIndexOf cuts give C:\A\B, and the file is
             // C:\A\B\Configs\FamilyLib\FamilyLibDataManager.xml.
             string assemblyLocation = Assembly.GetExecutingAssembly().Location;
-            // Assumes the assembly path holds at least two backslashes; with fewer, LastIndexOf
+            // Assumes the assembly path holds at least two separators; with fewer, LastIndexOf
             // returns -1 and Substring throws.
-            int lastConfig = assemblyLocation.LastIndexOf("\\");
+            int lastConfig = assemblyLocation.LastIndexOf(Path.DirectorySeparatorChar);
             string substring1 = assemblyLocation.Substring(0, lastConfig);
-            int twoLastConfig = substring1.LastIndexOf("\\");
-            string DbConfigFilePath = substring1.Substring(0, twoLastConfig) + @"\Configs\FamilyLib\FamilyLibDataManager.xml";
+            int twoLastConfig = substring1.LastIndexOf(Path.DirectorySeparatorChar);
+            string DbConfigFilePath = Path.Combine(substring1.Substring(0, twoLastConfig), "Configs", "FamilyLib", "FamilyLibDataManager.xml");
             FileInfo fileInfo = new FileInfo(DbConfigFilePath);
             // Only a missing file triggers creation; an existing file with a different layout is
             // returned unchanged and read as is.

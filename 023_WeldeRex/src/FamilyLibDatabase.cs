@@ -364,11 +364,11 @@ namespace WeldeRex
             // The library folder is a sibling of the folder holding this assembly. For an assembly
             // at C:\App\Bin\x.dll the result is C:\App\FamilyLib.
             string fullPath = Assembly.GetExecutingAssembly().Location;
-            // The path must have at least two backslashes, or Substring gets -1 and throws.
-            int a = fullPath.LastIndexOf('\\');
+            // The path must have at least two separators, or Substring gets -1 and throws.
+            int a = fullPath.LastIndexOf(Path.DirectorySeparatorChar);
             string path = fullPath.Substring(0, a);
-            int b = path.LastIndexOf('\\');
-            return path.Substring(0, b) + @"\FamilyLib";
+            int b = path.LastIndexOf(Path.DirectorySeparatorChar);
+            return path.Substring(0, b) + Path.DirectorySeparatorChar + "FamilyLib";
         }
         ///<summary>
         ///获得Revit注册表数据
@@ -435,33 +435,33 @@ namespace WeldeRex
             switch (sType)
             {
                 case SubjectType.Architecture:
-                    FileInfo file1 = new FileInfo(path + @"\" + FamilyLibDatabase.ArchDbFileName + version + ".db");
+                    FileInfo file1 = new FileInfo(path + Path.DirectorySeparatorChar + FamilyLibDatabase.ArchDbFileName + version + ".db");
                     // A missing file throws instead of returning null, so the callers' null checks
                     // never see a missing database.
                     if (file1.Exists) { return new SqliteDatabase(file1.FullName); }
                     else { throw new Exception("族样板库指定路径不存在，建议重新指定族样板库路径。"); }
                 case SubjectType.Electric:
-                    FileInfo file2 = new FileInfo(path + @"\" + FamilyLibDatabase.ElectricDbFileName + version + ".db");
+                    FileInfo file2 = new FileInfo(path + Path.DirectorySeparatorChar + FamilyLibDatabase.ElectricDbFileName + version + ".db");
                     if (file2.Exists) { return new SqliteDatabase(file2.FullName); }
                     else { throw new Exception("族样板库指定路径不存在，建议重新指定族样板库路径。"); }
                 case SubjectType.HVAC:
-                    FileInfo file3 = new FileInfo(path + @"\" + FamilyLibDatabase.HvacDbFileName + version + ".db");
+                    FileInfo file3 = new FileInfo(path + Path.DirectorySeparatorChar + FamilyLibDatabase.HvacDbFileName + version + ".db");
                     if (file3.Exists) { return new SqliteDatabase(file3.FullName); }
                     else { throw new Exception("族样板库指定路径不存在，建议重新指定族样板库路径。"); }
                 case SubjectType.Plumbing:
-                    FileInfo file4 = new FileInfo(path + @"\" + FamilyLibDatabase.PlumbingDbFileName + version + ".db");
+                    FileInfo file4 = new FileInfo(path + Path.DirectorySeparatorChar + FamilyLibDatabase.PlumbingDbFileName + version + ".db");
                     if (file4.Exists) { return new SqliteDatabase(file4.FullName); }
                     else { throw new Exception("族样板库指定路径不存在，建议重新指定族样板库路径。"); }
                 case SubjectType.System:
-                    FileInfo file5 = new FileInfo(path + @"\" + FamilyLibDatabase.SystemDbFileName + version + ".db");
+                    FileInfo file5 = new FileInfo(path + Path.DirectorySeparatorChar + FamilyLibDatabase.SystemDbFileName + version + ".db");
                     if (file5.Exists) { return new SqliteDatabase(file5.FullName); }
                     else { throw new Exception("族样板库指定路径不存在，建议重新指定族样板库路径。"); }
                 case SubjectType.Project:
-                    FileInfo file6 = new FileInfo(path + @"\" + FamilyLibDatabase.ProjectDbFileName + version + ".db");
+                    FileInfo file6 = new FileInfo(path + Path.DirectorySeparatorChar + FamilyLibDatabase.ProjectDbFileName + version + ".db");
                     if (file6.Exists) { return new SqliteDatabase(file6.FullName); }
                     else { throw new Exception("族样板库指定路径不存在，建议重新指定族样板库路径。"); }
                 case SubjectType.MyCollect:
-                    FileInfo file7 = new FileInfo(path + @"\" + FamilyLibDatabase.MyCollectDbFileName + version + ".db");
+                    FileInfo file7 = new FileInfo(path + Path.DirectorySeparatorChar + FamilyLibDatabase.MyCollectDbFileName + version + ".db");
                     if (file7.Exists) { return new SqliteDatabase(file7.FullName); }
                     else { throw new Exception("族样板库指定路径不存在，建议重新指定族样板库路径。"); }
                 // Company and any other unlisted subject return null.
@@ -732,10 +732,10 @@ namespace WeldeRex
             // Every .db file under the default library folder, subfolders included, is opened as
             // SQLite, whatever its subject or version.
             string fullPath = Assembly.GetExecutingAssembly().Location;
-            int a = fullPath.LastIndexOf('\\');
+            int a = fullPath.LastIndexOf(Path.DirectorySeparatorChar);
             string path = fullPath.Substring(0, a);
-            int b = path.LastIndexOf('\\');
-            DirectoryInfo dir = new DirectoryInfo(path.Substring(0, b) + @"\FamilyLib");
+            int b = path.LastIndexOf(Path.DirectorySeparatorChar);
+            DirectoryInfo dir = new DirectoryInfo(path.Substring(0, b) + Path.DirectorySeparatorChar + "FamilyLib");
             // A missing FamilyLib folder makes GetFiles throw.
             FileInfo[] fiArr = dir.GetFiles("*.db", SearchOption.AllDirectories);
             foreach (var item in fiArr)

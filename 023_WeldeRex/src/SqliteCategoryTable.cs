@@ -10,12 +10,12 @@ namespace WeldeRex
     /// <summary>
     /// The categories of the SQLite library (FamilyLibCategory: Name, ParentGuid, Limit, Guid,
     /// KeyName, Image, Description, Version), as the SQL Server library keeps them; the preview is
-    /// stored as JPEG bytes.
+    /// stored as JPEG bytes. Limit is a keyword in SQLite, so the column is named in quotes.
     /// </summary>
     public class SqliteCategoryTable : ICategoryTable
     {
         private FamilyLibDatabase db;
-        const string Columns = "Name,Limit,Guid,ParentGuid,Image,Description,Version,KeyName";
+        const string Columns = "Name,\"Limit\",Guid,ParentGuid,Image,Description,Version,KeyName";
 
         public SqliteCategoryTable(FamilyLibDatabase db)
         {
@@ -47,7 +47,7 @@ namespace WeldeRex
             {
                 using (DbCommand cmd = db.Connection.CreateCommand())
                 {
-                    cmd.CommandText = "INSERT INTO FamilyLibCategory (Name,ParentGuid,Limit,Guid,KeyName,Image,Description,Version) VALUES(@Name,@ParentGuid,@Limit,@Guid,@KeyName,@Image,@Description,@Version)";
+                    cmd.CommandText = "INSERT INTO FamilyLibCategory (Name,ParentGuid,\"Limit\",Guid,KeyName,Image,Description,Version) VALUES(@Name,@ParentGuid,@Limit,@Guid,@KeyName,@Image,@Description,@Version)";
                     AddParameter(cmd, "@Name", category.Name ?? string.Empty);
                     AddParameter(cmd, "@ParentGuid", parentId.ToString());
                     AddParameter(cmd, "@Limit", category.Limit ? 1 : 0);
@@ -101,7 +101,7 @@ namespace WeldeRex
             {
                 using (DbCommand cmd = db.Connection.CreateCommand())
                 {
-                    cmd.CommandText = "UPDATE FamilyLibCategory SET Name = @Name, ParentGuid = @ParentGuid, Limit = @Limit, Version = @Version, Description = @Description, Image = @Image, KeyName = @KeyName WHERE Guid = @Guid";
+                    cmd.CommandText = "UPDATE FamilyLibCategory SET Name = @Name, ParentGuid = @ParentGuid, \"Limit\" = @Limit, Version = @Version, Description = @Description, Image = @Image, KeyName = @KeyName WHERE Guid = @Guid";
                     AddParameter(cmd, "@Name", category.Name ?? string.Empty);
                     AddParameter(cmd, "@ParentGuid", category.ParentId.ToString());
                     AddParameter(cmd, "@Limit", category.Limit ? 1 : 0);

@@ -32,6 +32,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 
 		public Schema Schema { get; }
 
-		public T Get<T>(Field field, DisplayUnitType unitType) => field == null ? default(T) : Get<T>(field);
+		public T Get<T>(Field field, DisplayUnitType unitType) => field == null || Schema == null ? default(T) : Get<T>(field);
 	}
 }

@@ -286,12 +286,13 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 			values[field.FieldName] = value;
 		}
 
-		/// <summary>The stored value, or the type's default when the field was not set.</summary>
+		/// <summary>The stored value, or the type's default when the field was not set; an entity without schema (nothing stored) refuses, as Revit's invalid entity does.</summary>
 		public T Get<T>(Field field)
 		{
 			if (field == null) throw new Autodesk.Revit.Exceptions.ArgumentException("The field is not part of the schema.");
+			if (Schema == null) throw new Autodesk.Revit.Exceptions.InvalidOperationException("The entity is not valid.");
 			object value;
-			if (Schema != null && values.TryGetValue(field.FieldName, out value) && value is T) return (T)value;
+			if (values.TryGetValue(field.FieldName, out value) && value is T) return (T)value;
 			return default(T);
 		}
 	}
