@@ -160,8 +160,6 @@ namespace WelviVio.Tests
         [Fact]
         public void LibrarySettingsReadBackTheChosenDatabaseKind()
         {
-            string dir = Path.Combine(InstallRoot, "Configs", "FamilyLib");
-            Directory.CreateDirectory(dir);
             string file = ConfigUtils.GetDbConfigFileName();
             Assert.True(File.Exists(file));
             ConfigUtils.WriteFamilyLibXmlFile(file, "2019", "LocalDbData", new ServerDbData("127.0.0.1", "welvivio", "welvivio"));
