@@ -1,5 +1,5 @@
 // Stands in for Revit's RevitAPI.dll (Autodesk.Revit.ApplicationServices, Attributes, Exceptions): the
-// application object with its version and open documents, the command attributes, and Revit's exceptions.
+// application object (version, language, shared-parameter file), the command attributes, and Revit's exceptions.
 using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
@@ -8,13 +8,11 @@ namespace Autodesk.Revit.ApplicationServices
 {
 	public partial class Application
 	{
-		internal readonly List<Document> openDocuments = new List<Document>();
-
-		public Autodesk.Revit.Creation.Application Create { get; }
-		public string VersionNumber { get; set; } = "2020";
-		public string VersionName { get; set; } = "Autodesk Revit 2020";
-		public LanguageType Language { get; set; } = LanguageType.Chinese_Simplified;
-		public Color BackgroundColor { get; set; } = new Color(255, 255, 255);
+		public Autodesk.Revit.Creation.Application Create { get; } = new Autodesk.Revit.Creation.Application();
+		public string VersionNumber { get; internal set; } = "2020";
+		public string VersionName { get; internal set; } = "Autodesk Revit 2020";
+		public LanguageType Language { get; internal set; } = LanguageType.Chinese_Simplified;
+		public Color BackgroundColor { get; internal set; } = new Color(255, 255, 255);
 		public string SharedParametersFilename { get; set; } = string.Empty;
 
 		/// <summary>The shared-parameter file named by SharedParametersFilename, read afresh; null when no such file exists.</summary>
@@ -27,7 +25,6 @@ namespace Autodesk.Revit.ApplicationServices
 		internal void Register(Document document)
 		{
 			document.Application = this;
-			if (!openDocuments.Contains(document)) openDocuments.Add(document);
 		}
 	}
 
@@ -36,11 +33,6 @@ namespace Autodesk.Revit.ApplicationServices
 		English_USA = 0,
 		Chinese_Simplified = 6
 	}
-
-}
-
-namespace Autodesk.Revit.DB
-{
 }
 
 namespace Autodesk.Revit.Attributes
@@ -119,5 +111,4 @@ namespace Autodesk.Revit.Exceptions
 	public partial class ArgumentOutOfRangeException : ArgumentException
 	{
 	}
-
 }

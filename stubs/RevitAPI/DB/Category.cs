@@ -45,9 +45,7 @@ namespace Autodesk.Revit.DB
 			}
 		}
 
-		public static Category GetCategory(Document document, BuiltInCategory categoryId) => Of(categoryId);
-
-		public static Category GetCategory(Document document, ElementId categoryId)
+		internal static Category GetCategory(Document document, ElementId categoryId)
 		{
 			if (categoryId == null) return null;
 			if (Enum.IsDefined(typeof(BuiltInCategory), categoryId.IntegerValue)) return Of((BuiltInCategory)categoryId.IntegerValue);
@@ -95,7 +93,7 @@ namespace Autodesk.Revit.DB
 			parentCategory.SubCategories.Insert(name, subcategory);
 			subcategories.Add(subcategory);
 			// A sub-category is a line style: its graphics style is an element of the document.
-			GraphicsStyle style = new GraphicsStyle { Name = name, GraphicsStyleCategory = subcategory, GraphicsStyleType = GraphicsStyleType.Projection };
+			GraphicsStyle style = new GraphicsStyle { Name = name };
 			document.AddElement(style);
 			return subcategory;
 		}

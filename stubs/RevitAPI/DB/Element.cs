@@ -10,12 +10,8 @@ namespace Autodesk.Revit.DB
 	public partial class ElementId : IComparable<ElementId>, IEquatable<ElementId>
 	{
 		public ElementId(int id) { IntegerValue = id; }
-		public ElementId(long id) { IntegerValue = (int)id; }
-		public ElementId(BuiltInCategory id) { IntegerValue = (int)id; }
-		public ElementId(BuiltInParameter id) { IntegerValue = (int)id; }
 
 		public int IntegerValue { get; }
-		public long Value => IntegerValue;
 
 		public static ElementId InvalidElementId => new ElementId(-1);
 
@@ -56,11 +52,11 @@ namespace Autodesk.Revit.DB
 		}
 
 		public virtual string Name { get => name; set => name = value ?? string.Empty; }
-		public Category Category { get; set; }
-		public virtual Location Location { get; set; }
-		public ElementId LevelId { get; set; } = ElementId.InvalidElementId;
-		public ElementId OwnerViewId { get; set; } = ElementId.InvalidElementId;
-		public ElementId GroupId { get; set; } = ElementId.InvalidElementId;
+		public Category Category { get; internal set; }
+		public virtual Location Location { get; internal set; }
+		public ElementId LevelId { get; internal set; } = ElementId.InvalidElementId;
+		public ElementId OwnerViewId { get; internal set; } = ElementId.InvalidElementId;
+		public ElementId GroupId { get; internal set; } = ElementId.InvalidElementId;
 
 		public ElementId GetTypeId() => typeId;
 
@@ -79,16 +75,6 @@ namespace Autodesk.Revit.DB
 				ParameterSet set = new ParameterSet();
 				foreach (Parameter parameter in parameterList) set.Insert(parameter);
 				return set;
-			}
-		}
-
-		public ParameterMap ParametersMap
-		{
-			get
-			{
-				ParameterMap map = new ParameterMap();
-				foreach (Parameter parameter in parameterList) map.Insert(parameter.Definition.Name, parameter);
-				return map;
 			}
 		}
 
@@ -142,7 +128,7 @@ namespace Autodesk.Revit.DB
 		{
 			string text = parameterId.ToString();
 			if (parameterId == BuiltInParameter.ELEM_TYPE_PARAM || text.EndsWith("_ID") || text.EndsWith("LEVEL_PARAM") || text.EndsWith("SYSTEM_TYPE_PARAM")
-				|| parameterId == BuiltInParameter.PHASE_FILTER_PARAM || parameterId == BuiltInParameter.WALL_BASE_CONSTRAINT || parameterId == BuiltInParameter.RBS_PIPE_SEGMENT_PARAM)
+				|| parameterId == BuiltInParameter.PHASE_FILTER_PARAM || parameterId == BuiltInParameter.WALL_BASE_CONSTRAINT)
 			{
 				return StorageType.ElementId;
 			}
@@ -220,14 +206,15 @@ namespace Autodesk.Revit.DB
 			return link == null ? null : new ExternalFileReference(ExternalFileReferenceType.RevitLink, link.PathName);
 		}
 
-		public bool IsHidden(View view) => view != null && view.hiddenIds.Contains(Id);
+		/// <summary>Hidden in the view by itself or by its category.</summary>
+		public bool IsHidden(View view) => view != null && (view.hiddenIds.Contains(Id) || (Category != null && view.GetCategoryHidden(Category.Id)));
 
 		public void Dispose() { }
 	}
 
 	public partial class ElementType : Element
 	{
-		public string FamilyName { get; set; } = string.Empty;
+		public string FamilyName { get; internal set; } = string.Empty;
 
 		public virtual ElementType Duplicate(string name)
 		{
@@ -310,7 +297,7 @@ namespace Autodesk.Revit.DB
 
 	public partial class Reference
 	{
-		public Reference(Element element)
+		internal Reference(Element element)
 		{
 			ElementId = element.Id;
 			GlobalPoint = (element.Location as LocationPoint)?.Point;
@@ -334,19 +321,9 @@ namespace Autodesk.Revit.DB
 			ElementReferenceType = ElementReferenceType.REFERENCE_TYPE_LINEAR;
 		}
 
-		internal Reference(GeometryObject geometry)
-		{
-			ElementId = ElementId.InvalidElementId;
-			GeometryObject = geometry;
-			ElementReferenceType = ElementReferenceType.REFERENCE_TYPE_LINEAR;
-		}
-
-		internal GeometryObject GeometryObject;
-
 		public ElementId ElementId { get; internal set; }
 		public ElementId LinkedElementId { get; internal set; } = ElementId.InvalidElementId;
 		public XYZ GlobalPoint { get; internal set; }
-		public UV UVPoint { get; internal set; }
 		public ElementReferenceType ElementReferenceType { get; internal set; }
 	}
 

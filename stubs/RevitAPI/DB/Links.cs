@@ -14,10 +14,8 @@ namespace Autodesk.Revit.DB
 
 	public partial class RevitLinkInstance : Element
 	{
-		internal Document linkDocument;
-		public Document GetLinkDocument() => linkDocument;
-		public Transform GetTotalTransform() => Transform.Identity;
-		public Transform GetTransform() => Transform.Identity;
+		/// <summary>Linked models are not loaded by the stand-in, so there is no link document.</summary>
+		public Document GetLinkDocument() => null;
 	}
 
 	public enum ExternalFileReferenceType
@@ -29,7 +27,6 @@ namespace Autodesk.Revit.DB
 	{
 		internal ModelPath(string path) { CentralServerPath = path; }
 		public string CentralServerPath { get; }
-		public bool Empty => string.IsNullOrEmpty(CentralServerPath);
 	}
 
 	public static partial class ModelPathUtils
@@ -77,13 +74,11 @@ namespace Autodesk.Revit.DB
 
 	public enum NavisworksExportScope
 	{
-		Model = 0,
 		View = 1
 	}
 
 	public enum NavisworksParameters
 	{
-		None = 0,
 		All = 3
 	}
 
@@ -175,10 +170,7 @@ namespace Autodesk.Revit.DB
 
 	public enum FindReferenceTarget
 	{
-		Element = 0,
-		Curve = 3,
-		Face = 4,
-		All = 5
+		Face = 4
 	}
 
 	/// <summary>Casts a ray through the document: hits are elements whose location curve the ray crosses in plan.</summary>
@@ -190,11 +182,8 @@ namespace Autodesk.Revit.DB
 		public ReferenceIntersector(ElementFilter filter, FindReferenceTarget targetType, View3D view3d)
 		{
 			this.filter = filter;
-			TargetType = targetType;
 			view = view3d;
 		}
-
-		public FindReferenceTarget TargetType { get; set; }
 
 		public IList<ReferenceWithContext> Find(XYZ origin, XYZ direction)
 		{
@@ -224,11 +213,11 @@ namespace Autodesk.Revit.DB
 		}
 	}
 
-	public partial class Ellipse : Curve
+	/// <summary>Ellipses are made as splines through points on them (see CreateCurve); no Ellipse object itself is made.</summary>
+	public abstract partial class Ellipse : Curve
 	{
 		private Ellipse() { }
 
-		/// <summary>Full or partial ellipse; stored as its tessellation through a spline.</summary>
 		public static Curve CreateCurve(XYZ center, double xRadius, double yRadius, XYZ xAxis, XYZ yAxis, double startParameter, double endParameter)
 		{
 			List<XYZ> points = new List<XYZ>();
@@ -240,15 +229,6 @@ namespace Autodesk.Revit.DB
 			}
 			return NurbSpline.Create(points, points.Select(p => 1.0).ToList());
 		}
-
-		public override double Length => 0.0;
-		public override XYZ Evaluate(double parameter, bool normalized) => XYZ.Zero;
-		public override IntersectionResult Project(XYZ point) => new IntersectionResult(XYZ.Zero, 0.0, point.GetLength());
-		public override void MakeUnbound() { }
-		protected override XYZ EvaluateRaw(double parameter) => XYZ.Zero;
-		public override Curve Clone() => this;
-		public override Curve CreateTransformed(Transform transform) => this;
-		public override IList<XYZ> Tessellate() => new List<XYZ>();
 	}
 
 	public partial class DirectShape : Element
@@ -271,7 +251,7 @@ namespace Autodesk.Revit.DB
 	{
 		internal List<XYZ> outline = new List<XYZ>();
 
-		/// <summary>The face's outline points as mesh vertices (a fan triangulation of the planar outline).</summary>
+		/// <summary>The face's outline points as the mesh's vertices.</summary>
 		public Mesh Triangulate() => new Mesh(outline.ToList());
 	}
 }
@@ -317,11 +297,9 @@ namespace Autodesk.Revit.DB.Analysis
 
 	public partial class EnergyAnalysisDetailModel : Element
 	{
-		public EnergyAnalysisDetailModelTier Tier { get; private set; }
-
 		public static EnergyAnalysisDetailModel Create(Document document, EnergyAnalysisDetailModelOptions options)
 		{
-			EnergyAnalysisDetailModel model = new EnergyAnalysisDetailModel { Tier = options.Tier, Name = "Energy Analysis Model" };
+			EnergyAnalysisDetailModel model = new EnergyAnalysisDetailModel { Name = "Energy Analysis Model" };
 			document.AddElement(model);
 			return model;
 		}
