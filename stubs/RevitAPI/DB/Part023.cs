@@ -171,6 +171,12 @@ namespace Autodesk.Revit.DB
 		public bool IsReadOnly => false;
 	}
 
+	public static partial class ModelFile
+	{
+		/// <summary>A document from model-file text (the example host starts with an empty model this way).</summary>
+		public static Document Parse(string xml) => Load(System.Xml.Linq.XDocument.Parse(xml).Root);
+	}
+
 	public partial class Element
 	{
 		private readonly Dictionary<Guid, Entity> entities = new Dictionary<Guid, Entity>();
@@ -179,14 +185,14 @@ namespace Autodesk.Revit.DB
 		public void SetEntity(Entity entity)
 		{
 			if (entity?.Schema == null) throw new Autodesk.Revit.Exceptions.ArgumentException("The entity has no schema.");
-			entities[entity.Schema.GUID] = entity;
+			entities[entity.Schema.SchemaGuid] = entity;
 		}
 
 		/// <summary>The entity stored under the schema, or an empty entity (without schema) when none is.</summary>
 		internal Entity StoredEntity(Schema schema)
 		{
 			Entity entity;
-			if (schema != null && entities.TryGetValue(schema.GUID, out entity)) return entity;
+			if (schema != null && entities.TryGetValue(schema.SchemaGuid, out entity)) return entity;
 			return new Entity();
 		}
 	}
@@ -197,11 +203,14 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 	public partial class Schema
 	{
 		private static readonly Dictionary<Guid, Schema> registry = new Dictionary<Guid, Schema>();
+
+		/// <summary>The schema's Guid (Revit's GUID, which no part reads).</summary>
+		internal Guid SchemaGuid { get; }
 		private readonly List<Field> fields = new List<Field>();
 
 		internal Schema(Guid guid, string name, IEnumerable<Field> fields)
 		{
-			GUID = guid;
+			SchemaGuid = guid;
 			SchemaName = name;
 			this.fields.AddRange(fields);
 		}
@@ -218,7 +227,7 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 
 		internal static Schema Register(Schema schema)
 		{
-			registry[schema.GUID] = schema;
+			registry[schema.SchemaGuid] = schema;
 			return schema;
 		}
 	}
