@@ -54,7 +54,11 @@ namespace Autodesk.Revit.DB
 		OST_Windows = -2000184,
 		OST_Wire = -2000185,
 		OST_PipingSystem = -2000186,
-		OST_DuctSystem = -2000187
+		OST_DuctSystem = -2000187,
+		OST_CableTrayFitting = -2000901,
+		OST_ConduitFitting = -2000902,
+		OST_HVAC_Zones = -2000903,
+		OST_MEPSpaceTags = -2000904
 	}
 
 	public enum BuiltInParameter
@@ -114,5 +118,6 @@ namespace Autodesk.Revit.DB
 		WALL_BASE_OFFSET = -1000175,
 		WALL_USER_HEIGHT_PARAM = -1000176,
 		ROOM_HEIGHT = -1000177,
+		ROOM_NAME = -1000156,
 	}
 }
