@@ -171,12 +171,6 @@ namespace Autodesk.Revit.DB
 		public bool IsReadOnly => false;
 	}
 
-	public static partial class ModelFile
-	{
-		/// <summary>A document from model-file text (the example host starts with an empty model this way).</summary>
-		public static Document Parse(string xml) => Load(System.Xml.Linq.XDocument.Parse(xml).Root);
-	}
-
 	public partial class Element
 	{
 		private readonly Dictionary<Guid, Entity> entities = new Dictionary<Guid, Entity>();
