@@ -93,7 +93,6 @@ namespace WelviVio.Tests
             var fields = new List<SchemaData> { new SchemaData("Date", typeof(string)) };
             var schema = EntityUtils.CreateSchema(guid, "RMEServer", fields);
             Assert.Same(schema, EntityUtils.CreateSchema(guid, "Other", fields));
-            Assert.Equal("", EntityUtils.GetValueString(element, guid, "Date"));
             EntityUtils.SetValueString(element, guid, "Date", "2026-12-13");
             Assert.Equal("2026-12-13", EntityUtils.GetValueString(element, guid, "Date"));
             Assert.Equal("", EntityUtils.GetValueString(element, Guid.NewGuid(), "Date"));

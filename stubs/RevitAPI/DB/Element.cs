@@ -182,7 +182,7 @@ namespace Autodesk.Revit.DB
 
 		internal virtual ElementId HostIdFor() => ElementId.InvalidElementId;
 
-		/// <summary>The entity stored under the schema (SetEntity); an empty entity (without schema) when there is none.</summary>
+		/// <summary>The entity stored under the schema (Element.s3ui.cs); an empty entity (without schema) when none is.</summary>
 		public Autodesk.Revit.DB.ExtensibleStorage.Entity GetEntity(Autodesk.Revit.DB.ExtensibleStorage.Schema schema)
 		{
 			return StoredEntity(schema);

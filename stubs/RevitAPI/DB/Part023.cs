@@ -1,12 +1,11 @@
-// Stands in for Revit's RevitAPI.dll: the members part 023 (the family library) calls. Family
-// editing (EditFamily, FamilyManager with its types and parameters; the types come back into the
-// project when the family document is loaded again) and extensible storage (schemas built with
-// SchemaBuilder, entities stored on elements and read back), kept in memory.
+// Stands in for Revit's RevitAPI.dll: the members part 023 (the family library) calls that the other
+// stand-in files lack: family editing (EditFamily, FamilyManager with its types and parameters; the
+// types come back into the project when the family document is loaded again), kept in memory.
+// (Branch s3core holds family editing in DB/FamilyEditing.cs: at that merge keep its copy and drop this.)
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Autodesk.Revit.DB.ExtensibleStorage;
 
 namespace Autodesk.Revit.DB
 {
@@ -169,134 +168,5 @@ namespace Autodesk.Revit.DB
 		public StorageType StorageType { get; }
 		public bool IsInstance { get; }
 		public bool IsReadOnly => false;
-	}
-
-	public partial class Element
-	{
-		private readonly Dictionary<Guid, Entity> entities = new Dictionary<Guid, Entity>();
-
-		/// <summary>Stores the entity on the element under its schema (replacing what was stored there).</summary>
-		public void SetEntity(Entity entity)
-		{
-			if (entity?.Schema == null) throw new Autodesk.Revit.Exceptions.ArgumentException("The entity has no schema.");
-			entities[entity.Schema.SchemaGuid] = entity;
-		}
-
-		/// <summary>The entity stored under the schema, or an empty entity (without schema) when none is.</summary>
-		internal Entity StoredEntity(Schema schema)
-		{
-			Entity entity;
-			if (schema != null && entities.TryGetValue(schema.SchemaGuid, out entity)) return entity;
-			return new Entity();
-		}
-	}
-}
-
-namespace Autodesk.Revit.DB.ExtensibleStorage
-{
-	public partial class Schema
-	{
-		private static readonly Dictionary<Guid, Schema> registry = new Dictionary<Guid, Schema>();
-
-		/// <summary>The schema's Guid (Revit's GUID, which no part reads).</summary>
-		internal Guid SchemaGuid { get; }
-		private readonly List<Field> fields = new List<Field>();
-
-		internal Schema(Guid guid, string name, IEnumerable<Field> fields)
-		{
-			SchemaGuid = guid;
-			SchemaName = name;
-			this.fields.AddRange(fields);
-		}
-
-		internal static Schema Find(Guid guid)
-		{
-			Schema schema;
-			return registry.TryGetValue(guid, out schema) ? schema : null;
-		}
-
-		internal static IList<Schema> All() => registry.Values.ToList();
-
-		internal Field FindField(string fieldName) => fields.FirstOrDefault(f => f.FieldName == fieldName);
-
-		internal static Schema Register(Schema schema)
-		{
-			registry[schema.SchemaGuid] = schema;
-			return schema;
-		}
-	}
-
-	public partial class Field
-	{
-		internal Field(string fieldName, Type valueType)
-		{
-			FieldName = fieldName;
-			ValueType = valueType;
-		}
-
-		public string FieldName { get; }
-		public Type ValueType { get; }
-	}
-
-	/// <summary>Builds a schema of simple fields; Finish registers it, so Schema.Lookup finds it.</summary>
-	public partial class SchemaBuilder
-	{
-		private readonly Guid guid;
-		private string name;
-		private readonly List<Field> fields = new List<Field>();
-
-		public SchemaBuilder(Guid guid)
-		{
-			this.guid = guid;
-		}
-
-		public void SetSchemaName(string schemaName)
-		{
-			name = schemaName;
-		}
-
-		public FieldBuilder AddSimpleField(string fieldName, Type fieldType)
-		{
-			if (fields.Any(f => f.FieldName == fieldName)) throw new Autodesk.Revit.Exceptions.ArgumentException("The field name is already in use.");
-			fields.Add(new Field(fieldName, fieldType));
-			return new FieldBuilder();
-		}
-
-		public Schema Finish()
-		{
-			if (Schema.Find(guid) != null) throw new Autodesk.Revit.Exceptions.InvalidOperationException("A schema with this GUID already exists.");
-			return Schema.Register(new Schema(guid, name, fields));
-		}
-	}
-
-	public partial class FieldBuilder
-	{
-		internal FieldBuilder() { }
-	}
-
-	public partial class Entity
-	{
-		private readonly Dictionary<string, object> values = new Dictionary<string, object>();
-
-		public Entity(Schema schema)
-		{
-			Schema = schema;
-		}
-
-		public void Set<T>(Field field, T value)
-		{
-			if (field == null) throw new Autodesk.Revit.Exceptions.ArgumentException("The field is not part of the schema.");
-			values[field.FieldName] = value;
-		}
-
-		/// <summary>The stored value, or the type's default when the field was not set; an entity without schema (nothing stored) refuses, as Revit's invalid entity does.</summary>
-		public T Get<T>(Field field)
-		{
-			if (field == null) throw new Autodesk.Revit.Exceptions.ArgumentException("The field is not part of the schema.");
-			if (Schema == null) throw new Autodesk.Revit.Exceptions.InvalidOperationException("The entity is not valid.");
-			object value;
-			if (values.TryGetValue(field.FieldName, out value) && value is T) return (T)value;
-			return default(T);
-		}
 	}
 }
