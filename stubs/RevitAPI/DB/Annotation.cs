@@ -15,7 +15,9 @@ namespace Autodesk.Revit.DB
 		TEF_ALIGN_BOTTOM = 2,
 		TEF_ALIGN_VCENTER = 4,
 		TEF_ALIGN_RIGHT = 8,
-		TEF_ALIGN_HCENTER = 16
+		TEF_ALIGN_HCENTER = 16,
+		TEF_ALIGN_CENTER = 16,
+		TEF_ALIGN_MIDDLE = 4
 	}
 
 	public enum HorizontalTextAlignment
@@ -45,11 +47,15 @@ namespace Autodesk.Revit.DB
 		internal Leader(XYZ end, XYZ elbow) { End = end; Elbow = elbow; }
 		public XYZ End { get; set; }
 		public XYZ Elbow { get; set; }
+		public XYZ Anchor { get; internal set; }
 	}
 
 	public partial class LeaderArray : IEnumerable
 	{
 		private readonly List<Leader> items = new List<Leader>();
+		[System.Runtime.CompilerServices.IndexerName("Items")]
+		public Leader this[int index] => items[index];
+		public Leader get_Item(int index) => items[index];
 		public void Append(Leader leader) => items.Add(leader);
 		public IEnumerator GetEnumerator() => items.GetEnumerator();
 	}
@@ -143,7 +149,7 @@ namespace Autodesk.Revit.DB
 		}
 	}
 
-	public partial class TextNoteType : ElementType
+	public partial class TextNoteType : TextElementType
 	{
 	}
 
@@ -153,9 +159,14 @@ namespace Autodesk.Revit.DB
 		internal Line line;
 		private readonly DimensionSegmentArray segments = new DimensionSegmentArray();
 
+		public View View => document?.GetElement(OwnerViewId) as View;
 		public Curve Curve => line;
 		public DimensionSegmentArray Segments => segments;
-		public DimensionType DimensionType => document?.GetElement(typeId) as DimensionType;
+		public DimensionType DimensionType
+		{
+			get => document?.GetElement(typeId) as DimensionType;
+			set => ChangeTypeId(value.Id);
+		}
 		public string ValueString => Value.HasValue ? Math.Round(Value.Value * 304.8).ToString() : string.Empty;
 		public double? Value { get; internal set; }
 		public XYZ Origin { get; private set; }
@@ -209,6 +220,7 @@ namespace Autodesk.Revit.DB
 		public int Size => items.Count;
 		[System.Runtime.CompilerServices.IndexerName("Items")]
 		public DimensionSegment this[int index] => items[index];
+		public DimensionSegment get_Item(int index) => items[index];
 		internal void Append(DimensionSegment segment) => items.Add(segment);
 		public IEnumerator GetEnumerator() => items.GetEnumerator();
 	}
@@ -219,10 +231,13 @@ namespace Autodesk.Revit.DB
 
 	public enum TagMode
 	{
+		TM_ADDBY_CATEGORY
 	}
 
 	public enum TagOrientation
 	{
+		Horizontal,
+		Vertical
 	}
 
 	public partial class IndependentTag : Element
@@ -243,6 +258,7 @@ namespace Autodesk.Revit.DB
 				OwnerViewId = ownerDBViewId,
 				Location = new LocationPoint(pnt)
 			};
+			Element tagged = document.GetElement(referenceToTag.ElementId);
 			document.AddElement(tag);
 			return tag;
 		}
@@ -282,10 +298,23 @@ namespace Autodesk.Revit.DB
 
 	public partial class FilledRegion : Element
 	{
+		internal List<CurveLoop> boundaries = new List<CurveLoop>();
+		public IList<CurveLoop> GetBoundaries() => boundaries.ToList();
+
+		public static FilledRegion Create(Document document, ElementId typeId, ElementId viewId, IList<CurveLoop> boundaries)
+		{
+			FilledRegion region = new FilledRegion { OwnerViewId = viewId, Category = Category.Of(BuiltInCategory.OST_FilledRegion) };
+			region.typeId = typeId;
+			region.boundaries.AddRange(boundaries);
+			document.AddElement(region);
+			return region;
+		}
 	}
 
 	public partial class FilledRegionType : ElementType
 	{
+		public ElementId FillPatternId { get; set; } = ElementId.InvalidElementId;
+		public Color Color { get; set; } = new Color(0, 0, 0);
 		public bool IsMasking { get; set; }
 		public ElementId ForegroundPatternId { get; set; } = ElementId.InvalidElementId;
 		public Color ForegroundPatternColor { get; set; } = new Color(0, 0, 0);

@@ -107,6 +107,7 @@ namespace Autodesk.Revit.DB.Architecture
 	public partial class RoomTag : SpatialElementTag
 	{
 		public Room Room { get; internal set; }
+		public bool HasLeader { get; set; }
 		public XYZ TagHeadPosition { get; set; }
 	}
 }

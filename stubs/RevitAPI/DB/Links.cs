@@ -12,10 +12,11 @@ namespace Autodesk.Revit.DB
 		public string PathName { get; set; } = string.Empty;
 	}
 
-	public partial class RevitLinkInstance : Element
+	public partial class RevitLinkInstance : Instance
 	{
 		/// <summary>Linked models are not loaded by the stand-in, so there is no link document.</summary>
 		public Document GetLinkDocument() => null;
+		public override Transform GetTransform() => Transform.Identity;
 	}
 
 	public enum ExternalFileReferenceType
@@ -27,6 +28,7 @@ namespace Autodesk.Revit.DB
 	{
 		internal ModelPath(string path) { CentralServerPath = path; }
 		public string CentralServerPath { get; }
+		public bool Empty => string.IsNullOrEmpty(CentralServerPath);
 	}
 
 	public static partial class ModelPathUtils
@@ -74,11 +76,13 @@ namespace Autodesk.Revit.DB
 
 	public enum NavisworksExportScope
 	{
+		Model = 0,
 		View = 1
 	}
 
 	public enum NavisworksParameters
 	{
+		None = 0,
 		All = 3
 	}
 
@@ -182,8 +186,11 @@ namespace Autodesk.Revit.DB
 		public ReferenceIntersector(ElementFilter filter, FindReferenceTarget targetType, View3D view3d)
 		{
 			this.filter = filter;
+			TargetType = targetType;
 			view = view3d;
 		}
+
+		public FindReferenceTarget TargetType { get; set; }
 
 		public IList<ReferenceWithContext> Find(XYZ origin, XYZ direction)
 		{
@@ -218,6 +225,7 @@ namespace Autodesk.Revit.DB
 	{
 		private Ellipse() { }
 
+		/// <summary>Full or partial ellipse; stored as its tessellation through a spline.</summary>
 		public static Curve CreateCurve(XYZ center, double xRadius, double yRadius, XYZ xAxis, XYZ yAxis, double startParameter, double endParameter)
 		{
 			List<XYZ> points = new List<XYZ>();
@@ -229,6 +237,15 @@ namespace Autodesk.Revit.DB
 			}
 			return NurbSpline.Create(points, points.Select(p => 1.0).ToList());
 		}
+
+		public override double Length => 0.0;
+		public override XYZ Evaluate(double parameter, bool normalized) => XYZ.Zero;
+		public override IntersectionResult Project(XYZ point) => new IntersectionResult(XYZ.Zero, 0.0, point.GetLength());
+		public override void MakeUnbound() { }
+		protected override XYZ EvaluateRaw(double parameter) => XYZ.Zero;
+		public override Curve Clone() => this;
+		public override Curve CreateTransformed(Transform transform) => this;
+		public override IList<XYZ> Tessellate() => new List<XYZ>();
 	}
 
 	public partial class DirectShape : Element
@@ -241,19 +258,13 @@ namespace Autodesk.Revit.DB
 		}
 	}
 
+	/// <summary>A face's triangulation (Face.Triangulate): its vertices and a fan of triangles.</summary>
 	public partial class Mesh : GeometryObject
 	{
 		internal Mesh(IList<XYZ> vertices) { Vertices = vertices; }
 		public IList<XYZ> Vertices { get; }
 	}
 
-	public partial class PlanarFace
-	{
-		internal List<XYZ> outline = new List<XYZ>();
-
-		/// <summary>The face's outline points as the mesh's vertices.</summary>
-		public Mesh Triangulate() => new Mesh(outline.ToList());
-	}
 }
 
 namespace Autodesk.Revit.DB.Structure
@@ -297,6 +308,8 @@ namespace Autodesk.Revit.DB.Analysis
 
 	public partial class EnergyAnalysisDetailModel : Element
 	{
+		public EnergyAnalysisDetailModelTier Tier { get; private set; }
+
 		public static EnergyAnalysisDetailModel Create(Document document, EnergyAnalysisDetailModelOptions options)
 		{
 			EnergyAnalysisDetailModel model = new EnergyAnalysisDetailModel { Name = "Energy Analysis Model" };

@@ -8,6 +8,7 @@ namespace Autodesk.Revit.DB
 {
 	public enum BoxPlacement
 	{
+		Center = 0
 	}
 
 	public partial class PrintParameters

@@ -27,11 +27,13 @@ namespace Autodesk.Revit.DB
 			BuiltIn = builtIn;
 			StorageType = storageType;
 			Definition = new InternalDefinition(name, builtIn);
+			Id = builtIn != BuiltInParameter.INVALID ? new ElementId((int)builtIn) : new ElementId(Math.Abs(name.GetHashCode() % 1000000) + 1000000);
 		}
 
 		internal BuiltInParameter BuiltIn { get; }
 		public Element Element { get; }
 		public Definition Definition { get; internal set; }
+		public ElementId Id { get; }
 		public StorageType StorageType { get; internal set; }
 		public bool IsReadOnly { get; internal set; }
 		public bool HasValue => value != null;
@@ -139,6 +141,7 @@ namespace Autodesk.Revit.DB
 	{
 		public string Name { get; internal set; }
 		public virtual ParameterType ParameterType { get; internal set; } = ParameterType.Text;
+		public virtual BuiltInParameterGroup ParameterGroup { get; internal set; } = BuiltInParameterGroup.INVALID;
 	}
 
 	public partial class InternalDefinition : Definition
@@ -164,6 +167,7 @@ namespace Autodesk.Revit.DB
 		public Guid GUID { get; }
 		public bool Visible { get; internal set; } = true;
 		public string Description { get; internal set; } = string.Empty;
+		public DefinitionGroup OwnerGroup { get; internal set; }
 	}
 
 	public enum ParameterType
@@ -175,121 +179,119 @@ namespace Autodesk.Revit.DB
 		URL = 8,
 		Material = 9,
 		YesNo = 10,
-		// 023 (family library parameter types): each kind the family library stores and maps.
-		Invalid = 0,
-		Acceleration = 100,
-		Angle = 101,
-		Area = 102,
-		AreaForce = 103,
-		AreaForcePerLength = 104,
-		BarDiameter = 105,
-		ColorTemperature = 106,
-		CrackWidth = 107,
-		Currency = 108,
-		ElectricalApparentPower = 109,
-		ElectricalCableTraySize = 110,
-		ElectricalConduitSize = 111,
-		ElectricalCurrent = 112,
-		ElectricalDemandFactor = 113,
-		ElectricalEfficacy = 114,
-		ElectricalFrequency = 115,
-		ElectricalIlluminance = 116,
-		ElectricalLuminance = 117,
-		ElectricalLuminousFlux = 118,
-		ElectricalLuminousIntensity = 119,
-		ElectricalPotential = 120,
-		ElectricalPower = 121,
-		ElectricalPowerDensity = 122,
-		ElectricalResistivity = 123,
-		ElectricalTemperature = 124,
-		ElectricalWattage = 125,
-		Energy = 126,
-		Force = 127,
-		ForceLengthPerAngle = 128,
-		ForcePerLength = 129,
-		HVACAirflow = 130,
-		HVACAirflowDensity = 131,
-		HVACAirflowDividedByCoolingLoad = 132,
-		HVACAirflowDividedByVolume = 133,
-		HVACAreaDividedByCoolingLoad = 134,
-		HVACAreaDividedByHeatingLoad = 135,
-		HVACCoefficientOfHeatTransfer = 136,
-		HVACCoolingLoad = 137,
-		HVACCoolingLoadDividedByArea = 138,
-		HVACCoolingLoadDividedByVolume = 139,
-		HVACCrossSection = 140,
-		HVACDensity = 141,
-		HVACDuctInsulationThickness = 142,
-		HVACDuctLiningThickness = 143,
-		HVACDuctSize = 144,
-		HVACFriction = 145,
-		HVACHeatGain = 146,
-		HVACHeatingLoad = 147,
-		HVACHeatingLoadDividedByArea = 148,
-		HVACHeatingLoadDividedByVolume = 149,
-		HVACPermeability = 150,
-		HVACPower = 151,
-		HVACPowerDensity = 152,
-		HVACPressure = 153,
-		HVACRoughness = 154,
-		HVACSlope = 155,
-		HVACSpecificHeat = 156,
-		HVACSpecificHeatOfVaporization = 157,
-		HVACTemperature = 158,
-		HVACThermalConductivity = 159,
-		HVACThermalMass = 160,
-		HVACThermalResistance = 161,
-		HVACViscosity = 162,
-		LinearForce = 163,
-		LinearForcePerLength = 164,
-		LinearMoment = 165,
-		LoadClassification = 166,
-		Mass = 167,
-		MassDensity = 168,
-		MassPerUnitArea = 169,
-		MassPerUnitLength = 170,
-		Moment = 171,
-		MomentOfInertia = 172,
-		NumberOfPoles = 173,
-		Period = 174,
-		PipeInsulationThickness = 175,
-		PipeSize = 176,
-		PipingDensity = 177,
-		PipingFlow = 178,
-		PipingFriction = 179,
-		PipingPressure = 180,
-		PipingRoughness = 181,
-		PipingSlope = 182,
-		PipingTemperature = 183,
-		PipingVelocity = 184,
-		PipingViscosity = 185,
-		PipingVolume = 186,
-		ReinforcementArea = 187,
-		ReinforcementAreaperUnitLength = 188,
-		ReinforcementCover = 189,
-		ReinforcementLength = 190,
-		ReinforcementSpacing = 191,
-		Rotation = 192,
-		SectionArea = 193,
-		SectionDimension = 194,
-		SectionModulus = 195,
-		SectionProperty = 196,
-		Slope = 197,
-		Stress = 198,
-		StructuralVelocity = 199,
-		ThermalExpansion = 200,
-		Volume = 201,
-		WarpingConstant = 202,
-		Weight = 203,
-		WeightPerUnitLength = 204,
-		WireSize = 205
+		Acceleration = 11,
+		Angle = 12,
+		Area = 13,
+		AreaForce = 14,
+		AreaForcePerLength = 15,
+		BarDiameter = 16,
+		ColorTemperature = 17,
+		CrackWidth = 18,
+		Currency = 19,
+		ElectricalApparentPower = 20,
+		ElectricalCableTraySize = 21,
+		ElectricalConduitSize = 22,
+		ElectricalCurrent = 23,
+		ElectricalDemandFactor = 24,
+		ElectricalEfficacy = 25,
+		ElectricalFrequency = 26,
+		ElectricalIlluminance = 27,
+		ElectricalLuminance = 28,
+		ElectricalLuminousFlux = 29,
+		ElectricalLuminousIntensity = 30,
+		ElectricalPotential = 31,
+		ElectricalPower = 32,
+		ElectricalPowerDensity = 33,
+		ElectricalResistivity = 34,
+		ElectricalTemperature = 35,
+		ElectricalWattage = 36,
+		Energy = 37,
+		Force = 38,
+		ForceLengthPerAngle = 39,
+		ForcePerLength = 40,
+		HVACAirflow = 41,
+		HVACAirflowDensity = 42,
+		HVACAirflowDividedByCoolingLoad = 43,
+		HVACAirflowDividedByVolume = 44,
+		HVACAreaDividedByCoolingLoad = 45,
+		HVACAreaDividedByHeatingLoad = 46,
+		HVACCoefficientOfHeatTransfer = 47,
+		HVACCoolingLoad = 48,
+		HVACCoolingLoadDividedByArea = 49,
+		HVACCoolingLoadDividedByVolume = 50,
+		HVACCrossSection = 51,
+		HVACDensity = 52,
+		HVACDuctInsulationThickness = 53,
+		HVACDuctLiningThickness = 54,
+		HVACDuctSize = 55,
+		HVACFriction = 56,
+		HVACHeatGain = 57,
+		HVACHeatingLoad = 58,
+		HVACHeatingLoadDividedByArea = 59,
+		HVACHeatingLoadDividedByVolume = 60,
+		HVACPermeability = 61,
+		HVACPower = 62,
+		HVACPowerDensity = 63,
+		HVACPressure = 64,
+		HVACRoughness = 65,
+		HVACSlope = 66,
+		HVACSpecificHeat = 67,
+		HVACSpecificHeatOfVaporization = 68,
+		HVACTemperature = 69,
+		HVACThermalConductivity = 70,
+		HVACThermalMass = 71,
+		HVACThermalResistance = 72,
+		HVACViscosity = 73,
+		Invalid = 74,
+		LinearForce = 75,
+		LinearForcePerLength = 76,
+		LinearMoment = 77,
+		LoadClassification = 78,
+		Mass = 79,
+		MassDensity = 80,
+		MassPerUnitArea = 81,
+		MassPerUnitLength = 82,
+		Moment = 83,
+		MomentOfInertia = 84,
+		NumberOfPoles = 85,
+		Period = 86,
+		PipeInsulationThickness = 87,
+		PipeSize = 88,
+		PipingDensity = 89,
+		PipingFlow = 90,
+		PipingFriction = 91,
+		PipingPressure = 92,
+		PipingRoughness = 93,
+		PipingSlope = 94,
+		PipingTemperature = 95,
+		PipingVelocity = 96,
+		PipingViscosity = 97,
+		PipingVolume = 98,
+		ReinforcementArea = 99,
+		ReinforcementAreaperUnitLength = 100,
+		ReinforcementCover = 101,
+		ReinforcementLength = 102,
+		ReinforcementSpacing = 103,
+		Rotation = 104,
+		SectionArea = 105,
+		SectionDimension = 106,
+		SectionModulus = 107,
+		SectionProperty = 108,
+		Slope = 109,
+		Stress = 110,
+		StructuralVelocity = 111,
+		ThermalExpansion = 112,
+		Volume = 113,
+		WarpingConstant = 114,
+		Weight = 115,
+		WeightPerUnitLength = 116,
+		WireSize = 117
 	}
 
 	public enum BuiltInParameterGroup
 	{
 		INVALID = -1,
 		PG_DATA = -5007,
-		// 023 (family library parameter groups).
 		PG_ADSK_MODEL_PROPERTIES = -5100,
 		PG_ANALYSIS_RESULTS = -5101,
 		PG_ANALYTICAL_MODEL = -5102,
@@ -317,19 +319,41 @@ namespace Autodesk.Revit.DB
 		PG_PHASING = -5124,
 		PG_PLUMBING = -5125,
 		PG_REBAR_ARRAY = -5126,
-		PG_SEGMENTS_FITTINGS = -5127,
-		PG_STRUCTURAL = -5128,
-		PG_STRUCTURAL_ANALYSIS = -5129,
-		PG_TEXT = -5130,
-		PG_TITLE = -5131,
-		PG_VISIBILITY = -5132
+		PG_SCHEDULE_GRAPHICS = -5127,
+		PG_SEGMENTS_FITTINGS = -5128,
+		PG_STRUCTURAL = -5129,
+		PG_STRUCTURAL_ANALYSIS = -5130,
+		PG_TEXT = -5131,
+		PG_TITLE = -5132,
+		PG_VISIBILITY = -5133
 	}
 
 	public partial class ParameterSet : IEnumerable
 	{
 		private readonly List<Parameter> items = new List<Parameter>();
 		public bool Insert(Parameter parameter) { if (items.Contains(parameter)) return false; items.Add(parameter); return true; }
+		public bool Contains(Parameter parameter) => items.Contains(parameter);
 		public IEnumerator GetEnumerator() => items.GetEnumerator();
+		public ParameterSetIterator ForwardIterator() => new ParameterSetIterator(items);
+	}
+
+	public partial class ParameterSetIterator
+	{
+		private readonly List<Parameter> items;
+		private int position = -1;
+		internal ParameterSetIterator(List<Parameter> items) { this.items = items; }
+		public bool MoveNext() => ++position < items.Count;
+		public object Current => items[position];
+		public void Reset() => position = -1;
+	}
+
+	public partial class ParameterMap : IEnumerable
+	{
+		private readonly Dictionary<string, Parameter> items = new Dictionary<string, Parameter>();
+		public bool Contains(string key) => items.ContainsKey(key);
+		public Parameter get_Item(string key) => items.TryGetValue(key, out Parameter parameter) ? parameter : null;
+		public bool Insert(string key, Parameter parameter) { if (items.ContainsKey(key)) return false; items[key] = parameter; return true; }
+		public IEnumerator GetEnumerator() => items.Values.GetEnumerator();
 	}
 
 	/// <summary>
@@ -369,6 +393,7 @@ namespace Autodesk.Revit.DB
 				{
 					Visible = fields.Length <= 6 || fields[6] != "0",
 					Description = fields.Length > 7 ? fields[7] : string.Empty,
+					OwnerGroup = group
 				});
 			}
 			return file;
@@ -405,6 +430,8 @@ namespace Autodesk.Revit.DB
 		private readonly DefinitionFile file;
 		internal DefinitionGroups(DefinitionFile file) { this.file = file; }
 		public DefinitionGroup get_Item(string name) => items.FirstOrDefault(g => g.Name == name);
+		[System.Runtime.CompilerServices.IndexerName("Items")]
+		public DefinitionGroup this[string name] => get_Item(name);
 
 		public DefinitionGroup Create(string name)
 		{
@@ -439,16 +466,22 @@ namespace Autodesk.Revit.DB
 	{
 		private readonly List<Definition> items = new List<Definition>();
 		private readonly DefinitionFile file;
+		private readonly DefinitionGroup group;
 
 		internal Definitions(DefinitionFile file) { this.file = file; }
 
 		public Definition get_Item(string name) => items.FirstOrDefault(d => d.Name == name);
+		[System.Runtime.CompilerServices.IndexerName("Items")]
+		public Definition this[string name] => get_Item(name);
+		public bool Contains(Definition definition) => items.Contains(definition);
 
 		public Definition Create(ExternalDefinitionCreationOptions options)
 		{
 			ExternalDefinition definition = new ExternalDefinition(options.Name, options.Type, Guid.NewGuid())
 			{
 				Visible = options.Visible,
+				Description = options.Description ?? string.Empty,
+				OwnerGroup = group
 			};
 			Add(definition);
 			file.Write();
@@ -471,8 +504,10 @@ namespace Autodesk.Revit.DB
 
 		public string Name { get; set; }
 		public ParameterType Type { get; set; }
+		public Guid? GUID { get; set; }
 		public bool Visible { get; set; } = true;
 		public bool UserModifiable { get; set; } = true;
+		public string Description { get; set; }
 	}
 
 	public abstract partial class Binding
@@ -488,11 +523,13 @@ namespace Autodesk.Revit.DB
 
 	public partial class InstanceBinding : ElementBinding
 	{
+		public InstanceBinding() { }
 		public InstanceBinding(CategorySet categories) : base(categories) { }
 	}
 
 	public partial class TypeBinding : ElementBinding
 	{
+		public TypeBinding() { }
 		public TypeBinding(CategorySet categories) : base(categories) { }
 	}
 
@@ -504,6 +541,7 @@ namespace Autodesk.Revit.DB
 		internal BindingMap(Document document) { this.document = document; }
 
 		public bool Contains(Definition key) => items.Keys.Any(d => d.Name == key.Name);
+		public Binding get_Item(Definition key) => items.FirstOrDefault(p => p.Key.Name == key.Name).Value;
 
 		public bool Insert(Definition key, Binding item) => Insert(key, item, BuiltInParameterGroup.PG_DATA);
 
@@ -541,7 +579,18 @@ namespace Autodesk.Revit.DB
 			}
 		}
 
+		public DefinitionBindingMapIterator ForwardIterator() => new DefinitionBindingMapIterator(items.ToList());
 		public IEnumerator GetEnumerator() => items.Values.GetEnumerator();
+	}
+
+	public partial class DefinitionBindingMapIterator
+	{
+		private readonly List<KeyValuePair<Definition, Binding>> items;
+		private int position = -1;
+		internal DefinitionBindingMapIterator(List<KeyValuePair<Definition, Binding>> items) { this.items = items; }
+		public bool MoveNext() => ++position < items.Count;
+		public object Current => items[position].Value;
+		public void Reset() => position = -1;
 	}
 
 	public enum UnitType
@@ -556,11 +605,13 @@ namespace Autodesk.Revit.DB
 		UT_HVAC_Velocity = 6,
 		UT_Piping_Velocity = 7,
 		UT_PipeSize = 8,
-		UT_HVAC_DuctSize = 9
+		UT_HVAC_DuctSize = 9,
+		UT_Piping_Slope = 10
 	}
 
 	public enum DisplayUnitType
 	{
+		DUT_UNDEFINED = -2,
 		DUT_METERS = 0,
 		DUT_CENTIMETERS = 1,
 		DUT_MILLIMETERS = 2,
@@ -572,7 +623,10 @@ namespace Autodesk.Revit.DB
 		DUT_LITERS_PER_SECOND = 10,
 		DUT_METERS_PER_SECOND = 11,
 		DUT_GENERAL = 12,
-		DUT_UNDEFINED = -2
+		DUT_CELSIUS = 13,
+		DUT_KILOWATTS = 14,
+		DUT_PERCENTAGE = 15,
+		DUT_PER_MILLE = 16
 	}
 
 	/// <summary>Conversion between internal units (feet, square feet, cubic feet, radians, cubic feet per second, feet per second) and display units.</summary>

@@ -13,13 +13,21 @@ namespace Autodesk.Revit.DB
 		CeilingPlan = 4,
 		Elevation = 5,
 		ThreeD = 8,
-		DraftingView = 10
+		DraftingView = 10,
+		AreaPlan = 11,
+		Detail = 12,
+		DrawingSheet = 13,
+		Legend = 14,
+		ProjectBrowser = 15,
+		Schedule = 16,
+		Section = 17
 	}
 
 	public enum ViewDetailLevel
 	{
 		Medium = 2,
-		Fine = 3
+		Fine = 3,
+		Coarse = 1
 	}
 
 	public enum ViewFamily
@@ -34,14 +42,17 @@ namespace Autodesk.Revit.DB
 	{
 		internal readonly HashSet<ElementId> hiddenIds = new HashSet<ElementId>();
 		private readonly HashSet<int> hiddenCategories = new HashSet<int>();
+		private readonly Dictionary<int, OverrideGraphicSettings> overrides = new Dictionary<int, OverrideGraphicSettings>();
 
 		public ViewType ViewType { get; internal set; } = ViewType.FloorPlan;
 		public int Scale { get; set; } = 100;
 		public ViewDetailLevel DetailLevel { get; set; } = ViewDetailLevel.Medium;
 		public bool IsTemplate { get; internal set; }
 		public string Title => Name;
+		public XYZ Origin { get; internal set; } = XYZ.Zero;
 		public XYZ ViewDirection { get; internal set; } = XYZ.BasisZ;
 		public XYZ RightDirection { get; internal set; } = XYZ.BasisX;
+		public XYZ UpDirection { get; internal set; } = XYZ.BasisY;
 		public SketchPlane SketchPlane { get; set; }
 
 		public Level GenLevel => document?.GetElement(LevelId) as Level;
@@ -78,7 +89,10 @@ namespace Autodesk.Revit.DB
 			document.AddElement(view);
 			return view;
 		}
+	}
 
+	public partial class ViewPlan
+	{
 		private PlanViewRange viewRange;
 
 		/// <summary>The plan's view range: every plane on the plan's level, top 2300 mm, cut 1200 mm, bottom 0 above it.</summary>
@@ -89,7 +103,9 @@ namespace Autodesk.Revit.DB
 	{
 		TopClipPlane = 0,
 		CutPlane = 1,
-		BottomClipPlane = 2
+		BottomClipPlane = 2,
+		UnderlayBottom = 3,
+		ViewDepthPlane = 4
 	}
 
 	public partial class PlanViewRange
@@ -103,6 +119,8 @@ namespace Autodesk.Revit.DB
 			offsets[PlanViewPlane.TopClipPlane] = 2300.0 / 304.8;
 			offsets[PlanViewPlane.CutPlane] = 1200.0 / 304.8;
 			offsets[PlanViewPlane.BottomClipPlane] = 0.0;
+			offsets[PlanViewPlane.UnderlayBottom] = 0.0;
+			offsets[PlanViewPlane.ViewDepthPlane] = 0.0;
 		}
 
 		public ElementId GetLevelId(PlanViewPlane planViewPlane) => levels[planViewPlane];
@@ -136,14 +154,19 @@ namespace Autodesk.Revit.DB
 
 		public void SetOrientation(ViewOrientation3D newViewOrientation3D)
 		{
+			Origin = newViewOrientation3D.EyePosition;
 			ViewDirection = newViewOrientation3D.ForwardDirection.Negate();
 			RightDirection = newViewOrientation3D.UpDirection.CrossProduct(ViewDirection);
 		}
 
-		/// <summary>Locking and section boxes only change what Revit draws; the stand-in draws nothing and keeps neither.</summary>
-		public void SaveOrientationAndLock() { }
+		/// <summary>Locking and section boxes only change what Revit draws; the stand-in keeps them for callers to read back.</summary>
+		public void SaveOrientationAndLock() => IsLocked = true;
 
-		public void SetSectionBox(BoundingBoxXYZ boundingBox) { }
+		public void SetSectionBox(BoundingBoxXYZ boundingBox)
+		{
+			sectionBox = boundingBox;
+			IsSectionBoxActive = true;
+		}
 	}
 
 	public partial class ViewOrientation3D
