@@ -149,6 +149,26 @@ namespace WelviVio.Tests
         }
 
         [Fact]
+        public void MySqlLibraryFindsAnAddedFamilyByGuidAndName()
+        {
+            MySqlDatabase db = FamilyLibDatabase.GetMySqlDB("familylibdb", new ConnectData("127.0.0.1", "welvivio", "welvivio"));
+            var category = new DbCategory("Valves", Guid.NewGuid()) { KeyName = "VLV" };
+            var family = new DbFamily("Gate valve " + Guid.NewGuid().ToString("N"), new Bitmap(4, 4));
+            family.ExData.Tag1 = "DN50";
+            DbTransaction tr = db.StartTransaction();
+            Assert.True(db.FamilyTable.Add(category, family, tr));
+            db.CommitTransaction(tr);
+
+            DbFamily found = db.FamilyTable[family.Guid];
+            Assert.Equal(family.Name, found.Name);
+            Assert.Equal(category.Guid, found.ParentId);
+            Assert.Equal("VLV", found.KeyName);
+            Assert.Equal("DN50", found.ExData.Tag1);
+            Assert.Equal(family.Guid, db.FamilyTable[family.Name].Guid);
+            Assert.Null(db.FamilyTable[Guid.NewGuid()]);
+        }
+
+        [Fact]
         public void LimitedFamilyIsNotRenamed()
         {
             var family = new DbFamily("Fixed", null) { Limit = true };
