@@ -111,11 +111,6 @@ namespace WeldeRex
             ParamDefinitionList = new List<DbParamDefinition>();
         }
 
-        public DbFamily(string name, System.Drawing.Image img)
-            : this(name, img, Guid.NewGuid())
-        {
-        }
-
         public void SetDatabase(FamilyLibDatabase db)
         {
             mDatabase = db;

@@ -36,7 +36,7 @@ namespace WelviVio.Tests
 
         static DbFamily StoreFamily(SqliteDatabase db, string name, byte[] content)
         {
-            var family = new DbFamily(name, null);
+            var family = new DbFamily(name, null, Guid.NewGuid());
             family.SetDatabase(db);
             db.ExecuteCommand("INSERT INTO Family (GUID, Name) VALUES ('" + family.Guid + "', '" + name + "')");
             string rfa = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".rfa");
@@ -153,7 +153,7 @@ namespace WelviVio.Tests
         {
             MySqlDatabase db = FamilyLibDatabase.GetMySqlDB("familylibdb", new ConnectData("127.0.0.1", "welvivio", "welvivio"));
             var category = new DbCategory("Valves", Guid.NewGuid()) { KeyName = "VLV" };
-            var family = new DbFamily("Gate valve " + Guid.NewGuid().ToString("N"), new Bitmap(4, 4));
+            var family = new DbFamily("Gate valve " + Guid.NewGuid().ToString("N"), new Bitmap(4, 4), Guid.NewGuid());
             family.ExData.Tag1 = "DN50";
             DbTransaction tr = db.StartTransaction();
             Assert.True(db.FamilyTable.Add(category, family, tr));
@@ -171,7 +171,7 @@ namespace WelviVio.Tests
         [Fact]
         public void LimitedFamilyIsNotRenamed()
         {
-            var family = new DbFamily("Fixed", null) { Limit = true };
+            var family = new DbFamily("Fixed", null, Guid.NewGuid()) { Limit = true };
             Assert.Throws<Exception>(() => family.Rename("Other"));
             Assert.Equal("Fixed", family.Name);
         }
