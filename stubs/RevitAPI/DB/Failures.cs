@@ -10,7 +10,8 @@ namespace Autodesk.Revit.DB
 	{
 		Continue = 0,
 		ProceedWithRollBack = 1,
-		ProceedWithCommit = 2
+		ProceedWithCommit = 2,
+		WaitForUserInput = 3
 	}
 
 	public enum FailureSeverity
