@@ -20,18 +20,8 @@ namespace Autodesk.Revit.ApplicationServices
 		/// <summary>The shared-parameter file named by SharedParametersFilename, read afresh; null when no such file exists.</summary>
 		public DefinitionFile OpenSharedParameterFile()
 		{
-			if (string.IsNullOrEmpty(SharedParametersFilename)) return null;
-			// Windows paths name their folders with '\': read on this system with its own separator.
-			string path = SharedParametersFilename.Replace('\\', System.IO.Path.DirectorySeparatorChar);
-			if (!System.IO.File.Exists(path)) return null;
-			return DefinitionFile.Read(path);
-		}
-
-		public Document OpenDocumentFile(string fileName)
-		{
-			Document document = ModelFile.Load(fileName);
-			Register(document);
-			return document;
+			if (string.IsNullOrEmpty(SharedParametersFilename) || !System.IO.File.Exists(SharedParametersFilename)) return null;
+			return DefinitionFile.Read(SharedParametersFilename);
 		}
 
 		internal void Register(Document document)
@@ -43,16 +33,10 @@ namespace Autodesk.Revit.ApplicationServices
 
 	public enum LanguageType
 	{
-		Unknown = -1,
 		English_USA = 0,
 		Chinese_Simplified = 6
 	}
 
-	public partial class ControlledApplication
-	{
-		public string VersionNumber { get; set; } = "2020";
-		public string VersionName { get; set; } = "Autodesk Revit 2020";
-	}
 }
 
 namespace Autodesk.Revit.DB
@@ -109,8 +93,6 @@ namespace Autodesk.Revit.Exceptions
 
 	public partial class OperationCanceledException : ApplicationException
 	{
-		public OperationCanceledException() : base("The user aborted the pick operation.") { }
-		public OperationCanceledException(string message) : base(message) { }
 	}
 
 	public partial class InvalidOperationException : ApplicationException
@@ -127,8 +109,6 @@ namespace Autodesk.Revit.Exceptions
 
 	public partial class ArgumentNullException : ArgumentException
 	{
-		public ArgumentNullException() { }
-		public ArgumentNullException(string message) : base(message) { }
 	}
 
 	public partial class ArgumentsInconsistentException : ArgumentException
@@ -139,8 +119,6 @@ namespace Autodesk.Revit.Exceptions
 
 	public partial class ArgumentOutOfRangeException : ArgumentException
 	{
-		public ArgumentOutOfRangeException() { }
-		public ArgumentOutOfRangeException(string message) : base(message) { }
 	}
 
 }

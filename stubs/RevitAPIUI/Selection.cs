@@ -10,12 +10,23 @@ namespace Autodesk.Revit.UI.Selection
 	public enum ObjectType
 	{
 		Element = 1,
-		Face = 4
+		PointOnElement = 2,
+		Edge = 3,
+		Face = 4,
+		LinkedElement = 5
 	}
 
 	public enum PickBoxStyle
 	{
-		Crossing = 0
+		Crossing = 0,
+		Directional = 2
+	}
+
+	[Flags]
+	public enum ObjectSnapTypes
+	{
+		None = 0,
+		Nearest = 4
 	}
 
 	public interface ISelectionFilter
@@ -50,10 +61,6 @@ namespace Autodesk.Revit.UI.Selection
 			document.SelectedIds.AddRange(elementIds);
 		}
 
-		public Reference PickObject(ObjectType objectType) => PickObject(objectType, null, null);
-		public Reference PickObject(ObjectType objectType, string statusPrompt) => PickObject(objectType, null, statusPrompt);
-		public Reference PickObject(ObjectType objectType, ISelectionFilter selectionFilter) => PickObject(objectType, selectionFilter, null);
-
 		/// <summary>Next queued element pick that the filter allows; skipped picks are ones the filter would not let the user make.</summary>
 		public Reference PickObject(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt)
 		{
@@ -66,24 +73,12 @@ namespace Autodesk.Revit.UI.Selection
 			}
 		}
 
-		public IList<Reference> PickObjects(ObjectType objectType, string statusPrompt) => PickObjects(objectType, null, statusPrompt);
-		public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter) => PickObjects(objectType, selectionFilter, null);
-
 		public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt)
 		{
 			Prompt(statusPrompt);
 			PickAnswer answer = Queue.Next(PickKind.Objects);
 			return answer.ElementIds.Select(id => ToReference(id, answer.Point)).Where(r => Allowed(r, selectionFilter)).ToList();
 		}
-
-		public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt, IList<Reference> pPreSelected)
-		{
-			return PickObjects(objectType, selectionFilter, statusPrompt);
-		}
-
-		public IList<Element> PickElementsByRectangle() => PickElementsByRectangle(null, null);
-		public IList<Element> PickElementsByRectangle(string statusPrompt) => PickElementsByRectangle(null, statusPrompt);
-		public IList<Element> PickElementsByRectangle(ISelectionFilter selectionFilter) => PickElementsByRectangle(selectionFilter, null);
 
 		public IList<Element> PickElementsByRectangle(ISelectionFilter selectionFilter, string statusPrompt)
 		{
@@ -92,16 +87,12 @@ namespace Autodesk.Revit.UI.Selection
 			return answer.ElementIds.Select(id => document.GetElement(new ElementId(id))).Where(e => e != null && (selectionFilter == null || selectionFilter.AllowElement(e))).ToList();
 		}
 
-		public XYZ PickPoint() => PickPoint((string)null);
-
 		public XYZ PickPoint(string statusPrompt)
 		{
 			Prompt(statusPrompt);
 			PickAnswer answer = Queue.Next(PickKind.Point);
 			return answer.Point;
 		}
-
-		public PickedBox PickBox(PickBoxStyle style) => PickBox(style, null);
 
 		public PickedBox PickBox(PickBoxStyle style, string statusPrompt)
 		{

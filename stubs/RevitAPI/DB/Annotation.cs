@@ -15,7 +15,9 @@ namespace Autodesk.Revit.DB
 		TEF_ALIGN_BOTTOM = 2,
 		TEF_ALIGN_VCENTER = 4,
 		TEF_ALIGN_RIGHT = 8,
-		TEF_ALIGN_HCENTER = 16
+		TEF_ALIGN_HCENTER = 16,
+		TEF_ALIGN_CENTER = 16,
+		TEF_ALIGN_MIDDLE = 4
 	}
 
 	public enum HorizontalTextAlignment
@@ -51,8 +53,6 @@ namespace Autodesk.Revit.DB
 	public partial class LeaderArray : IEnumerable
 	{
 		private readonly List<Leader> items = new List<Leader>();
-		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
 		[System.Runtime.CompilerServices.IndexerName("Items")]
 		public Leader this[int index] => items[index];
 		public Leader get_Item(int index) => items[index];
@@ -89,15 +89,10 @@ namespace Autodesk.Revit.DB
 		public XYZ UpDirection { get; set; } = XYZ.BasisY;
 		public HorizontalTextAlignment HorizontalAlignment { get; set; }
 		public VerticalTextAlignment VerticalAlignment { get; set; }
-		public TextElementType Symbol => document?.GetElement(typeId) as TextElementType;
 
 		/// <summary>Allowed text box widths in feet (paper space), the same for every text type here.</summary>
 		public static double GetMinimumAllowedWidth(Document document, ElementId typeId) => 1.0 / 304.8;
 		public static double GetMaximumAllowedWidth(Document document, ElementId typeId) => 3000.0 / 304.8;
-	}
-
-	public abstract partial class TextElementType : ElementType
-	{
 	}
 
 	public partial class TextNote : TextElement
@@ -111,7 +106,6 @@ namespace Autodesk.Revit.DB
 		}
 
 		public LeaderArray GetLeaders() => leaders;
-		public int LeaderCount => leaders.Size;
 
 		public Leader AddLeader(TextNoteLeaderTypes leaderType)
 		{
@@ -155,7 +149,7 @@ namespace Autodesk.Revit.DB
 		}
 	}
 
-	public partial class TextNoteType : ElementType
+	public partial class TextNoteType : TextElementType
 	{
 	}
 
@@ -167,14 +161,16 @@ namespace Autodesk.Revit.DB
 
 		public View View => document?.GetElement(OwnerViewId) as View;
 		public Curve Curve => line;
-		public ReferenceArray References => references;
 		public DimensionSegmentArray Segments => segments;
-		public DimensionType DimensionType => document?.GetElement(typeId) as DimensionType;
+		public DimensionType DimensionType
+		{
+			get => document?.GetElement(typeId) as DimensionType;
+			set => ChangeTypeId(value.Id);
+		}
 		public string ValueString => Value.HasValue ? Math.Round(Value.Value * 304.8).ToString() : string.Empty;
 		public double? Value { get; internal set; }
 		public XYZ Origin { get; private set; }
 		public XYZ TextPosition { get; set; }
-		public bool IsTextPositionAdjustable() => true;
 		public XYZ LeaderEndPosition { get; set; }
 
 		/// <summary>
@@ -222,7 +218,6 @@ namespace Autodesk.Revit.DB
 	{
 		private readonly List<DimensionSegment> items = new List<DimensionSegment>();
 		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
 		[System.Runtime.CompilerServices.IndexerName("Items")]
 		public DimensionSegment this[int index] => items[index];
 		public DimensionSegment get_Item(int index) => items[index];
@@ -236,13 +231,13 @@ namespace Autodesk.Revit.DB
 
 	public enum TagMode
 	{
-		TM_ADDBY_CATEGORY = 0
+		TM_ADDBY_CATEGORY
 	}
 
 	public enum TagOrientation
 	{
-		Horizontal = 0,
-		Vertical = 1
+		Horizontal,
+		Vertical
 	}
 
 	public partial class IndependentTag : Element
@@ -251,7 +246,6 @@ namespace Autodesk.Revit.DB
 		public bool HasLeader { get; set; }
 		public XYZ TagHeadPosition { get; set; }
 		public TagOrientation TagOrientation { get; set; }
-		public string TagText => document?.GetElement(TaggedLocalElementId)?.Name ?? string.Empty;
 
 		public static IndependentTag Create(Document document, ElementId ownerDBViewId, Reference referenceToTag, bool addLeader, TagMode tagMode, TagOrientation tagOrientation, XYZ pnt)
 		{
@@ -280,20 +274,11 @@ namespace Autodesk.Revit.DB
 
 		public SketchPlane SketchPlane { get; set; }
 
-		public Element LineStyle
-		{
-			get => document?.GetElement(lineStyleId) ?? Category?.GetGraphicsStyle(GraphicsStyleType.Projection);
-			set => lineStyleId = value?.Id ?? ElementId.InvalidElementId;
-		}
-
-		internal ElementId lineStyleId = ElementId.InvalidElementId;
-
 		/// <summary>The line styles a curve can take: the document's graphics styles.</summary>
 		public ICollection<ElementId> GetLineStyleIds()
 		{
 			return document?.AllElements().OfType<GraphicsStyle>().Select(g => g.Id).ToList() ?? new List<ElementId>();
 		}
-
 	}
 
 	public partial class DetailCurve : CurveElement { }
@@ -308,13 +293,7 @@ namespace Autodesk.Revit.DB
 	public partial class Group : Element
 	{
 		internal readonly List<ElementId> memberIds = new List<ElementId>();
-		public GroupType GroupType => document?.GetElement(typeId) as GroupType;
 		public IList<ElementId> GetMemberIds() => memberIds.ToList();
-
-	}
-
-	public partial class GroupType : ElementType
-	{
 	}
 
 	public partial class FilledRegion : Element

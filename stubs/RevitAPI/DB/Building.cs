@@ -59,18 +59,8 @@ namespace Autodesk.Revit.DB
 	{
 	}
 
-	public enum WallKind
-	{
-		Unknown = -1,
-		Basic = 0,
-		Curtain = 1,
-		Stacked = 2
-	}
-
 	public partial class WallType : ElementType
 	{
-		public WallKind Kind { get; set; } = WallKind.Basic;
-
 		public double Width
 		{
 			get => get_Parameter(BuiltInParameter.WALL_ATTR_WIDTH_PARAM).AsDouble();
@@ -140,7 +130,7 @@ namespace Autodesk.Revit.DB
 			set => ChangeTypeId(value.Id);
 		}
 
-		public double Width => (document?.GetElement(typeId) as WallType)?.Width ?? get_Parameter(BuiltInParameter.WALL_ATTR_WIDTH_PARAM).AsDouble();
+		public double Width => WallType?.Width ?? get_Parameter(BuiltInParameter.WALL_ATTR_WIDTH_PARAM).AsDouble();
 		public bool Flipped { get; private set; }
 		public XYZ Orientation
 		{
@@ -153,7 +143,6 @@ namespace Autodesk.Revit.DB
 			}
 		}
 
-		public void Flip() => Flipped = !Flipped;
 		public IList<ElementId> GetStackedWallMemberIds() => new List<ElementId>();
 
 		public static Wall Create(Document document, Curve curve, ElementId levelId, bool structural)
@@ -186,8 +175,16 @@ namespace Autodesk.Revit.DB
 
 	public partial class Grid : DatumPlane
 	{
-		/// <summary>A grid's vertical extents only bound where Revit draws it; the stand-in keeps no extents.</summary>
-		public void SetVerticalExtents(double bottom, double top) { }
+		public double BottomExtent { get; private set; } = -100.0;
+		public double TopExtent { get; private set; } = 100.0;
+
+		public void SetVerticalExtents(double bottom, double top)
+		{
+			BottomExtent = bottom;
+			TopExtent = top;
+		}
+
+		public Curve Curve => (Location as LocationCurve)?.Curve;
 
 		public static Grid Create(Document document, Line line) => Place(document, line);
 		public static Grid Create(Document document, Arc arc) => Place(document, arc);
@@ -251,8 +248,10 @@ namespace Autodesk.Revit.DB
 
 	public partial class ReferencePlane : Element
 	{
-		internal XYZ BubbleEnd;
-		internal XYZ Normal;
+		public XYZ BubbleEnd { get; internal set; }
+		public XYZ FreeEnd { get; internal set; }
+		public XYZ Direction => FreeEnd.Subtract(BubbleEnd).Normalize();
+		public XYZ Normal { get; internal set; }
 		public Plane GetPlane() => Plane.CreateByNormalAndOrigin(Normal, BubbleEnd);
 		public Reference GetReference() => new Reference(this);
 	}

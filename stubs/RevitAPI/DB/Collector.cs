@@ -68,87 +68,66 @@ namespace Autodesk.Revit.DB
 		public void Dispose() { }
 	}
 
-	public partial class FilteredElementIdIterator : IEnumerator<ElementId>
-	{
-		private readonly List<ElementId> items;
-		private int position = -1;
-		internal FilteredElementIdIterator(List<ElementId> items) { this.items = items; }
-		public bool MoveNext() => ++position < items.Count;
-		public ElementId Current => items[position];
-		object IEnumerator.Current => Current;
-		public void Reset() => position = -1;
-		public void Dispose() { }
-	}
-
 	public abstract partial class ElementFilter : IDisposable
 	{
+		protected ElementFilter(bool inverted) { Inverted = inverted; }
+		public bool Inverted { get; }
+		public bool PassesElement(Element element) => Passes(element) != Inverted;
 		public bool PassesFilter(Element element) => PassesElement(element);
-		public bool Inverted { get; internal set; }
-		internal abstract bool PassesElement(Element element);
+		public bool PassesElement(Document document, ElementId id) => PassesElement(document.GetElement(id));
+		protected abstract bool Passes(Element element);
 		public void Dispose() { }
 	}
 
 	public abstract partial class ElementQuickFilter : ElementFilter
 	{
+		protected ElementQuickFilter(bool inverted) : base(inverted) { }
 	}
 
 	public abstract partial class ElementSlowFilter : ElementFilter
 	{
+		protected ElementSlowFilter(bool inverted) : base(inverted) { }
 	}
 
 	public partial class ElementCategoryFilter : ElementQuickFilter
 	{
 		private readonly ElementId categoryId;
-		public ElementCategoryFilter(BuiltInCategory category) { categoryId = new ElementId((int)category); }
-		internal override bool PassesElement(Element element) => element.Category != null && element.Category.Id == categoryId;
+		public ElementCategoryFilter(BuiltInCategory category) : this(category, false) { }
+		public ElementCategoryFilter(BuiltInCategory category, bool inverted) : base(inverted) { categoryId = new ElementId(category); }
+		public ElementCategoryFilter(ElementId categoryId) : this(categoryId, false) { }
+		public ElementCategoryFilter(ElementId categoryId, bool inverted) : base(inverted) { this.categoryId = categoryId; }
+		protected override bool Passes(Element element) => element.Category != null && element.Category.Id == categoryId;
 	}
 
 	public partial class ElementClassFilter : ElementQuickFilter
 	{
 		private readonly Type type;
-		public ElementClassFilter(Type type) { this.type = type; }
-		internal override bool PassesElement(Element element) => type.IsInstanceOfType(element);
+		public ElementClassFilter(Type type) : this(type, false) { }
+		public ElementClassFilter(Type type, bool inverted) : base(inverted) { this.type = type; }
+		protected override bool Passes(Element element) => type.IsInstanceOfType(element);
 	}
 
 	public partial class ElementOwnerViewFilter : ElementQuickFilter
 	{
 		private readonly ElementId viewId;
-		public ElementOwnerViewFilter(ElementId viewId) { this.viewId = viewId; }
-		internal override bool PassesElement(Element element) => element.OwnerViewId == viewId;
-	}
-
-	/// <summary>Elements whose bounding box meets the outline.</summary>
-	public partial class ElementIsElementTypeFilter : ElementQuickFilter
-	{
-		public ElementIsElementTypeFilter() : this(false) { }
-		public ElementIsElementTypeFilter(bool inverted) { Inverted = inverted; }
-		internal override bool PassesElement(Element element) => (element is ElementType) != Inverted;
+		public ElementOwnerViewFilter(ElementId viewId) : this(viewId, false) { }
+		public ElementOwnerViewFilter(ElementId viewId, bool inverted) : base(inverted) { this.viewId = viewId; }
+		protected override bool Passes(Element element) => element.OwnerViewId == viewId;
 	}
 
 	public partial class BoundingBoxIntersectsFilter : ElementQuickFilter
 	{
 		private readonly Outline outline;
 		private readonly double tolerance;
-		public BoundingBoxIntersectsFilter(Outline outline) { this.outline = outline; }
-		public BoundingBoxIntersectsFilter(Outline outline, double tolerance, bool inverted) { this.outline = outline; this.tolerance = tolerance; Inverted = inverted; }
+		public BoundingBoxIntersectsFilter(Outline outline) : this(outline, 0.0, false) { }
+		public BoundingBoxIntersectsFilter(Outline outline, bool inverted) : this(outline, 0.0, inverted) { }
+		public BoundingBoxIntersectsFilter(Outline outline, double tolerance) : this(outline, tolerance, false) { }
+		public BoundingBoxIntersectsFilter(Outline outline, double tolerance, bool inverted) : base(inverted) { this.outline = outline; this.tolerance = tolerance; }
 
-		internal override bool PassesElement(Element element)
+		protected override bool Passes(Element element)
 		{
 			BoundingBoxXYZ box = element.get_BoundingBox(null);
-			return (box != null && outline.Intersects(new Outline(box.Min, box.Max), tolerance)) != Inverted;
-		}
-	}
-
-	public partial class BoundingBoxIsInsideFilter : ElementQuickFilter
-	{
-		private readonly Outline outline;
-				public BoundingBoxIsInsideFilter(Outline outline) : this(outline, false) { }
-		public BoundingBoxIsInsideFilter(Outline outline, bool inverted) { this.outline = outline; Inverted = inverted; }
-
-		internal override bool PassesElement(Element element)
-		{
-			BoundingBoxXYZ box = element.get_BoundingBox(null);
-			return (box != null && outline.Contains(box.Min, Tolerance) && outline.Contains(box.Max, Tolerance)) != Inverted;
+			return box != null && outline.Intersects(new Outline(box.Min, box.Max), tolerance);
 		}
 	}
 
@@ -156,9 +135,10 @@ namespace Autodesk.Revit.DB
 	public partial class ElementIntersectsElementFilter : ElementSlowFilter
 	{
 		private readonly Element target;
-		public ElementIntersectsElementFilter(Element element) { target = element; }
+		public ElementIntersectsElementFilter(Element element) : this(element, false) { }
+		public ElementIntersectsElementFilter(Element element, bool inverted) : base(inverted) { target = element; }
 
-		internal override bool PassesElement(Element element)
+		protected override bool Passes(Element element)
 		{
 			if (element.Id == target.Id) return false;
 			BoundingBoxXYZ a = element.get_BoundingBox(null);
@@ -167,37 +147,23 @@ namespace Autodesk.Revit.DB
 		}
 	}
 
-	public partial class ElementIntersectsSolidFilter : ElementSlowFilter
-	{
-		private readonly Solid solid;
-				public ElementIntersectsSolidFilter(Solid solid) : this(solid, false) { }
-		public ElementIntersectsSolidFilter(Solid solid, bool inverted) { this.solid = solid; Inverted = inverted; }
-
-		internal override bool PassesElement(Element element)
-		{
-			BoundingBoxXYZ a = element.get_BoundingBox(null);
-			BoundingBoxXYZ b = solid.GetBoundingBox();
-			return (a != null && b != null && new Outline(a.Min, a.Max).Intersects(new Outline(b.Min, b.Max), 0.0)) != Inverted;
-		}
-	}
-
 	public abstract partial class ElementLogicalFilter : ElementFilter
 	{
 		protected readonly List<ElementFilter> filters;
-		protected ElementLogicalFilter(IList<ElementFilter> filters) { this.filters = filters.ToList(); }
+		protected ElementLogicalFilter(IList<ElementFilter> filters) : base(false) { this.filters = filters.ToList(); }
 	}
 
 	public partial class LogicalOrFilter : ElementLogicalFilter
 	{
 		public LogicalOrFilter(ElementFilter filter1, ElementFilter filter2) : base(new List<ElementFilter> { filter1, filter2 }) { }
 		public LogicalOrFilter(IList<ElementFilter> filters) : base(filters) { }
-		internal override bool PassesElement(Element element) => filters.Any(f => f.PassesElement(element));
+		protected override bool Passes(Element element) => filters.Any(f => f.PassesElement(element));
 	}
 
 	public partial class LogicalAndFilter : ElementLogicalFilter
 	{
 		public LogicalAndFilter(ElementFilter filter1, ElementFilter filter2) : base(new List<ElementFilter> { filter1, filter2 }) { }
 		public LogicalAndFilter(IList<ElementFilter> filters) : base(filters) { }
-		internal override bool PassesElement(Element element) => filters.All(f => f.PassesElement(element));
+		protected override bool Passes(Element element) => filters.All(f => f.PassesElement(element));
 	}
 }

@@ -9,7 +9,6 @@ namespace Autodesk.Revit.DB.Electrical
 {
 	public enum WiringType
 	{
-		Arc = 0,
 		Chamfer = 1
 	}
 
@@ -48,9 +47,6 @@ namespace Autodesk.Revit.DB.Electrical
 			}
 		}
 
-		public Connector StartConnector => ConnectorManager.Lookup(0);
-		public Connector EndConnector => ConnectorManager.Lookup(1);
-
 		public static Wire Create(Document document, ElementId wireTypeId, ElementId viewId, WiringType wiringType, IList<XYZ> vertexPoints, Connector startConnectorTo, Connector endConnectorTo)
 		{
 			Wire wire = new Wire { WiringType = wiringType };
@@ -72,7 +68,7 @@ namespace Autodesk.Revit.DB.Electrical
 	{
 	}
 
-	public partial class CableTray : MEPCurve
+	public partial class CableTray : CableTrayConduitBase
 	{
 		public override Domain CurveDomain => Domain.DomainCableTrayConduit;
 		protected override ConnectorProfileType Profile => ConnectorProfileType.Rectangular;
@@ -88,11 +84,7 @@ namespace Autodesk.Revit.DB.Electrical
 		}
 	}
 
-	public partial class CableTrayType : MEPCurveType
-	{
-	}
-
-	public partial class Conduit : MEPCurve
+	public partial class Conduit : CableTrayConduitBase
 	{
 		public override Domain CurveDomain => Domain.DomainCableTrayConduit;
 		protected override BuiltInParameter DiameterParameter => BuiltInParameter.RBS_CONDUIT_DIAMETER_PARAM;
@@ -105,14 +97,9 @@ namespace Autodesk.Revit.DB.Electrical
 		}
 	}
 
-	public partial class ConduitType : MEPCurveType
-	{
-	}
-
 	public partial class ElectricalSystem : MEPSystem
 	{
 		public ElectricalSystemType SystemType { get; internal set; }
-		public string PanelName => BaseEquipment?.Name ?? string.Empty;
 
 		public static ElectricalSystem Create(Document document, IList<ElementId> electricalComponents, ElectricalSystemType electricalSystemType)
 		{

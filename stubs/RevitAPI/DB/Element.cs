@@ -19,7 +19,6 @@ namespace Autodesk.Revit.DB
 
 		public static ElementId InvalidElementId => new ElementId(-1);
 
-		public int Compare(ElementId id) => IntegerValue.CompareTo(id.IntegerValue);
 		public int CompareTo(ElementId other) => other == null ? 1 : IntegerValue.CompareTo(other.IntegerValue);
 		public bool Equals(ElementId other) => !ReferenceEquals(other, null) && other.IntegerValue == IntegerValue;
 		public override bool Equals(object obj) => Equals(obj as ElementId);
@@ -92,8 +91,6 @@ namespace Autodesk.Revit.DB
 				return map;
 			}
 		}
-
-		public IList<Parameter> GetParameters(string name) => parameterList.Where(p => p.Definition.Name == name).ToList();
 
 		/// <summary>The element's parameter of that built-in kind; one without a value is made when the element has none yet.</summary>
 		public Parameter get_Parameter(BuiltInParameter parameterId)
@@ -199,15 +196,11 @@ namespace Autodesk.Revit.DB
 
 		internal virtual ElementId HostIdFor() => ElementId.InvalidElementId;
 
-		/// <summary>No entities are stored in the stand-in: an empty entity (without schema) comes back.</summary>
+		/// <summary>The entity stored under the schema (Element.s3ui.cs); an empty entity (without schema) when none is.</summary>
 		public Autodesk.Revit.DB.ExtensibleStorage.Entity GetEntity(Autodesk.Revit.DB.ExtensibleStorage.Schema schema)
 		{
-			return new Autodesk.Revit.DB.ExtensibleStorage.Entity();
+			return StoredEntity(schema);
 		}
-
-		internal Dictionary<Guid, Autodesk.Revit.DB.ExtensibleStorage.Entity> entities = new Dictionary<Guid, Autodesk.Revit.DB.ExtensibleStorage.Entity>();
-
-		public bool CanBeHidden(View view) => true;
 
 		public ICollection<ElementId> GetMaterialIds(bool returnPaintMaterials)
 		{
@@ -231,8 +224,6 @@ namespace Autodesk.Revit.DB
 		public bool IsHidden(View view) => view != null && (view.hiddenIds.Contains(Id) || (Category != null && view.GetCategoryHidden(Category.Id)));
 
 		public void Dispose() { }
-
-		public override string ToString() => GetType().FullName;
 	}
 
 	public partial class ElementType : Element
@@ -248,7 +239,6 @@ namespace Autodesk.Revit.DB
 			foreach (Parameter parameter in parameterList) copy.parameterList.Add(parameter.CopyTo(copy));
 			return copy;
 		}
-
 	}
 
 	public partial class Element
@@ -259,7 +249,6 @@ namespace Autodesk.Revit.DB
 			uniqueId = null;
 			document = null;
 			parameterList = new List<Parameter>();
-			entities = new Dictionary<Guid, Autodesk.Revit.DB.ExtensibleStorage.Entity>();
 		}
 	}
 
@@ -312,20 +301,19 @@ namespace Autodesk.Revit.DB
 			Curve = Curve.CreateTransformed(Transform.CreateRotationAtPoint(axis.Direction, angle, axis.Origin));
 			return true;
 		}
-
 	}
 
 	public enum ElementReferenceType
 	{
 		REFERENCE_TYPE_NONE = 0,
 		REFERENCE_TYPE_LINEAR = 1,
-		REFERENCE_TYPE_SURFACE = 2,
-		REFERENCE_TYPE_CUT_EDGE = 5
+		REFERENCE_TYPE_CUT_EDGE = 2,
+		REFERENCE_TYPE_SURFACE = 3
 	}
 
 	public partial class Reference
 	{
-		internal Reference(Element element)
+		public Reference(Element element)
 		{
 			ElementId = element.Id;
 			GlobalPoint = (element.Location as LocationPoint)?.Point;
@@ -363,14 +351,11 @@ namespace Autodesk.Revit.DB
 		public XYZ GlobalPoint { get; internal set; }
 		public UV UVPoint { get; internal set; }
 		public ElementReferenceType ElementReferenceType { get; internal set; }
-
 	}
 
 	public partial class ReferenceArray : IEnumerable
 	{
 		private readonly List<Reference> items = new List<Reference>();
-		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
 		[System.Runtime.CompilerServices.IndexerName("Items")]
 		public Reference this[int index] => items[index];
 		public Reference get_Item(int index) => items[index];
@@ -391,14 +376,12 @@ namespace Autodesk.Revit.DB
 	{
 		private readonly List<Element> items = new List<Element>();
 		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
 		public bool Insert(Element element)
 		{
 			if (items.Any(e => e.Id == element.Id)) return false;
 			items.Add(element);
 			return true;
 		}
-		public bool Erase(Element element) => items.RemoveAll(e => e.Id == element.Id) > 0;
 		public bool Contains(Element element) => items.Any(e => e.Id == element.Id);
 		public void Clear() => items.Clear();
 		public IEnumerator GetEnumerator() => items.GetEnumerator();
@@ -418,8 +401,6 @@ namespace Autodesk.Revit.DB
 	public partial class ElementArray : IEnumerable
 	{
 		private readonly List<Element> items = new List<Element>();
-		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
 		[System.Runtime.CompilerServices.IndexerName("Items")]
 		public Element this[int index] => items[index];
 		public Element get_Item(int index) => items[index];

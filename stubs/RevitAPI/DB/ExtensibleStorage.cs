@@ -1,5 +1,6 @@
-// Stands in for Revit's RevitAPI.dll (Autodesk.Revit.DB.ExtensibleStorage): schemas registered in memory and
-// entities holding field values on elements.
+// Stands in for Revit's RevitAPI.dll (Autodesk.Revit.DB.ExtensibleStorage): schemas built with SchemaBuilder are
+// kept in memory for the session, entities hold their field values, and elements keep the entities set on them
+// (a copy each way, as Revit does). An element with nothing stored hands back an entity without schema.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,28 +8,29 @@ using Autodesk.Revit.DB;
 
 namespace Autodesk.Revit.DB.ExtensibleStorage
 {
+	public enum AccessLevel
+	{
+		Public = 1
+	}
+
 	public partial class Schema
 	{
 		private static readonly Dictionary<Guid, Schema> registry = new Dictionary<Guid, Schema>();
 		internal readonly List<Field> fields = new List<Field>();
 
-		internal Schema(Guid guid, string name)
+		internal Schema(Guid guid, string schemaName)
 		{
 			GUID = guid;
-			SchemaName = name;
+			SchemaName = schemaName;
 		}
+
 
 		public Guid GUID { get; }
 		public string SchemaName { get; }
-		public bool IsValidObject => true;
 
 		public static Schema Lookup(Guid guid)
 		{
-			lock (registry)
-			{
-				Schema schema;
-				return registry.TryGetValue(guid, out schema) ? schema : null;
-			}
+			lock (registry) return registry.TryGetValue(guid, out Schema schema) ? schema : null;
 		}
 
 		public static IList<Schema> ListSchemas()
@@ -46,77 +48,129 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 
 	public partial class SchemaBuilder
 	{
-		private readonly Schema schema;
-		public SchemaBuilder(Guid guid) { schema = new Schema(guid, guid.ToString()); }
-		private string name;
-		public SchemaBuilder SetSchemaName(string schemaName) { name = schemaName; return this; }
+		private readonly Guid guid;
+		private readonly List<Field> fields = new List<Field>();
+		private string schemaName;
 
-		public FieldBuilder AddSimpleField(string fieldName, Type fieldType)
+		public SchemaBuilder(Guid guid)
 		{
-			Field field = new Field(fieldName, fieldType);
-			schema.fields.Add(field);
+			this.guid = guid;
+		}
+
+		public SchemaBuilder SetSchemaName(string schemaName)
+		{
+			this.schemaName = schemaName;
+			return this;
+		}
+
+		public SchemaBuilder SetDocumentation(string documentation) => this;
+		public SchemaBuilder SetVendorId(string vendorId) => this;
+		public SchemaBuilder SetReadAccessLevel(AccessLevel accessLevel) => this;
+		public SchemaBuilder SetWriteAccessLevel(AccessLevel accessLevel) => this;
+
+		public FieldBuilder AddSimpleField(string fieldName, Type fieldType) => Add(new Field(fieldName, fieldType));
+
+		/// <summary>A field holding an IList of the given value type.</summary>
+		public FieldBuilder AddArrayField(string fieldName, Type valueType) => Add(new Field(fieldName, valueType));
+
+		/// <summary>A field holding an IDictionary from the key type to the value type.</summary>
+		public FieldBuilder AddMapField(string fieldName, Type keyType, Type valueType) => Add(new Field(fieldName, valueType));
+
+		private FieldBuilder Add(Field field)
+		{
+			if (fields.Any(f => f.FieldName == field.FieldName))
+				throw new Autodesk.Revit.Exceptions.ArgumentException("A field with this name is already in the schema.");
+			fields.Add(field);
 			return new FieldBuilder(field);
 		}
 
+		/// <summary>The schema, registered for the session so that Schema.Lookup finds it.</summary>
 		public Schema Finish()
 		{
-			Schema finished = new Schema(schema.GUID, name ?? schema.SchemaName);
-			finished.fields.AddRange(schema.fields);
-			Schema.Register(finished);
-			return finished;
+			Schema schema = new Schema(guid, schemaName ?? string.Empty);
+			schema.fields.AddRange(fields);
+			Schema.Register(schema);
+			return schema;
 		}
 	}
 
 	public partial class FieldBuilder
 	{
 		private readonly Field field;
-		internal FieldBuilder(Field field) { this.field = field; }
-		public FieldBuilder SetUnitType(UnitType unitType) { field.UnitType = unitType; return this; }
-		public FieldBuilder SetDocumentation(string documentation) { return this; }
+
+		internal FieldBuilder(Field field)
+		{
+			this.field = field;
+		}
+
+		public FieldBuilder SetUnitType(UnitType unitType)
+		{
+			field.UnitType = unitType;
+			return this;
+		}
 	}
 
 	public partial class Field
 	{
-		internal Field(string name, Type valueType)
+		internal Field(string fieldName, Type valueType)
 		{
-			FieldName = name;
+			FieldName = fieldName;
 			ValueType = valueType;
 		}
 
-		public string FieldName { get; }
-		public Type ValueType { get; }
-		public UnitType UnitType { get; internal set; } = UnitType.UT_Undefined;
+		internal string FieldName { get; }
+		internal Type ValueType { get; }
+		internal UnitType UnitType { get; set; } = UnitType.UT_Undefined;
 	}
 
+	/// <summary>Field values of one schema; an entity without schema stands for "nothing stored".</summary>
 	public partial class Entity
 	{
 		private readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
-		public Entity() { }
-		public Entity(Schema schema) { Schema = schema; }
+		internal Entity() { }
 
-		public Schema Schema { get; }
-		public bool IsValid() => Schema != null;
-
-		public T Get<T>(string fieldName) => values.TryGetValue(fieldName, out object value) ? (T)value : default(T);
-		public T Get<T>(Field field) => Get<T>(field.FieldName);
-		public T Get<T>(string fieldName, DisplayUnitType unitType) => FromInternal(Get<T>(fieldName), unitType);
-		public T Get<T>(Field field, DisplayUnitType unitType) => Get<T>(field.FieldName, unitType);
-
-		public void Set<T>(string fieldName, T value) => values[fieldName] = value;
-		public void Set<T>(Field field, T value) => values[field.FieldName] = value;
-		public void Set<T>(string fieldName, T value, DisplayUnitType unitType) => values[fieldName] = ToInternal(value, unitType);
-		public void Set<T>(Field field, T value, DisplayUnitType unitType) => values[field.FieldName] = ToInternal(value, unitType);
-
-		private static object ToInternal<T>(T value, DisplayUnitType unitType)
+		public Entity(Schema schema)
 		{
-			if (value is double d) return UnitUtils.ConvertToInternalUnits(d, unitType);
-			return value;
+			Schema = schema;
 		}
 
-		private static T FromInternal<T>(T value, DisplayUnitType unitType)
+		public Schema Schema { get; }
+		public Guid SchemaGUID => Schema?.GUID ?? Guid.Empty;
+
+		public bool IsValid() => Schema != null;
+
+		internal Entity Copy()
 		{
-			if (value is double d) return (T)(object)UnitUtils.ConvertFromInternalUnits(d, unitType);
+			Entity copy = new Entity(Schema);
+			foreach (KeyValuePair<string, object> value in values) copy.values[value.Key] = value.Value;
+			return copy;
+		}
+
+		public T Get<T>(string fieldName)
+		{
+			return values.TryGetValue(fieldName, out object value) && value is T typed ? typed : default(T);
+		}
+
+		public T Get<T>(Field field) => Get<T>(field.FieldName);
+
+		/// <summary>The stored value, given back in the display unit (doubles and XYZ are kept in internal units).</summary>
+		public T Get<T>(Field field, DisplayUnitType unitType) => Get<T>(field.FieldName, unitType);
+
+		public T Get<T>(string fieldName, DisplayUnitType unitType) => (T)Convert(Get<T>(fieldName), unitType, false);
+
+		public void Set<T>(string fieldName, T value) => values[fieldName] = value;
+
+		public void Set<T>(Field field, T value) => Set(field.FieldName, value);
+
+		/// <summary>Stores the value, taken as given in the display unit, in internal units.</summary>
+		public void Set<T>(Field field, T value, DisplayUnitType unitType) => values[field.FieldName] = Convert(value, unitType, true);
+
+		private static object Convert(object value, DisplayUnitType unitType, bool toInternal)
+		{
+			Func<double, double> convert = d => toInternal ? UnitUtils.ConvertToInternalUnits(d, unitType) : UnitUtils.ConvertFromInternalUnits(d, unitType);
+			if (value is double number) return convert(number);
+			if (value is XYZ point) return new XYZ(convert(point.X), convert(point.Y), convert(point.Z));
 			return value;
 		}
 	}

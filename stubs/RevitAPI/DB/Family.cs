@@ -58,14 +58,12 @@ namespace Autodesk.Revit.DB
 			set => ChangeTypeId(value.Id);
 		}
 
-		public MEPModel MEPModel => mepModel ?? (mepModel = new MEPModel(this));
+		public MEPModel MEPModel => mepModel = MEPModel.For(this, mepModel);
 		public StructuralType StructuralType { get; internal set; }
 		public Element Host { get; internal set; }
-		public ElementId HostId => Host?.Id;
 		public Autodesk.Revit.DB.Architecture.Room Room => document?.AllElements().OfType<Autodesk.Revit.DB.Architecture.Room>().FirstOrDefault(r => Point != null && r.IsPointInRoom(Point));
 		public Autodesk.Revit.DB.Mechanical.Space Space => document?.AllElements().OfType<Autodesk.Revit.DB.Mechanical.Space>().FirstOrDefault(r => Point != null && r.IsPointInRoom(Point));
 		public bool Mirrored { get; internal set; }
-		public bool FacingFlipped { get; internal set; }
 		public bool HandFlipped { get; internal set; }
 
 		private Location location;
@@ -92,17 +90,15 @@ namespace Autodesk.Revit.DB
 		private XYZ Point => (Location as LocationPoint)?.Point;
 		private double Rotation => (Location as LocationPoint)?.Rotation ?? 0.0;
 
-		public XYZ FacingOrientation => Transform.CreateRotation(XYZ.BasisZ, Rotation).OfVector(FacingFlipped ? XYZ.BasisY.Negate() : XYZ.BasisY);
 		public XYZ HandOrientation => Transform.CreateRotation(XYZ.BasisZ, Rotation).OfVector(HandFlipped ? XYZ.BasisX.Negate() : XYZ.BasisX);
 
-		public Transform GetTransform()
+		public override Transform GetTransform()
 		{
 			Transform transform = Transform.CreateRotation(XYZ.BasisZ, Rotation);
 			transform.Origin = Point ?? XYZ.Zero;
 			return transform;
 		}
 
-		public Transform GetTotalTransform() => GetTransform();
 
 		internal override ElementId HostIdFor() => Host?.Id ?? ElementId.InvalidElementId;
 
@@ -125,7 +121,7 @@ namespace Autodesk.Revit.DB
 		internal override void AfterCopy(Element source)
 		{
 			FamilyInstance original = (FamilyInstance)source;
-			mepModel = new MEPModel(this);
+			mepModel = MEPModel.For(this, null);
 			foreach (Connector connector in original.MEPModel.ConnectorManager.connectors)
 			{
 				Connector copy = mepModel.ConnectorManager.Add(connector.Origin, connector.CoordinateSystem.BasisZ, connector.Domain, connector.Shape);
@@ -153,8 +149,6 @@ namespace Autodesk.Revit.DB
 	{
 		private readonly LeaderArray leaders = new LeaderArray();
 		public LeaderArray GetLeaders() => leaders;
-
-		public AnnotationSymbolType AnnotationSymbolType => document?.GetElement(typeId) as AnnotationSymbolType;
 	}
 
 	public partial class AnnotationSymbolType : FamilySymbol
@@ -168,29 +162,17 @@ namespace Autodesk.Revit.Creation
 
 	public partial class FamilyInstanceCreationData
 	{
-		public FamilyInstanceCreationData(XYZ location, FamilySymbol symbol, StructuralType structuralType)
+		public FamilyInstanceCreationData(XYZ location, FamilySymbol symbol, Level level, StructuralType structuralType)
 		{
 			Location = location;
 			Symbol = symbol;
-			StructuralType = structuralType;
-		}
-
-		public FamilyInstanceCreationData(XYZ location, FamilySymbol symbol, Level level, StructuralType structuralType) : this(location, symbol, structuralType)
-		{
 			Level = level;
-		}
-
-		public FamilyInstanceCreationData(XYZ location, FamilySymbol symbol, Element host, Level level, StructuralType structuralType) : this(location, symbol, level, structuralType)
-		{
-			Host = host;
+			StructuralType = structuralType;
 		}
 
 		internal XYZ Location;
 		internal FamilySymbol Symbol;
 		internal StructuralType StructuralType;
 		internal Level Level;
-		internal Element Host;
-		public double RotateAngle { get; set; }
-		public Line Axis { get; set; }
 	}
 }

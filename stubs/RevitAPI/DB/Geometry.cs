@@ -105,6 +105,7 @@ namespace Autodesk.Revit.DB
 		public static UV operator +(UV left, UV right) => left.Add(right);
 		public static UV operator -(UV left, UV right) => left.Subtract(right);
 		public static UV operator *(UV left, double value) => left.Multiply(value);
+		public static UV operator /(UV left, double value) => left.Multiply(1.0 / value);
 		public override string ToString() => string.Format("({0:0.000000000}, {1:0.000000000})", U, V);
 	}
 
@@ -113,8 +114,7 @@ namespace Autodesk.Revit.DB
 		Disjoint = 4,
 		Overlap = 8,
 		Subset = 16,
-		Superset = 32,
-		Equal = 64
+		Superset = 32
 	}
 
 	public partial class IntersectionResult
@@ -130,7 +130,6 @@ namespace Autodesk.Revit.DB
 	public partial class IntersectionResultArray : IEnumerable
 	{
 		private readonly List<IntersectionResult> items = new List<IntersectionResult>();
-		public int Size => items.Count;
 		public bool IsEmpty => items.Count == 0;
 		[System.Runtime.CompilerServices.IndexerName("Items")]
 		public IntersectionResult this[int index] => items[index];
@@ -152,13 +151,6 @@ namespace Autodesk.Revit.DB
 
 	public abstract partial class GeometryObject
 	{
-		public Visibility Visibility => Visibility.Visible;
-	}
-
-	public enum Visibility
-	{
-		Invisible = 0,
-		Visible = 1
 	}
 
 	public abstract partial class Curve : GeometryObject
@@ -167,7 +159,6 @@ namespace Autodesk.Revit.DB
 		protected bool bound = true;
 
 		public bool IsBound => bound;
-		public bool IsCyclic => this is Arc arc && !arc.IsBound;
 
 		public XYZ GetEndPoint(int index) => ends[index];
 
@@ -190,41 +181,13 @@ namespace Autodesk.Revit.DB
 
 		public abstract void MakeUnbound();
 
-		public void MakeBound(double startParameter, double endParameter)
-		{
-			SetBounds(startParameter, endParameter);
-			bound = true;
-		}
-
 		protected abstract XYZ EvaluateRaw(double parameter);
-		protected abstract void SetBounds(double startParameter, double endParameter);
 
 		public abstract Curve Clone();
 
 		public abstract Curve CreateTransformed(Transform transform);
 
-		public Curve CreateReversed()
-		{
-			Curve reversed = Clone();
-			reversed.Reverse();
-			return reversed;
-		}
-
-		protected abstract void Reverse();
-
 		public abstract IList<XYZ> Tessellate();
-
-		public Transform ComputeDerivatives(double parameter, bool normalized)
-		{
-			XYZ origin = Evaluate(parameter, normalized);
-			XYZ tangent = Tangent(parameter, normalized);
-			Transform result = Transform.Identity;
-			result.Origin = origin;
-			result.BasisX = tangent;
-			return result;
-		}
-
-		protected abstract XYZ Tangent(double parameter, bool normalized);
 
 		public SetComparisonResult Intersect(Curve curve)
 		{
@@ -301,8 +264,6 @@ namespace Autodesk.Revit.DB
 			return EvaluateRaw(normalized ? start + parameter * (end - start) : parameter);
 		}
 
-		protected override XYZ Tangent(double parameter, bool normalized) => direction;
-
 		public override IntersectionResult Project(XYZ point)
 		{
 			double t = point.Subtract(origin).DotProduct(direction);
@@ -316,14 +277,6 @@ namespace Autodesk.Revit.DB
 			bound = false;
 		}
 
-		protected override void SetBounds(double startParameter, double endParameter)
-		{
-			start = startParameter;
-			end = endParameter;
-			ends[0] = EvaluateRaw(start);
-			ends[1] = EvaluateRaw(end);
-		}
-
 		public override Curve Clone()
 		{
 			Line line = (Line)MemberwiseClone();
@@ -335,19 +288,6 @@ namespace Autodesk.Revit.DB
 		{
 			if (!bound) return CreateUnbound(transform.OfPoint(origin), transform.OfVector(direction));
 			return CreateBound(transform.OfPoint(ends[0]), transform.OfPoint(ends[1]));
-		}
-
-		protected override void Reverse()
-		{
-			XYZ newStart = ends[1];
-			XYZ newEnd = ends[0];
-			origin = bound ? newStart : origin;
-			direction = direction.Negate();
-			double length = end - start;
-			start = 0.0;
-			end = length;
-			ends[0] = newStart;
-			ends[1] = newEnd;
 		}
 
 		public override IList<XYZ> Tessellate() => new List<XYZ> { ends[0], ends[1] };
@@ -365,9 +305,9 @@ namespace Autodesk.Revit.DB
 
 		protected Arc() { }
 
+		public XYZ Center => center;
+		public double Radius => radius;
 		public XYZ Normal => normal;
-		public XYZ XDirection => xDirection;
-		public XYZ YDirection => yDirection;
 
 		public static Arc Create(XYZ end0, XYZ end1, XYZ pointOnArc)
 		{
@@ -445,12 +385,6 @@ namespace Autodesk.Revit.DB
 			return EvaluateRaw(normalized ? startAngle + parameter * (endAngle - startAngle) : parameter);
 		}
 
-		protected override XYZ Tangent(double parameter, bool normalized)
-		{
-			double angle = normalized ? startAngle + parameter * (endAngle - startAngle) : parameter;
-			return xDirection.Multiply(-Math.Sin(angle)).Add(yDirection.Multiply(Math.Cos(angle)));
-		}
-
 		public override IntersectionResult Project(XYZ point)
 		{
 			XYZ v = point.Subtract(center);
@@ -471,14 +405,6 @@ namespace Autodesk.Revit.DB
 			bound = false;
 		}
 
-		protected override void SetBounds(double startParameter, double endParameter)
-		{
-			startAngle = startParameter;
-			endAngle = endParameter;
-			ends[0] = EvaluateRaw(startAngle);
-			ends[1] = EvaluateRaw(endAngle);
-		}
-
 		public override Curve Clone()
 		{
 			Arc arc = (Arc)MemberwiseClone();
@@ -496,20 +422,6 @@ namespace Autodesk.Revit.DB
 			arc.ends[0] = transform.OfPoint(ends[0]);
 			arc.ends[1] = transform.OfPoint(ends[1]);
 			return arc;
-		}
-
-		protected override void Reverse()
-		{
-			// Flip the normal and start the frame at the old end, so the arc runs the other way over the same sweep.
-			normal = normal.Negate();
-			double sweep = endAngle - startAngle;
-			xDirection = ends[1].Subtract(center).Normalize();
-			yDirection = normal.CrossProduct(xDirection);
-			startAngle = 0.0;
-			endAngle = sweep;
-			XYZ first = ends[0];
-			ends[0] = ends[1];
-			ends[1] = first;
 		}
 
 		public override IList<XYZ> Tessellate()
@@ -570,13 +482,6 @@ namespace Autodesk.Revit.DB
 
 		public override XYZ Evaluate(double parameter, bool normalized) => EvaluateRaw(normalized ? parameter * PolylineLength() : parameter);
 
-		protected override XYZ Tangent(double parameter, bool normalized)
-		{
-			double d = 1e-6 * Math.Max(1.0, PolylineLength());
-			double raw = normalized ? parameter * PolylineLength() : parameter;
-			return EvaluateRaw(raw + d).Subtract(EvaluateRaw(raw)).Normalize();
-		}
-
 		public override IntersectionResult Project(XYZ point)
 		{
 			IntersectionResult best = null;
@@ -595,10 +500,8 @@ namespace Autodesk.Revit.DB
 		}
 
 		public override void MakeUnbound() { bound = false; }
-		protected override void SetBounds(double startParameter, double endParameter) { }
 		public override Curve Clone() { NurbSpline s = (NurbSpline)MemberwiseClone(); s.controlPoints = controlPoints.ToList(); s.ends = (XYZ[])ends.Clone(); return s; }
 		public override Curve CreateTransformed(Transform transform) => Create(controlPoints.Select(transform.OfPoint).ToList(), controlPoints.Select(p => 1.0).ToList());
-		protected override void Reverse() { controlPoints.Reverse(); ends[0] = controlPoints.First(); ends[1] = controlPoints.Last(); }
 		public override IList<XYZ> Tessellate() => controlPoints.ToList();
 	}
 
@@ -764,7 +667,6 @@ namespace Autodesk.Revit.DB
 				return result;
 			}
 		}
-
 	}
 
 	public partial class Plane : GeometryObject
@@ -822,7 +724,7 @@ namespace Autodesk.Revit.DB
 	{
 		public XYZ Min { get; set; } = XYZ.Zero;
 		public XYZ Max { get; set; } = XYZ.Zero;
-		public bool Enabled { get; set; } = true;
+		public Transform Transform { get; set; } = Transform.Identity;
 	}
 
 	public partial class Outline
@@ -835,13 +737,6 @@ namespace Autodesk.Revit.DB
 
 		public XYZ MinimumPoint { get; set; }
 		public XYZ MaximumPoint { get; set; }
-		public bool IsEmpty => MinimumPoint.X > MaximumPoint.X || MinimumPoint.Y > MaximumPoint.Y || MinimumPoint.Z > MaximumPoint.Z;
-
-		public void AddPoint(XYZ point)
-		{
-			MinimumPoint = new XYZ(Math.Min(MinimumPoint.X, point.X), Math.Min(MinimumPoint.Y, point.Y), Math.Min(MinimumPoint.Z, point.Z));
-			MaximumPoint = new XYZ(Math.Max(MaximumPoint.X, point.X), Math.Max(MaximumPoint.Y, point.Y), Math.Max(MaximumPoint.Z, point.Z));
-		}
 
 		public bool Contains(XYZ point, double tolerance)
 		{
@@ -876,11 +771,11 @@ namespace Autodesk.Revit.DB
 	public partial class CurveArray : IEnumerable
 	{
 		private readonly List<Curve> items = new List<Curve>();
-		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
 		[System.Runtime.CompilerServices.IndexerName("Items")]
 		public Curve this[int index] { get => items[index]; set => items[index] = value; }
 		public Curve get_Item(int index) => items[index];
+		public int Size => items.Count;
+		public bool IsEmpty => items.Count == 0;
 		public void Append(Curve curve) => items.Add(curve);
 		public void Insert(Curve curve, int index) => items.Insert(index, curve);
 		public void Clear() => items.Clear();
@@ -898,10 +793,6 @@ namespace Autodesk.Revit.DB
 		public void Reset() => position = -1;
 	}
 
-}
-
-namespace Autodesk.Revit.DB
-{
 	public partial class Rectangle
 	{
 		public Rectangle() { }

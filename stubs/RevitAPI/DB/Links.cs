@@ -14,11 +14,10 @@ namespace Autodesk.Revit.DB
 
 	public partial class RevitLinkInstance : Instance
 	{
-		/// <summary>The linked model, when the model file holds it inline; else null.</summary>
+		/// <summary>The linked model, when the model file holds it (else none is loaded).</summary>
 		internal Document linkDocument;
 		public Document GetLinkDocument() => linkDocument;
-		public new Transform GetTotalTransform() => Transform.Identity;
-		public Transform GetTransform() => Transform.Identity;
+		public override Transform GetTransform() => Transform.Identity;
 	}
 
 	public enum ExternalFileReferenceType
@@ -73,19 +72,18 @@ namespace Autodesk.Revit.DB
 
 	public enum NavisworksCoordinates
 	{
-		Internal = 0,
 		Shared = 1
 	}
 
 	public enum NavisworksExportScope
 	{
+		Model = 0,
 		View = 1
 	}
 
 	public enum NavisworksParameters
 	{
 		None = 0,
-		Elements = 1,
 		All = 3
 	}
 
@@ -246,12 +244,9 @@ namespace Autodesk.Revit.DB
 		public override IntersectionResult Project(XYZ point) => new IntersectionResult(XYZ.Zero, 0.0, point.GetLength());
 		public override void MakeUnbound() { }
 		protected override XYZ EvaluateRaw(double parameter) => XYZ.Zero;
-		protected override void SetBounds(double startParameter, double endParameter) { }
 		public override Curve Clone() => this;
 		public override Curve CreateTransformed(Transform transform) => this;
-		protected override void Reverse() { }
 		public override IList<XYZ> Tessellate() => new List<XYZ>();
-		protected override XYZ Tangent(double parameter, bool normalized) => XYZ.BasisX;
 	}
 
 	public partial class DirectShape : Element
@@ -264,19 +259,13 @@ namespace Autodesk.Revit.DB
 		}
 	}
 
+	/// <summary>A face's triangulation (Face.Triangulate): its vertices and a fan of triangles.</summary>
 	public partial class Mesh : GeometryObject
 	{
 		internal Mesh(IList<XYZ> vertices) { Vertices = vertices; }
 		public IList<XYZ> Vertices { get; }
 	}
 
-	public partial class PlanarFace
-	{
-		internal List<XYZ> outline = new List<XYZ>();
-
-		/// <summary>The face's outline points as the mesh's vertices.</summary>
-		public Mesh Triangulate() => new Mesh(outline.ToList());
-	}
 }
 
 namespace Autodesk.Revit.DB.Structure

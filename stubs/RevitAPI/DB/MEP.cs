@@ -9,11 +9,11 @@ namespace Autodesk.Revit.DB
 {
 	public enum Domain
 	{
-		DomainUndefined = 0,
 		DomainHvac = 1,
 		DomainElectrical = 2,
 		DomainPiping = 3,
-		DomainCableTrayConduit = 4
+		DomainCableTrayConduit = 4,
+		DomainUndefined = 0
 	}
 
 	public enum ConnectorProfileType
@@ -27,11 +27,16 @@ namespace Autodesk.Revit.DB
 	[Flags]
 	public enum ConnectorType
 	{
-		Invalid = 0,
 		End = 1,
 		Curve = 2,
 		Physical = 3,
-		Reference = 4
+		Reference = 4,
+		Logical = 8,
+		LogicalCurve = 10,
+		MasterSurface = 16,
+		EndSurface = 32,
+		PhysicalSurface = 64,
+		FabricationHanger = 128
 	}
 
 	public enum FlowDirectionType
@@ -55,7 +60,8 @@ namespace Autodesk.Revit.DB
 		OtherPipe = 9,
 		FireProtectWet = 10,
 		FireProtectDry = 11,
-		UndefinedSystemType = 12
+		UndefinedSystemType = 12,
+		CondensateDrain = 13
 	}
 
 	public partial class Connector
@@ -84,9 +90,6 @@ namespace Autodesk.Revit.DB
 		public ConnectorManager ConnectorManager => (Owner as MEPCurve)?.ConnectorManager ?? (Owner as FamilyInstance)?.MEPModel?.ConnectorManager ?? (Owner as MEPSystem)?.ConnectorManager;
 		public FlowDirectionType Direction { get; internal set; } = FlowDirectionType.Bidirectional;
 		public string Description { get; internal set; } = string.Empty;
-		public double Angle { get; internal set; }
-		public double Flow { get; set; }
-		public double Coefficient { get; set; }
 
 		private double radius;
 		public double Radius
@@ -178,10 +181,8 @@ namespace Autodesk.Revit.DB
 	{
 		private readonly List<Connector> items = new List<Connector>();
 		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
 		public bool Insert(Connector connector) { if (items.Contains(connector)) return false; items.Add(connector); return true; }
 		public bool Contains(Connector connector) => items.Contains(connector);
-		public bool Erase(Connector connector) => items.Remove(connector);
 		public void Clear() => items.Clear();
 		public IEnumerator GetEnumerator() => items.GetEnumerator();
 		public ConnectorSetIterator ForwardIterator() => new ConnectorSetIterator(items);
@@ -239,24 +240,6 @@ namespace Autodesk.Revit.DB
 	{
 		internal MEPModel(Element owner) { ConnectorManager = new ConnectorManager(owner); }
 		public ConnectorManager ConnectorManager { get; }
-	}
-
-	public partial class MechanicalFitting : MEPModel
-	{
-		internal MechanicalFitting(Element owner) : base(owner) { }
-		public PartType PartType { get; internal set; } = PartType.Undefined;
-	}
-
-	public enum PartType
-	{
-		Undefined = 0,
-		Elbow = 5,
-		Tee = 6,
-		Cross = 7,
-		Transition = 8,
-		Union = 9,
-		TapPerpendicular = 11,
-		TapAdjustable = 12
 	}
 
 	/// <summary>Pipes, ducts, cable trays, conduits and wires: a location curve with a connector at each end.</summary>
@@ -429,7 +412,6 @@ namespace Autodesk.Revit.DB
 	public abstract partial class MEPCurveType : ElementType
 	{
 		public RoutingPreferenceManager RoutingPreferenceManager { get; } = new RoutingPreferenceManager();
-		public double Roughness { get; set; }
 		public ConnectorProfileType Shape { get; set; } = ConnectorProfileType.Round;
 	}
 
@@ -448,13 +430,38 @@ namespace Autodesk.Revit.DB
 	{
 		internal readonly List<ElementId> members = new List<ElementId>();
 
+		/// <summary>A system standing for every curve of its system type (typeId).</summary>
+		internal bool byType;
+
 		protected MEPSystem() { ConnectorManager = new ConnectorManager(this); }
 
 		public ConnectorManager ConnectorManager { get; }
-		public Element BaseEquipment { get; internal set; }
 
-		/// <summary>A system standing for every curve of its system type (typeId).</summary>
-		internal bool byType;
+		public ElementSet Elements
+		{
+			get
+			{
+				ElementSet set = new ElementSet();
+				foreach (ElementId id in members)
+				{
+					Element element = document?.GetElement(id);
+					if (element != null) set.Insert(element);
+				}
+				if (byType && document != null)
+				{
+					foreach (MEPCurve curve in document.AllElements().OfType<MEPCurve>().Where(c => c.systemTypeId == typeId)) set.Insert(curve);
+				}
+				return set;
+			}
+		}
+
+		public void Add(ConnectorSet connectors)
+		{
+			foreach (Connector connector in connectors)
+			{
+				if (!members.Contains(connector.Owner.Id)) members.Add(connector.Owner.Id);
+			}
+		}
 	}
 
 	public partial class RoutingPreferenceManager
@@ -484,9 +491,9 @@ namespace Autodesk.Revit.DB
 		Crosses = 3,
 		Transitions = 4,
 		Unions = 5,
-		MechanicalJoints = 6,
 		TransitionsRectangularToRound = 7,
-		Caps = 10
+		Caps = 10,
+		MechanicalJoints = 11
 	}
 
 	public partial class RoutingPreferenceRule

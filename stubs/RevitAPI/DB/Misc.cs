@@ -8,8 +8,7 @@ namespace Autodesk.Revit.DB
 {
 	public enum BoxPlacement
 	{
-		Center = 0,
-		Margins = 2
+		Center = 0
 	}
 
 	public partial class PrintParameters

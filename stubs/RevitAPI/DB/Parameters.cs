@@ -39,7 +39,6 @@ namespace Autodesk.Revit.DB
 		public bool HasValue => value != null;
 		public bool IsShared => GUID != Guid.Empty;
 		public Guid GUID { get; internal set; } = Guid.Empty;
-		public bool UserModifiable => !IsReadOnly;
 
 		public double AsDouble()
 		{
@@ -116,24 +115,11 @@ namespace Autodesk.Revit.DB
 			return true;
 		}
 
-		public bool SetValueString(string valueString)
-		{
-			double parsed;
-			string text = (valueString ?? string.Empty).Replace("mm", string.Empty).Trim();
-			if (StorageType == StorageType.Double && double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out parsed))
-			{
-				return Set(UnitUtils.IsLength(BuiltIn, Definition.Name) ? parsed / 304.8 : parsed);
-			}
-			return Set(valueString);
-		}
-
 		/// <summary>Sets the value without the read-only check (Revit itself, the model file).</summary>
 		internal void SetValue(object newValue)
 		{
 			value = newValue;
 		}
-
-		internal object RawValue => value;
 
 		internal Parameter CopyTo(Element element)
 		{
@@ -186,30 +172,165 @@ namespace Autodesk.Revit.DB
 
 	public enum ParameterType
 	{
-		Invalid = 0,
 		Text = 1,
 		Integer = 2,
 		Number = 3,
 		Length = 4,
-		Area = 5,
-		Volume = 6,
-		Angle = 7,
 		URL = 8,
 		Material = 9,
-		YesNo = 10
+		YesNo = 10,
+		Acceleration = 11,
+		Angle = 12,
+		Area = 13,
+		AreaForce = 14,
+		AreaForcePerLength = 15,
+		BarDiameter = 16,
+		ColorTemperature = 17,
+		CrackWidth = 18,
+		Currency = 19,
+		ElectricalApparentPower = 20,
+		ElectricalCableTraySize = 21,
+		ElectricalConduitSize = 22,
+		ElectricalCurrent = 23,
+		ElectricalDemandFactor = 24,
+		ElectricalEfficacy = 25,
+		ElectricalFrequency = 26,
+		ElectricalIlluminance = 27,
+		ElectricalLuminance = 28,
+		ElectricalLuminousFlux = 29,
+		ElectricalLuminousIntensity = 30,
+		ElectricalPotential = 31,
+		ElectricalPower = 32,
+		ElectricalPowerDensity = 33,
+		ElectricalResistivity = 34,
+		ElectricalTemperature = 35,
+		ElectricalWattage = 36,
+		Energy = 37,
+		Force = 38,
+		ForceLengthPerAngle = 39,
+		ForcePerLength = 40,
+		HVACAirflow = 41,
+		HVACAirflowDensity = 42,
+		HVACAirflowDividedByCoolingLoad = 43,
+		HVACAirflowDividedByVolume = 44,
+		HVACAreaDividedByCoolingLoad = 45,
+		HVACAreaDividedByHeatingLoad = 46,
+		HVACCoefficientOfHeatTransfer = 47,
+		HVACCoolingLoad = 48,
+		HVACCoolingLoadDividedByArea = 49,
+		HVACCoolingLoadDividedByVolume = 50,
+		HVACCrossSection = 51,
+		HVACDensity = 52,
+		HVACDuctInsulationThickness = 53,
+		HVACDuctLiningThickness = 54,
+		HVACDuctSize = 55,
+		HVACFriction = 56,
+		HVACHeatGain = 57,
+		HVACHeatingLoad = 58,
+		HVACHeatingLoadDividedByArea = 59,
+		HVACHeatingLoadDividedByVolume = 60,
+		HVACPermeability = 61,
+		HVACPower = 62,
+		HVACPowerDensity = 63,
+		HVACPressure = 64,
+		HVACRoughness = 65,
+		HVACSlope = 66,
+		HVACSpecificHeat = 67,
+		HVACSpecificHeatOfVaporization = 68,
+		HVACTemperature = 69,
+		HVACThermalConductivity = 70,
+		HVACThermalMass = 71,
+		HVACThermalResistance = 72,
+		HVACViscosity = 73,
+		Invalid = 74,
+		LinearForce = 75,
+		LinearForcePerLength = 76,
+		LinearMoment = 77,
+		LoadClassification = 78,
+		Mass = 79,
+		MassDensity = 80,
+		MassPerUnitArea = 81,
+		MassPerUnitLength = 82,
+		Moment = 83,
+		MomentOfInertia = 84,
+		NumberOfPoles = 85,
+		Period = 86,
+		PipeInsulationThickness = 87,
+		PipeSize = 88,
+		PipingDensity = 89,
+		PipingFlow = 90,
+		PipingFriction = 91,
+		PipingPressure = 92,
+		PipingRoughness = 93,
+		PipingSlope = 94,
+		PipingTemperature = 95,
+		PipingVelocity = 96,
+		PipingViscosity = 97,
+		PipingVolume = 98,
+		ReinforcementArea = 99,
+		ReinforcementAreaperUnitLength = 100,
+		ReinforcementCover = 101,
+		ReinforcementLength = 102,
+		ReinforcementSpacing = 103,
+		Rotation = 104,
+		SectionArea = 105,
+		SectionDimension = 106,
+		SectionModulus = 107,
+		SectionProperty = 108,
+		Slope = 109,
+		Stress = 110,
+		StructuralVelocity = 111,
+		ThermalExpansion = 112,
+		Volume = 113,
+		WarpingConstant = 114,
+		Weight = 115,
+		WeightPerUnitLength = 116,
+		WireSize = 117
 	}
 
 	public enum BuiltInParameterGroup
 	{
 		INVALID = -1,
-		PG_DATA = -5007
+		PG_DATA = -5007,
+		PG_ADSK_MODEL_PROPERTIES = -5100,
+		PG_ANALYSIS_RESULTS = -5101,
+		PG_ANALYTICAL_MODEL = -5102,
+		PG_ANALYTICAL_PROPERTIES = -5103,
+		PG_CONSTRAINTS = -5104,
+		PG_CONSTRUCTION = -5105,
+		PG_ELECTRICAL = -5106,
+		PG_ELECTRICAL_CIRCUITING = -5107,
+		PG_ELECTRICAL_ENGINEERING = -5108,
+		PG_ELECTRICAL_LIGHTING = -5109,
+		PG_ELECTRICAL_LOADS = -5110,
+		PG_ENERGY_ANALYSIS = -5111,
+		PG_GENERAL = -5112,
+		PG_GEOMETRY = -5113,
+		PG_GRAPHICS = -5114,
+		PG_GREEN_BUILDING = -5115,
+		PG_IDENTITY_DATA = -5116,
+		PG_IFC = -5117,
+		PG_LIFE_SAFETY = -5118,
+		PG_LIGHT_PHOTOMETRICS = -5119,
+		PG_MATERIALS = -5120,
+		PG_MECHANICAL = -5121,
+		PG_MECHANICAL_AIRFLOW = -5122,
+		PG_MECHANICAL_LOADS = -5123,
+		PG_PHASING = -5124,
+		PG_PLUMBING = -5125,
+		PG_REBAR_ARRAY = -5126,
+		PG_SCHEDULE_GRAPHICS = -5127,
+		PG_SEGMENTS_FITTINGS = -5128,
+		PG_STRUCTURAL = -5129,
+		PG_STRUCTURAL_ANALYSIS = -5130,
+		PG_TEXT = -5131,
+		PG_TITLE = -5132,
+		PG_VISIBILITY = -5133
 	}
 
 	public partial class ParameterSet : IEnumerable
 	{
 		private readonly List<Parameter> items = new List<Parameter>();
-		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
 		public bool Insert(Parameter parameter) { if (items.Contains(parameter)) return false; items.Add(parameter); return true; }
 		public bool Contains(Parameter parameter) => items.Contains(parameter);
 		public IEnumerator GetEnumerator() => items.GetEnumerator();
@@ -229,8 +350,6 @@ namespace Autodesk.Revit.DB
 	public partial class ParameterMap : IEnumerable
 	{
 		private readonly Dictionary<string, Parameter> items = new Dictionary<string, Parameter>();
-		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
 		public bool Contains(string key) => items.ContainsKey(key);
 		public Parameter get_Item(string key) => items.TryGetValue(key, out Parameter parameter) ? parameter : null;
 		public bool Insert(string key, Parameter parameter) { if (items.ContainsKey(key)) return false; items[key] = parameter; return true; }
@@ -274,6 +393,7 @@ namespace Autodesk.Revit.DB
 				{
 					Visible = fields.Length <= 6 || fields[6] != "0",
 					Description = fields.Length > 7 ? fields[7] : string.Empty,
+					OwnerGroup = group
 				});
 			}
 			return file;
@@ -309,8 +429,6 @@ namespace Autodesk.Revit.DB
 		private readonly List<DefinitionGroup> items = new List<DefinitionGroup>();
 		private readonly DefinitionFile file;
 		internal DefinitionGroups(DefinitionFile file) { this.file = file; }
-		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
 		public DefinitionGroup get_Item(string name) => items.FirstOrDefault(g => g.Name == name);
 		[System.Runtime.CompilerServices.IndexerName("Items")]
 		public DefinitionGroup this[string name] => get_Item(name);
@@ -348,6 +466,7 @@ namespace Autodesk.Revit.DB
 	{
 		private readonly List<Definition> items = new List<Definition>();
 		private readonly DefinitionFile file;
+		private readonly DefinitionGroup group;
 
 		internal Definitions(DefinitionFile file) { this.file = file; }
 
@@ -362,6 +481,7 @@ namespace Autodesk.Revit.DB
 			{
 				Visible = options.Visible,
 				Description = options.Description ?? string.Empty,
+				OwnerGroup = group
 			};
 			Add(definition);
 			file.Write();
@@ -420,8 +540,6 @@ namespace Autodesk.Revit.DB
 		private readonly Document document;
 		internal BindingMap(Document document) { this.document = document; }
 
-		public int Size => items.Count;
-		public bool IsEmpty => items.Count == 0;
 		public bool Contains(Definition key) => items.Keys.Any(d => d.Name == key.Name);
 		public Binding get_Item(Definition key) => items.FirstOrDefault(p => p.Key.Name == key.Name).Value;
 
@@ -444,12 +562,6 @@ namespace Autodesk.Revit.DB
 			items[key] = item;
 			Apply(key, item);
 			return true;
-		}
-
-		public bool Remove(Definition key)
-		{
-			Definition existing = items.Keys.FirstOrDefault(d => d.Name == key.Name);
-			return existing != null && items.Remove(existing);
 		}
 
 		private void Apply(Definition key, Binding item)
@@ -477,7 +589,6 @@ namespace Autodesk.Revit.DB
 		private int position = -1;
 		internal DefinitionBindingMapIterator(List<KeyValuePair<Definition, Binding>> items) { this.items = items; }
 		public bool MoveNext() => ++position < items.Count;
-		public Definition Key => items[position].Key;
 		public object Current => items[position].Value;
 		public void Reset() => position = -1;
 	}
@@ -494,7 +605,8 @@ namespace Autodesk.Revit.DB
 		UT_HVAC_Velocity = 6,
 		UT_Piping_Velocity = 7,
 		UT_PipeSize = 8,
-		UT_HVAC_DuctSize = 9
+		UT_HVAC_DuctSize = 9,
+		UT_Piping_Slope = 10
 	}
 
 	public enum DisplayUnitType
@@ -510,7 +622,11 @@ namespace Autodesk.Revit.DB
 		DUT_CUBIC_METERS_PER_HOUR = 9,
 		DUT_LITERS_PER_SECOND = 10,
 		DUT_METERS_PER_SECOND = 11,
-		DUT_GENERAL = 12
+		DUT_GENERAL = 12,
+		DUT_CELSIUS = 13,
+		DUT_KILOWATTS = 14,
+		DUT_PERCENTAGE = 15,
+		DUT_PER_MILLE = 16
 	}
 
 	/// <summary>Conversion between internal units (feet, square feet, cubic feet, radians, cubic feet per second, feet per second) and display units.</summary>
@@ -530,18 +646,15 @@ namespace Autodesk.Revit.DB
 				case DisplayUnitType.DUT_CUBIC_METERS_PER_HOUR: return 0.028316846592 * 3600.0;
 				case DisplayUnitType.DUT_LITERS_PER_SECOND: return 28.316846592;
 				case DisplayUnitType.DUT_METERS_PER_SECOND: return 0.3048;
+				case DisplayUnitType.DUT_KILOWATTS: return 0.09290304 / 1000.0;
+				case DisplayUnitType.DUT_PERCENTAGE: return 100.0;
 				default: return 1.0;
 			}
 		}
 
-		public static double Convert(double value, DisplayUnitType currentDisplayUnit, DisplayUnitType desiredDisplayUnit)
-		{
-			return ConvertToInternalUnits(value, currentDisplayUnit) * Factor(desiredDisplayUnit);
-		}
+		public static double ConvertFromInternalUnits(double value, DisplayUnitType displayUnit) => displayUnit == DisplayUnitType.DUT_CELSIUS ? value - 273.15 : value * Factor(displayUnit);
 
-		public static double ConvertFromInternalUnits(double value, DisplayUnitType displayUnit) => value * Factor(displayUnit);
-
-		public static double ConvertToInternalUnits(double value, DisplayUnitType displayUnit) => value / Factor(displayUnit);
+		public static double ConvertToInternalUnits(double value, DisplayUnitType displayUnit) => displayUnit == DisplayUnitType.DUT_CELSIUS ? value + 273.15 : value / Factor(displayUnit);
 
 		internal static bool IsLength(BuiltInParameter builtIn, string name)
 		{

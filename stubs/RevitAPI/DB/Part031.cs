@@ -1,7 +1,8 @@
 // Stands in for Revit's RevitAPI.dll: the members parts 031_VelbeNex and 032_NorvaDor call that the
-// rest of the stand-in does not hold yet (UV boxes, ceilings, areas, openings, section views, the
-// instance base, the contains-point filter, dimension style types, face loops and intersections,
-// transformed geometry, file version info).
+// rest of the stand-in does not hold (UV boxes, ceilings, areas, openings, section views, the instance
+// base, bounding-box and solid filters, dimension style types, faces, edges and solids with their loops,
+// projections and intersections, arcs' frames, bounding curves, transformed geometry, wall bodies,
+// filled regions with their faces, transactions by name, parameters by name, line styles, file version info).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,18 +13,10 @@ namespace Autodesk.Revit.DB
 {
 	public partial class BoundingBoxUV
 	{
-		public BoundingBoxUV() { Min = UV.Zero; Max = UV.Zero; }
-		public BoundingBoxUV(double minU, double minV, double maxU, double maxV)
-		{
-			Min = new UV(minU, minV);
-			Max = new UV(maxU, maxV);
-		}
 
-		public UV Min { get; set; }
-		public UV Max { get; set; }
 	}
 
-	public partial class Ceiling : HostObject
+	public partial class Ceiling
 	{
 	}
 
@@ -31,45 +24,30 @@ namespace Autodesk.Revit.DB
 	{
 	}
 
-	public enum DimensionStyleType
-	{
-		Linear = 0,
-		Angular = 1,
-		Radial = 2,
-		ArcLength = 3,
-		SpotElevation = 4,
-		SpotCoordinate = 5,
-		Alignment = 6,
-		LinearFixed = 7,
-		Diameter = 8,
-		SpotSlope = 9
-	}
 
 	public partial class DimensionType : ElementType
 	{
-		public DimensionStyleType StyleType { get; set; }
 	}
 
-	/// <summary>Passes elements whose bounding box holds the point (within the tolerance).</summary>
+	/// <summary>Passes elements whose bounding box holds the point (within the tolerance); inverted, those that don't.</summary>
 	public partial class BoundingBoxContainsPointFilter : ElementQuickFilter
 	{
-		public BoundingBoxContainsPointFilter(XYZ point) : this(point, 0.0, false) { }
-		public BoundingBoxContainsPointFilter(XYZ point, double tolerance) : this(point, tolerance, false) { }
-		public BoundingBoxContainsPointFilter(XYZ point, double tolerance, bool inverted)
-		{
-			Point = point;
-			Tolerance = tolerance;
-			Inverted = inverted;
-		}
 
-		public XYZ Point { get; }
-		public double Tolerance { get; }
 
-		internal override bool PassesElement(Element element)
-		{
-			BoundingBoxXYZ box = element.get_BoundingBox(null);
-			return (box != null && new Outline(box.Min, box.Max).Contains(Point, Tolerance)) != Inverted;
-		}
+	}
+
+	/// <summary>Passes elements whose bounding box lies inside the outline (within the tolerance); inverted, the others.</summary>
+	public partial class BoundingBoxIsInsideFilter : ElementQuickFilter
+	{
+
+
+	}
+
+	/// <summary>Passes elements whose bounding box meets the solid's box (the solid's shape is taken as its box).</summary>
+	public partial class ElementIntersectsSolidFilter : ElementSlowFilter
+	{
+
+
 	}
 
 	public partial class Opening : Element
@@ -83,26 +61,8 @@ namespace Autodesk.Revit.DB
 	/// <summary>The base of placed instances; the transform is the one the concrete instance keeps.</summary>
 	public abstract partial class Instance : Element
 	{
-		public Transform GetTotalTransform()
-		{
-			if (this is FamilyInstance familyInstance) return familyInstance.GetTotalTransform();
-			if (this is RevitLinkInstance linkInstance) return linkInstance.GetTotalTransform();
-			return Transform.Identity;
-		}
 	}
 
-	public enum DisplayStyle
-	{
-		Undefined = -1,
-		Wireframe = 1,
-		HLR = 2,
-		Shading = 3,
-		ShadingWithEdges = 4,
-		Rendering = 5,
-		Realistic = 6,
-		FlatColors = 7,
-		RealisticWithEdges = 8
-	}
 
 	/// <summary>Horizontal alignment of text, with the values of the TEXT_ALIGN_HORZ parameter.</summary>
 	public enum HorizontalAlign
@@ -114,7 +74,6 @@ namespace Autodesk.Revit.DB
 
 	public partial class View
 	{
-		public DisplayStyle DisplayStyle { get; set; } = DisplayStyle.Wireframe;
 	}
 
 	public partial class ViewPlan
@@ -150,88 +109,19 @@ namespace Autodesk.Revit.DB
 		public Category this[BuiltInCategory categoryId] => get_Item(categoryId);
 	}
 
-	public partial class BoundingBoxIsInsideFilter
-	{
-		public BoundingBoxIsInsideFilter(Outline outline, double tolerance, bool inverted) : this(outline, inverted)
-		{
-			Tolerance = tolerance;
-		}
-
-		public double Tolerance { get; }
-		public Outline GetBoundingBox() => outline;
-	}
-
 	public partial class BoundingBoxIntersectsFilter
 	{
-		public double Tolerance => tolerance;
-		public Outline GetBoundingBox() => outline;
-	}
 
-	public partial class ElementIntersectsSolidFilter
-	{
-		public Solid GetSolid() => solid;
 	}
 
 	public abstract partial class Curve
 	{
-		internal ElementId graphicsStyleId = ElementId.InvalidElementId;
-		public void SetGraphicsStyleId(ElementId id) => graphicsStyleId = id;
 	}
 
 	public abstract partial class Face
 	{
-		/// <summary>The edge loops as curve loops; a planar face without edges gives its outline as one loop of lines.</summary>
-		public IList<CurveLoop> GetEdgesAsCurveLoops()
-		{
-			List<CurveLoop> loops = new List<CurveLoop>();
-			foreach (EdgeArray edges in EdgeLoops)
-			{
-				CurveLoop loop = new CurveLoop();
-				foreach (Edge edge in edges) loop.Append(edge.AsCurve());
-				loops.Add(loop);
-			}
-			if (loops.Count == 0 && this is PlanarFace planar && planar.outline.Count > 2)
-			{
-				CurveLoop loop = new CurveLoop();
-				for (int i = 0; i < planar.outline.Count; i++)
-				{
-					XYZ start = planar.outline[i];
-					XYZ end = planar.outline[(i + 1) % planar.outline.Count];
-					if (!start.IsAlmostEqualTo(end)) loop.Append(Line.CreateBound(start, end));
-				}
-				loops.Add(loop);
-			}
-			return loops;
-		}
 
-		/// <summary>The face's triangles (planar faces only; other faces give no vertices).</summary>
-		public Mesh Triangulate(double levelOfDetail) => this is PlanarFace planar ? planar.Triangulate() : new Mesh(new List<XYZ>());
 
-		/// <summary>
-		/// Where a line meets a planar face: the line is cut with the face's plane and the point
-		/// must lie inside the face's loops (even-odd). Other faces and curves do not intersect.
-		/// </summary>
-		public SetComparisonResult Intersect(Curve curve, out IntersectionResultArray results)
-		{
-			results = new IntersectionResultArray();
-			PlanarFace planar = this as PlanarFace;
-			Line line = curve as Line;
-			if (planar == null || line == null) return SetComparisonResult.Disjoint;
-			XYZ normal = planar.FaceNormal;
-			XYZ origin = line.IsBound ? line.GetEndPoint(0) : line.Origin;
-			XYZ direction = line.Direction;
-			double denominator = normal.DotProduct(direction);
-			if (Math.Abs(denominator) < 1e-12) return SetComparisonResult.Disjoint;
-			double t = normal.DotProduct(planar.Origin - origin) / denominator;
-			if (line.IsBound && (t < -1e-9 || t > line.Length + 1e-9)) return SetComparisonResult.Disjoint;
-			XYZ point = origin + direction * t;
-			if (!IsInsideLoops(planar, point)) return SetComparisonResult.Disjoint;
-			IntersectionResult hit = planar.Project(point);
-			hit.XYZPoint = point;
-			hit.Parameter = t;
-			results.Append(hit);
-			return SetComparisonResult.Overlap;
-		}
 
 		private static bool IsInsideLoops(PlanarFace face, XYZ point)
 		{
@@ -259,93 +149,22 @@ namespace Autodesk.Revit.DB
 
 	public partial class GeometryElement
 	{
-		/// <summary>A copy with every curve moved by the transform (other geometry is kept as it is).</summary>
-		public GeometryElement GetTransformed(Transform transform)
-		{
-			GeometryElement result = new GeometryElement();
-			foreach (GeometryObject item in items)
-			{
-				if (item is Curve curve) result.Add(curve.CreateTransformed(transform));
-				else if (item is Solid solid) result.Add(SolidUtils.CreateTransformed(solid, transform));
-				else result.Add(item);
-			}
-			return result;
-		}
 	}
 
 	public partial class GeometryInstance
 	{
-		public GeometryElement SymbolGeometry => symbolGeometry;
-		public GeometryElement GetInstanceGeometry(Transform transform) => symbolGeometry.GetTransformed(transform.Multiply(Transform));
-		public GeometryElement GetSymbolGeometry(Transform transform) => symbolGeometry.GetTransformed(transform);
 	}
 
 	public static partial class SolidUtils
 	{
-		/// <summary>A copy of the solid moved by the transform: its edges, planar faces and box.</summary>
-		public static Solid CreateTransformed(Solid solid, Transform transform)
-		{
-			Solid result = new Solid { Volume = solid.Volume };
-			foreach (Edge edge in solid.Edges) result.Edges.Append(new Edge(edge.AsCurve().CreateTransformed(transform)));
-			foreach (Face face in solid.Faces)
-			{
-				if (face is PlanarFace planar)
-				{
-					PlanarFace moved = new PlanarFace(new Plane(transform.OfVector(planar.XVector), transform.OfVector(planar.YVector), transform.OfPoint(planar.Origin)))
-					{
-						Area = planar.Area
-					};
-					moved.outline.AddRange(planar.outline.Select(transform.OfPoint));
-					foreach (EdgeArray edges in planar.EdgeLoops)
-					{
-						EdgeArray movedEdges = new EdgeArray();
-						foreach (Edge edge in edges) movedEdges.Append(new Edge(edge.AsCurve().CreateTransformed(transform)));
-						moved.EdgeLoops.Append(movedEdges);
-					}
-					result.Faces.Append(moved);
-				}
-				else
-				{
-					result.Faces.Append(face);
-				}
-			}
-			if (solid.box != null)
-			{
-				XYZ[] corners =
-				{
-					transform.OfPoint(solid.box.Min), transform.OfPoint(solid.box.Max),
-					transform.OfPoint(new XYZ(solid.box.Min.X, solid.box.Max.Y, solid.box.Min.Z)), transform.OfPoint(new XYZ(solid.box.Max.X, solid.box.Min.Y, solid.box.Max.Z))
-				};
-				result.box = new BoundingBoxXYZ
-				{
-					Min = new XYZ(corners.Min(p => p.X), corners.Min(p => p.Y), corners.Min(p => p.Z)),
-					Max = new XYZ(corners.Max(p => p.X), corners.Max(p => p.Y), corners.Max(p => p.Z))
-				};
-			}
-			return result;
-		}
 	}
 
 	/// <summary>What the saved file says about itself; the version GUID is derived from the file's content.</summary>
 	public partial class BasicFileInfo
 	{
-		private readonly string path;
 
-		private BasicFileInfo(string path) { this.path = path; }
 
-		public static BasicFileInfo Extract(string file)
-		{
-			if (!File.Exists(file)) throw new FileNotFoundException("The file does not exist: " + file);
-			return new BasicFileInfo(file);
-		}
 
-		public DocumentVersion GetDocumentVersion()
-		{
-			using (MD5 md5 = MD5.Create())
-			{
-				return new DocumentVersion(new Guid(md5.ComputeHash(File.ReadAllBytes(path))), 1);
-			}
-		}
 	}
 
 	public partial class DocumentVersion
@@ -356,7 +175,6 @@ namespace Autodesk.Revit.DB
 			NumberOfSaves = numberOfSaves;
 		}
 
-		public Guid VersionGUID { get; }
 		public int NumberOfSaves { get; }
 	}
 }
@@ -365,7 +183,6 @@ namespace Autodesk.Revit.Creation
 {
 	public partial class Application
 	{
-		public Autodesk.Revit.DB.Options NewGeometryOptions() => new Autodesk.Revit.DB.Options();
 	}
 }
 
@@ -380,10 +197,6 @@ namespace Autodesk.Revit.DB
 			if (boundaries.Count == 0) return geometry;
 			List<XYZ> outer = boundaries[0].Select(c => c.GetEndPoint(0)).ToList();
 			PlanarFace face = new PlanarFace(new Plane(XYZ.BasisX, XYZ.BasisY, new XYZ(0.0, 0.0, outer.Count > 0 ? outer[0].Z : 0.0)));
-			face.outline.AddRange(outer);
-			double area = 0.0;
-			for (int i = 0; i < outer.Count; i++) area += outer[i].X * outer[(i + 1) % outer.Count].Y - outer[(i + 1) % outer.Count].X * outer[i].Y;
-			face.Area = Math.Abs(area) / 2.0;
 			Solid solid = new Solid();
 			foreach (CurveLoop loop in boundaries)
 			{
@@ -419,7 +232,7 @@ namespace Autodesk.Revit.DB
 			XYZ up = XYZ.BasisZ.Multiply(height);
 			XYZ[] bottom = { start.Add(side), end.Add(side), end.Subtract(side), start.Subtract(side) };
 			XYZ[] top = bottom.Select(p => p.Add(up)).ToArray();
-			Solid solid = new Solid { Volume = line.Length * Width * height };
+			Solid solid = new Solid();
 			AddFace(solid, new[] { bottom[0], bottom[3], bottom[2], bottom[1] });
 			AddFace(solid, top);
 			for (int i = 0; i < 4; i++)
@@ -444,12 +257,179 @@ namespace Autodesk.Revit.DB
 		{
 			XYZ xVec = corners[1].Subtract(corners[0]);
 			XYZ yVec = corners[3].Subtract(corners[0]);
-			PlanarFace face = new PlanarFace(new Plane(xVec, yVec, corners[0])) { Area = xVec.GetLength() * yVec.GetLength() };
-			face.outline.AddRange(corners);
+			PlanarFace face = new PlanarFace(new Plane(xVec, yVec, corners[0]));
 			EdgeArray edges = new EdgeArray();
 			for (int i = 0; i < corners.Length; i++) edges.Append(new Edge(Line.CreateBound(corners[i], corners[(i + 1) % corners.Length])));
 			face.EdgeLoops.Append(edges);
 			solid.Faces.Append(face);
 		}
+	}
+}
+
+namespace Autodesk.Revit.DB
+{
+	public partial class UV
+	{
+	}
+
+	public abstract partial class Face
+	{
+	}
+
+	public partial class PlanarFace
+	{
+
+	}
+
+	public partial class FaceArray
+	{
+		public bool IsEmpty => items.Count == 0;
+	}
+
+	public partial class Edge
+	{
+	}
+
+	public partial class EdgeArray
+	{
+		public bool IsEmpty => items.Count == 0;
+	}
+
+	public partial class EdgeArrayArray
+	{
+		public bool IsEmpty => items.Count == 0;
+	}
+
+	public partial class Solid
+	{
+		public double SurfaceArea => Faces.Cast<Face>().Sum(f => f.Area);
+	}
+
+	public partial class GeometryInstance
+	{
+	}
+}
+
+namespace Autodesk.Revit.DB
+{
+	public partial class IntersectionResult
+	{
+	}
+
+	public partial class Outline
+	{
+	}
+
+	public partial class CurveLoop
+	{
+	}
+
+	public partial class FilledRegion
+	{
+
+	}
+}
+
+namespace Autodesk.Revit.DB
+{
+	public partial class Arc
+	{
+	}
+
+	public abstract partial class Curve
+	{
+
+	}
+
+	public partial class Line
+	{
+		internal void SetParameterRange(double startParameter, double endParameter)
+		{
+			start = startParameter;
+			end = endParameter;
+		}
+	}
+
+	public partial class Arc
+	{
+		internal void SetParameterRange(double startParameter, double endParameter)
+		{
+			startAngle = startParameter;
+			endAngle = endParameter;
+		}
+	}
+
+	public partial class Transaction
+	{
+	}
+
+	public abstract partial class ElementFilter
+	{
+	}
+
+	public partial class ElementIsElementTypeFilter : ElementQuickFilter
+	{
+	}
+
+	public partial class LogicalOrFilter
+	{
+	}
+
+	public partial class LogicalAndFilter
+	{
+	}
+
+	public partial class View3D
+	{
+	}
+
+	public partial class Element
+	{
+
+	}
+
+	public partial class Parameter
+	{
+	}
+
+	public partial class Category
+	{
+
+	}
+
+	public partial class ModelCurve
+	{
+		internal ElementId lineStyleId = ElementId.InvalidElementId;
+
+		public GraphicsStyle LineStyle
+		{
+			get => document?.GetElement(lineStyleId) as GraphicsStyle ?? Category?.GetGraphicsStyle(GraphicsStyleType.Projection);
+			set => lineStyleId = value?.Id ?? ElementId.InvalidElementId;
+		}
+	}
+
+	public partial class DefinitionGroups
+	{
+	}
+
+	public partial class Definitions
+	{
+	}
+}
+
+namespace Autodesk.Revit.DB
+{
+	/// <summary>An element's parameters by name.</summary>
+	public partial class ParameterMap : System.Collections.IEnumerable
+	{
+	}
+}
+
+namespace Autodesk.Revit.DB
+{
+	public partial class RevitLinkInstance
+	{
+		/// <summary>A linked model here is placed where it was drawn.</summary>
+		public new Transform GetTotalTransform() => Transform.Identity;
 	}
 }

@@ -8,32 +8,30 @@ namespace Autodesk.Revit.DB
 {
 	public enum ViewType
 	{
-		Undefined = 0,
 		FloorPlan = 1,
 		EngineeringPlan = 2,
-		AreaPlan = 3,
 		CeilingPlan = 4,
 		Elevation = 5,
-		Section = 6,
-		Detail = 7,
 		ThreeD = 8,
 		DraftingView = 10,
+		AreaPlan = 11,
+		Detail = 12,
 		DrawingSheet = 13,
 		Legend = 14,
-		Schedule = 16
+		ProjectBrowser = 15,
+		Schedule = 16,
+		Section = 17
 	}
 
 	public enum ViewDetailLevel
 	{
-		Undefined = 0,
-		Coarse = 1,
 		Medium = 2,
-		Fine = 3
+		Fine = 3,
+		Coarse = 1
 	}
 
 	public enum ViewFamily
 	{
-		Invalid = 0,
 		ThreeDimensional = 1,
 		FloorPlan = 2,
 		CeilingPlan = 3,
@@ -51,10 +49,11 @@ namespace Autodesk.Revit.DB
 		public ViewDetailLevel DetailLevel { get; set; } = ViewDetailLevel.Medium;
 		public bool IsTemplate { get; internal set; }
 		public string Title => Name;
+		public XYZ Origin { get; internal set; } = XYZ.Zero;
 		public XYZ ViewDirection { get; internal set; } = XYZ.BasisZ;
 		public XYZ RightDirection { get; internal set; } = XYZ.BasisX;
+		public XYZ UpDirection { get; internal set; } = XYZ.BasisY;
 		public SketchPlane SketchPlane { get; set; }
-		public bool CanBePrinted => true;
 
 		public Level GenLevel => document?.GetElement(LevelId) as Level;
 
@@ -126,7 +125,6 @@ namespace Autodesk.Revit.DB
 
 		public ElementId GetLevelId(PlanViewPlane planViewPlane) => levels[planViewPlane];
 		public double GetOffset(PlanViewPlane planViewPlane) => offsets[planViewPlane];
-		public void SetOffset(PlanViewPlane planViewPlane, double offset) => offsets[planViewPlane] = offset;
 	}
 
 	public partial class ViewDrafting : View
@@ -143,12 +141,6 @@ namespace Autodesk.Revit.DB
 
 	public partial class View3D : View
 	{
-		private BoundingBoxXYZ sectionBox;
-		private ViewOrientation3D orientation = new ViewOrientation3D(new XYZ(0, 0, 0), new XYZ(-1, 1, 2).Normalize(), new XYZ(1, 1, -1).Normalize());
-
-		public bool IsSectionBoxActive { get; set; }
-		public bool IsLocked { get; private set; }
-
 		public static View3D CreateIsometric(Document document, ElementId viewFamilyTypeId)
 		{
 			View3D view = new View3D { ViewType = ViewType.ThreeD, Category = Category.Of(BuiltInCategory.OST_Views) };
@@ -162,20 +154,19 @@ namespace Autodesk.Revit.DB
 
 		public void SetOrientation(ViewOrientation3D newViewOrientation3D)
 		{
+			Origin = newViewOrientation3D.EyePosition;
 			ViewDirection = newViewOrientation3D.ForwardDirection.Negate();
 			RightDirection = newViewOrientation3D.UpDirection.CrossProduct(ViewDirection);
 		}
 
-		/// <summary>Locking and section boxes only change what Revit draws; the stand-in draws nothing and keeps neither.</summary>
-		public void SaveOrientationAndLock() { }
+		/// <summary>Locking and section boxes only change what Revit draws; the stand-in keeps them for callers to read back.</summary>
+		public void SaveOrientationAndLock() => IsLocked = true;
 
 		public void SetSectionBox(BoundingBoxXYZ boundingBox)
 		{
 			sectionBox = boundingBox;
 			IsSectionBoxActive = true;
 		}
-
-		public BoundingBoxXYZ GetSectionBox() => sectionBox;
 	}
 
 	public partial class ViewOrientation3D
