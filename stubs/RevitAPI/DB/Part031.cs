@@ -401,7 +401,7 @@ namespace Autodesk.Revit.DB
 	{
 		internal ElementId lineStyleId = ElementId.InvalidElementId;
 
-		public GraphicsStyle LineStyle
+		public Element LineStyle
 		{
 			get => document?.GetElement(lineStyleId) as GraphicsStyle ?? Category?.GetGraphicsStyle(GraphicsStyleType.Projection);
 			set => lineStyleId = value?.Id ?? ElementId.InvalidElementId;
