@@ -140,6 +140,14 @@ namespace WelviVio.Tests
         }
 
         [Fact]
+        public void CmdSampleOneShowsItsModelessFormAndSucceeds()
+        {
+            List<string> dialogs = new List<string>();
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.RunClosingDialogs(new SampleAndTest.ModelessFormControlSuite.CmdSampleOne(), VelbeNexJobs.Open("velbenex-lines.xml"), dialogs));
+            Assert.Contains(dialogs, d => d.StartsWith("442"));
+        }
+
+        [Fact]
         public void CurveGroupsJoinCurvesThatTouchOrCross()
         {
             List<Curve> curves = new List<Curve>

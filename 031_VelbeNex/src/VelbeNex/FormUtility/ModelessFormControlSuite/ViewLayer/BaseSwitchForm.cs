@@ -135,7 +135,8 @@ namespace VelbeNex.FormUtility.ModelessFormControlSuite.ViewLayer
 		/// <param name="parentForm"> 对话框窗体 </param>
 		public void ShowForm(IWin32Window parentForm = null)
 		{
-			if (parentForm != null)
+			// As on Windows, an owner without a window handle shows the form unowned (Mono's Show(owner) fails on it).
+			if (parentForm != null && parentForm.Handle != System.IntPtr.Zero)
 				this.Show(parentForm);
 			else
 				this.Show();
