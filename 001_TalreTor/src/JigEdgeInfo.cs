@@ -2,7 +2,7 @@ using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB.Visual;
-using DrawingCurve;
+using JigGeometry = NorvaDor.Geometry;
 using WelviVio.Revit;
 namespace TalreTor
 {

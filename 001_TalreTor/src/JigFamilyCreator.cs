@@ -6,6 +6,7 @@ using Assist;
 using Autodesk.Revit.UI;
 using WelviVio.Revit;
 using static SPCommonFuncs.SPRevitCommonFunc;
+using JigGeometry = NorvaDor.Geometry;
 
 
 namespace TalreTor

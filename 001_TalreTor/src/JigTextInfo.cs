@@ -1,4 +1,5 @@
 using Autodesk.Revit.DB;
+using JigGeometry = NorvaDor.Geometry;
 
 namespace TalreTor
 {

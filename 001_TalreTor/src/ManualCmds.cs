@@ -9,7 +9,6 @@ using Autodesk.Revit.Attributes;
 using System.Windows.Forms;
 using System.Collections;
 
-using DrawingCurve;
 
 namespace TalreTor
 {
