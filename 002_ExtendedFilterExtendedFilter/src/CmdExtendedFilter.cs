@@ -17,7 +17,7 @@ namespace ExtendedFilter.ExtendedFilter
             // Drafting views are rejected along with the general unsupported set, passed as one
             // combined flag mask.
             CmdViewType notSupportviewTypes = CmdViewType.NotSupport | CmdViewType.DraftingView;
-            if (SwitchView.SetUsableView(notSupportviewTypes, cmdData) != Result.Succeeded)
+            if (SwitchView.SetUsableView(~notSupportviewTypes, cmdData) != Result.Succeeded)
             {
                 return Result.Cancelled;
             }

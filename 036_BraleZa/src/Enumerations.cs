@@ -26,6 +26,7 @@ namespace BraleZa
         Schedule = 256,
         Legend = 512,
         DrawingSheet = 1024,
+        NotSupport = Schedule | Legend | DrawingSheet,
     }
 
     /// <summary>
