@@ -11,7 +11,9 @@ namespace WeldeRex
     {
         Checked,
         UnCheck,
-        All
+        All,
+        // The check 045's table tools name.
+        LOAD_FROM_3D_SQLITE
     }
 
     public enum ParamDefinitionType

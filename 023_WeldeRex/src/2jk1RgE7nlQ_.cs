@@ -13,6 +13,15 @@ namespace WeldeRex
 		Project,
 		Company,
 		MyCollect,
+		// The subjects 045's table tools name.
+		ST_MEPPS,
+		ST_OLPS,
+		SJ_MATERIAL,
+		T_MaterialMarkGraphic,
+		T_MaterialCount,
+		DoorWindowDetailedStatement,
+		RoomDetailedStatement,
+		STRCTURE,
 	}
 
 	/// <summary>

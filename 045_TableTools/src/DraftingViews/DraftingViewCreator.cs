@@ -188,7 +188,7 @@ namespace DraftingViews
                     ViewDrafting newView = null;
                     // If creation fails the transaction is rolled back, so a failed attempt leaves
                     // nothing behind in the document.
-                    if (!TableTools.Utilities.Common.CreateViewDrafting(document, size, out newView))
+                    if (!TopologySearch.LoopSearch.Common.CreateViewDrafting(document, size, out newView))
                     {
                         transaction.RollBack();
 
@@ -344,7 +344,7 @@ namespace DraftingViews
             transaction.Start(StringResources.StringResources.GetString(9582));
 
             ViewDrafting newView = null;
-            if (!TableTools.Utilities.Common.CreateViewDrafting(document, size, out newView))
+            if (!TopologySearch.LoopSearch.Common.CreateViewDrafting(document, size, out newView))
             {
                 transaction.RollBack();
 

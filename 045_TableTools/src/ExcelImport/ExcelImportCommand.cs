@@ -1,7 +1,7 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using DraftingViews;
-using WelviVio.ArchKernel.Runtime;
+//Xusing WelviVio.ArchKernel.Runtime;
 using System;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;

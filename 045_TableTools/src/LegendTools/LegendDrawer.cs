@@ -13,6 +13,8 @@ using TableTools.Kits;
 using Assist;
 using DraftingViews;
 using ExtensibleStorageData;
+using Geometry = NorvaDor.Geometry;
+using Common = TopologySearch.LoopSearch.Common;
 
 namespace LegendTools
 {
@@ -135,7 +137,7 @@ namespace LegendTools
 
             DraftingViewCreator viewCreator = new DraftingViewCreator(this.m_commandData, DraftingViewCreator.CreationMode.OnlyUse);
             // The code proceeds only if a view was actually chosen in the dialog.
-            if (viewCreator.SelectView(50) == DialogResult.None)
+            if (viewCreator.SelectView(50) == TableTools.Designer.ViewSelectResult.VSR_Cancel)
             {
                 return Autodesk.Revit.UI.Result.Failed;
             }

@@ -39,7 +39,7 @@ namespace MaterialImport
 					TableHeadCellKey key = ForMaterialKeyList[cc];
 					string key_name = key.KeyName;
 					TableBodyCell cell;
-					if (key.KeyType() == TableHeadCellKey._Tag_KeyType.HT_COMMON)
+					if (key.KeyType() == TableHeadCellKey._Tag_KeyType.HT_SINGLE)
 					{
 						int cellindex = rw.FindCellByCellName(key_name);
 						if (cellindex == -1)
@@ -49,7 +49,7 @@ namespace MaterialImport
 						else
 						{
 							ImportTableCell imp = rw.Row[cellindex];
-							if (imp.CellType == _Tag_ImportCellValueType.CVT_TEXT)
+							if (imp.CellType == _Tag_ImportCellValueType.CVT_STRING)
 							{
 								cell = new TableBodyCell(TableBodyCell._tagDataType._DT_TEXT, imp.CellValue);
 							}

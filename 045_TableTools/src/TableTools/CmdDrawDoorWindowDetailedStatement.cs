@@ -2,7 +2,7 @@ using Assist;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using HYRevitAPI;
+//Xusing HYRevitAPI;
 
 namespace TableTools
 {

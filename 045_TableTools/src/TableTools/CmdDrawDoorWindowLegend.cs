@@ -8,11 +8,11 @@ using Autodesk.Revit.DB.Events;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using ExtensibleStorageData;
-using HYCodeBase.Form;
+//Xusing HYCodeBase.Form;
 using ZalreNor.WinForm;
-using WeldeRex.Data;
-using HYRevitAPI;
-using QB.RDataClass;
+//Xusing WeldeRex.Data;
+//Xusing HYRevitAPI;
+//Xusing QB.RDataClass;
 using TableTools.DataDefine;
 using TableTools.Forms;
 

@@ -4,9 +4,9 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Events;
 using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.UI;
-using HYCodeBase.Form;
+//Xusing HYCodeBase.Form;
 using ZalreNor.WinForm;
-using QB.RDataClass;
+//Xusing QB.RDataClass;
 using TableTools.Forms;
 
 namespace TableTools

@@ -3,8 +3,8 @@ using Assist;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using HYRevitAPI;
-using QB.RDataClass;
+//Xusing HYRevitAPI;
+//Xusing QB.RDataClass;
 using TableTools.DataDefine;
 using TableTools.Forms;
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Autodesk.Revit.UI;
 using WeldeRex;
-using HYRevitAPI;
+//Xusing HYRevitAPI;
 using ZalreNor.WinForm;
 using WelviVio.Controls;
 using Autodesk.Revit.DB;
@@ -413,9 +413,9 @@ namespace TableTools
         public static Result SwitchCableTrenchSectionView(ExternalCommandData cmdData)
         {
             DraftingViewCreator drow = new DraftingViewCreator(cmdData, DraftingViewCreator.CreationMode.CableTrench);
-            // Only the cencal result is treated as failure; every other selection result counts as
+            // Only the VSR_Cancel result is treated as failure; every other selection result counts as
             // success.
-            if (drow.SelectView(100) == Designer.ViewSelectResult.cencal)
+            if (drow.SelectView(100) == Designer.ViewSelectResult.VSR_Cancel)
                 return Result.Failed;
             return Result.Succeeded;
         }
@@ -425,7 +425,7 @@ namespace TableTools
         public static Result SwitchRampExpandedView(ExternalCommandData cmdData)
         {
             DraftingViewCreator drow = new DraftingViewCreator(cmdData, DraftingViewCreator.CreationMode.RampExpanded);
-            if (drow.SelectView(100) == Designer.ViewSelectResult.cencal)
+            if (drow.SelectView(100) == Designer.ViewSelectResult.VSR_Cancel)
                 return Result.Failed;
             return Result.Succeeded;
         }

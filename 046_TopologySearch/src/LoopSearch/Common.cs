@@ -8,7 +8,7 @@ namespace TopologySearch.LoopSearch
     /// Shared helpers of the loop search: unit conversion, the prompt texts, and the ordering of the points that
     /// cut a curve.
     /// </summary>
-    public class Common
+    public partial class Common
     {
         /// <summary>Millimetres to feet (Revit's internal length).</summary>
         public static double MMToFeet(double value)

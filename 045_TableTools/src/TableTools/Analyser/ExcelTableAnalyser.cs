@@ -3,10 +3,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
-using TableTools.Assist;
+using Assist;
 using TableTools.DataDefine;
 using TableTools.Utilities;
 using System.Drawing;
+using Common = TopologySearch.LoopSearch.Common;
 
 namespace TableTools.Analyser
 {

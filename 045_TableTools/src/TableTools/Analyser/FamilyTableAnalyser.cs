@@ -5,14 +5,16 @@ using Autodesk.Revit.DB.Events;
 using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.UI;
 using WelviVio.Revit;
-using WelviVio.Revit.RevitDataManager;
+//Xusing WelviVio.Revit.RevitDataManager;
 using WelviVio.Revit.RevitExtension;
-using WelviVio.Revit.RevitUIManager;
+using RevitExtension = WelviVio.Revit.RevitExtension;
+//Xusing WelviVio.Revit.RevitUIManager;
 using System;
 using System.Collections.Generic;
 using TableTools.DataDefine;
 using TableTools.Utilities;
-using TableTools.ViewModels;
+//Xusing TableTools.ViewModels;
+using Geometry = NorvaDor.Geometry;
 
 namespace TableTools.Analyser {
   public class FamilyTableAnalyser {

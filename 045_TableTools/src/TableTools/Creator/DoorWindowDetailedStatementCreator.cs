@@ -6,6 +6,7 @@ using Autodesk.Revit.UI;
 using WelviVio.Revit;
 using TableTools.DataDefine;
 using TableTools.Utilities;
+using Geometry = NorvaDor.Geometry;
 
 namespace TableTools.Creator
 {

@@ -6,7 +6,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using WeldeRex;
 using TableTools.DataDefine;
-using TableTools.DataDefine.MaterialProgramInfos;
+using static TableTools.DataDefine.MaterialProgramInfos;
 
 namespace TableTools.Creator
 {
@@ -75,7 +75,7 @@ namespace TableTools.Creator
                     // Excel-export layouts and user-defined layouts share one file but are listed
                     // separately.
                     if ((isExcelTemplate && head_type == TableHead._Tag_HeadType.HT_EXCEL)
-                        || (!isExcelTemplate && head_type == TableHead._Tag_HeadType.HT_DEFINE))
+                        || (!isExcelTemplate && head_type == TableHead._Tag_HeadType.HT_FAMILY))
                     {
                         info.m_Name = element.GetAttribute("Name");
                         info.m_Describe = element.GetAttribute("Describe");

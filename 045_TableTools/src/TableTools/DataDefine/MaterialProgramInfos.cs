@@ -4,7 +4,7 @@ namespace TableTools.DataDefine
     /// <summary>
     /// 程序信息
     /// </summary>
-    public class MaterialProgramInfos
+    public partial class MaterialProgramInfos
     {
         // 基础信息
         BasicInfo m_ProgramInfo;

@@ -1,11 +1,12 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using HYCodeBasePro.Entity;
+//Xusing HYCodeBasePro.Entity;
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using TableTools.DataDefine;
 using TableTools.Utilities;
+using Common = TopologySearch.LoopSearch.Common;
 
 namespace TableTools.Designer
 {
@@ -261,9 +262,9 @@ namespace TableTools.Designer
                     colWidthList.Add(defaultSize / 3 * lineCountList[i]);
                 }
             }
-			// Row heights go to colHList and column widths to colWList, as the named arguments
+			// Row heights go to rowHeightList and column widths to colWidthList, as the named arguments
 			// show.
-			tableHead = new TableHead(headType, tableSourceInfo, tableHeadCells, rowCount, colCount, colHList: rowHeightList, colWList: colWidthList);
+			tableHead = new TableHead(headType, tableSourceInfo, tableHeadCells, rowCount, colCount, rowHeightList: rowHeightList, colWidthList: colWidthList);
 
 			return true;
 		}

@@ -45,7 +45,7 @@ namespace TableTools.Designer
 
             // SelectView is only called when no view was passed; a result of 0 means no view was
             // chosen and drawing stops.
-            if (view == null && new DraftingViewCreator(_cmdData, DraftingViewCreator.CreationMode.默认).SelectView(100) == 0)
+            if (view == null && new DraftingViewCreator(_cmdData, DraftingViewCreator.CreationMode.Default).SelectView(100) == 0)
             {
                 return Result.Failed;
             }
@@ -88,7 +88,7 @@ namespace TableTools.Designer
                 string fileName = filePath.Substring(idx + 1, filePath.Length - (idx + 1));
                 tableInfos.Head.TableSourceInfo.Name = FindFilePath(fileName);
             }
-            TableExportKit exporter = new TableExportKit(tableInfos, true);
+            TableExportKit exporter = new TableExportKit(tableInfos, true, default(TableExportKit.FontSetting));
             Transaction transaction = new Transaction(_cmdData.Application.ActiveUIDocument.Document);
             // The export runs inside a document transaction that is rolled back if it throws.
             transaction.Start("导出表格");

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using TableTools.Analyser;
 using TableTools.Utilities;
 using TableTools.Kits;
+using Common = TopologySearch.LoopSearch.Common;
 
 namespace TableTools.Forms
 {

@@ -175,7 +175,7 @@ namespace TableTools.Forms
                         m_Previewer.FontName = m_FontName;
                         // Font height is passed to the kit in millimetres but given to the
                         // previewer in feet, so the two units must stay converted at this point.
-                        m_Previewer.FontHeight = TableTools.Utilities.Common.MMToFeet(m_FontHeight);
+                        m_Previewer.FontHeight = TopologySearch.LoopSearch.Common.MMToFeet(m_FontHeight);
                         return;
                     }
                     break;

@@ -6,6 +6,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using WelviVio.Revit;
 using TableTools.Utilities;
+using Geometry = NorvaDor.Geometry;
 
 namespace TableTools.Forms
 {

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using TableTools.DataDefine;
 using TableTools.Kits;
 
-using Utility = TableTools.Utilities.Common;
+using Utility = TopologySearch.LoopSearch.Common;
 using TableCreator = TableTools.Creator.TableCreator;
 using Autodesk.Revit.UI;
 using Assist;
@@ -169,7 +169,7 @@ namespace TableTools.Forms
         /// </summary>
         private void ImportTableHead(object sender, EventArgs e)
 		{
-			if (templateType == MaterialProgramInfos._Tag_TemplateType.TT_DEFAULT)
+			if (templateType == MaterialProgramInfos._Tag_TemplateType.TT_FAMILY)
 			{	// 使用程序默认模版(Revit工程项目中载入的表头族)
 				ImportTableHeadFromDefaultTemplate();
 			}
@@ -375,7 +375,7 @@ namespace TableTools.Forms
         /// </summary>
         private void dataGridView_TableHeadItemsBindInfo_EditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
 		{
-			ComboBox combo = e.Control as ComboBox;
+			System.Windows.Forms.ComboBox combo = e.Control as System.Windows.Forms.ComboBox;
 			if (combo != null)
 			{
 				combo.SelectedIndexChanged += new EventHandler(TableHeadItems_SelectedIndexChanged);
@@ -387,7 +387,7 @@ namespace TableTools.Forms
         private void TableHeadItems_SelectedIndexChanged(object sender, EventArgs e)
         {
             int rowindex = dataGridView_TableHeadItemsBindInfo.CurrentCell.RowIndex;
-            string combValue = (sender as ComboBox).Text;
+            string combValue = (sender as System.Windows.Forms.ComboBox).Text;
             if (combValue.CompareTo(TableTools.Kits.MSG.NULL) != 0)
             {
                 // The row index of the grid equals the index in GetEffectiveRow(), because the

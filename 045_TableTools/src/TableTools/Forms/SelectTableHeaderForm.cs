@@ -8,6 +8,7 @@ using ExternalCommandData = Autodesk.Revit.UI.ExternalCommandData;
 using TableTools.DataDefine;
 using TableTools.Kits;
 using TableTools.Utilities;
+using Common = TopologySearch.LoopSearch.Common;
 
 #endregion
 

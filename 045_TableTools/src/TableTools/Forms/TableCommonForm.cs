@@ -118,7 +118,7 @@ namespace TableTools.Forms
                         this.previewer.FontName = this.theTableInfos.FontName();
                         // The settings hold the font height in millimetres, while the previewer
                         // works in feet, so it is converted here.
-                        this.previewer.FontHeight = Utilities.Common.MMToFeet(this.theTableInfos.FontHeight());
+                        this.previewer.FontHeight = TopologySearch.LoopSearch.Common.MMToFeet(this.theTableInfos.FontHeight());
                     }
                     break;
                 default:

@@ -5,8 +5,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using WelviVio.Revit;
 using WelviVio.Revit.RevitExtension;
-using HYArchKernelPro.Assist;
-using Assist = WelviVio.Revit.Assist;
+//Xusing HYArchKernelPro.Assist;
 
 namespace TableTools.Kits
 {
@@ -241,13 +240,13 @@ namespace TableTools.Kits
                     // A planar face square to the view is drawn from its own edges. A tilted
                     // planar face is kept only when its normal is less than 90 degrees from the
                     // direction. Curved faces are always projected.
-                    if (TableTools.Utilities.Geometry.IsParallel(faceNormal, _direction))
+                    if (NorvaDor.Geometry.IsParallel(faceNormal, _direction))
                     {
                         getLoops = GetPlanarFaceLoops(face);
                     }
                     else
                     {
-                        if (TableTools.Utilities.Geometry.LessThan(faceNormal.AngleTo(_direction), Math.PI / 2))
+                        if (NorvaDor.Geometry.LessThan(faceNormal.AngleTo(_direction), Math.PI / 2))
                         {
                             getLoops = GetOtherFaceLoops(face);
                         }
@@ -317,7 +316,7 @@ namespace TableTools.Kits
 
                     // Planar faces that are edge-on to the view would flatten to zero area, so
                     // they are left out here.
-                    if (TableTools.Utilities.Geometry.IsVertical(FaceNormal(face), _direction))
+                    if (NorvaDor.Geometry.IsVertical(FaceNormal(face), _direction))
                     {
                         continue;
                     }
@@ -400,19 +399,19 @@ namespace TableTools.Kits
             var start_2 = second.GetHYEndPoint(0);
             var end_2 = second.GetHYEndPoint(1);
             var direction2 = end_2 - start_2;
-            if (!TableTools.Utilities.Geometry.IsParallel(direction1, direction2))
+            if (!NorvaDor.Geometry.IsParallel(direction1, direction2))
             {
                 return false;
             }
-            var oneToTwoStart = TableTools.Utilities.Geometry.Is_Point_OnSegment(start_2, end_2, startSelf_1);
-            var oneToTwoEnd = TableTools.Utilities.Geometry.Is_Point_OnSegment(start_2, end_2, endSelf_1);
+            var oneToTwoStart = NorvaDor.Geometry.Is_Point_OnSegment(start_2, end_2, startSelf_1);
+            var oneToTwoEnd = NorvaDor.Geometry.Is_Point_OnSegment(start_2, end_2, endSelf_1);
             if (!oneToTwoStart && !oneToTwoEnd)
             {
                 return false;
             }
 
-            var twoOneToStart = TableTools.Utilities.Geometry.Is_Point_OnSegment(startSelf_1, endSelf_1, start_2);
-            var twoOneToEnd = TableTools.Utilities.Geometry.Is_Point_OnSegment(startSelf_1, endSelf_1, end_2);
+            var twoOneToStart = NorvaDor.Geometry.Is_Point_OnSegment(startSelf_1, endSelf_1, start_2);
+            var twoOneToEnd = NorvaDor.Geometry.Is_Point_OnSegment(startSelf_1, endSelf_1, end_2);
             if (!twoOneToStart && !twoOneToEnd)
             {
                 return false;
@@ -487,7 +486,7 @@ namespace TableTools.Kits
                 //【NOTE】先在这里转换，方便后面处理标注中的点
                 for (var i = 0; i < points.Count; i++)
                 {
-                    points[i]=TableTools.Utilities.Geometry.TransformPoint(points[i], _transform);
+                    points[i]=NorvaDor.Geometry.TransformPoint(points[i], _transform);
                 }
 
                 //【NOTE】根据转换后的点连线创建线
@@ -571,15 +570,15 @@ namespace TableTools.Kits
             var originCenter = sourceCurve.Center;
             var originNormal = sourceCurve.Normal;
 
-            var stirEndStart = TableTools.Utilities.Geometry.TransformPoint(originStart, _transform);
-            var stirEndEnd = TableTools.Utilities.Geometry.TransformPoint(originEnd, _transform);
-            var stirEndCenter = TableTools.Utilities.Geometry.TransformPoint(originCenter, _transform);
-            var stirEndNormal = TableTools.Utilities.Geometry.TransformPoint(originNormal, _transform);
+            var stirEndStart = NorvaDor.Geometry.TransformPoint(originStart, _transform);
+            var stirEndEnd = NorvaDor.Geometry.TransformPoint(originEnd, _transform);
+            var stirEndCenter = NorvaDor.Geometry.TransformPoint(originCenter, _transform);
+            var stirEndNormal = NorvaDor.Geometry.TransformPoint(originNormal, _transform);
 
             //【NOTE】中间点应该和方向有关
-            var middle = TableTools.Utilities.Geometry.CalculatMidPoint(stirEndStart, stirEndEnd, stirEndCenter, stirEndNormal);
+            var middle = NorvaDor.Geometry.CalculatMidPoint(stirEndStart, stirEndEnd, stirEndCenter, stirEndNormal);
             // An arc whose chord is 1 mm or less (about 0.00328 ft) is dropped and returns null.
-            if (TableTools.Utilities.Geometry.Lessthan_Or_Equal((stirEndEnd - stirEndStart).GetLength(), Assist.AssistFunc.mmToFeet(1)))
+            if (NorvaDor.Geometry.Lessthan_Or_Equal((stirEndEnd - stirEndStart).GetLength(), Assist.AssistFunc.mmToFeet(1)))
             {
                 return null;
             }
@@ -599,15 +598,15 @@ namespace TableTools.Kits
             {
                 if (_boundingBox2d == null)
                 {
-                    _boundingBox2d = TableTools.Utilities.Geometry.CalculateBoundingBox2D(arc);
+                    _boundingBox2d = NorvaDor.Geometry.CalculateBoundingBox2D(arc);
                 }
                 else
                 {
                     var newBoundingBox2D =
-                        TableTools.Utilities.Geometry.CalculateBoundingBox2D(arc);
+                        NorvaDor.Geometry.CalculateBoundingBox2D(arc);
                     if (newBoundingBox2D != null)
                     {
-                        _boundingBox2d = TableTools.Utilities.Geometry.BoundingBoxesMerge(_boundingBox2d, newBoundingBox2D);
+                        _boundingBox2d = NorvaDor.Geometry.BoundingBoxesMerge(_boundingBox2d, newBoundingBox2D);
                     }
                 }
             }
@@ -628,7 +627,7 @@ namespace TableTools.Kits
         {
             // The 1 mm test uses the full 3D length before Z is dropped. So a segment that is long
             // only in Z still passes and becomes a near-zero line.
-            if (TableTools.Utilities.Geometry.Lessthan_Or_Equal((endPt - startPt).GetLength(), Assist.AssistFunc.mmToFeet(1)))
+            if (NorvaDor.Geometry.Lessthan_Or_Equal((endPt - startPt).GetLength(), Assist.AssistFunc.mmToFeet(1)))
             {
                 return null;
             }
@@ -649,15 +648,15 @@ namespace TableTools.Kits
             {
                 if (_boundingBox2d == null)
                 {
-                    _boundingBox2d = TableTools.Utilities.Geometry.CalculateBoundingBox2D(line);
+                    _boundingBox2d = NorvaDor.Geometry.CalculateBoundingBox2D(line);
                 }
                 else
                 {
                     var newBoundingBox2D =
-                        TableTools.Utilities.Geometry.CalculateBoundingBox2D(line);
+                        NorvaDor.Geometry.CalculateBoundingBox2D(line);
                     if (newBoundingBox2D != null)
                     {
-                        _boundingBox2d = TableTools.Utilities.Geometry.BoundingBoxesMerge(_boundingBox2d, newBoundingBox2D);
+                        _boundingBox2d = NorvaDor.Geometry.BoundingBoxesMerge(_boundingBox2d, newBoundingBox2D);
                     }
                 }
             }
@@ -674,8 +673,8 @@ namespace TableTools.Kits
             var originStart = sourceCurve.GetHYEndPoint(0);
             var originEnd = sourceCurve.GetHYEndPoint(1);
 
-            var stirEndStart = TableTools.Utilities.Geometry.TransformPoint(originStart, _transform);
-            var stirEndEnd = TableTools.Utilities.Geometry.TransformPoint(originEnd, _transform);
+            var stirEndStart = NorvaDor.Geometry.TransformPoint(originStart, _transform);
+            var stirEndEnd = NorvaDor.Geometry.TransformPoint(originEnd, _transform);
 
             return CreateLine(stirEndStart, stirEndEnd);
         }
@@ -685,8 +684,8 @@ namespace TableTools.Kits
             var originStart = sourceCurve.GetHYEndPoint(0);
             var originEnd = sourceCurve.GetHYEndPoint(1);
 
-            var stirEndStart = TableTools.Utilities.Geometry.TransformPoint(originStart, _transform);
-            var stirEndEnd = TableTools.Utilities.Geometry.TransformPoint(originEnd, _transform);
+            var stirEndStart = NorvaDor.Geometry.TransformPoint(originStart, _transform);
+            var stirEndEnd = NorvaDor.Geometry.TransformPoint(originEnd, _transform);
 
             return CreateLine(stirEndStart, stirEndEnd);
         }
@@ -699,8 +698,8 @@ namespace TableTools.Kits
         {
             var originStart = GetZeroCoordinatePointInView(sourceCurve.GetHYEndPoint(0));
             var originEnd = GetZeroCoordinatePointInView(sourceCurve.GetHYEndPoint(1));
-            var stirEndStart = TableTools.Utilities.Geometry.TransformPoint(originStart, _transform);
-            var stirEndEnd = TableTools.Utilities.Geometry.TransformPoint(originEnd, _transform);
+            var stirEndStart = NorvaDor.Geometry.TransformPoint(originStart, _transform);
+            var stirEndEnd = NorvaDor.Geometry.TransformPoint(originEnd, _transform);
 
             return CreateLine(stirEndStart, stirEndEnd);
         }
@@ -714,11 +713,11 @@ namespace TableTools.Kits
             XYZ b = null;
             try
             {
-                if (!TableTools.Utilities.Geometry.IsEqual(_direction.X, 0))
+                if (!NorvaDor.Geometry.IsEqual(_direction.X, 0))
                 {
                     b = new XYZ(0, point.Y, point.Z);
                 }
-                else if (!TableTools.Utilities.Geometry.IsEqual(_direction.Y, 0))
+                else if (!NorvaDor.Geometry.IsEqual(_direction.Y, 0))
                 {
                     b = new XYZ(point.X, 0, point.Z);
                 }

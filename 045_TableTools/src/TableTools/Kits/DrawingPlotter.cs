@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using TableTools.Utilities;
-using TableTools.Assist;
 using WelviVio.Revit;
 using Autodesk.Revit.DB.Architecture;
 #endregion
@@ -159,11 +158,11 @@ namespace TableTools.Kits
                 {
                     if(null == boundingBox)
                     {
-                        boundingBox = TableTools.Utilities.Geometry.CalculateBoundingBox2D(line);
+                        boundingBox = NorvaDor.Geometry.CalculateBoundingBox2D(line);
                         continue;
                     }
-                    BoundingBoxUV otherBounding = TableTools.Utilities.Geometry.CalculateBoundingBox2D(line);
-                    boundingBox = TableTools.Utilities.Geometry.BoundingBoxesMerge(boundingBox, otherBounding);
+                    BoundingBoxUV otherBounding = NorvaDor.Geometry.CalculateBoundingBox2D(line);
+                    boundingBox = NorvaDor.Geometry.BoundingBoxesMerge(boundingBox, otherBounding);
                     continue;
                 }
 
@@ -172,11 +171,11 @@ namespace TableTools.Kits
                 {
                     if (null == boundingBox)
                     {
-                        boundingBox = TableTools.Utilities.Geometry.CalculateBoundingBox2D(arc);
+                        boundingBox = NorvaDor.Geometry.CalculateBoundingBox2D(arc);
                         continue;
                     }
-                    BoundingBoxUV otherBounding = TableTools.Utilities.Geometry.CalculateBoundingBox2D(arc);
-                    boundingBox = TableTools.Utilities.Geometry.BoundingBoxesMerge(boundingBox, otherBounding);
+                    BoundingBoxUV otherBounding = NorvaDor.Geometry.CalculateBoundingBox2D(arc);
+                    boundingBox = NorvaDor.Geometry.BoundingBoxesMerge(boundingBox, otherBounding);
                     continue;
                 }
             }
@@ -188,8 +187,8 @@ namespace TableTools.Kits
             XYZ startPnt = line.GetHYEndPoint(0);
             XYZ endPnt = line.GetHYEndPoint(1);
 
-            startPnt = TableTools.Utilities.Geometry.TransformPoint(startPnt, trans);
-            endPnt = TableTools.Utilities.Geometry.TransformPoint(endPnt, trans);
+            startPnt = NorvaDor.Geometry.TransformPoint(startPnt, trans);
+            endPnt = NorvaDor.Geometry.TransformPoint(endPnt, trans);
 
             System.Drawing.PointF revitStartPoint = new PointF((float)startPnt.X, (float)startPnt.Y);
             System.Drawing.PointF revitEndPoint = new System.Drawing.PointF((float)endPnt.X, (float)endPnt.Y);
@@ -216,7 +215,7 @@ namespace TableTools.Kits
 
             Double startAngle = 0;
             Double endAngle = 0;
-            TableTools.Utilities.Geometry.GetArcAngles(arc, ref startAngle, ref endAngle);
+            NorvaDor.Geometry.GetArcAngles(arc, ref startAngle, ref endAngle);
             // Screen Y points down, so angles run the other way; mirroring through 2π swaps the
             // ends, so the old end becomes the new start.
             Single oStartAngle = (Single)((Math.PI * 2.0f) - endAngle);
@@ -233,7 +232,7 @@ namespace TableTools.Kits
             oStartAngle = oStartAngle * 180 / (Single)Math.PI;
             SweepAngle = SweepAngle * 180 / (Single)Math.PI;
 
-            XYZ newCenterPnt = TableTools.Utilities.Geometry.TransformPoint(centerPnt, trans);
+            XYZ newCenterPnt = NorvaDor.Geometry.TransformPoint(centerPnt, trans);
 
             // DrawArc wants the square around the circle, so the corner is the centre minus the
             // radius and the side is the diameter.
@@ -264,7 +263,7 @@ namespace TableTools.Kits
             System.Drawing.Font textFont = new System.Drawing.Font(m_FontName, ratioHeight);
             System.Drawing.SolidBrush solidBrush = new System.Drawing.SolidBrush(PenColorToColor(textNoteInfo.m_Color));
 
-            XYZ transedPoint = TableTools.Utilities.Geometry.TransformPoint(textNoteInfo.m_Center, trans);
+            XYZ transedPoint = NorvaDor.Geometry.TransformPoint(textNoteInfo.m_Center, trans);
 
             Double boundingBoxWidth = textNoteInfo.m_BoundingBoxWidth * trans.Scale;
             Double boundingBoxHeight = textNoteInfo.m_BoundingBoxHeight * trans.Scale;

@@ -3,6 +3,7 @@ using System.Runtime.CompilerServices;
 using Autodesk.Revit.DB;
 using WelviVio.Revit;
 using TableTools.Utilities;
+using Geometry = NorvaDor.Geometry;
 
 namespace TableTools.Kits
 {

@@ -9,6 +9,7 @@ using WelviVio.Revit.RevitExtension;
 using TableTools.Utilities;
 using Form = System.Windows.Forms.Form;
 using Point = System.Drawing.Point;
+using Geometry = NorvaDor.Geometry;
 
 namespace TableTools.Kits
 {

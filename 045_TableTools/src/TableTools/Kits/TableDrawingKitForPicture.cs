@@ -5,6 +5,7 @@ using Autodesk.Revit.DB;
 using WelviVio.Revit.RevitExtension;
 using TableTools.DataDefine;
 using TableTools.Utilities;
+using Geometry = NorvaDor.Geometry;
 
 namespace TableTools.Kits
 {

@@ -10,9 +10,10 @@ using System.Text;
 using Assist;
 using WelviVio.Revit;
 using TableTools.DataDefine;
-using static TableTools.Utilities.Geometry;
-using static TableTools.Utilities.Common;
+using static NorvaDor.Geometry;
+using static TopologySearch.LoopSearch.Common;
 using TableTools.Utilities;
+using GeoUtil = NorvaDor.Geometry;
 
 namespace TableTools.Kits
 {
@@ -313,7 +314,7 @@ namespace TableTools.Kits
 
                 if (namecount == 0)
                 {
-                    if (icell.InfoType == TableHeadCell.CellInfoType.CIT_KeyAndValue)
+                    if (icell.InfoType == TableHeadCell.CellInfoType.CIT_Text)
                     {
                         namecount = Cells_StringCount(icell.Value);
                     }
@@ -546,7 +547,7 @@ namespace TableTools.Kits
 
                 // Only key and value, image and constant image header cells get content; other
                 // cell types are skipped entirely, edges included.
-                if (ikit.InfoType == TableHeadCell.CellInfoType.CIT_KeyAndValue)
+                if (ikit.InfoType == TableHeadCell.CellInfoType.CIT_Text)
                 {
                     temp = new TableBodyCell(TableBodyCell._tagDataType._DT_TEXT, ikit.Value);
                 }
@@ -1072,7 +1073,7 @@ namespace TableTools.Kits
 
                 // The image is centered on the cell center, so the fitted size keeps it inside the
                 // cell on all sides.
-                Autodesk.Revit.DB.Element element = filePath.CreateImageInstance(mydoc, myActiveView, newValue, BoxPlacement.Center);
+                Autodesk.Revit.DB.Element element = RevitElementExtension.CreateImageInstance(filePath, mydoc, myActiveView, newValue, BoxPlacement.Center);
 
                 if (element != null)
                 {

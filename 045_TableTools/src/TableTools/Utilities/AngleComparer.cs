@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Autodesk.Revit.DB;
+using Geometry = NorvaDor.Geometry;
 
 namespace TableTools.Utilities
 {

@@ -1,4 +1,5 @@
 using Autodesk.Revit.DB;
+using Geometry = NorvaDor.Geometry;
 
 namespace TableTools.Utilities
 {

@@ -7,6 +7,8 @@ using System.Collections.Generic;
 using System.Linq;
 using TableTools;
 using XyzComparers;
+using Geometry = NorvaDor.Geometry;
+using Common = TopologySearch.LoopSearch.Common;
 
 namespace TableTools.Utilities
 {
@@ -846,7 +848,7 @@ namespace TableTools.Utilities
         {
             List<List<XYZ>> polylineList = new List<List<XYZ>>();
             List<List<double>> bulgeTotalList = new List<List<double>>();
-            List<EdgeInfo> edgeInfoList = new List<EdgeInfo>();
+            List<NorvaDor.EdgeInfo> edgeInfoList = new List<NorvaDor.EdgeInfo>();
             Geometry.ConvertToSimpleClosedPolylineAndSimpleCurve(pointList, bulgeList, ref polylineList, ref bulgeTotalList, ref edgeInfoList);
 
             List<List<XYZ>> fittingPolylineList = new List<List<XYZ>>();
@@ -876,7 +878,7 @@ namespace TableTools.Utilities
 
                 for (int j = 0; j < edgeInfoList.Count; j++)
                 {
-                    EdgeInfo edgeInfo = edgeInfoList[j];
+                    NorvaDor.EdgeInfo edgeInfo = edgeInfoList[j];
 
                     if (edgeInfo.StartPoint.IsAlmostEqualTo(edgeInfo.EndPoint, 0.0001))
                     {
