@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using DraftingViews;
-//Xusing WelviVio.ArchKernel.Runtime;
 using System;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;

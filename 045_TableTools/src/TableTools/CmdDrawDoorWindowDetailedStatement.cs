@@ -2,7 +2,6 @@ using Assist;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-//Xusing HYRevitAPI;
 
 namespace TableTools
 {

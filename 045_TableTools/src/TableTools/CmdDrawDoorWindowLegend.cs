@@ -8,11 +8,7 @@ using Autodesk.Revit.DB.Events;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using ExtensibleStorageData;
-//Xusing HYCodeBase.Form;
 using ZalreNor.WinForm;
-//Xusing WeldeRex.Data;
-//Xusing HYRevitAPI;
-//Xusing QB.RDataClass;
 using TableTools.DataDefine;
 using TableTools.Forms;
 

@@ -4,9 +4,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Events;
 using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.UI;
-//Xusing HYCodeBase.Form;
 using ZalreNor.WinForm;
-//Xusing QB.RDataClass;
 using TableTools.Forms;
 
 namespace TableTools

@@ -2,8 +2,6 @@ using Assist;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-//Xusing HYRevitAPI;
-//Xusing QB.RDataClass;
 using TableTools.DataDefine;
 using TableTools.Forms;
 

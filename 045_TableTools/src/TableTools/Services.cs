@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Autodesk.Revit.UI;
 using WeldeRex;
-//Xusing HYRevitAPI;
 using ZalreNor.WinForm;
 using WelviVio.Controls;
 using Autodesk.Revit.DB;

@@ -5,15 +5,12 @@ using Autodesk.Revit.DB.Events;
 using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.UI;
 using WelviVio.Revit;
-//Xusing WelviVio.Revit.RevitDataManager;
 using WelviVio.Revit.RevitExtension;
 using RevitExtension = WelviVio.Revit.RevitExtension;
-//Xusing WelviVio.Revit.RevitUIManager;
 using System;
 using System.Collections.Generic;
 using TableTools.DataDefine;
 using TableTools.Utilities;
-//Xusing TableTools.ViewModels;
 using Geometry = NorvaDor.Geometry;
 
 namespace TableTools.Analyser {

@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-//Xusing HYCodeBasePro.Entity;
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;

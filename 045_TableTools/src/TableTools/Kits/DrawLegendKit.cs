@@ -5,7 +5,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using WelviVio.Revit;
 using WelviVio.Revit.RevitExtension;
-//Xusing HYArchKernelPro.Assist;
 
 namespace TableTools.Kits
 {

@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using ClosedXML.Excel;
+using TableTools;
+using TableTools.Analyser;
+using TableTools.Creator;
+using TableTools.DataDefine;
+using Xunit;
+
+namespace WelviVio.Tests
+{
+    /// <summary>045_TableTools: its commands open their screens on a small model; the door/window schedule's
+    /// rows, the Excel table head it reads and the cells it writes.</summary>
+    public class TableToolsTests
+    {
+        private static readonly string Model = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(StartTests.BinDir)), "tests", "models", "tabletools-doors-windows.xml");
+
+        private static string Run(string command)
+        {
+            var host = new RevitHost.AddInHost { CloseDialogsAfter = 500 };
+            var output = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                host.Start(StartTests.Manifest, output);
+                host.RunCommand(command, Model, output);
+                host.Shutdown(output);
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return output.ToString();
+        }
+
+        [Theory]
+        [InlineData("CmdDrawDoorWindowDetailedStatement", "DoorWindowDetailedStatementForm", "Succeeded")]
+        [InlineData("CmdDrawGraphPaperDirectory", "GraphPaperDirectoryForm", "Succeeded")]
+        [InlineData("CmdImportExcelTable", "ImportExcelTableForm", "Succeeded")]
+        [InlineData("CmdDrawSingleDoorWindowLegend", "LegendSettingForm", "Succeeded")]
+        [InlineData("CmdDrawDoorWindowLegend", "ViewSelectionForm", "Failed")]
+        [InlineData("CmdTestDrawingMaterialTable", "TestMaterialInterfaceForm", "Cancelled")]
+        [InlineData("CmdTestExcelMaterialTable", "TestMaterialInterfaceForm", "Cancelled")]
+        public void EachTableCommandOpensItsScreenAndClosingItEndsTheCommand(string command, string form, string result)
+        {
+            string output = Run(command);
+            Assert.Contains("(TableTools.Forms." + form + ") closed by the host", output);
+            Assert.Contains("TableTools." + command + ": " + result, output);
+        }
+
+        [Fact]
+        public void RefreshingWithoutLegendGroupsSaysSoAndFails()
+        {
+            string output = Run("CmdRefreshDoorWindowLegend");
+            Assert.Contains("MessageBoxForm) closed by the host", output);
+            Assert.Contains("CmdRefreshDoorWindowLegend: Failed", output);
+        }
+
+        [Fact]
+        public void AddingAViewToASheetChangesNothing()
+        {
+            string output = Run("CmdAddViewToViewsheet");
+            Assert.Contains("CmdAddViewToViewsheet: Succeeded", output);
+            Assert.Contains("12 elements", output);
+        }
+
+        [Fact]
+        public void TheDoorWindowScheduleHasARowForEachTypeOnEachLevel()
+        {
+            var cmdData = new ExternalCommandData(new UIApplication(ModelFile.Load(Model)));
+            // Columns by their (hidden) names: the type name, the level and the count.
+            var keys = new List<TableHeadCellKey> { new TableHeadCellKey("1844"), new TableHeadCellKey("1868"), new TableHeadCellKey("1876") };
+            TableBody body = new DoorWindowDetailedStatementCreator(cmdData).CreateTableBody(keys);
+            List<string> rows = body.BodyData.Select(row => string.Join("|", row.RowData.Select(cell => cell.DataValue))).ToList();
+            // Doors first, then windows.
+            Assert.Equal(new[] { "M0921|Level 1|1", "C1515|Level 1|1" }, rows);
+        }
+
+        [Fact]
+        public void AnExcelTableHeadIsReadWithItsMergedCellsAndKeys()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "tabletools-" + Guid.NewGuid().ToString("N") + ".xlsx");
+            using (var workbook = new XLWorkbook())
+            {
+                IXLWorksheet sheet = workbook.Worksheets.Add("Head");
+                sheet.Cell(1, 1).Value = "门窗";
+                sheet.Range(1, 1, 1, 2).Merge();
+                sheet.Cell(1, 1).CreateComment().AddText("Name");
+                sheet.Cell(1, 3).Value = "数量";
+                sheet.Cell(2, 1).Value = "类型";
+                sheet.Cell(2, 2).Value = "宽";
+                sheet.Cell(4, 1).Value = "below the blank row";
+                workbook.SaveAs(path);
+            }
+            var analyser = new ExcelTableAnalyser();
+            Assert.True(analyser.Init(path));
+            TableHead head = null;
+            analyser.ReadDoc(path, 0, ref head);
+            analyser.Close();
+
+            // The head ends at the first blank row.
+            Assert.Equal(2, head.RowSize);
+            Assert.Equal(3, head.ColumnSize);
+            TableHeadCell merged = head.TableHeadInfos.Single(cell => cell.Value == "门窗");
+            Assert.Equal(new[] { 0, 1 }, merged.ColIndex);
+            Assert.Equal("Name", merged.Key.KeyName);
+            // The merged area's second cell is not read again; the empty third cell of row 2 is a cell.
+            Assert.Equal(5, head.TableHeadInfos.Count);
+        }
+
+        [Fact]
+        public void AnExcelBlockIsAddressedByExcelsColumnLetters()
+        {
+            var range = new ExcelRange(2, 26, 3, 2, "x", "Normal", true, "", null, "");
+            Assert.Equal("Z2", range.StartCell);
+            Assert.Equal("AA4", range.EndCell);
+        }
+    }
+}
