@@ -50,8 +50,8 @@ public class DrawLineAndWriteLength : IExternalCommand
 		ElementSet elementSet = new ElementSet();
 		UserSetting userSetting = new UserSetting();
 		// Stored setting that decides whether the drawn lines are deleted at the end (see
-		// DeleteDetailLine).
-		bool num = Convert.ToBoolean(userSetting.GetValue("线长度", "周长是否添加尺寸"));
+		// DeleteDetailLine); never written yet (first use), it is off.
+		bool.TryParse(userSetting.GetValue("线长度", "周长是否添加尺寸"), out bool num);
 		formAllLineLength.Show(hWndRevit);
 		int num2 = 7;
 		// Window message 7 is WM_SETFOCUS. It hands focus back to the main window so the picks can
