@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using HYRevit;
 
-using HYRevitAPIPro;
 
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;

@@ -116,7 +116,7 @@ namespace WelviVio.Revit
         {
             if (ele is Duct && eleInfo != null)
             {
-                if (eleInfo.Shape == HYUpdateElementShape.Circle)
+                if (eleInfo.Shape == HYUpdateElementShape.Round)
                 {
                     // Round ducts take only the diameter; width and height are ignored.
                     SetDistance(ele, BuiltInParameter.RBS_CURVE_DIAMETER_PARAM, eleInfo.Diameter / 1000);
@@ -378,7 +378,7 @@ namespace WelviVio.Revit
             {
                 try
                 {
-                    if (eleInfo.Shape == HYUpdateElementShape.Circle)
+                    if (eleInfo.Shape == HYUpdateElementShape.Round)
                     {
                         if (conn.Shape == ConnectorProfileType.Round)
                         {
@@ -460,7 +460,7 @@ namespace WelviVio.Revit
             {
                 try
                 {
-                    if (eleInfo.Shape == HYUpdateElementShape.Circle)
+                    if (eleInfo.Shape == HYUpdateElementShape.Round)
                     {
                         conn.Radius = DistanceToStd((eleInfo.Diameter / 2 ) / 1000);
                     }

@@ -5,8 +5,6 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 
-using HYRevitAPIPro;
-using HYQ.Revit.UI;
 using WelviVio.Controls;
 
 namespace WelviVio.Revit

@@ -8,8 +8,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.DB.Plumbing;
 
-using HYRevit;
-using HYRevitAPIPro;
 
 namespace WelviVio.Revit
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 using Autodesk.Revit.DB;
-using HY.Revit;
 using static WelviVio.Revit.RevitElementExtension;
 
 namespace WelviVio.Revit
@@ -430,7 +429,7 @@ namespace WelviVio.Revit
             var doc = connectorInCurrentDocument.Owner.Document;
             if (!doc.HasLinkDocuments()) return null;
 
-            var linkedDocuments = doc.GetLinkedDocuments();
+            var linkedDocuments = RevitUtility.GetLinkedDocuments(doc);
 
             Log.Info("嘗試找到聯集檔案中的連接檔案");
             var linkDoc = linkedDocuments.FirstOrDefault(o => o.ContainsPoint(connectorInCurrentDocument.Origin));

@@ -182,7 +182,7 @@ namespace WelviVio.Revit
 
         #endregion
 
-        private ProgressBar progressBar;
+        private System.Windows.Forms.ProgressBar progressBar;
         private Label label;
         private BackgroundWorker backgroundWorker;
 

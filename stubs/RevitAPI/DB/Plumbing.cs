@@ -7,17 +7,18 @@ using Autodesk.Revit.DB;
 
 namespace Autodesk.Revit.DB.Plumbing
 {
+	/// <summary>Numbered as the same-named MEPSystemClassification, which callers cast it to (006's GetSystemClass).</summary>
 	public enum PipeSystemType
 	{
 		UndefinedSystemType = 0,
-		SupplyHydronic = 1,
-		ReturnHydronic = 2,
-		DomesticHotWater = 3,
-		DomesticColdWater = 4,
-		Sanitary = 5,
-		OtherPipe = 8,
-		FireProtectWet = 9,
-		FireProtectDry = 10
+		SupplyHydronic = 4,
+		ReturnHydronic = 5,
+		DomesticHotWater = 6,
+		DomesticColdWater = 7,
+		Sanitary = 8,
+		OtherPipe = 9,
+		FireProtectWet = 10,
+		FireProtectDry = 11
 	}
 
 	public partial class Pipe : MEPCurve
