@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Xml;
 using System.Runtime.CompilerServices;
 using System.Reflection;
-using TelviNix;
 using TelviNix.CommonXMLUtil;
-using TelviNix.BasicOperationLib;
 
 
 namespace NorbeBex
