@@ -79,5 +79,31 @@ namespace WelviVio.Tests
             var (rootClass, ids) = SearchAndSave(Open(PickPipe, secondSystem, joined: false));
             Assert.Equal(expected, ids);
         }
+
+        [Fact]
+        public void AnUpdateFileSetsThePipeSizeAndTheJoinedEnd()
+        {
+            ExternalCommandData data = Open("");
+            Document document = data.Application.ActiveUIDocument.Document;
+            string path = Path.Combine(Path.GetTempPath(), "linkedupdate-" + System.Guid.NewGuid().ToString("N") + ".xml");
+            try
+            {
+                Assert.True(HYUpdateLinkedDocXML.AddRootAndFileListNodes(path, MajorSystemType.PlumbingSystem, new System.Collections.Generic.List<string> { "Revit" }));
+                HYUpdateElementInfo info = new HYUpdateElementInfo { DocumentTitle = "Revit", ElementID = 101, PipeDN = 100 };
+                Assert.True(HYUpdateLinkedDocXML.AddElementListToXML(path, "Revit", new System.Collections.Generic.List<HYUpdateElementInfo> { info }));
+                MajorSystemType type = MajorSystemType.UndefinedSystem;
+                var loaded = HYUpdateLinkedDocXML.LoadXMLToElementList(path, "Revit", ref type);
+                Assert.Equal(MajorSystemType.PlumbingSystem, type);
+                Assert.True(new ElementsUpdater(document, loaded).UpdateElementInfo());
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+            Element pipe = document.GetElement(new ElementId(101));
+            Assert.Equal(100.0, pipe.get_Parameter(BuiltInParameter.RBS_PIPE_DIAMETER_PARAM).AsDouble() * 304.8, 6);
+            Connector joined = ((MEPCurve)document.GetElement(new ElementId(102))).ConnectorManager.Connectors.Cast<Connector>().First(c => c.IsConnected && c.AllRefs.Cast<Connector>().Any(r => r.Owner.Id.IntegerValue == 101));
+            Assert.Equal(50.0, joined.Radius * 304.8, 6);
+        }
     }
 }
