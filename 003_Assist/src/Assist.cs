@@ -2,7 +2,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI.Selection;
 using VelbeNex.XYZUtility;
 using VelbeNex.ElementFilterUtility;
-using HYRevitAPIPro.XYZUtility;
 
 namespace Assist
 {
