@@ -60,7 +60,8 @@ namespace DBService
     public enum UserStatus
     {
         Unregistered,
-        Registered
+        Registered,
+        Overtime
     }
 
     public enum UserType

@@ -14,7 +14,7 @@ namespace WeldeRex
     /// Reads, writes and creates the per-version family library database settings file; every
     /// method relies on the fixed child order laid down by CreateFamilyLibXmlFile.
     /// </summary>
-    public class ConfigUtils
+    public partial class ConfigUtils
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetDbConfigFileName()

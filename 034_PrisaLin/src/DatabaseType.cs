@@ -1,6 +1,3 @@
-using DBServicePro;
-using LevelDatabasePro;
-using HYRevitAPIPro.CommonUtils;
 using System.Windows.Forms;
 
 namespace PrisaLin

@@ -219,7 +219,7 @@ namespace PrisaLin
         {
             // The rotation is taken about an axis through the origin, so the result depends only
             // on the direction of axis and the sign of angle.
-            Transform trf = Assist.RevitVersionFuncs.CreateRotationAtPoint(axis, angle, new XYZ(0, 0, 0));
+            Transform trf = global::Assist.RevitVersionFuncs.CreateRotationAtPoint(axis, angle, new XYZ(0, 0, 0));
             return TransformPoint(List, trf);
         }
 
@@ -334,7 +334,7 @@ namespace PrisaLin
                 Transaction tr = new Transaction(revitDoc);
                 tr.Start("AddInFamilyDLL_View3D");
                 XYZ viewCameraBase = new XYZ(-1, 1, -1);
-                View3D defaultView3d = Assist.RevitVersionFuncs.NewView3D(revitDoc, viewCameraBase);
+                View3D defaultView3d = global::Assist.RevitVersionFuncs.NewView3D(revitDoc, viewCameraBase);
                 defaultView3d.DisplayStyle = DisplayStyle.RealisticWithEdges;
                 defaultView3d.get_Parameter(
                                         BuiltInParameter.MODEL_GRAPHICS_STYLE).Set(m_settingInnMdofy);

@@ -8,6 +8,11 @@ using Assist;
 using DBService;
 using WelviVio.LIB.HYControls;
 using LevelDatabase;
+using DbObject = LevelDatabase.DbObject;
+using ConfigUtils = WeldeRex.ConfigUtils;
+using DbData = WeldeRex.DbData;
+using LocalDbData = WeldeRex.LocalDbData;
+using ServerDbData = WeldeRex.ServerDbData;
 
 namespace PrisaLin
 {
