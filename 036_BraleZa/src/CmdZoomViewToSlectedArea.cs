@@ -47,8 +47,9 @@ namespace BraleZa
             }
 
             ZoomViewToSlectedAreaForm setForm = new ZoomViewToSlectedAreaForm(cmdData, doc.ActiveView, viewNames);
-            // The form is modeless, so the view choice can change between picks.
-            setForm.Show(_hWndRevit);
+            // The form is modeless, so the view choice can change between picks. As on Windows, an
+            // owner without a window handle shows the form unowned (Mono's Show(owner) fails on it).
+            if (_hWndRevit.Handle != System.IntPtr.Zero) setForm.Show(_hWndRevit); else setForm.Show();
 
             // The loop only ends through the exception raised when a pick is cancelled, which also
             // closes the form.

@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using View = Autodesk.Revit.DB.View;
+using Point = System.Drawing.Point;
 
 namespace BraleZa
 {

@@ -1,7 +1,5 @@
 using Autodesk.Revit.DB;
 using WelviVio.LIB;
-using VelbeNex.CommonUtility;
-using VelbeNexPro.CommonUtility;
 using System;
 using System.Drawing;
 using System.Runtime.CompilerServices;

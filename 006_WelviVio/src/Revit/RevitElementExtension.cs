@@ -295,7 +295,7 @@ namespace WelviVio.Revit
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static XYZ GetTextNoteCoord(TextNote txtNote)
+        public static XYZ GetTextNoteCoord(this TextNote txtNote)
         {
             return txtNote.Coord;
         }
@@ -307,13 +307,13 @@ namespace WelviVio.Revit
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static double GetTextNoteWidth(TextNote txtNote)
+        public static double GetTextNoteWidth(this TextNote txtNote)
         {
             return txtNote.Width;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void SetTextNoteWidth(TextNote txtNote, double dWidth)
+        public static void SetTextNoteWidth(this TextNote txtNote, double dWidth)
         {
             txtNote.Width = dWidth;
         }

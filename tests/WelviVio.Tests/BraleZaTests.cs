@@ -1,0 +1,63 @@
+using System.Collections.Generic;
+using System.IO;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Xunit;
+
+namespace WelviVio.Tests
+{
+    /// <summary>036 BraleZa: the view commands (crop a view to a picked box; zoom the open views onto picked elements).</summary>
+    public class BraleZaTests
+    {
+        private static readonly string Models = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(StartTests.BinDir)), "tests", "models");
+
+        private static ExternalCommandData Open(string model, string replace = null, string with = null)
+        {
+            string xml = File.ReadAllText(Path.Combine(Models, model));
+            if (replace != null) xml = xml.Replace(replace, with);
+            string path = Path.Combine(Path.GetTempPath(), "braleza-" + System.Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(path, xml);
+            try
+            {
+                return new ExternalCommandData(new UIApplication(ModelFile.Load(path)));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void CmdViewScopeCreationCropsTheActivePlanToThePickedBox()
+        {
+            ExternalCommandData data = Open("braleza-crop.xml");
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.Run(new BraleZa.CmdViewScopeCreation(), data, out string output));
+            View plan = data.Application.ActiveUIDocument.ActiveView;
+            double mm = 1 / 304.8;
+            Assert.Equal(1000 * mm, plan.CropBox.Min.X, 6);
+            Assert.Equal(-500 * mm, plan.CropBox.Min.Y, 6);
+            Assert.Equal(4000 * mm, plan.CropBox.Max.X, 6);
+            Assert.Equal(1500 * mm, plan.CropBox.Max.Y, 6);
+            Assert.Equal(1, plan.get_Parameter(BuiltInParameter.VIEWER_CROP_REGION).AsInteger());
+        }
+
+        [Fact]
+        public void CmdViewScopeCreationStopsWhereTheCropCannotBeEdited()
+        {
+            ExternalCommandData data = Open("braleza-crop.xml",
+                "name=\"Level 1\"/>", "name=\"Level 1\"><param name=\"VIEWER_CROP_REGION_VISIBLE\" storage=\"Integer\" value=\"0\" readOnly=\"true\"/></element>");
+            List<string> dialogs = new List<string>();
+            Assert.Equal(Result.Failed, VelbeNexJobs.RunClosingDialogs(new BraleZa.CmdViewScopeCreation(), data, dialogs));
+            Assert.Contains(dialogs, d => d.Contains("当前视图裁剪区域不可编辑"));
+        }
+
+        [Fact]
+        public void CmdZoomViewToSlectedAreaFollowsPicksUntilEsc()
+        {
+            ExternalCommandData data = Open("braleza-zoom.xml");
+            Assert.Equal(Result.Cancelled, VelbeNexJobs.Run(new BraleZa.CmdZoomViewToSlectedArea(), data, out string output));
+            Assert.Equal(2, output.Split(new[] { "[Pick] 选取对象" }, System.StringSplitOptions.None).Length - 1);
+            Assert.Empty(System.Windows.Forms.Application.OpenForms);
+        }
+    }
+}
