@@ -8,6 +8,8 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
 using Autodesk.Revit.DB.Mechanical;
+using RoomFilter = Autodesk.Revit.DB.Architecture.RoomFilter;
+using SpaceFilter = Autodesk.Revit.DB.Mechanical.SpaceFilter;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.ApplicationServices;
 

@@ -1,3 +1,5 @@
+using StringTable = Transfer.StringTable;
+
 namespace ModelCurveStorage
 {
 	/// <summary>

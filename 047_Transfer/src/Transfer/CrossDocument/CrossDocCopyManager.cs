@@ -155,7 +155,7 @@ namespace Transfer.CrossDocument
                     ModelLine model = curver as ModelLine;
                     if (CurvePointStore.HasPoint(model))
                     {
-                        CurvePointStore.GetPoint(model, ref _centryPt);//读取模型线上保存的参考点
+                        CurvePointStore.TryGetPoint(model, ref _centryPt);//读取模型线上保存的参考点
                     }
                 }
             }

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using WelviVio.Revit.Plugins;
 using WelviVio;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
 using WelviVio.Revit;
-using Transfer.Dialog;
 using Transfer.Utils;
 using Transfer.CommonUnit;
 

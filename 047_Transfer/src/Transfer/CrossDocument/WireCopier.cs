@@ -127,7 +127,7 @@ namespace Transfer.CrossDocument
             {
                 XYZ center = fci.Center;
                 double radius = 0;
-                Geometry.GetRadiusWithBulge(startPoint, endPoint, fci.Bulge, out radius);
+                Geometry.GetRadiusWithBulge(startPoint, endPoint, fci.Bulge, ref radius);
                 XYZ midpoint = Geometry.CalculatMidPoint(startPoint, endPoint);
                 // This point lies on the arc, straight out from the center through the chord
                 // midpoint. For example, with center (0,0), ends (1,0) and (0,1) and radius 1, the

@@ -77,7 +77,7 @@ namespace Transfer.CrossFloor
 				// Example: target level at 6000 mm and current level at 3000 mm give a shift of
 				// +3000 mm in Z only. This shift is used only for hosted instances.
 				Transform transform = Assist.RevitVersionFuncs.CreateTranslation(new XYZ(0.0, 0.0, item.GenLevel.Elevation - this.currentView.GenLevel.Elevation));
-				AutoCopyEntitiesManager autoCopyEntitiesManager = new AutoCopyEntitiesManager(this.commandData);
+				Transfer.CrossDocument.AutoCopyEntitiesManager autoCopyEntitiesManager = new Transfer.CrossDocument.AutoCopyEntitiesManager(this.commandData);
 				// These flags match on category names, so they depend on the localized category
 				// names stored in the chosen type list.
 				bool hasColumns = this.canCopyCurrentComponent("建筑柱") || this.canCopyCurrentComponent("结构柱");

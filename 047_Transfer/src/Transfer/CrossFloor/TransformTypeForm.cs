@@ -6,6 +6,7 @@ using Autodesk.Revit.UI;
 using System.IO;
 using Autodesk.Revit.UI.Selection;
 using Assist;
+using Rectangle = System.Drawing.Rectangle;
 namespace Transfer.CrossFloor
 {
     /// <summary>
