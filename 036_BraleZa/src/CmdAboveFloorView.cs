@@ -6,6 +6,8 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
 using Autodesk.Revit.UI;
+using WelviVio.LIB;
+using View = Autodesk.Revit.DB.View;
 
 namespace BraleZa
 {
@@ -16,9 +18,9 @@ namespace BraleZa
     {
         protected override Result HYExcute(ExternalCommandData cmdData, ref string message, ElementSet elements)
         {
-            // Only continue when SwitchView accepts the active view for UP_LEVEL; otherwise fail
+            // Only continue when SwitchView accepts the active view as a floor plan; otherwise fail
             // without touching the document.
-            if (SwitchView.SetUsableView(CmdViewType.UP_LEVEL, cmdData) != Result.Succeeded)
+            if (SwitchView.SetUsableView(CmdViewType.FloorPlan, cmdData) != Result.Succeeded)
             {
                 return Result.Failed;
             }

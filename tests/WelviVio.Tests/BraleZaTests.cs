@@ -52,6 +52,26 @@ namespace WelviVio.Tests
         }
 
         [Fact]
+        public void CmdAboveFloorViewActivatesThePlanOfTheNextLevelUp()
+        {
+            ExternalCommandData data = Open("braleza-levels.xml");
+            List<string> dialogs = new List<string>();
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.RunClosingDialogs(new BraleZa.CmdAboveFloorView(), data, dialogs));
+            Assert.Equal("Level 2", data.Application.ActiveUIDocument.ActiveView.Name);
+            Assert.Empty(dialogs);
+        }
+
+        [Fact]
+        public void CmdAboveFloorViewSaysSoOnTheTopLevel()
+        {
+            ExternalCommandData data = Open("braleza-levels.xml", "<activeView id=\"301\"/>", "<activeView id=\"303\"/>");
+            List<string> dialogs = new List<string>();
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.RunClosingDialogs(new BraleZa.CmdAboveFloorView(), data, dialogs));
+            Assert.Equal("Level 3", data.Application.ActiveUIDocument.ActiveView.Name);
+            Assert.Contains(dialogs, d => d.Contains("string_NotFound"));
+        }
+
+        [Fact]
         public void CmdZoomViewToSlectedAreaFollowsPicksUntilEsc()
         {
             ExternalCommandData data = Open("braleza-zoom.xml");

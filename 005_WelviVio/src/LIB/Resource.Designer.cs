@@ -3,7 +3,7 @@ using System.Drawing;
 
 namespace WelviVio.LIB;
 
-public static class Resource
+public static partial class Resource
 {
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static Image GetImage(string name)
