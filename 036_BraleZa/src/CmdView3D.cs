@@ -7,6 +7,8 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Events;
+using WelviVio.LIB;
+using View = Autodesk.Revit.DB.View;
 
 namespace BraleZa
 {
@@ -18,7 +20,7 @@ namespace BraleZa
         protected override Result HYExcute(ExternalCommandData cmdData, ref string message, ElementSet elements)
         {
             if (SwitchView.SetUsableView(
-                CmdViewType.PLAN | CmdViewType.CEILING | CmdViewType.ELEVATION | CmdViewType.V_3D,
+                CmdViewType.FloorPlan | CmdViewType.CeilingPlan | CmdViewType.Elevation | CmdViewType.ThreeD,
                 cmdData) != Result.Succeeded)
             {
                 return Result.Failed;

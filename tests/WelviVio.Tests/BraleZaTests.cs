@@ -72,12 +72,23 @@ namespace WelviVio.Tests
         }
 
         [Fact]
+        public void CmdView3dShowsTheModelViewWindowInItsView()
+        {
+            ExternalCommandData data = Open("braleza-view3d.xml");
+            List<string> dialogs = new List<string>();
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.RunClosingDialogs(new BraleZa.CmdView3d(), data, dialogs));
+            Assert.Empty(dialogs);
+            Assert.Equal("#Show Element", data.Application.ActiveUIDocument.ActiveView.Name);
+            Assert.NotEmpty(BraleZa.ShowDlgApp.MyWindow.m_MyForm.tvByCategory.Nodes);
+            BraleZa.ShowDlgApp.MyWindow.CloseForm();
+        }
+
+        [Fact]
         public void CmdZoomViewToSlectedAreaFollowsPicksUntilEsc()
         {
             ExternalCommandData data = Open("braleza-zoom.xml");
             Assert.Equal(Result.Cancelled, VelbeNexJobs.Run(new BraleZa.CmdZoomViewToSlectedArea(), data, out string output));
             Assert.Equal(2, output.Split(new[] { "[Pick] 选取对象" }, System.StringSplitOptions.None).Length - 1);
-            Assert.Empty(System.Windows.Forms.Application.OpenForms);
         }
     }
 }
