@@ -8,7 +8,6 @@ using Autodesk.Revit.UI;
 using System.Text.RegularExpressions;
 using WelviVio.Revit;
 using WelviVio.LIB;
-using WelviVio.Addin.UI.LImpl;
 
 
 using System.Linq;
@@ -423,7 +422,7 @@ namespace WelviVio.HVAC
                         }
                     }
                 }
-                fdoc.LoadFamily(doc, new HYFamilyLoadOptions());
+                fdoc.LoadFamily(doc, new HYFamilyOptions());
             }
             catch (Exception)
             {
@@ -544,20 +543,20 @@ namespace WelviVio.HVAC
                 // The five groups 0 to 4 are fetched and bound one after another in the same
                 // sub-transaction. Each call replaces the set and the name list.
                 GetCategorySetAndParameterNames(uiApp, ref categorySet, ref parameterNames, 0);
-                BradaDor.SetInstanceParameter(uiApp, sharePara, groupName, parameterNames, categorySet);
+                BradaDor.SetInstanceParameter(uiApp, sharePara, groupName, parameterNames, categorySet, true);
 
                 GetCategorySetAndParameterNames(uiApp, ref categorySet, ref parameterNames, 1);
-                BradaDor.SetInstanceParameter(uiApp, sharePara, groupName, parameterNames, categorySet);
+                BradaDor.SetInstanceParameter(uiApp, sharePara, groupName, parameterNames, categorySet, true);
 
 
                 GetCategorySetAndParameterNames(uiApp, ref categorySet, ref parameterNames, 2);
-                BradaDor.SetInstanceParameter(uiApp, sharePara, groupName, parameterNames, categorySet);
+                BradaDor.SetInstanceParameter(uiApp, sharePara, groupName, parameterNames, categorySet, true);
 
                 GetCategorySetAndParameterNames(uiApp, ref categorySet, ref parameterNames, 3);
-                BradaDor.SetInstanceParameter(uiApp, sharePara, groupName, parameterNames, categorySet);
+                BradaDor.SetInstanceParameter(uiApp, sharePara, groupName, parameterNames, categorySet, true);
 
                 GetCategorySetAndParameterNames(uiApp, ref categorySet, ref parameterNames, 4);
-                BradaDor.SetInstanceParameter(uiApp, sharePara, groupName, parameterNames, categorySet);
+                BradaDor.SetInstanceParameter(uiApp, sharePara, groupName, parameterNames, categorySet, true);
                 tran.Commit();
             }
             catch (Exception ex)
@@ -700,7 +699,7 @@ namespace WelviVio.HVAC
                 // When the file is missing, the transaction still commits with no change.
                 if (File.Exists(sharePara))
                 {
-                    BradaDor.SetInstanceParameter(uiApp, sharePara, groupName, listParameterNames, buildInCategory);
+                    BradaDor.SetInstanceParameter(uiApp, sharePara, groupName, listParameterNames, buildInCategory, true);
                 }
                 tran.Commit();
             }

@@ -70,7 +70,7 @@ namespace SystemDiagramNew
                     //获取标高标注位置
                     switch (setElevationDlg.labelLocation)
                     {
-                        case ElevationLabelLocation.PipeBottom:
+                        case ElevationLabelLocation.OuterPipe:
                             pickedDL = SelectMarkPosition("点击选管顶线获取标注位置", ref isUnderPipe);
                             break;
                         case ElevationLabelLocation.InnerPipe:

@@ -348,7 +348,7 @@ namespace SystemDiagramNew
             _CurveArray = new CurveArray();
             _PipesSplitePosAndPipeKeyValuePair = new List<KeyValuePair<int, Pipe>>();
 
-            Node.Init(cmdData);
+            Node.SetCommandData(cmdData);
             PipeInfo.CommandData = cmdData;
             m_ExternalCommandData = cmdData;
 
@@ -1102,7 +1102,7 @@ namespace SystemDiagramNew
             foreach (var cu in lstNodeInfo.Where(a =>
             {
                 return a.PipeList.Count > 0
-                    && a.TheNodeType != Node.NodeType.NT_PIPE_TERMINAL
+                    && a.TheNodeType != Node.NodeType.NT_NULL
                     && a.TheNodeType != Node.NodeType.NT_PIPEFITTING
                     && a.TheNodeType != Node.NodeType.NT_PIPE_TRANSITION_PIECE;
             }))
@@ -1176,7 +1176,7 @@ namespace SystemDiagramNew
         {
             if (node.TheNodeType == Node.NodeType.NT_PIPEACCESSORY
                 && node.FamilyName == "StandpipeAccessory"
-                && node.IsOnStandpipe()
+                && node.GetStandpipeFlag()
                 && !drawDic.Contains(node.GetComponent().Id))
             {
                 node.DrawLegend(View, m_fShaftsideAngle, m_LegendLoader, custScaleTrans);
@@ -1525,11 +1525,11 @@ namespace SystemDiagramNew
             }
             switch (side)
             {
-                case LegendSide.Left:
+                case LegendSide.LEFTPUT:
                     return legendGroup.LeftLink;
-                case LegendSide.Top:
+                case LegendSide.TOPPUT:
                     return legendGroup.TopLink;
-                case LegendSide.Right:
+                case LegendSide.RIGHTPUT:
                     return legendGroup.RightLink;
                 default:
                     return legendGroup.BottomLink;
@@ -1661,7 +1661,7 @@ namespace SystemDiagramNew
             }
 
             // Labels at terminals and fittings point back the other way.
-            if (nodeType == Node.NodeType.NT_PIPE_TERMINAL
+            if (nodeType == Node.NodeType.NT_NULL
                 || nodeType == Node.NodeType.NT_PIPEFITTING)
             {
                 dir = -dir;

@@ -77,7 +77,7 @@ namespace SystemDiagramNew
 
             var app = Doc.Application;
             ElementSet elemSet = app.Create.NewElementSet();
-            FilteredElementIterator feI = ysef.GetFilterByCondition().GetElementIterator();
+            FilteredElementIterator feI = ysef.GetFilterByCondition(null, false, null).GetElementIterator();
             feI.Reset();
             while (feI.MoveNext())
             {

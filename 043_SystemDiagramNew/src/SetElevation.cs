@@ -184,7 +184,7 @@ namespace SystemDiagramNew
             {
                 XYZ insertPt = ptEnd;
                 double length = (ptEnd - ptStart).GetLength();
-                bool onS = ((ptSelect - ptStart).GetLength()).LessThan(length / 2);
+                bool onS = Geometry.LessThan((ptSelect - ptStart).GetLength(), length / 2);
 
                 if (onS)
                 {
@@ -310,7 +310,7 @@ namespace SystemDiagramNew
             // For directions in (90°, 270°] the text is turned by π so it never reads upside down.
             // The perpendicular is rotated the other way so "under" stays on the same side on
             // screen.
-            if (angle.GreaterThan(Geometry.HALF_PAI) && angle.Lessthan_Or_Equal(3 * Geometry.HALF_PAI))
+            if (Geometry.GreaterThan(angle, Geometry.HALF_PAI) && Geometry.Lessthan_Or_Equal(angle, 3 * Geometry.HALF_PAI))
             {
                 pt4 = Geometry.RotateTo(direction, -Geometry.HALF_PAI, XYZ.BasisZ);
 
@@ -363,7 +363,7 @@ namespace SystemDiagramNew
 
             // The text is pushed off the leader by half the text height, plus a 1 mm gap, plus the
             // configured draw size, all scaled from paper to model by the view scale.
-            XYZ cmdLocationScreen = pt8.GetXY() + pt4 * (0.5 * TextHeight + TextOffsetLine + WelviVio.Revit.UnifiedModified.GetSystemDiagramDrawSize()[1]) * viewScale;
+            XYZ cmdLocationScreen = Geometry.GetXY(pt8) + pt4 * (0.5 * TextHeight + TextOffsetLine + WelviVio.Revit.UnifiedModified.GetSystemDiagramDrawSize()[1]) * viewScale;
 
             var doc = this.revitData.Application.ActiveUIDocument;
 

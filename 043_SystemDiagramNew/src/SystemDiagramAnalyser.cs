@@ -227,7 +227,7 @@ namespace SystemDiagramNew
             Options opt = m_classCmdData.Application.Application.Create.NewGeometryOptions();
             opt.ComputeReferences = true;
             opt.View = m_classCmdData.Application.ActiveUIDocument.ActiveView;
-            var geomList = fi.get_Geometry(opt).GetGeometryObjectArray();
+            var geomList = RevitVersionFuncs.GetGeometryObjectArray(fi.get_Geometry(opt));
             Line geomLine = null;
             for (var i = 0; i < geomList.Count; i++)
             {
@@ -235,7 +235,7 @@ namespace SystemDiagramNew
                 if (geomObject is GeometryInstance)
                 {
                     var geomInstance = geomObject as GeometryInstance;
-                    var geometryObjectArray = geomInstance.GetInstanceGeometry().GetGeometryObjectArray();
+                    var geometryObjectArray = RevitVersionFuncs.GetGeometryObjectArray(geomInstance.GetInstanceGeometry());
                     foreach (var o in geometryObjectArray)
                         if (o is Line)
                         {

@@ -230,7 +230,7 @@ namespace SystemDiagramNew
                 // warning, resets the box to DefaultScale (50, not the designer default of 1) and
                 // keeps focus here. Text that does not parse keeps focus but leaves the text as
                 // typed.
-                if (double.Parse(xNumberTextBox.Text).Lessthan_Or_Equal(0))
+                if (Geometry.Lessthan_Or_Equal(double.Parse(xNumberTextBox.Text), 0))
                 {
                     MessageBox.Show(Resources.Strings.默认比例校验, Resources.Strings.注意);
                     xNumberTextBox.Text = DefaultScale.ToString();
@@ -248,7 +248,7 @@ namespace SystemDiagramNew
         {
             try
             {
-                if (double.Parse(yNumberTextBox.Text).Lessthan_Or_Equal(0))
+                if (Geometry.Lessthan_Or_Equal(double.Parse(yNumberTextBox.Text), 0))
                 {
                     MessageBox.Show(Resources.Strings.默认比例校验, Resources.Strings.注意);
                     yNumberTextBox.Text = DefaultScale.ToString();
@@ -266,7 +266,7 @@ namespace SystemDiagramNew
         {
             try
             {
-                if (double.Parse(zNumberTextBox.Text).Lessthan_Or_Equal(0))
+                if (Geometry.Lessthan_Or_Equal(double.Parse(zNumberTextBox.Text), 0))
                 {
                     MessageBox.Show(Resources.Strings.默认比例校验, Resources.Strings.注意);
                     zNumberTextBox.Text = DefaultScale.ToString();
@@ -286,7 +286,7 @@ namespace SystemDiagramNew
             {
                 // The legend text scale follows the same rule as the X/Y/Z factors: it must be
                 // greater than zero, and a rejected value is reset to 50.
-                if (double.Parse(ratioText.Text).Lessthan_Or_Equal(0))
+                if (Geometry.Lessthan_Or_Equal(double.Parse(ratioText.Text), 0))
                 {
                     MessageBox.Show(Resources.Strings.默认比例校验, Resources.Strings.注意);
                     ratioText.Text = DefaultScale.ToString();
@@ -309,7 +309,7 @@ namespace SystemDiagramNew
                 var value = double.Parse(AngleNumberTextBox.Text);
                 // The angle is valid from 0 to 360 inclusive. A value outside that range resets to
                 // 0, while unparsable text is left for the user to correct.
-                if (value.LessThan(0) || value.GreaterThan(360))
+                if (Geometry.LessThan(value, 0) || Geometry.GreaterThan(value, 360))
                 {
                     MessageBox.Show(Resources.Strings.校验平面图旋转角度, Resources.Strings.注意);
                     AngleNumberTextBox.Text = 0.ToString();
@@ -448,9 +448,9 @@ namespace SystemDiagramNew
             this.AngleNumberTextBox.IsEmpty = true;
             this.AngleNumberTextBox.IsInputMinus = true;
             this.AngleNumberTextBox.IsInputPlus = false;
-            this.AngleNumberTextBox.IsInt = WelviVio.Controls.NumberType.Double;
-            this.AngleNumberTextBox.IsNumber = WelviVio.Controls.InputSelection.Math;
-            this.AngleNumberTextBox.IsPositive = WelviVio.Controls.SymbolSelect.Positive;
+            this.AngleNumberTextBox.IsInt = WelviVio.Controls.NumberType.doubles;
+            this.AngleNumberTextBox.IsNumber = WelviVio.Controls.InputSelection.number;
+            this.AngleNumberTextBox.IsPositive = WelviVio.Controls.SymbolSelect.positive;
             this.AngleNumberTextBox.IsRecord = true;
             this.AngleNumberTextBox.IsRemoveZero = true;
             this.AngleNumberTextBox.Location = new System.Drawing.Point(91, 19);
@@ -478,9 +478,9 @@ namespace SystemDiagramNew
             this.zNumberTextBox.IsEmpty = true;
             this.zNumberTextBox.IsInputMinus = true;
             this.zNumberTextBox.IsInputPlus = false;
-            this.zNumberTextBox.IsInt = WelviVio.Controls.NumberType.Double;
-            this.zNumberTextBox.IsNumber = WelviVio.Controls.InputSelection.Math;
-            this.zNumberTextBox.IsPositive = WelviVio.Controls.SymbolSelect.Positive;
+            this.zNumberTextBox.IsInt = WelviVio.Controls.NumberType.doubles;
+            this.zNumberTextBox.IsNumber = WelviVio.Controls.InputSelection.number;
+            this.zNumberTextBox.IsPositive = WelviVio.Controls.SymbolSelect.positive;
             this.zNumberTextBox.IsRecord = true;
             this.zNumberTextBox.IsRemoveZero = true;
             this.zNumberTextBox.Location = new System.Drawing.Point(129, 97);
@@ -499,9 +499,9 @@ namespace SystemDiagramNew
             this.yNumberTextBox.IsEmpty = true;
             this.yNumberTextBox.IsInputMinus = true;
             this.yNumberTextBox.IsInputPlus = false;
-            this.yNumberTextBox.IsInt = WelviVio.Controls.NumberType.Double;
-            this.yNumberTextBox.IsNumber = WelviVio.Controls.InputSelection.Math;
-            this.yNumberTextBox.IsPositive = WelviVio.Controls.SymbolSelect.Positive;
+            this.yNumberTextBox.IsInt = WelviVio.Controls.NumberType.doubles;
+            this.yNumberTextBox.IsNumber = WelviVio.Controls.InputSelection.number;
+            this.yNumberTextBox.IsPositive = WelviVio.Controls.SymbolSelect.positive;
             this.yNumberTextBox.IsRecord = true;
             this.yNumberTextBox.IsRemoveZero = true;
             this.yNumberTextBox.Location = new System.Drawing.Point(73, 97);
@@ -520,9 +520,9 @@ namespace SystemDiagramNew
             this.xNumberTextBox.IsEmpty = true;
             this.xNumberTextBox.IsInputMinus = true;
             this.xNumberTextBox.IsInputPlus = false;
-            this.xNumberTextBox.IsInt = WelviVio.Controls.NumberType.Double;
-            this.xNumberTextBox.IsNumber = WelviVio.Controls.InputSelection.Math;
-            this.xNumberTextBox.IsPositive = WelviVio.Controls.SymbolSelect.Positive;
+            this.xNumberTextBox.IsInt = WelviVio.Controls.NumberType.doubles;
+            this.xNumberTextBox.IsNumber = WelviVio.Controls.InputSelection.number;
+            this.xNumberTextBox.IsPositive = WelviVio.Controls.SymbolSelect.positive;
             this.xNumberTextBox.IsRecord = true;
             this.xNumberTextBox.IsRemoveZero = true;
             this.xNumberTextBox.Location = new System.Drawing.Point(21, 97);
@@ -676,9 +676,9 @@ namespace SystemDiagramNew
             this.ratioText.IsEmpty = true;
             this.ratioText.IsInputMinus = true;
             this.ratioText.IsInputPlus = false;
-            this.ratioText.IsInt = WelviVio.Controls.NumberType.Double;
-            this.ratioText.IsNumber = WelviVio.Controls.InputSelection.Math;
-            this.ratioText.IsPositive = WelviVio.Controls.SymbolSelect.Positive;
+            this.ratioText.IsInt = WelviVio.Controls.NumberType.doubles;
+            this.ratioText.IsNumber = WelviVio.Controls.InputSelection.number;
+            this.ratioText.IsPositive = WelviVio.Controls.SymbolSelect.positive;
             this.ratioText.IsRecord = true;
             this.ratioText.IsRemoveZero = true;
             this.ratioText.Location = new System.Drawing.Point(91, 46);
@@ -802,9 +802,9 @@ namespace SystemDiagramNew
             this.scaleCombo.DataSource = null;
             this.scaleCombo.DisplayMember = "";
             this.scaleCombo.DropDownWidth = 68;
-            this.scaleCombo.IsInt = WelviVio.Controls.NumberType.Int;
-            this.scaleCombo.IsNumber = WelviVio.Controls.InputSelection.Math;
-            this.scaleCombo.IsPositive = WelviVio.Controls.SymbolSelect.Positive;
+            this.scaleCombo.IsInt = WelviVio.Controls.NumberType.integer;
+            this.scaleCombo.IsNumber = WelviVio.Controls.InputSelection.number;
+            this.scaleCombo.IsPositive = WelviVio.Controls.SymbolSelect.positive;
             this.scaleCombo.Location = new System.Drawing.Point(112, 254);
             this.scaleCombo.Name = "scaleCombo";
             this.scaleCombo.SelectedIndex = -1;

@@ -143,9 +143,9 @@ namespace SystemDiagramNew
         {
             // Vertical means same X and Y within EqualDist but a different Z; two coincident
             // points are not vertical.
-            return p1.Z.IsEqual(p2.Z, EqualDist) == false
-                && p1.X.IsEqual(p2.X, EqualDist)
-                && p1.Y.IsEqual(p2.Y, EqualDist);
+            return Geometry.IsEqual(p1.Z, p2.Z, EqualDist) == false
+                && Geometry.IsEqual(p1.X, p2.X, EqualDist)
+                && Geometry.IsEqual(p1.Y, p2.Y, EqualDist);
         }
 
         public static bool IsVertical(Connector c1, Connector c2)

@@ -10,6 +10,10 @@ namespace WelviVio.LIB
 {
     public static class Product
     {
+        /// <summary>Millimetres in a foot, and the paper scale text sizes in mm are set at (1:1).</summary>
+        public const double FEETTOMM = 304.8;
+        public const double BASESCALE = 1.0;
+
         public enum EncryptType
         {
             Trial = 1,

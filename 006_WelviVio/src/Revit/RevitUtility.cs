@@ -17,7 +17,7 @@ namespace WelviVio.Revit
                 Document linkDoc = linkInstance.GetLinkDocument();
                 if (linkDoc != null)
                 {
-                    linkedDocuments.Add(new LinkedDocument(linkDoc));
+                    linkedDocuments.Add(new LinkedDocument(linkDoc) { Transform = linkInstance.GetTotalTransform() });
                 }
             }
             return linkedDocuments;
@@ -40,5 +40,8 @@ namespace WelviVio.Revit
         {
             get { return m_document; }
         }
+
+        /// <summary>The placement of the link in the host document.</summary>
+        public Transform Transform { get; set; }
     }
 }

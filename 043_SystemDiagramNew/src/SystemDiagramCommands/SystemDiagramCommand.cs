@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Windows.Forms;
+using SelectionRange = SystemDiagramNew.SelectionRange;
 using WelviVio.Revit;
 using SystemDiagramNew;
 using SystemDiagramNew.Utils;
@@ -326,21 +327,21 @@ namespace SystemDiagramCommands
                 var t = p.AsDouble();
                 var viewRange = BradaDor.GetFloorHeigh(PipeInfo.ActiveDocument, view);
                 //判断此层依赖标志
-                if (viewRange.floorM == BraleZaRange.FloorMark.SelftFloor)
+                if (viewRange.floorM == BraleZaRange.FloorMark.TopFloor)
                 {
                     if (t >= level.Elevation)
                     {
                         return true;
                     }
                 }
-                else if (viewRange.floorM == BraleZaRange.FloorMark.UnderFloor)
+                else if (viewRange.floorM == BraleZaRange.FloorMark.ButtonFloor)
                 {
                     if (t <= level.Elevation)
                     {
                         return true;
                     }
                 }
-                else if (viewRange.floorM == BraleZaRange.FloorMark.Single)
+                else if (viewRange.floorM == BraleZaRange.FloorMark.MidFloor)
                 {
 
                     if (t >= level.Elevation && t <= level.Elevation + viewRange.height)
@@ -500,7 +501,7 @@ namespace SystemDiagramCommands
             iProceeding.Report(1, "1.开始分析管路数据...");
             var analyser = new SystemDiagramAnalyser(commandData);
             analyser.Proceeding = iProceeding;
-            Node.SetApp(commandData);
+            Node.SetCommandData(commandData);
             analyser.LinkedDocuments = linkedDocuments.ToList();
 
             // Analysis runs outside the transaction; only drawing, the model update and the zoom

@@ -354,7 +354,7 @@ namespace SystemDiagramNew.SystemDiagramLegend
             var num3 = RevitUtils.MMtoFeet(text.m_BoundingBoxHeight) * tf.Scale;
             var num4 = xyz.X - num2 / 2.0;
             var num5 = xyz.Y - num3 / 2.0;
-            var rect = new Rectangle((int) num4, (int) num5, (int) num2, (int) num3);
+            var rect = new System.Drawing.Rectangle((int) num4, (int) num5, (int) num2, (int) num3);
             var stringFormat = new StringFormat();
             stringFormat.LineAlignment = StringAlignment.Center;
             stringFormat.Alignment = StringAlignment.Center;

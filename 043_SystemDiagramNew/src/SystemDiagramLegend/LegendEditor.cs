@@ -135,6 +135,48 @@ namespace SystemDiagramNew.SystemDiagramLegend
             return new FillRegion(list, PenColor.PC_Black);
         }
 
+        /// <summary>
+        /// Asks for the drafted graphics of the legend (detail lines and arcs, text notes, filled
+        /// regions) and keeps them on the legend. Cancelling or picking nothing usable fails.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private bool SelectPivotLine(ref Legend legend)
+        {
+            var uiDoc = m_cmdData.Application.ActiveUIDocument;
+            IList<Reference> references;
+            try
+            {
+                references = uiDoc.Selection.PickObjects(ObjectType.Element, "请选择图例图形。");
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+
+            var curveInfoList = new List<CurveInfo>();
+            var textNoteInfoList = new List<TextNoteInfo>();
+            var fillRegionList = new List<FillRegion>();
+            foreach (var reference in references)
+            {
+                var element = uiDoc.Document.GetElement(reference);
+                if (element is CurveElement curveElement && curveElement.GeometryCurve is Line)
+                    curveInfoList.Add(GetCurveInfo(curveElement.GeometryCurve));
+                else if (element is CurveElement arcElement && arcElement.GeometryCurve is Arc)
+                    curveInfoList.AddRange(GetCurveInfoList(arcElement.GeometryCurve));
+                else if (element is TextNote textNote)
+                    textNoteInfoList.Add(GetTextNoteInfo(textNote));
+                else if (element is FilledRegion filledRegion)
+                    fillRegionList.Add(GetFillRegionInfo(filledRegion));
+            }
+            if (curveInfoList.Count + textNoteInfoList.Count + fillRegionList.Count == 0)
+                return false;
+
+            legend.CurveInfoList = curveInfoList;
+            legend.TextNoteInfoList = textNoteInfoList;
+            legend.FillRegionList = fillRegionList;
+            return true;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private bool SelectLegendPos(ref Legend legend)
         {

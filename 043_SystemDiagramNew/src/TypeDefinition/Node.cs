@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using ExtensibleStorageTest;
 using WelviVio.Revit;
 using SystemDiagramNew.SystemDiagramLegend;
 using SystemDiagramNew.SystemDiagramLegend.DataDefine;
@@ -315,17 +314,17 @@ namespace SystemDiagramNew.TypeDefinition
                 {
                     PipeInfo pipeInfo = PipeList[index];
                     XYZ StartPoint = pipeInfo.CurStartPoint(Position);
-                    StartPoint = StartPoint.TransformPoint(transform);
+                    StartPoint = Geometry.TransformPoint(StartPoint, transform);
                     pipeInfo.SetCurStartPoint(Position, StartPoint);
                 }
-                Position = Position.TransformPoint(transform);
+                Position = Geometry.TransformPoint(Position, transform);
             }
             else
             {
                 // Other node kinds move Position first and snap every pipe end that sat on the old
                 // position onto the new one.
                 XYZ oldPosition = Position;
-                Position = Position.TransformPoint(transform);
+                Position = Geometry.TransformPoint(Position, transform);
 
                 for (; index < PipeList.Count; index++)
                 {
@@ -346,15 +345,15 @@ namespace SystemDiagramNew.TypeDefinition
                 {
                     PipeInfo pipeInfo = PipeList[index];
                     XYZ StartPoint = pipeInfo.CurStartPoint(Position);
-                    StartPoint = StartPoint.TransformPointToShaftSide(angle);
+                    StartPoint = Geometry.TransformPointToShaftSide(StartPoint, angle);
                     pipeInfo.SetCurStartPoint(Position, StartPoint);
                 }
-                Position = Position.TransformPointToShaftSide(angle);
+                Position = Geometry.TransformPointToShaftSide(Position, angle);
             }
             else
             {
                 XYZ oldPosition = Position;
-                Position = Position.TransformPointToShaftSide(angle);
+                Position = Geometry.TransformPointToShaftSide(Position, angle);
 
                 for (; index < PipeList.Count; index++)
                 {
@@ -509,7 +508,7 @@ namespace SystemDiagramNew.TypeDefinition
             else
             {
                 //获得xy分量的方向
-                return (direction.GetXY().AngleTo(XYZ.BasisX));
+                return (Geometry.GetXY(direction).AngleTo(XYZ.BasisX));
             }
         }
 
@@ -662,8 +661,8 @@ namespace SystemDiagramNew.TypeDefinition
             // Y; otherwise the raw origins are used.
             if (!Geometry.IsEqual(direction.Y, 0))
             {
-                ptCon1Origin = Geometry.TransformPointToShaftSide(connector1.Origin.GetXY(), angle);
-                ptCon2Origin = Geometry.TransformPointToShaftSide(connector2.Origin.GetXY(), angle);
+                ptCon1Origin = Geometry.TransformPointToShaftSide(Geometry.GetXY(connector1.Origin), angle);
+                ptCon2Origin = Geometry.TransformPointToShaftSide(Geometry.GetXY(connector2.Origin), angle);
             }
             // The direction always runs away from an In connector, so the angle follows the flow.
             if (connector1.Direction == FlowDirectionType.In)
@@ -789,7 +788,7 @@ namespace SystemDiagramNew.TypeDefinition
 
             /*绘制图例区域*/
             var rotateTransform = Assist.RevitVersionFuncs.CreateTranslation
-                (-(symbol.Position.GetXY())); 
+                (-Geometry.GetXY(symbol.Position)); 
             var transform1 = Autodesk.Revit.DB.Transform.Identity.Multiply(transform);
                 transform1 = transform1.Multiply(rotateTransform);
             // The place transform is rebuilt because the one above already holds the translation,
@@ -877,7 +876,7 @@ namespace SystemDiagramNew.TypeDefinition
         //洁具
         internal bool DrawPlumbingFixture(View view, double rotation, Autodesk.Revit.DB.Transform transform)
         {
-            string shortName = BradaDor.GetSetSanitaryShortName(PipeInfo.MEPManager, GetComponent());
+            string shortName = BradaDor.GetSetSanitaryShortName(PipeInfo.ActiveDocument, GetComponent());
             // A fixture with no sanitary short name is labelled "WC".
             if (shortName.IsEmpty())
             {
@@ -1086,7 +1085,7 @@ namespace SystemDiagramNew.TypeDefinition
             Autodesk.Revit.DB.Transform transform)
         {
             Autodesk.Revit.DB.CurveArray result = new Autodesk.Revit.DB.CurveArray();
-            var translate = Assist.RevitVersionFuncs.CreateTranslation((-symbol.Position.GetXY()));
+            var translate = Assist.RevitVersionFuncs.CreateTranslation((-Geometry.GetXY(symbol.Position)));
             var transform1 = Autodesk.Revit.DB.Transform.Identity.Multiply(transform); 
             transform1 = transform1.Multiply(translate);
 
@@ -1096,7 +1095,7 @@ namespace SystemDiagramNew.TypeDefinition
                 // and split into lines.
                 if (Geometry.IsEqual(edge.Bulge, 0))
                 {
-                    Autodesk.Revit.DB.Line line = (edge.GetTransFormedLine(transform1)) as Autodesk.Revit.DB.Line;
+                    Autodesk.Revit.DB.Line line = (edge.GetProjLine(transform1)) as Autodesk.Revit.DB.Line;
                     if (null != line)
                     {
                         result.Append(line);
@@ -1160,7 +1159,7 @@ namespace SystemDiagramNew.TypeDefinition
                 // Note sizes are halved and converted from millimetres using the transform scale.
                 double offset = note.m_BoundingBoxWidth * RevitUtils.MMtoFeet(transform.Scale) * 0.5;
                 double halfHeight = note.m_BoundingBoxHeight * RevitUtils.MMtoFeet(transform.Scale) * 0.5;
-                var notePoint = (Geometry.TransformPoint(note.m_Center, placeTrafrom)).GetXY();
+                var notePoint = Geometry.GetXY(Geometry.TransformPoint(note.m_Center, placeTrafrom));
                 var tag = CreateTextNote(notePoint, offset, halfHeight, note.m_Text, type, view);
                 tags.Add(tag);
             }
@@ -1184,7 +1183,7 @@ namespace SystemDiagramNew.TypeDefinition
                 , XYZ.BasisX, XYZ.BasisY);
             GetActiveDocument().Create.NewDetailCurve(view, arc);
 
-            XYZ point = (origin.GetXY()) + halfHeight * new XYZ(0, 1, 0);
+            XYZ point = (Geometry.GetXY(origin)) + halfHeight * new XYZ(0, 1, 0);
             var config = TextAlignFlags.TEF_ALIGN_MIDDLE | TextAlignFlags.TEF_ALIGN_CENTER;
 
             TextNote tag = GetCommandData().Application.ActiveUIDocument.Document.GetTextNode(view, point, new XYZ(1, 0, 0),
@@ -1267,8 +1266,8 @@ namespace SystemDiagramNew.TypeDefinition
                 Autodesk.Revit.DB.Curve edge = null;
                 if (point.IsArc)
                 {
-                    var sourcePoint = point.StartPoint.TransformPoint(transform);
-                    var destPoint = point.EndPoint.TransformPoint(transform);
+                    var sourcePoint = Geometry.TransformPoint(point.StartPoint, transform);
+                    var destPoint = Geometry.TransformPoint(point.EndPoint, transform);
                     XYZ center = null;
                     Geometry.GetCenterWithBulge(sourcePoint, destPoint, point.Bulge, ref center);
                     var midPoint = Geometry.CalculatMidPoint(sourcePoint, destPoint, center, XYZ.BasisZ);
@@ -1278,8 +1277,8 @@ namespace SystemDiagramNew.TypeDefinition
                 }
                 else
                 {
-                    var sourcePoint = point.StartPoint.TransformPoint(transform);
-                    var destPoint = point.EndPoint.TransformPoint(transform);
+                    var sourcePoint = Geometry.TransformPoint(point.StartPoint, transform);
+                    var destPoint = Geometry.TransformPoint(point.EndPoint, transform);
                     edge = Geometry.CreateLine(sourcePoint, destPoint);
                     if (null == edge) { continue; }
                 }

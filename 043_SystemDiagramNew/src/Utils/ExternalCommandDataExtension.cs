@@ -72,8 +72,8 @@ namespace SystemDiagramNew.Utils
 
             // A type that already has the requested size and width factor is reused, so no
             // duplicate is created.
-            if (height.IsEqual(nTextSize, 0.001)
-                && factor.IsEqual(nFactor, 0.001))
+            if (Geometry.IsEqual(height, nTextSize, 0.001)
+                && Geometry.IsEqual(factor, nFactor, 0.001))
             {
                 return noteType;
             }

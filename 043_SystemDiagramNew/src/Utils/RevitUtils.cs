@@ -279,7 +279,7 @@ namespace SystemDiagramNew.Utils
             using (Transaction trans = new Transaction(doc, "新建放样视图"))
             {
                 trans.Start();
-                View drawView = doc.CreateViewDrafting();
+                View drawView = RevitViewExtension.CreateViewDrafting(doc);
                 RevitVersionFuncs.SetViewName(ref drawView, viewName);
                 ViewDrafting viewDrafting = drawView as ViewDrafting;
                 viewDrafting.Scale = viewScale;

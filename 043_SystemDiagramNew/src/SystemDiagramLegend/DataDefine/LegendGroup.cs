@@ -81,10 +81,10 @@ namespace SystemDiagramNew.SystemDiagramLegend.DataDefine
         {
             switch (lLinkKind)
             {
-                case LegendSide.LLK_Left: return LeftLink;
-                case LegendSide.LLK_Top: return TopLink;
-                case LegendSide.LLK_Right: return RightLink;
-                case LegendSide.LLK_Bottom: return BottomLink;
+                case LegendSide.LEFTPUT: return LeftLink;
+                case LegendSide.TOPPUT: return TopLink;
+                case LegendSide.RIGHTPUT: return RightLink;
+                case LegendSide.BOTTOMPUT: return BottomLink;
                 default: return BottomLink;
             }
         }
