@@ -262,7 +262,7 @@ namespace SystemDiagramCommands
         /// </summary>
         internal virtual List<Element> SearchSystemElements()
         {
-            var searchSystem = new SearchSystem(commandData.Application.ActiveUIDocument, SearchSystemFilter.NotViewSpecific);
+            var searchSystem = new SearchSystem(commandData.Application.ActiveUIDocument, SearchSystemFilter.None);
             // The search starts from the element picked by pipe; in system mode no pipe is picked
             // here, so it receives whatever element is still held. On failure null is returned,
             // which LoadElements treats as nothing to draw.
