@@ -48,7 +48,8 @@ namespace SystemDiagramNew
             SetPipeElevation setElevationDlg = new SetPipeElevation();
             // The dialog is modeless and owned by the Revit window, so its settings are read on
             // every pass while picks continue.
-            setElevationDlg.Show(hWndRevit);
+            // As on Windows, an owner without a window handle shows the dialog unowned (Mono's Show(owner) fails on it).
+            if (hWndRevit.Handle != IntPtr.Zero) setElevationDlg.Show(hWndRevit); else setElevationDlg.Show();
             #region
             int WM_SETFOCUS = 0x0007;
             // Gives focus back to the Revit main window so the first pick responds without a click

@@ -85,7 +85,8 @@ namespace SystemDiagramNew
         {
             View view = _cmdData.Application.ActiveUIDocument.ActiveView;
             LabelPipeElevationForm form = new LabelPipeElevationForm();
-            form.Show(CmdLabelPipeElevation._hWndRevit);
+            // As on Windows, an owner without a window handle shows the form unowned (Mono's Show(owner) fails on it).
+            if (CmdLabelPipeElevation._hWndRevit.Handle != IntPtr.Zero) form.Show(CmdLabelPipeElevation._hWndRevit); else form.Show();
             int WM_SETFOCUS = 0x0007;
             // The modeless form was just shown over Revit. Sending WM_SETFOCUS (0x0007) back to
             // the Revit window lets the following PickObject calls take input in the view straight

@@ -7,6 +7,7 @@
 //   <element id="21" class="PipeType" name="Standard"/>                    (DuctType may have shape="Rectangular")
 //   <element id="22" class="PipingSystemType" name="Cold Water" classification="DomesticColdWater" abbreviation="J"/>
 //   <element id="25" class="WallType" name="Generic 200" width="200"/>
+//   <element id="27" class="ViewFamilyType" name="Drafting View" viewFamily="Drafting"/>
 //   <element id="31" class="FamilySymbol" category="OST_PlumbingFixtures" family="Sink" name="Sink 600">
 //     <connector domain="DomainPiping" shape="Round" x="0" y="300" z="0" dx="0" dy="1" dz="0" radius="10"/>
 //   </element>                                    (connector offsets/directions are in the family's own frame;
@@ -243,6 +244,9 @@ namespace Autodesk.Revit.DB
 						break;
 					case WallType wallType when item.Attribute("width") != null:
 						wallType.Width = Length(item, "width");
+						break;
+					case ViewFamilyType viewFamilyType when item.Attribute("viewFamily") != null:
+						viewFamilyType.ViewFamily = (ViewFamily)Enum.Parse(typeof(ViewFamily), (string)item.Attribute("viewFamily"));
 						break;
 					case View view:
 						if (item.Attribute("viewType") != null) view.ViewType = (ViewType)Enum.Parse(typeof(ViewType), (string)item.Attribute("viewType"));
