@@ -30,6 +30,8 @@ class G{static void Main(string[] a){
   ms.Position=0; var icon=new Icon(ms);
   using(var rw=new ResourceWriter(a[0])){ for(int i=1;i<a.Length;i++){
     string[] p=a[i].Split(':');
-    if(p.Length==1) rw.AddResource(p[0], icon); else rw.AddResource(p[0], new BlankImageList(int.Parse(p[1])));
+    if(p.Length==1){ rw.AddResource(p[0], icon); continue; }
+    var bytes=new MemoryStream(); new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(bytes, new BlankImageList(int.Parse(p[1])));
+    rw.AddResourceData(p[0], typeof(ImageListStreamer).AssemblyQualifiedName, bytes.ToArray());
   } }
 }}

@@ -1,0 +1,127 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Plumbing;
+using Autodesk.Revit.UI;
+using SystemDiagramNew;
+using SystemDiagramNew.SystemDiagramLegend;
+using SystemDiagramNew.SystemDiagramLegend.DataDefine;
+using SystemDiagramNew.TypeDefinition;
+using Xunit;
+
+namespace WelviVio.Tests
+{
+    /// <summary>043_SystemDiagramNew: the riser diagram, the legend dialogs, and the checks the label commands make.</summary>
+    public class SystemDiagramNewTests
+    {
+        private static readonly string Models = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(StartTests.BinDir)), "tests", "models");
+
+        private static ExternalCommandData Open(string model) =>
+            new ExternalCommandData(new UIApplication(ModelFile.Load(Path.Combine(Models, model))));
+
+        [Fact]
+        public void VerticalPipeIsoCmdDrawsThePickedRiserInANewDraftingView()
+        {
+            ExternalCommandData data = Open("systemdiagram-riser.xml");
+            List<string> dialogs = new List<string>();
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.RunClosingDialogs(new VerticalPipeIsoCmd(), data, dialogs));
+            Document document = VelbeNexJobs.Doc(data);
+            ViewDrafting view = new FilteredElementCollector(document).OfClass(typeof(ViewDrafting)).Cast<ViewDrafting>().Single();
+            Assert.Equal("J - JL-1 (系统图)", view.Name);
+            Assert.Same(view, data.Application.ActiveUIDocument.ActiveView);
+            Assert.NotEmpty(VelbeNexJobs.All<DetailLine>(document).Where(l => l.OwnerViewId == view.Id));
+            Assert.NotEmpty(VelbeNexJobs.All<TextNote>(document).Where(n => n.OwnerViewId == view.Id));
+            Assert.Contains(dialogs, d => d.Contains("创建成功"));
+        }
+
+        [Fact]
+        public void VerticalPipeIsoCmdReportsAPreselectionWithNoRiser()
+        {
+            ExternalCommandData data = Open("systemdiagram-riser.xml");
+            Document document = VelbeNexJobs.Doc(data);
+            Pipe horizontal = Pipe.Create(document, new ElementId(22), new ElementId(21), new ElementId(11), new XYZ(0, 0, 10), new XYZ(10, 0, 10));
+            ElementSet preselection = new ElementSet();
+            preselection.Insert(horizontal);
+            var diagram = new VerticalPipeIsoDiagram(data, preselection);
+            Assert.False(diagram.Run());
+            Assert.Equal("未合规的对象", diagram.ErrorMessage);
+            Assert.True(VerticalPipeIsoDiagram.IsVertical(document.GetElement(new ElementId(101))));
+            Assert.False(VerticalPipeIsoDiagram.IsVertical(horizontal));
+        }
+
+        [Fact]
+        public void FilterTheSelectedCommandSelectsThePickedRiser()
+        {
+            ExternalCommandData data = Open("systemdiagram-riser.xml");
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.Run(new FilterTheSelectedCommand(), data, out string output));
+            Assert.Contains("请选择立管", output);
+            List<int> selected = data.Application.ActiveUIDocument.Selection.GetElementIds().Select(id => id.IntegerValue).ToList();
+            Assert.Contains(101, selected);
+        }
+
+        [Theory]
+        [InlineData(typeof(CmdLegendMapping), "图例映射")]
+        [InlineData(typeof(CmdLegendManage), "图例管理")]
+        public void TheLegendCommandsOpenTheirDialogs(System.Type command, string title)
+        {
+            List<string> dialogs = new List<string>();
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.RunClosingDialogs((IExternalCommand)System.Activator.CreateInstance(command), Open("systemdiagram-riser.xml"), dialogs));
+            Assert.Contains(dialogs, d => d.StartsWith(title));
+        }
+
+        [Fact]
+        public void TheDiagramCommandsWorkOnlyInADraftingView()
+        {
+            List<string> dialogs = new List<string>();
+            Assert.Equal(Result.Cancelled, VelbeNexJobs.RunClosingDialogs(new CmdSetPipeElevation(), Open("systemdiagram-riser.xml"), dialogs));
+            Assert.Contains(dialogs, d => d.StartsWith("选择视图"));
+            dialogs.Clear();
+            Assert.Equal(Result.Failed, VelbeNexJobs.RunClosingDialogs(new SystemDiagramAnnotate(), Open("systemdiagram-riser.xml"), dialogs));
+            Assert.Contains(dialogs, d => d.Contains("只能在大样视图中使用本命令"));
+        }
+
+        [Theory]
+        [InlineData(typeof(CmdLabelPipeDiameter))]
+        [InlineData(typeof(CmdLabelPipeElevation))]
+        public void TheLabelCommandsEndWhenNoHelperLineIsPicked(System.Type command)
+        {
+            ExternalCommandData data = Open("systemdiagram-riser.xml");
+            int before = new FilteredElementCollector(VelbeNexJobs.Doc(data)).ToElements().Count;
+            List<string> dialogs = new List<string>();
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.RunClosingDialogs((IExternalCommand)System.Activator.CreateInstance(command), data, dialogs));
+            Assert.Equal(before, new FilteredElementCollector(VelbeNexJobs.Doc(data)).ToElements().Count);
+        }
+
+        [Fact]
+        public void ALegendGroupSavedUnderAnExistingNameReplacesIt()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "legends-" + System.Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(file, "<?xml version=\"1.0\" encoding=\"utf-8\"?><LegendGroup></LegendGroup>");
+            try
+            {
+                Assert.True(XMLKit.AddLegendInfoToLegendFile(file, Valves()));
+                Assert.True(XMLKit.AddLegendInfoToLegendFile(file, Valves()));
+                Assert.Equal(new[] { "阀门" }, XMLKit.ReadLegendXMLFile(file).Select(g => g.TheName));
+                Assert.True(XMLKit.DeleteLegendInfoFromLegendFile(file, Valves()));
+                Assert.Empty(XMLKit.ReadLegendXMLFile(file));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        private static LegendGroup Valves() =>
+            new LegendGroup("阀门", LegendKind.LK_Valves, new Legend(), new Legend(), new Legend(), new Legend());
+
+        [Fact]
+        public void GeometryFoldsAnglesAndTurnsVectorsInPlan()
+        {
+            Assert.Equal(0.0, Geometry.IntersectionAngle(System.Math.PI / 2, 3 * System.Math.PI / 2), 9);
+            Assert.Equal(System.Math.PI / 4, Geometry.IntersectionAngle(System.Math.PI / 2, 3 * System.Math.PI / 4), 9);
+            Assert.True(Geometry.GetPerpendicularVector(XYZ.BasisX).IsAlmostEqualTo(XYZ.BasisY));
+            Assert.Null(Geometry.CreateLine(XYZ.Zero, new XYZ(1e-6, 0, 0)));
+        }
+    }
+}
