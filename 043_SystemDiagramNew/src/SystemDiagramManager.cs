@@ -2,14 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using View = Autodesk.Revit.DB.View;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using ElementSet = Autodesk.Revit.DB.ElementSet;
-using HYRevitAPIPro.HYControlPro;
-using HYRevitAPIPro.HYUtilsPro;
-using HYRevitAPIPro.HYWPFControlPro;
 using WelviVio.Revit;
 using SystemDiagramNew.TypeDefinition;
 using SystemDiagramNew.Utils;
@@ -87,7 +85,8 @@ namespace SystemDiagramNew
         {
             View view = _cmdData.Application.ActiveUIDocument.ActiveView;
             LabelPipeElevationForm form = new LabelPipeElevationForm();
-            form.Show(CmdLabelPipeElevation._hWndRevit);
+            // As on Windows, an owner without a window handle shows the form unowned (Mono's Show(owner) fails on it).
+            if (CmdLabelPipeElevation._hWndRevit.Handle != IntPtr.Zero) form.Show(CmdLabelPipeElevation._hWndRevit); else form.Show();
             int WM_SETFOCUS = 0x0007;
             // The modeless form was just shown over Revit. Sending WM_SETFOCUS (0x0007) back to
             // the Revit window lets the following PickObject calls take input in the view straight

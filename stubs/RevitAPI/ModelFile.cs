@@ -248,6 +248,9 @@ namespace Autodesk.Revit.DB
 					case WallType wallType when item.Attribute("width") != null:
 						wallType.Width = Length(item, "width");
 						break;
+					case ViewFamilyType viewFamilyType when item.Attribute("viewFamily") != null:
+						viewFamilyType.ViewFamily = (ViewFamily)Enum.Parse(typeof(ViewFamily), (string)item.Attribute("viewFamily"));
+						break;
 					case View view:
 						if (item.Attribute("viewType") != null) view.ViewType = (ViewType)Enum.Parse(typeof(ViewType), (string)item.Attribute("viewType"));
 						view.Scale = (int)Number(item, "scale", 100);

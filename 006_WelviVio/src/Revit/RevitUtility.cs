@@ -40,5 +40,6 @@ namespace WelviVio.Revit
         {
             get { return m_document; }
         }
+
     }
 }
