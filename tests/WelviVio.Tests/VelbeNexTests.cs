@@ -70,13 +70,15 @@ namespace WelviVio.Tests
         /// <summary>Runs the command and closes each dialog it opens, keeping the dialogs' text.</summary>
         internal static Result RunClosingDialogs(IExternalCommand command, ExternalCommandData data, List<string> dialogText)
         {
+            HashSet<System.Windows.Forms.Form> closed = new HashSet<System.Windows.Forms.Form>();
             using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 })
             {
                 timer.Tick += (sender, e) =>
                 {
                     foreach (System.Windows.Forms.Form form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList())
                     {
-                        dialogText.Add(form.Text + ": " + string.Join(" ", AllText(form).Concat(FieldText(form))));
+                        // A form still closing at the next tick is closed again but recorded once.
+                        if (closed.Add(form)) dialogText.Add(form.Text + ": " + string.Join(" ", AllText(form).Concat(FieldText(form))));
                         form.Close();
                     }
                 };
