@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using HYCodeBase;
 
 namespace AlignTag
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Timers;
 using System.Runtime.InteropServices;
-using HYCodeBase;
 using ZalreNor.WinForm;
 
 using Autodesk.Revit.DB;
