@@ -75,7 +75,7 @@ namespace MelsaNor {
             _uiCtrApp.Idling += new EventHandler<IdlingEventArgs>(UIAppEvent_Idling_Handler);
 
             //从文件中读取设置
-            string path = Assist.AssistFunc.GetAppRootPath() + @"Resources\nrLu3KDb3VqEEdgkdQ\AutoSaveSetting.txt";            
+            string path = Assist.AssistFunc.GetAppRootPath() + "\\AutoSaveMapping.xml";
             double temptimeinterval = 0;
             // Falls back to auto-save off, 30 minutes and 5 copies when the settings file cannot
             // be read.

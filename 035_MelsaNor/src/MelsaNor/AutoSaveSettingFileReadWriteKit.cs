@@ -46,7 +46,7 @@ namespace MelsaNor
         {
             var document = new XmlDocument();
             var declaration = document.CreateNode(XmlNodeType.XmlDeclaration, "", "");
-            declaration.InnerText += "version='1.0' encoding='utf-8'";
+            declaration.InnerText = "version='1.0' encoding='utf-8'";
             document.AppendChild(declaration);
 
             var root = document.CreateElement(string.Empty, "Setting", string.Empty);

@@ -1,0 +1,118 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Xunit;
+
+namespace WelviVio.Tests
+{
+    /// <summary>035 MelsaNor: auto-save (its application and settings command), invert selection, file upgrade and the Navisworks export.</summary>
+    public class MelsaNorTests
+    {
+        private static readonly string Model = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(StartTests.BinDir)), "tests", "models", "melsanor-pipes.xml");
+
+        private static ExternalCommandData Open() => new ExternalCommandData(new UIApplication(ModelFile.Load(Model)));
+
+        [Fact]
+        public void AutoSaveAppStartsFromTheManifestAndCmdAutoSaveShowsItsSettings()
+        {
+            var host = new RevitHost.AddInHost { CloseDialogsAfter = 500 };
+            var output = new StringWriter();
+            host.Start(StartTests.Manifest, output);
+            var result = host.RunCommand("MelsaNor.CmdAutoSave", Model, output);
+            host.Shutdown(output);
+            Assert.Contains("OnStartup MelsaNor.AutoSaveApp: Succeeded", output.ToString());
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Contains("(MelsaNor.AutoSaveForm) closed by the host", output.ToString());
+            Assert.Contains("OnShutdown MelsaNor.AutoSaveApp: Succeeded", output.ToString());
+        }
+
+        [Fact]
+        public void CmdAutoSaveFailsWhenAutoSaveAppIsNotLoaded()
+        {
+            List<IExternalApplication> loaded = UIControlledApplication.ExternalApplications.ToList();
+            UIControlledApplication.ExternalApplications.RemoveAll(a => a is MelsaNor.AutoSaveApp);
+            try
+            {
+                string message = string.Empty;
+                Assert.Equal(Result.Failed, new MelsaNor.CmdAutoSave().Execute(Open(), ref message, new ElementSet()));
+                Assert.Equal("未加载自定义应用程序，请重新启动软件并重试！", message);
+            }
+            finally
+            {
+                UIControlledApplication.ExternalApplications.Clear();
+                UIControlledApplication.ExternalApplications.AddRange(loaded);
+            }
+        }
+
+        [Fact]
+        public void AutoSaveSettingsAreWrittenAndReadBack()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "melsanor-" + System.Guid.NewGuid().ToString("N") + ".xml");
+            try
+            {
+                Assert.True(MelsaNor.AutoSaveSettingFileReadWriteKit.WriteMappingFile(path, true, 15, 3));
+                bool autoSave = false;
+                double interval = 0;
+                int fileCount = 0;
+                Assert.True(MelsaNor.AutoSaveSettingFileReadWriteKit.ReadMappingFile(path, ref autoSave, ref interval, ref fileCount));
+                Assert.True(autoSave);
+                Assert.Equal(15, interval);
+                Assert.Equal(3, fileCount);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void AutoSaveSettingsFromAMissingOrForeignFileAreNotRead()
+        {
+            bool autoSave = true;
+            double interval = 7;
+            int fileCount = 2;
+            Assert.False(MelsaNor.AutoSaveSettingFileReadWriteKit.ReadMappingFile(Path.Combine(Path.GetTempPath(), "melsanor-missing.xml"), ref autoSave, ref interval, ref fileCount));
+            string path = Path.Combine(Path.GetTempPath(), "melsanor-" + System.Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(path, "<Other AutoSave=\"False\"/>");
+            try
+            {
+                Assert.False(MelsaNor.AutoSaveSettingFileReadWriteKit.ReadMappingFile(path, ref autoSave, ref interval, ref fileCount));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+            Assert.True(autoSave);
+            Assert.Equal(7, interval);
+            Assert.Equal(2, fileCount);
+        }
+
+        [Fact]
+        public void CmdInvertSelectionSelectsTheOtherElementsOfTheView()
+        {
+            ExternalCommandData data = Open();
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.Run(new MelsaNor.CmdInvertSelection(), data, out string output));
+            List<int> selected = data.Application.ActiveUIDocument.Selection.GetElementIds().Select(id => id.IntegerValue).ToList();
+            Assert.DoesNotContain(101, selected);
+            Assert.Contains(102, selected);
+            Assert.Contains(103, selected);
+        }
+
+        [Fact]
+        public void CmdUpgradeFileOpensItsDialog()
+        {
+            List<string> dialogs = new List<string>();
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.RunClosingDialogs(new MelsaNor.CmdUpgradeFile(), Open(), dialogs));
+            Assert.Contains(dialogs, d => d.StartsWith("项目文件升级"));
+        }
+
+        [Fact]
+        public void CmdExportNWCStopsWhereTheNavisworksExporterIsNotInstalled()
+        {
+            Assert.Equal(Result.Cancelled, VelbeNexJobs.Run(new MelsaNor.ExportNavisworks.CmdExportNWC(), Open(), out string output));
+            Assert.Contains("没有找到相应的Navisworks导出插件", output);
+        }
+    }
+}
