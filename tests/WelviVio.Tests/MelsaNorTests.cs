@@ -47,6 +47,31 @@ namespace WelviVio.Tests
         }
 
         [Fact]
+        public void AutoSaveAppPostsSaveAtTheNextIdleAfterItsTimerFires()
+        {
+            var controlled = new UIControlledApplication();
+            var app = new MelsaNor.AutoSaveApp();
+            app.OnStartup(controlled);
+            try
+            {
+                app.SetTimerInterval(50);
+                app.SetAutoSaveMark(true);
+                System.Threading.Thread.Sleep(400);
+                UIApplication.PostedCommands.Clear();
+                controlled.RaiseIdling(new UIApplication(ModelFile.Load(Model)));
+                Assert.Contains(UIApplication.PostedCommands, c => c.Name == "Save");
+                app.SetAutoSaveMark(false);
+                UIApplication.PostedCommands.Clear();
+                controlled.RaiseIdling(new UIApplication(ModelFile.Load(Model)));
+                Assert.Empty(UIApplication.PostedCommands);
+            }
+            finally
+            {
+                app.OnShutdown(controlled);
+            }
+        }
+
+        [Fact]
         public void AutoSaveSettingsAreWrittenAndReadBack()
         {
             string path = Path.Combine(Path.GetTempPath(), "melsanor-" + System.Guid.NewGuid().ToString("N") + ".xml");
