@@ -13,6 +13,11 @@ namespace WelviVio.Revit
 
         public static string Version => VersionNumber;
 
+        /// <summary>
+        /// The folder under a version's family folder that holds the opening mark families.
+        /// </summary>
+        public static string OpeningDimFolder => "OpeningDim";
+
         #endregion
 
         public static string GetVersion(Document doc)

@@ -15,5 +15,9 @@ namespace SeltaZo.DataEnum
         /// eUnknown is 3 and follows the three real lines.
         /// </summary>
         eUnknown,
+        /// <summary>
+        /// The elevation item DbCircleBeamOpening asks for; it has no label of its own.
+        /// </summary>
+        eElev,
     }
 }

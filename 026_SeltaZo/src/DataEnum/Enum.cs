@@ -54,19 +54,6 @@ namespace SeltaZo.DataEnum
         eStruct,
         eEnd
     };
-    //标注类型
-    public enum EDimItemType
-    {
-        /// <summary>
-        /// Labels in StrEdimItemType are ordered bottom, middle, top, which is the reverse of this
-        /// enum, so index by position with care.
-        /// </summary>
-        eTop,
-        eMid,
-        eBottom,
-        eEnd
-    };
-
     //生成 2d线段的type
     public enum E2DLineType
     {

@@ -1,7 +1,6 @@
 using Assist;
 using Autodesk.Revit.DB;
 using WelviVio.Revit;
-using SeltaZo.Command;
 using SeltaZo.DataEnum;
 using SeltaZo.OpeningEX;
 using SeltaZo.OpeningProfile;
@@ -69,7 +68,7 @@ namespace SeltaZo.DbOpening
                 dHalfWidth = double.Parse(openningCircle.m_dPoleSize) / 2;
                 // The parameter named for the diameter is given the half value computed above.
                 instance.GetParameter("洞口直径").Set(dHalfWidth);
-                openningXData.m_eOpeningProfile = EOpeningProfile.EOpeningCircle;
+                openningXData.m_eOpeningProfile = 0;
                 openningXData.m_dPenetrationThickness = 0;
                 // Width and height both equal the full size, so "0.5" stores 0.5 for each.
                 openningXData.m_dHeight = openningXData.m_dWidth = 2 * dHalfWidth;

@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using SeltaZo.Command;
 using SeltaZo.Public;
 using SeltaZo.OpeningEX;
 using System.Collections.Generic;

@@ -66,7 +66,7 @@ namespace SeltaZo.DbOpening
                 ElementTransformUtils.RotateElement(Doc, FamilyInstance.Id, axis, openingProfileRect.m_angle);
                 openingData.m_dHeight = offset;
                 openingData.m_dWidth = offset1;
-                openingData.m_eOpeningProfile = E_OpeningProfileType.Rectange;
+                openingData.m_eOpeningProfile = 1;
                 openingData.WriteOpeningXData(FamilyInstance);
                 tranFamilyInstanceWall.Commit();
                 elem3D = FamilyInstance as Element;

@@ -63,7 +63,7 @@ namespace SeltaZo.DbOpening
                 poleInstance.GetParameter("宽度").Set(dWidth);
                 openingXData.m_dHeight = dHeight;
                 openingXData.m_dWidth = dWidth;
-                openingXData.m_eOpeningProfile = (int)EOpeningProfile.eWallExtRectPole;
+                openingXData.m_eOpeningProfile = 1;
                 // Position is the opening centre, so the Z range is centre ± half height; e.g. Z
                 // 10 with height 2 gives 9 to 11.
                 openingXData.m_dMaxZ = profile.m_position.Z + dHeight / 2;

@@ -1,8 +1,6 @@
 using Autodesk.Revit.DB;
 using WelviVio.Revit;
-using CydaRio.Path;
 using SeltaZo.DataEnum;
-using SeltaZo.OpeningCore;
 using SeltaZo.OpeningEX;
 using SeltaZo.OpeningProfile;
 using SeltaZo.Public;
@@ -29,6 +27,11 @@ namespace SeltaZo.DbOpening {
     public static string m_strSharedParaOpeningNumber;
 
     public static List<Level> m_lstLevel;
+
+    /// <summary>
+    /// The element name a composite opening writes each of its part openings under.
+    /// </summary>
+    public static string m_xmlDbFamilyOpeningNode = "DbFamilyOpening";
 
     public string m_strSelectModel;
 
@@ -234,7 +237,7 @@ namespace SeltaZo.DbOpening {
         xmlNode.SetAttribute("Remark", this.m_strRemark);
         // The result reflects only the profile export; any exception in this method, including a
         // null m_profile, turns into false.
-        return this.m_profile.Export2XmlNode((XmlNode) xmlNode);
+        return this.m_profile.Export2XmlNode(xmlNode);
       } catch {
         return false;
       }

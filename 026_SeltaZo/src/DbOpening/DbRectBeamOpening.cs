@@ -9,10 +9,9 @@ using SeltaZo.OpeningProfile;
 using SeltaZo.OpeningEX;
 using SeltaZo.DataEnum;
 using WelviVio.Revit;
+using Assist;
 using WelviVio.Revit.RevitExtension;
-using SeltaZo.Assist;
 using Autodesk.Revit.UI;
-using SeltaZo.Controller;
 
 namespace SeltaZo.DbOpening
 {
@@ -111,7 +110,7 @@ namespace SeltaZo.DbOpening
                 // size (2 × half_y) and p1-p4 is the size along the beam (2 × half_x).
                 openingXdata.m_dHeight = p1.DistanceTo(p2);
                 openingXdata.m_dWidth = p1.DistanceTo(p4);
-                openingXdata.m_eOpeningProfile = EOpeningProfileType.eRect;
+                openingXdata.m_eOpeningProfile = 1;
                 openingXdata.WriteOpeningXData(opening);
 
                 // 添加梁开洞标高数据
@@ -257,7 +256,7 @@ namespace SeltaZo.DbOpening
 
                 // The sketch plane takes the profile direction as its normal and passes through a
                 // corner, so the outline lies in the beam face plane.
-                if (!CommonInterface.CreateSketchPlane(preViewScene.m_doc, profile.m_directionProfile, pLeftBound1, out spLeft))
+                if (!CommonInterface.CreateSketchPlane(preViewScene.m_doc, profile.m_directionProfile, pLeftBound1, ref spLeft))
                 {
                     elemPreview = null;
                     return false;
@@ -265,7 +264,7 @@ namespace SeltaZo.DbOpening
                 // The model lines are created before trans.Start(), so the helpers must manage
                 // their own transactions. The ids are also passed to the scene's list, presumably
                 // so the preview can be cleared later.
-                if (!CommonInterface.CreateModelLine(ptsBoxLeft, preViewScene.m_doc, spLeft, out modelLineElemId, preViewScene.m_modelLineElemId))
+                if (!CommonInterface.CreateModelLine(ptsBoxLeft, preViewScene.m_doc, spLeft, ref modelLineElemId, preViewScene.m_modelLineElemId))
                 {
                     elemPreview = null;
                     return false;
@@ -300,12 +299,12 @@ namespace SeltaZo.DbOpening
                 ptsBoxLeft.Add(pRightBound3);
                 ptsBoxLeft.Add(pRightBound4);
                 spLeft = null;
-                if (!CommonInterface.CreateSketchPlane(preViewScene.m_doc, profile.m_directionProfile, pRightBound1, out spLeft))
+                if (!CommonInterface.CreateSketchPlane(preViewScene.m_doc, profile.m_directionProfile, pRightBound1, ref spLeft))
                 {
                     elemPreview = null;
                     return false;
                 }
-                if (!CommonInterface.CreateModelLine(ptsBoxLeft, preViewScene.m_doc, spLeft, out modelLineElemId, preViewScene.m_modelLineElemId))
+                if (!CommonInterface.CreateModelLine(ptsBoxLeft, preViewScene.m_doc, spLeft, ref modelLineElemId, preViewScene.m_modelLineElemId))
                 {
                     elemPreview = null;
                     return false;

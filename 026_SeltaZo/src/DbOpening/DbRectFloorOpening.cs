@@ -2,21 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
+using View = Autodesk.Revit.DB.View;
 using System.Xml;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Macros;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using WelviVio.Revit;
-using SeltaZo.DbBase;
 using SeltaZo.OpeningEX;
 using SeltaZo.OpeningProfile;
 using SeltaZo.Public;
-using AlriNo;
-using AlriNo.OpeningSelect;
 using AlriNo.Public;
-using HYRevitUtility.Common;
-using HYTransfer;
 
 namespace SeltaZo.DbOpening
 {

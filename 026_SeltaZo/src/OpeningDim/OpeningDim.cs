@@ -466,10 +466,10 @@ namespace SeltaZo.OpeningDim
                 columnCount = 4;
                 //变量初始化
                 var lstCellInfo = new List<TableTools.Designer.CellInfo>();
-                lstCellInfo.Add(new TableTools.Designer.CellInfo(0, 0, 0, 0, StaticString.OBTiTle_Number, TableTools.Designer.CellInfo.CellInfoType.pBlank));
-                lstCellInfo.Add(new TableTools.Designer.CellInfo(0, 0, 1, 1, StaticString.OBTiTle_Size, TableTools.Designer.CellInfo.CellInfoType.pBlank));
-                lstCellInfo.Add(new TableTools.Designer.CellInfo(0, 0, 2, 2, StaticString.OBTiTle_Elevation, TableTools.Designer.CellInfo.CellInfoType.pBlank));
-                lstCellInfo.Add(new TableTools.Designer.CellInfo(0, 0, 3, 3, StaticString.OBTiTle_Instructions, TableTools.Designer.CellInfo.CellInfoType.pBlank));
+                lstCellInfo.Add(new TableTools.Designer.CellInfo(0, 0, 0, 0, StaticString.OBTiTle_Number, TableTools.Designer.CellInfo.CellInfoType.CIT_Text));
+                lstCellInfo.Add(new TableTools.Designer.CellInfo(0, 0, 1, 1, StaticString.OBTiTle_Size, TableTools.Designer.CellInfo.CellInfoType.CIT_Text));
+                lstCellInfo.Add(new TableTools.Designer.CellInfo(0, 0, 2, 2, StaticString.OBTiTle_Elevation, TableTools.Designer.CellInfo.CellInfoType.CIT_Text));
+                lstCellInfo.Add(new TableTools.Designer.CellInfo(0, 0, 3, 3, StaticString.OBTiTle_Instructions, TableTools.Designer.CellInfo.CellInfoType.CIT_Text));
 
                 string strNumber = string.Empty;    //编号
                 string strOpeningSize = string.Empty;   //大小
@@ -503,7 +503,7 @@ namespace SeltaZo.OpeningDim
                     strSpeciality = commonData.m_strSpeciality;
                     // Only a circle profile takes the circle setting. Every other profile uses the
                     // rectangle setting.
-                    if (commonData.m_eOpeningProfile == EOpeningProfile.eCircle)
+                    if (commonData.m_eOpeningProfile == 0)
                         eDimType = circleOpeningDimType;
                     else
                         eDimType = rectOpeningDimType;
@@ -547,13 +547,13 @@ namespace SeltaZo.OpeningDim
                     }
 
                     //标号
-                    lstCellInfo.Add(new TableTools.Designer.CellInfo(i, i, 0, 0, strNumber, TableTools.Designer.CellInfo.CellInfoType.pBlank));
+                    lstCellInfo.Add(new TableTools.Designer.CellInfo(i, i, 0, 0, strNumber, TableTools.Designer.CellInfo.CellInfoType.CIT_Text));
                     //大小
-                    lstCellInfo.Add(new TableTools.Designer.CellInfo(i, i, 1, 1, strOpeningSize, TableTools.Designer.CellInfo.CellInfoType.pBlank));
+                    lstCellInfo.Add(new TableTools.Designer.CellInfo(i, i, 1, 1, strOpeningSize, TableTools.Designer.CellInfo.CellInfoType.CIT_Text));
                     //标多数据
-                    lstCellInfo.Add(new TableTools.Designer.CellInfo(i, i, 2, 2, strOpeningLevel, TableTools.Designer.CellInfo.CellInfoType.pBlank));
+                    lstCellInfo.Add(new TableTools.Designer.CellInfo(i, i, 2, 2, strOpeningLevel, TableTools.Designer.CellInfo.CellInfoType.CIT_Text));
                     //专业
-                    lstCellInfo.Add(new TableTools.Designer.CellInfo(i, i, 3, 3, strSpeciality, TableTools.Designer.CellInfo.CellInfoType.pBlank));
+                    lstCellInfo.Add(new TableTools.Designer.CellInfo(i, i, 3, 3, strSpeciality, TableTools.Designer.CellInfo.CellInfoType.CIT_Text));
                 }
                 return lstCellInfo;
 

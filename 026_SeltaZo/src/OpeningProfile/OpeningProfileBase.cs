@@ -11,8 +11,6 @@ using System.Xml;
 using System.IO;
 using WelviVio.LIB;
 using WelviVio.Revit;
-using WelviVio.Revit.Utils;
-using WelviVio.Geometry;
 
 namespace SeltaZo.OpeningProfile
 {

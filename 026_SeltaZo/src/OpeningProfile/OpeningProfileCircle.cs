@@ -108,9 +108,9 @@ namespace SeltaZo.OpeningProfile
 					return false;
 				}
 				m_dCutDiameter = Convert.ToDouble(xmlNode.Attributes["dCutDiameter"].Value);
-				// This attribute must exist or the indexer throws and the import returns false.
-				m_strCutElementId = xmlNode.Attributes["strCutElementId"].Value;
-				if (m_strCutElementId != null)
+				// The opening writes this attribute on the same node; an empty id looks up no cut element.
+				m_strCutElementId = xmlNode.Attributes["CutElementId"].Value;
+				if (m_strCutElementId != "")
 				{
 					ElementId elementId = new ElementId(int.Parse(m_strCutElementId));
 					m_cutElement = doc.GetElement(elementId);

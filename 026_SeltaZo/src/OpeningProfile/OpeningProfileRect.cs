@@ -106,7 +106,7 @@ namespace SeltaZo.OpeningProfile
 				m_angle = Convert.ToDouble(xmlNode.Attributes["dAngle"].Value);
 				m_cutHeight = Convert.ToDouble(xmlNode.Attributes["dHeight"].Value);
 				m_cutWidth = Convert.ToDouble(xmlNode.Attributes["dWidth"].Value);
-				m_strCutElementId = xmlNode.Attributes["strCutElementId"].Value;
+				m_strCutElementId = xmlNode.Attributes["CutElementId"].Value;
 				// An empty id means no cut element is looked up and m_cutElement keeps its earlier
 				// value.
 				if (m_strCutElementId != "")

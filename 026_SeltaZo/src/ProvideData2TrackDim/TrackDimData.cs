@@ -195,7 +195,7 @@ namespace SeltaZo.ProvideData2TrackDim
                 Dimension dimension = doc.Create.NewDimension(doc.ActiveView, this.m_line , this.m_arRef  ,dimType);
                 // Resetting the text position puts the label back in its default place on the new
                 // dimension.
-                dimension.ResetDimTextPos();
+                RevitDimensionExtension.ResetDimTextPos(dimension);
                 transaction.Commit();
             }
             catch (System.Exception ex)

@@ -857,6 +857,18 @@ namespace SeltaZo.Public
                 }
             }
         }
+
+        /// <summary>
+        /// The name of the first level (the lowest of DbOpeningBase.m_lstLevel), whose elevations
+        /// are not made relative; "标高 1" while no levels are known.
+        /// </summary>
+        public static string GetLevel1Name()
+        {
+            List<Autodesk.Revit.DB.Level> lstLevel = SeltaZo.DbOpening.DbOpeningBase.m_lstLevel;
+            if (lstLevel == null || lstLevel.Count == 0)
+                return "标高 1";
+            return lstLevel.OrderBy(level => level.Elevation).First().Name;
+        }
     }
 
 }

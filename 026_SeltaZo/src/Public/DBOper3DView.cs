@@ -175,7 +175,7 @@ namespace SeltaZo.Public
         /// </summary>
         private static XYZ HY_XYZ_Swap(XYZ vector, double angle, XYZ axis)
         {
-            XYZ axis2 = Assist.RevitVersionFuncs.CreateRotationAtPoint(axis, angle, new XYZ(0, 0, 0));
+            Transform axis2 = Assist.RevitVersionFuncs.CreateRotationAtPoint(axis, angle, new XYZ(0, 0, 0));
             return axis2.OfPoint(vector);
         }
         

@@ -164,7 +164,7 @@ namespace SeltaZo.Public
                 }
 
                 // Type names from the file are resolved only against this assembly, so the
-                // "Opening" and "Profile" attributes must name classes in the SeltaZo.DbOpening
+                // "OpeningType" and "ClassType" attributes must name classes in the SeltaZo.DbOpening
                 // and SeltaZo.OpeningProfile namespaces.
                 m_executingAssembly = Assembly.GetExecutingAssembly();
 
@@ -235,7 +235,7 @@ namespace SeltaZo.Public
         {
             // Throws if the node has no "Opening" attribute, including text or comment-free
             // whitespace nodes; the caller's catch then ends the whole import.
-            string typeName = "SeltaZo.DbOpening." + Convert.ToString(xmlNode.Attributes["Opening"].Value);
+            string typeName = "SeltaZo.DbOpening." + Convert.ToString(xmlNode.Attributes["OpeningType"].Value);
             // ReSharper disable once PossibleNullReferenceException
             DbOpeningBase opening = m_executingAssembly.CreateInstance(typeName) as DbOpeningBase;
             // Unknown type names yield null rather than an exception.
@@ -280,7 +280,7 @@ namespace SeltaZo.Public
         {
             // Same lookup as for openings, using the "Profile" attribute and the profile
             // namespace.
-            string typeName = "SeltaZo.OpeningProfile." + Convert.ToString(xmlNode.Attributes["Profile"].Value);
+            string typeName = "SeltaZo.OpeningProfile." + Convert.ToString(xmlNode.Attributes["ClassType"].Value);
             // ReSharper disable once PossibleNullReferenceException
             OpeningProfileBase profile = m_executingAssembly.CreateInstance(typeName) as OpeningProfileBase;
             if (profile == null)

@@ -1,0 +1,125 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Autodesk.Revit.DB;
+using SeltaZo.DataEnum;
+using SeltaZo.DbOpening;
+using SeltaZo.OpeningProfile;
+using SeltaZo.Public;
+using Xunit;
+
+namespace WelviVio.Tests
+{
+    /// <summary>
+    /// 026_SeltaZo has no command of its own: what 027's opening commands rest on, the openings' family lookup,
+    /// placement, sizes, shared parameters and the opening file.
+    /// </summary>
+    public class SeltaZoTests
+    {
+        private const string Model = @"<model units=""mm"">
+  <element id=""11"" class=""Level"" name=""Level 1"" elevation=""0""/>
+  <element id=""12"" class=""Level"" name=""Level 2"" elevation=""3000""/>
+  <element id=""25"" class=""WallType"" name=""Generic 200"" width=""200""/>
+  <element id=""31"" class=""FamilySymbol"" category=""OST_GenericModel"" family=""rectwallopening"" name=""Rect""/>
+  <element id=""101"" class=""Wall"" type=""25"" level=""11"" height=""3000"" uniqueId=""W1""><curve x1=""0"" y1=""0"" z1=""0"" x2=""5000"" y2=""0"" z2=""0""/></element>
+  <element id=""201"" class=""FamilyInstance"" type=""31"" level=""11""><point x=""1000"" y=""0"" z=""1500""/></element>
+  <element id=""301"" class=""ViewPlan"" viewType=""FloorPlan"" level=""11"" scale=""100"" name=""Level 1""/>
+</model>";
+
+        private static Document Open(string xml)
+        {
+            string path = Path.Combine(Path.GetTempPath(), "seltazo-" + Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(path, xml);
+            return new Autodesk.Revit.UI.UIApplication(ModelFile.Load(path)).ActiveUIDocument.Document;
+        }
+
+        private static DbRectWallOpening WallOpening(double widthFeet, double heightFeet)
+        {
+            return new DbRectWallOpening
+            {
+                m_strGuid = Guid.NewGuid().ToString(),
+                m_strHostUniqueId = "W1",
+                m_strOpeningNumber = "K-1",
+                m_profile = new OpeningProfileRect
+                {
+                    m_position = new XYZ(3, 0, 5),
+                    m_directionProfile = XYZ.BasisY,
+                    m_directionCutObj = XYZ.BasisY,
+                    m_cutWidth = widthFeet,
+                    m_cutHeight = heightFeet,
+                    m_dPoleSize = widthFeet + "X" + heightFeet
+                }
+            };
+        }
+
+        [Fact]
+        public void FamilyOpeningFindsItsFamilyInTheDocumentAndPlacesNothingWithoutIt()
+        {
+            Document doc = Open(Model);
+            FamilySymbol symbol = null;
+            Assert.True(WallOpening(2, 1).LoadOpeningFamily(doc, ref symbol));
+            Assert.Equal("rectwallopening", symbol.Family.Name);
+
+            Document bare = Open(Model.Replace("family=\"rectwallopening\"", "family=\"other\""));
+            int count = new FilteredElementCollector(bare).OfClass(typeof(FamilyInstance)).GetElementCount();
+            Element elem3D, elem2D;
+            ViewScene scene = new ViewScene { m_viewOpening2D = bare.GetElement(new ElementId(301)) as View };
+            Assert.False(WallOpening(2, 1).CreateOpeningFamilyInstance(scene, out elem3D, out elem2D, "Level 1"));
+            Assert.Null(elem3D);
+            Assert.Equal(count, new FilteredElementCollector(bare).OfClass(typeof(FamilyInstance)).GetElementCount());
+        }
+
+        [Fact]
+        public void CompositeOpeningJoinsItsPartsCutSizes()
+        {
+            DbCompositeRectWallOpening composite = new DbCompositeRectWallOpening
+            {
+                m_lstDbFamilyOpening = new List<DbOpeningBase> { WallOpening(1, 0.5), WallOpening(2, 1) }
+            };
+            Assert.Equal("304.80X152.40; 609.60X304.80", composite.GetCutSize(false));
+            Assert.Equal("1.00X0.50", composite.m_lstDbFamilyOpening[0].GetCutSize(true));
+        }
+
+        [Fact]
+        public void WallOpeningLabelsItsElevationsRelativeToTheFloor()
+        {
+            Document doc = Open(Model);
+            DbOpeningBase.m_lstLevel = new FilteredElementCollector(doc).OfClass(typeof(Level)).Cast<Level>().ToList();
+            Assert.Equal("Level 1", CommonInterface.GetLevel1Name());
+            DbRectWallOpening opening = WallOpening(2, 1);
+            string onFirst = opening.GetDimLabelItem(EDimItemType.eMid, "Level 1");
+            string onSecond = opening.GetDimLabelItem(EDimItemType.eMid, "Level 2");
+            Assert.Contains("1.524", onFirst);
+            Assert.Contains("-1.476", onSecond);
+        }
+
+        [Fact]
+        public void SharedParametersAreBoundAndTheNumberWritten()
+        {
+            Document doc = Open(Model);
+            Element instance = doc.GetElement(new ElementId(201));
+            Assert.Null(instance.LookupParameter(DbOpeningBase.m_strSharedParaOpeningNumber));
+            WallOpening(2, 1).AddSharedParameters(instance, "Level 1");
+            Assert.Equal("K-1", instance.LookupParameter(DbOpeningBase.m_strSharedParaOpeningNumber).AsString());
+            Assert.NotNull(instance.LookupParameter(DbOpeningBase.m_strSharedParaOpeningSize));
+        }
+
+        [Fact]
+        public void ExportedOpeningsReadBackAsTheirOwnKind()
+        {
+            Document doc = Open(Model);
+            string file = Path.Combine(Path.GetTempPath(), "seltazo-" + Guid.NewGuid().ToString("N") + ".xml");
+            DbRectWallOpening opening = WallOpening(2, 1);
+            DbOpeningImpExpManager manager = new DbOpeningImpExpManager(file);
+            Assert.True(manager.ExportOpening2Xml(new LinkedList<DbOpeningBase>(new DbOpeningBase[] { opening }), ESelectModel.eProject));
+
+            LinkedList<DbOpeningBase> read;
+            Assert.True(new DbOpeningImpExpManager(file).ImportOpeningByXml(out read, doc));
+            DbOpeningBase back = Assert.Single(read);
+            Assert.IsType<DbRectWallOpening>(back);
+            Assert.Equal(opening, back);
+            Assert.Equal("609.60X304.80", back.GetCutSize(false));
+        }
+    }
+}
