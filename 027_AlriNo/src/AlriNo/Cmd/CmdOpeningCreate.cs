@@ -14,7 +14,6 @@ using SeltaZo.DataEnum;
 using SeltaZo.Public;
 using SeltaZo.DbOpening;
 using BraleTec.Cmd;
-using HYArchKernel.Class;
 using AlnoVia.Utils;
 using ZalreNor.WinForm;
 using BraleTec.ConfigForm;

@@ -9,19 +9,8 @@ using Autodesk.Revit.UI.Selection;
 using WelviVio.Controls;
 using WelviVio.LIB;
 using ZalreNor.WinForm;
-using SeltaZo.Constant;
-using SeltaZo.Method;
 using SeltaZo.OpeningEX;
 using AlriNo.ConfigForm;
-using AlriNo.MEPExtend;
-using BraleTec.Method;
-using HYRevitAPI;
-using HYRevitAPI.GlobalSetting;
-using HYRevitAPI.Method;
-using HYRevitAPI.ProjectInfo;
-using HYRevitAPI.Selection;
-using HYRevitAPI.Update.Pattern;
-using HYRevitAPIUI.RevitUI.DebugConsole;
 
 namespace AlriNo.Cmd
 {

@@ -4,15 +4,11 @@ using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
-using DataManage;
 using WelviVio.Revit;
-using WelviVio.Revit.Model;
 using SeltaZo;
 using SeltaZo.DbOpening;
 using SeltaZo.OpeningProfile;
 using SeltaZo.Public;
-using AlriNo.Maker;
-using BraleTec.InputData;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,7 +17,6 @@ using Application = Autodesk.Revit.ApplicationServices.Application;
 using WelviVio.Controls;
 using Assist;
 using System.IO;
-using BraleTec.Data;
 using SeltaZo.DataEnum;
 
 namespace AlriNo.Cmd

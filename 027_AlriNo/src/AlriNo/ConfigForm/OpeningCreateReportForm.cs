@@ -34,11 +34,11 @@ namespace AlriNo.ConfigForm
 
         #endregion
 
-        private LinkedList<DbOpening.DbOpeningBase> m_lstNoWoringStruOpening;
-        private LinkedList<DbOpening.DbOpeningBase> m_lstNoWoringBldOpening;
-        private LinkedList<DbOpening.DbOpeningBase> m_lstWoringStruOpening;
-        private LinkedList<DbOpening.DbOpeningBase> m_lstWoringBldOpening;
-        private LinkedList<DbOpening.DbOpeningBase> m_lstNeedCreate3DOpeningData;
+        private LinkedList<SeltaZo.DbOpening.DbOpeningBase> m_lstNoWoringStruOpening;
+        private LinkedList<SeltaZo.DbOpening.DbOpeningBase> m_lstNoWoringBldOpening;
+        private LinkedList<SeltaZo.DbOpening.DbOpeningBase> m_lstWoringStruOpening;
+        private LinkedList<SeltaZo.DbOpening.DbOpeningBase> m_lstWoringBldOpening;
+        private LinkedList<SeltaZo.DbOpening.DbOpeningBase> m_lstNeedCreate3DOpeningData;
         private UIDocument m_uiDoc;
         private string configFileName;
         private WindowHandle m_hWndRevit;
@@ -58,11 +58,11 @@ namespace AlriNo.ConfigForm
         public OpeningCreateReportForm(UIDocument uiDoc, WindowHandle _hWndRevit, string openingSpecialty)
         {
             size = 50;
-            m_lstNoWoringStruOpening = new LinkedList<DbOpening.DbOpeningBase>();
-            m_lstNoWoringBldOpening = new LinkedList<DbOpening.DbOpeningBase>();
-            m_lstWoringStruOpening = new LinkedList<DbOpening.DbOpeningBase>();
-            m_lstWoringBldOpening = new LinkedList<DbOpening.DbOpeningBase>();
-            m_lstNeedCreate3DOpeningData = new LinkedList<DbOpening.DbOpeningBase>();
+            m_lstNoWoringStruOpening = new LinkedList<SeltaZo.DbOpening.DbOpeningBase>();
+            m_lstNoWoringBldOpening = new LinkedList<SeltaZo.DbOpening.DbOpeningBase>();
+            m_lstWoringStruOpening = new LinkedList<SeltaZo.DbOpening.DbOpeningBase>();
+            m_lstWoringBldOpening = new LinkedList<SeltaZo.DbOpening.DbOpeningBase>();
+            m_lstNeedCreate3DOpeningData = new LinkedList<SeltaZo.DbOpening.DbOpeningBase>();
 
             // 默认缩放系数为1.0
             m_windowXRatioDPI = 1.0;
@@ -105,7 +105,7 @@ namespace AlriNo.ConfigForm
         /// <summary>
         /// 传入各类孔洞数据
         /// </summary>
-        public void TranslateOpeningDataToForm(LinkedList<DbOpening.DbOpeningBase> lstNoWoringStruOpening, LinkedList<DbOpening.DbOpeningBase> lstNoWoringBldOpening, LinkedList<DbOpening.DbOpeningBase> lstWoringStruOpening, LinkedList<DbOpening.DbOpeningBase> lstWoringBldOpening)
+        public void TranslateOpeningDataToForm(LinkedList<SeltaZo.DbOpening.DbOpeningBase> lstNoWoringStruOpening, LinkedList<SeltaZo.DbOpening.DbOpeningBase> lstNoWoringBldOpening, LinkedList<SeltaZo.DbOpening.DbOpeningBase> lstWoringStruOpening, LinkedList<SeltaZo.DbOpening.DbOpeningBase> lstWoringBldOpening)
         {
             // The lists are stored by reference, so the caller's lists and this form share the
             // same opening objects.
@@ -242,7 +242,7 @@ namespace AlriNo.ConfigForm
         /// <param name="lstDbOpening">待转换数据</param>
         /// <param name="strTabName">该数据所属表格</param>
         /// <param name="bIsAllowCheck">是否允许自动选择需要生成的图元</param>
-        public void SetOpeningData2DataGridView(LinkedList<DbOpening.DbOpeningBase> lstDbOpening, string strTabName, bool bIsAllowCheck)
+        public void SetOpeningData2DataGridView(LinkedList<SeltaZo.DbOpening.DbOpeningBase> lstDbOpening, string strTabName, bool bIsAllowCheck)
         {
             DataGridView dataGridViewOpenData = sectionGridView;
             // While AllowUserToAddRows is true the grid keeps a trailing new-row placeholder. So
@@ -250,7 +250,7 @@ namespace AlriNo.ConfigForm
             // is 2 and the row is at index 0. The flag is reset to false after the loop so the
             // user never sees the placeholder.
             dataGridViewOpenData.AllowUserToAddRows = true;
-            foreach (DbOpening.DbOpeningBase saveCurDbOpening in lstDbOpening)
+            foreach (SeltaZo.DbOpening.DbOpeningBase saveCurDbOpening in lstDbOpening)
             {
                 // Openings already created are not listed, and they also do not consume a serial
                 // number.
@@ -332,7 +332,7 @@ namespace AlriNo.ConfigForm
                 // continues the numbering instead of repeating it, which keeps the column 2 keys
                 // distinct for BtnEx.
                 serialNumber++;
-                DbOpening.DbOpeningBase dbOpeningBase;
+                SeltaZo.DbOpening.DbOpeningBase dbOpeningBase;
                 dbOpeningBase = saveCurDbOpening;
 
                 // Every listed opening is appended to the shared export list. This method does not
@@ -375,7 +375,7 @@ namespace AlriNo.ConfigForm
             int iCount = 1;
             foreach (DataGridViewRow row in dataGridViewOpenData.Rows)
             {
-                DbOpening.DbOpeningBase dbOpening = row.Tag as DbOpening.DbOpeningBase;
+                SeltaZo.DbOpening.DbOpeningBase dbOpening = row.Tag as SeltaZo.DbOpening.DbOpeningBase;
                 if (dbOpening == null)
                 {
                     continue;
@@ -409,7 +409,7 @@ namespace AlriNo.ConfigForm
             m_bIsCreateOpening = true;
             this.Close();
         }
-        public LinkedList<DbOpening.DbOpeningBase> GetNeedCrate3DOpeningData()
+        public LinkedList<SeltaZo.DbOpening.DbOpeningBase> GetNeedCrate3DOpeningData()
         {
             return m_lstNeedCreate3DOpeningData;
         }
@@ -446,7 +446,7 @@ namespace AlriNo.ConfigForm
                 return;
             }
             // Rows without a DbOpening tag pass null here.
-            CommonInterface.DoubleClick2Location(sectionGridView.Rows[e.RowIndex].Tag as DbOpening.DbOpeningBase
+            CommonInterface.DoubleClick2Location(sectionGridView.Rows[e.RowIndex].Tag as SeltaZo.DbOpening.DbOpeningBase
             , m_uiDoc);
         }
         private void DataGridView1_MouseClick(object sender, DataGridViewCellMouseEventArgs e)

@@ -16,7 +16,6 @@ using SeltaZo.OpeningEX;
 using SeltaZo.DataEnum;
 
 using AlriNo.Cmd;
-using AlriNo.Assist;
 using WelviVio.LIB;
 using WelviVio.LIB.HYControls;
 using WelviVio.Controls;
