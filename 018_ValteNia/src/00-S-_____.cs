@@ -180,7 +180,7 @@ public void AddOnePoint(OneInputDataPacker onePoint) {
         // 在添加新点后,添加一段输入边界。
         int s0 = this.twoPackers.Count;
         int s1 = this.threePackers.Count;
-        threePackers.Add(new ThreeInputDataPacker(this.twoPackers[s0 - 2], this.twoPackers[s0 - 1], this.threePackers[s1 - 1].IuTSgsBlGX(), false));
+        threePackers.Add(new ThreeInputDataPacker(this.twoPackers[s0 - 2], this.twoPackers[s0 - 1], this.threePackers[s1 - 1].GetRegisartPoint(), false));
       }
       RefreshCurves();
     }
@@ -193,7 +193,7 @@ public void SetEnd(bool ifEnd) {
       if (0 >= threePackers.Count) {
         ;
       } else {
-        threePackers[this.threePackers.Count - 1].fpcSlDhsDV(ifEnd);
+        threePackers[this.threePackers.Count - 1].SetIfEnd(ifEnd);
         RefreshCurves();
       }
     }
@@ -378,8 +378,8 @@ private void DrawTailCurves() {
       List<Curve> p = new List<Curve>();
       // No tail is drawn when the last triple already ends at the last point; a zero-length
       // segment would give no outline.
-      if (!this.threePackers[index].IuTSgsBlGX().IsAlmostEqualTo(inputPoints[top])) {
-        p.AddRange(Utiltiy.GetNormalLineBoundryCurves(threePackers[index].IuTSgsBlGX(),
+      if (!this.threePackers[index].GetRegisartPoint().IsAlmostEqualTo(inputPoints[top])) {
+        p.AddRange(Utiltiy.GetNormalLineBoundryCurves(threePackers[index].GetRegisartPoint(),
                                      inputPoints[top],
                                      threePackers[index].GetParameters(1)));
       }
@@ -453,7 +453,7 @@ private bool CheckCorner(OneInputDataPacker m) {
             ThreeInputDataPacker ntemp = new ThreeInputDataPacker(twoPackers[twoPackers.Count - 1], two, null, false);
           } else {
             ThreeInputDataPacker ntemp = new ThreeInputDataPacker(twoPackers[twoPackers.Count - 1],
-                                                                  two, threePackers[threePackers.Count - 1].IuTSgsBlGX(), false);
+                                                                  two, threePackers[threePackers.Count - 1].GetRegisartPoint(), false);
           }
         }
       } catch (CornerMakerException) {

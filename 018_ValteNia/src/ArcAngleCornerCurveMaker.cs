@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
-using RevitCommon;
-using RevitColligate;
 using System.Runtime;
 using System.Runtime.CompilerServices;
-using ValteNia.相对墙板.合并墙板;
 
 namespace ValteNia
 {
@@ -48,12 +45,12 @@ namespace ValteNia
             List<Curve> list = new List<Curve>();
             List<Curve> list2;
             List<Curve> list3;
-            Utiltiy.GetExPointProjectedCurves(input.GetTwoInputData(0), input.GetTwoInputData(1), out list2, out list3);
+            Utiltiy.GetCornerPoint(input.GetTwoInputData(0), input.GetTwoInputData(1), out list2, out list3);
             XYZ p;
             XYZ p2;
             XYZ p3;
             XYZ p4;
-            bool simpleIsLDraftBoard = Utiltiy.IsSimpleIsLDraftBoard(input, out p, out p2, out p3, out p4);
+            bool simpleIsLDraftBoard = Utiltiy.GetFourPointWithAssitePoint(input, out p, out p2, out p3, out p4);
             if (simpleIsLDraftBoard)
             {
                 return this.GetCornerBoundryCurvesForIL(input, out startPoint_Mid, out endPoint_Mind);
@@ -81,11 +78,11 @@ namespace ValteNia
             // The tangent length from the corner to each arc tangent point is r·tan(π/2 − half
             // angle). At 90° with r = 100 that is 100·tan(π/4) = 100 along each panel's
             // perpendicular.
-            xyz = p.Add(Utiltiy.GetVerticalDirection(input.GetDriection(0)).Multiply(Math.Tan(1.5707963267948966 - num) * num3));
-            xyz2 = p.Add(Utiltiy.GetVerticalDirection(input.GetDriection(1)).Multiply(Math.Tan(1.5707963267948966 - num2) * num3));
+            xyz = p.Add(Utiltiy.GetUnitXYZ(input.GetDriection(0)).Multiply(Math.Tan(1.5707963267948966 - num) * num3));
+            xyz2 = p.Add(Utiltiy.GetUnitXYZ(input.GetDriection(1)).Multiply(Math.Tan(1.5707963267948966 - num2) * num3));
             p3 = list2[1].Project(xyz).XYZPoint;
             p4 = list3[1].Project(xyz2).XYZPoint;
-            XYZ arcMidPoint = Utiltiy.GetArcMidPoint(xyz, xyz2, num3, input.GetDriection(0), null, null);
+            XYZ arcMidPoint = Utiltiy.GetLShapeToStylePoint(xyz, xyz2, num3, input.GetDriection(0), null, null);
             // Add, Normalize and the unary minus return new XYZ objects here, so this statement
             // leaves xyz unchanged.
             xyz.Add(-p).Normalize();
@@ -96,7 +93,7 @@ namespace ValteNia
             // The outer arc radius is the far-side offset times the tangent of the half angle. At
             // 90° with an offset of 50 the radius is 50.
             num5 = Math.Tan(num) * num4;
-            XYZ arcMidPoint2 = Utiltiy.GetArcMidPoint(p3, p4, num5, driection3, driection4, null);
+            XYZ arcMidPoint2 = Utiltiy.GetLShapeToStylePoint(p3, p4, num5, driection3, driection4, null);
             startPoint_Mid = xyz.Add(p3).Divide(2.0);
             endPoint_Mind = xyz2.Add(p4).Divide(2.0);
             
@@ -111,7 +108,7 @@ namespace ValteNia
                 list.Add(Line.CreateBound(xyz2, p4));
                 list.Add(Arc.Create(p4, p3, arcMidPoint2));
                 list.Add(Line.CreateBound(p3, xyz));
-                bool flag4 = Utiltiy.HasSelfIntersection(list);
+                bool flag4 = Utiltiy.IfIntersect(list);
                 if (flag4)
                 {
                     throw new CornerMakerException(StaticRescource.StrError_cornerLineIntersection);
@@ -123,7 +120,7 @@ namespace ValteNia
             XYZ xyz5;
             // line1 runs through p2 perpendicular to the bisector. The unbounded side edge is
             // intersected with it to size the outer arc for unequal widths.
-            var dir = Utiltiy.GetVerticalDirection(Utiltiy.GetMidPoint(input.GetDriection(0), input.GetDriection(1)).Normalize());
+            var dir = Utiltiy.GetUnitXYZ(Utiltiy.GetMidPoint(input.GetDriection(0), input.GetDriection(1)).Normalize());
             Line line1 = Line.CreateUnbound(p2, dir);
             IntersectionResultArray intersectionResultArray;
 
@@ -145,9 +142,9 @@ namespace ValteNia
                 // to the crossing on line1. The other tangent point is then placed from p2 with
                 // the same r·tan rule.
                 num5 = xyz3.DistanceTo(xyz4);
-                xyz5 = p2.Add(Utiltiy.GetVerticalDirection(input.GetDriection(1)).Multiply(Math.Tan(1.5707963267948966 - num2) * num5));
+                xyz5 = p2.Add(Utiltiy.GetUnitXYZ(input.GetDriection(1)).Multiply(Math.Tan(1.5707963267948966 - num2) * num5));
 
-                XYZ arcMidPoint3 = Utiltiy.GetArcMidPoint(xyz3, xyz5, num5, input.GetDriection(0), input.GetDriection(1), null);
+                XYZ arcMidPoint3 = Utiltiy.GetLShapeToStylePoint(xyz3, xyz5, num5, input.GetDriection(0), input.GetDriection(1), null);
                 list.Add(Arc.Create(xyz, xyz2, arcMidPoint));
                 list.Add(Line.CreateBound(xyz2, p4));
                 // The extra straight segment p4→xyz5 takes up the width difference on the narrower
@@ -155,7 +152,7 @@ namespace ValteNia
                 list.Add(Line.CreateBound(p4, xyz5));
                 list.Add(Arc.Create(xyz5, xyz3, arcMidPoint3));
                 list.Add(Line.CreateBound(xyz3, xyz));
-                bool flag5 = Utiltiy.HasSelfIntersection(list);
+                bool flag5 = Utiltiy.IfIntersect(list);
                 if (flag5)
                 {
                     throw new CornerMakerException(StaticRescource.StrError_cornerLineIntersection);
@@ -172,8 +169,8 @@ namespace ValteNia
             }
             XYZ xyz6 = intersectionResultArray[0].XYZPoint;
             num5 = xyz5.DistanceTo(xyz6);
-            xyz3= p2.Add(Utiltiy.GetVerticalDirection(input.GetDriection(0)).Multiply(Math.Tan(1.5707963267948966 - num) * num5));
-            XYZ arcMidPoint4 = Utiltiy.GetArcMidPoint(xyz3, xyz5, num5, input.GetDriection(0), input.GetDriection(1), null);
+            xyz3= p2.Add(Utiltiy.GetUnitXYZ(input.GetDriection(0)).Multiply(Math.Tan(1.5707963267948966 - num) * num5));
+            XYZ arcMidPoint4 = Utiltiy.GetLShapeToStylePoint(xyz3, xyz5, num5, input.GetDriection(0), input.GetDriection(1), null);
             // This branch lists the inner arc reversed (xyz2→xyz), so the outline runs the other
             // way round from the branch above.
             list.Add(Arc.Create(xyz2, xyz, arcMidPoint));
@@ -181,7 +178,7 @@ namespace ValteNia
             list.Add(Line.CreateBound(p3, xyz3));
             list.Add(Arc.Create(xyz3, xyz5, arcMidPoint4));
             list.Add(Line.CreateBound(p4, xyz2));
-            bool flag6 = Utiltiy.HasSelfIntersection(list);
+            bool flag6 = Utiltiy.IfIntersect(list);
             if (flag6)
             {
                 throw new CornerMakerException(StaticRescource.StrError_cornerLineIntersection);
@@ -199,12 +196,12 @@ namespace ValteNia
             var list = new List<Curve>();
             var list_LineExProj1 = new List<Curve>();
             var list_LineExProj2 = new List<Curve>();
-            Utiltiy.GetExPointProjectedCurves(m.GetTwoInputData(0), m.GetTwoInputData(1), out list_LineExProj1, out list_LineExProj2);
+            Utiltiy.GetCornerPoint(m.GetTwoInputData(0), m.GetTwoInputData(1), out list_LineExProj1, out list_LineExProj2);
             XYZ startPoint;
             XYZ endPoint;
             XYZ p;
             XYZ p2;
-            Utiltiy.IsSimpleIsLDraftBoard(m, out startPoint, out endPoint, out p, out p2);
+            Utiltiy.GetFourPointWithAssitePoint(m, out startPoint, out endPoint, out p, out p2);
             XYZ normalize = Utiltiy.GetMidPoint(m.GetDriection(0), m.GetDriection(1)).Normalize();
             double num = m.GetDriection(0).AngleTo(normalize);
             double num2 = m.GetDriection(1).AngleTo(normalize);
@@ -222,8 +219,8 @@ namespace ValteNia
             XYZ xyz = null;
             XYZ xyz2 = null;
 
-            xyz = startPoint.Add(Utiltiy.GetVerticalDirection(m.GetDriection(0)).Multiply(Math.Tan(1.5707963267948966 - num) * num_radius));
-            xyz2 = startPoint.Add(Utiltiy.GetVerticalDirection(m.GetDriection(1)).Multiply(Math.Tan(1.5707963267948966 - num2) * num_radius));
+            xyz = startPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(0)).Multiply(Math.Tan(1.5707963267948966 - num) * num_radius));
+            xyz2 = startPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(1)).Multiply(Math.Tan(1.5707963267948966 - num2) * num_radius));
 
             // The second projection curves are rebuilt as unbounded lines, so projections cannot
             // clamp to a segment end.
@@ -235,7 +232,7 @@ namespace ValteNia
 
             p = point1.XYZPoint;
             p2 = lineBase2.Project(xyz2).XYZPoint;
-            XYZ arcMidPoint = Utiltiy.GetArcMidPoint(xyz, xyz2, num_radius, m.GetDriection(0), null, null);
+            XYZ arcMidPoint = Utiltiy.GetLShapeToStylePoint(xyz, xyz2, num_radius, m.GetDriection(0), null, null);
 
             o = xyz.Add(p).Divide(2.0);
             ab = xyz2.Add(p2).Divide(2.0);
@@ -248,16 +245,16 @@ namespace ValteNia
                 // The check tests whether the p→endPoint edge runs perpendicular to the first
                 // panel. That decides which panel's width is added to the radius for the outer arc
                 // about endPoint.
-                bool flag4 = Line.CreateBound(p, endPoint).Direction.Normalize().IsAlmostEqualTo(Utiltiy.GetVerticalDirection(m.GetDriection(0)));
+                bool flag4 = Line.CreateBound(p, endPoint).Direction.Normalize().IsAlmostEqualTo(Utiltiy.GetUnitXYZ(m.GetDriection(0)));
                 if (flag4)
                 {
                     // The outer radius is the inner radius plus a panel width. With r = 100 and
                     // width 30 the outer arc radius is 130.
                     num_radius += m.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Width];
-                    xyz3 = endPoint.Add(Utiltiy.GetVerticalDirection(m.GetDriection(0)).Multiply(Math.Tan(1.5707963267948966 - num) * num_radius));
-                    xyz4 = endPoint.Add(Utiltiy.GetVerticalDirection(m.GetDriection(1)).Multiply(Math.Tan(1.5707963267948966 - num2) * num_radius));
+                    xyz3 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(0)).Multiply(Math.Tan(1.5707963267948966 - num) * num_radius));
+                    xyz4 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(1)).Multiply(Math.Tan(1.5707963267948966 - num2) * num_radius));
                     
-                    xyz5 = Utiltiy.GetArcMidPoint(xyz3, xyz4, num_radius, m.GetDriection(0), m.GetDriection(1), null);
+                    xyz5 = Utiltiy.GetLShapeToStylePoint(xyz3, xyz4, num_radius, m.GetDriection(0), m.GetDriection(1), null);
                     XYZ point2 = list_LineExProj1[0].Project(xyz3).XYZPoint;
                     list.Add(Arc.Create(xyz, xyz2, arcMidPoint));
                     list.Add(Line.CreateBound(xyz2, p2));
@@ -269,7 +266,7 @@ namespace ValteNia
                     // point2 instead of from xyz to p.
                     o = point2.Add(xyz3).Divide(2.0);
                     ab = xyz2.Add(p2).Divide(2.0);
-                    bool flag5 = Utiltiy.HasSelfIntersection(list);
+                    bool flag5 = Utiltiy.IfIntersect(list);
                     if (flag5)
                     {
                         throw new CornerMakerException(StaticRescource.StrError_cornerLineIntersection);
@@ -277,10 +274,10 @@ namespace ValteNia
                     return list;
                 }
                 num_radius += m.GetTwoInputData(1).GetParameters(1)[UseParameterEnum.Width];
-                xyz3 = endPoint.Add(Utiltiy.GetVerticalDirection(m.GetDriection(0)).Multiply(Math.Tan(1.5707963267948966 - num) * num_radius));
-                xyz4 = endPoint.Add(Utiltiy.GetVerticalDirection(m.GetDriection(1)).Multiply(Math.Tan(1.5707963267948966 - num2) * num_radius));
+                xyz3 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(0)).Multiply(Math.Tan(1.5707963267948966 - num) * num_radius));
+                xyz4 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(1)).Multiply(Math.Tan(1.5707963267948966 - num2) * num_radius));
                 
-                xyz5 = Utiltiy.GetArcMidPoint(xyz3, xyz4, num_radius, m.GetDriection(0), m.GetDriection(1), null);
+                xyz5 = Utiltiy.GetLShapeToStylePoint(xyz3, xyz4, num_radius, m.GetDriection(0), m.GetDriection(1), null);
                 XYZ point3 = list_LineExProj1[0].Project(xyz3).XYZPoint;
                 list.Add(Arc.Create(xyz, xyz2, arcMidPoint));
                 list.Add(Line.CreateBound(xyz2, p2));
@@ -290,7 +287,7 @@ namespace ValteNia
                 list.Add(Line.CreateBound(point3, xyz));
                 o = point3.Add(xyz3).Divide(2.0);
                 ab = xyz2.Add(p2).Divide(2.0);
-                bool flag6 = Utiltiy.HasSelfIntersection(list);
+                bool flag6 = Utiltiy.IfIntersect(list);
                 if (flag6)
                 {
                     throw new CornerMakerException(StaticRescource.StrError_cornerLineIntersection);
@@ -305,14 +302,14 @@ namespace ValteNia
             {
                 XYZ xyz6;
                 XYZ xyz7;
-                bool flag7 = Line.CreateBound(p2, endPoint).Direction.Normalize().IsAlmostEqualTo(Utiltiy.GetVerticalDirection(m.GetDriection(1)));
+                bool flag7 = Line.CreateBound(p2, endPoint).Direction.Normalize().IsAlmostEqualTo(Utiltiy.GetUnitXYZ(m.GetDriection(1)));
                 if (flag7)
                 {
                     num_radius += m.GetTwoInputData(1).GetParameters(1)[UseParameterEnum.Width];
-                    xyz6 = endPoint.Add(Utiltiy.GetVerticalDirection(m.GetDriection(0)).Multiply(Math.Tan(1.5707963267948966 - num) * num_radius));
-                    xyz7 = endPoint.Add(Utiltiy.GetVerticalDirection(m.GetDriection(1)).Multiply(Math.Tan(1.5707963267948966 - num2) * num_radius));
+                    xyz6 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(0)).Multiply(Math.Tan(1.5707963267948966 - num) * num_radius));
+                    xyz7 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(1)).Multiply(Math.Tan(1.5707963267948966 - num2) * num_radius));
                     
-                    xyz5 = Utiltiy.GetArcMidPoint(xyz6, xyz7, num_radius, m.GetDriection(0), m.GetDriection(1), null);
+                    xyz5 = Utiltiy.GetLShapeToStylePoint(xyz6, xyz7, num_radius, m.GetDriection(0), m.GetDriection(1), null);
                     XYZ point4 = list_LineExProj2[0].Project(xyz7).XYZPoint;
                     // When the second panel is wider, the outline starts from xyz2 so it stays
                     // consistent with the reversed order of the side edges.
@@ -324,7 +321,7 @@ namespace ValteNia
                     list.Add(Line.CreateBound(point4, xyz2));
                     o = xyz.Add(p).Divide(2.0);
                     ab = point4.Add(xyz7).Divide(2.0);
-                    bool flag8 = Utiltiy.HasSelfIntersection(list);
+                    bool flag8 = Utiltiy.IfIntersect(list);
                     if (flag8)
                     {
                         throw new CornerMakerException(StaticRescource.StrError_cornerLineIntersection);
@@ -332,10 +329,10 @@ namespace ValteNia
                     return list;
                 }
                 num_radius += m.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Width];
-                xyz6 = endPoint.Add(Utiltiy.GetVerticalDirection(m.GetDriection(0)).Multiply(Math.Tan(1.5707963267948966 - num) * num_radius));
-                xyz7 = endPoint.Add(Utiltiy.GetVerticalDirection(m.GetDriection(1)).Multiply(Math.Tan(1.5707963267948966 - num2) * num_radius));
+                xyz6 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(0)).Multiply(Math.Tan(1.5707963267948966 - num) * num_radius));
+                xyz7 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(1)).Multiply(Math.Tan(1.5707963267948966 - num2) * num_radius));
                 
-                xyz5 = Utiltiy.GetArcMidPoint(xyz6, xyz7, num_radius, m.GetDriection(0), m.GetDriection(1), null);
+                xyz5 = Utiltiy.GetLShapeToStylePoint(xyz6, xyz7, num_radius, m.GetDriection(0), m.GetDriection(1), null);
                 XYZ point5 = list_LineExProj2[0].Project(xyz7).XYZPoint;
                 list.Add(Arc.Create(xyz2, xyz, arcMidPoint));
                 list.Add(Line.CreateBound(xyz, p));
@@ -345,7 +342,7 @@ namespace ValteNia
                 list.Add(Line.CreateBound(point5, xyz2));
                 o = xyz.Add(p).Divide(2.0);
                 ab = point5.Add(xyz7).Divide(2.0);
-                bool flag9 = Utiltiy.HasSelfIntersection(list);
+                bool flag9 = Utiltiy.IfIntersect(list);
                 if (flag9)
                 {
                     throw new CornerMakerException(StaticRescource.StrError_cornerLineIntersection);

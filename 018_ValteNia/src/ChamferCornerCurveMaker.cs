@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
-using HYRevitAPIPro;
-using NorvaDorPro;
 
 namespace ValteNia
 {
@@ -35,7 +33,7 @@ namespace ValteNia
 
             List<Curve> curvesOfDutObj1;
             List<Curve> curvesOfDuctObj2;
-            Utiltiy.GetCurvesFromDuctObj(input.GetTwoInputData(0), input.GetTwoInputData(1), out curvesOfDutObj1, out curvesOfDuctObj2);
+            Utiltiy.GetCornerPoint(input.GetTwoInputData(0), input.GetTwoInputData(1), out curvesOfDutObj1, out curvesOfDuctObj2);
 
 
 
@@ -43,15 +41,15 @@ namespace ValteNia
             
             // IfDoEven's third and fourth outputs go into startPoint3 and endPoint1 here, not
             // startPoint1. On the true path they serve as offset bases before being overwritten.
-            if (!Utiltiy.IfDoEven(input, out mainVec, out otherPoint, out startPoint3, out endPoint1))
+            if (!Utiltiy.GetFourPointWithAssitePoint(input, out mainVec, out otherPoint, out startPoint3, out endPoint1))
             {
-                startPoint4 = mainVec.Add(Utiltiy.GetDriection_Ex(input.GetDriection(0)).Multiply(input.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Distance]));
-                endPoint4 = mainVec.Add(Utiltiy.GetDriection_Ex(input.GetDriection(1)).Multiply(input.GetTwoInputData(1).GetParameters(1)[UseParameterEnum.Distance]));
+                startPoint4 = mainVec.Add(Utiltiy.GetToward(input.GetDriection(0)).Multiply(input.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Distance]));
+                endPoint4 = mainVec.Add(Utiltiy.GetToward(input.GetDriection(1)).Multiply(input.GetTwoInputData(1).GetParameters(1)[UseParameterEnum.Distance]));
                 // The inner chamfer points startPoint1 and endPoint2 are offset from otherPoint by
                 // the same Distance values as the outer ones, but they are not projected onto the
                 // duct curves.
-                startPoint1 = otherPoint.Add(Utiltiy.GetDriection_Ex(input.GetDriection(0)).Multiply(input.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Distance]));
-                endPoint2 = otherPoint.Add(Utiltiy.GetDriection_Ex(input.GetDriection(1)).Multiply(input.GetTwoInputData(1).GetParameters(1)[UseParameterEnum.Distance]));
+                startPoint1 = otherPoint.Add(Utiltiy.GetToward(input.GetDriection(0)).Multiply(input.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Distance]));
+                endPoint2 = otherPoint.Add(Utiltiy.GetToward(input.GetDriection(1)).Multiply(input.GetTwoInputData(1).GetParameters(1)[UseParameterEnum.Distance]));
                 startPoint3 = curvesOfDutObj1[1].Project(startPoint4).XYZPoint;
                 endPoint1 = curvesOfDuctObj2[1].Project(endPoint4).XYZPoint;
             }
@@ -61,12 +59,12 @@ namespace ValteNia
                 {
                     // For a wider duct 0 the offset starts from startPoint3, which is read before
                     // line 218 overwrites it with the projection.
-                    startPoint4 = startPoint3.Add(Utiltiy.GetDriection_Ex(input.GetDriection(0)).Multiply(input.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Distance]));
+                    startPoint4 = startPoint3.Add(Utiltiy.GetToward(input.GetDriection(0)).Multiply(input.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Distance]));
                     startPoint3 = curvesOfDutObj1[1].Project(startPoint4).XYZPoint;
-                    endPoint4 = mainVec.Add(Utiltiy.GetDriection_Ex(input.GetDriection(1)).Multiply(input.GetTwoInputData(1).GetParameters(1)[UseParameterEnum.Distance]));
+                    endPoint4 = mainVec.Add(Utiltiy.GetToward(input.GetDriection(1)).Multiply(input.GetTwoInputData(1).GetParameters(1)[UseParameterEnum.Distance]));
                     endPoint1 = curvesOfDuctObj2[1].Project(endPoint4).XYZPoint;
-                    startPoint1 = otherPoint.Add(Utiltiy.GetDriection_Ex(input.GetDriection(0)).Multiply(input.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Distance]));
-                    endPoint2 = otherPoint.Add(Utiltiy.GetDriection_Ex(input.GetDriection(1)).Multiply(input.GetTwoInputData(1).GetParameters(1)[UseParameterEnum.Distance]));
+                    startPoint1 = otherPoint.Add(Utiltiy.GetToward(input.GetDriection(0)).Multiply(input.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Distance]));
+                    endPoint2 = otherPoint.Add(Utiltiy.GetToward(input.GetDriection(1)).Multiply(input.GetTwoInputData(1).GetParameters(1)[UseParameterEnum.Distance]));
                 }
                 else
                 {
@@ -74,12 +72,12 @@ namespace ValteNia
                     {
                         // For a wider duct 1 the offset starts from endPoint1, which is read
                         // before line 229 overwrites it.
-                        endPoint4 = endPoint1.Add(Utiltiy.GetDriection_Ex(input.GetDriection(1)).Multiply(input.GetTwoInputData(1).GetParameters(1)[UseParameterEnum.Distance]));
+                        endPoint4 = endPoint1.Add(Utiltiy.GetToward(input.GetDriection(1)).Multiply(input.GetTwoInputData(1).GetParameters(1)[UseParameterEnum.Distance]));
                         endPoint1 = curvesOfDuctObj2[1].Project(endPoint4).XYZPoint;
-                        startPoint4 = mainVec.Add(Utiltiy.GetDriection_Ex(input.GetDriection(0)).Multiply(input.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Distance]));
+                        startPoint4 = mainVec.Add(Utiltiy.GetToward(input.GetDriection(0)).Multiply(input.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Distance]));
                         startPoint3 = curvesOfDutObj1[1].Project(startPoint4).XYZPoint;
-                        startPoint1 = otherPoint.Add(Utiltiy.GetDriection_Ex(input.GetDriection(0)).Multiply(input.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Distance]));
-                        endPoint2 = otherPoint.Add(Utiltiy.GetDriection_Ex(input.GetDriection(1)).Multiply(input.GetTwoInputData(1).GetParameters(1)[UseParameterEnum.Distance]));
+                        startPoint1 = otherPoint.Add(Utiltiy.GetToward(input.GetDriection(0)).Multiply(input.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Distance]));
+                        endPoint2 = otherPoint.Add(Utiltiy.GetToward(input.GetDriection(1)).Multiply(input.GetTwoInputData(1).GetParameters(1)[UseParameterEnum.Distance]));
                     }
                     else
                     {
@@ -96,8 +94,8 @@ namespace ValteNia
             // Order runs from the outer end of duct 0, through the inner chamfer (startPoint1 to
             // endPoint2), out to duct 1. Swapping points crosses the edges and triggers the
             // overlap exception.
-            cornerCurves = Utiltiy.GetCurves(new List<XYZ>() { startPoint4, startPoint3, startPoint1, endPoint2, endPoint1, endPoint4 });
-            if (Utiltiy.IfCurveHasOverLap(cornerCurves))
+            cornerCurves = Utiltiy.CreateFloorProfile(new List<XYZ>() { startPoint4, startPoint3, startPoint1, endPoint2, endPoint1, endPoint4 });
+            if (Utiltiy.IfIntersect(cornerCurves))
             {
                 throw new CornerMakerException(StaticRescource.StrError_cornerLineIntersection);
             }

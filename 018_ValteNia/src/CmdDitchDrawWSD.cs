@@ -2,8 +2,6 @@ using WelviVio;
 using WelviVio.Controls;
 using WelviVio.LIB;
 using WelviVio.ProgressBar;
-using WelviVio.Tag;
-using WelviVio.WinForm;
 using ZalreNor.WinForm;
 using NorvaDor;
 using System;
@@ -27,8 +25,8 @@ namespace ValteNia
 			Autodesk.Revit.UI.UIApplication uiApp = commandData.Application;
 			Autodesk.Revit.UI.UIDocument uiDoc = uiApp.ActiveUIDocument;
 			Autodesk.Revit.DB.Document dbDoc = uiDoc.Document;
-			Utiltiy.doc = dbDoc;
-			BraleZa.CmdViewType cmdViewType = BraleZa.CmdViewType.FloorPlane;
+			Utiltiy.m_doc = dbDoc;
+			BraleZa.CmdViewType cmdViewType = BraleZa.CmdViewType.FloorPlan;
 			if (BraleZa.SwitchView.SetUsableView(cmdViewType, commandData) != Autodesk.Revit.UI.Result.Succeeded)
 			{
 				return Autodesk.Revit.UI.Result.Failed;
@@ -36,15 +34,17 @@ namespace ValteNia
 			string text = Utiltiy.GetAppRootPath();
 			string versionNumber = uiApp.Application.VersionNumber;
 			StaticRescource.SetStrUseFamilyPath(text + "\\Familys\\" + versionNumber + "\\Driver");
-			StaticRescource.SetStrModerFamilyPath(text + "\\Familys\\arx10");
-			StaticRescource.SetStrArx10Path(text + "\\Familys\\arx10" + versionNumber + "\\施工图");
+			StaticRescource.SetStrPathFamilyTemplate(text + "\\Familys\\arx10");
+			StaticRescource.SetStrUsePipeFamilyPath(text + "\\Familys\\arx10" + versionNumber + "\\施工图");
 			StaticRescource.SetStrPathOutPut(Product.UserDataLocation + "\\Data\\OutPut");
 			IntPtr wDHandle = System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle;
 			TelviNex.ViewAssist.ViewValidating(uiDoc.Document, uiDoc.ActiveView);
 			TelviNexExtend pTelviNexExtend = new TelviNexExtend(uiDoc);
 			FormUse formUse = new FormUse(wDHandle, pTelviNexExtend, _drawType);
 			DrainMakerApplication drainMakerApplication = new DrainMakerApplication(uiApp, dbDoc, _drawType);
-			formUse.Show(new WindowHandle(wDHandle));
+			// As on Windows, an owner without a window handle shows the form unowned (Mono's Show(owner) fails on it).
+			if (wDHandle != IntPtr.Zero) formUse.Show(new WindowHandle(wDHandle));
+			else formUse.Show();
 			try
 			{
 				formUse.Refresh();
@@ -55,11 +55,11 @@ namespace ValteNia
 				{
 					formUse.Close();
 				}
-				if (formUse.IsChecked())
+				if (formUse.GetUseFreeSize())
 				{
 					drainMakerApplication.ApplyCheckedOption();
 				}
-				ProgressBarForm progressBarForm = null;
+				ProcessBarForm progressBarForm = null;
 				// SetFamilies may create the progress form through the ref argument, so it is
 				// closed only if one was made.
 				drainMakerApplication.SetFamilies(ref progressBarForm, wDHandle);

@@ -1,3 +1,4 @@
+using StringProtection;
 namespace ValteNia
 {
     partial class FormUse

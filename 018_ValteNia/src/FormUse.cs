@@ -1,3 +1,4 @@
+using StringProtection;
 using WelviVio.Controls;
 using WelviVio.LIB;
 using System;
@@ -73,7 +74,7 @@ namespace ValteNia
             this.activeHandle = inputrOfForm;
             _jig = jig;
             ParameterTag = MajorIndex;
-            this.Text = StaticRescource.GetTypeNames()[MajorIndex] + StaticRescource.StrTitleSuffix;
+            this.Text = StaticRescource.GetStrArrayParameterNames()[MajorIndex] + StaticRescource.GetStrName();
 
             List<string> tf = new List<string>();
 
@@ -85,11 +86,11 @@ namespace ValteNia
                     // fifth.
                     for (int i = 0; i < 4; i++)
                     {
-                        tf.Add(StaticRescource.GetTypes()[i]);
+                        tf.Add(StaticRescource.GetStrArrayKindNames()[i]);
                     }
                     break;
                 case 1:
-                    tf.Add(StaticRescource.GetTypes()[4]);
+                    tf.Add(StaticRescource.GetStrArrayKindNames()[4]);
                     int formWidth = this.Width;
                     int fakeHeight = this.Height - this.ClientRectangle.Height;
                     // This shrinks the window so that everything from groupbox2 down is cut off,
@@ -101,7 +102,7 @@ namespace ValteNia
                 case 2:
                     for (int i = 0; i < 4; i++)
                     {
-                        tf.Add(StaticRescource.GetTypes()[i]);
+                        tf.Add(StaticRescource.GetStrArrayKindNames()[i]);
                     }
                     break;
             }
@@ -364,7 +365,7 @@ namespace ValteNia
                     }
                 }
             }
-            string fileName = StaticRescource.GetUserDataPath() + StaticRescource.GetFileName();
+            string fileName = StaticRescource.StrPathOut + StaticRescource.StrTempNameOfOutPut;
             // The whole document is saved, so the nodes for the other part types are written back
             // unchanged.
             root.OwnerDocument.Save(fileName);
@@ -377,7 +378,7 @@ namespace ValteNia
         private XmlElement GetXmlNode()
         {
             XmlElement rootXmlElement = null;
-            string fileName = StaticRescource.GetUserDataPath() + StaticRescource.GetFileName();
+            string fileName = StaticRescource.StrPathOut + StaticRescource.StrTempNameOfOutPut;
             // A missing settings file is first created with defaults, so Load below always has a
             // file to read.
             if (!System.IO.File.Exists(fileName))
@@ -393,7 +394,7 @@ namespace ValteNia
                     var elem = item as XmlElement;
                     // If several nodes share the same index, the last one wins. If none match,
                     // null is returned and callers skip loading or saving.
-                    if (ParameterTag == int.Parse(elem.GetAttribute(StaticRescource.GetAdapterMajorAttName()[0])))
+                    if (ParameterTag == int.Parse(elem.GetAttribute(StaticRescource.GetStrArrayNames()[0])))
                     {
                         rootXmlElement = elem;
                     }
@@ -405,7 +406,7 @@ namespace ValteNia
 
         private  void CreateXml()
         {
-            string fileName = StaticRescource.GetUserDataPath() + StaticRescource.GetFileName();
+            string fileName = StaticRescource.StrPathOut + StaticRescource.StrTempNameOfOutPut;
             XmlDocument doc = new XmlDocument();
             XmlElement Root = doc.CreateElement(StringTable.Get(474));
             // Each call writes one node per part type, 0 to 2. The int array fills the three
@@ -482,7 +483,7 @@ namespace ValteNia
                 db[5] = MMToFeet(comBoxThicknessFH.Text);
                 // This uses the per-family value from GetFHValue, less 5, on both sides, so
                 // familyFileIndex must already be set by IndexChanged.
-                db[6] = MMToFeet(comBoxLengthFH.Text) + 2 * Utiltiy.FeetMMChange(StaticRescource.GetFHValue()[familyFileIndex] - 5, false);
+                db[6] = MMToFeet(comBoxLengthFH.Text) + 2 * Utiltiy.FeetMMChange(StaticRescource.GetKindValues()[familyFileIndex] - 5, false);
                 db[7] = MMToFeet(comboboxHComponentPros.Text);
 
                 return db;
@@ -746,7 +747,7 @@ namespace ValteNia
                 {
                     int WM_COMMAND = 0x007;
                     SendMessage(activeHandle, WM_COMMAND, IntPtr.Zero, IntPtr.Zero);
-                    _jig.SetGeometryData(GetParameters()[2]);
+                    _jig.SetLineWidth(GetParameters()[2]);
                 }
                 else
                 {

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
-using HYRevitAPIPro;
-using NorvaDorPro;
 
 namespace ValteNia
 {
@@ -36,7 +34,7 @@ namespace ValteNia
             XYZ mainVec, otherPoint, startPoint1, endPoint1;
             // When IfDoEven returns false, both open ends are measured from mainVec; when it
             // returns true, the wider duct's end is measured from otherPoint instead.
-            if (!Utiltiy.IfDoEven(input, out mainVec, out otherPoint, out startPoint1, out endPoint1))
+            if (!Utiltiy.GetFourPointWithAssitePoint(input, out mainVec, out otherPoint, out startPoint1, out endPoint1))
             {
                 startPoint_Mid = mainVec.Add(startPoint1).Divide(2);
                 endPoint_Mind = mainVec.Add(endPoint1).Divide(2);
@@ -66,8 +64,8 @@ namespace ValteNia
 
             // Point order sets the outline: mainVec, startPoint1, otherPoint, endPoint1.
             // Reordering changes which edges are built and can make the overlap check fail.
-            cornerCurves = Utiltiy.GetCurves(new List<XYZ>() { mainVec, startPoint1, otherPoint, endPoint1 });
-            if (Utiltiy.IfCurveHasOverLap(cornerCurves))
+            cornerCurves = Utiltiy.CreateFloorProfile(new List<XYZ>() { mainVec, startPoint1, otherPoint, endPoint1 });
+            if (Utiltiy.IfIntersect(cornerCurves))
             {
                 throw new CornerMakerException(StaticRescource.StrError_cornerLineIntersection);
             }

@@ -60,13 +60,13 @@ namespace ValteNia
             try
             {
                 XYZ location = null;
-                if (!DataSerializeDeserialize.StringToPoint(strArray[0], ref location))
+                if (!DataSerializeDeserialize.StringToPoint(strArray[0], out location))
                 {
                     return false;
                 }
                 //驱动方向
                 XYZ driection = null;
-                if (!DataSerializeDeserialize.StringToPoint(strArray[1], ref driection))
+                if (!DataSerializeDeserialize.StringToPoint(strArray[1], out driection))
                 {
                     return false;
                 }

@@ -42,7 +42,7 @@ namespace ValteNia
             this.doc = m_doc;
 
             //取起点到终点的方向
-            this.f_drection = input.GetLineDirection();
+            this.f_drection = input.GetDir();
             //插入点取两个选择点到file平面的投影的中点
             this.f_midPoint = Utiltiy.GetMidPoint(input.GetPoint(0), input.GetPoint(1));
             if (inputmidPoint != null)
@@ -52,12 +52,12 @@ namespace ValteNia
 
             // The first three tag line lengths are converted from millimetres to feet, the
             // internal unit of the model coordinates.
-            this.length1 = Utiltiy.FeetMMChange(StaticRescource.GetTagLines()[0], false);
-            this.length2 = Utiltiy.FeetMMChange(StaticRescource.GetTagLines()[1], false); //单边矩形长
+            this.length1 = Utiltiy.FeetMMChange(StaticRescource.GetDefaultValues()[0], false);
+            this.length2 = Utiltiy.FeetMMChange(StaticRescource.GetDefaultValues()[1], false); //单边矩形长
 
             // The guide line starts this far from the insertion point, along the normalized pick
             // direction.
-            this.p_terminalPoint = f_midPoint.Add(this.f_drection.Normalize().Multiply(Utiltiy.FeetMMChange(StaticRescource.GetTagLines()[2], false)));
+            this.p_terminalPoint = f_midPoint.Add(this.f_drection.Normalize().Multiply(Utiltiy.FeetMMChange(StaticRescource.GetDefaultValues()[2], false)));
             this.f_slope = input.GetParameters(0)[UseParameterEnum.Slope];
 
             // The line geometry is worked out here, but nothing is added to the document until
@@ -103,7 +103,7 @@ namespace ValteNia
             #region 创建标签指示线
 
             //指引线
-            Line l_guide = Line.CreateBound(this.p_terminalPoint, this.p_terminalPoint.Add(Utiltiy.GetHorizontalDirection(this.f_drection).Multiply(this.length1)));
+            Line l_guide = Line.CreateBound(this.p_terminalPoint, this.p_terminalPoint.Add(Utiltiy.GetUnitXYZ(this.f_drection).Multiply(this.length1)));
 
             //坡度线
             Line l_fdrection2 = Line.CreateBound(this.p_terminalPoint, this.f_midPoint.Add(f_drection3.Multiply(this.length2 / 2)));
@@ -136,17 +136,17 @@ namespace ValteNia
         {
             // If no text type can be found, the guide lines remain but no text is placed, and
             // ThisSlopData stays null.
-            if (null == StaticRescource.GetTXTTyp_ID(this.doc))
+            if (null == StaticRescource.GetElementIdByNames(this.doc))
             {
 
                 return;
             }
-            TextNoteType f_type = this.doc.GetElement(StaticRescource.GetTXTTyp_ID(this.doc)) as TextNoteType;
+            TextNoteType f_type = this.doc.GetElement(StaticRescource.GetElementIdByNames(this.doc)) as TextNoteType;
             if (null == f_type)
             {
                 return;
             }
-            string slopeText = StaticRescource.GetSlopeTxt(this.f_slope);
+            string slopeText = StaticRescource.GetStrFormatValue(this.f_slope);
             double ss11 = f_type.get_Parameter(BuiltInParameter.TEXT_SIZE).AsDouble();
 
             GetSlopTextLength(slopeText);
@@ -168,8 +168,8 @@ namespace ValteNia
             var jjj = strbytes.Length * ss3 / 1.7;
 
             Line l_guide = lstLines[0];
-            Line lone = Utiltiy.GetOffsetCurve(l_guide, 1.1 * this.length2 / 2, StaticRescource.GetXYPlaneNorme(0)) as Line;
-            Line ltwo = Utiltiy.GetOffsetCurve(l_guide, 1.1 * this.length2 / 2, StaticRescource.GetXYPlaneNorme(1)) as Line;
+            Line lone = Utiltiy.CreateOffest(l_guide, 1.1 * this.length2 / 2, StaticRescource.GetXYPlaneNorme(0)) as Line;
+            Line ltwo = Utiltiy.CreateOffest(l_guide, 1.1 * this.length2 / 2, StaticRescource.GetXYPlaneNorme(1)) as Line;
 
             XYZ vec1 = (lone.GetEndPoint(0) - l_guide.GetEndPoint(0)).Normalize();
             XYZ vec2 = (ltwo.GetEndPoint(0) - l_guide.GetEndPoint(0)).Normalize();
@@ -180,7 +180,7 @@ namespace ValteNia
             // follows the direction without turning upside down.
             if (-1 < this.f_drection.Y && 1 >= this.f_drection.Y && this.f_drection.X >= 0)
             {
-                point = Utiltiy.GetLineMidPoint(l_guide).Add(vec1.Multiply(1.1 * jjj / 2));
+                point = Utiltiy.GetMidPoint(l_guide).Add(vec1.Multiply(1.1 * jjj / 2));
                 //点击右下角为0°逆时针正向0°--360°
                 rad = f_drection.AngleTo(new XYZ(1, 0, 0));
                 if (0 > this.f_drection.Y)
@@ -193,7 +193,7 @@ namespace ValteNia
                 // For directions pointing left, the angle is measured from -X, so the text still
                 // reads left to right.
                 rad = f_drection.AngleTo(new XYZ(-1, 0, 0));
-                point = Utiltiy.GetLineMidPoint(l_guide).Add(vec2.Multiply(1.1 * jjj / 2));
+                point = Utiltiy.GetMidPoint(l_guide).Add(vec2.Multiply(1.1 * jjj / 2));
                 if (0 <= this.f_drection.Y)
                 {
                     rad = -rad;
@@ -228,7 +228,7 @@ namespace ValteNia
 
             // The note is rotated about the box axis first, then moved so that the box centre
             // lands on the computed point.
-            ElementTransformUtils.RotateElement(doc, TN.Id, Utiltiy.GetRotateAxis(boundingbox), rad);
+            ElementTransformUtils.RotateElement(doc, TN.Id, Utiltiy.CreateBounLineBylock(boundingbox), rad);
             ElementTransformUtils.MoveElement(doc, TN.Id, point - Utiltiy.GetMidPoint(boundingbox.Max, boundingbox.Min));
             this.ThislstElement.Add(TN);
 

@@ -1,3 +1,4 @@
+using StringProtection;
 namespace ValteNia
 {
     using System;
@@ -322,7 +323,7 @@ namespace ValteNia
         internal static Autodesk.Revit.DB.ElementId GetElementIdByNames(Autodesk.Revit.DB.Document m)
         {
             if (null != cachedElementId) return cachedElementId;
-            cachedElementId = Utiltiy.FindElementIdByNames(m, strArrayElementNames);
+            cachedElementId = Utiltiy.FindNameMatchedElement(m, strArrayElementNames);
             return cachedElementId;
         }
         /// <summary>

@@ -99,8 +99,8 @@ namespace ValteNia
             _theLine = Autodesk.Revit.DB.Line.CreateBound(lstPoints[0], lstPoints[1]);
             // Each side line sits half the width from the centre line, e.g. a width of 240 places
             // both side lines 120 away.
-            _toLeftLine = Utiltiy.LineMoveDir(_theLine, GetParameters(1)[UseParameterEnum.Width] / 2, StaticRescource.GetXYPlaneNorme(0))as Line;
-            _toRightLine =Utiltiy.LineMoveDir(_theLine, GetParameters(1)[UseParameterEnum.Width] / 2, StaticRescource.GetXYPlaneNorme(1)) as Line;
+            _toLeftLine = Utiltiy.CreateOffest(_theLine, GetParameters(1)[UseParameterEnum.Width] / 2, StaticRescource.GetXYPlaneNorme(0))as Line;
+            _toRightLine =Utiltiy.CreateOffest(_theLine, GetParameters(1)[UseParameterEnum.Width] / 2, StaticRescource.GetXYPlaneNorme(1)) as Line;
             try
             {
                 // StartLine joins the start ends of the two side lines, across the start of the

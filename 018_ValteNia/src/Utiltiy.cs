@@ -21,19 +21,16 @@ namespace ValteNia
         internal static Document m_doc;
 
         /// <summary>
-        /// Returns the directory two levels above the assembly file: the last backslash cuts off
+        /// Returns the directory two levels above the assembly file: the first step cuts off
         /// the file name, the second cuts off its folder. For an assembly in Root\bin\x.dll the
-        /// result is Root. A location with fewer than two backslashes makes LastIndexOf return -1
-        /// and Substring throw.
+        /// result is Root.
         /// </summary>
         public static string GetAppRootPath()
         {
             string strAssem;
             strAssem = System.Reflection.Assembly.GetExecutingAssembly().Location;
-            int pos = strAssem.LastIndexOf(@"\");
-            string RstrPath = strAssem.Substring(0, pos);
-            pos = RstrPath.LastIndexOf(@"\");
-            return RstrPath.Substring(0, pos);
+            string RstrPath = System.IO.Path.GetDirectoryName(strAssem);
+            return System.IO.Path.GetDirectoryName(RstrPath);
         }
         /// <summary>
         /// 通过参数获取

@@ -408,7 +408,8 @@ namespace TelviNex
         {
             eMiddle,
             eLeft,
-            eRight
+            eRight,
+            Horizontal_Vertical
         }
         public AlignType PointAlignType { get; set; }
 

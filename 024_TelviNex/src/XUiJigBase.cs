@@ -44,7 +44,9 @@ namespace TelviNex
             eNoOper,
             eByAngle,
             eByOrtho,
-            eByAxis
+            eByAxis,
+            ByMouse,
+            ByMouseAndKey
         }
         /// <summary>
         /// Floating prompt next to the cursor. It is created on demand by SetPromptState and is
