@@ -33,14 +33,65 @@ namespace WelviVio.Tests
             return command.Execute(data, ref message, new ElementSet());
         }
 
-        [Fact]
-        public void DitchDrawWSD_PlacesOneDitchPerSegmentInAGroup()
+        /// <summary>Two segments picked: two ditch instances, one group, and the outline lines removed again.</summary>
+        private static void PlacesOneDitchPerSegmentInAGroup(IExternalCommand command)
         {
             ExternalCommandData data = Open();
             Document document = data.Application.ActiveUIDocument.Document;
-            Assert.Equal(Result.Succeeded, Run(new CmdDitchDrawWSD(), data));
+            Assert.Equal(Result.Succeeded, Run(command, data));
             Assert.Equal(2, new FilteredElementCollector(document).OfClass(typeof(FamilyInstance)).Count());
             Assert.Single(new FilteredElementCollector(document).OfClass(typeof(Group)));
+            Assert.Empty(new FilteredElementCollector(document).OfClass(typeof(DetailCurve)));
+        }
+
+        [Fact]
+        public void DitchDrawWSD_PlacesOneDitchPerSegmentInAGroup() => PlacesOneDitchPerSegmentInAGroup(new CmdDitchDrawWSD());
+
+        [Fact]
+        public void DitchDrawE_PlacesOneDitchPerSegmentInAGroup() => PlacesOneDitchPerSegmentInAGroup(new CmdDitchDrawE());
+
+        [Fact]
+        public void DitchDrawH_PlacesOneDitchPerSegmentInAGroup() => PlacesOneDitchPerSegmentInAGroup(new CmdDitchDrawH());
+
+        /// <summary>A picked point with the form's parameters (feet; index 3, the slope, as typed).</summary>
+        private static OneInputDataPacker Point(double x, double y)
+        {
+            var parameters = new System.Collections.Generic.Dictionary<int, double>
+            {
+                { 0, 1.0 }, { 1, 1.0 }, { 2, 1.0 }, { 3, 0.01 }, { 4, 1.0 }, { 5, 0.2 }, { 6, 1.5 }, { 7, 0.0 }
+            };
+            return new OneInputDataPacker(new XYZ(x, y, 0), (int)CornerKindEnum.RightAngle, parameters, 0);
+        }
+
+        [Fact]
+        public void ThreePointsMakeOneCornerWhoseOutlineIsDrawnUntilDeleted()
+        {
+            Document document = Open().Application.ActiveUIDocument.Document;
+            var stack = new InputDataStack(document);
+            stack.AddOnePoint(Point(0, 0));
+            stack.AddOnePoint(Point(20, 0));
+            stack.AddOnePoint(Point(20, 15));
+            Assert.Single(stack.GetResult());
+            Assert.True(new XYZ(20, 15, 0).IsAlmostEqualTo(stack.GetEndPoint()));
+            Assert.NotEmpty(new FilteredElementCollector(document).OfClass(typeof(DetailCurve)));
+            stack.DeleteAllDetailCurves();
+            Assert.Empty(new FilteredElementCollector(document).OfClass(typeof(DetailCurve)));
+        }
+
+        [Fact]
+        public void ARepeatedPointIsIgnored()
+        {
+            var stack = new InputDataStack(Open().Application.ActiveUIDocument.Document);
+            stack.AddOnePoint(Point(0, 0));
+            stack.AddOnePoint(Point(0, 0));
+            Assert.Null(stack.GetTwoInputDataPacker(0));
+        }
+
+        [Fact]
+        public void AParameterNotAboveZeroIsRefused()
+        {
+            var parameters = new System.Collections.Generic.Dictionary<int, double> { { 0, 1.0 }, { 2, 0.0 } };
+            Assert.Throws<CornerMakerException>(() => new OneInputDataPacker(XYZ.Zero, 0, parameters));
         }
     }
 }
