@@ -56,9 +56,9 @@ namespace Annotation
 			{
 				// Short 1 mm detail lines are drawn only to give the dimension two references to
 				// measure between.
-				XYZ startTip = start.Add(1.0.mmToFeet() * direction);
+				XYZ startTip = start.Add(NumbericTools.mmToFeet(1.0) * direction);
 				DetailCurve startCurve = RevitDocument.Create.NewDetailCurve(view, Line.CreateBound(start, startTip));
-				XYZ endTip = end.Add(1.0.mmToFeet() * direction);
+				XYZ endTip = end.Add(NumbericTools.mmToFeet(1.0) * direction);
 				DetailCurve endCurve = RevitDocument.Create.NewDetailCurve(view, Line.CreateBound(end, endTip));
 				ReferenceArray referenceArray = new ReferenceArray();
 				referenceArray.Append(new Reference(startCurve));
@@ -66,7 +66,7 @@ namespace Annotation
 				// The offset is applied to a local copy, so the caller's line is left untouched.
 				if (offset)
 				{
-					dimensionLine = OffsetLine(dimensionLine, DimensionOffsetMm.mmToFeet());
+					dimensionLine = OffsetLine(dimensionLine, NumbericTools.mmToFeet(DimensionOffsetMm));
 				}
 				DimensionType dimensionType = RevitDimensionUtiltyMethod.GetDimensionType(RevitDocument, DimensionTypeEnum.Linear, null);
 				Dimension dimension = RevitDocument.Create.NewDimension(view, dimensionLine, referenceArray);
@@ -95,12 +95,12 @@ namespace Annotation
 		{
 			// Reuses the named text type when present, otherwise creates one so labels always have
 			// a type.
-			TextNoteType noteType = GeometryHelper.FindTextNoteTypeByName(StringLookup.GetString(500), RevitDocument);
+			TextNoteType noteType = GeometryHelper.FindTextNoteTypeByName(ResourceStrings.StringLookup.GetString(500), RevitDocument);
 			if (noteType == null)
 			{
-				noteType = RevitUtils.CreateTextNoteType(RevitDocument, 3.5, 0.7, StringLookup.GetString(520));
+				noteType = RevitUtils.CreateTextNoteType(RevitDocument, 3.5, 0.7, ResourceStrings.StringLookup.GetString(520));
 			}
-			XYZ lowerOffset = XYZ.BasisY * 60.0.mmToFeet();
+			XYZ lowerOffset = XYZ.BasisY * NumbericTools.mmToFeet(60.0);
 			double hatchTextNoteWidth = EstimateTextWidth(lowerText, noteType);
 			// The lower text is placed 60 mm below the label point and drawn first, because its
 			// regenerated height sets where the upper text goes.

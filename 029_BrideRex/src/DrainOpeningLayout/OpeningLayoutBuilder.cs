@@ -1,3 +1,5 @@
+using Comparers;
+using Annotation;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -67,17 +69,17 @@ namespace DrainOpeningLayout
         {
             string depthText = null;
             string typeName = null;
-            Autodesk.Revit.DB.Group group = selectElement.MyElement as Autodesk.Revit.DB.Group;
+            Autodesk.Revit.DB.Group group = selectElement.HostElement as Autodesk.Revit.DB.Group;
 
             ValteNia.DrainBuryDataStruct info = new ValteNia.DrainBuryDataStruct();
-            ValteNia.DrainBuryData.ReadDataFromDrain(ResourceStrings.StringLookup.GetString(354), group, "DataHole", ref info);
+            ValteNia.DrainBuryData.ReadDataFromDrain(ResourceStrings.StringLookup.GetString(354), group, "DataHole", out info);
 
             Autodesk.Revit.DB.Line startLine = null;
 
             GetLabelText(selectElement, ref depthText, ref typeName, info);
 
             string startLineText = info.m_strStartLine;
-            NorvaDor.DataSerializeDeserialize.StringToLine(RevitDocument, startLineText, ref startLine, true);
+            NorvaDor.DataSerializeDeserialize.StringToLine(RevitDocument, startLineText, out startLine, true);
             Autodesk.Revit.DB.XYZ startPoint = startLine.GetEndPoint(0);
             // Revit works in feet, so the offsets are converted from millimetres. The label sits
             // 800 mm to the right of and 400 mm below the start of the stored start line.
@@ -160,11 +162,11 @@ namespace DrainOpeningLayout
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool createOBJECTI1(HostElementLink selectElement, Autodesk.Revit.DB.ViewPlan activeView, Dictionary<XYZ, BrideRex.DataWall> wallDataDict)
         {
-            Autodesk.Revit.DB.Group collectSelectedGroup = selectElement.MyElement as Autodesk.Revit.DB.Group;
+            Autodesk.Revit.DB.Group collectSelectedGroup = selectElement.HostElement as Autodesk.Revit.DB.Group;
 
             ValteNia.DrainBuryDataStruct info = new ValteNia.DrainBuryDataStruct();
 
-            ValteNia.DrainBuryData.ReadDataFromDrain(ResourceStrings.StringLookup.GetString(354), collectSelectedGroup, "DataHole", ref info);
+            ValteNia.DrainBuryData.ReadDataFromDrain(ResourceStrings.StringLookup.GetString(354), collectSelectedGroup, "DataHole", out info);
 
             XYZ firstCurvePoint2 = new XYZ();
 
@@ -176,13 +178,13 @@ namespace DrainOpeningLayout
 
             foreach (string sp in curveString)
             {
-                if (NorvaDor.DataSerializeDeserialize.StringToLine(RevitDocument, sp, ref curveLineData1, true))
+                if (NorvaDor.DataSerializeDeserialize.StringToLine(RevitDocument, sp, out curveLineData1, true))
                 {
                     curveAllLine.Add(curveLineData1);
                 }
             }
 
-            bool isLocat = NorvaDor.DataSerializeDeserialize.StringToPoint(info.m_strLocationPoint, ref firstCurvePoint2); // 洞口详细信息中的相对点
+            bool isLocat = NorvaDor.DataSerializeDeserialize.StringToPoint(info.m_strLocationPoint, out firstCurvePoint2); // 洞口详细信息中的相对点
             // The stored outline is relative to its own saved location point. This translation
             // moves it onto the group's placed point. For example, a stored point (1,1,0) and a
             // group at (10,5,0) shift every line by (9,4,0).
@@ -228,7 +230,7 @@ namespace DrainOpeningLayout
                 return false;
             }
             // 将PT点偏移到正确的位置
-            List<Curve> mResultLineAry = Geometry2.GeometryHelper.GetMoveCenterPointDatum(curveAllLine, firstTransPoint);
+            List<Curve> mResultLineAry = Geometry2.GeometryHelper.ProjectCurvesToElevation(curveAllLine, firstTransPoint);
 
             Curve curveFirst, curveSecond;
             double dFirstWallWidth, dSecondWallWidth;
@@ -257,11 +259,11 @@ namespace DrainOpeningLayout
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool createGroupOBJECTI1(HostElementLink selectElement, Autodesk.Revit.DB.ViewPlan activeView, Dictionary<XYZ, List<Curve>> wallCurveDict)
         {
-            Autodesk.Revit.DB.Group collectSelectedGroup = selectElement.MyElement as Autodesk.Revit.DB.Group;
+            Autodesk.Revit.DB.Group collectSelectedGroup = selectElement.HostElement as Autodesk.Revit.DB.Group;
 
             ValteNia.DrainBuryDataStruct info = new ValteNia.DrainBuryDataStruct();
 
-            ValteNia.DrainBuryData.ReadDataFromDrain(ResourceStrings.StringLookup.GetString(354), collectSelectedGroup, "DataHole", ref info);
+            ValteNia.DrainBuryData.ReadDataFromDrain(ResourceStrings.StringLookup.GetString(354), collectSelectedGroup, "DataHole", out info);
 
 
             XYZ curveAllLineFirstPoint = new XYZ();
@@ -273,13 +275,13 @@ namespace DrainOpeningLayout
 
             foreach (string sp in curveString)
             {
-                if (NorvaDor.DataSerializeDeserialize.StringToLine(RevitDocument, sp, ref curveLineData1, true))
+                if (NorvaDor.DataSerializeDeserialize.StringToLine(RevitDocument, sp, out curveLineData1, true))
                 {
                     curveAllLine.Add(curveLineData1);
                 }
             }
 
-            bool isLocat = NorvaDor.DataSerializeDeserialize.StringToPoint(info.m_strLocationPoint, ref curveAllLineFirstPoint);
+            bool isLocat = NorvaDor.DataSerializeDeserialize.StringToPoint(info.m_strLocationPoint, out curveAllLineFirstPoint);
 
             // 洞口详细信息中的相对点
             Transform tran = Transform.CreateTranslation(tempLocat - curveAllLineFirstPoint);
@@ -427,7 +429,7 @@ namespace DrainOpeningLayout
             XYZ newDirection = (firstCurve as Line).Direction.Normalize();
             Line insideLine = Line.CreateBound(edgeStartPoint, newListPoint[0]);
 
-            CreateMirrorLine(edgeStartPoint, newListPoint[0], newDirection, activeView, insideLine, false);
+            DrawDimension(edgeStartPoint, newListPoint[0], newDirection, activeView, insideLine, false);
 
             // Consecutive projected points are joined and each segment is mirrored across this
             // face's direction. A single point gives only the first segment.
@@ -436,7 +438,7 @@ namespace DrainOpeningLayout
                 int j = i + 1;
                 // 创建中间线
                 Line fiveLine = Line.CreateBound(newListPoint[i], newListPoint[j]);
-                CreateMirrorLine(newListPoint[i], newListPoint[j],newDirection, activeView, fiveLine, false);   
+                DrawDimension(newListPoint[i], newListPoint[j],newDirection, activeView, fiveLine, false);   
             }
         }
 
@@ -491,12 +493,12 @@ namespace DrainOpeningLayout
             XYZ direction = (firstCurve as Line).Direction.Normalize();
 
             Line firstLine = Line.CreateBound(tempSecondPoint, newListPoint[0]);
-            CreateMirrorLine(tempSecondPoint, newListPoint[0], direction, activeView, firstLine, false);
+            DrawDimension(tempSecondPoint, newListPoint[0], direction, activeView, firstLine, false);
             for (int i = 0; i < newListPoint.Count - 1; ++i)
             {
                 int j = i + 1;
                 Line secondLine = Line.CreateBound(newListPoint[i], newListPoint[j]);
-                CreateMirrorLine(newListPoint[i], newListPoint[j], direction, activeView, secondLine, false);
+                DrawDimension(newListPoint[i], newListPoint[j], direction, activeView, secondLine, false);
             }
         }
 
@@ -558,7 +560,7 @@ namespace DrainOpeningLayout
                 int j = i + 1;
                 Line line2 = Line.CreateBound(newListPoint[i], newListPoint[j]);
                 // Segments are mirrored across the opposite face's direction.
-                CreateMirrorLine(newListPoint[i], newListPoint[j], direction, activeView, line2, false);
+                DrawDimension(newListPoint[i], newListPoint[j], direction, activeView, line2, false);
             }
         }
 

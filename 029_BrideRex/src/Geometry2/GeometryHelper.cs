@@ -13,7 +13,7 @@ namespace Geometry2
     /// Static geometry helpers for placing openings. The instance constructor is private and only
     /// captures the command's UI document and document; every public member is static.
     /// </summary>
-    class GeometryHelper
+    partial class GeometryHelper
     {
         private GeometryHelper(ExternalCommandData data)
         {
@@ -29,7 +29,7 @@ namespace Geometry2
         public static bool GetBottomZ(ElementModels.HostElementLink link, out double bottomZ)
         {
             bottomZ = 0.0;
-            BoundingBoxXYZ box= link.Element.get_BoundingBox(null);
+            BoundingBoxXYZ box= link.HostElement.get_BoundingBox(null);
             if (box==null)
             {
                 return false;
@@ -54,7 +54,7 @@ namespace Geometry2
             {
                 return false;
             }
-            Document doc = link.Element.Document;
+            Document doc = link.HostElement.Document;
             if (link.LinkInstance != null)
             {
                 doc = link.LinkInstance.Document;
@@ -658,12 +658,12 @@ namespace Geometry2
             XYZ point = null;
             if (link.LinkInstance != null)
             {
-                point = (link.Element.Location as LocationPoint).Point;
+                point = (link.HostElement.Location as LocationPoint).Point;
                 point = link.LinkInstance.GetTransform().OfPoint(point);
             }
             else
             {
-                point = (link.Element.Location as LocationPoint).Point;
+                point = (link.HostElement.Location as LocationPoint).Point;
             }
             return point.Z;
         }

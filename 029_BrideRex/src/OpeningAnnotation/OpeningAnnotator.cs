@@ -26,7 +26,7 @@ namespace OpeningAnnotation
             // All documents in the list are later searched for floors and roofs under the opening.
             RevitDocument = linkedDocs[0];
             this.docs = linkedDocs;
-            Transaction transaction = new Transaction(RevitDocument, StringLookup.GetString(0));
+            Transaction transaction = new Transaction(RevitDocument, ResourceStrings.StringLookup.GetString(0));
             // Any exception during placement or labelling rolls back every detail and label
             // created so far. The exception is swallowed, so the caller gets no signal of failure.
             try
@@ -217,12 +217,12 @@ namespace OpeningAnnotation
                 XYZ dirSecond = ptChangeSec.Subtract(ptsObmeMex[1]).Normalize();
 
                 Line linePlane = Line.CreateBound(ptsObmeMex[0], ptChangeSec);
-                PlaceOpeningDetail(ptCurs[1], ptCurs[2], dirSecond, vp, linePlane, false);
-                PlaceOpeningDetail(ptsObmeMex[0], ptChangeSec, dirSecond, vp, linePlane, false);
+                DrawDimension(ptCurs[1], ptCurs[2], dirSecond, vp, linePlane, false);
+                DrawDimension(ptsObmeMex[0], ptChangeSec, dirSecond, vp, linePlane, false);
 
                 Line linePlaneTwo = Line.CreateBound(ptsObmeMex[1], ptChangeSec);
-                PlaceOpeningDetail(ptCurs[1], ptChangeSec,  dirFirst, vp, linePlaneTwo, false);
-                PlaceOpeningDetail(ptsObmeMex[1], ptChangeSec, dirFirst, vp, linePlaneTwo, false);
+                DrawDimension(ptCurs[1], ptChangeSec,  dirFirst, vp, linePlaneTwo, false);
+                DrawDimension(ptsObmeMex[1], ptChangeSec, dirFirst, vp, linePlaneTwo, false);
 
             }
             // Two intersections mean the opening edges cross only one grid line. curveRotate is
@@ -253,13 +253,13 @@ namespace OpeningAnnotation
                 XYZ dirFirst = newLines[0].GetEndPoint(0).Subtract(newPts[0]).Normalize();
                 XYZ dirSecond = newPts[0].Subtract(ptTes).Normalize();
                 Line linePlane = Line.CreateBound(newLines[0].GetEndPoint(0), ptRot);
-                PlaceOpeningDetail(newLines[0].GetEndPoint(0), ptRot, dirFirst, vp, linePlane, false);
+                DrawDimension(newLines[0].GetEndPoint(0), ptRot, dirFirst, vp, linePlane, false);
                 Line linePlaneFir = Line.CreateBound(newLines[0].GetEndPoint(0), newPts[0]);
-                PlaceOpeningDetail(newLines[0].GetEndPoint(0), newPts[0], -dirSecond, vp, linePlaneFir, false);
+                DrawDimension(newLines[0].GetEndPoint(0), newPts[0], -dirSecond, vp, linePlaneFir, false);
 
                 // The second edge reuses linePlaneFir as its placement line, not linePlaneTwo.
                 Line linePlaneTwo = Line.CreateBound(newLines[0].GetEndPoint(1), newPts[0]);
-                PlaceOpeningDetail(newLines[0].GetEndPoint(1), newPts[0], -dirSecond, vp, linePlaneFir, false);
+                DrawDimension(newLines[0].GetEndPoint(1), newPts[0], -dirSecond, vp, linePlaneFir, false);
 
             }
             // Four hits mean the opening crosses both grid lines. Only the edges through the
@@ -281,9 +281,9 @@ namespace OpeningAnnotation
                     newPts = newPts.OrderBy(x => line.Distance(x)).ToList();
                     XYZ ptNormal = ptTes.Subtract(newPts[0]).Normalize();
                     Line newLine = Line.CreateBound(line.GetEndPoint(0), newPts[0]);
-                    PlaceOpeningDetail(line.GetEndPoint(0), newPts[0], -ptNormal, vp, newLine, false);
+                    DrawDimension(line.GetEndPoint(0), newPts[0], -ptNormal, vp, newLine, false);
                     Line newLineTwo = Line.CreateBound(newPts[0], line.GetEndPoint(1));
-                    PlaceOpeningDetail(newPts[0], line.GetEndPoint(1), -ptNormal, vp, newLineTwo, false);
+                    DrawDimension(newPts[0], line.GetEndPoint(1), -ptNormal, vp, newLineTwo, false);
                 }
             }
 
@@ -312,12 +312,12 @@ namespace OpeningAnnotation
                 fi = openingObject;
             }
             double dw = 0, dh = 0, db=0,dbl = 0,dbh=0;
-            Parameter s1 = FindParameter(fi, StringLookup.GetString(10));
-            Parameter s2 = FindParameter(fi, StringLookup.GetString(18));
-            Parameter s3 = FindParameter(fi, StringLookup.GetString(230));
-            Parameter s4 = FindParameter(fi, StringLookup.GetString(26));
-            Parameter s5 = FindParameter(fi, StringLookup.GetString(254));
-            Parameter s6 = FindParameter(fi, StringLookup.GetString(262));
+            Parameter s1 = FindParameter(fi, ResourceStrings.StringLookup.GetString(10));
+            Parameter s2 = FindParameter(fi, ResourceStrings.StringLookup.GetString(18));
+            Parameter s3 = FindParameter(fi, ResourceStrings.StringLookup.GetString(230));
+            Parameter s4 = FindParameter(fi, ResourceStrings.StringLookup.GetString(26));
+            Parameter s5 = FindParameter(fi, ResourceStrings.StringLookup.GetString(254));
+            Parameter s6 = FindParameter(fi, ResourceStrings.StringLookup.GetString(262));
             // dbl is never converted from feet to mm, unlike the other four values, so sBL is a
             // rounded internal-unit value.
             if (s5 != null)
@@ -359,24 +359,24 @@ namespace OpeningAnnotation
             }
             if (iLevel == 4)
             {
-                str2 = StringLookup.GetString(238);
-                str1 = sW + StringLookup.GetString(120) + sH + StringLookup.GetString(120) + sD;
+                str2 = ResourceStrings.StringLookup.GetString(238);
+                str1 = sW + ResourceStrings.StringLookup.GetString(120) + sH + ResourceStrings.StringLookup.GetString(120) + sD;
             }
             else
             {
                 // The family name of openingObject picks between a size-plus-bottom-height label
                 // and a single-value label. Both variants write the same level-offset text.
-                if (strNameOpen.Contains(StringLookup.GetString(270)))
+                if (strNameOpen.Contains(ResourceStrings.StringLookup.GetString(270)))
                 {
                     string sText1 = Convert.ToInt32(NumbericTools.feetTomm(GetLevelDif(openingDetail, openingObject, vp))).ToString();
-                    str2 = strNameFi + StringLookup.GetString(278) + sText1 + StringLookup.GetString(302);
-                    str1 = sW + StringLookup.GetString(120) + sH + StringLookup.GetString(120) + sBH + StringLookup.GetString(212);
+                    str2 = strNameFi + ResourceStrings.StringLookup.GetString(278) + sText1 + ResourceStrings.StringLookup.GetString(302);
+                    str1 = sW + ResourceStrings.StringLookup.GetString(120) + sH + ResourceStrings.StringLookup.GetString(120) + sBH + ResourceStrings.StringLookup.GetString(212);
                 }
                 else
                 {
                     string sText1 = Convert.ToInt32(NumbericTools.feetTomm(GetLevelDif(openingDetail, openingObject, vp))).ToString();
-                    str2 = strNameFi + StringLookup.GetString(278) + sText1 + StringLookup.GetString(302);
-                    str1 = StringLookup.GetString(310) + sBL + StringLookup.GetString(318);
+                    str2 = strNameFi + ResourceStrings.StringLookup.GetString(278) + sText1 + ResourceStrings.StringLookup.GetString(302);
+                    str1 = ResourceStrings.StringLookup.GetString(310) + sBL + ResourceStrings.StringLookup.GetString(318);
                 }
             }
         }
@@ -425,13 +425,13 @@ namespace OpeningAnnotation
             // ptInter along the edge.
             XYZ ptT = ptInter.Add(DirFir * 0.5 * dhsec);
             Line linePlaneFir = Line.CreateBound(ptsFir[0], ptsFir[1]);
-            PlaceOpeningDetail(ptsFir[0], ptsFir[1], DirSec, vp, linePlaneFir, false);
+            DrawDimension(ptsFir[0], ptsFir[1], DirSec, vp, linePlaneFir, false);
             // The short segment from the edge end to ptT is skipped when it is 0.8 mm or less, so
             // no zero-length detail is placed.
             if (!Geometry.Lessthan_Or_Equal(ptsFir[0].DistanceTo(ptT), NumbericTools.mmToFeet(0.8)))
             {
                 Line linePlaneSec = Line.CreateBound(ptsFir[0], ptT);
-                PlaceOpeningDetail(ptsFir[0], ptT, DirSec, vp, linePlaneSec, false);
+                DrawDimension(ptsFir[0], ptT, DirSec, vp, linePlaneSec, false);
             }
         }
         /// <summary>

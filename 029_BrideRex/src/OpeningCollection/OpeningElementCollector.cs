@@ -10,6 +10,7 @@ using BrideRex;
 using NorvaDor;
 using VelbeNex.ElementSearchUtility.LinkDocumentSuite;
 using WelviVio.LIB;
+using ZalreNor.Math;
 using OpeningLookups;
 using ParameterNames;
 using ResourceStrings;
@@ -35,14 +36,14 @@ namespace OpeningCollection
 			CollectPipes(doc, view, ref context);
 			CollectCableTrays(doc, view, ref context);
 			CollectDucts(doc, view, ref context);
-			CollectHostedModels(doc, view, ref context.ModelByInstance, StringLookup.GetString(270));
-			CollectHostedModels(doc, view, ref context.ModelByInstanceCache, StringLookup.GetString(528));
+			CollectHostedModels(doc, view, ref context.ModelByInstance, ResourceStrings.StringLookup.GetString(270));
+			CollectHostedModels(doc, view, ref context.ModelByInstanceCache, ResourceStrings.StringLookup.GetString(528));
 			// Floors and framing go into the same BeamModels list and are gathered only when
 			// top-of-beam dimensioning is turned on.
 			if (OpeningViewDataSetForm.BChkBeamDimTop)
 			{
-				CollectElements(doc, view, BuiltInCategory.OST_Floors, ref context.BeamModels);
-				CollectElements(doc, view, BuiltInCategory.OST_StructuralFraming, ref context.BeamModels);
+				CollectElements(doc, view, BuiltInCategory.OST_Floors, ref context.HandledModels);
+				CollectElements(doc, view, BuiltInCategory.OST_StructuralFraming, ref context.HandledModels);
 			}
 		}
 
@@ -52,14 +53,14 @@ namespace OpeningCollection
 			CollectByCategory(doc, view, ref context.ElementCounts, BuiltInCategory.OST_MechanicalEquipment, ParameterNameTables.SingleParameterName, 0);
 			CollectByCategory(doc, view, ref context.ElementCounts, BuiltInCategory.OST_ElectricalEquipment, ParameterNameTables.WallParameterNames, 1);
 			CollectByCategory(doc, view, ref context.ElementCounts, BuiltInCategory.OST_FireAlarmDevices, ParameterNameTables.ViewParameterNames, 2);
-			CollectByCategory(doc, view, ref context.ElementCounts, BuiltInCategory.OST_CommunicationDevices, ParameterNameTables.CommunicationParameterNames, 3);
+			CollectByCategory(doc, view, ref context.ElementCounts, BuiltInCategory.OST_CommunicationDevices, ParameterNameTables.ExtraParameterNames, 3);
 			// Mechanical equipment is scanned a second time with a different family-name filter
 			// and index, so the same element can be a candidate under both.
-			CollectByCategory(doc, view, ref context.ElementCounts, BuiltInCategory.OST_MechanicalEquipment, new string[1] { StringLookup.GetString(192) }, 4);
+			CollectByCategory(doc, view, ref context.ElementCounts, BuiltInCategory.OST_MechanicalEquipment, new string[1] { ResourceStrings.StringLookup.GetString(192) }, 4);
 			CollectByCategory(doc, view, ref context.ElementCounts, BuiltInCategory.OST_DuctTerminal, new string[2]
 			{
-				StringLookup.GetString(204),
-				StringLookup.GetString(534)
+				ResourceStrings.StringLookup.GetString(204),
+				ResourceStrings.StringLookup.GetString(534)
 			}, 5);
 		}
 
@@ -67,9 +68,9 @@ namespace OpeningCollection
 		private void CollectGroupsAndAccessories(Document doc, ViewPlan view, ref OpeningContext context)
 		{
 			CollectByCategory(doc, view, ref context.ElementIndices, BuiltInCategory.OST_IOSModelGroups, null, 0);
-			CollectByCategory(doc, view, ref context.ElementIndices, BuiltInCategory.OST_PipeAccessory, new string[1] { StringLookup.GetString(544) }, 3);
-			CollectByCategory(doc, view, ref context.ElementIndices, BuiltInCategory.OST_SpecialityEquipment, new string[1] { StringLookup.GetString(238) }, 4);
-			CollectByCategory(doc, view, ref context.ElementIndices, BuiltInCategory.OST_DetailComponents, new string[1] { StringLookup.GetString(552) }, 5);
+			CollectByCategory(doc, view, ref context.ElementIndices, BuiltInCategory.OST_PipeAccessory, new string[1] { ResourceStrings.StringLookup.GetString(544) }, 3);
+			CollectByCategory(doc, view, ref context.ElementIndices, BuiltInCategory.OST_SpecialityEquipment, new string[1] { ResourceStrings.StringLookup.GetString(238) }, 4);
+			CollectByCategory(doc, view, ref context.ElementIndices, BuiltInCategory.OST_DetailComponents, new string[1] { ResourceStrings.StringLookup.GetString(552) }, 5);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -100,7 +101,7 @@ namespace OpeningCollection
 				BoundingBoxXYZ box = item.get_BoundingBox(view);
 				// The search box is extended 100 mm below the equipment so linked speciality
 				// equipment just beneath it is found.
-				BoundingBoxIntersectsFilter boxFilter = new BoundingBoxIntersectsFilter(new Outline(box.Min - new XYZ(0.0, 0.0, 100.0.mmToFeet()), box.Max));
+				BoundingBoxIntersectsFilter boxFilter = new BoundingBoxIntersectsFilter(new Outline(box.Min - new XYZ(0.0, 0.0, NumbericTools.mmToFeet(100.0)), box.Max));
 				FilteredElementCollectorLinkDocument elementCollectorLinkDocument = new FilteredElementCollectorLinkDocument(doc);
 				elementCollectorLinkDocument.OfCategory(BuiltInCategory.OST_SpecialityEquipment).WherePass(boxFilter).WhereElementIsNotElementType();
 				List<BaseLinkDocumentResultBean> list2 = elementCollectorLinkDocument.ToBeans();
@@ -110,9 +111,9 @@ namespace OpeningCollection
 					{
 						RevitLinkInstance useLinkeInstance = item2.UseLinkeInstance;
 						HostElementLink value = new HostElementLink();
-						if (familyInstance.Symbol.Family.Name.Contains(StringLookup.GetString(560)) || familyInstance.Symbol.Family.Name.Contains(StringLookup.GetString(568)))
+						if (familyInstance.Symbol.Family.Name.Contains(ResourceStrings.StringLookup.GetString(560)) || familyInstance.Symbol.Family.Name.Contains(ResourceStrings.StringLookup.GetString(568)))
 						{
-							value.Element = familyInstance;
+							value.HostElement = familyInstance;
 							value.LinkInstance = useLinkeInstance;
 							// Add throws if the same equipment instance matches twice; the catch
 							// in the calling code does not cover this method.
@@ -137,7 +138,7 @@ namespace OpeningCollection
 			{
 				// Groups and families matching the name at 552 are tested by an insertion point
 				// instead of the bounding-box filter; this goes through GetElementPoint.
-				if (familyNames == null || familyNames.Contains(StringLookup.GetString(552)))
+				if (familyNames == null || familyNames.Contains(ResourceStrings.StringLookup.GetString(552)))
 				{
 					List<BaseLinkDocumentResultBean> list2 = new List<BaseLinkDocumentResultBean>();
 					list = ((familyNames == null) ? filteredElementCollectorLinkDocument.OfCategory(category).OfCalss(typeof(Group)).WhereElementIsNotElementType()
@@ -186,7 +187,7 @@ namespace OpeningCollection
 					RevitLinkInstance useLinkeInstance = item2.UseLinkeInstance;
 					Element useElement = item2.UseElement;
 					HostElementLink key = new HostElementLink();
-					key.Element = useElement;
+					key.HostElement = useElement;
 					key.LinkInstance = useLinkeInstance;
 					// Groups are added with no family-name check.
 					if (useElement is Group)
@@ -246,7 +247,7 @@ namespace OpeningCollection
 				// Empty results are skipped so that every stored link has an element.
 				if (useElement != null)
 				{
-					item2.Element = useElement;
+					item2.HostElement = useElement;
 					item2.LinkInstance = useLinkeInstance;
 					results.Add(item2);
 				}
@@ -280,8 +281,8 @@ namespace OpeningCollection
 			if (element is Group group)
 			{
 				DrainBuryDataStruct drainData = new DrainBuryDataStruct();
-				DrainBuryData.ReadDataFromDrain(StringLookup.GetString(354), group, StringLookup.GetString(430), ref drainData);
-				drainData.m_strMaxPoint.StringToPoint(ref point);
+				DrainBuryData.ReadDataFromDrain(ResourceStrings.StringLookup.GetString(354), group, ResourceStrings.StringLookup.GetString(430), out drainData);
+				NorvaDor.DataSerializeDeserialize.StringToPoint(drainData.m_strMaxPoint, out point);
 			}
 			else
 			{

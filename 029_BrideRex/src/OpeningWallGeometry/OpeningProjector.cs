@@ -11,7 +11,7 @@ namespace OpeningWallGeometry
     /// Projects an opening point onto the nearest wall axes or wall side lines in a plan view and
     /// draws the dimension-style location lines between them.
     /// </summary>
-    internal class OpeningProjector : WallOpening.WallOpeningCreator
+    internal partial class OpeningProjector : WallOpening.WallOpeningCreator
     {
         /// <summary>
         /// 画实线并把实体线给Z轴
@@ -109,10 +109,10 @@ namespace OpeningWallGeometry
                 XYZ pipeDir2 = pipeProject2.Subtract(ptFirst).Normalize();
 
                 Autodesk.Revit.DB.Line line1 = Line.CreateBound(pipeProject1, ptProject);
-                DrawNextLine(pipeProject1, ptProject, pipeDir1, activeView, line1, false);
+                DrawDimension(pipeProject1, ptProject, pipeDir1, activeView, line1, false);
 
                 Autodesk.Revit.DB.Line line2 = Line.CreateBound(ptProject, pipeProject2);
-                DrawNextLine(ptProject, pipeProject2, pipeDir2, activeView, line2, false);
+                DrawDimension(ptProject, pipeProject2, pipeDir2, activeView, line2, false);
             }
             else if ((b1 && !b2) || (!b1 && b2))
             {
@@ -130,7 +130,7 @@ namespace OpeningWallGeometry
                 // rolls everything back.
                 XYZ pipeDir1 = ((Line)curve1).Direction.Normalize();
                 Autodesk.Revit.DB.Line line1 = Line.CreateBound(pipeProject1, ptProject);
-                DrawNextLine(pipeProject1, ptProject, pipeDir1, activeView, line1, false);
+                DrawDimension(pipeProject1, ptProject, pipeDir1, activeView, line1, false);
 
             }
 
@@ -193,9 +193,9 @@ namespace OpeningWallGeometry
                 Autodesk.Revit.DB.Line line3 = Autodesk.Revit.DB.Line.CreateBound(ptProject, linePt1);//连接洞口点与投影点
                 // Each line receives the other wall's direction, so the two lines are offset along
                 // the crossing wall.
-                DrawNextLine(ptProject, linePt1, pipeDir2, activeView, line3, false);
+                DrawDimension(ptProject, linePt1, pipeDir2, activeView, line3, false);
                 Autodesk.Revit.DB.Line line4 = Autodesk.Revit.DB.Line.CreateBound(linePt2, ptProject);//连接洞口点与投影点
-                DrawNextLine(ptProject, linePt2, pipeDir1, activeView, line4, false);
+                DrawDimension(ptProject, linePt2, pipeDir1, activeView, line4, false);
             }
             else
             {

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
 using WelviVio.LIB;
-using WelviVio.Revit.LIB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
@@ -16,7 +15,7 @@ namespace WallOpening
     /// <summary>
     /// Places a mark and family-name label beside a door or window opening in a plan view.
     /// </summary>
-    internal class WallOpeningCreator : OpeningAnnotator
+    internal class WallOpeningCreator : Annotation.OpeningAnnotator
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void CreateOpening(HostElementLink detail, ViewPlan viewPlan, Dictionary<XYZ, DataWall> range, Dictionary<XYZ, List<Curve>> levelCurve, Document doc, int type)
@@ -69,11 +68,11 @@ namespace WallOpening
         {
             string str = null;
             string str2 = null;
-            if (FindParameter(doorWindow, StringLookup.GetString(1268)) is Parameter parameter)
+            if (FindParameter(doorWindow, ResourceStrings.StringLookup.GetString(1268)) is Parameter parameter)
             {
                 str = parameter.AsString();
             }
-            if (FindParameter(doorWindow, StringLookup.GetString(1280)) is Parameter parameter2)
+            if (FindParameter(doorWindow, ResourceStrings.StringLookup.GetString(1280)) is Parameter parameter2)
             {
                 str2 = parameter2.AsString();
             }

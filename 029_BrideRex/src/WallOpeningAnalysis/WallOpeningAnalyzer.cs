@@ -5,7 +5,6 @@ using System.Linq;
 using Autodesk.Revit.DB;
 
 using BrideRex;
-using BrideRex.Properties;
 
 namespace WallOpeningAnalysis
 {

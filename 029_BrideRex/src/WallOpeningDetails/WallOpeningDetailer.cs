@@ -1,3 +1,4 @@
+using Annotation;
 using Autodesk.Revit.DB;
 using ElementModels;
 using WelviVio.LIB;
@@ -132,7 +133,7 @@ namespace WallOpeningDetails
             // in the plan.
             XYZ pointStart = new XYZ(curvePoint.X, curvePoint.Y, s.Z);
             Line upLine = Line.CreateBound(pointStart, s);
-            DrawWallLine(pointStart, s, norDir, t, upLine, v);
+            DrawDimension(pointStart, s, norDir, t, upLine, v);
             return true;
 
         }
@@ -177,7 +178,7 @@ namespace WallOpeningDetails
             HYCurve hyCurveShortSide = new HYCurve(curveShortSlef);
             XYZ curvePoint = hyCurveShortSide.GetProject(s, false);
             Line upLine = Line.CreateBound(s, curvePoint);
-            DrawWallLine(curvePoint, s, si, t, upLine, v);
+            DrawDimension(curvePoint, s, si, t, upLine, v);
             return true;
 
         }

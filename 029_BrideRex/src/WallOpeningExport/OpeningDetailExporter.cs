@@ -1,3 +1,4 @@
+using OpeningCollection;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,7 +14,6 @@ using VelbeNex.FormUtility;
 using BrideRex;
 using DrainOpeningLayout;
 using ElementModels;
-using LMBw0vHCLr1kAt3vj4;
 using OpeningAnnotation;
 using OpeningLookups;
 using OpeningWallGeometry;
@@ -136,13 +136,13 @@ namespace WallOpeningExport
                                 };
                                 // Elements that the geometry helper does not support are skipped
                                 // without any message.
-                                if (Geometry2.GeometryHelper.IsSupportedElement(model.Element))
+                                if (Geometry2.GeometryHelper.IsSupportedElement(model.HostElement))
                                 {
                                     gatherer.Elements.AddRange(
-                                        Geometry2.GeometryHelper.GetIntersectingElements<Element>(model.Element, sourceDocument, BuiltInCategory.OST_Walls));
+                                        Geometry2.GeometryHelper.GetIntersectingElements<Element>(model.HostElement, sourceDocument, BuiltInCategory.OST_Walls));
                                     List<Element> framings =
                                         Geometry2.GeometryHelper.GetIntersectingElements<Element>(
-                                            model.Element, sourceDocument, BuiltInCategory.OST_StructuralFraming);
+                                            model.HostElement, sourceDocument, BuiltInCategory.OST_StructuralFraming);
 
                                     if (framings != null && framings.Count > 0)
                                     {
@@ -155,7 +155,7 @@ namespace WallOpeningExport
                                     {
                                         Dictionary<XYZ, Element> intersections = new Dictionary<XYZ, Element>();
                                         if (TryGetCurveIntersections(gatherer.Elements,
-                                            model.Element,
+                                            model.HostElement,
                                             ref intersections))
                                         {
                                             CreateOpeningDetails(model, null, viewPlan, wallsByPoint,
@@ -178,10 +178,10 @@ namespace WallOpeningExport
                                     Elements = new List<Element>()
                                 };
                                 linkedGatherer.Elements.AddRange(
-                                    Geometry2.GeometryHelper.GetIntersectingElements<Element>(model.Element,
+                                    Geometry2.GeometryHelper.GetIntersectingElements<Element>(model.HostElement,
                                         sourceDocument, BuiltInCategory.OST_Floors));
                                 List<Element> roofs = Geometry2.GeometryHelper.GetIntersectingElements<Element>(
-                                    model.Element, sourceDocument, BuiltInCategory.OST_Roofs);
+                                    model.HostElement, sourceDocument, BuiltInCategory.OST_Roofs);
 
                                 if (roofs != null && roofs.Count > 0)
                                 {
@@ -196,7 +196,7 @@ namespace WallOpeningExport
                                     // The floor helper returns false only when the model has no
                                     // location line or an exception is thrown. Having no
                                     // intersections still counts as success.
-                                    if (!TryGetFloorIntersections(linkedGatherer.Elements, model.Element,
+                                    if (!TryGetFloorIntersections(linkedGatherer.Elements, model.HostElement,
                                         ref intersections))
                                     {
                                         return false;
@@ -215,12 +215,12 @@ namespace WallOpeningExport
                             {
                                 List<Element> floors = new List<Element>();
                                 floors.AddRange(
-                                    Geometry2.GeometryHelper.GetIntersectingElements<Element>(model.Element,
+                                    Geometry2.GeometryHelper.GetIntersectingElements<Element>(model.HostElement,
                                         sourceDocument, BuiltInCategory.OST_Floors));
                                 if (floors.Count >= 1)
                                 {
                                     Dictionary<XYZ, Element> intersections = new Dictionary<XYZ, Element>();
-                                    if (TryGetFloorIntersections(floors, model.Element, ref intersections))
+                                    if (TryGetFloorIntersections(floors, model.HostElement, ref intersections))
                                     {
                                         ProjectOpenings(model, viewPlan, wallsByPoint,
                                             curvesByPoint, intersections);
@@ -236,14 +236,14 @@ namespace WallOpeningExport
                             {
                                 List<Element> walls = new List<Element>();
                                 walls.AddRange(
-                                    Geometry2.GeometryHelper.GetIntersectingElements<Element>(model.Element,
+                                    Geometry2.GeometryHelper.GetIntersectingElements<Element>(model.HostElement,
                                        sourceDocument, BuiltInCategory.OST_Walls));
                                 if (walls.Count >= 1)
                                 {
                                     Dictionary<XYZ, Element> intersections = new Dictionary<XYZ, Element>();
-                                    if (TryGetCurveIntersections(walls, model.Element, ref intersections))
+                                    if (TryGetCurveIntersections(walls, model.HostElement, ref intersections))
                                     {
-                                        CreateOpeningDetails(model, context.RelatedModels, viewPlan, wallsByPoint,
+                                        CreateOpeningDetails(model, context.HandledModels, viewPlan, wallsByPoint,
                                             curvesByPoint, intersections);
                                     }
                                 }
@@ -625,7 +625,7 @@ namespace WallOpeningExport
         {
             try
             {
-                var instance = model.Element as FamilyInstance;
+                var instance = model.HostElement as FamilyInstance;
                 if (instance == null)
                 {
                     return false;
@@ -781,7 +781,7 @@ namespace WallOpeningExport
         {
             try
             {
-                var instance = model.Element as FamilyInstance;
+                var instance = model.HostElement as FamilyInstance;
                 if (instance == null)
                 {
                     return false;
@@ -941,7 +941,7 @@ namespace WallOpeningExport
                 case 4:
                     // Tops that contain an arc get tags, and all other tops get an outline
                     // annotation.
-                    if (Geometry2.GeometryHelper.HasArcOnTopFace(model.Element as FamilyInstance))
+                    if (Geometry2.GeometryHelper.HasArcOnTopFace(model.HostElement as FamilyInstance))
                     {
                         OpeningTagPlacer arcTagPlacer = new OpeningTagPlacer();
                         arcTagPlacer.PlaceTags(model,

@@ -4,7 +4,6 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using WelviVio.Revit;
 using WelviVio.LIB;
-using WelviVio.Revit.LIB;
 using Autodesk.Revit.UI;
 
 namespace WallOpeningTags
@@ -64,7 +63,7 @@ namespace WallOpeningTags
             AnchorPointContext u = new AnchorPointContext();//开洞点。
             u.AnchorPoint = null;
 
-            Autodesk.Revit.DB.FamilyInstance v = o.NurkofFFWA as Autodesk.Revit.DB.FamilyInstance;
+            Autodesk.Revit.DB.FamilyInstance v = o.HostElement as Autodesk.Revit.DB.FamilyInstance;
             LocationPoint w = v.Location as LocationPoint;
 
             Transform x = null;
@@ -124,10 +123,10 @@ namespace WallOpeningTags
                 XYZ ai = ag.Subtract(y).Normalize();
 
                 Line aj = Line.CreateBound(af, u.AnchorPoint);
-                LUXn5TYGH(af, u.AnchorPoint, ah, s, aj, false);
+                DrawDimension(af, u.AnchorPoint, ah, s, aj, false);
                 Line
                 ak = Line.CreateBound(u.AnchorPoint, ag);
-                LUXn5TYGH(u.AnchorPoint, ag, ai, s, ak, false);
+                DrawDimension(u.AnchorPoint, ag, ai, s, ak, false);
 
             }
             // Exactly one curve crosses the opening; only the other one is dimensioned, along the
@@ -160,7 +159,7 @@ namespace WallOpeningTags
 
                 Line
                 aq = Line.CreateBound(an, u.AnchorPoint);
-                LUXn5TYGH(an, u.AnchorPoint, ap, s, aq, false);
+                DrawDimension(an, u.AnchorPoint, ap, s, aq, false);
             }
             // Both curves cross the opening, so no dimension can be placed; returning false does
             // not stop the caller from committing.
@@ -180,7 +179,7 @@ namespace WallOpeningTags
             WallAnchorContext u = new WallAnchorContext();//族坐标点
 
             u.WallAnchorPoint = null;
-            Autodesk.Revit.DB.FamilyInstance v = o.NurkofFFWA as Autodesk.Revit.DB.FamilyInstance;
+            Autodesk.Revit.DB.FamilyInstance v = o.HostElement as Autodesk.Revit.DB.FamilyInstance;
             LocationPoint w = v.Location as LocationPoint;
 
             if (o.LinkInstance != null)
@@ -231,9 +230,9 @@ namespace WallOpeningTags
             Line ir = Line.CreateBound(u.WallAnchorPoint, il);
             // Each dimension is measured along the direction of the other wall, so ip pairs with
             // the first wall's end point and ik with the second's.
-            LUXn5TYGH(u.WallAnchorPoint, il, ip, s, ir, false);
+            DrawDimension(u.WallAnchorPoint, il, ip, s, ir, false);
             Line is2 = Line.CreateBound(iq, u.WallAnchorPoint);
-            LUXn5TYGH(u.WallAnchorPoint, iq, ik, s, is2, false);
+            DrawDimension(u.WallAnchorPoint, iq, ik, s, is2, false);
 
             return true;
         }
@@ -247,7 +246,7 @@ namespace WallOpeningTags
                               Autodesk.Revit.DB.ViewPlan s, int t)
         {
             XYZ u = null;
-            LocationPoint v = (o.NurkofFFWA as Autodesk.Revit.DB.FamilyInstance).Location as LocationPoint;
+            LocationPoint v = (o.HostElement as Autodesk.Revit.DB.FamilyInstance).Location as LocationPoint;
             if (o.LinkInstance != null)
             {
                 u = (o.LinkInstance as Instance).GetTransform().OfPoint(v.Point);
@@ -271,7 +270,7 @@ namespace WallOpeningTags
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void GetOpeningLabelText(ElementModels.HostElementLink o, int s, ref string t, ref string u)
         {
-            Autodesk.Revit.DB.FamilyInstance v = o.NurkofFFWA as Autodesk.Revit.DB.FamilyInstance;
+            Autodesk.Revit.DB.FamilyInstance v = o.HostElement as Autodesk.Revit.DB.FamilyInstance;
 
             double w = 0;
             double x = 0;

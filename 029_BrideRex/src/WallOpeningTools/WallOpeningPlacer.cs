@@ -5,10 +5,8 @@ using System.Text;
 using Autodesk.Revit.DB;
 using WelviVio.LIB;
 using WelviVio.Revit;
-using HYControlsPro;
 using BrideRex;
 using NorvaDor;
-using HYRevitAPIPro;
 
 namespace WallOpeningTools
 {
@@ -95,7 +93,7 @@ namespace WallOpeningTools
             (wall.Location
             as LocationCurve).Curve;
             LocationPoint location =
-            hostLink.Element.Location
+            hostLink.HostElement.Location
             as LocationPoint;
             // For an opening in a linked model, its location is mapped into host coordinates. This
             // keeps distances to the wall-data keys in one coordinate system.
@@ -185,7 +183,7 @@ namespace WallOpeningTools
             // The dimension direction runs from the second-nearest point to the nearest one.
             XYZ dimensionDirection = projectedPoints[0].Subtract(projectedPoints[1]).Normalize();
             Line dimensionLine = Line.CreateBound(projectPoint, projectedPoints[0]);
-            DrawOffsetDimension(projectedPoints[0], projectPoint, dimensionDirection, viewPlan, dimensionLine, false);
+            DrawDimension(projectedPoints[0], projectPoint, dimensionDirection, viewPlan, dimensionLine, false);
             return true;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -194,7 +192,7 @@ namespace WallOpeningTools
         {
             XYZ origin = null;
             LocationPoint location =
-            hostLink.Element.Location
+            hostLink.HostElement.Location
             as LocationPoint;
             if (hostLink.LinkInstance != null)
             {
@@ -393,7 +391,7 @@ namespace WallOpeningTools
             (o1) => o1.Z).ToList(); //得到的点从小到大排序
             XYZ lowestPoint = facePoints[0];
             FamilyInstance instance =
-            (hostLink.Element as FamilyInstance); //类型为族实例
+            (hostLink.HostElement as FamilyInstance); //类型为族实例
             double sillHeight = 0; //窗台高
             double height = 0; //窗高
             double unconnectedHeight =
@@ -628,7 +626,7 @@ namespace WallOpeningTools
             > facePoints = new List<XYZ>();
             // Only faces matching XYZ.BasisZ are collected. Their origins are mapped with the
             // instance's total transform, so the points are in model coordinates.
-            Geometry2.GeometryHelper.CollectFacesByNormal(hostLink.Element,
+            Geometry2.GeometryHelper.CollectFacesByNormal(hostLink.HostElement,
             ref faces, XYZ.BasisZ, null); //获取所有扫掠体的底面
             foreach (Face face in faces)
             {
@@ -638,7 +636,7 @@ namespace WallOpeningTools
                 // element with none yields an empty list.
                 if (planarFace != null)
                 {
-                    Transform transform = (hostLink.Element as FamilyInstance
+                    Transform transform = (hostLink.HostElement as FamilyInstance
                         ).GetTotalTransform();
                     if (transform != null)
                     {
@@ -655,7 +653,7 @@ namespace WallOpeningTools
         private void FindTransom(Wall wall, ElementModels.HostElementLink hostLink
             , List<XYZ> points) //查找推拉门冒头
         {
-            FamilyInstance instance = hostLink.Element
+            FamilyInstance instance = hostLink.HostElement
             as FamilyInstance;
             XYZ facing = instance.FacingOrientation.Normalize();
             XYZ wallOrientation = wall.Orientation.Normalize();

@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Autodesk.Revit.DB;
+using BrideRex;
+using Xunit;
+
+namespace WelviVio.Tests
+{
+    /// <summary>
+    /// Part 029 (BrideRex): the opening-detail command on tests/models/briderex-plan.xml, and the level order its floor
+    /// selection rests on.
+    /// </summary>
+    public class BrideRexTests
+    {
+        private static readonly string Model = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(StartTests.BinDir)), "tests", "models", "briderex-plan.xml");
+
+        [Fact]
+        public void OpeningDetailStopsAtItsLicenceCheck()
+        {
+            var host = new RevitHost.AddInHost { CloseDialogsAfter = 500 };
+            var output = new StringWriter();
+            host.Start(StartTests.Manifest, output);
+            host.RunCommand("CmdOpeningDetail", Model, output);
+            host.Shutdown(output);
+            Assert.Contains("command BrideRex.CmdOpeningDetail stopped", output.ToString());
+            Assert.Contains("WPF does not run under Mono", output.ToString());
+        }
+
+        [Fact]
+        public void LevelsAreOrderedByElevationLowestFirst()
+        {
+            Document document = ModelFile.Parse("<model units=\"mm\"><element id=\"11\" class=\"Level\" name=\"2F\" elevation=\"3000\"/>" +
+                "<element id=\"12\" class=\"Level\" name=\"B1\" elevation=\"-3000\"/><element id=\"13\" class=\"Level\" name=\"1F\" elevation=\"0\"/></model>");
+            List<Level> levels = new FilteredElementCollector(document).OfClass(typeof(Level)).Cast<Level>().ToList();
+            levels.Sort(new LevelComparer());
+            Assert.Equal(new[] { "B1", "1F", "2F" }, levels.Select(l => l.Name));
+        }
+    }
+}
