@@ -15,33 +15,7 @@ namespace WelviVio.Tests
     {
         private static readonly string Model = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(StartTests.BinDir)), "tests", "models", "alnovia-walls.xml");
 
-        /// <summary>Runs a command through the example host on the model (its picks replaced when given), with what it prints and shows.</summary>
-        private static string Run(string command, string picks = null, string model = null)
-        {
-            model = model ?? Model;
-            if (picks != null)
-            {
-                model = Path.Combine(Path.GetTempPath(), "alnovia-" + Guid.NewGuid().ToString("N") + ".xml");
-                string text = File.ReadAllText(Model);
-                int start = text.IndexOf("<picks>"), end = text.IndexOf("</picks>") + "</picks>".Length;
-                File.WriteAllText(model, text.Substring(0, start) + picks + text.Substring(end));
-            }
-            var host = new RevitHost.AddInHost { CloseDialogsAfter = 500 };
-            var output = new StringWriter();
-            TextWriter console = Console.Out;
-            Console.SetOut(output);
-            try
-            {
-                host.Start(StartTests.Manifest, output);
-                host.RunCommand(command, model, output);
-                host.Shutdown(output);
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            return output.ToString();
-        }
+        private static string Run(string command, string picks = null, string model = null) => StartTests.RunThroughHost(command, model ?? Model, picks);
 
         [Fact]
         public void CmdOutWallSearchTest2DrawsTheCentreLinesOfTheFourOuterWalls()

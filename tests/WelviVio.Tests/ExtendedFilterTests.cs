@@ -14,24 +14,7 @@ namespace WelviVio.Tests
     {
         private static readonly string Model = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(StartTests.BinDir)), "tests", "models", "extendedfilter-CmdExtendedFilter.xml");
 
-        private static string Run(string model)
-        {
-            var host = new RevitHost.AddInHost { CloseDialogsAfter = 500 };
-            var output = new StringWriter();
-            TextWriter console = Console.Out;
-            Console.SetOut(output);
-            try
-            {
-                host.Start(StartTests.Manifest, output);
-                host.RunCommand("CmdExtendedFilter", model, output);
-                host.Shutdown(output);
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            return output.ToString();
-        }
+        private static string Run(string model) => StartTests.RunThroughHost("CmdExtendedFilter", model);
 
         [Fact]
         public void CmdExtendedFilterShowsTheSelectionByCategoryAndType()

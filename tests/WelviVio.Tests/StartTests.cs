@@ -12,6 +12,36 @@ namespace WelviVio.Tests
         internal static readonly string BinDir = Path.GetDirectoryName(typeof(WelviVio.Public.Application).Assembly.Location);
         internal static readonly string Manifest = Path.Combine(Path.GetDirectoryName(BinDir), "WelviVio.addin");
 
+        /// <summary>
+        /// Runs a command through the example host on a model (its picks replaced when given), with
+        /// what it prints and shows; dialogs are closed by the host.
+        /// </summary>
+        internal static string RunThroughHost(string command, string model, string picks = null)
+        {
+            if (picks != null)
+            {
+                string text = File.ReadAllText(model);
+                int start = text.IndexOf("<picks>"), end = text.IndexOf("</picks>") + "</picks>".Length;
+                model = Path.Combine(Path.GetTempPath(), "model-" + Guid.NewGuid().ToString("N") + ".xml");
+                File.WriteAllText(model, text.Substring(0, start) + picks + text.Substring(end));
+            }
+            var host = new RevitHost.AddInHost { CloseDialogsAfter = 500 };
+            var output = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                host.Start(Manifest, output);
+                host.RunCommand(command, model, output);
+                host.Shutdown(output);
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return output.ToString();
+        }
+
         [Fact]
         public void OnStartupThroughTheHostReturnsItsResult()
         {

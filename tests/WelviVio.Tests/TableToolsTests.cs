@@ -19,24 +19,7 @@ namespace WelviVio.Tests
     {
         private static readonly string Model = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(StartTests.BinDir)), "tests", "models", "tabletools-doors-windows.xml");
 
-        private static string Run(string command)
-        {
-            var host = new RevitHost.AddInHost { CloseDialogsAfter = 500 };
-            var output = new StringWriter();
-            TextWriter console = Console.Out;
-            Console.SetOut(output);
-            try
-            {
-                host.Start(StartTests.Manifest, output);
-                host.RunCommand(command, Model, output);
-                host.Shutdown(output);
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            return output.ToString();
-        }
+        private static string Run(string command) => StartTests.RunThroughHost(command, Model);
 
         [Theory]
         [InlineData("CmdDrawDoorWindowDetailedStatement", "DoorWindowDetailedStatementForm", "Succeeded")]

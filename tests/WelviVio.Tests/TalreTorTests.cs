@@ -11,33 +11,7 @@ namespace WelviVio.Tests
     {
         private static readonly string Model = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(StartTests.BinDir)), "tests", "models", "talretor-CmdTestJig.xml");
 
-        /// <summary>Runs CmdTestJig through the example host on the model (its picks replaced when given).</summary>
-        private static string Run(string picks = null)
-        {
-            string model = Model;
-            if (picks != null)
-            {
-                model = Path.Combine(Path.GetTempPath(), "talretor-" + Guid.NewGuid().ToString("N") + ".xml");
-                string text = File.ReadAllText(Model);
-                int start = text.IndexOf("<picks>"), end = text.IndexOf("</picks>") + "</picks>".Length;
-                File.WriteAllText(model, text.Substring(0, start) + picks + text.Substring(end));
-            }
-            var host = new RevitHost.AddInHost { CloseDialogsAfter = 500 };
-            var output = new StringWriter();
-            TextWriter console = Console.Out;
-            Console.SetOut(output);
-            try
-            {
-                host.Start(StartTests.Manifest, output);
-                host.RunCommand("CmdTestJig", model, output);
-                host.Shutdown(output);
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            return output.ToString();
-        }
+        private static string Run(string picks = null) => StartTests.RunThroughHost("CmdTestJig", Model, picks);
 
         [Fact]
         public void CmdTestJigTakesTheBlockAndBasePointThenStopsWithoutAFamilyTemplate()
