@@ -52,41 +52,6 @@ namespace WelviVio.HVAC
         }
     }
 
-    //坐标排序
-    public class PointSort : IComparer<XYZ>
-    {
-        /// <summary>
-        /// Same ordering as SectionDimDataSort on raw points: Y, then X, then Z. If either point is
-        /// null the result is 0, and it never returns 1.
-        /// </summary>
-        public int Compare(XYZ x,XYZ y)
-        {
-            if (x != null && y != null)
-            {
-                if (Geometry.LessThan(x.Y, y.Y))
-                {
-                    return -1;
-                }
-                else
-                {
-                    if (Geometry.IsEqual(x.Y,y.Y))
-                    {
-                        if (Geometry.LessThan(x.X,y.X))
-                        {
-                            return -1;
-                        }
-                        else if(Geometry.IsEqual(x.X,y.X) && Geometry.LessThan(x.Z, y.Z))
-                        {
-                            return -1;
-                        }
-                    }
-
-                }
-            }
-            return 0;
-        }
-    }
-
     #region 关联文档
     /// <summary>
     /// 可能是关联文档，也可能是族文档
