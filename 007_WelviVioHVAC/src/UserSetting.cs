@@ -673,7 +673,7 @@ namespace WelviVio.HVAC
         /// <param name="subNode">子节点</param>
         /// <param name="defaultValue">赋予的默认值</param>
         /// <returns></returns>
-        private string GetValue(string parentNode, string subNode, string defaultValue = "")
+        public string GetValue(string parentNode, string subNode, string defaultValue = "")
         {
             try
             {
@@ -715,7 +715,7 @@ namespace WelviVio.HVAC
         /// <param name="parentNode">父节点</param>
         /// <param name="subNode">子节点</param>
         /// <param name="text">子节点值</param>
-        private void WriteValue(string parentNode, string subNode, string text)
+        public void WriteValue(string parentNode, string subNode, string text)
         {
             try
             {
