@@ -7,6 +7,9 @@ namespace WelviVio.Controls
     public enum InputSelection
     {
         character,
-        number
+        number,
+        /// <summary>Other names the forms use: Number for number, Impower for character.</summary>
+        Number = number,
+        Impower = character
     }
 }

@@ -11,6 +11,10 @@ namespace WelviVio.Controls
         /// <summary>
         /// Another name for doubles.
         /// </summary>
-        floatigPoint = doubles
+        floatigPoint = doubles,
+        /// <summary>Other names the forms use: Int for integer, Double and Decimal for doubles.</summary>
+        Int = integer,
+        Double = doubles,
+        Decimal = doubles
     }
 }

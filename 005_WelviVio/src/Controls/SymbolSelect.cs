@@ -11,6 +11,10 @@ namespace WelviVio.Controls
         /// <summary>
         /// Another name for none: either sign.
         /// </summary>
-        all = none
+        all = none,
+        /// <summary>Other names the forms use: Positive for positive, All and InputAll for none.</summary>
+        Positive = positive,
+        All = none,
+        InputAll = none
     }
 }
