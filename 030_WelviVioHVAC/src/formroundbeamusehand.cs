@@ -323,6 +323,15 @@ namespace WelviVio.HVAC
         }
 
         /// <summary>
+        /// Which adjustment the commands of 011 run: "PIANYI" (a vertical offset by distance) on the
+        /// 0度 tab, the only tab distance reads; on any other tab the tab's mode name (model).
+        /// </summary>
+        public string SJORPY
+        {
+            get { return tabControl.SelectedTab.Text == "0度" ? "PIANYI" : model; }
+        }
+
+        /// <summary>
         /// The properties above compare this text against "0度", so renaming the tab page text
         /// changes which tab every property reads. The setter stores nothing.
         /// </summary>
@@ -373,7 +382,7 @@ namespace WelviVio.HVAC
             SendMessage(hWndRevit.Handle, Command_SetFocus, new System.IntPtr(0), new System.IntPtr(0));
         }
 
-        public FormRoundBeamUseHand(double angle, HYWindowHandle handle = null)
+        public FormRoundBeamUseHand(double angle = Math.PI / 2.0, HYWindowHandle handle = null)
         {
             InitializeComponent();
             this.EscFlag = true;
