@@ -9,7 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using static WelviVio.Revit.HYPiping<Autodesk.Revit.DB.Mechanical.Duct>;
-using HY = WelviVio.Revit.HYPiping<Autodesk.Revit.DB.Mechanical.Duct>;
+using HYDuctPiping = WelviVio.Revit.HYPiping<Autodesk.Revit.DB.Mechanical.Duct>;
 
 namespace WelviVio.HVAC
 {
@@ -59,7 +59,7 @@ namespace WelviVio.HVAC
                 if (length * 2 >= xyzs[0].DistanceTo(xyzs[1])) { return false; }
 
                 Document doc = ducts[0].Document;
-                HY piping = new HY(ducts[0]);
+                HYDuctPiping piping = new HYDuctPiping(ducts[0]);
                 subTrans = new SubTransaction(doc);
                 subTrans.Start();
                 // If neither picked point projects onto the duct, the pick is rejected. The
@@ -99,8 +99,8 @@ namespace WelviVio.HVAC
                     this.CopyParameters(ducts2[0], duct1, doc);
                     this.CopyParameters(ducts2[1], duct2, doc);
 
-                    HY pip1 = new HY(duct1);
-                    HY pip2 = new HY(duct2);
+                    HYDuctPiping pip1 = new HYDuctPiping(duct1);
+                    HYDuctPiping pip2 = new HYDuctPiping(duct2);
                     // A vertical rectangular segment is turned to match the raised run so the
                     // elbows line up: a quarter turn when the run lies along X, or by the run's
                     // angle from X otherwise. Nothing is done when the run lies along Y.
@@ -165,8 +165,8 @@ namespace WelviVio.HVAC
                     this.CopyParameters(ducts2[0], duct1, doc);
                     this.CopyParameters(ducts2[1], duct2, doc);
 
-                    HY pip1 = new HY(duct1);
-                    HY pip2 = new HY(duct2);
+                    HYDuctPiping pip1 = new HYDuctPiping(duct1);
+                    HYDuctPiping pip2 = new HYDuctPiping(duct2);
                     if (pip1.IsZAxis() && pip1.IsRect() && pip2.IsXAxis()) { pip1.Rotate90(); }
                     else if (pip1.IsZAxis() && pip1.IsRect() && !pip2.IsYAxis()) { var theta1 = pip2.GetXAxisAngle(); pip1.Rotate((Math.PI / 2) - theta1); }
 
@@ -209,14 +209,14 @@ namespace WelviVio.HVAC
 
                     var ducts2 = piping.Separate(pos1);
                     doc.Regenerate();
-                    HY pipe3 = null;
-                    HY pipe4 = null;
-                    HY pipe5 = null;
+                    HYDuctPiping pipe3 = null;
+                    HYDuctPiping pipe4 = null;
+                    HYDuctPiping pipe5 = null;
                     // After the first split, pos2 may still lie on the piping object or on the
                     // other part. The part that holds pos2 is split again.
                     if (piping.IsPointOnPipingCurve(pos2))
                     {
-                        pipe3 = new HY(ducts2[1]);
+                        pipe3 = new HYDuctPiping(ducts2[1]);
                         var ducts3 = piping.Separate(pos2);
                         doc.Regenerate();
                         // The piece that still holds an original end connector is kept as pipe4
@@ -225,38 +225,38 @@ namespace WelviVio.HVAC
                         if (piping.StartConnector.Origin.IsAlmostEqualTo(xyz1) || piping.StartConnector.Origin.IsAlmostEqualTo(xyz2)
                             || piping.EndConnector.Origin.IsAlmostEqualTo(xyz1) || piping.EndConnector.Origin.IsAlmostEqualTo(xyz2))
                         {
-                            pipe4 = new HY(ducts3[0]);
-                            pipe5 = new HY(ducts3[1]);
+                            pipe4 = new HYDuctPiping(ducts3[0]);
+                            pipe5 = new HYDuctPiping(ducts3[1]);
 
                             doc.DeleteElement(pipe5.Piping);
                             doc.Regenerate();
                         }
                         else
                         {
-                            pipe4 = new HY(ducts3[1]);
-                            pipe5 = new HY(ducts3[0]);
+                            pipe4 = new HYDuctPiping(ducts3[1]);
+                            pipe5 = new HYDuctPiping(ducts3[0]);
                             doc.DeleteElement(pipe5.Piping);
                             doc.Regenerate();
                         }
                     }
                     else
                     {
-                        HY pipe10 = new HY(ducts2[1]);
-                        pipe3 = new HY(ducts2[0]);
+                        HYDuctPiping pipe10 = new HYDuctPiping(ducts2[1]);
+                        pipe3 = new HYDuctPiping(ducts2[0]);
                         var ducts3 = pipe10.Separate(pos2);
                         doc.Regenerate();
                         if (pipe10.StartConnector.Origin.IsAlmostEqualTo(xyz1) || pipe10.StartConnector.Origin.IsAlmostEqualTo(xyz2)
                             || pipe10.EndConnector.Origin.IsAlmostEqualTo(xyz1) || pipe10.EndConnector.Origin.IsAlmostEqualTo(xyz2))
                         {
-                            pipe4 = new HY(ducts3[0]);
-                            pipe5 = new HY(ducts3[1]);
+                            pipe4 = new HYDuctPiping(ducts3[0]);
+                            pipe5 = new HYDuctPiping(ducts3[1]);
                             doc.DeleteElement(pipe5.Piping);
                             doc.Regenerate();
                         }
                         else
                         {
-                            pipe4 = new HY(ducts3[1]);
-                            pipe5 = new HY(ducts3[0]);
+                            pipe4 = new HYDuctPiping(ducts3[1]);
+                            pipe5 = new HYDuctPiping(ducts3[0]);
                             doc.DeleteElement(pipe5.Piping);
                             doc.Regenerate();
                         }
@@ -272,9 +272,9 @@ namespace WelviVio.HVAC
                     this.CopyParameters(pipe3.Piping, duct3, doc);
                     doc.Regenerate();
 
-                    HY pip1 = new HY(duct1);
-                    HY pip2 = new HY(duct2);
-                    HY pip3 = new HY(duct3);
+                    HYDuctPiping pip1 = new HYDuctPiping(duct1);
+                    HYDuctPiping pip2 = new HYDuctPiping(duct2);
+                    HYDuctPiping pip3 = new HYDuctPiping(duct3);
                     if (pip1.IsZAxis() && pip1.IsRect() && pip2.IsXAxis())
                     {
                         pip1.Rotate90();
@@ -407,8 +407,8 @@ namespace WelviVio.HVAC
                 // only shows a message.
                 if (duct1.Id != duct2.Id)
                 {
-                    HY pipe1 = new HY(duct1, ptPick1);
-                    HY pipe2 = new HY(duct2, ptPick2);
+                    HYDuctPiping pipe1 = new HYDuctPiping(duct1, ptPick1);
+                    HYDuctPiping pipe2 = new HYDuctPiping(duct2, ptPick2);
                     XYZ pos1 = pipe1.GetProject(ptPick1);
                     XYZ pos2 = pipe2.GetProject(ptPick2);
                     var ducts1 = pipe1.Separate(pos1);
