@@ -9,7 +9,7 @@ namespace WelviVio.HVAC
     /// <summary>
     /// 绕梁
     /// </summary>
-    public class HYCableTrayRoundBeam
+    public partial class HYCableTrayRoundBeam
     {
         /// <summary>
         /// 线槽绕梁

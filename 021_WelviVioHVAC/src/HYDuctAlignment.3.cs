@@ -10,7 +10,7 @@ namespace WelviVio.HVAC
     /// <summary>
     /// 风管对齐类
     /// </summary>
-    public class HYDuctAlignment
+    public partial class HYDuctAlignment
     {
 
 
