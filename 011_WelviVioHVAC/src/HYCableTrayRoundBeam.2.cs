@@ -92,7 +92,7 @@ namespace WelviVio.HVAC
                 cableTray22 = new HYPiping<CableTray>(cableTray4).Separate(projention2);
                 // Of the second split, the piece whose midpoint is nearer both picks in total is
                 // the middle piece to be moved; the other is the far end.
-                if (GetMidPoint(cableTray22.ElementAt(0)).DistanceTo(projention2) + GetMidPoint(cableTray22.ElementAt(0)).DistanceTo(projention1) > GetMidPoint(cableTray22.ElementAt(1)).DistanceTo(projention2) + GetMidPoint(cableTray22.ElementAt(1)).DistanceTo(projention1))
+                if (GetCenSerPoint(cableTray22.ElementAt(0)).DistanceTo(projention2) + GetCenSerPoint(cableTray22.ElementAt(0)).DistanceTo(projention1) > GetCenSerPoint(cableTray22.ElementAt(1)).DistanceTo(projention2) + GetCenSerPoint(cableTray22.ElementAt(1)).DistanceTo(projention1))
                 {
                     cableTray3 = cableTray22.ElementAt(0);
                     cableTray2 = cableTray22.ElementAt(1);
@@ -118,11 +118,11 @@ namespace WelviVio.HVAC
                 {
                     if (distance > 0)
                     {
-                        vertex = GetVecMove(curve, true);
+                        vertex = CalculateOffsetDirection(curve, true);
                     }
                     else
                     {
-                        vertex = GetVecMove(curve, false);
+                        vertex = CalculateOffsetDirection(curve, false);
                     }
                 }
                 CableTray ptAddpipe1 = null;
@@ -224,8 +224,8 @@ namespace WelviVio.HVAC
                     // Elbow order follows the run: first end to first link, link to middle, middle
                     // to second link, second link to far end.
                     connect.NewElbowFitting(new List<CableTray>() { cableTray1, ptAddpipe1 });
-                    MoveConnector(ptAddpipe1, cableTray2, point1, projention1);
-                    MoveConnector(cableTray2, ptAddpipe2, projention2, point2);
+                    CreateElbowBetweenMep(ptAddpipe1, cableTray2, point1, projention1);
+                    CreateElbowBetweenMep(cableTray2, ptAddpipe2, projention2, point2);
                     connect.NewElbowFitting(new List<CableTray>() { ptAddpipe2, cableTray3 });
                     result = true;
                     doc.Regenerate();
@@ -236,8 +236,8 @@ namespace WelviVio.HVAC
                     #region 简单打弯处理
                     HYCableTrayConnect connect = new HYCableTrayConnect();
                     connect.NewElbowFitting(new List<CableTray>() { cableTray1, ptAddpipe1 });
-                    MoveConnector(ptAddpipe1, cableTray2, point1, projention1);
-                    MoveConnector(cableTray2, ptAddpipe2, projention2, point2);
+                    CreateElbowBetweenMep(ptAddpipe1, cableTray2, point1, projention1);
+                    CreateElbowBetweenMep(cableTray2, ptAddpipe2, projention2, point2);
                     connect.NewElbowFitting(new List<CableTray>() { ptAddpipe2, cableTray3 });
                     result = true;
                     return result;
@@ -248,12 +248,12 @@ namespace WelviVio.HVAC
             {
                 // On any exception the subtransaction is ended with false; the finally block still
                 // calls the helper with true afterwards.
-                SubTransactionCommIntTest(subTransaction, false);
+                SubTransactionSubCommit(subTransaction, false);
                 return result;
             }
             finally
             {
-                SubTransactionCommIntTest(subTransaction, true);
+                SubTransactionSubCommit(subTransaction, true);
             }
         }
         /// <summary>
@@ -283,7 +283,7 @@ namespace WelviVio.HVAC
                     CableTray cableTray4 = null;
                     // The piece whose midpoint is farther from both picks in total is kept; the
                     // nearer piece is deleted.
-                    if (GetMidPoint(cableTrayList1.ElementAt(0)).DistanceTo(ptPick11) + GetMidPoint(cableTrayList1.ElementAt(0)).DistanceTo(ptPick22) > GetMidPoint(cableTrayList1.ElementAt(1)).DistanceTo(ptPick11) + GetMidPoint(cableTrayList1.ElementAt(1)).DistanceTo(ptPick22))
+                    if (GetCenSerPoint(cableTrayList1.ElementAt(0)).DistanceTo(ptPick11) + GetCenSerPoint(cableTrayList1.ElementAt(0)).DistanceTo(ptPick22) > GetCenSerPoint(cableTrayList1.ElementAt(1)).DistanceTo(ptPick11) + GetCenSerPoint(cableTrayList1.ElementAt(1)).DistanceTo(ptPick22))
                     {
                         cableTray1 = cableTrayList1.ElementAt(0);
                         cableTray2 = cableTrayList1.ElementAt(1);
@@ -293,7 +293,7 @@ namespace WelviVio.HVAC
                         cableTray1 = cableTrayList1.ElementAt(1);
                         cableTray2 = cableTrayList1.ElementAt(0);
                     }
-                    if (GetMidPoint(cableTrayList2.ElementAt(0)).DistanceTo(ptPick22) + GetMidPoint(cableTrayList2.ElementAt(0)).DistanceTo(ptPick11) > GetMidPoint(cableTrayList2.ElementAt(1)).DistanceTo(ptPick22) + GetMidPoint(cableTrayList2.ElementAt(1)).DistanceTo(ptPick11))
+                    if (GetCenSerPoint(cableTrayList2.ElementAt(0)).DistanceTo(ptPick22) + GetCenSerPoint(cableTrayList2.ElementAt(0)).DistanceTo(ptPick11) > GetCenSerPoint(cableTrayList2.ElementAt(1)).DistanceTo(ptPick22) + GetCenSerPoint(cableTrayList2.ElementAt(1)).DistanceTo(ptPick11))
                     {
                         cableTray3 = cableTrayList2.ElementAt(0);
                         cableTray4 = cableTrayList2.ElementAt(1);
@@ -326,9 +326,9 @@ namespace WelviVio.HVAC
                     CableTray newCableTray2 = null;
                     newCableTray1 = BradaDor.NewMepCurve(cableTray1, ptPick11, intersect) as CableTray;
                     newCableTray2 = BradaDor.NewMepCurve(cableTray3, ptPick22, intersect) as CableTray;
-                    ConnectCableTrays(cableTray1, newCableTray1, ptPick11, ptPick11);
-                    ConnectCableTrays(cableTray3, newCableTray2, ptPick22, ptPick22);
-                    ConnectCableTrays(newCableTray1, newCableTray2, intersect, intersect);
+                    CreateElbowBetweenMep(cableTray1, newCableTray1, ptPick11, ptPick11);
+                    CreateElbowBetweenMep(cableTray3, newCableTray2, ptPick22, ptPick22);
+                    CreateElbowBetweenMep(newCableTray1, newCableTray2, intersect, intersect);
                 }
                 else
                 {
@@ -338,12 +338,12 @@ namespace WelviVio.HVAC
             }
             catch (Exception)
             {
-                SubTransactionCommIntTest(st, false);
+                SubTransactionSubCommit(st, false);
                 return;
             }
             finally
             {
-                SubTransactionCommIntTest(st, true);
+                SubTransactionSubCommit(st, true);
             }
         }
     }

@@ -120,8 +120,8 @@ namespace WelviVio.HVAC
                     // Of the two pieces, the one whose summed distance to pickPoint1 and
                     // pickPoint2 is larger stays in place. The other piece, which lies toward the
                     // junction, is the one that moves.
-                    if (pipelist1.ElementAt(0).DistanceTo(pickPoint1) + pipelist1.ElementAt(0).DistanceTo(pickPoint2) >
-                        pipelist1.ElementAt(1).DistanceTo(pickPoint1) + pipelist1.ElementAt(1).DistanceTo(pickPoint2))
+                    if (GetCenSerPoint(pipelist1.ElementAt(0)).DistanceTo(pickPoint1) + GetCenSerPoint(pipelist1.ElementAt(0)).DistanceTo(pickPoint2) >
+                        GetCenSerPoint(pipelist1.ElementAt(1)).DistanceTo(pickPoint1) + GetCenSerPoint(pipelist1.ElementAt(1)).DistanceTo(pickPoint2))
                     {
                         curve1 = pipelist1.ElementAt(0);
                         curve1_far = pipelist1.ElementAt(1);
@@ -132,8 +132,8 @@ namespace WelviVio.HVAC
                         curve1_far = pipelist1.ElementAt(0);
                     }
 
-                    if (pipelist2.ElementAt(0).DistanceTo(pickPoint2) + pipelist2.ElementAt(0).DistanceTo(pickPoint1) >
-                        pipelist2.ElementAt(1).DistanceTo(pickPoint2) + pipelist2.ElementAt(1).DistanceTo(pickPoint1))
+                    if (GetCenSerPoint(pipelist2.ElementAt(0)).DistanceTo(pickPoint2) + GetCenSerPoint(pipelist2.ElementAt(0)).DistanceTo(pickPoint1) >
+                        GetCenSerPoint(pipelist2.ElementAt(1)).DistanceTo(pickPoint2) + GetCenSerPoint(pipelist2.ElementAt(1)).DistanceTo(pickPoint1))
                     {
                         curve2 = pipelist2.ElementAt(0);
                         curve2_far = pipelist2.ElementAt(1);
@@ -146,8 +146,8 @@ namespace WelviVio.HVAC
 
                     // The third tray uses the location point of familyInstance as its second
                     // reference instead of another pick point.
-                    if (pipelist3.ElementAt(0).DistanceTo(pickPoint3) + pipelist3.ElementAt(0).DistanceTo((familyInstance.Location as LocationPoint).Point) >
-                        pipelist3.ElementAt(1).DistanceTo(pickPoint3) + pipelist3.ElementAt(1).DistanceTo((familyInstance.Location as LocationPoint).Point))
+                    if (GetCenSerPoint(pipelist3.ElementAt(0)).DistanceTo(pickPoint3) + GetCenSerPoint(pipelist3.ElementAt(0)).DistanceTo((familyInstance.Location as LocationPoint).Point) >
+                        GetCenSerPoint(pipelist3.ElementAt(1)).DistanceTo(pickPoint3) + GetCenSerPoint(pipelist3.ElementAt(1)).DistanceTo((familyInstance.Location as LocationPoint).Point))
                     {
                         curve3 = pipelist3.ElementAt(0);
                         curve3_far = pipelist3.ElementAt(1);

@@ -117,7 +117,7 @@ namespace WelviVio.HVAC
                     // Each pair is ordered by summed distance to two reference points: the piece
                     // farther from both stays in place (cpOne1/cpOne2), the nearer one is moved.
                     // Trays one and two use each other's cut points as references.
-                    if (cp1.ElementAt(0).DistanceTo(projected) + cp1.ElementAt(0).DistanceTo(projectet2) > cp1.ElementAt(1).DistanceTo(projected) + cp1.ElementAt(1).DistanceTo(projectet2))
+                    if (GetCenSerPoint(cp1.ElementAt(0)).DistanceTo(projected) + GetCenSerPoint(cp1.ElementAt(0)).DistanceTo(projectet2) > GetCenSerPoint(cp1.ElementAt(1)).DistanceTo(projected) + GetCenSerPoint(cp1.ElementAt(1)).DistanceTo(projectet2))
                     {
                         cpOne1 = cp1.ElementAt(0);
                         cpTwo1 = cp1.ElementAt(1);
@@ -128,7 +128,7 @@ namespace WelviVio.HVAC
                         cpTwo1 = cp1.ElementAt(0);
                     }
 
-                    if (cp2.ElementAt(0).DistanceTo(projectet2) + cp2.ElementAt(0).DistanceTo(projected) > cp2.ElementAt(1).DistanceTo(projectet2) + cp2.ElementAt(1).DistanceTo(projected))
+                    if (GetCenSerPoint(cp2.ElementAt(0)).DistanceTo(projectet2) + GetCenSerPoint(cp2.ElementAt(0)).DistanceTo(projected) > GetCenSerPoint(cp2.ElementAt(1)).DistanceTo(projectet2) + GetCenSerPoint(cp2.ElementAt(1)).DistanceTo(projected))
                     {
                         cpOne2 = cp2.ElementAt(0);
                         cpTwo2 = cp2.ElementAt(1);
@@ -142,7 +142,7 @@ namespace WelviVio.HVAC
                     // Trays three and four use the family instance location as their second
                     // reference, so that instance's Location must be a LocationPoint or the cast
                     // yields null and the call throws into the catch.
-                    if (cp3.ElementAt(0).DistanceTo(projectet3) + cp3.ElementAt(0).DistanceTo((familyInstance.Location as LocationPoint).Point) > cp3.ElementAt(1).DistanceTo(projectet3) + cp3.ElementAt(1).DistanceTo((familyInstance.Location as LocationPoint).Point))
+                    if (GetCenSerPoint(cp3.ElementAt(0)).DistanceTo(projectet3) + GetCenSerPoint(cp3.ElementAt(0)).DistanceTo((familyInstance.Location as LocationPoint).Point) > GetCenSerPoint(cp3.ElementAt(1)).DistanceTo(projectet3) + GetCenSerPoint(cp3.ElementAt(1)).DistanceTo((familyInstance.Location as LocationPoint).Point))
                     {
                         cpThree1 = cp3.ElementAt(0);
                         cpThree2 = cp3.ElementAt(1);
@@ -153,7 +153,7 @@ namespace WelviVio.HVAC
                         cpThree2 = cp3.ElementAt(0);
                     }
 
-                    if (cp4.ElementAt(0).DistanceTo(projectet4) + cp4.ElementAt(0).DistanceTo((familyInstance.Location as LocationPoint).Point) > cp4.ElementAt(1).DistanceTo(projectet4) + cp4.ElementAt(1).DistanceTo((familyInstance.Location as LocationPoint).Point))
+                    if (GetCenSerPoint(cp4.ElementAt(0)).DistanceTo(projectet4) + GetCenSerPoint(cp4.ElementAt(0)).DistanceTo((familyInstance.Location as LocationPoint).Point) > GetCenSerPoint(cp4.ElementAt(1)).DistanceTo(projectet4) + GetCenSerPoint(cp4.ElementAt(1)).DistanceTo((familyInstance.Location as LocationPoint).Point))
                     {
                         cpFour1 = cp4.ElementAt(0);
                         cpFour2 = cp4.ElementAt(1);
@@ -258,14 +258,14 @@ namespace WelviVio.HVAC
             catch (Exception)
             {
                 // Any failure rolls back all splits, moves and fittings made so far.
-                RollBackSubTransFunc(transaction, false);
+                SubTransactionSubCommit(transaction, false);
                 return;
             }
             finally
             {
                 // The finally block always runs after the catch, so it must cope with a
                 // sub-transaction that has already been rolled back.
-                RollBackSubTransFunc(transaction, true);
+                SubTransactionSubCommit(transaction, true);
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -28,20 +28,20 @@ namespace WelviVio.HVAC
             XYZ _ptMove = XYZ.Zero;
             if (model == "垂直")
             {
-                // A distance under three times PipeDimension(pipe1) is too short for a vertical
+                // A distance under three times pipe1.Diameter is too short for a vertical
                 // offset. Yes snaps it to plus or minus three times that size and keeps the sign,
                 // so a size of 0.1 gives 0.3 or -0.3. No keeps the entered value. Any other
                 // answer, such as closing the dialog, ends the command before the subtransaction
                 // starts.
-                if (Math.Abs(distance) < 3 * PipeDimension(pipe1) )
+                if (Math.Abs(distance) < 3 * pipe1.Diameter )
                 {
-                    DialogResult result = ShowYesNoMessage("生成调平，调垂距离不能小于3倍管道的" + Environment.NewLine + "是否对管道进行3倍管道的调平、调垂？");
+                    DialogResult result = ShowMessageBox("生成调平，调垂距离不能小于3倍管道的" + Environment.NewLine + "是否对管道进行3倍管道的调平、调垂？");
                     if (result == DialogResult.Yes)
                     {
                         if (distance < 0)
-                            distance = -3 * PipeDimension(pipe1);
+                            distance = -3 * pipe1.Diameter;
                         else
-                            distance = 3 * PipeDimension(pipe1);
+                            distance = 3 * pipe1.Diameter;
                     }
                     else if (result != DialogResult.No)
                         return;
@@ -70,15 +70,15 @@ namespace WelviVio.HVAC
                 #endregion
                 // The three-times check runs after the jig so that it applies to the distance the
                 // jig returned.
-                if (Math.Abs(distance) < 3 *PipeDimension(pipe1))
+                if (Math.Abs(distance) < 3 *pipe1.Diameter)
                 {
-                    DialogResult result = ShowYesNoMessage("生成调平，调垂距离不能小于3倍管道的" + Environment.NewLine + "是否对管道进行3倍管道的调平、调垂？");
+                    DialogResult result = ShowMessageBox("生成调平，调垂距离不能小于3倍管道的" + Environment.NewLine + "是否对管道进行3倍管道的调平、调垂？");
                     if (result == DialogResult.Yes)
                     {
                         if (distance < 0)
-                            distance = -3 * PipeDimension(pipe1);
+                            distance = -3 * pipe1.Diameter;
                         else
-                            distance = 3 * PipeDimension(pipe1);
+                            distance = 3 * pipe1.Diameter;
                     }
                     else if (result != DialogResult.No)
                         return;
@@ -164,7 +164,7 @@ namespace WelviVio.HVAC
                     // Of the two pieces of each split, the one whose GetConduitPoint lies nearer
                     // to both picks in total becomes the moved part (c2 or c4). The farther piece
                     // stays in place as c1 or c3.
-                    if ((GetConduitPoint(sepLine1.ElementAt(0)).DistanceTo(line1Pro) + GetConduitPoint(sepLine1.ElementAt(0)).DistanceTo(line2Pro)) > ((GetConduitPoint(sepLine1.ElementAt(1)).DistanceTo(line1Pro) + GetConduitPoint(sepLine1.ElementAt(1)).DistanceTo(line2Pro))))
+                    if ((GetCenSerPoint(sepLine1.ElementAt(0)).DistanceTo(line1Pro) + GetCenSerPoint(sepLine1.ElementAt(0)).DistanceTo(line2Pro)) > ((GetCenSerPoint(sepLine1.ElementAt(1)).DistanceTo(line1Pro) + GetCenSerPoint(sepLine1.ElementAt(1)).DistanceTo(line2Pro))))
                     {
                         c1 = sepLine1.ElementAt(0);
                         c2 = sepLine1.ElementAt(1);
@@ -174,7 +174,7 @@ namespace WelviVio.HVAC
                         c1 = sepLine1.ElementAt(1);
                         c2 = sepLine1.ElementAt(0);
                     }
-                    if ((GetConduitPoint(sepLine2.ElementAt(0)).DistanceTo(line2Pro) + GetConduitPoint(sepLine2.ElementAt(0)).DistanceTo(line1Pro)) > ((GetConduitPoint(sepLine2.ElementAt(1)).DistanceTo(line2Pro) + GetConduitPoint(sepLine2.ElementAt(1)).DistanceTo(line1Pro))))
+                    if ((GetCenSerPoint(sepLine2.ElementAt(0)).DistanceTo(line2Pro) + GetCenSerPoint(sepLine2.ElementAt(0)).DistanceTo(line1Pro)) > ((GetCenSerPoint(sepLine2.ElementAt(1)).DistanceTo(line2Pro) + GetCenSerPoint(sepLine2.ElementAt(1)).DistanceTo(line1Pro))))
                     {
                         c3 = sepLine2.ElementAt(0);
                         c4 = sepLine2.ElementAt(1);
@@ -238,10 +238,10 @@ namespace WelviVio.HVAC
 
                     // Join the stationary piece to the new segment at the pick first, then join
                     // the new segment to the moved piece at its far end.
-                    ConnectTwoConnector(c1, makePipe2, line1Pro, line1Pro);//连接调平左侧管道
-                    ConnectTwoConnector(makePipe2, c2, newPick2, line1Pro);//连接调平左侧管道
-                    ConnectTwoConnector(c3, makePipe4, line2Pro, line2Pro);//连接调平右侧管道
-                    ConnectTwoConnector(makePipe4, c4, newPick4, line2Pro);//连接调平右侧管道
+                    ConnectWithElbow(c1, makePipe2, line1Pro, line1Pro);//连接调平左侧管道
+                    ConnectWithElbow(makePipe2, c2, newPick2, line1Pro);//连接调平左侧管道
+                    ConnectWithElbow(c3, makePipe4, line2Pro, line2Pro);//连接调平右侧管道
+                    ConnectWithElbow(makePipe4, c4, newPick4, line2Pro);//连接调平右侧管道
                 }
                 else
                 {
@@ -251,13 +251,13 @@ namespace WelviVio.HVAC
             }
             catch (Exception)
             {
-                EndSubTransaction(sub, false);
+                SubTransactionSubCommit(sub, false);
                 return;
             }
             finally
             {
                 // The finally block runs after both the normal return and the catch.
-                EndSubTransaction(sub, true);
+                SubTransactionSubCommit(sub, true);
             }
         }
         /// <summary>
@@ -288,8 +288,8 @@ namespace WelviVio.HVAC
                     Conduit c3 = null;//和线2连接的线
                     Conduit c4 = null;//另外一段线2
 
-                    if ((GetConduitPoint(sepLine1.ElementAt(0)).DistanceTo(line1Pro) + GetConduitPoint(sepLine1.ElementAt(0)).DistanceTo(line2Pro)) >
-                        ((GetConduitPoint(sepLine1.ElementAt(1)).DistanceTo(line1Pro) + GetConduitPoint(sepLine1.ElementAt(1)).DistanceTo(line2Pro))))
+                    if ((GetCenSerPoint(sepLine1.ElementAt(0)).DistanceTo(line1Pro) + GetCenSerPoint(sepLine1.ElementAt(0)).DistanceTo(line2Pro)) >
+                        ((GetCenSerPoint(sepLine1.ElementAt(1)).DistanceTo(line1Pro) + GetCenSerPoint(sepLine1.ElementAt(1)).DistanceTo(line2Pro))))
                     {
                         c1 = sepLine1.ElementAt(0);
                         c2 = sepLine1.ElementAt(1);
@@ -299,8 +299,8 @@ namespace WelviVio.HVAC
                         c1 = sepLine1.ElementAt(1);
                         c2 = sepLine1.ElementAt(0);
                     }
-                    if ((GetConduitPoint(sepLine2.ElementAt(0)).DistanceTo(line2Pro) + GetConduitPoint(sepLine2.ElementAt(0)).DistanceTo(line1Pro)) >
-                        ((GetConduitPoint(sepLine2.ElementAt(1)).DistanceTo(line2Pro) + GetConduitPoint(sepLine2.ElementAt(1)).DistanceTo(line1Pro))))
+                    if ((GetCenSerPoint(sepLine2.ElementAt(0)).DistanceTo(line2Pro) + GetCenSerPoint(sepLine2.ElementAt(0)).DistanceTo(line1Pro)) >
+                        ((GetCenSerPoint(sepLine2.ElementAt(1)).DistanceTo(line2Pro) + GetCenSerPoint(sepLine2.ElementAt(1)).DistanceTo(line1Pro))))
                     {
                         c3 = sepLine2.ElementAt(0);
                         c4 = sepLine2.ElementAt(1);
@@ -340,9 +340,9 @@ namespace WelviVio.HVAC
                     // the corner.
                     Conduit makePipe2 = WelviVio.Revit.BradaDor.NewMepCurve(c1, line1Pro, point) as Conduit;
                     Conduit makePipe4 = WelviVio.Revit.BradaDor.NewMepCurve(c3, line2Pro, point) as Conduit;
-                    ConnectTwoConnector(c1, makePipe2, line1Pro, line1Pro);
-                    ConnectTwoConnector(c3, makePipe4, line2Pro, line2Pro);
-                    ConnectTwoConnector(makePipe2, makePipe4, point, point);
+                    ConnectWithElbow(c1, makePipe2, line1Pro, line1Pro);
+                    ConnectWithElbow(c3, makePipe4, line2Pro, line2Pro);
+                    ConnectWithElbow(makePipe2, makePipe4, point, point);
                 }
                 else
                 {
@@ -352,12 +352,12 @@ namespace WelviVio.HVAC
             }
             catch (Exception)
             {
-                EndSubTransaction(sub, false);
+                SubTransactionSubCommit(sub, false);
                 return;
             }
             finally
             {
-                EndSubTransaction(sub, true);
+                SubTransactionSubCommit(sub, true);
             }
         }
     }

@@ -38,20 +38,20 @@ namespace WelviVio.HVAC
             // An offset smaller than three diameters of pipe1 asks the user first. Yes raises it
             // to three diameters and keeps its sign, No keeps the typed value, and any other
             // answer ends without a change.
-            if (Math.Abs(distance) < 3 * GetConduitDiameter(pipe1))
+            if (Math.Abs(distance) < 3 * pipe1.Diameter)
             {
                 // The dialog answer decides whether the offset is raised, kept, or the command
                 // stops before the sub-transaction begins.
-                DialogResult result = ShowConfirmDialog(langHelper.GetString(8866));
+                DialogResult result = ShowMessageBox(langHelper.GetString(8866));
                 if(result == DialogResult.Yes)
                 {
                     if (distance < 0)
                     {
-                        distance = -3 * GetConduitDiameter(pipe1);
+                        distance = -3 * pipe1.Diameter;
                     }
                     else
                     {
-                        distance = 3 * GetConduitDiameter(pipe1);
+                        distance = 3 * pipe1.Diameter;
                     }
                 }
                 else if(result != DialogResult.No)
@@ -112,7 +112,7 @@ namespace WelviVio.HVAC
                     // Of the two pieces of conduit 1, the one whose point is farther in total from
                     // both cut points stays as ductLine1. The nearer one becomes ductLine2, which
                     // is moved. Conduit 2 below uses the same rule with the cut points swapped.
-                    if (GetConduitPoint(list1New.ElementAt(0)).DistanceTo(xyzCut1) + GetConduitPoint(list1New.ElementAt(0)).DistanceTo(xyzCut2) > GetConduitPoint(list1New.ElementAt(1)).DistanceTo(xyzCut1) + GetConduitPoint(list1New.ElementAt(1)).DistanceTo(xyzCut2))
+                    if (GetCenSerPoint(list1New.ElementAt(0)).DistanceTo(xyzCut1) + GetCenSerPoint(list1New.ElementAt(0)).DistanceTo(xyzCut2) > GetCenSerPoint(list1New.ElementAt(1)).DistanceTo(xyzCut1) + GetCenSerPoint(list1New.ElementAt(1)).DistanceTo(xyzCut2))
                     {
                         ductLine1 = list1New.ElementAt(0);
                         ductLine2 = list1New.ElementAt(1);
@@ -122,7 +122,7 @@ namespace WelviVio.HVAC
                         ductLine1 = list1New.ElementAt(1);
                         ductLine2 = list1New.ElementAt(0);
                     }
-                    if (GetConduitPoint(list2New.ElementAt(0)).DistanceTo(xyzCut2) + GetConduitPoint(list2New.ElementAt(0)).DistanceTo(xyzCut1) > GetConduitPoint(list2New.ElementAt(1)).DistanceTo(xyzCut2) + GetConduitPoint(list2New.ElementAt(1)).DistanceTo(xyzCut1))
+                    if (GetCenSerPoint(list2New.ElementAt(0)).DistanceTo(xyzCut2) + GetCenSerPoint(list2New.ElementAt(0)).DistanceTo(xyzCut1) > GetCenSerPoint(list2New.ElementAt(1)).DistanceTo(xyzCut2) + GetCenSerPoint(list2New.ElementAt(1)).DistanceTo(xyzCut1))
                     {
                         ductLine11 = list2New.ElementAt(0);
                         ductLine22 = list2New.ElementAt(1);
@@ -135,7 +135,7 @@ namespace WelviVio.HVAC
                     // Conduit 3 is split by distance to its cut point plus the location of
                     // familyInstance, not the other cut points. That instance must therefore have
                     // a LocationPoint.
-                    if (GetConduitPoint(list3New.ElementAt(0)).DistanceTo(xyzCut3) + GetConduitPoint(list3New.ElementAt(0)).DistanceTo((familyInstance.Location as LocationPoint).Point) > GetConduitPoint(list3New.ElementAt(1)).DistanceTo(xyzCut3) + GetConduitPoint(list3New.ElementAt(1)).DistanceTo((familyInstance.Location as LocationPoint).Point))
+                    if (GetCenSerPoint(list3New.ElementAt(0)).DistanceTo(xyzCut3) + GetCenSerPoint(list3New.ElementAt(0)).DistanceTo((familyInstance.Location as LocationPoint).Point) > GetCenSerPoint(list3New.ElementAt(1)).DistanceTo(xyzCut3) + GetCenSerPoint(list3New.ElementAt(1)).DistanceTo((familyInstance.Location as LocationPoint).Point))
                     {
                         ductLine33 = list3New.ElementAt(0);
                         ductLine3 = list3New.ElementAt(1);
@@ -212,12 +212,12 @@ namespace WelviVio.HVAC
                     // Each conduit is handled in two steps: the staying piece with the new piece
                     // at the cut point, then the new piece with the moved piece at the new end
                     // point.
-                    ClearCable(ductLine1, ductpipenew1, xyzCut1, xyzCut1);
-                    ClearCable(ductpipenew1, ductLine2, ptNew1, xyzCut1);
-                    ClearCable(ductLine11, ductpipenew2, xyzCut2, xyzCut2);
-                    ClearCable(ductpipenew2, ductLine22, ptNew2, xyzCut2);
-                    ClearCable(ductLine33, ductpipenew3, xyzCut3, xyzCut3);
-                    ClearCable(ductpipenew3, ductLine3, ptNew3, xyzCut3);
+                    ConnectWithElbow(ductLine1, ductpipenew1, xyzCut1, xyzCut1);
+                    ConnectWithElbow(ductpipenew1, ductLine2, ptNew1, xyzCut1);
+                    ConnectWithElbow(ductLine11, ductpipenew2, xyzCut2, xyzCut2);
+                    ConnectWithElbow(ductpipenew2, ductLine22, ptNew2, xyzCut2);
+                    ConnectWithElbow(ductLine33, ductpipenew3, xyzCut3, xyzCut3);
+                    ConnectWithElbow(ductpipenew3, ductLine3, ptNew3, xyzCut3);
                 }
                 else
                 {
@@ -227,12 +227,12 @@ namespace WelviVio.HVAC
             catch (Exception)
             {
                 //如果出错，回滚子事务
-                FinishSubTransaction(trans, false);
+                SubTransactionSubCommit(trans, false);
             }
             finally
             {
                 //子事务关闭  
-                FinishSubTransaction(trans, true);
+                SubTransactionSubCommit(trans, true);
             }
         }
         #endregion

@@ -6,13 +6,8 @@ using Autodesk.Revit.DB.Electrical;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.UI;
 using WelviVio.Revit;
-using WelviVio.Revit.Model.BimVersion;
 using System.Windows.Forms;
-using WelviVio.Job;
 using WelviVio.Controls;
-using WelviVio.IO;
-using WelviVio.Revit.Model;
-using WelviVio.Revit.Model.BimComponent;
 
 namespace WelviVio.HVAC
 {
@@ -34,19 +29,19 @@ namespace WelviVio.HVAC
             // offset with three diameters and keeps its sign, No keeps the typed value, and Cancel
             // or closing the dialog returns before any change is made. For example, with a
             // diameter of 0.1 and a distance of -0.2, choosing Yes sets the distance to -0.3.
-            if (Math.Abs(distance) < 3 * GetConduitDiameter(pipe1))
+            if (Math.Abs(distance) < 3 * pipe1.Diameter)
             {
-                DialogResult xReDo = ShowYesNoCancel("向上或向下偏移属性小，若正常绘制，请确保系统管线直径不超过：" + Math.Abs(distance / 4).ToString() + "（Revit内部单位）" +
+                DialogResult xReDo = ShowMessageBox("向上或向下偏移属性小，若正常绘制，请确保系统管线直径不超过：" + Math.Abs(distance / 4).ToString() + "（Revit内部单位）" +
                     "   系统将自动创建管径三倍的偏移值，请确认。是：继续以默认偏移值创建   否：重新输入偏移值");
                 if (xReDo == DialogResult.Yes)
                 {
                     if (distance < 0)
                     {
-                        distance = -3 * GetConduitDiameter(pipe1);
+                        distance = -3 * pipe1.Diameter;
                     }
                     else
                     {
-                        distance = 3 * GetConduitDiameter(pipe1);
+                        distance = 3 * pipe1.Diameter;
                     }
                 }
                 else if (xReDo != DialogResult.No)
@@ -125,8 +120,8 @@ namespace WelviVio.HVAC
                     Conduit pipe_connect_project_4 = null;
 
                     //这里的分离管子，找到连接管和分离管，并区别他们
-                    if ((GetConduitPoint(list_connectors_plane_1.ElementAt(0)).DistanceTo(ptproject_1) + GetConduitPoint(list_connectors_plane_1.ElementAt(0)).DistanceTo(ptproject_2))
-                        > (GetConduitPoint(list_connectors_plane_1.ElementAt(1)).DistanceTo(ptproject_1) + GetConduitPoint(list_connectors_plane_1.ElementAt(1)).DistanceTo(ptproject_2)))
+                    if ((GetCenSerPoint(list_connectors_plane_1.ElementAt(0)).DistanceTo(ptproject_1) + GetCenSerPoint(list_connectors_plane_1.ElementAt(0)).DistanceTo(ptproject_2))
+                        > (GetCenSerPoint(list_connectors_plane_1.ElementAt(1)).DistanceTo(ptproject_1) + GetCenSerPoint(list_connectors_plane_1.ElementAt(1)).DistanceTo(ptproject_2)))
                     {
                         pipe_separate_project_1 = list_connectors_plane_1.ElementAt(0);
                         pipe_connect_project_1 = list_connectors_plane_1.ElementAt(1);
@@ -136,8 +131,8 @@ namespace WelviVio.HVAC
                         pipe_separate_project_1 = list_connectors_plane_1.ElementAt(1);
                         pipe_connect_project_1 = list_connectors_plane_1.ElementAt(0);
                     }
-                    if ((GetConduitPoint(list_connectors_plane_2.ElementAt(0)).DistanceTo(ptproject_2) + GetConduitPoint(list_connectors_plane_2.ElementAt(0)).DistanceTo(ptproject_1))
-                        > (GetConduitPoint(list_connectors_plane_2.ElementAt(1)).DistanceTo(ptproject_2) + GetConduitPoint(list_connectors_plane_2.ElementAt(1)).DistanceTo(ptproject_1)))
+                    if ((GetCenSerPoint(list_connectors_plane_2.ElementAt(0)).DistanceTo(ptproject_2) + GetCenSerPoint(list_connectors_plane_2.ElementAt(0)).DistanceTo(ptproject_1))
+                        > (GetCenSerPoint(list_connectors_plane_2.ElementAt(1)).DistanceTo(ptproject_2) + GetCenSerPoint(list_connectors_plane_2.ElementAt(1)).DistanceTo(ptproject_1)))
                     {
                         pipe_separate_project_2 = list_connectors_plane_2.ElementAt(0);
                         pipe_connect_project_2 = list_connectors_plane_2.ElementAt(1);
@@ -149,8 +144,8 @@ namespace WelviVio.HVAC
                     }
                     // Conduits 3 and 4 use the fitting's location point as the reference instead
                     // of the opposite pick. The code assumes the fitting has a LocationPoint.
-                    if ((GetConduitPoint(list_connectors_plane_3.ElementAt(0)).DistanceTo(ptproject_3) + GetConduitPoint(list_connectors_plane_3.ElementAt(0)).DistanceTo((familyInstance.Location as LocationPoint).Point))
-                        > (GetConduitPoint(list_connectors_plane_3.ElementAt(1)).DistanceTo(ptproject_3) + GetConduitPoint(list_connectors_plane_3.ElementAt(1)).DistanceTo((familyInstance.Location as LocationPoint).Point)))
+                    if ((GetCenSerPoint(list_connectors_plane_3.ElementAt(0)).DistanceTo(ptproject_3) + GetCenSerPoint(list_connectors_plane_3.ElementAt(0)).DistanceTo((familyInstance.Location as LocationPoint).Point))
+                        > (GetCenSerPoint(list_connectors_plane_3.ElementAt(1)).DistanceTo(ptproject_3) + GetCenSerPoint(list_connectors_plane_3.ElementAt(1)).DistanceTo((familyInstance.Location as LocationPoint).Point)))
                     {
                         pipe_separate_project_3 = list_connectors_plane_3.ElementAt(0);
                         pipe_connect_project_3 = list_connectors_plane_3.ElementAt(1);
@@ -160,8 +155,8 @@ namespace WelviVio.HVAC
                         pipe_separate_project_3 = list_connectors_plane_3.ElementAt(1);
                         pipe_connect_project_3 = list_connectors_plane_3.ElementAt(0);
                     }
-                    if ((GetConduitPoint(list_connectors_plane_4.ElementAt(0)).DistanceTo(ptproject_4) + GetConduitPoint(list_connectors_plane_4.ElementAt(0)).DistanceTo((familyInstance.Location as LocationPoint).Point))
-                        > (GetConduitPoint(list_connectors_plane_4.ElementAt(1)).DistanceTo(ptproject_4) + GetConduitPoint(list_connectors_plane_4.ElementAt(1)).DistanceTo((familyInstance.Location as LocationPoint).Point)))
+                    if ((GetCenSerPoint(list_connectors_plane_4.ElementAt(0)).DistanceTo(ptproject_4) + GetCenSerPoint(list_connectors_plane_4.ElementAt(0)).DistanceTo((familyInstance.Location as LocationPoint).Point))
+                        > (GetCenSerPoint(list_connectors_plane_4.ElementAt(1)).DistanceTo(ptproject_4) + GetCenSerPoint(list_connectors_plane_4.ElementAt(1)).DistanceTo((familyInstance.Location as LocationPoint).Point)))
                     {
                         pipe_separate_project_4 = list_connectors_plane_4.ElementAt(0);
                         pipe_connect_project_4 = list_connectors_plane_4.ElementAt(1);
@@ -248,17 +243,17 @@ namespace WelviVio.HVAC
                     // Each conduit is joined in two steps: first the outer piece to the new
                     // segment at the pick point, then the segment to the moved inner piece at its
                     // top end.
-                    NewConduitBI(pipe_separate_project_1, p1, ptproject_1, ptproject_1);
-                    NewConduitBI(p1, pipe_connect_project_1, xyz_1, ptproject_1);
+                    ConnectWithElbow(pipe_separate_project_1, p1, ptproject_1, ptproject_1);
+                    ConnectWithElbow(p1, pipe_connect_project_1, xyz_1, ptproject_1);
 
-                    NewConduitBI(pipe_separate_project_2, p2, ptproject_2, ptproject_2);
-                    NewConduitBI(p2, pipe_connect_project_2, xyz_2, ptproject_2);
+                    ConnectWithElbow(pipe_separate_project_2, p2, ptproject_2, ptproject_2);
+                    ConnectWithElbow(p2, pipe_connect_project_2, xyz_2, ptproject_2);
 
-                    NewConduitBI(pipe_separate_project_3, p3, ptproject_3, ptproject_3);
-                    NewConduitBI(p3, pipe_connect_project_3, xyz_3, ptproject_3);
+                    ConnectWithElbow(pipe_separate_project_3, p3, ptproject_3, ptproject_3);
+                    ConnectWithElbow(p3, pipe_connect_project_3, xyz_3, ptproject_3);
 
-                    NewConduitBI(pipe_separate_project_4, p4, ptproject_4, ptproject_4);
-                    NewConduitBI(p4, pipe_connect_project_4, xyz_4, ptproject_4);
+                    ConnectWithElbow(pipe_separate_project_4, p4, ptproject_4, ptproject_4);
+                    ConnectWithElbow(p4, pipe_connect_project_4, xyz_4, ptproject_4);
                 }
                 else
                 {
@@ -272,12 +267,12 @@ namespace WelviVio.HVAC
             {
                 // On an exception, the sub-transaction is ended with false, and then the finally
                 // block ends it again with true.
-                EndSubTransaction(st, false);
+                SubTransactionSubCommit(st, false);
                 return;
             }
             finally
             {
-                EndSubTransaction(st, true);
+                SubTransactionSubCommit(st, true);
             }
         }
 

@@ -81,7 +81,7 @@ namespace WelviVio.HVAC
                 // Of the two pieces cut at projectXYZ2, the one whose midpoint is farther in total
                 // from both cut points is the outer remainder; the nearer one is the middle
                 // stretch that gets moved.
-                if (GetMiddlePoint(sList21.ElementAt(0)).DistanceTo(projectXYZ2) + GetMiddlePoint(sList21.ElementAt(0)).DistanceTo(projectXYZ1) > GetMiddlePoint(sList21.ElementAt(1)).DistanceTo(projectXYZ2) + GetMiddlePoint(sList21.ElementAt(1)).DistanceTo(projectXYZ1))
+                if (GetCenSerPoint(sList21.ElementAt(0)).DistanceTo(projectXYZ2) + GetCenSerPoint(sList21.ElementAt(0)).DistanceTo(projectXYZ1) > GetCenSerPoint(sList21.ElementAt(1)).DistanceTo(projectXYZ2) + GetCenSerPoint(sList21.ElementAt(1)).DistanceTo(projectXYZ1))
                 {
                     newPipe2 = sList21.ElementAt(0);
                     oldPipe1 = sList21.ElementAt(1);

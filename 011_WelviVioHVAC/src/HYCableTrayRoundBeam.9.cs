@@ -7,12 +7,8 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Electrical;
 using Autodesk.Revit.UI;
 using WelviVio.CommonCode;
-using WelviVio.CommonControl;
 using WelviVio.Revit;
 using WelviVio.HVAC.DuctSideAirVent;
-using HYControlsPro;
-using Transfer.HYMepDuct;
-using Transfer.HYMepConduit;
 
 namespace WelviVio.HVAC
 {
@@ -105,7 +101,7 @@ namespace WelviVio.HVAC
                 // Of the two pieces cut at pnt2, the one whose reference point has the larger
                 // summed distance to pnt and pnt2 is taken as the outer tail p3. The nearer one is
                 // the middle piece p2, which lies between the two cut points and is the one moved.
-                if (this.GetConduitPoint(mEPCurveList2.ElementAt(0)).DistanceTo(pnt2) + this.GetConduitPoint(mEPCurveList2.ElementAt(0)).DistanceTo(pnt) > this.GetConduitPoint(mEPCurveList2.ElementAt(1)).DistanceTo(pnt2) + this.GetConduitPoint(mEPCurveList2.ElementAt(1)).DistanceTo(pnt))
+                if (this.GetCenSerPoint(mEPCurveList2.ElementAt(0)).DistanceTo(pnt2) + this.GetCenSerPoint(mEPCurveList2.ElementAt(0)).DistanceTo(pnt) > this.GetCenSerPoint(mEPCurveList2.ElementAt(1)).DistanceTo(pnt2) + this.GetCenSerPoint(mEPCurveList2.ElementAt(1)).DistanceTo(pnt))
                 {
                     p3 = mEPCurveList2.ElementAt(0);
                     p2 = mEPCurveList2.ElementAt(1);
@@ -135,11 +131,11 @@ namespace WelviVio.HVAC
                 {
                     if (distance > 0.0)
                     {
-                        xyzDir = this.GetOffsetDirection(curve, true);
+                        xyzDir = this.CalculateOffsetDirection(curve, true);
                     }
                     else
                     {
-                        xyzDir = this.GetOffsetDirection(curve, false);
+                        xyzDir = this.CalculateOffsetDirection(curve, false);
                     }
                 }
                 Conduit p7 = null;
@@ -159,8 +155,8 @@ namespace WelviVio.HVAC
                     xyz6 = pnt2 + xyzDir * Math.Abs(distance);
                     // Both new segments are created from p, so they copy its type and size. Each
                     // runs from a cut point to the matching shifted point.
-                    p7 = this.NewPipe(p, pnt, xyz5);
-                    p8 = this.NewPipe(p, pnt2, xyz6);
+                    p7 = NewPipe(p, pnt, xyz5);
+                    p8 = NewPipe(p, pnt2, xyz6);
                 }
                 else
                 {
@@ -170,8 +166,8 @@ namespace WelviVio.HVAC
                     // zero tangent.
                     xyz5 = pnt + xyzDir * Math.Abs(distance) + Math.Abs(distance) / Math.Tan(angle) * (pnt2 - pnt).Normalize();
                     xyz6 = pnt2 + xyzDir * Math.Abs(distance) + Math.Abs(distance) / Math.Tan(angle) * (pnt - pnt2).Normalize();
-                    p7 = this.NewPipe(p, pnt, xyz5);
-                    p8 = this.NewPipe(p, pnt2, xyz6);
+                    p7 = NewPipe(p, pnt, xyz5);
+                    p8 = NewPipe(p, pnt2, xyz6);
                 }
                 HYConduit hyconduit2 = new HYConduit(p2);
                 XYZ xyz7 = (hyconduit2.EndXYZ + hyconduit2.StartXYZ) / 2.0;
@@ -224,11 +220,11 @@ namespace WelviVio.HVAC
                 // On an exception the sub-transaction is finished with false. The finally block
                 // then still calls FinishSubTransaction with true, so that helper is expected to
                 // handle an already-finished transaction.
-                this.FinishSubTransaction(subTransaction, false);
+                this.SubTransactionSubCommit(subTransaction, false);
             }
             finally
             {
-                this.FinishSubTransaction(subTransaction, true);
+                this.SubTransactionSubCommit(subTransaction, true);
             }
             return flag;
         }
@@ -281,7 +277,7 @@ namespace WelviVio.HVAC
                 IList<Conduit> mEPCurveList2 = new List<Conduit>();
                 HYConduit p6 = new HYConduit(p4);
                 mEPCurveList2 = p6.Separate(pnt2);
-                if (this.GetConduitPoint(mEPCurveList2.ElementAt(0)).DistanceTo(pnt2) + this.GetConduitPoint(mEPCurveList2.ElementAt(0)).DistanceTo(pnt) > this.GetConduitPoint(mEPCurveList2.ElementAt(1)).DistanceTo(pnt2) + this.GetConduitPoint(mEPCurveList2.ElementAt(1)).DistanceTo(pnt))
+                if (this.GetCenSerPoint(mEPCurveList2.ElementAt(0)).DistanceTo(pnt2) + this.GetCenSerPoint(mEPCurveList2.ElementAt(0)).DistanceTo(pnt) > this.GetCenSerPoint(mEPCurveList2.ElementAt(1)).DistanceTo(pnt2) + this.GetCenSerPoint(mEPCurveList2.ElementAt(1)).DistanceTo(pnt))
                 {
                     p3 = mEPCurveList2.ElementAt(0);
                     p2 = mEPCurveList2.ElementAt(1);
@@ -304,15 +300,15 @@ namespace WelviVio.HVAC
                 {
                     xyz5 = pnt + xyzDir * Math.Abs(distance);
                     xyz6 = pnt2 + xyzDir * Math.Abs(distance);
-                    p7 = this.NewPipe(p, pnt, xyz5);
-                    p8 = this.NewPipe(p, pnt2, xyz6);
+                    p7 = NewPipe(p, pnt, xyz5);
+                    p8 = NewPipe(p, pnt2, xyz6);
                 }
                 else
                 {
                     xyz5 = pnt + xyzDir * Math.Abs(distance) + Math.Abs(distance) / Math.Tan(angle) * (pnt2 - pnt).Normalize();
                     xyz6 = pnt2 + xyzDir * Math.Abs(distance) + Math.Abs(distance) / Math.Tan(angle) * (pnt - pnt2).Normalize();
-                    p7 = this.NewPipe(p, pnt, xyz5);
-                    p8 = this.NewPipe(p, pnt2, xyz6);
+                    p7 = NewPipe(p, pnt, xyz5);
+                    p8 = NewPipe(p, pnt2, xyz6);
                 }
                 HYConduit hyconduit2 = new HYConduit(p2);
                 XYZ xyz7 = (hyconduit2.EndXYZ + hyconduit2.StartXYZ) / 2.0;
@@ -348,11 +344,11 @@ namespace WelviVio.HVAC
             }
             catch (Exception ex)
             {
-                this.FinishSubTransaction(subTransaction, false);
+                this.SubTransactionSubCommit(subTransaction, false);
             }
             finally
             {
-                this.FinishSubTransaction(subTransaction, true);
+                this.SubTransactionSubCommit(subTransaction, true);
             }
             return flag;
         }
@@ -443,8 +439,8 @@ namespace WelviVio.HVAC
                 MEPCurve a;
                 MEPCurve a2;
                 // This result replaces the head and tail chosen just above, so p and p3 end up as
-                // SortSeparatedConduits decides from pnt and vec.
-                this.SortSeparatedConduits(out a, out a2, mEPCurveList.Cast<MEPCurve>().ToList<MEPCurve>(), pnt, vec);
+                // GetOffsetCableTrays decides from pnt and vec.
+                this.GetOffsetCableTrays(out a, out a2, mEPCurveList.Cast<MEPCurve>().ToList<MEPCurve>(), pnt, pnt + vec);
                 p = (a as Conduit);
                 p3 = (a2 as Conduit);
 
@@ -464,11 +460,11 @@ namespace WelviVio.HVAC
                 {
                     if (distance > 0.0)
                     {
-                        xyzDir2 = this.GetOffsetDirection(curve, true);
+                        xyzDir2 = this.CalculateOffsetDirection(curve, true);
                     }
                     else
                     {
-                        xyzDir2 = this.GetOffsetDirection(curve, false);
+                        xyzDir2 = this.CalculateOffsetDirection(curve, false);
                     }
                 }
                 Conduit p7 = null;
@@ -479,14 +475,14 @@ namespace WelviVio.HVAC
                 if (angle == 1.5707963267948966)
                 {
                     xyz3 = pnt + xyzDir2 * Math.Abs(distance);
-                    p7 = this.NewPipe(p, pnt, xyz3);
+                    p7 = NewPipe(p, pnt, xyz3);
                 }
                 else
                 {
                     // The joint leans toward the projected xyzDirection point by distance /
                     // tan(angle), as in the two-cut version.
                     xyz3 = pnt + xyzDir2 * Math.Abs(distance) + Math.Abs(distance) / Math.Tan(angle) * (vec - pnt).Normalize();
-                    p7 = this.NewPipe(p, pnt, xyz3);
+                    p7 = NewPipe(p, pnt, xyz3);
                 }
                 HYConduit hyconduit2 = new HYConduit(p3);
                 // If the joint end does not lie on the moved tail, the sloped joint cannot meet
@@ -522,11 +518,11 @@ namespace WelviVio.HVAC
             }
             catch (Exception ex)
             {
-                this.FinishSubTransaction(subTransaction, false);
+                this.SubTransactionSubCommit(subTransaction, false);
             }
             finally
             {
-                this.FinishSubTransaction(subTransaction, true);
+                this.SubTransactionSubCommit(subTransaction, true);
             }
             return flag;
         }

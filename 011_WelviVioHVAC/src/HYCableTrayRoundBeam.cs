@@ -178,18 +178,18 @@ namespace WelviVio.HVAC
                 // When the offset is under three tray diameters, the answer decides what happens.
                 // Yes clamps the offset to three diameters and keeps its sign. No keeps the
                 // entered value and continues. Cancel ends the command.
-                if (Math.Abs(distance) < 3 * GetDiameter(pipe1))
+                if (Math.Abs(distance) < 3 * GetDiameterOrWidth(pipe1))
                 {
                     DialogResult result = ShowMessageBox("管道之间距离小于三倍管道直径,是否令管道三角距离为三倍管道直径(Yes:是 No:调整后重试)?");
                     if (result == DialogResult.Yes)
                     {
                         if (distance < 0)
                         {
-                            distance = -3 * GetDiameter(pipe1);
+                            distance = -3 * GetDiameterOrWidth(pipe1);
                         }
                         else
                         {
-                            distance = 3 * GetDiameter(pipe1);
+                            distance = 3 * GetDiameterOrWidth(pipe1);
                         }
                     }
                     else if (result != DialogResult.No)
@@ -218,18 +218,18 @@ namespace WelviVio.HVAC
 
                 // The same three-diameter check and the same answers apply to the value from the
                 // jig or the caller.
-                if (Math.Abs(distance) < 3 * GetDiameter(pipe1))
+                if (Math.Abs(distance) < 3 * GetDiameterOrWidth(pipe1))
                 {
                     DialogResult result = ShowMessageBox("管道之间距离小于三倍管道直径,是否令管道三角距离为三倍管道直径(Yes:是 No:调整后重试)?");
                     if (result == DialogResult.Yes)
                     {
                         if (distance < 0)
                         {
-                            distance = -3 * GetDiameter(pipe1);
+                            distance = -3 * GetDiameterOrWidth(pipe1);
                         }
                         else
                         {
-                            distance = 3 * GetDiameter(pipe1);
+                            distance = 3 * GetDiameterOrWidth(pipe1);
                         }
                     }
                     else if (result != DialogResult.No)
@@ -412,10 +412,10 @@ namespace WelviVio.HVAC
                     }
                     // The four joins run in chain order for each tray: fixed piece to link, then
                     // link to offset piece.
-                    XYZPipe(pipe1_new1, pipetemp1, ptPick1OnlocationCurve, ptPick1OnlocationCurve);
-                    XYZPipe(pipetemp1, pipe1_new2, position1, ptPick1OnlocationCurve);
-                    XYZPipe(pipe2_new1, pipetemp2, ptPick2OnlocationCurve, ptPick2OnlocationCurve);
-                    XYZPipe(pipetemp2, pipe2_new2, position2, ptPick2OnlocationCurve);
+                    CreateElbowBetweenMep(pipe1_new1, pipetemp1, ptPick1OnlocationCurve, ptPick1OnlocationCurve);
+                    CreateElbowBetweenMep(pipetemp1, pipe1_new2, position1, ptPick1OnlocationCurve);
+                    CreateElbowBetweenMep(pipe2_new1, pipetemp2, ptPick2OnlocationCurve, ptPick2OnlocationCurve);
+                    CreateElbowBetweenMep(pipetemp2, pipe2_new2, position2, ptPick2OnlocationCurve);
                     #endregion
                 }
                 else
