@@ -74,7 +74,7 @@ namespace WelviVio.HVAC
         /// <param name="point">the point to project。</param>
         /// <param name="unBound">not used, the axis is always unbound。</param>
         /// <returns>The result of XYZ。</returns>
-        public XYZ GetProject(XYZ point, bool unBound)
+        public XYZ GetProject(XYZ point, bool unBound = true)
         {
             WelviVio.Revit.ObmeMex myLine = new ObmeMex(_customConnectorStart.XYZ, _customConnectorEnd.XYZ);
             myLine.MakeUnBound();
@@ -1035,6 +1035,15 @@ namespace WelviVio.HVAC
             }
 
             return result;
+        }
+
+        /// <summary>
+        /// Whether the tray's type has both an elbow and a transition set.
+        /// </summary>
+        public bool CheckFirstElbow()
+        {
+            CableTrayType cableTrayType = cableTray.Document.GetElement(cableTray.GetTypeId()) as CableTrayType;
+            return cableTrayType.Elbow != null && cableTrayType.Transition != null;
         }
 
         /// <summary>

@@ -235,14 +235,14 @@ namespace WelviVio.HVAC
 
                     #region 绑定被分离出来的链接
                     //上部到管道
-                    curve1.bindingMEPCurve(new1, pickPoint1, pickPoint1);
-                    new1.bindingMEPCurve(curve1_far, pickPoint1_new, pickPoint1);
+                    CreateElbowBetweenMep(curve1, new1, pickPoint1, pickPoint1);
+                    CreateElbowBetweenMep(new1, curve1_far, pickPoint1_new, pickPoint1);
 
-                    curve2.bindingMEPCurve(new2, pickPoint2, pickPoint2);
-                    new2.bindingMEPCurve(curve2_far, pickPoint2_new, pickPoint2);
+                    CreateElbowBetweenMep(curve2, new2, pickPoint2, pickPoint2);
+                    CreateElbowBetweenMep(new2, curve2_far, pickPoint2_new, pickPoint2);
 
-                    curve3.bindingMEPCurve(new3, pickPoint3, pickPoint3);
-                    new3.bindingMEPCurve(curve3_far, pickPoint3_new, pickPoint3);
+                    CreateElbowBetweenMep(curve3, new3, pickPoint3, pickPoint3);
+                    CreateElbowBetweenMep(new3, curve3_far, pickPoint3_new, pickPoint3);
                     #endregion
 
 

@@ -26,18 +26,18 @@ namespace WelviVio.HVAC
             // Spacing below three tray widths asks the user first. Yes snaps it to three widths,
             // keeping its sign; No keeps the small value; any other answer aborts before the
             // transaction starts.
-            if (System.Math.Abs(distance) < 3 * pipe1.Width())
+            if (System.Math.Abs(distance) < 3 * pipe1.Width)
             {
-                DialogResult result = BelbeTec.Show("当前排布间距为0，是否按照最小间距3倍桥架宽度进行排布?");
+                DialogResult result = BelbeTec.Show("当前排布间距为0，是否按照最小间距3倍桥架宽度进行排布?", MessageBoxButtons.YesNo);
                 if (result == System.Windows.Forms.DialogResult.Yes)
                 {
                     if (distance < 0)
                     {
-                        distance = -3 * pipe1.Width();
+                        distance = -3 * pipe1.Width;
                     }
                     else
                     {
-                        distance = 3 * pipe1.Width();
+                        distance = 3 * pipe1.Width;
                     }
                 }
                 else if (result != System.Windows.Forms.DialogResult.No)
@@ -209,10 +209,10 @@ namespace WelviVio.HVAC
                         // by |distance|/tan(angle); e.g. distance 2 at 45° gives a run of 2, so
                         // the link climbs 2 over 2 horizontally. An angle near zero makes tan tiny
                         // and the run very long.
-                        newpoint1 = projected + direction * System.Math.Abs(distance) + System.Math.Abs(distance) / System.Math.Tan(angle) * cpTwo1.getLocationCurveDirectionfarAwayfromXYZ(projected).Normalize();
-                        newpoint2 = projectet2 + direction * System.Math.Abs(distance) + System.Math.Abs(distance) / System.Math.Tan(angle) * cpTwo2.getLocationCurveDirectionfarAwayfromXYZ(projectet2).Normalize();
-                        newpoint3 = projectet3 + direction * System.Math.Abs(distance) + System.Math.Abs(distance) / System.Math.Tan(angle) * cpThree2.getLocationCurveDirectionfarAwayfromXYZ(projectet3).Normalize();
-                        newpoint4 = projectet4 + direction * System.Math.Abs(distance) + System.Math.Abs(distance) / System.Math.Tan(angle) * cpFour2.getLocationCurveDirectionfarAwayfromXYZ(projectet4).Normalize();
+                        newpoint1 = projected + direction * System.Math.Abs(distance) + System.Math.Abs(distance) / System.Math.Tan(angle) * BradaDor.getLocationCurveDirectionfarAwayfromXYZ(cpTwo1, projected).Normalize();
+                        newpoint2 = projectet2 + direction * System.Math.Abs(distance) + System.Math.Abs(distance) / System.Math.Tan(angle) * BradaDor.getLocationCurveDirectionfarAwayfromXYZ(cpTwo2, projectet2).Normalize();
+                        newpoint3 = projectet3 + direction * System.Math.Abs(distance) + System.Math.Abs(distance) / System.Math.Tan(angle) * BradaDor.getLocationCurveDirectionfarAwayfromXYZ(cpThree2, projectet3).Normalize();
+                        newpoint4 = projectet4 + direction * System.Math.Abs(distance) + System.Math.Abs(distance) / System.Math.Tan(angle) * BradaDor.getLocationCurveDirectionfarAwayfromXYZ(cpFour2, projectet4).Normalize();
                         cp251 = BradaDor.NewMepCurve(cpOne1, projected, newpoint1) as CableTray;
                         cp261 = BradaDor.NewMepCurve(cpOne2, projectet2, newpoint2) as CableTray;
                         cp271 = BradaDor.NewMepCurve(cpThree1, projectet3, newpoint3) as CableTray;

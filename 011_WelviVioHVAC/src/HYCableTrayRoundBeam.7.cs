@@ -232,7 +232,7 @@ namespace WelviVio.HVAC
                     if (!hY_p1.IsPointOnPipingCurve(xyz_1) || !hY_p2.IsPointOnPipingCurve(xyz_2) || !hY_p3.IsPointOnPipingCurve(xyz_3) || !hY_p4.IsPointOnPipingCurve(xyz_4))
                     {
                         if (System.Windows.Forms.MessageBox.Show("主圆弧对具有不满足直角或45度角，是否继续?"
-                            , Message.CaptionMessage(), MessageBoxButtons.YesNo, MessageBoxIcon.Question)
+                            , "提示", MessageBoxButtons.YesNo, MessageBoxIcon.Question)
                             != DialogResult.Yes)
                         {
                             st.RollBack();

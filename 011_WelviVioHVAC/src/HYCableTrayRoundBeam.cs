@@ -425,11 +425,11 @@ namespace WelviVio.HVAC
             }
             catch (Exception)
             {
-                RollBack(trans, false);
+                SubTransactionSubCommit(trans, false);
             }
             finally
             {
-                RollBack(trans, true);
+                SubTransactionSubCommit(trans, true);
             }
         }
         #endregion
