@@ -95,7 +95,7 @@ namespace WelviVio.HVAC
 				// back together.
 				transaction.Start();
 				IList<Element> pickedElements = new List<Element>();
-				ISelectionFilter selectionFilter = new PipingSJPYSelectionFilter(false);
+				ISelectionFilter selectionFilter = new DuctSideAirVent.ElemSJPYSelectionFilter(false);
 				// Repeats selection until the user cancels; that cancel is caught inside and
 				// breaks to the commit, so all finished jogs are kept.
 				while (true)

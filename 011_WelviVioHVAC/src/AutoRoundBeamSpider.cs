@@ -169,7 +169,7 @@ namespace WelviVio.HVAC
                 string transName = null;
                 IList<Element> fromElementList = new List<Element>();
                 List<Duct> ductList = new List<Duct>();
-                ISelectionFilter sf = new PipingSJPYSelectionFilter(true);
+                ISelectionFilter sf = new DuctSideAirVent.ElemSJPYSelectionFilter(true);
                 try
                 {
 
@@ -473,7 +473,7 @@ namespace WelviVio.HVAC
         private Element PickActualElement(Document doc, Selection sel)
         {
             //选择实际构件
-            Reference r = sel.PickObject(ObjectType.Element, new PipingSJPYSelectionFilter(false), "请框选实际管线");
+            Reference r = sel.PickObject(ObjectType.Element, new DuctSideAirVent.ElemSJPYSelectionFilter(false), "请框选实际管线");
             Element ele = doc.GetElement(r);
             return ele;
         }

@@ -108,10 +108,10 @@ namespace WelviVio.HVAC
 				{
 					// Each keyword matches unless the excluding keyword also appears; the fourth
 					// keyword has one extra exclusion.
-					if ((systemType.Contains(ResourceStrings.Get(4786)) && !systemType.Contains(ResourceStrings.Get(4794)))
-						|| (systemType.Contains(ResourceStrings.Get(4802)) && !systemType.Contains(ResourceStrings.Get(4794)))
-						|| (systemType.Contains(ResourceStrings.Get(4810)) && !systemType.Contains(ResourceStrings.Get(4794)))
-						|| (systemType.Contains(ResourceStrings.Get(4818)) && !systemType.Contains(ResourceStrings.Get(4826)) && !systemType.Contains(ResourceStrings.Get(4794))))
+					if ((systemType.Contains(ResourceStrings.StringLookup.GetString(4786)) && !systemType.Contains(ResourceStrings.StringLookup.GetString(4794)))
+						|| (systemType.Contains(ResourceStrings.StringLookup.GetString(4802)) && !systemType.Contains(ResourceStrings.StringLookup.GetString(4794)))
+						|| (systemType.Contains(ResourceStrings.StringLookup.GetString(4810)) && !systemType.Contains(ResourceStrings.StringLookup.GetString(4794)))
+						|| (systemType.Contains(ResourceStrings.StringLookup.GetString(4818)) && !systemType.Contains(ResourceStrings.StringLookup.GetString(4826)) && !systemType.Contains(ResourceStrings.StringLookup.GetString(4794))))
 					{
 						result = true;
 					}
@@ -260,22 +260,22 @@ namespace WelviVio.HVAC
 				//取消已选择
 				Assist.RevitVersionFuncs.ClearSelection(selection);
 
-				var transactionName = ResourceStrings.Get(4566);
+				var transactionName = ResourceStrings.StringLookup.GetString(4566);
 				tx = new Transaction(doc, transactionName);
 				tx.Start();
 
 				IList<Element> selectedElements = new List<Element>();
 				//只选管道
-				ISelectionFilter pipeANDductSelectionFilter = new PipingSJPYSelectionFilter(false);
+				ISelectionFilter pipeANDductSelectionFilter = new DuctSideAirVent.ElemSJPYSelectionFilter(false);
 				while (true)
 				{
 					try
 					{
 						//选择元素
-						selectedElements = selection.PickElementsByRectangle(pipeANDductSelectionFilter, ResourceStrings.Get(4578));
+						selectedElements = selection.PickElementsByRectangle(pipeANDductSelectionFilter, ResourceStrings.StringLookup.GetString(4578));
 						if (selectedElements.Count < 1)
 						{
-							BelbeTec.Information(ResourceStrings.Get(4622));
+							BelbeTec.Information(ResourceStrings.StringLookup.GetString(4622));
 							continue;
 						}
 
@@ -388,7 +388,7 @@ namespace WelviVio.HVAC
 										bool isInsulation = false;
 
 										var pipeConnect = new SoldeDex();
-										pipeConnect.NewPipePIANYI(elementMax as Pipe, xyzList.ElementAt(0), xyzList.ElementAt(1), gaodu, dili, ResourceStrings.Get(4656), ref spin, ref Dongdian, ref isInsulation, true, true, true);
+										pipeConnect.NewPipePIANYI(elementMax as Pipe, xyzList.ElementAt(0), xyzList.ElementAt(1), gaodu, dili, ResourceStrings.StringLookup.GetString(4656), ref spin, ref Dongdian, ref isInsulation, true, true, true);
 									}
 									//风管绕弯
 									else if (elementMax is Duct)
@@ -399,7 +399,7 @@ namespace WelviVio.HVAC
 										bool isInsulation = false;
 
 										var ductAlignment = new HYDuctAlignment();
-										ductAlignment.NewPipePIANYI(elementMax as Duct, xyzList.ElementAt(0), xyzList.ElementAt(1), gaodu, dili, ResourceStrings.Get(4656), ref spin, ref Dongdian, ref isInsulation, true, true);
+										ductAlignment.NewPipePIANYI(elementMax as Duct, xyzList.ElementAt(0), xyzList.ElementAt(1), gaodu, dili, ResourceStrings.StringLookup.GetString(4656), ref spin, ref Dongdian, ref isInsulation, true, true);
 
 									}
 									//线管绕弯
@@ -420,7 +420,7 @@ namespace WelviVio.HVAC
 										bool isInsulation = false;
 
 										var cableTray = new HYCableTrayRoundBeam();
-										cableTray.NewPipePIANYI(elementMax as Conduit, xyzList.ElementAt(0), xyzList.ElementAt(1), gaodu, dili, ResourceStrings.Get(4656), ref spin, ref Dongdian, ref isInsulation, true, true);
+										cableTray.NewPipePIANYI(elementMax as Conduit, xyzList.ElementAt(0), xyzList.ElementAt(1), gaodu, dili, ResourceStrings.StringLookup.GetString(4656), ref spin, ref Dongdian, ref isInsulation, true, true);
 									}
 									//桥架绕弯
 									else if (elementMax is CableTray)
@@ -439,12 +439,12 @@ namespace WelviVio.HVAC
 										bool isInsulation = false;
 
 										var cableTray = new HYCableTrayRoundBeam();
-										cableTray.NewPipePIANYI(elementMax as CableTray, xyzList.ElementAt(0), xyzList.ElementAt(1), gaodu, dili, ResourceStrings.Get(4656), ref spin, ref Dongdian, ref isInsulation, true, true);
+										cableTray.NewPipePIANYI(elementMax as CableTray, xyzList.ElementAt(0), xyzList.ElementAt(1), gaodu, dili, ResourceStrings.StringLookup.GetString(4656), ref spin, ref Dongdian, ref isInsulation, true, true);
 									}
 								}
 								else
 								{
-									BelbeTec.Show(ResourceStrings.Get(4664));
+									BelbeTec.Show(ResourceStrings.StringLookup.GetString(4664));
 									// A missing elbow type ends the whole loop, because every
 									// later pick of the same type would fail too.
 									break;
@@ -452,12 +452,12 @@ namespace WelviVio.HVAC
 							}
 							else
 							{
-								BelbeTec.Show(ResourceStrings.Get(4708));
+								BelbeTec.Show(ResourceStrings.StringLookup.GetString(4708));
 							}
 						}
 						else
 						{
-							BelbeTec.Show(ResourceStrings.Get(4740));
+							BelbeTec.Show(ResourceStrings.StringLookup.GetString(4740));
 						}
 					}
 					catch (Autodesk.Revit.Exceptions.OperationCanceledException)

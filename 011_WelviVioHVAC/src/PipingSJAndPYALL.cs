@@ -108,7 +108,7 @@ namespace WelviVio.HVAC
                 // The selection is cleared before picking so that earlier selected elements do not
                 // get into the picks.
                 RevitVersionFuncs.ClearSelection(selection);
-                ISelectionFilter sf = new PipingSJPYSelectionFilter(false);
+                ISelectionFilter sf = new DuctSideAirVent.ElemSJPYSelectionFilter(false);
                 // The dialog opens with an initial angle of 90 degrees (π/2 radians).
                 FormRoundBeamUseHand formRoundBeamUseHand = new FormRoundBeamUseHand(System.Math.PI / 2.0, (HYWindowHandle)null);
                 if (formRoundBeamUseHand.ShowDialog() == DialogResult.OK)
@@ -265,7 +265,7 @@ namespace WelviVio.HVAC
         /// </summary>
         private void BendParallelOnce(double distance, ObmeMex baseLine, XYZ startPoint, XYZ endPoint, FormRoundBeamUseHand form, Document document, Autodesk.Revit.UI.Selection.Selection selection)
         {
-            ISelectionFilter filter = new PipingSJPYSelectionFilter(false);
+            ISelectionFilter filter = new DuctSideAirVent.ElemSJPYSelectionFilter(false);
             Reference reference = selection.PickObject(ObjectType.Element, filter, "再选择一个和基准线平行的管线，或选择一个需要翻弯管线上的点");
             Element element = document.GetElement(reference);
             if (element is Conduit)
@@ -496,7 +496,7 @@ namespace WelviVio.HVAC
         /// </summary>
         private void BendParallelContinuous(double distance, ObmeMex baseLine, XYZ startPoint, XYZ endPoint, FormRoundBeamUseHand form, Document document, Autodesk.Revit.UI.Selection.Selection selection)
         {
-            ISelectionFilter filter = new PipingSJPYSelectionFilter(false);
+            ISelectionFilter filter = new DuctSideAirVent.ElemSJPYSelectionFilter(false);
             Reference reference = selection.PickObject(ObjectType.Element, filter, "再选择一个和基准线平行的管线，或选择一个需要翻弯管线上的点");
             Element element = document.GetElement(reference);
             if (element is Conduit)

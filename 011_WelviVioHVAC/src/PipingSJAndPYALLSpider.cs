@@ -167,7 +167,7 @@ namespace WelviVio.HVAC
                 transaction = new Autodesk.Revit.DB.Transaction(uiDoc.Document, transactionName);
 
                 RevitVersionFuncs.ClearSelection(selection);
-                m_selectionFilter = new PipingSJPYSelectionFilter(false);
+                m_selectionFilter = new ElemSJPYSelectionFilter(false);
                 var windowHandle = new LIB.HYWindowHandle(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle);
                 FormRoundBeamUseHand formRoundBeamUseHand = new FormRoundBeamUseHand(Math.PI / 2.0, windowHandle);
                 formRoundBeamUseHand.Show(windowHandle);
@@ -305,7 +305,7 @@ namespace WelviVio.HVAC
                             bool bnext = false;
                             do
                             {
-                                PipingSJPYSelectionFilter SJselectFilter = m_selectionFilter as PipingSJPYSelectionFilter;
+                                ElemSJPYSelectionFilter SJselectFilter = m_selectionFilter as ElemSJPYSelectionFilter;
                                 framework = 0;
                                 val = XYZ.Zero;
                                 forceRightAngle = false;
@@ -342,7 +342,7 @@ namespace WelviVio.HVAC
 
                             if (HasElbowFamily(elem0))
                             {
-                                PipingSJPYSelectionFilter SJselectFilter_Two = new PipingSJPYSelectionFilter(false);
+                                ElemSJPYSelectionFilter SJselectFilter_Two = new ElemSJPYSelectionFilter(false);
                                 if (elem0 is Pipe)
                                 {
                                     ProcessPipe(reference, formRoundBeamUseHand, doc_, selection, SJselectFilter_Two, transaction);
@@ -954,7 +954,7 @@ namespace WelviVio.HVAC
         {
             Document doc_ = uiDoc.Document;
             Autodesk.Revit.UI.Selection.Selection selection1 = uiDoc.Selection;
-            PipingSJPYSelectionFilter selectQW = m_selectionFilter as PipingSJPYSelectionFilter;
+            ElemSJPYSelectionFilter selectQW = m_selectionFilter as ElemSJPYSelectionFilter;
             IList<Reference> referenceList = selection1.PickObjects(ObjectType.Element, selectQW, LanguageTransferHelper.GetString("tidyBranchPipeMsg5"));
             foreach (Reference reference in referenceList)
             {
@@ -2721,7 +2721,7 @@ namespace WelviVio.HVAC
         /// for tees and crosses, the extra branches before rebuilding the fitting.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void ProcessConduit(Reference referenceParmaeter, FormRoundBeamUseHand formRoundBeamUseHand, Autodesk.Revit.DB.Document doc_, Selection selection1, PipingSJPYSelectionFilter SJselectFilter1, Transaction transaction)
+        private void ProcessConduit(Reference referenceParmaeter, FormRoundBeamUseHand formRoundBeamUseHand, Autodesk.Revit.DB.Document doc_, Selection selection1, ElemSJPYSelectionFilter SJselectFilter1, Transaction transaction)
         {
             double dFramework = formRoundBeamUseHand.distance;
             Reference reference = referenceParmaeter;
@@ -3077,7 +3077,7 @@ namespace WelviVio.HVAC
 
         #region ProcessCableTray
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void ProcessCableTray(Reference referenceParmaeter, FormRoundBeamUseHand formRoundBeamUseHand, Autodesk.Revit.DB.Document doc_, Selection selection1, PipingSJPYSelectionFilter SJselectFilter1, Transaction transaction)
+        private void ProcessCableTray(Reference referenceParmaeter, FormRoundBeamUseHand formRoundBeamUseHand, Autodesk.Revit.DB.Document doc_, Selection selection1, ElemSJPYSelectionFilter SJselectFilter1, Transaction transaction)
         {
             double dFramework = formRoundBeamUseHand.distance;
             Reference reference = referenceParmaeter;
@@ -3410,7 +3410,7 @@ namespace WelviVio.HVAC
 
         #region ProcessDuct
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void ProcessDuct(Reference referenceParmaeter, FormRoundBeamUseHand formRoundBeamUseHand, Autodesk.Revit.DB.Document doc_, Selection selection1, PipingSJPYSelectionFilter SJselectFilter1, Transaction transaction)
+        private void ProcessDuct(Reference referenceParmaeter, FormRoundBeamUseHand formRoundBeamUseHand, Autodesk.Revit.DB.Document doc_, Selection selection1, ElemSJPYSelectionFilter SJselectFilter1, Transaction transaction)
         {
             double dFramework = formRoundBeamUseHand.distance;
             Reference reference = referenceParmaeter;
@@ -3750,7 +3750,7 @@ namespace WelviVio.HVAC
 
         #region ProcessPipe
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void ProcessPipe(Reference referenceParmaeter, FormRoundBeamUseHand formRoundBeamUseHand, Autodesk.Revit.DB.Document doc_, Selection selection1, PipingSJPYSelectionFilter SJselectFilter1, Transaction transaction)
+        private void ProcessPipe(Reference referenceParmaeter, FormRoundBeamUseHand formRoundBeamUseHand, Autodesk.Revit.DB.Document doc_, Selection selection1, ElemSJPYSelectionFilter SJselectFilter1, Transaction transaction)
         {
             double dFramework = formRoundBeamUseHand.distance;
             Reference reference = referenceParmaeter;
