@@ -11,15 +11,12 @@ using Rectangle = System.Drawing.Rectangle;
 using Line = Autodesk.Revit.DB.Line;
 using View = Autodesk.Revit.DB.View;
 using Transaction = Autodesk.Revit.DB.Transaction;
-using HYRFCF;
-using RevitCodePro;
 using Autodesk.Revit.UI.Selection;
 using WelviVio;
 using WelviVio.Controls;
 using WelviVio.LIB;
 using WelviVio.HVAC.DuctSideAirVent;
 using WelviVio.Revit;
-using HYCodeBase;
 using ZalreNor.Math;
 
 namespace WelviVio.HVAC

@@ -6,7 +6,6 @@ using Autodesk.Revit.Attributes;
 using WelviVio.Revit;
 using Autodesk.Revit.UI.Selection;
 using WelviVio.HVAC;
-using WelviVio.BuildingCoder;
 using Autodesk.Revit.DB.Electrical;
 using System.Diagnostics.CodeAnalysis;
 using WelviVio.Controls;

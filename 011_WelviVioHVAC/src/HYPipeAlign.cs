@@ -8,7 +8,6 @@ using Autodesk.Revit.DB.Electrical;
 using WelviVio.Revit;
 using Assist;
 using System.Windows.Forms;
-using PipelineAlign;
 
 namespace WelviVio.HVAC
 {

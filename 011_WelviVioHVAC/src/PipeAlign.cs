@@ -12,14 +12,11 @@ using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.Exceptions;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
-using WelviVio.Assist;
 using WelviVio.Controls;
 using WelviVio.LIB;
 using WelviVio.Revit;
-using WelviVio.Revit.PipeConnect;
 using VelbeNex;
 using VelbeNex.RevitObjectCompareUtility;
-using PipelineAlign;
 
 #endregion
 

@@ -13,11 +13,8 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using Transfer;
 using WelviVio.Revit;
-using HYPipe_N;
 using WelviVio.LIB;
 using TelviNex;
-using HYUIKernel;
-using WelviVio.Revit.Operate;
 using WelviVio.HVAC;
 
 namespace WelviVio.HVAC

@@ -3,10 +3,8 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.UI.Selection;
-using DataManager;
 using WelviVio.Controls;
 using WelviVio.LIB;
-using WelviVio.Assist;
 
 namespace WelviVio.HVAC
 {

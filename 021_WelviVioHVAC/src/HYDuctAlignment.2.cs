@@ -5,12 +5,9 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.UI;
 using WelviVio.Revit;
-using WelviVio.Revit.Command.Element;
 using WelviVio.DataModel;
 using Autodesk.Revit.Attributes;
-using FamilyDBHelperPro;
 using WeldeRex;
-using WelviVio.UI;
 using Mechanical = Autodesk.Revit.DB.Mechanical;
 
 namespace WelviVio.HVAC

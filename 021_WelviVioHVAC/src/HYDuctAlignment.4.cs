@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
-using WelviVio.AsProcedure;
 using WelviVio.Revit;
 using System;
 using System.Collections.Generic;

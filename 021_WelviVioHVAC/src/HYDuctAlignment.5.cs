@@ -3,7 +3,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
 using WelviVio.Controls;
 using WelviVio.HVAC;
-using WelviVio.HVAC.UI;
 using WelviVio.Revit;
 using System;
 using System.Collections.Generic;

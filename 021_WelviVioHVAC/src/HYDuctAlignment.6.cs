@@ -15,9 +15,7 @@ using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Electrical;
 
 using WelviVio.Controls;
-using WelviVio.Data.Common;
 using WelviVio.Revit;
-using WelviVio.Revit.Utils;
 namespace WelviVio.HVAC
 {
     public partial class HYDuctAlignment

@@ -6,8 +6,6 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Events;
 using WelviVio;
 using WelviVio.Controls;
-using WelviVio.HVAC.Helper;
-using WelviVio.HVAC.PipeToPipeClass;
 using WelviVio.Revit;
 using ZalreNor.Math;
 using VelbeNex.XYZUtility;

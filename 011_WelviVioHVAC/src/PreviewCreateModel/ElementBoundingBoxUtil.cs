@@ -1,6 +1,4 @@
 using Autodesk.Revit.DB;
-using WelviVio.HVAC.Common;
-using Operation.DataType.MathLib;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -7,8 +7,6 @@ using Autodesk.Revit.UI.Selection;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Plumbing;
 using WelviVio.Revit;
-using WelviVio.RGeometry;
-using WelviVio.WinControl;
 
 namespace WelviVio.HVAC.DuctSideAirVent
 {

@@ -6,9 +6,6 @@ using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.UI.Selection;
 using WelviVio.Revit;
-using WelviVio.RGeometry;
-using WelviVio.WinControl;
-using WelviVio.HVAC.Pipe;
 
 namespace WelviVio.HVAC.DuctSideAirVent
 {
