@@ -15,6 +15,7 @@ using Transfer;
 using WelviVio.Revit;
 using WelviVio.LIB;
 using TelviNex;
+using Color = System.Drawing.Color;
 using WelviVio.HVAC;
 
 namespace WelviVio.HVAC
@@ -33,9 +34,9 @@ namespace WelviVio.HVAC
         {
             // The jig starts idle; each pick method sets its own stage and always puts it back to
             // None when it returns.
-            JigStage = EStage.None;
+            JigStage = EStage.eNoOper;
             this.offset = offset;
-            ResetPoint = EResetPoint.Polar_Length;
+            ResetPoint = EResetPoint.eByAxis;
             m_UserForm = userForm;
             // These lines only unsubscribe handlers; they never subscribe them, so the two empty
             // handlers below are not attached by this constructor.
@@ -59,14 +60,14 @@ namespace WelviVio.HVAC
         {
             try
             {
-                JigStage = EStage.PickStart;
+                JigStage = EStage.eStartPt;
                 StartPoint = startPoint;
             }
             catch
             {
                 StartPoint = null;
             }
-            JigStage = EStage.None;
+            JigStage = EStage.eNoOper;
             return StartPoint;
         }
 
@@ -77,7 +78,7 @@ namespace WelviVio.HVAC
         {
             try
             {
-                JigStage = EStage.PickEnd;
+                JigStage = EStage.eEndPt;
                 StartPoint = ptStart;
                 // The picked point is snapped by the same rule the preview uses, so the committed
                 // point matches what was drawn.
@@ -88,9 +89,9 @@ namespace WelviVio.HVAC
             {
                 // Ending the pick with typed text arrives here as an exception, so this branch
                 // turns it into a success.
-                if (m_prompDlg != null && CmdEndType == ECmdEndType.TextInput)
+                if (m_prompDlg != null && CmdEndType == ECmdEndType.eEnter)
                 {
-                    CmdEndType = ECmdEndType.Succeed;
+                    CmdEndType = ECmdEndType.eOther;
                     XYZ ptUser = Client2Revit(m_ptCur);
                     ptUser = GetResetPoint(StartPoint, ptUser);
                     // The typed value is in millimetres and Revit works in feet; 304.8 mm is one
@@ -106,7 +107,7 @@ namespace WelviVio.HVAC
                     EndPoint = null;
                 }
             }
-            JigStage = EStage.None;
+            JigStage = EStage.eNoOper;
             return EndPoint;
         }
         /// <summary>
@@ -116,15 +117,15 @@ namespace WelviVio.HVAC
         public XYZ GetResetPoint(XYZ ptBase, XYZ ptUser)
         {
             XYZ pt = ptUser;
-            if (ResetPoint == EResetPoint.Project_Length)
+            if (ResetPoint == EResetPoint.eByAngle)
             {
                 pt = JigFuncs.GetProjectPoint(UiDoc, ptUser, ptBase, LineAngle);
             }
-            else if (ResetPoint == EResetPoint.Ortho)
+            else if (ResetPoint == EResetPoint.eByOrtho)
             {
                 pt = JigFuncs.GetOrthoPoint(UiDoc, ptUser, ptBase);
             }
-            else if (ResetPoint == EResetPoint.Polar_Length)
+            else if (ResetPoint == EResetPoint.eByAxis)
             {
                 XYZ ptAxis = JigFuncs.GetAxisPoint(UiDoc, ptUser, ptBase);
                 if (ptAxis != null)
@@ -139,21 +140,21 @@ namespace WelviVio.HVAC
             DrawStart(paintEventArgs);
             // The preview is drawn only while picking the end point and only when a cursor
             // position exists.
-            if (!(m_ptCur.IsEmpty || paintEventArgs == null) && JigStage == EStage.PickEnd)
+            if (!(m_ptCur.IsEmpty || paintEventArgs == null) && JigStage == EStage.eEndPt)
             {
                 XYZ pt = Client2Revit(m_ptCur);
                 XYZ ptTmp = pt;
-                if (ResetPoint == EResetPoint.Project_Length)
+                if (ResetPoint == EResetPoint.eByAngle)
                 {
                     pt = JigFuncs.GetProjectPoint(this.UiDoc, pt, this.StartPoint, LineAngle);
                     m_ptCur = Revit2Client(pt);
                 }
-                else if (ResetPoint == EResetPoint.Ortho)
+                else if (ResetPoint == EResetPoint.eByOrtho)
                 {
                     pt = JigFuncs.GetOrthoPoint(this.UiDoc, pt, this.StartPoint);
                     m_ptCur = Revit2Client(pt);
                 }
-                else if (ResetPoint == EResetPoint.Polar_Length)
+                else if (ResetPoint == EResetPoint.eByAxis)
                 {
                     XYZ pt2 = JigFuncs.GetAxisPoint(UiDoc, pt, StartPoint);
                     if (pt2 != null)
@@ -178,22 +179,22 @@ namespace WelviVio.HVAC
         public void DrawStart(PaintEventArgs paintEventArgs)
         {
             base.Draw(paintEventArgs);
-            if (m_ptCur.IsEmpty || JigStage != EStage.PickEnd)
+            if (m_ptCur.IsEmpty || JigStage != EStage.eEndPt)
             {
                 return;
             }
             XYZ pt = Client2Revit(m_ptCur);
-            if (ResetPoint == EResetPoint.Project_Length)
+            if (ResetPoint == EResetPoint.eByAngle)
             {
                 pt = JigFuncs.GetProjectPoint(UiDoc, pt, StartPoint, LineAngle);
                 m_ptCur = Revit2Client(pt);
             }
-            else if (ResetPoint == EResetPoint.Ortho)
+            else if (ResetPoint == EResetPoint.eByOrtho)
             {
                 pt = JigFuncs.GetOrthoPoint(this.UiDoc, pt, this.StartPoint);
                 m_ptCur = Revit2Client(pt);
             }
-            else if (ResetPoint == EResetPoint.Polar_Length)
+            else if (ResetPoint == EResetPoint.eByAxis)
             {
                 XYZ pt2 = JigFuncs.GetAxisPoint(UiDoc, pt, StartPoint);
                 if (pt2 != null)

@@ -7,6 +7,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using TelviNex;
 using WelviVio.LIB;
+using Color = System.Drawing.Color;
 
 namespace WelviVio.HVAC
 {
@@ -152,11 +153,11 @@ namespace WelviVio.HVAC
             {
                 //使用动态输入数值时，会导致界面刷新，选择点异常
                 //但可以捕捉到动态输入值
-                if (m_prompDlg != null && this.CmdEndType == ECmdEndType.ePromptEnd)
+                if (m_prompDlg != null && this.CmdEndType == ECmdEndType.eEnter)
                 {
                     // The end type is cleared first, so a later failed pick is not read as another
                     // typed length.
-                    this.CmdEndType = ECmdEndType.eNoEnd;
+                    this.CmdEndType = ECmdEndType.eOther;
                     XYZ ptLast = Client2Revit(m_ptCur);
                     // The typed length arrives while PickPoint is interrupted, so the end
                     // direction comes from the last cursor position instead. That position is
@@ -191,16 +192,16 @@ namespace WelviVio.HVAC
             XYZ ptResult = ptUser;
             // Each reset mode corrects the user point relative to ptBase, and any other mode
             // returns ptUser unchanged.
-            if (ResetPoint == EResetPoint.eProject)
+            if (ResetPoint == EResetPoint.eByAngle)
             {//投影点
                 // Projection uses LineAngle, so LineAngle must be set before this mode is used.
                 ptResult = JigFuncs.GetProjectPoint(UiDoc, ptUser, ptBase, LineAngle);
             }
-            else if (ResetPoint == EResetPoint.eOrthogon)
+            else if (ResetPoint == EResetPoint.eByOrtho)
             {//水平、垂直的点
                 ptResult = JigFuncs.GetOrthoPoint(UiDoc, ptUser, ptBase);
             }
-            else if (ResetPoint == EResetPoint.eAxis)
+            else if (ResetPoint == EResetPoint.eByAxis)
             {//最近的水平、垂直或倾斜的点
                 XYZ ptSnap = JigFuncs.GetAxisPoint(UiDoc, ptUser, ptBase);
                 // When nothing is found to snap to, the raw user point is kept unchanged.
@@ -226,19 +227,19 @@ namespace WelviVio.HVAC
             }
 
             XYZ ptCur = Client2Revit(m_ptCur);
-            if (ResetPoint == EResetPoint.eProject)
+            if (ResetPoint == EResetPoint.eByAngle)
             {//投影点
                 ptCur = JigFuncs.GetProjectPoint(UiDoc, ptCur, StartPoint, LineAngle);
                 // The snapped point is written back to the cursor position, so both the rubber
                 // band line and any later use of m_ptCur follow the snap.
                 m_ptCur = Revit2Client(ptCur);
             }
-            else if (ResetPoint == EResetPoint.eOrthogon)
+            else if (ResetPoint == EResetPoint.eByOrtho)
             {//水平、垂直的点
                 ptCur = JigFuncs.GetOrthoPoint(UiDoc, ptCur, StartPoint);
                 m_ptCur = Revit2Client(ptCur);
             }
-            else if (ResetPoint == EResetPoint.eAxis)
+            else if (ResetPoint == EResetPoint.eByAxis)
             {//最近的水平、垂直或倾斜的点
                 XYZ ptAxis = JigFuncs.GetAxisPoint(UiDoc, ptCur, StartPoint);
                 // The axis guide is drawn only when an axis snap was found.

@@ -28,7 +28,7 @@ namespace WelviVio.HVAC.DuctSideAirVent
 			: base(uiDoc)
 		{
 			JigStage = MoveDiretionLineJig.EStage.eNoOper;
-			ResetPoint = EResetPoint.NO;
+			ResetPoint = EResetPoint.eNoOper;
 			DragLineColor = Color.DarkGray;
 
 			PointAlignType = AlignType.eMiddle;
@@ -58,7 +58,7 @@ namespace WelviVio.HVAC.DuctSideAirVent
 			: base(uiDoc)
 		{
 			JigStage = MoveDiretionLineJig.EStage.eNoOper;
-			ResetPoint = EResetPoint.NO;
+			ResetPoint = EResetPoint.eNoOper;
 			DragLineColor = Color.DarkGray;
 
 			PointAlignType = AlignType.eMiddle;
@@ -134,9 +134,9 @@ namespace WelviVio.HVAC.DuctSideAirVent
 				// ended by its click. The end point is then taken from the live cursor, snapped
 				// the same way as a mouse pick, instead of from PickPoint.
 				if (m_prompDlg != null
-					&& CmdEndType == ECmdEndType.CLICKED)
+					&& CmdEndType == ECmdEndType.eEnter)
 				{
-					CmdEndType = ECmdEndType.INPUT;
+					CmdEndType = ECmdEndType.eOther;
 					XYZ ptRevitCur = Client2Revit(m_ptCur);
 					// Moves the cursor point along the view direction until it is level with the
 					// start point. The typed length is then measured in the start point's own
@@ -172,15 +172,15 @@ namespace WelviVio.HVAC.DuctSideAirVent
 		public XYZ GetResetPoint(XYZ ptBase, XYZ ptUser, XYZ vecLine = null)
 		{
 			XYZ ptReturn = ptUser;
-			if (this.ResetPoint == EResetPoint.ANGLE)
+			if (this.ResetPoint == EResetPoint.eByAngle)
 			{
 				ptReturn = JigFuncs.GetProjectPoint(UiDoc, ptUser, ptBase, this.LineAngle);
 			}
-			else if (this.ResetPoint == EResetPoint.ELEM)
+			else if (this.ResetPoint == EResetPoint.eByOrtho)
 			{
 				ptReturn = GetCurveElemOrthoPoint(UiDoc, ptUser, ptBase, vecLine);
 			}
-			else if (this.ResetPoint == EResetPoint.AXIS)
+			else if (this.ResetPoint == EResetPoint.eByAxis)
 			{
 				// A null result from the axis lookup leaves the user point unchanged. This means
 				// no axis was matched.
@@ -235,19 +235,19 @@ namespace WelviVio.HVAC.DuctSideAirVent
 			}
 
 			XYZ ptRevitCur = Client2Revit(m_ptCur);
-			if (this.ResetPoint == EResetPoint.ANGLE)
+			if (this.ResetPoint == EResetPoint.eByAngle)
 			{
 				ptRevitCur = JigFuncs.GetProjectPoint(UiDoc, ptRevitCur, StartPoint, this.LineAngle);
 				// The cursor is overwritten with the snapped point so the preview follows the
 				// constraint and not the raw mouse position.
 				m_ptCur = Revit2Client(ptRevitCur);
 			}
-			else if (this.ResetPoint == EResetPoint.ELEM)
+			else if (this.ResetPoint == EResetPoint.eByOrtho)
 			{
 				ptRevitCur = GetCurveElemOrthoPoint(UiDoc, ptRevitCur, StartPoint, VecOrthoLine);
 				m_ptCur = Revit2Client(ptRevitCur);
 			}
-			else if (this.ResetPoint == EResetPoint.AXIS)
+			else if (this.ResetPoint == EResetPoint.eByAxis)
 			{
 				XYZ ptPrj = JigFuncs.GetAxisPoint(UiDoc, ptRevitCur, StartPoint);
 				if (ptPrj != null)
