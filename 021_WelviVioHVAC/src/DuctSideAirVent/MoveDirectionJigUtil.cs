@@ -35,7 +35,7 @@ namespace WelviVio.HVAC.DuctSideAirVent
 
                 jigImpl.StartPoint = ptJigStart;
                 jigImpl.DrawSize = true;
-                jigImpl.ResetPoint = TelviNex.XUiJigBase.EResetPoint.Rect;
+                jigImpl.ResetPoint = TelviNex.XUiJigBase.EResetPoint.eByOrtho;
 
                 // Lets pending Windows messages run before the jig starts taking mouse input.
                 Application.DoEvents();
@@ -111,7 +111,7 @@ namespace WelviVio.HVAC.DuctSideAirVent
 
                 jigImpl.StartPoint = ptJigStart;
                 jigImpl.DrawSize = true;
-                jigImpl.ResetPoint = TelviNex.XUiJigBase.EResetPoint.Rect;
+                jigImpl.ResetPoint = TelviNex.XUiJigBase.EResetPoint.eByOrtho;
 
                 Application.DoEvents();
                 jigImpl.SetPromptState("", false, "", true);
@@ -170,7 +170,7 @@ namespace WelviVio.HVAC.DuctSideAirVent
 
                 jigImpl.StartPoint = ptJigStart;
                 jigImpl.DrawSize = true;
-                jigImpl.ResetPoint = TelviNex.XUiJigBase.EResetPoint.Rect;
+                jigImpl.ResetPoint = TelviNex.XUiJigBase.EResetPoint.eByOrtho;
 
                 Application.DoEvents();
                 jigImpl.SetPromptState("", false, "", true);
@@ -237,7 +237,7 @@ namespace WelviVio.HVAC.DuctSideAirVent
 
                 jigImpl.StartPoint = ptJigStart;
                 jigImpl.DrawSize = true;
-                jigImpl.ResetPoint = TelviNex.XUiJigBase.EResetPoint.Rect;
+                jigImpl.ResetPoint = TelviNex.XUiJigBase.EResetPoint.eByOrtho;
 
                 Application.DoEvents();
                 jigImpl.SetPromptState("", false, "", true);
