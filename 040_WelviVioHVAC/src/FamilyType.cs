@@ -10,6 +10,7 @@ namespace WelviVio.HVAC
         Conduit,
         CableTray,
         None,
+        DuctFitting,
 
     }
 }
