@@ -129,7 +129,7 @@ namespace WelviVio.HVAC
             }
             // If no library family matches the configured name, rectangularBendFamily is still
             // null and this line throws. Only the first symbol of the loaded family is used.
-            foreach (var item in rectangularBendFamily.LoadInSubTrans(doc).GetSymbols())
+            foreach (var item in rectangularBendFamily.Load(doc).GetSymbols())
             {
                 resFamilySymbol = item;
                 break;
