@@ -2,6 +2,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
 using WelviVio.Controls;
 using WelviVio.Revit;
+using LocalStrings;
 using System;
 using System.Collections.Generic;
 using System.Linq;
