@@ -9,7 +9,7 @@ namespace WelviVio.HVAC.SystemBranchUpDown
     /// <summary>
     /// 管线首尾端管理类
     /// </summary>
-    public class MepcurveConnectorManager
+    public static class MepcurveConnectorManager
     {
         /// <summary>
         /// 获得凸起或下降时管线的可使用端点
@@ -18,7 +18,7 @@ namespace WelviVio.HVAC.SystemBranchUpDown
         /// <param name="pt"></param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)] /*不被内联*/
-        public static Connector GetNearPointConnector(MEPCurve mepElem, XYZ pt, out double dMinDis)
+        public static Connector GetNearPointConnector(this MEPCurve mepElem, XYZ pt, out double dMinDis)
         {
             if (null == mepElem || null == pt)
             {
@@ -61,7 +61,7 @@ namespace WelviVio.HVAC.SystemBranchUpDown
         /// <param name="pt"></param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)] /*不被内联*/
-        public static Connector GetLiftNearPointConnector(MEPCurve mepElem, XYZ pt, XYZ directPoint)
+        public static Connector GetLiftNearPointConnector(this MEPCurve mepElem, XYZ pt, XYZ directPoint)
         {
             if (null == mepElem || null == pt)
             {
@@ -133,7 +133,7 @@ namespace WelviVio.HVAC.SystemBranchUpDown
         /// <param name="connector"></param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)] /*不被内联*/
-        public static Connector GetConnectConnector(Connector connector)
+        public static Connector GetConnectConnector(this Connector connector)
         {
             Connector connectNear = null;
             if (null != connector && connector.IsConnected)
@@ -168,14 +168,14 @@ namespace WelviVio.HVAC.SystemBranchUpDown
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)] /*不被内联*/
-        public static void DisConnect(Connector connF, Connector connS)
+        public static void DisConnect(this Connector connF, Connector connS)
         {
             // Removes the link in both directions; both connectors must be non-null.
             connF.DisconnectFrom(connS);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)] /*不被内联*/
-        public static List<Connector> GetFamConnectMepConnectors(Connector famConn)
+        public static List<Connector> GetFamConnectMepConnectors(this Connector famConn)
         {
             List<Connector> lstRetConn = new List<Connector>();
             // famConn must be owned by a FamilyInstance with an MEPModel, otherwise the loop below
@@ -204,7 +204,7 @@ namespace WelviVio.HVAC.SystemBranchUpDown
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)] /*不被内联*/
-        public static List<Connector> GetFamConnectMepConnectors(Connector famConn, Document doc)
+        public static List<Connector> GetFamConnectMepConnectors(this Connector famConn, Document doc)
         {
             List<Connector> lstRetConn = new List<Connector>();
             FamilyInstance fam = famConn.Owner as FamilyInstance;
@@ -338,7 +338,7 @@ namespace WelviVio.HVAC.SystemBranchUpDown
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)] /*不被内联*/
-        public static List<Connector> GetFamConnectNotRiserMepConnectors(FamilyInstance famIns)
+        public static List<Connector> GetFamConnectNotRiserMepConnectors(this FamilyInstance famIns)
         {
             List<Connector> lstRetConn = new List<Connector>();
             foreach (Connector conn in famIns.MEPModel.ConnectorManager.Connectors)
@@ -405,7 +405,7 @@ namespace WelviVio.HVAC.SystemBranchUpDown
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)] /*不被内联*/
-        public static Connector GetMepOtherEndConnector(MEPCurve mepCurve, Connector conn)
+        public static Connector GetMepOtherEndConnector(this MEPCurve mepCurve, Connector conn)
         {
             foreach (Connector item in mepCurve.ConnectorManager.Connectors)
             {

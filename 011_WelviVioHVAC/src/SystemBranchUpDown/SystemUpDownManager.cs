@@ -8,6 +8,7 @@ using WelviVio.HVAC.RiserAutoConnectUtils;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text;
 using System.Windows.Forms;
 
 namespace WelviVio.HVAC.SystemBranchUpDown
@@ -59,7 +60,7 @@ namespace WelviVio.HVAC.SystemBranchUpDown
             {
                 // The whole gathered branch moves vertically by disMove, in model units. Only
                 // after the move can the riser be rejoined at the new height.
-                var MovedParams = ElementTransformUtils.MoveElements(mepelem.Document, upDownElems, XYZ.BasisZ.Multiply(disMove));
+                ElementTransformUtils.MoveElements(mepelem.Document, upDownElems, XYZ.BasisZ.Multiply(disMove));
                 if (joinConnect != null)
                 {
                     RiserPipeConnect();
@@ -92,7 +93,7 @@ namespace WelviVio.HVAC.SystemBranchUpDown
                         // Splitting the riser at the picked point replaces mepelem with the piece
                         // that will move. mepReplaceCurve receives the piece that stays fixed, and
                         // splitConns gets the two cut ends.
-                        MepCurveSplitor.SplitMepAtPoint(this.mepelem, pickPt, splitConns, out mepReplaceCurve, out mepelem);
+                        MepCurveSplitor.SplitMepAtPoint(this.mepelem, pickPt, splitConns, out mepReplaceCurve, out mepelem, joinManaCurveConn.Origin);
                     }
                     //断开垂直方向上的连接件
                     joinManaCurveConn.DisConnect(joinConnect);
@@ -153,7 +154,7 @@ namespace WelviVio.HVAC.SystemBranchUpDown
                         if (mepElem is Duct)
                         {
                             var a = (mepElem as Duct).LevelOffset;
-                            var MovedParams1 = ElementTransformUtils.MoveElements(mepelem.Document, upDownElems, XYZ.BasisZ.Multiply(disMove));
+                            ElementTransformUtils.MoveElements(mepelem.Document, upDownElems, XYZ.BasisZ.Multiply(disMove));
                             if (joinConnect != null)
                             {
                                 // The old fitting is removed first so that its connectors are free
@@ -165,7 +166,7 @@ namespace WelviVio.HVAC.SystemBranchUpDown
                         else if (mepElem is Pipe)
                         {
                             var a = (mepElem as Pipe).LevelOffset;
-                            var MovedParams1 = ElementTransformUtils.MoveElements(mepelem.Document, upDownElems, XYZ.BasisZ.Multiply(disMove));
+                            ElementTransformUtils.MoveElements(mepelem.Document, upDownElems, XYZ.BasisZ.Multiply(disMove));
                             if (joinConnect != null)
                             {
                                 doc.DeleteElement(joinConnect.Owner);
@@ -175,7 +176,7 @@ namespace WelviVio.HVAC.SystemBranchUpDown
                     }
                     else
                     {
-                        var MovedParams1 = ElementTransformUtils.MoveElements(mepelem.Document, upDownElems, XYZ.BasisZ.Multiply(disMove));
+                        ElementTransformUtils.MoveElements(mepelem.Document, upDownElems, XYZ.BasisZ.Multiply(disMove));
                         if (joinConnect != null)
                         {
                             RiserPipeConnect(form, doc);
@@ -185,7 +186,7 @@ namespace WelviVio.HVAC.SystemBranchUpDown
                 else if (mepElem is Duct)
                 {
                     var a = (mepElem as Duct).LevelOffset;
-                    var MovedParams1 = ElementTransformUtils.MoveElements(mepelem.Document, upDownElems, XYZ.BasisZ.Multiply(disMove));
+                    ElementTransformUtils.MoveElements(mepelem.Document, upDownElems, XYZ.BasisZ.Multiply(disMove));
                     if (joinConnect != null)
                     {
                         doc.DeleteElement(joinConnect.Owner);
@@ -195,7 +196,7 @@ namespace WelviVio.HVAC.SystemBranchUpDown
                 else if (mepElem is Pipe)
                 {
                     var a = (mepElem as Pipe).LevelOffset;
-                    var MovedParams1 = ElementTransformUtils.MoveElements(mepelem.Document, upDownElems, XYZ.BasisZ.Multiply(disMove));
+                    ElementTransformUtils.MoveElements(mepelem.Document, upDownElems, XYZ.BasisZ.Multiply(disMove));
                     if (joinConnect != null)
                     {
                         doc.DeleteElement(joinConnect.Owner);
@@ -350,7 +351,7 @@ namespace WelviVio.HVAC.SystemBranchUpDown
                 var copyData = upHillData.DicPipePoint.First();
                 var lastCopType = upHillData.DicPipePoint.Last();
                 doc = copyData.Key.Document;
-                var MovedParams1 = ElementTransformUtils.MoveElements(doc, upDownElems, XYZ.BasisZ.Multiply(disMove));
+                ElementTransformUtils.MoveElements(doc, upDownElems, XYZ.BasisZ.Multiply(disMove));
                 double dis = 0.0;
                 //获取点击点垂直方向上的连接件
                 var copyPipeUpDownConn = copyData.Key.GetNearPointConnector(copyData.Value, out dis);
