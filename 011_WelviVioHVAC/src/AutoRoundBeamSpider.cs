@@ -160,7 +160,7 @@ namespace WelviVio.HVAC
             var pWarning = new PreviewCreateModel.HideWarningAndErroringKit(new List<string>() { null },
                 PreviewCreateModel.HideWarningAndErroringKit.HideKitEnum.HideErroringAndWarning);
             commandData.Application.Application.FailuresProcessing += pWarning.OnFailuresProcessing;
-            var quickSel = new EntQuickSel();
+            var quickSel = new VelbeNex.EntQuickSel();
             Transaction trans = null;
             try
             {

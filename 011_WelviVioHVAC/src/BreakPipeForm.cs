@@ -1,6 +1,7 @@
 using WelviVio.Controls;
 using WelviVio.DataModel;
 using System;
+using System.Text;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;

@@ -13,6 +13,7 @@ using VelbeNex;
 using System.Collections.Generic;
 using System.Linq;
 using System;
+using System.Text;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
@@ -69,7 +70,7 @@ namespace WelviVio.HVAC
 			}
 			FormGetPipeSpacingSpider formGetPipeSpacingSpider = new FormGetPipeSpacingSpider(OrderPipesBySpacingSpider.hWndRevit);
 			formGetPipeSpacingSpider.Show(OrderPipesBySpacingSpider.hWndRevit);
-			EntQuickSel entQuickSel = new EntQuickSel();
+			VelbeNex.EntQuickSel entQuickSel = new VelbeNex.EntQuickSel();
 			Transaction transaction = new Transaction(document, B2PjQ6uFfuglwJIhcC.hP07nBOPe5KO1XnHdW.rBQpG38ghJ(4554));
 			try
 			{

@@ -114,7 +114,7 @@ namespace WelviVio.HVAC
 
             frmPipeAlign.Show(wndRevit);
             #endregion
-            var oEntPicker = new EntQuickSel();
+            var oEntPicker = new VelbeNex.EntQuickSel();
             // The loop keeps picking until the user cancels. The only exits are the catch blocks
             // below, both of which stop the hook, close the form and report Succeeded.
             while (true)

@@ -12,6 +12,12 @@ namespace WelviVio.LIB.HYControls
         /// <summary>
         /// The "确定区域线" option.
         /// </summary>
-        ConfirmAreaSelection
+        ConfirmAreaSelection,
+        /// <summary>Other names the pipe-spacing forms use: Style1 and FRAME (a box pick) for the first
+        /// option, Style2 and SINGLE for the second.</summary>
+        Style1 = AreaSelection,
+        FRAME = AreaSelection,
+        Style2 = ConfirmAreaSelection,
+        SINGLE = ConfirmAreaSelection
     }
 }
