@@ -92,7 +92,7 @@ namespace WelviVio.HVAC
 					// clears it before the cancel, the loop keeps running for another pick.
 					frmBreak.EscFlag = true;
 					frmBreak.SetBreakStartEnable(false);
-					ISelectionFilter filter = new MepPipeSelectionFilter();
+					ISelectionFilter filter = new WelviVio.Revit.DuctAndPipeFilter();
 					Element ducPipe = null;
 					if (frmBreak.twoPtBreak.Checked)
 					{

@@ -74,7 +74,7 @@ namespace WelviVio.HVAC
                 RevitVersionFuncs.ClearSelection(sel);
 
                 //定义选择过滤器
-                ISelectionFilter selFilter = new ConduitSelectionFilter();
+                ISelectionFilter selFilter = new PipeAutoConnect.Utils.RevitFilter.ConduitFilter();
 
 
                 // The first argument is the starting angle for the dialog: 90 degrees for conduit.

@@ -49,7 +49,7 @@ namespace WelviVio.HVAC
 
                 RevitVersionFuncs.ClearSelection(sel);
 
-                ISelectionFilter PS1 = new PipeSelectionFilter();
+                ISelectionFilter PS1 = new WelviVio.Revit.PipeFilter();
 
                 //透过指定属性修改偏移参数
                 FormRoundBeamUseHand form = new FormRoundBeamUseHand();
