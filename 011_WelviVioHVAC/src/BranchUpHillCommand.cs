@@ -40,7 +40,7 @@ using System.Text;
             }
             else
             {
-                isOk = EMIAutorizeCheck.IsEmiAuthorizeOk();
+                isOk = EMIAutorizeCheck.IsEmiAuthorizeOk(EMIModuleType.HVAC);
             }
             if (!isOk)
             {

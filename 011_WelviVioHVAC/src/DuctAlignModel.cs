@@ -8,6 +8,7 @@ using WelviVio.LIB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.Attributes;
 using WelviVio.Revit;
+using Assist;
 using PipeConnectOperation;
 using WelviVio.Controls;
 using WelviVio.HVAC;
