@@ -262,7 +262,7 @@ namespace WelviVio.HVAC
                     AutoRoungBeamManager.GetDealType(frommElement as MEPCurve, fElement,
                         ref isFromElemNeedConvert, ref isToElemNeedConvert);
                     autoBeamManager.m_linkMatrix = tp;
-                    FormAutoRoungBeam formAutoBeam = new FormAutoRoungBeam(calcValue, maxIncValue,
+                    PreviewCreateModel.FormAutoRoungBeam formAutoBeam = new PreviewCreateModel.FormAutoRoungBeam(calcValue, maxIncValue,
                         transactionName, isFromElemNeedConvert, isToElemNeedConvert, autoBeamManager, isIntersect,
                         trans, commandData);
                     // When the dialog returns OK, a false result from MakePreviewModel rolls back.

@@ -27,7 +27,7 @@ namespace WelviVio.HVAC
             if (!LIB.EMIAutorizeCheck.IsEmiAuthorizeOk(LIB.EMIModuleType.Duct))
             { return Result.Failed; }
             Transaction tran = null;
-            if (null == commandData) { throw new ArgumentNullException("commandData"); }
+            if (null == commandData) { throw new System.ArgumentNullException("commandData"); }
 
             UIDocument uiDoc = commandData.Application.ActiveUIDocument;
             Document doc = uiDoc.Document;

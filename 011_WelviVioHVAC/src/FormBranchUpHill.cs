@@ -46,7 +46,7 @@ namespace WelviVio.HVAC
         private bool bReady;
         public bool EscFlag;
         private HYWindowHandle parentWindow;
-        private UserSetting _Setting;
+        private WelviVio.DataModel.UserSetting _Setting;
         public bool blExtractPipe;
 
         [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "keybd_event")]

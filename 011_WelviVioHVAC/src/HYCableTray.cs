@@ -783,7 +783,7 @@ namespace WelviVio.HVAC
             options.ComputeReferences = true;
 
             // get the geometry element
-            GeometryElement geometryElement = new HYElement(cableTray).GetGeometry(options);
+            var geometryElement = new HYElement(cableTray).GetGeometry(options);
             foreach (GeometryObject geometryObject in geometryElement)
             {
                 if (geometryObject is Solid)

@@ -76,7 +76,7 @@ namespace WelviVio.HVAC
 
             // A zero translation copies the element onto itself, so the copy keeps every type and
             // system setting of the source.
-            IList<ElementId> ids = ElementTransformUtils.CopyElement(doc, sourcePipe.Id, new XYZ(0d, 0d, 0d));
+            ICollection<ElementId> ids = ElementTransformUtils.CopyElement(doc, sourcePipe.Id, new XYZ(0d, 0d, 0d));
 
             foreach (ElementId id in ids)
             {

@@ -23,7 +23,7 @@ namespace  WelviVio.HVAC.PreviewCreateModel
             // Z is dropped so slope does not affect the plan direction.
             XYZ startPonit = curPipe.StartConnector.Origin.SetZToZero();
             XYZ endPoint = curPipe.EndConnector.Origin.SetZToZero();
-            XYZ V2 = (endPoint - startPonit).Normalize().GetVectorByHorizontal();
+            XYZ V2 = BradaDor.GetVectorByHorizontal((endPoint - startPonit).Normalize());
             XYZ V1 = new XYZ(0, 1, 0);
             // The two angles are equal only when V2 is at 90° to +Y, that is along the X axis;
             // then the larger-Y end decides the sign.
@@ -57,7 +57,7 @@ namespace  WelviVio.HVAC.PreviewCreateModel
             XYZ endPoint = cv.GetEndPoint(1).SetZToZero();
             // A vertical curve projects to a zero-length vector, so the normalised direction is
             // undefined here.
-            XYZ V2 = (endPoint - startPonit).Normalize().GetVectorByHorizontal();
+            XYZ V2 = BradaDor.GetVectorByHorizontal((endPoint - startPonit).Normalize());
             XYZ V1 = new XYZ(0, 1, 0);
             if (Math.Abs(V1.AngleTo(V2) - V1.AngleTo(-1 * V2)) < 0.00001)
             {
