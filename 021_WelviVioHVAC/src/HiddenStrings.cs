@@ -36,5 +36,10 @@ namespace LocalStrings
         {
             return key.ToString();
         }
+
+        public static string x8uYnZuJJS(int key)
+        {
+            return key.ToString();
+        }
     }
 }
