@@ -1,7 +1,7 @@
 namespace WelviVio.HVAC
 {
     using System;
-using System.Text;
+    using System.Text;
     using System.Collections.Generic;
     using Assist;
     using WelviVio.HVAC.SystemBranchUpDown;
