@@ -10,7 +10,6 @@ namespace WelviVio.HVAC
         Conduit,
         CableTray,
         None,
-        DuctFitting,
 
     }
 }
