@@ -5,6 +5,8 @@
 // <model title="Sample" path="C:\Projects\Sample.rvt" units="mm">
 //   <element id="11" class="Level" name="Level 1" elevation="0"/>
 //   <element id="21" class="PipeType" name="Standard"/>                    (DuctType may have shape="Rectangular")
+//     (a pipe/duct/tray/conduit type may hold <rule group="Elbows|Junctions|Crosses|Transitions" part="31"/>: its
+//      routing preference, the fitting symbol new fittings of that group get)
 //   <element id="22" class="PipingSystemType" name="Cold Water" classification="DomesticColdWater" abbreviation="J"/>
 //   <element id="25" class="WallType" name="Generic 200" width="200"/>
 //   <element id="28" class="ViewFamilyType" name="Drafting View" viewFamily="Drafting"/>
@@ -180,6 +182,11 @@ namespace Autodesk.Revit.DB
 					if (item.Attribute("height") != null) mepCurve.Height = Length(item, "height");
 				}
 				foreach (XElement parameter in item.Elements("param")) Parameter(element, parameter);
+				if (element is MEPCurveType routed)
+				{
+					foreach (XElement rule in item.Elements("rule"))
+						routed.RoutingPreferenceManager.AddRule((RoutingPreferenceRuleGroupType)Enum.Parse(typeof(RoutingPreferenceRuleGroupType), (string)rule.Attribute("group")), new RoutingPreferenceRule(Id(rule, "part"), string.Empty));
+				}
 			}
 
 			private static Category DefaultCategory(Element element)
