@@ -3419,9 +3419,9 @@ namespace WelviVio.HVAC
             Autodesk.Revit.DB.Mechanical.Duct duct3 = null;
             Autodesk.Revit.DB.Mechanical.Duct duct4 = null;
             WelviVio.Revit.HYPiping<Duct> HYPiping_ = new WelviVio.Revit.HYPiping<Duct>(duct1);
-            // Duct and pipe project the pick with GetProjectPoint, while conduit and tray use
+            // Duct and pipe project the pick with HYPiping.GetProject, while conduit and tray use
             // GetProject on their own wrapper.
-            XYZ PointOne = HYPiping_.GetProjectPoint(reference.GlobalPoint, true);
+            XYZ PointOne = HYPiping_.GetProject(reference.GlobalPoint, true);
             XYZ PointTwo = null;
             XYZ PointThree = null;
             XYZ PointFour = null;
@@ -3759,7 +3759,7 @@ namespace WelviVio.HVAC
             Autodesk.Revit.DB.Plumbing.Pipe pipe3 = null;
             Autodesk.Revit.DB.Plumbing.Pipe pipe4 = null;
             WelviVio.Revit.HYPiping<Pipe> hyPiping = new WelviVio.Revit.HYPiping<Pipe>(pipe1);
-            XYZ PointOne = hyPiping.GetProjectPoint(reference.GlobalPoint, true);
+            XYZ PointOne = hyPiping.GetProject(reference.GlobalPoint, true);
             XYZ PointTwo = null;
             XYZ PointThree = null;
             XYZ PointFour = null;

@@ -7,7 +7,7 @@ namespace WelviVio.HVAC
     /// <summary>
     /// Connector tests of the duct alignment walk.
     /// </summary>
-    public class SoldeDexorHelper
+    public partial class SoldeDexorHelper
     {
         /// <summary>
         /// Whether a fitting's two connectors run straight through: they face opposite ways
