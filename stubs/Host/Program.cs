@@ -110,9 +110,17 @@ namespace RevitHost
             }
         }
 
-        /// <summary>Finds a command class by its full or short name in the loaded add-ins.</summary>
+        /// <summary>
+        /// Finds a command class: by a ribbon button's name, in the assembly the button names (as Revit
+        /// runs a button); else by its full or short name in the loaded add-ins.
+        /// </summary>
         public Type FindCommand(string name)
         {
+            var button = UIControlledApplication.Tabs.SelectMany(tab => tab.Value).SelectMany(panel => panel.GetItems())
+                .SelectMany(item => item is SplitButton split ? split.GetItems().Cast<RibbonItem>() : new[] { item })
+                .OfType<PushButton>().FirstOrDefault(b => b.Name == name);
+            if (button != null && File.Exists(button.AssemblyName.Replace('\\', '/')))
+                return Assembly.LoadFrom(button.AssemblyName.Replace('\\', '/')).GetType(button.ClassName);
             foreach (var assembly in assemblies)
             {
                 Type[] types;
@@ -137,12 +145,16 @@ namespace RevitHost
             var elements = new Autodesk.Revit.DB.ElementSet();
             Result result;
             var timer = new System.Windows.Forms.Timer { Interval = Math.Max(CloseDialogsAfter, 1) };
+            var closing = new HashSet<System.Windows.Forms.Form>();
             timer.Tick += (sender, e) =>
             {
                 foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList())
                 {
+                    // Closed after this tick returns, so a message box the dialog opens while closing (a box's
+                    // validation) is closed at a later tick; a form still closing then is not closed twice.
+                    if (!closing.Add(form)) continue;
                     output.WriteLine("dialog \"" + form.Text + "\" (" + form.GetType().FullName + ") closed by the host");
-                    form.Close();
+                    form.BeginInvoke(new Action(form.Close));
                 }
             };
             if (CloseDialogsAfter > 0) timer.Start();

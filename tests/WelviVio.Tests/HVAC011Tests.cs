@@ -12,8 +12,8 @@ namespace WelviVio.Tests
         private static readonly string Model = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(StartTests.BinDir)), "tests", "models", "hvac011-mep.xml");
 
         /// <summary>
-        /// The seven commands that check their licence first (EMIAutorizeCheck.IsEmiAuthorizeOk, with no MEI product
-        /// set up): each returns Failed before it shows a form or asks for a pick.
+        /// The seven commands that check their licence first (EMIAutorizeCheck.IsEmiAuthorizeOk, whose code shows WPF
+        /// message boxes): under Mono each stops there, before it shows a form or asks for a pick.
         /// </summary>
         [Theory]
         [InlineData("WelviVio.HVAC.AutoRoundBeamSpider")]
@@ -26,7 +26,8 @@ namespace WelviVio.Tests
         public void LicensedCommandStopsAtItsLicenceCheck(string command)
         {
             string output = StartTests.RunThroughHost(command, Model, "<picks><pick ids=\"101\"/></picks>");
-            Assert.Contains("command " + command + ": Failed", output);
+            Assert.Contains("command " + command + " stopped", output);
+            Assert.Contains("WPF does not run under Mono", output);
             Assert.DoesNotContain("closed by the host", output);
             Assert.DoesNotContain("[Pick]", output);
         }
