@@ -71,7 +71,7 @@ namespace WelviVio.HVAC
                 return Result.Cancelled;
             }
             FormBranchUpHill fBUpHill = new FormBranchUpHill(hWndRevit);
-            fBUpHill.Show(hWndRevit);
+            fBUpHill.Show(hWndRevit.Handle == IntPtr.Zero ? null : hWndRevit);
 
             while (true)
             {

@@ -78,7 +78,7 @@ namespace WelviVio.HVAC
 			}
 
 			BreakPipeForm frmBreak = new BreakPipeForm(wndRevit);
-            frmBreak.Show(wndRevit);
+            frmBreak.Show(wndRevit.Handle == IntPtr.Zero ? null : wndRevit);
 
 			// Repeats picking and breaking until the user cancels or any other exception ends the
 			// command; both exits close the form and report success.

@@ -250,7 +250,7 @@ namespace WelviVio.HVAC
 					hWndRevit = new LIB.HYWindowHandle(Process.GetCurrentProcess().MainWindowHandle);
 				}
 				//显示对话框窗口
-				form1.Show(hWndRevit);
+				form1.Show(hWndRevit.Handle == IntPtr.Zero ? null : hWndRevit);
 
 				//使主窗口获得焦点
 				var WM_SETFOCUS = 7;

@@ -112,7 +112,7 @@ namespace WelviVio.HVAC
             else
                 frmPipeAlign.cmbDatumLevel.SelectedItem = frmPipeAlign.cmbDatumLevel.Items[0];
 
-            frmPipeAlign.Show(wndRevit);
+            frmPipeAlign.Show(wndRevit.Handle == IntPtr.Zero ? null : wndRevit);
             #endregion
             var oEntPicker = new VelbeNex.EntQuickSel();
             // The loop keeps picking until the user cancels. The only exits are the catch blocks
