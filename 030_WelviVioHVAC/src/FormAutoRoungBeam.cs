@@ -49,7 +49,7 @@ namespace WelviVio.HVAC
 		/// </summary>
 		public double angle = Math.PI/3;
 		public double width;
-		private UserSetting userSetting = new UserSetting();
+		private WelviVio.DataModel.UserSetting userSetting = new WelviVio.DataModel.UserSetting();
 		private double _MaxWidth;
 		private double _MaxHeight;
 		private string _dsHVACduct;

@@ -12,7 +12,7 @@ namespace WelviVio.HVAC
     /// rejection as a message in connMSG and a null result. Others throw. Overloads that use a
     /// SubTransaction need an open Transaction.
     /// </summary>
-    public class SoldeDex
+    public partial class SoldeDex
     {
         /// <summary>
         /// 创建弯通

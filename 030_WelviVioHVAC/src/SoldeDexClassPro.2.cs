@@ -865,7 +865,7 @@ namespace WelviVio.HVAC
 			VelbeNex.RevitTopologySuite.RevitPolygonDataBean firstPolygon = SoldeDex.GetPolygonDataFromFilledRegion(planarFaceOne, viewPlane, transform);
 			VelbeNex.RevitTopologySuite.RevitPolygonDataBean secondPolygon = SoldeDex.GetPolygonDataFromFilledRegion(planarFaceTwo, viewPlane, transform);
 			TopologyRelateKindEnum relateKind = default(TopologyRelateKindEnum);
-			bool relateFailed = !new VelbeNex.RevitTopologySuite.RevitPolygonRelateOperater().TryGetPolygonRelate(firstPolygon, secondPolygon, ref relateKind);
+			bool relateFailed = !new VelbeNex.RevitTopologySuite.RevitPolygonRelateOperater().TryGetPolygonRelate(firstPolygon, secondPolygon, out relateKind);
 			TopologyRelateKindEnum result;
 			if (relateFailed)
 			{

@@ -2,6 +2,7 @@ using WelviVio.Controls;
 using WelviVio.DataModel;
 using WelviVio.HVAC.DuctSideAirVent;
 using WelviVio.LIB;
+using HYControls = WelviVio.LIB.HYControls;
 using System;
 using System.ComponentModel;
 using System.Drawing;

@@ -7,6 +7,11 @@ namespace WelviVio.Controls
     public enum InputSelection
     {
         character,
-        number
+        number,
+        /// <summary>
+        /// Names other forms give number: Number, and Yes (numbers only: yes).
+        /// </summary>
+        Number = number,
+        Yes = number
     }
 }

@@ -11,6 +11,12 @@ namespace WelviVio.Controls
         /// <summary>
         /// Another name for doubles.
         /// </summary>
-        floatigPoint = doubles
+        floatigPoint = doubles,
+        /// <summary>
+        /// Names other forms give the same kinds: Int for integer, Double and Decimal for doubles.
+        /// </summary>
+        Int = integer,
+        Double = doubles,
+        Decimal = doubles
     }
 }

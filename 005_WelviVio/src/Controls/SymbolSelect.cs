@@ -11,6 +11,12 @@ namespace WelviVio.Controls
         /// <summary>
         /// Another name for none: either sign.
         /// </summary>
-        all = none
+        all = none,
+        /// <summary>
+        /// Names other forms give the same signs: Positive for positive, All and Any for none.
+        /// </summary>
+        Positive = positive,
+        All = none,
+        Any = none
     }
 }

@@ -26,6 +26,13 @@ namespace ZalreNor.TopologySuite
         Crosses,
         Within,
         Overlaps,
-        Contains
+        Contains,
+        /// <summary>
+        /// Names another version reads: Cross for Crosses; Parallel, and IndependenceRelation when
+        /// no relation could be computed.
+        /// </summary>
+        Cross = Crosses,
+        Parallel,
+        IndependenceRelation
     }
 }
