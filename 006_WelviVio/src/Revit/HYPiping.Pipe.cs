@@ -83,11 +83,11 @@ namespace WelviVio.Revit
         }
 
         /// <summary>Whether the point lies on the run between its ends.</summary>
-        public bool IsPointOnPipingCurve(XYZ xyz)
+        public bool IsPointOnPipingCurve(XYZ xyz, double tolerance = 0.0001)
         {
             XYZ start = m_ConnectorStart.Origin;
             XYZ end = m_ConnectorEnd.Origin;
-            return Math.Abs(xyz.DistanceTo(start) + xyz.DistanceTo(end) - start.DistanceTo(end)) < 0.0001;
+            return Math.Abs(xyz.DistanceTo(start) + xyz.DistanceTo(end) - start.DistanceTo(end)) < tolerance;
         }
 
         /// <summary>Whether the point lies on the run's line, on the run or beyond its ends.</summary>
@@ -120,6 +120,23 @@ namespace WelviVio.Revit
         {
             HYPiping<T> other = new HYPiping<T>(otherPiping);
             return new ObmeMex(m_ConnectorStart.Origin, m_ConnectorEnd.Origin).IntersectionPoint(Line.CreateBound(other.StartConnector.Origin, other.EndConnector.Origin), true);
+        }
+
+        /// <summary>As IntersectionPoint, but lines passing within dev of each other meet at the foot on this run's line.</summary>
+        public XYZ IntersectionPoint(T otherPiping, double dev)
+        {
+            XYZ result = IntersectionPoint(otherPiping);
+            if (result == null && !IsParallel(otherPiping))
+            {
+                HYPiping<T> other = new HYPiping<T>(otherPiping);
+                XYZ foot = BradaDor.GetDLineP(m_ConnectorStart.Origin, m_ConnectorEnd.Origin, other.StartConnector.Origin, other.EndConnector.Origin);
+                XYZ otherFoot = BradaDor.GetDLineP(other.StartConnector.Origin, other.EndConnector.Origin, m_ConnectorStart.Origin, m_ConnectorEnd.Origin);
+                if (foot != null && otherFoot != null && foot.DistanceTo(otherFoot) < dev)
+                {
+                    result = foot;
+                }
+            }
+            return result;
         }
 
         public bool IsIntersection(T otherPiping)
