@@ -44,4 +44,76 @@ namespace WelviVio.HVAC
             }
         }
     }
+
+    /// <summary>
+    /// Hidden strings of the radiator joins (HYLanguage.GetString(CommForPipeConnect.X)): not decoded;
+    /// each key is its own name and answers as text.
+    /// </summary>
+    public static class HYLanguage
+    {
+        public static string GetString(string key)
+        {
+            return key;
+        }
+    }
+
+    public static class CommForPipeConnect
+    {
+        public const string MT_ConnectPieItemTra_21 = "MT_ConnectPieItemTra_21";
+        public const string MT_ConnectPieItemTra_31 = "MT_ConnectPieItemTra_31";
+    }
+
+    /// <summary>
+    /// Hidden strings of the equipment joins (WSConstant.Instance.hyN): not decoded; each answers with
+    /// its key as text.
+    /// </summary>
+    public class WSConstant
+    {
+        public static readonly WSConstant Instance = new WSConstant();
+
+        public string hy9528 { get { return "hy9528"; } }
+        public string hy9532 { get { return "hy9532"; } }
+        public string hy9533 { get { return "hy9533"; } }
+        public string hy9534 { get { return "hy9534"; } }
+        public string hy9536 { get { return "hy9536"; } }
+        public string hy9537 { get { return "hy9537"; } }
+        public string hy9540 { get { return "hy9540"; } }
+    }
+
+    /// <summary>
+    /// Hidden parameter names (CommstanFunction.GetLanguage(n)): not decoded; each answers with its key
+    /// as text.
+    /// </summary>
+    public static class CommstanFunction
+    {
+        public static string GetLanguage(int key)
+        {
+            return key.ToString();
+        }
+    }
+
+    /// <summary>
+    /// Message texts named by their words (WelviVioString.X): each answers with its name.
+    /// </summary>
+    public static class WelviVioString
+    {
+        public static string Connectors_is_less_than_2_In_addition_to_horizontal_stop_valves_other_valves_are_DN_pipe_connectors_which_are_more_than_two_In_this_way_the_first_connector_is_taken_by_default_problem_handling
+        {
+            get { return nameof(Connectors_is_less_than_2_In_addition_to_horizontal_stop_valves_other_valves_are_DN_pipe_connectors_which_are_more_than_two_In_this_way_the_first_connector_is_taken_by_default_problem_handling); }
+        }
+    }
+}
+
+namespace WelviVio.Revit.MessageInformation
+{
+    /// <summary>
+    /// Warning texts named by their words (MessageInformation.WarningMessage.X): each answers with its name.
+    /// </summary>
+    public static class WarningMessage
+    {
+        public static string 直径为空
+        {
+            get { return nameof(直径为空); }
+        }
+    }
 }

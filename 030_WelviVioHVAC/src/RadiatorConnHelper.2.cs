@@ -26,7 +26,7 @@ namespace WelviVio.HVAC
                     // Only radiators whose inlet sits next to the supply main are handled here.
                     // Any other radiator aborts the whole list, and radiators already routed stay
                     // routed.
-                    if (!IsConnectorAdjacentToPipe(x.InConnector, v))
+                    if (!IsPipeVerticalToConnector(x.InConnector, v))
                     {
                         throw new System.Exception("不符合邻边连接的情形");
                     }

@@ -57,7 +57,7 @@ namespace WelviVio.HVAC
                 }
 
                 newPipe2 = BradaDor.NewPipe(ProperPipe.Piping, startPoint, Point1);
-                SetPipeSytemType(newPipe2, D1);
+                SetPipeDiameter(newPipe2, D1);
                 JoinPipesWithElbowFitting(newPipe2, ProperPipe.Piping);
                 // Separating must come after the new pipe is joined to the branch, because
                 // SeparatePipeAtPoint attaches newPipe2 to the resulting pieces.
@@ -84,7 +84,7 @@ namespace WelviVio.HVAC
                     oldLine = new ObmeMex(oldPipe.StartConnector.Origin, oldPipe.EndConnector.Origin);
 
                     newPipe2 = BradaDor.NewPipe(ProperPipe.Piping, startPoint, Point1);
-                    SetPipeSytemType(newPipe2, D1);
+                    SetPipeDiameter(newPipe2, D1);
                     JoinPipesWithElbowFitting(newPipe2, ProperPipe.Piping);
                     newPipes = SeparatePipeAtPoint(oldLine, oldPipe, Point1, newPipe2);
                     createdPipes.Add(newPipe2);
@@ -92,10 +92,10 @@ namespace WelviVio.HVAC
                 else if (l1 >= l3)//（将边1，边2用两跟水平直管段和一个90度,接在从新设置的连接点上）（方式4b3另法）
                 {
                     newPipe1 = BradaDor.NewPipe(ProperPipe.Piping, startPoint, Point2);
-                    SetPipeSytemType(newPipe1, D1);
+                    SetPipeDiameter(newPipe1, D1);
                     JoinPipesWithElbowFitting(newPipe1, ProperPipe.Piping);
                     newPipe2 = BradaDor.NewPipe(ProperPipe.Piping, Point2, Point1);
-                    SetPipeSytemType(newPipe2, D1);
+                    SetPipeDiameter(newPipe2, D1);
                     ConnectElbowOrJoin(Point2, 未知参数, newPipe2, newPipe1, ref finish);
                     newPipes = SeparatePipeAtPoint(oldLine, oldPipe, Point1, newPipe2);
                     createdPipes.Add(newPipe1);
@@ -166,7 +166,7 @@ namespace WelviVio.HVAC
                 }
 
                 newPipe2 = BradaDor.NewPipe(ProperPipe.Piping, startPoint, Point1);
-                SetPipeSytemType(newPipe2, D1);
+                SetPipeDiameter(newPipe2, D1);
                 JoinPipesWithElbowFitting(newPipe2, ProperPipe.Piping);
                 newPipes = SeparatePipeAtPoint(oldLine, oldPipe, Point1, newPipe2);
             }
@@ -179,7 +179,7 @@ namespace WelviVio.HVAC
                     oldLine = new ObmeMex(oldPipe.StartConnector.Origin, oldPipe.EndConnector.Origin);
 
                     newPipe2 = BradaDor.NewPipe(ProperPipe.Piping, startPoint, Point1);
-                    SetPipeSytemType(newPipe2, D1);
+                    SetPipeDiameter(newPipe2, D1);
                     JoinPipesWithElbowFitting(newPipe2, ProperPipe.Piping);
                     newPipes = SeparatePipeAtPoint(oldLine, oldPipe, Point1, newPipe2);
                     createdPipes.Add(newPipe2);
@@ -187,10 +187,10 @@ namespace WelviVio.HVAC
                 else if (l1 >= l3)//（将边1，边2用两跟水平直管段和一个90度,接在从新设置的连接点上）（方式4b3另法）
                 {
                     newPipe1 = BradaDor.NewPipe(ProperPipe.Piping, startPoint, Point2);
-                    SetPipeSytemType(newPipe1, D1);
+                    SetPipeDiameter(newPipe1, D1);
                     JoinPipesWithElbowFitting(newPipe1, ProperPipe.Piping);
                     newPipe2 = BradaDor.NewPipe(ProperPipe.Piping, Point2, Point1);
-                    SetPipeSytemType(newPipe2, D1);
+                    SetPipeDiameter(newPipe2, D1);
                     SoldeDex pc = new SoldeDex();
                     // The corner at Point2 is built from abcNewPipe as the reference elbow, not
                     // joined directly.
@@ -266,7 +266,7 @@ namespace WelviVio.HVAC
                 }
 
                 newPipe2 = BradaDor.NewPipe(ProperPipe.Piping, startPoint, Point1);
-                SetPipeSytemType(newPipe2, D1);
+                SetPipeDiameter(newPipe2, D1);
                 JoinPipesWithElbowFitting(newPipe2, ProperPipe.Piping);
                 newPipes = SeparatePipeAtPoint(oldLine, oldPipe, Point1, newPipe2);
             }
@@ -279,7 +279,7 @@ namespace WelviVio.HVAC
                     oldLine = new ObmeMex(oldPipe.StartConnector.Origin, oldPipe.EndConnector.Origin);
 
                     newPipe2 = BradaDor.NewPipe(ProperPipe.Piping, startPoint, Point1);
-                    SetPipeSytemType(newPipe2, D1);
+                    SetPipeDiameter(newPipe2, D1);
                     JoinPipesWithElbowFitting(newPipe2, ProperPipe.Piping);
                     newPipes = SeparatePipeAtPoint(oldLine, oldPipe, Point1, newPipe2);
                     createdPipes.Add(newPipe2);
@@ -287,10 +287,10 @@ namespace WelviVio.HVAC
                 else if (l1 >= d1)//（将边1，边2用两跟水平直管段和一个90度,接在从新设置的连接点上）（方式4b3另法）
                 {
                     newPipe1 = BradaDor.NewPipe(ProperPipe.Piping, startPoint, Point3);
-                    SetPipeSytemType(newPipe1, D1);
+                    SetPipeDiameter(newPipe1, D1);
                     JoinPipesWithElbowFitting(newPipe1, ProperPipe.Piping);
                     newPipe2 = BradaDor.NewPipe(ProperPipe.Piping, Point3, Point1);
-                    SetPipeSytemType(newPipe2, D1);
+                    SetPipeDiameter(newPipe2, D1);
                     //切改
                     ConnectElbowOrJoin(Point2, 未知参数, newPipe2, newPipe1, ref finish);
                     newPipes = SeparatePipeAtPoint(oldLine, oldPipe, Point1, newPipe2);
@@ -420,7 +420,7 @@ namespace WelviVio.HVAC
             {
                 //加入管段
                 Pipe newPipe = BradaDor.NewPipe(ProperPipe.Piping, startPoint, Point1);
-                SetPipeSytemType(newPipe, D1);
+                SetPipeDiameter(newPipe, D1);
                 pipes.Add(newPipe);
                 pipes.Add(ProperPipe.Piping);
                 // The branch elbow is made before the split, so the new pipe already ends at
@@ -458,13 +458,13 @@ namespace WelviVio.HVAC
             {
                 //将两根管段用90度弯头接在连接点上
                 Pipe newPipe1 = BradaDor.NewPipe(ProperPipe.Piping, startPoint, Point2);
-                SetPipeSytemType(newPipe1, D1);
+                SetPipeDiameter(newPipe1, D1);
                 pipes.Add(newPipe1);
                 pipes.Add(ProperPipe.Piping);
                 pc.NewElbowFitting(pipes, true);
 
                 Pipe newPipe2 = BradaDor.NewPipe(ProperPipe.Piping, Point2, Point1);
-                SetPipeSytemType(newPipe2, D1);
+                SetPipeDiameter(newPipe2, D1);
                 pipes = new List<Pipe>();
                 pipes.Add(newPipe1);
                 pipes.Add(newPipe2);
@@ -538,7 +538,7 @@ namespace WelviVio.HVAC
                 }
 
                 newPipe2 = BradaDor.NewPipe(ProperPipe.Piping, startPoint, Point1);
-                SetPipeSytemType(newPipe2, D1);
+                SetPipeDiameter(newPipe2, D1);
                 JoinPipesWithElbowFitting(newPipe2, ProperPipe.Piping);
                 // This is the same routing as ConnectPipesWithUnion, but the end joins only one
                 // split piece, chosen by refPoint and pickOption, instead of using a tee.
@@ -553,7 +553,7 @@ namespace WelviVio.HVAC
                     oldLine = new ObmeMex(oldPipe.StartConnector.Origin, oldPipe.EndConnector.Origin);
 
                     newPipe2 = BradaDor.NewPipe(ProperPipe.Piping, startPoint, Point1);
-                    SetPipeSytemType(newPipe2, D1);
+                    SetPipeDiameter(newPipe2, D1);
                     JoinPipesWithElbowFitting(newPipe2, ProperPipe.Piping);
                     newPipes = SeparatePipeAndFit(oldLine, oldPipe, Point1, newPipe2, refPoint, pickOption);
                     createdPipes.Add(newPipe2);
@@ -561,10 +561,10 @@ namespace WelviVio.HVAC
                 else if (l1 >= l3)
                 {
                     newPipe1 = BradaDor.NewPipe(ProperPipe.Piping, startPoint, Point2);
-                    SetPipeSytemType(newPipe1, D1);
+                    SetPipeDiameter(newPipe1, D1);
                     JoinPipesWithElbowFitting(newPipe1, ProperPipe.Piping);
                     newPipe2 = BradaDor.NewPipe(ProperPipe.Piping, Point2, Point1);
-                    SetPipeSytemType(newPipe2, D1);
+                    SetPipeDiameter(newPipe2, D1);
                     ConnectElbowOrJoin(Point2, 未知参数, newPipe2, newPipe1, ref finish);
                     newPipes = SeparatePipeAndFit(oldLine, oldPipe, Point1, newPipe2, refPoint, pickOption);
                     createdPipes.Add(newPipe1);

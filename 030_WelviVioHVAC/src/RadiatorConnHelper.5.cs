@@ -176,7 +176,7 @@ namespace WelviVio.HVAC
                 Pipe pp2 = BradaDor.NewPipe(OpiFan.Piping, FanEndPoint, MainStart);
 
                 // 将管径修正到支风管管径
-                pPFrm9S3iU(pp2, FanDia);
+                SetPipeDiameter(pp2, FanDia);
 
                 // The new run is turned to a consistent orientation before the elbow. The branch
                 // and main are turned again just before the tee.
@@ -366,7 +366,7 @@ namespace WelviVio.HVAC
                 Pipe pp2 = BradaDor.NewPipe(OpiFan.Piping, FanEndPoint, MainStart);
 
                 // 将管径修正到支风管管径
-                pPFrm9S3iU(pp2, FanDia);
+                SetPipeDiameter(pp2, FanDia);
 
                 FRotateAdust.MovePiping(pp2);
                 piplst = new List<Pipe>();
@@ -562,7 +562,7 @@ namespace WelviVio.HVAC
                 Pipe pp2 = BradaDor.NewPipe(OpiFan.Piping, NotchPt, MainStart);
 
                 // 将管径修正到支风管管径
-                pPFrm9S3iU(pp2, FanDia);
+                SetPipeDiameter(pp2, FanDia);
 
                 FRotateAdust.MovePiping(pp2);
                 piplst = new List<Pipe>();
@@ -746,7 +746,7 @@ namespace WelviVio.HVAC
                 Pipe pp2 = BradaDor.NewPipe(OpiFan.Piping, FanEndPoint, MainStart);
 
                 // 将管径修正到支风管管径
-                pPFrm9S3iU(pp2, FanDia);
+                SetPipeDiameter(pp2, FanDia);
 
                 FRotateAdust.MovePiping(pp2);
                 piplst = new List<Pipe>();

@@ -582,7 +582,7 @@ namespace WelviVio.HVAC
                 //其进出管道连接
                 Connector ipCon = null;
                 Connector opCon = null;
-                GetRadiatorConnectors(fi, ref ipCon, ref opCon);
+                ResolveConnectors(fi, ref ipCon, ref opCon);
                 conParam.InConnector = ipCon;
                 conParam.OutConnector = opCon;
                 conParam.FacingOrientation = fi.FacingOrientation;
@@ -654,7 +654,7 @@ namespace WelviVio.HVAC
             var conParam = new RadiatorConnParam() { ElementId = fi.Id.IntegerValue, InExtend = UnitConvert.CovertToAPI(inExtendLength, DisplayUnitType.DUT_MILLIMETERS), OutExtend = UnitConvert.CovertToAPI(outExtendLength, DisplayUnitType.DUT_MILLIMETERS) };
             Connector ipCon = null;
             Connector opCon = null;
-            GetRadiatorConnectors(fi, ref ipCon, ref opCon);
+            ResolveConnectors(fi, ref ipCon, ref opCon);
             conParam.InConnector = ipCon;
             conParam.OutConnector = opCon;
             conParam.FacingOrientation = fi.FacingOrientation;
@@ -700,13 +700,13 @@ namespace WelviVio.HVAC
             {
                 // conn is passed by ref and reused by each call, so every InExPipeConn and
                 // OutExPipeConn pair is read right after its own call.
-                pipe = FindConnectablePipe(SupplyPipe, 1, conParam, ref conn);
+                pipe = CreateConnectedPipe(SupplyPipe, 1, conParam, ref conn);
                 resPa.InPipe = pipe;
                 resPa.InExPipeConn = conn;
             }
             if (ReturnPipe != null)
             {
-                pipe = FindConnectablePipe(ReturnPipe, 2, conParam, ref conn);
+                pipe = CreateConnectedPipe(ReturnPipe, 2, conParam, ref conn);
                 resPa.OutPipe = pipe;
                 resPa.OutExPipeConn = conn;
             }
@@ -714,7 +714,7 @@ namespace WelviVio.HVAC
             //只有供水，同样使用
             if (ReturnPipe == null && SupplyPipe != null)
             {
-                pipe = FindConnectablePipe(SupplyPipe, 2, conParam, ref conn);
+                pipe = CreateConnectedPipe(SupplyPipe, 2, conParam, ref conn);
                 resPa.OutPipe = pipe;
                 resPa.OutExPipeConn = conn;
             }

@@ -489,7 +489,7 @@ namespace WelviVio.HVAC
         {
             bool flag = true;
             // On a riser only the first radiator in ListRadiator is connected.
-            RadiatorConnParam param1 = GetLodata(ListRadiator[0]);
+            RadiatorConnParam param1 = CreateConnParam(ListRadiator[0]);
             if (param1.InConnector == null || param1.OutConnector == null)
             {
                 throw new Exception("所选部分散热器没有连接口，请选择符合规定的散热器！");
@@ -526,7 +526,7 @@ namespace WelviVio.HVAC
             bool flag = true;
             int j = 0;
             // Radiators missing either connector are dropped here and are only counted at the end.
-            List<RadiatorConnParam> oldParamsList = GetOldParamsList(ListRadiator);
+            List<RadiatorConnParam> oldParamsList = CreateConnParams(ListRadiator);
             List<RadiatorConnParam> paramsList = new List<RadiatorConnParam>();
             foreach (RadiatorConnParam item in oldParamsList)
             {

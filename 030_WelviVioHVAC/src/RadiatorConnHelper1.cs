@@ -680,6 +680,14 @@ namespace WelviVio.HVAC
         }
 
         /// <summary>
+        /// Whether the connector is as wide as the pipe.
+        /// </summary>
+        private bool HasMatchingDiameter(Autodesk.Revit.DB.Connector connector, Autodesk.Revit.DB.Plumbing.Pipe pipe)
+        {
+            return System.Math.Abs(connector.Radius * 2 - pipe.Diameter) < 0.0001;
+        }
+
+        /// <summary>
         /// For each radiator, the two branches are cut into the running supply pipe and the
         /// branches are joined to any pipes they cross. The first exception stops the loop and sets
         /// result to false.

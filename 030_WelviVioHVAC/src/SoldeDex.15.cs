@@ -98,7 +98,7 @@ namespace WelviVio.HVAC {
             // Ordering by distance along the base pipe connects units nearest its start connector
             // first, so each connection splits the mains in sequence from one end. Paired and
             // single units share this one ordering.
-            doubleCoilEquipments = doubleCoilEquipments.OrderBy(p => p.DistanceToBasePipe).ToList();
+            doubleCoilEquipments = doubleCoilEquipments.OrderBy(p => p.Position).ToList();
             foreach (var item in doubleCoilEquipments)
             {
                 IList<Pipe> tempPipes;
@@ -232,7 +232,7 @@ namespace WelviVio.HVAC {
                     }
                 }
 
-                doubleCoilEquipments = doubleCoilEquipments.OrderBy(p => p.DistanceToBasePipe).ToList();
+                doubleCoilEquipments = doubleCoilEquipments.OrderBy(p => p.Position).ToList();
                 foreach (var item in doubleCoilEquipments)
                 {
                     IList<Pipe> tempPipes;

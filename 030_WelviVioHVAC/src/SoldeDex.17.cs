@@ -485,7 +485,7 @@ namespace WelviVio.HVAC
                 {
                     Pipe pipe_each = RevitDocumentExtension.CreatHYPipe(doc, GetPipingSystemType(p_pipe), GetPipeType(p_pipe),
                         doc.ActiveView.GenLevel, fanCoil.PointOnFace, fanCoil.PointOnPipe, connDiameter);
-                    ConnectPipesAtPoints(connectPipe, pipe_each, fanCoil.PointOnFace, fanCoil.PointOnFace);
+                    ConnectWithElbow(connectPipe, pipe_each, fanCoil.PointOnFace, fanCoil.PointOnFace);
                     doc.Regenerate();
                 }
             }
@@ -553,19 +553,19 @@ namespace WelviVio.HVAC
                     if (helper.GetProjectOnPipe(pipe_0, p_fanCoils[1].ExtendPoint) != null)
                     {
                         fanCoils = CollectFanCoilsFromIndex(doc, p_fanCoils, 1);
-                        xyz0 = GetExtendPointOnPipe(pipe_0, p_fanCoils[0].ExtendPoint);
+                        xyz0 = GetNearerConnectorOrigin(pipe_0, p_fanCoils[0].ExtendPoint);
                         CreateBranchPipes(doc, ref pipe_0, fanCoils, p_index, xyz0, ref error);
                         fanCoils = CollectFanCoilsFromIndex(doc, p_fanCoils, sameIndex + 1);
-                        xyz1 = GetExtendPointOnPipe(pipe_1, p_fanCoils[sameIndex].ExtendPoint);
+                        xyz1 = GetNearerConnectorOrigin(pipe_1, p_fanCoils[sameIndex].ExtendPoint);
                         CreateBranchPipes(doc, ref pipe_1, fanCoils, p_index, xyz1, ref error);
                     }
                     else
                     {
                         fanCoils = CollectFanCoilsFromIndex(doc, p_fanCoils, 1);
-                        xyz0 = GetExtendPointOnPipe(pipe_1, p_fanCoils[0].ExtendPoint);
+                        xyz0 = GetNearerConnectorOrigin(pipe_1, p_fanCoils[0].ExtendPoint);
                         CreateBranchPipes(doc, ref pipe_1, fanCoils, p_index, xyz0, ref error);
                         fanCoils = CollectFanCoilsFromIndex(doc, p_fanCoils, sameIndex + 1);
-                        xyz1 = GetExtendPointOnPipe(pipe_0, p_fanCoils[sameIndex].ExtendPoint);
+                        xyz1 = GetNearerConnectorOrigin(pipe_0, p_fanCoils[sameIndex].ExtendPoint);
                         CreateBranchPipes(doc, ref pipe_0, fanCoils, p_index, xyz1, ref error);
                     }
                 }
@@ -574,13 +574,13 @@ namespace WelviVio.HVAC
                     if (helper.GetProjectOnPipe(pipe_0, p_fanCoils[1].ExtendPoint) != null)
                     {
                         fanCoils = CollectFanCoilsFromIndex(doc, p_fanCoils, sameIndex + 1);
-                        xyz1 = GetExtendPointOnPipe(pipe_0, p_fanCoils[sameIndex].ExtendPoint);
+                        xyz1 = GetNearerConnectorOrigin(pipe_0, p_fanCoils[sameIndex].ExtendPoint);
                         CreateBranchPipes(doc, ref pipe_0, fanCoils, p_index, xyz1, ref error);
                     }
                     else
                     {
                         fanCoils = CollectFanCoilsFromIndex(doc, p_fanCoils, sameIndex + 1);
-                        xyz1 = GetExtendPointOnPipe(pipe_1, p_fanCoils[sameIndex].ExtendPoint);
+                        xyz1 = GetNearerConnectorOrigin(pipe_1, p_fanCoils[sameIndex].ExtendPoint);
                         CreateBranchPipes(doc, ref pipe_1, fanCoils, p_index, xyz1, ref error);
                     }
                 }
@@ -591,7 +591,7 @@ namespace WelviVio.HVAC
                 // pipe with the remaining fan coils.
                 Pipe pipe = CreateConnectingPipe(doc, p_pipe, p_fanCoils[0]);
                 IList<FanCoilParameter> fanCoils = CollectFanCoilsFromIndex(doc, p_fanCoils, 1);
-                XYZ xyz = GetExtendPointOnPipe(pipe, p_fanCoils[0].ExtendPoint);
+                XYZ xyz = GetNearerConnectorOrigin(pipe, p_fanCoils[0].ExtendPoint);
                 CreateBranchPipes(doc, ref pipe, fanCoils, p_index, xyz, ref error);
             }
             return p_xyz;

@@ -96,7 +96,7 @@ namespace WelviVio.HVAC
 			// connecting end to end.
 			if (isLine)
 			{
-				ExtendPipeToEquipment(connect.Owner as FamilyInstance, currentPiping.Piping, isLine, extendDistance, doc);
+				ConnectPipeWithValve(connect.Owner as FamilyInstance, currentPiping.Piping, isLine, extendDistance, doc);
 				return ok;
 			}
 

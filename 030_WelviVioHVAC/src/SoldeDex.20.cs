@@ -571,7 +571,7 @@ namespace WelviVio.HVAC
 			}
 			// Orders the groups by the distance key given to each EquipmentCoilDouble at
 			// construction.
-			list4 = list4.OrderBy(SoldeDex.OrderKeyCache.zSut2CjdwQ ?? (SoldeDex.OrderKeyCache.zSut2CjdwQ = new Func<EquipmentCoilDouble, double>(SoldeDex.OrderKeyCache.OrderKeySelector.QXmraYqMfY))).ToList<EquipmentCoilDouble>();
+			list4 = list4.OrderBy(c => c.Position).ToList<EquipmentCoilDouble>();
 			foreach (EquipmentCoilDouble equipmentCoilDouble in list4)
 			{
 				if (equipmentCoilDouble.IsDouble)

@@ -301,13 +301,13 @@ namespace WelviVio.HVAC
             catch (Exception)
             {
                 //回退事物
-                FinishSubTransaction(trans, false);
+                EndSubTransaction(trans, false);
                 return;
             }
             finally
             {
                 //提交事物
-                FinishSubTransaction(trans, true);
+                EndSubTransaction(trans, true);
             }
         }
 

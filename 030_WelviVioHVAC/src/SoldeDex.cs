@@ -677,7 +677,7 @@ namespace WelviVio.HVAC
                         // 3.载入哪部分管道需移动？算出移动长度（以立管D进行移动最合理 PN内径）
                         XYZ verPoint = new XYZ();
                         XYZ planePoint = new XYZ();
-                        Pipe midMovePipe = GetMoveConnectorPipe(verticalPiping, planePiping,
+                        Pipe midMovePipe = CreatePipeBetweenConnectors(verticalPiping, planePiping,
                            pInter, smallPipe, smallDL, ref verPoint, ref planePoint);
 
                         // 4.1需求移动量检查
