@@ -58,6 +58,11 @@ namespace WelviVio.Revit
             return BradaDor.GetElementConnector(elem, domain);
         }
 
+        public static Connector GetConnectConnector(this Connector connector)
+        {
+            return BradaDor.GetConnectConnector(connector);
+        }
+
         public static bool ConnectTwoElement(this Element elem1, Pipe elem2)
         {
             return BradaDor.ConnectTwoElement(elem1, elem2);

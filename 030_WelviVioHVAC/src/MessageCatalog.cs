@@ -1,30 +1,25 @@
-namespace WelviVio.HVAC
+namespace MessageCatalog
 {
     /// <summary>
-    /// Hidden messages of the pipe-join helpers (MessageCatalog.StringTable.GetString(n) and its
-    /// other names): not decoded; each answers with its key as text.
+    /// Hidden messages of the pipe-join helpers (MessageCatalog.StringTable.m9JtkDngqg(n) and its other
+    /// names; GetString is 022's): not decoded; each answers with its key as text.
     /// </summary>
-    public static class MessageCatalog
+    public static partial class StringTable
     {
-        public static class StringTable
+        public static string GetMessageByCode(int key)
         {
-            public static string GetString(int key)
-            {
-                return key.ToString();
-            }
+            return key.ToString();
+        }
 
-            public static string GetMessageByCode(int key)
-            {
-                return key.ToString();
-            }
-
-            public static string m9JtkDngqg(int key)
-            {
-                return key.ToString();
-            }
+        public static string m9JtkDngqg(int key)
+        {
+            return key.ToString();
         }
     }
+}
 
+namespace WelviVio.HVAC
+{
     /// <summary>
     /// Hidden strings of SoldeDex (StringTable.Decryptor.GetString(n) and its other name): not
     /// decoded; each answers with its key as text.
@@ -104,16 +99,24 @@ namespace WelviVio.HVAC
     }
 }
 
-namespace WelviVio.Revit.MessageInformation
+namespace WelviVio.Revit
 {
     /// <summary>
     /// Warning texts named by their words (MessageInformation.WarningMessage.X): each answers with its name.
     /// </summary>
-    public static class WarningMessage
+    public static class MessageInformation
     {
-        public static string 直径为空
+        public static class WarningMessage
         {
-            get { return nameof(直径为空); }
+            public static string 直径为空
+            {
+                get { return nameof(直径为空); }
+            }
+
+            public static string 默认弯头角度90度
+            {
+                get { return nameof(默认弯头角度90度); }
+            }
         }
     }
 }

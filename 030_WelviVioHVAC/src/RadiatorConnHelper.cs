@@ -4,7 +4,6 @@ using System.Linq;
 
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Plumbing;
-using Autodesk.Revit.DB.Attributes;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 

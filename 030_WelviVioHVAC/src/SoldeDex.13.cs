@@ -9,7 +9,6 @@ using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Electrical;
 
 using WelviVio.Revit;
-using WelviVio.Revit.Extension;
 using System.Runtime.CompilerServices;
 
 namespace WelviVio.HVAC

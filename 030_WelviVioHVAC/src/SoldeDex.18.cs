@@ -51,7 +51,7 @@ namespace WelviVio.HVAC
 					SetPipeDiameter(nextPipe, pipeDiameter);
 					// The new pipes meet at ExtendPoint, so both connectors are looked up at that
 					// same point.
-					ConnectPipes(targetPipe, nextPipe, fc.ExtendPoint, fc.ExtendPoint);
+					ConnectWithElbow(targetPipe, nextPipe, fc.ExtendPoint, fc.ExtendPoint);
 				}
 				doc.Regenerate();
 			}
@@ -61,11 +61,11 @@ namespace WelviVio.HVAC
 				// then face point, using three pipes of the connector's diameter.
 				var extendPipe = BradaDor.NewPipe(pipe, fc.ExtendPoint, fc.TurnPoint);
 				SetPipeDiameter(extendPipe, pipeDiameter);
-				ConnectPipes(targetPipe, extendPipe, fc.ExtendPoint, fc.ExtendPoint);
+				ConnectWithElbow(targetPipe, extendPipe, fc.ExtendPoint, fc.ExtendPoint);
 
 				nextPipe = BradaDor.NewPipe(pipe, fc.TurnPoint, fc.PointOnFace);
 				SetPipeDiameter(nextPipe, pipeDiameter);
-				ConnectPipes(nextPipe, extendPipe, fc.TurnPoint, fc.TurnPoint);
+				ConnectWithElbow(nextPipe, extendPipe, fc.TurnPoint, fc.TurnPoint);
 
 				doc.Regenerate();
 			}
@@ -237,7 +237,7 @@ namespace WelviVio.HVAC
 				// Regenerate so pipe1's connectors sit at their new positions before they are
 				// matched at l2project.
 				doc.Regenerate();
-				ConnectPipes(pipe1, pipe2, l2project, l2project);
+				ConnectWithElbow(pipe1, pipe2, l2project, l2project);
 
 				returnObj = new List<Pipe>();
 				returnObj.Add(pipe1);
@@ -259,8 +259,8 @@ namespace WelviVio.HVAC
 				// Regenerate so the new pipe's connectors exist at its end points before it is
 				// joined to each pipe.
 				doc.Regenerate();
-				ConnectPipes(ex, pipe1, l1project, l1project);
-				ConnectPipes(ex, pipe2, l2project, l2project);
+				ConnectWithElbow(ex, pipe1, l1project, l1project);
+				ConnectWithElbow(ex, pipe2, l2project, l2project);
 
 				returnObj = new List<Pipe>();
 				returnObj.Add(pipe1);

@@ -71,7 +71,7 @@ namespace WelviVio.HVAC
 								// Regenerate after resizing so the new pipe's connectors are at
 								// their final positions before it is attached to the equipment.
 								doc.Regenerate();
-								y8BRMIV4Tp(owner, newPipe, useFlex, flexLength, doc);
+								ConnectPipeWithValve(owner, newPipe, useFlex, flexLength, doc);
 								if (mode == 1)
 								{
 									bool canConnect = false;

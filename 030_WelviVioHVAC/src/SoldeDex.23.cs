@@ -12,7 +12,6 @@ using System.Runtime.CompilerServices;
 
 using WelviVio.Revit;
 
-using DataManagePro;
 
 namespace WelviVio.HVAC
 {

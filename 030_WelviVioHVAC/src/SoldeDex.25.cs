@@ -29,21 +29,21 @@ namespace WelviVio.HVAC
             Document doc = pipe1.Document;
             SubTransaction st = new SubTransaction(doc);
 
-            // Offsets smaller than three times GetLength(pipe1) trigger the prompt. Yes raises the
+            // Offsets smaller than three times GetPipeDiameter(pipe1) trigger the prompt. Yes raises the
             // magnitude to exactly 3× while keeping its sign, No keeps the entered value, and any
             // other answer exits before anything in the model changes.
-            if (Math.Abs(distance) < 3 * GetLength(pipe1))
+            if (Math.Abs(distance) < 3 * GetPipeDiameter(pipe1))
             {
                 DialogResult result = ShowYesNoCancelQuestion("距离过小,是否工具自动做大处理？");
                 if (result == DialogResult.Yes)
                 {
                     if (distance < 0)
                     {
-                        distance = -3 * GetLength(pipe1);
+                        distance = -3 * GetPipeDiameter(pipe1);
                     }
                     else
                     {
-                        distance = 3 * GetLength(pipe1);
+                        distance = 3 * GetPipeDiameter(pipe1);
                     }
                 }
                 else if (result != DialogResult.No)
@@ -246,14 +246,14 @@ namespace WelviVio.HVAC
                     // Each branch is joined in two steps. The stationary piece is connected to the
                     // new riser at the pick point first, then the riser's top end is connected to
                     // the moved piece.
-                    ConnectPipes(scpipe1, NewPipe1, Ptplot1, Ptplot1);
-                    ConnectPipes(NewPipe1, scpipe2, vert1, Ptplot1);
+                    ConnectWithElbow(scpipe1, NewPipe1, Ptplot1, Ptplot1);
+                    ConnectWithElbow(NewPipe1, scpipe2, vert1, Ptplot1);
 
-                    ConnectPipes(scpipe3, NewPipe2, Ptplot2, Ptplot2);
-                    ConnectPipes(NewPipe2, scpipe4, vert2, Ptplot2);
+                    ConnectWithElbow(scpipe3, NewPipe2, Ptplot2, Ptplot2);
+                    ConnectWithElbow(NewPipe2, scpipe4, vert2, Ptplot2);
 
-                    ConnectPipes(scpipe5, NewPipe3, Ptplot3, Ptplot3);
-                    ConnectPipes(NewPipe3, scpipe6, vert3, Ptplot3);
+                    ConnectWithElbow(scpipe5, NewPipe3, Ptplot3, Ptplot3);
+                    ConnectWithElbow(NewPipe3, scpipe6, vert3, Ptplot3);
                 }
                 else
                 {

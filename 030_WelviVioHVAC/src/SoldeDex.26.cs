@@ -281,14 +281,14 @@ namespace WelviVio.HVAC
                     #endregion 检查连接管道或者设备是否存在
 
                     //连接管道
-                    ConnectPipes(testPipe1, newPipe1, ptP1, ptP1);
-                    ConnectPipes(newPipe1, testPipe2, newPipe1End, ptP1);
-                    ConnectPipes(testPipe3, newPipe2, ptP2, ptP2);
-                    ConnectPipes(newPipe2, testPipe4, newPipe2End, ptP2);
-                    ConnectPipes(testPipe5, newPipe3, ptP3, ptP3);
-                    ConnectPipes(newPipe3, testPipe6, newPipe3End, ptP3);
-                    ConnectPipes(testPipe7, newPipe4, ptP4, ptP4);
-                    ConnectPipes(newPipe4, testPipe8, newPipe4End, ptP4);
+                    ConnectWithElbow(testPipe1, newPipe1, ptP1, ptP1);
+                    ConnectWithElbow(newPipe1, testPipe2, newPipe1End, ptP1);
+                    ConnectWithElbow(testPipe3, newPipe2, ptP2, ptP2);
+                    ConnectWithElbow(newPipe2, testPipe4, newPipe2End, ptP2);
+                    ConnectWithElbow(testPipe5, newPipe3, ptP3, ptP3);
+                    ConnectWithElbow(newPipe3, testPipe6, newPipe3End, ptP3);
+                    ConnectWithElbow(testPipe7, newPipe4, ptP4, ptP4);
+                    ConnectWithElbow(newPipe4, testPipe8, newPipe4End, ptP4);
                 }
                 else
                 {

@@ -2,7 +2,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.UI;
-using DataManagePro.TempleConfigDataProject;
 using WelviVio.HVAC.DuctSideAirVent;
 using WelviVio.Revit;
 using System;

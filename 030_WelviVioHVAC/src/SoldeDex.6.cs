@@ -1,20 +1,13 @@
 using System;
 using System.Collections.Generic;
 using WelviVio.Revit;
-using WelviVio.Revit.HVAC;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.ApplicationServices;
-using DesignCalc.H_DuctCalc.CalcTools;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.DB.Structure;
-using WelviVio.Revit.Tools;
-using DesignCalc.H_DuctCalc.CalcConstant;
-using WelviVio.Revit.CallString;
 using WelviVio.Revit.RevitExtension;
-using WelviVio.Revit.Model;
-using DataManagePro;
 using System.Runtime.CompilerServices;
 
 namespace WelviVio.HVAC
@@ -105,13 +98,13 @@ namespace WelviVio.HVAC
                 //生成管件的接口
                 //获取 pipe2 离 交点最近的连接件
                 Connector connmin = p0.GetCloseConnector(temp_point);
-                XYZ mincloseP = p0.GetDistanceConnector(temp_point);//得到这个连接件在风管哪一端
+                XYZ mincloseP = p0.GetDistancePoint(temp_point);//得到这个连接件在风管哪一端
                 //------
                 Connector connmin1 = p11.GetCloseConnector(temp_point);
-                XYZ mincloseP1 = p11.GetDistanceConnector(temp_point);//得到这个连接件在风管哪一端
+                XYZ mincloseP1 = p11.GetDistancePoint(temp_point);//得到这个连接件在风管哪一端
                 //获取 离当前连接件最近的 尺寸相同的连接件。（需要保证c1方向指向交点的方向）
                 Connector connmax = p2.GetCloseConnector(temp_point);//对于p2的连接件不需要考虑是否有两个相同尺寸的连接件
-                XYZ mincloseP2 = p2.GetDistanceConnector(temp_point);//得到这个连接件在风管哪一端  
+                XYZ mincloseP2 = p2.GetDistancePoint(temp_point);//得到这个连接件在风管哪一端  
                 //判断风管连接件是否可以继续连接，风管必须同端口连接
                 if (connmin.IsConnected || connmin1.IsConnected || connmax.IsConnected)
                 {
@@ -372,13 +365,13 @@ namespace WelviVio.HVAC
                 //生成管件的接口
                 //获取 pipe2 离 交点最近的连接件
                 Connector connmin = p0.GetCloseConnector(temp_point);
-                XYZ mincloseP = p0.GetDistanceConnector(temp_point);//得到这个连接件在风管哪一端
+                XYZ mincloseP = p0.GetDistancePoint(temp_point);//得到这个连接件在风管哪一端
                 //------
                 Connector connmin1 = p11.GetCloseConnector(temp_point);
-                XYZ mincloseP1 = p11.GetDistanceConnector(temp_point);//得到这个连接件在风管哪一端
+                XYZ mincloseP1 = p11.GetDistancePoint(temp_point);//得到这个连接件在风管哪一端
                 //获取 离当前连接件最近的 尺寸相同的连接件。（需要保证c1方向指向交点的方向）
                 Connector connmax = p2.GetCloseConnector(temp_point);//对于p2的连接件不需要考虑是否有两个相同尺寸的连接件
-                XYZ mincloseP2 = p2.GetDistanceConnector(temp_point);//得到这个连接件在风管哪一端  
+                XYZ mincloseP2 = p2.GetDistancePoint(temp_point);//得到这个连接件在风管哪一端  
                 //判断风管连接件是否可以继续连接，风管必须同端口连接
                 if (connmin.IsConnected || connmin1.IsConnected || connmax.IsConnected)
                 {

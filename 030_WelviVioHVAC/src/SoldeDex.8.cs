@@ -241,7 +241,7 @@ namespace WelviVio.HVAC
                     throw new ArgumentNullException("pipes","pipes 长度必须等于4");
                 }
                 Document document = pipes[0].Document;
-                IList<Pipe> list = MBZJQfoXEH(pipes);
+                IList<Pipe> list = SortPipesForTee(pipes);
                 HYPiping<Pipe> hYPiping = new HYPiping<Pipe>(list[0]);
                 HYPiping<Pipe> hYPiping2 = new HYPiping<Pipe>(list[1]);
                 HYPiping<Pipe> hYPiping3 = new HYPiping<Pipe>(list[2]);

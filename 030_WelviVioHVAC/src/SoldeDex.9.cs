@@ -4,7 +4,6 @@ using WelviVio.Revit;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using WelviVio.DataTools;
 using System.Runtime.CompilerServices;
 using VelbeNex.RevitTopologySuite;
 using ZalreNor.TopologySuite;

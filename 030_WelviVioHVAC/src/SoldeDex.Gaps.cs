@@ -94,4 +94,13 @@ namespace WelviVio.HVAC
             return familyInstance;
         }
     }
+
+    /// <summary>
+    /// How PipeConnectHSprinklersByRectangle joins the heads: LeftAndRight, heads on both sides of the
+    /// branch, by tees (its connection mode 1).
+    /// </summary>
+    public enum ConnectionType
+    {
+        LeftAndRight = 1
+    }
 }

@@ -319,7 +319,7 @@ namespace WelviVio.HVAC
 								// The branch pipe may be null. The tee is still requested with
 								// only the two pipes, and the flange step then receives a null
 								// pipe.
-								Pipe branchPipe = this.GetPointOnPipe(pipes);
+								Pipe branchPipe = SoldeDex.GetPointOnPipe(pipes);
 								XYZ teePoint = firstPiping.IntersectionPoint(secondPiping.Piping);
 								bool hasBranchPipe = branchPipe != null;
 								if (hasBranchPipe)

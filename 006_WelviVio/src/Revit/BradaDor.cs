@@ -298,6 +298,19 @@ namespace WelviVio.Revit
         /// <param name="fsName">族类型名称</param>
         /// <param name="doc"></param>
         /// <returns></returns>
+        /// <summary>
+        /// 通过类别和名称获取已载入的族类型 (null, with a message, when none is loaded)
+        /// </summary>
+        public static FamilySymbol GetFamilySymbolByName(BuiltInCategory builtInCategory, string fsName, Document doc, ref string loadMSG)
+        {
+            FamilySymbol fs = GetFamilySymbol(doc, fsName, builtInCategory);
+            if (fs == null)
+            {
+                loadMSG = "没有找到族类型 " + fsName;
+            }
+            return fs;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static FamilySymbol GetFamilySymbolByName(string filePath, string fsName, Document doc, BuiltInCategory builtInCategory)
         {
