@@ -120,3 +120,12 @@ namespace WelviVio.Revit
         }
     }
 }
+
+namespace WelviVio.MEP
+{
+    /// <summary>Hidden parameter names of the fittings (ParameterName.X): each answers with its key.</summary>
+    public static class ParameterName
+    {
+        public const string SHORTSEG = "SHORTSEG";
+    }
+}
