@@ -324,6 +324,14 @@ namespace WelviVio.HVAC
         }
 
         /// <summary>
+        /// The mode as the raise/offset commands read it: "PIANYI" for an offset (偏移), else the mode's text.
+        /// </summary>
+        public string SJORPY
+        {
+            get { return model == "偏移" ? "PIANYI" : model; }
+        }
+
+        /// <summary>
         /// The properties above compare this text against "0度", so renaming the tab page text
         /// changes which tab every property reads. The setter stores nothing.
         /// </summary>
