@@ -324,11 +324,12 @@ namespace WelviVio.HVAC
         }
 
         /// <summary>
-        /// The mode as the raise/offset commands read it: "PIANYI" for an offset (偏移), else the mode's text.
+        /// Which adjustment the commands of 011 run: "PIANYI" (a vertical offset by distance) on the
+        /// 0度 tab, the only tab distance reads; on any other tab the tab's mode name (model).
         /// </summary>
         public string SJORPY
         {
-            get { return model == "偏移" ? "PIANYI" : model; }
+            get { return tabControl.SelectedTab.Text == "0度" ? "PIANYI" : model; }
         }
 
         /// <summary>
@@ -382,7 +383,7 @@ namespace WelviVio.HVAC
             SendMessage(hWndRevit.Handle, Command_SetFocus, new System.IntPtr(0), new System.IntPtr(0));
         }
 
-        public FormRoundBeamUseHand(double angle, HYWindowHandle handle = null)
+        public FormRoundBeamUseHand(double angle = Math.PI / 2.0, HYWindowHandle handle = null)
         {
             InitializeComponent();
             this.EscFlag = true;

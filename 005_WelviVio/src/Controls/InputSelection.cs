@@ -8,10 +8,15 @@ namespace WelviVio.Controls
     {
         character,
         number,
-        /// <summary>
-        /// Names other forms give number: Number, and Yes (numbers only: yes).
-        /// </summary>
+        /// <summary>Other names the forms use: Number for number, Impower for character.</summary>
         Number = number,
+        Impower = character,
+        /// <summary>040's forms: One and Natural for number, Text and Default for character.</summary>
+        One = number,
+        Natural = number,
+        Text = character,
+        Default = character,
+        /// <summary>030's forms: Yes (numbers only) for number.</summary>
         Yes = number
     }
 }

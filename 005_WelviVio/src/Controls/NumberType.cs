@@ -12,11 +12,14 @@ namespace WelviVio.Controls
         /// Another name for doubles.
         /// </summary>
         floatigPoint = doubles,
-        /// <summary>
-        /// Names other forms give the same kinds: Int for integer, Double and Decimal for doubles.
-        /// </summary>
+        /// <summary>Other names the forms use: Int for integer, Double and Decimal for doubles.</summary>
         Int = integer,
         Double = doubles,
-        Decimal = doubles
+        Decimal = doubles,
+        /// <summary>040's forms: Integer for integer, Float and Real for doubles, Default for none.</summary>
+        Integer = integer,
+        Float = doubles,
+        Real = doubles,
+        Default = none
     }
 }

@@ -12,11 +12,14 @@ namespace WelviVio.Controls
         /// Another name for none: either sign.
         /// </summary>
         all = none,
-        /// <summary>
-        /// Names other forms give the same signs: Positive for positive, All and Any for none.
-        /// </summary>
+        /// <summary>Other names the forms use: Positive for positive, All and InputAll for none.</summary>
         Positive = positive,
         All = none,
+        InputAll = none,
+        /// <summary>040's forms: Default and Underlying for none.</summary>
+        Default = none,
+        Underlying = none,
+        /// <summary>030's forms: Any for none.</summary>
         Any = none
     }
 }
