@@ -1,0 +1,85 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Mechanical;
+using Autodesk.Revit.DB.Plumbing;
+using Autodesk.Revit.UI;
+using WelviVio.HVAC;
+using Xunit;
+
+namespace WelviVio.Tests
+{
+    /// <summary>
+    /// 030_WelviVioHVAC, the pipe-join engine: its join rules through 040's batch join (HYConnectBatch → SoldeDex's
+    /// NewBeatchFitting) on tests/models/hvac030-joins.xml (a box pick of two pipes, then Esc).
+    /// </summary>
+    public class HVAC030Tests
+    {
+        private static readonly string Model = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(StartTests.BinDir)), "tests", "models", "hvac030-joins.xml");
+
+        /// <summary>The batch join on the two picked pipes; the dialogs it shows are closed and kept.</summary>
+        private static Document Join(string ids, List<string> dialogs)
+        {
+            string xml = System.Text.RegularExpressions.Regex.Replace(System.IO.File.ReadAllText(Model), "<picks>.*?</picks>",
+                "<picks><pick ids=\"" + ids + "\"/></picks>", System.Text.RegularExpressions.RegexOptions.Singleline);
+            ExternalCommandData data = new ExternalCommandData(new UIApplication(ModelFile.Parse(xml)));
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.RunClosingDialogs(new HYConnectBatch(), data, dialogs));
+            return VelbeNexJobs.Doc(data);
+        }
+
+        private static List<PartType> Fittings(Document document) =>
+            VelbeNexJobs.All<FamilyInstance>(document).Select(f => ((MechanicalFitting)f.MEPModel).PartType).ToList();
+
+        private static Pipe Pipe(Document document, int id) => document.GetElement(new ElementId(id)) as Pipe;
+
+        [Fact]
+        public void BatchJoinThroughTheHostJoinsTwoPipesMeetingPastTheirEndsByAnElbow()
+        {
+            string output = StartTests.RunThroughHost("WelviVio.HVAC.HYConnectBatch", Model);
+            Assert.Contains("HYConnectBatch: Succeeded", output);
+            Assert.Contains("FamilyInstance: 1", output);
+        }
+
+        /// <summary>Lines meeting past both pipes' ends: an elbow joins the two ends nearer the corner.</summary>
+        [Fact]
+        public void PipesMeetingPastTheirEndsGetAnElbowAtTheCorner()
+        {
+            Document document = Join("101 102", new List<string>());
+            Assert.Equal(new List<PartType> { PartType.Elbow }, Fittings(document));
+            XYZ corner = new XYZ(5000 / 304.8, 0, 3000 / 304.8);
+            Assert.True(new WelviVio.Revit.HYPiping<Pipe>(Pipe(document, 101)).GetCloseConnector(corner).IsConnected);
+            Assert.True(new WelviVio.Revit.HYPiping<Pipe>(Pipe(document, 102)).GetCloseConnector(corner).IsConnected);
+        }
+
+        /// <summary>A pipe whose line meets the other inside it: that one is split there and a tee joins the three.</summary>
+        [Fact]
+        public void APipeMeetingTheOtherInsideItGetsATee()
+        {
+            Document document = Join("101 103", new List<string>());
+            Assert.Equal(new List<PartType> { PartType.Tee }, Fittings(document));
+            Assert.Equal(3, VelbeNexJobs.All<Pipe>(document).Count(p => p.Id.IntegerValue == 103 || p.Id.IntegerValue == 101 || p.Id.IntegerValue > 109));
+        }
+
+        /// <summary>Two pipes on one line: one size makes one pipe over both (no fitting), two sizes a reducer.</summary>
+        [Fact]
+        public void PipesOnOneLineAreMadeOneOrJoinedByAReducer()
+        {
+            Document same = Join("104 105", new List<string>());
+            Assert.Empty(Fittings(same));
+            Assert.Null(Pipe(same, 105));
+            Assert.Equal(7000, VelbeNexJobs.Mm(((LocationCurve)Pipe(same, 104).Location).Curve.Length), 0);
+
+            Document sizes = Join("106 107", new List<string>());
+            Assert.Equal(new List<PartType> { PartType.Transition }, Fittings(sizes));
+        }
+
+        /// <summary>Pipes of two systems are not paired: nothing is joined.</summary>
+        [Fact]
+        public void PipesOfTwoSystemsAreNotJoined()
+        {
+            Document document = Join("108 109", new List<string>());
+            Assert.Empty(Fittings(document));
+            Assert.Equal(9, VelbeNexJobs.All<Pipe>(document).Count);
+        }
+    }
+}
