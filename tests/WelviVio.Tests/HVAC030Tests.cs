@@ -73,13 +73,30 @@ namespace WelviVio.Tests
             Assert.Equal(new List<PartType> { PartType.Transition }, Fittings(sizes));
         }
 
+        /// <summary>
+        /// The angle between the two pipes toward the corner: from 89° an elbow (above), from 60° a link pipe between
+        /// their ends with an elbow at each, below 60° refused with a message and nothing joined.
+        /// </summary>
+        [Fact]
+        public void ByTheirAngleTwoPipesGetALinkWithTwoElbowsOrAreRefused()
+        {
+            Document bent = Join("110 111", new List<string>());
+            Assert.Equal(new List<PartType> { PartType.Elbow, PartType.Elbow }, Fittings(bent));
+            Assert.Equal(14, VelbeNexJobs.All<Pipe>(bent).Count);
+
+            List<string> dialogs = new List<string>();
+            Document sharp = Join("112 113", dialogs);
+            Assert.Empty(Fittings(sharp));
+            Assert.Contains(dialogs, d => d.Contains("该两个立管暂时不能连接"));
+        }
+
         /// <summary>Pipes of two systems are not paired: nothing is joined.</summary>
         [Fact]
         public void PipesOfTwoSystemsAreNotJoined()
         {
             Document document = Join("108 109", new List<string>());
             Assert.Empty(Fittings(document));
-            Assert.Equal(9, VelbeNexJobs.All<Pipe>(document).Count);
+            Assert.Equal(13, VelbeNexJobs.All<Pipe>(document).Count);
         }
     }
 }
