@@ -57,7 +57,7 @@ namespace WelviVio.Tests
         {
             Document document = Join("101 103", new List<string>());
             Assert.Equal(new List<PartType> { PartType.Tee }, Fittings(document));
-            Assert.Equal(3, VelbeNexJobs.All<Pipe>(document).Count(p => p.Id.IntegerValue == 103 || p.Id.IntegerValue == 101 || p.Id.IntegerValue > 109));
+            Assert.Equal(14, VelbeNexJobs.All<Pipe>(document).Count);
         }
 
         /// <summary>Two pipes on one line: one size makes one pipe over both (no fitting), two sizes a reducer.</summary>
