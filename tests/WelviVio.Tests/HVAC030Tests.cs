@@ -57,7 +57,7 @@ namespace WelviVio.Tests
         {
             Document document = Join("101 103", new List<string>());
             Assert.Equal(new List<PartType> { PartType.Tee }, Fittings(document));
-            Assert.Equal(14, VelbeNexJobs.All<Pipe>(document).Count);
+            Assert.Equal(18, VelbeNexJobs.All<Pipe>(document).Count);
         }
 
         /// <summary>Two pipes on one line: one size makes one pipe over both (no fitting), two sizes a reducer.</summary>
@@ -82,12 +82,27 @@ namespace WelviVio.Tests
         {
             Document bent = Join("110 111", new List<string>());
             Assert.Equal(new List<PartType> { PartType.Elbow, PartType.Elbow }, Fittings(bent));
-            Assert.Equal(14, VelbeNexJobs.All<Pipe>(bent).Count);
+            Assert.Equal(18, VelbeNexJobs.All<Pipe>(bent).Count);
 
             List<string> dialogs = new List<string>();
             Document sharp = Join("112 113", dialogs);
             Assert.Empty(Fittings(sharp));
             Assert.Contains(dialogs, d => d.Contains("该两个立管暂时不能连接"));
+        }
+
+        /// <summary>
+        /// Level pipes at right angles on two levels: a riser between them, with an elbow at each end when they meet
+        /// past both ends seen from above, or a tee on the upper one when they meet inside it.
+        /// </summary>
+        [Fact]
+        public void PipesOnTwoLevelsAreJoinedByARiser()
+        {
+            Document past = Join("114 115", new List<string>());
+            Assert.Equal(new List<PartType> { PartType.Elbow, PartType.Elbow }, Fittings(past));
+            Assert.Equal(18, VelbeNexJobs.All<Pipe>(past).Count);
+
+            Document inside = Join("116 117", new List<string>());
+            Assert.Equal(new List<PartType> { PartType.Tee, PartType.Elbow }, Fittings(inside));
         }
 
         /// <summary>Pipes of two systems are not paired: nothing is joined.</summary>
@@ -96,7 +111,7 @@ namespace WelviVio.Tests
         {
             Document document = Join("108 109", new List<string>());
             Assert.Empty(Fittings(document));
-            Assert.Equal(13, VelbeNexJobs.All<Pipe>(document).Count);
+            Assert.Equal(17, VelbeNexJobs.All<Pipe>(document).Count);
         }
     }
 }
