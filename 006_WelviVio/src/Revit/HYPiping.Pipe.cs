@@ -258,6 +258,12 @@ namespace WelviVio.Revit
             return GetProject(point, unBound);
         }
 
+        /// <summary>Sets the run's reference level.</summary>
+        public void SetLevel(ElementId levelId)
+        {
+            m_piping.ReferenceLevel = m_piping.Document.GetElement(levelId) as Level;
+        }
+
         /// <summary>The point's projection onto the run's line.</summary>
         public XYZ GetLineProject(XYZ point)
         {
