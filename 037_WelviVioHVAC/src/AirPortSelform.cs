@@ -308,7 +308,7 @@ namespace WelviVio.HVAC
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void SaveSettings()
         {
-            UserSetting setting = new UserSetting();
+            DataModel.UserSetting setting = new DataModel.UserSetting();
             setting.WriteValue(I3hiH3NftLvRbuRMnN.srfs1kLgZKvmb3n7Eu.qBbXoieyhM(1084), I3hiH3NftLvRbuRMnN.srfs1kLgZKvmb3n7Eu.qBbXoieyhM(1116), this.comboAirPortType.SelectedItem.ToString());
             // Empty boxes are refilled with the same defaults LoadSettings uses before saving, so
             // a blank value is never stored.
@@ -334,7 +334,7 @@ namespace WelviVio.HVAC
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void LoadSettings()
         {
-            UserSetting setting = new UserSetting();
+            DataModel.UserSetting setting = new DataModel.UserSetting();
             // Setting SelectedItem to a name that is not in the list leaves the selection made by
             // LoadAirPortTypes unchanged.
             this.comboAirPortType.SelectedItem = setting.GetValue(I3hiH3NftLvRbuRMnN.srfs1kLgZKvmb3n7Eu.qBbXoieyhM(1084), I3hiH3NftLvRbuRMnN.srfs1kLgZKvmb3n7Eu.qBbXoieyhM(1116));
@@ -473,9 +473,9 @@ namespace WelviVio.HVAC
             this.txtCount.IsEmpty = true;
             this.txtCount.IsInputMinus = true;
             this.txtCount.IsInputPlus = false;
-            this.txtCount.IsInt = NumberType.Integer;
-            this.txtCount.IsNumber = InputSelection.Number;
-            this.txtCount.IsPositive = SymbolSelect.All;
+            this.txtCount.IsInt = NumberType.integer;
+            this.txtCount.IsNumber = InputSelection.number;
+            this.txtCount.IsPositive = SymbolSelect.none;
             this.txtCount.IsRecord = false;
             this.txtCount.IsRemoveZero = false;
             this.txtCount.Location = new Point(0x63, 0x43);
@@ -490,9 +490,9 @@ namespace WelviVio.HVAC
             this.txtAirVolume.IsEmpty = true;
             this.txtAirVolume.IsInputMinus = true;
             this.txtAirVolume.IsInputPlus = false;
-            this.txtAirVolume.IsInt = NumberType.Double;
-            this.txtAirVolume.IsNumber = InputSelection.Number;
-            this.txtAirVolume.IsPositive = SymbolSelect.All;
+            this.txtAirVolume.IsInt = NumberType.doubles;
+            this.txtAirVolume.IsNumber = InputSelection.number;
+            this.txtAirVolume.IsPositive = SymbolSelect.none;
             this.txtAirVolume.IsRecord = false;
             this.txtAirVolume.IsRemoveZero = false;
             this.txtAirVolume.Location = new Point(0x63, 0x24);
@@ -532,9 +532,9 @@ namespace WelviVio.HVAC
             this.txtSingleVolume.IsEmpty = true;
             this.txtSingleVolume.IsInputMinus = true;
             this.txtSingleVolume.IsInputPlus = false;
-            this.txtSingleVolume.IsInt = NumberType.Double;
-            this.txtSingleVolume.IsNumber = InputSelection.Number;
-            this.txtSingleVolume.IsPositive = SymbolSelect.All;
+            this.txtSingleVolume.IsInt = NumberType.doubles;
+            this.txtSingleVolume.IsNumber = InputSelection.number;
+            this.txtSingleVolume.IsPositive = SymbolSelect.none;
             this.txtSingleVolume.IsRecord = false;
             this.txtSingleVolume.IsRemoveZero = false;
             this.txtSingleVolume.Location = new Point(0x63, 0x5e);
@@ -565,9 +565,9 @@ namespace WelviVio.HVAC
             this.txtSingleVolumeSpare.IsEmpty = true;
             this.txtSingleVolumeSpare.IsInputMinus = true;
             this.txtSingleVolumeSpare.IsInputPlus = false;
-            this.txtSingleVolumeSpare.IsInt = NumberType.Double;
-            this.txtSingleVolumeSpare.IsNumber = InputSelection.Number;
-            this.txtSingleVolumeSpare.IsPositive = SymbolSelect.All;
+            this.txtSingleVolumeSpare.IsInt = NumberType.doubles;
+            this.txtSingleVolumeSpare.IsNumber = InputSelection.number;
+            this.txtSingleVolumeSpare.IsPositive = SymbolSelect.none;
             this.txtSingleVolumeSpare.IsRecord = false;
             this.txtSingleVolumeSpare.IsRemoveZero = false;
             this.txtSingleVolumeSpare.Location = new Point(0x63, 0x5e);

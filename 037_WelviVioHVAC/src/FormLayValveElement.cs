@@ -1080,9 +1080,9 @@ namespace WelviVio.HVAC
             this.tbImageTypeName.IsEmpty = true;
             this.tbImageTypeName.IsInputMinus = true;
             this.tbImageTypeName.IsInputPlus = false;
-            this.tbImageTypeName.IsInt = WelviVio.Controls.NumberType.None;
-            this.tbImageTypeName.IsNumber = WelviVio.Controls.InputSelection.None;
-            this.tbImageTypeName.IsPositive = WelviVio.Controls.SymbolSelect.None;
+            this.tbImageTypeName.IsInt = WelviVio.Controls.NumberType.none;
+            this.tbImageTypeName.IsNumber = WelviVio.Controls.InputSelection.character;
+            this.tbImageTypeName.IsPositive = WelviVio.Controls.SymbolSelect.none;
             this.tbImageTypeName.IsRecord = false;
             this.tbImageTypeName.IsRemoveZero = false;
             this.tbImageTypeName.Location = new System.Drawing.Point(77, 284);
@@ -1184,9 +1184,9 @@ namespace WelviVio.HVAC
             this.eyhtxtQueryName.IsEmpty = true;
             this.eyhtxtQueryName.IsInputMinus = true;
             this.eyhtxtQueryName.IsInputPlus = false;
-            this.eyhtxtQueryName.IsInt = WelviVio.Controls.NumberType.None;
-            this.eyhtxtQueryName.IsNumber = WelviVio.Controls.InputSelection.None;
-            this.eyhtxtQueryName.IsPositive = WelviVio.Controls.SymbolSelect.None;
+            this.eyhtxtQueryName.IsInt = WelviVio.Controls.NumberType.none;
+            this.eyhtxtQueryName.IsNumber = WelviVio.Controls.InputSelection.character;
+            this.eyhtxtQueryName.IsPositive = WelviVio.Controls.SymbolSelect.none;
             this.eyhtxtQueryName.IsRecord = false;
             this.eyhtxtQueryName.IsRemoveZero = false;
             this.eyhtxtQueryName.Location = new System.Drawing.Point(93, 286);

@@ -300,8 +300,8 @@ namespace WelviVio.HVAC
             this.txtAirflow.IsInputMinus = true;
             this.txtAirflow.IsInputPlus = false;
             this.txtAirflow.IsInt = WelviVio.Controls.NumberType.整数;
-            this.txtAirflow.IsNumber = WelviVio.Controls.InputSelection.正数;
-            this.txtAirflow.IsPositive = WelviVio.Controls.SymbolSelect.正为空负为负号;
+            this.txtAirflow.IsNumber = WelviVio.Controls.InputSelection.number;
+            this.txtAirflow.IsPositive = WelviVio.Controls.SymbolSelect.none;
             this.txtAirflow.IsRecord = true;
             this.txtAirflow.IsRemoveZero = true;
             this.txtAirflow.Location = new System.Drawing.Point(272, 460);

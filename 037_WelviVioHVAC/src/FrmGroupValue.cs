@@ -192,7 +192,7 @@ namespace WelviVio.HVAC
         void ReadUserSetting()
         {
             string strResult;
-            UserSetting userSetting = new UserSetting();
+            DataModel.UserSetting userSetting = new DataModel.UserSetting();
             //放置方式
             if (Convert.ToInt32(userSetting.GetValue("FrmGroupValue", "BuildType")) == 1)
             {
@@ -241,7 +241,7 @@ namespace WelviVio.HVAC
         /// </summary>
         void SaveUserSetting()
         {
-            UserSetting userSetting = new UserSetting();
+            DataModel.UserSetting userSetting = new DataModel.UserSetting();
             //保存放置状态
             if (rbByModel.Checked)
             {

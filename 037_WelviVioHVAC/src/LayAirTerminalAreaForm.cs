@@ -13,7 +13,7 @@ namespace WelviVio.HVAC
 
     public class LayAirTerminalAreaForm : Form
     {
-        private UserSetting userSetting = new UserSetting();  //方块区域设置窗口记忆存储参数
+        private DataModel.UserSetting userSetting = new DataModel.UserSetting();  //方块区域设置窗口记忆存储参数
 
         public LayAreaParameter layAreaParameter = new LayAreaParameter();//方块区域参数
         public RectLayParamers rectLayParas;//长方形区域设置
@@ -59,7 +59,7 @@ namespace WelviVio.HVAC
             this.SetTitle(name);
             GetNodeName(name);
         }
-        public LayAirTerminalAreaForm(UserSetting userSetting, string name)
+        public LayAirTerminalAreaForm(DataModel.UserSetting userSetting, string name)
         {
             this.InitializeComponent();
 
@@ -426,9 +426,9 @@ namespace WelviVio.HVAC
             this.txtColDistanceSide.IsEmpty = false;
             this.txtColDistanceSide.IsInputMinus = true;
             this.txtColDistanceSide.IsInputPlus = false;
-            this.txtColDistanceSide.IsInt = NumberType.Float;
-            this.txtColDistanceSide.IsNumber = InputSelection.Number;
-            this.txtColDistanceSide.IsPositive = SymbolSelect.Positive;
+            this.txtColDistanceSide.IsInt = NumberType.doubles;
+            this.txtColDistanceSide.IsNumber = InputSelection.number;
+            this.txtColDistanceSide.IsPositive = SymbolSelect.positive;
             this.txtColDistanceSide.IsRecord = false;
             this.txtColDistanceSide.IsRemoveZero = true;
             this.txtColDistanceSide.Location = new Point(74, 45);
@@ -447,9 +447,9 @@ namespace WelviVio.HVAC
             this.txtRowDistanceSide.IsEmpty = false;
             this.txtRowDistanceSide.IsInputMinus = true;
             this.txtRowDistanceSide.IsInputPlus = false;
-            this.txtRowDistanceSide.IsInt = NumberType.Float;
-            this.txtRowDistanceSide.IsNumber = InputSelection.Number;
-            this.txtRowDistanceSide.IsPositive = SymbolSelect.Positive;
+            this.txtRowDistanceSide.IsInt = NumberType.doubles;
+            this.txtRowDistanceSide.IsNumber = InputSelection.number;
+            this.txtRowDistanceSide.IsPositive = SymbolSelect.positive;
             this.txtRowDistanceSide.IsRecord = false;
             this.txtRowDistanceSide.IsRemoveZero = true;
             this.txtRowDistanceSide.Location = new Point(74, 20);
@@ -487,9 +487,9 @@ namespace WelviVio.HVAC
             this.txtColDistance.IsEmpty = false;
             this.txtColDistance.IsInputMinus = true;
             this.txtColDistance.IsInputPlus = false;
-            this.txtColDistance.IsInt = NumberType.Float;
-            this.txtColDistance.IsNumber = InputSelection.Number;
-            this.txtColDistance.IsPositive = SymbolSelect.Positive;
+            this.txtColDistance.IsInt = NumberType.doubles;
+            this.txtColDistance.IsNumber = InputSelection.number;
+            this.txtColDistance.IsPositive = SymbolSelect.positive;
             this.txtColDistance.IsRecord = false;
             this.txtColDistance.IsRemoveZero = true;
             this.txtColDistance.Location = new Point(80, 45);
@@ -510,9 +510,9 @@ namespace WelviVio.HVAC
             this.txtRowDistance.IsEmpty = false;
             this.txtRowDistance.IsInputMinus = true;
             this.txtRowDistance.IsInputPlus = false;
-            this.txtRowDistance.IsInt = NumberType.Float;
-            this.txtRowDistance.IsNumber = InputSelection.Number;
-            this.txtRowDistance.IsPositive = SymbolSelect.Positive;
+            this.txtRowDistance.IsInt = NumberType.doubles;
+            this.txtRowDistance.IsNumber = InputSelection.number;
+            this.txtRowDistance.IsPositive = SymbolSelect.positive;
             this.txtRowDistance.IsRecord = false;
             this.txtRowDistance.IsRemoveZero = true;
             this.txtRowDistance.Location = new Point(80, 20);
@@ -595,9 +595,9 @@ namespace WelviVio.HVAC
             this.txtRatio.IsEmpty = false;
             this.txtRatio.IsInputMinus = true;
             this.txtRatio.IsInputPlus = false;
-            this.txtRatio.IsInt = NumberType.Float;
-            this.txtRatio.IsNumber = InputSelection.Number;
-            this.txtRatio.IsPositive = SymbolSelect.Positive;
+            this.txtRatio.IsInt = NumberType.doubles;
+            this.txtRatio.IsNumber = InputSelection.number;
+            this.txtRatio.IsPositive = SymbolSelect.positive;
             this.txtRatio.IsRecord = false;
             this.txtRatio.IsRemoveZero = true;
             this.txtRatio.Location = new Point(9, 44);
@@ -616,9 +616,9 @@ namespace WelviVio.HVAC
             this.txtColCount.IsEmpty = false;
             this.txtColCount.IsInputMinus = true;
             this.txtColCount.IsInputPlus = false;
-            this.txtColCount.IsInt = NumberType.Int;
-            this.txtColCount.IsNumber = InputSelection.Number;
-            this.txtColCount.IsPositive = SymbolSelect.Positive;
+            this.txtColCount.IsInt = NumberType.integer;
+            this.txtColCount.IsNumber = InputSelection.number;
+            this.txtColCount.IsPositive = SymbolSelect.positive;
             this.txtColCount.IsRecord = false;
             this.txtColCount.IsRemoveZero = true;
             this.txtColCount.Location = new Point(45, 45);
@@ -637,9 +637,9 @@ namespace WelviVio.HVAC
             this.txtRowCount.IsEmpty = false;
             this.txtRowCount.IsInputMinus = true;
             this.txtRowCount.IsInputPlus = false;
-            this.txtRowCount.IsInt = NumberType.Int;
-            this.txtRowCount.IsNumber = InputSelection.Number;
-            this.txtRowCount.IsPositive = SymbolSelect.Positive;
+            this.txtRowCount.IsInt = NumberType.integer;
+            this.txtRowCount.IsNumber = InputSelection.number;
+            this.txtRowCount.IsPositive = SymbolSelect.positive;
             this.txtRowCount.IsRecord = false;
             this.txtRowCount.IsRemoveZero = true;
             this.txtRowCount.Location = new Point(45, 20);
@@ -720,9 +720,9 @@ namespace WelviVio.HVAC
             this.txtOption.IsEmpty = true;
             this.txtOption.IsInputMinus = true;
             this.txtOption.IsInputPlus = false;
-            this.txtOption.IsInt = NumberType.Float;
-            this.txtOption.IsNumber = InputSelection.Number;
-            this.txtOption.IsPositive = SymbolSelect.Positive;
+            this.txtOption.IsInt = NumberType.doubles;
+            this.txtOption.IsNumber = InputSelection.number;
+            this.txtOption.IsPositive = SymbolSelect.positive;
             this.txtOption.IsRecord = false;
             this.txtOption.IsRemoveZero = false;
             this.txtOption.Location = new Point(94, 184);
@@ -749,9 +749,9 @@ namespace WelviVio.HVAC
             this.txtAngle.IsEmpty = true;
             this.txtAngle.IsInputMinus = false;
             this.txtAngle.IsInputPlus = false;
-            this.txtAngle.IsInt = NumberType.Angle;
-            this.txtAngle.IsNumber = InputSelection.Number;
-            this.txtAngle.IsPositive = SymbolSelect.Free;
+            this.txtAngle.IsInt = NumberType.doubles;
+            this.txtAngle.IsNumber = InputSelection.number;
+            this.txtAngle.IsPositive = SymbolSelect.none;
             this.txtAngle.IsRecord = false;
             this.txtAngle.IsRemoveZero = false;
             this.txtAngle.Location = new Point(76, 198);

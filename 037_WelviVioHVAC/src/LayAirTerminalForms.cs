@@ -39,7 +39,7 @@ namespace WelviVio.HVAC
         private TreeNode _selectedNode;
         private HVACDataReader _hvacDataReader;
         private HYPropertys _propertySetting;
-        private UserSetting _userSetting;
+        private DataModel.UserSetting _userSetting;
         private string[] _tag;
         #endregion
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -72,7 +72,7 @@ namespace WelviVio.HVAC
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void LoadLastTimeData()
         {
-            UserSetting userSetting = new UserSetting();
+            DataModel.UserSetting userSetting = new DataModel.UserSetting();
             txtName.Text = userSetting.GetValue("FamilyPlacement", "NameOffsetValue");
             txtWindSpeed.Text = userSetting.GetValue("FamilyPlacement", "AirOutile");
             txtWindVolume.Text = userSetting.GetValue("FamilyPlacement", "WindVolume");
@@ -123,7 +123,7 @@ namespace WelviVio.HVAC
             {
                 cmbAirPortType.Items.Add(sortName);
             }
-            UserSetting userSetting = new UserSetting();
+            DataModel.UserSetting userSetting = new DataModel.UserSetting();
             // The record has the form "category|family node text|symbol", as written by
             // SetUserSetting. Split always returns at least one element, so the first branch is
             // always the one taken, even for an empty record.
@@ -422,7 +422,7 @@ namespace WelviVio.HVAC
         {
             try
             {
-                UserSetting userSetting = new UserSetting();
+                DataModel.UserSetting userSetting = new DataModel.UserSetting();
 
                 string s = "";
                 // The family record is only saved when a family and symbol are chosen, so a

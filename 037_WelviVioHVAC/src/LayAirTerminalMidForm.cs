@@ -27,7 +27,7 @@ namespace WelviVio.HVAC
 {
     public partial class LayAirTerminalMidForm : Form
     {
-        UserSetting setting = new WelviVio.DataModel.UserSetting();
+        DataModel.UserSetting setting = new WelviVio.DataModel.UserSetting();
         public WelviVio.LIB.LayMidParameter layMidParameter = new WelviVio.LIB.LayMidParameter();
         string fileName = @"散流器布置方式";
         /// <summary>
@@ -46,7 +46,7 @@ namespace WelviVio.HVAC
         /// <summary>
         /// 构造方法
         /// </summary>
-        public LayAirTerminalMidForm(UserSetting userSetting, string name)
+        public LayAirTerminalMidForm(DataModel.UserSetting userSetting, string name)
         {
             InitializeComponent();
             new WelviVio.LIB.HYProcessTools().ShowInTaskbarChange(this);

@@ -55,7 +55,7 @@ namespace WelviVio.HVAC
         /// <summary>
         /// 自定义用户配置文件对象。
         /// </summary>
-        UserSetting userSetting = new UserSetting();
+        DataModel.UserSetting userSetting = new DataModel.UserSetting();
 
         /// <summary>
         /// 自定义用户保存的族结构对象。
@@ -484,9 +484,9 @@ namespace WelviVio.HVAC
             this.hYTextBox_offset.IsEmpty = false;
             this.hYTextBox_offset.IsInputMinus = true;
             this.hYTextBox_offset.IsInputPlus = false;
-            this.hYTextBox_offset.IsInt = WelviVio.Controls.NumberType.Float;
-            this.hYTextBox_offset.IsNumber = WelviVio.Controls.InputSelection.Number;
-            this.hYTextBox_offset.IsPositive = WelviVio.Controls.SymbolSelect.NOLimit;
+            this.hYTextBox_offset.IsInt = WelviVio.Controls.NumberType.doubles;
+            this.hYTextBox_offset.IsNumber = WelviVio.Controls.InputSelection.number;
+            this.hYTextBox_offset.IsPositive = WelviVio.Controls.SymbolSelect.none;
             this.hYTextBox_offset.IsRecord = false;
             this.hYTextBox_offset.IsRemoveZero = true;
             this.hYTextBox_offset.Location = new System.Drawing.Point(99, 31);

@@ -51,7 +51,7 @@ namespace WelviVio.HVAC
         /// <summary>
         /// 用户设置项
         /// </summary>
-        private UserSetting userSetting = new UserSetting();
+        private DataModel.UserSetting userSetting = new DataModel.UserSetting();
         /// <summary>
         /// 上一次选择的节点及类型
         /// </summary>

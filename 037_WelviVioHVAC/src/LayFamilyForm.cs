@@ -680,9 +680,9 @@ namespace WelviVio.HVAC
             this.offtb.IsEmpty = false;
             this.offtb.IsInputMinus = true;
             this.offtb.IsInputPlus = false;
-            this.offtb.IsInt = WelviVio.Controls.NumberType.IsDouble;
-            this.offtb.IsNumber = WelviVio.Controls.InputSelection.OnlyNumber;
-            this.offtb.IsPositive = WelviVio.Controls.SymbolSelect.All;
+            this.offtb.IsInt = WelviVio.Controls.NumberType.doubles;
+            this.offtb.IsNumber = WelviVio.Controls.InputSelection.number;
+            this.offtb.IsPositive = WelviVio.Controls.SymbolSelect.none;
             this.offtb.IsRecord = false;
             this.offtb.IsRemoveZero = true;
             this.offtb.Location = new System.Drawing.Point(340, 370);
@@ -746,9 +746,9 @@ namespace WelviVio.HVAC
             this.countTB.IsEmpty = true;
             this.countTB.IsInputMinus = true;
             this.countTB.IsInputPlus = false;
-            this.countTB.IsInt = WelviVio.Controls.NumberType.IsInt;
-            this.countTB.IsNumber = WelviVio.Controls.InputSelection.OnlyNumber;
-            this.countTB.IsPositive = WelviVio.Controls.SymbolSelect.All;
+            this.countTB.IsInt = WelviVio.Controls.NumberType.integer;
+            this.countTB.IsNumber = WelviVio.Controls.InputSelection.number;
+            this.countTB.IsPositive = WelviVio.Controls.SymbolSelect.none;
             this.countTB.IsRecord = false;
             this.countTB.IsRemoveZero = false;
             this.countTB.Location = new System.Drawing.Point(340, 393);

@@ -413,7 +413,7 @@ namespace WelviVio.HVAC
         private HVACDataReader dataReader;
         protected Button btnConnect = new Button();
         private HYPropertys propertys;
-        private UserSetting userSettings = new UserSetting();
+        private DataModel.UserSetting userSettings = new DataModel.UserSetting();
         string[] paramNames;
         //管件类型 2021.1.15
         public string fittingType = MagicOperatorOperation.TeeFitting;

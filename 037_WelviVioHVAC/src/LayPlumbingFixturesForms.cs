@@ -35,7 +35,7 @@ namespace WelviVio.HVAC
         public ListItemPlane planeParameter;
         public Autodesk.Revit.DB.FamilySymbol fs;
         private Autodesk.Revit.DB.Document doc;
-        private UserSetting userSetting;
+        private DataModel.UserSetting userSetting;
         public PlumbingFixturesParam plumbingFixturesPara;
         public LayAreaParameter layAreaParam;
         public LayLineParameter layLineParam;
@@ -88,7 +88,7 @@ namespace WelviVio.HVAC
         /// </summary>
         private void LoadLayParameter()
         {
-            UserSetting userSeting = new UserSetting();
+            DataModel.UserSetting userSeting = new DataModel.UserSetting();
             tbxOffSet.Text = userSeting.GetValue("卫浴设备", "默认偏移");
             tbxAngle.Text = userSeting.GetValue("卫浴设备", "默认角度");
             try
@@ -110,7 +110,7 @@ namespace WelviVio.HVAC
 
         private void SetParaMeter()
         {
-            UserSetting userSeting = new UserSetting();
+            DataModel.UserSetting userSeting = new DataModel.UserSetting();
             // The record is "node text|type name", as written by SaveUserChoiceRecord. Split
             // always returns at least one element, so the first branch always runs.
             strRecord = userSeting.GetValue("用户选择记录", "卫浴设备").Split('|');
@@ -362,7 +362,7 @@ namespace WelviVio.HVAC
         {
             try
             {
-                UserSetting userSetting = new UserSetting();
+                DataModel.UserSetting userSetting = new DataModel.UserSetting();
                 string userChoicerecord = "";
                 if (tnCurrent != null && lstBoxType.SelectedItem != null && lstBoxType.SelectedItem.ToString() != "")
                 {
@@ -549,9 +549,9 @@ namespace WelviVio.HVAC
             this.tbxAngle.IsEmpty = false;
             this.tbxAngle.IsInputMinus = true;
             this.tbxAngle.IsInputPlus = false;
-            this.tbxAngle.IsInt = WelviVio.Controls.NumberType.Number_Decimal;
-            this.tbxAngle.IsNumber = WelviVio.Controls.InputSelection.ISINPUT;
-            this.tbxAngle.IsPositive = WelviVio.Controls.SymbolSelect.ALL;
+            this.tbxAngle.IsInt = WelviVio.Controls.NumberType.doubles;
+            this.tbxAngle.IsNumber = WelviVio.Controls.InputSelection.number;
+            this.tbxAngle.IsPositive = WelviVio.Controls.SymbolSelect.none;
             this.tbxAngle.IsRecord = false;
             this.tbxAngle.IsRemoveZero = true;
             this.tbxAngle.Location = new System.Drawing.Point(99, 58);
@@ -578,9 +578,9 @@ namespace WelviVio.HVAC
             this.tbxOffSet.IsEmpty = false;
             this.tbxOffSet.IsInputMinus = true;
             this.tbxOffSet.IsInputPlus = false;
-            this.tbxOffSet.IsInt = WelviVio.Controls.NumberType.TwoDigit_Decimal;
-            this.tbxOffSet.IsNumber = WelviVio.Controls.InputSelection.ISINPUT;
-            this.tbxOffSet.IsPositive = WelviVio.Controls.SymbolSelect.ALL;
+            this.tbxOffSet.IsInt = WelviVio.Controls.NumberType.doubles;
+            this.tbxOffSet.IsNumber = WelviVio.Controls.InputSelection.number;
+            this.tbxOffSet.IsPositive = WelviVio.Controls.SymbolSelect.none;
             this.tbxOffSet.IsRecord = false;
             this.tbxOffSet.IsRemoveZero = true;
             this.tbxOffSet.Location = new System.Drawing.Point(99, 31);

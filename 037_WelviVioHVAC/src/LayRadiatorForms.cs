@@ -44,7 +44,7 @@ namespace WelviVio.HVAC
 
         private HYPropertys hyPropertys;//属性编辑框
 
-        private UserSetting userSetting;
+        private DataModel.UserSetting userSetting;
 
         private string[] layerValue;//最近一次选择的构件类型
 
@@ -71,7 +71,7 @@ namespace WelviVio.HVAC
         {
             treeView1 = new System.Windows.Forms.TreeView();
 
-            userSetting = new UserSetting();
+            userSetting = new DataModel.UserSetting();
 
             InitializeComponent();
 
@@ -84,7 +84,7 @@ namespace WelviVio.HVAC
         {
             treeView1 = new System.Windows.Forms.TreeView();
 
-            userSetting = new UserSetting();
+            userSetting = new DataModel.UserSetting();
 
             InitializeComponent();
 
@@ -763,9 +763,9 @@ namespace WelviVio.HVAC
             this.txtWallDis.IsEmpty = false;
             this.txtWallDis.IsInputMinus = true;
             this.txtWallDis.IsInputPlus = false;
-            this.txtWallDis.IsInt = WelviVio.Controls.NumberType.Double;
-            this.txtWallDis.IsNumber = WelviVio.Controls.InputSelection.Number;
-            this.txtWallDis.IsPositive = WelviVio.Controls.SymbolSelect.All;
+            this.txtWallDis.IsInt = WelviVio.Controls.NumberType.doubles;
+            this.txtWallDis.IsNumber = WelviVio.Controls.InputSelection.number;
+            this.txtWallDis.IsPositive = WelviVio.Controls.SymbolSelect.none;
             this.txtWallDis.IsRecord = false;
             this.txtWallDis.IsRemoveZero = true;
             this.txtWallDis.Location = new System.Drawing.Point(99, 56);
@@ -782,9 +782,9 @@ namespace WelviVio.HVAC
             this.txtOff.IsEmpty = false;
             this.txtOff.IsInputMinus = true;
             this.txtOff.IsInputPlus = false;
-            this.txtOff.IsInt = WelviVio.Controls.NumberType.Double;
-            this.txtOff.IsNumber = WelviVio.Controls.InputSelection.Number;
-            this.txtOff.IsPositive = WelviVio.Controls.SymbolSelect.All;
+            this.txtOff.IsInt = WelviVio.Controls.NumberType.doubles;
+            this.txtOff.IsNumber = WelviVio.Controls.InputSelection.number;
+            this.txtOff.IsPositive = WelviVio.Controls.SymbolSelect.none;
             this.txtOff.IsRecord = false;
             this.txtOff.IsRemoveZero = true;
             this.txtOff.Location = new System.Drawing.Point(99, 27);

@@ -37,7 +37,7 @@ namespace WelviVio.HVAC
         /// <summary>
         /// 初始化
         /// </summary>
-        public LayRadiatorWindowForms(UserSetting userSetting)
+        public LayRadiatorWindowForms(DataModel.UserSetting userSetting)
         {
             // The passed setting is not kept; this form always reads and writes through its own
             // HVACUserSetting field.
@@ -161,7 +161,7 @@ namespace WelviVio.HVAC
             this.textBoxDistance.IsInputPlus = false;
             this.textBoxDistance.IsInt = WelviVio.Controls.NumberType.浮点型;
             this.textBoxDistance.IsNumber = WelviVio.Controls.InputSelection.全部;
-            this.textBoxDistance.IsPositive = WelviVio.Controls.SymbolSelect.正数;
+            this.textBoxDistance.IsPositive = WelviVio.Controls.SymbolSelect.positive;
             this.textBoxDistance.IsRecord = false;
             this.textBoxDistance.IsRemoveZero = false;
             this.textBoxDistance.Location = new System.Drawing.Point(107, 40);

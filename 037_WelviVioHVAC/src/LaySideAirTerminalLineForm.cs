@@ -301,9 +301,9 @@ namespace WelviVio.HVAC
             this.textBoxParameter1.IsEmpty = true;
             this.textBoxParameter1.IsInputMinus = true;
             this.textBoxParameter1.IsInputPlus = false;
-            this.textBoxParameter1.IsInt = WelviVio.Controls.NumberType.整型;
-            this.textBoxParameter1.IsNumber = WelviVio.Controls.InputSelection.数值;
-            this.textBoxParameter1.IsPositive = WelviVio.Controls.SymbolSelect.正数;
+            this.textBoxParameter1.IsInt = WelviVio.Controls.NumberType.integer;
+            this.textBoxParameter1.IsNumber = WelviVio.Controls.InputSelection.number;
+            this.textBoxParameter1.IsPositive = WelviVio.Controls.SymbolSelect.positive;
             this.textBoxParameter1.IsRecord = true;
             this.textBoxParameter1.IsRemoveZero = false;
             this.textBoxParameter1.Location = new System.Drawing.Point(95, 19);
@@ -329,9 +329,9 @@ namespace WelviVio.HVAC
             this.textBoxParameter4.IsEmpty = true;
             this.textBoxParameter4.IsInputMinus = true;
             this.textBoxParameter4.IsInputPlus = false;
-            this.textBoxParameter4.IsInt = WelviVio.Controls.NumberType.整型;
-            this.textBoxParameter4.IsNumber = WelviVio.Controls.InputSelection.数值;
-            this.textBoxParameter4.IsPositive = WelviVio.Controls.SymbolSelect.正数;
+            this.textBoxParameter4.IsInt = WelviVio.Controls.NumberType.integer;
+            this.textBoxParameter4.IsNumber = WelviVio.Controls.InputSelection.number;
+            this.textBoxParameter4.IsPositive = WelviVio.Controls.SymbolSelect.positive;
             this.textBoxParameter4.IsRecord = true;
             this.textBoxParameter4.IsRemoveZero = false;
             this.textBoxParameter4.Location = new System.Drawing.Point(343, 127);

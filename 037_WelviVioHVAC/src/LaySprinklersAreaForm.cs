@@ -20,7 +20,7 @@ namespace WelviVio.HVAC
         /// </summary>
         public LayAreaParameter layAreaParameter;
 
-        public LaySprinklersAreaForm(UserSetting userSetting)
+        public LaySprinklersAreaForm(DataModel.UserSetting userSetting)
         {
             this.InitializeComponent();
 
@@ -717,9 +717,9 @@ namespace WelviVio.HVAC
             this.tf_Ratio.IsEmpty = false;
             this.tf_Ratio.IsInputMinus = true;
             this.tf_Ratio.IsInputPlus = false;
-            this.tf_Ratio.IsInt = WelviVio.Controls.NumberType.IsNumber;
-            this.tf_Ratio.IsNumber = WelviVio.Controls.InputSelection.Number;
-            this.tf_Ratio.IsPositive = WelviVio.Controls.SymbolSelect.Plus;
+            this.tf_Ratio.IsInt = WelviVio.Controls.NumberType.doubles;
+            this.tf_Ratio.IsNumber = WelviVio.Controls.InputSelection.number;
+            this.tf_Ratio.IsPositive = WelviVio.Controls.SymbolSelect.positive;
             this.tf_Ratio.IsRecord = true;
             this.tf_Ratio.IsRemoveZero = true;
             this.tf_Ratio.Location = new System.Drawing.Point(9, 44);
@@ -738,9 +738,9 @@ namespace WelviVio.HVAC
             this.tf_Col.IsEmpty = false;
             this.tf_Col.IsInputMinus = true;
             this.tf_Col.IsInputPlus = false;
-            this.tf_Col.IsInt = WelviVio.Controls.NumberType.Int;
-            this.tf_Col.IsNumber = WelviVio.Controls.InputSelection.Number;
-            this.tf_Col.IsPositive = WelviVio.Controls.SymbolSelect.Plus;
+            this.tf_Col.IsInt = WelviVio.Controls.NumberType.integer;
+            this.tf_Col.IsNumber = WelviVio.Controls.InputSelection.number;
+            this.tf_Col.IsPositive = WelviVio.Controls.SymbolSelect.positive;
             this.tf_Col.IsRecord = false;
             this.tf_Col.IsRemoveZero = true;
             this.tf_Col.Location = new System.Drawing.Point(50, 59);
@@ -759,9 +759,9 @@ namespace WelviVio.HVAC
             this.tf_Row.IsEmpty = false;
             this.tf_Row.IsInputMinus = true;
             this.tf_Row.IsInputPlus = false;
-            this.tf_Row.IsInt = WelviVio.Controls.NumberType.Int;
-            this.tf_Row.IsNumber = WelviVio.Controls.InputSelection.Number;
-            this.tf_Row.IsPositive = WelviVio.Controls.SymbolSelect.Plus;
+            this.tf_Row.IsInt = WelviVio.Controls.NumberType.integer;
+            this.tf_Row.IsNumber = WelviVio.Controls.InputSelection.number;
+            this.tf_Row.IsPositive = WelviVio.Controls.SymbolSelect.positive;
             this.tf_Row.IsRecord = false;
             this.tf_Row.IsRemoveZero = true;
             this.tf_Row.Location = new System.Drawing.Point(50, 25);
@@ -844,9 +844,9 @@ namespace WelviVio.HVAC
             this.tf_Radius.IsEmpty = true;
             this.tf_Radius.IsInputMinus = true;
             this.tf_Radius.IsInputPlus = false;
-            this.tf_Radius.IsInt = WelviVio.Controls.NumberType.IsNumber;
-            this.tf_Radius.IsNumber = WelviVio.Controls.InputSelection.Number;
-            this.tf_Radius.IsPositive = WelviVio.Controls.SymbolSelect.Plus;
+            this.tf_Radius.IsInt = WelviVio.Controls.NumberType.doubles;
+            this.tf_Radius.IsNumber = WelviVio.Controls.InputSelection.number;
+            this.tf_Radius.IsPositive = WelviVio.Controls.SymbolSelect.positive;
             this.tf_Radius.IsRecord = false;
             this.tf_Radius.IsRemoveZero = false;
             this.tf_Radius.Location = new System.Drawing.Point(92, 229);

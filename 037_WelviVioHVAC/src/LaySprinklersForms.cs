@@ -43,7 +43,7 @@ namespace WelviVio.HVAC
         private TreeNode oldNode;
         private PlumbingDataReader reader;
         private HYPropertys parameters;
-        private UserSetting setting;
+        private DataModel.UserSetting setting;
         private string[] selectedPath;
         #endregion
 
@@ -91,7 +91,7 @@ namespace WelviVio.HVAC
         {
             //读取配置文件,填入界面
 
-            UserSetting setting = new UserSetting();
+            DataModel.UserSetting setting = new DataModel.UserSetting();
             // Offset and radius are restored as raw text. They are validated only when OK is
             // pressed.
             txtOffSet.Text = setting.GetValue(AppSetting.JSON_LAYOUT_FAMILY_NUM, AppSetting.JSON_FAMILY_CONFIGURE_DIALOGUY_OFFSET);
@@ -124,7 +124,7 @@ namespace WelviVio.HVAC
 
         private void InitializetView()
         {
-            UserSetting setting = new UserSetting();
+            DataModel.UserSetting setting = new DataModel.UserSetting();
             selectedPath = setting.GetValue(AppSetting.CONFIGURATION_MEP_LASTSELF, AppSetting.JSON_LAYOUT_FAMILY_NUM).Split('|');
 
             // Split always returns at least one element, so this branch runs every time, even when
@@ -387,7 +387,7 @@ namespace WelviVio.HVAC
             try
             {
 
-                UserSetting setting = new UserSetting();
+                DataModel.UserSetting setting = new DataModel.UserSetting();
                 string lastSelfpath = "";
                 if (oldNode != null && lsbxType.SelectedItem != null && lsbxType.SelectedItem.ToString() != "")
                 {
@@ -622,9 +622,9 @@ namespace WelviVio.HVAC
             this.txtRadius.IsEmpty = false;
             this.txtRadius.IsInputMinus = true;
             this.txtRadius.IsInputPlus = false;
-            this.txtRadius.IsInt = WelviVio.Controls.NumberType.Double;
-            this.txtRadius.IsNumber = WelviVio.Controls.InputSelection.Input;
-            this.txtRadius.IsPositive = WelviVio.Controls.SymbolSelect.Positive;
+            this.txtRadius.IsInt = WelviVio.Controls.NumberType.doubles;
+            this.txtRadius.IsNumber = WelviVio.Controls.InputSelection.number;
+            this.txtRadius.IsPositive = WelviVio.Controls.SymbolSelect.positive;
             this.txtRadius.IsRecord = false;
             this.txtRadius.IsRemoveZero = true;
             this.txtRadius.Location = new System.Drawing.Point(99, 53);
@@ -642,9 +642,9 @@ namespace WelviVio.HVAC
             this.txtOffSet.IsEmpty = false;
             this.txtOffSet.IsInputMinus = true;
             this.txtOffSet.IsInputPlus = false;
-            this.txtOffSet.IsInt = WelviVio.Controls.NumberType.Double;
-            this.txtOffSet.IsNumber = WelviVio.Controls.InputSelection.Input;
-            this.txtOffSet.IsPositive = WelviVio.Controls.SymbolSelect.Negative;
+            this.txtOffSet.IsInt = WelviVio.Controls.NumberType.doubles;
+            this.txtOffSet.IsNumber = WelviVio.Controls.InputSelection.number;
+            this.txtOffSet.IsPositive = WelviVio.Controls.SymbolSelect.negative;
             this.txtOffSet.IsRecord = false;
             this.txtOffSet.IsRemoveZero = true;
             this.txtOffSet.Location = new System.Drawing.Point(99, 26);

@@ -48,7 +48,7 @@ namespace WelviVio.HVAC
         /// 构造函数
         /// </summary>
         /// <param name="userSetting">用户设置</param>
-        public LaySprinklersLineForm(UserSetting userSetting)
+        public LaySprinklersLineForm(DataModel.UserSetting userSetting)
         {
             //用户设置信息
             InitializeComponent();
@@ -258,9 +258,9 @@ namespace WelviVio.HVAC
             tBxOffset.Enabled = false;
             tBxOffset.ImeMode = ImeMode.Disable;
             tBxOffset.IsEmpty = false;
-            tBxOffset.IsInt = NumberType.Double;
-            tBxOffset.IsNumber = InputSelection.Number;
-            tBxOffset.IsPositive = SymbolSelect.Positive;
+            tBxOffset.IsInt = NumberType.doubles;
+            tBxOffset.IsNumber = InputSelection.number;
+            tBxOffset.IsPositive = SymbolSelect.positive;
             tBxOffset.IsRemoveZero = true;
             tBxOffset.Location = new Point(67, 44);
             tBxOffset.MostValue = new MostValue(0d, 0d);
@@ -285,9 +285,9 @@ namespace WelviVio.HVAC
             tBxDistance.Enabled = false;
             tBxDistance.ImeMode = ImeMode.Disable;
             tBxDistance.IsEmpty = false;
-            tBxDistance.IsInt = NumberType.Double;
-            tBxDistance.IsNumber = InputSelection.Number;
-            tBxDistance.IsPositive = SymbolSelect.Positive;
+            tBxDistance.IsInt = NumberType.doubles;
+            tBxDistance.IsNumber = InputSelection.number;
+            tBxDistance.IsPositive = SymbolSelect.positive;
             tBxDistance.IsRemoveZero = true;
             tBxDistance.Location = new Point(73, 20);
             tBxDistance.MostValue = new MostValue(10d, 20000d);
@@ -355,9 +355,9 @@ namespace WelviVio.HVAC
             tBxRatio.Efficacious = -1;
             tBxRatio.ImeMode = ImeMode.Disable;
             tBxRatio.IsEmpty = false;
-            tBxRatio.IsInt = NumberType.Double;
-            tBxRatio.IsNumber = InputSelection.Number;
-            tBxRatio.IsPositive = SymbolSelect.Positive;
+            tBxRatio.IsInt = NumberType.doubles;
+            tBxRatio.IsNumber = InputSelection.number;
+            tBxRatio.IsPositive = SymbolSelect.positive;
             tBxRatio.IsRemoveZero = true;
             tBxRatio.Location = new Point(9, 44);
             tBxRatio.MostValue = new MostValue(0d, 0d);
@@ -372,9 +372,9 @@ namespace WelviVio.HVAC
             tBxCount.Efficacious = -1;
             tBxCount.ImeMode = ImeMode.Disable;
             tBxCount.IsEmpty = false;
-            tBxCount.IsInt = NumberType.Int;
-            tBxCount.IsNumber = InputSelection.Number;
-            tBxCount.IsPositive = SymbolSelect.Positive;
+            tBxCount.IsInt = NumberType.integer;
+            tBxCount.IsNumber = InputSelection.number;
+            tBxCount.IsPositive = SymbolSelect.positive;
             tBxCount.IsRemoveZero = true;
             tBxCount.Location = new Point(49, 21);
             tBxCount.MostValue = new MostValue(1d, 100d);

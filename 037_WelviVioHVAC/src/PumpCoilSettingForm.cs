@@ -148,9 +148,9 @@ namespace WelviVio.HVAC
 			this.textBox_backWater.IsEmpty = false;
 			this.textBox_backWater.IsInputMinus = true;
 			this.textBox_backWater.IsInputPlus = false;
-			this.textBox_backWater.IsInt = NumberType.Float;
-			this.textBox_backWater.IsNumber = InputSelection.On;
-			this.textBox_backWater.IsPositive = SymbolSelect.Any;
+			this.textBox_backWater.IsInt = NumberType.doubles;
+			this.textBox_backWater.IsNumber = InputSelection.number;
+			this.textBox_backWater.IsPositive = SymbolSelect.none;
 			this.textBox_backWater.IsRecord = false;
 			this.textBox_backWater.IsRemoveZero = true;
 			this.textBox_backWater.Location = new Point(87, 27);
@@ -187,9 +187,9 @@ namespace WelviVio.HVAC
 			this.textBox_Valve.IsEmpty = true;
 			this.textBox_Valve.IsInputMinus = true;
 			this.textBox_Valve.IsInputPlus = false;
-			this.textBox_Valve.IsInt = NumberType.Float;
-			this.textBox_Valve.IsNumber = InputSelection.Off;
-			this.textBox_Valve.IsPositive = SymbolSelect.Off;
+			this.textBox_Valve.IsInt = NumberType.doubles;
+			this.textBox_Valve.IsNumber = InputSelection.character;
+			this.textBox_Valve.IsPositive = SymbolSelect.none;
 			this.textBox_Valve.IsRecord = false;
 			this.textBox_Valve.IsRemoveZero = false;
 			this.textBox_Valve.Location = new Point(6, 17);

@@ -333,9 +333,9 @@ namespace WelviVio.HVAC
 			txtOffset.Efficacious = 2;
 			txtOffset.ImeMode = System.Windows.Forms.ImeMode.Disable;
 			txtOffset.IsEmpty = false;
-			txtOffset.IsInt = WelviVio.Controls.NumberType.Double;
-			txtOffset.IsNumber = WelviVio.Controls.InputSelection.RealNumber;
-			txtOffset.IsPositive = WelviVio.Controls.SymbolSelect.All;
+			txtOffset.IsInt = WelviVio.Controls.NumberType.doubles;
+			txtOffset.IsNumber = WelviVio.Controls.InputSelection.number;
+			txtOffset.IsPositive = WelviVio.Controls.SymbolSelect.none;
 			txtOffset.IsRemoveZero = true;
 			txtOffset.Location = new System.Drawing.Point(7, 119);
 			txtOffset.MostValue = new WelviVio.Controls.MostValue(0.0, 0.0);
@@ -346,9 +346,9 @@ namespace WelviVio.HVAC
 			txtPlaneName.Efficacious = -1;
 			txtPlaneName.ImeMode = System.Windows.Forms.ImeMode.NoControl;
 			txtPlaneName.IsEmpty = false;
-			txtPlaneName.IsInt = WelviVio.Controls.NumberType.String;
-			txtPlaneName.IsNumber = WelviVio.Controls.InputSelection.ColumnCharacter;
-			txtPlaneName.IsPositive = WelviVio.Controls.SymbolSelect.All;
+			txtPlaneName.IsInt = WelviVio.Controls.NumberType.none;
+			txtPlaneName.IsNumber = WelviVio.Controls.InputSelection.character;
+			txtPlaneName.IsPositive = WelviVio.Controls.SymbolSelect.none;
 			txtPlaneName.IsRemoveZero = false;
 			txtPlaneName.Location = new System.Drawing.Point(8, 56);
 			txtPlaneName.MostValue = new WelviVio.Controls.MostValue(0.0, 0.0);
