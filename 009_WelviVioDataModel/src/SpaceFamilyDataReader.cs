@@ -11,7 +11,7 @@ namespace WelviVio.DataModel
     /// UniqueId, Name (the family file) and Image (its preview picture). A missing file or table
     /// reads as no families.
     /// </summary>
-    public class SpaceFamilyDataReader
+    public partial class SpaceFamilyDataReader
     {
         // The tables of the family kinds.
         public const string TNT_HOT = "HotWaterFixture";

@@ -217,7 +217,7 @@ namespace WelviVio.HVAC
             lstNode= new List<TreeNode>();
             foreach (TreeNode o in tv.Nodes)
             {
-                lstNode.AddRange(o.GetAllChildNode());
+                lstNode.AddRange(TreeViewTools.GetAllChildNode(o));
             }
             tv.Nodes.Clear();
             foreach (TreeNode o in lstNode)
@@ -252,7 +252,7 @@ namespace WelviVio.HVAC
             List<TreeNode> lstNode = new List<TreeNode>();
             foreach (TreeNode o in e.Nodes)
             {
-                lstNode.AddRange(o.GetAllChildNode());
+                lstNode.AddRange(TreeViewTools.GetAllChildNode(o));
             }
 
             listView.Items.Clear();
@@ -300,7 +300,7 @@ namespace WelviVio.HVAC
                 // On every rebuild, the default selection is whatever GetFirstNode returns under
                 // the first root. It is also stored as nodeOld so its highlight can be reset
                 // later.
-                nodeOld = rootNode.GetFirstNode();
+                nodeOld = TreeViewTools.GetFirstNode(rootNode);
                 e.SelectedNode = nodeOld;
             }
         }
@@ -469,7 +469,7 @@ namespace WelviVio.HVAC
                         nodeOld.ForeColor = System.Drawing.Color.Black;
                     }
 
-                    tv.SelectedNode = tv.GetSelectedNode(item.Text);
+                    tv.SelectedNode = TreeViewTools.GetSelectedNode(tv, item.Text);
                     nodeOld = tv.SelectedNode;
                     // Marks the newly selected node and its list item with matching highlight
                     // colours.

@@ -950,7 +950,7 @@ namespace WelviVio.HVAC
 
         private void LoadFamilyInfo(int id, string categoryName)
         {
-            List<ListItem> lstDuct = this.hyReader.GetInfoById(id);
+            List<ListItem> lstDuct = this.hyReader.GetInfoById(categoryName, id);
 
             // The existing instance is reused, so fields for names not present in this family's
             // list keep their previous values.
@@ -1051,7 +1051,7 @@ namespace WelviVio.HVAC
             lstDuct.Add(new ListItem(Resource.DuctReturnWidth, this.equipmentCoilSetDetailParas.DuctReturnWidth.ToString()));
             lstDuct.Add(new ListItem(Resource.DuctReturnHigh, this.equipmentCoilSetDetailParas.DuctReturnHigh.ToString()));
 
-            if (!this.hyReader.SetInfoById(id, lstDuct))
+            if (!this.hyReader.SetInfoById(categoryName, id, lstDuct))
             {
                 BelbeTec.Information(Resource.DataRenewalError);
             }

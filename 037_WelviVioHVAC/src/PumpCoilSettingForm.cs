@@ -108,7 +108,7 @@ namespace WelviVio.HVAC
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void OnSelectValveClick(object sender, EventArgs e)
 		{
-			DuctAccessoryForm ductAccessoryForm = new DuctAccessoryForm(new SpaceFamilyDataReader().GetAllNameAndImage2DByCategory((BuiltInCategory)global::I3hiH3NftLvRbuRMnN.srfs1kLgZKvmb3n7Eu.qBbXoieyhM(2302), 0), this.doc, (BuiltInCategory)global::I3hiH3NftLvRbuRMnN.srfs1kLgZKvmb3n7Eu.qBbXoieyhM(24), (FamilyPlaceType)global::I3hiH3NftLvRbuRMnN.srfs1kLgZKvmb3n7Eu.qBbXoieyhM(206), (BuiltInCategory)global::I3hiH3NftLvRbuRMnN.srfs1kLgZKvmb3n7Eu.qBbXoieyhM(2302));
+			DuctAccessoryForm ductAccessoryForm = new DuctAccessoryForm(new SpaceFamilyDataReader().GetAllNameAndImage2DByCategory((BuiltInCategory)int.Parse(global::I3hiH3NftLvRbuRMnN.srfs1kLgZKvmb3n7Eu.qBbXoieyhM(2302)), 0), this.doc, (BuiltInCategory)int.Parse(global::I3hiH3NftLvRbuRMnN.srfs1kLgZKvmb3n7Eu.qBbXoieyhM(24)), (FamilyPlaceType)int.Parse(global::I3hiH3NftLvRbuRMnN.srfs1kLgZKvmb3n7Eu.qBbXoieyhM(206)), (BuiltInCategory)int.Parse(global::I3hiH3NftLvRbuRMnN.srfs1kLgZKvmb3n7Eu.qBbXoieyhM(2302)));
 			if (ductAccessoryForm.ShowDialog() == DialogResult.OK)
 			{
 				// The valve box is read-only and disabled, so this picker is the only way its text

@@ -6,9 +6,9 @@ namespace WelviVio.LIB;
 public static partial class Resource
 {
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public static Image GetImage(string name)
+    public static System.Drawing.Image GetImage(string name)
     {
-        return (Image)global::WelviVio.LIB.Resources.ResourceManager.GetObject(name, global::WelviVio.LIB.Resources.Culture);
+        return (System.Drawing.Image)global::WelviVio.LIB.Resources.ResourceManager.GetObject(name, global::WelviVio.LIB.Resources.Culture);
     }
     public static Icon WelviVioIcon
     {
