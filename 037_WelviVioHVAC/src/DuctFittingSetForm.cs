@@ -7,6 +7,7 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.ApplicationServices;
+using ComboBox = System.Windows.Forms.ComboBox;
 
 namespace WelviVio.HVAC
 {

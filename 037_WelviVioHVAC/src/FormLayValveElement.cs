@@ -1,14 +1,11 @@
 using Assist;
 using Autodesk.Revit.DB;
-using DataManagerPro.DataModel;
-using WelviVio.Bridge;
 using WelviVio.Controls;
 using WelviVio.DataModel;
 using WelviVio.LIB;
 using WelviVio.LIB.HYControls;
 using WelviVio.Plumbing;
 using WelviVio.Revit;
-using WelviVio.Structure;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

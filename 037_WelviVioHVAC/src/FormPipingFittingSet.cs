@@ -9,6 +9,8 @@ using WelviVio.Controls;
 using WelviVio.DataModel;
 using WelviVio.LIB;
 using WeldeRex;
+using Point = System.Drawing.Point;
+using Color = System.Drawing.Color;
 
 namespace WelviVio.HVAC
 {

@@ -299,7 +299,7 @@ namespace WelviVio.HVAC
             this.txtAirflow.IsEmpty = false;
             this.txtAirflow.IsInputMinus = true;
             this.txtAirflow.IsInputPlus = false;
-            this.txtAirflow.IsInt = WelviVio.Controls.NumberType.整数;
+            this.txtAirflow.IsInt = WelviVio.Controls.NumberType.integer;
             this.txtAirflow.IsNumber = WelviVio.Controls.InputSelection.number;
             this.txtAirflow.IsPositive = WelviVio.Controls.SymbolSelect.none;
             this.txtAirflow.IsRecord = true;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using WelviVio.DataModel;
 using WeldeRex;
-using WeldeRex.DataAccessHelper;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using Autodesk.Revit.DB;

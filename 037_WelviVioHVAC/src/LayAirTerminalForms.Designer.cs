@@ -46,7 +46,7 @@ namespace WelviVio.HVAC
             this.labelChang = new Label();
             this.labelWid = new Label();
             this.txtRadius = new HYTextBox();
-            this.cmbTerminalZone = new HYComboBox();
+            this.cmbTerminalZone = new Assist.HYComboBox();
             this.lblIsTerminalZone = new Label();
             this.chkIsLiCalc = new CheckBox();
             this.chkAdaptNeckSize = new CheckBox();
@@ -68,7 +68,7 @@ namespace WelviVio.HVAC
             this.btnCancel = new Button();
             this.btnAirPortSel = new Button();
             this.label6 = new Label();
-            this.cmbAirPortType = new HYComboBox();
+            this.cmbAirPortType = new Assist.HYComboBox();
             this.toolStripContainer = new ToolStripContainer();
             this.toolStrip = new ToolStrip();
             this.planeRecessedTSB = new ToolStripButton();

@@ -19,7 +19,6 @@ using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Events;
 using Autodesk.Revit.UI.Selection;
-using Visibility = Autodesk.Revit.DB.Visibility;
 using WelviVio.Controls;
 using WelviVio.DataModel;
 

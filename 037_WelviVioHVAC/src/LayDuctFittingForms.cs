@@ -12,7 +12,6 @@ namespace WelviVio.HVAC
     using WelviVio.Controls;
     using WelviVio.LIB;
     using WelviVio.LIB.HYControls;
-    using WelviVio.LIB.HYControls.Shortcut;
     using WelviVio.DataModel;
     using WeldeRex;
     using Form = System.Windows.Forms.Form;

@@ -257,7 +257,7 @@ namespace WelviVio.HVAC
                     // layType must be read from the toolbar before the mode check below uses it.
                     Revit2019ToolTime();
 
-                    // GetSymbol sets isOnFace through Create's out parameter. When it is 5, a host
+                    // GetSymbol sets isOnFace through Create's ref parameter. When it is 5, a host
                     // plane must be picked, and only layout 0 is allowed unless
                     // RevitVersion.Version is "2015".
                     if (5 == isOnFace)
@@ -342,7 +342,7 @@ namespace WelviVio.HVAC
 
             if (dbfs != null)
             {
-                fs = dbfs.Create(doc, out isOnFace);
+                fs = dbfs.Create(doc, ref isOnFace);
                 if (fs == null)
                 {
                     throw new Exception("创建族类型失败！");

@@ -159,8 +159,8 @@ namespace WelviVio.HVAC
             this.textBoxDistance.IsEmpty = true;
             this.textBoxDistance.IsInputMinus = true;
             this.textBoxDistance.IsInputPlus = false;
-            this.textBoxDistance.IsInt = WelviVio.Controls.NumberType.浮点型;
-            this.textBoxDistance.IsNumber = WelviVio.Controls.InputSelection.全部;
+            this.textBoxDistance.IsInt = WelviVio.Controls.NumberType.doubles;
+            this.textBoxDistance.IsNumber = WelviVio.Controls.InputSelection.character;
             this.textBoxDistance.IsPositive = WelviVio.Controls.SymbolSelect.positive;
             this.textBoxDistance.IsRecord = false;
             this.textBoxDistance.IsRemoveZero = false;

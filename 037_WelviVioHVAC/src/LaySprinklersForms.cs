@@ -10,12 +10,9 @@ using System.Drawing;
 using System.Collections;
 
 using WeldeRex;
-using FamilyDBHelper;
-using HYRevitAPI;
 using Form = System.Windows.Forms.Form;
 using Color = System.Drawing.Color;
 using Image = System.Drawing.Image;
-using HYMEPAPI;
 
 using WelviVio.Controls;
 

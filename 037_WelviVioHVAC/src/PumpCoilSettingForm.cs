@@ -7,6 +7,8 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using Color = System.Drawing.Color;
+using Point = System.Drawing.Point;
 
 namespace WelviVio.HVAC
 {

@@ -107,6 +107,13 @@ namespace Autodesk.Revit.DB
 		protected override bool Passes(Element element) => type.IsInstanceOfType(element);
 	}
 
+	public partial class FamilySymbolFilter : ElementQuickFilter
+	{
+		private readonly ElementId familyId;
+		public FamilySymbolFilter(ElementId familyId) : base(false) { this.familyId = familyId; }
+		protected override bool Passes(Element element) => element is FamilySymbol symbol && symbol.Family != null && symbol.Family.Id == familyId;
+	}
+
 	public partial class ElementOwnerViewFilter : ElementQuickFilter
 	{
 		private readonly ElementId viewId;

@@ -92,6 +92,8 @@ namespace Autodesk.Revit.DB
 		public bool IsInstance { get; }
 		public bool IsReadOnly => false;
 		public StorageType StorageType { get; }
+		/// <summary>The parameter's formula; empty when it has none (nothing here sets one).</summary>
+		public string Formula { get; internal set; } = "";
 	}
 
 	public partial class FamilyType
