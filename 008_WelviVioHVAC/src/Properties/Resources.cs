@@ -1,7 +1,7 @@
 namespace WelviVio.HVAC.Properties {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-    public class Resources {
+    public partial class Resources {
         
         /// <summary>
         /// Created lazily by the ResourceManager getter and then kept for the life of the process;
