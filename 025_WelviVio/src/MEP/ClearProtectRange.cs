@@ -7,7 +7,6 @@ using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Events;
 using WelviVio.Revit;
-using WelviVio.Revit.RevitApp;
 
 namespace WelviVio.MEP
 {
@@ -23,7 +22,7 @@ namespace WelviVio.MEP
 
         /// <summary>
         /// Collects non-type elements that pass the given filters and deletes the tags recorded on
-        /// each one. HyFLQ may combine several category filters, while HyDQ uses only the first
+        /// each one. HyGPS may combine several category filters, while HyDQ uses only the first
         /// filter.
         /// </summary>
         public ClearProtectRange(Document doc, List<ElementFilter> elementFilterList, HyRangeCheckMajor rangeCheckApplicatScenarios)
@@ -31,7 +30,7 @@ namespace WelviVio.MEP
             var filteredElementCollector = new FilteredElementCollector(doc);
             ICollection<Element> allElements = null;
 
-            if (rangeCheckApplicatScenarios == HyRangeCheckMajor.HyFLQ)
+            if (rangeCheckApplicatScenarios == HyRangeCheckMajor.HyGPS)
             {
                 // A single filter is applied directly, and two or more filters are OR-combined.
                 if (elementFilterList.Count == 1)

@@ -9,7 +9,6 @@ using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 
-using HYRevitAPIPro;
 
 using WelviVio.LIB;
 using WelviVio.Revit;
@@ -56,7 +55,7 @@ namespace WelviVio.MEP
             UIDocument uidoc = new UIDocument(doc);
             GPSMassSelectionFilter selectionFilter = new GPSMassSelectionFilter();
             // Cancelling the rectangle pick throws an exception that reaches the caller.
-            return uidoc.Selection.PickElementsByRectangle(selectionFilter, ResourceManagerHelper.GetString("PICKPICK"));
+            return uidoc.Selection.PickElementsByRectangle(selectionFilter, LanguageResourceHelper.GetString("PICKPICK"));
         }
 
         #endregion
@@ -72,7 +71,7 @@ namespace WelviVio.MEP
         {
             UIDocument uidoc = new UIDocument(doc);
             DQMassSelectionFilter selectionFilter = new DQMassSelectionFilter();
-            return uidoc.Selection.PickElementsByRectangle(selectionFilter, ResourceManagerHelper.GetString("DQSELED"));
+            return uidoc.Selection.PickElementsByRectangle(selectionFilter, LanguageResourceHelper.GetString("DQSELED"));
         }
 
         #endregion
@@ -111,7 +110,7 @@ namespace WelviVio.MEP
         public List<DetailCurve> CreatDetailCurve(Document doc, View view, IList<Element> collection, HyRangeCheckMajor rangeCheckApplicatScenarios)
         {
             //获取共享参数路径
-            string sharedParamPath = System.IO.Path.Combine(Product.WorkingLocation, ResourceManagerHelper.GetString("SHARPARA"));
+            string sharedParamPath = System.IO.Path.Combine(Product.WorkingLocation, LanguageResourceHelper.GetString("SHARPARA"));
 
             List<DetailCurve> result = new List<DetailCurve>();
 
@@ -184,7 +183,7 @@ namespace WelviVio.MEP
         public List<DetailCurve> CreatActiveViewDetailCurve(Document doc, IList<Element> collection, HyRangeCheckMajor rangeCheckApplicatScenarios)
         {
             //获取共享参数路径
-            string sharedParamPath = System.IO.Path.Combine(Product.WorkingLocation, ResourceManagerHelper.GetString("SHARPARA"));
+            string sharedParamPath = System.IO.Path.Combine(Product.WorkingLocation, LanguageResourceHelper.GetString("SHARPARA"));
 
             List<DetailCurve> result = new List<DetailCurve>();
 
@@ -252,26 +251,26 @@ namespace WelviVio.MEP
             if (rangeCheckApplicatScenarios == HyRangeCheckMajor.HyGPS)
             {
                 //给水排水族
-                if (IsParamExist(elem, ResourceManagerHelper.GetString("SBRANGE")) == true && GetParameterByName(elem, ResourceManagerHelper.GetString("SBRANGE")).HasValue == true)
+                if (IsParamExist(elem, LanguageResourceHelper.GetString("SBRANGE")) == true && GetParameterByName(elem, LanguageResourceHelper.GetString("SBRANGE")).HasValue == true)
                 {
-                    radius = GetParameterByName(elem, ResourceManagerHelper.GetString("SBRANGE")).AsDouble();
+                    radius = GetParameterByName(elem, LanguageResourceHelper.GetString("SBRANGE")).AsDouble();
                 }
 
                 //暖通族
-                else if (IsParamExist(elem, ResourceManagerHelper.GetString("RANGE")) == true && GetParameterByName(elem, ResourceManagerHelper.GetString("RANGE")).HasValue == true)
+                else if (IsParamExist(elem, LanguageResourceHelper.GetString("RANGE")) == true && GetParameterByName(elem, LanguageResourceHelper.GetString("RANGE")).HasValue == true)
                 {
-                    radius = GetParameterByName(elem, ResourceManagerHelper.GetString("RANGE")).AsDouble();
+                    radius = GetParameterByName(elem, LanguageResourceHelper.GetString("RANGE")).AsDouble();
                 }
             }
             else if (rangeCheckApplicatScenarios == HyRangeCheckMajor.HyDQ)
             {
                 //电气族
-                if (IsParamExist(elem, ResourceManagerHelper.GetString("RANGE")) == true && GetParameterByName(elem, ResourceManagerHelper.GetString("RANGE")).HasValue == true)
+                if (IsParamExist(elem, LanguageResourceHelper.GetString("RANGE")) == true && GetParameterByName(elem, LanguageResourceHelper.GetString("RANGE")).HasValue == true)
                 {
                     // Electrical ranges are converted from metres to Revit's internal feet, so 5 m
                     // gives about 16.4 ft; the plumbing and HVAC values above are used
                     // unconverted.
-                    radius = GetParameterByName(elem, ResourceManagerHelper.GetString("RANGE")).AsDouble() * 3.2808398950131235;
+                    radius = GetParameterByName(elem, LanguageResourceHelper.GetString("RANGE")).AsDouble() * 3.2808398950131235;
                 }
             }
           
@@ -472,7 +471,7 @@ namespace WelviVio.MEP
                     // Only curve elements in the given view are searched, so recorded circles in
                     // other views are kept.
                     FilteredElementCollector collector = new FilteredElementCollector(doc, view.Id);
-                    IList<ElementId> ids = collector.OfClass(typeof(CurveElement)).ToElementIds();
+                    IList<ElementId> ids = collector.OfClass(typeof(CurveElement)).ToElementIds().ToList();
 
                     foreach (ElementId id in ids)
                     {
@@ -527,7 +526,7 @@ namespace WelviVio.MEP
                 {
                     // Same as the method above, but it searches only the active view.
                     FilteredElementCollector collector = new FilteredElementCollector(doc, doc.ActiveView.Id);
-                    IList<ElementId> ids = collector.OfClass(typeof(CurveElement)).ToElementIds();
+                    IList<ElementId> ids = collector.OfClass(typeof(CurveElement)).ToElementIds().ToList();
 
                     foreach (ElementId id in ids)
                     {

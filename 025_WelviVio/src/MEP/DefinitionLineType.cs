@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using HYRevitAPIPro.Executes;
 
 namespace WelviVio.MEP
 {

@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
 using WelviVio.Revit;
-using WelviVio.Revit.Exceptions;
 
 namespace WelviVio.MEP
 {

@@ -65,7 +65,7 @@ namespace WelviVio.MEP
             double Rs = this.Size.Rs;
 
             Re = Hydrokinetics.ReynoldsNumber(D, m_Velocity, viscosity);
-            double lanmbda = Hydrokinetics.TurbulentFrictionFactorColebrookWhite(Re, roughness);
+            double lanmbda = Hydrokinetics.TurbulentFrictionFactorColebrookWhite(Re, roughness / D);
             Rm = Hydrokinetics.UnitPressureLoss(lanmbda, Rs, m_Velocity, density);
         }
     }

@@ -1,7 +1,6 @@
 using System.Runtime;
 using Autodesk.Revit.DB;
 using WelviVio.Revit;
-using WelviVio.Numerics;
 
 namespace WelviVio.MEP
 {

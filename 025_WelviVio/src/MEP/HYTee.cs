@@ -2,7 +2,6 @@ using System;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
 using WelviVio.Revit;
-using WelviVio.Revit.Exceptions;
 
 namespace WelviVio.MEP
 {
@@ -167,13 +166,13 @@ namespace WelviVio.MEP
                         // A round tee whose Angle is greater than π/2 uses the 45° branch formula.
                         // Otherwise it uses the 90° one.
                         if (Angle > Math.PI / 2)
-                            return Hydrokinetics.DistributaryCLR_45Circle_B(plPrevious.Flow, plPrevious.Size.Area, plThis.Flow, plThis.Size.Area);
+                            return Hydrokinetics.DistributaryCLR_45Circle_B(plPrevious.Flow, plPrevious.Size.Area, plSide.Flow, plSide.Size.Area);
                         else
-                            return Hydrokinetics.DistributaryCLR_90Circle_B(plPrevious.Flow, plPrevious.Size.Area, plThis.Flow, plThis.Size.Area);
+                            return Hydrokinetics.DistributaryCLR_90Circle_B(plPrevious.Flow, plPrevious.Size.Area, plSide.Flow, plSide.Size.Area);
                     }
                     else
                     {
-                        return Hydrokinetics.DistributaryCLR_90Rectangle_B(plPrevious.Flow, plPrevious.Size.Area, plThis.Flow, plThis.Size.Area);
+                        return Hydrokinetics.DistributaryCLR_90Rectangle_B(plPrevious.Flow, plPrevious.Size.Area, plSide.Flow, plSide.Size.Area);
                     }
                 }
             }

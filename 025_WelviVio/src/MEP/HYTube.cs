@@ -221,7 +221,7 @@ namespace WelviVio.MEP
             double D = Size.D;
             double rs = Size.Rs;
             Re = Hydrokinetics.ReynoldsNumber(D, m_Velocity, viscosity);
-            double Xsf_cw = Hydrokinetics.TurbulentFrictionFactorColebrookWhite(Re, roughness);            
+            double Xsf_cw = Hydrokinetics.TurbulentFrictionFactorColebrookWhite(Re, roughness / D);            
             Rm = Hydrokinetics.UnitPressureLoss(Xsf_cw, rs, m_Velocity, density);
         }
         /// <summary>

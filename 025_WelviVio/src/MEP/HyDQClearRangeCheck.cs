@@ -1,5 +1,4 @@
 using Autodesk.Revit.Attributes;
-using HYRevitAPIPro.Executes;
 using Autodesk.Revit.UI;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using Assist;
 using Autodesk.Revit.Attributes;
-using HYRevitAPIPro.Executes;
 using Autodesk.Revit.UI;
 using System;
 using System.Collections.Generic;

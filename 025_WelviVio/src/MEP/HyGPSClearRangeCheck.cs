@@ -1,6 +1,5 @@
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
-using HYRevitAPIPro.Executes;
 using Autodesk.Revit.UI;
 using System;
 using System.Windows.Forms;

@@ -11,6 +11,7 @@ using App.Extensions;
 
 namespace WelviVio.Public
 {
+    using XmlExtensions = App.Extensions.XmlExtensions;
     public class Ribbon
     {
         private XElement MergeXmlFiles(IEnumerable<string> xmlFilenames)
