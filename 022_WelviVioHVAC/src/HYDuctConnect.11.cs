@@ -219,11 +219,11 @@ namespace WelviVio.HVAC
                                         */
                                         if (bIsRect)
                                         {
-                                            // IsYzw is set before returning so the caller can tell
+                                            // bIsYZW is set before returning so the caller can tell
                                             // this pair was skipped and report it. Returning here
                                             // also abandons any later pairs in the list, and
                                             // earlier pairs stay connected.
-                                            IsYzw = true;
+                                            bIsYZW = true;
                                             return false;
                                         }
 
@@ -664,7 +664,7 @@ namespace WelviVio.HVAC
                                     */
                                     if (bIsRect)
                                     {
-                                        // This early return leaves IsYzw unchanged, unlike the
+                                        // This early return leaves bIsYZW unchanged, unlike the
                                         // Verticle case. A caller can get false for a rectangular
                                         // pair here without the double-bend flag being raised.
                                         return false;

@@ -32,7 +32,7 @@ namespace WelviVio.HVAC
         /// </summary>
         public double dAngle;
         public bool bIsRect;
-        public bool IsYzw;
+        public bool bIsYZW;
         int connectType = 1;
         static double AlignmentTolerance;
 
