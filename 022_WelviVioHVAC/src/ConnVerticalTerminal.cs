@@ -3,7 +3,6 @@ using Autodesk.Revit.UI.Selection;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB.Mechanical;
-using HYRevitAPIPro;
 
 namespace WelviVio.HVAC
 {

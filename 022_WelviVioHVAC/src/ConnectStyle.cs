@@ -3,7 +3,6 @@ using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.UI.Selection;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB.Plumbing;
-using WelviVio.Revit.Controls;
 
 namespace WelviVio.HVAC
 {

@@ -8,7 +8,6 @@ using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.Attributes;
 using WelviVio;
 using WelviVio.Revit;
-using DataManagePro;
 
 using System.Collections;
 using static MessageCatalog.StringTable;

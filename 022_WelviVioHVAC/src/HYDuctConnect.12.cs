@@ -10,7 +10,7 @@ using System.Runtime.CompilerServices;
 namespace WelviVio.HVAC
 {
     //M194 - 风管连接
-    public partial class HYDuctConnect:HYHvac
+    public partial class HYDuctConnect
     {
         /// <summary>
         /// Sorts out a picked set of two to four ducts. Aligned ducts of equal size are merged, and

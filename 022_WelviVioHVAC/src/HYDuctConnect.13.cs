@@ -148,7 +148,7 @@ namespace WelviVio.HVAC
 
                     // Round ducts take the angled-branch path. If no extension can be found at
                     // dAngle, the whole connection fails with an exception.
-                    if (!this.GetExtend3DMep(lstMepCv, this.dAngle, ref p1, ref p2, ref first, ref second))
+                    if (!GetExtend3DMep(lstMepCv, this.dAngle, ref p1, ref p2, ref first, ref second))
                     {
                         throw new Exception("请检查三通类型！");
                     }

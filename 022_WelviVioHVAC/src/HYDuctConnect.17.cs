@@ -557,14 +557,14 @@ namespace WelviVio.HVAC
                         // This only applies when the projected point lies inside the duct segment,
                         // within one length of both ends. FlagNest is cleared when globalPoint
                         // projects no farther than that point from the nearer end.
-                        if ((DbGeometry.LessThan(cloPoint.DistanceTo(p1), len) && DbGeometry.LessThan(cloPoint.DistanceTo(p2), len)))
+                        if ((NorvaDor.Geometry.LessThan(cloPoint.DistanceTo(p1), len) && NorvaDor.Geometry.LessThan(cloPoint.DistanceTo(p2), len)))
                         {
                             var p = p1;
-                            if (DbGeometry.LessThan(cloPoint.DistanceTo(p2), len / 2))
+                            if (NorvaDor.Geometry.LessThan(cloPoint.DistanceTo(p2), len / 2))
                             {
                                 p = p2;
                             }
-                            if (!DbGeometry.LessThan(cloPoint.DistanceTo(p), gPoint.DistanceTo(p)))
+                            if (!NorvaDor.Geometry.LessThan(cloPoint.DistanceTo(p), gPoint.DistanceTo(p)))
                             {
                                 mep.FlagNest = false;
                             }

@@ -1,7 +1,4 @@
-using BHE;
-using hy.lib.logic.judgment;
 using WelviVio;
-using WelviVio.DataBase.Helper;
 using WelviVio.Revit;
 using WelviVio.Revit.RevitExtension;
 using System;
@@ -15,7 +12,6 @@ using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
-using JN.Revit.HVAC;
 
 namespace WelviVio.HVAC
 {

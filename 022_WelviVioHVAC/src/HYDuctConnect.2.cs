@@ -6,6 +6,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using WelviVio.Revit;
+using VelbeNex.XYZUtility;
 
 namespace WelviVio.HVAC
 {
@@ -29,16 +31,16 @@ namespace WelviVio.HVAC
         {
             // All points are flattened to z = 0, so the whole choice is made in plan view and duct
             // elevation is ignored.
-            XYZ xyz1 = t.StartConnector.Origin.ToZ(0);
-            XYZ xyz2 = t.EndConnector.Origin.ToZ(0);
-            XYZ xyz3 = intersectionPoint.ToZ(0);
+            XYZ xyz1 = t.StartConnector.Origin.SetZ(0);
+            XYZ xyz2 = t.EndConnector.Origin.SetZ(0);
+            XYZ xyz3 = intersectionPoint.SetZ(0);
             WelviVio.Revit.ObmeMex line = new WelviVio.Revit.ObmeMex(Line.CreateBound(xyz1, xyz2));
             XYZ point = line.GetProject(s);
             // This is the plan direction from the intersection point toward the projection of the
             // pick point onto the duct axis. It shows which side of the intersection the user
             // picked.
-            XYZ xyz5 = (point.ToZ(0) - intersectionPoint.ToZ(0)).Normalize();
-            bool onLine = line.IsPointOnLine(intersectionPoint.ToZ(0));
+            XYZ xyz5 = (point.SetZ(0) - intersectionPoint.SetZ(0)).Normalize();
+            bool onLine = line.IsPointOnLine(intersectionPoint.SetZ(0));
             XYZ xyz6 = (xyz1 - xyz3).Normalize();
             XYZ xyz7 = (xyz2 - xyz3).Normalize();
             Connector item = t.StartConnector.Connector;

@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
-using WelviVio.WeldeRexPro.Resources;
 using WelviVio.LIB;
 using WelviVio.Revit;
 using WelviVio.Revit.RevitExtension;
@@ -12,6 +11,7 @@ using System.Runtime.CompilerServices;
 
 namespace WelviVio.HVAC
 {
+    using Resources = WelviVio.WeldeRexPro.Resources.Resources;
     /// <summary>
     /// 管道连接-风管
     /// </summary>

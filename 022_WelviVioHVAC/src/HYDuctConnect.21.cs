@@ -33,8 +33,8 @@ namespace WelviVio.HVAC
                 list.Add(validConnector.Origin);
                 list.Add(this.GetConnectorOffsetPoint(validConnector));
                 HYPiping<Duct> oDuct = new HYPiping<Duct>(duct);
-                Curve curve = RevitExtension.ObmeMexEx.HYGetBound(list[0], list[1]);
-                Curve curve2 = RevitExtension.ObmeMexEx.HYGetBound(oDuct.StartConnector.Origin, oDuct.EndConnector.Origin);
+                Curve curve = Revit.RevitExtension.ObmeMexEx.HYGetBound(list[0], list[1]);
+                Curve curve2 = Revit.RevitExtension.ObmeMexEx.HYGetBound(oDuct.StartConnector.Origin, oDuct.EndConnector.Origin);
                 // Both lines are made unbound so an intersection counts even when it lies beyond
                 // either segment's ends.
                 curve.MakeUnbound();
@@ -154,8 +154,8 @@ namespace WelviVio.HVAC
                 list.Add(validConnector.Origin);
                 list.Add(this.GetConnectorOffsetPoint(validConnector));
                 HYPiping<Duct> oDuct = new HYPiping<Duct>(duct);
-                Curve curve = RevitExtension.ObmeMexEx.HYGetBound(list[0], list[1]);
-                Curve curve2 = RevitExtension.ObmeMexEx.HYGetBound(oDuct.StartConnector.Origin, oDuct.EndConnector.Origin);
+                Curve curve = Revit.RevitExtension.ObmeMexEx.HYGetBound(list[0], list[1]);
+                Curve curve2 = Revit.RevitExtension.ObmeMexEx.HYGetBound(oDuct.StartConnector.Origin, oDuct.EndConnector.Origin);
                 curve.MakeUnbound();
                 curve2.MakeUnbound();
                 IList<Duct> sources = new List<Duct>();
@@ -410,8 +410,8 @@ namespace WelviVio.HVAC
                 IList<XYZ> source = new List<XYZ>();
                 source.Add(validConnector.Origin);
                 source.Add(this.GetConnectorOffsetPoint(validConnector));
-                Curve curve = RevitExtension.ObmeMexEx.HYGetBound(source[0], source[1]);
-                Curve curve2 = RevitExtension.ObmeMexEx.HYGetBound(oDuct.StartConnector.Origin, oDuct.EndConnector.Origin);
+                Curve curve = Revit.RevitExtension.ObmeMexEx.HYGetBound(source[0], source[1]);
+                Curve curve2 = Revit.RevitExtension.ObmeMexEx.HYGetBound(oDuct.StartConnector.Origin, oDuct.EndConnector.Origin);
                 ObmeMex line = new ObmeMex(oDuct.StartConnector.Origin, oDuct.EndConnector.Origin);
                 line.MakeUnBound();
                 XYZ pProject = line.GetProject(validConnector.Origin);

@@ -5,7 +5,6 @@ using Autodesk.Revit.UI.Selection;
 using WelviVio.Public;
 using WelviVio.Revit;
 using WelviVio.Revit.RevitExtension;
-using HYDuctModel;
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -184,13 +183,13 @@ namespace WelviVio.HVAC
                         // The cross family depends on the main duct's start connector shape. Round
                         // ducts use the configured angle-cross names; rectangular ducts try the
                         // three G_CROSS names through NewCrossFitting.
-                        if (refString == ConnectorSharp.Round)
+                        if (refString == ConnectorName.RoundSharp)
                         {
                             ConnectDuctManage manage = new ConnectDuctManage();
                             fittingType = manage.GetRoundAngleCrossNames();
                             nfitting.IsConnecteddByCross(ductList, connectorPoints, fittingType, ref crossName);
                         }
-                        else if(refString == ConnectorSharp.Rect)
+                        else if(refString == ConnectorName.RectSharp)
                         {
                             fittingType.Add(RevitFamilyNameMap.G_CROSS_D);
                             fittingType.Add(RevitFamilyNameMap.G_CROSS_S);
@@ -350,13 +349,13 @@ namespace WelviVio.HVAC
                                 connectorPoints.Add((BradaDor.GetElementCurve(hyDuctreal3.Piping, 0) + BradaDor.GetElementCurve(hyDuctreal3.Piping, 1)) / 2);
 
                                 fittingType = new List<string>();
-                                if (refString == ConnectorSharp.Round)
+                                if (refString == ConnectorName.RoundSharp)
                                 {
                                     ConnectDuctManage manage = new ConnectDuctManage();
                                     fittingType = manage.GetRoundAngleCrossNames();
                                     nfitting.IsConnecteddByCross(ductList, connectorPoints, fittingType, ref crossName);
                                 }
-                                else if (refString == ConnectorSharp.Rect)
+                                else if (refString == ConnectorName.RectSharp)
                                 {
                                     fittingType.Add(RevitFamilyNameMap.G_CROSS_D);
                                     fittingType.Add(RevitFamilyNameMap.G_CROSS_S);
@@ -389,7 +388,7 @@ namespace WelviVio.HVAC
                             // to NewTeeFittingT. The order differs on purpose to suit each
                             // routine.
                             fittingType = new List<string>();
-                            if (refString == ConnectorSharp.Round)
+                            if (refString == ConnectorName.RoundSharp)
                             {
                                 ductList = new List<Duct>();
                                 connectorPoints = new List<XYZ>();
@@ -404,7 +403,7 @@ namespace WelviVio.HVAC
                                 fittingType = manage.GetYShapeTeeNames();
                                 nfitting.IsConnecteddByYShapeTee(ductList, connectorPoints, fittingType, ref crossName);
                             }
-                            else if (refString == ConnectorSharp.Rect)
+                            else if (refString == ConnectorName.RectSharp)
                             {
                                 ductList = new List<Duct>();
                                 connectorPoints = new List<XYZ>();

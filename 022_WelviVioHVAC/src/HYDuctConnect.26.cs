@@ -27,7 +27,7 @@ namespace WelviVio.HVAC
             List<XYZ> x = new List<XYZ>();
             foreach (Element i in s)
             {
-                XYZ n = i.GetLoctaionPoint();
+                XYZ n = BradaDor.GetLoctaionPoint(i);
                 v.Add(u.GetProject(n));
                 w.Add(u.GetLineProject(n));
             }

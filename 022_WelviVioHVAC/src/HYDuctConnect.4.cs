@@ -465,7 +465,7 @@ namespace WelviVio.HVAC
                     }
                 }
                 //修改角度
-                ChangeAngleUsingMove(tee, angle * Math.PI / 180, 2);
+                SetAngle(tee, angle * Math.PI / 180, 2);
                 #endregion
                 #region 处理
 

@@ -141,7 +141,7 @@ namespace WelviVio.HVAC
                 }
                 // This is the angle between the main connector direction and the reversed branch
                 // connector direction, converted to degrees. For a perpendicular branch it is 90°,
-                // which is passed back as π/2 radians to SetHigthFitting.
+                // which is passed back as π/2 radians to SetAngle.
                 double v_height = fitConnectionMain.CoordinateSystem.BasisZ.AngleTo(-1 * fitConnectionOutAdd.CoordinateSystem.BasisZ);//角度判断
                 v_height = v_height * 180 / Math.PI;
                 if (familySymbolName.Contains(@"标准三通")) {
@@ -154,7 +154,7 @@ namespace WelviVio.HVAC
                     }
                 }
               
-                SetHigthFitting(pFitting, v_height * Math.PI / 180, 2);
+                SetAngle(pFitting, v_height * Math.PI / 180, 2);
                 HYRotateFamilyInstance hYRotate = new HYRotateFamilyInstance();
                 Connector mainCon = connectHelper.GetTeeMainConnector(pFitting);//附着新风管的风管
                 // The out and side connectors are picked relative to the main connector's
@@ -445,7 +445,7 @@ namespace WelviVio.HVAC
                         return reval;
                     }
                 }
-                SetHigthFitting(pFitting, v_height * Math.PI / 180, 2);
+                SetAngle(pFitting, v_height * Math.PI / 180, 2);
                 Connector mainCon = connectHelper.GetTeeMainConnector(pFitting);//附着新风管的风管
                 Connector outCon = connectHelper.GetTeeOutConnector(pFitting, mainCon.CoordinateSystem.BasisZ);
                 Connector sideCon = connectHelper.GetTeeSideConnector(pFitting, mainCon.CoordinateSystem.BasisZ);

@@ -12,8 +12,6 @@ using WelviVio.Revit;
 using WelviVio.Revit.RevitExtension;
 using StringResourceTool;
 using System.Windows.Forms;
-using WelviVio.Revit.WeldeRexPro;
-using FamilyDBHelperPro;
 using System.Windows;
 using System.Runtime.CompilerServices;
 using Point = Autodesk.Revit.DB.Point;
@@ -276,7 +274,7 @@ namespace WelviVio.HVAC
                 // The tee is turned by the supplement of the measured angle, converted to radians.
                 // For example, angle12 = 130° gives a turn of 50°, or about 0.873 rad. Any
                 // non-zero result aborts the whole operation.
-                flag = RotateFittingByAngle(teeFitting, (180 - angle12) * Math.PI / 180, 5);
+                flag = SetAngle(teeFitting, (180 - angle12) * Math.PI / 180, 5);
                 if (flag != 0)
                 {
                     connMSG = StringResource.Load("ductConnect_cantFindDefaultFitting");
@@ -289,7 +287,7 @@ namespace WelviVio.HVAC
                     connMSG = StringResource.Load("ductConnect_cantFindDefaultFitting");
                     return tee;
                 }
-                flag = RotateFittingByAngle(teeFitting, (180 - angle13) * Math.PI / 180, 6);
+                flag = SetAngle(teeFitting, (180 - angle13) * Math.PI / 180, 6);
                 if (flag != 0)
                 {
                     connMSG = StringResource.Load("ductConnect_cantFindDefaultFitting");

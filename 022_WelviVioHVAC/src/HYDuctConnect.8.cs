@@ -13,9 +13,7 @@ using Autodesk.Revit.DB.Electrical;
 using Autodesk.Revit.DB.Structure;
 
 using WelviVio.Revit;
-using WelviVio.Revit.Enums;
 using WelviVio.Revit.RevitExtension;
-using HY.FamilyDBHelper;
 
 namespace WelviVio.HVAC
 {
@@ -164,8 +162,8 @@ namespace WelviVio.HVAC
 					// Each endpoint distance is summed to both ends of the second piece; the
 					// picked point closer to that piece makes it the branch side, so the first
 					// processor keeps the piece the user picked first.
-					double dis1 = xyzs[0].DistanceTo(ducts12[1].GetElementCurve(0)) + xyzs[0].DistanceTo(ducts12[1].GetElementCurve(1));
-					onLine = xyzs[1].DistanceTo(ducts12[1].GetElementCurve(0)) + xyzs[1].DistanceTo(ducts12[1].GetElementCurve(1));
+					double dis1 = xyzs[0].DistanceTo(BradaDor.GetElementCurve(ducts12[1], 0)) + xyzs[0].DistanceTo(BradaDor.GetElementCurve(ducts12[1], 1));
+					onLine = xyzs[1].DistanceTo(BradaDor.GetElementCurve(ducts12[1], 0)) + xyzs[1].DistanceTo(BradaDor.GetElementCurve(ducts12[1], 1));
 					if (dis1 > onLine)
 					{
 						ductProcesser_Rod1 = new HYPiping<Duct>(ducts12[1], ductProcesser_1.GlobalPoint);
@@ -202,8 +200,8 @@ namespace WelviVio.HVAC
 
 					ducts34 = ductProcesser_3.Separate(linePoint11);
 
-					double dis1 = xyzs[0].DistanceTo(ducts34[1].GetElementCurve(0)) + xyzs[0].DistanceTo(ducts34[1].GetElementCurve(1));
-					onLine = xyzs[1].DistanceTo(ducts34[1].GetElementCurve(0)) + xyzs[1].DistanceTo(ducts34[1].GetElementCurve(1));
+					double dis1 = xyzs[0].DistanceTo(BradaDor.GetElementCurve(ducts34[1], 0)) + xyzs[0].DistanceTo(BradaDor.GetElementCurve(ducts34[1], 1));
+					onLine = xyzs[1].DistanceTo(BradaDor.GetElementCurve(ducts34[1], 0)) + xyzs[1].DistanceTo(BradaDor.GetElementCurve(ducts34[1], 1));
 
 					if (dis1 > onLine)
 					{
@@ -328,7 +326,7 @@ namespace WelviVio.HVAC
 				moverFI.MoveFamilyInstance(fi_1, (tee0_1.CoordinateSystem.BasisZ) * 0.05);
 				// Rotation is about a vertical axis through the crossing, so the fitting only
 				// turns in plan.
-				Line ax = RevitExtension.ObmeMexEx.HYGetBound(linePoint1, linePoint1 + new XYZ(0, 0, 1));
+				Line ax = Revit.RevitExtension.ObmeMexEx.HYGetBound(linePoint1, linePoint1 + new XYZ(0, 0, 1));
 				ax.MakeUnbound();
 				double angle = 0.0;
 				if (tee0_1 != null && ctr_1 != null && !tee0_1.CoordinateSystem.BasisZ.IsAlmostEqualTo(-1 * ctr_1.CoordinateSystem.BasisZ))

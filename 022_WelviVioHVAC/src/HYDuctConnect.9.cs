@@ -3,8 +3,6 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Events;
 using Autodesk.Revit.DB.Mechanical;
-using WelviVio.FamilyDBHelper;
-using WelviVio.HVAC.DataModel;
 using WelviVio.Revit;
 using WelviVio.Revit.RevitExtension;
 using System;
@@ -267,8 +265,8 @@ namespace WelviVio.HVAC
                 // angle. A branch at exactly 90° therefore rotates by π/2, and one pointing
                 // straight back (π) rotates by zero. The values 3 and 4 select which angle
                 // parameter of the family is set.
-                OriginRotateFamilyInstance(family, Math.PI - vAng1, 3);
-                OriginRotateFamilyInstance(family, Math.PI - vAng2, 4);
+                SetAngle(family, Math.PI - vAng1, 3);
+                SetAngle(family, Math.PI - vAng2, 4);
                 // The fitting is nudged 0.05 ft along its main connector direction before the
                 // alignment rotation. The MovePiping calls after the connections are made complete
                 // the adjustment.

@@ -13,6 +13,7 @@ using System.IO;
 using WelviVio.Revit;
 using WelviVio.LIB;
 using WelviVio.DataModel;
+using ElementType = Autodesk.Revit.DB.ElementType;
 
 namespace WelviVio.HVAC
 {
@@ -373,7 +374,7 @@ namespace WelviVio.HVAC
                                     // deleted straight away, so the document gains no element. The
                                     // symbol has still been used once before
                                     // PlaceFittingAndConnect places it for real.
-                                    foreach (var item in new ConnectHelper().LayFamilyInstance(ss, fs1, doc.ActiveView.GenLevel, StructuralType.NonStructural, doc))
+                                    foreach (Element item in new ConnectHelper().LayFamilyInstance(ss, fs1, doc.ActiveView.GenLevel, StructuralType.NonStructural, doc))
                                     {
                                         doc.Delete(item.Id);
                                     }
@@ -563,7 +564,7 @@ namespace WelviVio.HVAC
             Parameter parameter;
             // Each fitting connector takes the size of the equipment connector when their shapes
             // match. CopyConnectorSize skips connectors of another shape.
-            foreach (Connector item in fi.GetElementAllConnector())
+            foreach (Connector item in BradaDor.GetElementAllConnector(fi))
             {
                 CopyConnectorSize(item, conn);
             }

@@ -10,6 +10,13 @@ namespace WelviVio.HVAC
         Conduit,
         CableTray,
         None,
+        // The family library's kinds (the category names the readers of WelviVio.DataModel look up).
+        AirPipingFamily,
+        AirPlantFamily,
+        PlumbingPipingFamily,
+        PlumbingEquipementFamily1,
+        PlumbingFixtureFamily,
+        DuctFitting,
 
     }
 }
