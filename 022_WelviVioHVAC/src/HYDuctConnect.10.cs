@@ -499,12 +499,12 @@ namespace WelviVio.HVAC
             // round duct, only y3 holds the diameter. The last duct uses y4 to y6 the same way.
             if (first.IsRect())
             {
-                y1 = first.GetMepWidthOrHeight(0);
+                y1 = first.GetDuctWidthOrHeight(0);
             }
             double y2 = 0;
             if (first.IsRect())
             {
-                y2 = first.GetMepWidthOrHeight(1);
+                y2 = first.GetDuctWidthOrHeight(1);
             }
             double y3 = 0;
             if (!first.IsRect())
@@ -515,12 +515,12 @@ namespace WelviVio.HVAC
             double y4 = 0;
             if (last.IsRect())
             {
-                y4 = last.GetMepWidthOrHeight(0);
+                y4 = last.GetDuctWidthOrHeight(0);
             }
             double y5 = 0;
             if (last.IsRect())
             {
-                y5 = last.GetMepWidthOrHeight(1);
+                y5 = last.GetDuctWidthOrHeight(1);
             }
             double y6 = 0;
             if (!last.IsRect())

@@ -386,30 +386,32 @@ namespace WelviVio.Revit
         }
 
         /// <summary>Puts the tee first among the run type's junctions.</summary>
-        public void ChangeFirstTee(FamilySymbol fs)
+        public bool ChangeFirstTee(FamilySymbol fs)
         {
-            ChangeFirst(RoutingPreferenceRuleGroupType.Junctions, fs);
+            return ChangeFirst(RoutingPreferenceRuleGroupType.Junctions, fs);
         }
 
         /// <summary>Puts the elbow first among the run type's elbows.</summary>
-        public void ChangeFirstElbow(FamilySymbol fs)
+        public bool ChangeFirstElbow(FamilySymbol fs)
         {
-            ChangeFirst(RoutingPreferenceRuleGroupType.Elbows, fs);
+            return ChangeFirst(RoutingPreferenceRuleGroupType.Elbows, fs);
         }
 
         /// <summary>Puts the transition first among the run type's transitions.</summary>
-        public void ChangeFirstTransition(FamilySymbol fs)
+        public bool ChangeFirstTransition(FamilySymbol fs)
         {
-            ChangeFirst(RoutingPreferenceRuleGroupType.Transitions, fs);
+            return ChangeFirst(RoutingPreferenceRuleGroupType.Transitions, fs);
         }
 
-        private void ChangeFirst(RoutingPreferenceRuleGroupType group, FamilySymbol fs)
+        private bool ChangeFirst(RoutingPreferenceRuleGroupType group, FamilySymbol fs)
         {
             MEPCurveType type = m_piping.Document.GetElement(m_piping.GetTypeId()) as MEPCurveType;
             if (type != null && fs != null)
             {
                 UnifiedModified.SetRuleFirst(type.RoutingPreferenceManager, group, fs, "");
+                return true;
             }
+            return false;
         }
     }
 
