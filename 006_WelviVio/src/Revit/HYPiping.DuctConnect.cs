@@ -46,19 +46,6 @@ namespace WelviVio.Revit
             return BradaDor.GetDLineP(StartConnector.Origin, EndConnector.Origin, other.StartConnector.Origin, other.EndConnector.Origin);
         }
 
-        /// <summary>The distance of this run's start from a parallel run's line; -1 when not parallel.</summary>
-        public double GetDistance(T otherPiping)
-        {
-            if (!IsParallel(otherPiping))
-            {
-                return -1;
-            }
-            HYPiping<T> other = new HYPiping<T>(otherPiping);
-            Line line = Line.CreateBound(other.StartConnector.Origin, other.EndConnector.Origin);
-            line.MakeUnbound();
-            return line.Distance(StartConnector.Origin);
-        }
-
         /// <summary>Whether a terminal's connector section is turned 90 degrees against this run's (BasisY at right angles).</summary>
         public bool BeRotateDuct(FamilyInstance terminal)
         {
@@ -167,60 +154,6 @@ namespace WelviVio.Revit
         public bool CheckFirstTransitionIsNull()
         {
             return FirstFamilyName(RoutingPreferenceRuleGroupType.Transitions) == null;
-        }
-
-        /// <summary>Turns the run a quarter turn about its own axis (040's HYCableTray.Rotate90).</summary>
-        public void Rotate90()
-        {
-            Line axis = Line.CreateBound(StartConnector.Origin, EndConnector.Origin);
-            ElementTransformUtils.RotateElement(Piping.Document, Piping.Id, axis, Math.PI / 2);
-        }
-
-        /// <summary>Turns a sloped run about its axis, taken from its lower end up; a level run is left as it is.</summary>
-        public void Rotate(double angle)
-        {
-            XYZ start = StartConnector.Origin;
-            XYZ end = EndConnector.Origin;
-            if (Math.Abs(start.Z - end.Z) > 0.0001)
-            {
-                Line axis = start.Z < end.Z ? Line.CreateBound(start, end) : Line.CreateBound(end, start);
-                axis.MakeUnbound();
-                ElementTransformUtils.RotateElement(Piping.Document, Piping.Id, axis, angle);
-            }
-        }
-
-        public bool IsXAxis()
-        {
-            return IsAlongAxis(XYZ.BasisX);
-        }
-
-        public bool IsYAxis()
-        {
-            return IsAlongAxis(XYZ.BasisY);
-        }
-
-        public bool IsZAxis()
-        {
-            return IsAlongAxis(XYZ.BasisZ);
-        }
-
-        private bool IsAlongAxis(XYZ axis)
-        {
-            XYZ direction = (StartConnector.Origin - EndConnector.Origin).Normalize();
-            return direction.IsAlmostEqualTo(axis) || direction.IsAlmostEqualTo(-axis);
-        }
-
-        /// <summary>The angle (0 to π) to +X of the run taken towards lower Y; 0 for a run level in Y.</summary>
-        public double GetXAxisAngle()
-        {
-            XYZ start = StartConnector.Origin;
-            XYZ end = EndConnector.Origin;
-            if (Math.Abs(start.Y - end.Y) <= 0.0001)
-            {
-                return 0;
-            }
-            XYZ vector = start.Y > end.Y ? end - start : start - end;
-            return vector.AngleTo(XYZ.BasisX);
         }
 
         private RoutingPreferenceManager GetRoutingPreferenceManager()
