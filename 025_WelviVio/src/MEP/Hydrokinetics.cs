@@ -35,10 +35,14 @@ namespace WelviVio.MEP
 
         /// <summary>
         /// 柯列勃洛克-怀特公式 1/√λ = -2 lg(K/(3.71 D) + 2.51/(Re √λ))，relativeRoughness = K/D；
-        /// solved by fixed-point iteration on 1/√λ.
+        /// solved by fixed-point iteration on 1/√λ; 0 when nothing flows (Re 0).
         /// </summary>
         public static double TurbulentFrictionFactorColebrookWhite(double re, double relativeRoughness)
         {
+            if (re <= 0)
+            {
+                return 0;
+            }
             double x = 8.0; // 1/√λ, λ ≈ 0.0156
             for (int i = 0; i < 50; i++)
             {
