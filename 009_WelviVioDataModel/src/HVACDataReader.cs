@@ -84,20 +84,24 @@ namespace WelviVio.DataModel
         }
 
         /// <summary>
-        /// Adds to the tree a node for the category under the root category (text and key its
-        /// name), with the categories under it as child nodes.
+        /// Adds to the tree a root node (the root's name) holding the categories under the
+        /// category, each with the categories under it (text and key their names).
         /// </summary>
         public void GetDuctFittingSetFamilyAllInfoTree(string rootName, string categoryName, TreeView tree)
         {
+            TreeNode root = tree.Nodes.Add(rootName, rootName);
             DbCategory category = GetCategory(categoryName);
-            if (category == null || (category.GetAllParents().Count > 0 && category.GetAllParents().All(p => p.Name != rootName)))
+            if (category != null)
             {
-                return;
+                FillCategories(root.Nodes, category);
             }
-            TreeNode node = tree.Nodes.Add(category.Name, category.Name);
+        }
+
+        private void FillCategories(TreeNodeCollection nodes, DbCategory category)
+        {
             foreach (DbCategory child in category.GetAllChildren(false))
             {
-                node.Nodes.Add(child.Name, child.Name);
+                FillCategories(nodes.Add(child.Name, child.Name).Nodes, child);
             }
         }
 

@@ -252,6 +252,18 @@ namespace WelviVio.Revit
             return new List<XYZ>();
         }
 
+        /// <summary>The point's projection onto the run (onto its line with unBound).</summary>
+        public XYZ GetProjectPoint(XYZ point, bool unBound = false)
+        {
+            return GetProject(point, unBound);
+        }
+
+        /// <summary>Sets the run's reference level.</summary>
+        public void SetLevel(ElementId levelId)
+        {
+            m_piping.ReferenceLevel = m_piping.Document.GetElement(levelId) as Level;
+        }
+
         /// <summary>The point's projection onto the run's line.</summary>
         public XYZ GetLineProject(XYZ point)
         {
