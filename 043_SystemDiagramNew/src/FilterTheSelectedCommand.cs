@@ -58,9 +58,9 @@ namespace SystemDiagramNew
         private List<Element> GetAllRiserPipes(Document doc, string systemName)
         {
             HYSystemElementFilter ysef = new HYSystemElementFilter(doc);
-            // Only the system-type parameter is matched; the filter object created above is not
-            // used.
-            List<Element> listPetc = ElementSetToList(GetElemSetByParamValue(BuiltInParameter.RBS_PIPING_SYSTEM_TYPE_PARAM, systemName));
+            // Matched on the system-name parameter, the one systemName was read from (GetSystemName);
+            // the filter object created above is not used.
+            List<Element> listPetc = ElementSetToList(GetElemSetByParamValue(BuiltInParameter.RBS_SYSTEM_NAME_PARAM, systemName));
             return listPetc;
         }
 

@@ -184,6 +184,11 @@ namespace SystemDiagramNew
 
             diameter = RevitUtils.GetDiameter(connector);
 
+            // The pipe's start and end elevations in metres, read as CmdSetPipeElevation reads them:
+            // LabelPipeElevation passes these two as the label's start and end elevations.
+            scale = Assist.AssistFunc.feetToMM(connector.get_Parameter(BuiltInParameter.RBS_START_OFFSET_PARAM).AsDouble()) / 1000;
+            textHeight = Assist.AssistFunc.feetToMM(connector.get_Parameter(BuiltInParameter.RBS_END_OFFSET_PARAM).AsDouble()) / 1000;
+
             // The text proportion is reset to 1 on every pick, so the caller's value never carries
             // over.
             textPerc = 1;

@@ -1,5 +1,8 @@
 // The example host's part in running a command: the document and the pick answers come from the
-// model file; afterwards the document's elements are listed, so what the command made shows.
+// model file; afterwards the document's elements are listed, and each element the command added or
+// changed with its key geometry or value, so what the command did shows.
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB;
@@ -15,7 +18,15 @@ namespace RevitHost
             return new ExternalCommandData(new UIApplication(document));
         }
 
-        public static void PrintDocument(ExternalCommandData commandData, TextWriter output)
+        /// <summary>Each element of the document as the host prints it, by id.</summary>
+        public static Dictionary<int, string> Snapshot(ExternalCommandData commandData)
+        {
+            var document = commandData.Application.ActiveUIDocument?.Document;
+            if (document == null) return new Dictionary<int, string>();
+            return new FilteredElementCollector(document).ToElements().ToDictionary(e => e.Id.IntegerValue, Describe);
+        }
+
+        public static void PrintDocument(ExternalCommandData commandData, Dictionary<int, string> before, TextWriter output)
         {
             var document = commandData.Application.ActiveUIDocument?.Document;
             if (document == null) return;
@@ -23,6 +34,32 @@ namespace RevitHost
             output.WriteLine("document \"" + document.Title + "\": " + elements.Count + " elements");
             foreach (var group in elements.GroupBy(e => e.GetType().Name).OrderBy(g => g.Key))
                 output.WriteLine("  " + group.Key + ": " + group.Count());
+            foreach (var element in elements)
+            {
+                string now = Describe(element);
+                if (!before.TryGetValue(element.Id.IntegerValue, out string was)) output.WriteLine("added " + now);
+                else if (was != now) output.WriteLine("changed " + now);
+            }
+            foreach (var id in before.Keys.Where(id => document.GetElement(new ElementId(id)) == null))
+                output.WriteLine("deleted " + before[id]);
         }
+
+        /// <summary>An element's class, id, name, key geometry or value (curve ends, place, text, dimension) and parameter values.</summary>
+        public static string Describe(Element element)
+        {
+            var text = new System.Text.StringBuilder(element.GetType().Name + " " + element.Id.IntegerValue);
+            if (!string.IsNullOrEmpty(element.Name)) text.Append(" \"" + element.Name + "\"");
+            if (element.Location is LocationCurve curve && curve.Curve != null)
+                text.Append(" " + Point(curve.Curve.GetEndPoint(0)) + " - " + Point(curve.Curve.GetEndPoint(1)));
+            else if (element.Location is LocationPoint point && point.Point != null)
+                text.Append(" at " + Point(point.Point));
+            if (element is TextElement note) text.Append(" text \"" + note.Text + "\"");
+            if (element is Dimension dimension && dimension.Value.HasValue) text.Append(" value " + dimension.ValueString);
+            foreach (Parameter parameter in element.Parameters)
+                if (parameter.HasValue) text.Append(" " + parameter.Definition.Name + "=" + parameter.AsValueString());
+            return text.ToString();
+        }
+
+        private static string Point(XYZ point) => string.Format(CultureInfo.InvariantCulture, "({0:0.#}, {1:0.#}, {2:0.#})", point.X * 304.8, point.Y * 304.8, point.Z * 304.8);
     }
 }

@@ -17,21 +17,23 @@ namespace RevitHost
         {
             if (args.Length == 0)
             {
-                Console.WriteLine("usage: RevitHost <manifest.addin> [--model <model.xml>] [--command <CommandClass>]... [--close-dialogs <ms>]");
+                Console.WriteLine("usage: RevitHost <manifest.addin> [--model <model.xml>] [--command <CommandClass>]... [--close-dialogs <ms>] [--dialog-button OK]");
                 return 2;
             }
             string manifest = Path.GetFullPath(args[0]);
             string model = null;
             var commands = new List<string>();
             int closeDialogsAfter = 0;
+            var dialogButton = System.Windows.Forms.DialogResult.None;
             for (int i = 1; i + 1 < args.Length; i += 2)
             {
                 if (args[i] == "--model") model = args[i + 1];
                 else if (args[i] == "--command") commands.Add(args[i + 1]);
                 else if (args[i] == "--close-dialogs") closeDialogsAfter = int.Parse(args[i + 1]);
+                else if (args[i] == "--dialog-button") dialogButton = (System.Windows.Forms.DialogResult)Enum.Parse(typeof(System.Windows.Forms.DialogResult), args[i + 1]);
             }
 
-            var host = new AddInHost { CloseDialogsAfter = closeDialogsAfter };
+            var host = new AddInHost { CloseDialogsAfter = closeDialogsAfter, DialogButton = dialogButton };
             var applications = host.Start(manifest, Console.Out);
             int failed = 0;
             foreach (var command in commands)
@@ -124,6 +126,10 @@ namespace RevitHost
             return null;
         }
 
+        private ExternalCommandData session;
+        private string sessionModel;
+
+        /// <summary>Runs a command; the commands of one run share one document and one pick queue, as in one Revit session.</summary>
         public Result RunCommand(string name, string model, TextWriter output)
         {
             var type = FindCommand(name);
@@ -132,17 +138,29 @@ namespace RevitHost
                 output.WriteLine("command " + name + ": no such IExternalCommand");
                 return Result.Failed;
             }
-            var commandData = CommandDataFactory.Create(model);
+            if (session == null || sessionModel != model)
+            {
+                session = CommandDataFactory.Create(model);
+                sessionModel = model;
+            }
+            var commandData = session;
+            var before = CommandDataFactory.Snapshot(commandData);
             string message = string.Empty;
             var elements = new Autodesk.Revit.DB.ElementSet();
             Result result;
             var timer = new System.Windows.Forms.Timer { Interval = Math.Max(CloseDialogsAfter, 1) };
+            var answered = new Dictionary<System.Windows.Forms.Form, int>();
+            var pending = new HashSet<System.Windows.Forms.Form>();
             timer.Tick += (sender, e) =>
             {
                 foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList())
                 {
-                    output.WriteLine("dialog \"" + form.Text + "\" (" + form.GetType().FullName + ") closed by the host");
-                    form.Close();
+                    if (!pending.Add(form)) continue;
+                    answered.TryGetValue(form, out int times);
+                    answered[form] = times + 1;
+                    // Answered after the tick returns, so a message box the answer opens is answered at a later tick;
+                    // a dialog its button leaves open (a field it refuses) is closed at the next.
+                    form.BeginInvoke((Action)(() => { Answer(form, times > 0, output); pending.Remove(form); }));
                 }
             };
             if (CloseDialogsAfter > 0) timer.Start();
@@ -161,8 +179,33 @@ namespace RevitHost
                 timer.Dispose();
             }
             output.WriteLine("command " + type.FullName + ": " + result + (string.IsNullOrEmpty(message) ? "" : " (" + message + ")"));
-            CommandDataFactory.PrintDocument(commandData, output);
+            CommandDataFactory.PrintDocument(commandData, before, output);
             return result;
+        }
+
+        /// <summary>When set, a dialog is answered with its button of this result (OK), as a user would; else it is closed.</summary>
+        public System.Windows.Forms.DialogResult DialogButton { get; set; }
+
+        private void Answer(System.Windows.Forms.Form form, bool again, TextWriter output)
+        {
+            if (form.IsDisposed) return;
+            var button = DialogButton == System.Windows.Forms.DialogResult.None || again ? null
+                : Controls(form).OfType<System.Windows.Forms.Button>().FirstOrDefault(b => b.DialogResult == DialogButton && b.Visible && b.Enabled);
+            output.WriteLine("dialog \"" + form.Text + "\" (" + form.GetType().FullName + ") " + (button != null ? "answered " + DialogButton : "closed") + " by the host" + MessageText(form));
+            if (button != null) button.PerformClick();
+            // A modal dialog ends as by its Cancel button (no validation of its fields), another form is closed.
+            else if (form.Modal) form.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            else form.Close();
+        }
+
+        private static IEnumerable<System.Windows.Forms.Control> Controls(System.Windows.Forms.Control parent) =>
+            parent.Controls.Cast<System.Windows.Forms.Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));
+
+        /// <summary>A message box's text (Mono's message box form keeps it in a field of its own).</summary>
+        private static string MessageText(System.Windows.Forms.Form form)
+        {
+            var field = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+            return field == null ? "" : ": " + field.GetValue(form);
         }
 
         public void Shutdown(TextWriter output)

@@ -40,7 +40,10 @@ namespace Autodesk.Revit.Creation
 
 		public Group NewGroup(ICollection<ElementId> elementIds)
 		{
-			Group group = new Group { Category = Category.Of(BuiltInCategory.OST_IOSModelGroups) };
+			// View-specific members make a detail group in their view, as in Revit; others a model group.
+			List<ElementId> views = elementIds.Select(id => document.GetElement(id)?.OwnerViewId ?? ElementId.InvalidElementId).Distinct().ToList();
+			bool detail = views.Count == 1 && views[0] != ElementId.InvalidElementId;
+			Group group = new Group { Category = Category.Of(detail ? BuiltInCategory.OST_IOSDetailGroups : BuiltInCategory.OST_IOSModelGroups), OwnerViewId = detail ? views[0] : ElementId.InvalidElementId };
 			group.memberIds.AddRange(elementIds);
 			document.AddElement(group);
 			group.Name = "Group " + group.Id.IntegerValue;

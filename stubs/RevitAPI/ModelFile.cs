@@ -10,6 +10,7 @@
 //   <element id="28" class="ViewFamilyType" name="Drafting View" viewFamily="Drafting"/>
 //   <element id="31" class="FamilySymbol" category="OST_PlumbingFixtures" family="Sink" name="Sink 600">
 //     <connector domain="DomainPiping" shape="Round" x="0" y="300" z="0" dx="0" dy="1" dz="0" radius="10"/>
+//     <box x1="-450" y1="-60" z1="0" x2="450" y2="60" z2="2100"/>         (the type's shape: a box, two corners)
 //   </element>                                    (connector offsets/directions are in the family's own frame;
 //                                                  width/height instead of radius for rectangular connectors)
 //   <element id="101" class="Pipe" type="21" system="22" level="11" diameter="50">     (Duct: width/height or diameter)
@@ -214,6 +215,8 @@ namespace Autodesk.Revit.DB
 					case FamilySymbol symbol:
 						symbol.FamilyName = (string)item.Attribute("family") ?? symbol.Name;
 						symbol.familyId = FamilyFor(symbol);
+						XElement box = item.Element("box");
+						if (box != null) symbol.box = new[] { Point(box, "1"), Point(box, "2") };
 						foreach (XElement connector in item.Elements("connector"))
 						{
 							symbol.connectorTemplates.Add(new ConnectorTemplate

@@ -13,10 +13,10 @@ namespace WelviVio.Tests
         internal static readonly string Manifest = Path.Combine(Path.GetDirectoryName(BinDir), "WelviVio.addin");
 
         /// <summary>
-        /// Runs a command through the example host on a model (its picks replaced when given), with
-        /// what it prints and shows; dialogs are closed by the host.
+        /// Runs commands (names split by spaces, in one session) through the example host on a model (its picks
+        /// replaced when given), with what it prints and shows; dialogs are closed by the host, or answered by the button given.
         /// </summary>
-        internal static string RunThroughHost(string command, string model, string picks = null)
+        internal static string RunThroughHost(string command, string model, string picks = null, System.Windows.Forms.DialogResult button = System.Windows.Forms.DialogResult.None)
         {
             if (picks != null)
             {
@@ -25,14 +25,14 @@ namespace WelviVio.Tests
                 model = Path.Combine(Path.GetTempPath(), "model-" + Guid.NewGuid().ToString("N") + ".xml");
                 File.WriteAllText(model, text.Substring(0, start) + picks + text.Substring(end));
             }
-            var host = new RevitHost.AddInHost { CloseDialogsAfter = 500 };
+            var host = new RevitHost.AddInHost { CloseDialogsAfter = 500, DialogButton = button };
             var output = new StringWriter();
             TextWriter console = Console.Out;
             Console.SetOut(output);
             try
             {
                 host.Start(Manifest, output);
-                host.RunCommand(command, model, output);
+                foreach (string name in command.Split(' ')) host.RunCommand(name, model, output);
                 host.Shutdown(output);
             }
             finally

@@ -51,13 +51,14 @@ namespace WelviVio.Tests
         }
 
         [Fact]
-        public void FilterTheSelectedCommandSelectsThePickedRiser()
+        public void FilterTheSelectedCommandSelectsTheWholeRiser()
         {
             ExternalCommandData data = Open("systemdiagram-riser.xml");
             Assert.Equal(Result.Succeeded, VelbeNexJobs.Run(new FilterTheSelectedCommand(), data, out string output));
             Assert.Contains("请选择立管", output);
             List<int> selected = data.Application.ActiveUIDocument.Selection.GetElementIds().Select(id => id.IntegerValue).ToList();
             Assert.Contains(101, selected);
+            Assert.Contains(102, selected);
         }
 
         [Theory]
@@ -81,12 +82,16 @@ namespace WelviVio.Tests
             Assert.Contains(dialogs, d => d.Contains("只能在大样视图中使用本命令"));
         }
 
+        /// <summary>The diagram of a fire main of two joined pipes (its dialog answered OK, the first pipe picked), then, in
+        /// the same session, an elevation label on the second pipe's diagram line: the pipe's start elevation, 3 m.</summary>
         [Fact]
-        public void CmdSystemDiagramSaysWhyItStopsAndEndsCancelled()
+        public void CmdSystemDiagramDrawsTheFireMainAndCmdLabelPipeElevationLabelsItsLine()
         {
-            List<string> dialogs = new List<string>();
-            Assert.Equal(Result.Cancelled, VelbeNexJobs.RunClosingDialogs(new CmdSystemDiagram(), Open("systemdiagram-riser.xml"), dialogs));
-            Assert.NotEmpty(dialogs);
+            string output = StartTests.RunThroughHost("CmdSystemDiagram CmdLabelPipeElevation", Path.Combine(Models, "systemdiagram-firemain.xml"), button: System.Windows.Forms.DialogResult.OK);
+            Assert.Contains("CmdSystemDiagram: Succeeded", output);
+            Assert.Contains("added ViewDrafting", output);
+            Assert.Contains("added DetailLine 100008 (8000, 5900, 0) - (12000, 5900, 0)", output);
+            Assert.Contains("text \"3.000m\"", output);
         }
 
         [Theory]

@@ -77,9 +77,10 @@ namespace WelviVio.Tests
                 {
                     foreach (System.Windows.Forms.Form form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList())
                     {
-                        // A form still closing at the next tick is closed again but recorded once.
-                        if (closed.Add(form)) dialogText.Add(form.Text + ": " + string.Join(" ", AllText(form).Concat(FieldText(form))));
-                        form.Close();
+                        if (!closed.Add(form)) continue;
+                        dialogText.Add(form.Text + ": " + string.Join(" ", AllText(form).Concat(FieldText(form))));
+                        // As the host does: a modal dialog ends as by its Cancel button (its fields unvalidated), after the tick.
+                        form.BeginInvoke((Action)(() => { if (form.Modal) form.DialogResult = System.Windows.Forms.DialogResult.Cancel; else form.Close(); }));
                     }
                 };
                 timer.Start();

@@ -169,7 +169,16 @@ namespace Autodesk.Revit.DB
 			Curve curve = (Location as LocationCurve)?.Curve;
 			if (curve == null) return Enumerable.Empty<XYZ>();
 			double height = get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).AsDouble();
-			return curve.Tessellate().Select(p => p.Add(new XYZ(0, 0, height)));
+			IList<XYZ> points = curve.Tessellate();
+			// The wall's thickness: each tessellated piece offset half the width to either side, at foot and head.
+			List<XYZ> sides = new List<XYZ>();
+			for (int i = 0; i + 1 < points.Count; i++)
+			{
+				XYZ normal = (points[i + 1] - points[i]).CrossProduct(XYZ.BasisZ).Normalize() * (Width / 2);
+				foreach (XYZ point in new[] { points[i], points[i + 1] })
+					sides.AddRange(new[] { point + normal, point - normal });
+			}
+			return sides.Concat(sides.Select(p => p.Add(new XYZ(0, 0, height))));
 		}
 	}
 

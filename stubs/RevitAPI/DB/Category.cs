@@ -30,7 +30,21 @@ namespace Autodesk.Revit.DB
 		public void SetLineWeight(int lineWeight, GraphicsStyleType graphicsStyleType) { }
 		public void SetLinePatternId(ElementId linePatternId, GraphicsStyleType graphicsStyleType) { }
 
-		/// <summary>The shared category object of a built-in id; its name is the id without the OST_ prefix.</summary>
+		/// <summary>Revit's names where they are not the id's words (OST_PipeCurves is "Pipes").</summary>
+		private static readonly Dictionary<BuiltInCategory, string> revitNames = new Dictionary<BuiltInCategory, string>
+		{
+			{ BuiltInCategory.OST_PipeCurves, "Pipes" }, { BuiltInCategory.OST_DuctCurves, "Ducts" },
+			{ BuiltInCategory.OST_FlexPipeCurves, "Flex Pipes" }, { BuiltInCategory.OST_FlexDuctCurves, "Flex Ducts" },
+			{ BuiltInCategory.OST_PipeFitting, "Pipe Fittings" }, { BuiltInCategory.OST_DuctFitting, "Duct Fittings" },
+			{ BuiltInCategory.OST_PipeAccessory, "Pipe Accessories" }, { BuiltInCategory.OST_DuctAccessory, "Duct Accessories" },
+			{ BuiltInCategory.OST_DuctTerminal, "Air Terminals" }, { BuiltInCategory.OST_CableTray, "Cable Trays" },
+			{ BuiltInCategory.OST_Conduit, "Conduits" }, { BuiltInCategory.OST_CableTrayFitting, "Cable Tray Fittings" },
+			{ BuiltInCategory.OST_ConduitFitting, "Conduit Fittings" }, { BuiltInCategory.OST_MEPSpaces, "Spaces" },
+			{ BuiltInCategory.OST_IOSModelGroups, "Model Groups" }, { BuiltInCategory.OST_IOSDetailGroups, "Detail Groups" },
+			{ BuiltInCategory.OST_DetailComponents, "Detail Items" }, { BuiltInCategory.OST_GenericModel, "Generic Models" },
+		};
+
+		/// <summary>The shared category object of a built-in id, under Revit's name (the id's words without the OST_ prefix, else from the table).</summary>
 		internal static Category Of(BuiltInCategory category)
 		{
 			lock (builtIn)
@@ -38,7 +52,10 @@ namespace Autodesk.Revit.DB
 				Category result;
 				if (!builtIn.TryGetValue((int)category, out result))
 				{
-					result = new Category(new ElementId((int)category), category.ToString().Replace("OST_", string.Empty));
+					string name;
+					if (!revitNames.TryGetValue(category, out name))
+						name = System.Text.RegularExpressions.Regex.Replace(category.ToString().Replace("OST_", string.Empty), "(?<=[a-z])(?=[A-Z])", " ");
+					result = new Category(new ElementId((int)category), name);
 					builtIn[(int)category] = result;
 				}
 				return result;

@@ -35,6 +35,21 @@ namespace Autodesk.Revit.DB
 
 		/// <summary>Connectors the family's instances get: from the model file's connector list of this type.</summary>
 		internal readonly List<ConnectorTemplate> connectorTemplates = new List<ConnectorTemplate>();
+
+		/// <summary>The type's shape: the model file's box (two corners in the family's frame), else none.</summary>
+		internal XYZ[] box;
+
+		public override GeometryElement get_Geometry(Options options)
+		{
+			GeometryElement geometry = base.get_Geometry(options);
+			if (box == null) return geometry;
+			XYZ min = box[0], max = box[1];
+			XYZ[] corners = { min, new XYZ(max.X, min.Y, min.Z), new XYZ(max.X, max.Y, min.Z), new XYZ(min.X, max.Y, min.Z) };
+			CurveLoop loop = new CurveLoop();
+			for (int i = 0; i < 4; i++) loop.Append(Line.CreateBound(corners[i], corners[(i + 1) % 4]));
+			geometry.Add(GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop> { loop }, XYZ.BasisZ, max.Z - min.Z));
+			return geometry;
+		}
 	}
 
 	internal class ConnectorTemplate
@@ -57,6 +72,9 @@ namespace Autodesk.Revit.DB
 			get => document?.GetElement(typeId) as FamilySymbol;
 			set => ChangeTypeId(value.Id);
 		}
+
+		/// <summary>An instance is named by its type, as in Revit.</summary>
+		public override string Name { get => Symbol?.Name ?? base.Name; set => base.Name = value; }
 
 		public MEPModel MEPModel => mepModel = MEPModel.For(this, mepModel);
 		public StructuralType StructuralType { get; internal set; }

@@ -114,7 +114,8 @@ namespace Autodesk.Revit.DB
 		Disjoint = 4,
 		Overlap = 8,
 		Subset = 16,
-		Superset = 32
+		Superset = 32,
+		Equal = 64
 	}
 
 	public partial class IntersectionResult
@@ -198,6 +199,14 @@ namespace Autodesk.Revit.DB
 		public SetComparisonResult Intersect(Curve curve, out IntersectionResultArray resultArray)
 		{
 			resultArray = new IntersectionResultArray();
+			// The same curve (either way round) answers Equal, as in Revit.
+			IList<XYZ> own = Tessellate(), other = curve.Tessellate();
+			if (GetType() == curve.GetType() && own.Count == other.Count
+				&& (own.Zip(other, (a, b) => a.IsAlmostEqualTo(b, 1e-9)).All(same => same) || own.Zip(other.Reverse(), (a, b) => a.IsAlmostEqualTo(b, 1e-9)).All(same => same)))
+			{
+				resultArray = null;
+				return SetComparisonResult.Equal;
+			}
 			List<XYZ> points = GeometryMath.Intersections(this, curve);
 			foreach (XYZ point in points)
 			{

@@ -243,7 +243,7 @@ namespace Autodesk.Revit.DB
 	}
 
 	/// <summary>Pipes, ducts, cable trays, conduits and wires: a location curve with a connector at each end.</summary>
-	public abstract partial class MEPCurve : Element
+	public abstract partial class MEPCurve : HostObject
 	{
 		protected MEPCurve()
 		{
@@ -260,6 +260,26 @@ namespace Autodesk.Revit.DB
 			location = null;
 		}
 		protected virtual ConnectorProfileType Profile => ConnectorProfileType.Round;
+
+		/// <summary>The curve's bounding box takes in its section: its size round each end of each tessellated piece.</summary>
+		protected override IEnumerable<XYZ> ExtraBoundingPoints()
+		{
+			IList<XYZ> points = (Location as LocationCurve)?.Curve?.Tessellate();
+			if (points == null) yield break;
+			bool rectangular = Profile == ConnectorProfileType.Rectangular;
+			double halfWidth = (get_Parameter(rectangular ? WidthParameter : DiameterParameter)?.AsDouble() ?? 0) / 2;
+			double halfHeight = (get_Parameter(rectangular ? HeightParameter : DiameterParameter)?.AsDouble() ?? 0) / 2;
+			for (int i = 0; i + 1 < points.Count; i++)
+			{
+				XYZ along = (points[i + 1] - points[i]).Normalize();
+				XYZ side = Math.Abs(along.Z) > 0.999 ? XYZ.BasisX : along.CrossProduct(XYZ.BasisZ).Normalize();
+				XYZ up = side.CrossProduct(along).Normalize();
+				foreach (XYZ point in new[] { points[i], points[i + 1] })
+					foreach (double s in new[] { -1.0, 1.0 })
+						foreach (double u in new[] { -1.0, 1.0 })
+							yield return point + side * (s * halfWidth) + up * (u * halfHeight);
+			}
+		}
 		protected virtual BuiltInParameter DiameterParameter => BuiltInParameter.RBS_CURVE_DIAMETER_PARAM;
 		protected virtual BuiltInParameter WidthParameter => BuiltInParameter.RBS_CURVE_WIDTH_PARAM;
 		protected virtual BuiltInParameter HeightParameter => BuiltInParameter.RBS_CURVE_HEIGHT_PARAM;
@@ -389,6 +409,16 @@ namespace Autodesk.Revit.DB
 				Curve curve = (location as LocationCurve)?.Curve;
 				Level level = document?.GetElement(LevelId) as Level;
 				if (curve != null && curve.IsBound && !parameter.HasValue) parameter.SetValue(curve.GetEndPoint(0).Z - (level?.Elevation ?? 0.0));
+			}
+			else if (parameter.BuiltIn == BuiltInParameter.RBS_SYSTEM_NAME_PARAM && MEPSystem != null)
+				parameter.SetValue(MEPSystem.Name); // the curve's system, as Revit shows it
+			else if (parameter.BuiltIn == BuiltInParameter.RBS_START_OFFSET_PARAM || parameter.BuiltIn == BuiltInParameter.RBS_END_OFFSET_PARAM)
+			{
+				// Each end's height above the reference level, computed from the curve as Revit does.
+				Curve curve = (location as LocationCurve)?.Curve;
+				Level level = document?.GetElement(LevelId) as Level;
+				if (curve != null && curve.IsBound)
+					parameter.SetValue(curve.GetEndPoint(parameter.BuiltIn == BuiltInParameter.RBS_START_OFFSET_PARAM ? 0 : 1).Z - (level?.Elevation ?? 0.0));
 			}
 		}
 	}

@@ -104,8 +104,9 @@ namespace TableTools.Utilities
             }
 
             // Shown modeless over the Revit window so the caller keeps running and drives it
-            // through ProgressStep.
-            this.m_Form.Show(hWndRevit);
+            // through ProgressStep; as on Windows, an owner without a window handle shows it unowned
+            // (Mono's Show(owner) fails on it).
+            if (hWndRevit.Handle != IntPtr.Zero) this.m_Form.Show(hWndRevit); else this.m_Form.Show();
         }
 
         /// <summary>
