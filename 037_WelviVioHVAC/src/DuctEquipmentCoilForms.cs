@@ -10,6 +10,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Windows.Forms;
 
 namespace WelviVio.HVAC
@@ -950,7 +951,7 @@ namespace WelviVio.HVAC
 
         private void LoadFamilyInfo(int id, string categoryName)
         {
-            List<ListItem> lstDuct = this.hyReader.GetInfoById(id);
+            List<ListItem> lstDuct = this.hyReader.GetInfoById(categoryName, id);
 
             // The existing instance is reused, so fields for names not present in this family's
             // list keep their previous values.
@@ -1051,7 +1052,7 @@ namespace WelviVio.HVAC
             lstDuct.Add(new ListItem(Resource.DuctReturnWidth, this.equipmentCoilSetDetailParas.DuctReturnWidth.ToString()));
             lstDuct.Add(new ListItem(Resource.DuctReturnHigh, this.equipmentCoilSetDetailParas.DuctReturnHigh.ToString()));
 
-            if (!this.hyReader.SetInfoById(id, lstDuct))
+            if (!this.hyReader.SetInfoById(categoryName, id, lstDuct))
             {
                 BelbeTec.Information(Resource.DataRenewalError);
             }
@@ -1951,9 +1952,9 @@ namespace WelviVio.HVAC
             this.txtHeight.IsEmpty = false;
             this.txtHeight.IsInputMinus = false;
             this.txtHeight.IsInputPlus = false;
-            this.txtHeight.IsInt = NumberType.Float;
-            this.txtHeight.IsNumber = InputSelection.Yes;
-            this.txtHeight.IsPositive = SymbolSelect.Blank;
+            this.txtHeight.IsInt = NumberType.doubles;
+            this.txtHeight.IsNumber = InputSelection.number;
+            this.txtHeight.IsPositive = SymbolSelect.none;
             this.txtHeight.IsRecord = false;
             this.txtHeight.IsRemoveZero = true;
             this.txtHeight.Location = new System.Drawing.Point(93, 22);
@@ -2002,9 +2003,9 @@ namespace WelviVio.HVAC
             this.txtWidth.IsEmpty = true;
             this.txtWidth.IsInputMinus = true;
             this.txtWidth.IsInputPlus = false;
-            this.txtWidth.IsInt = NumberType.Int;
-            this.txtWidth.IsNumber = InputSelection.Yes;
-            this.txtWidth.IsPositive = SymbolSelect.Yes;
+            this.txtWidth.IsInt = NumberType.integer;
+            this.txtWidth.IsNumber = InputSelection.number;
+            this.txtWidth.IsPositive = SymbolSelect.positive;
             this.txtWidth.IsRecord = false;
             this.txtWidth.IsRemoveZero = true;
             this.txtWidth.Location = new System.Drawing.Point(295, 178);
@@ -2021,9 +2022,9 @@ namespace WelviVio.HVAC
             this.txtLength.IsEmpty = true;
             this.txtLength.IsInputMinus = false;
             this.txtLength.IsInputPlus = true;
-            this.txtLength.IsInt = NumberType.Float;
-            this.txtLength.IsNumber = InputSelection.Yes;
-            this.txtLength.IsPositive = SymbolSelect.Yes;
+            this.txtLength.IsInt = NumberType.doubles;
+            this.txtLength.IsNumber = InputSelection.number;
+            this.txtLength.IsPositive = SymbolSelect.positive;
             this.txtLength.IsRecord = false;
             this.txtLength.IsRemoveZero = true;
             this.txtLength.Location = new System.Drawing.Point(295, 110);
@@ -2040,9 +2041,9 @@ namespace WelviVio.HVAC
             this.txtSupplyAirDamperOSpace.IsEmpty = true;
             this.txtSupplyAirDamperOSpace.IsInputMinus = false;
             this.txtSupplyAirDamperOSpace.IsInputPlus = false;
-            this.txtSupplyAirDamperOSpace.IsInt = NumberType.Float;
-            this.txtSupplyAirDamperOSpace.IsNumber = InputSelection.Yes;
-            this.txtSupplyAirDamperOSpace.IsPositive = SymbolSelect.Yes;
+            this.txtSupplyAirDamperOSpace.IsInt = NumberType.doubles;
+            this.txtSupplyAirDamperOSpace.IsNumber = InputSelection.number;
+            this.txtSupplyAirDamperOSpace.IsPositive = SymbolSelect.positive;
             this.txtSupplyAirDamperOSpace.IsRecord = false;
             this.txtSupplyAirDamperOSpace.IsRemoveZero = true;
             this.txtSupplyAirDamperOSpace.Location = new System.Drawing.Point(295, 45);
@@ -2136,9 +2137,9 @@ namespace WelviVio.HVAC
             this.txtYSpace.IsEmpty = false;
             this.txtYSpace.IsInputMinus = false;
             this.txtYSpace.IsInputPlus = false;
-            this.txtYSpace.IsInt = NumberType.Float;
-            this.txtYSpace.IsNumber = InputSelection.Yes;
-            this.txtYSpace.IsPositive = SymbolSelect.Blank;
+            this.txtYSpace.IsInt = NumberType.doubles;
+            this.txtYSpace.IsNumber = InputSelection.number;
+            this.txtYSpace.IsPositive = SymbolSelect.none;
             this.txtYSpace.IsRecord = false;
             this.txtYSpace.IsRemoveZero = true;
             this.txtYSpace.Location = new System.Drawing.Point(93, 22);

@@ -7,6 +7,8 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using Color = System.Drawing.Color;
+using Point = System.Drawing.Point;
 
 namespace WelviVio.HVAC
 {
@@ -108,7 +110,7 @@ namespace WelviVio.HVAC
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void OnSelectValveClick(object sender, EventArgs e)
 		{
-			DuctAccessoryForm ductAccessoryForm = new DuctAccessoryForm(new SpaceFamilyDataReader().GetAllNameAndImage2DByCategory((BuiltInCategory)global::I3hiH3NftLvRbuRMnN.srfs1kLgZKvmb3n7Eu.qBbXoieyhM(2302), 0), this.doc, (BuiltInCategory)global::I3hiH3NftLvRbuRMnN.srfs1kLgZKvmb3n7Eu.qBbXoieyhM(24), (FamilyPlaceType)global::I3hiH3NftLvRbuRMnN.srfs1kLgZKvmb3n7Eu.qBbXoieyhM(206), (BuiltInCategory)global::I3hiH3NftLvRbuRMnN.srfs1kLgZKvmb3n7Eu.qBbXoieyhM(2302));
+			DuctAccessoryForm ductAccessoryForm = new DuctAccessoryForm(new SpaceFamilyDataReader().GetAllNameAndImage2DByCategory((BuiltInCategory)int.Parse(global::I3hiH3NftLvRbuRMnN.srfs1kLgZKvmb3n7Eu.qBbXoieyhM(2302)), 0), this.doc, (BuiltInCategory)int.Parse(global::I3hiH3NftLvRbuRMnN.srfs1kLgZKvmb3n7Eu.qBbXoieyhM(24)), (FamilyPlaceType)int.Parse(global::I3hiH3NftLvRbuRMnN.srfs1kLgZKvmb3n7Eu.qBbXoieyhM(206)), (BuiltInCategory)int.Parse(global::I3hiH3NftLvRbuRMnN.srfs1kLgZKvmb3n7Eu.qBbXoieyhM(2302)));
 			if (ductAccessoryForm.ShowDialog() == DialogResult.OK)
 			{
 				// The valve box is read-only and disabled, so this picker is the only way its text
@@ -148,9 +150,9 @@ namespace WelviVio.HVAC
 			this.textBox_backWater.IsEmpty = false;
 			this.textBox_backWater.IsInputMinus = true;
 			this.textBox_backWater.IsInputPlus = false;
-			this.textBox_backWater.IsInt = NumberType.Float;
-			this.textBox_backWater.IsNumber = InputSelection.On;
-			this.textBox_backWater.IsPositive = SymbolSelect.Any;
+			this.textBox_backWater.IsInt = NumberType.doubles;
+			this.textBox_backWater.IsNumber = InputSelection.number;
+			this.textBox_backWater.IsPositive = SymbolSelect.none;
 			this.textBox_backWater.IsRecord = false;
 			this.textBox_backWater.IsRemoveZero = true;
 			this.textBox_backWater.Location = new Point(87, 27);
@@ -187,9 +189,9 @@ namespace WelviVio.HVAC
 			this.textBox_Valve.IsEmpty = true;
 			this.textBox_Valve.IsInputMinus = true;
 			this.textBox_Valve.IsInputPlus = false;
-			this.textBox_Valve.IsInt = NumberType.Float;
-			this.textBox_Valve.IsNumber = InputSelection.Off;
-			this.textBox_Valve.IsPositive = SymbolSelect.Off;
+			this.textBox_Valve.IsInt = NumberType.doubles;
+			this.textBox_Valve.IsNumber = InputSelection.character;
+			this.textBox_Valve.IsPositive = SymbolSelect.none;
 			this.textBox_Valve.IsRecord = false;
 			this.textBox_Valve.IsRemoveZero = false;
 			this.textBox_Valve.Location = new Point(6, 17);
