@@ -7,6 +7,15 @@ namespace WelviVio.Controls
     public enum InputSelection
     {
         character,
-        number
+        number,
+        /// <summary>
+        /// Other names the HVAC forms use: Number, One and Natural for number, Text and Default
+        /// for character.
+        /// </summary>
+        Number = number,
+        One = number,
+        Natural = number,
+        Text = character,
+        Default = character
     }
 }

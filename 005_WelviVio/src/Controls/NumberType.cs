@@ -11,6 +11,17 @@ namespace WelviVio.Controls
         /// <summary>
         /// Another name for doubles.
         /// </summary>
-        floatigPoint = doubles
+        floatigPoint = doubles,
+        /// <summary>
+        /// Other names the HVAC forms use: Int and Integer for integer, Float, Double, Decimal and
+        /// Real for doubles, Default for none.
+        /// </summary>
+        Int = integer,
+        Integer = integer,
+        Float = doubles,
+        Double = doubles,
+        Decimal = doubles,
+        Real = doubles,
+        Default = none
     }
 }

@@ -11,6 +11,14 @@ namespace WelviVio.Controls
         /// <summary>
         /// Another name for none: either sign.
         /// </summary>
-        all = none
+        all = none,
+        /// <summary>
+        /// Other names the HVAC forms use: Positive for positive, All, Default and Underlying for
+        /// none.
+        /// </summary>
+        Positive = positive,
+        All = none,
+        Default = none,
+        Underlying = none
     }
 }
