@@ -37,7 +37,7 @@ namespace WelviVio.HVAC
                 Document doc = activeUIDoc.Document;
                 Selection sel = activeUIDoc.Selection;
                 IList<Pipe> pipelist = new List<Pipe>();
-                ISelectionFilter pipeSelFilter = new PipeSelectionFilter();
+                ISelectionFilter pipeSelFilter = new PipeFilter();
 
                 SoldeDex phConn = new SoldeDex();
                 IList<Element> allObjs = new List<Element>();

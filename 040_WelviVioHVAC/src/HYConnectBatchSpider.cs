@@ -41,7 +41,7 @@ namespace WelviVio.HVAC
                 Document doc = uiDoc.Document;
                 Selection Sel = uiDoc.Selection;
                 IList<Pipe> pipes = new List<Pipe>();
-                ISelectionFilter filter = new PipeSelectionFilter();
+                ISelectionFilter filter = new PipeFilter();
                 SoldeDex soldeDex = new SoldeDex();
                 IList<Element> elements2 = new List<Element>();
                 trans = new Transaction(doc, "批量连接");

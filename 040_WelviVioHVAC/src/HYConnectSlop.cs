@@ -37,7 +37,7 @@ namespace WelviVio.HVAC
                 Document doc = uiDoc.Document;
                 Selection Sel = uiDoc.Selection;
                 IList<Pipe> pipes = new List<Pipe>();
-                ISelectionFilter filter = new PipeSelectionFilter();
+                ISelectionFilter filter = new PipeFilter();
                 SoldeDex soldeDex = new SoldeDex();
                 IList<Element> elements2 = new List<Element>();
                 // Only view types allowed by ListViewNeed(2) can run the command; otherwise it

@@ -53,7 +53,7 @@ namespace WelviVio.HVAC
                 IList<Pipe> selPipes = new List<Pipe>();
 
                 // define a category selection filter
-                PipeSelectionFilter filter = new PipeSelectionFilter();
+                PipeFilter filter = new PipeFilter();
 
                 SoldeDex connect = new SoldeDex();
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
+using WelviVio.Revit;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
@@ -35,7 +36,7 @@ namespace WelviVio.HVAC
                 Selection sel = activeUIDoc.Selection;
                 Reference refer = null;
                 IList<Pipe> pipelist = new List<Pipe>();
-                ISelectionFilter pipeSelFilter = new PipeSelectionFilter();
+                ISelectionFilter pipeSelFilter = new PipeFilter();
             
                 SoldeDex phConn = new SoldeDex();
                 //模拟加载窗体

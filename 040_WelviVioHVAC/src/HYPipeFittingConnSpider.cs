@@ -15,7 +15,7 @@ using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using System.Windows.Forms;
-using WelviVio.Utilities;
+using WelviVio.Revit;
 using WelviVio.LIB;
 
 using WelviVio.Revit;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
+using WelviVio.Revit;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
@@ -36,7 +37,7 @@ namespace WelviVio.HVAC
                 Reference refer = null;
                 IList<Pipe> pipelist = new List<Pipe>();
                 IList<XYZ> pointlistTemp = new List<XYZ>();
-                ISelectionFilter pipeSelFilter = new PipeSelectionFilter();
+                ISelectionFilter pipeSelFilter = new PipeFilter();
 
                 SoldeDex phConn = new SoldeDex();
                 //事务的名称

@@ -11,7 +11,7 @@ using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.UI;
 using System.Windows.Forms;
 using Autodesk.Revit.UI.Selection;
-using WelviVio.Utilities;
+using WelviVio.Revit;
 namespace WelviVio.HVAC
 {
     /// <summary>
@@ -35,7 +35,7 @@ namespace WelviVio.HVAC
 
                 Reference ref1 = null;
                 IList<Pipe> Pipes = new List<Pipe>();          
-                ISelectionFilter pipeFilter = new PipeSelectionFilter();
+                ISelectionFilter pipeFilter = new PipeFilter();
                 SoldeDex soldeDex = new SoldeDex();
                 ILayForm form = new ILayForm(doc);
                 FamilySymbol symbol = form.LayPipeFittingFormShow(doc, "过渡件");

@@ -45,7 +45,7 @@ namespace WelviVio.HVAC
                 Selection sel = uidoc.Selection;
 
                 IList<Pipe> pipes = new List<Pipe>();
-                ISelectionFilter selFilter = new PipeSelectionFilter();
+                ISelectionFilter selFilter = new PipeFilter();
 
                 SoldeDex connect = new SoldeDex();
 
@@ -489,7 +489,7 @@ namespace WelviVio.HVAC
                 trans.Start();
                 IList<Pipe> pipes = new List<Pipe>();
                 IList<XYZ> points = new List<XYZ>();
-                ISelectionFilter selFilter = new PipeSelectionFilter();
+                ISelectionFilter selFilter = new PipeFilter();
                 pipeRef = sel.PickObject(ObjectType.Element, selFilter, "选择套管连接管");
                 Pipe pipeOne = doc.GetElement(pipeRef) as Pipe;
 

@@ -59,7 +59,7 @@ namespace WelviVio.HVAC
             try
             {
                 ISelectionFilter Filter = new PipeAndEquipmentSelectionFilter();
-                ISelectionFilter PipeFilter = new PipeSelectionFilter();
+                ISelectionFilter PipeFilter = new PipeFilter();
                 ISelectionFilter EquipmentFilter = new EquipmentSelectionFilter();
 
                 var soldeDex

@@ -1,6 +1,7 @@
 using System;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
+using WelviVio.Revit;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using Autodesk.Revit.DB.Plumbing;
@@ -32,7 +33,7 @@ namespace WelviVio.HVAC
                 Selection sel = uIDoc.Selection;
                 Reference ref1 = null;
                 Pipe pipe1 = null;
-                ISelectionFilter filter1 = new PipeSelectionFilter();
+                ISelectionFilter filter1 = new PipeFilter();
                 ISelectionFilter filter2 = new PipeSprinklersSelectionFilter();
                 WelviVio.HVAC.SoldeDex PC = new WelviVio.HVAC.SoldeDex();
                 String strTranName = "最近风环管与地上横栓连接";

@@ -45,7 +45,7 @@ namespace WelviVio.HVAC
                 Pipe hPipe = null;
 
                 // define a category selection filter
-                ISelectionFilter pipeFilter = new PipeSelectionFilter();
+                ISelectionFilter pipeFilter = new PipeFilter();
                 ISelectionFilter sprFilter = new PipeSprinklersSelectionFilter();
 
                 SoldeDex connect = new SoldeDex();

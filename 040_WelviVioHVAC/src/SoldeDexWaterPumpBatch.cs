@@ -44,7 +44,7 @@ namespace WelviVio.HVAC
                 Selection sel = rvtUIDoc.Selection;
 
                 ISelectionFilter mEPSelFilter_pipeOrEquip = new PipeAndEquipmentSelectionFilter();
-                ISelectionFilter pipeSelFilter             = new PipeSelectionFilter();
+                ISelectionFilter pipeSelFilter             = new PipeFilter();
                 ISelectionFilter eqSelFilter               = new EquipmentSelectionFilter();
                 SoldeDex mCSoldeDex              = new SoldeDex();
 
