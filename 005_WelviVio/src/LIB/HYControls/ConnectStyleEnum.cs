@@ -12,6 +12,16 @@ namespace WelviVio.LIB.HYControls
         /// <summary>
         /// The "确定区域线" option.
         /// </summary>
-        ConfirmAreaSelection
+        ConfirmAreaSelection,
+        /// <summary>
+        /// Other names 040's commands and forms use: BoxSelect, Rect and spAngle for the first
+        /// option, OnceSelect, Click and spNone for the second.
+        /// </summary>
+        BoxSelect = AreaSelection,
+        Rect = AreaSelection,
+        spAngle = AreaSelection,
+        OnceSelect = ConfirmAreaSelection,
+        Click = ConfirmAreaSelection,
+        spNone = ConfirmAreaSelection
     }
 }
