@@ -1,8 +1,6 @@
-using WelviVio.DataManage;
 using WelviVio.DataModel;
 using WelviVio.LIB;
 using WelviVio.LIB.HYControls;
-using WelviVio.VDrawTools;
 using PipeConnClass;
 using System;
 using System.Collections.Generic;
@@ -156,23 +154,23 @@ namespace WelviVio.HVAC
             switch (buttonName)
             {
                 case Strings.ButtonStraight_Name:
-                    PipeConn = ConnectPipeStyle.Straight;
+                    PipeConn = ConnectPipeStyle.Elbow;
                     break;
 
                 case Strings.ButtonCChangeSan120_Name:
-                    PipeConn = ConnectPipeStyle.CChanSan120;
+                    PipeConn = ConnectPipeStyle.Tee;
                     break;
 
                 case Strings.ButtonCHSan120_Name:
-                    PipeConn = ConnectPipeStyle.CHLei120;
+                    PipeConn = ConnectPipeStyle.Cross;
                     break;
 
                 case Strings.ButtonReducing_Name:
-                    PipeConn = ConnectPipeStyle.Reducing;
+                    PipeConn = ConnectPipeStyle.Reduce;
                     break;
 
                 case Strings.ButtonThree120_Name:
-                    PipeConn = ConnectPipeStyle.Three120;
+                    PipeConn = ConnectPipeStyle.Back;
                     break;
 
                 // An unrecognised button name leaves PipeConn unchanged, but that button still
@@ -470,8 +468,8 @@ namespace WelviVio.HVAC
         [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "SendMessageA")]
         public static extern int SendMessage(IntPtr hwnd, int wMsg, IntPtr wParam, IntPtr lParam);
 
-        private HYControls.HYGroupBoxBlackSide groupBoxRadioBtn;
-        private HYControls.HYGroupBoxBlackSide groupBoxSet;
+        private HYGroupBoxBlackSide groupBoxRadioBtn;
+        private HYGroupBoxBlackSide groupBoxSet;
         private Button buttonStraight;
         private Button buttonCHLei120;
         private Button buttonCChuanSan120;

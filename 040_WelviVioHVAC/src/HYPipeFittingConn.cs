@@ -111,7 +111,7 @@ namespace WelviVio.HVAC
 
                     switch (connPipeStyle)
                     {
-                        case ConnectPipeStyle.弯管:
+                        case ConnectPipeStyle.Elbow:
                             {
                                 r = m_sel.PickObject(ObjectType.Element, new HoriPipeFilter(), "请拾取水平支管");
                                 ListPipe.Add(m_doc.GetElement(r) as Pipe);
@@ -138,7 +138,7 @@ namespace WelviVio.HVAC
                                 }
                                 else
                                 {
-                                    typeName = cpms.GetFamilySymbolName(ConnectPipeStyle.弯管);
+                                    typeName = cpms.GetFamilySymbolName(ConnectPipeStyle.Elbow);
                                 }
                                     
 
@@ -151,7 +151,7 @@ namespace WelviVio.HVAC
                                 }
                             }
                             break;
-                        case ConnectPipeStyle.三通:
+                        case ConnectPipeStyle.Tee:
                             {
                                 r = m_sel.PickObject(ObjectType.Element, new HoriPipeFilter(), "请拾取水平侧支风管");
                                 ListPipe.Add(m_doc.GetElement(r) as Pipe);
@@ -207,7 +207,7 @@ namespace WelviVio.HVAC
                                 }
                                 else
                                 {
-                                    typeName = cpms.GetFamilySymbolName(ConnectPipeStyle.三通);
+                                    typeName = cpms.GetFamilySymbolName(ConnectPipeStyle.Tee);
                                 }
                                 // The tee case passes no pick points. Only the main pipe and the
                                 // two branch pipes are used.
@@ -226,7 +226,7 @@ namespace WelviVio.HVAC
                                 
                             }
                             break;
-                        case ConnectPipeStyle.四通:
+                        case ConnectPipeStyle.Cross:
                             {
                                 // A cross needs four pipes: the first main pipe, then branch 1,
                                 // main 2 and branch 2, in that order.
@@ -255,7 +255,7 @@ namespace WelviVio.HVAC
                                 }
                                 else
                                 {
-                                    typeName = cpms.GetFamilySymbolName(ConnectPipeStyle.四通);
+                                    typeName = cpms.GetFamilySymbolName(ConnectPipeStyle.Cross);
                                 }
 
                                 family = hfj.NewCrossFitting(ListPipe, Conns, typeName, ref mess);
@@ -265,7 +265,7 @@ namespace WelviVio.HVAC
                                 }
                             }
                             break;
-                        case ConnectPipeStyle.变径:
+                        case ConnectPipeStyle.Reduce:
                             {
                                 r = m_sel.PickObject(ObjectType.Element, new HoriPipeFilter(), "请拾取直管");
                                 // The reducer case adds no pick point, so ListPipe has two entries
@@ -287,7 +287,7 @@ namespace WelviVio.HVAC
                                 }
                                 else
                                 {
-                                    typeName = cpms.GetFamilySymbolName(ConnectPipeStyle.变径);
+                                    typeName = cpms.GetFamilySymbolName(ConnectPipeStyle.Reduce);
                                 }
                                 family = hfj.NewTransitionFitting(ListPipe, typeName, ref mess);
                                 if (family == null && !string.IsNullOrEmpty(typeName))
@@ -296,7 +296,7 @@ namespace WelviVio.HVAC
                                 }
                             }
                             break;
-                        case ConnectPipeStyle.驳接:
+                        case ConnectPipeStyle.Back:
                             {
                                 r = m_sel.PickObject(ObjectType.Element, new HoriPipeFilter(), "请拾取管道");
                                 ListPipe.Add(m_doc.GetElement(r) as Pipe);

@@ -277,7 +277,7 @@ namespace WelviVio.HVAC
                                 }
                                 break;
                             }
-                        case ConnectPipeStyle.Transition:
+                        case ConnectPipeStyle.Reduce:
                             {
                                 // The transition needs no pick points, so pts gets only the first
                                 // point here.
@@ -302,7 +302,7 @@ namespace WelviVio.HVAC
                                 }
                                 else
                                 {
-                                    name = tt.GetFamilySymbolName(ConnectPipeStyle.Transition);
+                                    name = tt.GetFamilySymbolName(ConnectPipeStyle.Reduce);
                                 }
                                
                                 SpiderInst = soldeDex.NewTransitionFitting(Pipes, name, ref Message);
@@ -312,7 +312,7 @@ namespace WelviVio.HVAC
                                 }
                                 break;
                             }
-                        case ConnectPipeStyle.Adapter:
+                        case ConnectPipeStyle.Back:
                             {
                                 // The adapter path has no routing-preference or name choice and
                                 // may return several fittings, so an empty list counts as failure.

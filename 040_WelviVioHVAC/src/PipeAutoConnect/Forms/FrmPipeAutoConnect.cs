@@ -6,10 +6,7 @@ using WelviVio.LIB;
 using WelviVio.LIB.HYControls;
 using WelviVio.Controls;
 using WelviVio;
-using WelviVio.HVAC.PipeAutoConnect.Helper;
-using WelviVio.HVAC.PipeConnect;
 using System.Runtime.InteropServices;
-using WelviVio.LIB.HYRevit.HVAC;
 
 namespace WelviVio.HVAC.PipeAutoConnect.Forms
 {
