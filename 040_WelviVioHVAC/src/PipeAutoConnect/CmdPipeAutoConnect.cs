@@ -508,7 +508,7 @@ namespace WelviVio.HVAC.PipeAutoConnect
                 if (hyduct1.IsZAxis() && hyduct2.IsZAxis())
                 {
                     TopologyRelateKindEnum relate = SelectConnectTypeZAxis(pFace1, pFace2, doc, hyduct1.Piping, hyduct2.Piping);
-                    if (relate == TopologyRelateKindEnum.OverLay || relate == TopologyRelateKindEnum.Inclusion)//重合包含的连接类型
+                    if (relate == TopologyRelateKindEnum.Overlaps || relate == TopologyRelateKindEnum.Contains)//重合包含的连接类型
                     {
                         ductConnect.NewTransitionFitting(ducts.Cast<Duct>().ToList());
                         return;
@@ -658,7 +658,7 @@ namespace WelviVio.HVAC.PipeAutoConnect
                         {
                             //检查是否风管平行,垂直等
                             TopologyRelateKindEnum relate = SelectConnectType(pFace1, pFace2, doc, hyduct1.Piping, hyduct2.Piping);
-                            if (relate == TopologyRelateKindEnum.OverLay || relate == TopologyRelateKindEnum.Inclusion)//重合包含的连接类型
+                            if (relate == TopologyRelateKindEnum.Overlaps || relate == TopologyRelateKindEnum.Contains)//重合包含的连接类型
                             {
                                 bConnected = ductConnect.NewTransitionFitting(ducts.Cast<Duct>().ToList());
                             }
@@ -935,7 +935,7 @@ namespace WelviVio.HVAC.PipeAutoConnect
                 if (elementFirst.IsZAxis() && elementSecond.IsZAxis())
                 {
                     ZalreNor.TopologySuite.TopologyRelateKindEnum relate = SelectConnectTypeZAxis(pFace1, pFace2, doc, elementFirst.Piping, elementSecond.Piping);
-                    if (relate == TopologyRelateKindEnum.OverLay || relate == TopologyRelateKindEnum.Inclusion)//重合包含的连接类型
+                    if (relate == TopologyRelateKindEnum.Overlaps || relate == TopologyRelateKindEnum.Contains)//重合包含的连接类型
                     {
                         // Cable tray edits run in their own transactions because the caller has
                         // already committed its transaction before calling here.

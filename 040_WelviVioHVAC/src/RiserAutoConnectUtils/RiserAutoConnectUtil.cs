@@ -1026,7 +1026,7 @@ namespace WelviVio.HVAC.RiserAutoConnectUtils
                 PlanarFace face1 = SoldeDex.GetPlanarFace(pipe1);
                 PlanarFace face2 = SoldeDex.GetPlanarFace(pipe2);
                 var result = soldeDex.SelectConnectTypeZAxis(face1, face2, _doc, pipe1, pipe2);
-                if (result.Equals(ZalreNor.TopologySuite.TopologyRelateKindEnum.POINT_TOUCH_POINT) || result.Equals(ZalreNor.TopologySuite.TopologyRelateKindEnum.POINT_TOUCH_CURVE))
+                if (result.Equals(ZalreNor.TopologySuite.TopologyRelateKindEnum.Touches))
                 {
                     IList<Pipe> pipers = new List<Pipe>();
                     pipers.Add(pipe1 as Pipe);

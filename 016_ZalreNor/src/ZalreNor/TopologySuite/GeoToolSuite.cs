@@ -26,6 +26,10 @@ namespace ZalreNor.TopologySuite
         Crosses,
         Within,
         Overlaps,
-        Contains
+        Contains,
+        /// <summary>
+        /// The relation could not be computed (040's pipe auto-connect answers this).
+        /// </summary>
+        Error
     }
 }
