@@ -32,7 +32,7 @@ namespace WelviVio.HVAC
         public override Result HYExecute(ref string TranName)
         {
             TranName = "管与主管连接";
-            ISelectionFilter opipeFilter = new SprinklersPipeSelectionFilter();
+            ISelectionFilter opipeFilter = new PipeFilter();
 
             while (true) //循环选择管线
             {

@@ -34,7 +34,7 @@ namespace WelviVio.HVAC
                 UIDocument uIDoc = commandData.Application.ActiveUIDocument;
                 Document doc = uIDoc.Document;
                 Selection sel = uIDoc.Selection;
-                ISelectionFilter filter1 = new PipeSprinklersSelectionFilter();
+                ISelectionFilter filter1 = new SprinklerFilter();
                 WelviVio.HVAC.SoldeDex PC = new WelviVio.HVAC.SoldeDex();
                 int times = 0;
                 String strTranName = "点及支管生成风环管";

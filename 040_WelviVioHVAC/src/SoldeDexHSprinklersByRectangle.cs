@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
+using WelviVio.Revit;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using Autodesk.Revit.DB.Plumbing;
@@ -33,8 +34,8 @@ namespace WelviVio.HVAC
             Selection sel = uIDoc.Selection;
             #region
             ISelectionFilter filter1 = new PipeAndSprinklersSelectionFilter();
-            ISelectionFilter filter2 = new SprinlkersPipeSelectionFilter();
-            ISelectionFilter filter3 = new PipeSprinklersSelectionFilter();
+            ISelectionFilter filter2 = new PipeFilter();
+            ISelectionFilter filter3 = new SprinklerFilter();
             WelviVio.HVAC.SoldeDex PC = new WelviVio.HVAC.SoldeDex();
             //第一次判断
             int times = 0;

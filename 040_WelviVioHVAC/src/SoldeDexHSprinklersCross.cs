@@ -34,7 +34,7 @@ namespace WelviVio.HVAC
                 Reference ref1 = null;
                 Pipe pipe1 = null;
                 ISelectionFilter filter1 = new PipeFilter();
-                ISelectionFilter filter2 = new PipeSprinklersSelectionFilter();
+                ISelectionFilter filter2 = new SprinklerFilter();
                 WelviVio.HVAC.SoldeDex PC = new WelviVio.HVAC.SoldeDex();
                 String strTranName = "最近风环管与地上横栓连接";
                 // Each pass starts a new transaction, so every committed round stays in the model

@@ -46,7 +46,7 @@ namespace WelviVio.HVAC
 
                 // define a category selection filter
                 ISelectionFilter pipeFilter = new PipeFilter();
-                ISelectionFilter sprFilter = new PipeSprinklersSelectionFilter();
+                ISelectionFilter sprFilter = new SprinklerFilter();
 
                 SoldeDex connect = new SoldeDex();
 

@@ -122,7 +122,7 @@ namespace WelviVio.HVAC
 
                 // define a category selection filter
                 ISelectionFilter pipeFilter = new PipeFilter();
-                ISelectionFilter sprFilter = new PipeSprinklersSelectionFilter();
+                ISelectionFilter sprFilter = new SprinklerFilter();
 
                 SoldeDex connect = new SoldeDex();
 
