@@ -59,6 +59,13 @@ namespace WelviVio.HVAC.Properties {
             }
         }
         
+        public static System.Drawing.Bitmap FahuoMore {
+            get {
+                object obj = ResourceManager.GetObject("FahuoMore", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
         public static System.Drawing.Bitmap DimEquipment {
             get {
                 object obj = ResourceManager.GetObject("DimEquipment", resourceCulture);
