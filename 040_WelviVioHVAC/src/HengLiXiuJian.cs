@@ -34,7 +34,7 @@ namespace WelviVio.HVAC
                 Autodesk.Revit.ApplicationServices.Application app = uiapp.Application;
                 Document doc = uiapp.ActiveUIDocument.Document;
                 UIDocument uidoc = commandData.Application.ActiveUIDocument;
-                List<ViewType> listViewNeed = BradaDor.ListViewNeed(ViewCheckEnum.Plan);
+                List<ViewType> listViewNeed = BradaDor.ListViewNeed(1);
                 if (false == BradaDor.ViewCheck(uidoc, listViewNeed, false, ""))
                 {
                     return Result.Cancelled;

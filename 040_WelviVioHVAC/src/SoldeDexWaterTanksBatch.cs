@@ -12,7 +12,6 @@ using System.Linq;
 
 using Assist;
 
-using Connect = WelviVio.Revit.Connect;
 using WelviVio.Revit;
 
 using WelviVio.DataModel;

@@ -3,8 +3,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
-using ILayFormClass;
-using libxl;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -14,10 +12,6 @@ using System.Windows.Forms;
 using WelviVio.Revit;
 using WelviVio.LIB;
 using WelviVio.Controls;
-using HYLibX;
-using HYLibXPro;
-using MarkSettingPro;
-using WelviVio.Revit.LMEPData;
 
 namespace WelviVio.HVAC
 {
@@ -51,7 +45,7 @@ namespace WelviVio.HVAC
             UIDocument uidoc = commandData.Application.ActiveUIDocument;
 
             //可用的3D视图
-            List<ViewType> viewTypeList = BradaDor.ListViewNeed(MarkSettingPro.ViewNeed.N3DView);
+            List<ViewType> viewTypeList = BradaDor.ListViewNeed(2);
             //无权使用时，会返回FALSE
             if (!BradaDor.ViewCheck(uidoc, viewTypeList))
             {

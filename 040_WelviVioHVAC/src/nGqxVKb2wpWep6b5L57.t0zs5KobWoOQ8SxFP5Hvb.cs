@@ -4,8 +4,6 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using WelviVio.Controls;
 using WelviVio.Revit;
-using HYLibX;
-using MarkSettingPro;
 using System;
 using System.Windows.Forms;
 
