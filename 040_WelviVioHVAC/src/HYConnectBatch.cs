@@ -8,7 +8,6 @@ using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using WelviVio.Revit;
-using WelviVio.Revit.Core;
 using Assist;
 
 namespace WelviVio.HVAC

@@ -157,14 +157,14 @@ namespace WelviVio.HVAC
                                 {
                                     pipes = soldeDex.GetSlopTeePipe(list2);
                                     list3 = soldeDex.CreatSlopPipe(pipes);
-                                    flag = soldeDex.NewTeeFitting(ref pipes, trimMainCurve: true);
+                                    flag = soldeDex.NewTeeFitting(ref pipes, true);
                                     soldeDex.CreatConnPipe(list3, pipes);
                                 }
                                 else if (text == "变径交叉")
                                 {
                                     pipes = soldeDex.GetSlopFourPipe(list2, benchPipeIndex);
                                     list3 = soldeDex.CreatSlopPipe(pipes);
-                                    flag = soldeDex.NewCrossFitting(ref pipes, trimMainCurve: true);
+                                    flag = soldeDex.NewCrossFitting(ref pipes, true);
                                     soldeDex.CreatConnPipe(list3, pipes);
                                 }
                             }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using ElementType = Autodesk.Revit.DB.ElementType;
 using System.Windows.Forms;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
