@@ -19,6 +19,8 @@ namespace WelviVio.HVAC
         Equipment = 7,
         Radiation = 8,
         FloorPipe = 9,
-        PIPESYSTEMSYMBOL = 10
+        PIPESYSTEMSYMBOL = 10,
+        // 040: tags its pipe split places and keeps numbered (18: 11 to 17 are 008's kinds).
+        AutoMaintain = 18
     }
 }
