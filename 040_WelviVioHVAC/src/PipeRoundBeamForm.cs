@@ -30,7 +30,7 @@ namespace WelviVio.HVAC
         private HYTextBox txtOffSet;
         private HYTextBox txtOffSet1;
         private RadioButton rdoANY;
-        UserSetting mySetting = new UserSetting();
+        WelviVio.DataModel.UserSetting mySetting = new WelviVio.DataModel.UserSetting();
         public double offSet = 0;
         /// <summary>
         /// Default 60 degrees in radians, matching the preset radio button checked in the designer.

@@ -863,7 +863,7 @@ namespace WelviVio.HVAC
                 CategorySet Cates = null;
                 GetCategorySetAndBuiltInParas(uiApp, ref Cates, ref cates);
                 //获取应用全局生成参数
-                WelviVio.Revit.BradaDor.SetInstanceParameter(uiApp, dataPath, "注释编号", cates, Cates);
+                WelviVio.Revit.BradaDor.SetInstanceParameter(uiApp, dataPath, "注释编号", cates, Cates, true);
                 tranS.Commit();
             }
             catch (Exception)
@@ -986,7 +986,7 @@ namespace WelviVio.HVAC
                     // the file path depends on the Revit version folder.
                     tranS = new SubTransaction(doc);
                     tranS.Start();
-                    LoadFamilyOption option = new LoadFamilyOption();
+                    HYFamilyOptions option = new HYFamilyOptions();
                     doc.LoadFamily(file, option, out tempFamily);
                     tranS.Commit();
                 }
@@ -1725,7 +1725,7 @@ namespace WelviVio.HVAC
             // The id of rule 0 is kept as the previous setting before any change. An existing rule
             // for the same part is removed first, so that adding it at index 0 does not duplicate
             // it.
-            for (var ii = routingPreferenceManager.GetNumberOfRules(ductCalloutType), i = 0; i < ii; i++)
+            for (int ii = routingPreferenceManager.GetNumberOfRules(ductCalloutType), i = 0; i < ii; i++)
             {
                 if (i == 0)
                 {

@@ -10,13 +10,16 @@ namespace Resources
         ParallelNoConnect,
         OffSetCheck
     }
+}
 
+namespace WelviVio.HVAC
+{
     /// <summary>
     /// The text of a MessageHelper key: not decoded; each answers with its key as text.
     /// </summary>
     public static class MessageHelperText
     {
-        public static string toStr(this MessageHelper key)
+        public static string toStr(this Resources.MessageHelper key)
         {
             return key.ToString();
         }
