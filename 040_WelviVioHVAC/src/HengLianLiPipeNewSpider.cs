@@ -106,7 +106,7 @@ namespace WelviVio.HVAC
                             Line pipeLine = (pipeTemp.Location as LocationCurve).Curve as Line;
                             XYZ pipeTempStart = pipeLine.GetHYEndPoint(0);
                             XYZ pipeTempEND = pipeLine.GetHYEndPoint(1);
-                            XYZ interPoint = pStart.GetDLineP(pEND, pipeTempStart, pipeTempEND); //根据三维两两空线求立管的锚点
+                            XYZ interPoint = BradaDor.GetDLineP(pStart, pEND, pipeTempStart, pipeTempEND); //根据三维两两空线求立管的锚点
                             bool r = false;
 
                             ObmeMex tempLine = new ObmeMex(pipeLine);
@@ -225,7 +225,7 @@ namespace WelviVio.HVAC
                 XYZ tp = (t.GetHYEndPoint(0) + t.GetHYEndPoint(1)) / 2;
                 // p and tp both come from the same pipe, so the X/Y and Z tests always hold; only
                 // isRiserPipe decides whether the node is collected.
-                if (temp.isRiserPipe() && Math.Abs(tp.X - p.X) < 0.001 && Math.Abs(tp.Y - p.Y) < 0.001)
+                if (BradaDor.isRiserPipe(temp) && Math.Abs(tp.X - p.X) < 0.001 && Math.Abs(tp.Y - p.Y) < 0.001)
                 {
                     if (tp.Z < p.Z || tp.IsAlmostEqualTo(p))
                     {

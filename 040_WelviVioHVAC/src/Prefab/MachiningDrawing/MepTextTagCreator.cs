@@ -1,11 +1,10 @@
 using System;
 using System.Linq;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.Attributes;
 using Assist;
-using LIB;
-using Hy.Common.Utility.Forms;
 using WelviVio.Revit;
 namespace WelviVio.HVAC.Prefab.MachiningDrawing
 {
