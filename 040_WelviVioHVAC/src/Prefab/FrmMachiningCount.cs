@@ -234,7 +234,7 @@ namespace WelviVio.HVAC.Prefab
             }
 
             //排序
-            dgvMachCount.Sort(new DataGridViewCellComparer());
+            dgvMachCount.Sort(new PipeConnectOperation.RowNumberComparer());
         }
 
 

@@ -4,7 +4,6 @@ using WelviVio.Revit;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using WelviVio.Revit.Connection;
 
 namespace WelviVio.HVAC.Prefab.MachiningCount
 {
