@@ -524,8 +524,8 @@ namespace WelviVio.HVAC
                     // Both connectors are free, so the one whose origin lies closer to its
                     // projection on the main pipe is used. On equal distances the last one is
                     // taken.
-                    double fdis = hYPiping.GetProjectPoint(first.Origin, true).DistanceTo(first.Origin);
-                    double ldis = hYPiping.GetProjectPoint(last.Origin, true).DistanceTo(last.Origin);
+                    double fdis = hYPiping.GetProject(first.Origin, true).DistanceTo(first.Origin);
+                    double ldis = hYPiping.GetProject(last.Origin, true).DistanceTo(last.Origin);
                     result = fdis < ldis ? first : last;
                 }
             }
@@ -920,10 +920,10 @@ namespace WelviVio.HVAC
             HYPiping<Pipe> nPipe = new HYPiping<Pipe>(newPipe);
             Connector nConn = GetUnconnectedConnector(nPipe);
             // 连接件在主管的投影点
-            XYZ mProjectPoint = mPipe.GetProjectPoint(nConn.Origin, true);
+            XYZ mProjectPoint = mPipe.GetProject(nConn.Origin, true);
 
             // 连接件在自己的投影点
-            XYZ nProjectPoint = nPipe.GetProjectPoint(mProjectPoint, true);
+            XYZ nProjectPoint = nPipe.GetProject(mProjectPoint, true);
 
             XYZ nBasisZ = nConn.CoordinateSystem.BasisZ;
 
@@ -994,7 +994,7 @@ namespace WelviVio.HVAC
             Connector nConn = GetUnconnectedConnector(nPipe);
 
             // 连接件在主管的投影点
-            XYZ mProjectPoint = mPipe.GetProjectPoint(nConn.Origin, true);
+            XYZ mProjectPoint = mPipe.GetProject(nConn.Origin, true);
 
             // 连接件向上延伸并在主管的投影点
             XYZ newProjPoint = new XYZ(nConn.Origin.X, nConn.Origin.Y, mProjectPoint.Z);
