@@ -8,11 +8,10 @@ namespace WelviVio.Controls
     {
         character,
         number,
-        /// <summary>
-        /// Other names the HVAC forms use: Number, One and Natural for number, Text and Default
-        /// for character.
-        /// </summary>
+        /// <summary>Other names the forms use: Number for number, Impower for character.</summary>
         Number = number,
+        Impower = character,
+        /// <summary>040's forms: One and Natural for number, Text and Default for character.</summary>
         One = number,
         Natural = number,
         Text = character,

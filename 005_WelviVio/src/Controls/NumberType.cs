@@ -12,15 +12,13 @@ namespace WelviVio.Controls
         /// Another name for doubles.
         /// </summary>
         floatigPoint = doubles,
-        /// <summary>
-        /// Other names the HVAC forms use: Int and Integer for integer, Float, Double, Decimal and
-        /// Real for doubles, Default for none.
-        /// </summary>
+        /// <summary>Other names the forms use: Int for integer, Double and Decimal for doubles.</summary>
         Int = integer,
-        Integer = integer,
-        Float = doubles,
         Double = doubles,
         Decimal = doubles,
+        /// <summary>040's forms: Integer for integer, Float and Real for doubles, Default for none.</summary>
+        Integer = integer,
+        Float = doubles,
         Real = doubles,
         Default = none
     }

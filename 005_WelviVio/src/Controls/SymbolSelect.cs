@@ -12,12 +12,11 @@ namespace WelviVio.Controls
         /// Another name for none: either sign.
         /// </summary>
         all = none,
-        /// <summary>
-        /// Other names the HVAC forms use: Positive for positive, All, Default and Underlying for
-        /// none.
-        /// </summary>
+        /// <summary>Other names the forms use: Positive for positive, All and InputAll for none.</summary>
         Positive = positive,
         All = none,
+        InputAll = none,
+        /// <summary>040's forms: Default and Underlying for none.</summary>
         Default = none,
         Underlying = none
     }

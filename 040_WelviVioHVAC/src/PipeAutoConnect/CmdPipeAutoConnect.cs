@@ -750,9 +750,9 @@ namespace WelviVio.HVAC.PipeAutoConnect
             TopologyRelateKindEnum relateKindEnum = default(TopologyRelateKindEnum);
             if (!reOperater.TryGetPolygonRelate(polDataOne, polDataTwo, ref relateKindEnum))
             {
-                // Error is returned when the polygon relation cannot be computed; callers then
+                // IndependenceRelation is returned when the polygon relation cannot be computed; callers then
                 // take the crossing or fallback branch.
-                return TopologyRelateKindEnum.Error;
+                return TopologyRelateKindEnum.IndependenceRelation;
             }
             return relateKindEnum;
         }
@@ -778,7 +778,7 @@ namespace WelviVio.HVAC.PipeAutoConnect
             TopologyRelateKindEnum relateKindEnum = default(TopologyRelateKindEnum);
             if (!reOperater.TryGetPolygonRelate(polDataOne, polDataTwo, ref relateKindEnum))
             {
-                return TopologyRelateKindEnum.Error;
+                return TopologyRelateKindEnum.IndependenceRelation;
             }
             return relateKindEnum;
         }

@@ -28,8 +28,11 @@ namespace ZalreNor.TopologySuite
         Overlaps,
         Contains,
         /// <summary>
-        /// The relation could not be computed (040's pipe auto-connect answers this).
+        /// Names another version reads: Cross for Crosses; Parallel, and IndependenceRelation when
+        /// no relation could be computed.
         /// </summary>
-        Error
+        Cross = Crosses,
+        Parallel,
+        IndependenceRelation
     }
 }
