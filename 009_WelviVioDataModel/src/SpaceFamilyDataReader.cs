@@ -11,7 +11,7 @@ namespace WelviVio.DataModel
     /// UniqueId, Name (the family file) and Image (its preview picture). A missing file or table
     /// reads as no families.
     /// </summary>
-    public class SpaceFamilyDataReader
+    public partial class SpaceFamilyDataReader
     {
         // The tables of the family kinds.
         public const string TNT_HOT = "HotWaterFixture";
@@ -109,42 +109,6 @@ namespace WelviVio.DataModel
                 }
             }
             return rows;
-        }
-            /// <summary>
-        /// The type symbolName of family familyName in the document (the family's first type when
-        /// symbolName is empty). A family not yet in the document is loaded from its file
-        /// (familyName.rfa anywhere under Product.FamilyLocation) in a sub-transaction of the
-        /// caller's transaction. Null when neither holds it.
-        /// </summary>
-        public Autodesk.Revit.DB.FamilySymbol GetFamilySymbolByNameSubTran(string familyName, string symbolName, Autodesk.Revit.DB.Document doc, Autodesk.Revit.DB.BuiltInCategory category)
-        {
-            Autodesk.Revit.DB.FamilySymbol symbol = FindSymbol(familyName, symbolName, doc, category);
-            string file = Directory.Exists(Product.FamilyLocation)
-                ? System.Linq.Enumerable.FirstOrDefault(Directory.GetFiles(Product.FamilyLocation, familyName + ".rfa", SearchOption.AllDirectories))
-                : null;
-            if (symbol != null || file == null)
-            {
-                return symbol;
-            }
-            Autodesk.Revit.DB.SubTransaction subTransaction = new Autodesk.Revit.DB.SubTransaction(doc);
-            subTransaction.Start();
-            Autodesk.Revit.DB.Family family;
-            doc.LoadFamily(file, out family);
-            subTransaction.Commit();
-            return FindSymbol(familyName, symbolName, doc, category);
-        }
-
-        private static Autodesk.Revit.DB.FamilySymbol FindSymbol(string familyName, string symbolName, Autodesk.Revit.DB.Document doc, Autodesk.Revit.DB.BuiltInCategory category)
-        {
-            foreach (Autodesk.Revit.DB.Element element in new Autodesk.Revit.DB.FilteredElementCollector(doc).OfClass(typeof(Autodesk.Revit.DB.FamilySymbol)).OfCategory(category))
-            {
-                Autodesk.Revit.DB.FamilySymbol symbol = element as Autodesk.Revit.DB.FamilySymbol;
-                if (symbol.FamilyName == familyName && (string.IsNullOrEmpty(symbolName) || symbol.Name == symbolName))
-                {
-                    return symbol;
-                }
-            }
-            return null;
         }
     }
 }
