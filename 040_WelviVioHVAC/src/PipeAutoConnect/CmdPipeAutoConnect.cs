@@ -96,7 +96,7 @@ namespace WelviVio.HVAC.PipeAutoConnect
                 List<MEPCurve> lstDucts = new List<MEPCurve>();
                 List<MEPCurve> lstCDuits = new List<MEPCurve>();
                 List<MEPCurve> lstCTrays = new List<MEPCurve>();
-                ISelectionFilter selFilter = new MepPipeSelectionFilter();
+                ISelectionFilter selFilter = new LinePipeFilter();
                 SoldeDex pipeConnect = new SoldeDex();
                 HYDuctConnect ductConnect = new HYDuctConnect();
                 HYConduitConnect conduitConnect = new HYConduitConnect();
@@ -528,13 +528,13 @@ namespace WelviVio.HVAC.PipeAutoConnect
 
                         foreach (Connector conn1 in hyduct1.Piping.ConnectorManager.Connectors)
                         {
-                            foreach (Connector conn2 in hyduct2.Piping.ConnectorManager.Connectors)
+                            foreach (Connector connSecond in hyduct2.Piping.ConnectorManager.Connectors)
                             {
-                                double distance = conn1.Origin.DistanceTo(conn2.Origin);
+                                double distance = conn1.Origin.DistanceTo(connSecond.Origin);
                                 if (distance < dLength)
                                 {
                                     connTemped1 = conn1;
-                                    connTemped2 = conn2;
+                                    connTemped2 = connSecond;
                                     dLength = distance;
                                 }
                             }
@@ -748,7 +748,7 @@ namespace WelviVio.HVAC.PipeAutoConnect
             RevitPolygonDataBean polDataTwo = GetPolygonDataFromFilledRegion(planarFaceTwo, plane2, transform);
             RevitPolygonRelateOperater reOperater = new RevitPolygonRelateOperater();
             TopologyRelateKindEnum relateKindEnum = default(TopologyRelateKindEnum);
-            if (!reOperater.TryGetPolygonRelate(polDataOne, polDataTwo, ref relateKindEnum))
+            if (!reOperater.TryGetPolygonRelate(polDataOne, polDataTwo, out relateKindEnum))
             {
                 // IndependenceRelation is returned when the polygon relation cannot be computed; callers then
                 // take the crossing or fallback branch.
@@ -776,7 +776,7 @@ namespace WelviVio.HVAC.PipeAutoConnect
             RevitPolygonDataBean polDataTwo = GetPolygonDataFromFilledRegion(planarFaceTwo, minPlane, null);
             RevitPolygonRelateOperater reOperater = new RevitPolygonRelateOperater();
             TopologyRelateKindEnum relateKindEnum = default(TopologyRelateKindEnum);
-            if (!reOperater.TryGetPolygonRelate(polDataOne, polDataTwo, ref relateKindEnum))
+            if (!reOperater.TryGetPolygonRelate(polDataOne, polDataTwo, out relateKindEnum))
             {
                 return TopologyRelateKindEnum.IndependenceRelation;
             }
