@@ -5,20 +5,17 @@ using Autodesk.Revit.DB;
 using System.Linq;
 using Autodesk.Revit.UI.Selection;
 using WelviVio.Revit;
-using WelviVio.Revit.HVAC;
-using WelviVio.HVAC.PipeAutoConnect.CommandV2;
 using WelviVio.Revit.RevitExtension;
 using Autodesk.Revit.DB.Electrical;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Plumbing;
-using WelviVio.Revit.Electrical;
 namespace WelviVio.HVAC.PipeAutoConnect.Utils
 {
     /// <summary>
     /// Wraps one cable tray or conduit run and reads its two End connectors as start and end. Most
     /// tests here take these two connector positions as the run's axis.
     /// </summary>
-    public class HYCableTray<T> where T:CableTrayConduitBase
+    public partial class HYCableTray<T> where T:CableTrayConduitBase
     {
         private T m_cableTray;
         private HYConnector m_ConnectorStart;
@@ -1021,7 +1018,7 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
             Curve result = null;
             Options options = new Options();
             options.ComputeReferences = true;
-            GeometryElement geometryElement = new HYElement(this.m_cableTray).GetGeometry(options);
+            var geometryElement = new HYElement(this.m_cableTray).GetGeometry(options);
             foreach(GeometryObject geometryObject in geometryElement)
             {
                 if(geometryObject is Solid)

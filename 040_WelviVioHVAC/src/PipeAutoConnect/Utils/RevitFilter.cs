@@ -17,6 +17,14 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
         public partial class SelectionRoomTagFilter : ISelectionFilter
         {
             /// <summary>
+            /// Only room tags can be picked.
+            /// </summary>
+            public bool AllowElement(Element elem)
+            {
+                return elem.Category != null && elem.Category.Id.IntegerValue == (int)BuiltInCategory.OST_RoomTags;
+            }
+
+            /// <summary>
             /// Returning false for every reference limits picking to whole elements.
             /// </summary>
             public bool AllowReference(Reference refer, XYZ point)
