@@ -955,7 +955,7 @@ namespace WelviVio.HVAC.PipeAutoConnect
 
                             // The transition family is set up on the tray before the fitting is
                             // created so the fitting uses the configured type.
-                            CableTrayFittingUtil.UpdateFaming(doc, CableTrayFittingType.Transition, cableTray1);
+                            doc.ApplyTrayFittingType(CableTrayFittingType.Transition, cableTray1);
                             doc.Create.NewTransitionFitting(connSet1[0], connSet1[1]);
                             tranTran.Commit();
                         }

@@ -1,7 +1,8 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Electrical;
 using Autodesk.Revit.DB.Structure;
-using HiKOOfwE34VuWXE1Cp;
+using PipeAutoConnect.CableTray;
+using PipeAutoConnect.Fitting;
 using WelviVio.HVAC.PipeAutoConnect.Utils;
 using WelviVio.Revit;
 using System;
@@ -38,7 +39,7 @@ namespace boEYtpMBvmxnGEpA4A
         public YjwcnB0ykdX8MZFpg1(Document document, HYCableTray<CableTray> leftTray1, HYCableTray<CableTray> rightTray1, HYCableTray<CableTray> leftTray2, HYCableTray<CableTray> rightTray2, VerticalCableTrayFittingTypeGroup type2, XYZ point)
         {
             // This call runs before any field is set and takes no arguments.
-            N22PDLQv2o2XWW5yRls.dBIYo1Qou8tdxmfkP33.pgK7Hd3zBrATO();
+            RuntimeSupport.RuntimeGuard.Initialize();
             fittingType = VerticalCableTrayFittingType.Undefined;
             this.document = document;
             tray1 = leftTray1;
@@ -78,7 +79,7 @@ namespace boEYtpMBvmxnGEpA4A
         public bool T3aTylVkrR()
         {
             fittingType = GetCrossFittingType();
-            FamilySymbol familySymbol = H03OiIxU2WnMhIXFOB.FAQZfiRC8dJg6QdS4M.oDD5QbWH99(document, fittingType, tray1);
+            FamilySymbol familySymbol = CableTrayFittingFamilies.GetCableTrayFittingSymbol(document, fittingType, tray1);
             fitting = CreateFitting(fittingType, familySymbol);
             RotateCrossFitting();
             HYCableTray<CableTray> firstSorted = null;
@@ -133,7 +134,7 @@ namespace boEYtpMBvmxnGEpA4A
         public bool d6WThV9rg8()
         {
             fittingType = GetCrossFittingType();
-            FamilySymbol familySymbol = H03OiIxU2WnMhIXFOB.FAQZfiRC8dJg6QdS4M.oDD5QbWH99(document, fittingType, tray1);
+            FamilySymbol familySymbol = CableTrayFittingFamilies.GetCableTrayFittingSymbol(document, fittingType, tray1);
             fitting = CreateFitting(fittingType, familySymbol);
             RotateCrossFitting();
             HYCableTray<CableTray> firstSorted = null;
@@ -184,7 +185,7 @@ namespace boEYtpMBvmxnGEpA4A
         public bool eNTTXLjtYv()
         {
             fittingType = GetVerticalCrossFittingType();
-            FamilySymbol familySymbol = H03OiIxU2WnMhIXFOB.FAQZfiRC8dJg6QdS4M.oDD5QbWH99(document, fittingType, tray1);
+            FamilySymbol familySymbol = CableTrayFittingFamilies.GetCableTrayFittingSymbol(document, fittingType, tray1);
             fitting = CreateFitting(fittingType, familySymbol);
             RotateVerticalCrossFitting(fittingType);
             HYCableTray<CableTray> firstSorted = null;
@@ -383,8 +384,7 @@ namespace boEYtpMBvmxnGEpA4A
             if (type == VerticalCableTrayFittingType.VerticalLeftCross ||
                type == VerticalCableTrayFittingType.VerticalRightCross)
             {
-                System.Collections.Generic.Dictionary<Connector, HMNZSkeWBp7FZsXmf5> dictionary = wUTgF735FUlD3t7vpb.GWlibLvQYcUp1otyGl
-                   .EPq5fW0GSS(type, fitting);
+                System.Collections.Generic.Dictionary<Connector, ConnectorRole> dictionary = VerticalFittingConnectorClassifier.GetConnectorRoles(type, fitting);
                 dictionary.First().Key.Width = tray4.CableTray.Width;
                 dictionary.First().Key.Height = tray4.CableTray.Height;
                 dictionary.Last().Key.Width = sizeTray.CableTray.Width;
@@ -392,8 +392,7 @@ namespace boEYtpMBvmxnGEpA4A
             }
             else
             {
-                System.Collections.Generic.Dictionary<Connector, HMNZSkeWBp7FZsXmf5> dictionary = wUTgF735FUlD3t7vpb.GWlibLvQYcUp1otyGl
-                   .EPq5fW0GSS(type, fitting);
+                System.Collections.Generic.Dictionary<Connector, ConnectorRole> dictionary = VerticalFittingConnectorClassifier.GetConnectorRoles(type, fitting);
                 dictionary.First().Key.Width = sizeTray.CableTray.Width;
                 dictionary.First().Key.Height = sizeTray.CableTray.Height;
                 dictionary.Last().Key.Width = tray2.CableTray.Width;
@@ -409,8 +408,7 @@ namespace boEYtpMBvmxnGEpA4A
         {
             if (type == VerticalCableTrayFittingType.VerticalCrossA || type == VerticalCableTrayFittingType.VerticalCrossB)
             {
-                System.Collections.Generic.Dictionary<Connector, HMNZSkeWBp7FZsXmf5> dictionary = wUTgF735FUlD3t7vpb.GWlibLvQYcUp1otyGl
-                   .EPq5fW0GSS(type, fitting);
+                System.Collections.Generic.Dictionary<Connector, ConnectorRole> dictionary = VerticalFittingConnectorClassifier.GetConnectorRoles(type, fitting);
                 dictionary.First().Key.Width = firstSizeTray.CableTray.Width;
                 dictionary.First().Key.Height = firstSizeTray.CableTray.Height;
                 dictionary.Last().Key.Width = lastSizeTray.CableTray.Width;

@@ -10,7 +10,9 @@ using WelviVio.Revit;
 using WelviVio.Revit.RevitExtension;
 using WelviVio.HVAC.PipeAutoConnect.Utils;
 using WelviVio.HVAC.RiserAutoConnectUtils;
-using WelviVio.Revit.RevitDocument;
+using PipeConnect.ControlLayer;
+using PipeConnectOperation.CableTrayConnect;
+using boEYtpMBvmxnGEpA4A;
 
 namespace WelviVio.HVAC.PipeAutoConnect.Utils
 {
@@ -19,7 +21,7 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
     /// that return bool each open their own named transaction, so every join is one undoable step.
     /// Unsupported layouts either throw MyException with a message for the user or return false.
     /// </summary>
-    public class HYCableTrayConnect
+    public partial class HYCableTrayConnect
     {
         public double dAngle;
 
@@ -98,7 +100,7 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
             if (trans1.BasisY.IsAlmostEqualTo(-XYZ.BasisZ, 0.01) && trans2.BasisY.IsAlmostEqualTo(-XYZ.BasisZ, 0.01) &&
                  pipe1.IsSamePlan(pipe2.CableTray))
             {
-                CableTrayFittingCreator.CreateCableTrayFittingByType(doc, CableTrayFittingType.HorizontalElbow, pipe1);
+                doc.ApplyTrayFittingType(CableTrayFittingType.HorizontalElbow, pipe1);
                 doc.Create.NewElbowFitting(connector1, connector2);
                 return;
             }
@@ -107,8 +109,8 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
             if (trans1.BasisX.IsAlmostEqualTo(trans2.BasisX, 0.01)
                 || trans1.BasisX.IsAlmostEqualTo(-trans2.BasisX, 0.01))
             {
-                CableTrayFittingCreator.CreateCableTrayFittingByType(doc, CableTrayFittingType.VerticalInnerElbow, pipe1);
-                CableTrayFittingCreator.CreateCableTrayFittingByType(doc, CableTrayFittingType.VerticalOuterElbow, pipe1);
+                doc.ApplyTrayFittingType(CableTrayFittingType.VerticalInnerElbow, pipe1);
+                doc.ApplyTrayFittingType(CableTrayFittingType.VerticalOuterElbow, pipe1);
                 doc.Create.NewElbowFitting(connector1, connector2);
                 return;
             }
@@ -136,7 +138,7 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
                 tran = new Transaction(doc, "Connect Elbow");
                 tran.Start();
                 // This case is tray1 lying flat with tray2 vertical, where tray1's X matches
-                // tray2's Y. It is handled by VerticalElbowTools with tray1 first. The next branch
+                // tray2's Y. It is handled by VerticalCableTrayConnector with tray1 first. The next branch
                 // is the same test with the roles swapped, so the argument order stays horizontal
                 // tray, then vertical tray.
                 if (trans1.BasisY.IsAlmostEqualTo(-XYZ.BasisZ, 0.01)
@@ -144,15 +146,15 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
                     && (trans1.BasisX.IsAlmostEqualTo(trans2.BasisY, 0.01) || trans1.BasisX.IsAlmostEqualTo(-trans2.BasisY, 0.01))
                     )
                 {
-                    VerticalElbowTools elbowTools = new VerticalElbowTools(doc, tray1, tray2);
-                    flag = elbowTools.CreateVerticalElbow();
+                    VerticalCableTrayConnector elbowTools = new VerticalCableTrayConnector(doc, tray1, tray2);
+                    flag = elbowTools.ConnectVerticalCableTray();
                 }
                 else if (trans2.BasisY.IsAlmostEqualTo(-XYZ.BasisZ, 0.01)
                     && (trans1.BasisZ.IsAlmostEqualTo(XYZ.BasisZ, 0.01) || trans1.BasisZ.IsAlmostEqualTo(-XYZ.BasisZ, 0.01))
                     && (trans2.BasisX.IsAlmostEqualTo(trans1.BasisY, 0.01) || trans2.BasisX.IsAlmostEqualTo(-trans1.BasisY, 0.01)))
                 {
-                    VerticalElbowTools reversedElbowTools = new VerticalElbowTools(doc, tray2, tray1);
-                    flag = reversedElbowTools.CreateVerticalElbow();
+                    VerticalCableTrayConnector reversedElbowTools = new VerticalCableTrayConnector(doc, tray2, tray1);
+                    flag = reversedElbowTools.ConnectVerticalCableTray();
                 }
                 else if (point != null)
                 {
@@ -295,21 +297,21 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
                     // nothing and returns false.
                     if (trans1.BasisX.IsAlmostEqualTo(trans4.BasisX, 0.01) || trans1.BasisX.IsAlmostEqualTo(-trans4.BasisX, 0.01))//垂直平行
                     {
-                        back = new VerticalCableTrayFittingTools(doc, trayframe1, trayframe2, trayframe4,
-                            VerticalCableTrayFittingTypeGroup.VerticalTee, point).VerticalTee();
+                        back = new VerticalCableTrayTeeConnector(doc, trayframe1, trayframe2, trayframe4,
+                            VerticalCableTrayFittingTypeGroup.VerticalTee, point).ConnectVerticalTee();
                     }
                     else if (trans1.BasisX.IsAlmostEqualTo(trans4.BasisZ, 0.01) || trans1.BasisX.IsAlmostEqualTo(-trans4.BasisZ, 0.01))//侧边T
                     {
-                        back = new VerticalCableTrayFittingTools(doc, trayframe1, trayframe2, trayframe4,
-                            VerticalCableTrayFittingTypeGroup.VerticalSideTee, point).VerticalTee();
+                        back = new VerticalCableTrayTeeConnector(doc, trayframe1, trayframe2, trayframe4,
+                            VerticalCableTrayFittingTypeGroup.VerticalSideTee, point).ConnectVerticalTee();
                     }
                 }
                 else if (trayframe1.IsZAxis() && trayframe2.IsSamePlan(trayframe3.CableTray) && trayframe2.IsIntersection(trayframe3.CableTray)
                           && Common.IsVerticalIntersection(trayframe2, trayframe3))//垂直转角三通
                 {
                     point = trayframe2.IntersectionPoint(trayframe3.CableTray);
-                    back = new VerticalCableTrayFittingTools(doc, trayframe1, trayframe2, trayframe3,
-                        VerticalCableTrayFittingTypeGroup.VerticalCornerTee, point).CornerFittingCreate1TeeFitting();
+                    back = new VerticalCableTrayTeeConnector(doc, trayframe1, trayframe2, trayframe3,
+                        VerticalCableTrayFittingTypeGroup.VerticalCornerTee, point).ConnectVerticalCornerTee();
                 }
                 else if (trayframe1.IsXYPlan() && trayframe2.IsZAxis() && trayframe3.IsZAxis())
                 {
@@ -332,8 +334,8 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
                     if (transframe1.BasisX.IsAlmostEqualTo(transframe4.BasisX, 0.01) || transframe1.BasisX.IsAlmostEqualTo(-transframe4.BasisX, 0.01)
                         && trayframe2.IsCableTrayOnLine(trayframe4.CableTray) && point != null)//垂直平行
                     {
-                        back = new VerticalCableTrayFittingTools(doc, trayframe1, trayframe2, trayframe4,
-                            VerticalCableTrayFittingTypeGroup.VerticalTee, point).VerticalCrossTee();
+                        back = new VerticalCableTrayTeeConnector(doc, trayframe1, trayframe2, trayframe4,
+                            VerticalCableTrayFittingTypeGroup.VerticalTee, point).ConnectVerticalStraightTee();
                     }
                     else if (transframe1.BasisX.IsAlmostEqualTo(transframe4.BasisY, 0.01) || transframe1.BasisX.IsAlmostEqualTo(-transframe4.BasisY, 0.01))
                     {
@@ -342,8 +344,8 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
                             throw new MyException("管道没有平面交点,请选择平面正交连接的管道必须是两不同方向管道进行连接");
                         }
 
-                        back = new VerticalCableTrayFittingTools(doc, trayframe1, trayframe2, trayframe4,
-                            VerticalCableTrayFittingTypeGroup.VerticalDirectionTee, point).VerticalDirectionTee();
+                        back = new VerticalCableTrayTeeConnector(doc, trayframe1, trayframe2, trayframe4,
+                            VerticalCableTrayFittingTypeGroup.VerticalDirectionTee, point).ConnectVerticalLeftRightTee();
                     }
                 }
                 tran.Commit();
@@ -518,7 +520,7 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
                     HYCableTray<CableTray> tray = null;
                     HYCableTray<CableTray> tray7 = null;
                     // The horizontal branch whose X basis lines up with the riser's X basis is
-                    // passed first to CrossTools, and the other branch is passed second. If
+                    // passed first to YjwcnB0ykdX8MZFpg1, and the other branch is passed second. If
                     // neither lines up, tray stays null, no cross is made and false is returned.
                     if (transframe1.BasisX.IsAlmostEqualTo(transframe3.BasisX, 0.01) || transframe1.BasisX.IsAlmostEqualTo(-transframe3.BasisX, 0.01))
                     {
@@ -534,9 +536,9 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
                     if (tray != null && tray7 != null)
                     {
                         trayframePoint = trayframe3.GetLineProject(trayframe4.EndXYZ);
-                        var fittingTools = new CrossTools(doc, trayframe1, tray5, tray, tray7,
+                        var fittingTools = new YjwcnB0ykdX8MZFpg1(doc, trayframe1, tray5, tray, tray7,
                             VerticalCableTrayFittingTypeGroup.VerticalLeftRightCross, trayframePoint);
-                        back = fittingTools.VerticalLeftRightCrossCreation();
+                        back = fittingTools.T3aTylVkrR();
                     }
                 }
                 else
@@ -571,13 +573,13 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
                         if (Common.IsVerticalIntersection(trayframe1, parallel2) && trayframe1.IsSamePlan(parallel2.CableTray))
                         {
                             // The horizontal through tray is split where the perpendicular branch
-                            // crosses it. That same point is handed to CrossTools as the cross
+                            // crosses it. That same point is handed to YjwcnB0ykdX8MZFpg1 as the cross
                             // centre.
                             var trayframePoint = trayframe1.IntersectionPoint(parallel2.CableTray);
                             tray5 = Common.SeparateCableTray(ref trayframe1, trayframe2, trayframePoint);
-                            var directFittingTools = new CrossTools(doc, parallel1, parallel2, trayframe1,
+                            var directFittingTools = new YjwcnB0ykdX8MZFpg1(doc, parallel1, parallel2, trayframe1,
                                 tray5, VerticalCableTrayFittingTypeGroup.VerticalUpDownCross, trayframePoint);
-                            back = directFittingTools.VerticalUpDownCrossCreation();
+                            back = directFittingTools.eNTTXLjtYv();
                         }
                     }
                     else if (trayframe1.IsCableTrayOnLine(trayframe2.CableTray) && trayframe1.IsXYPlan() && trayframe3.IsParallel(trayframe4.CableTray) && trayframe3.IsZAxis())
@@ -595,8 +597,8 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
 
                         trayframePoint = trayframe1.GetLineProject(trayframe3.EndXYZ);
                         tray6 = Common.SeparateCableTray(ref trayframe1, trayframe2, trayframePoint);
-                        var crossTools = new CrossTools(doc, trayframe3, tray5, trayframe1, tray6, VerticalCableTrayFittingTypeGroup.VerticalCross, trayframePoint);
-                        back = crossTools.VerticalCrossCreation();
+                        var crossTools = new YjwcnB0ykdX8MZFpg1(doc, trayframe3, tray5, trayframe1, tray6, VerticalCableTrayFittingTypeGroup.VerticalCross, trayframePoint);
+                        back = crossTools.d6WThV9rg8();
                     }
                     else if (trayframe3.IsCableTrayOnLine(trayframe4.CableTray) && trayframe3.IsXYPlan() && trayframe1.IsParallel(trayframe2.CableTray) && trayframe1.IsZAxis())
                     {
@@ -612,8 +614,8 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
                         tray5 = Common.SeparateCableTray(ref trayframe1, trayframe2, trayframePoint);
                         trayframePoint = trayframe3.GetLineProject(trayframe1.EndXYZ);
                         tray6 = Common.SeparateCableTray(ref trayframe3, trayframe4, trayframePoint);
-                        var crossTools = new CrossTools(doc, trayframe1, tray5, trayframe3, tray6, VerticalCableTrayFittingTypeGroup.VerticalCross, trayframePoint);
-                        back = crossTools.VerticalCrossCreation();
+                        var crossTools = new YjwcnB0ykdX8MZFpg1(doc, trayframe1, tray5, trayframe3, tray6, VerticalCableTrayFittingTypeGroup.VerticalCross, trayframePoint);
+                        back = crossTools.d6WThV9rg8();
                     }
                 }
                 tran.Commit();

@@ -44,7 +44,7 @@ namespace PipeConnect.ControlLayer
             // 1.判断三通弯头类型
             VerticalCableTrayFittingType type = this.GetFittingType(vc_conn, hc_conn, hc_other_conn); //  三通弯头类型
             // 2.新建三通弯头
-            FamilySymbol fitting_symbol = VerticalCableTrayFittingDataManager.CreateFitting(doc, type, ct1); // 获取三通弯头
+            FamilySymbol fitting_symbol = CableTrayFittingFamilies.GetCableTrayFittingSymbol(doc, type, ct1); // 获取三通弯头
             // The elbow has to exist before it can be rotated, sized and aligned, and the later
             // steps in this method depend on that order.
             FamilyInstance fitting_family_instance = this.CreateVerticalFitting(type, fitting_symbol);  // 创建三通弯头实例
@@ -166,7 +166,7 @@ namespace PipeConnect.ControlLayer
         /// </summary>
         private void AdjustFitting(HYCableTray<CableTray> small_ct, FamilyInstance fitting_family_instance, VerticalCableTrayFittingType type)
         {
-            Dictionary<Connector, FittingConnectorAdjustParam> dic_param = FittingFamilyAdjust.VerticalCableTrayFitting(type, fitting_family_instance);  // 调整参数
+            Dictionary<Connector, PipeAutoConnect.Fitting.ConnectorRole> dic_param = PipeAutoConnect.CableTray.VerticalFittingConnectorClassifier.GetConnectorRoles(type, fitting_family_instance);  // 调整参数
             // Only the first connector returned by the adjust lookup gets the smaller tray's size.
             dic_param.First().Key.Width = small_ct.CableTray.Width;
             dic_param.First().Key.Height = small_ct.CableTray.Height;

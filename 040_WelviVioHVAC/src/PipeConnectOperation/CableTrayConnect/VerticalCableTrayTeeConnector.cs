@@ -4,10 +4,8 @@ using Autodesk.Revit.DB.Structure;
 using WelviVio.HVAC.PipeAutoConnect.Utils;
 using WelviVio.Revit;
 using WelviVio.Revit.RevitExtension;
-using PipeConnectOperation.FittingConnectors;
-using PipeConnectOperation.FittingModels;
-using PipeConnectOperation.FittingSymbols;
-using PipeConnectOperation.Resources;
+using PipeAutoConnect.CableTray;
+using PipeAutoConnect.Fitting;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -60,7 +58,7 @@ namespace PipeConnectOperation.CableTrayConnect
 			// new fitting.
 			if (mainConnector == null || firstBranchConnector == null || secondBranchConnector == null || mainConnector.IsConnected || firstBranchConnector.IsConnected || secondBranchConnector.IsConnected)
 			{
-				throw new MyException(StringTable.Get(17620));
+				throw new MyException(PU6ef3QPUnPwE1C0FA4.KT2qFEQKtZXZ0FfxgoW.uP5HJJSYA9(17620));
 			}
 			// The far-end connectors are kept because the tee type is chosen from how the main
 			// tray runs away from the junction, up or down and to which side.
@@ -76,7 +74,7 @@ namespace PipeConnectOperation.CableTrayConnect
 		public bool ConnectVerticalTee()
 		{
 			fittingType = GetVerticalTeeType();
-			FamilySymbol symbol = FittingSymbolHelper.GetCableTrayFittingSymbol(doc, fittingType, mainTray);
+			FamilySymbol symbol = CableTrayFittingFamilies.GetCableTrayFittingSymbol(doc, fittingType, mainTray);
 			fitting = CreateFitting(fittingType, symbol);
 			// Rotation happens before any resizing so that connector directions on the fitting
 			// already face the trays when they are matched by direction later.
@@ -172,7 +170,7 @@ namespace PipeConnectOperation.CableTrayConnect
                     XYZ basisZ = secondBranchConnector.CoordinateSystem.BasisZ;
 					if (!basisY.IsAlmostEqualTo(basisZ, 0.01))
 					{
-						throw new MyException(StringTable.Get(18264));
+						throw new MyException(PU6ef3QPUnPwE1C0FA4.KT2qFEQKtZXZ0FfxgoW.uP5HJJSYA9(18264));
 					}
 					alignedTray = secondBranchTray;
 					sideTray = firstBranchTray;
@@ -183,7 +181,7 @@ namespace PipeConnectOperation.CableTrayConnect
 			// The corner tee type depends on whether the main tray runs down or up from the
 			// junction and on which side the side branch turns, A or B.
 			fittingType = GetCornerTeeType(alignedConnector, sideConnector);
-			FamilySymbol symbol = FittingSymbolHelper.GetCableTrayFittingSymbol(doc, fittingType, mainTray);
+			FamilySymbol symbol = CableTrayFittingFamilies.GetCableTrayFittingSymbol(doc, fittingType, mainTray);
 			fitting = CreateFitting(fittingType, symbol);
 			RotateCornerTee(alignedConnector);
 			// The main width and side height are saved because both are set to the aligned tray's
@@ -219,7 +217,7 @@ namespace PipeConnectOperation.CableTrayConnect
 		public bool ConnectVerticalStraightTee()
 		{
 			fittingType = GetStraightTeeType();
-			FamilySymbol symbol = FittingSymbolHelper.GetCableTrayFittingSymbol(doc, fittingType, mainTray);
+			FamilySymbol symbol = CableTrayFittingFamilies.GetCableTrayFittingSymbol(doc, fittingType, mainTray);
 			fitting = CreateFitting(fittingType, symbol);
 			// Rotation needs the tee type because the up and down tees tip in opposite directions.
 			RotateStraightTee(fittingType);
@@ -277,7 +275,7 @@ namespace PipeConnectOperation.CableTrayConnect
 		public bool ConnectVerticalLeftRightTee()
 		{
 			fittingType = GetLeftRightTeeType();
-			FamilySymbol symbol = FittingSymbolHelper.GetCableTrayFittingSymbol(doc, fittingType, mainTray);
+			FamilySymbol symbol = CableTrayFittingFamilies.GetCableTrayFittingSymbol(doc, fittingType, mainTray);
 			fitting = CreateFitting(fittingType, symbol);
 			RotateLeftRightTee();
 			HYCableTray<CableTray> referenceTray = null;
@@ -404,9 +402,9 @@ namespace PipeConnectOperation.CableTrayConnect
 							mainTray = new HYCableTray<CableTray>(mainTray.CableTray);
 							break;
 						}
-						throw new MyException(StringTable.Get(18264));
+						throw new MyException(PU6ef3QPUnPwE1C0FA4.KT2qFEQKtZXZ0FfxgoW.uP5HJJSYA9(18264));
 					}
-					throw new MyException(StringTable.Get(18264));
+					throw new MyException(PU6ef3QPUnPwE1C0FA4.KT2qFEQKtZXZ0FfxgoW.uP5HJJSYA9(18264));
 				}
 			}
 		}
@@ -592,7 +590,7 @@ namespace PipeConnectOperation.CableTrayConnect
 				}
 				else
 				{
-					throw new MyException(StringTable.Get(18264));
+					throw new MyException(PU6ef3QPUnPwE1C0FA4.KT2qFEQKtZXZ0FfxgoW.uP5HJJSYA9(18264));
 				}
 			}
 			if (!secondConnector.IsConnected)
@@ -614,7 +612,7 @@ namespace PipeConnectOperation.CableTrayConnect
 				}
 				else
 				{
-					throw new MyException(StringTable.Get(18264));
+					throw new MyException(PU6ef3QPUnPwE1C0FA4.KT2qFEQKtZXZ0FfxgoW.uP5HJJSYA9(18264));
 				}
 			}
 		}
@@ -655,14 +653,14 @@ namespace PipeConnectOperation.CableTrayConnect
 		{
 			if (type == VerticalCableTrayFittingType.VerticalDownTee || type == VerticalCableTrayFittingType.VerticalUpTee)
 			{
-				Dictionary<Connector, FittingConnectorInfo> dictionary = FittingConnectorMap.GetConnectorMap(type, fitting);
+				Dictionary<Connector, ConnectorRole> dictionary = VerticalFittingConnectorClassifier.GetConnectorRoles(type, fitting);
 				dictionary.First().Key.Width = referenceTray.CableTray.Width;
 				dictionary.First().Key.Height = referenceTray.CableTray.Height;
 				dictionary.Last().Key.Height = mainTray.CableTray.Height;
 			}
 			else if (type == VerticalCableTrayFittingType.VerticalDownSideTee || type == VerticalCableTrayFittingType.VerticalUpSideTee)
 			{
-				Dictionary<Connector, FittingConnectorInfo> dictionary2 = FittingConnectorMap.GetConnectorMap(type, fitting);
+				Dictionary<Connector, ConnectorRole> dictionary2 = VerticalFittingConnectorClassifier.GetConnectorRoles(type, fitting);
 				dictionary2.First().Key.Width = referenceTray.CableTray.Width;
 				dictionary2.First().Key.Height = referenceTray.CableTray.Height;
 				double width = mainTray.CableTray.Width;
@@ -678,7 +676,7 @@ namespace PipeConnectOperation.CableTrayConnect
 			}
 			else if (type == VerticalCableTrayFittingType.VerticalRightTee || type == VerticalCableTrayFittingType.VerticalLeftTee)
 			{
-				Dictionary<Connector, FittingConnectorInfo> dictionary3 = FittingConnectorMap.GetConnectorMap(type, fitting);
+				Dictionary<Connector, ConnectorRole> dictionary3 = VerticalFittingConnectorClassifier.GetConnectorRoles(type, fitting);
 				dictionary3.First().Key.Width = referenceTray.CableTray.Width;
 				dictionary3.First().Key.Height = referenceTray.CableTray.Height;
 				dictionary3.Last().Key.Width = mainTray.CableTray.Width;
@@ -692,7 +690,7 @@ namespace PipeConnectOperation.CableTrayConnect
 			// height, capped 10 mm below that width.
 			if (type == VerticalCableTrayFittingType.VerticalDownCornerTeeA || type == VerticalCableTrayFittingType.VerticalDownCornerTeeB || type == VerticalCableTrayFittingType.VerticalUpCornerTeeA || type == VerticalCableTrayFittingType.VerticalUpCornerTeeB)
 			{
-				Dictionary<Connector, FittingConnectorInfo> dictionary = FittingConnectorMap.GetConnectorMap(type, fitting);
+				Dictionary<Connector, ConnectorRole> dictionary = VerticalFittingConnectorClassifier.GetConnectorRoles(type, fitting);
 				dictionary.First().Key.Width = alignedTray.CableTray.Width;
 				dictionary.First().Key.Height = alignedTray.CableTray.Height;
 				double width = sideTray.CableTray.Width;
