@@ -1,0 +1,29 @@
+using System.IO;
+using Xunit;
+
+namespace WelviVio.Tests
+{
+    /// <summary>
+    /// 040_WelviVioHVAC: its commands through the host on a riser and a horizontal pipe.
+    /// </summary>
+    public class HVAC040Tests
+    {
+        private static readonly string Model = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(StartTests.BinDir)), "tests", "models", "hvac040-riser.xml");
+
+        [Fact]
+        public void HengLiXiuJianCutsRiserAndPipeBackToTheirMeetingAndJoinsThemByAnElbow()
+        {
+            string output = StartTests.RunThroughHost("WelviVio.HVAC.HengLiXiuJian", Model);
+            Assert.Contains("HengLiXiuJian: Succeeded", output);
+            Assert.Contains("Pipe: 2", output);
+            Assert.Contains("FamilyInstance: 1", output);
+        }
+
+        [Fact]
+        public void HengLiXiuJianSpiderStopsAtItsLicenceCheck()
+        {
+            string output = StartTests.RunThroughHost("WelviVio.HVAC.HengLiXiuJianSpider", Model);
+            Assert.DoesNotContain("FamilyInstance", output);
+        }
+    }
+}
