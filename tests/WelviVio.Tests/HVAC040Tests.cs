@@ -23,6 +23,8 @@ namespace WelviVio.Tests
         public void HengLiXiuJianSpiderStopsAtItsLicenceCheck()
         {
             string output = StartTests.RunThroughHost("WelviVio.HVAC.HengLiXiuJianSpider", Model);
+            // Refused (Failed), or stopped by the check's WPF message box under Mono; nothing joined.
+            Assert.Matches("HengLiXiuJianSpider( stopped|: Failed)", output);
             Assert.DoesNotContain("FamilyInstance", output);
         }
     }
