@@ -64,7 +64,7 @@ namespace WelviVio.HVAC
             ConnPipeFrom conn = new ConnPipeFrom();
             // The window is modeless, with the main window handle as its owner. The user can
             // change the style or the Flag between passes while the pick loop keeps running.
-            conn.Show(hWndRevit);
+            if (hWndRevit.Handle != IntPtr.Zero) conn.Show(hWndRevit); else conn.Show();
 
 
             int WM_ACTIVATE = 7;

@@ -76,7 +76,7 @@ namespace WelviVio.HVAC
                 hWndRevit = new HYWindowHandle(Process.GetCurrentProcess().MainWindowHandle);
 
             ConnPipeFrom connpipeform = new ConnPipeFrom(hWndRevit);
-            connpipeform.Show(hWndRevit);
+            if (hWndRevit.Handle != IntPtr.Zero) connpipeform.Show(hWndRevit); else connpipeform.Show();
             int WM_SETFOCUS = 0x0007;
             HYPipeFittingConnSpider.SendMessage(hWndRevit.Handle, WM_SETFOCUS, IntPtr.Zero, IntPtr.Zero);
 

@@ -43,7 +43,7 @@ namespace WelviVio.HVAC
             SetTeeFittingForm form = new SetTeeFittingForm(hWndRevit);
             // The form is modeless so the user can change the tee type, style and diameter between
             // picks. Each pair reads the current values.
-            form.Show(hWndRevit);
+            if (hWndRevit.Handle != IntPtr.Zero) form.Show(hWndRevit); else form.Show();
 
             Transaction ts = null;
             try

@@ -258,7 +258,7 @@ namespace WelviVio.HVAC
                 string strConnStyle = hvacUser.GetHYPipeSomeConnectSpiderConnectStyleText();
                 ConnectStyleForm frm = new ConnectStyleForm(hWndRevit, strConnStyle);
                 frm.Text = "多管连接";
-                frm.Show(hWndRevit);
+                if (hWndRevit.Handle != IntPtr.Zero) frm.Show(hWndRevit); else frm.Show();
 
                 while (true)
                 {
@@ -750,7 +750,7 @@ namespace WelviVio.HVAC
             hWndRevit = new HYWindowHandle(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle);
 
             FrmAutoNumber frm = new FrmAutoNumber(hWndRevit);
-            frm.Show(hWndRevit);
+            if (hWndRevit.Handle != IntPtr.Zero) frm.Show(hWndRevit); else frm.Show();
             // Only a cancelled pick with EscFlag set ends the command. Other exceptions leave
             // HYExecute unhandled here.
             while (true)

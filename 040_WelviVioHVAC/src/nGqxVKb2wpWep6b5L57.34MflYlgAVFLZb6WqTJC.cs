@@ -54,7 +54,7 @@ namespace WelviVio.HVAC
             // The settings window is modeless. Its tee name, style and diameter are read again on
             // every pass, so changes made between picks take effect on the next join.
             SetTeeFittingForm stff = new SetTeeFittingForm();
-            stff.Show(hWndRevit);
+            if (hWndRevit.Handle != IntPtr.Zero) stff.Show(hWndRevit); else stff.Show();
 
             try
             {

@@ -111,7 +111,7 @@ namespace WelviVio.HVAC.PipeAutoConnect
                     WelviVio.HVAC.PipeAutoConnect.CmdPipeAutoConnect.hWndRevit = new HYWindowHandle(Process.GetCurrentProcess().MainWindowHandle);
                 }
                 FrmPipeAutoConnect autoConnectForm = new FrmPipeAutoConnect(WelviVio.HVAC.PipeAutoConnect.CmdPipeAutoConnect.hWndRevit);
-                autoConnectForm.Show(WelviVio.HVAC.PipeAutoConnect.CmdPipeAutoConnect.hWndRevit);
+                if (hWndRevit.Handle != IntPtr.Zero) autoConnectForm.Show(hWndRevit); else autoConnectForm.Show();
                 //set doc focus
                 int st = 0;
                 while (true)
