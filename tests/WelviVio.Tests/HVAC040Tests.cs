@@ -20,6 +20,16 @@ namespace WelviVio.Tests
         }
 
         [Fact]
+        public void HengLianLiPipeNewSplitsTheRiserAndJoinsTheBranchByATee()
+        {
+            string output = StartTests.RunThroughHost("WelviVio.HVAC.HengLianLiPipeNew", Model);
+            Assert.Contains("HengLianLiPipeNew: Succeeded", output);
+            // The riser in two where the branch meets it, and the tee type the window names.
+            Assert.Contains("Pipe: 3", output);
+            Assert.Contains("FamilyInstance: 1", output);
+        }
+
+        [Fact]
         public void HengLiXiuJianSpiderStopsAtItsLicenceCheck()
         {
             string output = StartTests.RunThroughHost("WelviVio.HVAC.HengLiXiuJianSpider", Model);
