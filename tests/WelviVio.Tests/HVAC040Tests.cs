@@ -37,5 +37,21 @@ namespace WelviVio.Tests
             Assert.Matches("HengLiXiuJianSpider( stopped|: Failed)", output);
             Assert.DoesNotContain("FamilyInstance", output);
         }
+    
+
+        [Fact]
+        public void PumpValveSetOpensThePumpValveSettings()
+        {
+            string output = StartTests.RunThroughHost("WelviVio.HVAC.PumpValveSet", Model);
+            Assert.Contains("(WelviVio.HVAC.PumpCoilSettingForm) closed by the host", output);
+            Assert.Contains("PumpValveSet: Succeeded", output);
+        }
+
+        [Fact]
+        public void CmdMachiningCountStopsAtItsLicenceCheck()
+        {
+            string output = StartTests.RunThroughHost("WelviVio.HVAC.Prefab.MachiningCount.CmdMachiningCount", Model);
+            Assert.Matches("CmdMachiningCount( stopped|: Failed)", output);
+        }
     }
 }
