@@ -255,9 +255,9 @@ namespace WelviVio.HVAC
                 this.mForm.GetControlInfoToXml();
             }
 
-            // PipeConn is saved by its enum name on every close, even if the user never picked a
+            // PipeConn is saved by its enum number on every close, even if the user never picked a
             // style.
-            userSetting.WritePipeConnStyle(this.PipeConn.ToString());
+            userSetting.WritePipeConnStyle(((int)this.PipeConn).ToString());
         }
 
         private void checkBoxEnable_CheckedChanged(object sender, EventArgs e)
