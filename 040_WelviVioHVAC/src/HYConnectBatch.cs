@@ -8,7 +8,6 @@ using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using WelviVio.Revit;
-using WelviVio.Revit.Core;
 using Assist;
 
 namespace WelviVio.HVAC
@@ -37,7 +36,7 @@ namespace WelviVio.HVAC
                 Document doc = activeUIDoc.Document;
                 Selection sel = activeUIDoc.Selection;
                 IList<Pipe> pipelist = new List<Pipe>();
-                ISelectionFilter pipeSelFilter = new PipeSelectionFilter();
+                ISelectionFilter pipeSelFilter = new PipeFilter();
 
                 SoldeDex phConn = new SoldeDex();
                 IList<Element> allObjs = new List<Element>();
