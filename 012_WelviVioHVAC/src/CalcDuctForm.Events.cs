@@ -45,7 +45,7 @@ namespace WelviVio.HVAC
             {
                 this.txtDuctHeight.Visible = false;
                 this.lblDuctSpeed.Text = "风速 = " + this.CalReYuanFeng(DuctFlow, DuctW);
-                this.AddRound(this.GetRoundStandardList(), this.lsvLengthSide, StringTools.GetString("ControlText35"), -1);//根据直径标准规格, 添加风管直径列表数据
+                this.AddRound(this.GetRoundStandardList(), this.lsvLengthSide, LanguageResourceHelper.GetString("ControlText35"), -1);//根据直径标准规格, 添加风管直径列表数据
                 this.lsvWidthSide.Visible = false;
                 this.wScreenButtonWidth.Visible = false;
                 this.SelectItemBackColor(this.lsvLengthSide, DuctW);
@@ -59,8 +59,8 @@ namespace WelviVio.HVAC
                 // current height, and the right list holds standard heights paired with the
                 // current width. Each row's speed is therefore valid only while the other side
                 // stays as it is.
-                this.AddRound(this.GetRectangularLongSideStandardList(), this.lsvLengthSide, StringTools.GetString("ControlText37"), DuctH);//根据长边标准规格, 添加风管中心高度列表数据
-                this.AddRound(this.GetRectangularLongSideStandardList(), this.lsvWidthSide, StringTools.GetString("ControlText38"), DuctW);//根据宽度标准规格, 添加风管中心宽度列表数据
+                this.AddRound(this.GetRectangularLongSideStandardList(), this.lsvLengthSide, LanguageResourceHelper.GetString("ControlText37"), DuctH);//根据长边标准规格, 添加风管中心高度列表数据
+                this.AddRound(this.GetRectangularLongSideStandardList(), this.lsvWidthSide, LanguageResourceHelper.GetString("ControlText38"), DuctW);//根据宽度标准规格, 添加风管中心宽度列表数据
                 this.lblDuctSpeed.Text = "风速 = " + this.CalReYuanFeng(DuctFlow, DuctW, DuctH);
                 this.lsvWidthSide.Visible = true;
                 this.wScreenButtonWidth.Visible = true;
@@ -89,7 +89,7 @@ namespace WelviVio.HVAC
                 this.txtDuctHeight.Visible = false;
                 this.lblDuctSpeed.Text = "风速 = " + this.CalReYuanFeng(DuctFlow, DuctW);
 
-                this.AddRound(this.GetRoundStandardList(), this.lsvLengthSide, StringTools.GetString("ControlText35"), -1);//根据直径标准规格, 添加风管直径列表数据
+                this.AddRound(this.GetRoundStandardList(), this.lsvLengthSide, LanguageResourceHelper.GetString("ControlText35"), -1);//根据直径标准规格, 添加风管直径列表数据
                 this.lsvWidthSide.Visible = false;
                 this.wScreenButtonWidth.Visible = false;
                 this.SelectItemBackColor(this.lsvLengthSide, DuctW);
@@ -103,8 +103,8 @@ namespace WelviVio.HVAC
                 this.txtDuctHeight.Text = this.m_CalcDuctSpeed.DuctHeight.ToString();
                 int DuctH = Convert.ToInt32(this.txtDuctHeight.Text);
 
-                this.AddRound(this.GetRectangularLongSideStandardList(), this.lsvLengthSide, StringTools.GetString("ControlText37"), DuctH);//根据长边标准规格, 添加风管中心高度列表数据
-                this.AddRound(this.GetRectangularLongSideStandardList(), this.lsvWidthSide, StringTools.GetString("ControlText38"), DuctW);//根据宽度标准规格, 添加风管中心宽度列表数据
+                this.AddRound(this.GetRectangularLongSideStandardList(), this.lsvLengthSide, LanguageResourceHelper.GetString("ControlText37"), DuctH);//根据长边标准规格, 添加风管中心高度列表数据
+                this.AddRound(this.GetRectangularLongSideStandardList(), this.lsvWidthSide, LanguageResourceHelper.GetString("ControlText38"), DuctW);//根据宽度标准规格, 添加风管中心宽度列表数据
                 this.lblDuctSpeed.Text = "风速 = " + this.CalReYuanFeng(DuctFlow, DuctW, DuctH);
                 this.lsvWidthSide.Visible = true;
                 this.wScreenButtonWidth.Visible = true;
@@ -135,7 +135,7 @@ namespace WelviVio.HVAC
                 int DuctH = Convert.ToInt32(this.txtDuctHeight.Text);
                 // Only the height list depends on the width, so only that list is rebuilt. The
                 // width list keeps its rows and is not re-highlighted here.
-                this.AddRound(this.GetRectangularLongSideStandardList(), this.lsvWidthSide, StringTools.GetString("ControlText38"), DuctW);//根据宽度标准规格, 添加风管中心宽度列表数据
+                this.AddRound(this.GetRectangularLongSideStandardList(), this.lsvWidthSide, LanguageResourceHelper.GetString("ControlText38"), DuctW);//根据宽度标准规格, 添加风管中心宽度列表数据
                 this.lblDuctSpeed.Text = "风速 = " + this.CalReYuanFeng(DuctFlow, DuctW, DuctH);
                 this.SelectItemBackColor(this.lsvWidthSide, DuctH);
             }
@@ -153,7 +153,7 @@ namespace WelviVio.HVAC
             int DuctW = Convert.ToInt32(this.txtDuctWidth.Text);
             int DuctH = Convert.ToInt32(this.txtDuctHeight.Text);
 
-            this.AddRound(this.GetRectangularLongSideStandardList(), this.lsvLengthSide, StringTools.GetString("ControlText37"), DuctH);//根据长边标准规格, 添加风管中心高度列表数据
+            this.AddRound(this.GetRectangularLongSideStandardList(), this.lsvLengthSide, LanguageResourceHelper.GetString("ControlText37"), DuctH);//根据长边标准规格, 添加风管中心高度列表数据
             this.lblDuctSpeed.Text = "风速 = " + this.CalReYuanFeng(DuctFlow, DuctW, DuctH);
             this.SelectItemBackColor(this.lsvLengthSide, DuctW);
         }
@@ -264,7 +264,7 @@ namespace WelviVio.HVAC
             // message and skips recalculation.
             if (Convert.ToDouble(hyo.Text) < 1)
             {
-                BelbeTec.Information(StringTools.GetString("ControlText42"));
+                BelbeTec.Information(LanguageResourceHelper.GetString("ControlText42"));
                 return;
             }
             else
@@ -282,7 +282,7 @@ namespace WelviVio.HVAC
             // Cancelling keeps focus in the flow box until the value is at least 1.
             if (Convert.ToDouble(hyo.Text) < 1)
             {
-                BelbeTec.Information(StringTools.GetString("ControlText42"));
+                BelbeTec.Information(LanguageResourceHelper.GetString("ControlText42"));
                 e.Cancel = true;
             }
         }

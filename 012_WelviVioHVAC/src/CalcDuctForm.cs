@@ -147,7 +147,7 @@ namespace WelviVio.HVAC
             // The first column must stay the size, because the selection handlers and
             // SelectItemBackColor read SubItems[0].
             listView.Columns.Add(column, 50, HorizontalAlignment.Left);
-            listView.Columns.Add(StringTools.GetString("ControlText36"), 50, HorizontalAlignment.Left);
+            listView.Columns.Add(LanguageResourceHelper.GetString("ControlText36"), 50, HorizontalAlignment.Left);
             listView.Visible = true;
         }
         #endregion

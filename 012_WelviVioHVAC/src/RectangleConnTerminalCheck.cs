@@ -10,7 +10,7 @@ using Autodesk.Revit.DB;
 
 using WelviVio.Revit;
 
-using WelviVio.HyEntity;
+using WelviVio.LIB;
 using System.Runtime.CompilerServices;
 namespace WelviVio.HVAC
 {
@@ -417,7 +417,7 @@ namespace WelviVio.HVAC
             // This overload accepts any number of ducts; the overload below demands exactly one.
             selFilter = new RectDuctAndTerminalsFilter();        //管段,FamilyInstance
             // 选择管段对象界面提示 Select duct/terminal
-            prompt = SkinResourceManager.GetString("MSG_Tip_SelectDuct");
+            prompt = LanguageResourceHelper.GetString("MSG_Tip_SelectDuct");
             IList<Element> eles = null;
             string error = "";
             try
@@ -455,14 +455,14 @@ namespace WelviVio.HVAC
             {
                 selFilter = new RectDuctAndTerminalsFilter();        //管段,FamilyInstance
                 // 选择管段对象界面提示 Select duct/terminal
-                prompt = SkinResourceManager.GetString("MSG_Tip_SelectDuct");
+                prompt = LanguageResourceHelper.GetString("MSG_Tip_SelectDuct");
 
             }
             else
             {
                 selFilter = new HorizonDuctAndTerminalFilter();        //管段,FamilyInstance
                 // 选择管段对象界面提示 Select duct/terminal
-                prompt = SkinResourceManager.GetString("MSG_Tip_SelectDuct");
+                prompt = LanguageResourceHelper.GetString("MSG_Tip_SelectDuct");
             }
 
             IList<Element> eles = null;
@@ -480,7 +480,7 @@ namespace WelviVio.HVAC
 
                 if (!beCloser)
                 {
-                    prompt = SkinResourceManager.GetString("MSG_Tip_SelectPoint"); //选择圆形矩形风管远离段的相接点
+                    prompt = LanguageResourceHelper.GetString("MSG_Tip_SelectPoint"); //选择圆形矩形风管远离段的相接点
                     // The point pick is limited to the chosen duct. Its GlobalPoint later tells
                     // BeCorrectOrientation which end is the start.
                     Reference reference = sel.PickObject(ObjectType.Element, new GivenDuctFilter(duct), prompt);
@@ -533,17 +533,17 @@ namespace WelviVio.HVAC
             // the first failure is reported.
             if (duct == null)
             {
-                return SkinResourceManager.GetString("MSG_Tip_SelectDuctNull"); // "没有选择到管线。";
+                return LanguageResourceHelper.GetString("MSG_Tip_SelectDuctNull"); // "没有选择到管线。";
             }
 
             if (ductNum > 1)
             {
-                return SkinResourceManager.GetString("MSG_Tip_SelectDuctCount"); // "请检查所选择管线数量。";
+                return LanguageResourceHelper.GetString("MSG_Tip_SelectDuctCount"); // "请检查所选择管线数量。";
             }
 
             if (terminals.Count < 1)
             {
-                return SkinResourceManager.GetString("MSG_Tip_SelectNoAccouts"); //没有选择到相应散流器及附件。";
+                return LanguageResourceHelper.GetString("MSG_Tip_SelectNoAccouts"); //没有选择到相应散流器及附件。";
             }
             return "";
         }
@@ -567,12 +567,12 @@ namespace WelviVio.HVAC
 
             if (ducts.Count < 1)
             {
-                return SkinResourceManager.GetString("MSG_Tip_SelectDuctNull"); // "没有选择到管线。";
+                return LanguageResourceHelper.GetString("MSG_Tip_SelectDuctNull"); // "没有选择到管线。";
             }
 
             if (terminals.Count < 1)
             {
-                return SkinResourceManager.GetString("MSG_Tip_SelectNoAccouts"); //没有选择到相应散流器及附件。";
+                return LanguageResourceHelper.GetString("MSG_Tip_SelectNoAccouts"); //没有选择到相应散流器及附件。";
             }
             return "";
         }
@@ -614,13 +614,13 @@ namespace WelviVio.HVAC
             switch (type)
             {
                 case 1:
-                    error = SkinResourceManager.GetString("MSG_Tip_Same"); //所选设备与管段两端重合
+                    error = LanguageResourceHelper.GetString("MSG_Tip_Same"); //所选设备与管段两端重合
                     break;
                 case 2:
-                    error = SkinResourceManager.GetString("MSG_Tip_Begin"); //所选设备与管段起始端重合
+                    error = LanguageResourceHelper.GetString("MSG_Tip_Begin"); //所选设备与管段起始端重合
                     break;
                 case 3:
-                    error = SkinResourceManager.GetString("MSG_Tip_End"); //所选设备与管段末端重合
+                    error = LanguageResourceHelper.GetString("MSG_Tip_End"); //所选设备与管段末端重合
                     break;
                 default:
                     break;
