@@ -10,7 +10,6 @@ using VelbeNex.FormUtility;
 using WelviVio;
 using WelviVio.DataModel;
 using WelviVio.LIB;
-using HYRevitAPI;
 
 namespace WelviVio.HVAC
 {

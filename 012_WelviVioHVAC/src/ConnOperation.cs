@@ -88,7 +88,7 @@ namespace WelviVio.HVAC
                     string error = "";
                     IList<Duct> selectedDucts = null;
                     IList<XYZ> seletedPoints = null;
-                    selResult = SelectDuctsMethod.ConnDuctsSelecting(ConnDuctSelectType.RoundConn, out selectedDucts, out seletedPoints, out error);
+                    selResult = SelectDuctsMethod.ConnDuctsSelecting(ConnDuctSelectType.RoundConn, ref selectedDucts, ref seletedPoints, ref error);
                     if (selResult)
                     {
                         // The selector's results replace the current lists instead of being
@@ -155,13 +155,13 @@ namespace WelviVio.HVAC
                 }
                 else
                 {
-                    fitting = ConnDataManager.GetFamilySymbol(transFittingName[0], UIDoc.Document, out error);
+                    fitting = ConnDataManager.GetFamilySymbol(transFittingName[0], UIDoc.Document, ref error);
                 }
             }
             // The transition is created first. The symbol is assigned after that so the placed
             // instance ends up with the chosen type, and Regenerate then updates the model before
             // returning.
-            FamilyInstance transitionFitting = connect.NewTransitionFitting(SelectedDucts, true, fitting, out error);
+            FamilyInstance transitionFitting = connect.NewTransitionFitting(SelectedDucts, true, fitting, ref error);
             if (transitionFitting != null && fitting != null)
             {
                 excuteResult = true;
@@ -284,7 +284,7 @@ namespace WelviVio.HVAC
                     string error = "";
                     IList<Duct> selectedDucts = null;
                     IList<XYZ> seletedPoints = null;
-                    selResult = SelectDuctsMethod.ConnDuctsSelecting(ConnDuctSelectType.BackConn, out selectedDucts, out seletedPoints, out error);
+                    selResult = SelectDuctsMethod.ConnDuctsSelecting(ConnDuctSelectType.BackConn, ref selectedDucts, ref seletedPoints, ref error);
                     if (selResult)
                     {
                         SelectedDucts = selectedDucts.ToList();
@@ -343,7 +343,7 @@ namespace WelviVio.HVAC
                 }
                 else
                 {
-                    fitting = ConnDataManager.GetFamilySymbol(tfittingName[0], UIDoc.Document, out error);
+                    fitting = ConnDataManager.GetFamilySymbol(tfittingName[0], UIDoc.Document, ref error);
                 }
             }
 
@@ -356,7 +356,7 @@ namespace WelviVio.HVAC
             }
             
             // Only a non-empty list of created instances counts as a successful loop connection.
-            IList<FamilyInstance> teeFitting = connect.NewLHWFitting(SelectedDucts, true, fitting, out error);
+            IList<FamilyInstance> teeFitting = connect.NewLHWFitting(SelectedDucts, true, fitting, ref error);
             if (teeFitting != null && teeFitting.Count > 0)
             {
                 excuteResult = true;
@@ -470,18 +470,18 @@ namespace WelviVio.HVAC
                         case ConnectDuctStyle.RoundRectTeeFullRect:
                         case ConnectDuctStyle.RoundRectTeeMinRect:
                         case ConnectDuctStyle.RectRectRectX:
-                            selResult = SelectDuctsMethod.ConnDuctsSelecting(ConnDuctSelectType.TeeTConn, out selectedDucts, out seletedPoints, out error);
+                            selResult = SelectDuctsMethod.ConnDuctsSelecting(ConnDuctSelectType.TeeTConn, ref selectedDucts, ref seletedPoints, ref error);
                             break;
                         case ConnectDuctStyle.RoundRectTee:
                         case ConnectDuctStyle.RoundRectTeeRectRectRect:
-                            selResult = SelectDuctsMethod.ConnDuctsSelecting(ConnDuctSelectType.TeeFConn, out selectedDucts, out seletedPoints, out error);
+                            selResult = SelectDuctsMethod.ConnDuctsSelecting(ConnDuctSelectType.TeeFConn, ref selectedDucts, ref seletedPoints, ref error);
                             break;
                         case ConnectDuctStyle.RoundRectTeeRectRect:
-                            selResult = SelectDuctsMethod.ConnDuctsSelecting(ConnDuctSelectType.TeeXConn, out selectedDucts, out seletedPoints, out error);
+                            selResult = SelectDuctsMethod.ConnDuctsSelecting(ConnDuctSelectType.TeeXConn, ref selectedDucts, ref seletedPoints, ref error);
                             break;
                         case ConnectDuctStyle.RoundRectTeeYYY:
                         case ConnectDuctStyle.RectRectTeeYYY:
-                            selResult = SelectDuctsMethod.ConnDuctsSelecting(ConnDuctSelectType.TeeYConn, out selectedDucts, out seletedPoints, out error);
+                            selResult = SelectDuctsMethod.ConnDuctsSelecting(ConnDuctSelectType.TeeYConn, ref selectedDucts, ref seletedPoints, ref error);
                             break;
                         case ConnectDuctStyle.RoundRectTeeXXX:
                             break;
@@ -595,19 +595,19 @@ namespace WelviVio.HVAC
                         // three selected ducts.
                         if (BradaDor.IsRiserDuct(SelectedDucts[2]))
                         {
-                            teeFitting = connect.NewTeeFittingHT(SelectedDucts, SelectedPoints, tfittingName, out error);
+                            teeFitting = connect.NewTeeFittingHT(SelectedDucts, SelectedPoints, tfittingName, ref error);
                             ErrorString = error;
                         }
                         else
                         {
-                            teeFitting = connect.NewTeeFittingT(SelectedDucts, SelectedPoints, tfittingName, out error);
+                            teeFitting = connect.NewTeeFittingT(SelectedDucts, SelectedPoints, tfittingName, ref error);
                             ErrorString = error;
                         }
                     }
                     break;
                 case ConnectDuctStyle.RoundRectTeeYYY:
                 case ConnectDuctStyle.RectRectTeeYYY:
-                    teeFitting = connect.NewTeeFittingY(SelectedDucts, SelectedPoints, tfittingName, out error);
+                    teeFitting = connect.NewTeeFittingY(SelectedDucts, SelectedPoints, tfittingName, ref error);
                     ErrorString = error;
                     break;
                 case ConnectDuctStyle.RoundRectTeeXXX:

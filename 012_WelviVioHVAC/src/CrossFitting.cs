@@ -6,7 +6,6 @@ using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using WelviVio.Controls;
-using WelviVio.DuctSize;
 using WelviVio.Public;
 using WelviVio.Revit;
 
@@ -380,31 +379,31 @@ namespace WelviVio.HVAC
             List<String> familyNames = GetNineFamilyNames();
             switch (na)
             {
-                case NineAlignments.LF_L0_L1:
+                case NineAlignments.VerticleVerticleLevel:
                     familyName = familyNames[0];
                     break;
-                case NineAlignments.LF_L0_R1:
+                case NineAlignments.VerticleVerticalHorizontal:
                     familyName = familyNames[1];
                     break;
-                case NineAlignments.LF_R0_L1:
+                case NineAlignments.VerticleHorizontal:
                     familyName = familyNames[2];
                     break;
-                case NineAlignments.LF_R0_R1:
+                case NineAlignments.LevelVerticleLevel:
                     familyName = familyNames[3];
                     break;
-                case NineAlignments.CT_L0_L1:
+                case NineAlignments.LevelVerticalHorizontal:
                     familyName = familyNames[4];
                     break;
-                case NineAlignments.CT_L0_R1:
+                case NineAlignments.LevelHorizontal:
                     familyName = familyNames[5];
                     break;
-                case NineAlignments.CT_R0_L1:
+                case NineAlignments.HorizontalVerticleLevel:
                     familyName = familyNames[6];
                     break;
-                case NineAlignments.CT_R0_R1:
+                case NineAlignments.HorizontalVerticalHorizontal:
                     familyName = familyNames[7];
                     break;
-                case NineAlignments.CT_C0_C1:
+                case NineAlignments.HorizontalHorizontal:
                     familyName = familyNames[8];
                     break;
             }

@@ -7,9 +7,6 @@ using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.UI.Selection;
 using WelviVio.HVAC;
 using WelviVio.Revit;
-using DataManagePro;
-using HYCommonPro;
-using WelviVio.Revit.Selection;
 
 namespace WelviVio.HVAC
 {
@@ -55,7 +52,7 @@ namespace WelviVio.HVAC
 
                 // The shape is read from the first duct before the count check, so this call runs
                 // even if the pick produced no duct.
-                int ductSelectedShape = new ConnectDuctPro.ConnectDuctManage().GetDuctShape(SelectedDucts[0]);
+                int ductSelectedShape = new ConnectDuctManage().GetDuctShape(SelectedDucts[0]);
                 
 
                 if (SelectedDucts.Count < 1)
@@ -110,7 +107,7 @@ namespace WelviVio.HVAC
 
                     IList<XYZ> point=null;
                     conSel=this.SelectDuctsMethod.ConnDuctsSelecting
-                        (ConnDuctSelectType.EblowConn, out duct, out point, out errorInfo);
+                        (ConnDuctSelectType.EblowConn, ref duct, ref point, ref errorInfo);
                     if (conSel)
                     {
                         // On success the lists are replaced rather than appended to, so any
@@ -142,7 +139,7 @@ namespace WelviVio.HVAC
                 return connected;
             }
             HYDuctConnect hYDuctConnect = new HYDuctConnect();
-            ConnectDuctPro.ConnectDuctManage managemodified = new ConnectDuctPro.ConnectDuctManage();
+            ConnectDuctManage managemodified = new ConnectDuctManage();
             // The shapes are checked again here because the helper path never calls
             // CheckDuctShape.
             if (!(managemodified.BeSameShapeDucts(SelectedDucts)))
@@ -209,7 +206,7 @@ namespace WelviVio.HVAC
                     }
                 }
 
-                ConnectDuctPro.ConnectDuctManage connectDuctManage = new ConnectDuctPro.ConnectDuctManage();
+                ConnectDuctManage connectDuctManage = new ConnectDuctManage();
 
                 List<string> familyNames = connectDuctManage.GetFittingNames(this.fittingStyle);
                 // Exactly one family name must match the style. Both zero matches and several
@@ -220,13 +217,13 @@ namespace WelviVio.HVAC
                     return connected;
                 }
 
-                familySymbol = connectDuctManage.GetFamilySymbol(familyNames[0], UIDoc.Document, out warning);
+                familySymbol = connectDuctManage.GetFamilySymbol(familyNames[0], UIDoc.Document, ref warning);
             }
 
             // The chosen symbol is assigned again after creation, so the final type is the one
             // chosen here.
             fitting = hYDuctConnect.NewElbowFitting(SelectedDucts,
-          SelectedPoints, familySymbol, out warning);
+          SelectedPoints, familySymbol, ref warning);
             if (fitting != null && familySymbol != null)
             {
 
@@ -254,7 +251,7 @@ namespace WelviVio.HVAC
         {
             // This reads and writes the Elbows rule group of the first selected duct's type. It
             // throws if nothing is selected.
-            RuleList = SelectedDucts.First().DuctType.GetSegmentRuleFitting((int)RoutingPreferenceRuleGroupType.Elbows);
+            RuleList = UnifiedModified.GetSegmentRuleFitting(SelectedDucts.First().DuctType, (int)RoutingPreferenceRuleGroupType.Elbows);
         }
         /// <summary>
         /// 向布管系统配置中添加管件
@@ -264,7 +261,7 @@ namespace WelviVio.HVAC
         {
             if (RuleList != null)
             {
-                SelectedDucts.First().DuctType.SetSegmentRuleFitting((int)RoutingPreferenceRuleGroupType.Elbows, RuleList);
+                UnifiedModified.SetSegmentRuleFitting(SelectedDucts.First().DuctType, (int)RoutingPreferenceRuleGroupType.Elbows, RuleList);
             }
         }
     }

@@ -109,11 +109,11 @@ namespace WelviVio.HVAC
                         else
                         {
                             //选择对象转换为管道类型
-                            if (connectStyleForm.ConnectStyle == LIB.HYControls.ConnectStyleEnum.框选连接)
+                            if (connectStyleForm.ConnectStyle == LIB.HYControls.ConnectStyleEnum.AreaSelection)
                             {
                                 elesDuct = sel.PickElementsByRectangle(ductsFilter, "框选完全处于框选范围内的风管多通接管件");
                             }
-                            else if (connectStyleForm.ConnectStyle == LIB.HYControls.ConnectStyleEnum.点选连接)
+                            else if (connectStyleForm.ConnectStyle == LIB.HYControls.ConnectStyleEnum.ConfirmAreaSelection)
                             {
                                 // Click mode collects references one by one; the user confirms the
                                 // set to end the pick.

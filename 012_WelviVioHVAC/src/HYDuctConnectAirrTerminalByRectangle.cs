@@ -102,7 +102,7 @@ namespace WelviVio.HVAC
                                 // option.
                                 MainDialog.groupBox1.Enabled = true;
                                 MainDialog.hyGroupBoxBlackSide2.Enabled = true;
-                                strMessage = rectangleConnTerminal.SelectBatchConnElementSet(this.sel, out duct, out selTerminals, out point, false);
+                                strMessage = rectangleConnTerminal.SelectBatchConnElementSet(this.sel, ref duct, ref selTerminals, ref point, false);
                                 if (!string.IsNullOrEmpty(strMessage))
                                 {
                                     BelbeTec.Information(strMessage);
@@ -130,7 +130,7 @@ namespace WelviVio.HVAC
                                 MainDialog.groupBox1.Enabled = false;
                                 MainDialog.hyGroupBoxBlackSide2.Enabled = false;
                                 List<Duct> ducts = new List<Duct>();
-                                strMessage = rectangleConnTerminal.SelectBatchConnElementSet(this.sel, out ducts, out selTerminals);
+                                strMessage = rectangleConnTerminal.SelectBatchConnElementSet(this.sel, ref ducts, ref selTerminals);
                                 if (!string.IsNullOrEmpty(strMessage))
                                 {
                                     BelbeTec.Information(strMessage);
@@ -140,7 +140,7 @@ namespace WelviVio.HVAC
                                 // The true flag makes the grouping skip terminals that fail the
                                 // conditions; these come back in noConn and are only counted in
                                 // the message.
-                                Dictionary<Duct, List<FamilyInstance>> groups = rectangleConnTerminal.GroupDuctsAndTerminals(ducts, selTerminals, out noConn, true);
+                                Dictionary<Duct, List<FamilyInstance>> groups = rectangleConnTerminal.GroupDuctsAndTerminals(ducts, selTerminals, ref noConn, true);
                                 foreach (KeyValuePair<Duct, List<FamilyInstance>> kvp in groups)
                                 {
                                     rectangleConnTerminal.BatchConnCloseTerminal(kvp.Key, kvp.Value);
@@ -158,7 +158,7 @@ namespace WelviVio.HVAC
                                 MainDialog.groupBox1.Enabled = true;
                                 MainDialog.hyGroupBoxBlackSide2.Enabled = true;
                                 List<Duct> ducts = new List<Duct>();
-                                strMessage = rectangleConnTerminal.SelectBatchConnElementSet(this.sel, out ducts, out selTerminals);
+                                strMessage = rectangleConnTerminal.SelectBatchConnElementSet(this.sel, ref ducts, ref selTerminals);
                                 if (!string.IsNullOrEmpty(strMessage))
                                 {
                                     BelbeTec.Information(strMessage);
@@ -169,7 +169,7 @@ namespace WelviVio.HVAC
                                 List<FamilyInstance> allCutsoms = new List<FamilyInstance> { };
                                 // The terminals left out of grouping here start the count of
                                 // unconnected ones, and each group then adds its own shortfall.
-                                Dictionary<Duct, List<FamilyInstance>> groups = rectangleConnTerminal.GroupDuctsAndTerminals(ducts, selTerminals, out allCutsoms, false);
+                                Dictionary<Duct, List<FamilyInstance>> groups = rectangleConnTerminal.GroupDuctsAndTerminals(ducts, selTerminals, ref allCutsoms, false);
                                 int noConn = allCutsoms.Count;
                                 int hasConn = 0;
                                 foreach (KeyValuePair<Duct, List<FamilyInstance>> kvp in groups)

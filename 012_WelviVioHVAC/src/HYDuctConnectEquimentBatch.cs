@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows;
 using System.Windows.Forms;
 
 using Autodesk.Revit.Attributes;
@@ -15,13 +14,9 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using Autodesk.Revit.DB.ExtensibleStorage;
 
-using WelviVio.Utils.Common;
-using WelviVio.DataManage;
 using WelviVio.Revit;
 using WelviVio.LIB;
 using WelviVio.Controls;
-using WelviVio.Arch.Kernel.Schedules;
-using WelviVio.Arch.Kernel.AHUBesidePipingSystem;
 
 namespace WelviVio.HVAC
 {

@@ -102,11 +102,11 @@ namespace WelviVio.HVAC
                         {
                             // If ConnectStyle is neither Rectangle nor Single, nothing is picked
                             // and the pass ends with no change.
-                            if (cForm.ConnectStyle == WelviVio.LIB.HYControls.ConnectStyleEnum.Rectangle)
+                            if (cForm.ConnectStyle == WelviVio.LIB.HYControls.ConnectStyleEnum.AreaSelection)
                             {
                                 collection = sel.PickElementsByRectangle(WindowsSF, "请拾取风管!");
                             }
-                            else if (cForm.ConnectStyle == WelviVio.LIB.HYControls.ConnectStyleEnum.Single)
+                            else if (cForm.ConnectStyle == WelviVio.LIB.HYControls.ConnectStyleEnum.ConfirmAreaSelection)
                             {
                                 foreach (Reference r in uidoc.Selection.PickObjects(ObjectType.Element, WindowsSF, "请拾取风管!"))
                                 {

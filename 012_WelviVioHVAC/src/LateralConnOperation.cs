@@ -9,9 +9,6 @@ using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI.Selection;
 using WelviVio.HVAC;
 using WelviVio.Revit;
-using DataManagePro;
-using HYCommonPro;
-using WelviVio.Revit.Selection;
 
 namespace WelviVio.HVAC
 {
@@ -57,7 +54,7 @@ namespace WelviVio.HVAC
 
                 HYDuctConnect connectManage = new HYDuctConnect();
 
-                int ductSelectedShape = new ConnectDuctPro.ConnectDuctManage().GetDuctShape(SelectedDucts[0]);
+                int ductSelectedShape = new ConnectDuctManage().GetDuctShape(SelectedDucts[0]);
                 if (SelectedDucts.Count < 1)
                 {
                     ErrorString = "未选择风管";
@@ -112,7 +109,7 @@ namespace WelviVio.HVAC
                     // Helper selection uses the take-off mode, so the helper supplies a main duct
                     // and a branch duct.
                     conSel = this.SelectDuctsMethod.ConnDuctsSelecting
-                        (ConnDuctSelectType.TakeOffConn, out duct, out point, out errorInfo);
+                        (ConnDuctSelectType.TakeOffConn, ref duct, ref point, ref errorInfo);
                     if (conSel)
                     {
                         SelectedDucts = duct.ToList();
@@ -143,7 +140,7 @@ namespace WelviVio.HVAC
                 return connected;
             }
             HYDuctConnect hYDuctConnect = new HYDuctConnect();
-            ConnectDuctPro.ConnectDuctManage managemodified = new ConnectDuctPro.ConnectDuctManage();
+            ConnectDuctManage managemodified = new ConnectDuctManage();
             if (!(managemodified.BeSameShapeDucts(SelectedDucts)))
             {
                 ErrorString = "风管类型不同";
@@ -176,7 +173,7 @@ namespace WelviVio.HVAC
                     if (elementBase != null)
 
                     {
-                        (elementBase as FamilySymbol).ActivateFamilySymbol();
+                        UnifiedModified.ActivateFamilySymbol(elementBase as FamilySymbol);
 
                         // A throw-away instance is placed at the origin on the active view's level
                         // only to read its PartType. It is deleted on both branches so that no
@@ -209,7 +206,7 @@ namespace WelviVio.HVAC
             }
             else
             {
-                ConnectDuctPro.ConnectDuctManage managemodified1 = new ConnectDuctPro.ConnectDuctManage();
+                ConnectDuctManage managemodified1 = new ConnectDuctManage();
 
                 // The style is set from the shape again here, because the helper path never sets
                 // it.
@@ -233,12 +230,12 @@ namespace WelviVio.HVAC
                     return connected;
                 }
 
-                familySymbol = managemodified1.GetFamilySymbol(familyNames[0], UIDoc.Document, out warning);
+                familySymbol = managemodified1.GetFamilySymbol(familyNames[0], UIDoc.Document, ref warning);
 
             }
 
             fitting = hYDuctConnect.NewTakeOffFitting(SelectedDucts,
-            SelectedPoints, familySymbol, out warning);
+            SelectedPoints, familySymbol, ref warning);
 
             if (fitting != null && familySymbol != null)
             {
@@ -268,7 +265,7 @@ namespace WelviVio.HVAC
         {
             // This uses the MechanicalJoints rule group, not Junctions, which is the group read
             // when picking the fitting type.
-            RuleList = SelectedDucts.First().DuctType.GetSegmentRuleFitting((int)RoutingPreferenceRuleGroupType.MechanicalJoints);
+            RuleList = UnifiedModified.GetSegmentRuleFitting(SelectedDucts.First().DuctType, (int)RoutingPreferenceRuleGroupType.MechanicalJoints);
         }
         /// <summary>
         /// 向布管系统配置中添加管件
@@ -278,7 +275,7 @@ namespace WelviVio.HVAC
         {
             if (RuleList != null)
             {
-                SelectedDucts.First().DuctType.SetSegmentRuleFitting((int)RoutingPreferenceRuleGroupType.MechanicalJoints, RuleList);
+                UnifiedModified.SetSegmentRuleFitting(SelectedDucts.First().DuctType, (int)RoutingPreferenceRuleGroupType.MechanicalJoints, RuleList);
             }
         }
         #endregion

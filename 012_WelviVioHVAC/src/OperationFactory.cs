@@ -3,7 +3,6 @@ using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using WelviVio.Controls;
-using WelviVio.DuctSize;
 using WelviVio.HVAC;
 using WelviVio.Public;
 using WelviVio.Revit;

@@ -7,9 +7,6 @@ using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.UI.Selection;
 using WelviVio.HVAC;
 using WelviVio.Revit;
-using DataManagePro;
-using HYCommonPro;
-using WelviVio.Revit.Selection;
 
 namespace WelviVio.HVAC
 {
@@ -52,7 +49,7 @@ namespace WelviVio.HVAC
 
                 HYDuctConnect connectManage = new HYDuctConnect();
 
-                int ductSelectedShape = new ConnectDuctPro.ConnectDuctManage().GetDuctShape(SelectedDucts[0]);
+                int ductSelectedShape = new ConnectDuctManage().GetDuctShape(SelectedDucts[0]);
                 // This count check runs after GetDuctShape has already read element 0.
                 if (SelectedDucts.Count < 1)
                 {
@@ -123,7 +120,7 @@ namespace WelviVio.HVAC
 
                     IList<XYZ> point=null;
                     conSel=this.SelectDuctsMethod.ConnDuctsSelecting
-                        (ConnDuctSelectType.ReduceConn, out duct, out point, out errorInfo);
+                        (ConnDuctSelectType.ReduceConn, ref duct, ref point, ref errorInfo);
                     if (conSel)
                     {
                         SelectedDucts = duct.ToList();
@@ -152,7 +149,7 @@ namespace WelviVio.HVAC
                 return connected;
             }
             HYDuctConnect hYDuctConnect = new HYDuctConnect();
-            ConnectDuctPro.ConnectDuctManage managemodified = new ConnectDuctPro.ConnectDuctManage();
+            ConnectDuctManage managemodified = new ConnectDuctManage();
             if (!(managemodified.BeSameShapeDucts(SelectedDucts)))
             {
                 ErrorString = "风管类型不同";
@@ -205,21 +202,21 @@ namespace WelviVio.HVAC
                 }
 
 
-                ConnectDuctPro.ConnectDuctManage managemodified1 = new ConnectDuctPro.ConnectDuctManage();
+                ConnectDuctManage managemodified1 = new ConnectDuctManage();
                 List<string> familyNames = managemodified1.GetFittingNames(style);
                 if (familyNames.Count != 1)
                 {
                     ErrorString = "项目中没有装载适合选择的变径族";
                     return connected;
                 }
-                    familySymbol = managemodified1.GetFamilySymbol(familyNames[0], UIDoc.Document, out warning);
+                    familySymbol = managemodified1.GetFamilySymbol(familyNames[0], UIDoc.Document, ref warning);
             }
 
 
                 // The ducts alone are passed here. The points collected during selection are not
                 // used for the transition.
                 fitting = hYDuctConnect.NewTransitionFitting(SelectedDucts, true,
-                familySymbol, out warning);
+                familySymbol, ref warning);
 
             if (fitting != null && familySymbol != null)
             {
@@ -254,7 +251,7 @@ namespace WelviVio.HVAC
           {
              // This reads and writes the Transitions rule group of the first selected duct's type.
              // It throws if nothing is selected.
-             RuleList = SelectedDucts.First().DuctType.GetSegmentRuleFitting((int)RoutingPreferenceRuleGroupType.Transitions);
+             RuleList = UnifiedModified.GetSegmentRuleFitting(SelectedDucts.First().DuctType, (int)RoutingPreferenceRuleGroupType.Transitions);
           }
 
           /// <summary>
@@ -265,7 +262,7 @@ namespace WelviVio.HVAC
           {
              if (RuleList != null)
              {
-                SelectedDucts.First().DuctType.SetSegmentRuleFitting((int)RoutingPreferenceRuleGroupType.Transitions, RuleList);
+                UnifiedModified.SetSegmentRuleFitting(SelectedDucts.First().DuctType, (int)RoutingPreferenceRuleGroupType.Transitions, RuleList);
              }
          }
     }

@@ -240,7 +240,7 @@ namespace WelviVio.HVAC
             // 一3, 二3 and 三3 have no mirrored partner, so only the flag is returned.
             switch (na)
             {
-                case NineAlignments.一1: //0
+                case NineAlignments.VerticleVerticleLevel: //0
                     if (changeName)
                     {
                         // Variants 0/1, 3/4 and 6/7 swap with each other when changeName is true.
@@ -250,7 +250,7 @@ namespace WelviVio.HVAC
 
                     familyName = nineFamilyNames[0];
                     return false;
-                case NineAlignments.一2: //1
+                case NineAlignments.VerticleVerticalHorizontal: //1
                     if (changeName)
                     {
                         familyName = nineFamilyNames[0];
@@ -259,10 +259,10 @@ namespace WelviVio.HVAC
 
                     familyName = nineFamilyNames[1];
                     return false;
-                case NineAlignments.一3: //2
+                case NineAlignments.VerticleHorizontal: //2
                     familyName = nineFamilyNames[2];
                     return changeName;
-                case NineAlignments.二1: //3
+                case NineAlignments.LevelVerticleLevel: //3
                     if (changeName)
                     {
                         familyName = nineFamilyNames[4];
@@ -271,7 +271,7 @@ namespace WelviVio.HVAC
 
                     familyName = nineFamilyNames[3];
                     return false;
-                case NineAlignments.二2: //4
+                case NineAlignments.LevelVerticalHorizontal: //4
                     if (changeName)
                     {
                         familyName = nineFamilyNames[3];
@@ -280,10 +280,10 @@ namespace WelviVio.HVAC
 
                     familyName = nineFamilyNames[4];
                     return false;
-                case NineAlignments.二3: //5
+                case NineAlignments.LevelHorizontal: //5
                     familyName = nineFamilyNames[5];
                     return changeName;
-                case NineAlignments.三1: //6
+                case NineAlignments.HorizontalVerticleLevel: //6
                     if (changeName)
                     {
                         familyName = nineFamilyNames[7];
@@ -292,7 +292,7 @@ namespace WelviVio.HVAC
 
                     familyName = nineFamilyNames[6];
                     return false;
-                case NineAlignments.三2: //7
+                case NineAlignments.HorizontalVerticalHorizontal: //7
                     if (changeName)
                     {
                         familyName = nineFamilyNames[6];
@@ -301,7 +301,7 @@ namespace WelviVio.HVAC
 
                     familyName = nineFamilyNames[7];
                     return false;
-                case NineAlignments.三3: //8
+                case NineAlignments.HorizontalHorizontal: //8
                     familyName = nineFamilyNames[8];
                     return changeName;
                 default:

@@ -4,7 +4,6 @@ using System.Drawing;
 using WelviVio.LIB;
 using WelviVio.LIB.HYControls;
 using WelviVio.DataModel;
-using WelviVio.LIB.REVIT;
 
 namespace WelviVio.HVAC
 {

@@ -489,39 +489,6 @@ namespace WelviVio.HVAC
     }
 
     /// <summary>
-    /// 管道选择过滤器
-    /// </summary>
-    public class DuctSelectionFilter : Autodesk.Revit.UI.Selection.ISelectionFilter
-    {
-        /// <summary>
-        /// 重载过滤器类型
-        /// </summary>
-        /// <param name="elem"></param>
-        /// <returns></returns>
-        public bool AllowElement(Element elem)
-        {
-            if (elem is Autodesk.Revit.DB.Mechanical.Duct)
-            {
-                return true;
-            }
-
-            return false;
-        }
-
-        /// <summary>
-        /// 重载过滤器引用
-        /// </summary>
-        /// <param name="reference"></param>
-        /// <param name="position"></param>
-        /// <returns></returns>
-        public bool AllowReference(Autodesk.Revit.DB.Reference reference, Autodesk.Revit.DB.XYZ position)
-        {
-            // References are never selectable; only whole elements can be picked.
-            return false;
-        }
-    }
-
-    /// <summary>
     /// 风管确认过滤器
     /// </summary>
     public class ConfirmDuctSelectionFilter : Autodesk.Revit.UI.Selection.ISelectionFilter

@@ -1,4 +1,3 @@
-using ConnectionStyleManagementPro;
 using WelviVio.DataModel;
 using WelviVio.LIB;
 using WelviVio.LIB.HYControls;

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.UI;
-using ConnectionStyleManagementPro;
 using WelviVio.LIB;
 using WelviVio.Revit;
 using WelviVio.DataModel;

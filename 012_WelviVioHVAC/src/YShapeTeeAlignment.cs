@@ -216,31 +216,31 @@ namespace WelviVio.HVAC
             // unmatched value leaves familyName unchanged.
             switch (na)
             {
-                case NineAlignments.一1: //0
+                case NineAlignments.VerticleVerticleLevel: //0
                     familyName = nineFamilyNames[0];
                     break;
-                case NineAlignments.一2: //1
+                case NineAlignments.VerticleVerticalHorizontal: //1
                     familyName = nineFamilyNames[1];
                     break;
-                case NineAlignments.一3: //2
+                case NineAlignments.VerticleHorizontal: //2
                     familyName = nineFamilyNames[2];
                     break;
-                case NineAlignments.二1: //3
+                case NineAlignments.LevelVerticleLevel: //3
                     familyName = nineFamilyNames[3];
                     break;
-                case NineAlignments.二2: //4
+                case NineAlignments.LevelVerticalHorizontal: //4
                     familyName = nineFamilyNames[4];
                     break;
-                case NineAlignments.二3: //5
+                case NineAlignments.LevelHorizontal: //5
                     familyName = nineFamilyNames[5];
                     break;
-                case NineAlignments.三1: //6
+                case NineAlignments.HorizontalVerticleLevel: //6
                     familyName = nineFamilyNames[6];
                     break;
-                case NineAlignments.三2: //7
+                case NineAlignments.HorizontalVerticalHorizontal: //7
                     familyName = nineFamilyNames[7];
                     break;
-                case NineAlignments.三3: //8
+                case NineAlignments.HorizontalHorizontal: //8
                     familyName = nineFamilyNames[8];
                     break;
             }
