@@ -527,7 +527,7 @@ namespace WelviVio.HVAC
 					}
 					val3 = connectDuctManage.GetFamilySymbol(fittingNames[0], doc, ref ok);
 				}
-				val2 = hYDuctConnect.NewTransitionFitting(oDucts, SpecifyElbow: true, val3, ref ok);
+				val2 = hYDuctConnect.NewTransitionFitting(oDucts, true, val3, ref ok);
 				if (val2 != null && val3 != null)
 				{
 					val2.Symbol = val3;
@@ -584,7 +584,7 @@ namespace WelviVio.HVAC
 					}
 					val3 = connectDuctManage.GetFamilySymbol(fittingNames[0], doc, ref ok);
 				}
-				val2 = hYDuctConnect.NewTransitionFitting(oDucts, SpecifyElbow: true, val3, ref ok);
+				val2 = hYDuctConnect.NewTransitionFitting(oDucts, true, val3, ref ok);
 				if (val2 != null && val3 != null)
 				{
 					val2.Symbol = val3;
@@ -1076,7 +1076,7 @@ namespace WelviVio.HVAC
 					}
 					val3 = connectDuctManage.GetFamilySymbol(fittingNames[0], doc, ref ok);
 				}
-				val2 = hYDuctConnect.NewTransitionFitting(oDucts, SpecifyElbow: true, val3, ref ok);
+				val2 = hYDuctConnect.NewTransitionFitting(oDucts, true, val3, ref ok);
 				if (val2 != null && val3 != null)
 				{
 					val2.Symbol = val3;
@@ -1128,7 +1128,7 @@ namespace WelviVio.HVAC
 					}
 					val3 = connectDuctManage.GetFamilySymbol(fittingNames[0], doc, ref ok);
 				}
-				val2 = hYDuctConnect.NewTransitionFitting(oDucts, SpecifyElbow: true, val3, ref ok);
+				val2 = hYDuctConnect.NewTransitionFitting(oDucts, true, val3, ref ok);
 				if (val2 != null && val3 != null)
 				{
 					val2.Symbol = val3;
