@@ -44,7 +44,7 @@ namespace WelviVio.HVAC
                 ILayForm layForm = new ILayForm(doc);
                 // The form returns the chosen fitting type, or null when the user closes it, which
                 // ends the command as cancelled.
-                var pipFittingType = layForm.LayDuctFittingFormShow(doc, ILayFormAssist.FittingInShowString.CrossFitting);
+                var pipFittingType = layForm.LayDuctFittingFormShow(doc, "四通");
                 if (pipFittingType == null)
                 {
                     return Result.Cancelled;

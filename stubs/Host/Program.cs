@@ -110,9 +110,17 @@ namespace RevitHost
             }
         }
 
-        /// <summary>Finds a command class by its full or short name in the loaded add-ins.</summary>
+        /// <summary>
+        /// Finds a command class: by a ribbon button's name, in the assembly the button names (as Revit
+        /// runs a button); else by its full or short name in the loaded add-ins.
+        /// </summary>
         public Type FindCommand(string name)
         {
+            var button = UIControlledApplication.Tabs.SelectMany(tab => tab.Value).SelectMany(panel => panel.GetItems())
+                .SelectMany(item => item is SplitButton split ? split.GetItems().Cast<RibbonItem>() : new[] { item })
+                .OfType<PushButton>().FirstOrDefault(b => b.Name == name);
+            if (button != null && File.Exists(button.AssemblyName.Replace('\\', '/')))
+                return Assembly.LoadFrom(button.AssemblyName.Replace('\\', '/')).GetType(button.ClassName);
             foreach (var assembly in assemblies)
             {
                 Type[] types;

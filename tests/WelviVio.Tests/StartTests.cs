@@ -72,11 +72,12 @@ namespace WelviVio.Tests
             var menu = new WelviVio.Public.Application().GetHYMenuInfos();
             var commands = menu.TableInofList.SelectMany(t => t.CommandInfoList).ToList();
             Assert.NotEmpty(commands);
-            var assembly = typeof(WelviVio.Public.Application).Assembly;
             foreach (var command in commands)
             {
-                Assert.EndsWith("WelviVio.dll", command.DllName);
-                var type = assembly.GetType(command.ClassName);
+                // The add-in, or 012's duct joins beside it (WelviVioHVACDuct.dll).
+                string dll = Path.GetFileName(command.DllName.Replace('\\', '/'));
+                Assert.Contains(dll, new[] { "WelviVio.dll", "WelviVioHVACDuct.dll" });
+                var type = System.Reflection.Assembly.LoadFrom(Path.Combine(BinDir, dll)).GetType(command.ClassName);
                 Assert.True(type != null, command.ClassName + " is not in the add-in");
                 Assert.True(typeof(IExternalCommand).IsAssignableFrom(type), command.ClassName + " is no IExternalCommand");
             }
