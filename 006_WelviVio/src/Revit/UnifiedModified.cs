@@ -546,7 +546,7 @@ namespace WelviVio.Revit
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static void SetRuleFirst(RoutingPreferenceManager rpm, RoutingPreferenceRuleGroupType group, FamilySymbol fs, string description)
+		internal static void SetRuleFirst(RoutingPreferenceManager rpm, RoutingPreferenceRuleGroupType group, FamilySymbol fs, string description)
 		{
 			// Any existing rule for this part is removed first, so the symbol never appears twice
 			// in the group. The loop stops at the first match because RemoveRule shifts the later
