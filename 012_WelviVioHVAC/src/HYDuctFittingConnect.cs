@@ -1104,11 +1104,9 @@ namespace WelviVio.HVAC
                         error = ductConnect.NewSingleSlopeTeeFittingF(ducts, point, names, radio, point[0], ref element);
 
                         break;
-                    // FourSW takes the square tee path with the same returned-error, ref-element
-                    // call shape as FourW.
                     case ConnectDuctStyle.FourSW:
                         //正三通版本
-                        error = ductConnect.NewTeeFittingF(ducts, point, names, ref element);
+                        element = ductConnect.NewTeeFittingF(ducts, point, names, ref error);
                         break;
                     case ConnectDuctStyle.TwoRounded://Flat
                     case ConnectDuctStyle.ThreeWRounded: 

@@ -157,6 +157,19 @@ namespace WelviVio.Revit
             return null;
         }
 
+        /// <summary>The distance between two parallel runs' lines (-1 when not parallel).</summary>
+        public double GetDistance(T otherPiping)
+        {
+            if (!IsParallel(otherPiping))
+            {
+                return -1;
+            }
+            HYPiping<T> other = new HYPiping<T>(otherPiping);
+            Line line = Line.CreateBound(other.StartConnector.Origin, other.EndConnector.Origin);
+            line.MakeUnbound();
+            return line.Distance(m_ConnectorStart.Origin);
+        }
+
         /// <summary>The shortest distance between the two runs' lines (-1 when parallel).</summary>
         public double GetDPPipeDistance(T otherPiping)
         {
@@ -386,29 +399,89 @@ namespace WelviVio.Revit
         }
 
         /// <summary>Puts the tee first among the run type's junctions.</summary>
-        public void ChangeFirstTee(FamilySymbol fs)
+        public bool ChangeFirstTee(FamilySymbol fs)
         {
-            ChangeFirst(RoutingPreferenceRuleGroupType.Junctions, fs);
+            return ChangeFirst(RoutingPreferenceRuleGroupType.Junctions, fs);
         }
 
         /// <summary>Puts the elbow first among the run type's elbows.</summary>
-        public void ChangeFirstElbow(FamilySymbol fs)
+        public bool ChangeFirstElbow(FamilySymbol fs)
         {
-            ChangeFirst(RoutingPreferenceRuleGroupType.Elbows, fs);
+            return ChangeFirst(RoutingPreferenceRuleGroupType.Elbows, fs);
         }
 
         /// <summary>Puts the transition first among the run type's transitions.</summary>
-        public void ChangeFirstTransition(FamilySymbol fs)
+        public bool ChangeFirstTransition(FamilySymbol fs)
         {
-            ChangeFirst(RoutingPreferenceRuleGroupType.Transitions, fs);
+            return ChangeFirst(RoutingPreferenceRuleGroupType.Transitions, fs);
         }
 
-        private void ChangeFirst(RoutingPreferenceRuleGroupType group, FamilySymbol fs)
+        /// <summary>True when the rule was set (false without a run type or fitting).</summary>
+        private bool ChangeFirst(RoutingPreferenceRuleGroupType group, FamilySymbol fs)
         {
             MEPCurveType type = m_piping.Document.GetElement(m_piping.GetTypeId()) as MEPCurveType;
-            if (type != null && fs != null)
+            if (type == null || fs == null)
             {
-                UnifiedModified.SetRuleFirst(type.RoutingPreferenceManager, group, fs, "");
+                return false;
+            }
+            UnifiedModified.SetRuleFirst(type.RoutingPreferenceManager, group, fs, "");
+            return true;
+        }
+
+        /// <summary>Whether the run lies along the X axis.</summary>
+        public bool IsXAxis()
+        {
+            return IsAlong(XYZ.BasisX);
+        }
+
+        /// <summary>Whether the run lies along the Y axis.</summary>
+        public bool IsYAxis()
+        {
+            return IsAlong(XYZ.BasisY);
+        }
+
+        /// <summary>Whether the run is vertical.</summary>
+        public bool IsZAxis()
+        {
+            return IsAlong(XYZ.BasisZ);
+        }
+
+        private bool IsAlong(XYZ axis)
+        {
+            XYZ vector = (m_ConnectorStart.Origin - m_ConnectorEnd.Origin).Normalize();
+            return vector.IsAlmostEqualTo(axis) || vector.IsAlmostEqualTo(-axis);
+        }
+
+        /// <summary>The angle (0 to π) between the X axis and the run, taken pointing to +Y; a run along X gives 0.</summary>
+        public double GetXAxisAngle()
+        {
+            XYZ start = m_ConnectorStart.Origin;
+            XYZ end = m_ConnectorEnd.Origin;
+            XYZ vector = XYZ.BasisX;
+            if (Math.Abs(start.Y - end.Y) > 0.0001)
+            {
+                vector = start.Y > end.Y ? end - start : start - end;
+            }
+            return vector.AngleTo(XYZ.BasisX);
+        }
+
+        /// <summary>Turns the run a quarter turn about its own axis.</summary>
+        public void Rotate90()
+        {
+            Line axis = Line.CreateBound(m_ConnectorStart.Origin, m_ConnectorEnd.Origin);
+            ElementTransformUtils.RotateElement(m_piping.Document, m_piping.Id, axis, Math.PI / 2);
+        }
+
+        /// <summary>Turns a run that isn't level about its own axis (taken upward) by the angle; a level run stays.</summary>
+        public void Rotate(double angle)
+        {
+            XYZ start = m_ConnectorStart.Origin;
+            XYZ end = m_ConnectorEnd.Origin;
+            if (Math.Abs(start.Z - end.Z) > 0.0001)
+            {
+                Line axis = start.Z < end.Z ? Line.CreateBound(start, end) : Line.CreateBound(end, start);
+                axis.MakeUnbound();
+                ElementTransformUtils.RotateElement(m_piping.Document, m_piping.Id, axis, angle);
             }
         }
     }
