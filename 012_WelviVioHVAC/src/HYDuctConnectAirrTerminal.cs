@@ -54,7 +54,7 @@ namespace WelviVio.HVAC
                 hWndRevit = new WelviVio.LIB.HYWindowHandle(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle);
             }
             ConnectTerminalForm form = new ConnectTerminalForm();
-            form.Show(hWndRevit);
+            if (hWndRevit.Handle != IntPtr.Zero) form.Show(hWndRevit); else form.Show();
             // 0x0007 is the Windows WM_SETFOCUS message. It is sent to the Revit main window right
             // after the modeless form opens, so the first pick prompts go to Revit and not to the
             // form.

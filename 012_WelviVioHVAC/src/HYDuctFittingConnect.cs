@@ -100,7 +100,7 @@ namespace WelviVio.HVAC
             // user picks ducts.
             ConnDuctFrom frm = new ConnDuctFrom(doc);
             //显示窗体
-            frm.Show(hWndRevit);
+            if (hWndRevit.Handle != IntPtr.Zero) frm.Show(hWndRevit); else frm.Show();
             int WM_SETFOCUS = 0x0007;
             // Focus is sent back to Revit's main window so picking in the model works at once
             // after the form appears.

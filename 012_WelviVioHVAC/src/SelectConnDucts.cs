@@ -2184,7 +2184,7 @@ namespace WelviVio.HVAC
 
             // The first duct sets the reference shape.
             string firstShape = GetDuctShapeName(ducts[0]);
-            if (firstShape != "矩形" && firstShape != "圆形")
+            if (firstShape != "FL_Rect" && firstShape != "FL_Circul")
             {
                 // Unknown shapes are rejected.
                 return false;
@@ -2226,7 +2226,7 @@ namespace WelviVio.HVAC
             string shape2 = GetDuctShapeName(ducts[1]);
             // Each duct must have one of the two named shapes. The result is true only when the
             // two shapes differ.
-            if ((shape1 != "矩形" && shape1 != "圆形") || (shape2 != "矩形" && shape2 != "圆形"))
+            if ((shape1 != "FL_Rect" && shape1 != "FL_Circul") || (shape2 != "FL_Rect" && shape2 != "FL_Circul"))
             {
                 // Unknown shapes are rejected.
                 return false;

@@ -174,6 +174,7 @@ namespace Autodesk.Revit.DB
 				if (element is FamilyInstance instance) instance.BuildConnectors();
 				if (element is MEPCurve mepCurve)
 				{
+					mepCurve.SyncConnectors();
 					if (item.Attribute("system") != null) mepCurve.SetSystemType(Id(item, "system"));
 					if (item.Attribute("diameter") != null) mepCurve.Diameter = Length(item, "diameter");
 					if (item.Attribute("width") != null) mepCurve.Width = Length(item, "width");

@@ -358,6 +358,8 @@ namespace Autodesk.Revit.DB
 			ConnectorManager.connectors[0].SetDirection(along.Negate());
 			ConnectorManager.connectors[1].Origin = end;
 			ConnectorManager.connectors[1].SetDirection(along);
+			// A run's ends take its type's profile (a model file sets the type before the run is in the document).
+			foreach (Connector connector in ConnectorManager.connectors.Take(2)) connector.Shape = Profile;
 		}
 
 		/// <summary>Sets up a new curve element between two points and adds it to the document.</summary>

@@ -1,0 +1,178 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Mechanical;
+using Autodesk.Revit.UI;
+using WelviVio.HVAC;
+using Xunit;
+
+namespace WelviVio.Tests
+{
+    /// <summary>
+    /// 012_WelviVioHVAC: the duct joins, run through the host (or in-process where a dialog must be answered) on
+    /// small duct models (tests/models/hvac012-*.xml). Its seven joins that share their names with 040's pipe joins
+    /// run from WelviVioHVACDuct.dll, as the menu data's class attribute names it.
+    /// </summary>
+    public class HVAC012Tests
+    {
+        private const string ElbowFamily = "数字化-ZHY-通风材料-通风管-管件-标准-导流90度弯头(无弧)-导流90度弯头(无弧)";
+
+        private static string Model(string name) => Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(StartTests.BinDir)), "tests", "models", name);
+
+        private static ExternalCommandData Open(string name) => VelbeNexJobs.Open(Path.Combine("..", "..", "models", name));
+
+        /// <summary>
+        /// Runs the command in-process; each dialog it opens is recorded and closed as the host does, but those
+        /// whose title is given are answered with their 确定 (OK) button, as a user who takes the offered choice.
+        /// </summary>
+        private static Result Run(IExternalCommand command, ExternalCommandData data, List<string> dialogs, params string[] ok)
+        {
+            var seen = new HashSet<System.Windows.Forms.Form>();
+            using (var timer = new System.Windows.Forms.Timer { Interval = 200 })
+            {
+                timer.Tick += (sender, e) =>
+                {
+                    foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList())
+                    {
+                        if (!seen.Add(form)) { form.Close(); continue; }
+                        dialogs.Add(form.Text);
+                        var button = ok.Contains(form.Text) ? Controls(form).OfType<System.Windows.Forms.Button>().FirstOrDefault(b => b.Text == "确定") : null;
+                        if (button != null) button.PerformClick(); else form.Close();
+                    }
+                };
+                timer.Start();
+                return VelbeNexJobs.Run(command, data, out string output);
+            }
+        }
+
+        private static IEnumerable<System.Windows.Forms.Control> Controls(System.Windows.Forms.Control control) =>
+            control.Controls.Cast<System.Windows.Forms.Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));
+
+        private static List<FamilyInstance> Fittings(Document doc) =>
+            VelbeNexJobs.All<FamilyInstance>(doc).Where(f => f.Category?.Id.IntegerValue == (int)BuiltInCategory.OST_DuctFitting).ToList();
+
+        private static bool Joined(MEPCurve duct) => duct.ConnectorManager.Connectors.Cast<Connector>().Any(c => c.IsConnected);
+
+        // Duct to duct: two 400 x 200 ducts meeting at a corner (hvac012-elbow.xml).
+
+        [Fact]
+        public void HYDuctFittingConnectJoinsTheTwoBoxedDuctsWithTheChosenElbow()
+        {
+            // The elbow style the panel starts with is the one last chosen (the user setting).
+            new WelviVio.DataModel.HVACUserSetting().WriteDuctConnElbowStyle("DiversionElbow");
+            var data = Open("hvac012-elbow.xml");
+            var dialogs = new List<string>();
+            Assert.Equal(Result.Succeeded, Run(new HYDuctFittingConnect(), data, dialogs));
+            var doc = VelbeNexJobs.Doc(data);
+            var elbow = Assert.Single(Fittings(doc));
+            Assert.Equal(ElbowFamily, elbow.Symbol.Family.Name);
+            Assert.All(VelbeNexJobs.All<Duct>(doc), d => Assert.True(Joined(d)));
+            Assert.DoesNotContain(dialogs, d => d != "风管连接");
+        }
+
+        [Fact]
+        public void HYDuctFittingConnectRefusesAStyleWithoutItsFamilyInTheModel()
+        {
+            new WelviVio.DataModel.HVACUserSetting().WriteDuctConnElbowStyle("SilencingElbow");
+            var data = Open("hvac012-elbow.xml");
+            var dialogs = new List<string>();
+            Assert.Equal(Result.Succeeded, Run(new HYDuctFittingConnect(), data, dialogs));
+            Assert.Empty(Fittings(VelbeNexJobs.Doc(data)));
+            Assert.Contains(dialogs, d => d != "风管连接");
+        }
+
+        [Theory]
+        [InlineData("HYByRectangleFittingConnect")]
+        [InlineData("HYDuctSomeConnect")]
+        [InlineData("WelviVioHVACDuct.dll:WelviVio.HVAC.HYConnectBatch")]
+        public void BoxedDuctsAreJoinedByAnElbow(string command)
+        {
+            string output = StartTests.RunThroughHost(command, Model("hvac012-elbow.xml"));
+            Assert.Contains(": Succeeded", output);
+            Assert.Contains("  FamilyInstance: 1", output);
+        }
+
+        [Theory]
+        [InlineData("HYElbowFittingConnect", "弯头")]
+        [InlineData("HYTYDFFittingConnect", "同心渐缩管")]
+        [InlineData("WelviVioHVACDuct.dll:WelviVio.HVAC.HYTeeFittingConnect", "三通")]
+        [InlineData("WelviVioHVACDuct.dll:WelviVio.HVAC.HYCrossFittingConnect", "四通")]
+        [InlineData("WelviVioHVACDuct.dll:WelviVio.HVAC.HYTakeOffFittingConnect", "斜接")]
+        [InlineData("WelviVioHVACDuct.dll:WelviVio.HVAC.HYTransitionFittingConnect", "变径")]
+        [InlineData("WelviVioHVACDuct.dll:WelviVio.HVAC.HYLHWFittingConnect", "弯头")]
+        public void FittingJoinsAskTheFamilyLibraryForTheirFittingFirst(string command, string category)
+        {
+            string output = StartTests.RunThroughHost(command, Model("hvac012-elbow.xml"));
+            Assert.Contains("dialog \"布置风管管件-" + category + "\" (WelviVio.HVAC.LayDuctFittingForms) closed by the host", output);
+            Assert.Contains(": Cancelled", output);
+            Assert.DoesNotContain("FamilyInstance", output);
+        }
+
+        [Theory]
+        [InlineData("HYDuctFittingConnectSpider")]
+        [InlineData("HYDuctSomeConnectSpider")]
+        [InlineData("HYDuctConnectAirrTerminalSpider")]
+        [InlineData("HYDuctConnectAirrTerminalByRectangle")]
+        [InlineData("WelviVioHVACDuct.dll:WelviVio.HVAC.HYConnectBatchSpider")]
+        public void LicensedJoinsStopAtTheirLicenceCheck(string command)
+        {
+            string output = StartTests.RunThroughHost(command, Model("hvac012-elbow.xml"));
+            Assert.Contains("stopped: FileNotFoundException", output);
+            Assert.Contains("(WPF does not run under Mono)", output);
+        }
+
+        [Fact]
+        public void HYDuctConnectSetOpensTheFittingTypeDialog()
+        {
+            string output = StartTests.RunThroughHost("HYDuctConnectSet", Model("hvac012-elbow.xml"));
+            Assert.Contains("(WelviVio.HVAC.DuctFittingSetForm) closed by the host", output);
+            Assert.Contains("HYDuctConnectSet: Succeeded", output);
+        }
+
+        // Duct to terminal: a duct ending 500 mm short of an air terminal 600 mm below it (hvac012-terminal.xml).
+
+        [Fact]
+        public void HYDuctConnectAirrTerminalRunsADuctDownToTheTerminalThroughAnElbow()
+        {
+            var data = Open("hvac012-terminal.xml");
+            var dialogs = new List<string>();
+            Assert.Equal(Result.Succeeded, Run(new HYDuctConnectAirrTerminal(), data, dialogs, "管尺寸连接"));
+            var doc = VelbeNexJobs.Doc(data);
+            Assert.Contains("管尺寸连接", dialogs);
+            Assert.Equal(2, VelbeNexJobs.All<Duct>(doc).Count);
+            Assert.Single(Fittings(doc));
+        }
+
+        [Fact]
+        public void HYDuctConnectAirrTerminalElbowRunsADuctDownToTheTerminalThroughAnElbow()
+        {
+            string output = StartTests.RunThroughHost("HYDuctConnectAirrTerminalElbow", Model("hvac012-terminal.xml"));
+            Assert.Contains("HYDuctConnectAirrTerminalElbow: Succeeded", output);
+            Assert.Contains("  Duct: 2", output);
+            Assert.Contains("  FamilyInstance: 2", output);
+        }
+
+        // Duct to equipment: an air handler's outlet and a duct 1 m from it (hvac012-equipment.xml).
+
+        [Fact]
+        public void HYDuctConnectEquimentBatchJoinsTheDuctToTheEquipmentOutlet()
+        {
+            var data = Open("hvac012-equipment.xml");
+            var dialogs = new List<string>();
+            Assert.Equal(Result.Succeeded, Run(new HYDuctConnectEquimentBatch(), data, dialogs, "弹性接头"));
+            var doc = VelbeNexJobs.Doc(data);
+            Assert.True(Joined(VelbeNexJobs.All<Duct>(doc).Single()));
+            var outlet = ((FamilyInstance)doc.GetElement(new ElementId(201))).MEPModel.ConnectorManager.Connectors.Cast<Connector>().Single();
+            Assert.True(outlet.IsConnected);
+        }
+
+        [Fact]
+        public void HYDuctConnectEquimentBatchEndsWhenTheFlexibleJointDialogIsClosed()
+        {
+            string output = StartTests.RunThroughHost("HYDuctConnectEquimentBatch", Model("hvac012-equipment.xml"));
+            Assert.Contains("(WelviVio.HVAC.UseFlexConnect) closed by the host", output);
+            Assert.Contains("HYDuctConnectEquimentBatch: Cancelled", output);
+        }
+    }
+}
