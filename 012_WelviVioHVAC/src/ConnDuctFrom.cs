@@ -99,7 +99,6 @@ namespace WelviVio.HVAC
             }
             DuctConn = style;
             connStyle = fitting;
-            userSetting.WriteDuctConnSelectStyle(((int)style).ToString());
             // The pick running in Revit is ended so the next one uses the new join.
             isPicking = true;
             if (hWndRevit != null && hWndRevit.Handle != IntPtr.Zero)
