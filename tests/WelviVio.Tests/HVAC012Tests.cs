@@ -20,7 +20,7 @@ namespace WelviVio.Tests
 
         private static string Model(string name) => Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(StartTests.BinDir)), "tests", "models", name);
 
-        private static ExternalCommandData Open(string name) => VelbeNexJobs.Open(Path.Combine("..", "..", "models", name));
+        private static ExternalCommandData Open(string name, string picks = null) => VelbeNexJobs.Open(Path.Combine("..", "..", "models", name), picks);
 
         /// <summary>
         /// Runs the command in-process; each dialog it opens is recorded and closed as the host does, but those
@@ -142,6 +142,18 @@ namespace WelviVio.Tests
             Assert.Contains("管尺寸连接", dialogs);
             Assert.Equal(2, VelbeNexJobs.All<Duct>(doc).Count);
             Assert.Single(Fittings(doc));
+        }
+
+        [Fact]
+        public void HYDuctConnectAirrTerminalRefusesARoundTerminalOnARectangularDuct()
+        {
+            var data = Open("hvac012-terminal.xml", "<pick ids=\"101\" x=\"2800\" y=\"0\" z=\"3000\"/><pick ids=\"202\"/>");
+            var dialogs = new List<string>();
+            Assert.Equal(Result.Succeeded, Run(new HYDuctConnectAirrTerminal(), data, dialogs, "管尺寸连接"));
+            var doc = VelbeNexJobs.Doc(data);
+            Assert.DoesNotContain("管尺寸连接", dialogs);
+            Assert.Single(VelbeNexJobs.All<Duct>(doc));
+            Assert.Empty(Fittings(doc));
         }
 
         [Fact]
