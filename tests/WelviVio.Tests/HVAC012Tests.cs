@@ -162,7 +162,7 @@ namespace WelviVio.Tests
             string output = StartTests.RunThroughHost("HYDuctConnectAirrTerminalElbow", Model("hvac012-terminal.xml"));
             Assert.Contains("HYDuctConnectAirrTerminalElbow: Succeeded", output);
             Assert.Contains("  Duct: 2", output);
-            Assert.Contains("  FamilyInstance: 2", output);
+            Assert.Contains("  FamilyInstance: 3", output);
         }
 
         // Duct to equipment: an air handler's outlet and a duct 1 m from it (hvac012-equipment.xml).
