@@ -112,9 +112,15 @@ namespace RevitHost
             }
         }
 
-        /// <summary>Finds a command class by its full or short name in the loaded add-ins.</summary>
+        /// <summary>
+        /// Finds a command class by its full or short name in the loaded add-ins; "Other.dll:Full.Class.Name" takes it
+        /// from that assembly beside the add-in, as a menu button whose class attribute names another DLL runs it.
+        /// </summary>
         public Type FindCommand(string name)
         {
+            int dll = name.IndexOf(".dll:", StringComparison.OrdinalIgnoreCase);
+            if (dll > 0 && assemblies.Count > 0)
+                return Assembly.LoadFrom(Path.Combine(Path.GetDirectoryName(assemblies[0].Location), name.Substring(0, dll + 4))).GetType(name.Substring(dll + 5));
             foreach (var assembly in assemblies)
             {
                 Type[] types;
