@@ -160,7 +160,7 @@ namespace WelviVio.HVAC
             var pWarning = new PreviewCreateModel.HideWarningAndErroringKit(new List<string>() { null },
                 PreviewCreateModel.HideWarningAndErroringKit.HideKitEnum.HideErroringAndWarning);
             commandData.Application.Application.FailuresProcessing += pWarning.OnFailuresProcessing;
-            var quickSel = new EntQuickSel();
+            var quickSel = new VelbeNex.EntQuickSel();
             Transaction trans = null;
             try
             {
@@ -169,7 +169,7 @@ namespace WelviVio.HVAC
                 string transName = null;
                 IList<Element> fromElementList = new List<Element>();
                 List<Duct> ductList = new List<Duct>();
-                ISelectionFilter sf = new PipingSJPYSelectionFilter(true);
+                ISelectionFilter sf = new DuctSideAirVent.ElemSJPYSelectionFilter(true);
                 try
                 {
 
@@ -262,7 +262,7 @@ namespace WelviVio.HVAC
                     AutoRoungBeamManager.GetDealType(frommElement as MEPCurve, fElement,
                         ref isFromElemNeedConvert, ref isToElemNeedConvert);
                     autoBeamManager.m_linkMatrix = tp;
-                    FormAutoRoungBeam formAutoBeam = new FormAutoRoungBeam(calcValue, maxIncValue,
+                    PreviewCreateModel.FormAutoRoungBeam formAutoBeam = new PreviewCreateModel.FormAutoRoungBeam(calcValue, maxIncValue,
                         transactionName, isFromElemNeedConvert, isToElemNeedConvert, autoBeamManager, isIntersect,
                         trans, commandData);
                     // When the dialog returns OK, a false result from MakePreviewModel rolls back.
@@ -473,7 +473,7 @@ namespace WelviVio.HVAC
         private Element PickActualElement(Document doc, Selection sel)
         {
             //选择实际构件
-            Reference r = sel.PickObject(ObjectType.Element, new PipingSJPYSelectionFilter(false), "请框选实际管线");
+            Reference r = sel.PickObject(ObjectType.Element, new DuctSideAirVent.ElemSJPYSelectionFilter(false), "请框选实际管线");
             Element ele = doc.GetElement(r);
             return ele;
         }

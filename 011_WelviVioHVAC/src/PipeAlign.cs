@@ -12,14 +12,11 @@ using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.Exceptions;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
-using WelviVio.Assist;
 using WelviVio.Controls;
 using WelviVio.LIB;
 using WelviVio.Revit;
-using WelviVio.Revit.PipeConnect;
 using VelbeNex;
 using VelbeNex.RevitObjectCompareUtility;
-using PipelineAlign;
 
 #endregion
 
@@ -117,7 +114,7 @@ namespace WelviVio.HVAC
 
             frmPipeAlign.Show(wndRevit);
             #endregion
-            var oEntPicker = new EntQuickSel();
+            var oEntPicker = new VelbeNex.EntQuickSel();
             // The loop keeps picking until the user cancels. The only exits are the catch blocks
             // below, both of which stop the hook, close the form and report Succeeded.
             while (true)
