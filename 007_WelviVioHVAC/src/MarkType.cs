@@ -19,6 +19,13 @@ namespace WelviVio.HVAC
         Equipment = 7,
         Radiation = 8,
         FloorPipe = 9,
-        PIPESYSTEMSYMBOL = 10
+        PIPESYSTEMSYMBOL = 10,
+        CommonMark = 11,
+        EquipingMark = 12,
+        FanKoubiaozhuDimension = 13,
+        PositionTag = 14,
+        SingleLineFan = 15,
+        SlopeIndependent = 16,
+        管道标注 = 17
     }
 }

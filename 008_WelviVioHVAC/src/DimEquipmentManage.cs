@@ -337,7 +337,7 @@ namespace WelviVio.HVAC
 				CategorySet cateSet = BradaDor.GetBDCategorySet(uiApp, BuiltInCategory.OST_DuctSystem);
 				// The parameter is bound to duct system types before it is read, so GetParameter
 				// below can find it on the type.
-				TypeBinding tBinding = BradaDor.CreatElemBinding(uiApp, cateSet, BuiltinPropertyClassItem.CLASS_型录) as TypeBinding;
+				TypeBinding tBinding = BradaDor.CreatElemBinding(uiApp, cateSet, TypeOrInstance.类型) as TypeBinding;
 
 				List<string> parasName = new List<string> { "系统编号" };
 				BradaDor.SetShareParameter(uiApp, defiFile, "GDAssist", parasName, tBinding, BuiltInParameterGroup.PG_SCHEDULE_GRAPHICS);

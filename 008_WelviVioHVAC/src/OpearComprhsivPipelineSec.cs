@@ -1254,7 +1254,7 @@ namespace WelviVio.HVAC
                         {
                             // The lower group uses a direction string from the resource lookup
                             // instead of the literal used for the upper group.
-                            if (CreatTag(kvStart.Key, pipesectionform, kvStart.Value, kvEnd.Value, StringLookup.eCLVzwms7H(9094), ref dMinValue, dMaxLenDown, dArrayLenDown[index]))
+                            if (CreatTag(kvStart.Key, pipesectionform, kvStart.Value, kvEnd.Value, ResourceStrings.StringLookup.eCLVzwms7H(9094), ref dMinValue, dMaxLenDown, dArrayLenDown[index]))
                             {
                                 break;
                             }
@@ -2387,7 +2387,7 @@ namespace WelviVio.HVAC
             if (e is Autodesk.Revit.DB.Plumbing.Pipe)
             {
                 double dOffset = para.AsDouble();
-                Parameter paraDiameter = e.GetParameters(StringLookup.eCLVzwms7H(9342)).FirstOrDefault();
+                Parameter paraDiameter = e.GetParameters(ResourceStrings.StringLookup.eCLVzwms7H(9342)).FirstOrDefault();
                 double dTop = dOffset + paraDiameter.AsDouble() / 2;
                 double dBottom = dOffset - paraDiameter.AsDouble() / 2;
                 if (form.cmbPipeLevelDatum.Text.Contains("管顶"))
@@ -2398,7 +2398,7 @@ namespace WelviVio.HVAC
                 {
                     strLevel = FormatLevelText(dBottom);
                 }
-                else if (form.cmbPipeLevelDatum.Text.Contains(StringLookup.eCLVzwms7H(2326)))
+                else if (form.cmbPipeLevelDatum.Text.Contains(ResourceStrings.StringLookup.eCLVzwms7H(2326)))
                 {
                     strLevel = FormatLevelText(dOffset);
                 }
@@ -2442,13 +2442,13 @@ namespace WelviVio.HVAC
             string strValue = (dValue * 0.3048).ToString("0.000");
             if (Transfer.Utils.Geometry.LessThan(0d, dValue))
             {
-                return StringLookup.eCLVzwms7H(9350) + strValue;
+                return ResourceStrings.StringLookup.eCLVzwms7H(9350) + strValue;
             }
             if (Transfer.Utils.Geometry.IsEqual(dValue, 0d))
             {
-                return StringLookup.eCLVzwms7H(9358) + strValue;
+                return ResourceStrings.StringLookup.eCLVzwms7H(9358) + strValue;
             }
-            return StringLookup.eCLVzwms7H(3246) + strValue;
+            return ResourceStrings.StringLookup.eCLVzwms7H(3246) + strValue;
         }
 
         /// <summary>

@@ -13,7 +13,7 @@ namespace WelviVio.HVAC
         private static readonly Guid MarkInfoSchemaGuid = new Guid("307A5AFD-5EB3-47BE-ACBF-1E460D86716D");
         private const string MarkTypeField = "MarkType";
 
-        public static void WriteMarkInfoToElement(Element elem, MarkType markType)
+        public static void WriteMarkInfoToElement(this Element elem, MarkType markType)
         {
             Schema schema = Schema.Lookup(MarkInfoSchemaGuid);
             if (schema == null)

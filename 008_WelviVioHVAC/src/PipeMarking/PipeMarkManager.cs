@@ -152,7 +152,7 @@ namespace PipeMarking
 				string path = Path.Combine(WelviVio.LIB.Product.DataLocation, "GD_ShareParameter.txt");
 				DefinitionFile defiFile = BradaDor.OpenShareParamFile(uiApp, path);
 				CategorySet cateSet = BradaDor.GetBDCategorySet(uiApp, BuiltInCategory.OST_PipingSystem);	//管道系统类别
-				TypeBinding tBinding = BradaDor.CreatElemBinding(uiApp, cateSet, BuiltinPropertyClassItem.CLASS_型录) as TypeBinding;
+				TypeBinding tBinding = BradaDor.CreatElemBinding(uiApp, cateSet, TypeOrInstance.类型) as TypeBinding;
 				List<string> parasName = new List<string> { "系统编号" };
 				BradaDor.SetShareParameter(uiApp, defiFile, "GDAssist", parasName, tBinding, BuiltInParameterGroup.PG_SCHEDULE_GRAPHICS);
 				List<PipingSystemType> mechanicalSystemTypeList = GetAllPipingSystemTypes(uiApp.ActiveUIDocument.Document);

@@ -6,5 +6,9 @@ namespace ResourceStrings
     internal static class StringLookup
     {
         public static string GetString(int key) => key.ToString();
+
+        public static string Get(int key) => key.ToString();
+
+        public static string eCLVzwms7H(int key) => key.ToString();
     }
 }
