@@ -11,8 +11,6 @@ using WelviVio;
 using WelviVio.Controls;
 using WelviVio.HVAC;
 using WelviVio.Revit;
-using HVAC;
-using HYRevitNewUi;
 using Assist;
 using DimEquipmentJig;
 using System.Runtime.CompilerServices;

@@ -1,12 +1,7 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.UI;
-using WelviVio.MEPAPI;
 using WelviVio.Revit;
-using WelviVio.Revit.Extension;
-using WelviVio.Revit.Line;
-using WelviVio.Settings;
-using WelviVio.Utils;
 using TelviNex;
 using System;
 using System.Collections.Generic;

@@ -11,6 +11,7 @@ using WelviVio.HVAC.Properties;
 
 namespace WelviVio.HVAC
 {
+    using Resources = WelviVio.HVAC.Properties.Resources;
     public partial class FormDimEquipment : Form
     {
         #region "成员变量"

@@ -5,10 +5,8 @@ using System.Drawing;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using Common.Version_Judgment;
 using WelviVio.LIB;
 using WelviVio.LIB.HYControls;
-using WelviVio.SQLData;
 using VelbeNex.FormUtility;
 namespace WelviVio.HVAC
 {

@@ -1,8 +1,6 @@
-using CreatTagPro;
 using WelviVio.Controls;
 using WelviVio.DataModel;
 using WelviVio.LIB;
-using WelviVio.LIB.Exceptions;
 using WelviVio.LIB.HYControls;
 using System;
 using System.Collections.Generic;

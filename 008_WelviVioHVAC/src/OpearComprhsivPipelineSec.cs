@@ -14,8 +14,6 @@ using WelviVio.Revit;
 using WelviVio.Revit.RevitExtension;
 using WelviVio.MEP;
 using WelviVio.Controls;
-using MarkSetting;
-using TransSet;
 using ResourceStrings;
 
 

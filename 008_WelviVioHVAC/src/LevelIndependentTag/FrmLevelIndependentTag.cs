@@ -13,6 +13,7 @@ using System.Windows.Forms;
 
 namespace WelviVio.HVAC.LevelIndependentTag
 {
+	using Resources = WelviVio.HVAC.Properties.Resources;
 	/// <summary>
 	/// Dialog for pipe elevation tag style. Radio choices drive a preview image, are saved through
 	/// UserSetting, and are copied into pipeLevTagSet.

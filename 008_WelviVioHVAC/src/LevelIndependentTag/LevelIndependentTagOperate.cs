@@ -7,8 +7,6 @@ using WelviVio.Controls;
 using WelviVio.LIB;
 using WelviVio.Revit;
 using WelviVio.Revit.RevitExtension;
-using WelviVio.Revit.RevitUIExtension;
-using HYDuctAlignment;
 using System;
 using System.Collections.Generic;
 using System.IO;

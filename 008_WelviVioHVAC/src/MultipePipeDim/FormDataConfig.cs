@@ -1,5 +1,4 @@
 using WelviVio.LIB;
-using WeldeRex.FamilyUtil;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

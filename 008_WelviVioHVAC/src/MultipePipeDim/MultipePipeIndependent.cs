@@ -9,21 +9,14 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using WelviVio.LIB;
 using WelviVio.Revit;
-using WelviVio.Revit.Disktransfo;
-using HYDuctAlignmentClass;
 using Transfer.Utils;
 using Autodesk.Revit.DB.Structure;
 using Assist;
-using MarkSettingProject;
-using PipeConnectOperationProject;
 using Autodesk.Revit.DB.Electrical;
 using Color = System.Drawing.Color;
-using WelviVio.Revit.KnowledgeBase;
 using Autodesk.Revit.DB.Mechanical;
-using TransferPro.DrawPipe;
 using static WelviVio.Revit.RevitDocumentExtension;
 using WelviVio.HVAC.LevelIndependentTag;
-using WelviVio.LIB.PartParameter;
 
 namespace WelviVio.HVAC.MultipePipeDim
 {

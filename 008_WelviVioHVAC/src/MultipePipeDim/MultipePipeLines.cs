@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using DataManage;
 
 using Transaction = Autodesk.Revit.DB.Transaction;
 

@@ -10,8 +10,6 @@ using Autodesk.Revit.DB.Plumbing;
 using WelviVio.Revit;
 using WelviVio;
 using System.Windows.Forms;
-using HVAC;
-using HYRevitNewUi;
 using Assist;
 using PipeLeaderJig;
 using System.Runtime.CompilerServices;
