@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using Autodesk.Revit;
 using Autodesk.Revit.DB;
+using ElementType = Autodesk.Revit.DB.ElementType;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using Autodesk.Revit.Attributes;

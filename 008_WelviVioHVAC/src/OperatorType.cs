@@ -14,6 +14,10 @@ namespace WelviVio.HVAC
         Level, //标高
         StructuralFraming,//结构框架
         /// <summary>
+        /// A mark's axis end, told apart from a grid by SectionDimHelper.
+        /// </summary>
+        Axis,
+        /// <summary>
         /// Undefined is last, so default(OperatorType) and an unset field read as Wall, not
         /// Undefined.
         /// </summary>

@@ -7,6 +7,7 @@ using Autodesk.Revit.UI;
 using WelviVio.Revit;
 using System.Windows.Forms;
 using System.Drawing;
+using Point = System.Drawing.Point;
 using Autodesk.Revit.DB.Plumbing;
 using WelviVio.HVAC;
 namespace PipeLeaderJig
