@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Line = Autodesk.Revit.DB.Line;
 using View = Autodesk.Revit.DB.View;
+using RevitExtension = WelviVio.Revit.RevitExtension;
 
 namespace WelviVio.HVAC.LevelIndependentTag
 {

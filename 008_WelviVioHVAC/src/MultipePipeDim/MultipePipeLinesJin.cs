@@ -11,6 +11,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Transfer.Utils;
+using ZalreNor.Math;
 
 namespace WelviVio.HVAC.MultipePipeDim
 {

@@ -13,6 +13,11 @@ namespace Transfer.Utils
             return ZalreNor.Math.UnitUtility.MMToFeet(val);
         }
 
+        public static double FeetToMM(double val)
+        {
+            return ZalreNor.Math.UnitUtility.FeetToMM(val);
+        }
+
         /// <summary>
         /// Regenerates the document (joining elements where asked) and redraws the active view,
         /// as 043's RevitUtils.UpdateModel does.
