@@ -944,7 +944,7 @@ namespace WelviVio.HVAC
         /// type, and the chosen one is duplicated under dtName. If nothing is found, Duplicate is
         /// called on null and throws.
         /// </summary>
-        private DimensionType SearchDimesionTypeByName(string dtName, Document doc, ref List<Element> listElem,
+        public DimensionType SearchDimesionTypeByName(string dtName, Document doc, ref List<Element> listElem,
             ref DimensionType baseType, string copyBaseName, ref bool ifCopy)
         {
             DimensionType dimensionType = null;

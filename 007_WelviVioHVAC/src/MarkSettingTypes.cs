@@ -99,6 +99,19 @@ namespace WelviVio.HVAC
     /// <summary>户内管标注设置</summary>
     public class InHomePipeData
     {
+        public InHomePipeData()
+        {
+        }
+
+        /// <summary>A copy of another setting (the form edits a copy).</summary>
+        public InHomePipeData(InHomePipeData other)
+        {
+            DimStype = other.DimStype;
+            DimContent = other.DimContent;
+            Content = other.Content;
+            IsLead = other.IsLead;
+        }
+
         public int DimStype { get; set; }
         public int DimContent { get; set; }
         public string Content { get; set; }
@@ -139,11 +152,35 @@ namespace WelviVio.HVAC
     /// <summary>设备尺寸标注设置</summary>
     public class DimEquipmentData
     {
+        public DimEquipmentData()
+        {
+        }
+
+        /// <summary>A copy of another setting (the form edits a copy).</summary>
+        public DimEquipmentData(DimEquipmentData other)
+        {
+            DimStype = other.DimStype;
+            FloorName = other.FloorName;
+            DimContent = other.DimContent;
+            NumberType = other.NumberType;
+            NumberContent = other.NumberContent;
+            IsLead = other.IsLead;
+        }
+
         public int DimStype { get; set; }
         public string FloorName { get; set; }
         public string DimContent { get; set; }
         public int NumberType { get; set; }
         public string NumberContent { get; set; }
         public bool IsLead { get; set; }
+
+        /// <summary>
+        /// The mark text of an equipment numbered by floor: its family name, the floor's short
+        /// name and the number ("FP-1F3").
+        /// </summary>
+        public string DimFGText(string famiName, string number)
+        {
+            return famiName + "-" + FloorName + number;
+        }
     }
 }

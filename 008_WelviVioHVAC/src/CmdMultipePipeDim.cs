@@ -307,7 +307,7 @@ namespace WelviVio.HVAC
                             }
                         }
                     }
-                    tempGuid = new System.Guid(Cytaria.ProjectSystem.MechanicalParameters.LongName);
+                    tempGuid = new System.Guid("d910c9f2-6192-4df0-88cd-8c69f19ac867");//标高前缀 (as OpearComprhsivPipelineSec)
                     parameter = element.get_Parameter(tempGuid);
                     if (parameter != null)
                     {

@@ -357,7 +357,7 @@ namespace WelviVio.HVAC
                     // Marks are regrouped around vertical runs, and only the longest group is used
                     // further down. Grids and unclassified items are first collected separately so
                     // that they can be merged into that group.
-                    IList<IList<MarkState>> allGroup = SectionDimHelper.GetWholeOperator(lstOperatorClass);//按垂直管子重新组装
+                    IList<IList<MarkState>> allGroup = SectionDimHelper.GroupParallelMarks(lstOperatorClass);//按垂直管子重新组装
                     IList<MarkState> afterAccess = new List<MarkState>();
 
                     foreach (IList<MarkState> lstOper in allGroup)
@@ -416,8 +416,8 @@ namespace WelviVio.HVAC
                     }
                     // References are ordered by distance from point2, so the dimension segments
                     // follow the pick order.
-                    lstOperatorClass = lstOperatorClass.OrderBy(t => SectionDimHelper.GetLocationDis(t, point2)).ToList();
-                    IList<IList<BaseMark>> lstGroups = SectionDimHelper.GetOperatorClassLineGroup(lstOperatorClass, point2, nType);
+                    lstOperatorClass = lstOperatorClass.OrderBy(t => SectionDimHelper.GetFirstDim(t, point2)).ToList();
+                    IList<IList<BaseMark>> lstGroups = SectionDimHelper.GetMarkingList(lstOperatorClass, point2, nType);
 
                     #region 标注
 
@@ -1284,7 +1284,7 @@ namespace WelviVio.HVAC
                 }
                 #endregion
                 listSecData2.Sort(new SectionDimDataSort());
-                lstGroups = SectionDimHelper.VMapSecDimDataGroup(listSecData2);
+                lstGroups = SectionDimHelper.SplitSectionsByBoundary(listSecData2);
                 CreateSectionDimensions(uidoc, lstGroups, point1, point2, frmQuickLocate);
             }
             else
@@ -1324,7 +1324,7 @@ namespace WelviVio.HVAC
                 }
                 #endregion
                 lstLongest.Sort(new SectionDimDataSort());
-                lstGroups = SectionDimHelper.VMapSecDimDataGroup(lstLongest);
+                lstGroups = SectionDimHelper.SplitSectionsByBoundary(lstLongest);
                 CreateSectionDimensions(uidoc, lstGroups, point1, point2, frmQuickLocate);
             }
             return Result.Succeeded;

@@ -800,7 +800,7 @@ namespace WelviVio.HVAC.DuctTerminalTag
             try
             {
                 /*判断是否已经载入,已经载入 GET*/
-                foreach (Element ele in _doc.GetElementByCategory(typeof(FamilySymbol), BuiltInCategory.OST_DuctTerminalTags))
+                foreach (Element ele in HYElementFilter.GetElementByCategory(_doc, typeof(FamilySymbol), BuiltInCategory.OST_DuctTerminalTags))
                 {
                     // A loaded family is matched by the file name without its extension together
                     // with the type name, so a family loaded earlier is reused and not loaded

@@ -62,7 +62,7 @@ namespace WelviVio.Revit.RevitExtension
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void ResetDimTextPos(Dimension dimBeReset)
+        public static void ResetDimTextPos(this Dimension dimBeReset)
         {
             View activeView = dimBeReset.Document.ActiveView;
             ResetDimTextPos(dimBeReset, activeView, 0.0);
