@@ -5,12 +5,9 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.UI;
 using WelviVio.Revit;
-using WelviVio.Revit.Command.Element;
 using WelviVio.DataModel;
 using Autodesk.Revit.Attributes;
-using FamilyDBHelperPro;
 using WeldeRex;
-using WelviVio.UI;
 using Mechanical = Autodesk.Revit.DB.Mechanical;
 
 namespace WelviVio.HVAC
@@ -132,7 +129,7 @@ namespace WelviVio.HVAC
             }
             // If no library family matches the configured name, rectangularBendFamily is still
             // null and this line throws. Only the first symbol of the loaded family is used.
-            foreach (var item in rectangularBendFamily.LoadInSubTrans(doc).GetSymbols())
+            foreach (var item in rectangularBendFamily.Load(doc).GetSymbols())
             {
                 resFamilySymbol = item;
                 break;
