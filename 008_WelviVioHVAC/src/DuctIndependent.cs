@@ -481,7 +481,7 @@ namespace WelviVio.HVAC
             {
                 DirectionVector directionVector = new DirectionVector();
                 XYZ hVector = (wall.EndConnector.Origin - wall.StartConnector.Origin).Normalize();
-                XYZ vVector = hVector.GetVectorByHorizontal();
+                XYZ vVector = BradaDor.GetVectorByHorizontal(hVector);
                 directionVector.HorizontalVector = hVector;
                 directionVector.VerticalVector = vVector;
                 pl.StartPoint = GlobalPoint;
@@ -603,7 +603,7 @@ namespace WelviVio.HVAC
                             XYZ endPoit = lc.Curve.GetEndPoint(1);
                             // A duct is chosen only when the segment from the first pick to the
                             // mark point crosses its location curve.
-                            if (pt.IsLineSegmentCross(markPoint, startPoint, endPoit))
+                            if (BradaDor.IsLineSegmentCross(pt, markPoint, startPoint, endPoit))
                             {
                                 guconduislist.Add(length);
                             }
@@ -993,7 +993,7 @@ namespace WelviVio.HVAC
             else
             {
                 XYZ offsetPoint = wallPoint.GetProject(GlobalPoint);
-                XYZ dir = ((wallPoint.EndConnector.Origin - wallPoint.StartConnector.Origin).Normalize()).GetVectorByHorizontal();
+                XYZ dir = BradaDor.GetVectorByHorizontal((wallPoint.EndConnector.Origin - wallPoint.StartConnector.Origin).Normalize());
                 if (UiDoc.ActiveView.ViewType == ViewType.Section)
                 {
                     UiDoc.ActiveView.get_Parameter(BuiltInParameter.PLAN_VIEW_LEVEL).AsInteger();

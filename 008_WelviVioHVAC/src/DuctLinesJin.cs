@@ -36,7 +36,7 @@ namespace WelviVio.HVAC
             m_LevelZ = uiDoc.ActiveView.GenLevel.Elevation;
             // Only the local parameter is flattened to the level height, while m_MarkPoint keeps
             // the Z value that was passed in.
-            markPoint = markPoint.SetZToSpecValue(m_LevelZ);
+            markPoint = BradaDor.SetZToSpecValue(markPoint, m_LevelZ);
 
             // vVector points from the first duct's axis toward the mark point and is fixed for the
             // life of the jig. If the mark point lies on that axis, the difference is zero and no
@@ -137,7 +137,7 @@ namespace WelviVio.HVAC
             ObmeMex line = new ObmeMex(hyPipe.StartConnector.Origin, hyPipe.EndConnector.Origin);
             line.MakeUnBound();
             XYZ projectPoint = line.GetProject(m_MarkPoint);
-            projectPoint = projectPoint.SetZToSpecValue(m_LevelZ);
+            projectPoint = BradaDor.SetZToSpecValue(projectPoint, m_LevelZ);
             vVector = m_MarkPoint.Subtract(projectPoint).Normalize();
         }
         /// <summary>
@@ -279,7 +279,7 @@ namespace WelviVio.HVAC
             ObmeMex line = new ObmeMex(hyPipe.StartConnector.Origin, hyPipe.EndConnector.Origin);
             line.MakeUnBound();
             XYZ projectPoint = line.GetProject(markPoint);
-            projectPoint = projectPoint.SetZToSpecValue(levelZ);
+            projectPoint = BradaDor.SetZToSpecValue(projectPoint, levelZ);
             // Unit vector from the duct axis toward the mark point, which gives the side of the
             // duct that faces the mark.
             XYZ direction = markPoint.Subtract(projectPoint).Normalize();
@@ -297,7 +297,7 @@ namespace WelviVio.HVAC
             {
                 result = projectPoint.Add(direction * width / 2);
             }
-            return result.SetZToSpecValue(levelZ);
+            return BradaDor.SetZToSpecValue(result, levelZ);
         }
         /// <summary>
         /// 以标记点为起点，沿方向排列各引线起点

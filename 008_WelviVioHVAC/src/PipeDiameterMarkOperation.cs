@@ -489,7 +489,7 @@ namespace WelviVio.HVAC
         {
             // A pipe end qualifies when the fitting on it is a tee, or when that fitting connects
             // directly to a tee. Open ends and non-fitting neighbours never qualify.
-            Connector connector2 = connector.GetConnectConnector();
+            Connector connector2 = BradaDor.GetConnectConnector(connector);
             if (connector2 == null)
             {
                 return false;
@@ -513,10 +513,10 @@ namespace WelviVio.HVAC
                 {
                     // Only fittings one step away are checked; chains longer than that are not
                     // followed.
-                    ConnectorSet cSet = family.GetElementAllConnector();
+                    List<Connector> cSet = BradaDor.GetElementAllConnector(family);
                     foreach (Connector item in cSet)
                     {
-                        connector2 = item.GetConnectConnector();
+                        connector2 = BradaDor.GetConnectConnector(item);
                         if (connector2 != null)
                         {
                             element = connector2.Owner;

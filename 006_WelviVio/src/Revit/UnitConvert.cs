@@ -13,7 +13,7 @@ namespace WelviVio.Revit
         /// <summary>
         /// 显示单位转为Revit内部单位
         /// </summary>
-        public static double CovertToAPI(double value, DisplayUnitType displayUnitType)
+        public static double CovertToAPI(this double value, DisplayUnitType displayUnitType)
         {
             return UnitUtils.ConvertToInternalUnits(value, displayUnitType);
         }

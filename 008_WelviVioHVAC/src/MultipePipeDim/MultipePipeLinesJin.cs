@@ -12,6 +12,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Transfer.Utils;
 using ZalreNor.Math;
+using VelbeNex.XYZUtility;
 
 namespace WelviVio.HVAC.MultipePipeDim
 {
