@@ -418,7 +418,7 @@ namespace WelviVio.HVAC
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void btnOtherOption_Click(object sender, EventArgs e)
         {
-            var fromTotalMarkSetting = new FormTotalMarkSetting(ShowMarkType.PipeDiameter);
+            var fromTotalMarkSetting = new FormTotalMarkSetting(ShowMarkType.Diameter);
             if (rdoMultiLine.Checked)
             {
                 fromTotalMarkSetting.SetDrawSlidIsEnabled(true);

@@ -39,3 +39,14 @@ namespace WelviVio.HVAC
         SingleUp
     }
 }
+
+namespace WelviVio.HVAC
+{
+    /// <summary>
+    /// Group names of the HVAC user settings that the quick-locate screen keeps its choices in.
+    /// </summary>
+    public static class NumSetting
+    {
+        public const string UserSectionDim = nameof(UserSectionDim);
+    }
+}

@@ -54,4 +54,17 @@ public static partial class Resource
             return global::WelviVio.LIB.Resources.ResourceManager.GetString("WallDistance", global::WelviVio.LIB.Resources.Culture);
         }
     }
+
+    /// <summary>
+    /// The config folder of this version below the start-up folder, as a resource string; the
+    /// resources shipped hold none, so screens keep their files in the start-up folder.
+    /// </summary>
+    public static string AppConfigFolderVer
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            return global::WelviVio.LIB.Resources.ResourceManager.GetString("AppConfigFolderVer", global::WelviVio.LIB.Resources.Culture);
+        }
+    }
 }

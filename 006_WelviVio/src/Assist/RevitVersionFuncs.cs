@@ -18,6 +18,17 @@ namespace Assist
     {
         #region Common
 
+        /// <summary>The version numbers (Application.VersionNumber) of Revit 2022 and 2024.</summary>
+        public static string getVersion2022()
+        {
+            return "2022";
+        }
+
+        public static string getVersion2024()
+        {
+            return "2024";
+        }
+
         public static System.Drawing.Color GetViewBackgroundColor(Application app)
         {
             Autodesk.Revit.DB.Color bkColor = app.BackgroundColor;

@@ -497,7 +497,7 @@ namespace WelviVio.HVAC.LevelIndependentTag
 			{
 				Location = new System.Drawing.Point(230, 170);
 			}
-			formTotalMarkSetting = new FormTotalMarkSetting(ShowMarkType.OffsetMark);
+			formTotalMarkSetting = new FormTotalMarkSetting(ShowMarkType.Offset);
 			// LoadFormParameters runs before PipeOffsetMarkSetting is read from UserSetting. The
 			// preview drawn during loading therefore uses the settings object created in the
 			// constructor.

@@ -2,6 +2,8 @@ using WelviVio.LIB;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Text;
+using HY.Common.Base;
 
 namespace WelviVio.HVAC.MultipePipeDim
 {

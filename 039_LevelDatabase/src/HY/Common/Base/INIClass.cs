@@ -4,7 +4,8 @@ using System.IO;
 namespace HY.Common.Base
 {
     /// <summary>
-    /// Reads values from an INI file: "[section]" lines open a section, "key=value" lines give values.
+    /// Reads and writes values of an INI file: "[section]" lines open a section, "key=value" lines
+    /// give values.
     /// </summary>
     public class INIClass
     {
@@ -41,6 +42,17 @@ namespace HY.Common.Base
                 }
             }
             return "";
+        }
+
+        /// <summary>Writes value under key in section (Win32 profile rules, 005's IniHelper).</summary>
+        public void IniWriteValue(string Section, string Key, string Value)
+        {
+            WelviVio.LIB.IniHelper.WriteSetting(Section, Key, Value, inipath);
+        }
+
+        public bool ExistINIFile()
+        {
+            return File.Exists(inipath);
         }
     }
 }
