@@ -11,7 +11,7 @@ namespace WelviVio.HVAC
             : base(uiDoc)
         {
             // Starts idle, so no snapping occurs until a stage is set.
-            JigStage = EStage.None;
+            JigStage = EStage.eNoOper;
         }
 
         /// <summary>
@@ -25,12 +25,12 @@ namespace WelviVio.HVAC
             // A null argument or an empty cursor point skips snapping.
             if (!m_ptCur.IsEmpty && paintEventArgs != null)
             {
-                if (JigStage == EStage.GetEnd)
+                if (JigStage == EStage.eEndPt)
                 {
                     XYZ ptCurRevit = Client2Revit(m_ptCur);
 
                     // 正交
-                    if (ResetPoint == EResetPoint.Orthogonal)
+                    if (ResetPoint == EResetPoint.eByAngle)
                     {
                         XYZ ptProjection = JigFuncs.GetProjectPoint(UiDoc, ptCurRevit, StartPoint, LineAngle);
                         // Overwrites the stored cursor, so any later drawing of the same frame
@@ -38,13 +38,13 @@ namespace WelviVio.HVAC
                         m_ptCur = Revit2Client(ptProjection);
                     }
                     // 投影
-                    else if (ResetPoint == EResetPoint.Projection)
+                    else if (ResetPoint == EResetPoint.eByOrtho)
                     {
                         XYZ ptOrtho = JigFuncs.GetOrthoPoint(UiDoc, ptCurRevit, StartPoint);
                         m_ptCur = Revit2Client(ptOrtho);
                     }
                     // 对齐
-                    else if (ResetPoint == EResetPoint.AxisAlign)
+                    else if (ResetPoint == EResetPoint.eByAxis)
                     {
                         XYZ ptCurAlign = JigFuncs.GetAxisPoint(UiDoc, ptCurRevit, StartPoint);
                     }
