@@ -33,7 +33,7 @@ namespace WelviVio.HVAC
             _frmSlopeIndependent.SlopeIndependentEvent += new FrmSlopeIndependent.SlopeIndependentDelegate(OnUpdateJigStage);
 
             //选择拾取的对象
-            Reference _Ref = Sel.PickObject(Autodesk.Revit.UI.Selection.ObjectType.Element, new PipeSelectionFilter(), "");
+            Reference _Ref = Sel.PickObject(Autodesk.Revit.UI.Selection.ObjectType.Element, new PipeFilter(), "");
             // The picked element is cast to Pipe, so PipeSelectionFilter must admit only pipes or
             // the wrapper gets null.
             HYPiping<Pipe> _pipeElement = new HYPiping<Pipe>(Doc .GetElement (_Ref ) as Pipe);
