@@ -2205,6 +2205,23 @@ namespace WelviVio.HVAC
         /// <param name="doc"></param>
         /// <param name="buildInCategory"></param>
         /// <returns></returns>
+        /// <summary>
+        /// The pipes, ducts and cable trays (operateElems), or else the walls, floors, grids and
+        /// structural framing, of this document and its links.
+        /// </summary>
+        public List<Element> GetElemsOfComprhsivPipeline(Document doc, bool operateElems)
+        {
+            BuiltInCategory[] categories = operateElems
+                ? new[] { BuiltInCategory.OST_PipeCurves, BuiltInCategory.OST_DuctCurves, BuiltInCategory.OST_CableTray }
+                : new[] { BuiltInCategory.OST_Walls, BuiltInCategory.OST_Floors, BuiltInCategory.OST_Grids, BuiltInCategory.OST_StructuralFraming };
+            List<Element> lstResult = new List<Element>();
+            foreach (BuiltInCategory category in categories)
+            {
+                lstResult.AddRange(GetElemsOfComprhsivPipeline(doc, category));
+            }
+            return lstResult;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public List<Element> GetElemsOfComprhsivPipeline(Document doc, BuiltInCategory buildInCategory)
         {

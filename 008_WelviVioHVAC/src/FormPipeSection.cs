@@ -143,7 +143,7 @@ namespace WelviVio.HVAC
             // Restores the saved dialog state. The index layout is fixed by
             // FormPipeSection_FormClosed. Any flag that is not exactly "0" counts as on, so a
             // value such as "1" or "true" checks the box.
-            string[] text = galdenoUserSetting.GetPipeSectionText(bIn: true);
+            string[] text = galdenoUserSetting.GetPipeSectionText(true);
             if (text[0] != "0")
             {
                 chkDimensionPosition.Checked = true;

@@ -1690,6 +1690,15 @@ namespace WelviVio.HVAC
             return ltTempEleTestCanNOtFind;
         }
 
+        /// <summary>
+        /// The pipelines (pipes, ducts, trays, conduits) or the structure (walls, floors,
+        /// ceilings, levels) seen in the active view, for marking the whole section.
+        /// </summary>
+        private List<Element> GetElemsOfComprhsivPipeline(FormPipeSection form, Document doc, bool bPipeline)
+        {
+            return bPipeline ? GetPipelineElems(doc, false) : GetStructureElems(doc, false);
+        }
+
         private List<Element> GetPipelineElems(Document doc, bool bAllViews, ElementId viewId = null)
         {
             FilteredElementCollector collector;

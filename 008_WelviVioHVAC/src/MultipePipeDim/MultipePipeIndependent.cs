@@ -1041,7 +1041,7 @@ namespace WelviVio.HVAC.MultipePipeDim
             // changed font or size therefore loads a separately edited copy instead of altering
             // tags already placed with another setting.
             strNewFamilyName = strFamilyName + "_" + multipePipeDimData.strTextFont + "_" + multipePipeDimData.strLTextHeight;
-            Family family = ElementFiltering.FindFamily(doc, strNewFamilyName);
+            Family family = VelbeNex.ElementFilterUtility.ElementFilter.FindFamily(doc, strNewFamilyName);
             if (family == null)
             {
                 string m_strFamilyPath = Path.Combine(WeldeRex.FamilyLibDatabase.GetDefFamilyLibPath(), @"地铁标注\" + WelviVio.Revit.RevitVersion.Version + @"\" + strFamilyName + ".rfa");
