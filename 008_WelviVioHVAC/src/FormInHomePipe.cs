@@ -321,9 +321,9 @@ namespace WelviVio.HVAC
             this.txbox_FormedParameter.IsEmpty = false;
             this.txbox_FormedParameter.IsInputMinus = true;
             this.txbox_FormedParameter.IsInputPlus = false;
-            this.txbox_FormedParameter.IsInt = NumberType.Integer;
-            this.txbox_FormedParameter.IsNumber = InputSelection.InputString;
-            this.txbox_FormedParameter.IsPositive = SymbolSelect.PlusMinus;
+            this.txbox_FormedParameter.IsInt = NumberType.integer;
+            this.txbox_FormedParameter.IsNumber = InputSelection.character;
+            this.txbox_FormedParameter.IsPositive = SymbolSelect.none;
             this.txbox_FormedParameter.IsRecord = true;
             this.txbox_FormedParameter.IsRemoveZero = false;
             this.txbox_FormedParameter.Location = new Point(127, 49);

@@ -843,9 +843,9 @@ namespace WelviVio.HVAC
             this.cmbTextHeight.DataSource = null;
             this.cmbTextHeight.DisplayMember = "";
             this.cmbTextHeight.DropDownWidth = 166;
-            this.cmbTextHeight.IsInt = WelviVio.Controls.NumberType.IntNumber;
-            this.cmbTextHeight.IsNumber = WelviVio.Controls.InputSelection.IsNumber;
-            this.cmbTextHeight.IsPositive = WelviVio.Controls.SymbolSelect.PositiveNumber;
+            this.cmbTextHeight.IsInt = WelviVio.Controls.NumberType.integer;
+            this.cmbTextHeight.IsNumber = WelviVio.Controls.InputSelection.number;
+            this.cmbTextHeight.IsPositive = WelviVio.Controls.SymbolSelect.positive;
             this.cmbTextHeight.Location = new System.Drawing.Point(103, 97);
             this.cmbTextHeight.Name = "cmbTextHeight";
             this.cmbTextHeight.SelectedIndex = -1;
