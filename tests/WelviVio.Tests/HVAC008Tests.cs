@@ -22,7 +22,9 @@ namespace WelviVio.Tests
         public void MarkCommandStopsAtItsLicenceCheck(string command)
         {
             string output = StartTests.RunThroughHost(command, Model);
-            Assert.Contains("command WelviVio.HVAC." + command + ": Failed", output);
+            // The check's code shows WPF message boxes, so under Mono the command stops there.
+            Assert.Contains("command WelviVio.HVAC." + command + " stopped", output);
+            Assert.Contains("WPF does not run under Mono", output);
         }
 
         [Fact]
