@@ -1,8 +1,9 @@
 using WelviVio.LIB;
-using WeldeRex.FamilyUtil;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Text;
+using HY.Common.Base;
 
 namespace WelviVio.HVAC.MultipePipeDim
 {

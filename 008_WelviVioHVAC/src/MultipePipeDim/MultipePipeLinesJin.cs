@@ -11,6 +11,8 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Transfer.Utils;
+using ZalreNor.Math;
+using VelbeNex.XYZUtility;
 
 namespace WelviVio.HVAC.MultipePipeDim
 {
