@@ -4,19 +4,9 @@ using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.UI;
 using DBService;
-using HYDBService;
-using HYRevitAPI;
-using WelviVio.Arch.Core;
-using WelviVio.Common;
 using WelviVio.Controls;
 using WelviVio.ProgressBar;
-using WelviVio.Revit.Host;
 using WelviVio.Revit.MEP.Opening;
-using WelviVio.Revit.MEP.Stair;
-using WelviVio.Revit.MEP.Transfer;
-using WelviVio.Revit.UI;
-using WelviVio.Revit.UI.Data;
-using WelviVio.Revit.UI.Geometry;
 using RevitOpeningTools;
 using System;
 using System.Collections.Generic;
@@ -490,7 +480,7 @@ namespace SolsaTo
         {
             foreach (DbOpeningBase opening in this.OpiningList)
             {
-                opening.Status = isOpened ? OpeningStatus.Opened : OpeningStatus.Unchanged;
+                opening.Status = isOpened ? OpeningStatus.Opened : OpeningStatus.Unopen;
             }
             this.Refresh();
         }
@@ -760,7 +750,7 @@ namespace SolsaTo
 
                 // The total counts every row in both tables, hidden and unchanged ones included,
                 // because each row advances the bar once.
-                ProgressBarForm progressBarForm = new ProgressBarForm(dataGridView1.Rows.Count + this.dataGridView2.Rows.Count, System.Windows.Forms.ProgressBarStyle.Blocks, isAborting: true);
+                ProgressBarForm progressBarForm = new ProgressBarForm(dataGridView1.Rows.Count + this.dataGridView2.Rows.Count, System.Windows.Forms.ProgressBarStyle.Blocks, bShowCancel: true);
                 progressBarForm.Text = "生成";
                 progressBarForm.Show();
 
@@ -1184,7 +1174,7 @@ namespace SolsaTo
                 DbOpeningBase report = oOpeningList[index2++];
                 //判断开洞尺寸（含外扩）是否不小于设定值
                 bool isInvalid = false;
-                if (report.SectionParameter.SectionType == SectionType.Circular)
+                if (report.SectionParameter.SectionType == SectionType.Arc)
                 {
                     // Size test with the box extension counted on both sides: diameter 100 with a
                     // box of 25 gives 100 + 25*2 = 150, which passes for a limit of 150 and fails
@@ -1205,7 +1195,7 @@ namespace SolsaTo
                 // Visibility drives status, so whatever the filter hides is left unchanged when
                 // openings are generated, and every change to the limit or the checkbox overwrites
                 // any status set by hand.
-                report.Status = (row.Visible ? OpeningStatus.Opened : OpeningStatus.Unchanged);
+                report.Status = (row.Visible ? OpeningStatus.Opened : OpeningStatus.Unopen);
             }
             //结束挂起数据绑定操作
             cm.ResumeBinding();
@@ -1405,9 +1395,9 @@ namespace SolsaTo
             this.textBox1.IsEmpty = false;
             this.textBox1.IsInputMinus = false;
             this.textBox1.IsInputPlus = false;
-            this.textBox1.IsInt = WelviVio.Controls.NumberType.Int;
-            this.textBox1.IsNumber = WelviVio.Controls.InputSelection.Yes;
-            this.textBox1.IsPositive = WelviVio.Controls.SymbolSelect.No;
+            this.textBox1.IsInt = WelviVio.Controls.NumberType.integer;
+            this.textBox1.IsNumber = WelviVio.Controls.InputSelection.number;
+            this.textBox1.IsPositive = WelviVio.Controls.SymbolSelect.none;
             this.textBox1.IsRecord = false;
             this.textBox1.IsRemoveZero = false;
             this.textBox1.Location = new System.Drawing.Point(258, 7);

@@ -263,7 +263,7 @@ namespace SolsaTo
 					{
 						switch (v.SectionParameter.SectionType)
 						{
-							case DBService.SectionType.Rectangle:
+							case DBService.SectionType.Rect:
 								// The chained assignment sets all four box parameters to one
 								// value. For example, a distance of 50 gives Parameter1 to
 								// Parameter4 = 50. Section types other than rectangle and circle
@@ -271,7 +271,7 @@ namespace SolsaTo
 								double valueSet = v.BoxParameter.Parameter4 = v.BoxParameter.Parameter1 = ofData.RectOpeningDist2Pipe;
 								v.BoxParameter.Parameter2 = v.BoxParameter.Parameter3 = valueSet;
 								break;
-							case DBService.SectionType.Circle:
+							case DBService.SectionType.Arc:
 								valueSet = v.BoxParameter.Parameter4 = v.BoxParameter.Parameter1 = ofData.CircelOpeningDist2Pipe;
 								v.BoxParameter.Parameter2 = v.BoxParameter.Parameter3 = valueSet;	
 								break;
@@ -323,7 +323,7 @@ namespace SolsaTo
 				if(!m_server)
 				{
 					new FileInfo(m_fileName).Delete();
-					XmlUtils.CreateDataFile(m_fileName, UiDoc.Document);
+					WelviVio.Revit.MEP.Opening.XmlUtils.CreateDataFile(m_fileName, UiDoc.Document);
 				}
 				else
 				{
@@ -366,8 +366,8 @@ namespace SolsaTo
 				else
 				{
 					// Casing settings are stored only in the local file.
-					XmlUtils.SetAutoCasing(m_fileName, XmlUtils.AutoCreateCasing());
-					XmlUtils.SetCasingType(m_fileName, XmlUtils.GetCastingType());
+					WelviVio.Revit.MEP.Opening.XmlUtils.SetAutoCasing(m_fileName, WelviVio.Revit.MEP.Opening.XmlUtils.AutoCreateCasing());
+					WelviVio.Revit.MEP.Opening.XmlUtils.SetCasingType(m_fileName, WelviVio.Revit.MEP.Opening.XmlUtils.GetCastingType());
 				}
 				MessageBox.Show("开洞方案已提交!");
 			}

@@ -2,7 +2,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Events;
-using WelviVio.Revit.CacheOpt;
 using WelviVio.Revit.MEP.Opening;
 using System;
 using System.Collections.Generic;
@@ -73,7 +72,7 @@ namespace SolsaTo
                 // Showing a window clears the other two fields, so only one window is ever the
                 // source of requests in IdlingHandler.
                 OpeningDetectDialog = DlgOpeningDetect.GetInstance(ol, app, server, isLinkModel, fileName);
-                OpeningDetectDialog.Show(_hWndRevit);
+                if (_hWndRevit.Handle != IntPtr.Zero) OpeningDetectDialog.Show(_hWndRevit); else OpeningDetectDialog.Show();
                 int WM_ACTIVATE = 7;
                 // Message 7 is WM_ACTIVATE; it is sent to the Revit main window right after the
                 // modeless window is shown.
@@ -106,7 +105,7 @@ namespace SolsaTo
                 }
 
                 OpeningCheckDialog = DlgCheckOpening.GetInstance(app.ActiveUIDocument.Application.ActiveUIDocument, server, fileName);
-                OpeningCheckDialog.Show(_hWndRevit);
+                if (_hWndRevit.Handle != IntPtr.Zero) OpeningCheckDialog.Show(_hWndRevit); else OpeningCheckDialog.Show();
                 int WM_ACTIVATE = 7;
                 SendMessage(_hWndRevit.Handle, WM_ACTIVATE, IntPtr.Zero, IntPtr.Zero);
                 app.Idling += IdlingHandler;
@@ -133,7 +132,7 @@ namespace SolsaTo
                 }
 
                 mDlgCreate = DlgCreateOpening.GetInstance(app, server, fileName);
-                mDlgCreate.Show(_hWndRevit);
+                if (_hWndRevit.Handle != IntPtr.Zero) mDlgCreate.Show(_hWndRevit); else mDlgCreate.Show();
                 int WM_ACTIVATE = 7;
                 SendMessage(_hWndRevit.Handle, WM_ACTIVATE, IntPtr.Zero, IntPtr.Zero);
                 app.Idling += IdlingHandler;
@@ -231,19 +230,6 @@ namespace SolsaTo
 
         [DllImport("user32.dll", EntryPoint = "SendMessageA")]
         public static extern int SendMessage(IntPtr hwnd, int wMsg, IntPtr wParam, IntPtr lParam);
-    }
-
-    /// <summary>外部命令的请求枚举列表</summary>
-    public enum RequestId
-    {
-        None,
-        ClearTag,
-        AddTag,
-        ChangeOpeningStyle,
-        NewTag,
-        DelTag,
-        Regenerate,
-        DelOpening
     }
 
     /// <summary>请求外部命令的类</summary>

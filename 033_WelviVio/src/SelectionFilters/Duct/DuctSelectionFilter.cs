@@ -11,7 +11,7 @@ namespace SelectionFilters.Duct
         /// </summary>
         public bool AllowElement(Element elem)
         {
-            return elem is Duct;
+            return elem is Autodesk.Revit.DB.Mechanical.Duct;
         }
 
         /// <summary>

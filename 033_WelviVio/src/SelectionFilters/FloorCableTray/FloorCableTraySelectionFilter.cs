@@ -11,7 +11,7 @@ namespace SelectionFilters.FloorCableTray
         /// </summary>
         public bool AllowElement(Element elem)
         {
-            return elem is Floor || elem is CableTray;
+            return elem is Floor || elem is Autodesk.Revit.DB.Electrical.CableTray;
         }
 
         /// <summary>

@@ -11,7 +11,7 @@ namespace SelectionFilters.FloorDuct
         /// </summary>
         public bool AllowElement(Element elem)
         {
-            return elem is Floor || elem is Duct;
+            return elem is Floor || elem is Autodesk.Revit.DB.Mechanical.Duct;
         }
 
         /// <summary>

@@ -11,7 +11,7 @@ namespace SelectionFilters.FloorPipe
         /// </summary>
         public bool AllowElement(Element elem)
         {
-            return elem is Floor || elem is Pipe;
+            return elem is Floor || elem is Autodesk.Revit.DB.Plumbing.Pipe;
         }
 
         /// <summary>

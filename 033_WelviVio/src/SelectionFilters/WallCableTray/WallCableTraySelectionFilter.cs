@@ -11,7 +11,7 @@ namespace SelectionFilters.WallCableTray
         /// </summary>
         public bool AllowElement(Element elem)
         {
-            return elem is Wall || elem is CableTray;
+            return elem is Wall || elem is Autodesk.Revit.DB.Electrical.CableTray;
         }
 
         /// <summary>

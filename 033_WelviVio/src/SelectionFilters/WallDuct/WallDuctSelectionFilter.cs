@@ -11,7 +11,7 @@ namespace SelectionFilters.WallDuct
         /// </summary>
         public bool AllowElement(Element elem)
         {
-            return elem is Wall || elem is Duct;
+            return elem is Wall || elem is Autodesk.Revit.DB.Mechanical.Duct;
         }
 
         /// <summary>

@@ -11,7 +11,7 @@ namespace SelectionFilters.WallPipe
         /// </summary>
         public bool AllowElement(Element elem)
         {
-            return elem is Wall || elem is Pipe;
+            return elem is Wall || elem is Autodesk.Revit.DB.Plumbing.Pipe;
         }
 
         /// <summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using System.IO;
+using Assist;
 
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -43,7 +44,7 @@ namespace WelviVio.Revit.MEP.Opening
         {
             try
             {
-                BraleZa.CmdViewType enumViewType = BraleZa.CmdViewType.PlanView;
+                BraleZa.CmdViewType enumViewType = BraleZa.CmdViewType.FloorPlan;
                 if (BraleZa.SwitchView.SetUsableView(enumViewType, cmdData) != Result.Succeeded)
                 {
                     return Result.Failed;

@@ -74,7 +74,7 @@ namespace WelviVio.Revit.MEP.Opening
       this.Parameter2 = param2;
       this.Parameter3 = param3;
       this.Parameter4 = param4;
-      this.SectionType = SectionType.Box;
+      this.SectionType = SectionType.Rect;
     }
 
     public BoxParameter(double param)
@@ -82,13 +82,13 @@ namespace WelviVio.Revit.MEP.Opening
       // Parameters 2 to 4 keep their default of zero, because a round section uses only the
       // diameter.
       this.Parameter1 = param;
-      this.SectionType = SectionType.Circle;
+      this.SectionType = SectionType.Arc;
     }
 
     public override string ToString()
     {
       string str = "";
-      if (this.SectionType == SectionType.Circle)
+      if (this.SectionType == SectionType.Arc)
       {
         // Only Parameter1 is placed into the format string taken from StringTable.
         str = string.Format(StringTable.Get(7900), this.Parameter1.ToString());

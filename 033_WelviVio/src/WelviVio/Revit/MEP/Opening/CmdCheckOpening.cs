@@ -54,7 +54,7 @@ namespace WelviVio.Revit.MEP.Opening
                 {
                     bool modalDlgAttentionEnable = false;
                     string saveFile = dlg.FileName;
-                    SolsaTo.ShowDlgApp.OpeningDialogLauncher.ShowDlgCheckOpening(cmdData.Application, modalDlgAttentionEnable, saveFile);
+                    SolsaTo.ShowDlgApp.Instance.ShowDlgCheckOpening(cmdData.Application, modalDlgAttentionEnable, saveFile);
                 }
             }
             catch

@@ -149,7 +149,7 @@ namespace WelviVio.Revit.MEP.Opening
                     string revitFileName = XmlUtils.SplitPathName(doc.PathName);
                     XmlDocument xmlDocument = new XmlDocument();
                     xmlDocument.Load(configFileName);
-                    XmlNodeList docNode = XmlUtils.GetXmlItemNodeByFileName(xmlDocument, revitFileName, false);
+                    XmlNodeList docNode = XmlUtils.GetXmlItemNodeByFileName(xmlDocument, revitFileName, false).ChildNodes;
                     foreach (XmlNode xmlnode in docNode)
                     {
                         DbOpeningBase dbOpenginBase = null;

@@ -12,16 +12,11 @@ using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using Assist;
-using DB;
 using WelviVio.Controls;
 using WelviVio.LIB;
-using WelviVio.LIB.DataLib;
-using WelviVio.LIB.Tools;
 using WelviVio.Revit;
-using WelviVio.Revit.MEP.PipingDBPro;
 using WelviVio.Revit.RevitExtension;
 using ZalreNor.WinForm;
-using HYRevitAPIPro;
 using BraleZa;
 using RevitOpeningTools;
 
@@ -64,7 +59,7 @@ public class CmdDrivepipeAdd : IExternalCommand
 	{
 		try
 		{
-			CmdViewType cmdViewType = CmdViewType._3DView;
+			CmdViewType cmdViewType = CmdViewType.ThreeD;
 			if (SwitchView.SetUsableView(cmdViewType, cmdData) != Result.Succeeded)
 			{
 				return Result.Failed;
@@ -75,7 +70,7 @@ public class CmdDrivepipeAdd : IExternalCommand
 			m_xmlDoc.Load(Product.DataLocation + ContentTextLib.DrivepipeTypePath);
 			WindowHandle owner = new WindowHandle(Process.GetCurrentProcess().MainWindowHandle);
 			DlgAddDrivepipe dlgAddDrivepipe = new DlgAddDrivepipe(owner);
-			dlgAddDrivepipe.Show(owner);
+			if (owner.Handle != IntPtr.Zero) dlgAddDrivepipe.Show(owner); else dlgAddDrivepipe.Show();
 			// Window message 7 is sent to the main window after the modeless dialog opens.
 			int wMsg = 7;
 			SendMessage(owner.Handle, wMsg, IntPtr.Zero, IntPtr.Zero);

@@ -34,7 +34,7 @@ namespace WelviVio.Revit.MEP.Opening
                 string strKeyWord = "平面";
                 if (strView.IndexOf(strKeyWord) < 0)
                 {
-                    BraleZa.CmdViewType viewType = BraleZa.CmdViewType.eFloorView;
+                    BraleZa.CmdViewType viewType = BraleZa.CmdViewType.FloorPlan;
                     if (BraleZa.SwitchView.SetUsableViewIncludeKeyWord(viewType, cmdData, strKeyWord) != Result.Succeeded)
                     {
                         //执行当前命令需要在平面视图中进行，现在切换到平面视图失败，请检查当前项目。
@@ -546,10 +546,10 @@ namespace WelviVio.Revit.MEP.Opening
             iRows = lstOpening.Count + 1;   //设置列名
             iCols = 4;
             List<TableTools.Designer.CellInfo> cellInfo = new List<TableTools.Designer.CellInfo>();
-            cellInfo.Add(new TableTools.Designer.CellInfo(0, 0, 0, 0, "序号", TableTools.Designer.CellInfo.CellInfoType.type_text));
-            cellInfo.Add(new TableTools.Designer.CellInfo(0, 0, 1, 1, "规格", TableTools.Designer.CellInfo.CellInfoType.type_text));
-            cellInfo.Add(new TableTools.Designer.CellInfo(0, 0, 2, 2, "标高", TableTools.Designer.CellInfo.CellInfoType.type_text));
-            cellInfo.Add(new TableTools.Designer.CellInfo(0, 0, 3, 3, "备注", TableTools.Designer.CellInfo.CellInfoType.type_text));
+            cellInfo.Add(new TableTools.Designer.CellInfo(0, 0, 0, 0, "序号", TableTools.Designer.CellInfo.CellInfoType.CIT_Text));
+            cellInfo.Add(new TableTools.Designer.CellInfo(0, 0, 1, 1, "规格", TableTools.Designer.CellInfo.CellInfoType.CIT_Text));
+            cellInfo.Add(new TableTools.Designer.CellInfo(0, 0, 2, 2, "标高", TableTools.Designer.CellInfo.CellInfoType.CIT_Text));
+            cellInfo.Add(new TableTools.Designer.CellInfo(0, 0, 3, 3, "备注", TableTools.Designer.CellInfo.CellInfoType.CIT_Text));
 
             string strValue = "", strSize = "", strElevation = "";
             string strOtherEle = "";            //专业
@@ -565,10 +565,10 @@ namespace WelviVio.Revit.MEP.Opening
                 // up its number i.
                 if (!string.IsNullOrEmpty(strOtherEle) || !string.IsNullOrEmpty(strSize) || !string.IsNullOrEmpty(strElevation))
                 {
-                    cellInfo.Add(new TableTools.Designer.CellInfo(i, i, 0, 0, strValue, TableTools.Designer.CellInfo.CellInfoType.type_text));
-                    cellInfo.Add(new TableTools.Designer.CellInfo(i, i, 1, 1, strSize, TableTools.Designer.CellInfo.CellInfoType.type_text));
-                    cellInfo.Add(new TableTools.Designer.CellInfo(i, i, 2, 2, strElevation, TableTools.Designer.CellInfo.CellInfoType.type_text));
-                    cellInfo.Add(new TableTools.Designer.CellInfo(i, i, 3, 3, strOtherEle, TableTools.Designer.CellInfo.CellInfoType.type_text));
+                    cellInfo.Add(new TableTools.Designer.CellInfo(i, i, 0, 0, strValue, TableTools.Designer.CellInfo.CellInfoType.CIT_Text));
+                    cellInfo.Add(new TableTools.Designer.CellInfo(i, i, 1, 1, strSize, TableTools.Designer.CellInfo.CellInfoType.CIT_Text));
+                    cellInfo.Add(new TableTools.Designer.CellInfo(i, i, 2, 2, strElevation, TableTools.Designer.CellInfo.CellInfoType.CIT_Text));
+                    cellInfo.Add(new TableTools.Designer.CellInfo(i, i, 3, 3, strOtherEle, TableTools.Designer.CellInfo.CellInfoType.CIT_Text));
                 }
             }
             return cellInfo;

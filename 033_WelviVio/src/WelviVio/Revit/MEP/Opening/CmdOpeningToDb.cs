@@ -12,7 +12,6 @@ namespace WelviVio.Revit.MEP.Opening
     using WelviVio.ProgressBar;
     using WelviVio.Revit.RevitExtension;
     using ZalreNor.WinForm;
-    using SolsaTo.ShowDlgApp;
     using Localization;
     using RevitOpeningTools;
 
@@ -92,7 +91,7 @@ namespace WelviVio.Revit.MEP.Opening
             /// </summary>
             int IComparer<PointSort>.Compare(PointSort first, PointSort second)
             {
-                if (GeoUtil.IsEqual(first.param, second.param))
+                if (NorvaDor.Geometry.IsEqual(first.param, second.param))
                 {
                     return 0;
                 }
@@ -211,7 +210,7 @@ namespace WelviVio.Revit.MEP.Opening
 
                         //给OpeningAxisXY属性赋值
                         UpdateOpeningAxisXYData(failedOpeing, doc);
-                        OpeningDialogLauncher.ShowDlgOpeningDetect(failedOpeing, app, isCoordinated, hasLinkFiles, msg);
+                        SolsaTo.ShowDlgApp.Instance.ShowDlgOpeningDetect(failedOpeing, app, isCoordinated, hasLinkFiles, msg);
                         return Result.Succeeded;
                     }
                     catch (Exception ex)
@@ -254,7 +253,7 @@ namespace WelviVio.Revit.MEP.Opening
                     xmlDoc.Load(xmlFile);
                     XmlNodeList beamOpeningsXmlNodeList
                         = XmlUtils.GetXmlItemNodeByFileName
-                        (xmlDoc, archFileName, true);
+                        (xmlDoc, archFileName, true).ChildNodes;
                     DbOpeningBase opeing;
                     foreach (XmlNode item in beamOpeningsXmlNodeList)
                     {
@@ -311,7 +310,7 @@ namespace WelviVio.Revit.MEP.Opening
                                     = (mepCurve.Location as LocationCurve).Curve;
 
                                 //curve is externally changed.
-                                if (!GeoUtil.IsEqual(curve.Distance(item.Location), 1E-06))
+                                if (!NorvaDor.Geometry.IsEqual(curve.Distance(item.Location), 1E-06))
                                 {
                                     item.IsValid = false;
                                     failedList.Add(item);
@@ -350,14 +349,14 @@ namespace WelviVio.Revit.MEP.Opening
                                             {
                                                 // For round pipes only the diameter is compared,
                                                 // against Parameter1.
-                                                if (!GeoUtil.IsEqual(diameter, diameter2))
+                                                if (!NorvaDor.Geometry.IsEqual(diameter, diameter2))
                                                 {
                                                     item.IsValid = false;
                                                     failedList.Add(item);
                                                 }
                                             }
-                                            else if(!GeoUtil.IsEqual(diameter, height2)
-                                                || !GeoUtil.IsEqual(height, diameter2))
+                                            else if(!NorvaDor.Geometry.IsEqual(diameter, height2)
+                                                || !NorvaDor.Geometry.IsEqual(height, diameter2))
                                             {
                                                 item.IsValid = false;
                                                 failedList.Add(item);

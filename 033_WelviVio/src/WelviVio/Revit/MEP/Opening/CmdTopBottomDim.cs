@@ -65,6 +65,8 @@ namespace WelviVio.Revit.MEP.Opening
     {
         
         protected Document m_doc = null; 
+        protected UIApplication m_uiApp = null;
+        protected UIDocument m_uiDoc = null;
         public static WindowHandle _hWndRevit = null;
 
         [DllImport("user32.dll", EntryPoint = "SendMessageA")]
@@ -93,7 +95,7 @@ namespace WelviVio.Revit.MEP.Opening
                 return Result.Failed;
             }
 
-            BraleZa.CmdViewType viewtype = BraleZa.CmdViewType.CreateOpening;
+            BraleZa.CmdViewType viewtype = BraleZa.CmdViewType.FloorPlan;
 
             Result res = BraleZa.SwitchView.SetUsableView(viewtype, cmdData);    
             if (res != Result.Succeeded)
@@ -108,11 +110,13 @@ namespace WelviVio.Revit.MEP.Opening
                 _hWndRevit = new WindowHandle(Process.GetCurrentProcess().MainWindowHandle);
             }
 
+            m_uiApp = cmdData.Application;
+            m_uiDoc = m_uiApp.ActiveUIDocument;
             m_doc = cmdData.Application.ActiveUIDocument.Document;
 
 
             DlgTopBottomDim dlg = DlgTopBottomDim.GetInstance(cmdData);
-            dlg.Show(_hWndRevit);
+            if (_hWndRevit.Handle != IntPtr.Zero) dlg.Show(_hWndRevit); else dlg.Show();
 
 
             // 0x0007 is WM_ACTIVATE; it is sent to the main window after the dialog opens, so

@@ -175,13 +175,14 @@ namespace WelviVio.Revit.MEP.Opening
             return lstName;
         }
         /// <summary>
-        /// Plain file names joined to UserDataLocation or DataLocation by concatenation, so those
-        /// folders must end with a separator.
+        /// Plain file names, combined with UserDataLocation or DataLocation.
         /// </summary>
         private static string strSteelDrivePipeSizeConfigData = "钢制止水套尺寸配置信息.hyconfig";
         private static string strConfigDataFile = "自定义开洞配置默认配置.hyconfig";
         private static string strOpenHoleDataConfigFile = "开洞标注配置默认配置.hyconfig";
         private static string strConfigDataFileLocal = "开洞图元及信息.hyconfig";
+        public const string FILEEXTENSION = ".hyconfig";
+        public static string OpeningFileName = strOpenHoleDataConfigFile;
         /// <summary>
         /// Null or empty text gives 0; other non-numeric or out-of-range text still throws
         /// FormatException or OverflowException.
@@ -291,11 +292,11 @@ namespace WelviVio.Revit.MEP.Opening
         {
             try
             {
-                string strXmlFile = LIB.Product.UserDataLocation + strFileName;
+                string strXmlFile = System.IO.Path.Combine(LIB.Product.UserDataLocation, strFileName);
                 System.IO.FileInfo fInfo = new System.IO.FileInfo(strXmlFile);
                 if (!fInfo.Exists)
                 {
-                    System.IO.FileInfo fInfoSource = new System.IO.FileInfo(LIB.Product.DataLocation + strFileName);
+                    System.IO.FileInfo fInfoSource = new System.IO.FileInfo(System.IO.Path.Combine(LIB.Product.DataLocation, strFileName));
                     fInfoSource.CopyTo(strXmlFile);
                 }
                 return strXmlFile;

@@ -157,11 +157,11 @@ namespace WelviVio.Revit.MEP.Opening
                     // constructor accepts that; later code that reads SectionParameter will then
                     // fail.
                     SectionParameter sp = null;
-                    if (sType == SectionType.Circle)
+                    if (sType == SectionType.Arc)
                     {
                         sp = new SectionParameter(Convert.ToDouble(table.Rows[i]["Par1"]));
                     }
-                    else if (sType == SectionType.Rectangle)
+                    else if (sType == SectionType.Rect)
                     {
                         double p1 = Convert.ToDouble(table.Rows[i]["Par1"]);
                         double p2 = Convert.ToDouble(table.Rows[i]["Par2"]);
@@ -172,11 +172,11 @@ namespace WelviVio.Revit.MEP.Opening
                     SectionType bType = (SectionType)(Convert.ToInt32(table.Rows[i]["BoxType"]));
                     //开洞模型类型
                     BoxParameter bp = null;
-                    if (bType == SectionType.Circle)
+                    if (bType == SectionType.Arc)
                     {
                         bp = new BoxParameter(Convert.ToDouble(table.Rows[i]["Par3"]));
                     }
-                    else if (bType == SectionType.Rectangle)
+                    else if (bType == SectionType.Rect)
                     {
                         double p1 = Convert.ToDouble(table.Rows[i]["Par3"]);
                         // Par3 is read into both the first and second box values, and Par6 is
@@ -227,11 +227,11 @@ namespace WelviVio.Revit.MEP.Opening
         {
             //根据开洞类型加载不同的族文件 
             string name = "";
-            if (OpeningParameter.SectionType == SectionType.Circle)
+            if (OpeningParameter.SectionType == SectionType.Arc)
             {
                 name = "Model_RoundFloorOpening";
             }
-            else if (OpeningParameter.SectionType == SectionType.Rectangle)
+            else if (OpeningParameter.SectionType == SectionType.Rect)
             {
                 name = "Model_RectFloorOpening";
             }
@@ -254,7 +254,7 @@ namespace WelviVio.Revit.MEP.Opening
             double offSet = Assist.AssistFunc.mmToFeet(50);
             Plane pl = Assist.RevitVersionFuncs.CreatePlanByOriginAndBasis(Location, directionX, directionY);
             List<ModelCurve> mcs = new List<ModelCurve>();
-            if (SectionParameter.SectionType == SectionType.Rectangle)
+            if (SectionParameter.SectionType == SectionType.Rect)
             {
                 {
                     // Half of the section size plus the box margin. For example, Parameter2 = 200
@@ -381,7 +381,7 @@ namespace WelviVio.Revit.MEP.Opening
                             // value. The value is Parameter1 plus one margin, unlike the mask,
                             // which adds the margin on each side. The extra 0.01 mm is added to
                             // the stored value.
-                            string offsetPName = SectionParameter.SectionType == SectionType.Circle ? "Diameter" : "LValue(V)";
+                            string offsetPName = SectionParameter.SectionType == SectionType.Arc ? "Diameter" : "LValue(V)";
                             double diameter = Assist.AssistFunc.mmToFeet(this.SectionParameter.Parameter1 + this.BoxParameter.Parameter1);
                             fi.GetParameter(offsetPName).Set(diameter + Assist.AssistFunc.mmToFeet(0.01));
                             ts.Commit();
@@ -426,7 +426,7 @@ namespace WelviVio.Revit.MEP.Opening
 
                 List<CurveLoop> curveLoopList = new List<CurveLoop>();
                 CurveLoop curveLoop = new CurveLoop();
-                if (SectionParameter.SectionType == SectionType.Circle)
+                if (SectionParameter.SectionType == SectionType.Arc)
                 {
                     double r = Assist.AssistFunc.mmToFeet(SectionParameter.Parameter1 * 0.5 + BoxParameter.Parameter1);
                     XYZ p1 = Location - transformDirection * r;
@@ -536,7 +536,7 @@ namespace WelviVio.Revit.MEP.Opening
                 if (pt != null)
                 {
                     string str = "";
-                    if (this.SectionParameter.SectionType == SectionType.Circle)
+                    if (this.SectionParameter.SectionType == SectionType.Arc)
                     {
                         // The full size adds the margin on both sides. For example, D100 with a 50
                         // mm margin gives "D200".
@@ -568,7 +568,7 @@ namespace WelviVio.Revit.MEP.Opening
             try
             {
                 s = Grx.String(6);
-                if (this.SectionParameter.SectionType == SectionType.Rectangle)
+                if (this.SectionParameter.SectionType == SectionType.Rect)
                 {
                     // For rectangles the family name encodes the angle and both sizes, so each
                     // distinct size and orientation gets its own family. Circles all share one
@@ -623,11 +623,11 @@ namespace WelviVio.Revit.MEP.Opening
 
                 SectionType sType = (SectionType)(Convert.ToInt32(table.Rows[0]["SectionType"]));
                 SectionParameter sp = null;
-                if (sType == SectionType.Circle)
+                if (sType == SectionType.Arc)
                 {
                     sp = new SectionParameter(Convert.ToDouble(table.Rows[0]["Par1"]));
                 }
-                else if (sType == SectionType.Rectangle)
+                else if (sType == SectionType.Rect)
                 {
                     double p1 = Convert.ToDouble(table.Rows[0]["Par1"]);
                     double p2 = Convert.ToDouble(table.Rows[0]["Par2"]);
@@ -637,11 +637,11 @@ namespace WelviVio.Revit.MEP.Opening
 
                 SectionType bType = (SectionType)(Convert.ToInt32(table.Rows[0]["BoxType"]));
                 BoxParameter bp = null;
-                if (bType == SectionType.Circle)
+                if (bType == SectionType.Arc)
                 {
                     bp = new BoxParameter(Convert.ToDouble(table.Rows[0]["Par3"]));
                 }
-                else if (bType == SectionType.Rectangle)
+                else if (bType == SectionType.Rect)
                 {
                     double p1 = Convert.ToDouble(table.Rows[0]["Par3"]);
                     // Par3 is read into both the first and second box values, and Par6 is selected

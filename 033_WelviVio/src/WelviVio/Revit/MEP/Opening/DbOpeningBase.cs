@@ -6,7 +6,6 @@ using DBService;
 using WelviVio;
 using WelviVio.Controls;
 using WeldeRex;
-using HYRevitAPIPro;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -47,7 +46,7 @@ namespace WelviVio.Revit.MEP.Opening
             get
             {
                 //矩形和圆形分开处理
-                if (mParameter.SectionType == SectionType.Circle)
+                if (mParameter.SectionType == SectionType.Arc)
                     return new BoxParameter(mParameter.Parameter1 + this.BoxParameter.Parameter1);
                 else
                     return new BoxParameter(mParameter.Parameter1 / 2 + this.BoxParameter.Parameter1
@@ -145,7 +144,7 @@ namespace WelviVio.Revit.MEP.Opening
         {
             get
             {
-                if (CutType == Opening.CutType.eFixed)
+                if (CutType == Opening.CutType.eDuct)
                     return "固定值";
                 else if (CutType == Opening.CutType.ePipe)
                     return "RM Pipe";
@@ -162,7 +161,7 @@ namespace WelviVio.Revit.MEP.Opening
         {
             get
             {
-                if (CutType == CutType.eFixed)
+                if (CutType == CutType.eDuct)
                     return "未知";
                 else if (CutType == CutType.ePipe)
                     return "机电";
@@ -583,7 +582,7 @@ namespace WelviVio.Revit.MEP.Opening
             // and Y feed the UV box, and Z is dropped.
             XYZ ObjInMouseBoxPt = TransformPoint(Location, et.Inverse);
 
-            if (this.BoxParameter.SectionType == SectionType.Circle)
+            if (this.BoxParameter.SectionType == SectionType.Arc)
             {
                 // These sizes are in millimetres and are converted to feet once the total is
                 // summed. The radius is box extension plus section Parameter1 plus the extra
@@ -665,7 +664,7 @@ namespace WelviVio.Revit.MEP.Opening
         /// </summary>
         static void AddParameter(DbCommand cmd, string name, object value)
         {
-            DbParameter param = cmd.CreateParameter();
+            System.Data.Common.DbParameter param = cmd.CreateParameter();
             param.ParameterName = name;
             // Null values are stored as empty strings, so a null Remark or Level is saved as "".
             param.Value = value ?? "";
@@ -1386,7 +1385,7 @@ namespace WelviVio.Revit.MEP.Opening
                             //得到切割后图形的集合
                             BoxParameter round = null;
                             Curve round1 = null;
-                            if (tmpDob.BoxParameter.SectionType == SectionType.Circle)
+                            if (tmpDob.BoxParameter.SectionType == SectionType.Arc)
                             {
                                 round = new BoxParameter(tmpDob.SectionParameter.Parameter1);
 
@@ -1495,7 +1494,7 @@ namespace WelviVio.Revit.MEP.Opening
                         //得到切割后图形的集合
                         BoxParameter round = null;
                         Curve round1 = null;
-                        if (tmpDob.BoxParameter.SectionType == SectionType.Circle)
+                        if (tmpDob.BoxParameter.SectionType == SectionType.Arc)
                         {
                             round = new BoxParameter(tmpDob.SectionParameter.Parameter1);
 
@@ -1672,6 +1671,10 @@ namespace WelviVio.Revit.MEP.Opening
         public static string m_strSharedParaOpeningElevBottom = "";
         public static string m_strSharedParaOpeningElev = "";
         public static string m_strSharedParaOpeningSize = "";
+        public static string m_strSharedParaTagName = "";
+        // Family-name starts of the rectangular and round wall openings (DbWallToBeOpened.GetOpeningTypeName).
+        public static string m_strOpeningRectNameByMEP = Localization.StringTable.Get(10630);
+        public static string m_strOpeningCircleNameByMEP = Localization.StringTable.Get(10642);
         #endregion
 
         public override int GetHashCode()
@@ -1686,7 +1689,7 @@ namespace WelviVio.Revit.MEP.Opening
         /// </summary> 
         protected virtual string GetSectionString()
         {
-            if (mParameter.SectionType == SectionType.Circle)
+            if (mParameter.SectionType == SectionType.Arc)
                 return mParameter.Parameter1.ToString();
             else
                 return mParameter.Parameter2.ToString() + "x" + mParameter.Parameter1.ToString();

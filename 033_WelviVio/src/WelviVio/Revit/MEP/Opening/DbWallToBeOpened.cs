@@ -35,7 +35,7 @@ namespace WelviVio.Revit.MEP.Opening
 		/// stay at their defaults, and the tag code needs them set before it runs.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public DbWallToBeOpened(int projectId, XYZ basePt, int wallId, int pipeId, SectionParameter sp, BoxParameter bp, global::CutType cType, HostType hType, string level)
+		public DbWallToBeOpened(int projectId, XYZ basePt, int wallId, int pipeId, SectionParameter sp, BoxParameter bp, CutType cType, HostType hType, string level)
 		{
 			mGuid = Guid.NewGuid();
 			mProjectId = projectId;
@@ -57,7 +57,7 @@ namespace WelviVio.Revit.MEP.Opening
 		/// defaults.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public DbWallToBeOpened(Document doc, int projectId, XYZ basePt, int wallId, int pipeId, SectionParameter sp, BoxParameter bp, global::CutType cType, HostType hType, string level)
+		public DbWallToBeOpened(Document doc, int projectId, XYZ basePt, int wallId, int pipeId, SectionParameter sp, BoxParameter bp, CutType cType, HostType hType, string level)
 		{
 			mGuid = Guid.NewGuid();
 			mProjectId = projectId;
@@ -157,11 +157,11 @@ namespace WelviVio.Revit.MEP.Opening
 					// A section type other than Round or Rectangle leaves sp null, and code that
 					// reads SectionParameter will then fail.
 					SectionParameter sp = null;
-					if (sectionType == SectionType.Round)
+					if (sectionType == SectionType.Arc)
 					{
 						sp = new SectionParameter(Convert.ToDouble(dataTable.Rows[num][StringTable.Get(6840)]));
 					}
-					else if (sectionType == SectionType.Rectangle)
+					else if (sectionType == SectionType.Rect)
 					{
 						double parameter = Convert.ToDouble(dataTable.Rows[num][StringTable.Get(6840)]);
 						double parameter2 = Convert.ToDouble(dataTable.Rows[num][StringTable.Get(6864)]);
@@ -170,11 +170,11 @@ namespace WelviVio.Revit.MEP.Opening
 					SectionType sectionType2 = (SectionType)Convert.ToInt32(dataTable.Rows[num][StringTable.Get(6888)]);
 					// Same rule for the box: an unknown type leaves it null.
 					BoxParameter boxParameter = null;
-					if (sectionType2 == SectionType.Round)
+					if (sectionType2 == SectionType.Arc)
 					{
 						boxParameter = new BoxParameter(Convert.ToDouble(dataTable.Rows[num][StringTable.Get(6920)]));
 					}
-					else if (sectionType2 == SectionType.Rectangle)
+					else if (sectionType2 == SectionType.Rect)
 					{
 						double parameter3 = Convert.ToDouble(dataTable.Rows[num][StringTable.Get(6920)]);
 						double parameter4 = Convert.ToDouble(dataTable.Rows[num][StringTable.Get(6920)]);
@@ -182,7 +182,7 @@ namespace WelviVio.Revit.MEP.Opening
 						double parameter6 = Convert.ToDouble(dataTable.Rows[num][StringTable.Get(6980)]);
 						boxParameter = new BoxParameter(parameter3, parameter4, parameter5, parameter6);
 					}
-					global::CutType cType = (global::CutType)Convert.ToInt32(dataTable.Rows[num][StringTable.Get(7010)]);
+					CutType cType = (CutType)Convert.ToInt32(dataTable.Rows[num][StringTable.Get(7010)]);
 					HostType hType = (HostType)Convert.ToInt32(dataTable.Rows[num][StringTable.Get(7028)]);
 					string level = Convert.ToString(dataTable.Rows[num][StringTable.Get(7048)]);
 					string remark = Convert.ToString(dataTable.Rows[num][StringTable.Get(7062)]);
@@ -218,11 +218,11 @@ namespace WelviVio.Revit.MEP.Opening
 		private FamilySymbol GetOpeningSymbol(Document doc, string sVersion)
 		{
 			string partName = "";
-			if (OpeningParameter.SectionType == SectionType.Round)
+			if (OpeningParameter.SectionType == SectionType.Arc)
 			{
 				partName = StringTable.Get(10582);
 			}
-			else if (OpeningParameter.SectionType == SectionType.Rectangle)
+			else if (OpeningParameter.SectionType == SectionType.Rect)
 			{
 				partName = (bEquipOpening ? StringTable.Get(10614) : StringTable.Get(10598));
 			}
@@ -256,7 +256,7 @@ namespace WelviVio.Revit.MEP.Opening
 			Plane plane = RevitVersionFuncs.CreatePlanByOriginAndBasis(xYZ2, xYZ, basisZ);
 			Plane plane2 = RevitVersionFuncs.CreatePlanByOriginAndBasis(xYZ4, xYZ, basisZ);
 			List<ModelCurve> list = new List<ModelCurve>();
-			if (SectionParameter.SectionType == SectionType.Rectangle)
+			if (SectionParameter.SectionType == SectionType.Rect)
 			{
 				// Half extents plus the box margin. Section sizes are in mm and converted to feet
 				// only after adding. For example, a 400×300 section with a 50 mm margin gives
@@ -455,10 +455,10 @@ namespace WelviVio.Revit.MEP.Opening
 				string text2 = "";
 				switch (SectionParameter.SectionType)
 				{
-				case SectionType.Rectangle:
+				case SectionType.Rect:
 					text2 = StringTable.Get(10630);
 					break;
-				case SectionType.Round:
+				case SectionType.Arc:
 					text2 = StringTable.Get(10642);
 					break;
 				}
@@ -701,7 +701,7 @@ namespace WelviVio.Revit.MEP.Opening
 				if (parameter3 != null)
 				{
 					string value = "";
-					if (SectionParameter.SectionType == SectionType.Round)
+					if (SectionParameter.SectionType == SectionType.Arc)
 					{
 						// Size text includes the margin on both sides. For example, a 100 mm round
 						// section with a 25 mm margin gives 150.
@@ -807,7 +807,7 @@ namespace WelviVio.Revit.MEP.Opening
 				// The footprint width is the rectangle's Parameter2, or the diameter for a round
 				// section, plus the margin on each side.
 				double num = SectionParameter.Parameter2;
-				if (SectionParameter.SectionType == SectionType.Round)
+				if (SectionParameter.SectionType == SectionType.Arc)
 				{
 					num = SectionParameter.Parameter1;
 				}
@@ -905,11 +905,11 @@ namespace WelviVio.Revit.MEP.Opening
 				XYZ xYZ = new XYZ(Convert.ToDouble(dataTable.Rows[0][StringTable.Get(6784)]), Convert.ToDouble(dataTable.Rows[0][StringTable.Get(6794)]), Convert.ToDouble(dataTable.Rows[0][StringTable.Get(6804)]));
 				SectionType sectionType = (SectionType)Convert.ToInt32(dataTable.Rows[0][StringTable.Get(6814)]);
 				SectionParameter sp = null;
-				if (sectionType == SectionType.Round)
+				if (sectionType == SectionType.Arc)
 				{
 					sp = new SectionParameter(Convert.ToDouble(dataTable.Rows[0][StringTable.Get(6840)]));
 				}
-				else if (sectionType == SectionType.Rectangle)
+				else if (sectionType == SectionType.Rect)
 				{
 					double parameter = Convert.ToDouble(dataTable.Rows[0][StringTable.Get(6840)]);
 					double parameter2 = Convert.ToDouble(dataTable.Rows[0][StringTable.Get(6864)]);
@@ -917,11 +917,11 @@ namespace WelviVio.Revit.MEP.Opening
 				}
 				SectionType sectionType2 = (SectionType)Convert.ToInt32(dataTable.Rows[0][StringTable.Get(6888)]);
 				BoxParameter boxParameter = null;
-				if (sectionType2 == SectionType.Round)
+				if (sectionType2 == SectionType.Arc)
 				{
 					boxParameter = new BoxParameter(Convert.ToDouble(dataTable.Rows[0][StringTable.Get(6920)]));
 				}
-				else if (sectionType2 == SectionType.Rectangle)
+				else if (sectionType2 == SectionType.Rect)
 				{
 					double parameter3 = Convert.ToDouble(dataTable.Rows[0][StringTable.Get(6920)]);
 					double parameter4 = Convert.ToDouble(dataTable.Rows[0][StringTable.Get(6920)]);
@@ -929,7 +929,7 @@ namespace WelviVio.Revit.MEP.Opening
 					double parameter6 = Convert.ToDouble(dataTable.Rows[0][StringTable.Get(6980)]);
 					boxParameter = new BoxParameter(parameter3, parameter4, parameter5, parameter6);
 				}
-				global::CutType cType = (global::CutType)Convert.ToInt32(dataTable.Rows[0][StringTable.Get(7010)]);
+				CutType cType = (CutType)Convert.ToInt32(dataTable.Rows[0][StringTable.Get(7010)]);
 				HostType hType = (HostType)Convert.ToInt32(dataTable.Rows[0][StringTable.Get(7028)]);
 				string level = Convert.ToString(dataTable.Rows[0][StringTable.Get(7048)]);
 				string remark = Convert.ToString(dataTable.Rows[0][StringTable.Get(7062)]);

@@ -1,8 +1,6 @@
 using System;
 using System.Windows.Forms;
 using WelviVio.Controls;
-using WelviVio.DB.Constructor;
-using WelviVio.Revit.MEP.DBService;
 using Localization;
 
 namespace WelviVio.Revit.MEP.Opening
@@ -78,7 +76,7 @@ namespace WelviVio.Revit.MEP.Opening
             // Any section type other than Round is treated as a box and gets all four size fields.
             // The choice is kept in _IsBox so that OK writes back exactly the fields that were
             // shown.
-            if (this._Opening.SectionParameter.SectionType == DBService.SectionType.Round)
+            if (this._Opening.SectionParameter.SectionType == DBService.SectionType.Arc)
             {
                 this._IsBox = false;
                 this.picRound.Visible = true;
@@ -415,9 +413,9 @@ namespace WelviVio.Revit.MEP.Opening
             this.txtDiameter.IsEmpty = false;
             this.txtDiameter.IsInputMinus = true;
             this.txtDiameter.IsInputPlus = false;
-            this.txtDiameter.IsInt = NumberType.Double;
-            this.txtDiameter.IsNumber = InputSelection.InputNumber;
-            this.txtDiameter.IsPositive = SymbolSelect.Positive;
+            this.txtDiameter.IsInt = NumberType.doubles;
+            this.txtDiameter.IsNumber = InputSelection.number;
+            this.txtDiameter.IsPositive = SymbolSelect.positive;
             this.txtDiameter.IsRecord = false;
             this.txtDiameter.IsRemoveZero = true;
             this.txtDiameter.Location = new System.Drawing.Point(252, 197);
@@ -435,9 +433,9 @@ namespace WelviVio.Revit.MEP.Opening
             this.txtParameter4.IsEmpty = false;
             this.txtParameter4.IsInputMinus = true;
             this.txtParameter4.IsInputPlus = false;
-            this.txtParameter4.IsInt = NumberType.Double;
-            this.txtParameter4.IsNumber = InputSelection.InputNumber;
-            this.txtParameter4.IsPositive = SymbolSelect.Positive;
+            this.txtParameter4.IsInt = NumberType.doubles;
+            this.txtParameter4.IsNumber = InputSelection.number;
+            this.txtParameter4.IsPositive = SymbolSelect.positive;
             this.txtParameter4.IsRecord = false;
             this.txtParameter4.IsRemoveZero = true;
             this.txtParameter4.Location = new System.Drawing.Point(252, 241);
@@ -455,9 +453,9 @@ namespace WelviVio.Revit.MEP.Opening
             this.txtParameter3.IsEmpty = false;
             this.txtParameter3.IsInputMinus = true;
             this.txtParameter3.IsInputPlus = false;
-            this.txtParameter3.IsInt = NumberType.Double;
-            this.txtParameter3.IsNumber = InputSelection.InputNumber;
-            this.txtParameter3.IsPositive = SymbolSelect.Positive;
+            this.txtParameter3.IsInt = NumberType.doubles;
+            this.txtParameter3.IsNumber = InputSelection.number;
+            this.txtParameter3.IsPositive = SymbolSelect.positive;
             this.txtParameter3.IsRecord = false;
             this.txtParameter3.IsRemoveZero = true;
             this.txtParameter3.Location = new System.Drawing.Point(252, 219);
@@ -475,9 +473,9 @@ namespace WelviVio.Revit.MEP.Opening
             this.txtParameter2.IsEmpty = false;
             this.txtParameter2.IsInputMinus = true;
             this.txtParameter2.IsInputPlus = false;
-            this.txtParameter2.IsInt = NumberType.Double;
-            this.txtParameter2.IsNumber = InputSelection.InputNumber;
-            this.txtParameter2.IsPositive = SymbolSelect.Positive;
+            this.txtParameter2.IsInt = NumberType.doubles;
+            this.txtParameter2.IsNumber = InputSelection.number;
+            this.txtParameter2.IsPositive = SymbolSelect.positive;
             this.txtParameter2.IsRecord = false;
             this.txtParameter2.IsRemoveZero = true;
             this.txtParameter2.Location = new System.Drawing.Point(252, 175);
@@ -495,9 +493,9 @@ namespace WelviVio.Revit.MEP.Opening
             this.txtParameter1.IsEmpty = false;
             this.txtParameter1.IsInputMinus = true;
             this.txtParameter1.IsInputPlus = false;
-            this.txtParameter1.IsInt = NumberType.Double;
-            this.txtParameter1.IsNumber = InputSelection.InputNumber;
-            this.txtParameter1.IsPositive = SymbolSelect.Positive;
+            this.txtParameter1.IsInt = NumberType.doubles;
+            this.txtParameter1.IsNumber = InputSelection.number;
+            this.txtParameter1.IsPositive = SymbolSelect.positive;
             this.txtParameter1.IsRecord = false;
             this.txtParameter1.IsRemoveZero = true;
             this.txtParameter1.Location = new System.Drawing.Point(252, 153);

@@ -341,7 +341,7 @@ namespace WelviVio.Revit.MEP.Opening
             //
             // pictureBoxRadius
             //
-            pictureBoxRadius.Image = (System.Drawing.Image)Resources.GetBitmap4();
+            pictureBoxRadius.Image = (System.Drawing.Image)Properties.Resources.GetBitmap4();
             pictureBoxRadius.Location = new System.Drawing.Point(2, 20);
             pictureBoxRadius.Name = "pictureBoxRadius";
             pictureBoxRadius.Size = new System.Drawing.Size(70, 71);
@@ -356,9 +356,9 @@ namespace WelviVio.Revit.MEP.Opening
             this.txtInputVR.IsEmpty = false;
             this.txtInputVR.IsInputMinus = false;
             this.txtInputVR.IsInputPlus = false;
-            this.txtInputVR.IsInt = WelviVio.Controls.NumberType.Double;
-            this.txtInputVR.IsNumber = WelviVio.Controls.InputSelection.口允许输入数字;
-            this.txtInputVR.IsPositive = WelviVio.Controls.SymbolSelect.None;
+            this.txtInputVR.IsInt = WelviVio.Controls.NumberType.doubles;
+            this.txtInputVR.IsNumber = WelviVio.Controls.InputSelection.number;
+            this.txtInputVR.IsPositive = WelviVio.Controls.SymbolSelect.none;
             this.txtInputVR.IsRecord = false;
             this.txtInputVR.IsRemoveZero = false;
             this.txtInputVR.Location = new System.Drawing.Point(176, 98);
@@ -370,7 +370,7 @@ namespace WelviVio.Revit.MEP.Opening
             //
             // pictureBoxRadius2
             //
-            pictureBoxRadius2.Image = (System.Drawing.Image)Resources.GetBitmap7();
+            pictureBoxRadius2.Image = (System.Drawing.Image)Properties.Resources.GetBitmap7();
             pictureBoxRadius2.Location = new System.Drawing.Point(120, 20);
             pictureBoxRadius2.Name = "pictureBoxRadius2";
             pictureBoxRadius2.Size = new System.Drawing.Size(70, 71);
@@ -385,9 +385,9 @@ namespace WelviVio.Revit.MEP.Opening
             this.txtInputRd.IsEmpty = false;
             this.txtInputRd.IsInputMinus = false;
             this.txtInputRd.IsInputPlus = false;
-            this.txtInputRd.IsInt = WelviVio.Controls.NumberType.Double;
-            this.txtInputRd.IsNumber = WelviVio.Controls.InputSelection.口允许输入数字;
-            this.txtInputRd.IsPositive = WelviVio.Controls.SymbolSelect.None;
+            this.txtInputRd.IsInt = WelviVio.Controls.NumberType.doubles;
+            this.txtInputRd.IsNumber = WelviVio.Controls.InputSelection.number;
+            this.txtInputRd.IsPositive = WelviVio.Controls.SymbolSelect.none;
             this.txtInputRd.IsRecord = false;
             this.txtInputRd.IsRemoveZero = false;
             this.txtInputRd.Location = new System.Drawing.Point(59, 98);
@@ -439,9 +439,9 @@ namespace WelviVio.Revit.MEP.Opening
             this.txtInputX.IsEmpty = false;
             this.txtInputX.IsInputMinus = false;
             this.txtInputX.IsInputPlus = false;
-            this.txtInputX.IsInt = WelviVio.Controls.NumberType.Double;
-            this.txtInputX.IsNumber = WelviVio.Controls.InputSelection.口允许输入数字;
-            this.txtInputX.IsPositive = WelviVio.Controls.SymbolSelect.None;
+            this.txtInputX.IsInt = WelviVio.Controls.NumberType.doubles;
+            this.txtInputX.IsNumber = WelviVio.Controls.InputSelection.number;
+            this.txtInputX.IsPositive = WelviVio.Controls.SymbolSelect.none;
             this.txtInputX.IsRecord = false;
             this.txtInputX.IsRemoveZero = false;
             this.txtInputX.Location = new System.Drawing.Point(112, 24);
@@ -458,9 +458,9 @@ namespace WelviVio.Revit.MEP.Opening
             this.txtInputY.IsEmpty = false;
             this.txtInputY.IsInputMinus = false;
             this.txtInputY.IsInputPlus = false;
-            this.txtInputY.IsInt = WelviVio.Controls.NumberType.Double;
-            this.txtInputY.IsNumber = WelviVio.Controls.InputSelection.口允许输入数字;
-            this.txtInputY.IsPositive = WelviVio.Controls.SymbolSelect.None;
+            this.txtInputY.IsInt = WelviVio.Controls.NumberType.doubles;
+            this.txtInputY.IsNumber = WelviVio.Controls.InputSelection.number;
+            this.txtInputY.IsPositive = WelviVio.Controls.SymbolSelect.none;
             this.txtInputY.IsRecord = false;
             this.txtInputY.IsRemoveZero = false;
             this.txtInputY.Location = new System.Drawing.Point(112, 56);

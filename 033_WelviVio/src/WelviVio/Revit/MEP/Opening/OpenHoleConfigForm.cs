@@ -436,9 +436,9 @@ namespace WelviVio.Revit.MEP.Opening
 			textBoxMinArchSize.IsEmpty = false;
 			textBoxMinArchSize.IsInputMinus = false;
 			textBoxMinArchSize.IsInputPlus = false;
-			textBoxMinArchSize.IsInt = NumberType.Decimal;
-			textBoxMinArchSize.IsNumber = InputSelection.OnlyNumber;
-			textBoxMinArchSize.IsPositive = SymbolSelect.Positive;
+			textBoxMinArchSize.IsInt = NumberType.doubles;
+			textBoxMinArchSize.IsNumber = InputSelection.number;
+			textBoxMinArchSize.IsPositive = SymbolSelect.positive;
 			textBoxMinArchSize.IsRecord = false;
 			textBoxMinArchSize.IsRemoveZero = false;
 			textBoxMinArchSize.Location = new Point(140, 24);
