@@ -17,8 +17,16 @@ namespace WelviVio.Tests
 
         private static ExternalCommandData Open() => new ExternalCommandData(new UIApplication(ModelFile.Load(Model)));
 
-        /// <summary>Runs the command in-process; its file dialog is answered OK with the given file, other modal dialogs are closed (and named in the output).</summary>
+        /// <summary>Runs the command in-process; its file dialog is answered OK with the given file, other modal dialogs are closed.</summary>
         private static Result Run(IExternalCommand command, ExternalCommandData data, string file, out string output)
+        {
+            string text = null;
+            Result result = Answered(file, () => VelbeNexJobs.Run(command, data, out text));
+            output = text;
+            return result;
+        }
+
+        private static T Answered<T>(string file, Func<T> action)
         {
             using (var timer = new Timer { Interval = 200 })
             {
@@ -26,7 +34,6 @@ namespace WelviVio.Tests
                 {
                     foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
                     {
-                        Console.WriteLine("dialog " + form.GetType().Name + " \"" + form.Text + "\"");
                         if (form is ConfigDataXMLSelectForm select)
                         {
                             select.FileName = file;
@@ -39,7 +46,7 @@ namespace WelviVio.Tests
                     }
                 };
                 timer.Start();
-                return VelbeNexJobs.Run(command, data, out output);
+                return action();
             }
         }
 
@@ -51,7 +58,7 @@ namespace WelviVio.Tests
             string file = Path.Combine(Path.GetTempPath(), "opening-" + Guid.NewGuid().ToString("N") + ".xml");
             try
             {
-                var result = Run(new CmdOpeningToDb(), Open(), file, out string output);
+                var result = Run(new CmdOpeningToDb(), Open(), file, out _);
                 Assert.Equal(Result.Succeeded, result);
                 var openings = app.OpeningDetectDialog.OpiningList.OfType<DbWallToBeOpened>().ToList();
                 Assert.Equal(new[] { CutType.ePipe, CutType.eDuct, CutType.eBridge }.OrderBy(c => c), openings.Select(o => o.CutType).OrderBy(c => c));
@@ -62,6 +69,101 @@ namespace WelviVio.Tests
                 app.OnShutdown(new UIControlledApplication());
                 File.Delete(file);
             }
+        }
+
+        [Fact]
+        public void CmdOpeningToDbEndsCancelledWhenTheDataFileIsNotChosen()
+        {
+            string output = StartTests.RunThroughHost("CmdOpeningToDb", Model);
+            Assert.Contains("(WelviVio.Revit.MEP.Opening.ConfigDataXMLSelectForm) closed by the host", output);
+            Assert.Contains("command WelviVio.Revit.MEP.Opening.CmdOpeningToDb: Cancelled", output);
+        }
+
+        [Fact]
+        public void CmdCreateOpeningListsTheSubmittedPlanAndCmdCheckOpeningOpensItsWindow()
+        {
+            var app = new ShowDlgApp();
+            app.OnStartup(new UIControlledApplication());
+            string file = Path.Combine(Path.GetTempPath(), "opening-" + Guid.NewGuid().ToString("N") + ".xml");
+            try
+            {
+                ExternalCommandData data = Open();
+                Run(new CmdOpeningToDb(), data, file, out _);
+                // The detection window's submit writes the plan to the data file.
+                Answered(file, () => typeof(DlgOpeningDetect).GetMethod("BtnPlayOpeningPlanClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(app.OpeningDetectDialog, new object[] { null, EventArgs.Empty }));
+                app.CloseDlgOpeningDetect();
+                Assert.Equal(Result.Succeeded, Run(new CmdCreateOpening(), data, file, out string output));
+                Assert.Equal(3, app.mDlgCreate.OpiningList.Count);
+                app.CloseDlgCreateOpening();
+
+                Assert.Equal(Result.Succeeded, Run(new CmdCheckOpening(), data, file, out output));
+                Assert.NotNull(app.OpeningCheckDialog);
+                app.CloseDlgCheckOpening();
+            }
+            finally
+            {
+                app.OnShutdown(new UIControlledApplication());
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void CmdClearOpeningTagDeletesTheOpeningMarksOnly()
+        {
+            ExternalCommandData data = Open();
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.Run(new CmdClearOpeningTag(), data, out _));
+            Document doc = data.Application.ActiveUIDocument.Document;
+            Assert.Null(doc.GetElement(new ElementId(111)));
+            Assert.Null(doc.GetElement(new ElementId(112)));
+            Assert.NotNull(doc.GetElement(new ElementId(113)));
+        }
+
+        [Fact]
+        public void CmdWorkSetShowsTheActiveWorksetsOwner()
+        {
+            string output = StartTests.RunThroughHost("CmdWorkSet", Model);
+            Assert.Contains("(System.Windows.Forms.MessageBox+MessageBoxForm) closed by the host", output);
+            Assert.Contains("command WelviVio.Revit.MEP.Opening.CmdWorkSet: Succeeded", output);
+        }
+
+        [Theory]
+        [InlineData("CmdCreateOpeningSetting", "WelviVio.Revit.MEP.Opening.OpeningSet")]
+        [InlineData("CmdConfigOfferData", "WelviVio.Revit.MEP.Opening.OfferDataConfigForm")]
+        [InlineData("CmdOpenHoleSet", "WelviVio.Revit.MEP.Opening.OpenHoleConfigForm")]
+        public void SettingsCommandsOpenTheirDialogs(string command, string form)
+        {
+            string output = StartTests.RunThroughHost(command, Model);
+            Assert.Contains("(" + form + ") closed by the host", output);
+            Assert.Contains("command WelviVio.Revit.MEP.Opening." + command + ": Succeeded", output);
+        }
+
+        [Theory]
+        [InlineData("CmdOpeningDim", "Succeeded")]
+        [InlineData("CmdTopBottomDim", "Succeeded")]
+        [InlineData("CmdDrivepipeDim", "Succeeded")]
+        [InlineData("CmdDrivepipeAdd", "Failed")]
+        public void MarkAndCasingCommandsRunOnThePlan(string command, string result)
+        {
+            // The marks find no opening family instance to mark; the casing tags end at Esc of the first pick; the
+            // casing command asks for a 3D view (the host's Cancel at the view switch ends it).
+            string output = StartTests.RunThroughHost(command, Model);
+            Assert.Contains("command WelviVio.Revit.MEP.Opening." + command + ": " + result, output);
+            if (command == "CmdDrivepipeAdd")
+                Assert.Contains("(BraleZa.SwitchViewForm) closed by the host", output);
+        }
+
+        [Fact]
+        public void AWallIsCrossedOnlyWithinItsLengthAndHeight()
+        {
+            Document doc = ModelFile.Load(Model);
+            Wall wall = (Wall)doc.GetElement(new ElementId(101));
+            Line Across(double x, double z) => Line.CreateBound(new XYZ(x, -5, z), new XYZ(x, 5, z));
+            XYZ hit = RevitOpeningTools.RevitOpeningUtils.GetWallIntersections(Across(5, 5), wall).Single();
+            Assert.True(hit.IsAlmostEqualTo(new XYZ(5, 0, 5)));
+            Assert.Empty(RevitOpeningTools.RevitOpeningUtils.GetWallIntersections(Across(25, 5), wall));
+            Assert.Empty(RevitOpeningTools.RevitOpeningUtils.GetWallIntersections(Across(5, 12), wall));
+            Assert.Empty(RevitOpeningTools.RevitOpeningUtils.GetWallIntersections(Line.CreateBound(new XYZ(1, -1, 5), new XYZ(9, -1, 5)), wall));
         }
     }
 }

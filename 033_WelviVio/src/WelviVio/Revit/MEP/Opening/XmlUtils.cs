@@ -594,8 +594,7 @@ namespace WelviVio.Revit.MEP.Opening
             DbWallToBeOpened item = new DbWallToBeOpened(0, new Autodesk.Revit.DB.XYZ(ptx, pty, ptz), hostid, pipeId, parameter, parameter2, cutType, ht, str2);
             item.Remark = strRemarks;
             item.Status = status;
-            // Takes the text after the first underscore of the element name. When the name has no
-            // underscore, the whole name is passed to Guid.Parse.
+            // The Guid is the text after "item" in the element name.
             item.Guid = Guid.Parse(CalcFileName(xn0.Name));
             // DateTime.Parse must accept the text written by opening.Date.ToString() under the
             // current culture.
@@ -1218,15 +1217,15 @@ namespace WelviVio.Revit.MEP.Opening
         }
 
         /// <summary>
-        /// Returns the part of the string after the first underscore. For example, a_b_c gives b_c.
-        /// When there is no underscore, IndexOf returns -1 and the whole string is returned. The
+        /// Returns the Guid text of a record's element name: the part after "item" (the name the
+        /// records are written under), else after the first underscore (a_b_c gives b_c). The
         /// catch covers a null argument.
         /// </summary>
         private static string CalcFileName(string e)
         {
             try
             {
-                int num = e.IndexOf('_');
+                int num = e.StartsWith("item") ? 3 : e.IndexOf('_');
                 return e.Substring(num + 1, (e.Length - num) - 1);
             }
             catch (Exception exception)
