@@ -23,6 +23,7 @@
 //     <loop><pt x="0" y="0" element="121"/><pt .../>...</loop>        (element: what bounds the side from this point)
 //   </element>
 //   <element class="FilledRegion" type=".." view=".."><loop><pt x="0" y="0"/>...</loop></element>   (first loop outer, others holes)
+//   <element class="Floor" type=".." level="11" thickness="200"><loop><pt x="0" y="0"/>...</loop></element>  (top at the level)
 //   <element class="RevitLinkInstance" name="Linked"><model ...>...</model></element>          (the linked model inline)
 //   <element class="ViewPlan" viewType="FloorPlan" level="11" scale="100" name="Level 1"/>
 //   <element class="TextNote" view="301" text="Hello"><point .../></element>
@@ -278,6 +279,15 @@ namespace Autodesk.Revit.DB
 						break;
 					case RevitLinkInstance link when item.Element("model") != null:
 						link.linkDocument = Load(item.Element("model"));
+						break;
+					case Floor floor:
+						XElement outline = item.Element("loop");
+						if (outline != null)
+						{
+							List<XYZ> corners = outline.Elements("pt").Select(p => new XYZ(Length(p, "x"), Length(p, "y"), 0.0)).ToList();
+							floor.outline = CurveLoop.Create(corners.Select((p, i) => (Curve)Line.CreateBound(p, corners[(i + 1) % corners.Count])).ToList());
+						}
+						floor.thickness = Length(item, "thickness", 0.0);
 						break;
 					case FilledRegion region:
 						foreach (XElement loop in item.Elements("loop"))

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace WelviVio.Tests
 {
-    /// <summary>033 WelviVio opening commands (WelviVio.Revit.MEP.Opening, SolsaTo) on a wall that a pipe, a duct and a tray cross.</summary>
+    /// <summary>033 WelviVio opening commands (WelviVio.Revit.MEP.Opening, SolsaTo) on a wall that a pipe, a duct and a tray cross and a floor a riser crosses.</summary>
     public class OpeningTests
     {
         private static readonly string Model = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(StartTests.BinDir)), "tests", "models", "opening-walls.xml");
@@ -51,7 +51,7 @@ namespace WelviVio.Tests
         }
 
         [Fact]
-        public void CmdOpeningToDbFindsTheOpeningsWhereThePipeDuctAndTrayCrossTheWall()
+        public void CmdOpeningToDbFindsTheOpeningsWhereThePipeDuctAndTrayCrossTheWallAndTheRiserTheFloor()
         {
             var app = new ShowDlgApp();
             app.OnStartup(new UIControlledApplication());
@@ -62,6 +62,9 @@ namespace WelviVio.Tests
                 Assert.Equal(Result.Succeeded, result);
                 var openings = app.OpeningDetectDialog.OpiningList.OfType<DbWallToBeOpened>().ToList();
                 Assert.Equal(new[] { CutType.ePipe, CutType.eDuct, CutType.eBridge }.OrderBy(c => c), openings.Select(o => o.CutType).OrderBy(c => c));
+                DbFloorToBeOpened floorOpening = app.OpeningDetectDialog.OpiningList.OfType<DbFloorToBeOpened>().Single();
+                Assert.Equal(105, floorOpening.HostId);
+                Assert.Equal(106, floorOpening.PipeId);
             }
             finally
             {
@@ -94,7 +97,7 @@ namespace WelviVio.Tests
                     .Invoke(app.OpeningDetectDialog, new object[] { null, EventArgs.Empty }));
                 app.CloseDlgOpeningDetect();
                 Assert.Equal(Result.Succeeded, Run(new CmdCreateOpening(), data, file, out string output));
-                Assert.Equal(3, app.mDlgCreate.OpiningList.Count);
+                Assert.Equal(4, app.mDlgCreate.OpiningList.Count);
                 app.CloseDlgCreateOpening();
 
                 Assert.Equal(Result.Succeeded, Run(new CmdCheckOpening(), data, file, out output));

@@ -1,0 +1,25 @@
+// Stands in for Revit's RevitAPI.dll: the floor body 033_WelviVio's opening detection meets (a floor's geometry is
+// the prism of its outline, top at its level, as thick as the model file says).
+using System.Collections.Generic;
+
+namespace Autodesk.Revit.DB
+{
+	public partial class Floor
+	{
+		internal CurveLoop outline;
+		internal double thickness;
+
+		public override GeometryElement get_Geometry(Options options)
+		{
+			GeometryElement geometry = new GeometryElement();
+			if (outline == null || thickness <= 0.0) return geometry;
+			double top = (Document?.GetElement(LevelId) as Level)?.Elevation ?? 0.0;
+			Transform down = Transform.CreateTranslation(new XYZ(0, 0, top - thickness));
+			List<Curve> curves = new List<Curve>();
+			foreach (Curve curve in outline) curves.Add(curve.CreateTransformed(down));
+			CurveLoop bottom = CurveLoop.Create(curves);
+			geometry.Add(GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop> { bottom }, XYZ.BasisZ, thickness));
+			return geometry;
+		}
+	}
+}
