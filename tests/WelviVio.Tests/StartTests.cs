@@ -38,6 +38,8 @@ namespace WelviVio.Tests
             finally
             {
                 Console.SetOut(console);
+                // The host's process ends here, closing what a command left open (a modeless window): so do the tests.
+                foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList()) form.Dispose();
             }
             return output.ToString();
         }

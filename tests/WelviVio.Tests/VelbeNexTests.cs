@@ -70,7 +70,8 @@ namespace WelviVio.Tests
         /// <summary>Runs the command and closes each dialog it opens, keeping the dialogs' text.</summary>
         internal static Result RunClosingDialogs(IExternalCommand command, ExternalCommandData data, List<string> dialogText)
         {
-            HashSet<System.Windows.Forms.Form> closed = new HashSet<System.Windows.Forms.Form>();
+            // Forms an earlier test left open are not this command's.
+            HashSet<System.Windows.Forms.Form> closed = new HashSet<System.Windows.Forms.Form>(System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>());
             using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 })
             {
                 timer.Tick += (sender, e) =>
