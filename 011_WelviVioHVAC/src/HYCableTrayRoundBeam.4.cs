@@ -26,18 +26,18 @@ namespace WelviVio.HVAC
             // Spacing below three tray widths asks the user first. Yes snaps it to three widths,
             // keeping its sign; No keeps the small value; any other answer aborts before the
             // transaction starts.
-            if (System.Math.Abs(distance) < 3 * pipe1.Width())
+            if (System.Math.Abs(distance) < 3 * pipe1.Width)
             {
-                DialogResult result = BelbeTec.Show("当前排布间距为0，是否按照最小间距3倍桥架宽度进行排布?");
+                DialogResult result = BelbeTec.Show("当前排布间距为0，是否按照最小间距3倍桥架宽度进行排布?", MessageBoxButtons.YesNo);
                 if (result == System.Windows.Forms.DialogResult.Yes)
                 {
                     if (distance < 0)
                     {
-                        distance = -3 * pipe1.Width();
+                        distance = -3 * pipe1.Width;
                     }
                     else
                     {
-                        distance = 3 * pipe1.Width();
+                        distance = 3 * pipe1.Width;
                     }
                 }
                 else if (result != System.Windows.Forms.DialogResult.No)
@@ -117,7 +117,7 @@ namespace WelviVio.HVAC
                     // Each pair is ordered by summed distance to two reference points: the piece
                     // farther from both stays in place (cpOne1/cpOne2), the nearer one is moved.
                     // Trays one and two use each other's cut points as references.
-                    if (cp1.ElementAt(0).DistanceTo(projected) + cp1.ElementAt(0).DistanceTo(projectet2) > cp1.ElementAt(1).DistanceTo(projected) + cp1.ElementAt(1).DistanceTo(projectet2))
+                    if (GetCenSerPoint(cp1.ElementAt(0)).DistanceTo(projected) + GetCenSerPoint(cp1.ElementAt(0)).DistanceTo(projectet2) > GetCenSerPoint(cp1.ElementAt(1)).DistanceTo(projected) + GetCenSerPoint(cp1.ElementAt(1)).DistanceTo(projectet2))
                     {
                         cpOne1 = cp1.ElementAt(0);
                         cpTwo1 = cp1.ElementAt(1);
@@ -128,7 +128,7 @@ namespace WelviVio.HVAC
                         cpTwo1 = cp1.ElementAt(0);
                     }
 
-                    if (cp2.ElementAt(0).DistanceTo(projectet2) + cp2.ElementAt(0).DistanceTo(projected) > cp2.ElementAt(1).DistanceTo(projectet2) + cp2.ElementAt(1).DistanceTo(projected))
+                    if (GetCenSerPoint(cp2.ElementAt(0)).DistanceTo(projectet2) + GetCenSerPoint(cp2.ElementAt(0)).DistanceTo(projected) > GetCenSerPoint(cp2.ElementAt(1)).DistanceTo(projectet2) + GetCenSerPoint(cp2.ElementAt(1)).DistanceTo(projected))
                     {
                         cpOne2 = cp2.ElementAt(0);
                         cpTwo2 = cp2.ElementAt(1);
@@ -142,7 +142,7 @@ namespace WelviVio.HVAC
                     // Trays three and four use the family instance location as their second
                     // reference, so that instance's Location must be a LocationPoint or the cast
                     // yields null and the call throws into the catch.
-                    if (cp3.ElementAt(0).DistanceTo(projectet3) + cp3.ElementAt(0).DistanceTo((familyInstance.Location as LocationPoint).Point) > cp3.ElementAt(1).DistanceTo(projectet3) + cp3.ElementAt(1).DistanceTo((familyInstance.Location as LocationPoint).Point))
+                    if (GetCenSerPoint(cp3.ElementAt(0)).DistanceTo(projectet3) + GetCenSerPoint(cp3.ElementAt(0)).DistanceTo((familyInstance.Location as LocationPoint).Point) > GetCenSerPoint(cp3.ElementAt(1)).DistanceTo(projectet3) + GetCenSerPoint(cp3.ElementAt(1)).DistanceTo((familyInstance.Location as LocationPoint).Point))
                     {
                         cpThree1 = cp3.ElementAt(0);
                         cpThree2 = cp3.ElementAt(1);
@@ -153,7 +153,7 @@ namespace WelviVio.HVAC
                         cpThree2 = cp3.ElementAt(0);
                     }
 
-                    if (cp4.ElementAt(0).DistanceTo(projectet4) + cp4.ElementAt(0).DistanceTo((familyInstance.Location as LocationPoint).Point) > cp4.ElementAt(1).DistanceTo(projectet4) + cp4.ElementAt(1).DistanceTo((familyInstance.Location as LocationPoint).Point))
+                    if (GetCenSerPoint(cp4.ElementAt(0)).DistanceTo(projectet4) + GetCenSerPoint(cp4.ElementAt(0)).DistanceTo((familyInstance.Location as LocationPoint).Point) > GetCenSerPoint(cp4.ElementAt(1)).DistanceTo(projectet4) + GetCenSerPoint(cp4.ElementAt(1)).DistanceTo((familyInstance.Location as LocationPoint).Point))
                     {
                         cpFour1 = cp4.ElementAt(0);
                         cpFour2 = cp4.ElementAt(1);
@@ -209,10 +209,10 @@ namespace WelviVio.HVAC
                         // by |distance|/tan(angle); e.g. distance 2 at 45° gives a run of 2, so
                         // the link climbs 2 over 2 horizontally. An angle near zero makes tan tiny
                         // and the run very long.
-                        newpoint1 = projected + direction * System.Math.Abs(distance) + System.Math.Abs(distance) / System.Math.Tan(angle) * cpTwo1.getLocationCurveDirectionfarAwayfromXYZ(projected).Normalize();
-                        newpoint2 = projectet2 + direction * System.Math.Abs(distance) + System.Math.Abs(distance) / System.Math.Tan(angle) * cpTwo2.getLocationCurveDirectionfarAwayfromXYZ(projectet2).Normalize();
-                        newpoint3 = projectet3 + direction * System.Math.Abs(distance) + System.Math.Abs(distance) / System.Math.Tan(angle) * cpThree2.getLocationCurveDirectionfarAwayfromXYZ(projectet3).Normalize();
-                        newpoint4 = projectet4 + direction * System.Math.Abs(distance) + System.Math.Abs(distance) / System.Math.Tan(angle) * cpFour2.getLocationCurveDirectionfarAwayfromXYZ(projectet4).Normalize();
+                        newpoint1 = projected + direction * System.Math.Abs(distance) + System.Math.Abs(distance) / System.Math.Tan(angle) * BradaDor.getLocationCurveDirectionfarAwayfromXYZ(cpTwo1, projected).Normalize();
+                        newpoint2 = projectet2 + direction * System.Math.Abs(distance) + System.Math.Abs(distance) / System.Math.Tan(angle) * BradaDor.getLocationCurveDirectionfarAwayfromXYZ(cpTwo2, projectet2).Normalize();
+                        newpoint3 = projectet3 + direction * System.Math.Abs(distance) + System.Math.Abs(distance) / System.Math.Tan(angle) * BradaDor.getLocationCurveDirectionfarAwayfromXYZ(cpThree2, projectet3).Normalize();
+                        newpoint4 = projectet4 + direction * System.Math.Abs(distance) + System.Math.Abs(distance) / System.Math.Tan(angle) * BradaDor.getLocationCurveDirectionfarAwayfromXYZ(cpFour2, projectet4).Normalize();
                         cp251 = BradaDor.NewMepCurve(cpOne1, projected, newpoint1) as CableTray;
                         cp261 = BradaDor.NewMepCurve(cpOne2, projectet2, newpoint2) as CableTray;
                         cp271 = BradaDor.NewMepCurve(cpThree1, projectet3, newpoint3) as CableTray;
@@ -258,14 +258,14 @@ namespace WelviVio.HVAC
             catch (Exception)
             {
                 // Any failure rolls back all splits, moves and fittings made so far.
-                RollBackSubTransFunc(transaction, false);
+                SubTransactionSubCommit(transaction, false);
                 return;
             }
             finally
             {
                 // The finally block always runs after the catch, so it must cope with a
                 // sub-transaction that has already been rolled back.
-                RollBackSubTransFunc(transaction, true);
+                SubTransactionSubCommit(transaction, true);
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]

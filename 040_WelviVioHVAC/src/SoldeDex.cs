@@ -45,7 +45,7 @@ namespace WelviVio.HVAC
                 Selection sel = uidoc.Selection;
 
                 IList<Pipe> pipes = new List<Pipe>();
-                ISelectionFilter selFilter = new PipeSelectionFilter();
+                ISelectionFilter selFilter = new PipeFilter();
 
                 SoldeDex connect = new SoldeDex();
 
@@ -258,7 +258,7 @@ namespace WelviVio.HVAC
                 string strConnStyle = hvacUser.GetHYPipeSomeConnectSpiderConnectStyleText();
                 ConnectStyleForm frm = new ConnectStyleForm(hWndRevit, strConnStyle);
                 frm.Text = "多管连接";
-                frm.Show(hWndRevit);
+                if (hWndRevit.Handle != IntPtr.Zero) frm.Show(hWndRevit); else frm.Show();
 
                 while (true)
                 {
@@ -489,7 +489,7 @@ namespace WelviVio.HVAC
                 trans.Start();
                 IList<Pipe> pipes = new List<Pipe>();
                 IList<XYZ> points = new List<XYZ>();
-                ISelectionFilter selFilter = new PipeSelectionFilter();
+                ISelectionFilter selFilter = new PipeFilter();
                 pipeRef = sel.PickObject(ObjectType.Element, selFilter, "选择套管连接管");
                 Pipe pipeOne = doc.GetElement(pipeRef) as Pipe;
 
@@ -750,7 +750,7 @@ namespace WelviVio.HVAC
             hWndRevit = new HYWindowHandle(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle);
 
             FrmAutoNumber frm = new FrmAutoNumber(hWndRevit);
-            frm.Show(hWndRevit);
+            if (hWndRevit.Handle != IntPtr.Zero) frm.Show(hWndRevit); else frm.Show();
             // Only a cancelled pick with EscFlag set ends the command. Other exceptions leave
             // HYExecute unhandled here.
             while (true)

@@ -11,6 +11,15 @@ namespace WelviVio.Controls
         /// <summary>
         /// Another name for doubles.
         /// </summary>
-        floatigPoint = doubles
+        floatigPoint = doubles,
+        /// <summary>Other names the forms use: Int for integer, Double and Decimal for doubles.</summary>
+        Int = integer,
+        Double = doubles,
+        Decimal = doubles,
+        /// <summary>040's forms: Integer for integer, Float and Real for doubles, Default for none.</summary>
+        Integer = integer,
+        Float = doubles,
+        Real = doubles,
+        Default = none
     }
 }

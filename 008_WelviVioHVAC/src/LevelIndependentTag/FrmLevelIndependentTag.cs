@@ -13,6 +13,7 @@ using System.Windows.Forms;
 
 namespace WelviVio.HVAC.LevelIndependentTag
 {
+	using Resources = WelviVio.HVAC.Properties.Resources;
 	/// <summary>
 	/// Dialog for pipe elevation tag style. Radio choices drive a preview image, are saved through
 	/// UserSetting, and are copied into pipeLevTagSet.
@@ -496,7 +497,7 @@ namespace WelviVio.HVAC.LevelIndependentTag
 			{
 				Location = new System.Drawing.Point(230, 170);
 			}
-			formTotalMarkSetting = new FormTotalMarkSetting(ShowMarkType.OffsetMark);
+			formTotalMarkSetting = new FormTotalMarkSetting(ShowMarkType.Offset);
 			// LoadFormParameters runs before PipeOffsetMarkSetting is read from UserSetting. The
 			// preview drawn during loading therefore uses the settings object created in the
 			// constructor.
