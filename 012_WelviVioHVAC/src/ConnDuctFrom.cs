@@ -46,7 +46,6 @@ namespace WelviVio.HVAC
         /// </summary>
         public bool isPicking;
 
-        private Document doc;
         private HYWindowHandle hWndRevit;
         private HVACUserSetting userSetting = new HVACUserSetting();
 
@@ -56,7 +55,6 @@ namespace WelviVio.HVAC
 
         public ConnDuctFrom(Document doc, HYWindowHandle hWndRevit)
         {
-            this.doc = doc;
             this.hWndRevit = hWndRevit;
             Enum.TryParse(userSetting.GetDuctConnElbowStyle(), true, out connStyle);
             this.Text = "风管连接";
