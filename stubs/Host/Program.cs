@@ -183,14 +183,14 @@ namespace RevitHost
             return result;
         }
 
-        /// <summary>When set, a dialog is answered with its button of this result (OK), as a user would; else it is closed.</summary>
+        /// <summary>When set, a dialog is answered with its button of this result (OK; the first in tab order), as a user would; else it is closed.</summary>
         public System.Windows.Forms.DialogResult DialogButton { get; set; }
 
         private void Answer(System.Windows.Forms.Form form, bool again, TextWriter output)
         {
             if (form.IsDisposed) return;
             var button = DialogButton == System.Windows.Forms.DialogResult.None || again ? null
-                : Controls(form).OfType<System.Windows.Forms.Button>().FirstOrDefault(b => b.DialogResult == DialogButton && b.Visible && b.Enabled);
+                : Controls(form).OfType<System.Windows.Forms.Button>().OrderBy(b => b.TabIndex).FirstOrDefault(b => b.DialogResult == DialogButton && b.Visible && b.Enabled);
             output.WriteLine("dialog \"" + form.Text + "\" (" + form.GetType().FullName + ") " + (button != null ? "answered " + DialogButton : "closed") + " by the host" + MessageText(form));
             if (button != null) button.PerformClick();
             // A modal dialog ends as by its Cancel button (no validation of its fields), another form is closed.

@@ -49,7 +49,59 @@ namespace WelviVio.Tests
         {
             string output = Run("CmdAddViewToViewsheet");
             Assert.Contains("CmdAddViewToViewsheet: Succeeded", output);
-            Assert.Contains("12 elements", output);
+            Assert.Contains("16 elements", output);
+        }
+
+        [Theory]
+        [InlineData("CmdDrawDoorWindowDetailedStatement")]
+        [InlineData("CmdDrawGraphPaperDirectory")]
+        public void OnOkATableHeadIsReadAndTheTableGoesToANewDraftingViewUntilThePlacementJig(string command)
+        {
+            // The shipped table style gives the head; the placement jig stops at its template path (hidden strings).
+            string output = StartTests.RunThroughHost(command, Model, "<picks><pick x=\"0\" y=\"0\" z=\"0\"/></picks>", System.Windows.Forms.DialogResult.OK);
+            Assert.DoesNotContain("不能生成空表", output);
+            Assert.Contains("(TableTools.Forms.ViewSelectionForm) answered OK", output);
+            Assert.Contains("added ViewDrafting", output);
+        }
+
+        [Theory]
+        [InlineData("table_门窗明细表.TTS", "M0921")]
+        [InlineData("table_无表头宽边框宽底纹.TTS", "一层平面图")]
+        public void TheShippedTableStylesHeadTablesThatDrawWithTheirRows(string style, string cellText)
+        {
+            var cmdData = new ExternalCommandData(new UIApplication(ModelFile.Load(Model)));
+            TableInfos infos = new GraphPaperDirectoryCreator(cmdData).ReadTableSetting(Path.Combine(Path.GetDirectoryName(StartTests.BinDir), "Resource", "TableRes", style));
+            Assert.False(infos.IsNull());
+            infos.Body = style.Contains("门窗")
+                ? new DoorWindowDetailedStatementCreator(cmdData).CreateTableBody(infos.EffectiveColumnParameterList())
+                : new GraphPaperDirectoryCreator(cmdData).CreateTableBody(infos.EffectiveColumnParameterList(), GraphPaperDirectoryCreator.GetViewSheetList(cmdData));
+            Document document = cmdData.Application.ActiveUIDocument.Document;
+            Assert.Equal(Autodesk.Revit.UI.Result.Succeeded, new TableTools.Kits.TableDrawingToRevitKit(cmdData, infos).Drawing(false));
+            Assert.Contains(new FilteredElementCollector(document).OfClass(typeof(TextNote)).Cast<TextNote>(), note => note.Text == cellText);
+            Assert.True(new FilteredElementCollector(document).OfClass(typeof(DetailLine)).GetElementCount() >= 4);
+        }
+
+        [Fact]
+        public void TheSingleLegendDrawsTheDoorTypesBoxWithItsDimensionsAndName()
+        {
+            string output = StartTests.RunThroughHost("CmdDrawSingleDoorWindowLegend", Model, "<picks><pick x=\"0\" y=\"0\" z=\"0\"/></picks>", System.Windows.Forms.DialogResult.OK);
+            Assert.Contains("added Group", output);
+            // The door's 900 × 2100 box and its width dimension's witness line; its label is a hidden string.
+            Assert.Contains("(900, -2100, 0) - (800, -2100, 0)", output);
+            Assert.Contains("added Dimension", output);
+        }
+
+        [Fact]
+        public void TheLegendIsDrawnThenRefreshedFromItsGroupsInOneSession()
+        {
+            const string box = "<pick x1=\"0\" y1=\"-20000\" z1=\"0\" x2=\"20000\" y2=\"0\" z2=\"0\"/>";
+            string output = StartTests.RunThroughHost("CmdDrawDoorWindowLegend CmdRefreshDoorWindowLegend", Model, "<picks>" + box + box + "</picks>", System.Windows.Forms.DialogResult.OK);
+            Assert.Contains("CmdDrawDoorWindowLegend: Succeeded", output);
+            Assert.Contains("CmdRefreshDoorWindowLegend: Succeeded", output);
+            Assert.DoesNotContain("没有可刷新的图例组", output);
+            string refreshed = output.Substring(output.IndexOf("CmdRefreshDoorWindowLegend: Succeeded"));
+            Assert.Contains("text \"M0921\"", refreshed);
+            Assert.Contains("text \"C1515\"", refreshed);
         }
 
         [Fact]

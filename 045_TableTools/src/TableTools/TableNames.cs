@@ -9,9 +9,10 @@ namespace TableTools
         public const string TheName = "TheName";
     }
 
+    /// <summary>The legend group's stored flag: SchemaStorage writes it as the field "bHas".</summary>
     public static class Constant_TABLE
     {
-        public const string ModelGroupHasHyLibData = "ModelGroupHasHyLibData";
+        public const string ModelGroupHasHyLibData = "bHas";
     }
 
     public static class TableTools_Global

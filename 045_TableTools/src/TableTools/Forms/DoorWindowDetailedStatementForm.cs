@@ -50,10 +50,10 @@ namespace TableTools.Forms
             CancelButton = buttonClose;
             FormClosing += Form_FormClosing;
 
-            // The same table styles as the graph paper directory, copied once into the working location.
-            string styleSource = AssistFunc.GetAppRootPath() + @"Resource\TableRes\table_无表头宽边框宽底纹.TTS";
-            string styleFile = Product.WorkingLocation + @"\无表头宽边框宽底纹.TTS";
-            string customSource = AssistFunc.GetAppRootPath() + @"Resource\TableRes\table_无表头无边框宽底纹.TTS";
+            // Its own table style (its head holds its columns), beside the graph paper directory's, copied once into the working location.
+            string styleSource = AssistFunc.GetAppRootPath() + @"\Resource\TableRes\table_门窗明细表.TTS";
+            string styleFile = Product.WorkingLocation + @"\门窗明细表.TTS";
+            string customSource = AssistFunc.GetAppRootPath() + @"\Resource\TableRes\table_无表头无边框宽底纹.TTS";
             string customFile = Product.WorkingLocation + @"\无表头无边框宽底纹.TTS";
             CopyFile(styleSource, styleFile);
             CopyFile(customSource, customFile);

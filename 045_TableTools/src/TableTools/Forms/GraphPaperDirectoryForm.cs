@@ -182,7 +182,7 @@ namespace TableTools.Forms
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void InitTableCommonFormWidget()
         {
-            string filePathS1 = AssistFunc.GetAppRootPath() + @"Resource\TableRes\table_无表头宽边框宽底纹.TTS";
+            string filePathS1 = AssistFunc.GetAppRootPath() + @"\Resource\TableRes\table_无表头宽边框宽底纹.TTS";
             string filePathS2 = Product.WorkingLocation + @"\无表头宽边框宽底纹.TTS";
             // Templates are copied only when missing, so a copy already in the working folder is
             // never overwritten by the bundled one.
@@ -191,7 +191,7 @@ namespace TableTools.Forms
                 CopyFile(filePathS1, filePathS2);
             }
 
-            string filePathT1 = AssistFunc.GetAppRootPath() + @"Resource\TableRes\table_无表头无边框宽底纹.TTS";
+            string filePathT1 = AssistFunc.GetAppRootPath() + @"\Resource\TableRes\table_无表头无边框宽底纹.TTS";
             string filePathT2 = Product.WorkingLocation + @"\无表头无边框宽底纹.TTS";
             if (!System.IO.File.Exists(filePathT2))
             {
