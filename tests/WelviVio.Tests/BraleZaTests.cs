@@ -79,7 +79,13 @@ namespace WelviVio.Tests
             Assert.Equal(Result.Succeeded, VelbeNexJobs.RunClosingDialogs(new BraleZa.CmdView3d(), data, dialogs));
             Assert.Empty(dialogs);
             Assert.Equal("#Show Element", data.Application.ActiveUIDocument.ActiveView.Name);
-            Assert.NotEmpty(BraleZa.ShowDlgApp.MyWindow.m_MyForm.tvByCategory.Nodes);
+            List<string> nodes = new List<string>();
+            void Collect(System.Windows.Forms.TreeNodeCollection level) { foreach (System.Windows.Forms.TreeNode node in level) { nodes.Add(node.Text); Collect(node.Nodes); } }
+            Collect(BraleZa.ShowDlgApp.MyWindow.m_MyForm.tvByCategory.Nodes);
+            // Revit's category names; an instance is named by its type.
+            Assert.Contains("Walls", nodes);
+            Assert.Contains("Pipes", nodes);
+            Assert.Contains("名称: Sink 600 ID: 201", nodes);
             BraleZa.ShowDlgApp.MyWindow.CloseForm();
         }
 

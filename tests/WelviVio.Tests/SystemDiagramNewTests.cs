@@ -94,6 +94,19 @@ namespace WelviVio.Tests
             Assert.Contains("text \"3.000m\"", output);
         }
 
+        /// <summary>The riser's diagram, then in the same session two elevation labels on its first line: the second
+        /// replaces the first's detail group (its old labels are deleted, as the dialog's default asks).</summary>
+        [Fact]
+        public void CmdSetPipeElevationReplacesTheOldLabelOfTheDiagramLine()
+        {
+            const string label = "<pick ids=\"100002\" x=\"3414.2\" y=\"2000\" z=\"0\"/><pick x=\"3000\" y=\"2000\" z=\"0\"/>";
+            string output = StartTests.RunThroughHost("VerticalPipeIsoCmd CmdSetPipeElevation", Path.Combine(Models, "systemdiagram-riser.xml"),
+                "<picks><pick ids=\"101 102\"/>" + label + label + "</picks>", System.Windows.Forms.DialogResult.OK);
+            string labels = output.Substring(output.IndexOf("CmdSetPipeElevation: Succeeded"));
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(labels, "added Group "));
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(labels, "added TextNote .* text \"H ="));
+        }
+
         [Theory]
         [InlineData(typeof(CmdLabelPipeDiameter))]
         [InlineData(typeof(CmdLabelPipeElevation))]

@@ -377,9 +377,9 @@ namespace WelviVio.Tests
             List<ModelCurve> box = VelbeNexJobs.All<ModelCurve>(VelbeNexJobs.Doc(data));
             Assert.Equal(12, box.Count);
             Assert.Equal(box.Select(c => c.Id).OrderBy(i => i.IntegerValue), data.Application.ActiveUIDocument.Selection.GetElementIds().OrderBy(i => i.IntegerValue));
-            // The box takes the linked wall's 300 mm thickness.
+            // The box takes the linked wall's 300 mm thickness, 10 mm out on either side.
             List<double> ys = box.SelectMany(c => new[] { c.GeometryCurve.GetEndPoint(0).Y, c.GeometryCurve.GetEndPoint(1).Y }).ToList();
-            Assert.Equal(300 / 304.8, ys.Max() - ys.Min(), 6);
+            Assert.Equal(320 / 304.8, ys.Max() - ys.Min(), 6);
         }
 
         [Fact]

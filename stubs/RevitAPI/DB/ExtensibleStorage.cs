@@ -149,7 +149,8 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 
 		public T Get<T>(string fieldName)
 		{
-			return values.TryGetValue(fieldName, out object value) && value is T typed ? typed : default(T);
+			// A string field never set answers "", as Revit's does.
+			return values.TryGetValue(fieldName, out object value) && value is T typed ? typed : typeof(T) == typeof(string) ? (T)(object)string.Empty : default(T);
 		}
 
 		public T Get<T>(Field field) => Get<T>(field.FieldName);
