@@ -42,6 +42,8 @@ namespace WelviVio.Tests
             var tree = new TreeListView();
             Dictionary<TreeListViewItem, List<Element>> groups = FilterManager.FillTree(tree, doc, elements);
             TreeListViewItem thin = groups.Keys.Single(item => item.Text == "Generic - 100mm");
+            // Categories under Revit's names.
+            Assert.Equal(new[] { "Lines", "Walls" }, groups.Keys.Select(item => item.Parent.Text).Distinct().OrderBy(t => t));
             Assert.Equal("2", groups.Keys.Single(item => item.Text == "Generic - 200mm").SubItems[1].Text);
             thin.Checked = false;
             Assert.Equal(new[] { 121, 122, 401 }, FilterManager.CheckedElements(groups).Select(e => e.Id.IntegerValue).OrderBy(i => i));

@@ -133,6 +133,34 @@ namespace WelviVio.Tests
             Assert.Contains(dialogs, d => d.StartsWith("项目文件升级"));
         }
 
+        /// <summary>The form's last folders (its settings file) hold a model; OK opens it and saves it under the new folder.</summary>
+        [Fact]
+        public void UpgradingAFolderLeavesTheUpgradedModelInTheNewFolder()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "upgrade-" + System.Guid.NewGuid().ToString("N"));
+            string oldDir = Path.Combine(root, "old"), newDir = Path.Combine(root, "new");
+            Directory.CreateDirectory(oldDir);
+            File.Copy(Model, Path.Combine(oldDir, "pipes.rvt"));
+            string settings = Path.GetTempPath() + "WelneRia_UpgradeFileForm.txt";
+            File.WriteAllLines(settings, new[] { oldDir, newDir, "True", "False", "False", "False" });
+            try
+            {
+                using (var form = new MelsaNor.UpgradeFileForm(Open()))
+                {
+                    form.Show();
+                    form.Controls.Find("btnOK", true).OfType<System.Windows.Forms.Button>().Single().PerformClick();
+                    Assert.Contains("升级成功", form.Controls.Find("tBoxReport", true).Single().Text);
+                    form.Close();
+                }
+                Assert.Equal("pipes.rvt", Path.GetFileName(Directory.GetFiles(newDir).Single()));
+                Assert.Equal(3, new FilteredElementCollector(ModelFile.Load(Directory.GetFiles(newDir).Single())).OfClass(typeof(Autodesk.Revit.DB.Plumbing.Pipe)).GetElementCount());
+            }
+            finally
+            {
+                File.Delete(settings);
+            }
+        }
+
         [Fact]
         public void CmdExportNWCStopsWhereTheNavisworksExporterIsNotInstalled()
         {
