@@ -509,7 +509,7 @@ namespace WelviVio.Public
     {
         public override void FilterProcess()
         {
-            // The command is offered only in 3D and section views.
+            // 3D and section views join the base class's plan views.
             FilterViewType.Add(ViewType.ThreeD);
             FilterViewType.Add(ViewType.Section);
             base.FilterProcess();
