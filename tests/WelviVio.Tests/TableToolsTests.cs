@@ -94,8 +94,8 @@ namespace WelviVio.Tests
         [Fact]
         public void TheLegendIsDrawnThenRefreshedFromItsGroupsInOneSession()
         {
-            const string box = "<pick x1=\"0\" y1=\"-20000\" z1=\"0\" x2=\"20000\" y2=\"0\" z2=\"0\"/>";
-            string output = StartTests.RunThroughHost("CmdDrawDoorWindowLegend CmdRefreshDoorWindowLegend", Model, "<picks>" + box + box + "</picks>", System.Windows.Forms.DialogResult.OK);
+            // The model's picks: a box for each.
+            string output = StartTests.RunThroughHost("CmdDrawDoorWindowLegend CmdRefreshDoorWindowLegend", Model, button: System.Windows.Forms.DialogResult.OK);
             Assert.Contains("CmdDrawDoorWindowLegend: Succeeded", output);
             Assert.Contains("CmdRefreshDoorWindowLegend: Succeeded", output);
             Assert.DoesNotContain("没有可刷新的图例组", output);
