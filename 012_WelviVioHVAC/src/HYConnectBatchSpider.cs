@@ -77,7 +77,7 @@ namespace WelviVio.HVAC
                 var connectStyleForm = new ConnectStyleForm(hWndRevit, ductSelectionOption);
                 // Show, not ShowDialog: the form stays open while Revit pick prompts run in the
                 // loop.
-                connectStyleForm.Show(hWndRevit);
+                if (hWndRevit.Handle != IntPtr.Zero) connectStyleForm.Show(hWndRevit); else connectStyleForm.Show();
 
                 while (true)
                 {

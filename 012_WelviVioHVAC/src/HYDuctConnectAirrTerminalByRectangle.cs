@@ -67,7 +67,7 @@ namespace WelviVio.HVAC
             BatchConnTerminalForm MainDialog = new BatchConnTerminalForm();
             // Show with an owner keeps the form modeless and above the main window, so picking in
             // the model can go on while it stays open.
-            MainDialog.Show(hWndRevit);
+            if (hWndRevit.Handle != IntPtr.Zero) MainDialog.Show(hWndRevit); else MainDialog.Show();
             int WM_ACTIVATE = 7;
             // WM_ACTIVATE (7) is sent to the main window so keyboard and mouse focus go back to
             // the model for picking, not to the form just shown.

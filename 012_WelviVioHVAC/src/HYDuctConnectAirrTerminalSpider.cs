@@ -54,7 +54,7 @@ namespace WelviVio.HVAC
                 hWndRevit = new HYWindowHandle(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle);
             }
             ConnectTerminalForm ConnForm = new ConnectTerminalForm(hWndRevit);
-            ConnForm.Show(hWndRevit);
+            if (hWndRevit.Handle != IntPtr.Zero) ConnForm.Show(hWndRevit); else ConnForm.Show();
 
             int WM_SETFOCUS = 0x07;
             // Gives focus back to the Revit window after showing the modeless form, so the first

@@ -70,7 +70,7 @@ namespace WelviVio.HVAC
                 WelviVio.LIB.HYControls.ConnectStyleForm cForm = new WelviVio.LIB.HYControls.ConnectStyleForm(hWndRevit, connectStyleFormText);
                 // Shown modeless, so the user can switch between window and single picking while a
                 // pick is in progress.
-                cForm.Show(hWndRevit);
+                if (hWndRevit.Handle != IntPtr.Zero) cForm.Show(hWndRevit); else cForm.Show();
                 while (true)
                 {
                     // Set back to true before every pick. If a cancel arrives while the flag is

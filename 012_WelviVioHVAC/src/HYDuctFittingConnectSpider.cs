@@ -57,7 +57,7 @@ namespace WelviVio.HVAC
 			ConnDuctFrom connDuctFrom = new ConnDuctFrom(doc, hWndRevit);
 			// The dialog is shown modeless and owned by Revit, and is passed into ConnectDucs,
 			// which does the picking while it stays open.
-			connDuctFrom.Show(hWndRevit);
+			if (hWndRevit.Handle != IntPtr.Zero) connDuctFrom.Show(hWndRevit); else connDuctFrom.Show();
 			int wMsg = 7;
 			// This message is sent to the Revit main window right after the dialog opens, before
 			// picking starts.

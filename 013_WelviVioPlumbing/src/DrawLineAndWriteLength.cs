@@ -52,7 +52,7 @@ public class DrawLineAndWriteLength : IExternalCommand
 		// Stored setting that decides whether the drawn lines are deleted at the end (see
 		// DeleteDetailLine).
 		bool num = Convert.ToBoolean(userSetting.GetValue("线长度", "周长是否添加尺寸"));
-		formAllLineLength.Show(hWndRevit);
+		if (hWndRevit.Handle != IntPtr.Zero) formAllLineLength.Show(hWndRevit); else formAllLineLength.Show();
 		int num2 = 7;
 		// Window message 7 is WM_SETFOCUS. It hands focus back to the main window so the picks can
 		// start right after the modeless form opens.

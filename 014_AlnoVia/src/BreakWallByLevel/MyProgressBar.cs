@@ -71,7 +71,7 @@ namespace AlnoVia.BreakWallByLevel
                 WinForm.Button btn = new WinForm.Button() { Text = "取消", DialogResult = WinForm.DialogResult.Cancel, Left = 242, Top = 77, Parent = m_MyForm };
                 btn.Click += Btn_Click;
             }
-            m_MyForm.Show(hWndRevit);
+            if (hWndRevit.Handle != IntPtr.Zero) m_MyForm.Show(hWndRevit); else m_MyForm.Show();
         }
 
         private void Btn_Click(object sender, System.EventArgs e)

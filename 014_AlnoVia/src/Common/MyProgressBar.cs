@@ -84,7 +84,7 @@ namespace AlnoVia.Common
             #endregion
             // The form is shown modeless and owned by the Revit window, so the caller keeps
             // working and must call ProgressStep to pump messages.
-            _progressForm.Show(hWndRevit);
+            if (hWndRevit.Handle != IntPtr.Zero) _progressForm.Show(hWndRevit); else _progressForm.Show();
         }
         /// <summary>
         /// 进度条展示

@@ -179,7 +179,7 @@ namespace AlnoVia.ControlUtility
             HYElementFinish.ColumnSurface.Forms.EditingInterfaceForm.FormOperateStyle operateStyle = HYElementFinish.ColumnSurface.Forms.EditingInterfaceForm.FormOperateStyle.FOS_FLOOR;
             //选择窗口
             HYElementFinish.ColumnSurface.Forms.EditingInterfaceForm form = new HYElementFinish.ColumnSurface.Forms.EditingInterfaceForm(_hWndRevit.Handle, operateStyle);
-            form.Show(_hWndRevit);
+            if (_hWndRevit.Handle != IntPtr.Zero) form.Show(_hWndRevit); else form.Show();
             const int WM_SETFOCUS = 0x7;
             // Returns keyboard focus to the Revit main window after showing the palette, so the
             // first pick goes to the view rather than to the palette.
