@@ -120,7 +120,7 @@ namespace WelviVio.HVAC
             }
             // Lowest equipment is connected first; each connection splits the pipes and rebuilds
             // the list, so order changes which segments later units attach to.
-            equipmentCoils = equipmentCoils.OrderBy(e => e.Position).ToList();//优先连接最下的设备~!
+            equipmentCoils = equipmentCoils.OrderBy(e => e.EquipmentMaxHeigh).ToList();//优先连接最下的设备~!
 
 
             foreach (EquipmentCoilDouble equipmentCoilPair in equipmentCoils)

@@ -364,6 +364,26 @@ namespace WelviVio.LIB
         public bool IsDouble { get; set; }
 
         public double Position { get; set; }
+
+        /// <summary>
+        /// The top of the pair (feet): the highest point of the two units' boxes (the first alone when single).
+        /// </summary>
+        public double EquipmentMaxHeigh
+        {
+            get
+            {
+                double top = double.MinValue;
+                foreach (object elem in new[] { ElemFirst, ElemSecond })
+                {
+                    Autodesk.Revit.DB.BoundingBoxXYZ box = (elem as Autodesk.Revit.DB.Element)?.get_BoundingBox(null);
+                    if (box != null)
+                    {
+                        top = Math.Max(top, box.Max.Z);
+                    }
+                }
+                return top;
+            }
+        }
     }
 
     public class SystemUpDownSetPara
