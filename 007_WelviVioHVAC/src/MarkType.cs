@@ -19,6 +19,15 @@ namespace WelviVio.HVAC
         Equipment = 7,
         Radiation = 8,
         FloorPipe = 9,
-        PIPESYSTEMSYMBOL = 10
+        PIPESYSTEMSYMBOL = 10,
+        CommonMark = 11,
+        EquipingMark = 12,
+        FanKoubiaozhuDimension = 13,
+        PositionTag = 14,
+        SingleLineFan = 15,
+        SlopeIndependent = 16,
+        管道标注 = 17,
+        // 040: tags its pipe split places and keeps numbered (18: 11 to 17 are 008's kinds).
+        AutoMaintain = 18
     }
 }

@@ -100,7 +100,7 @@ namespace WelviVio.HVAC
             // user picks ducts.
             ConnDuctFrom frm = new ConnDuctFrom(doc);
             //显示窗体
-            frm.Show(hWndRevit);
+            if (hWndRevit.Handle != IntPtr.Zero) frm.Show(hWndRevit); else frm.Show();
             int WM_SETFOCUS = 0x0007;
             // Focus is sent back to Revit's main window so picking in the model works at once
             // after the form appears.
@@ -1104,11 +1104,9 @@ namespace WelviVio.HVAC
                         error = ductConnect.NewSingleSlopeTeeFittingF(ducts, point, names, radio, point[0], ref element);
 
                         break;
-                    // FourSW takes the square tee path with the same returned-error, ref-element
-                    // call shape as FourW.
                     case ConnectDuctStyle.FourSW:
                         //正三通版本
-                        error = ductConnect.NewTeeFittingF(ducts, point, names, ref element);
+                        element = ductConnect.NewTeeFittingF(ducts, point, names, ref error);
                         break;
                     case ConnectDuctStyle.TwoRounded://Flat
                     case ConnectDuctStyle.ThreeWRounded: 

@@ -15,7 +15,7 @@ using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using System.Windows.Forms;
-using WelviVio.Utilities;
+using WelviVio.Revit;
 using WelviVio.LIB;
 
 using WelviVio.Revit;
@@ -76,7 +76,7 @@ namespace WelviVio.HVAC
                 hWndRevit = new HYWindowHandle(Process.GetCurrentProcess().MainWindowHandle);
 
             ConnPipeFrom connpipeform = new ConnPipeFrom(hWndRevit);
-            connpipeform.Show(hWndRevit);
+            if (hWndRevit.Handle != IntPtr.Zero) connpipeform.Show(hWndRevit); else connpipeform.Show();
             int WM_SETFOCUS = 0x0007;
             HYPipeFittingConnSpider.SendMessage(hWndRevit.Handle, WM_SETFOCUS, IntPtr.Zero, IntPtr.Zero);
 
@@ -277,7 +277,7 @@ namespace WelviVio.HVAC
                                 }
                                 break;
                             }
-                        case ConnectPipeStyle.Transition:
+                        case ConnectPipeStyle.Reduce:
                             {
                                 // The transition needs no pick points, so pts gets only the first
                                 // point here.
@@ -302,7 +302,7 @@ namespace WelviVio.HVAC
                                 }
                                 else
                                 {
-                                    name = tt.GetFamilySymbolName(ConnectPipeStyle.Transition);
+                                    name = tt.GetFamilySymbolName(ConnectPipeStyle.Reduce);
                                 }
                                
                                 SpiderInst = soldeDex.NewTransitionFitting(Pipes, name, ref Message);
@@ -312,7 +312,7 @@ namespace WelviVio.HVAC
                                 }
                                 break;
                             }
-                        case ConnectPipeStyle.Adapter:
+                        case ConnectPipeStyle.Back:
                             {
                                 // The adapter path has no routing-preference or name choice and
                                 // may return several fittings, so an empty list counts as failure.

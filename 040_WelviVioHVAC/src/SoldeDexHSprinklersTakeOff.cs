@@ -45,8 +45,8 @@ namespace WelviVio.HVAC
                 Pipe hPipe = null;
 
                 // define a category selection filter
-                ISelectionFilter pipeFilter = new PipeSelectionFilter();
-                ISelectionFilter sprFilter = new PipeSprinklersSelectionFilter();
+                ISelectionFilter pipeFilter = new PipeFilter();
+                ISelectionFilter sprFilter = new SprinklerFilter();
 
                 SoldeDex connect = new SoldeDex();
 

@@ -3,8 +3,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
-using ILayFormClass;
-using libxl;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -14,10 +12,6 @@ using System.Windows.Forms;
 using WelviVio.Revit;
 using WelviVio.LIB;
 using WelviVio.Controls;
-using HYLibX;
-using HYLibXPro;
-using MarkSettingPro;
-using WelviVio.Revit.LMEPData;
 
 namespace WelviVio.HVAC
 {
@@ -51,7 +45,7 @@ namespace WelviVio.HVAC
             UIDocument uidoc = commandData.Application.ActiveUIDocument;
 
             //可用的3D视图
-            List<ViewType> viewTypeList = BradaDor.ListViewNeed(MarkSettingPro.ViewNeed.N3DView);
+            List<ViewType> viewTypeList = BradaDor.ListViewNeed(2);
             //无权使用时，会返回FALSE
             if (!BradaDor.ViewCheck(uidoc, viewTypeList))
             {
@@ -60,7 +54,7 @@ namespace WelviVio.HVAC
             // The settings window is modeless. Its tee name, style and diameter are read again on
             // every pass, so changes made between picks take effect on the next join.
             SetTeeFittingForm stff = new SetTeeFittingForm();
-            stff.Show(hWndRevit);
+            if (hWndRevit.Handle != IntPtr.Zero) stff.Show(hWndRevit); else stff.Show();
 
             try
             {

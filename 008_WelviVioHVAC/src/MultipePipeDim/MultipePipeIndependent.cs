@@ -4,26 +4,20 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using Autodesk.Revit.DB;
+using ElementType = Autodesk.Revit.DB.ElementType;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using WelviVio.LIB;
 using WelviVio.Revit;
-using WelviVio.Revit.Disktransfo;
-using HYDuctAlignmentClass;
 using Transfer.Utils;
 using Autodesk.Revit.DB.Structure;
 using Assist;
-using MarkSettingProject;
-using PipeConnectOperationProject;
 using Autodesk.Revit.DB.Electrical;
 using Color = System.Drawing.Color;
-using WelviVio.Revit.KnowledgeBase;
 using Autodesk.Revit.DB.Mechanical;
-using TransferPro.DrawPipe;
 using static WelviVio.Revit.RevitDocumentExtension;
 using WelviVio.HVAC.LevelIndependentTag;
-using WelviVio.LIB.PartParameter;
 
 namespace WelviVio.HVAC.MultipePipeDim
 {
@@ -1047,7 +1041,7 @@ namespace WelviVio.HVAC.MultipePipeDim
             // changed font or size therefore loads a separately edited copy instead of altering
             // tags already placed with another setting.
             strNewFamilyName = strFamilyName + "_" + multipePipeDimData.strTextFont + "_" + multipePipeDimData.strLTextHeight;
-            Family family = ElementFiltering.FindFamily(doc, strNewFamilyName);
+            Family family = VelbeNex.ElementFilterUtility.ElementFilter.FindFamily(doc, strNewFamilyName);
             if (family == null)
             {
                 string m_strFamilyPath = Path.Combine(WeldeRex.FamilyLibDatabase.GetDefFamilyLibPath(), @"地铁标注\" + WelviVio.Revit.RevitVersion.Version + @"\" + strFamilyName + ".rfa");

@@ -96,7 +96,7 @@ namespace WelviVio.HVAC.PipeAutoConnect
                 List<MEPCurve> lstDucts = new List<MEPCurve>();
                 List<MEPCurve> lstCDuits = new List<MEPCurve>();
                 List<MEPCurve> lstCTrays = new List<MEPCurve>();
-                ISelectionFilter selFilter = new MepPipeSelectionFilter();
+                ISelectionFilter selFilter = new LinePipeFilter();
                 SoldeDex pipeConnect = new SoldeDex();
                 HYDuctConnect ductConnect = new HYDuctConnect();
                 HYConduitConnect conduitConnect = new HYConduitConnect();
@@ -111,7 +111,7 @@ namespace WelviVio.HVAC.PipeAutoConnect
                     WelviVio.HVAC.PipeAutoConnect.CmdPipeAutoConnect.hWndRevit = new HYWindowHandle(Process.GetCurrentProcess().MainWindowHandle);
                 }
                 FrmPipeAutoConnect autoConnectForm = new FrmPipeAutoConnect(WelviVio.HVAC.PipeAutoConnect.CmdPipeAutoConnect.hWndRevit);
-                autoConnectForm.Show(WelviVio.HVAC.PipeAutoConnect.CmdPipeAutoConnect.hWndRevit);
+                if (hWndRevit.Handle != IntPtr.Zero) autoConnectForm.Show(hWndRevit); else autoConnectForm.Show();
                 //set doc focus
                 int st = 0;
                 while (true)
@@ -508,7 +508,7 @@ namespace WelviVio.HVAC.PipeAutoConnect
                 if (hyduct1.IsZAxis() && hyduct2.IsZAxis())
                 {
                     TopologyRelateKindEnum relate = SelectConnectTypeZAxis(pFace1, pFace2, doc, hyduct1.Piping, hyduct2.Piping);
-                    if (relate == TopologyRelateKindEnum.OverLay || relate == TopologyRelateKindEnum.Inclusion)//重合包含的连接类型
+                    if (relate == TopologyRelateKindEnum.Overlaps || relate == TopologyRelateKindEnum.Contains)//重合包含的连接类型
                     {
                         ductConnect.NewTransitionFitting(ducts.Cast<Duct>().ToList());
                         return;
@@ -528,13 +528,13 @@ namespace WelviVio.HVAC.PipeAutoConnect
 
                         foreach (Connector conn1 in hyduct1.Piping.ConnectorManager.Connectors)
                         {
-                            foreach (Connector conn2 in hyduct2.Piping.ConnectorManager.Connectors)
+                            foreach (Connector connSecond in hyduct2.Piping.ConnectorManager.Connectors)
                             {
-                                double distance = conn1.Origin.DistanceTo(conn2.Origin);
+                                double distance = conn1.Origin.DistanceTo(connSecond.Origin);
                                 if (distance < dLength)
                                 {
                                     connTemped1 = conn1;
-                                    connTemped2 = conn2;
+                                    connTemped2 = connSecond;
                                     dLength = distance;
                                 }
                             }
@@ -658,7 +658,7 @@ namespace WelviVio.HVAC.PipeAutoConnect
                         {
                             //检查是否风管平行,垂直等
                             TopologyRelateKindEnum relate = SelectConnectType(pFace1, pFace2, doc, hyduct1.Piping, hyduct2.Piping);
-                            if (relate == TopologyRelateKindEnum.OverLay || relate == TopologyRelateKindEnum.Inclusion)//重合包含的连接类型
+                            if (relate == TopologyRelateKindEnum.Overlaps || relate == TopologyRelateKindEnum.Contains)//重合包含的连接类型
                             {
                                 bConnected = ductConnect.NewTransitionFitting(ducts.Cast<Duct>().ToList());
                             }
@@ -748,11 +748,11 @@ namespace WelviVio.HVAC.PipeAutoConnect
             RevitPolygonDataBean polDataTwo = GetPolygonDataFromFilledRegion(planarFaceTwo, plane2, transform);
             RevitPolygonRelateOperater reOperater = new RevitPolygonRelateOperater();
             TopologyRelateKindEnum relateKindEnum = default(TopologyRelateKindEnum);
-            if (!reOperater.TryGetPolygonRelate(polDataOne, polDataTwo, ref relateKindEnum))
+            if (!reOperater.TryGetPolygonRelate(polDataOne, polDataTwo, out relateKindEnum))
             {
-                // Error is returned when the polygon relation cannot be computed; callers then
+                // IndependenceRelation is returned when the polygon relation cannot be computed; callers then
                 // take the crossing or fallback branch.
-                return TopologyRelateKindEnum.Error;
+                return TopologyRelateKindEnum.IndependenceRelation;
             }
             return relateKindEnum;
         }
@@ -776,9 +776,9 @@ namespace WelviVio.HVAC.PipeAutoConnect
             RevitPolygonDataBean polDataTwo = GetPolygonDataFromFilledRegion(planarFaceTwo, minPlane, null);
             RevitPolygonRelateOperater reOperater = new RevitPolygonRelateOperater();
             TopologyRelateKindEnum relateKindEnum = default(TopologyRelateKindEnum);
-            if (!reOperater.TryGetPolygonRelate(polDataOne, polDataTwo, ref relateKindEnum))
+            if (!reOperater.TryGetPolygonRelate(polDataOne, polDataTwo, out relateKindEnum))
             {
-                return TopologyRelateKindEnum.Error;
+                return TopologyRelateKindEnum.IndependenceRelation;
             }
             return relateKindEnum;
         }
@@ -935,7 +935,7 @@ namespace WelviVio.HVAC.PipeAutoConnect
                 if (elementFirst.IsZAxis() && elementSecond.IsZAxis())
                 {
                     ZalreNor.TopologySuite.TopologyRelateKindEnum relate = SelectConnectTypeZAxis(pFace1, pFace2, doc, elementFirst.Piping, elementSecond.Piping);
-                    if (relate == TopologyRelateKindEnum.OverLay || relate == TopologyRelateKindEnum.Inclusion)//重合包含的连接类型
+                    if (relate == TopologyRelateKindEnum.Overlaps || relate == TopologyRelateKindEnum.Contains)//重合包含的连接类型
                     {
                         // Cable tray edits run in their own transactions because the caller has
                         // already committed its transaction before calling here.
@@ -955,7 +955,7 @@ namespace WelviVio.HVAC.PipeAutoConnect
 
                             // The transition family is set up on the tray before the fitting is
                             // created so the fitting uses the configured type.
-                            CableTrayFittingUtil.UpdateFaming(doc, CableTrayFittingType.Transition, cableTray1);
+                            doc.ApplyTrayFittingType(CableTrayFittingType.Transition, cableTray1);
                             doc.Create.NewTransitionFitting(connSet1[0], connSet1[1]);
                             tranTran.Commit();
                         }
