@@ -70,7 +70,7 @@ namespace WelviVio.HVAC
                 WelviVio.LIB.HYControls.ConnectStyleForm cForm = new WelviVio.LIB.HYControls.ConnectStyleForm(hWndRevit, connectStyleFormText);
                 // Shown modeless, so the user can switch between window and single picking while a
                 // pick is in progress.
-                cForm.Show(hWndRevit);
+                if (hWndRevit.Handle != IntPtr.Zero) cForm.Show(hWndRevit); else cForm.Show();
                 while (true)
                 {
                     // Set back to true before every pick. If a cancel arrives while the flag is
@@ -102,11 +102,11 @@ namespace WelviVio.HVAC
                         {
                             // If ConnectStyle is neither Rectangle nor Single, nothing is picked
                             // and the pass ends with no change.
-                            if (cForm.ConnectStyle == WelviVio.LIB.HYControls.ConnectStyleEnum.Rectangle)
+                            if (cForm.ConnectStyle == WelviVio.LIB.HYControls.ConnectStyleEnum.AreaSelection)
                             {
                                 collection = sel.PickElementsByRectangle(WindowsSF, "请拾取风管!");
                             }
-                            else if (cForm.ConnectStyle == WelviVio.LIB.HYControls.ConnectStyleEnum.Single)
+                            else if (cForm.ConnectStyle == WelviVio.LIB.HYControls.ConnectStyleEnum.ConfirmAreaSelection)
                             {
                                 foreach (Reference r in uidoc.Selection.PickObjects(ObjectType.Element, WindowsSF, "请拾取风管!"))
                                 {

@@ -71,7 +71,7 @@ namespace WelviVio.HVAC
 								// Regenerate after resizing so the new pipe's connectors are at
 								// their final positions before it is attached to the equipment.
 								doc.Regenerate();
-								y8BRMIV4Tp(owner, newPipe, useFlex, flexLength, doc);
+								ConnectPipeWithValve(owner, newPipe, useFlex, flexLength, doc);
 								if (mode == 1)
 								{
 									bool canConnect = false;
@@ -571,7 +571,7 @@ namespace WelviVio.HVAC
 			}
 			// Orders the groups by the distance key given to each EquipmentCoilDouble at
 			// construction.
-			list4 = list4.OrderBy(SoldeDex.OrderKeyCache.zSut2CjdwQ ?? (SoldeDex.OrderKeyCache.zSut2CjdwQ = new Func<EquipmentCoilDouble, double>(SoldeDex.OrderKeyCache.OrderKeySelector.QXmraYqMfY))).ToList<EquipmentCoilDouble>();
+			list4 = list4.OrderBy(c => c.Position).ToList<EquipmentCoilDouble>();
 			foreach (EquipmentCoilDouble equipmentCoilDouble in list4)
 			{
 				if (equipmentCoilDouble.IsDouble)

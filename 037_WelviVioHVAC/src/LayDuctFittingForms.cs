@@ -12,7 +12,6 @@ namespace WelviVio.HVAC
     using WelviVio.Controls;
     using WelviVio.LIB;
     using WelviVio.LIB.HYControls;
-    using WelviVio.LIB.HYControls.Shortcut;
     using WelviVio.DataModel;
     using WeldeRex;
     using Form = System.Windows.Forms.Form;
@@ -51,7 +50,7 @@ namespace WelviVio.HVAC
         /// <summary>
         /// 用户设置项
         /// </summary>
-        private UserSetting userSetting = new UserSetting();
+        private DataModel.UserSetting userSetting = new DataModel.UserSetting();
         /// <summary>
         /// 上一次选择的节点及类型
         /// </summary>

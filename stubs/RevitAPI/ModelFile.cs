@@ -12,6 +12,7 @@
 //   <element id="28" class="ViewFamilyType" name="Drafting View" viewFamily="Drafting"/>
 //   <element id="31" class="FamilySymbol" category="OST_PlumbingFixtures" family="Sink" name="Sink 600">
 //     <connector domain="DomainPiping" shape="Round" x="0" y="300" z="0" dx="0" dy="1" dz="0" radius="10"/>
+//     <box x1="-450" y1="-60" z1="0" x2="450" y2="60" z2="2100"/>         (the type's shape: a box, two corners)
 //   </element>                                    (connector offsets/directions are in the family's own frame;
 //                                                  width/height instead of radius for rectangular connectors)
 //   <element id="101" class="Pipe" type="21" system="22" level="11" diameter="50">     (Duct: width/height or diameter)
@@ -25,6 +26,7 @@
 //     <loop><pt x="0" y="0" element="121"/><pt .../>...</loop>        (element: what bounds the side from this point)
 //   </element>
 //   <element class="FilledRegion" type=".." view=".."><loop><pt x="0" y="0"/>...</loop></element>   (first loop outer, others holes)
+//   <element class="Floor" type=".." level="11" thickness="200"><loop><pt x="0" y="0"/>...</loop></element>  (top at the level)
 //   <element class="RevitLinkInstance" name="Linked"><model ...>...</model></element>          (the linked model inline)
 //   <element class="ViewPlan" viewType="FloorPlan" level="11" scale="100" name="Level 1"/>
 //   <element class="TextNote" view="301" text="Hello"><point .../></element>
@@ -176,6 +178,7 @@ namespace Autodesk.Revit.DB
 				if (element is FamilyInstance instance) instance.BuildConnectors();
 				if (element is MEPCurve mepCurve)
 				{
+					mepCurve.SyncConnectors();
 					if (item.Attribute("system") != null) mepCurve.SetSystemType(Id(item, "system"));
 					if (item.Attribute("diameter") != null) mepCurve.Diameter = Length(item, "diameter");
 					if (item.Attribute("width") != null) mepCurve.Width = Length(item, "width");
@@ -221,6 +224,8 @@ namespace Autodesk.Revit.DB
 					case FamilySymbol symbol:
 						symbol.FamilyName = (string)item.Attribute("family") ?? symbol.Name;
 						symbol.familyId = FamilyFor(symbol);
+						XElement box = item.Element("box");
+						if (box != null) symbol.box = new[] { Point(box, "1"), Point(box, "2") };
 						foreach (XElement connector in item.Elements("connector"))
 						{
 							symbol.connectorTemplates.Add(new ConnectorTemplate
@@ -285,6 +290,15 @@ namespace Autodesk.Revit.DB
 						break;
 					case RevitLinkInstance link when item.Element("model") != null:
 						link.linkDocument = Load(item.Element("model"));
+						break;
+					case Floor floor:
+						XElement outline = item.Element("loop");
+						if (outline != null)
+						{
+							List<XYZ> corners = outline.Elements("pt").Select(p => new XYZ(Length(p, "x"), Length(p, "y"), 0.0)).ToList();
+							floor.outline = CurveLoop.Create(corners.Select((p, i) => (Curve)Line.CreateBound(p, corners[(i + 1) % corners.Count])).ToList());
+						}
+						floor.thickness = Length(item, "thickness", 0.0);
 						break;
 					case FilledRegion region:
 						foreach (XElement loop in item.Elements("loop"))

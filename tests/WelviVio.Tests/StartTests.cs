@@ -13,10 +13,10 @@ namespace WelviVio.Tests
         internal static readonly string Manifest = Path.Combine(Path.GetDirectoryName(BinDir), "WelviVio.addin");
 
         /// <summary>
-        /// Runs a command through the example host on a model (its picks replaced when given), with
-        /// what it prints and shows; dialogs are closed by the host.
+        /// Runs commands (names split by spaces, in one session) through the example host on a model (its picks
+        /// replaced when given), with what it prints and shows; dialogs are closed by the host, or answered by the button given.
         /// </summary>
-        internal static string RunThroughHost(string command, string model, string picks = null)
+        internal static string RunThroughHost(string command, string model, string picks = null, System.Windows.Forms.DialogResult button = System.Windows.Forms.DialogResult.None)
         {
             if (picks != null)
             {
@@ -25,19 +25,21 @@ namespace WelviVio.Tests
                 model = Path.Combine(Path.GetTempPath(), "model-" + Guid.NewGuid().ToString("N") + ".xml");
                 File.WriteAllText(model, text.Substring(0, start) + picks + text.Substring(end));
             }
-            var host = new RevitHost.AddInHost { CloseDialogsAfter = 500 };
+            var host = new RevitHost.AddInHost { CloseDialogsAfter = 500, DialogButton = button };
             var output = new StringWriter();
             TextWriter console = Console.Out;
             Console.SetOut(output);
             try
             {
                 host.Start(Manifest, output);
-                host.RunCommand(command, model, output);
+                foreach (string name in command.Split(' ')) host.RunCommand(name, model, output);
                 host.Shutdown(output);
             }
             finally
             {
                 Console.SetOut(console);
+                // The host's process ends here, closing what a command left open (a modeless window): so do the tests.
+                foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList()) form.Dispose();
             }
             return output.ToString();
         }
@@ -72,11 +74,12 @@ namespace WelviVio.Tests
             var menu = new WelviVio.Public.Application().GetHYMenuInfos();
             var commands = menu.TableInofList.SelectMany(t => t.CommandInfoList).ToList();
             Assert.NotEmpty(commands);
-            var assembly = typeof(WelviVio.Public.Application).Assembly;
             foreach (var command in commands)
             {
-                Assert.EndsWith("WelviVio.dll", command.DllName);
-                var type = assembly.GetType(command.ClassName);
+                // The add-in, or 012's duct joins beside it (WelviVioHVACDuct.dll).
+                string dll = Path.GetFileName(command.DllName.Replace('\\', '/'));
+                Assert.Contains(dll, new[] { "WelviVio.dll", "WelviVioHVACDuct.dll" });
+                var type = System.Reflection.Assembly.LoadFrom(Path.Combine(BinDir, dll)).GetType(command.ClassName);
                 Assert.True(type != null, command.ClassName + " is not in the add-in");
                 Assert.True(typeof(IExternalCommand).IsAssignableFrom(type), command.ClassName + " is no IExternalCommand");
             }

@@ -15,6 +15,11 @@ namespace WelviVio.Controls
         /// <summary>Other names the forms use: Int for integer, Double and Decimal for doubles.</summary>
         Int = integer,
         Double = doubles,
-        Decimal = doubles
+        Decimal = doubles,
+        /// <summary>040's forms: Integer for integer, Float and Real for doubles, Default for none.</summary>
+        Integer = integer,
+        Float = doubles,
+        Real = doubles,
+        Default = none
     }
 }

@@ -15,6 +15,11 @@ namespace WelviVio.Controls
         /// <summary>Other names the forms use: Positive for positive, All and InputAll for none.</summary>
         Positive = positive,
         All = none,
-        InputAll = none
+        InputAll = none,
+        /// <summary>040's forms: Default and Underlying for none.</summary>
+        Default = none,
+        Underlying = none,
+        /// <summary>030's forms: Any for none.</summary>
+        Any = none
     }
 }

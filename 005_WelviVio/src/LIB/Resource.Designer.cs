@@ -6,9 +6,9 @@ namespace WelviVio.LIB;
 public static partial class Resource
 {
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public static Image GetImage(string name)
+    public static System.Drawing.Image GetImage(string name)
     {
-        return (Image)global::WelviVio.LIB.Resources.ResourceManager.GetObject(name, global::WelviVio.LIB.Resources.Culture);
+        return (System.Drawing.Image)global::WelviVio.LIB.Resources.ResourceManager.GetObject(name, global::WelviVio.LIB.Resources.Culture);
     }
     public static Icon WelviVioIcon
     {
@@ -52,6 +52,19 @@ public static partial class Resource
         get
         {
             return global::WelviVio.LIB.Resources.ResourceManager.GetString("WallDistance", global::WelviVio.LIB.Resources.Culture);
+        }
+    }
+
+    /// <summary>
+    /// The config folder of this version below the start-up folder, as a resource string; the
+    /// resources shipped hold none, so screens keep their files in the start-up folder.
+    /// </summary>
+    public static string AppConfigFolderVer
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            return global::WelviVio.LIB.Resources.ResourceManager.GetString("AppConfigFolderVer", global::WelviVio.LIB.Resources.Culture);
         }
     }
 }

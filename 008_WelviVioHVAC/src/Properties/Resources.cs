@@ -1,7 +1,7 @@
 namespace WelviVio.HVAC.Properties {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-    public class Resources {
+    public partial class Resources {
         
         /// <summary>
         /// Created lazily by the ResourceManager getter and then kept for the life of the process;
@@ -55,6 +55,13 @@ namespace WelviVio.HVAC.Properties {
                 object obj = ResourceManager.GetObject("Air", resourceCulture);
                 // A fresh Bitmap may come back on each read, so callers that need one image
                 // repeatedly should keep it rather than read the property again.
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        public static System.Drawing.Bitmap FahuoMore {
+            get {
+                object obj = ResourceManager.GetObject("FahuoMore", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }

@@ -18,6 +18,14 @@ namespace WelviVio.LIB.HYControls
         Style1 = AreaSelection,
         FRAME = AreaSelection,
         Style2 = ConfirmAreaSelection,
-        SINGLE = ConfirmAreaSelection
+        SINGLE = ConfirmAreaSelection,
+        /// <summary>040's pipe joins: BoxSelect, Rect and spAngle for the first option, OnceSelect,
+        /// Click and spNone for the second.</summary>
+        BoxSelect = AreaSelection,
+        Rect = AreaSelection,
+        spAngle = AreaSelection,
+        OnceSelect = ConfirmAreaSelection,
+        Click = ConfirmAreaSelection,
+        spNone = ConfirmAreaSelection
     }
 }
