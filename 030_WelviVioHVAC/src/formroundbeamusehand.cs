@@ -390,7 +390,8 @@ namespace WelviVio.HVAC
             this.userSetting = new HVACUserSetting();
             this.angleRegex = new Regex(@"-?[0-9]*\.?[0-9]+");
             this.angleInputRegex = new Regex(@"-?[0-9]*\.?[0-9]+");
-            this.hWndRevit = handle;
+            // Closing sends Esc to Revit's window: without a handle given, Revit's main window.
+            this.hWndRevit = handle ?? new HYWindowHandle(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle);
             // This goes through a setter that stores nothing, so the initial selection comes from
             // the saved settings in Load.
             this.angle = angle;

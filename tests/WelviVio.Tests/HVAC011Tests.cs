@@ -47,8 +47,8 @@ namespace WelviVio.Tests
         }
 
         /// <summary>
-        /// The raise/lower and offset commands open 030's raise/lower form first; closed unanswered (its boxes, empty
-        /// before any use, show their checks' messages), they ask for no pick and change nothing.
+        /// The raise/lower and offset commands open 030's raise/lower form first; closed unanswered, they ask for no
+        /// pick and change nothing (the form, given no window, sends its closing Esc to Revit's).
         /// </summary>
         [Theory]
         [InlineData("WelviVio.HVAC.PipingSJAndPYNew")]
