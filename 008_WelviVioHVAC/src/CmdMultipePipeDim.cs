@@ -91,7 +91,7 @@ namespace WelviVio.HVAC
             {
                 try
                 {
-                    form.Show(CmdMultipePipeDim._hWndRevit);
+                    if (CmdMultipePipeDim._hWndRevit.Handle != IntPtr.Zero) form.Show(CmdMultipePipeDim._hWndRevit); else form.Show();
                     pStartPoint = XYZ.Zero;
                     pEndPoint = XYZ.Zero;
                     while (true)

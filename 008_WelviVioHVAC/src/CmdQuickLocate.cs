@@ -117,7 +117,7 @@ namespace WelviVio.HVAC
             #endregion
 
             FormQuickLocate frmQuickLocate = new FormQuickLocate(hWndRevit);
-            frmQuickLocate.Show(hWndRevit);
+            if (hWndRevit.Handle != IntPtr.Zero) frmQuickLocate.Show(hWndRevit); else frmQuickLocate.Show();
 
             IList<MarkState> lstOperatorClass = new List<MarkState>();
             IList<Autodesk.Revit.DB.Reference> refElems = new List<Reference>();//拾取构件

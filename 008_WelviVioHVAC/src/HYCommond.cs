@@ -160,7 +160,7 @@ namespace WelviVio.HVAC
                 Process curProcess = Process.GetCurrentProcess();
                 hWndRevit = new HYWindowHandle(curProcess.MainWindowHandle);
             }
-            ductMarkForm.Show(hWndRevit);
+            if (hWndRevit.Handle != IntPtr.Zero) ductMarkForm.Show(hWndRevit); else ductMarkForm.Show();
 
             //转换之前的值
             ductMarkForm.commFont.LeadDistance = MarkPipeLevelUtility.GetTansferDistance(ductMarkForm.commFont.LeadDistance, 30);

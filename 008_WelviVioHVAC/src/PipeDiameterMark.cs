@@ -116,7 +116,7 @@ namespace WelviVio.HVAC
             #endregion
             
             FormPipeDiameterMark frmpipeDiameterMark = new FormPipeDiameterMark();
-            frmpipeDiameterMark.Show(wndRevit);
+            if (wndRevit.Handle != IntPtr.Zero) frmpipeDiameterMark.Show(wndRevit); else frmpipeDiameterMark.Show();
             // The form is shown before its control states are set from the view type.
             frmpipeDiameterMark.SetControlStatueByView(IsThreeViewType);
             #region 调用信息绑定函数=========================================

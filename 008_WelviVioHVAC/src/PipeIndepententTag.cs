@@ -123,7 +123,7 @@ namespace WelviVio.HVAC
             FrmLevelIndependentTag ofrmIndependentTag = new FrmLevelIndependentTag(IsThreeViewType);
             #region 调用信息绑定函数
             //显示管道标高标注窗口
-            ofrmIndependentTag.Show(wndRevit);
+            if (wndRevit.Handle != IntPtr.Zero) ofrmIndependentTag.Show(wndRevit); else ofrmIndependentTag.Show();
             //操作控件的enable状态
             ofrmIndependentTag.ContorlDisable();
             // If either line-position option is disabled, both are cleared. Otherwise, when

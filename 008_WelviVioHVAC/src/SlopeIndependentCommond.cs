@@ -76,7 +76,7 @@ namespace WelviVio.HVAC
                 hWndRevit = new HYWindowHandle(curProcess.MainWindowHandle);
             }
             ofrmSlopeIndependent = new FrmSlopeIndependent(hWndRevit);
-            ofrmSlopeIndependent.Show(hWndRevit);
+            if (hWndRevit.Handle != IntPtr.Zero) ofrmSlopeIndependent.Show(hWndRevit); else ofrmSlopeIndependent.Show();
             while (true)
             {
                 try
