@@ -5,6 +5,7 @@
 // <model title="Sample" path="C:\Projects\Sample.rvt" units="mm">
 //   <element id="11" class="Level" name="Level 1" elevation="0"/>
 //   <element id="21" class="PipeType" name="Standard"/>                    (DuctType may have shape="Rectangular")
+//     (a curve type may hold <rule group="Elbows" part="31"/>: its routing preferences, in order)
 //   <element id="22" class="PipingSystemType" name="Cold Water" classification="DomesticColdWater" abbreviation="J"/>
 //   <element id="25" class="WallType" name="Generic 200" width="200"/>
 //   <element id="28" class="ViewFamilyType" name="Drafting View" viewFamily="Drafting"/>
@@ -242,8 +243,14 @@ namespace Autodesk.Revit.DB
 							systemType.SystemClassification = (MEPSystemClassification)Enum.Parse(typeof(MEPSystemClassification), (string)item.Attribute("classification"));
 						systemType.Abbreviation = (string)item.Attribute("abbreviation") ?? string.Empty;
 						break;
-					case MEPCurveType curveType when item.Attribute("shape") != null:
-						curveType.Shape = (ConnectorProfileType)Enum.Parse(typeof(ConnectorProfileType), (string)item.Attribute("shape"));
+					case MEPCurveType curveType:
+						if (item.Attribute("shape") != null)
+							curveType.Shape = (ConnectorProfileType)Enum.Parse(typeof(ConnectorProfileType), (string)item.Attribute("shape"));
+						foreach (XElement rule in item.Elements("rule"))
+						{
+							RoutingPreferenceRuleGroupType group = (RoutingPreferenceRuleGroupType)Enum.Parse(typeof(RoutingPreferenceRuleGroupType), (string)rule.Attribute("group"));
+							curveType.RoutingPreferenceManager.AddRule(group, new RoutingPreferenceRule(new ElementId((int)rule.Attribute("part")), string.Empty), curveType.RoutingPreferenceManager.GetNumberOfRules(group));
+						}
 						break;
 					case ViewFamilyType viewFamilyType when item.Attribute("viewFamily") != null:
 						viewFamilyType.ViewFamily = (ViewFamily)Enum.Parse(typeof(ViewFamily), (string)item.Attribute("viewFamily"));
