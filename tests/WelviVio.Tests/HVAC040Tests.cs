@@ -9,6 +9,72 @@ namespace WelviVio.Tests
     public class HVAC040Tests
     {
         private static readonly string Model = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(StartTests.BinDir)), "tests", "models", "hvac040-riser.xml");
+        private static readonly string Pipes = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(StartTests.BinDir)), "tests", "models", "hvac040-pipes.xml");
+
+        [Fact]
+        public void HYPipeFittingConnJoinsTheMainAndTheBranchByTheStyleOfItsWindow()
+        {
+            // The window's first style (elbow) and the pipe type's first elbow rule.
+            string output = StartTests.RunThroughHost("WelviVio.HVAC.HYPipeFittingConn", Pipes);
+            Assert.Contains("HYPipeFittingConn: Succeeded", output);
+            Assert.Contains("FamilyInstance: 1", output);
+        }
+
+        [Fact]
+        public void HYPipeSomeConnectJoinsThePickedPipesByAnElbow()
+        {
+            string output = StartTests.RunThroughHost("WelviVio.HVAC.HYPipeSomeConnect", Pipes, "<picks><pick ids=\"201 202\"/></picks>");
+            Assert.Contains("HYPipeSomeConnect: Succeeded", output);
+            Assert.Contains("FamilyInstance: 1", output);
+        }
+
+        [Fact]
+        public void HYTakeOffFittingConnectTakesTheBranchOffTheMain()
+        {
+            string output = StartTests.RunThroughHost("WelviVio.HVAC.HYTakeOffFittingConnect", Pipes,
+                "<picks><pick ids=\"201\" x=\"2500\" y=\"0\" z=\"3000\"/><pick ids=\"203\" x=\"2500\" y=\"2000\" z=\"3000\"/></picks>");
+            Assert.Contains("HYTakeOffFittingConnect: Succeeded", output);
+            Assert.Contains("at (2500, 500, 3000)", output);
+            Assert.Contains("Pipe: 3", output);
+        }
+
+        [Theory]
+        [InlineData("HYPipeElbowConnect", "管件布置 - 弯头")]
+        [InlineData("HYTeeFittingConnect", "管件布置 - 三通")]
+        [InlineData("HYCrossFittingConnect", "管件布置 - 四通管件")]
+        [InlineData("HYTransitionFittingConnect", "管件布置 - 过渡件")]
+        [InlineData("HYLHWFittingConnect", "管件布置 - L型三通管件")]
+        public void TheFittingJoinsAskForTheFittingAndStopWhenItsWindowIsClosed(string command, string title)
+        {
+            string output = StartTests.RunThroughHost("WelviVio.HVAC." + command, Pipes);
+            Assert.Contains("dialog \"" + title + "\"", output);
+            Assert.Contains(command + ": Cancelled", output);
+            Assert.DoesNotContain("FamilyInstance", output);
+        }
+
+        [Fact]
+        public void PipeRoundBeamAsksForItsOffsetAndChangesNothingWhenClosed()
+        {
+            string output = StartTests.RunThroughHost("WelviVio.HVAC.PipeRoundBeam", Pipes,
+                "<picks><pick ids=\"201\" x=\"1000\" y=\"0\" z=\"3000\"/><pick x=\"1000\" y=\"0\" z=\"3000\"/><pick x=\"2000\" y=\"0\" z=\"3000\"/></picks>");
+            Assert.Contains("(WelviVio.HVAC.PipeRoundBeamForm) closed by the host", output);
+            Assert.Contains("Pipe: 3", output);
+            Assert.DoesNotContain("FamilyInstance", output);
+        }
+
+        [Theory]
+        [InlineData("HYConnectBatchSpider")]
+        [InlineData("HYPipeFittingConnSpider")]
+        [InlineData("HYPipeSomeConnectSpider")]
+        [InlineData("PipeAutoConnect.CmdPipeAutoConnect")]
+        [InlineData("AutoNumber")]
+        [InlineData("ConnectRadiatorBath")]
+        public void TheseStopAtTheirLicenceCheck(string command)
+        {
+            string output = StartTests.RunThroughHost("WelviVio.HVAC." + command, Pipes);
+            Assert.Matches("(stopped: .*WPF does not run under Mono|: Failed)", output);
+            Assert.DoesNotContain("FamilyInstance", output);
+        }
 
         [Fact]
         public void HengLiXiuJianCutsRiserAndPipeBackToTheirMeetingAndJoinsThemByAnElbow()
