@@ -62,7 +62,37 @@ namespace WelviVio.Tests
             Assert.DoesNotContain("FamilyInstance", output);
         }
 
+        private static readonly string Sprinklers = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(StartTests.BinDir)), "tests", "models", "hvac040-sprinklers.xml");
+
+        [Fact]
+        public void SoldeDexHSprinklersTeeDropsABranchFromATeeOnTheMainToTheSprinkler()
+        {
+            string output = StartTests.RunThroughHost("WelviVio.HVAC.SoldeDexHSprinklersTee", Sprinklers);
+            Assert.Contains("SoldeDexHSprinklersTee: Succeeded", output);
+            // The main split at the tee, and the drop down to the sprinkler's connector.
+            Assert.Contains("added Pipe 100003 (2000, 0, 3000) - (2000, 0, 2600)", output);
+            Assert.Contains("Pipe: 5", output);
+        }
+
+        [Fact]
+        public void SoldeDexHSprinklersTakeOffDropsABranchFromATakeOffOnTheMain()
+        {
+            string output = StartTests.RunThroughHost("WelviVio.HVAC.SoldeDexHSprinklersTakeOff", Sprinklers);
+            Assert.Contains("SoldeDexHSprinklersTakeOff: Succeeded", output);
+            Assert.Contains("added Pipe 100003 (2000, 0, 3000) - (2000, 0, 2600)", output);
+            Assert.Contains("Pipe: 4", output);
+        }
+
+        [Fact]
+        public void HYCheckAllSprinklersCountsTheSprinklersNotConnected()
+        {
+            string output = StartTests.RunThroughHost("WelviVio.HVAC.HYCheckAllSprinklers", Sprinklers);
+            Assert.Contains("检查结果：共选中3个喷淋头需要处理", output);
+            Assert.Contains("HYCheckAllSprinklers: Succeeded", output);
+        }
+
         [Theory]
+        [InlineData("SoldeDexFireHydrantBatch")]
         [InlineData("HYConnectBatchSpider")]
         [InlineData("HYPipeFittingConnSpider")]
         [InlineData("HYPipeSomeConnectSpider")]
