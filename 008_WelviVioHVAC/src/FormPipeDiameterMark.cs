@@ -5,10 +5,8 @@ using System.Drawing;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using Common.Version_Judgment;
 using WelviVio.LIB;
 using WelviVio.LIB.HYControls;
-using WelviVio.SQLData;
 using VelbeNex.FormUtility;
 namespace WelviVio.HVAC
 {
@@ -420,7 +418,7 @@ namespace WelviVio.HVAC
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void btnOtherOption_Click(object sender, EventArgs e)
         {
-            var fromTotalMarkSetting = new FormTotalMarkSetting(ShowMarkType.PipeDiameter);
+            var fromTotalMarkSetting = new FormTotalMarkSetting(ShowMarkType.Diameter);
             if (rdoMultiLine.Checked)
             {
                 fromTotalMarkSetting.SetDrawSlidIsEnabled(true);

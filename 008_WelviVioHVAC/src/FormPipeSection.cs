@@ -143,7 +143,7 @@ namespace WelviVio.HVAC
             // Restores the saved dialog state. The index layout is fixed by
             // FormPipeSection_FormClosed. Any flag that is not exactly "0" counts as on, so a
             // value such as "1" or "true" checks the box.
-            string[] text = galdenoUserSetting.GetPipeSectionText(bIn: true);
+            string[] text = galdenoUserSetting.GetPipeSectionText(true);
             if (text[0] != "0")
             {
                 chkDimensionPosition.Checked = true;
@@ -843,9 +843,9 @@ namespace WelviVio.HVAC
             this.cmbTextHeight.DataSource = null;
             this.cmbTextHeight.DisplayMember = "";
             this.cmbTextHeight.DropDownWidth = 166;
-            this.cmbTextHeight.IsInt = WelviVio.Controls.NumberType.IntNumber;
-            this.cmbTextHeight.IsNumber = WelviVio.Controls.InputSelection.IsNumber;
-            this.cmbTextHeight.IsPositive = WelviVio.Controls.SymbolSelect.PositiveNumber;
+            this.cmbTextHeight.IsInt = WelviVio.Controls.NumberType.integer;
+            this.cmbTextHeight.IsNumber = WelviVio.Controls.InputSelection.number;
+            this.cmbTextHeight.IsPositive = WelviVio.Controls.SymbolSelect.positive;
             this.cmbTextHeight.Location = new System.Drawing.Point(103, 97);
             this.cmbTextHeight.Name = "cmbTextHeight";
             this.cmbTextHeight.SelectedIndex = -1;

@@ -319,7 +319,7 @@ namespace WelviVio.HVAC
 								// The branch pipe may be null. The tee is still requested with
 								// only the two pipes, and the flange step then receives a null
 								// pipe.
-								Pipe branchPipe = this.GetPointOnPipe(pipes);
+								Pipe branchPipe = SoldeDex.GetPointOnPipe(pipes);
 								XYZ teePoint = firstPiping.IntersectionPoint(secondPiping.Piping);
 								bool hasBranchPipe = branchPipe != null;
 								if (hasBranchPipe)
@@ -865,7 +865,7 @@ namespace WelviVio.HVAC
 			VelbeNex.RevitTopologySuite.RevitPolygonDataBean firstPolygon = SoldeDex.GetPolygonDataFromFilledRegion(planarFaceOne, viewPlane, transform);
 			VelbeNex.RevitTopologySuite.RevitPolygonDataBean secondPolygon = SoldeDex.GetPolygonDataFromFilledRegion(planarFaceTwo, viewPlane, transform);
 			TopologyRelateKindEnum relateKind = default(TopologyRelateKindEnum);
-			bool relateFailed = !new VelbeNex.RevitTopologySuite.RevitPolygonRelateOperater().TryGetPolygonRelate(firstPolygon, secondPolygon, ref relateKind);
+			bool relateFailed = !new VelbeNex.RevitTopologySuite.RevitPolygonRelateOperater().TryGetPolygonRelate(firstPolygon, secondPolygon, out relateKind);
 			TopologyRelateKindEnum result;
 			if (relateFailed)
 			{

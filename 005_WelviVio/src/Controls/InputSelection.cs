@@ -15,6 +15,8 @@ namespace WelviVio.Controls
         One = number,
         Natural = number,
         Text = character,
-        Default = character
+        Default = character,
+        /// <summary>030's forms: Yes (numbers only) for number.</summary>
+        Yes = number
     }
 }

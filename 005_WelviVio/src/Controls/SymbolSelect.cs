@@ -18,6 +18,8 @@ namespace WelviVio.Controls
         InputAll = none,
         /// <summary>040's forms: Default and Underlying for none.</summary>
         Default = none,
-        Underlying = none
+        Underlying = none,
+        /// <summary>030's forms: Any for none.</summary>
+        Any = none
     }
 }

@@ -1,0 +1,117 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Mechanical;
+using Autodesk.Revit.DB.Plumbing;
+using Autodesk.Revit.UI;
+using WelviVio.HVAC;
+using Xunit;
+
+namespace WelviVio.Tests
+{
+    /// <summary>
+    /// 030_WelviVioHVAC, the pipe-join engine: its join rules through 040's batch join (HYConnectBatch → SoldeDex's
+    /// NewBeatchFitting) on tests/models/hvac030-joins.xml (a box pick of two pipes, then Esc).
+    /// </summary>
+    public class HVAC030Tests
+    {
+        private static readonly string Model = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(StartTests.BinDir)), "tests", "models", "hvac030-joins.xml");
+
+        /// <summary>The batch join on the two picked pipes; the dialogs it shows are closed and kept.</summary>
+        private static Document Join(string ids, List<string> dialogs)
+        {
+            string xml = System.Text.RegularExpressions.Regex.Replace(System.IO.File.ReadAllText(Model), "<picks>.*?</picks>",
+                "<picks><pick ids=\"" + ids + "\"/></picks>", System.Text.RegularExpressions.RegexOptions.Singleline);
+            ExternalCommandData data = new ExternalCommandData(new UIApplication(ModelFile.Parse(xml)));
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.RunClosingDialogs(new HYConnectBatch(), data, dialogs));
+            return VelbeNexJobs.Doc(data);
+        }
+
+        private static List<PartType> Fittings(Document document) =>
+            VelbeNexJobs.All<FamilyInstance>(document).Select(f => ((MechanicalFitting)f.MEPModel).PartType).ToList();
+
+        private static Pipe Pipe(Document document, int id) => document.GetElement(new ElementId(id)) as Pipe;
+
+        [Fact]
+        public void BatchJoinThroughTheHostJoinsTwoPipesMeetingPastTheirEndsByAnElbow()
+        {
+            string output = StartTests.RunThroughHost("WelviVio.HVAC.HYConnectBatch", Model);
+            Assert.Contains("HYConnectBatch: Succeeded", output);
+            Assert.Contains("FamilyInstance: 1", output);
+        }
+
+        /// <summary>Lines meeting past both pipes' ends: an elbow joins the two ends nearer the corner.</summary>
+        [Fact]
+        public void PipesMeetingPastTheirEndsGetAnElbowAtTheCorner()
+        {
+            Document document = Join("101 102", new List<string>());
+            Assert.Equal(new List<PartType> { PartType.Elbow }, Fittings(document));
+            XYZ corner = new XYZ(5000 / 304.8, 0, 3000 / 304.8);
+            Assert.True(new WelviVio.Revit.HYPiping<Pipe>(Pipe(document, 101)).GetCloseConnector(corner).IsConnected);
+            Assert.True(new WelviVio.Revit.HYPiping<Pipe>(Pipe(document, 102)).GetCloseConnector(corner).IsConnected);
+        }
+
+        /// <summary>A pipe whose line meets the other inside it: that one is split there and a tee joins the three.</summary>
+        [Fact]
+        public void APipeMeetingTheOtherInsideItGetsATee()
+        {
+            Document document = Join("101 103", new List<string>());
+            Assert.Equal(new List<PartType> { PartType.Tee }, Fittings(document));
+            Assert.Equal(18, VelbeNexJobs.All<Pipe>(document).Count);
+        }
+
+        /// <summary>Two pipes on one line: one size makes one pipe over both (no fitting), two sizes a reducer.</summary>
+        [Fact]
+        public void PipesOnOneLineAreMadeOneOrJoinedByAReducer()
+        {
+            Document same = Join("104 105", new List<string>());
+            Assert.Empty(Fittings(same));
+            Assert.Null(Pipe(same, 105));
+            Assert.Equal(7000, VelbeNexJobs.Mm(((LocationCurve)Pipe(same, 104).Location).Curve.Length), 0);
+
+            Document sizes = Join("106 107", new List<string>());
+            Assert.Equal(new List<PartType> { PartType.Transition }, Fittings(sizes));
+        }
+
+        /// <summary>
+        /// The angle between the two pipes toward the corner: from 89° an elbow (above), from 60° a link pipe between
+        /// their ends with an elbow at each, below 60° refused with a message and nothing joined.
+        /// </summary>
+        [Fact]
+        public void ByTheirAngleTwoPipesGetALinkWithTwoElbowsOrAreRefused()
+        {
+            Document bent = Join("110 111", new List<string>());
+            Assert.Equal(new List<PartType> { PartType.Elbow, PartType.Elbow }, Fittings(bent));
+            Assert.Equal(18, VelbeNexJobs.All<Pipe>(bent).Count);
+
+            List<string> dialogs = new List<string>();
+            Document sharp = Join("112 113", dialogs);
+            Assert.Empty(Fittings(sharp));
+            Assert.Contains(dialogs, d => d.Contains("该两个立管暂时不能连接"));
+        }
+
+        /// <summary>
+        /// Level pipes at right angles on two levels: a riser between them, with an elbow at each end when they meet
+        /// past both ends seen from above, or a tee on the upper one when they meet inside it.
+        /// </summary>
+        [Fact]
+        public void PipesOnTwoLevelsAreJoinedByARiser()
+        {
+            Document past = Join("114 115", new List<string>());
+            Assert.Equal(new List<PartType> { PartType.Elbow, PartType.Elbow }, Fittings(past));
+            Assert.Equal(18, VelbeNexJobs.All<Pipe>(past).Count);
+
+            Document inside = Join("116 117", new List<string>());
+            Assert.Equal(new List<PartType> { PartType.Tee, PartType.Elbow }, Fittings(inside));
+        }
+
+        /// <summary>Pipes of two systems are not paired: nothing is joined.</summary>
+        [Fact]
+        public void PipesOfTwoSystemsAreNotJoined()
+        {
+            Document document = Join("108 109", new List<string>());
+            Assert.Empty(Fittings(document));
+            Assert.Equal(17, VelbeNexJobs.All<Pipe>(document).Count);
+        }
+    }
+}
