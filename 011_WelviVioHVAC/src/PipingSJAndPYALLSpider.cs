@@ -170,7 +170,7 @@ namespace WelviVio.HVAC
                 m_selectionFilter = new ElemSJPYSelectionFilter(false);
                 var windowHandle = new LIB.HYWindowHandle(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle);
                 FormRoundBeamUseHand formRoundBeamUseHand = new FormRoundBeamUseHand(Math.PI / 2.0, windowHandle);
-                formRoundBeamUseHand.Show(windowHandle);
+                if (windowHandle.Handle != IntPtr.Zero) formRoundBeamUseHand.Show(windowHandle); else formRoundBeamUseHand.Show();
                 formRoundBeamUseHand.hWndRevit = windowHandle;
                 var focusCount = 0;
                 // Each pass is one offset operation in its own transaction. The loop runs until
