@@ -308,11 +308,14 @@ namespace WelviVio.HVAC
                                 elemt.Add(valvepipe);
                                 NewElbowFitting(elemt, true);
                             }
+                            else
+                            {
+                                // With no branch, the stub itself is the free end.
+                                valvepipe = newpipe;
+                            }
 
 
                             resultpipeList.Add(p);
-                            // When no branch was drawn, valvepipe stays null, and the second entry
-                            // of the pair wraps null.
                             resultpipeList.Add(new HYPiping<Pipe>(valvepipe));
 
                             // The pipe is removed while restlist is being enumerated, so the break

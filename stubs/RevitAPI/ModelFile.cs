@@ -14,7 +14,9 @@
 //     <connector domain="DomainPiping" shape="Round" x="0" y="300" z="0" dx="0" dy="1" dz="0" radius="10"/>
 //     <box x1="-450" y1="-60" z1="0" x2="450" y2="60" z2="2100"/>         (the type's shape: a box, two corners)
 //   </element>                                    (connector offsets/directions are in the family's own frame;
-//                                                  width/height instead of radius for rectangular connectors)
+//                                                  width/height instead of radius for rectangular connectors;
+//                                                  flow="In|Out" and system="<PipeSystemType>": the family's flow
+//                                                  direction and system classification)
 //   <element id="101" class="Pipe" type="21" system="22" level="11" diameter="50">     (Duct: width/height or diameter)
 //     <curve x1="0" y1="0" z1="3000" x2="5000" y2="0" z2="3000"/>          (add xm/ym/zm, a point on it, for an arc)
 //     <param name="RBS_PIPE_COMMENTS_PARAM" value="riser"/>               (a BuiltInParameter name or any user name;
@@ -236,7 +238,9 @@ namespace Autodesk.Revit.DB
 								Shape = (ConnectorProfileType)Enum.Parse(typeof(ConnectorProfileType), (string)connector.Attribute("shape") ?? "Round"),
 								Radius = Length(connector, "radius"),
 								Width = Length(connector, "width"),
-								Height = Length(connector, "height")
+								Height = Length(connector, "height"),
+								Flow = (FlowDirectionType)Enum.Parse(typeof(FlowDirectionType), (string)connector.Attribute("flow") ?? "Bidirectional"),
+								System = (Autodesk.Revit.DB.Plumbing.PipeSystemType)Enum.Parse(typeof(Autodesk.Revit.DB.Plumbing.PipeSystemType), (string)connector.Attribute("system") ?? "UndefinedSystemType")
 							});
 						}
 						break;

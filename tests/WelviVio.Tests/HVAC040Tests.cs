@@ -70,7 +70,7 @@ namespace WelviVio.Tests
             string output = StartTests.RunThroughHost("WelviVio.HVAC.SoldeDexHSprinklersTee", Sprinklers);
             Assert.Contains("SoldeDexHSprinklersTee: Succeeded", output);
             // The main split at the tee, and the drop down to the sprinkler's connector.
-            Assert.Contains("added Pipe 100003 (2000, 0, 3000) - (2000, 0, 2600)", output);
+            Assert.Contains("added Pipe 100004 (2000, 0, 3000) - (2000, 0, 2600)", output);
             Assert.Contains("Pipe: 5", output);
         }
 
@@ -79,7 +79,7 @@ namespace WelviVio.Tests
         {
             string output = StartTests.RunThroughHost("WelviVio.HVAC.SoldeDexHSprinklersTakeOff", Sprinklers);
             Assert.Contains("SoldeDexHSprinklersTakeOff: Succeeded", output);
-            Assert.Contains("added Pipe 100003 (2000, 0, 3000) - (2000, 0, 2600)", output);
+            Assert.Contains("added Pipe 100004 (2000, 0, 3000) - (2000, 0, 2600)", output);
             Assert.Contains("Pipe: 4", output);
         }
 
@@ -87,7 +87,7 @@ namespace WelviVio.Tests
         public void HYCheckAllSprinklersCountsTheSprinklersNotConnected()
         {
             string output = StartTests.RunThroughHost("WelviVio.HVAC.HYCheckAllSprinklers", Sprinklers);
-            Assert.Contains("检查结果：共选中3个喷淋头需要处理", output);
+            Assert.Contains("检查结果：共选中5个喷淋头需要处理", output);
             Assert.Contains("HYCheckAllSprinklers: Succeeded", output);
         }
 
@@ -148,6 +148,74 @@ namespace WelviVio.Tests
         {
             string output = StartTests.RunThroughHost("WelviVio.HVAC.Prefab.MachiningCount.CmdMachiningCount", Model);
             Assert.Matches("CmdMachiningCount( stopped|: Failed)", output);
+        }
+            private static string Model040(string name) => Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(StartTests.BinDir)), "tests", "models", "hvac040-" + name + ".xml");
+
+        /// <summary>A level pipe and a sloped one far below: both drawn to the corner, a riser between, an elbow at each end.</summary>
+        [Theory]
+        [InlineData("HYConnectSlop", "<picks><pick ids=\"201 202\"/></picks>")]
+        [InlineData("HYConnectSlopSpider", "<picks><pick ids=\"201\"/><pick ids=\"202\"/></picks>")]
+        public void TheSlopedJoinsRiseFromOnePipeToTheOtherWithAnElbowAtEachEnd(string command, string picks)
+        {
+            string output = StartTests.RunThroughHost("WelviVio.HVAC." + command, Model040("slope"), picks);
+            Assert.Contains("added Pipe 100002 (6000, 0, 3000) - (6000, 0, 2025)", output);
+            Assert.Contains("FamilyInstance: 2", output);
+        }
+
+        [Fact]
+        public void SoldeDexSprinklersElbowDropsFromThePipesEndToTheSprinklerByAnElbow()
+        {
+            string output = StartTests.RunThroughHost("WelviVio.HVAC.SoldeDexSprinklersElbow", Sprinklers,
+                "<picks><pick ids=\"201\" x=\"100\" y=\"0\" z=\"3000\"/><pick ids=\"403\"/></picks>");
+            Assert.Contains("added Pipe 100004 (-500, 0, 2950) - (-500, 0, 2600)", output);
+            Assert.Contains("added FamilyInstance 100005 \"Standard\" at (-500, 0, 3000)", output);
+            Assert.DoesNotContain("管管连接失败", output);
+        }
+
+        /// <summary>Two sidewall heads facing the main from both sides get a cross; heads that don't both meet it are an error.</summary>
+        [Fact]
+        public void SoldeDexHSprinklersCrossJoinsTwoFacingHeadsByACrossOnTheMain()
+        {
+            string output = StartTests.RunThroughHost("WelviVio.HVAC.SoldeDexHSprinklersCross", Sprinklers,
+                "<picks><pick ids=\"201\"/><pick ids=\"404\"/><pick ids=\"405\"/></picks>");
+            Assert.Contains("added Pipe 100006 (3500, 0, 3000) - (5000, 0, 3000)", output);
+            Assert.Contains("added FamilyInstance 100007 \"Standard\" at (3500, 0, 3000)", output);
+
+            string apart = StartTests.RunThroughHost("WelviVio.HVAC.SoldeDexHSprinklersCross", Sprinklers,
+                "<picks><pick ids=\"201\"/><pick ids=\"401\"/><pick ids=\"402\"/></picks>");
+            Assert.Contains("SoldeDexHSprinklersCross: Failed", apart);
+            Assert.DoesNotContain("added", apart);
+        }
+
+        [Fact]
+        public void SoldeDexHSprinklersBranchLaysAMainOverTheHeadsAndDropsToEach()
+        {
+            string output = StartTests.RunThroughHost("WelviVio.HVAC.SoldeDexHSprinklersBranch", Sprinklers, "<picks><pick ids=\"401 402 403\"/></picks>");
+            Assert.Contains("RBS_PIPE_DIAMETER_PARAM=100 mm", output);
+            Assert.Contains("Pipe: 8", output);
+            Assert.DoesNotContain("操作失败", output);
+        }
+
+        [Fact]
+        public void SoldeDexBranchPipeJoinsTheBranchToTheMainByATee()
+        {
+            string output = StartTests.RunThroughHost("WelviVio.HVAC.SoldeDexBranchPipe", Pipes, "<picks><pick ids=\"201\"/><pick ids=\"203\"/></picks>");
+            Assert.Contains("changed Pipe 201 (0, 0, 3000) - (2500, 0, 3000)", output);
+            Assert.Contains("FamilyInstance: 1", output);
+            Assert.DoesNotContain("操作失败", output);
+        }
+
+        /// <summary>A box pick of a pipe and a pump whose inlet faces down 150 above its end: a stub up to the inlet and an elbow.</summary>
+        [Theory]
+        [InlineData("SoldeDexWaterPumpBatch")]
+        [InlineData("SoldeDexWaterTanksBatch")]
+        public void ThePumpAndTankBatchesJoinThePipeToTheEquipmentsInlet(string command)
+        {
+            string output = StartTests.RunThroughHost("WelviVio.HVAC." + command, Model040("pump"));
+            Assert.Contains("added Pipe 100003 (2500, 0, ", output);
+            Assert.Contains("- (2500, 0, 3150)", output);
+            Assert.Contains("FamilyInstance: 2", output);
+            Assert.DoesNotContain("请选择两个管道", output);
         }
     }
 }

@@ -61,6 +61,8 @@ namespace Autodesk.Revit.DB
 		public double Radius;
 		public double Width;
 		public double Height;
+		public FlowDirectionType Flow;
+		public Autodesk.Revit.DB.Plumbing.PipeSystemType System;
 	}
 
 	public partial class FamilyInstance : Instance
@@ -132,6 +134,8 @@ namespace Autodesk.Revit.DB
 				connector.Radius = template.Radius;
 				connector.Width = template.Width;
 				connector.Height = template.Height;
+				connector.Direction = template.Flow;
+				connector.familySystem = template.System;
 			}
 		}
 

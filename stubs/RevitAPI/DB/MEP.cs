@@ -136,8 +136,10 @@ namespace Autodesk.Revit.DB
 
 		public MEPSystem MEPSystem => SystemCurve?.MEPSystem;
 
+		/// <summary>A family connector's own system classification (the family's), else that of the curve it is on or joined to.</summary>
+		internal Autodesk.Revit.DB.Plumbing.PipeSystemType familySystem = Autodesk.Revit.DB.Plumbing.PipeSystemType.UndefinedSystemType;
 		public Autodesk.Revit.DB.Plumbing.PipeSystemType PipeSystemType
-			=> (SystemCurve?.SystemType as Autodesk.Revit.DB.Plumbing.PipingSystemType)?.PipeSystemType ?? Autodesk.Revit.DB.Plumbing.PipeSystemType.UndefinedSystemType;
+			=> familySystem != Autodesk.Revit.DB.Plumbing.PipeSystemType.UndefinedSystemType ? familySystem : (SystemCurve?.SystemType as Autodesk.Revit.DB.Plumbing.PipingSystemType)?.PipeSystemType ?? Autodesk.Revit.DB.Plumbing.PipeSystemType.UndefinedSystemType;
 
 		public Autodesk.Revit.DB.Mechanical.DuctSystemType DuctSystemType
 			=> (SystemCurve?.SystemType as Autodesk.Revit.DB.Mechanical.MechanicalSystemType)?.DuctSystemType ?? Autodesk.Revit.DB.Mechanical.DuctSystemType.UndefinedSystemType;
