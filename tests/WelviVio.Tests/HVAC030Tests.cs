@@ -113,5 +113,25 @@ namespace WelviVio.Tests
             Assert.Empty(Fittings(document));
             Assert.Equal(17, VelbeNexJobs.All<Pipe>(document).Count);
         }
+            /// <summary>
+        /// The equipment join (SoldeDexWaterPumpBatch → NewBeatchPipeEquipment) on tests/models/hvac040-pump.xml: only a
+        /// free inlet of the pipe's system is joined (a stub up to it, an elbow at the pipe's end); an inlet of another
+        /// system leaves no pair, refused with a message and nothing drawn.
+        /// </summary>
+        [Fact]
+        public void EquipmentIsJoinedOnlyByAnInletOfThePipesSystem()
+        {
+            string xml = System.IO.File.ReadAllText(Model.Replace("hvac030-joins", "hvac040-pump"));
+            foreach (string system in new[] { "SupplyHydronic", "ReturnHydronic" })
+            {
+                ExternalCommandData data = new ExternalCommandData(new UIApplication(ModelFile.Parse(xml.Replace("system=\"SupplyHydronic\"", "system=\"" + system + "\""))));
+                List<string> dialogs = new List<string>();
+                Assert.Equal(Result.Succeeded, VelbeNexJobs.RunClosingDialogs(new SoldeDexWaterPumpBatch(), data, dialogs));
+                bool joined = system == "SupplyHydronic";
+                Assert.Equal(joined ? 1 : 0, VelbeNexJobs.All<FamilyInstance>(VelbeNexJobs.Doc(data)).Count(f => f.MEPModel is MechanicalFitting));
+                Assert.Equal(joined ? 2 : 1, VelbeNexJobs.All<Pipe>(VelbeNexJobs.Doc(data)).Count);
+                Assert.Equal(!joined, dialogs.Any(d => d.Contains("请选择两个管道")));
+            }
+        }
     }
 }

@@ -150,6 +150,8 @@ namespace Autodesk.Revit.DB
 				copy.Radius = connector.Radius;
 				copy.Width = connector.Width;
 				copy.Height = connector.Height;
+				copy.Direction = connector.Direction;
+				copy.familySystem = connector.familySystem;
 			}
 		}
 
