@@ -1,5 +1,5 @@
 // Stands in for LibXL's .NET wrapper (namespace libxl: Book, BinBook, Sheet, Format, AlignH, AlignV): no
-// LibXL here. Only what 040_WelviVioHVAC's ExcelLibxlUtil calls, written from that caller. Rows and columns
+// LibXL here. Only what 040_WelviVioHVAC's ExcelLibxlUtil and 028_BraleTec's ExportIntoExcelTool call, written from those callers. Rows and columns
 // count from 0, as in LibXL; the book is a ClosedXML workbook and save writes it to the file.
 using System.Collections.Generic;
 using ClosedXML.Excel;
@@ -10,11 +10,26 @@ namespace libxl
 
     public enum AlignV { ALIGNV_TOP, ALIGNV_CENTER, ALIGNV_BOTTOM }
 
+    public enum BorderStyle { BORDERSTYLE_NONE, BORDERSTYLE_THIN }
+
+    /// <summary>A font: its size in points.</summary>
+    public class Font
+    {
+        public int size { get; set; }
+    }
+
     /// <summary>A cell format: its horizontal and vertical alignment.</summary>
     public class Format
     {
         public AlignH alignH { get; set; }
         public AlignV alignV { get; set; }
+        public Font font { get; set; }
+        public BorderStyle border { get; private set; }
+
+        public void setBorder(BorderStyle style)
+        {
+            border = style;
+        }
     }
 
     /// <summary>A workbook; BinBook is the .xls kind.</summary>
@@ -38,6 +53,11 @@ namespace libxl
         public Sheet getSheet(int index)
         {
             return index >= 0 && index < sheets.Count ? sheets[index] : null;
+        }
+
+        public Font addFont()
+        {
+            return new Font();
         }
 
         public Format addFormat()
@@ -72,6 +92,20 @@ namespace libxl
             return true;
         }
 
+        public bool writeStr(int row, int col, string value, Format format)
+        {
+            writeStr(row, col, value);
+            setCellFormat(row, col, format);
+            return true;
+        }
+
+        public bool writeNum(int row, int col, double value, Format format)
+        {
+            worksheet.Cell(row + 1, col + 1).Value = value;
+            setCellFormat(row, col, format);
+            return true;
+        }
+
         public bool setMerge(int rowFirst, int rowLast, int colFirst, int colLast)
         {
             worksheet.Range(rowFirst + 1, colFirst + 1, rowLast + 1, colLast + 1).Merge();
@@ -98,6 +132,11 @@ namespace libxl
                 : format.alignH == AlignH.ALIGNH_RIGHT ? XLAlignmentHorizontalValues.Right : XLAlignmentHorizontalValues.General;
             alignment.Vertical = format.alignV == AlignV.ALIGNV_TOP ? XLAlignmentVerticalValues.Top
                 : format.alignV == AlignV.ALIGNV_BOTTOM ? XLAlignmentVerticalValues.Bottom : XLAlignmentVerticalValues.Center;
+            IXLStyle style = worksheet.Cell(row + 1, col + 1).Style;
+            if (format.font != null && format.font.size > 0)
+                style.Font.FontSize = format.font.size;
+            if (format.border == BorderStyle.BORDERSTYLE_THIN)
+                style.Border.OutsideBorder = XLBorderStyleValues.Thin;
         }
     }
 }

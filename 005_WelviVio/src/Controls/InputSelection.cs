@@ -17,6 +17,10 @@ namespace WelviVio.Controls
         Text = character,
         Default = character,
         /// <summary>030's forms: Yes (numbers only) for number.</summary>
-        Yes = number
+        Yes = number,
+        /// <summary>027/028's forms: IsEnglish, IsIncludeChinese and Ignore for character.</summary>
+        IsEnglish = character,
+        IsIncludeChinese = character,
+        Ignore = character
     }
 }

@@ -20,6 +20,9 @@ namespace WelviVio.Controls
         Integer = integer,
         Float = doubles,
         Real = doubles,
-        Default = none
+        Default = none,
+        /// <summary>027/028's forms: IsDecimal for doubles, Ignore for none.</summary>
+        IsDecimal = doubles,
+        Ignore = none
     }
 }

@@ -20,6 +20,9 @@ namespace WelviVio.Controls
         Default = none,
         Underlying = none,
         /// <summary>030's forms: Any for none.</summary>
-        Any = none
+        Any = none,
+        /// <summary>027's forms: IsPositive for positive, IsMinus for negative.</summary>
+        IsPositive = positive,
+        IsMinus = negative
     }
 }

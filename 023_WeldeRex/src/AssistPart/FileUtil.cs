@@ -28,7 +28,7 @@ namespace Assist
     public static partial class AssistFunc
     {
         /// <summary>Millimetres to feet (Revit's internal length), as WelviVio.LIB.NumbericTools does it.</summary>
-        public static double mmToFeet(double mm)
+        public static double mmToFeet(this double mm)
         {
             return WelviVio.LIB.NumbericTools.mmToFeet(mm);
         }

@@ -39,7 +39,16 @@ namespace SeltaZo.DataEnum
         eFloorCasingPipe1,
         eWallCasingPipe1,
         eCasingPipeFloor,
-        ePipeCasingWall
+        ePipeCasingWall,
+        /// <summary>028's casing kinds (CasingPipeAddForm): none, then the seven casing families by material.</summary>
+        None,
+        HardRubber,
+        Steel,
+        PVC,
+        PE,
+        Concrete,
+        PPR,
+        FRPP
     };
 
     //洞口的所属专业类型
@@ -90,6 +99,7 @@ namespace SeltaZo.DataEnum
     //管线、套管类型
     public class StrCasingPipeType
     {
-        public static string[] m_strCasingPipeType = { "楼板-套管", "墙-套管", "套管-楼板", "管线-套管-楼板", "套管-楼板-1", "楼板-套管-1", "墙-套管-1", "套管-管线-楼板", "管线-套管-墙" };
+        public static string[] m_strCasingPipeType = { "楼板-套管", "墙-套管", "套管-楼板", "管线-套管-楼板", "套管-楼板-1", "楼板-套管-1", "墙-套管-1", "套管-管线-楼板", "管线-套管-墙",
+            "不加套管", "硬质橡胶止水套DE", "钢制刚性防水套管DN", "20型PVC防水套管DN", "带帽PE防水套管DN", "用于混凝土结构PE防水套管DN", "柔性聚丙烯防水套管DN", "刚性纤维增强聚丙烯防水套管" };
     };
 }

@@ -14,6 +14,7 @@ using SeltaZo.OpeningProfile;
 using SeltaZo.Public;
 using OpeningCutting;
 using OpeningCore;
+using ZalreNor.Math;
 
 namespace FloorOpenings
 {
@@ -23,6 +24,10 @@ namespace FloorOpenings
     /// </summary>
     class FloorOpeningCollector : OpeningServiceBase
     {
+        public FloorOpeningCollector(ref List<Autodesk.Revit.DB.Document> docs, ZalreNor.WinForm.WindowHandle uiHandle) : base(ref docs, uiHandle)
+        {
+        }
+
         /// <summary>
         /// Ducts, then cable trays, then pipes are processed. The first false stops the rest, and
         /// openings already added to resultData are kept.
@@ -69,7 +74,7 @@ namespace FloorOpenings
                     {
                         // Floors are gathered from every stored document, so one element can
                         // produce openings in several documents.
-                        floors.AddRange(OpeningCutHelper.GetIntersectElements<Autodesk.Revit.DB.Floor>(sourceElement, linkDoc, BuiltInCategory.OST_Floors));
+                        floors.AddRange(OpeningCutHelper.GetIntersectingElements<Autodesk.Revit.DB.Floor>(sourceElement, linkDoc, BuiltInCategory.OST_Floors));
                     }
 
                     // The bar still advances for elements with no floor, so its count matches the
@@ -129,7 +134,7 @@ namespace FloorOpenings
                 {
                     foreach (var linkDoc in Documents)
                     {
-                        floors.AddRange(OpeningCutHelper.GetIntersectElements<Autodesk.Revit.DB.Floor>(sourceElement, linkDoc, BuiltInCategory.OST_Floors));
+                        floors.AddRange(OpeningCutHelper.GetIntersectingElements<Autodesk.Revit.DB.Floor>(sourceElement, linkDoc, BuiltInCategory.OST_Floors));
                     }
 
                     if (floors.Count == 0)
@@ -182,7 +187,7 @@ namespace FloorOpenings
                 {
                     foreach (var linkDoc in Documents)
                     {
-                        floors.AddRange(OpeningCutHelper.GetIntersectElements<Autodesk.Revit.DB.Floor>(sourceElement, linkDoc, BuiltInCategory.OST_Floors));
+                        floors.AddRange(OpeningCutHelper.GetIntersectingElements<Autodesk.Revit.DB.Floor>(sourceElement, linkDoc, BuiltInCategory.OST_Floors));
                     }
 
                     if (floors.Count == 0)

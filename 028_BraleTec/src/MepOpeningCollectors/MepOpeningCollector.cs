@@ -18,6 +18,10 @@ namespace MepOpeningCollectors
     /// </summary>
     class MepOpeningCollector: OpeningServiceBase
     {
+        public MepOpeningCollector(ref List<Autodesk.Revit.DB.Document> docs, ZalreNor.WinForm.WindowHandle uiHandle) : base(ref docs, uiHandle)
+        {
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool CollectOpenings(MEPData envData, 
             ref LinkedList<DbOpeningBase> lsOpenings, Document doc)

@@ -4,8 +4,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
-using HYControlsPro.HYCommonWindow;
-using HYDrawToolPro;
 using SeltaZo;
 using SeltaZo.DataEnum;
 using SeltaZo.DbOpening;
@@ -14,12 +12,9 @@ using BraleTec;
 using BraleTec.Public;
 using NorvaDor;
 using NorvaDor.CalculationAnalysis;
-using BraleZaPro;
 using WelviVio.LIB;
 using WelviVio.Revit;
 using Assist;
-using WelviVio.Revit.V1;
-using HYRevitAPI;
 using System.IO;
 using System.Xml;
 using SeltaZo.OpeningProfile;
@@ -29,6 +24,15 @@ namespace OpeningCutting
 {
     class OpeningCutHelper
     {
+        /// <summary>The placed elements of a category in doc whose geometry meets element.</summary>
+        public static List<TElement> GetIntersectingElements<TElement>(Element element, Document doc, BuiltInCategory category) where TElement : Element
+        {
+            FilteredElementCollector f = new FilteredElementCollector(doc);
+            f.OfCategory(category).WhereElementIsNotElementType();
+            f.WherePasses(new ElementIntersectsElementFilter(element));
+            return f.Cast<TElement>().ToList();
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool CheckUserDataFile(ref Dictionary<string, int> values)
         {
@@ -387,7 +391,7 @@ namespace OpeningCutting
                     {
                         return false;
                     }
-                    cutData.HostObjectType = EHostObject.Floor;
+                    cutData.HostObjectType = EHostObject.eStruFloor;
                 }
                 else if (host is FamilyInstance)
                 {
@@ -395,7 +399,7 @@ namespace OpeningCutting
                     {
                         return false;
                     }
-                    cutData.HostObjectType = EHostObject.Beam;
+                    cutData.HostObjectType = EHostObject.eBeam;
                 }
                 // The host thickness is stored in the Tolerance field and later copied into the
                 // opening's host width.
@@ -446,13 +450,13 @@ namespace OpeningCutting
                     string ductShape = duct.get_Parameter((BuiltInParameter)(-1002051)).AsValueString();
                     if (ductShape == StringResources.StringTable.X0qFLcVKvb(566))
                     {
-                        cutData.CutObjectType = ECutObject.Rdtangle;
+                        cutData.CutObjectType = ECutObject.eDuct;
                     }
                     else
                     {
-                        cutData.CutObjectType = ECutObject.Round;
+                        cutData.CutObjectType = ECutObject.eRoundDuct;
                     }
-                    cutData.Speciality = ESpeciality.Exhaust;
+                    cutData.Speciality = ESpeciality.eHvac;
                 }
                 else if (element is Autodesk.Revit.DB.Electrical.CableTray)
                 {
@@ -460,8 +464,8 @@ namespace OpeningCutting
                     {
                         return false;
                     }
-                    cutData.CutObjectType = ECutObject.ElecDuct;
-                    cutData.Speciality = ESpeciality.Electric;
+                    cutData.CutObjectType = ECutObject.eCableTray;
+                    cutData.Speciality = ESpeciality.eElec;
                 }
                 else if (element is Autodesk.Revit.DB.Plumbing.Pipe)
                 {
@@ -474,16 +478,16 @@ namespace OpeningCutting
                     switch (Product.GetDisciplineValue())
                     {
                         case 2:
-                            cutData.CutObjectType = ECutObject.WaterPipe;
-                            cutData.Speciality = ESpeciality.Exhaust;
+                            cutData.CutObjectType = ECutObject.eWaterPipe;
+                            cutData.Speciality = ESpeciality.ePipe;
                             break;
                         case 4:
-                            cutData.CutObjectType = ECutObject.HeatingPipe;
-                            cutData.Speciality = ESpeciality.HVAC;
+                            cutData.CutObjectType = ECutObject.eWaterPipe;
+                            cutData.Speciality = ESpeciality.eHvac;
                             break;
                         default:
-                            cutData.CutObjectType = ECutObject.Other;
-                            cutData.Speciality = ESpeciality.Other;
+                            cutData.CutObjectType = ECutObject.eUnKnow;
+                            cutData.Speciality = ESpeciality.eUnknown;
                             break;
                     }
                 }
@@ -597,17 +601,17 @@ namespace OpeningCutting
                 XYZ point = equipmentPoint;
                 XYZ projectedPoint = hostCurve.Project(point).XYZPoint;
                 cutData.Direction = (point - projectedPoint).Normalize();
-                if (equipType == EEquipType.Standard)
+                if (equipType == EEquipType.eMechanicalEquipment)
                 {
-                    cutData.Speciality = ESpeciality.HVAC;
+                    cutData.Speciality = ESpeciality.eHvac;
                 }
-                else if (equipType == EEquipType.Chiller)
+                else if (equipType == EEquipType.eElectricalEquipment)
                 {
-                    cutData.Speciality = ESpeciality.Electric;
+                    cutData.Speciality = ESpeciality.eElec;
                 }
-                else if (equipType == EEquipType.Electric)
+                else if (equipType == EEquipType.eWaterCollectorEquipment)
                 {
-                    cutData.Speciality = ESpeciality.Exhaust;
+                    cutData.Speciality = ESpeciality.ePipe;
                 }
                 cutData.LevelName = Guid.NewGuid().ToString();
                 // The cut point lies on the host centre line in plan, at the given equipment
@@ -637,17 +641,17 @@ namespace OpeningCutting
         private static void FillEquipmentCutData(FamilyInstance equipment, ref OpeningParameters cutData, EEquipType equipType)
         {
             cutData.BasePoint = equipment.FacingOrientation.Normalize();
-            if (equipType == EEquipType.Standard)
+            if (equipType == EEquipType.eMechanicalEquipment)
             {
-                cutData.CutObjectType = ECutObject.Standard;
+                cutData.CutObjectType = ECutObject.eHydrant;
             }
-            else if (equipType == EEquipType.Chiller)
+            else if (equipType == EEquipType.eElectricalEquipment)
             {
-                cutData.CutObjectType = ECutObject.Chiller;
+                cutData.CutObjectType = ECutObject.eDistributionBox;
             }
-            else if (equipType == EEquipType.Electric)
+            else if (equipType == EEquipType.eWaterCollectorEquipment)
             {
-                cutData.CutObjectType = ECutObject.Electric;
+                cutData.CutObjectType = ECutObject.eWaterCollector;
             }
             cutData.Description = (equipment as Element).UniqueId;
             cutData.SizeText = (equipment as Element).Id.ToString();
@@ -1388,15 +1392,15 @@ namespace OpeningCutting
                 // rectangular; smaller circles return false and the target is left untouched.
                 if (Geometry.Lessthan_Or_Equal(transValue, double.Parse(circleProfile.m_dPoleSize)))
                 {
-                    if (source.m_eHostObject == EHostObject.Floor || source.m_eHostObject == EHostObject.ExteriorRoofWall)
+                    if (source.m_eHostObject == EHostObject.eArchFloor || source.m_eHostObject == EHostObject.eStruFloor)
                     {
                         target = new DbRectFloorOpening();
                     }
-                    else if (source.m_eHostObject == EHostObject.Beam)
+                    else if (source.m_eHostObject == EHostObject.eBeam)
                     {
                         target = new DbRectBeamOpening();
                     }
-                    else if (source.m_eHostObject == EHostObject.InteriorWall || source.m_eHostObject == EHostObject.ExteriorWall)
+                    else if (source.m_eHostObject == EHostObject.eArchWall || source.m_eHostObject == EHostObject.eStruWall)
                     {
                         target = new DbRectWallOpening();
                     }
@@ -1528,7 +1532,7 @@ namespace OpeningCutting
             {
                 // Near-equal distances compare equal, so the order among equally close grid points
                 // is not fixed.
-                if (GeoUtil.IsEqual(first.m_dParam, second.m_dParam))
+                if (Geometry.IsEqual(first.m_dParam, second.m_dParam))
                 {
                     return 0;
                 }

@@ -46,9 +46,9 @@ namespace OpeningModel
 		public void Reset()
 		{
 			BasePoint = XYZ.Zero;
-			CutObjectType = ECutObject.PreViewOpeningA;
-			HostObjectType = EHostObject.Floor;
-			Speciality = ESpeciality.EMachineAC;
+			CutObjectType = ECutObject.eUnKnow;
+			HostObjectType = EHostObject.eStruFloor;
+			Speciality = ESpeciality.eUnknown;
 			LeftOffset = 0.0;
 			Direction = XYZ.Zero;
 			Height = 0.0;

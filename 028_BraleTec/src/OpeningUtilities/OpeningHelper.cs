@@ -57,12 +57,11 @@ namespace OpeningUtilities
                 }
             }
 
-            // Only openings hosted on a host object and cutting a wall, room separation line or
-            // host-object attribute are converted.
-            if (dbOpeningBase.m_eHostObject != EHostObject.EHostObject_HostObject ||
-                (dbOpeningBase.m_eCutObject != ECutObject.ECutObject_Wall &&
-                 dbOpeningBase.m_eCutObject != ECutObject.ECutObject_RoomSeparateLine &&
-                 dbOpeningBase.m_eCutObject != ECutObject.ECutObject_HostObjAttr))
+            // Only wall openings around a pipe or round duct are converted.
+            if ((dbOpeningBase.m_eHostObject != EHostObject.eArchWall && dbOpeningBase.m_eHostObject != EHostObject.eStruWall) ||
+                (dbOpeningBase.m_eCutObject != ECutObject.eWaterPipe &&
+                 dbOpeningBase.m_eCutObject != ECutObject.eRoundDuct &&
+                 dbOpeningBase.m_eCutObject != ECutObject.eHvPipe))
             {
                 return false;
             }

@@ -14,6 +14,10 @@ namespace PassThroughCollectors
     /// </summary>
     internal class PassThroughOpeningCollector : OpeningServiceBase
     {
+        public PassThroughOpeningCollector(ref List<Autodesk.Revit.DB.Document> docs, ZalreNor.WinForm.WindowHandle uiHandle) : base(ref docs, uiHandle)
+        {
+        }
+
         /// <summary>
         /// Adds no openings and always reports success, leaving lsOpenings unchanged.
         /// </summary>

@@ -23,6 +23,10 @@ namespace WallOpeningGeneration
     /// </summary>
     abstract class WallOpeningGeneratorBase : OpeningServiceBase
     {
+        protected WallOpeningGeneratorBase(ref List<Autodesk.Revit.DB.Document> docs, ZalreNor.WinForm.WindowHandle uiHandle) : base(ref docs, uiHandle)
+        {
+        }
+
 
         /// <summary>
         /// The strategy whose AdjustCutGeometry overloads UpdateRenderResult calls. It must be set
@@ -91,7 +95,7 @@ namespace WallOpeningGeneration
                 {
                     foreach (var linkDoc in Documents)
                     {
-                        lstWalls.AddRange(OpeningCutHelper.GetCurCategoryList<Wall>(dt, linkDoc, BuiltInCategory.OST_Walls));
+                        lstWalls.AddRange(OpeningCutHelper.GetIntersectingElements<Wall>(dt, linkDoc, BuiltInCategory.OST_Walls));
                     }
                     // When an element crosses no wall, the bar still advances so that its count
                     // matches elmList.Count.
@@ -148,7 +152,7 @@ namespace WallOpeningGeneration
                 {
                     foreach (var linkDoc in Documents)
                     {
-                        lstWalls.AddRange(OpeningCutHelper.GetCurCategoryList<Wall>(cableTray, linkDoc, BuiltInCategory.OST_Walls));
+                        lstWalls.AddRange(OpeningCutHelper.GetIntersectingElements<Wall>(cableTray, linkDoc, BuiltInCategory.OST_Walls));
                     }
                     if (0 == lstWalls.Count)
                     {
@@ -199,7 +203,7 @@ namespace WallOpeningGeneration
                 {
                     foreach (var linkDoc in Documents)
                     {
-                        lstWalls.AddRange(OpeningCutHelper.GetCurCategoryList<Wall>(pipe, linkDoc, BuiltInCategory.OST_Walls));
+                        lstWalls.AddRange(OpeningCutHelper.GetIntersectingElements<Wall>(pipe, linkDoc, BuiltInCategory.OST_Walls));
                     }
                     if (0 == lstWalls.Count)
                     {
@@ -492,6 +496,10 @@ namespace WallOpeningDefaults
     /// </summary>
     class DefaultWallOpeningGenerator : WallOpeningGeneratorBase
     {
+        public DefaultWallOpeningGenerator(ref List<Autodesk.Revit.DB.Document> docs, ZalreNor.WinForm.WindowHandle uiHandle) : base(ref docs, uiHandle)
+        {
+        }
+
         /// <summary>
         /// Angle correction is used for openings made through this generator.
         /// </summary>
@@ -535,6 +543,10 @@ namespace WallOpeningNoOp
     /// </summary>
     class NullWallOpeningGenerator : WallOpeningGeneratorBase
     {
+        public NullWallOpeningGenerator(ref List<Autodesk.Revit.DB.Document> docs, ZalreNor.WinForm.WindowHandle uiHandle) : base(ref docs, uiHandle)
+        {
+        }
+
         public override bool CollectOpenings(MEPData mepData, ref LinkedList<DbOpeningBase> opeingList, Autodesk.Revit.DB.Document doc)
         {
             // Keeps the gathering steps while the AdjustCutGeometry overrides leave sizes and

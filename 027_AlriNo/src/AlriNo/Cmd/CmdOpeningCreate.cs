@@ -76,7 +76,7 @@ namespace AlriNo.Cmd
             cmdData.Application.Application.FailuresProcessing += OnFailuresProcessing;
             try
             {
-                List<Level> lstLevel = Common.GetSortLevels(m_doc, double.MinValue, double.MaxValue);
+                List<Level> lstLevel = BraleZa.FloorSelectManager.GetSortLevels(m_doc, double.MinValue, double.MaxValue);
                 if (lstLevel != null)
                 {
                     DbOpeningBase.m_lstLevel = lstLevel;
@@ -88,7 +88,7 @@ namespace AlriNo.Cmd
                 }
 
                 #region 导入临时开口数据
-                SelecteXmlPathForm xmlPathForm = new SelecteXmlPathForm(ESelecteXmlPathForm.Open);
+                SelecteXmlPathForm xmlPathForm = new SelecteXmlPathForm(ESelecteXmlPathForm.eCreateOpening);
                 if (xmlPathForm.ShowDialog() != DialogResult.OK)
                 {
                     return Result.Failed;
@@ -112,7 +112,7 @@ namespace AlriNo.Cmd
                 #region 选择开洞条件
                 // ElementAt(0) throws on an empty import, and the outer catch then returns
                 // Succeeded silently.
-                OpeningSelectForm openingSelectForm = new OpeningSelectForm(m_LinkedLstOpenings.ElementAt(0).m_strSelectModel);
+                OpeningSelectForm openingSelectForm = new OpeningSelectForm();
                 openingSelectForm.ShowDialog();
 
                 if (openingSelectForm.DialogResult == DialogResult.OK)
@@ -317,12 +317,12 @@ namespace AlriNo.Cmd
                     Element RevitModelElement = m_doc.GetElement(item.m_strHostUniqueId);
                     // Openings already marked Succeed are skipped, so running the command again
                     // does not duplicate them.
-                    if (item.m_eOpeningState != EOpeningState.Succeed)
+                    if (item.m_eOpeningState != EOpeningState.eOpen)
                     {
                         if (null != RevitModelElement)
                         {
                             // Anything whose host type is not Wall is treated as a floor opening.
-                            if (item.m_eHostObject == EHostObject.Wall)
+                            if ((item.m_eHostObject == EHostObject.eArchWall || item.m_eHostObject == EHostObject.eStruWall))
                             {
                                 m_LstWallOpenings.AddLast(item);
                             }
@@ -333,7 +333,7 @@ namespace AlriNo.Cmd
                         }
                         else
                         {
-                            if (item.m_eHostObject == EHostObject.Wall)
+                            if ((item.m_eHostObject == EHostObject.eArchWall || item.m_eHostObject == EHostObject.eStruWall))
                             {
                                 m_LstAreaWallOpeings.AddLast(item);
                             }
@@ -357,11 +357,11 @@ namespace AlriNo.Cmd
                 foreach (DbOpeningBase item in m_LinkedLstOpenings)
                 {
                     Element RevitModelElement = m_doc.GetElement(item.m_strHostUniqueId);
-                    if (item.m_eOpeningState != EOpeningState.Succeed)
+                    if (item.m_eOpeningState != EOpeningState.eOpen)
                     {
                         if ((null != RevitModelElement) && (RevitModelElement.WorksetId == activeWsId))
                         {
-                            if (item.m_eHostObject == EHostObject.Wall)
+                            if ((item.m_eHostObject == EHostObject.eArchWall || item.m_eHostObject == EHostObject.eStruWall))
                             {
                                 m_LstWallOpenings.AddLast(item);
                             }
@@ -372,7 +372,7 @@ namespace AlriNo.Cmd
                         }
                         else
                         {
-                            if (item.m_eHostObject == EHostObject.Wall)
+                            if ((item.m_eHostObject == EHostObject.eArchWall || item.m_eHostObject == EHostObject.eStruWall))
                             {
                                 m_LstAreaWallOpeings.AddLast(item);
                             }
@@ -488,7 +488,7 @@ namespace AlriNo.Cmd
 
                             if (createOpeningInstance.IsValidObject)
                             {
-                                opening.m_eOpeningState = EOpeningState.Succeed;
+                                opening.m_eOpeningState = EOpeningState.eOpen;
                                 opening.m_strGuid = createOpeningInstance.UniqueId;
                                 opening.AddSharedParameters(createOpeningInstance, opening.m_strFloorPlan);
                                 // Native openings are left out of the later elevation nudge.
@@ -695,14 +695,14 @@ namespace AlriNo.Cmd
                                 if (CreateOpeningImpl(tempNeedCreate3DOpeningData))
                                 {
                                     m_DbOpeningImpExpManager.SetOpenOperatorState(true);
-                                    ESelectModel selectModel = ESelectModel.SelectCurView;
+                                    ESelectModel selectModel = ESelectModel.ePickBox;
                                     if (openingSelectForm.IsSelectLevel)
                                     {
-                                        selectModel = ESelectModel.SelectCurLevel;
+                                        selectModel = ESelectModel.eLevel;
                                     }
                                     else if (openingSelectForm.IsSelectProject)
                                     {
-                                        selectModel = ESelectModel.SelectAllProject;
+                                        selectModel = ESelectModel.eProject;
                                     }
                                     // The full opening list, not just the created subset, is
                                     // written back, so states set to Succeed persist in the XML

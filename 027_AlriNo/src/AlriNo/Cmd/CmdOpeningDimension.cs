@@ -19,6 +19,7 @@ using AlriNo.ConfigForm;
 using WelviVio.LIB;
 using Assist;
 using TrackDim;
+using NorvaDor;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -79,7 +80,7 @@ namespace AlriNo.Cmd
             #endregion
             m_uidoc = commandData.Application.ActiveUIDocument;
             m_doc = m_uidoc.Document;
-            if (BraleZa.SwitchView.SetUsableView(BraleZa.CmdViewType.TYPE_ARC, commandData) != Result.Succeeded)
+            if (BraleZa.SwitchView.SetUsableView(BraleZa.CmdViewType.FloorPlan, commandData) != Result.Succeeded)
             {
                 return Result.Failed;
             }
@@ -94,7 +95,7 @@ namespace AlriNo.Cmd
             var iWin32Window = new WindowHandle(Process.GetCurrentProcess().MainWindowHandle);
             // The form receives the shared opening dictionary by reference; the loop below reads
             // its keys and flags, so it must be filled before the first pick.
-            var frmSel = new OpeningSignMainForm((IWin32Window)iWin32Window, m_uidoc, ref m_dicOpenings);
+            var frmSel = new OpeningSignMainForm(iWin32Window, m_uidoc, ref m_dicOpenings);
             frmSel.Show(iWin32Window);
             // 0x0007 is passed to SendMessage as a window message to the main window right after
             // the modeless form is shown; the value is used as given.
@@ -172,8 +173,8 @@ namespace AlriNo.Cmd
                                     continue;
                                 }
                                 List<Element> lstElem = refLst.Cast<Element>().ToList();
-                                var dimFirst = EDimItemType.Center;
-                                var dimSecond = EDimItemType.Center;
+                                var dimFirst = EDimItemType.eUnknown;
+                                var dimSecond = EDimItemType.eUnknown;
                                 // The form fills the two types in first-then-second order, but the
                                 // table call takes them as second-then-first.
                                 frmSel.GetDimSelected(ref dimFirst, ref dimSecond);
@@ -237,7 +238,7 @@ namespace AlriNo.Cmd
                     continue;
                 }
                 XYZ position = pOpeningData.m_position;
-                EOpeningProfile profile = pOpeningData.m_eOpeningProfile;
+                int profile = pOpeningData.m_eOpeningProfile;
                 string strDimUniqueId = pOpeningData.m_strDimUniqueId;
                 XYZ direction1 = pOpeningData.m_directionProfile.Normalize();
                 string strDimHost = pOpeningData.m_strHostUniqueId;
@@ -280,7 +281,7 @@ namespace AlriNo.Cmd
                     {
                         // A right-angle floor opening gets one dimension along X from its centre
                         // point.
-                        if (profile == EOpeningProfile.RightAngle)
+                        if (profile == 1)
                         {
                             normal = XYZ.BasisX;
                             if (!PickPonits(box, normal, insertTag, out pEnd, strDimHost, false))
@@ -406,7 +407,7 @@ namespace AlriNo.Cmd
                         }
                         pEnd = new XYZ(pEnd.X, pEnd.Y, insertTag.Z);//修改高度为插入点高度
                         pDimDir = (pEnd - insertTag).Normalize();
-                        if (profile == EOpeningProfile.RightAngle)
+                        if (profile == 1)
                         {
                             refLine = trackDim.CreateDimLine(pDimDir, pStart, pEnd, insertTag, 0);
                             pickPoints.Add(pEnd);
@@ -665,7 +666,7 @@ namespace AlriNo.Cmd
             }
             XYZ posOpen = null;
             XYZ position = null;
-            EDimItemType dimTagType = EDimItemType.Center;
+            EDimItemType dimTagType = EDimItemType.eUnknown;
             foreach (Element refer in lstElem)
             {
                 //1.读取记忆数据
@@ -674,7 +675,7 @@ namespace AlriNo.Cmd
                     continue;
                 }
                 posOpen = pOpeningData.m_position;
-                EOpeningProfile profile = pOpeningData.m_eOpeningProfile;
+                int profile = pOpeningData.m_eOpeningProfile;
                 string strDimUniqueId = pOpeningData.m_strDimUniqueId;
                 bool isSelected = false;
                 //2.获取相应的配置
@@ -785,7 +786,7 @@ namespace AlriNo.Cmd
             Parameter pPara = dimTag.GetParameter(ParameterName.DIM_TXT_SIZE);
             if (pPara != null)
             {
-                pPara.Set(Common.MMToFeet(2.5*1000)/dScale/scale);
+                pPara.Set(AssistFunc.mmToFeet(2.5*1000)/dScale/scale);
             }
             pPara = dimTag.GetParameter(ParameterName.DIM_Length_H);
             if (pPara != null)
@@ -800,7 +801,7 @@ namespace AlriNo.Cmd
             pPara = dimTag.GetParameter(ParameterName.DIM_LEADERLINE_OFFSET);
             if (pPara != null)
             {
-                pPara.Set(Common.MMToFeet(0.25*1000)/dScale/scale);
+                pPara.Set(AssistFunc.mmToFeet(0.25*1000)/dScale/scale);
             }
             //专业
             pPara = dimTag.GetParameter(ParameterName.CommonParameter_Profession);
@@ -813,7 +814,7 @@ namespace AlriNo.Cmd
             if (pPara != null)
             {
                 string strSize = pOpeningData.m_strOpeningSize;
-                if (pOpeningData.m_eOpeningProfile == EOpeningProfile.RightAngle)
+                if (pOpeningData.m_eOpeningProfile == 1)
                 {
                     strSize = "矩形 " + strSize;
                 }
@@ -831,15 +832,15 @@ namespace AlriNo.Cmd
 
                     // Only beam openings carry level names; for other hosts, or an unmatched tag
                     // type, the level text is set empty.
-                    if (dimTagType == EDimItemType.TopElevation)
+                    if (dimTagType == EDimItemType.eTop)
                     {
                         strLevelName = beamDbData.m_strTopLevel;
                     }
-                    else if (dimTagType == EDimItemType.Elevation)
+                    else if (dimTagType == EDimItemType.eMid)
                     {
                         strLevelName = beamDbData.m_strCenterLevel;
                     }
-                    else if (dimTagType == EDimItemType.BottomElevation)
+                    else if (dimTagType == EDimItemType.eBottom)
                     {
                         strLevelName = beamDbData.m_strBottomLevel;
                     }
@@ -868,21 +869,21 @@ namespace AlriNo.Cmd
         /// <param name="tagType"></param>
         /// <returns></returns>
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        private bool SetDimTagType(Element refer, OpeningSignMainForm frmSel, EOpeningProfile profile,
+        private bool SetDimTagType(Element refer, OpeningSignMainForm frmSel, int profile,
             out EDimItemType tagType)
         {
-            tagType = EDimItemType.Center;
-            EDimItemType insertTagTypeStart = EDimItemType.Center; // 插入尺寸标记的类型,默认为中间
-            EDimItemType insertTagTypeRec = EDimItemType.Center; //  方形或者圆形,
+            tagType = EDimItemType.eUnknown;
+            EDimItemType insertTagTypeStart = EDimItemType.eUnknown; // 插入尺寸标记的类型,默认为中间
+            EDimItemType insertTagTypeRec = EDimItemType.eUnknown; //  方形或者圆形,
 
             frmSel.GetDimSelected(ref insertTagTypeStart, ref insertTagTypeRec);
             //直接退出
-            if (insertTagTypeStart == EDimItemType.Center || insertTagTypeRec == EDimItemType.Center)
+            if (insertTagTypeStart == EDimItemType.eUnknown || insertTagTypeRec == EDimItemType.eUnknown)
             {
                 return false;
             }
             // Right-angle openings use the rectangle tag type, other profiles the first type.
-            if (profile == EOpeningProfile.RightAngle)
+            if (profile == 1)
             {
                 tagType = insertTagTypeRec;
             }

@@ -29,7 +29,7 @@ namespace AlriNo.Cmd
 			}
 			// Matches by element id rather than by object, so a different Element instance for the
 			// same model element still passes.
-			using (Dictionary<Element, OpeningData>.KeyCollection.Enumerator enumerator = CmdOpeningDimension.GetOpenings().Keys.GetEnumerator())
+			using (Dictionary<Element, bool>.KeyCollection.Enumerator enumerator = CmdOpeningDimension.GetOpenings().Keys.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
@@ -163,7 +163,7 @@ namespace AlriNo.Cmd
 				// without showing the dialog.
 				if (this.m_ListOpeningData.Count == 0)
 				{
-					BelbeTec.Show(StringResources.vSygH9dpcv0XiMEFqc.AqNFSaGCty(5652));
+					BelbeTec.Show(StringResources.StringTable.Get(5652));
 					return Result.Cancelled;
 				}
 				OpeningRemoveForm form = new OpeningRemoveForm(this.m_Doc, m_HWndRevit, this.m_ListOpeningData);

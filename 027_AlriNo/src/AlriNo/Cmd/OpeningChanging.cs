@@ -423,9 +423,9 @@ namespace AlriNo.Cmd
                 BelbeTec.Show(AlriNo.Properties.Resources.OPChangingMessage, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
             }
-            DbOpeningImpExpManager impExpManager = new DbOpeningImpExpManager(new SelecteXmlPathForm(ESelecteXmlPathForm.Read).XmlPathName);
+            DbOpeningImpExpManager impExpManager = new DbOpeningImpExpManager(new SelecteXmlPathForm(ESelecteXmlPathForm.eCheckOpening).XmlPathName);
             LinkedList<DbOpeningBase> lstUseData = null;
-            if (!impExpManager.ImportOpeningByXml(ref lstUseData, doc)) return false;
+            if (!impExpManager.ImportOpeningByXml(out lstUseData, doc)) return false;
             return true;
 
         }

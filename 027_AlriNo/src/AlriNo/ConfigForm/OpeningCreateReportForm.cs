@@ -14,6 +14,7 @@ using WelviVio.LIB.HYControls;
 using ZalreNor.WinForm;
 using SeltaZo;
 using SeltaZo.Public;
+using SeltaZo.DataEnum;
 using BraleTec.Cmd;
 using WelviVio.DataModel;
 
@@ -254,7 +255,7 @@ namespace AlriNo.ConfigForm
             {
                 // Openings already created are not listed, and they also do not consume a serial
                 // number.
-                if (saveCurDbOpening.m_eOpeningState == DataEnum.EOpeningState.EK_CREATED)//已存在数据跳过
+                if (saveCurDbOpening.m_eOpeningState == EOpeningState.eOpen)//已存在数据跳过
                 {
                     continue;
                 }
@@ -262,20 +263,20 @@ namespace AlriNo.ConfigForm
                 string strSecAxis = saveCurDbOpening.m_strAxisY;       //Y方向轴网标识
                 string strFloodPlanName = saveCurDbOpening.m_strFloorPlan;   //平面标记
                 string strOwnerId;
-                strOwnerId = DataEnum.StrHostObj.m_strHostObj[(int)saveCurDbOpening.m_eHostObject];
+                strOwnerId = StrHostObj.m_strHostObj[(int)saveCurDbOpening.m_eHostObject];
 
-                string strCutOwnerId = DataEnum.StrCutObj.m_strCutObj[(int)saveCurDbOpening.m_eCutObject];
+                string strCutOwnerId = StrCutObj.m_strCutObj[(int)saveCurDbOpening.m_eCutObject];
                 string strCutSize = String.Empty;
                 // For floor and structural cuts, a rectangular wall opening shows its profile cut
                 // height converted from feet to millimetres, with up to four decimals. Every other
                 // case uses GetCutSize.
-                if (saveCurDbOpening.m_eCutObject == DataEnum.ECutObject.EK_FLOOR
-                    || saveCurDbOpening.m_eCutObject == DataEnum.ECutObject.EK_STRUCTARL
-                    || saveCurDbOpening.m_eCutObject == DataEnum.ECutObject.EK_ROOFSTRUCTARL)
+                if (saveCurDbOpening.m_eCutObject == ECutObject.eCableTray
+                    || saveCurDbOpening.m_eCutObject == ECutObject.eDuct
+                    || saveCurDbOpening.m_eCutObject == ECutObject.eMulti)
                 {
-                    if (saveCurDbOpening is DbOpening.DbRectWallOpening)
+                    if (saveCurDbOpening is SeltaZo.DbOpening.DbRectWallOpening)
                     {
-                        strCutSize = Assist.AssistFunc.feetToMM((saveCurDbOpening.m_profile as OpeningProfile.OpeningProfileRect).m_cutHeight).ToString("0.####");
+                        strCutSize = Assist.AssistFunc.feetToMM((saveCurDbOpening.m_profile as SeltaZo.OpeningProfile.OpeningProfileRect).m_cutHeight).ToString("0.####");
                     }
                     else
                     {

@@ -21,6 +21,7 @@ using WelviVio.LIB.HYControls;
 using WelviVio.Controls;
 using ZalreNor.WinForm;
 using AlnoVia.Utils;
+using NorvaDor;
 
 
 namespace AlriNo.ConfigForm
@@ -655,7 +656,7 @@ namespace AlriNo.ConfigForm
             openings.Add(ele);
 
             // The element is selected first, so it stays highlighted after the zoom.
-            RevitVersionFuncs.SetSelection(m_uiDocument.Selection, openings);
+            Assist.RevitVersionFuncs.SetSelection(m_uiDocument.Selection, openings);
 
             //查找当前活动视图对应的UI视图
             Autodesk.Revit.UI.UIView newView = null;
@@ -730,29 +731,29 @@ namespace AlriNo.ConfigForm
             // An index outside 0 to 2 leaves the caller's value unchanged.
             if (this.cmbRectDim.SelectedIndex == 0)
             {
-                rectOpeningDimType = EDimItemType.EDimSizingType;
+                rectOpeningDimType = EDimItemType.eBottom;
             }
             else if (this.cmbRectDim.SelectedIndex == 1)
             {
-                rectOpeningDimType = EDimItemType.EDimRealSizicType;
+                rectOpeningDimType = EDimItemType.eMid;
             }
             else if (this.cmbRectDim.SelectedIndex == 2)
             {
-                rectOpeningDimType = EDimItemType.EDimMainSizingType;
+                rectOpeningDimType = EDimItemType.eTop;
             }
 
             //圆形
             if (this.cmbCircleDim.SelectedIndex == 0)
             {
-                circleOpeningDimType = EDimItemType.EDimSizingType;
+                circleOpeningDimType = EDimItemType.eBottom;
             }
             else if (this.cmbCircleDim.SelectedIndex == 1)
             {
-                circleOpeningDimType = EDimItemType.EDimRealSizicType;
+                circleOpeningDimType = EDimItemType.eMid;
             }
             else if (this.cmbCircleDim.SelectedIndex == 2)
             {
-                circleOpeningDimType = EDimItemType.EDimMainSizingType;
+                circleOpeningDimType = EDimItemType.eTop;
             }
         }
 

@@ -57,7 +57,7 @@ namespace BraleTec.Cmd
             {
                 m_UIDoc = cmdData.Application.ActiveUIDocument;
                 m_Doc = m_UIDoc.Document;
-                CmdViewType viewType = CmdViewType.ViewTypeAxonometry;
+                CmdViewType viewType = CmdViewType.ThreeD;
                 if (BraleZa.SwitchView.SetUsableView(viewType, cmdData) != Result.Succeeded)
                     return Result.Failed;
 

@@ -80,22 +80,22 @@ public class CmdOpeningDesignInput : IExternalCommand
 		openingSelectForm.ShowDialog();
 		if (openingSelectForm.DialogResult == DialogResult.OK)
 		{
-			ESelectModel eSelectModel = ESelectModel.SelectBox;
+			ESelectModel eSelectModel = ESelectModel.ePickBox;
 			if (openingSelectForm.IsSelectObjects)
 			{
-				eSelectModel = ESelectModel.SelectObjects;
+				eSelectModel = ESelectModel.ePickBox;
 			}
 			else if (openingSelectForm.IsSelectLevel)
 			{
-				eSelectModel = ESelectModel.SelectLevel;
+				eSelectModel = ESelectModel.eLevel;
 			}
 			else if (openingSelectForm.IsSelectBox)
 			{
-				eSelectModel = ESelectModel.SelectBox;
+				eSelectModel = ESelectModel.ePickBox;
 			}
 			else
 			{
-				eSelectModel = ESelectModel.Other;
+				eSelectModel = ESelectModel.eProject;
 			}
 			// Only plan views are supported, because later steps read ActiveView.GenLevel, which
 			// is set only on plan views.
@@ -224,7 +224,7 @@ public class CmdOpeningDesignInput : IExternalCommand
 	private bool CreateOpeningPreview(ref LinkedList<DbOpeningBase> lstAllDbOpenings, Document doc, PreViewScene objPreviewScene)
 	{
 		// One progress step per opening; Esc sets m_stopTag and aborts the whole preview.
-		ProgressBarForm progressBarForm = new ProgressBarForm(lstAllDbOpenings.Count, ProgressBarStyle.Blocks, stopOp: true);
+		ProgressBarForm progressBarForm = new ProgressBarForm(lstAllDbOpenings.Count, ProgressBarStyle.Blocks, bShowCancel: true);
 		try
 		{
 			progressBarForm.Text = "洞口预览：  悬浮洞口预览按Esc中止";
@@ -233,7 +233,7 @@ public class CmdOpeningDesignInput : IExternalCommand
 			foreach (DbOpeningBase lstAllDbOpening in lstAllDbOpenings)
 			{
 				Element element = null;
-				lstAllDbOpening.CreateOpeningPreviewInstance(ref element, objPreviewScene);
+				lstAllDbOpening.CreateOpeningPreviewInstance(out element, objPreviewScene);
 				if (element != null)
 				{
 					// Remembers the preview element so the report form can locate each opening's

@@ -348,7 +348,7 @@ namespace BraleTec.Cmd
                 //放置主体
                 if (Dbb.m_eHostObject.Equals(string.Empty))
                 {
-                    Dbb.m_eHostObject = EHostObject.eOtherResult;
+                    Dbb.m_eHostObject = EHostObject.eUnKnown;
                 }
                 // The enum value is used directly as an index into the name table, so each value
                 // needs an entry there.
@@ -361,7 +361,7 @@ namespace BraleTec.Cmd
                 //切割图元
                 if (Dbb.m_eCutObject.Equals(string.Empty))
                 {
-                    Dbb.m_eCutObject = ECutObject.eOther;
+                    Dbb.m_eCutObject = ECutObject.eUnKnow;
                 }
                 intHost = (int)Dbb.m_eCutObject;
                 string strCutObj = StrCutObj.m_strCutObj[intHost];
@@ -379,7 +379,7 @@ namespace BraleTec.Cmd
                 //洞口尺寸
                 string strSize = string.Empty;
                 //工程师洞独立成行，附加墙高
-                if (Dbb.m_eCutObject == ECutObject.ePlastic || Dbb.m_eCutObject == ECutObject.eMetal || Dbb.m_eCutObject == ECutObject.eEngineer)
+                if (Dbb.m_eCutObject == ECutObject.eCableTray || Dbb.m_eCutObject == ECutObject.eDuct || Dbb.m_eCutObject == ECutObject.eMulti)
                 {
                     if (Dbb is DbRectWallOpening)
                     {

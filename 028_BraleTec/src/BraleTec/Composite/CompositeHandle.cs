@@ -3,23 +3,17 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using HYRAppBasePro;
 using SeltaZo.Public;
 using SeltaZo.DbOpening;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
-using SeltaZo.ModelInfo;
 using SeltaZo.OpeningProfile;
-using NorvaDorPro.RBase;
-using NorvaDorPro.RDService;
 using SeltaZo.DataEnum;
 using Autodesk.Revit.Attributes;
 using WelviVio.ProgressBar;
 using System.Windows.Forms;
 using Assist;
-using HYDwgAnalysis;
-using VelbeNex.AtrModelRModel;
 using BraleTec.Public;
 using GridIntersections;
 using OpeningCutting;
@@ -206,7 +200,7 @@ namespace BraleTec.Composite
         {
             XYZ midPoint = null;
             // This applies only to walls and partitions; for other hosts the result is null.
-            if (itrSrc.m_eHostObject == EHostObject.WALL || itrSrc.m_eHostObject == EHostObject.PARTITION)
+            if (itrSrc.m_eHostObject == EHostObject.eStruWall || itrSrc.m_eHostObject == EHostObject.eArchWall)
             {
                 XYZ direction = itrSrc.m_profile.m_directionProfile;
                 //计算墙轮廓线方向
@@ -264,11 +258,11 @@ namespace BraleTec.Composite
             m_lstDbFamilyOpening.AddRange(m_lstDbOpening);
             
             //根据宿主类型创建组合开洞
-            if (src.m_eHostObject == EHostObject.WALL || src.m_eHostObject == EHostObject.PARTITION)
+            if (src.m_eHostObject == EHostObject.eStruWall || src.m_eHostObject == EHostObject.eArchWall)
             {
                 cp = new DbCompositeRectWallOpening();
             }
-            else if (src.m_eHostObject == EHostObject.FLOOR || src.m_eHostObject == EHostObject.BEAM)
+            else if (src.m_eHostObject == EHostObject.eArchFloor || src.m_eHostObject == EHostObject.eStruFloor || src.m_eHostObject == EHostObject.eBeam)
             {
                 cp = new DbCompositeRectFloorOpening();
             }
@@ -305,7 +299,7 @@ namespace BraleTec.Composite
                 // 0.1 / 0.3048 ≈ 0.328, which is 0.1 m expressed in feet.
                 PreViewScene pVScene = new PreViewScene(doc, graphicsIdFirst.Id, 0.1 / 0.3048);
                 Element ePreviewElement = null;
-                cp.CreateOpeningPreviewInstance(ref ePreviewElement, pVScene);
+                cp.CreateOpeningPreviewInstance(out ePreviewElement, pVScene);
                 // If no preview element is created, m_idModelGroup keeps its default.
                 if (ePreviewElement != null)
                     cp.m_idModelGroup = ePreviewElement.Id;
@@ -325,8 +319,8 @@ namespace BraleTec.Composite
             cp.m_eHostObject = src.m_eHostObject;
             // The composite has no single cut element, so its cut IDs are empty and its speciality
             // is fixed.
-            cp.m_eCutObject = ECutObject.COMPOSITE;
-            cp.m_eSpeciality = ESpeciality.AIR;
+            cp.m_eCutObject = ECutObject.eMulti;
+            cp.m_eSpeciality = ESpeciality.eHvac;
             cp.m_strHostUniqueId = src.m_strHostUniqueId;
             cp.m_strCutUniqueId = string.Empty;
             cp.m_strCutElementId = string.Empty;

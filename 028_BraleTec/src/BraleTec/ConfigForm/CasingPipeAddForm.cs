@@ -9,8 +9,7 @@ using ZalreNor.WinForm;
 using SeltaZo.DataEnum;
 using SeltaZo.Public;
 using SeltaZo.Cmd;
-using WelviVio.Revit.OpeningCreate.Public;
-using HYConfig.Public;
+using BraleTec.ConfigFormData;
 
 namespace BraleTec.ConfigForm
 {

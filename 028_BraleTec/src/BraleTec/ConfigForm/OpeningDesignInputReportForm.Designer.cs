@@ -235,10 +235,10 @@ namespace BraleTec.ConfigForm
 				string strAxisy = DbOpeningBase.m_strAxisY;
 				string strFloorPlan = DbOpeningBase.m_strFloorPlan;
 				string strSize2 = string.Empty;
-				if ((DbOpeningBase.m_eCutObject == ECutObject.Wall) || (DbOpeningBase.m_eCutObject == ECutObject.Floor)
-				                                                    || (DbOpeningBase.m_eCutObject == ECutObject.Roof) ||
+				if ((DbOpeningBase.m_eCutObject == ECutObject.eCableTray) || (DbOpeningBase.m_eCutObject == ECutObject.eDuct)
+				                                                    || (DbOpeningBase.m_eCutObject == ECutObject.eMulti) ||
 				                                                    (DbOpeningBase.m_eCutObject ==
-				                                                     ECutObject.FloorReceiverPart))
+				                                                     ECutObject.ePipeMulti))
 				{
 					if (DbOpeningBase is DbRectWallOpening)
 					{
@@ -325,7 +325,7 @@ namespace BraleTec.ConfigForm
 							Element previewElement = null;
 							OpeningCutHelper.DeleteModelGroup(m_uiDoc.Document,
 								pDbOpeningBase.m_idModelGroup);
-							newOpening.CreateOpeningPreviewInstance(ref previewElement, scene);
+							newOpening.CreateOpeningPreviewInstance(out previewElement, scene);
 							if (previewElement != null)
 							{
 								newOpening.m_idModelGroup = previewElement.Id;
@@ -375,25 +375,25 @@ namespace BraleTec.ConfigForm
 		{
 			if (@"PP" == strSpecialty)
 			{
-				return ESpeciality.PP;
+				return ESpeciality.ePipe;
 			}
 
 			if (@"HVAC" == strSpecialty)
 			{
-				return ESpeciality.HVAC;
+				return ESpeciality.eHvac;
 			}
 
 			if (@"EEI" == strSpecialty)
 			{
-				return ESpeciality.EEI;
+				return ESpeciality.eElec;
 			}
 
 			if (@"FA" == strSpecialty)
 			{
-				return ESpeciality.FA;
+				return ESpeciality.eElec;
 			}
 
-			return ESpeciality.Oth;
+			return ESpeciality.eUnknown;
 		}
 
 		private void btnCancel_Click(object sender, EventArgs e)
@@ -472,7 +472,7 @@ namespace BraleTec.ConfigForm
 
 		private void btnExport_Click(object sender, EventArgs e)
 		{
-			SelecteXmlPathForm frmSelecteXmlPathForm = new SelecteXmlPathForm(ESelecteXmlPathForm.Export);
+			SelecteXmlPathForm frmSelecteXmlPathForm = new SelecteXmlPathForm(ESelecteXmlPathForm.eDesignInput);
 			if (frmSelecteXmlPathForm.ShowDialog() != DialogResult.OK)
 			{
 				return;

@@ -8,6 +8,14 @@ namespace BraleTec.ConfigFormData
     /// </summary>
     public class CasingPipeDataConfig
     {
+        /// <summary>The form's position file and its last choices file (under the user data folder), and their element names.</summary>
+        public const string m_strPath = "CasingPipeAddForm.xml";
+        public const string m_strPathLastClickData = "CasingPipeAddFormData.xml";
+        public const string m_strFormBaseInfoPath = "FormBaseInfo";
+        public const string m_strCasingPipeInfoName = "CasingPipeInfo";
+        public const string SelectedPipeType = "SelectedPipeType";
+        public const string SelectedDirectionType = "SelectedDirectionType";
+
         /// <summary>
         /// 默认套管名
         /// </summary>

@@ -66,7 +66,7 @@ namespace BraleTec.EquipCollector
         /// </summary>
         private void GetCurFileEquips(ref MEPData mepData, Document doc, RevitLinkInstance linkInstance, OpeningSelectForm selectForm, ExternalCommandData cmdData, PickedBox pickedBox)
         {
-            EEquipType equipType = EEquipType.风管类;
+            EEquipType equipType = EEquipType.eMechanicalEquipment;
             foreach (var item in m_listCategoryInfo)
             {
                 string curElemDes = item.NamePattern;
@@ -94,17 +94,17 @@ namespace BraleTec.EquipCollector
                         switch (item.EquipKind)
                         {
                             case "electrical":
-                                equipType = EEquipType.桥架类;
+                                equipType = EEquipType.eElectricalEquipment;
 
                                 break;
                             case "mechani":
                             case "plumbing":
                             case "heating":
-                                equipType = EEquipType.风管类;
+                                equipType = EEquipType.eMechanicalEquipment;
                                 break;
 
                             case "structfi":
-                                equipType = EEquipType.结构类;
+                                equipType = EEquipType.eWaterCollectorEquipment;
                                 break;
                             default:
                                 continue;

@@ -51,7 +51,7 @@ namespace BraleTec.OpeningCheck
 			UIDocument uiDoc = cmdData.Application.ActiveUIDocument;
 			Document doc = uiDoc.Document;
 			m_cmdData = cmdData;
-			SelecteXmlPathForm form = new SelecteXmlPathForm(ESelecteXmlPathForm.OpeningImport);
+			SelecteXmlPathForm form = new SelecteXmlPathForm(ESelecteXmlPathForm.eCheckOpening);
 			if (form.ShowDialog() != System.Windows.Forms.DialogResult.OK)
 			{
 				return Autodesk.Revit.UI.Result.Cancelled;
@@ -60,7 +60,7 @@ namespace BraleTec.OpeningCheck
 			LinkedList<DbOpeningBase> dbOpenings = null;
 			// A failed import counts as cancelled rather than failed, so the model stays
 			// unchanged.
-			if (!dbMgr.ImportOpeningByXml(ref dbOpenings, doc))
+			if (!dbMgr.ImportOpeningByXml(out dbOpenings, doc))
 			{
 				return Autodesk.Revit.UI.Result.Cancelled;
 			}
@@ -142,7 +142,7 @@ namespace BraleTec.OpeningCheck
 			{
 				Element dataEntity = null;
 				// An opening that yields no entity keeps its previous group id.
-				op.CreateOpeningPreviewInstance(ref dataEntity, preViewScene);
+				op.CreateOpeningPreviewInstance(out dataEntity, preViewScene);
 				if (dataEntity != null)
 				{
 					op.m_idModelGroup = dataEntity.Id;

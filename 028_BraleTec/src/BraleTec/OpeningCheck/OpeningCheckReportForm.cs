@@ -167,7 +167,7 @@ namespace BraleTec.OpeningCheck
         // For rectangular openings cutting a roof, wall or ceiling, the design size shows only the
         // cut height, converted from feet to millimetres with no decimals; every other opening
         // uses GetCutSize.
-        if ((dbOpeningBase.m_eCutObject == ECutObject.ROOFCUT || dbOpeningBase.m_eCutObject == ECutObject.WALLCUT || dbOpeningBase.m_eCutObject == ECutObject.CEILINGCUT) && dbOpeningBase is DbRectWallOpening)
+        if ((dbOpeningBase.m_eCutObject == ECutObject.eCableTray || dbOpeningBase.m_eCutObject == ECutObject.eDuct || dbOpeningBase.m_eCutObject == ECutObject.eMulti) && dbOpeningBase is DbRectWallOpening)
           str8 = AssistFunc.feetToMM((dbOpeningBase.m_profile as OpeningProfileRect).m_cutHeight).ToString("0");
         else
           str8 = dbOpeningBase.GetCutSize(false);
@@ -175,7 +175,7 @@ namespace BraleTec.OpeningCheck
         string designDate = dbOpeningBase.m_strDesignDate;
         string strRemark = dbOpeningBase.m_strRemark;
         string str9 = "√";
-        if (dbOpeningBase.m_eOpeningState == EOpeningState.BIM)
+        if (dbOpeningBase.m_eOpeningState == EOpeningState.eOpen)
           str9 = "BIM";
         // Argument order must match the column order from InitializeComponent: state mark,
         // sequence number, axis X, axis Y, host, cut, level, design size, opening size, date,
