@@ -25,7 +25,7 @@ namespace Autodesk.Revit.DB
 		OST_FlexDuctCurves = -2000127,
 		OST_FlexPipeCurves = -2000128,
 		OST_GenericAnnotation = -2000131,
-		OST_GenericModel = -2000132,
+		OST_GenericModel = -2000151, // Revit's value (027's opening filter compares it)
 		OST_Grids = -2000133,
 		OST_IOSDetailGroups = -2000135,
 		OST_IOSModelGroups = -2000136,
