@@ -161,7 +161,7 @@ namespace AlriNo
             ProgressBarForm bar = new ProgressBarForm(m_ListOpening3D.Count, ProgressBarStyle.Blocks, true);
             bar.Text = "正在删除洞口,请稍等...";
             bar.ShowInTaskbar = false;
-            bar.Show(m_HWndRevit);
+            if (m_HWndRevit.Handle != System.IntPtr.Zero) bar.Show(m_HWndRevit); else bar.Show();
             Transaction transaction = new Transaction(m_doc);
             try
             {

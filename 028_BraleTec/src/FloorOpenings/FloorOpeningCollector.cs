@@ -65,7 +65,7 @@ namespace FloorOpenings
             {
                 bar.Text = "与楼板/零件的交点位置开洞";
                 bar.ShowInTaskbar = false;
-                bar.Show(ParentWindow);
+                if (ParentWindow.Handle != System.IntPtr.Zero) bar.Show(ParentWindow); else bar.Show();
 
                 List<Autodesk.Revit.DB.Floor> floors = new List<Autodesk.Revit.DB.Floor>();
                 foreach (Autodesk.Revit.DB.Mechanical.Duct sourceElement in entityList)
@@ -127,7 +127,7 @@ namespace FloorOpenings
             {
                 bar.Text = "与楼板/零件的交点位置开洞";
                 bar.ShowInTaskbar = false;
-                bar.Show(ParentWindow);
+                if (ParentWindow.Handle != System.IntPtr.Zero) bar.Show(ParentWindow); else bar.Show();
 
                 List<Autodesk.Revit.DB.Floor> floors = new List<Autodesk.Revit.DB.Floor>();
                 foreach (Autodesk.Revit.DB.Electrical.CableTray sourceElement in cableTrays)
@@ -180,7 +180,7 @@ namespace FloorOpenings
             {
                 bar.Text = "与楼板/零件的交点位置开洞";
                 bar.ShowInTaskbar = false;
-                bar.Show(ParentWindow);
+                if (ParentWindow.Handle != System.IntPtr.Zero) bar.Show(ParentWindow); else bar.Show();
 
                 List<Autodesk.Revit.DB.Floor> floors = new List<Autodesk.Revit.DB.Floor>();
                 foreach (Autodesk.Revit.DB.Plumbing.Pipe sourceElement in pipes)

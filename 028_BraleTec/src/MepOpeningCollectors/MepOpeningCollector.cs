@@ -56,7 +56,7 @@ namespace MepOpeningCollectors
             {
                 form.Text = Assist.AssistFunc.GetResourceString("18126", "");
                 form.ShowInTaskbar = false;
-                form.Show(this.ParentWindow);
+                if (this.ParentWindow.Handle != System.IntPtr.Zero) form.Show(this.ParentWindow); else form.Show();
                 List<FamilyInstance> filterRet = new List<FamilyInstance>();
                 foreach (var duct in ducts)
                 {
@@ -115,7 +115,7 @@ namespace MepOpeningCollectors
             {
                 form.Text = Assist.AssistFunc.GetResourceString("18127", "");
                 form.ShowInTaskbar = false;
-                form.Show(this.ParentWindow);
+                if (this.ParentWindow.Handle != System.IntPtr.Zero) form.Show(this.ParentWindow); else form.Show();
                 List<FamilyInstance> filterRet = new List<FamilyInstance>();
                 foreach (var tray in trays)
                 {
@@ -163,7 +163,7 @@ namespace MepOpeningCollectors
             {
                 form.Text = Assist.AssistFunc.GetResourceString("18128", "");
                 form.ShowInTaskbar = false;
-                form.Show(this.ParentWindow);
+                if (this.ParentWindow.Handle != System.IntPtr.Zero) form.Show(this.ParentWindow); else form.Show();
                 List<FamilyInstance> filterRet = new List<FamilyInstance>();
                 foreach (var pipe in pipes)
                 {

@@ -37,7 +37,7 @@ namespace OpeningPlacement
             {
                 progressBar.Text = "进度条";
                 progressBar.ShowInTaskbar = false;
-                progressBar.Show(this.ParentWindow);
+                if (this.ParentWindow.Handle != System.IntPtr.Zero) progressBar.Show(this.ParentWindow); else progressBar.Show();
                 foreach (KeyValuePair<FamilyInstance, StructFiBindingData> item in mEPDic)
                 {
                     // The main document is searched for each item before its links; a cancel is

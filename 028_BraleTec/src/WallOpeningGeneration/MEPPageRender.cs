@@ -86,7 +86,7 @@ namespace WallOpeningGeneration
                 progress.Text = StringTable.GetString(2010);
 
                 progress.ShowInTaskbar = false;
-                progress.Show(ParentWindow);
+                if (ParentWindow.Handle != System.IntPtr.Zero) progress.Show(ParentWindow); else progress.Show();
                 List<Wall> lstWalls = new List<Wall>();
                 // Walls are gathered from every document in Documents, linked models included. The
                 // list is reused from one element to the next and cleared only after the element
@@ -146,7 +146,7 @@ namespace WallOpeningGeneration
                 progress.Text = StringTable.GetString(2030);
 
                 progress.ShowInTaskbar = false;
-                progress.Show(ParentWindow);
+                if (ParentWindow.Handle != System.IntPtr.Zero) progress.Show(ParentWindow); else progress.Show();
                 List<Wall> lstWalls = new List<Wall>();
                 foreach (CableTray cableTray in elmList)
                 {
@@ -197,7 +197,7 @@ namespace WallOpeningGeneration
                 progress.Text = StringTable.GetString(2054);
 
                 progress.ShowInTaskbar = false;
-                progress.Show(ParentWindow);
+                if (ParentWindow.Handle != System.IntPtr.Zero) progress.Show(ParentWindow); else progress.Show();
                 List<Wall> lstWalls = new List<Wall>();
                 foreach (Pipe pipe in elmList)
                 {

@@ -459,7 +459,7 @@ namespace AlriNo.Cmd
             ProgressBarForm progressBarForm = new ProgressBarForm(templstLinkedOpning.Count, ProgressBarStyle.Blocks, true);
             progressBarForm.Text = "正在生成开洞...";
             progressBarForm.ShowInTaskbar = false;
-            progressBarForm.Show(CmdOpeningCreate.m_HWndRevit);
+            if (CmdOpeningCreate.m_HWndRevit.Handle != System.IntPtr.Zero) progressBarForm.Show(CmdOpeningCreate.m_HWndRevit); else progressBarForm.Show();
             ViewScene viewScene = new ViewScene();
             viewScene.m_viewOpening2D = m_doc.ActiveView;
             OpeningChanging.lstElemIds = new List<ElementId>();
@@ -666,7 +666,7 @@ namespace AlriNo.Cmd
 
                     opeingData.SetOpeningData2DataGridView();
 
-                    opeingData.Show(CmdOpeningCreate.m_HWndRevit);
+                    if (CmdOpeningCreate.m_HWndRevit.Handle != System.IntPtr.Zero) opeingData.Show(CmdOpeningCreate.m_HWndRevit); else opeingData.Show();
 
                     Selection selection = m_cmdData.Application.ActiveUIDocument.Selection;
                     //在非modal的Form在显示过程中无法再操作revit，否则会因为revit内部多线程的问题导致crash
@@ -762,7 +762,7 @@ namespace AlriNo.Cmd
             ProgressBarForm progressBarForm = new ProgressBarForm(m_LstAreaWallOpeings.Count + m_LstAreaFloorOpenings.Count + m_LstWallOpenings.Count + m_LstFloorOpenings.Count, ProgressBarStyle.Blocks, true);
             progressBarForm.Text = "正在加入预览图元...";
             progressBarForm.ShowInTaskbar = false;
-            progressBarForm.Show(CmdOpeningCreate.m_HWndRevit);
+            if (CmdOpeningCreate.m_HWndRevit.Handle != System.IntPtr.Zero) progressBarForm.Show(CmdOpeningCreate.m_HWndRevit); else progressBarForm.Show();
             // The "area" openings, whose hosts are missing or not editable, get the red preview
             // style, and the creatable ones get green.
             if (!OpeningSceneUpdate(m_LstAreaFloorOpenings, progressBarForm, previewScene4DB))

@@ -96,7 +96,7 @@ namespace AlriNo.Cmd
             // The form receives the shared opening dictionary by reference; the loop below reads
             // its keys and flags, so it must be filled before the first pick.
             var frmSel = new OpeningSignMainForm(iWin32Window, m_uidoc, ref m_dicOpenings);
-            frmSel.Show(iWin32Window);
+            if (iWin32Window.Handle != System.IntPtr.Zero) frmSel.Show(iWin32Window); else frmSel.Show();
             // 0x0007 is passed to SendMessage as a window message to the main window right after
             // the modeless form is shown; the value is used as given.
             int WM_KEYDOWN = 0x0007;

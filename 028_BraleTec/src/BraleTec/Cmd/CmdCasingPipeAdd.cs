@@ -66,7 +66,7 @@ namespace BraleTec.Cmd
                 _ConfDoc.Load(strConfPath);
                 WindowHandle pWin = new WindowHandle(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle);
                 CasingPipeAddForm pCasingPipeAddForm = new CasingPipeAddForm(pWin);
-                pCasingPipeAddForm.Show(pWin);
+                if (pWin.Handle != System.IntPtr.Zero) pCasingPipeAddForm.Show(pWin); else pCasingPipeAddForm.Show();
 
                 // WM_ACTIVATE is sent to the Revit main window after the modeless form is shown,
                 // so that window is activated for the picking that follows.

@@ -229,7 +229,7 @@ public class CmdOpeningDesignInput : IExternalCommand
 		{
 			progressBarForm.Text = "洞口预览：  悬浮洞口预览按Esc中止";
 			progressBarForm.ShowInTaskbar = false;
-			progressBarForm.Show(_hWndRevit);
+			if (_hWndRevit.Handle != System.IntPtr.Zero) progressBarForm.Show(_hWndRevit); else progressBarForm.Show();
 			foreach (DbOpeningBase lstAllDbOpening in lstAllDbOpenings)
 			{
 				Element element = null;
@@ -265,7 +265,7 @@ public class CmdOpeningDesignInput : IExternalCommand
 		Document document = activeUIDocument.Document;
 		OpeningDesignInputReportForm form = new OpeningDesignInputReportForm(lstAllDbOpenings, cmdData, _hWndRevit, eSelectModel);
 		form.SetOpeningData2DataGridView(document);
-		form.Show(_hWndRevit);
+		if (_hWndRevit.Handle != System.IntPtr.Zero) form.Show(_hWndRevit); else form.Show();
 		// 7 is WM_SETFOCUS, sent to return keyboard focus to Revit after the modeless form opens.
 		int msg = 7;
 		SendMessage(_hWndRevit.Handle, msg, IntPtr.Zero, IntPtr.Zero);

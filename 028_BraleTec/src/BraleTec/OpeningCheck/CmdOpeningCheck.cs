@@ -102,7 +102,7 @@ namespace BraleTec.OpeningCheck
 					return;
 				}
 				OpeningCheckReportForm openingCheckReportForm = new OpeningCheckReportForm(uiDoc, dbOpenings, m_HWndRevit);
-				openingCheckReportForm.Show(m_HWndRevit);
+				if (m_HWndRevit.Handle != System.IntPtr.Zero) openingCheckReportForm.Show(m_HWndRevit); else openingCheckReportForm.Show();
 				Selection selection = m_cmdData.Application.ActiveUIDocument.Selection;
 
 				// Keeps the report form usable while Revit stays in a pick prompt; ending the pick
@@ -137,7 +137,7 @@ namespace BraleTec.OpeningCheck
 			ProgressBarForm progressBarForm = new ProgressBarForm(dbOpenings.Count, System.Windows.Forms.ProgressBarStyle.Blocks, true);
 			progressBarForm.Text = "生成洞口预览实体";
 			progressBarForm.ShowInTaskbar = false;
-			progressBarForm.Show(m_HWndRevit);
+			if (m_HWndRevit.Handle != System.IntPtr.Zero) progressBarForm.Show(m_HWndRevit); else progressBarForm.Show();
 			foreach (DbOpeningBase op in dbOpenings)
 			{
 				Element dataEntity = null;
