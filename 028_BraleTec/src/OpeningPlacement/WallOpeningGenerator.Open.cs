@@ -13,7 +13,10 @@ namespace OpeningPlacement
     {
         public WallOpeningGenerator(ref List<Document> docs, WindowHandle uiHandle) : base(ref docs, uiHandle)
         {
+            // The links whose documents are searched after the main one.
             lstLink = new List<RevitLinkInstance>();
+            foreach (Element link in new FilteredElementCollector(docs[0]).OfClass(typeof(RevitLinkInstance)))
+                lstLink.Add((RevitLinkInstance)link);
         }
 
         /// <summary>

@@ -110,8 +110,7 @@ namespace AlriNo.Cmd
                 #endregion
 
                 #region 选择开洞条件
-                // ElementAt(0) throws on an empty import, and the outer catch then returns
-                // Succeeded silently.
+                // 028's form (the one built) remembers the last choice itself.
                 OpeningSelectForm openingSelectForm = new OpeningSelectForm();
                 openingSelectForm.ShowDialog();
 
