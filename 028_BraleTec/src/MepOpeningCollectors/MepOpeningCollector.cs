@@ -18,6 +18,10 @@ namespace MepOpeningCollectors
     /// </summary>
     class MepOpeningCollector: OpeningServiceBase
     {
+        public MepOpeningCollector(ref List<Autodesk.Revit.DB.Document> docs, ZalreNor.WinForm.WindowHandle uiHandle) : base(ref docs, uiHandle)
+        {
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool CollectOpenings(MEPData envData, 
             ref LinkedList<DbOpeningBase> lsOpenings, Document doc)
@@ -52,7 +56,7 @@ namespace MepOpeningCollectors
             {
                 form.Text = Assist.AssistFunc.GetResourceString("18126", "");
                 form.ShowInTaskbar = false;
-                form.Show(this.ParentWindow);
+                if (this.ParentWindow.Handle != System.IntPtr.Zero) form.Show(this.ParentWindow); else form.Show();
                 List<FamilyInstance> filterRet = new List<FamilyInstance>();
                 foreach (var duct in ducts)
                 {
@@ -111,7 +115,7 @@ namespace MepOpeningCollectors
             {
                 form.Text = Assist.AssistFunc.GetResourceString("18127", "");
                 form.ShowInTaskbar = false;
-                form.Show(this.ParentWindow);
+                if (this.ParentWindow.Handle != System.IntPtr.Zero) form.Show(this.ParentWindow); else form.Show();
                 List<FamilyInstance> filterRet = new List<FamilyInstance>();
                 foreach (var tray in trays)
                 {
@@ -159,7 +163,7 @@ namespace MepOpeningCollectors
             {
                 form.Text = Assist.AssistFunc.GetResourceString("18128", "");
                 form.ShowInTaskbar = false;
-                form.Show(this.ParentWindow);
+                if (this.ParentWindow.Handle != System.IntPtr.Zero) form.Show(this.ParentWindow); else form.Show();
                 List<FamilyInstance> filterRet = new List<FamilyInstance>();
                 foreach (var pipe in pipes)
                 {

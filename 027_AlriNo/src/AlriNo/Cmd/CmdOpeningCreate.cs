@@ -76,7 +76,7 @@ namespace AlriNo.Cmd
             cmdData.Application.Application.FailuresProcessing += OnFailuresProcessing;
             try
             {
-                List<Level> lstLevel = Common.GetSortLevels(m_doc, double.MinValue, double.MaxValue);
+                List<Level> lstLevel = BraleZa.FloorSelectManager.GetSortLevels(m_doc, double.MinValue, double.MaxValue);
                 if (lstLevel != null)
                 {
                     DbOpeningBase.m_lstLevel = lstLevel;
@@ -88,7 +88,7 @@ namespace AlriNo.Cmd
                 }
 
                 #region 导入临时开口数据
-                SelecteXmlPathForm xmlPathForm = new SelecteXmlPathForm(ESelecteXmlPathForm.Open);
+                SelecteXmlPathForm xmlPathForm = new SelecteXmlPathForm(ESelecteXmlPathForm.eCreateOpening);
                 if (xmlPathForm.ShowDialog() != DialogResult.OK)
                 {
                     return Result.Failed;
@@ -110,9 +110,8 @@ namespace AlriNo.Cmd
                 #endregion
 
                 #region 选择开洞条件
-                // ElementAt(0) throws on an empty import, and the outer catch then returns
-                // Succeeded silently.
-                OpeningSelectForm openingSelectForm = new OpeningSelectForm(m_LinkedLstOpenings.ElementAt(0).m_strSelectModel);
+                // 028's form (the one built) remembers the last choice itself.
+                OpeningSelectForm openingSelectForm = new OpeningSelectForm();
                 openingSelectForm.ShowDialog();
 
                 if (openingSelectForm.DialogResult == DialogResult.OK)
@@ -317,12 +316,12 @@ namespace AlriNo.Cmd
                     Element RevitModelElement = m_doc.GetElement(item.m_strHostUniqueId);
                     // Openings already marked Succeed are skipped, so running the command again
                     // does not duplicate them.
-                    if (item.m_eOpeningState != EOpeningState.Succeed)
+                    if (item.m_eOpeningState != EOpeningState.eOpen)
                     {
                         if (null != RevitModelElement)
                         {
                             // Anything whose host type is not Wall is treated as a floor opening.
-                            if (item.m_eHostObject == EHostObject.Wall)
+                            if ((item.m_eHostObject == EHostObject.eArchWall || item.m_eHostObject == EHostObject.eStruWall))
                             {
                                 m_LstWallOpenings.AddLast(item);
                             }
@@ -333,7 +332,7 @@ namespace AlriNo.Cmd
                         }
                         else
                         {
-                            if (item.m_eHostObject == EHostObject.Wall)
+                            if ((item.m_eHostObject == EHostObject.eArchWall || item.m_eHostObject == EHostObject.eStruWall))
                             {
                                 m_LstAreaWallOpeings.AddLast(item);
                             }
@@ -357,11 +356,11 @@ namespace AlriNo.Cmd
                 foreach (DbOpeningBase item in m_LinkedLstOpenings)
                 {
                     Element RevitModelElement = m_doc.GetElement(item.m_strHostUniqueId);
-                    if (item.m_eOpeningState != EOpeningState.Succeed)
+                    if (item.m_eOpeningState != EOpeningState.eOpen)
                     {
                         if ((null != RevitModelElement) && (RevitModelElement.WorksetId == activeWsId))
                         {
-                            if (item.m_eHostObject == EHostObject.Wall)
+                            if ((item.m_eHostObject == EHostObject.eArchWall || item.m_eHostObject == EHostObject.eStruWall))
                             {
                                 m_LstWallOpenings.AddLast(item);
                             }
@@ -372,7 +371,7 @@ namespace AlriNo.Cmd
                         }
                         else
                         {
-                            if (item.m_eHostObject == EHostObject.Wall)
+                            if ((item.m_eHostObject == EHostObject.eArchWall || item.m_eHostObject == EHostObject.eStruWall))
                             {
                                 m_LstAreaWallOpeings.AddLast(item);
                             }
@@ -459,7 +458,7 @@ namespace AlriNo.Cmd
             ProgressBarForm progressBarForm = new ProgressBarForm(templstLinkedOpning.Count, ProgressBarStyle.Blocks, true);
             progressBarForm.Text = "正在生成开洞...";
             progressBarForm.ShowInTaskbar = false;
-            progressBarForm.Show(CmdOpeningCreate.m_HWndRevit);
+            if (CmdOpeningCreate.m_HWndRevit.Handle != System.IntPtr.Zero) progressBarForm.Show(CmdOpeningCreate.m_HWndRevit); else progressBarForm.Show();
             ViewScene viewScene = new ViewScene();
             viewScene.m_viewOpening2D = m_doc.ActiveView;
             OpeningChanging.lstElemIds = new List<ElementId>();
@@ -488,7 +487,7 @@ namespace AlriNo.Cmd
 
                             if (createOpeningInstance.IsValidObject)
                             {
-                                opening.m_eOpeningState = EOpeningState.Succeed;
+                                opening.m_eOpeningState = EOpeningState.eOpen;
                                 opening.m_strGuid = createOpeningInstance.UniqueId;
                                 opening.AddSharedParameters(createOpeningInstance, opening.m_strFloorPlan);
                                 // Native openings are left out of the later elevation nudge.
@@ -666,7 +665,7 @@ namespace AlriNo.Cmd
 
                     opeingData.SetOpeningData2DataGridView();
 
-                    opeingData.Show(CmdOpeningCreate.m_HWndRevit);
+                    if (CmdOpeningCreate.m_HWndRevit.Handle != System.IntPtr.Zero) opeingData.Show(CmdOpeningCreate.m_HWndRevit); else opeingData.Show();
 
                     Selection selection = m_cmdData.Application.ActiveUIDocument.Selection;
                     //在非modal的Form在显示过程中无法再操作revit，否则会因为revit内部多线程的问题导致crash
@@ -695,14 +694,14 @@ namespace AlriNo.Cmd
                                 if (CreateOpeningImpl(tempNeedCreate3DOpeningData))
                                 {
                                     m_DbOpeningImpExpManager.SetOpenOperatorState(true);
-                                    ESelectModel selectModel = ESelectModel.SelectCurView;
+                                    ESelectModel selectModel = ESelectModel.ePickBox;
                                     if (openingSelectForm.IsSelectLevel)
                                     {
-                                        selectModel = ESelectModel.SelectCurLevel;
+                                        selectModel = ESelectModel.eLevel;
                                     }
                                     else if (openingSelectForm.IsSelectProject)
                                     {
-                                        selectModel = ESelectModel.SelectAllProject;
+                                        selectModel = ESelectModel.eProject;
                                     }
                                     // The full opening list, not just the created subset, is
                                     // written back, so states set to Succeed persist in the XML
@@ -762,7 +761,7 @@ namespace AlriNo.Cmd
             ProgressBarForm progressBarForm = new ProgressBarForm(m_LstAreaWallOpeings.Count + m_LstAreaFloorOpenings.Count + m_LstWallOpenings.Count + m_LstFloorOpenings.Count, ProgressBarStyle.Blocks, true);
             progressBarForm.Text = "正在加入预览图元...";
             progressBarForm.ShowInTaskbar = false;
-            progressBarForm.Show(CmdOpeningCreate.m_HWndRevit);
+            if (CmdOpeningCreate.m_HWndRevit.Handle != System.IntPtr.Zero) progressBarForm.Show(CmdOpeningCreate.m_HWndRevit); else progressBarForm.Show();
             // The "area" openings, whose hosts are missing or not editable, get the red preview
             // style, and the creatable ones get green.
             if (!OpeningSceneUpdate(m_LstAreaFloorOpenings, progressBarForm, previewScene4DB))

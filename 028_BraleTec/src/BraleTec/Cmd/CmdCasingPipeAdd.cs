@@ -57,7 +57,7 @@ namespace BraleTec.Cmd
             {
                 m_UIDoc = cmdData.Application.ActiveUIDocument;
                 m_Doc = m_UIDoc.Document;
-                CmdViewType viewType = CmdViewType.ViewTypeAxonometry;
+                CmdViewType viewType = CmdViewType.ThreeD;
                 if (BraleZa.SwitchView.SetUsableView(viewType, cmdData) != Result.Succeeded)
                     return Result.Failed;
 
@@ -66,7 +66,7 @@ namespace BraleTec.Cmd
                 _ConfDoc.Load(strConfPath);
                 WindowHandle pWin = new WindowHandle(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle);
                 CasingPipeAddForm pCasingPipeAddForm = new CasingPipeAddForm(pWin);
-                pCasingPipeAddForm.Show(pWin);
+                if (pWin.Handle != System.IntPtr.Zero) pCasingPipeAddForm.Show(pWin); else pCasingPipeAddForm.Show();
 
                 // WM_ACTIVATE is sent to the Revit main window after the modeless form is shown,
                 // so that window is activated for the picking that follows.

@@ -51,7 +51,7 @@ namespace BraleTec.OpeningCheck
 			UIDocument uiDoc = cmdData.Application.ActiveUIDocument;
 			Document doc = uiDoc.Document;
 			m_cmdData = cmdData;
-			SelecteXmlPathForm form = new SelecteXmlPathForm(ESelecteXmlPathForm.OpeningImport);
+			SelecteXmlPathForm form = new SelecteXmlPathForm(ESelecteXmlPathForm.eCheckOpening);
 			if (form.ShowDialog() != System.Windows.Forms.DialogResult.OK)
 			{
 				return Autodesk.Revit.UI.Result.Cancelled;
@@ -60,7 +60,7 @@ namespace BraleTec.OpeningCheck
 			LinkedList<DbOpeningBase> dbOpenings = null;
 			// A failed import counts as cancelled rather than failed, so the model stays
 			// unchanged.
-			if (!dbMgr.ImportOpeningByXml(ref dbOpenings, doc))
+			if (!dbMgr.ImportOpeningByXml(out dbOpenings, doc))
 			{
 				return Autodesk.Revit.UI.Result.Cancelled;
 			}
@@ -102,7 +102,7 @@ namespace BraleTec.OpeningCheck
 					return;
 				}
 				OpeningCheckReportForm openingCheckReportForm = new OpeningCheckReportForm(uiDoc, dbOpenings, m_HWndRevit);
-				openingCheckReportForm.Show(m_HWndRevit);
+				if (m_HWndRevit.Handle != System.IntPtr.Zero) openingCheckReportForm.Show(m_HWndRevit); else openingCheckReportForm.Show();
 				Selection selection = m_cmdData.Application.ActiveUIDocument.Selection;
 
 				// Keeps the report form usable while Revit stays in a pick prompt; ending the pick
@@ -137,12 +137,12 @@ namespace BraleTec.OpeningCheck
 			ProgressBarForm progressBarForm = new ProgressBarForm(dbOpenings.Count, System.Windows.Forms.ProgressBarStyle.Blocks, true);
 			progressBarForm.Text = "生成洞口预览实体";
 			progressBarForm.ShowInTaskbar = false;
-			progressBarForm.Show(m_HWndRevit);
+			if (m_HWndRevit.Handle != System.IntPtr.Zero) progressBarForm.Show(m_HWndRevit); else progressBarForm.Show();
 			foreach (DbOpeningBase op in dbOpenings)
 			{
 				Element dataEntity = null;
 				// An opening that yields no entity keeps its previous group id.
-				op.CreateOpeningPreviewInstance(ref dataEntity, preViewScene);
+				op.CreateOpeningPreviewInstance(out dataEntity, preViewScene);
 				if (dataEntity != null)
 				{
 					op.m_idModelGroup = dataEntity.Id;
