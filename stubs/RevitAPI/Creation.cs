@@ -85,6 +85,7 @@ namespace Autodesk.Revit.Creation
 			if (view != null) instance.OwnerViewId = view.Id;
 			document.AddElement(instance);
 			instance.BuildConnectors();
+			if (symbol != null) foreach (KeyValuePair<string, StorageType> parameter in symbol.instanceParameters) instance.EnsureParameter(parameter.Key, parameter.Value);
 			Level placed = document.GetElement(instance.LevelId) as Level;
 			if (placed != null) instance.get_Parameter(BuiltInParameter.INSTANCE_FREE_HOST_OFFSET_PARAM).SetValue(location.Z - placed.Elevation);
 			instance.get_Parameter(BuiltInParameter.FAMILY_HOST_LEVEL_PARAM).SetValue(instance.LevelId);

@@ -13,6 +13,7 @@
 //   <element id="31" class="FamilySymbol" category="OST_PlumbingFixtures" family="Sink" name="Sink 600">
 //     <connector domain="DomainPiping" shape="Round" x="0" y="300" z="0" dx="0" dy="1" dz="0" radius="10"/>
 //     <box x1="-450" y1="-60" z1="0" x2="450" y2="60" z2="2100"/>         (the type's shape: a box, two corners)
+//     <instanceParam name="Width" storage="Double"/>  (a parameter the family gives each instance placed)
 //   </element>                                    (connector offsets/directions are in the family's own frame;
 //                                                  width/height instead of radius for rectangular connectors)
 //   <element id="101" class="Pipe" type="21" system="22" level="11" diameter="50">     (Duct: width/height or diameter)
@@ -226,6 +227,8 @@ namespace Autodesk.Revit.DB
 						symbol.familyId = FamilyFor(symbol);
 						XElement box = item.Element("box");
 						if (box != null) symbol.box = new[] { Point(box, "1"), Point(box, "2") };
+						foreach (XElement parameter in item.Elements("instanceParam"))
+							symbol.instanceParameters.Add((string)parameter.Attribute("name"), (StorageType)Enum.Parse(typeof(StorageType), (string)parameter.Attribute("storage") ?? "Double"));
 						foreach (XElement connector in item.Elements("connector"))
 						{
 							symbol.connectorTemplates.Add(new ConnectorTemplate

@@ -143,17 +143,46 @@ namespace WelviVio.Tests
 
         [Theory]
         [InlineData("CmdOpeningDim", "Succeeded")]
-        [InlineData("CmdTopBottomDim", "Succeeded")]
-        [InlineData("CmdDrivepipeDim", "Succeeded")]
-        [InlineData("CmdDrivepipeAdd", "Failed")]
         public void MarkAndCasingCommandsRunOnThePlan(string command, string result)
         {
-            // The marks find no opening family instance to mark; the casing tags end at Esc of the first pick; the
-            // casing command asks for a 3D view (the host's Cancel at the view switch ends it).
+            // The marks find no opening family instance to mark.
             string output = StartTests.RunThroughHost(command, Model);
             Assert.Contains("command WelviVio.Revit.MEP.Opening." + command + ": " + result, output);
-            if (command == "CmdDrivepipeAdd")
-                Assert.Contains("(BraleZa.SwitchViewForm) closed by the host", output);
+        }
+
+        [Fact]
+        public void CmdDrivepipeDimTagsThePickedRiserWithTheTagFacingAwayFromTheClick()
+        {
+            string output = StartTests.RunThroughHost("CmdDrivepipeDim", Model, "<picks><pick ids=\"121\"/><pick x=\"3000\" y=\"5000\" z=\"0\"/></picks>");
+            Assert.Contains("command WelviVio.Revit.MEP.Opening.CmdDrivepipeDim: Succeeded", output);
+            Assert.Matches(@"added IndependentTag \d+ at \(3000, 5000, 0\) ELEM_TYPE_PARAM=给排水专业矩形编组\(标注\)-左向", output);
+        }
+
+        [Fact]
+        public void CmdTopBottomDimPutsSpotElevationsOnThePickedOpeningsTopAndBottom()
+        {
+            string output = StartTests.RunThroughHost("CmdTopBottomDim", Model, "<picks><pick ids=\"131\"/></picks>");
+            Assert.Contains("command WelviVio.Revit.MEP.Opening.CmdTopBottomDim: Succeeded", output);
+            Assert.Matches(@"added SpotDimension \d+ value 1413", output);
+            Assert.Matches(@"added SpotDimension \d+ value 987", output);
+        }
+
+        [Fact]
+        public void CmdDrivepipeAddPlacesACasingWhereThePickedPipeCrossesTheWallSizedFromTheTable()
+        {
+            // The view switch is answered OK (to the 3D view); the DN100 pipe gets the table's D3 (the settings' default part).
+            string output = StartTests.RunThroughHost("CmdDrivepipeAdd", Model, "<picks><pick ids=\"102\"/></picks>", DialogResult.OK);
+            Assert.Contains("command WelviVio.Revit.MEP.Opening.CmdDrivepipeAdd: Succeeded", output);
+            Assert.Matches(@"added FamilyInstance \d+ ""DFS穿引管"" at \(1500, 0, 1500\) 宽度=0.6562", output);
+            Assert.Contains("ConfigFileDimType=DFS非柔性防水穿墙管180", output);
+        }
+
+        [Fact]
+        public void CmdDrivepipeAddEndsFailedWhenTheViewSwitchIsCancelled()
+        {
+            string output = StartTests.RunThroughHost("CmdDrivepipeAdd", Model);
+            Assert.Contains("(BraleZa.SwitchViewForm) closed by the host", output);
+            Assert.Contains("command WelviVio.Revit.MEP.Opening.CmdDrivepipeAdd: Failed", output);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 // Stands in for Revit's RevitAPI.dll: the floor body 033_WelviVio's opening detection meets (a floor's geometry is
-// the prism of its outline, top at its level, as thick as the model file says).
+// the prism of its outline, top at its level, as thick as the model file says) and the instance parameters a family
+// gives the instances placed (a casing's widths).
 using System.Collections.Generic;
 
 namespace Autodesk.Revit.DB
@@ -21,5 +22,10 @@ namespace Autodesk.Revit.DB
 			geometry.Add(GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop> { bottom }, XYZ.BasisZ, thickness));
 			return geometry;
 		}
+	}
+
+	public partial class FamilySymbol
+	{
+		internal readonly Dictionary<string, StorageType> instanceParameters = new Dictionary<string, StorageType>();
 	}
 }

@@ -410,7 +410,7 @@ public class CmdDrivepipeAdd : IExternalCommand
 		try
 		{
 			string text = $"DN{ndn}";
-			return m_xmlDoc.SelectSingleNode("//" + sDrivepipeName + "//Item[@型号='" + text).Attributes[sDnclType].Value;
+			return m_xmlDoc.SelectSingleNode("//" + sDrivepipeName + "//Item[@型号='" + text + "']").Attributes[sDnclType].Value;
 		}
 		catch
 		{
