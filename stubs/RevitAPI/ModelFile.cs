@@ -43,6 +43,8 @@
 //     <pick x1=".." y1=".." z1=".." x2=".." y2=".." z2=".."/>  PickBox
 //   </picks>
 // </model>
+// An element may hold <entity schema="guid" field="Name" value=".."/>: a string field stored on it (extensible storage);
+// a FamilyInstance host="id" (its host, given before it in the file).
 // Attributes on any element: id, class, name, category (BuiltInCategory name; instances default to their type's),
 // type (type element id), level, view (owner view id), uniqueId. The class is the Revit API class name.
 using System;
@@ -186,6 +188,7 @@ namespace Autodesk.Revit.DB
 					if (item.Attribute("height") != null) mepCurve.Height = Length(item, "height");
 				}
 				foreach (XElement parameter in item.Elements("param")) Parameter(element, parameter);
+				foreach (XElement stored in item.Elements("entity")) Entity(element, stored);
 				if (element is MEPCurveType routed)
 				{
 					foreach (XElement rule in item.Elements("rule"))
@@ -260,6 +263,9 @@ namespace Autodesk.Revit.DB
 					case ViewFamilyType viewFamilyType when item.Attribute("viewFamily") != null:
 						viewFamilyType.ViewFamily = (ViewFamily)Enum.Parse(typeof(ViewFamily), (string)item.Attribute("viewFamily"));
 						break;
+					case FamilyInstance instance when item.Attribute("host") != null:
+						instance.Host = document.GetElement(Id(item, "host"));
+						break;
 					case WallType wallType when item.Attribute("width") != null:
 						wallType.Width = Length(item, "width");
 						break;
@@ -322,6 +328,22 @@ namespace Autodesk.Revit.DB
 					document.AddElement(family);
 				}
 				return family.Id;
+			}
+
+			private static void Entity(Element element, XElement item)
+			{
+				Guid guid = new Guid((string)item.Attribute("schema"));
+				string field = (string)item.Attribute("field");
+				ExtensibleStorage.Schema schema = ExtensibleStorage.Schema.Lookup(guid);
+				if (schema == null)
+				{
+					ExtensibleStorage.SchemaBuilder builder = new ExtensibleStorage.SchemaBuilder(guid);
+					builder.AddSimpleField(field, typeof(string));
+					schema = builder.Finish();
+				}
+				ExtensibleStorage.Entity entity = new ExtensibleStorage.Entity(schema);
+				entity.Set<string>(schema.GetField(field), (string)item.Attribute("value"));
+				element.SetEntity(entity);
 			}
 
 			private void Parameter(Element element, XElement item)

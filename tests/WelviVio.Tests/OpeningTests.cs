@@ -141,13 +141,16 @@ namespace WelviVio.Tests
             Assert.Contains("command WelviVio.Revit.MEP.Opening." + command + ": Succeeded", output);
         }
 
-        [Theory]
-        [InlineData("CmdOpeningDim", "Succeeded")]
-        public void MarkAndCasingCommandsRunOnThePlan(string command, string result)
+        [Fact]
+        public void CmdOpeningDimNumbersThePickedMarksOpeningListsItInTheTableAndTagsIt()
         {
-            // The marks find no opening family instance to mark.
-            string output = StartTests.RunThroughHost(command, Model);
-            Assert.Contains("command WelviVio.Revit.MEP.Opening." + command + ": " + result, output);
+            // The settings' default is the table: a row of the number, size, elevation (centre) and discipline.
+            string output = StartTests.RunThroughHost("CmdOpeningDim", Model, "<picks><pick ids=\"132\"/></picks>");
+            Assert.Contains("command WelviVio.Revit.MEP.Opening.CmdOpeningDim: Succeeded", output);
+            Assert.Contains("标记值=1.200 开洞-序号=开洞高度1", output);
+            foreach (string cell in new[] { "开洞高度1", "DN100", "1.200", "给排水" })
+                Assert.Contains("text \"" + cell + "\"", output);
+            Assert.Matches(@"added IndependentTag \d+ at \(5500, 450, 1200\) ELEM_TYPE_PARAM=建筑专业-开洞引线_16", output);
         }
 
         [Fact]

@@ -1665,13 +1665,14 @@ namespace WelviVio.Revit.MEP.Opening
         }
         static readonly Guid m_schemaGuid = new Guid("bf11a9f3-e884-4708-8f34-b8f8cbed6c9a");
         public static Guid guidOpening3D = Guid.Empty;
-        public static string m_strSharedParaOpeningMajor = "";
-        public static string m_strSharedParaOpeningElevTop = "";
-        public static string m_strSharedParaOpeningElevCenter = "";
-        public static string m_strSharedParaOpeningElevBottom = "";
-        public static string m_strSharedParaOpeningElev = "";
-        public static string m_strSharedParaOpeningSize = "";
-        public static string m_strSharedParaTagName = "";
+        // The opening's shared parameter names, as 026's DbOpeningBase names them (the tag name is its number).
+        public static string m_strSharedParaOpeningMajor = "开洞-专业";
+        public static string m_strSharedParaOpeningElevTop = "开洞-顶标高";
+        public static string m_strSharedParaOpeningElevCenter = "开洞-中心标高";
+        public static string m_strSharedParaOpeningElevBottom = "开洞-底标高";
+        public static string m_strSharedParaOpeningElev = "开洞-标高";
+        public static string m_strSharedParaOpeningSize = "开洞-尺寸标注";
+        public static string m_strSharedParaTagName = "开洞-序号";
         // Family-name starts of the rectangular and round wall openings (DbWallToBeOpened.GetOpeningTypeName).
         public static string m_strOpeningRectNameByMEP = Localization.StringTable.Get(10630);
         public static string m_strOpeningCircleNameByMEP = Localization.StringTable.Get(10642);
