@@ -83,7 +83,7 @@ namespace WelviVio.Tests
         }
 
         [Fact]
-        public void CmdCreateOpeningListsTheSubmittedPlanAndCmdCheckOpeningOpensItsWindow()
+        public void CmdCreateOpeningListsTheSubmittedPlanAndPlacesTheFloorOpeningAndCmdCheckOpeningOpensItsWindow()
         {
             var app = new ShowDlgApp();
             app.OnStartup(new UIControlledApplication());
@@ -98,6 +98,15 @@ namespace WelviVio.Tests
                 app.CloseDlgOpeningDetect();
                 Assert.Equal(Result.Succeeded, Run(new CmdCreateOpening(), data, file, out string output));
                 Assert.Equal(4, app.mDlgCreate.OpiningList.Count);
+                // All rows marked to open, then generated: the riser's floor opening is placed in the floor (the wall
+                // openings' families are named by hidden strings and were not shipped).
+                var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                typeof(DlgCreateOpening).GetMethod("SetAllStatus", flags).Invoke(app.mDlgCreate, new object[] { true });
+                Answered(file, () => typeof(DlgCreateOpening).GetMethod("generate_Click", flags).Invoke(app.mDlgCreate, new object[] { null, EventArgs.Empty }));
+                Document doc = data.Application.ActiveUIDocument.Document;
+                FamilyInstance opening = new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>().Single(fi => fi.Symbol.Family.Name == "Model_RoundFloorOpening");
+                Assert.Equal(105, opening.Host.Id.IntegerValue);
+                Assert.True(((LocationPoint)opening.Location).Point.IsAlmostEqualTo(new XYZ(2000 / 304.8, 4500 / 304.8, 4000 / 304.8)));
                 app.CloseDlgCreateOpening();
 
                 Assert.Equal(Result.Succeeded, Run(new CmdCheckOpening(), data, file, out output));
