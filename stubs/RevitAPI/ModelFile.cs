@@ -13,6 +13,7 @@
 //   <element id="31" class="FamilySymbol" category="OST_PlumbingFixtures" family="Sink" name="Sink 600">
 //     <connector domain="DomainPiping" shape="Round" x="0" y="300" z="0" dx="0" dy="1" dz="0" radius="10"/>
 //     <box x1="-450" y1="-60" z1="0" x2="450" y2="60" z2="2100"/>         (the type's shape: a box, two corners)
+//     <instanceParam name="Width" storage="Double"/>  (a parameter the family gives each instance placed)
 //   </element>                                    (connector offsets/directions are in the family's own frame;
 //                                                  width/height instead of radius for rectangular connectors;
 //                                                  flow="In|Out" and system="<PipeSystemType>": the family's flow
@@ -44,6 +45,8 @@
 //     <pick x1=".." y1=".." z1=".." x2=".." y2=".." z2=".."/>  PickBox
 //   </picks>
 // </model>
+// An element may hold <entity schema="guid" field="Name" value=".."/>: a string field stored on it (extensible storage);
+// a FamilyInstance host="id" (its host, given before it in the file).
 // Attributes on any element: id, class, name, category (BuiltInCategory name; instances default to their type's),
 // type (type element id), level, view (owner view id), uniqueId. The class is the Revit API class name.
 using System;
@@ -187,6 +190,7 @@ namespace Autodesk.Revit.DB
 					if (item.Attribute("height") != null) mepCurve.Height = Length(item, "height");
 				}
 				foreach (XElement parameter in item.Elements("param")) Parameter(element, parameter);
+				foreach (XElement stored in item.Elements("entity")) Entity(element, stored);
 				if (element is MEPCurveType routed)
 				{
 					foreach (XElement rule in item.Elements("rule"))
@@ -228,6 +232,8 @@ namespace Autodesk.Revit.DB
 						symbol.familyId = FamilyFor(symbol);
 						XElement box = item.Element("box");
 						if (box != null) symbol.box = new[] { Point(box, "1"), Point(box, "2") };
+						foreach (XElement parameter in item.Elements("instanceParam"))
+							symbol.instanceParameters.Add((string)parameter.Attribute("name"), (StorageType)Enum.Parse(typeof(StorageType), (string)parameter.Attribute("storage") ?? "Double"));
 						foreach (XElement connector in item.Elements("connector"))
 						{
 							symbol.connectorTemplates.Add(new ConnectorTemplate
@@ -260,6 +266,9 @@ namespace Autodesk.Revit.DB
 						break;
 					case ViewFamilyType viewFamilyType when item.Attribute("viewFamily") != null:
 						viewFamilyType.ViewFamily = (ViewFamily)Enum.Parse(typeof(ViewFamily), (string)item.Attribute("viewFamily"));
+						break;
+					case FamilyInstance instance when item.Attribute("host") != null:
+						instance.Host = document.GetElement(Id(item, "host"));
 						break;
 					case WallType wallType when item.Attribute("width") != null:
 						wallType.Width = Length(item, "width");
@@ -323,6 +332,22 @@ namespace Autodesk.Revit.DB
 					document.AddElement(family);
 				}
 				return family.Id;
+			}
+
+			private static void Entity(Element element, XElement item)
+			{
+				Guid guid = new Guid((string)item.Attribute("schema"));
+				string field = (string)item.Attribute("field");
+				ExtensibleStorage.Schema schema = ExtensibleStorage.Schema.Lookup(guid);
+				if (schema == null)
+				{
+					ExtensibleStorage.SchemaBuilder builder = new ExtensibleStorage.SchemaBuilder(guid);
+					builder.AddSimpleField(field, typeof(string));
+					schema = builder.Finish();
+				}
+				ExtensibleStorage.Entity entity = new ExtensibleStorage.Entity(schema);
+				entity.Set<string>(schema.GetField(field), (string)item.Attribute("value"));
+				element.SetEntity(entity);
 			}
 
 			private void Parameter(Element element, XElement item)

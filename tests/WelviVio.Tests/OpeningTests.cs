@@ -83,7 +83,7 @@ namespace WelviVio.Tests
         }
 
         [Fact]
-        public void CmdCreateOpeningListsTheSubmittedPlanAndCmdCheckOpeningOpensItsWindow()
+        public void CmdCreateOpeningListsTheSubmittedPlanAndPlacesTheFloorOpeningAndCmdCheckOpeningOpensItsWindow()
         {
             var app = new ShowDlgApp();
             app.OnStartup(new UIControlledApplication());
@@ -98,6 +98,15 @@ namespace WelviVio.Tests
                 app.CloseDlgOpeningDetect();
                 Assert.Equal(Result.Succeeded, Run(new CmdCreateOpening(), data, file, out string output));
                 Assert.Equal(4, app.mDlgCreate.OpiningList.Count);
+                // All rows marked to open, then generated: the riser's floor opening is placed in the floor (the wall
+                // openings' families are named by hidden strings and were not shipped).
+                var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                typeof(DlgCreateOpening).GetMethod("SetAllStatus", flags).Invoke(app.mDlgCreate, new object[] { true });
+                Answered(file, () => typeof(DlgCreateOpening).GetMethod("generate_Click", flags).Invoke(app.mDlgCreate, new object[] { null, EventArgs.Empty }));
+                Document doc = data.Application.ActiveUIDocument.Document;
+                FamilyInstance opening = new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>().Single(fi => fi.Symbol.Family.Name == "Model_RoundFloorOpening");
+                Assert.Equal(105, opening.Host.Id.IntegerValue);
+                Assert.True(((LocationPoint)opening.Location).Point.IsAlmostEqualTo(new XYZ(2000 / 304.8, 4500 / 304.8, 4000 / 304.8)));
                 app.CloseDlgCreateOpening();
 
                 Assert.Equal(Result.Succeeded, Run(new CmdCheckOpening(), data, file, out output));
@@ -141,19 +150,51 @@ namespace WelviVio.Tests
             Assert.Contains("command WelviVio.Revit.MEP.Opening." + command + ": Succeeded", output);
         }
 
-        [Theory]
-        [InlineData("CmdOpeningDim", "Succeeded")]
-        [InlineData("CmdTopBottomDim", "Succeeded")]
-        [InlineData("CmdDrivepipeDim", "Succeeded")]
-        [InlineData("CmdDrivepipeAdd", "Failed")]
-        public void MarkAndCasingCommandsRunOnThePlan(string command, string result)
+        [Fact]
+        public void CmdOpeningDimNumbersThePickedMarksOpeningListsItInTheTableAndTagsIt()
         {
-            // The marks find no opening family instance to mark; the casing tags end at Esc of the first pick; the
-            // casing command asks for a 3D view (the host's Cancel at the view switch ends it).
-            string output = StartTests.RunThroughHost(command, Model);
-            Assert.Contains("command WelviVio.Revit.MEP.Opening." + command + ": " + result, output);
-            if (command == "CmdDrivepipeAdd")
-                Assert.Contains("(BraleZa.SwitchViewForm) closed by the host", output);
+            // The settings' default is the table: a row of the number, size, elevation (centre) and discipline.
+            string output = StartTests.RunThroughHost("CmdOpeningDim", Model, "<picks><pick ids=\"132\"/></picks>");
+            Assert.Contains("command WelviVio.Revit.MEP.Opening.CmdOpeningDim: Succeeded", output);
+            Assert.Contains("标记值=1.200 开洞-序号=开洞高度1", output);
+            foreach (string cell in new[] { "开洞高度1", "DN100", "1.200", "给排水" })
+                Assert.Contains("text \"" + cell + "\"", output);
+            Assert.Matches(@"added IndependentTag \d+ at \(5500, 450, 1200\) ELEM_TYPE_PARAM=建筑专业-开洞引线_16", output);
+        }
+
+        [Fact]
+        public void CmdDrivepipeDimTagsThePickedRiserWithTheTagFacingAwayFromTheClick()
+        {
+            string output = StartTests.RunThroughHost("CmdDrivepipeDim", Model, "<picks><pick ids=\"121\"/><pick x=\"3000\" y=\"5000\" z=\"0\"/></picks>");
+            Assert.Contains("command WelviVio.Revit.MEP.Opening.CmdDrivepipeDim: Succeeded", output);
+            Assert.Matches(@"added IndependentTag \d+ at \(3000, 5000, 0\) ELEM_TYPE_PARAM=给排水专业矩形编组\(标注\)-左向", output);
+        }
+
+        [Fact]
+        public void CmdTopBottomDimPutsSpotElevationsOnThePickedOpeningsTopAndBottom()
+        {
+            string output = StartTests.RunThroughHost("CmdTopBottomDim", Model, "<picks><pick ids=\"131\"/></picks>");
+            Assert.Contains("command WelviVio.Revit.MEP.Opening.CmdTopBottomDim: Succeeded", output);
+            Assert.Matches(@"added SpotDimension \d+ value 1413", output);
+            Assert.Matches(@"added SpotDimension \d+ value 987", output);
+        }
+
+        [Fact]
+        public void CmdDrivepipeAddPlacesACasingWhereThePickedPipeCrossesTheWallSizedFromTheTable()
+        {
+            // The view switch is answered OK (to the 3D view); the DN100 pipe gets the table's D3 (the settings' default part).
+            string output = StartTests.RunThroughHost("CmdDrivepipeAdd", Model, "<picks><pick ids=\"102\"/></picks>", DialogResult.OK);
+            Assert.Contains("command WelviVio.Revit.MEP.Opening.CmdDrivepipeAdd: Succeeded", output);
+            Assert.Matches(@"added FamilyInstance \d+ ""DFS穿引管"" at \(1500, 0, 1500\) 宽度=0.6562", output);
+            Assert.Contains("ConfigFileDimType=DFS非柔性防水穿墙管180", output);
+        }
+
+        [Fact]
+        public void CmdDrivepipeAddEndsFailedWhenTheViewSwitchIsCancelled()
+        {
+            string output = StartTests.RunThroughHost("CmdDrivepipeAdd", Model);
+            Assert.Contains("(BraleZa.SwitchViewForm) closed by the host", output);
+            Assert.Contains("command WelviVio.Revit.MEP.Opening.CmdDrivepipeAdd: Failed", output);
         }
 
         [Fact]
