@@ -99,6 +99,9 @@ namespace WelviVio.Tests
         [InlineData("PipeAutoConnect.CmdPipeAutoConnect")]
         [InlineData("AutoNumber")]
         [InlineData("ConnectRadiatorBath")]
+        [InlineData("SoldeDexEquipmentBatch")]
+        [InlineData("SoldeDexHSprinklersByRectangle")]
+        [InlineData("HengLianLiPipeNewSpider")]
         public void TheseStopAtTheirLicenceCheck(string command)
         {
             string output = StartTests.RunThroughHost("WelviVio.HVAC." + command, Pipes);
