@@ -122,6 +122,15 @@ namespace WelviVio.Tests
     /// <summary>031_VelbeNex: the commands the ribbon registers, run on small models, and the rules they rest on.</summary>
     public class VelbeNexTests
     {
+        /// <summary>Its window is WPF, which does not run under Mono: the run stops there, as the README says.</summary>
+        [Fact]
+        public void CmdProjectGroupLineTestStopsAtItsWpfWindow()
+        {
+            string output = StartTests.RunThroughHost("CmdProjectGroupLineTest", null);
+            Assert.Contains("CmdProjectGroupLineTest stopped", output);
+            Assert.Contains("WPF does not run under Mono", output);
+        }
+
         // Curve commands on model lines: two collinear pieces, one line crossing them, one apart.
 
         [Fact]
