@@ -71,8 +71,7 @@ namespace WelviVio.HVAC
                 return Result.Cancelled;
             }
             FormBranchUpHill fBUpHill = new FormBranchUpHill(hWndRevit);
-            fBUpHill.Show(hWndRevit.Handle == IntPtr.Zero ? null : hWndRevit);
-
+            if (hWndRevit.Handle != IntPtr.Zero) fBUpHill.Show(hWndRevit); else fBUpHill.Show();
             while (true)
             {
                 // The form can clear this flag to tell a cancel caused by its own controls apart

@@ -78,8 +78,7 @@ namespace WelviVio.HVAC
 			}
 
 			BreakPipeForm frmBreak = new BreakPipeForm(wndRevit);
-            frmBreak.Show(wndRevit.Handle == IntPtr.Zero ? null : wndRevit);
-
+            if (wndRevit.Handle != IntPtr.Zero) frmBreak.Show(wndRevit); else frmBreak.Show();
 			// Repeats picking and breaking until the user cancels or any other exception ends the
 			// command; both exits close the form and report success.
 			while (true)

@@ -250,8 +250,7 @@ namespace WelviVio.HVAC
 					hWndRevit = new LIB.HYWindowHandle(Process.GetCurrentProcess().MainWindowHandle);
 				}
 				//显示对话框窗口
-				form1.Show(hWndRevit.Handle == IntPtr.Zero ? null : hWndRevit);
-
+				if (hWndRevit.Handle != IntPtr.Zero) form1.Show(hWndRevit); else form1.Show();
 				//使主窗口获得焦点
 				var WM_SETFOCUS = 7;
 				// Message 7 is WM_SETFOCUS; it sends focus back to the main window so picking

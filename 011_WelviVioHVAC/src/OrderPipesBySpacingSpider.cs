@@ -69,7 +69,7 @@ namespace WelviVio.HVAC
 				return Result.Cancelled;
 			}
 			FormGetPipeSpacingSpider formGetPipeSpacingSpider = new FormGetPipeSpacingSpider(OrderPipesBySpacingSpider.hWndRevit);
-			formGetPipeSpacingSpider.Show(OrderPipesBySpacingSpider.hWndRevit.Handle == IntPtr.Zero ? null : OrderPipesBySpacingSpider.hWndRevit);
+			if (OrderPipesBySpacingSpider.hWndRevit.Handle != IntPtr.Zero) formGetPipeSpacingSpider.Show(OrderPipesBySpacingSpider.hWndRevit); else formGetPipeSpacingSpider.Show();
 			VelbeNex.EntQuickSel entQuickSel = new VelbeNex.EntQuickSel();
 			Transaction transaction = new Transaction(document, B2PjQ6uFfuglwJIhcC.hP07nBOPe5KO1XnHdW.rBQpG38ghJ(4554));
 			try

@@ -112,7 +112,7 @@ namespace WelviVio.HVAC
             else
                 frmPipeAlign.cmbDatumLevel.SelectedItem = frmPipeAlign.cmbDatumLevel.Items[0];
 
-            frmPipeAlign.Show(wndRevit.Handle == IntPtr.Zero ? null : wndRevit);
+            if (wndRevit.Handle != IntPtr.Zero) frmPipeAlign.Show(wndRevit); else frmPipeAlign.Show();
             #endregion
             var oEntPicker = new VelbeNex.EntQuickSel();
             // The loop keeps picking until the user cancels. The only exits are the catch blocks

@@ -35,8 +35,7 @@ namespace TelviNex
             LineJigForm winForm=new LineJigForm();
             // Mono's Show(owner) needs the owner to be one of its own windows, so a zero handle (no
             // main window) shows the form without an owner.
-            winForm.Show(h == IntPtr.Zero ? null : wh);
-
+            if (h != IntPtr.Zero) winForm.Show(wh); else winForm.Show();
             XLineJig m_Jig = new XLineJig(uidoc,winForm);
 
             // Pick the first point of the Line to be drawn

@@ -52,7 +52,7 @@ namespace TelviNex
             // above the host and can still coexist with its input.
             // Mono's Show(owner) needs the owner to be one of its own windows, so a zero handle shows
             // the box without an owner.
-            Show(m_hWndRevit == IntPtr.Zero ? null : new JigWindowHandle(m_hWndRevit));
+            if (m_hWndRevit != IntPtr.Zero) Show(new JigWindowHandle(m_hWndRevit)); else Show();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

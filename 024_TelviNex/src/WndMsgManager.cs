@@ -233,7 +233,7 @@ namespace TelviNex
                     JigTransparentForm = new JigTransparentForm();
                     // Mono's Show(owner) needs the owner to be one of its own windows, so a zero handle
                     // (no main window) shows the overlay without an owner.
-                    JigTransparentForm.Show(windowHandle.Handle == IntPtr.Zero ? null : windowHandle);
+                    if (windowHandle.Handle != IntPtr.Zero) JigTransparentForm.Show(windowHandle); else JigTransparentForm.Show();
                 }
 
                 // A new pen is made on every enable, in the reverse of the view background colour
