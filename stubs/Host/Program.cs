@@ -202,7 +202,11 @@ namespace RevitHost
         {
             if (form.IsDisposed) return;
             var button = DialogButton == System.Windows.Forms.DialogResult.None || again ? null
-                : Controls(form).OfType<System.Windows.Forms.Button>().OrderBy(b => b.TabIndex).FirstOrDefault(b => b.DialogResult == DialogButton && b.Visible && b.Enabled);
+                : Controls(form).OfType<System.Windows.Forms.Button>().Where(b => b.Visible && b.Enabled).OrderBy(b => b.TabIndex)
+                    .FirstOrDefault(b => b.DialogResult == DialogButton)
+                  // A form whose OK button sets no result: the button a user reads as OK (its accept button, or "确定").
+                  ?? (DialogButton == System.Windows.Forms.DialogResult.OK ? (form.AcceptButton as System.Windows.Forms.Button
+                      ?? Controls(form).OfType<System.Windows.Forms.Button>().FirstOrDefault(b => b.Visible && b.Enabled && (b.Text == "确定" || b.Text == "OK"))) : null);
             output.WriteLine("dialog \"" + form.Text + "\" (" + form.GetType().FullName + ") " + (button != null ? "answered " + DialogButton : "closed") + " by the host" + MessageText(form));
             if (button != null) button.PerformClick();
             // A modal dialog ends as by its Cancel button (no validation of its fields), another form is closed.
