@@ -1,7 +1,7 @@
 // Makes the .resources files beside it (run with mono after mcs -r:System.Drawing -r:System.Windows.Forms):
 //   mono MakeBlankResources.exe SystemDiagramNew.SystemDiagramLegend.LegendManageForm.resources $this.Icon m_ImageList.ImageStream:2
 //   (and so on for each form and the keys its ComponentResourceManager asks for; "key:n" is an image list of n
-//   pictures). The forms' art is not in the sources: blank (transparent) 16x16 pictures stand in.
+//   pictures, "key:bmp" a blank bitmap; other parts' blank art is made with it too). The forms' art is not in the sources: blank (transparent) 16x16 pictures stand in.
 using System; using System.Drawing; using System.Drawing.Imaging; using System.IO; using System.Resources;
 using System.Runtime.Serialization; using System.Windows.Forms;
 // An image list as the forms' designers store it: an ImageListStreamer whose "Data" is the list in the
@@ -31,6 +31,7 @@ class G{static void Main(string[] a){
   using(var rw=new ResourceWriter(a[0])){ for(int i=1;i<a.Length;i++){
     string[] p=a[i].Split(':');
     if(p.Length==1){ rw.AddResource(p[0], icon); continue; }
+    if(p[1]=="bmp"){ rw.AddResource(p[0], new Bitmap(16,16)); continue; }
     var bytes=new MemoryStream(); new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(bytes, new BlankImageList(int.Parse(p[1])));
     rw.AddResourceData(p[0], typeof(ImageListStreamer).AssemblyQualifiedName, bytes.ToArray());
   } }
