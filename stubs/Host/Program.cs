@@ -114,19 +114,13 @@ namespace RevitHost
 
         /// <summary>
         /// Finds a command class: "Other.dll:Full.Class.Name" takes it from that assembly beside the add-in, as a menu
-        /// button whose class attribute names another DLL runs it; a ribbon button's name, from the assembly the button
-        /// names (as Revit runs a button); else by its full or short name in the loaded add-ins.
+        /// button whose class attribute names another DLL runs it; else by its full or short name in the loaded add-ins.
         /// </summary>
         public Type FindCommand(string name)
         {
             int dll = name.IndexOf(".dll:", StringComparison.OrdinalIgnoreCase);
             if (dll > 0 && assemblies.Count > 0)
                 return Assembly.LoadFrom(Path.Combine(Path.GetDirectoryName(assemblies[0].Location), name.Substring(0, dll + 4))).GetType(name.Substring(dll + 5));
-            var button = UIControlledApplication.Tabs.SelectMany(tab => tab.Value).SelectMany(panel => panel.GetItems())
-                .SelectMany(item => item is SplitButton split ? split.GetItems().Cast<RibbonItem>() : new[] { item })
-                .OfType<PushButton>().FirstOrDefault(b => b.Name == name);
-            if (button != null && File.Exists(button.AssemblyName.Replace('\\', '/')))
-                return Assembly.LoadFrom(button.AssemblyName.Replace('\\', '/')).GetType(button.ClassName);
             foreach (var assembly in assemblies)
             {
                 Type[] types;
