@@ -379,7 +379,7 @@ namespace WelviVio.HVAC
             if (procsionTemp == null)
             {
                 listPipeBranch =
-                    helper.TPipeConnectRPipe(riserPipe, pipe, doc, fs, false, 4, ref message, false);
+                    helper.TPipeConnectRPipe(pipe, riserPipe, doc, fs, false, 4, ref message, false);
             }
             else
             {
@@ -438,7 +438,7 @@ namespace WelviVio.HVAC
             if (procsionTemp == null)
             {
                 listPipeBranch =
-                    helper.TPipeConnectRPipe(riserPipe, pipe, doc, fs, false, 4, ref message, false);
+                    helper.TPipeConnectRPipe(pipe, riserPipe, doc, fs, false, 4, ref message, false);
             }
             else
             {

@@ -180,12 +180,9 @@ namespace WelviVio.HVAC
                                         // With both kinds of head, the gap must exceed 3 feet (1.5
                                         // on each side), and the pipe sits midway. For example, a
                                         // top of 10 and a bottom of 14 give 12.
-                                        if (zVerPipeMax + 1.5 < max - 1.5)
+                                        if (zVerPipeMin + 1.5 < max - 1.5)
                                         {
-                                            // Bug: these lines read zVerPipeMax, which is only the
-                                            // last upward head's height, not the highest one,
-                                            // which is kept in zVerPipeMin.
-                                            zVerPipeMax = (zVerPipeMax + max)/2;
+                                            zVerPipeMax = (zVerPipeMin + max)/2;
                                         }
                                         else
                                         {                                        
@@ -199,7 +196,7 @@ namespace WelviVio.HVAC
                                             // With heads of only one kind, the pipe is placed 1.5
                                             // feet above the highest upward head, or below the
                                             // lowest downward head.
-                                            zVerPipeMax = zVerPipeMax +1.5;
+                                            zVerPipeMax = zVerPipeMin +1.5;
                                         }
                                         else if (bMin)
                                         {

@@ -47,7 +47,7 @@ namespace WelviVio.HVAC
         }
 
         /// <summary>
-        /// Sets the pipe from its end on the pick's side to the point, and answers the connector at
+        /// Sets the pipe from its end farthest on the pick's side to the point, and answers the connector at
         /// the point (null when the pick's side is shorter than nothing).
         /// </summary>
         private static Connector CutBack(Pipe pipe, XYZ pick, XYZ point)
@@ -56,7 +56,7 @@ namespace WelviVio.HVAC
             XYZ start = hyPipe.StartConnector.Origin;
             XYZ end = hyPipe.EndConnector.Origin;
             XYZ onPipe = hyPipe.GetProject(pick, true);
-            XYZ kept = (onPipe - point).DotProduct(start - point) > 0 ? start : end;
+            XYZ kept = (onPipe - point).DotProduct(start - end) > 0 ? start : end;
             if (kept.DistanceTo(point) < 0.01)
             {
                 return null;

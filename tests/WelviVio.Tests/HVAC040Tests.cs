@@ -35,7 +35,7 @@ namespace WelviVio.Tests
                 "<picks><pick ids=\"201\" x=\"2500\" y=\"0\" z=\"3000\"/><pick ids=\"203\" x=\"2500\" y=\"2000\" z=\"3000\"/></picks>");
             Assert.Contains("HYTakeOffFittingConnect: Succeeded", output);
             Assert.Contains("at (2500, 500, 3000)", output);
-            Assert.Contains("Pipe: 3", output);
+            Assert.Contains("Pipe: 4", output);
         }
 
         [Theory]
@@ -58,7 +58,7 @@ namespace WelviVio.Tests
             string output = StartTests.RunThroughHost("WelviVio.HVAC.PipeRoundBeam", Pipes,
                 "<picks><pick ids=\"201\" x=\"1000\" y=\"0\" z=\"3000\"/><pick x=\"1000\" y=\"0\" z=\"3000\"/><pick x=\"2000\" y=\"0\" z=\"3000\"/></picks>");
             Assert.Contains("(WelviVio.HVAC.PipeRoundBeamForm) closed by the host", output);
-            Assert.Contains("Pipe: 3", output);
+            Assert.Contains("Pipe: 4", output);
             Assert.DoesNotContain("FamilyInstance", output);
         }
 
@@ -72,6 +72,9 @@ namespace WelviVio.Tests
             // The main split at the tee, and the drop down to the sprinkler's connector.
             Assert.Contains("added Pipe 100004 (2000, 0, 3000) - (2000, 0, 2600)", output);
             Assert.Contains("Pipe: 5", output);
+
+            string beyond = StartTests.RunThroughHost("WelviVio.HVAC.SoldeDexHSprinklersTee", Sprinklers, "<picks><pick ids=\"201\"/><pick ids=\"403\"/></picks>");
+            Assert.Contains("管管连接失败", beyond);
         }
 
         [Fact]
@@ -114,6 +117,7 @@ namespace WelviVio.Tests
         {
             string output = StartTests.RunThroughHost("WelviVio.HVAC.HengLiXiuJian", Model);
             Assert.Contains("HengLiXiuJian: Succeeded", output);
+            Assert.Contains("changed Pipe 102 (4000, 0, 3000) - (0, 0, 3000)", output);
             Assert.Contains("Pipe: 2", output);
             Assert.Contains("FamilyInstance: 1", output);
         }
@@ -154,14 +158,14 @@ namespace WelviVio.Tests
         }
             private static string Model040(string name) => Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(StartTests.BinDir)), "tests", "models", "hvac040-" + name + ".xml");
 
-        /// <summary>A level pipe and a sloped one far below: both drawn to the corner, a riser between, an elbow at each end.</summary>
+        /// <summary>A level pipe and one 1 m above rising away from it: both drawn to the corner (the sloped one on its slope), a riser between, an elbow at each end.</summary>
         [Theory]
         [InlineData("HYConnectSlop", "<picks><pick ids=\"201 202\"/></picks>")]
         [InlineData("HYConnectSlopSpider", "<picks><pick ids=\"201\"/><pick ids=\"202\"/></picks>")]
         public void TheSlopedJoinsRiseFromOnePipeToTheOtherWithAnElbowAtEachEnd(string command, string picks)
         {
             string output = StartTests.RunThroughHost("WelviVio.HVAC." + command, Model040("slope"), picks);
-            Assert.Contains("added Pipe 100002 (6000, 0, 3000) - (6000, 0, 2025)", output);
+            Assert.Contains("added Pipe 100002 (6000, 0, 3000) - (6000, 0, 3975)", output);
             Assert.Contains("FamilyInstance: 2", output);
         }
 
@@ -193,7 +197,9 @@ namespace WelviVio.Tests
         [Fact]
         public void SoldeDexHSprinklersBranchLaysAMainOverTheHeadsAndDropsToEach()
         {
-            string output = StartTests.RunThroughHost("WelviVio.HVAC.SoldeDexHSprinklersBranch", Sprinklers, "<picks><pick ids=\"401 402 403\"/></picks>");
+            // The main 1.5 ft over the highest head, whichever is picked last (402 is lower).
+            string output = StartTests.RunThroughHost("WelviVio.HVAC.SoldeDexHSprinklersBranch", Sprinklers, "<picks><pick ids=\"401 403 402\"/></picks>");
+            Assert.Contains("RBS_OFFSET_PARAM=2957.2 mm", output);
             Assert.Contains("RBS_PIPE_DIAMETER_PARAM=100 mm", output);
             Assert.Contains("Pipe: 8", output);
             Assert.DoesNotContain("操作失败", output);
@@ -206,9 +212,14 @@ namespace WelviVio.Tests
             Assert.Contains("changed Pipe 201 (0, 0, 3000) - (2500, 0, 3000)", output);
             Assert.Contains("FamilyInstance: 1", output);
             Assert.DoesNotContain("操作失败", output);
+
+            // A branch below the main, whose line doesn't meet it: the main split at the foot across, a tee.
+            string apart = StartTests.RunThroughHost("WelviVio.HVAC.SoldeDexBranchPipe", Pipes, "<picks><pick ids=\"201\"/><pick ids=\"204\"/></picks>");
+            Assert.Contains("changed Pipe 201 (0, 0, 3000) - (3500, 0, 3000)", apart);
+            Assert.Contains("FamilyInstance: 1", apart);
         }
 
-        /// <summary>A box pick of a pipe and a pump whose inlet faces down 150 above its end: a stub up to the inlet and an elbow.</summary>
+        /// <summary>A box pick of a pipe and a pump whose inlet faces down 150 above its end: a stub up to the inlet and an elbow; above its middle, the pipe split there and a tee.</summary>
         [Theory]
         [InlineData("SoldeDexWaterPumpBatch")]
         [InlineData("SoldeDexWaterTanksBatch")]
@@ -217,8 +228,12 @@ namespace WelviVio.Tests
             string output = StartTests.RunThroughHost("WelviVio.HVAC." + command, Model040("pump"));
             Assert.Contains("added Pipe 100003 (2500, 0, ", output);
             Assert.Contains("- (2500, 0, 3150)", output);
-            Assert.Contains("FamilyInstance: 2", output);
+            Assert.Contains("FamilyInstance: 3", output);
             Assert.DoesNotContain("请选择两个管道", output);
+
+            string middle = StartTests.RunThroughHost("WelviVio.HVAC." + command, Model040("pump"), "<picks><pick ids=\"201 402\"/></picks>");
+            Assert.Contains("changed Pipe 201 (0, 0, 3000) - (1250, 0, 3000)", middle);
+            Assert.Contains("FamilyInstance: 3", middle);
         }
     }
 }

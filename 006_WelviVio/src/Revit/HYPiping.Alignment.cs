@@ -22,7 +22,7 @@ namespace WelviVio.Revit
         /// <summary>
         /// Splits the piping at the point (projected onto it): it keeps the part from its start to the point, a
         /// copy takes the part from the point to its end along with what that end was joined to. Returns both,
-        /// this one first; a point at an end splits nothing and returns this one alone.
+        /// this one first; a point at an end splits nothing and returns null.
         /// </summary>
         public List<T> Separate(XYZ point)
         {
@@ -33,7 +33,7 @@ namespace WelviVio.Revit
             XYZ cut = GetProject(point);
             if (cut.IsAlmostEqualTo(start) || cut.IsAlmostEqualTo(end))
             {
-                return result;
+                return null;
             }
             Connector endConnector = m_ConnectorEnd.Connector;
             List<Connector> joined = endConnector.AllRefs.Cast<Connector>().Where(c => c.Owner.Id != m_piping.Id).ToList();

@@ -112,7 +112,7 @@ namespace WelviVio.Revit
             XYZ vector1 = new XYZ(m_ConnectorEnd.Origin.X - m_ConnectorStart.Origin.X, m_ConnectorEnd.Origin.Y - m_ConnectorStart.Origin.Y, 0);
             XYZ vector2 = new XYZ(other.EndConnector.Origin.X - other.StartConnector.Origin.X, other.EndConnector.Origin.Y - other.StartConnector.Origin.Y, 0);
             double angle = vector1.AngleTo(vector2);
-            return Math.Abs(angle - Math.PI) < 0.0001 || angle < 0.0001;
+            return !vector1.IsZeroLength() && !vector2.IsZeroLength() && (Math.Abs(angle - Math.PI) < 0.0001 || angle < 0.0001);
         }
 
         /// <summary>Where the two runs' lines meet (null when they don't).</summary>

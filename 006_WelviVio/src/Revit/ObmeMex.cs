@@ -872,9 +872,9 @@ namespace WelviVio.Revit
             }
             var equalZ = highPoint.Z - lowPoint.Z;
             var xydistance1 = new XYZ(lowPoint.X, lowPoint.Y, 0).DistanceTo(new XYZ(highPoint.X, highPoint.Y, 0));
-            var xydistance2 = new XYZ(lowPoint.X, lowPoint.Y, 0).DistanceTo(new XYZ(point.X, point.Y, 0));
-            // Z is interpolated linearly by horizontal distance from the lower end; e.g. a rise of
-            // 2 over a plan length of 4 gives Z = low + 1 for a point 2 away in plan.
+            var xydistance2 = new XYZ(point.X - lowPoint.X, point.Y - lowPoint.Y, 0).DotProduct(new XYZ(highPoint.X - lowPoint.X, highPoint.Y - lowPoint.Y, 0)) / xydistance1;
+            // Z is interpolated linearly by the signed plan position along the line from the lower end
+            // (negative past it); e.g. a rise of 2 over a plan length of 4 gives Z = low + 1 at 2, low - 1 at -2.
             var temp1 = equalZ * xydistance2 / xydistance1;
             var result = new XYZ(point.X, point.Y, lowPoint.Z + temp1);
 
