@@ -3,8 +3,8 @@
 //
 // Format (lengths in feet, Revit's internal unit, unless <model units="mm">; angles in radians):
 // <model title="Sample" path="C:\Projects\Sample.rvt" units="mm">
-//   <element id="11" class="Level" name="Level 1" elevation="0"/>
-//   <element id="21" class="PipeType" name="Standard"/>                    (DuctType may have shape="Rectangular")
+//   <element id="11" class="Level" name="Level 1" elevation="0"/>         (ModelFileSave writes it so too)
+//   <element id="21" class="PipeType" name="Standard"/>                    (DuctType may have shape="Rectangular|Oval")
 //     (a pipe/duct/tray/conduit type may hold <rule group="Elbows|Junctions|Crosses|Transitions" part="31"/>: its
 //      routing preference, the fitting symbol new fittings of that group get)
 //   <element id="22" class="PipingSystemType" name="Cold Water" classification="DomesticColdWater" abbreviation="J"/>
@@ -12,18 +12,23 @@
 //   <element id="28" class="ViewFamilyType" name="Drafting View" viewFamily="Drafting"/>
 //   <element id="31" class="FamilySymbol" category="OST_PlumbingFixtures" family="Sink" name="Sink 600">
 //     <connector domain="DomainPiping" shape="Round" x="0" y="300" z="0" dx="0" dy="1" dz="0" radius="10"/>
-//     <box x1="-450" y1="-60" z1="0" x2="450" y2="60" z2="2100"/>         (the type's shape: a box, two corners)
+//     <box x1="-450" y1="-60" z1="0" x2="450" y2="60" z2="2100"/>   (the type's shape: a box, two corners; also its
+//                                                                     instances' bounding box, else a foot cube)
 //     <instanceParam name="Width" storage="Double"/>  (a parameter the family gives each instance placed)
 //   </element>                                    (connector offsets/directions are in the family's own frame;
 //                                                  width/height instead of radius for rectangular connectors;
 //                                                  flow="In|Out" and system="<PipeSystemType>": the family's flow
 //                                                  direction and system classification)
-//   <element id="101" class="Pipe" type="21" system="22" level="11" diameter="50">     (Duct: width/height or diameter)
+//   <element id="101" class="Pipe" type="21" system="22" level="11" diameter="50">     (Duct: width/height, or diameter
+//                                                    if its type is round; a duct has no parameter of the other shape)
 //     <curve x1="0" y1="0" z1="3000" x2="5000" y2="0" z2="3000"/>          (add xm/ym/zm, a point on it, for an arc)
-//     <param name="RBS_PIPE_COMMENTS_PARAM" value="riser"/>               (a BuiltInParameter name or any user name;
+//     <param name="RBS_PIPE_COMMENTS_PARAM" value="riser"/>               (a BuiltInParameter name, or the number code
+//                                                    casts, e.g. name="-1114394" storage="ElementId", or any user name;
 //   </element>                                       storage="String|Double|Integer|ElementId", length="true" scales a
 //                                                    Double by the model's units, readOnly="true")
 //   <element id="201" class="FamilyInstance" type="31" level="11"><point x="0" y="0" z="0" rotation="0"/></element>
+//                                                   (INSTANCE_ELEVATION_PARAM: the point's height above the level, unless
+//                                                    a <param> gives it)
 //   <element class="Wall" type="25" level="11" height="3000"><curve .../></element>
 //   <element class="Room" level="11" name="Kitchen" number="101">               (also Space)
 //     <loop><pt x="0" y="0" element="121"/><pt .../>...</loop>        (element: what bounds the side from this point)

@@ -16,6 +16,7 @@ namespace Autodesk.Revit.DB
 				XElement item = new XElement("element", new XAttribute("id", element.Id.IntegerValue), new XAttribute("class", element.GetType().Name),
 					new XAttribute("name", element.Name ?? string.Empty));
 				if (element.Category != null && element.Category.BuiltInCategory != BuiltInCategory.INVALID) item.Add(new XAttribute("category", element.Category.BuiltInCategory));
+				if (element is Level level) item.Add(new XAttribute("elevation", level.Elevation));
 				foreach (var (name, id) in new[] { ("type", element.GetTypeId()), ("level", element.LevelId), ("view", element.OwnerViewId) })
 					if (id != null && id != ElementId.InvalidElementId) item.Add(new XAttribute(name, id.IntegerValue));
 				if (element.Location is LocationCurve curve && curve.Curve != null)

@@ -79,6 +79,15 @@ namespace WelviVio.Tests
             Assert.Contains("  Pipe: 3", output);
         }
 
+        /// <summary>The two crossing pipes boxed: the jog fails (its mode is a hidden string), and its rollback leaves the pipes as they were.</summary>
+        [Fact]
+        public void DirectAutoRoundBeamLeavesThePipesAsTheyWereWhenTheJogFails()
+        {
+            string output = StartTests.RunThroughHost("WelviVio.HVAC.DirectAutoRoundBeam", Model, "<picks><pick ids=\"101 102\"/></picks>");
+            Assert.Contains("command WelviVio.HVAC.DirectAutoRoundBeam: Succeeded", output);
+            Assert.DoesNotContain("changed Pipe", output);
+        }
+
         /// <summary>Its length form shown unowned beside the picks; one pipe picked alone is refused with a message.</summary>
         [Fact]
         public void DirectAutoRoundBeamRefusesASinglePipe()

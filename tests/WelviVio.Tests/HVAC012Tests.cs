@@ -93,6 +93,17 @@ namespace WelviVio.Tests
             Assert.Contains("  FamilyInstance: 1", output);
         }
 
+        /// <summary>Two rectangular ducts of other sizes in line (hvac012-sizes.xml) get a transition, not merged into one.</summary>
+        [Theory]
+        [InlineData("HYDuctSomeConnect")]
+        [InlineData("WelviVioHVACDuct.dll:WelviVio.HVAC.HYConnectBatch")]
+        public void BoxedDuctsOfOtherSizesAreJoinedByATransition(string command)
+        {
+            string output = StartTests.RunThroughHost(command, Model("hvac012-sizes.xml"));
+            Assert.Contains("added FamilyInstance", output);
+            Assert.DoesNotContain("deleted Duct", output);
+        }
+
         [Theory]
         [InlineData("HYElbowFittingConnect", "弯头")]
         [InlineData("HYTYDFFittingConnect", "同心渐缩管")]
@@ -185,6 +196,14 @@ namespace WelviVio.Tests
             string output = StartTests.RunThroughHost("HYDuctConnectEquimentBatch", Model("hvac012-equipment.xml"));
             Assert.Contains("(WelviVio.HVAC.UseFlexConnect) closed by the host", output);
             Assert.Contains("HYDuctConnectEquimentBatch: Cancelled", output);
+        }
+
+        [Fact]
+        public void HYDuctConnectEquimentBatchExtendsTheDuctToAnOutletOfItsSizeAndHeight()
+        {
+            string output = StartTests.RunThroughHost("HYDuctConnectEquimentBatch", Model("hvac012-sizes.xml"), "<picks><pick ids=\"201 103\"/></picks>", System.Windows.Forms.DialogResult.OK);
+            Assert.Contains("changed Duct 103 (4000, 5000, 3000) - (500, 5000, 3000)", output);
+            Assert.DoesNotContain("added", output);
         }
     }
 }

@@ -153,7 +153,9 @@ namespace WelviVio.Tests
                     form.Close();
                 }
                 Assert.Equal("pipes.rvt", Path.GetFileName(Directory.GetFiles(newDir).Single()));
-                Assert.Equal(3, new FilteredElementCollector(ModelFile.Load(Directory.GetFiles(newDir).Single())).OfClass(typeof(Autodesk.Revit.DB.Plumbing.Pipe)).GetElementCount());
+                Document upgraded = ModelFile.Load(Directory.GetFiles(newDir).Single());
+                Assert.Equal(3, new FilteredElementCollector(upgraded).OfClass(typeof(Autodesk.Revit.DB.Plumbing.Pipe)).GetElementCount());
+                Assert.Equal(3600 / 304.8, ((Level)upgraded.GetElement(new ElementId(12))).Elevation, 6);
             }
             finally
             {

@@ -175,8 +175,8 @@ namespace WelviVio.Tests
         {
             string output = StartTests.RunThroughHost("CmdTopBottomDim", Model, "<picks><pick ids=\"131\"/></picks>");
             Assert.Contains("command WelviVio.Revit.MEP.Opening.CmdTopBottomDim: Succeeded", output);
-            Assert.Matches(@"added SpotDimension \d+ value 1413", output);
-            Assert.Matches(@"added SpotDimension \d+ value 987", output);
+            Assert.Matches(@"added SpotDimension \d+ value 1361", output);
+            Assert.Matches(@"added SpotDimension \d+ value 1039", output);
         }
 
         [Fact]

@@ -92,9 +92,10 @@ namespace Autodesk.Revit.DB
 			}
 		}
 
-		/// <summary>The element's parameter of that built-in kind; one without a value is made when the element has none yet.</summary>
+		/// <summary>The element's parameter of that built-in kind (null for one it can't have); one without a value is made when the element has none yet.</summary>
 		public Parameter get_Parameter(BuiltInParameter parameterId)
 		{
+			if (!CanHave(parameterId)) return null;
 			Parameter parameter = parameterList.FirstOrDefault(p => p.BuiltIn == parameterId);
 			if (parameter == null)
 			{
@@ -137,6 +138,8 @@ namespace Autodesk.Revit.DB
 			}
 			return parameter;
 		}
+
+		internal virtual bool CanHave(BuiltInParameter parameterId) => true;
 
 		internal static StorageType StorageTypeOf(BuiltInParameter parameterId)
 		{

@@ -136,9 +136,9 @@ namespace Autodesk.Revit.DB
 			List<Parameter> parameters = parameterList;
 			copy.ResetCopy();
 			copy.AfterCopy(this);
+			target.AddElement(copy);
 			if (Location is LocationPoint point) copy.Location = new LocationPoint(point.Point) { Rotation = point.Rotation };
 			else if (Location is LocationCurve curve) copy.Location = new LocationCurve(curve.Curve.Clone());
-			target.AddElement(copy);
 			foreach (Parameter parameter in parameters) copy.parameterList.Add(parameter.CopyTo(copy));
 			return copy;
 		}

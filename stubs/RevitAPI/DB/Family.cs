@@ -160,12 +160,22 @@ namespace Autodesk.Revit.DB
 			foreach (Connector connector in MEPModel.ConnectorManager.connectors) connector.DisconnectAll();
 		}
 
+		/// <summary>The corners of the type's box (else of a foot cube round the point), placed by the instance's transform.</summary>
 		protected override IEnumerable<XYZ> ExtraBoundingPoints()
 		{
-			XYZ point = Point;
-			if (point == null) return MEPModel.ConnectorManager.connectors.Select(c => c.Origin);
-			XYZ half = new XYZ(0.5, 0.5, 0.5);
-			return new[] { point.Subtract(half), point.Add(half) }.Concat(MEPModel.ConnectorManager.connectors.Select(c => c.Origin));
+			IEnumerable<XYZ> connectors = MEPModel.ConnectorManager.connectors.Select(c => c.Origin);
+			if (Point == null) return connectors;
+			XYZ[] box = Symbol?.box ?? new[] { new XYZ(-0.5, -0.5, -0.5), new XYZ(0.5, 0.5, 0.5) };
+			Transform transform = GetTransform();
+			return box.SelectMany(x => box.SelectMany(y => box.Select(z => transform.OfPoint(new XYZ(x.X, y.Y, z.Z))))).Concat(connectors);
+		}
+
+		/// <summary>The elevation Revit shows, the point's height above the level, unless the model file or code gave one.</summary>
+		protected override void RefreshComputed(Parameter parameter)
+		{
+			base.RefreshComputed(parameter);
+			if (parameter.BuiltIn == BuiltInParameter.INSTANCE_ELEVATION_PARAM && Point != null && !parameter.HasValue)
+				parameter.SetValue(Point.Z - ((document?.GetElement(LevelId) as Level)?.Elevation ?? 0.0));
 		}
 	}
 

@@ -268,7 +268,7 @@ namespace Autodesk.Revit.DB
 		{
 			IList<XYZ> points = (Location as LocationCurve)?.Curve?.Tessellate();
 			if (points == null) yield break;
-			bool rectangular = Profile == ConnectorProfileType.Rectangular;
+			bool rectangular = Profile != ConnectorProfileType.Round;
 			double halfWidth = (get_Parameter(rectangular ? WidthParameter : DiameterParameter)?.AsDouble() ?? 0) / 2;
 			double halfHeight = (get_Parameter(rectangular ? HeightParameter : DiameterParameter)?.AsDouble() ?? 0) / 2;
 			for (int i = 0; i + 1 < points.Count; i++)
@@ -288,20 +288,20 @@ namespace Autodesk.Revit.DB
 
 		public virtual double Diameter
 		{
-			get => get_Parameter(DiameterParameter).AsDouble();
-			set => get_Parameter(DiameterParameter).SetValue(value);
+			get => get_Parameter(DiameterParameter)?.AsDouble() ?? 0.0;
+			set => get_Parameter(DiameterParameter)?.SetValue(value);
 		}
 
 		public virtual double Width
 		{
-			get => get_Parameter(WidthParameter).AsDouble();
-			set => get_Parameter(WidthParameter).SetValue(value);
+			get => get_Parameter(WidthParameter)?.AsDouble() ?? 0.0;
+			set => get_Parameter(WidthParameter)?.SetValue(value);
 		}
 
 		public virtual double Height
 		{
-			get => get_Parameter(HeightParameter).AsDouble();
-			set => get_Parameter(HeightParameter).SetValue(value);
+			get => get_Parameter(HeightParameter)?.AsDouble() ?? 0.0;
+			set => get_Parameter(HeightParameter)?.SetValue(value);
 		}
 
 		public Level ReferenceLevel
@@ -392,8 +392,8 @@ namespace Autodesk.Revit.DB
 			element.Category = Category.Of(category);
 			ElementType type = document.GetElement(typeId) as ElementType;
 			element.Name = type?.Name ?? string.Empty;
-			element.Location = new LocationCurve(Line.CreateBound(start, end));
 			document.AddElement(element);
+			element.Location = new LocationCurve(Line.CreateBound(start, end));
 			Level level = document.GetElement(levelId) as Level;
 			element.get_Parameter(BuiltInParameter.RBS_START_LEVEL_PARAM).SetValue(levelId);
 			element.LevelOffset = Math.Min(start.Z, end.Z) - (level?.Elevation ?? 0.0);

@@ -28,6 +28,10 @@ namespace Autodesk.Revit.DB.Mechanical
 
 		protected override BuiltInParameter SystemTypeParameter => BuiltInParameter.RBS_DUCT_SYSTEM_TYPE_PARAM;
 
+		/// <summary>As in Revit, a round duct has no width or height, a rectangular or oval one no diameter.</summary>
+		internal override bool CanHave(BuiltInParameter parameterId)
+			=> Profile == ConnectorProfileType.Round ? parameterId != WidthParameter && parameterId != HeightParameter : parameterId != DiameterParameter;
+
 		internal override MEPSystem NewSystem(MEPSystemType systemType)
 		{
 			return new MechanicalSystem { SystemType = (systemType as MechanicalSystemType)?.DuctSystemType ?? DuctSystemType.UndefinedSystemType, Category = Category.Of(BuiltInCategory.OST_DuctSystem) };

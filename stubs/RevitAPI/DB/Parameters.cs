@@ -31,6 +31,7 @@ namespace Autodesk.Revit.DB
 		}
 
 		internal BuiltInParameter BuiltIn { get; }
+		internal object Value => value;
 		public Element Element { get; }
 		public Definition Definition { get; internal set; }
 		public ElementId Id { get; }
