@@ -18,15 +18,16 @@ namespace RevitHost
             return new ExternalCommandData(new UIApplication(document));
         }
 
-        /// <summary>Each element of the document as the host prints it, by id.</summary>
-        public static Dictionary<int, string> Snapshot(ExternalCommandData commandData)
+        /// <summary>Each element of the document as the host prints it, its type and the parameters it has, by id.</summary>
+        public static Dictionary<int, (string Text, ElementId Type, HashSet<string> Had)> Snapshot(ExternalCommandData commandData)
         {
             var document = commandData.Application.ActiveUIDocument?.Document;
-            if (document == null) return new Dictionary<int, string>();
-            return new FilteredElementCollector(document).ToElements().ToDictionary(e => e.Id.IntegerValue, Describe);
+            if (document == null) return new Dictionary<int, (string, ElementId, HashSet<string>)>();
+            return new FilteredElementCollector(document).ToElements().ToDictionary(e => e.Id.IntegerValue,
+                e => (Describe(e), e.GetTypeId(), new HashSet<string>(e.Parameters.Cast<Parameter>().Select(p => p.Definition.Name))));
         }
 
-        public static void PrintDocument(ExternalCommandData commandData, Dictionary<int, string> before, TextWriter output)
+        public static void PrintDocument(ExternalCommandData commandData, Dictionary<int, (string Text, ElementId Type, HashSet<string> Had)> before, TextWriter output)
         {
             var document = commandData.Application.ActiveUIDocument?.Document;
             if (document == null) return;
@@ -37,15 +38,21 @@ namespace RevitHost
             foreach (var element in elements)
             {
                 string now = Describe(element);
-                if (!before.TryGetValue(element.Id.IntegerValue, out string was)) output.WriteLine("added " + now);
-                else if (was != now) output.WriteLine("changed " + now);
+                // Reads are no change: a system the stand-in makes when first asked for, holding elements that were there
+                // (Revit had it all along), and a parameter a read derives (a curve's length, its system's name) that the element lacked.
+                if (!before.TryGetValue(element.Id.IntegerValue, out var was))
+                {
+                    if (!(element is MEPSystem system && system.Elements.Cast<Element>().Any(e => before.ContainsKey(e.Id.IntegerValue)))) output.WriteLine("added " + now);
+                }
+                else if (was.Text != Describe(element, p => !was.Had.Contains(p.Definition.Name) && element.Derives(p)) || !Equals(was.Type, element.GetTypeId()))
+                    output.WriteLine("changed " + now);
             }
             foreach (var id in before.Keys.Where(id => document.GetElement(new ElementId(id)) == null))
-                output.WriteLine("deleted " + before[id]);
+                output.WriteLine("deleted " + before[id].Text);
         }
 
         /// <summary>An element's class, id, name, key geometry or value (curve ends, place, text, dimension) and parameter values.</summary>
-        public static string Describe(Element element)
+        public static string Describe(Element element, System.Func<Parameter, bool> leaveOut = null)
         {
             var text = new System.Text.StringBuilder(element.GetType().Name + " " + element.Id.IntegerValue);
             if (!string.IsNullOrEmpty(element.Name)) text.Append(" \"" + element.Name + "\"");
@@ -56,7 +63,7 @@ namespace RevitHost
             if (element is TextElement note) text.Append(" text \"" + note.Text + "\"");
             if (element is Dimension dimension && dimension.Value.HasValue) text.Append(" value " + dimension.ValueString);
             foreach (Parameter parameter in element.Parameters)
-                if (parameter.HasValue) text.Append(" " + parameter.Definition.Name + "=" + parameter.AsValueString());
+                if (parameter.HasValue && leaveOut?.Invoke(parameter) != true) text.Append(" " + parameter.Definition.Name + "=" + parameter.AsValueString());
             return text.ToString();
         }
 

@@ -166,7 +166,14 @@ namespace RevitHost
                     answered[form] = times + 1;
                     // Answered after the tick returns, so a message box the answer opens is answered at a later tick;
                     // a dialog its button leaves open (a field it refuses) is closed at the next.
-                    form.BeginInvoke((Action)(() => { Answer(form, times > 0, output); pending.Remove(form); }));
+                    // An exception in a handler the answer runs opens Windows Forms' exception dialog, as a click does on Windows
+                    // (Mono, not interactive, would print it and close every form).
+                    form.BeginInvoke((Action)(() =>
+                    {
+                        try { Answer(form, times > 0, output); }
+                        catch (Exception ex) { new System.Windows.Forms.ThreadExceptionDialog(ex).ShowDialog(); }
+                        pending.Remove(form);
+                    }));
                 }
             };
             if (CloseDialogsAfter > 0) timer.Start();
@@ -175,33 +182,53 @@ namespace RevitHost
                 var command = (IExternalCommand)Activator.CreateInstance(type);
                 result = command.Execute(commandData, ref message, elements);
             }
+            catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+            {
+                // As Revit: Esc the command leaves uncaught cancels it.
+                result = Result.Cancelled;
+            }
             catch (Exception ex)
             {
                 output.WriteLine("command " + type.FullName + " stopped: " + Describe(ex));
+                timer.Dispose();
                 return Result.Failed;
             }
-            finally
-            {
-                timer.Dispose();
-            }
             output.WriteLine("command " + type.FullName + ": " + result + (string.IsNullOrEmpty(message) ? "" : " (" + message + ")"));
+            // As Revit when idle: Idling is raised after the command and while the windows it left open are (answered as any
+            // dialog; one still open after its third answer is left).
+            try
+            {
+                do
+                {
+                    System.Windows.Forms.Application.DoEvents();
+                    commandData.Application.RaiseIdling();
+                    ControlledApplication.RaiseIdling(commandData.Application);
+                    System.Threading.Thread.Sleep(10);
+                }
+                while (System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Any(f => f.Visible && !(answered.TryGetValue(f, out int times) && times > 2)));
+            }
+            catch (Exception ex)
+            {
+                output.WriteLine("Idling stopped: " + Describe(ex));
+            }
+            timer.Dispose();
             CommandDataFactory.PrintDocument(commandData, before, output);
             return result;
         }
 
-        /// <summary>When set, a dialog is answered with its button of this result (OK; the first in tab order), as a user would; else it is closed.</summary>
+        /// <summary>When set, a dialog is answered with the visible, enabled button a user presses for this result (for OK its accept
+        /// button or the one reading 确定/OK, else one of that result; the first in tab order), as a user would; else it is closed.</summary>
         public System.Windows.Forms.DialogResult DialogButton { get; set; }
 
         private void Answer(System.Windows.Forms.Form form, bool again, TextWriter output)
         {
             if (form.IsDisposed) return;
+            var buttons = Controls(form).OfType<System.Windows.Forms.Button>().Where(b => b.Visible && b.Enabled).OrderBy(b => b.TabIndex).ToList();
             var button = DialogButton == System.Windows.Forms.DialogResult.None || again ? null
-                : Controls(form).OfType<System.Windows.Forms.Button>().Where(b => b.Visible && b.Enabled).OrderBy(b => b.TabIndex)
-                    .FirstOrDefault(b => b.DialogResult == DialogButton)
-                  // A form whose OK button sets no result: the button a user reads as OK (its accept button, or "确定").
-                  ?? (DialogButton == System.Windows.Forms.DialogResult.OK ? (form.AcceptButton as System.Windows.Forms.Button
-                      ?? Controls(form).OfType<System.Windows.Forms.Button>().FirstOrDefault(b => b.Visible && b.Enabled && (b.Text == "确定" || b.Text == "OK"))) : null);
-            output.WriteLine("dialog \"" + form.Text + "\" (" + form.GetType().FullName + ") " + (button != null ? "answered " + DialogButton : "closed") + " by the host" + MessageText(form));
+                : (DialogButton == System.Windows.Forms.DialogResult.OK ? buttons.FirstOrDefault(b => b == form.AcceptButton) ?? buttons.FirstOrDefault(b => b.Text == "确定" || b.Text == "OK") : null)
+                  ?? buttons.FirstOrDefault(b => b.DialogResult == DialogButton);
+            output.WriteLine("dialog \"" + form.Text + "\" (" + form.GetType().FullName + ") " + (button != null ? "answered " + DialogButton : "closed")
+                + (button == null && DialogButton != System.Windows.Forms.DialogResult.None && !again ? " (no visible, enabled " + DialogButton + " button)" : "") + " by the host" + MessageText(form));
             if (button != null) button.PerformClick();
             // A modal dialog ends as by its Cancel button (no validation of its fields), another form is closed.
             else if (form.Modal) form.DialogResult = System.Windows.Forms.DialogResult.Cancel;
@@ -211,11 +238,12 @@ namespace RevitHost
         private static IEnumerable<System.Windows.Forms.Control> Controls(System.Windows.Forms.Control parent) =>
             parent.Controls.Cast<System.Windows.Forms.Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));
 
-        /// <summary>A message box's text (Mono's message box form keeps it in a field of its own).</summary>
+        /// <summary>A message box's text, or the exception an exception dialog tells of (Mono's forms keep them in fields of their own).</summary>
         private static string MessageText(System.Windows.Forms.Form form)
         {
-            var field = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
-            return field == null ? "" : ": " + field.GetValue(form);
+            var field = form.GetType().GetField(form is System.Windows.Forms.ThreadExceptionDialog ? "e" : "msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+            var value = field?.GetValue(form);
+            return field == null ? "" : ": " + (value is Exception ex ? Describe(ex) : value);
         }
 
         public void Shutdown(TextWriter output)

@@ -56,7 +56,9 @@ namespace WelviVio.Tests
         public void PipeRoundBeamAsksForItsOffsetAndChangesNothingWhenClosed()
         {
             string output = StartTests.RunThroughHost("WelviVio.HVAC.PipeRoundBeam", Pipes,
-                "<picks><pick ids=\"201\" x=\"1000\" y=\"0\" z=\"3000\"/><pick x=\"1000\" y=\"0\" z=\"3000\"/><pick x=\"2000\" y=\"0\" z=\"3000\"/></picks>");
+                "<picks><pick ids=\"201\" x=\"1000\" y=\"0\" z=\"3000\"/><pick x=\"1000\" y=\"0\" z=\"3000\"/><pick x=\"2000\" y=\"0\" z=\"3000\"/></picks>", System.Windows.Forms.DialogResult.OK);
+            // The shipped settings have no custom angle: its OK throws.
+            Assert.Contains("ThreadExceptionDialog) answered OK by the host: FormatException", output);
             Assert.Contains("(WelviVio.HVAC.PipeRoundBeamForm) closed by the host", output);
             Assert.Contains("Pipe: 3", output);
             Assert.DoesNotContain("FamilyInstance", output);

@@ -126,11 +126,12 @@ namespace WelviVio.Tests
         }
 
         [Fact]
-        public void CmdUpgradeFileOpensItsDialog()
+        public void CmdUpgradeFileAnsweredOKAsksForTheOldFolder()
         {
-            List<string> dialogs = new List<string>();
-            Assert.Equal(Result.Succeeded, VelbeNexJobs.RunClosingDialogs(new MelsaNor.CmdUpgradeFile(), Open(), dialogs));
-            Assert.Contains(dialogs, d => d.StartsWith("项目文件升级"));
+            // Its OK runs, not its 取消 (which also closes with OK).
+            string output = StartTests.RunThroughHost("CmdUpgradeFile", Model, button: System.Windows.Forms.DialogResult.OK);
+            Assert.Contains("(MelsaNor.UpgradeFileForm) answered OK by the host", output);
+            Assert.Contains("未选择旧文件文件夹", output);
         }
 
         /// <summary>The form's last folders (its settings file) hold a model; OK opens it and saves it under the new folder.</summary>

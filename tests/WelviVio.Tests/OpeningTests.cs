@@ -83,6 +83,15 @@ namespace WelviVio.Tests
         }
 
         [Fact]
+        public void CmdOpeningToDbAnsweredOKTagsTheOpeningsAtIdling()
+        {
+            // The detection window asks for its tags when it loads; ShowDlgApp places them when Revit is idle.
+            string output = StartTests.RunThroughHost("CmdOpeningToDb", Model, button: DialogResult.OK);
+            Assert.Contains("CmdOpeningToDb: Succeeded", output);
+            Assert.Equal(4, System.Text.RegularExpressions.Regex.Matches(output, "added Group ").Count);
+        }
+
+        [Fact]
         public void CmdCreateOpeningListsTheSubmittedPlanAndPlacesTheFloorOpeningAndCmdCheckOpeningOpensItsWindow()
         {
             var app = new ShowDlgApp();

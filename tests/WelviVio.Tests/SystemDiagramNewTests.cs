@@ -61,6 +61,17 @@ namespace WelviVio.Tests
             Assert.Contains(102, selected);
         }
 
+        [Fact]
+        public void FilterTheSelectedCommandChangesNothingAndEscCancelsIt()
+        {
+            // The second run finds the pick queue empty: Esc, left uncaught.
+            string output = StartTests.RunThroughHost("FilterTheSelectedCommand FilterTheSelectedCommand", Path.Combine(Models, "systemdiagram-riser.xml"));
+            Assert.Contains("FilterTheSelectedCommand: Succeeded", output);
+            Assert.DoesNotContain("changed ", output);
+            Assert.DoesNotContain("added ", output);
+            Assert.Contains("FilterTheSelectedCommand: Cancelled", output);
+        }
+
         [Theory]
         [InlineData(typeof(CmdLegendMapping), "图例映射")]
         [InlineData(typeof(CmdLegendManage), "图例管理")]

@@ -171,6 +171,14 @@ namespace Autodesk.Revit.DB
 			}
 		}
 
+		/// <summary>Whether a read gives the parameter its value from the element (a derived one), so one made by a read is no change.</summary>
+		internal bool Derives(Parameter parameter)
+		{
+			Parameter fresh = new Parameter(this, parameter.Definition.Name, parameter.BuiltIn, parameter.StorageType);
+			RefreshComputed(fresh);
+			return fresh.HasValue;
+		}
+
 		public virtual GeometryElement get_Geometry(Options options)
 		{
 			GeometryElement geometry = new GeometryElement();
