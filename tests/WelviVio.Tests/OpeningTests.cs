@@ -92,9 +92,10 @@ namespace WelviVio.Tests
             {
                 ExternalCommandData data = Open();
                 Run(new CmdOpeningToDb(), data, file, out _);
-                // The detection window's submit writes the plan to the data file.
+                // The detection window's submit writes the plan to the data file, and the casing settings (ConfigData.xml's).
                 Answered(file, () => typeof(DlgOpeningDetect).GetMethod("BtnPlayOpeningPlanClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                     .Invoke(app.OpeningDetectDialog, new object[] { null, EventArgs.Empty }));
+                Assert.Contains("<CasingSetting AutoCreateCasing=\"False\" CasingType=\"1\" />", File.ReadAllText(file));
                 app.CloseDlgOpeningDetect();
                 Assert.Equal(Result.Succeeded, Run(new CmdCreateOpening(), data, file, out string output));
                 Assert.Equal(4, app.mDlgCreate.OpiningList.Count);
@@ -148,6 +149,23 @@ namespace WelviVio.Tests
             string output = StartTests.RunThroughHost(command, Model);
             Assert.Contains("(" + form + ") closed by the host", output);
             Assert.Contains("command WelviVio.Revit.MEP.Opening." + command + ": Succeeded", output);
+            Assert.DoesNotContain("Could not find", output);
+        }
+
+        [Fact]
+        public void TheCheckWindowsPlanFileAndTheOfferSettingsLogFileDefaultToTheUserDataFolder()
+        {
+            string plan = Path.Combine(WelviVio.LIB.Product.UserDataLocation, "预留预埋", "Openings_预留预埋规则数据.xml");
+            string log = Path.Combine(WelviVio.LIB.Product.UserDataLocation, "Revit_TPipeOpenning_LogDefData.xml");
+            Directory.CreateDirectory(Path.GetDirectoryName(plan));
+            File.WriteAllText(plan, "<DocumentElement/>");
+            File.Delete(log);
+            // The offer settings as shipped (a saved log path would be used instead of the default).
+            File.Delete(Path.Combine(WelviVio.LIB.Product.UserDataLocation, "自定义开洞配置默认配置.hyconfig"));
+            string output = StartTests.RunThroughHost("CmdConfigOfferData CmdCheckOpening", Model, button: DialogResult.OK);
+            File.Delete(plan);
+            Assert.DoesNotContain("文件不存在", output);
+            Assert.True(File.Exists(log));
         }
 
         [Fact]

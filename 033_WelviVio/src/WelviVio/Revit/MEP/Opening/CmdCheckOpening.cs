@@ -49,7 +49,7 @@ namespace WelviVio.Revit.MEP.Opening
                 // The suggested file is the project name plus a fixed suffix, kept under the user
                 // data folder, so each project gets its own rule-data file.
                 string fileName = XmlUtils.SplitPathName(doc.PathName) + "_预留预埋规则数据.xml";
-                dlg.FileName = WelviVio.LIB.Product.UserDataLocation + @"预留预埋\" + fileName;
+                dlg.FileName = System.IO.Path.Combine(WelviVio.LIB.Product.UserDataLocation, @"预留预埋\" + fileName);
                 if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
                     bool modalDlgAttentionEnable = false;

@@ -71,7 +71,7 @@ namespace WelviVio.Revit.MEP.Opening
                 OperMode = EOperMode.eOperLocal;
                 // Both config classes point at the same local data file under the user data
                 // folder.
-                LocalOperDataFilePath = LIB.Product.UserDataLocation + strConfigDataFileLocal;
+                LocalOperDataFilePath = System.IO.Path.Combine(LIB.Product.UserDataLocation, strConfigDataFileLocal);
 
                 // Openings keep 50 from the pipe; openings within 300 of each other may merge, and
                 // the merged opening extends by 200.
@@ -129,7 +129,7 @@ namespace WelviVio.Revit.MEP.Opening
             {
                 //  共有配置数据
                 OperMode = EOperMode.eOperLocal;
-                LocalOperDataFilePath = LIB.Product.UserDataLocation + strConfigDataFileLocal;
+                LocalOperDataFilePath = System.IO.Path.Combine(LIB.Product.UserDataLocation, strConfigDataFileLocal);
 
                 DimHoleStyle = EDimHoleStyle.eDimStyleByTable;
                 // Default prefix text placed before the opening height in labels.

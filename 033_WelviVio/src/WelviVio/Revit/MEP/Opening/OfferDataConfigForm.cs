@@ -100,13 +100,11 @@ namespace WelviVio.Revit.MEP.Opening
         #region 窗口OK数据接收并确认更新选择
         private void OK_Ok(object obj, System.EventArgs e)
         {
-            // An empty path falls back to a fixed file name under the user data folder. The two
-            // parts are joined by plain concatenation, so UserDataLocation must already end with a
-            // separator.
+            // An empty path falls back to a fixed file name under the user data folder.
             if (string.IsNullOrEmpty(m_ConfigData.LocalOperDataFilePath))
             {
                 m_ConfigData.LocalOperDataFilePath =
-                    WelviVio.LIB.Product.UserDataLocation + "Revit_TPipeOpenning_LogDefData.xml";
+                    System.IO.Path.Combine(WelviVio.LIB.Product.UserDataLocation, "Revit_TPipeOpenning_LogDefData.xml");
             }
 
             // Each box is parsed in the same pairing used by UpdateConfigDataInfo: txtInputRd

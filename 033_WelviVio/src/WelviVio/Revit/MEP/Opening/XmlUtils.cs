@@ -137,6 +137,7 @@ namespace WelviVio.Revit.MEP.Opening
                 settingDoc.AppendChild(xmldecl);
                 XmlElement xnfather0 = settingDoc.CreateElement("", "DocumentElement", "");
                 settingDoc.AppendChild(xnfather0);
+                xnfather0.AppendChild(settingDoc.CreateElement("CasingSetting"));
                 // One ItemFile element is created per host or linked document name, and its
                 // DocFileName attribute is the key that GetXmlItemNodeByFileName later matches on.
                 List<string> lstStrFileName = ConfigDataOperate.GetDocAndLinkDocFileName(doc);
