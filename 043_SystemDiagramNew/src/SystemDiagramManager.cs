@@ -188,6 +188,14 @@ namespace SystemDiagramNew
             // LabelPipeElevation passes these two as the label's start and end elevations.
             scale = Assist.AssistFunc.feetToMM(connector.get_Parameter(BuiltInParameter.RBS_START_OFFSET_PARAM).AsDouble()) / 1000;
             textHeight = Assist.AssistFunc.feetToMM(connector.get_Parameter(BuiltInParameter.RBS_END_OFFSET_PARAM).AsDouble()) / 1000;
+            // The diagram draws some lines from the pipe's end (its pieces run by the diagram's Y, then X).
+            connector.GetPoints(out XYZ pipeStart, out XYZ pipeEnd);
+            if ((ptEnd - ptStart).DotProduct(pipeEnd - pipeStart) < 0)
+            {
+                double start = scale;
+                scale = textHeight;
+                textHeight = start;
+            }
 
             // The text proportion is reset to 1 on every pick, so the caller's value never carries
             // over.

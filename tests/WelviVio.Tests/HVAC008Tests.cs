@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using WelviVio.HVAC;
 using Xunit;
 
@@ -25,6 +27,36 @@ namespace WelviVio.Tests
             // The check's code shows WPF message boxes, so under Mono the command stops there.
             Assert.Contains("command WelviVio.HVAC." + command + " stopped", output);
             Assert.Contains("WPF does not run under Mono", output);
+        }
+
+        /// <summary>Behind the licence check: the mark settings screen, a prefix added on its 材料前缀 screen (确定), then its own 确定.</summary>
+        [Fact]
+        public void PrefixesSavedOnThePrefixScreenOutliveTheMarkSettingsOK()
+        {
+            string file = Path.Combine(WelviVio.LIB.Product.UserDataLocation, "HYMarkSetting.xml");
+            File.Delete(file);
+            using (var form = new FormTotalMarkSetting(ShowMarkType.Diameter))
+            using (var timer = new Timer { Interval = 200 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form open in Application.OpenForms.Cast<Form>().Where(f => f != form && !f.IsDisposed && f.Tag == null).ToList())
+                    {
+                        open.Tag = "seen";
+                        // The prefix screen adds its default row and saves; each form is then closed.
+                        open.BeginInvoke((Action)(() =>
+                        {
+                            try { if (open is FormPrefixSetting) foreach (string name in new[] { "btnAdd", "btnSure" }) open.Controls.Find(name, true).OfType<Button>().Single().PerformClick(); }
+                            finally { open.Close(); }
+                        }));
+                    }
+                };
+                timer.Start();
+                form.Show();
+                form.Controls.OfType<TabControl>().Single().SelectedTab.Controls.OfType<Button>().Single().PerformClick();
+                ((Button)form.AcceptButton).PerformClick();
+            }
+            Assert.Contains("Prefix=\"DN\"", File.ReadAllText(file));
         }
 
         [Fact]

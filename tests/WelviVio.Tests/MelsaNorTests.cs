@@ -133,16 +133,16 @@ namespace WelviVio.Tests
             Assert.Contains(dialogs, d => d.StartsWith("项目文件升级"));
         }
 
-        /// <summary>The form's last folders (its settings file) hold a model; OK opens it and saves it under the new folder.</summary>
+        /// <summary>The form's last folders (its settings file) hold a model in a sub-folder; OK opens it and saves it in that sub-folder of the new folder.</summary>
         [Fact]
         public void UpgradingAFolderLeavesTheUpgradedModelInTheNewFolder()
         {
             string root = Path.Combine(Path.GetTempPath(), "upgrade-" + System.Guid.NewGuid().ToString("N"));
-            string oldDir = Path.Combine(root, "old"), newDir = Path.Combine(root, "new");
-            Directory.CreateDirectory(oldDir);
-            File.Copy(Model, Path.Combine(oldDir, "pipes.rvt"));
+            string oldDir = Path.Combine(root, "old"), newDir = Path.Combine(root, "new", "sub");
+            Directory.CreateDirectory(Path.Combine(oldDir, "sub"));
+            File.Copy(Model, Path.Combine(oldDir, "sub", "pipes.rvt"));
             string settings = Path.GetTempPath() + "WelneRia_UpgradeFileForm.txt";
-            File.WriteAllLines(settings, new[] { oldDir, newDir, "True", "False", "False", "False" });
+            File.WriteAllLines(settings, new[] { oldDir, Path.GetDirectoryName(newDir), "True", "False", "False", "False" });
             try
             {
                 using (var form = new MelsaNor.UpgradeFileForm(Open()))

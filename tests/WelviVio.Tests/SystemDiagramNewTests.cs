@@ -83,15 +83,15 @@ namespace WelviVio.Tests
         }
 
         /// <summary>The diagram of a fire main of two joined pipes (its dialog answered OK, the first pipe picked), then, in
-        /// the same session, an elevation label on the second pipe's diagram line: the pipe's start elevation, 3 m.</summary>
+        /// the same session, an elevation label near the low end of the sloped second pipe's line, drawn from that end: 2.9 m.</summary>
         [Fact]
         public void CmdSystemDiagramDrawsTheFireMainAndCmdLabelPipeElevationLabelsItsLine()
         {
             string output = StartTests.RunThroughHost("CmdSystemDiagram CmdLabelPipeElevation", Path.Combine(Models, "systemdiagram-firemain.xml"), button: System.Windows.Forms.DialogResult.OK);
             Assert.Contains("CmdSystemDiagram: Succeeded", output);
             Assert.Contains("added ViewDrafting", output);
-            Assert.Contains("added DetailLine 100008 (8000, 5900, 0) - (12000, 5900, 0)", output);
-            Assert.Contains("text \"3.000m\"", output);
+            Assert.Contains("added DetailLine 100003 (16000, 5800, 0) - (12000, 5900, 0)", output);
+            Assert.Contains("text \"2.900m\"", output);
         }
 
         /// <summary>The riser's diagram, then in the same session two elevation labels on its first line: the second

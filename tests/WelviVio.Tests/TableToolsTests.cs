@@ -130,6 +130,7 @@ namespace WelviVio.Tests
                 sheet.Cell(2, 1).Value = "类型";
                 sheet.Cell(2, 2).Value = "宽";
                 sheet.Cell(4, 1).Value = "below the blank row";
+                sheet.Column(1).Width = 35;
                 workbook.SaveAs(path);
             }
             var analyser = new ExcelTableAnalyser();
@@ -146,6 +147,8 @@ namespace WelviVio.Tests
             Assert.Equal("Name", merged.Key.KeyName);
             // The merged area's second cell is not read again; the empty third cell of row 2 is a cell.
             Assert.Equal(5, head.TableHeadInfos.Count);
+            // Excel's width 35 is 80 mm, held in feet as the drawing reads it.
+            Assert.Equal(80 / 304.8, head.GetCellWidthList()[0], 9);
         }
 
         [Fact]

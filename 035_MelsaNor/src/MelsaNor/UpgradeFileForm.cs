@@ -389,15 +389,14 @@ namespace MelsaNor
 
         private string GetPathFromFullPath(string fullPath)
         {
-            // Only backslash is considered. The result keeps the trailing separator, e.g.
-            // "C:\new\a\" from "C:\new\a\b.rvt".
-            int num = fullPath.LastIndexOf("\\");
+            // The result keeps the trailing separator, e.g. "C:\new\a\" from "C:\new\a\b.rvt".
+            int num = fullPath.LastIndexOfAny(new[] { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar });
             return fullPath.Substring(0, num + 1);
         }
 
         private string GetNameFromFullPath(string fullPath)
         {
-            int num = fullPath.LastIndexOf("\\");
+            int num = fullPath.LastIndexOfAny(new[] { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar });
             return fullPath.Substring(num + 1, fullPath.Length - num - 1);
         }
 
