@@ -86,9 +86,10 @@ namespace WelviVio.Tests
         {
             string output = StartTests.RunThroughHost("CmdDrawSingleDoorWindowLegend", Model, "<picks><pick x=\"0\" y=\"0\" z=\"0\"/></picks>", System.Windows.Forms.DialogResult.OK);
             Assert.Contains("added Group", output);
-            // The door's 900 × 2100 box and its width dimension's witness line; its label is a hidden string.
+            // The door's 900 × 2100 box, its width dimension's witness line and both dimensions' values; its label is a hidden string.
             Assert.Contains("(900, -2100, 0) - (800, -2100, 0)", output);
-            Assert.Contains("added Dimension", output);
+            Assert.Contains("value 2100", output);
+            Assert.Contains("value 900", output);
         }
 
         [Fact]

@@ -174,7 +174,7 @@ namespace Autodesk.Revit.DB
 		public XYZ LeaderEndPosition { get; set; }
 
 		/// <summary>
-		/// Measures the referenced points along the dimension line: two references give one value, more give a segment
+		/// Measures the referenced points (a curve's middle) along the dimension line: two references give one value, more give a segment
 		/// between each neighbouring pair. Origins (and text positions) are the middles of what is measured.
 		/// </summary>
 		internal void Measure()
@@ -183,7 +183,7 @@ namespace Autodesk.Revit.DB
 			foreach (Reference reference in references)
 			{
 				Element element = document?.GetElement(reference.ElementId);
-				XYZ point = reference.GlobalPoint ?? (element?.Location as LocationPoint)?.Point ?? (element?.Location as LocationCurve)?.Curve?.GetEndPoint(0);
+				XYZ point = reference.GlobalPoint ?? (element?.Location as LocationPoint)?.Point ?? (element?.Location as LocationCurve)?.Curve?.GetEndPoint(0) ?? (reference.GeometryObject as Curve)?.Evaluate(0.5, true);
 				if (point != null) positions.Add(point.Subtract(line.Origin).DotProduct(line.Direction));
 			}
 			positions.Sort();
