@@ -59,9 +59,9 @@ namespace ExtendedFilter.ExtendedFilter
             {
                 TreeListViewItem root = TreeListViewEditor.AddRootItem(category.Key, 0, true, tree);
                 TreeListViewEditor.AddColumnItem(category.Count().ToString(), root);
-                foreach (IGrouping<string, Element> type in category.GroupBy(e => TypeName(doc, e)))
+                foreach (IGrouping<ElementId, Element> type in category.GroupBy(e => e.GetTypeId()))
                 {
-                    TreeListViewItem item = TreeListViewEditor.AddItem(type.Key, 0, true, root);
+                    TreeListViewItem item = TreeListViewEditor.AddItem(TypeName(doc, type.First()), 0, true, root);
                     TreeListViewEditor.AddColumnItem(type.Count().ToString(), item);
                     groups.Add(item, type.ToList());
                 }

@@ -38,18 +38,20 @@ namespace WelviVio.Tests
         public void TheSelectionKeepsTheTypesLeftChecked()
         {
             Document doc = ModelFile.Load(Model);
-            List<Element> elements = new[] { 121, 122, 123, 401 }.Select(id => doc.GetElement(new ElementId(id))).ToList();
+            List<Element> elements = new[] { 121, 122, 123, 131, 132, 401 }.Select(id => doc.GetElement(new ElementId(id))).ToList();
             var tree = new TreeListView();
             Dictionary<TreeListViewItem, List<Element>> groups = FilterManager.FillTree(tree, doc, elements);
             TreeListViewItem thin = groups.Keys.Single(item => item.Text == "Generic - 100mm");
             // Categories under Revit's names.
-            Assert.Equal(new[] { "Lines", "Walls" }, groups.Keys.Select(item => item.Parent.Text).Distinct().OrderBy(t => t));
+            Assert.Equal(new[] { "Doors", "Lines", "Walls" }, groups.Keys.Select(item => item.Parent.Text).Distinct().OrderBy(t => t));
             Assert.Equal("2", groups.Keys.Single(item => item.Text == "Generic - 200mm").SubItems[1].Text);
+            // Same-named types of two families are two rows.
+            Assert.Equal(2, groups.Keys.Count(item => item.Text == "900 x 2100"));
             thin.Checked = false;
-            Assert.Equal(new[] { 121, 122, 401 }, FilterManager.CheckedElements(groups).Select(e => e.Id.IntegerValue).OrderBy(i => i));
+            Assert.Equal(new[] { 121, 122, 131, 132, 401 }, FilterManager.CheckedElements(groups).Select(e => e.Id.IntegerValue).OrderBy(i => i));
             // Unchecking a category drops all its types.
             thin.Parent.Checked = false;
-            Assert.Equal(new[] { 401 }, FilterManager.CheckedElements(groups).Select(e => e.Id.IntegerValue));
+            Assert.Equal(new[] { 131, 132, 401 }, FilterManager.CheckedElements(groups).Select(e => e.Id.IntegerValue).OrderBy(i => i));
         }
     }
 }
