@@ -74,6 +74,7 @@ namespace WelviVio.Tests
             TopologyRelateKindEnum kind;
             Assert.True(new HYPolygonRelateOperater().TryGetGeometryRelate(Square(x, y, size), Square(0, 0, 3), out kind));
             Assert.Equal(expected, kind);
+            Assert.DoesNotContain(kind, new[] { TopologyRelateKindEnum.Parallel, TopologyRelateKindEnum.IndependenceRelation });
         }
 
         [Fact]

@@ -31,8 +31,8 @@ namespace ZalreNor.TopologySuite
         /// Names another version reads: Cross for Crosses; Parallel, and IndependenceRelation when
         /// no relation could be computed.
         /// </summary>
-        Cross = Crosses,
         Parallel,
-        IndependenceRelation
+        IndependenceRelation,
+        Cross = Crosses
     }
 }
