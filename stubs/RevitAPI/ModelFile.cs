@@ -31,7 +31,8 @@
 //                                                    a <param> gives it)
 //   <element class="Wall" type="25" level="11" height="3000"><curve .../></element>
 //   <element class="Room" level="11" name="Kitchen" number="101">               (also Space)
-//     <loop><pt x="0" y="0" element="121"/><pt .../>...</loop>        (element: what bounds the side from this point)
+//     <loop><pt x="0" y="0" element="121"/><pt .../>...</loop>        (element: what bounds the side from this point;
+//                                                                     z: else the level's elevation)
 //   </element>
 //   <element class="FilledRegion" type=".." view=".."><loop><pt x="0" y="0"/>...</loop></element>   (first loop outer, others holes)
 //   <element class="Floor" type=".." level="11" thickness="200"><loop><pt x="0" y="0"/>...</loop></element>  (top at the level)
@@ -297,7 +298,7 @@ namespace Autodesk.Revit.DB
 						foreach (XElement loop in item.Elements("loop"))
 						{
 							List<XElement> corners = loop.Elements("pt").ToList();
-							List<XYZ> points = corners.Select(p => new XYZ(Length(p, "x"), Length(p, "y"), Length(p, "z"))).ToList();
+							List<XYZ> points = corners.Select(p => new XYZ(Length(p, "x"), Length(p, "y"), Length(p, "z", (document.GetElement(spatial.LevelId) as Level)?.Elevation ?? 0.0))).ToList();
 							List<BoundarySegment> segments = new List<BoundarySegment>();
 							for (int i = 0; i < points.Count; i++)
 							{

@@ -330,6 +330,8 @@ namespace WelviVio.Tests
             Assert.Equal(Result.Succeeded, VelbeNexJobs.Run(new CmdShortPathTest(), data, out _));
             Curve way = Assert.Single(VelbeNexJobs.All<ModelCurve>(VelbeNexJobs.Doc(data))).GeometryCurve;
             Assert.Equal(Math.Round(Math.Sqrt(7000.0 * 7000.0 + 4000.0 * 4000.0), 3), VelbeNexJobs.Mm(way.Length));
+            // On the room's level (3000 mm), whatever the picks' height.
+            Assert.Equal(3000.0, VelbeNexJobs.Mm(way.GetEndPoint(0).Z));
         }
 
         [Fact]

@@ -86,11 +86,11 @@ namespace VelbeNex.SampleAndTest
                 endPoint = FixPoint(InaccurateCurves, endPoint);
             }
             Dictionary<XYZ,object> startPoints = new Dictionary<XYZ, object>();
-            // Z is flattened to 0 so both ends lie on one level plane regardless of the pick's
-            // elevation.
-            startPoints.Add(new XYZ(startPoint.X, startPoint.Y, 0), null);
+            // Z is set to the room's level so both ends lie on its boundary's plane regardless of
+            // the pick's elevation.
+            startPoints.Add(new XYZ(startPoint.X, startPoint.Y, theRoom.Level.Elevation), null);
             Dictionary<XYZ, object> endPoints = new Dictionary<XYZ, object>();
-            endPoints.Add(new XYZ(endPoint.X, endPoint.Y, 0), null);
+            endPoints.Add(new XYZ(endPoint.X, endPoint.Y, theRoom.Level.Elevation), null);
             //准备计算
             ShortPathCalculateManger theAccurateKit = new ShortPathCalculateManger(InaccurateCurves, AccurateCurves, startPoints,
                 endPoints, null);
