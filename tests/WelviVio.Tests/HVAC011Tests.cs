@@ -79,13 +79,16 @@ namespace WelviVio.Tests
             Assert.Contains("  Pipe: 3", output);
         }
 
-        /// <summary>The two crossing pipes boxed: the jog fails (its mode is a hidden string), and its rollback leaves the pipes as they were.</summary>
-        [Fact]
-        public void DirectAutoRoundBeamLeavesThePipesAsTheyWereWhenTheJogFails()
+        /// <summary>Two crossing pipes (or the conduit and pipe 102) boxed: the jog fails (its mode is a hidden string), and its rollback leaves the run as it was, the piece its split made gone too.</summary>
+        [Theory]
+        [InlineData("101 102", "Pipe")]
+        [InlineData("121 102", "Conduit")]
+        public void DirectAutoRoundBeamLeavesTheRunAsItWasWhenTheJogFails(string ids, string kind)
         {
-            string output = StartTests.RunThroughHost("WelviVio.HVAC.DirectAutoRoundBeam", Model, "<picks><pick ids=\"101 102\"/></picks>");
+            string output = StartTests.RunThroughHost("WelviVio.HVAC.DirectAutoRoundBeam", Model, "<picks><pick ids=\"" + ids + "\"/></picks>");
             Assert.Contains("command WelviVio.HVAC.DirectAutoRoundBeam: Succeeded", output);
-            Assert.DoesNotContain("changed Pipe", output);
+            Assert.DoesNotContain("changed " + kind, output);
+            Assert.DoesNotContain("added " + kind, output);
         }
 
         /// <summary>Its length form shown unowned beside the picks; one pipe picked alone is refused with a message.</summary>
