@@ -252,16 +252,16 @@ namespace WelviVio.HVAC
             hvacUserSetting.WriteDuctConnElbowStyle(this.elbowConnStyle.ToString());
             hvacUserSetting.WriteDuctConnRoundElbowStyle(this.roundConnStyle.ToString());
 
-            // The selected tab is saved as the shape code: the rectangular tab writes "0" and the
-            // round tab writes "1", matching what Load reads back.
+            // The selected tab is saved as the shape code: the rectangular tab writes "1" and the
+            // round tab writes "0", matching what Load reads back.
             if (HYTabControl1.SelectedTab.Name == "TabPage1")
             {
-                hvacUserSetting.WriteDuctShapeStyle("0");
+                hvacUserSetting.WriteDuctShapeStyle("1");
             }
 
             if (HYTabControl1.SelectedTab.Name == "TabPage2")
             {
-                hvacUserSetting.WriteDuctShapeStyle("1");
+                hvacUserSetting.WriteDuctShapeStyle("0");
             }
         }
 

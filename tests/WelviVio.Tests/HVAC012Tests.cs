@@ -59,8 +59,8 @@ namespace WelviVio.Tests
         [Fact]
         public void HYDuctFittingConnectJoinsTheTwoBoxedDuctsWithTheChosenElbow()
         {
-            // The elbow style the panel starts with is the one last chosen (the user setting).
-            new WelviVio.DataModel.HVACUserSetting().WriteDuctConnElbowStyle("DiversionElbow");
+            // A new user's panel starts with the shipped elbow style.
+            File.Delete(Path.Combine(WelviVio.LIB.Product.UserDataLocation, "HVACUserSetting.xml"));
             var data = Open("hvac012-elbow.xml");
             var dialogs = new List<string>();
             Assert.Equal(Result.Succeeded, Run(new HYDuctFittingConnect(), data, dialogs));
@@ -69,6 +69,27 @@ namespace WelviVio.Tests
             Assert.Equal(ElbowFamily, elbow.Symbol.Family.Name);
             Assert.All(VelbeNexJobs.All<Duct>(doc), d => Assert.True(Joined(d)));
             Assert.DoesNotContain(dialogs, d => d != "风管连接");
+        }
+
+        /// <summary>
+        /// A new user's panel buttons open their fitting forms (art shipped blank), which offer the shipped styles; the
+        /// elbow form saves its rectangular tab as rectangular (1), so the tee form opens on that tab too.
+        /// </summary>
+        [Fact]
+        public void HYDuctFittingConnectsPanelButtonsOpenTheirFittingForms()
+        {
+            File.Delete(Path.Combine(WelviVio.LIB.Product.UserDataLocation, "HVACUserSetting.xml"));
+            var panel = new ConnDuctFrom(null);
+            panel.Show();
+            var styles = new List<string>();
+            using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
+            {
+                timer.Tick += (sender, e) => System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f != panel).ToList().ForEach(f => f.Close());
+                timer.Start();
+                foreach (var button in Controls(panel).OfType<System.Windows.Forms.Button>()) { button.PerformClick(); styles.Add(panel.connStyle.ToString()); }
+                panel.Close();
+            }
+            Assert.Equal(new[] { "DiversionElbow", "Side", "TShapeTee", "TShapeTee", "Variable", "CircleSquare", "BackForth" }, styles);
         }
 
         [Fact]
