@@ -71,6 +71,36 @@ namespace WelviVio.Tests
             }
         }
 
+        /// <summary>After an auto-save the newest backup of the model's folder is renamed with its time stamp (the
+        /// paths are split at the platform's separators).</summary>
+        [Fact]
+        public void AfterAnAutoSaveTheNewestBackupIsStamped()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "autosave-" + System.Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "M.rvt"), "<model title=\"M\"/>");
+            File.WriteAllText(Path.Combine(dir, "M.0001.rvt"), "");
+            File.SetLastWriteTime(Path.Combine(dir, "M.0001.rvt"), new System.DateTime(2026, 1, 2, 3, 4, 5));
+            var controlled = new UIControlledApplication();
+            var app = new MelsaNor.AutoSaveApp();
+            app.OnStartup(controlled);
+            try
+            {
+                app.SetTimerInterval(50);
+                app.SetAutoSaveMark(true);
+                System.Threading.Thread.Sleep(400);
+                var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                object saved = System.Activator.CreateInstance(typeof(Autodesk.Revit.DB.Events.DocumentSavedEventArgs), flags, null, new object[] { ModelFile.Load(Path.Combine(dir, "M.rvt")) }, null);
+                typeof(MelsaNor.AutoSaveApp).GetMethod("DocSavedHandler", flags).Invoke(app, new[] { null, saved });
+                Assert.True(File.Exists(Path.Combine(dir, "M@2026.1.2.3.4.5@rvt")));
+            }
+            finally
+            {
+                app.OnShutdown(controlled);
+                Directory.Delete(dir, true);
+            }
+        }
+
         [Fact]
         public void AutoSaveSettingsAreWrittenAndReadBack()
         {

@@ -58,13 +58,17 @@ namespace WelviVio.Tests
             string file = Path.Combine(Path.GetTempPath(), "opening-" + Guid.NewGuid().ToString("N") + ".xml");
             try
             {
-                var result = Run(new CmdOpeningToDb(), Open(), file, out _);
+                // Also a round duct of 300 through the floor: its opening is round, radius 150.
+                string roundDuct = "<element id=\"23\" class=\"DuctType\" name=\"Round\" shape=\"Round\"/><element id=\"107\" class=\"Duct\" type=\"23\" level=\"11\" diameter=\"300\"><curve x1=\"1000\" y1=\"4000\" z1=\"1500\" x2=\"1000\" y2=\"4000\" z2=\"5500\"/></element>";
+                var data = new ExternalCommandData(new UIApplication(ModelFile.Parse(File.ReadAllText(Model).Replace("<activeView", roundDuct + "<activeView"))));
+                var result = Run(new CmdOpeningToDb(), data, file, out _);
                 Assert.Equal(Result.Succeeded, result);
                 var openings = app.OpeningDetectDialog.OpiningList.OfType<DbWallToBeOpened>().ToList();
                 Assert.Equal(new[] { CutType.ePipe, CutType.eDuct, CutType.eBridge }.OrderBy(c => c), openings.Select(o => o.CutType).OrderBy(c => c));
-                DbFloorToBeOpened floorOpening = app.OpeningDetectDialog.OpiningList.OfType<DbFloorToBeOpened>().Single();
-                Assert.Equal(105, floorOpening.HostId);
-                Assert.Equal(106, floorOpening.PipeId);
+                var floorOpenings = app.OpeningDetectDialog.OpiningList.OfType<DbFloorToBeOpened>().ToList();
+                Assert.All(floorOpenings, o => Assert.Equal(105, o.HostId));
+                Assert.Equal(new[] { 106, 107 }, floorOpenings.Select(o => o.PipeId).OrderBy(i => i));
+                Assert.Equal(150, floorOpenings.Single(o => o.PipeId == 107).SectionParameter.Parameter1);
             }
             finally
             {

@@ -324,16 +324,16 @@ namespace MelsaNor {
 
         private string GetFileNameWithoutExtention(String inputString)
         {
-            // Returns the text after the last backslash, i.e. the file name with extension; with
-            // no backslash, the whole string.
-            int lastSlash = inputString.LastIndexOf('\\');
+            // Returns the text after the last separator, i.e. the file name with extension; with
+            // no separator, the whole string.
+            int lastSlash = inputString.LastIndexOfAny(new[] { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar });
             return inputString.Substring(lastSlash + 1, inputString.Length - lastSlash - 1);
         }
 
         private string GetFolderPath(String inputString)
         {
-            int lastSlash = inputString.LastIndexOf('\\');
-            // Keeps the trailing backslash so names can be appended directly; with no backslash,
+            int lastSlash = inputString.LastIndexOfAny(new[] { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar });
+            // Keeps the trailing separator so names can be appended directly; with no separator,
             // returns an empty string.
             return inputString.Substring(0, lastSlash + 1);
         }

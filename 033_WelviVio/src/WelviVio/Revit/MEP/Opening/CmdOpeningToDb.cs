@@ -191,7 +191,8 @@ namespace WelviVio.Revit.MEP.Opening
                         // cable trays, then beams. A false return means the user pressed stop on
                         // that stage's progress bar. The command then ends as Succeeded without
                         // showing the review dialog, and the later stages never run.
-                        if (!CreateOpeningToBeOpenedForDucts(app, doc, ductList, linkfiles, relativePoint, failedOpeing, teamCompanyID))
+                        CreateOpeningToBeOpenedForRoundDucts(app, doc, ductList.FindAll(d => d.DuctType?.Shape == ConnectorProfileType.Round), linkfiles, relativePoint, failedOpeing, teamCompanyID);
+                        if (!CreateOpeningToBeOpenedForDucts(app, doc, ductList.FindAll(d => d.DuctType?.Shape != ConnectorProfileType.Round), linkfiles, relativePoint, failedOpeing, teamCompanyID))
                         {
                             return Result.Succeeded;
                         }
