@@ -20,7 +20,8 @@
 //                                                  flow="In|Out" and system="<PipeSystemType>": the family's flow
 //                                                  direction and system classification)
 //   <element id="101" class="Pipe" type="21" system="22" level="11" diameter="50">     (Duct: width/height, or diameter
-//                                                    if its type is round; a duct has no parameter of the other shape)
+//                                                    if its type is round; a duct has no parameter of the other shape;
+//                                                    the size gives a straight run its solid, get_Geometry's answer)
 //     <curve x1="0" y1="0" z1="3000" x2="5000" y2="0" z2="3000"/>          (add xm/ym/zm, a point on it, for an arc)
 //     <param name="RBS_PIPE_COMMENTS_PARAM" value="riser"/>               (a BuiltInParameter name, or the number code
 //                                                    casts, e.g. name="-1114394" storage="ElementId", or any user name;

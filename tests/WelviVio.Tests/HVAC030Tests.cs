@@ -105,6 +105,16 @@ namespace WelviVio.Tests
             Assert.Equal(new List<PartType> { PartType.Tee, PartType.Elbow }, Fittings(inside));
         }
 
+        /// <summary>Level parallel pipes apart: their end faces (from the pipes' solids) are disjoint, so a link across their near ends with an elbow at each.</summary>
+        [Fact]
+        public void LevelParallelPipesApartGetALinkAcrossTheirNearEnds()
+        {
+            Document document = Join("101 104", new List<string>());
+            Assert.Equal(new List<PartType> { PartType.Elbow, PartType.Elbow }, Fittings(document));
+            Pipe link = VelbeNexJobs.All<Pipe>(document).Single(p => p.Id.IntegerValue >= 100000);
+            Assert.Equal(10000, VelbeNexJobs.Mm(((LocationCurve)link.Location).Curve.Length), 0);
+        }
+
         /// <summary>Pipes of two systems are not paired: nothing is joined.</summary>
         [Fact]
         public void PipesOfTwoSystemsAreNotJoined()

@@ -241,7 +241,7 @@ namespace Autodesk.Revit.DB
 
 	public partial class Solid
 	{
-		/// <summary>Volume by the divergence theorem over the planar faces (the bounding box when the solid has none).</summary>
+		/// <summary>Volume by the divergence theorem over the planar and cylindrical faces (the bounding box when the solid has none).</summary>
 		public double Volume
 		{
 			get
@@ -250,6 +250,7 @@ namespace Autodesk.Revit.DB
 				bool any = false;
 				foreach (Face face in Faces)
 				{
+					if (face is CylindricalFace cylinder) volume += cylinder.VolumeTerm();
 					PlanarFace planar = face as PlanarFace;
 					if (planar == null) continue;
 					any = true;
@@ -337,7 +338,7 @@ namespace Autodesk.Revit.DB
 
 	public static partial class GeometryCreationUtilities
 	{
-		/// <summary>A prism: the profile loops swept along the direction by the distance, with planar bottom, top and side faces.</summary>
+		/// <summary>A prism: the profile loops swept along the direction by the distance, with planar bottom and top faces and a side face per profile curve (cylindrical for an arc).</summary>
 		public static Solid CreateExtrusionGeometry(IList<CurveLoop> profileLoops, XYZ extrusionDir, double extrusionDist)
 		{
 			if (extrusionDist <= 0.0) throw new Autodesk.Revit.Exceptions.ArgumentsInconsistentException("The extrusion distance must be positive.");
@@ -373,7 +374,7 @@ namespace Autodesk.Revit.DB
 					XYZ x = end.Subtract(start).Normalize();
 					XYZ normal = x.CrossProduct(direction).Normalize();
 					if (start.Add(end).Divide(2.0).Add(offset.Divide(2.0)).Subtract(centroid).DotProduct(normal) < 0.0) normal = normal.Negate();
-					PlanarFace side = new PlanarFace(new Plane(x, normal.CrossProduct(x), start));
+					Face side = curve is Arc arc ? (Face)new CylindricalFace(arc, direction, extrusionDist) : new PlanarFace(new Plane(x, normal.CrossProduct(x), start));
 					EdgeArray edges = new EdgeArray();
 					edges.Append(new Edge(curve.Clone()));
 					edges.Append(new Edge(Line.CreateBound(end, end.Add(offset))));

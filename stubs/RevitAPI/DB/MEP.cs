@@ -282,6 +282,32 @@ namespace Autodesk.Revit.DB
 							yield return point + side * (s * halfWidth) + up * (u * halfHeight);
 			}
 		}
+		/// <summary>A straight run (not a wire) is its solid, as Revit gives it: a cylinder of its diameter or a box of its width and height.</summary>
+		public override GeometryElement get_Geometry(Options options)
+		{
+			Line line = (Location as LocationCurve)?.Curve as Line;
+			bool rectangular = Profile != ConnectorProfileType.Round;
+			double width = rectangular ? Width : Diameter, height = rectangular ? Height : Diameter;
+			if (line == null || this is Electrical.Wire || width <= 0.0 || height <= 0.0) return base.get_Geometry(options);
+			XYZ along = line.Direction;
+			XYZ side = (Math.Abs(along.Z) > 0.999 ? XYZ.BasisX : along.CrossProduct(XYZ.BasisZ).Normalize()).Multiply(width / 2);
+			XYZ up = side.CrossProduct(along).Normalize().Multiply(height / 2);
+			XYZ start = line.GetEndPoint(0);
+			CurveLoop profile = new CurveLoop();
+			if (rectangular)
+			{
+				XYZ[] corners = { start - side - up, start + side - up, start + side + up, start - side + up };
+				for (int i = 0; i < 4; i++) profile.Append(Line.CreateBound(corners[i], corners[(i + 1) % 4]));
+			}
+			else
+			{
+				profile.Append(Arc.Create(start, width / 2, 0.0, Math.PI, side, up));
+				profile.Append(Arc.Create(start, width / 2, Math.PI, 2 * Math.PI, side, up));
+			}
+			GeometryElement geometry = new GeometryElement();
+			geometry.Add(GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop> { profile }, along, line.Length));
+			return geometry;
+		}
 		protected virtual BuiltInParameter DiameterParameter => BuiltInParameter.RBS_CURVE_DIAMETER_PARAM;
 		protected virtual BuiltInParameter WidthParameter => BuiltInParameter.RBS_CURVE_WIDTH_PARAM;
 		protected virtual BuiltInParameter HeightParameter => BuiltInParameter.RBS_CURVE_HEIGHT_PARAM;
