@@ -206,17 +206,18 @@ namespace WelviVio.Tests
         {
             string output = StartTests.RunThroughHost("CmdTopBottomDim", Model, "<picks><pick ids=\"131\"/></picks>");
             Assert.Contains("command WelviVio.Revit.MEP.Opening.CmdTopBottomDim: Succeeded", output);
-            Assert.Matches(@"added SpotDimension \d+ value 1361", output);
-            Assert.Matches(@"added SpotDimension \d+ value 1039", output);
+            Assert.Matches(@"added SpotDimension \d+ value 1300", output);
+            Assert.Matches(@"added SpotDimension \d+ value 1100", output);
         }
 
         [Fact]
         public void CmdDrivepipeAddPlacesACasingWhereThePickedPipeCrossesTheWallSizedFromTheTable()
         {
             // The view switch is answered OK (to the 3D view); the DN100 pipe gets the table's D3 (the settings' default part).
-            string output = StartTests.RunThroughHost("CmdDrivepipeAdd", Model, "<picks><pick ids=\"102\"/></picks>", DialogResult.OK);
+            // Picked twice: the second casing replaces the first and gets the parameters the first bound to its category.
+            string output = StartTests.RunThroughHost("CmdDrivepipeAdd", Model, "<picks><pick ids=\"102\"/><pick ids=\"102\"/></picks>", DialogResult.OK);
             Assert.Contains("command WelviVio.Revit.MEP.Opening.CmdDrivepipeAdd: Succeeded", output);
-            Assert.Matches(@"added FamilyInstance \d+ ""DFS穿引管"" at \(1500, 0, 1500\) 宽度=0.6562", output);
+            Assert.Matches(@"added FamilyInstance \d+ ""DFS穿引管"" at \(1500, 0, 1500\) .*宽度=0.6562", output);
             Assert.Contains("ConfigFileDimType=DFS非柔性防水穿墙管180", output);
         }
 

@@ -178,7 +178,7 @@ namespace Autodesk.Revit.DB
 		Face = 4
 	}
 
-	/// <summary>Casts a ray through the document: hits are elements whose location curve the ray crosses in plan.</summary>
+	/// <summary>Casts a ray through the document: hits are elements whose location curve the ray crosses in plan (a vertical ray: their faces above or below).</summary>
 	public partial class ReferenceIntersector
 	{
 		private readonly ElementFilter filter;
@@ -204,6 +204,7 @@ namespace Autodesk.Revit.DB
 				Curve flat = Flatten(curve, origin.Z);
 				IntersectionResultArray results;
 				if (flat == null || flat.Intersect(ray, out results) != SetComparisonResult.Overlap || results == null) continue;
+				if (Math.Abs(direction.Normalize().Z) > 0.999999) { hits.AddRange(Vertical(element, origin, direction.Z)); continue; }
 				foreach (IntersectionResult result in results)
 				{
 					double along = result.XYZPoint.Subtract(origin).DotProduct(direction.Normalize());
@@ -211,6 +212,15 @@ namespace Autodesk.Revit.DB
 				}
 			}
 			return hits.OrderBy(h => h.Proximity).ToList();
+		}
+
+		/// <summary>A vertical ray in an element meets its foot and head and the bottom and top of the instances it hosts (cut in it) around the ray.</summary>
+		private IEnumerable<ReferenceWithContext> Vertical(Element element, XYZ origin, double up)
+		{
+			IEnumerable<BoundingBoxXYZ> boxes = view.Document.AllElements().OfType<FamilyInstance>().Where(i => i.Host?.Id == element.Id).Select(i => i.get_BoundingBox(null))
+				.Where(b => b != null && origin.X >= b.Min.X && origin.X <= b.Max.X && origin.Y >= b.Min.Y && origin.Y <= b.Max.Y).Append(element.get_BoundingBox(null));
+			foreach (double z in boxes.SelectMany(b => new[] { b.Min.Z, b.Max.Z }).Where(z => (z - origin.Z) * up >= 0.0))
+				yield return new ReferenceWithContext(new Reference(element.Id, new XYZ(origin.X, origin.Y, z)), Math.Abs(z - origin.Z));
 		}
 
 		private static Curve Flatten(Curve curve, double z)

@@ -567,17 +567,24 @@ namespace Autodesk.Revit.DB
 
 		private void Apply(Definition key, Binding item)
 		{
+			if (document != null) foreach (Element element in document.AllElements()) Apply(key, item, element);
+		}
+
+		/// <summary>An element added later gets the parameters bound to its category too.</summary>
+		internal void Apply(Element element)
+		{
+			foreach (KeyValuePair<Definition, Binding> pair in items) Apply(pair.Key, pair.Value, element);
+		}
+
+		private static void Apply(Definition key, Binding item, Element element)
+		{
 			ElementBinding binding = item as ElementBinding;
-			if (binding == null || document == null) return;
+			if (binding == null || element.Category == null || !binding.Categories.Contains(element.Category)) return;
+			if (binding is TypeBinding != element is ElementType) return;
 			StorageType storage = key.ParameterType == ParameterType.Text || key.ParameterType == ParameterType.URL ? StorageType.String
 				: (key.ParameterType == ParameterType.Integer || key.ParameterType == ParameterType.YesNo ? StorageType.Integer : StorageType.Double);
-			foreach (Element element in document.AllElements())
-			{
-				if (element.Category == null || !binding.Categories.Contains(element.Category)) continue;
-				if (binding is TypeBinding != element is ElementType) continue;
-				Parameter parameter = element.EnsureParameter(key.Name, storage);
-				if (key is ExternalDefinition external) parameter.GUID = external.GUID;
-			}
+			Parameter parameter = element.EnsureParameter(key.Name, storage);
+			if (key is ExternalDefinition external) parameter.GUID = external.GUID;
 		}
 
 		public DefinitionBindingMapIterator ForwardIterator() => new DefinitionBindingMapIterator(items.ToList());
