@@ -595,13 +595,13 @@ namespace WelviVio.HVAC
             double offset = 0;
             switch (fromSet)
             {
-                case 1:
-                    // Case 1 gives the centre height: LevelOffset plus half the height. For
+                case 2:
+                    // Case 2 gives the top height: LevelOffset (the centre) plus half the height. For
                     // example, LevelOffset 3 ft and height 1 ft give 3.5 ft.
                     offset = hyDuct.GetHeightOrDiameter() / 2 + duct.LevelOffset;
                     break;
-                case 2:
-                    // Case 2 passes LevelOffset through unchanged.
+                case 1:
+                    // Case 1 passes LevelOffset through unchanged.
                     offset = duct.LevelOffset;
                     break;
                 case 3:
@@ -1624,13 +1624,13 @@ namespace WelviVio.HVAC
                     double halfHeight = hyDuct.GetHeightOrDiameter() / 2;
                     switch (alignTypeNum)
                     {
-                        case 1:
-                            // SetOffSet receives the duct's top-based value. Centre subtracts half
+                        case 2:
+                            // SetOffSet receives the duct's centre. Top subtracts half
                             // the height and bottom adds it. For example, a height of 1 ft with
-                            // centre at 3.5 ft gives 3 ft.
+                            // top at 3.5 ft gives 3 ft.
                             normOffset = alignOffset - halfHeight;
                             break;
-                        case 2:
+                        case 1:
                             normOffset = alignOffset;
                             break;
                         case 3:

@@ -1,5 +1,10 @@
 using System;
 using System.IO;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using WelviVio.HVAC;
+using WelviVio.HVAC.SystemBranchUpDown;
 using Xunit;
 
 namespace WelviVio.Tests
@@ -100,6 +105,48 @@ namespace WelviVio.Tests
             Assert.Contains("MessageBoxForm) closed by the host", output);
             Assert.Contains("command WelviVio.HVAC.DirectAutoRoundBeam: Succeeded", output);
             Assert.Contains("  Pipe: 3", output);
+        }
+            /// <summary>
+        /// Behind DuctAlignmentAndRoungBeam's licence check: duct 111 picked alone and aligned to a given height puts its
+        /// centre there in centre mode, its top in top mode.
+        /// </summary>
+        [Theory]
+        [InlineData("DuctCenter", 3000)]
+        [InlineData("DuctTop", 2900)]
+        public void DuctAlignmentToAGivenHeight(string mode, double centre)
+        {
+            UIDocument ui = new UIApplication(ModelFile.Parse(File.ReadAllText(Model).Replace("<picks>", "<picks><pick ids=\"111\" x=\"1000\" y=\"2000\" z=\"3200\"/>"))).ActiveUIDocument;
+            using (var t = new Transaction(ui.Document, "align"))
+            {
+                t.Start();
+                new AlignmentDucts(ui.Document, ui.Selection).AlignDuctSet(mode, true, 3000 / 304.8, 1);
+                t.Commit();
+            }
+            Assert.Equal(centre, ((LocationCurve)ui.Document.GetElement(new ElementId(111)).Location).Curve.GetEndPoint(0).Z * 304.8, 6);
+        }
+
+        /// <summary>
+        /// Behind BranchUpHillCommand's licence check: pipe 101, its end elbowed to a pipe along Y, raised 300 mm at the
+        /// form's 90° bend: a vertical piece joins it down to the elbow.
+        /// </summary>
+        [Fact]
+        public void BranchRaisedAtItsElbowGetsAVerticalPiece()
+        {
+            Document doc = ModelFile.Parse(File.ReadAllText(Model).Replace("  <element id=\"301\"", "  <element id=\"104\" class=\"Pipe\" type=\"21\" system=\"22\" level=\"11\" diameter=\"50\"><curve x1=\"6000\" y1=\"0\" z1=\"3000\" x2=\"6000\" y2=\"2000\" z2=\"3000\"/></element>"
+                + "<element id=\"201\" class=\"FamilyInstance\" type=\"31\" level=\"11\"><point x=\"6000\" y=\"0\" z=\"3000\"/></element><connect from=\"101:1\" to=\"201:0\"/><connect from=\"104:0\" to=\"201:1\"/>\n  <element id=\"301\""));
+            MEPCurve pipe = (MEPCurve)doc.GetElement(new ElementId(101));
+            using (var form = new FormBranchUpHill(new WelviVio.LIB.HYWindowHandle(IntPtr.Zero)))
+            using (var t = new Transaction(doc, "raise"))
+            {
+                form.cmbBendAngle.Text = "90°";
+                t.Start();
+                var manager = new SystemUpDownManager(pipe, new XYZ(3000 / 304.8, 0, 3000 / 304.8)) { UpDownValue = 300 / 304.8 };
+                Assert.True(manager.DoUpDown(form, manager.GetUpDownElemId(form, new XYZ(1000 / 304.8, 0, 3000 / 304.8), doc).Select(doc.GetElement).ToList(), doc, pipe));
+                t.Commit();
+            }
+            Curve piece = ((LocationCurve)new FilteredElementCollector(doc).OfClass(typeof(Autodesk.Revit.DB.Plumbing.Pipe)).Last().Location).Curve;
+            Assert.True(piece.GetEndPoint(0).IsAlmostEqualTo(new XYZ(6000, 0, 3300) / 304.8), piece.GetEndPoint(0).ToString());
+            Assert.True(piece.GetEndPoint(1).IsAlmostEqualTo(new XYZ(6000, 0, 3000) / 304.8));
         }
     }
 }

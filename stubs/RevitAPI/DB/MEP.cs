@@ -405,6 +405,15 @@ namespace Autodesk.Revit.DB
 			foreach (Connector connector in ConnectorManager.connectors) connector.DisconnectAll();
 		}
 
+		/// <summary>A new offset moves the run up or down, its start to that height above its level, as Revit does.</summary>
+		internal override void ParameterChanged(Parameter parameter)
+		{
+			Curve curve = (location as LocationCurve)?.Curve;
+			if (parameter.BuiltIn != BuiltInParameter.RBS_OFFSET_PARAM || curve == null || !curve.IsBound) return;
+			double rise = parameter.AsDouble() + ((document?.GetElement(LevelId) as Level)?.Elevation ?? 0.0) - curve.GetEndPoint(0).Z;
+			((LocationCurve)location).Curve = curve.CreateTransformed(Transform.CreateTranslation(new XYZ(0.0, 0.0, rise)));
+		}
+
 		protected override void RefreshComputed(Parameter parameter)
 		{
 			base.RefreshComputed(parameter);

@@ -84,6 +84,7 @@ namespace Autodesk.Revit.DB.Mechanical
 
 		internal override void ParameterChanged(Parameter parameter)
 		{
+			base.ParameterChanged(parameter);
 			if (parameter.BuiltIn == BuiltInParameter.RBS_DUCT_SYSTEM_TYPE_PARAM) systemTypeId = parameter.AsElementId();
 		}
 	}

@@ -59,6 +59,7 @@ namespace Autodesk.Revit.DB.Plumbing
 
 		internal override void ParameterChanged(Parameter parameter)
 		{
+			base.ParameterChanged(parameter);
 			if (parameter.BuiltIn == BuiltInParameter.RBS_PIPING_SYSTEM_TYPE_PARAM) systemTypeId = parameter.AsElementId();
 		}
 	}
