@@ -69,6 +69,7 @@ namespace WelviVio.Tests
             Assert.Equal(50, insulation.Thickness);
             Assert.Equal(30, insulation.WarmMediumTemp);
             Assert.Equal(26, insulation.SummerDesignTemp);
+            Assert.Equal(0, new HVACUserSetting().GetEquipmentCoilSetText().CoolWater);
         }
 
         // ---- global user settings (Config.xml) ----
