@@ -83,6 +83,43 @@ namespace WelviVio.Tests
         }
 
         [Fact]
+        public void CmdLegendMappingKeepsTheSavedMapping()
+        {
+            string file = Path.Combine(WelviVio.LIB.Product.WorkingLocation, "100移电系统图", "IMagcMAPD.data");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, "<LegendMappingGroup><MappingItem FamilyName=\"闸阀\" LegendName=\"阀门\"/></LegendMappingGroup>");
+            try
+            {
+                Assert.Contains("CmdLegendMapping: Succeeded", StartTests.RunThroughHost("CmdLegendMapping", Path.Combine(Models, "systemdiagram-riser.xml")));
+                string saved = File.ReadAllText(file);
+                Assert.StartsWith("<?xml", saved);
+                Assert.Contains("FamilyName=\"闸阀\"", saved);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void CmdLegendManageDrawsTheChosenLegendAtThePickedPoint()
+        {
+            string file = Path.Combine(WelviVio.LIB.Product.WorkingLocation, "100移电系统图", "IMagcIFileMAI.data");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, "<LegendGroup><legendGroup><Name>阀门</Name><RightLink><SubNode><CurveInfo><EndPoint><X>1</X></EndPoint></CurveInfo></SubNode></RightLink></legendGroup></LegendGroup>");
+            File.WriteAllText(Path.Combine(Path.GetTempPath(), "SystemDiagramLegendManage.hy"), "阀门\n0\n1.0\n");
+            try
+            {
+                string output = StartTests.RunThroughHost("CmdLegendManage", Path.Combine(Models, "systemdiagram-riser.xml"), "<picks><pick x=\"1000\" y=\"2000\" z=\"0\"/></picks>", System.Windows.Forms.DialogResult.OK);
+                Assert.Contains("added DetailLine 100001 (1000, 2000, 0) - (1304.8, 2000, 0)", output);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void TheDiagramCommandsWorkOnlyInADraftingView()
         {
             List<string> dialogs = new List<string>();

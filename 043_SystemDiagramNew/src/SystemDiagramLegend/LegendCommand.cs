@@ -1,5 +1,7 @@
 using Autodesk.Revit.UI;
+using SystemDiagramNew;
 using SystemDiagramNew.SystemDiagramLegend;
+using SystemDiagramNew.SystemDiagramLegend.DataDefine;
 
 namespace RevitLegendCommands
 {
@@ -26,10 +28,22 @@ namespace RevitLegendCommands
 
         public void ManageLegends()
         {
-            using (var form = new LegendManageForm(cmdData))
+            // 选择图例 takes the picked graphics into the chosen legend and reopens the dialog; 绘制 draws it at a picked point.
+            bool selected;
+            do
             {
-                form.ShowDialog();
-            }
+                using (var form = new LegendManageForm(cmdData))
+                {
+                    form.ShowDialog();
+                    Legend legend = form.CurrentSelectedLegend;
+                    selected = form.theResultType == LegendManageForm.ResultType.RT_OnSelect && new LegendEditor(cmdData).SelectLegendGraphInfos(ref legend);
+                    if (selected)
+                        XMLKit.AddLegendInfoToLegendFile(LegendInfoFilePathKit.LegendDataFilePath(), form.CurrentSelectedLegendGroup);
+                    else if (form.theResultType == LegendManageForm.ResultType.RT_OnDrawing)
+                        new DrawingKit(cmdData, 0, form.DrawLegendScale) { View = cmdData.Application.ActiveUIDocument.ActiveView }
+                            .DrawingLegend(legend, cmdData.Application.ActiveUIDocument.Selection.PickPoint("请选择图例位置。"));
+                }
+            } while (selected);
         }
     }
 }

@@ -164,7 +164,7 @@ namespace SystemDiagramNew.SystemDiagramLegend
 		/// </summary>
 		private void UpdateLegendMappingXMLFile()
 		{
-			string path = WelviVio.LIB.Product.WorkingLocation + @"\FamilyParamInfo.xml";
+			string path = LegendInfoFilePathKit.LegendMappingInfoFilePath();
 			// If the working copy is missing, the template is copied in first. A failed copy is
 			// swallowed by TryCopy, and the write below still runs on the target path.
 			if (!File.Exists(path))

@@ -49,9 +49,7 @@ namespace SystemDiagramNew.SystemDiagramLegend.DataDefine
             string srcData = System.IO.Path.Combine(Product.DataLocation, "100移电系统图\\IMagcMAPD.data");
             string destData = System.IO.Path.Combine(Product.WorkingLocation, "100移电系统图\\IMagcMAPD.data");
 
-            // Because this starts as true, the mapping file is copied on every call, whatever the
-            // checks below find.
-            bool needCopy = true;
+            bool needCopy = false;
             if (!File.Exists(destData))
             {
                 needCopy = true;
