@@ -162,7 +162,7 @@ namespace SeltaZo.OpeningProfile
             // The dictionary is replaced before the file check, so a missing file leaves an empty
             // rule set rather than the old one.
             xmlPipeRuleData = new Dictionary<string, List<PipeRuleData>>();
-            string path = Product.UserDataLocation + "PipeRuleData.xml";
+            string path = Product.UserDataLocation + @"\PipeRuleData.xml";
             XmlDocument doc = new XmlDocument();
 
             if (File.Exists(path))
@@ -199,7 +199,7 @@ namespace SeltaZo.OpeningProfile
         public static void GetXMLCasingRuleData()
         {
             xmlCasingRuleData = new Dictionary<string, List<CasingRuleData>>();
-            string path = Product.UserDataLocation + "CasingRuleData.xml";
+            string path = Product.UserDataLocation + @"\CasingRuleData.xml";
             XmlDocument doc = new XmlDocument();
 
             if (File.Exists(path))
@@ -235,7 +235,7 @@ namespace SeltaZo.OpeningProfile
         /// </summary>
         public static void GetXMLData()
         {
-            string path = Product.UserDataLocation + "PageData.xml";
+            string path = Product.UserDataLocation + @"\PageData.xml";
             XmlDocument doc = new XmlDocument();
 
             if (File.Exists(path))

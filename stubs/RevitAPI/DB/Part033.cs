@@ -1,7 +1,8 @@
 // Stands in for Revit's RevitAPI.dll: the floor body 033_WelviVio's opening detection meets (a floor's geometry is
-// the prism of its outline, top at its level, as thick as the model file says) and the instance parameters a family
+// the prism of its outline, top at its level, as thick as the model file says, its bounding box that prism's) and the instance parameters a family
 // gives the instances placed (a casing's widths).
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
@@ -21,6 +22,12 @@ namespace Autodesk.Revit.DB
 			CurveLoop bottom = CurveLoop.Create(curves);
 			geometry.Add(GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop> { bottom }, XYZ.BasisZ, thickness));
 			return geometry;
+		}
+
+		protected override IEnumerable<XYZ> ExtraBoundingPoints()
+		{
+			double top = (Document?.GetElement(LevelId) as Level)?.Elevation ?? 0.0;
+			return outline == null ? Enumerable.Empty<XYZ>() : outline.SelectMany(c => c.Tessellate()).SelectMany(p => new[] { new XYZ(p.X, p.Y, top), new XYZ(p.X, p.Y, top - thickness) });
 		}
 	}
 

@@ -247,9 +247,8 @@ namespace AlriNo.Cmd
                     // returns false. It still sets dRadius to the service's own size in mm,
                     // without clearance.
                     JudgeOnePipeSizeChange(refs, doc, ref dRadius);
-                    // The size is turned from mm into feet so it is in the same units as the
-                    // crossing point's Z.
-                    SetHoleHeightParameter(elem, doc, lstSidePoints[0].Z, dRadius / feetToMm);
+                    // The texts are in metres, as the opening's creation writes them.
+                    SetHoleHeightParameter(elem, doc, lstSidePoints[0].Z * feetToMm / 1000, dRadius / 1000);
                     string strHoleHeight = elem.get_Parameter(BuiltInParameter.INSTANCE_ELEVATION_PARAM).AsValueString();
                     #endregion
                 }
@@ -374,7 +373,7 @@ namespace AlriNo.Cmd
             transSchema.Commit();
         }
         /// <summary>
-        /// dCenterZ and dHoleHeight must be in the same unit, internal feet. Any failure is
+        /// dCenterZ and dHoleHeight must be in the same unit, metres. Any failure is
         /// swallowed, so a missing parameter leaves the texts unchanged without stopping the loop.
         /// </summary>
         public void SetHoleHeightParameter(Element elemHole, Document doc, double dCenterZ, double dHoleHeight)
