@@ -24,7 +24,8 @@ namespace WelviVio.Tests
 
         /// <summary>
         /// Runs the command in-process; each dialog it opens is recorded and closed as the host does, but those
-        /// whose title is given are answered with their 确定 (OK) button, as a user who takes the offered choice.
+        /// whose title is given are answered with their 确定 (OK) button, as a user who takes the offered choice,
+        /// and a panel's choice of that text is taken.
         /// </summary>
         private static Result Run(IExternalCommand command, ExternalCommandData data, List<string> dialogs, params string[] ok)
         {
@@ -37,6 +38,7 @@ namespace WelviVio.Tests
                     {
                         if (!seen.Add(form)) { form.Close(); continue; }
                         dialogs.Add(form.Text);
+                        Controls(form).OfType<System.Windows.Forms.RadioButton>().Where(b => ok.Contains(b.Text)).ToList().ForEach(b => b.Checked = true);
                         var button = ok.Contains(form.Text) ? Controls(form).OfType<System.Windows.Forms.Button>().FirstOrDefault(b => b.Text == "确定") : null;
                         if (button != null) button.PerformClick(); else form.Close();
                     }
@@ -186,6 +188,34 @@ namespace WelviVio.Tests
             Assert.DoesNotContain("管尺寸连接", dialogs);
             Assert.Single(VelbeNexJobs.All<Duct>(doc));
             Assert.Empty(Fittings(doc));
+        }
+
+        /// <summary>
+        /// The panel's other ways take effect from the next pick (here after a refused one): the on-duct way (自身开口)
+        /// with no take-off family in the model fails, and its pass is undone whole (hvac012-under.xml).
+        /// </summary>
+        [Fact]
+        public void HYDuctConnectAirrTerminalOnDuctWayWithoutItsTakeOffFamilyLeavesTheDuctAsItWas()
+        {
+            var data = Open("hvac012-under.xml", "<pick ids=\"101\" x=\"0\" y=\"1000\" z=\"2800\"/><pick ids=\"202\"/><pick ids=\"102\" x=\"1000\" y=\"1000\" z=\"2800\"/><pick ids=\"202\"/>");
+            Assert.Equal(Result.Failed, Run(new HYDuctConnectAirrTerminal(), data, new List<string>(), "自身开口"));
+            var doc = VelbeNexJobs.Doc(data);
+            Assert.Equal(2, ((Duct)doc.GetElement(new ElementId(102))).ConnectorManager.Connectors.Size);
+            Assert.Empty(Fittings(doc));
+        }
+
+        /// <summary>The take-off way (侧接) runs a Ø250 duct from the round duct down to the round terminal under it (hvac012-under.xml).</summary>
+        [Fact]
+        public void HYDuctConnectAirrTerminalTakeOffWayJoinsARoundTerminalUnderARoundDuct()
+        {
+            var data = Open("hvac012-under.xml", "<pick ids=\"101\" x=\"0\" y=\"1000\" z=\"2800\"/><pick ids=\"202\"/><pick ids=\"101\" x=\"0\" y=\"2000\" z=\"2800\"/><pick ids=\"201\"/>");
+            Assert.Equal(Result.Succeeded, Run(new HYDuctConnectAirrTerminal(), data, new List<string>(), "侧接", "管尺寸连接"));
+            var doc = VelbeNexJobs.Doc(data);
+            var branch = VelbeNexJobs.All<Duct>(doc).Single(d => d.Id.IntegerValue > 200);
+            var line = (Line)((LocationCurve)branch.Location).Curve;
+            Assert.Equal(new[] { 0.0, 2500, 2800, 0, 2500, 2200, 250 }, new[] { line.GetEndPoint(0).X, line.GetEndPoint(0).Y, line.GetEndPoint(0).Z, line.GetEndPoint(1).X, line.GetEndPoint(1).Y, line.GetEndPoint(1).Z, branch.Diameter }.Select(VelbeNexJobs.Mm));
+            Assert.True(Joined(branch));
+            Assert.Single(Fittings(doc));
         }
 
         [Fact]

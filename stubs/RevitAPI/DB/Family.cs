@@ -78,6 +78,9 @@ namespace Autodesk.Revit.DB
 		/// <summary>An instance is named by its type, as in Revit.</summary>
 		public override string Name { get => Symbol?.Name ?? base.Name; set => base.Name = value; }
 
+		/// <summary>As in Revit, an instance has no duct's diameter.</summary>
+		internal override bool CanHave(BuiltInParameter parameterId) => parameterId != BuiltInParameter.RBS_CURVE_DIAMETER_PARAM;
+
 		public MEPModel MEPModel => mepModel = MEPModel.For(this, mepModel);
 		public StructuralType StructuralType { get; internal set; }
 		public Element Host { get; internal set; }
