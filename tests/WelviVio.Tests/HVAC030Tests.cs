@@ -143,5 +143,24 @@ namespace WelviVio.Tests
                 Assert.Equal(!joined, dialogs.Any(d => d.Contains("请选择两个管道")));
             }
         }
+
+        /// <summary>
+        /// ConnectRadiatorBath's two-pipe join (behind its licence check, so RadiatorConnHelper directly) on
+        /// tests/models/hvac030-radiator.xml: the supply branch drops to a tee on the main under it, the return's
+        /// jogs past that main to a tee on its own.
+        /// </summary>
+        [Fact]
+        public void TheRadiatorsBranchesAreJoinedToTheirMainsByTees()
+        {
+            ExternalCommandData data = new ExternalCommandData(new UIApplication(ModelFile.Load(Model.Replace("joins", "radiator"))));
+            Document document = VelbeNexJobs.Doc(data);
+            new Transaction(document, "r").Start();
+            RadiatorConnHelper helper = new RadiatorConnHelper(document, data.Application.ActiveUIDocument.Selection) { ConnStyle = 1, DistanceSupply = 200, DistanceReturn = 200 };
+            helper.SelectElementSet();
+            int notJoined = 0;
+            Assert.True(helper.ConnectRadiatorSet(helper.GetBasePoint(), ref notJoined));
+            Assert.Equal(2, VelbeNexJobs.All<FamilyInstance>(document).Count(f => (f.MEPModel as MechanicalFitting)?.PartType == PartType.Tee));
+            Assert.Equal(0, notJoined);
+        }
     }
 }
