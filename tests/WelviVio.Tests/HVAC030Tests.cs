@@ -162,5 +162,16 @@ namespace WelviVio.Tests
             Assert.Equal(2, VelbeNexJobs.All<FamilyInstance>(document).Count(f => (f.MEPModel as MechanicalFitting)?.PartType == PartType.Tee));
             Assert.Equal(0, notJoined);
         }
+
+        /// <summary>GroupValueManage on tests/models/hvac030-valve.xml: a valve 500 mm in from the pipe's start; the far piece starts at its outlet.</summary>
+        [Fact]
+        public void AValveSplitsThePipeAndThePiecesMeetItsConnectors()
+        {
+            Document document = ModelFile.Load(Model.Replace("joins", "valve"));
+            new Transaction(document, "v").Start();
+            Pipe pipe = VelbeNexJobs.All<Pipe>(document).Single();
+            Assert.True(new GroupValueManage(document, pipe, XYZ.Zero, 500, new FilteredElementCollector(document).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>().ToList()).Go());
+            Assert.Equal(new[] { 0.0, 700 }, VelbeNexJobs.All<Pipe>(document).Select(p => System.Math.Round((p.Location as LocationCurve).Curve.GetEndPoint(0).X * 304.8)).OrderBy(x => x));
+        }
     }
 }

@@ -1,5 +1,6 @@
 // Stands in for Revit's RevitAPI.dll (Autodesk.Revit.DB.ElementTransformUtils): moving, rotating, mirroring and
-// copying elements held in the Document's memory; connectors of family instances go along.
+// copying elements held in the Document's memory; connectors of family instances go along (moved, with the
+// ends of the runs joined to them).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -53,6 +54,14 @@ namespace Autodesk.Revit.DB
 		{
 			Element element = document.GetElement(elementToMove);
 			element?.Location?.Move(translation);
+			// As in Revit, a run's end joined to a moved instance's connector follows it.
+			if (element is FamilyInstance instance && instance.MEPModel?.ConnectorManager != null)
+				foreach (Connector connector in instance.MEPModel.ConnectorManager.connectors)
+					foreach (Connector end in connector.links.Where(l => l.Owner is MEPCurve && l.Id < 2).ToList())
+					{
+						LocationCurve run = (LocationCurve)end.Owner.Location;
+						run.Curve = Line.CreateBound(end.Id == 0 ? connector.Origin : run.Curve.GetEndPoint(0), end.Id == 1 ? connector.Origin : run.Curve.GetEndPoint(1));
+					}
 		}
 
 		public static void MoveElements(Document document, ICollection<ElementId> elementsToMove, XYZ translation)
