@@ -163,15 +163,18 @@ namespace WelviVio.Tests
             Assert.Equal(0, notJoined);
         }
 
-        /// <summary>GroupValueManage on tests/models/hvac030-valve.xml: a valve 500 mm in from the pipe's start; the far piece starts at its outlet.</summary>
+        /// <summary>GroupValueManage on tests/models/hvac030-valve.xml: a valve 500 mm in from the pipe's start; the far piece starts at its
+        /// outlet. A valve 100 mm before the far end is refused (its slot is 300 mm at the view's scale 100).</summary>
         [Fact]
         public void AValveSplitsThePipeAndThePiecesMeetItsConnectors()
         {
             Document document = ModelFile.Load(Model.Replace("joins", "valve"));
             new Transaction(document, "v").Start();
             Pipe pipe = VelbeNexJobs.All<Pipe>(document).Single();
-            Assert.True(new GroupValueManage(document, pipe, XYZ.Zero, 500, new FilteredElementCollector(document).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>().ToList()).Go());
+            List<FamilySymbol> valve = new FilteredElementCollector(document).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>().ToList();
+            Assert.True(new GroupValueManage(document, pipe, XYZ.Zero, 500, valve).Go());
             Assert.Equal(new[] { 0.0, 700 }, VelbeNexJobs.All<Pipe>(document).Select(p => System.Math.Round((p.Location as LocationCurve).Curve.GetEndPoint(0).X * 304.8)).OrderBy(x => x));
+            Assert.False(new GroupValueManage(document, pipe, XYZ.Zero, 400, valve, false).Go());
         }
     }
 }

@@ -57,6 +57,18 @@ namespace Autodesk.Revit.DB
 
 		public Level GenLevel => document?.GetElement(LevelId) as Level;
 
+		/// <summary>VIEW_SCALE is the view's Scale, as in Revit (read and set).</summary>
+		protected override void RefreshComputed(Parameter parameter)
+		{
+			base.RefreshComputed(parameter);
+			if (parameter.BuiltIn == BuiltInParameter.VIEW_SCALE) parameter.SetValue(Scale);
+		}
+
+		internal override void ParameterChanged(Parameter parameter)
+		{
+			if (parameter.BuiltIn == BuiltInParameter.VIEW_SCALE) Scale = parameter.AsInteger();
+		}
+
 		public void HideElements(ICollection<ElementId> elementIdSet)
 		{
 			foreach (ElementId id in elementIdSet) hiddenIds.Add(id);
