@@ -142,7 +142,6 @@ namespace WelviVio.Tests
             Assert.Matches("HengLiXiuJianSpider( stopped|: Failed)", output);
             Assert.DoesNotContain("FamilyInstance", output);
         }
-    
 
         [Fact]
         public void PumpValveSetOpensThePumpValveSettings()
@@ -158,7 +157,8 @@ namespace WelviVio.Tests
             string output = StartTests.RunThroughHost("WelviVio.HVAC.Prefab.MachiningCount.CmdMachiningCount", Model);
             Assert.Matches("CmdMachiningCount( stopped|: Failed)", output);
         }
-            private static string Model040(string name) => Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(StartTests.BinDir)), "tests", "models", "hvac040-" + name + ".xml");
+
+        private static string Model040(string name) => Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(StartTests.BinDir)), "tests", "models", "hvac040-" + name + ".xml");
 
         /// <summary>A level pipe and one 1 m above rising away from it: both drawn to the corner (the sloped one on its slope), a riser between, an elbow at each end.</summary>
         [Theory]
