@@ -80,15 +80,35 @@ namespace WelviVio.HVAC
 
         /// <summary>
         /// Joins two runs through a new piece from one end point to the other, with an elbow at each end.
+        /// Where the end points meet, each run is first drawn back two diameters from them, so the piece
+        /// cuts across the corner.
         /// </summary>
         public void connect45Elbow(Pipe firstPipe, XYZ firstPoint, Pipe secondPipe, XYZ secondPoint, Document doc)
         {
+            if (firstPoint.IsAlmostEqualTo(secondPoint))
+            {
+                double back = 2.0 * Math.Max(firstPipe.Diameter, secondPipe.Diameter);
+                firstPoint = DrawBack(firstPipe, firstPoint, back);
+                secondPoint = DrawBack(secondPipe, secondPoint, back);
+            }
             Pipe piece = BradaDor.NewPipe(firstPipe, firstPoint, secondPoint);
             doc.Regenerate();
             HYPiping<Pipe> link = new HYPiping<Pipe>(piece);
             doc.Create.NewElbowFitting(new HYPiping<Pipe>(firstPipe).GetCloseConnector(firstPoint), link.GetCloseConnector(firstPoint));
             doc.Create.NewElbowFitting(new HYPiping<Pipe>(secondPipe).GetCloseConnector(secondPoint), link.GetCloseConnector(secondPoint));
             doc.Regenerate();
+        }
+
+        /// <summary>Moves the run's end at the point the given length along it, keeping its far end; returns the new end.</summary>
+        private static XYZ DrawBack(Pipe pipe, XYZ point, double length)
+        {
+            HYPiping<Pipe> piping = new HYPiping<Pipe>(pipe);
+            XYZ start = piping.StartConnector.Origin;
+            XYZ end = piping.EndConnector.Origin;
+            bool startNear = start.DistanceTo(point) < end.DistanceTo(point);
+            XYZ drawn = point + ((startNear ? end : start) - point).Normalize() * length;
+            piping.Extend(startNear ? drawn : start, startNear ? end : drawn);
+            return drawn;
         }
     }
 }

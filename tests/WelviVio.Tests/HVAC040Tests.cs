@@ -169,6 +169,10 @@ namespace WelviVio.Tests
             string output = StartTests.RunThroughHost("WelviVio.HVAC." + command, Model040("slope"), picks);
             Assert.Contains("added Pipe 100002 (6000, 0, 3000) - (6000, 0, 3975)", output);
             Assert.Contains("FamilyInstance: 2", output);
+
+            // Falling away from the corner, it meets the riser at 88.6°: both drawn back from the corner, a piece across it.
+            string falling = StartTests.RunThroughHost("WelviVio.HVAC." + command, Model040("slope-falling"), picks);
+            Assert.Contains("added Pipe 100004 (6000, 0, 4025) - (6000, 100, 4122.5)", falling);
         }
 
         [Fact]
