@@ -67,11 +67,10 @@ namespace WelviVio.HVAC
 
                         bool bLack = true;
                         double zVerPipeMax = 0;
-                        double zVerPipeMin = 0;
+                        double zVerPipeMin = -100000;
                         // max starts at 100000 as a sentinel and ends up as the lowest Z among the
-                        // downward-facing sprinklers. zVerPipeMin ends up as the highest Z of the
-                        // other sprinklers, with zVerPipeMax as scratch, but the comparison starts
-                        // from 0, so tops at or below Z 0 never set bMax.
+                        // downward-facing sprinklers. zVerPipeMin, from -100000 likewise, ends up as
+                        // the highest Z of the other sprinklers, with zVerPipeMax as scratch.
                         double max = 100000;
                         double min = 0;
                         bool bMax = false;

@@ -105,7 +105,8 @@ namespace WelviVio.Tests
             Assert.Equal(new List<PartType> { PartType.Tee, PartType.Elbow }, Fittings(inside));
         }
 
-        /// <summary>Level parallel pipes apart: their end faces (from the pipes' solids) are disjoint, so a link across their near ends with an elbow at each.</summary>
+        /// <summary>Level parallel pipes apart: their end faces (from the pipes' solids) are disjoint, so a link across their near ends with an elbow at each
+        /// (one past the other's end on hvac040-parallel.xml: no end across from the other run, so no offset route from a far end).</summary>
         [Fact]
         public void LevelParallelPipesApartGetALinkAcrossTheirNearEnds()
         {
@@ -113,6 +114,8 @@ namespace WelviVio.Tests
             Assert.Equal(new List<PartType> { PartType.Elbow, PartType.Elbow }, Fittings(document));
             Pipe link = VelbeNexJobs.All<Pipe>(document).Single(p => p.Id.IntegerValue >= 100000);
             Assert.Equal(10000, VelbeNexJobs.Mm(((LocationCurve)link.Location).Curve.Length), 0);
+
+            Assert.Contains("added Pipe 100003 (4500, 0, 3000) - (4500, 1500, 3000)", StartTests.RunThroughHost("WelviVio.HVAC.HYConnectBatch", Model.Replace("hvac030-joins", "hvac040-parallel")));
         }
 
         /// <summary>Pipes of two systems are not paired: nothing is joined.</summary>

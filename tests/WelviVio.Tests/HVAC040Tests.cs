@@ -205,6 +205,9 @@ namespace WelviVio.Tests
             Assert.Contains("RBS_PIPE_DIAMETER_PARAM=100 mm", output);
             Assert.Contains("Pipe: 8", output);
             Assert.DoesNotContain("操作失败", output);
+
+            // Heads all below 0 (hvac040-sprinklers-low.xml): 1.5 ft over the highest, -1100.
+            Assert.Contains("RBS_OFFSET_PARAM=-642.8 mm", StartTests.RunThroughHost("WelviVio.HVAC.SoldeDexHSprinklersBranch", Model040("sprinklers-low")));
         }
 
         [Fact]

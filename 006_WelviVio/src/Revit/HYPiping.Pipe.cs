@@ -227,8 +227,8 @@ namespace WelviVio.Revit
 
         /// <summary>
         /// For two parallel runs on different levels: the free end of one and the point across from it on the
-        /// other, where the first end, moved across by their distance seen from above, lands on the other's
-        /// line; empty when no free end does.
+        /// other, where the first end, moved across by their distance seen from above, lands on the other run
+        /// itself; empty when no free end does.
         /// </summary>
         public IList<XYZ> GetAppAndEndPoint(T otherPiping)
         {
@@ -242,7 +242,7 @@ namespace WelviVio.Revit
                         continue;
                     }
                     XYZ moved = end.Origin - pair[0].GetXYVector(pair[1].Piping) * pair[0].GetXYDistance(pair[1].Piping);
-                    XYZ across = pair[1].GetProject(end.Origin, true);
+                    XYZ across = pair[1].GetProject(end.Origin);
                     if (across != null && new XYZ(moved.X, moved.Y, across.Z).IsAlmostEqualTo(across))
                     {
                         return pair[0] == this ? new List<XYZ> { end.Origin, across } : new List<XYZ> { across, end.Origin };
