@@ -172,6 +172,7 @@ namespace WelviVio.Tests
             string oldDir = Path.Combine(root, "old"), newDir = Path.Combine(root, "new", "sub");
             Directory.CreateDirectory(Path.Combine(oldDir, "sub"));
             File.Copy(Model, Path.Combine(oldDir, "sub", "pipes.rvt"));
+            File.Copy(Path.Combine(Path.GetDirectoryName(Model), "melsanor-upgrade.xml"), Path.Combine(oldDir, "cabinet.rvt"));
             string settings = Path.GetTempPath() + "WelneRia_UpgradeFileForm.txt";
             File.WriteAllLines(settings, new[] { oldDir, Path.GetDirectoryName(newDir), "True", "False", "False", "False" });
             try
@@ -187,6 +188,15 @@ namespace WelviVio.Tests
                 Document upgraded = ModelFile.Load(Directory.GetFiles(newDir).Single());
                 Assert.Equal(3, new FilteredElementCollector(upgraded).OfClass(typeof(Autodesk.Revit.DB.Plumbing.Pipe)).GetElementCount());
                 Assert.Equal(3600 / 304.8, ((Level)upgraded.GetElement(new ElementId(12))).Elevation, 6);
+                // The saved model reloads as the one saved: family and box, joins, note text, system classification, duct shape.
+                upgraded = ModelFile.Load(Path.Combine(Path.GetDirectoryName(newDir), "cabinet.rvt"));
+                var cabinet = (FamilyInstance)upgraded.GetElement(new ElementId(201));
+                Assert.Equal("Cabinet", cabinet.Symbol.Family.Name);
+                Assert.Equal(1800 / 304.8, cabinet.get_BoundingBox(null).Max.Z, 6);
+                Assert.True(((MEPCurve)upgraded.GetElement(new ElementId(101))).ConnectorManager.Lookup(1).IsConnectedTo(((MEPCurve)upgraded.GetElement(new ElementId(102))).ConnectorManager.Lookup(0)));
+                Assert.Equal("Cold water main", ((TextNote)upgraded.GetElement(new ElementId(401))).Text);
+                Assert.Equal(MEPSystemClassification.DomesticColdWater, ((MEPSystemType)upgraded.GetElement(new ElementId(22))).SystemClassification);
+                Assert.Equal(400 / 304.8, ((MEPCurve)upgraded.GetElement(new ElementId(111))).Width, 6);
             }
             finally
             {
