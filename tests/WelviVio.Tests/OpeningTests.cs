@@ -58,7 +58,7 @@ namespace WelviVio.Tests
             string file = Path.Combine(Path.GetTempPath(), "opening-" + Guid.NewGuid().ToString("N") + ".xml");
             try
             {
-                // Also a round duct of 300 through the floor: its opening is round, radius 150.
+                // Also a round duct of 300 through the floor: its opening is round, of its diameter, 300.
                 string roundDuct = "<element id=\"23\" class=\"DuctType\" name=\"Round\" shape=\"Round\"/><element id=\"107\" class=\"Duct\" type=\"23\" level=\"11\" diameter=\"300\"><curve x1=\"1000\" y1=\"4000\" z1=\"1500\" x2=\"1000\" y2=\"4000\" z2=\"5500\"/></element>";
                 var data = new ExternalCommandData(new UIApplication(ModelFile.Parse(File.ReadAllText(Model).Replace("<activeView", roundDuct + "<activeView"))));
                 var result = Run(new CmdOpeningToDb(), data, file, out _);
@@ -68,7 +68,7 @@ namespace WelviVio.Tests
                 var floorOpenings = app.OpeningDetectDialog.OpiningList.OfType<DbFloorToBeOpened>().ToList();
                 Assert.All(floorOpenings, o => Assert.Equal(105, o.HostId));
                 Assert.Equal(new[] { 106, 107 }, floorOpenings.Select(o => o.PipeId).OrderBy(i => i));
-                Assert.Equal(150, floorOpenings.Single(o => o.PipeId == 107).SectionParameter.Parameter1);
+                Assert.Equal(300, floorOpenings.Single(o => o.PipeId == 107).SectionParameter.Parameter1);
             }
             finally
             {
@@ -89,10 +89,14 @@ namespace WelviVio.Tests
         [Fact]
         public void CmdOpeningToDbAnsweredOKTagsTheOpeningsAtIdling()
         {
-            // The detection window asks for its tags when it loads; ShowDlgApp places them when Revit is idle.
+            // The detection window asks for its tags when it loads; ShowDlgApp places them when Revit is idle. The
+            // offer settings as shipped (50 mm clearance; a run answering their dialog OK saves them empty).
+            File.Delete(Path.Combine(WelviVio.LIB.Product.UserDataLocation, "自定义开洞配置默认配置.hyconfig"));
             string output = StartTests.RunThroughHost("CmdOpeningToDb", Model, button: DialogResult.OK);
             Assert.Contains("CmdOpeningToDb: Succeeded", output);
             Assert.Equal(4, System.Text.RegularExpressions.Regex.Matches(output, "added Group ").Count);
+            // The DN100 pipe's wall tag is its diameter plus the 50 mm clearance on each side, 200 across (was 150).
+            Assert.Matches(@"added ModelArc \d+ \(1400, -150, 1500\) - \(1600, -150, 1500\)", output);
         }
 
         [Fact]
@@ -103,7 +107,10 @@ namespace WelviVio.Tests
             string file = Path.Combine(Path.GetTempPath(), "opening-" + Guid.NewGuid().ToString("N") + ".xml");
             try
             {
-                ExternalCommandData data = Open();
+                // With the plan view the floor opening's plan mark is drawn in (its level's name and "RM"), and a line pattern.
+                string markView = "<element id=\"203\" class=\"ViewPlan\" type=\"27\" viewType=\"FloorPlan\" level=\"12\" scale=\"100\" name=\"Level 2RM\"/><element id=\"204\" class=\"LinePatternElement\" name=\"Dash\"/>";
+                var data = new ExternalCommandData(new UIApplication(ModelFile.Parse(File.ReadAllText(Model).Replace("<activeView", markView + "<activeView"))));
+                File.Delete(Path.Combine(WelviVio.LIB.Product.UserDataLocation, "自定义开洞配置默认配置.hyconfig"));
                 Run(new CmdOpeningToDb(), data, file, out _);
                 // The detection window's submit writes the plan to the data file, and the casing settings (ConfigData.xml's).
                 Answered(file, () => typeof(DlgOpeningDetect).GetMethod("BtnPlayOpeningPlanClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
@@ -121,6 +128,10 @@ namespace WelviVio.Tests
                 FamilyInstance opening = new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>().Single(fi => fi.Symbol.Family.Name == "Model_RoundFloorOpening");
                 Assert.Equal(105, opening.Host.Id.IntegerValue);
                 Assert.True(((LocationPoint)opening.Location).Point.IsAlmostEqualTo(new XYZ(2000 / 304.8, 4500 / 304.8, 4000 / 304.8)));
+                // DN100 and 50 mm clearance on each side: the family's Diameter is 200 and its plan mark's radius 100 (were 100 and 75).
+                Assert.Equal(200, opening.LookupParameter("Diameter").AsDouble() * 304.8, 1);
+                FilledRegion mark = new FilteredElementCollector(doc).OfClass(typeof(FilledRegion)).Cast<FilledRegion>().Single(r => r.Id.IntegerValue != 132);
+                Assert.Equal(100, ((Arc)mark.GetBoundaries()[0].First()).Radius * 304.8, 1);
                 app.CloseDlgCreateOpening();
 
                 Assert.Equal(Result.Succeeded, Run(new CmdCheckOpening(), data, file, out output));

@@ -771,9 +771,9 @@ namespace WelviVio.Revit.MEP.Opening
                                     {
                                         if (point != null)
                                         {
-                                            // Pipes use a circular section given by the radius,
-                                            // not the diameter.
-                                            SectionParameter sectionParameter = new SectionParameter(RevitOpeningUtils.GetPipeRadius(pipe));
+                                            // Pipes use a circular section given by the diameter,
+                                            // as the openings, outlines and tags read it.
+                                            SectionParameter sectionParameter = new SectionParameter(RevitOpeningUtils.GetPipeRadius(pipe) * 2.0);
                                             BoxParameter boxParameter = new BoxParameter(XmlUtils.GetCircleOutSize(CutType.ePipe, HostType.eArchWall));
                                             HostType hostType;
                                             if (wall.get_Parameter(BuiltInParameter.WALL_STRUCTURAL_SIGNIFICANT).AsInteger() == 0)
@@ -833,7 +833,7 @@ namespace WelviVio.Revit.MEP.Opening
                             {
                                 if (floorPoint != null)
                                 {
-                                    SectionParameter floorSection = new SectionParameter(RevitOpeningUtils.GetPipeRadius(pipe));
+                                    SectionParameter floorSection = new SectionParameter(RevitOpeningUtils.GetPipeRadius(pipe) * 2.0);
                                     BoxParameter floorBox = new BoxParameter(XmlUtils.GetCircleOutSize(CutType.ePipe, HostType.eFloor));
                                     DbFloorToBeOpened floorOpening = new DbFloorToBeOpened(projectId, floorPoint, floor.Id.IntegerValue, pipe.Id.IntegerValue, floorSection, floorBox, CutType.ePipe, HostType.eFloor, RevitElementExtension.GetHYLevel(floor).Name);
                                     floorOpening.Status = RevitOpeningUtils.GetOpeningStatus(app, pipe, doc, relativePoint, floorPoint);
@@ -886,7 +886,7 @@ namespace WelviVio.Revit.MEP.Opening
                                         pt = tmpPt;
                                 }
 
-                                SectionParameter beamSection = new SectionParameter(RevitOpeningUtils.GetPipeRadius(pipe));
+                                SectionParameter beamSection = new SectionParameter(RevitOpeningUtils.GetPipeRadius(pipe) * 2.0);
                                 BoxParameter beamBox = new BoxParameter(XmlUtils.GetCircleOutSize(CutType.ePipe, HostType.eBeam));
 
                                 Level level = instance.Host as Level;
@@ -966,7 +966,7 @@ namespace WelviVio.Revit.MEP.Opening
                                 {
                                     if (point != null)
                                     {
-                                        SectionParameter sectionParameter = new SectionParameter(RevitOpeningUtils.GetDuctDiameter(duct) / 2.0);
+                                        SectionParameter sectionParameter = new SectionParameter(RevitOpeningUtils.GetDuctDiameter(duct));
                                         BoxParameter boxParameter = new BoxParameter(XmlUtils.GetCircleOutSize(CutType.eDuct, HostType.eArchWall));
                                         HostType hostType;
                                         if (wall.get_Parameter(BuiltInParameter.WALL_STRUCTURAL_SIGNIFICANT).AsInteger() == 0)
@@ -1015,7 +1015,7 @@ namespace WelviVio.Revit.MEP.Opening
                         {
                             if (floorPoint != null)
                             {
-                                SectionParameter floorSection = new SectionParameter(RevitOpeningUtils.GetDuctDiameter(duct) / 2.0);
+                                SectionParameter floorSection = new SectionParameter(RevitOpeningUtils.GetDuctDiameter(duct));
                                 BoxParameter floorBox = new BoxParameter(XmlUtils.GetCircleOutSize(CutType.eDuct, HostType.eFloor));
                                 DbFloorToBeOpened floorOpening = new DbFloorToBeOpened(projectId, floorPoint, floor.Id.IntegerValue, duct.Id.IntegerValue, floorSection, floorBox, CutType.eDuct, HostType.eFloor, RevitElementExtension.GetHYLevel(floor).Name);
                                 floorOpening.Status = RevitOpeningUtils.GetOpeningStatus(app, duct, doc, relativePoint, floorPoint);
@@ -1049,7 +1049,7 @@ namespace WelviVio.Revit.MEP.Opening
                             XYZ pt = RevitOpeningUtils.GetFaceIntersection(beamFaces[0], beamDuctLine);
                             if (null != pt)
                             {
-                                SectionParameter beamSection = new SectionParameter(RevitOpeningUtils.GetDuctDiameter(duct) / 2.0);
+                                SectionParameter beamSection = new SectionParameter(RevitOpeningUtils.GetDuctDiameter(duct));
                                 BoxParameter beamBox = new BoxParameter(XmlUtils.GetCircleOutSize(CutType.eDuct, HostType.eBeam));
 
                                 Level level = instance.Host as Level;

@@ -377,12 +377,11 @@ namespace WelviVio.Revit.MEP.Opening
                     {
                         try
                         {
-                            // Circles set "Diameter"; rectangles set "LValue(V)" with the same
-                            // value. The value is Parameter1 plus one margin, unlike the mask,
-                            // which adds the margin on each side. The extra 0.01 mm is added to
-                            // the stored value.
+                            // Circles set "Diameter" to Parameter1 plus the margin on each side,
+                            // as the mask; rectangles set "LValue(V)" to Parameter1 plus one
+                            // margin. The extra 0.01 mm is added to the stored value.
                             string offsetPName = SectionParameter.SectionType == SectionType.Arc ? "Diameter" : "LValue(V)";
-                            double diameter = Assist.AssistFunc.mmToFeet(this.SectionParameter.Parameter1 + this.BoxParameter.Parameter1);
+                            double diameter = Assist.AssistFunc.mmToFeet(this.SectionParameter.Parameter1 + this.BoxParameter.Parameter1 * (SectionParameter.SectionType == SectionType.Arc ? 2 : 1));
                             fi.GetParameter(offsetPName).Set(diameter + Assist.AssistFunc.mmToFeet(0.01));
                             ts.Commit();
                         }

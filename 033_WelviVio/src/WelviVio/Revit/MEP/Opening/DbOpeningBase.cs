@@ -47,7 +47,7 @@ namespace WelviVio.Revit.MEP.Opening
             {
                 //矩形和圆形分开处理
                 if (mParameter.SectionType == SectionType.Arc)
-                    return new BoxParameter(mParameter.Parameter1 + this.BoxParameter.Parameter1);
+                    return new BoxParameter(mParameter.Parameter1 / 2 + this.BoxParameter.Parameter1);
                 else
                     return new BoxParameter(mParameter.Parameter1 / 2 + this.BoxParameter.Parameter1
                                           , mParameter.Parameter1 / 2 + this.BoxParameter.Parameter2
@@ -585,11 +585,11 @@ namespace WelviVio.Revit.MEP.Opening
             if (this.BoxParameter.SectionType == SectionType.Arc)
             {
                 // These sizes are in millimetres and are converted to feet once the total is
-                // summed. The radius is box extension plus section Parameter1 plus the extra
-                // margin.
+                // summed. The radius is box extension plus half of section Parameter1 (the
+                // diameter) plus the extra margin.
                 double dR = Assist.AssistFunc.mmToFeet(
                     BoxParameter.Parameter1 +
-                    SectionParameter.Parameter1 + dBigLenth);
+                    SectionParameter.Parameter1 / 2 + dBigLenth);
                 XYZ FromPoint = new XYZ(ObjInMouseBoxPt.X - dR, ObjInMouseBoxPt.Y - dR, ObjInMouseBoxPt.Z);
                 XYZ ToPoint = new XYZ(ObjInMouseBoxPt.X + dR, ObjInMouseBoxPt.Y + dR, ObjInMouseBoxPt.Z);
 
@@ -1387,7 +1387,7 @@ namespace WelviVio.Revit.MEP.Opening
                             Curve round1 = null;
                             if (tmpDob.BoxParameter.SectionType == SectionType.Arc)
                             {
-                                round = new BoxParameter(tmpDob.SectionParameter.Parameter1);
+                                round = new BoxParameter(tmpDob.SectionParameter.Parameter1 / 2);
 
                                 round1 = uiApp.ActiveUIDocument.Document.CreatHYArc(dobPlane, Assist.AssistFunc.mmToFeet(round.Parameter1), 0, 2 * Math.PI);
                                 tmpList.AddRange(round1.Tessellate());
@@ -1496,7 +1496,7 @@ namespace WelviVio.Revit.MEP.Opening
                         Curve round1 = null;
                         if (tmpDob.BoxParameter.SectionType == SectionType.Arc)
                         {
-                            round = new BoxParameter(tmpDob.SectionParameter.Parameter1);
+                            round = new BoxParameter(tmpDob.SectionParameter.Parameter1 / 2);
 
                             round1 = uiApp.ActiveUIDocument.Document.CreatHYArc(dobPlane, Assist.AssistFunc.mmToFeet(round.Parameter1), 0, 2 * Math.PI);
                             tmpList.AddRange(round1.Tessellate());
