@@ -470,12 +470,16 @@ namespace WelviVio.HVAC
 											// (4,5,0).
 											XYZ turnPoint = new XYZ(endPoints[1].X, endPoints[1].Y, endPoints[0].Z);
 											bool endOnFirstPiping = firstPiping.IsPointOnPipingCurve(endPoints[1]);
+											// Where endPoints[1] is an end of its run (the runs' ends lie across
+											// from each other), the turn pipe is joined there by an elbow: a tee
+											// needs the run on both sides.
+											bool turnAtRunEnd = (endOnFirstPiping ? firstPiping : secondPiping).GetCloseConnector(endPoints[1]).Origin.IsAlmostEqualTo(endPoints[1]);
 											if (endOnFirstPiping)
 											{
 												// The rise and turn pipes copy the type of the pipe
 												// that does not take the tee. That pipe is joined by
 												// elbows, and the pipe holding endPoints[1] is split
-												// by a tee.
+												// by a tee (or joined by an elbow at its end).
 												Pipe risePipe = BradaDor.NewPipe(secondPiping.Piping, endPoints[0], turnPoint);
 												Pipe turnPipe = BradaDor.NewPipe(secondPiping.Piping, endPoints[1], turnPoint);
 												pipes.Add(secondPiping.Piping);
@@ -493,7 +497,15 @@ namespace WelviVio.HVAC
 												pipes.Add(firstPiping.Piping);
 												pipes.Add(firstPiping.Piping);
 												pipes.Add(turnPipe);
-												this.NewTeeFitting(ref pipes, true);
+												if (turnAtRunEnd)
+												{
+													pipes.RemoveAt(0);
+													this.NewElbowFitting(pipes, true);
+												}
+												else
+												{
+													this.NewTeeFitting(ref pipes, true);
+												}
 												foreach (Pipe connectedPipe in pipes)
 												{
 													resultPipes.Add(connectedPipe);
@@ -530,7 +542,15 @@ namespace WelviVio.HVAC
 												pipes.Add(secondPiping.Piping);
 												pipes.Add(secondPiping.Piping);
 												pipes.Add(turnPipe);
-												this.NewTeeFitting(ref pipes, true);
+												if (turnAtRunEnd)
+												{
+													pipes.RemoveAt(0);
+													this.NewElbowFitting(pipes, true);
+												}
+												else
+												{
+													this.NewTeeFitting(ref pipes, true);
+												}
 												foreach (Pipe connectedPipe in pipes)
 												{
 													resultPipes.Add(connectedPipe);
