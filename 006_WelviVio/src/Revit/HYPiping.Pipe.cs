@@ -245,7 +245,7 @@ namespace WelviVio.Revit
                     XYZ across = pair[1].GetProject(end.Origin);
                     if (across != null && new XYZ(moved.X, moved.Y, across.Z).IsAlmostEqualTo(across))
                     {
-                        return pair[0] == this ? new List<XYZ> { end.Origin, across } : new List<XYZ> { across, end.Origin };
+                        return new List<XYZ> { end.Origin, across };
                     }
                 }
             }
