@@ -469,7 +469,9 @@ namespace WelviVio.HVAC
                                         {
                                             // Both new ducts end at the shared corner point, one
                                             // from each found point. They are joined by an elbow
-                                            // there, and the second one tees into the J run.
+                                            // there, and the second one tees into the J run (or
+                                            // is joined by an elbow where xyz[1] is the run's end:
+                                            // the runs' ends lie across from each other).
                                             newduct = BradaDor.NewDuct(ductInfoI.Piping, xyz[0], center);
                                             newduct2 = BradaDor.NewDuct(ductInfoI.Piping, xyz[1], center);
                                             doc.Regenerate();
@@ -506,7 +508,15 @@ namespace WelviVio.HVAC
                                             Ducts.Add(ductInfoJ.Piping);
                                             Ducts.Add(newduct2);
 
-                                            NewTeeFitting(Ducts);
+                                            if (ductInfoJ.StartConnector.Origin.IsAlmostEqualTo(xyz[1]) || ductInfoJ.EndConnector.Origin.IsAlmostEqualTo(xyz[1]))
+                                            {
+                                                Ducts.RemoveAt(0);
+                                                NewElbowFitting(Ducts);
+                                            }
+                                            else
+                                            {
+                                                NewTeeFitting(Ducts);
+                                            }
 
 
                                         }
@@ -547,7 +557,15 @@ namespace WelviVio.HVAC
                                             Ducts.Add(ductInfoI.Piping);
                                             Ducts.Add(newduct2);
 
-                                            NewTeeFitting(Ducts);
+                                            if (ductInfoI.StartConnector.Origin.IsAlmostEqualTo(xyz[1]) || ductInfoI.EndConnector.Origin.IsAlmostEqualTo(xyz[1]))
+                                            {
+                                                Ducts.RemoveAt(0);
+                                                NewElbowFitting(Ducts);
+                                            }
+                                            else
+                                            {
+                                                NewTeeFitting(Ducts);
+                                            }
 
                                         }
 

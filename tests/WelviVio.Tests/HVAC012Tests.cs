@@ -127,6 +127,14 @@ namespace WelviVio.Tests
             Assert.DoesNotContain("deleted Duct", output);
         }
 
+        /// <summary>Ducts side by side at two heights, their ends across from each other (hvac012-heights.xml): a link from 101's
+        /// end across and down to 102's end, joined there by an elbow (a tee at a run's end failed, 生成三通失败).</summary>
+        [Fact]
+        public void DuctsAtTwoHeightsWithTheirEndsAcrossAreJoinedByElbows()
+        {
+            Assert.Contains("added FamilyInstance 100004 at (0, 1500, 2000)", StartTests.RunThroughHost("HYDuctSomeConnect", Model("hvac012-heights.xml")));
+        }
+
         [Theory]
         [InlineData("HYElbowFittingConnect", "弯头")]
         [InlineData("HYTYDFFittingConnect", "同心渐缩管")]
