@@ -142,6 +142,19 @@ namespace WelviVio.Tests
             Assert.Contains("text \"2.900m\"", output);
         }
 
+        /// <summary>As above with the second pipe steep along Y, (4000,0,3000)-(4000,2000,1000): the diagram draws it on the slant
+        /// from its low end, and the label near that end reads 1.000m.</summary>
+        [Fact]
+        public void CmdLabelPipeElevationLabelsTheLowEndOfASteepPipeAlongY()
+        {
+            string model = Path.Combine(Path.GetTempPath(), "systemdiagram-" + System.Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(model, File.ReadAllText(Path.Combine(Models, "systemdiagram-firemain.xml")).Replace("x2=\"8000\" y2=\"0\" z2=\"2900\"", "x2=\"4000\" y2=\"2000\" z2=\"1000\""));
+            string output = StartTests.RunThroughHost("CmdSystemDiagram CmdLabelPipeElevation", model, "<picks><pick ids=\"101\"/><pick ids=\"100003\" x=\"10500\" y=\"4964.3\" z=\"0\"/></picks>", System.Windows.Forms.DialogResult.OK);
+            File.Delete(model);
+            Assert.Contains("added DetailLine 100003 (10828.4, 4828.4, 0) - (9414.2, 5414.2, 0)", output);
+            Assert.Contains("text \"1.000m\"", output);
+        }
+
         /// <summary>The riser's diagram, then in the same session two elevation labels on its first line: the second
         /// replaces the first's detail group (its old labels are deleted, as the dialog's default asks).</summary>
         [Fact]

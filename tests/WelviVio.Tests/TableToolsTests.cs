@@ -152,6 +152,62 @@ namespace WelviVio.Tests
             Assert.Equal(80 / 304.8, head.GetCellWidthList()[0], 9);
         }
 
+        /// <summary>CmdImportExcelTable: two files opened with 文件 (the file dialog answered with each), then the first chosen in
+        /// the list: its sheets are listed again, and the dialog still closes.</summary>
+        [Fact]
+        public void ChoosingAnEarlierFileInTheListOpensIt()
+        {
+            string[] files = new[] { "First", "Second" }.Select(name =>
+            {
+                string path = Path.Combine(Path.GetTempPath(), "tabletools-" + Guid.NewGuid().ToString("N") + ".xlsx");
+                using (var workbook = new XLWorkbook())
+                {
+                    workbook.Worksheets.Add(name).Cell(1, 1).Value = name;
+                    workbook.SaveAs(path);
+                }
+                return path;
+            }).ToArray();
+            var data = new ExternalCommandData(new UIApplication(ModelFile.Load(Model)));
+            int opened = 0;
+            string sheets = null, message = string.Empty;
+            Exception closing = null;
+            using (var timer = new System.Windows.Forms.Timer { Interval = 200 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.Visible && f.Tag == null).ToList())
+                    {
+                        form.Tag = "seen";
+                        form.BeginInvoke((Action)(() =>
+                        {
+                            var controls = Controls(form).ToList();
+                            if (!(form is TableTools.Forms.ImportExcelTableForm))
+                            {
+                                // The file dialog: the file's name typed, then Open.
+                                controls.OfType<System.Windows.Forms.ComboBox>().First(c => c.DropDownStyle == System.Windows.Forms.ComboBoxStyle.DropDown).Text = files[opened++];
+                                ((System.Windows.Forms.Button)form.AcceptButton).PerformClick();
+                                return;
+                            }
+                            foreach (string unused in files) controls.OfType<System.Windows.Forms.Button>().Single(b => b.Text == "文件").PerformClick();
+                            ((System.Windows.Forms.ComboBox)form.Controls.Find("comboBoxExcelList", true).Single()).SelectedIndex = 0;
+                            sheets = string.Join(" ", ((System.Windows.Forms.ComboBox)form.Controls.Find("comboBoxSheetName", true).Single()).Items.Cast<string>());
+                            // Before the mend, the failed open left the analyser without Excel and closing the dialog threw.
+                            try { controls.OfType<System.Windows.Forms.Button>().Single(b => b.DialogResult == System.Windows.Forms.DialogResult.Cancel).PerformClick(); }
+                            catch (Exception ex) { closing = ex; form.Dispose(); }
+                        }));
+                    }
+                };
+                timer.Start();
+                Assert.Equal(Result.Succeeded, new CmdImportExcelTable().Execute(data, ref message, new ElementSet()));
+            }
+            foreach (string file in files) File.Delete(file);
+            Assert.Equal("First", sheets);
+            Assert.Null(closing);
+        }
+
+        private static IEnumerable<System.Windows.Forms.Control> Controls(System.Windows.Forms.Control parent) =>
+            parent.Controls.Cast<System.Windows.Forms.Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));
+
         [Fact]
         public void AnExcelBlockIsAddressedByExcelsColumnLetters()
         {

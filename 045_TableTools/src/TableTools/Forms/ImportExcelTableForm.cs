@@ -172,7 +172,7 @@ namespace TableTools.Forms
                 comboBoxExcelList.SelectedIndex = itemIndex;
             }
 
-            OpenExcelFile(fileName);
+            // The list's choice (comboBoxExcelList_SelectedIndexChanged) opened the file; one already chosen stays open.
 
             Refresh();
         }
@@ -220,7 +220,7 @@ namespace TableTools.Forms
 
         private void comboBoxExcelList_SelectedIndexChanged(object sender, System.EventArgs e)
         {
-            OpenExcelFile(comboBoxExcelList.SelectedText);
+            OpenExcelFile((string)comboBoxExcelList.SelectedItem);
 
             Refresh();
         }
