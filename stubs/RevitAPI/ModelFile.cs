@@ -29,7 +29,8 @@
 //                                                    Double by the model's units, readOnly="true")
 //   <element id="201" class="FamilyInstance" type="31" level="11"><point x="0" y="0" z="0" rotation="0"/></element>
 //                                                   (INSTANCE_ELEVATION_PARAM: the point's height above the level, unless
-//                                                    a <param> gives it)
+//                                                    a <param> gives it; <connector .../>s in it, in the model's frame, are
+//                                                    its own, not its type's, as a fitting's; in a curve, taps after its ends)
 //   <element class="Wall" type="25" level="11" height="3000"><curve .../></element>
 //   <element class="Room" level="11" name="Kitchen" number="101">               (also Space)
 //     <loop><pt x="0" y="0" element="121"/><pt .../>...</loop>        (element: what bounds the side from this point;
@@ -52,7 +53,8 @@
 //     <pick x1=".." y1=".." z1=".." x2=".." y2=".." z2=".."/>  PickBox
 //   </picks>
 // </model>
-// An element may hold <entity schema="guid" field="Name" value=".."/>: a string field stored on it (extensible storage);
+// An element may hold <entity schema="guid" field="Name" value=".."/>: a string field stored on it (extensible storage;
+// one such per field), and a <param name=".."/> without value (there, unset);
 // a FamilyInstance host="id" (its host, given before it in the file).
 // Attributes on any element: id, class, name, category (BuiltInCategory name; instances default to their type's),
 // type (type element id), level, view (owner view id), uniqueId. The class is the Revit API class name.
@@ -187,10 +189,15 @@ namespace Autodesk.Revit.DB
 				Specific(element, item);
 				document.AddElement(element);
 				if (element.Category == null && !(element is ElementType)) element.Category = document.GetElement(element.typeId)?.Category;
-				if (element is FamilyInstance instance) instance.BuildConnectors();
+				if (element is FamilyInstance instance)
+				{
+					if (!item.Elements("connector").Any()) instance.BuildConnectors();
+					foreach (XElement connector in item.Elements("connector")) Template(connector).AddTo(instance.MEPModel.ConnectorManager, Transform.Identity);
+				}
 				if (element is MEPCurve mepCurve)
 				{
 					mepCurve.SyncConnectors();
+					foreach (XElement tap in item.Elements("connector")) Template(tap).AddTo(mepCurve.ConnectorManager, Transform.Identity).ConnectorType = ConnectorType.Curve;
 					if (item.Attribute("system") != null) mepCurve.SetSystemType(Id(item, "system"));
 					if (item.Attribute("diameter") != null) mepCurve.Diameter = Length(item, "diameter");
 					if (item.Attribute("width") != null) mepCurve.Width = Length(item, "width");
@@ -241,21 +248,7 @@ namespace Autodesk.Revit.DB
 						if (box != null) symbol.box = new[] { Point(box, "1"), Point(box, "2") };
 						foreach (XElement parameter in item.Elements("instanceParam"))
 							symbol.instanceParameters.Add((string)parameter.Attribute("name"), (StorageType)Enum.Parse(typeof(StorageType), (string)parameter.Attribute("storage") ?? "Double"));
-						foreach (XElement connector in item.Elements("connector"))
-						{
-							symbol.connectorTemplates.Add(new ConnectorTemplate
-							{
-								Offset = Point(connector) ?? XYZ.Zero,
-								Direction = new XYZ(Number(connector, "dx"), Number(connector, "dy"), Number(connector, "dz", 1.0)),
-								Domain = (Domain)Enum.Parse(typeof(Domain), (string)connector.Attribute("domain") ?? "DomainPiping"),
-								Shape = (ConnectorProfileType)Enum.Parse(typeof(ConnectorProfileType), (string)connector.Attribute("shape") ?? "Round"),
-								Radius = Length(connector, "radius"),
-								Width = Length(connector, "width"),
-								Height = Length(connector, "height"),
-								Flow = (FlowDirectionType)Enum.Parse(typeof(FlowDirectionType), (string)connector.Attribute("flow") ?? "Bidirectional"),
-								System = (Autodesk.Revit.DB.Plumbing.PipeSystemType)Enum.Parse(typeof(Autodesk.Revit.DB.Plumbing.PipeSystemType), (string)connector.Attribute("system") ?? "UndefinedSystemType")
-							});
-						}
+						symbol.connectorTemplates.AddRange(item.Elements("connector").Select(Template));
 						break;
 					case ElementType elementType when item.Attribute("family") != null:
 						elementType.FamilyName = (string)item.Attribute("family");
@@ -330,6 +323,22 @@ namespace Autodesk.Revit.DB
 				}
 			}
 
+			private ConnectorTemplate Template(XElement connector)
+			{
+				return new ConnectorTemplate
+				{
+					Offset = Point(connector) ?? XYZ.Zero,
+					Direction = new XYZ(Number(connector, "dx"), Number(connector, "dy"), Number(connector, "dz", 1.0)),
+					Domain = (Domain)Enum.Parse(typeof(Domain), (string)connector.Attribute("domain") ?? "DomainPiping"),
+					Shape = (ConnectorProfileType)Enum.Parse(typeof(ConnectorProfileType), (string)connector.Attribute("shape") ?? "Round"),
+					Radius = Length(connector, "radius"),
+					Width = Length(connector, "width"),
+					Height = Length(connector, "height"),
+					Flow = (FlowDirectionType)Enum.Parse(typeof(FlowDirectionType), (string)connector.Attribute("flow") ?? "Bidirectional"),
+					System = (Autodesk.Revit.DB.Plumbing.PipeSystemType)Enum.Parse(typeof(Autodesk.Revit.DB.Plumbing.PipeSystemType), (string)connector.Attribute("system") ?? "UndefinedSystemType")
+				};
+			}
+
 			private ElementId FamilyFor(FamilySymbol symbol)
 			{
 				Family family = document.AllElements().OfType<Family>().FirstOrDefault(f => f.Name == symbol.FamilyName);
@@ -345,15 +354,11 @@ namespace Autodesk.Revit.DB
 			{
 				Guid guid = new Guid((string)item.Attribute("schema"));
 				string field = (string)item.Attribute("field");
-				ExtensibleStorage.Schema schema = ExtensibleStorage.Schema.Lookup(guid);
-				if (schema == null)
-				{
-					ExtensibleStorage.SchemaBuilder builder = new ExtensibleStorage.SchemaBuilder(guid);
-					builder.AddSimpleField(field, typeof(string));
-					schema = builder.Finish();
-				}
-				ExtensibleStorage.Entity entity = new ExtensibleStorage.Entity(schema);
-				entity.Set<string>(schema.GetField(field), (string)item.Attribute("value"));
+				// The schema holds each field stored in it, and the element one entity of it with all its fields.
+				ExtensibleStorage.Schema schema = ExtensibleStorage.Schema.Lookup(guid) ?? new ExtensibleStorage.SchemaBuilder(guid).Finish();
+				if (schema.GetField(field) == null) schema.fields.Add(new ExtensibleStorage.Field(field, typeof(string)));
+				ExtensibleStorage.Entity entity = element.entities.TryGetValue(guid, out ExtensibleStorage.Entity stored) ? stored : new ExtensibleStorage.Entity(schema);
+				entity.Set<string>(field, (string)item.Attribute("value"));
 				element.SetEntity(entity);
 			}
 
@@ -366,13 +371,13 @@ namespace Autodesk.Revit.DB
 				string value = (string)item.Attribute("value");
 				switch (parameter.StorageType)
 				{
-					case StorageType.Double:
+					case StorageType.Double when value != null:
 						parameter.SetValue(double.Parse(value, CultureInfo.InvariantCulture) * ((string)item.Attribute("length") == "true" ? scale : 1.0));
 						break;
-					case StorageType.Integer:
+					case StorageType.Integer when value != null:
 						parameter.SetValue(int.Parse(value, CultureInfo.InvariantCulture));
 						break;
-					case StorageType.ElementId:
+					case StorageType.ElementId when value != null:
 						parameter.SetValue(new ElementId(int.Parse(value, CultureInfo.InvariantCulture)));
 						break;
 					default:

@@ -8,7 +8,7 @@ namespace Autodesk.Revit.DB
 {
 	public partial class Element
 	{
-		private readonly Dictionary<Guid, Entity> entities = new Dictionary<Guid, Entity>();
+		internal readonly Dictionary<Guid, Entity> entities = new Dictionary<Guid, Entity>();
 
 		/// <summary>Stores a copy of the entity under its schema, replacing what was stored before.</summary>
 		public void SetEntity(Entity entity)

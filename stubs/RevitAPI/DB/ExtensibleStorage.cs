@@ -126,7 +126,7 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 	/// <summary>Field values of one schema; an entity without schema stands for "nothing stored".</summary>
 	public partial class Entity
 	{
-		private readonly Dictionary<string, object> values = new Dictionary<string, object>();
+		internal readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
 		internal Entity() { }
 

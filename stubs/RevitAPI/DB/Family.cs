@@ -63,6 +63,18 @@ namespace Autodesk.Revit.DB
 		public double Height;
 		public FlowDirectionType Flow;
 		public Autodesk.Revit.DB.Plumbing.PipeSystemType System;
+
+		/// <summary>A connector of this template, placed by the transform.</summary>
+		public Connector AddTo(ConnectorManager manager, Transform transform)
+		{
+			Connector connector = manager.Add(transform.OfPoint(Offset), transform.OfVector(Direction), Domain, Shape);
+			connector.Radius = Radius;
+			connector.Width = Width;
+			connector.Height = Height;
+			connector.Direction = Flow;
+			connector.familySystem = System;
+			return connector;
+		}
 	}
 
 	public partial class FamilyInstance : Instance
@@ -131,15 +143,7 @@ namespace Autodesk.Revit.DB
 			FamilySymbol symbol = Symbol;
 			if (symbol == null) return;
 			Transform transform = GetTransform();
-			foreach (ConnectorTemplate template in symbol.connectorTemplates)
-			{
-				Connector connector = MEPModel.ConnectorManager.Add(transform.OfPoint(template.Offset), transform.OfVector(template.Direction), template.Domain, template.Shape);
-				connector.Radius = template.Radius;
-				connector.Width = template.Width;
-				connector.Height = template.Height;
-				connector.Direction = template.Flow;
-				connector.familySystem = template.System;
-			}
+			foreach (ConnectorTemplate template in symbol.connectorTemplates) template.AddTo(MEPModel.ConnectorManager, transform);
 		}
 
 		/// <summary>A copy gets its own, unconnected connectors at the same places.</summary>

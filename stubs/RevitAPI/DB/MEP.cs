@@ -535,7 +535,7 @@ namespace Autodesk.Revit.DB
 
 	public partial class RoutingPreferenceManager
 	{
-		private readonly Dictionary<RoutingPreferenceRuleGroupType, List<RoutingPreferenceRule>> rules = new Dictionary<RoutingPreferenceRuleGroupType, List<RoutingPreferenceRule>>();
+		internal readonly Dictionary<RoutingPreferenceRuleGroupType, List<RoutingPreferenceRule>> rules = new Dictionary<RoutingPreferenceRuleGroupType, List<RoutingPreferenceRule>>();
 
 		private List<RoutingPreferenceRule> Group(RoutingPreferenceRuleGroupType groupType)
 		{
