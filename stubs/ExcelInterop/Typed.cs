@@ -95,7 +95,7 @@ namespace Microsoft.Office.Interop.Excel
 
     public class Workbook
     {
-        private readonly string m_fullName;
+        private string m_fullName;
 
         internal Workbook(XLWorkbook workbook, string fullName)
         {
@@ -110,11 +110,12 @@ namespace Microsoft.Office.Interop.Excel
             get { return new Sheets(this); }
         }
 
-        /// <summary>Saves to the file it was opened from; a workbook never saved has no file to save to.</summary>
+        /// <summary>Saves to the file it was opened from; as Excel, a workbook never saved goes to the default folder
+        /// (My Documents) as Book1.xlsx.</summary>
         public void Save()
         {
             if (m_fullName == null)
-                throw new InvalidOperationException("The workbook has never been saved.");
+                m_fullName = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "Book1.xlsx");
             Book.SaveAs(m_fullName);
         }
 
@@ -182,10 +183,10 @@ namespace Microsoft.Office.Interop.Excel
             get { return new Range(Sheet.Range(1, 1, XLHelper.MaxRowNumber, XLHelper.MaxColumnNumber)); }
         }
 
-        /// <summary>From A1 to the last cell used (A1 in an empty sheet).</summary>
+        /// <summary>From the first cell used to the last, as Excel's: merged areas and formatted cells count (A1 in an empty sheet).</summary>
         public Range UsedRange
         {
-            get { return new Range(Sheet.RangeUsed() ?? Sheet.Range(1, 1, 1, 1)); }
+            get { return new Range(Sheet.RangeUsed(XLCellsUsedOptions.All) ?? Sheet.Range(1, 1, 1, 1)); }
         }
 
         /// <summary>Range[address] or Range[first, last]: "B2", "A1:C5", "A:A" or "3:3".</summary>

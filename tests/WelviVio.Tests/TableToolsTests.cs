@@ -153,6 +153,92 @@ namespace WelviVio.Tests
         }
 
         [Fact]
+        public void AnExcelHeadOnAPrintedPageWithAHeadingMergedOverTheLastTwoColumnsKeepsBothColumns()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "tabletools-" + Guid.NewGuid().ToString("N") + ".xlsx");
+            using (var workbook = new XLWorkbook())
+            {
+                IXLWorksheet sheet = workbook.Worksheets.Add("Head");
+                sheet.Cell(1, 1).Value = "编号";
+                sheet.Cell(1, 2).Value = "备注";
+                sheet.Range(1, 2, 1, 3).Merge();
+                sheet.PageSetup.PrintAreas.Add("A1:C20");
+                workbook.SaveAs(path);
+            }
+            var analyser = new ExcelTableAnalyser();
+            analyser.Init(path);
+            TableHead head = null;
+            analyser.ReadDoc(path, 0, ref head);
+            analyser.Close();
+
+            // Excel's used range takes the merged area's empty column C: the heading is two columns wide, not one.
+            Assert.Equal(3, head.ColumnSize);
+            // The body ends on the print area's last row ("$A$1:$C$20").
+            Assert.Equal(20, head.TableSourceInfo.BadyEndRowNumber);
+        }
+
+        [Fact]
+        public void TheScheduleExportedWithItsOwnFontIsSavedAsANewWorkbookInBlack()
+        {
+            var cmdData = new ExternalCommandData(new UIApplication(ModelFile.Load(Model)));
+            TableInfos infos = new GraphPaperDirectoryCreator(cmdData).ReadTableSetting(Path.Combine(Path.GetDirectoryName(StartTests.BinDir), "Resource", "TableRes", "table_门窗明细表.TTS"));
+            infos.Body = new DoorWindowDetailedStatementCreator(cmdData).CreateTableBody(infos.EffectiveColumnParameterList());
+            string book = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "Book1.xlsx");
+            File.Delete(book);
+            new TableTools.Kits.TableExportKit(infos, false, new TableTools.Kits.TableExportKit.FontSetting { name = "SimSun", size = 9 }).ExportToExcel();
+
+            using (var workbook = new XLWorkbook(book))
+            {
+                // As Excel saves a workbook never saved: Book1 in the default folder, the door's type under the head.
+                IXLCell type = workbook.Worksheet(1).Cell(2, 2);
+                Assert.Equal("M0921", type.GetString());
+                // Not white on white.
+                Assert.Equal(System.Drawing.Color.Black.ToArgb(), type.Style.Font.FontColor.Color.ToArgb());
+            }
+        }
+
+        [Fact]
+        public void ATableWithAnExcelHeadFromASecondSheetIsExportedUnderThatHeadInTheCopyChosen()
+        {
+            string source = Path.Combine(Path.GetTempPath(), "tabletools-" + Guid.NewGuid().ToString("N") + ".xlsx");
+            string copy = Path.Combine(Path.GetTempPath(), "tabletools-copy-" + Guid.NewGuid().ToString("N") + ".xlsx");
+            using (var workbook = new XLWorkbook())
+            {
+                workbook.Worksheets.Add("封面").Cell(1, 1).Value = "cover";
+                workbook.Worksheets.Add("门窗表").Cell(1, 1).Value = "类型";
+                workbook.SaveAs(source);
+            }
+            var analyser = new ExcelTableAnalyser();
+            analyser.Init(source);
+            TableHead head = null;
+            analyser.ReadDoc(source, 1, ref head);
+            analyser.Close();
+            var row = new TableBodyRow(new List<TableBodyCell> { new TableBodyCell(TableBodyCell._tagDataType._DT_TEXT, "M0921") });
+            var infos = new TableInfos(head, new TableBody(new List<TableBodyRow> { row }), null, 1, 1.5, false);
+
+            // The user names the copy in the save dialog.
+            var timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += (sender, e) =>
+            {
+                foreach (System.Windows.Forms.Form form in System.Windows.Forms.Application.OpenForms)
+                {
+                    if (!(form.GetType().GetField("owner", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.GetValue(form) is System.Windows.Forms.FileDialog dialog)) continue;
+                    timer.Stop();
+                    Func<string, object> field = name => typeof(System.Windows.Forms.FileDialog).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(dialog);
+                    ((System.Windows.Forms.ComboBox)field("fileNameComboBox")).Text = copy;
+                    ((System.Windows.Forms.Button)field("openSaveButton")).PerformClick();
+                    return;
+                }
+            };
+            timer.Start();
+            new TableTools.Kits.TableExportKit(infos, true, default(TableTools.Kits.TableExportKit.FontSetting)).ExportToExcel();
+            timer.Dispose();
+
+            using (var workbook = new XLWorkbook(copy))
+                Assert.Equal("M0921", workbook.Worksheet(2).Cell(2, 1).GetString());
+        }
+
+        [Fact]
         public void AnExcelBlockIsAddressedByExcelsColumnLetters()
         {
             var range = new ExcelRange(2, 26, 3, 2, "x", "Normal", true, "", null, "");

@@ -3,7 +3,8 @@ namespace TableTools
     /// <summary>
     /// A block of cells to write into Excel (its class was not shipped; written from TableExportKit, which
     /// makes it, and ExcelTableAnalyser, which writes it): the text goes into the top-left cell at Row and
-    /// Col (counted from 1), and the block spans RowCount rows and ColCount columns, from StartCell to EndCell.
+    /// Col (counted from 1), and the block spans RowCount rows and ColCount columns, from StartCell to EndCell;
+    /// its font colour is black where none is given.
     /// </summary>
     public class ExcelRange
     {
@@ -18,7 +19,7 @@ namespace TableTools
             Style = style;
             IsMerge = isMerge;
             Formart = formart;
-            FontColor = fontColor;
+            FontColor = fontColor ?? "black";
             Key = key;
         }
 

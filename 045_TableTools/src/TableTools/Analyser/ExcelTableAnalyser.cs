@@ -208,7 +208,7 @@ namespace TableTools.Analyser
         /// <param name="workSheetIndex">Sheet索引 从0开始</param>
         public void NewWorkSheet(int workSheetIndex)
         {
-            // The copy is placed before the sheet at workSheetIndex, which is converted from
+            // The copy is placed after the sheet at workSheetIndex, which is converted from
             // zero-based to Excel's one-based indexing.
             m_currentSheet.Copy(System.Type.Missing, m_excelApp.Worksheets[workSheetIndex + 1]);
         }
@@ -398,7 +398,7 @@ namespace TableTools.Analyser
             // The table body is taken to start on the row right after the header, in one-based
             // sheet numbering.
             int startRowIndex = rowCount + 1;
-            // The value after the last colon of the print area is parsed as an integer, so an area
+            // The value after the last "$" of the print area is parsed as an integer, so an area
             // ending in a row number such as "$A$1:$H$40" gives 40; an area ending in a column
             // letter makes Convert.ToInt32 throw, and ReadDoc's catch then quits Excel. With no
             // print area the result is 36.
@@ -422,7 +422,7 @@ namespace TableTools.Analyser
             {
                 return returnValue;
             }
-            int lastIndex = pageArea.LastIndexOf(":");
+            int lastIndex = pageArea.LastIndexOf("$");
             if (lastIndex > -1)
             {
                 returnValue = Convert.ToInt32(pageArea.Substring(lastIndex + 1, pageArea.Length - lastIndex - 1));

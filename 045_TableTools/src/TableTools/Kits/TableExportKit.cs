@@ -100,13 +100,13 @@ namespace TableTools.Kits
         bool SaveCopyAs(string filePath, ref string newPath)
         {
             SaveFileDialog sfd = new SaveFileDialog();
-            int lastIndex = filePath.LastIndexOf("\\");
+            int lastIndex = filePath.LastIndexOf(".");
             if (lastIndex < 0)
             {
                 return false;
             }
-            // The filter's extension is the text after the last backslash, so the path must
-            // contain a backslash or no copy is offered.
+            // The filter's extension is the text after the last dot, so the path must have an
+            // extension or no copy is offered.
             string suffix = filePath.Substring(lastIndex + 1, filePath.Length - lastIndex - 1);
             sfd.Filter = "图片类型 (*" + suffix + ")|*." + suffix;
             sfd.RestoreDirectory = true;
@@ -158,15 +158,15 @@ namespace TableTools.Kits
                 {
                     sheetCount++;
                 }
-                // Extra sheets are added at the template's sheet index, while the write loop below
-                // selects sheets by the index i starting from zero.
+                // Extra sheets are copies of the template's sheet placed after it, and the write
+                // loop below fills the template's sheet and then each copy.
                 for (int i = 1; i < sheetCount; i++)
                 {
                     _analyser.NewWorkSheet(sheetIndex);
                 }
                 for (int i = 0; i < sheetCount; i++)
                 {
-                    _analyser.SetWorkSheet(i);
+                    _analyser.SetWorkSheet(sheetIndex + i);
                     int index = i + 1;
                     _analyser.SetWorkSheetName("Sheet" + index.ToString() + "");
                     WriteBody(currentRow, bodyRow);
