@@ -142,6 +142,66 @@ namespace WelviVio.Tests
             Assert.Contains("text \"2.900m\"", output);
         }
 
+        /// <summary>The diagram of a cold-water main with a gate valve, the valve's family mapped to a legend: the legend is
+        /// drawn at the valve's node on the drafting view's plane (it took the node's height in the model as its Z).</summary>
+        [Fact]
+        public void CmdSystemDiagramDrawsAValvesLegendAtItsNodeOnTheViewsPlane()
+        {
+            string folder = Path.Combine(WelviVio.LIB.Product.WorkingLocation, "100移电系统图");
+            string legends = Path.Combine(folder, "IMagcIFileMAI.data"), mapping = Path.Combine(folder, "IMagcMAPD.data");
+            Directory.CreateDirectory(folder);
+            string side(string link, int x, int y) => "<" + link + "><SubNode><CurveInfo><EndPoint><X>" + x + "</X><Y>" + y + "</Y></EndPoint></CurveInfo></SubNode></" + link + ">";
+            File.WriteAllText(legends, "<LegendGroup><legendGroup><Name>阀门</Name>" + side("LeftLink", -1, 0) + side("RightLink", 1, 0) + side("TopLink", 0, 1) + side("BottomLink", 0, -1) + "</legendGroup></LegendGroup>");
+            File.WriteAllText(mapping, "<LegendMappingGroup><MappingItem FamilyName=\"闸阀\" LegendName=\"阀门\"/></LegendMappingGroup>");
+            try
+            {
+                string output = StartTests.RunThroughHost("CmdSystemDiagram", Path.Combine(Models, "systemdiagram-valves.xml"), button: System.Windows.Forms.DialogResult.OK);
+                Assert.Contains("(2000, 6000, 0) - (1695.2, 6000, 0)", output);
+            }
+            finally
+            {
+                File.Delete(legends);
+                File.Delete(mapping);
+            }
+        }
+
+        /// <summary>The diagram of a drain run falling along X, then an elevation label near the low end of its line, which the
+        /// diagram draws from the pipe's end: the label takes that end's offset (600 below level 2, not the start's 400). The
+        /// number's format is a hidden string's key, so only the offset's sign shows (-0.4 rounds to no sign).</summary>
+        [Fact]
+        public void CmdSetPipeElevationLabelsALineDrawnFromThePipesEndWithThatEndsOffset()
+        {
+            PipeElevationSettingData.Instance.IsCustom = false;
+            try
+            {
+                string output = StartTests.RunThroughHost("CmdSystemDiagram CmdSetPipeElevation", Path.Combine(Models, "systemdiagram-drain.xml"),
+                    "<picks><pick ids=\"102\"/><pick ids=\"100017\" x=\"19000\" y=\"3020\" z=\"0\"/><pick x=\"19000\" y=\"2900\" z=\"0\"/></picks>",
+                    System.Windows.Forms.DialogResult.OK);
+                Assert.Contains("added DetailLine 100017 (20000, 3000, 0) - (10000, 3200, 0)", output);
+                Assert.Contains("text \"H =-13182\"", output);
+            }
+            finally
+            {
+                PipeElevationSettingData.Instance.IsCustom = true;
+            }
+        }
+
+        [Fact]
+        public void FilterTheSelectedCommandSelectsTheTeeInTheRiser()
+        {
+            ExternalCommandData data = Open("systemdiagram-drain.xml");
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.Run(new FilterTheSelectedCommand(), data, out string output));
+            Assert.Contains(203, data.Application.ActiveUIDocument.Selection.GetElementIds().Select(id => id.IntegerValue));
+        }
+
+        [Fact]
+        public void VerticalPipeIsoCmdNamesTheViewByTheRisersSystemAbbreviation()
+        {
+            ExternalCommandData data = Open("systemdiagram-drain.xml");
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.RunClosingDialogs(new VerticalPipeIsoCmd(), data, new List<string>()));
+            Assert.Equal("W -  (系统图)", new FilteredElementCollector(VelbeNexJobs.Doc(data)).OfClass(typeof(ViewDrafting)).Single().Name);
+        }
+
         /// <summary>The riser's diagram, then in the same session two elevation labels on its first line: the second
         /// replaces the first's detail group (its old labels are deleted, as the dialog's default asks).</summary>
         [Fact]

@@ -1069,7 +1069,8 @@ namespace SystemDiagramNew.TypeDefinition
         }
         private Autodesk.Revit.DB.Transform CalcPlaceTransform(LegendSide placeType)
         {
-            Autodesk.Revit.DB.Transform placeTrafrom = Autodesk.Revit.DB.Transform.CreateTranslation(Position);
+            // On the view's plane, as the node's other symbols are drawn (its position keeps the model's Z).
+            Autodesk.Revit.DB.Transform placeTrafrom = Autodesk.Revit.DB.Transform.CreateTranslation(Geometry.GetXY(Position));
 
             //适用于特殊管阀件  明暗装旋转
             if (IsPipeAccessory() && GetStandpipeFlag() && placeType == LegendSide.TOPPUT && PipeList.Count == 2)

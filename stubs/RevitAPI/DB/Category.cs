@@ -105,9 +105,11 @@ namespace Autodesk.Revit.DB
 
 		public Category NewSubcategory(Category parentCategory, string name)
 		{
-			Category existing = parentCategory.SubCategories.get_Item(name);
+			// A name in use in this document (the built-in parent is shared by all documents; its map holds the latest).
+			Category existing = subcategories.FirstOrDefault(c => c.Parent == parentCategory && c.Name == name);
 			if (existing != null) throw new Autodesk.Revit.Exceptions.ArgumentException("The name is already in use.");
 			Category subcategory = new Category(new ElementId(nextSubcategoryId--), name) { Parent = parentCategory };
+			parentCategory.SubCategories.Remove(name);
 			parentCategory.SubCategories.Insert(name, subcategory);
 			subcategories.Add(subcategory);
 			// A sub-category is a line style: its projection and cut graphics styles are elements of the document.

@@ -173,12 +173,15 @@ namespace Autodesk.Revit.DB
 			return box.SelectMany(x => box.SelectMany(y => box.Select(z => transform.OfPoint(new XYZ(x.X, y.Y, z.Z))))).Concat(connectors);
 		}
 
-		/// <summary>The elevation Revit shows, the point's height above the level, unless the model file or code gave one.</summary>
+		/// <summary>The elevation Revit shows, the point's height above the level, unless the model file or code gave one;
+		/// the system name, its connectors' systems (a fitting's or accessory's, as Revit shows them).</summary>
 		protected override void RefreshComputed(Parameter parameter)
 		{
 			base.RefreshComputed(parameter);
 			if (parameter.BuiltIn == BuiltInParameter.INSTANCE_ELEVATION_PARAM && Point != null && !parameter.HasValue)
 				parameter.SetValue(Point.Z - ((document?.GetElement(LevelId) as Level)?.Elevation ?? 0.0));
+			string systems = parameter.BuiltIn == BuiltInParameter.RBS_SYSTEM_NAME_PARAM ? string.Join(",", MEPModel.ConnectorManager.connectors.Select(c => c.MEPSystem?.Name).Where(n => n != null).Distinct()) : "";
+			if (systems.Length > 0) parameter.SetValue(systems);
 		}
 	}
 

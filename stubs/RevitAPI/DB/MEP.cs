@@ -451,6 +451,8 @@ namespace Autodesk.Revit.DB
 			}
 			else if (parameter.BuiltIn == BuiltInParameter.RBS_SYSTEM_NAME_PARAM && MEPSystem != null)
 				parameter.SetValue(MEPSystem.Name); // the curve's system, as Revit shows it
+			else if (parameter.BuiltIn == BuiltInParameter.RBS_DUCT_PIPE_SYSTEM_ABBREVIATION_PARAM && !parameter.HasValue && SystemType != null)
+				parameter.SetValue(SystemType.Abbreviation); // its system type's, unless the model file gave one
 			else if (parameter.BuiltIn == BuiltInParameter.RBS_START_OFFSET_PARAM || parameter.BuiltIn == BuiltInParameter.RBS_END_OFFSET_PARAM)
 			{
 				// Each end's height above the reference level, computed from the curve as Revit does.
