@@ -94,6 +94,21 @@ namespace WelviVio.Tests
             Assert.Equal(new[] { "DiversionElbow", "Side", "TShapeTee", "TShapeTee", "Variable", "CircleSquare", "BackForth" }, styles);
         }
 
+        /// <summary>
+        /// A rectangular duct running through the corner (hvac012-through.xml, along Y at Level 2) holds the meeting
+        /// point within its size, so the side to join is picked: the part picked (beyond the corner) is kept, the
+        /// elbow taking the duct's far end.
+        /// </summary>
+        [Fact]
+        public void HYDuctFittingConnectAsksTheSideOfARectangularDuctRunningThroughTheCorner()
+        {
+            File.Delete(Path.Combine(WelviVio.LIB.Product.UserDataLocation, "HVACUserSetting.xml"));
+            var data = Open("hvac012-through.xml");
+            Assert.Equal(Result.Succeeded, Run(new HYDuctFittingConnect(), data, new List<string>()));
+            var through = (Duct)VelbeNexJobs.Doc(data).GetElement(new ElementId(101));
+            Assert.True(through.ConnectorManager.Connectors.Cast<Connector>().Single(c => VelbeNexJobs.Mm(c.Origin.Y) == 0).IsConnected);
+        }
+
         [Fact]
         public void HYDuctFittingConnectRefusesAStyleWithoutItsFamilyInTheModel()
         {

@@ -4,10 +4,10 @@ namespace WelviVio.Revit
 {
     public partial class HYPiping<T> where T : MEPCurve
     {
-        /// <summary>The diameter of the piping (feet).</summary>
+        /// <summary>The diameter of the piping (feet); a rectangular or oval duct's equivalent diameter.</summary>
         public double GetDiameter()
         {
-            return Piping.Diameter;
+            return Piping is Autodesk.Revit.DB.Mechanical.Duct && StartConnector.Connector.Shape != ConnectorProfileType.Round ? GetDuctEQDiameter() : Piping.Diameter;
         }
 
         /// <summary>The unit direction of the piping, from the start of its location curve to the end.</summary>
