@@ -108,7 +108,7 @@ namespace WelviVio.HVAC
         }
 
         /// <summary>
-        /// Shows the kind's fitting form; its style is taken when it closes with a choice.
+        /// Shows the kind's fitting form; its style is taken when it closes, however (the cross form closes only as cancelled).
         /// </summary>
         private bool SelectFitting(ConnSelectStyle style, out ConnectDuctStyle fitting)
         {
@@ -132,7 +132,7 @@ namespace WelviVio.HVAC
                     break;
                 case ConnSelectStyle.Cross:
                     var cross = new SelectCrossFittingForm(false, "");
-                    if (cross.ShowDialog() == DialogResult.Cancel) return false;
+                    cross.ShowDialog();
                     fitting = cross.ductConn;
                     break;
                 case ConnSelectStyle.Reduce:

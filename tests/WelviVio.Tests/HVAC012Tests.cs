@@ -75,7 +75,8 @@ namespace WelviVio.Tests
 
         /// <summary>
         /// A new user's panel buttons open their fitting forms (art shipped blank), which offer the shipped styles; the
-        /// elbow form saves its rectangular tab as rectangular (1), so the tee form opens on that tab too.
+        /// elbow form saves its rectangular tab as rectangular (1), so the tee form opens on that tab too; the cross
+        /// form, which closes only as cancelled, gives its style too.
         /// </summary>
         [Fact]
         public void HYDuctFittingConnectsPanelButtonsOpenTheirFittingForms()
@@ -91,7 +92,7 @@ namespace WelviVio.Tests
                 foreach (var button in Controls(panel).OfType<System.Windows.Forms.Button>()) { button.PerformClick(); styles.Add(panel.connStyle.ToString()); }
                 panel.Close();
             }
-            Assert.Equal(new[] { "DiversionElbow", "Side", "TShapeTee", "TShapeTee", "Variable", "CircleSquare", "BackForth" }, styles);
+            Assert.Equal(new[] { "DiversionElbow", "Side", "TShapeTee", "RightAngleCross", "Variable", "CircleSquare", "BackForth" }, styles);
         }
 
         /// <summary>
