@@ -75,7 +75,8 @@ namespace WelviVio.Tests
 
         /// <summary>
         /// A new user's panel buttons open their fitting forms (art shipped blank), which offer the shipped styles; the
-        /// elbow form saves its rectangular tab as rectangular (1), so the tee form opens on that tab too.
+        /// elbow form saves its rectangular tab as rectangular (1), so the tee form opens on that tab too; the cross
+        /// form, which closes only as cancelled, gives its style too.
         /// </summary>
         [Fact]
         public void HYDuctFittingConnectsPanelButtonsOpenTheirFittingForms()
@@ -91,7 +92,22 @@ namespace WelviVio.Tests
                 foreach (var button in Controls(panel).OfType<System.Windows.Forms.Button>()) { button.PerformClick(); styles.Add(panel.connStyle.ToString()); }
                 panel.Close();
             }
-            Assert.Equal(new[] { "DiversionElbow", "Side", "TShapeTee", "TShapeTee", "Variable", "CircleSquare", "BackForth" }, styles);
+            Assert.Equal(new[] { "DiversionElbow", "Side", "TShapeTee", "RightAngleCross", "Variable", "CircleSquare", "BackForth" }, styles);
+        }
+
+        /// <summary>
+        /// A rectangular duct running through the corner (hvac012-through.xml, along Y at Level 2) holds the meeting
+        /// point within its size, so the side to join is picked: the part picked (beyond the corner) is kept, the
+        /// elbow taking the duct's far end.
+        /// </summary>
+        [Fact]
+        public void HYDuctFittingConnectAsksTheSideOfARectangularDuctRunningThroughTheCorner()
+        {
+            File.Delete(Path.Combine(WelviVio.LIB.Product.UserDataLocation, "HVACUserSetting.xml"));
+            var data = Open("hvac012-through.xml");
+            Assert.Equal(Result.Succeeded, Run(new HYDuctFittingConnect(), data, new List<string>()));
+            var through = (Duct)VelbeNexJobs.Doc(data).GetElement(new ElementId(101));
+            Assert.True(through.ConnectorManager.Connectors.Cast<Connector>().Single(c => VelbeNexJobs.Mm(c.Origin.Y) == 0).IsConnected);
         }
 
         [Fact]
