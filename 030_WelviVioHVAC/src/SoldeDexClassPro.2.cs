@@ -127,6 +127,10 @@ namespace WelviVio.HVAC
 											// pipe's type and is joined to that other pipe with an
 											// elbow.
 											bool endOnFirst = firstPiping.IsPointOnPipingCurve(offsetPoints[1]);
+											// Where offsetPoints[1] is an end of its run (the runs' ends lie across
+											// from each other), the link is joined there by an elbow: a tee needs
+											// the run on both sides.
+											bool offsetAtRunEnd = (endOnFirst ? firstPiping : secondPiping).GetCloseConnector(offsetPoints[1]).Origin.IsAlmostEqualTo(offsetPoints[1]);
 											if (endOnFirst)
 											{
 												offsetPipe = BradaDor.NewPipe(secondPiping.Piping, offsetPoints[0], offsetPoints[1]);
@@ -138,10 +142,18 @@ namespace WelviVio.HVAC
 												pipes.Add(offsetPipe);
 												// The same pipe is added twice so the tee helper
 												// splits it at the branch point and joins both
-												// halves to the link.
+												// halves to the link (at its end: an elbow).
 												pipes.Add(firstPiping.Piping);
 												pipes.Add(firstPiping.Piping);
-												this.NewTeeFitting(ref pipes, true);
+												if (offsetAtRunEnd)
+												{
+													pipes.RemoveAt(2);
+													this.NewElbowFitting(pipes, true);
+												}
+												else
+												{
+													this.NewTeeFitting(ref pipes, true);
+												}
 												foreach (Pipe connectedPipe in pipes)
 												{
 													resultPipes.Add(connectedPipe);
@@ -171,7 +183,15 @@ namespace WelviVio.HVAC
 												pipes.Add(offsetPipe);
 												pipes.Add(secondPiping.Piping);
 												pipes.Add(secondPiping.Piping);
-												this.NewTeeFitting(ref pipes, true);
+												if (offsetAtRunEnd)
+												{
+													pipes.RemoveAt(2);
+													this.NewElbowFitting(pipes, true);
+												}
+												else
+												{
+													this.NewTeeFitting(ref pipes, true);
+												}
 												foreach (Pipe connectedPipe in pipes)
 												{
 													resultPipes.Add(connectedPipe);

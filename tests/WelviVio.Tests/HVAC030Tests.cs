@@ -108,7 +108,8 @@ namespace WelviVio.Tests
         /// <summary>Level parallel pipes apart: their end faces (from the pipes' solids) are disjoint, so a link across their near ends with an elbow at each
         /// (one past the other's end on hvac040-parallel.xml: no end across from the other run, so no offset route from a far end;
         /// side by side at two heights on hvac040-parallel-heights.xml: a riser from the upper pipe's end, an elbow at the lower pipe's end, not a tee;
-        /// its 203, shorter and across from 201's middle: the link from 203's end, 201 split there for the tee).</summary>
+        /// its 203, shorter and across from 201's middle: the link from 203's end, 201 split there for the tee;
+        /// its 204, shorter with its end across from 201's end: the link from 201's end, an elbow at 204's end, not a tee).</summary>
         [Fact]
         public void LevelParallelPipesApartGetALinkAcrossTheirNearEnds()
         {
@@ -120,6 +121,7 @@ namespace WelviVio.Tests
             Assert.Contains("added Pipe 100003 (4500, 0, 3000) - (4500, 1500, 3000)", StartTests.RunThroughHost("WelviVio.HVAC.HYConnectBatch", Model.Replace("hvac030-joins", "hvac040-parallel")));
             Assert.Contains("added FamilyInstance 100007 \"Standard\" at (0, 1500, 2000)", StartTests.RunThroughHost("WelviVio.HVAC.HYConnectBatch", Model.Replace("hvac030-joins", "hvac040-parallel-heights")));
             Assert.Contains("added Pipe 100005 (1000, 0, 3000) - (4000, 0, 3000)", StartTests.RunThroughHost("WelviVio.HVAC.HYConnectBatch", Model.Replace("hvac030-joins", "hvac040-parallel-heights"), "<picks><pick ids=\"201 203\"/></picks>"));
+            Assert.Contains("added FamilyInstance 100005 \"Standard\" at (4000, -3000, 3000)", StartTests.RunThroughHost("WelviVio.HVAC.HYConnectBatch", Model.Replace("hvac030-joins", "hvac040-parallel-heights"), "<picks><pick ids=\"201 204\"/></picks>"));
         }
 
         /// <summary>Pipes of two systems are not paired: nothing is joined.</summary>
