@@ -390,11 +390,11 @@ namespace WelviVio.HVAC
                 {
                     Level cutLevel = doc.GetElementById(cutLevelId) as Level;
                     Level topLevel = doc.GetElementById(topLevelId) as Level;
-                    // dHeight = cut level elevation + cut-plane offset − top level elevation. For
-                    // example, a cut level at 0 ft, a cut offset of 4 ft and a top level at 0 ft
-                    // give 4 ft.
-                    dHeight = cutLevel.Elevation + viewRange.GetOffset(PlanViewPlane.CutPlane);
-                    dHeight -= topLevel.Elevation;
+                    // dHeight = top level elevation + top-clip offset − cut level elevation: the
+                    // view's top above its level. For example, a top level at 13 ft, no top offset
+                    // and a cut level at 0 ft give 13 ft.
+                    dHeight = topLevel.Elevation + viewRange.GetOffset(PlanViewPlane.TopClipPlane);
+                    dHeight -= cutLevel.Elevation;
                 }
                 return dHeight;
             }

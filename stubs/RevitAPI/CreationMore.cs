@@ -1,7 +1,7 @@
 // Stands in for Revit's RevitAPI.dll (Autodesk.Revit.Creation, continued): fittings joining connectors, flex ducts
 // between connectors, hosted instances, curve arrays, dimensions, spot elevations, openings, rooms and area tags.
 // What they make is added to the Document's memory; fittings get a connector facing each connector they join and
-// are connected to it (the family's own geometry is Revit's to regenerate).
+// are connected to it (the family's own geometry is Revit's to regenerate); an elbow's runs meet where their lines cross.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -51,7 +51,28 @@ namespace Autodesk.Revit.Creation
 		public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, Element host, Level level, StructuralType structuralType)
 			=> Place(location, symbol, host, level, structuralType, null);
 
-		public FamilyInstance NewElbowFitting(Connector connector1, Connector connector2) => NewFitting(RoutingPreferenceRuleGroupType.Elbows, connector1, connector2);
+		public FamilyInstance NewElbowFitting(Connector connector1, Connector connector2)
+		{
+			MeetWhereTheyCross(connector1, connector2);
+			return NewFitting(RoutingPreferenceRuleGroupType.Elbows, connector1, connector2);
+		}
+
+		/// <summary>As Revit does for an elbow: two runs whose lines cross are lengthened or shortened at the joined ends to meet there.</summary>
+		private static void MeetWhereTheyCross(Connector a, Connector b)
+		{
+			if (!((a.Owner as MEPCurve)?.Location is LocationCurve la) || !(la.Curve is Line lineA) || !((b.Owner as MEPCurve)?.Location is LocationCurve lb) || !(lb.Curve is Line lineB)) return;
+			XYZ p = lineA.GetEndPoint(0), q = lineB.GetEndPoint(0), u = lineA.Direction, v = lineB.Direction, w = p.Subtract(q);
+			double uv = u.DotProduct(v), denominator = 1.0 - uv * uv;
+			if (denominator < 1e-9) return;
+			XYZ corner = p.Add(u.Multiply((uv * v.DotProduct(w) - u.DotProduct(w)) / denominator));
+			if (!corner.IsAlmostEqualTo(q.Add(v.Multiply((v.DotProduct(w) - uv * u.DotProduct(w)) / denominator)))) return;
+			foreach ((Connector connector, LocationCurve location, Line line) in new[] { (a, la, lineA), (b, lb, lineB) })
+			{
+				int end = connector.Origin.IsAlmostEqualTo(line.GetEndPoint(0)) ? 0 : connector.Origin.IsAlmostEqualTo(line.GetEndPoint(1)) ? 1 : -1;
+				if (end < 0 || corner.IsAlmostEqualTo(connector.Origin) || corner.IsAlmostEqualTo(line.GetEndPoint(1 - end))) continue;
+				location.Curve = end == 0 ? Line.CreateBound(corner, line.GetEndPoint(1)) : Line.CreateBound(line.GetEndPoint(0), corner);
+			}
+		}
 		public FamilyInstance NewTeeFitting(Connector connector1, Connector connector2, Connector connector3) => NewFitting(RoutingPreferenceRuleGroupType.Junctions, connector1, connector2, connector3);
 		public FamilyInstance NewCrossFitting(Connector connector1, Connector connector2, Connector connector3, Connector connector4) => NewFitting(RoutingPreferenceRuleGroupType.Crosses, connector1, connector2, connector3, connector4);
 		public FamilyInstance NewTransitionFitting(Connector connector1, Connector connector2) => NewFitting(RoutingPreferenceRuleGroupType.Transitions, connector1, connector2);

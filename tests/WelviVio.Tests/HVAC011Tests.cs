@@ -126,6 +126,44 @@ namespace WelviVio.Tests
         }
 
         /// <summary>
+        /// Behind DuctAlignmentAndRoungBeam's licence check, picked by area: duct 111, 2.2 m up on the plan's level and so
+        /// within its view range (to 2.3 m), crosses the box and is centred at the given height.
+        /// </summary>
+        [Fact]
+        public void DuctAlignmentOverAnAreaTakesTheDuctsInTheViewRange()
+        {
+            UIDocument ui = new UIApplication(ModelFile.Parse(File.ReadAllText(Model).Replace("z1=\"3200\" x2=\"6000\" y2=\"2000\" z2=\"3200\"", "z1=\"2200\" x2=\"6000\" y2=\"2000\" z2=\"2200\"")
+                .Replace("<picks>", "<picks><pick x1=\"3000\" y1=\"1000\" z1=\"0\" x2=\"8000\" y2=\"2500\" z2=\"0\"/>"))).ActiveUIDocument;
+            using (var t = new Transaction(ui.Document, "align"))
+            {
+                t.Start();
+                new AlignmentDucts(ui.Document, ui.Selection).AlignDuctSet("DuctCenter", true, 2700 / 304.8, 2);
+                t.Commit();
+            }
+            Assert.Equal(2700, ((LocationCurve)ui.Document.GetElement(new ElementId(111)).Location).Curve.GetEndPoint(0).Z * 304.8, 6);
+        }
+
+        /// <summary>
+        /// Behind DuctAlignmentAndRoungBeam's licence check, to an eccentric edge: duct 111, elbowed to duct 113 along Y,
+        /// picked on its side toward duct 112 after 112's near edge: 111's side moves onto that edge and 113 meets it there.
+        /// </summary>
+        [Fact]
+        public void DuctAlignmentToAnEdgeMovesTheDuctsSideOntoIt()
+        {
+            UIDocument ui = new UIApplication(ModelFile.Parse(File.ReadAllText(Model).Replace("  <element id=\"301\"", "  <element id=\"113\" class=\"Duct\" type=\"23\" system=\"24\" level=\"11\" width=\"400\" height=\"200\"><curve x1=\"6000\" y1=\"2000\" z1=\"3200\" x2=\"6000\" y2=\"5000\" z2=\"3200\"/></element>"
+                + "<element id=\"202\" class=\"FamilyInstance\" type=\"33\" level=\"11\"><point x=\"6000\" y=\"2000\" z=\"3200\"/></element><connect from=\"111:1\" to=\"202:0\"/><connect from=\"113:0\" to=\"202:1\"/>\n  <element id=\"301\"")
+                .Replace("<picks>", "<picks><pick ids=\"112\" x=\"1000\" y=\"2800\" z=\"3500\"/><pick ids=\"111\" x=\"1000\" y=\"2200\" z=\"3200\"/>"))).ActiveUIDocument;
+            using (var t = new Transaction(ui.Document, "align"))
+            {
+                t.Start();
+                new AlignmentDucts(ui.Document, ui.Selection).AlignDuctSet("DuctLine", false, 0, 1);
+                t.Commit();
+            }
+            Assert.Equal(2600, ((LocationCurve)ui.Document.GetElement(new ElementId(111)).Location).Curve.GetEndPoint(0).Y * 304.8, 6);
+            Assert.True(((LocationCurve)ui.Document.GetElement(new ElementId(113)).Location).Curve.GetEndPoint(0).IsAlmostEqualTo(new XYZ(6000, 2600, 3200) / 304.8));
+        }
+
+        /// <summary>
         /// Behind BranchUpHillCommand's licence check: pipe 101, its end elbowed to a pipe along Y, raised 300 mm at the
         /// form's 90° bend: a vertical piece joins it down to the elbow.
         /// </summary>
