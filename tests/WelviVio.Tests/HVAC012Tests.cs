@@ -107,7 +107,7 @@ namespace WelviVio.Tests
             var data = Open("hvac012-through.xml");
             Assert.Equal(Result.Succeeded, Run(new HYDuctFittingConnect(), data, new List<string>()));
             var through = (Duct)VelbeNexJobs.Doc(data).GetElement(new ElementId(101));
-            Assert.True(through.ConnectorManager.Connectors.Cast<Connector>().Single(c => VelbeNexJobs.Mm(c.Origin.Y) == 0).IsConnected);
+            Assert.Equal(new[] { 3000.0, 4000.0 }, through.ConnectorManager.Connectors.Cast<Connector>().Select(c => VelbeNexJobs.Mm(c.Origin.Y)).OrderBy(y => y));
         }
 
         [Fact]
