@@ -78,6 +78,77 @@ namespace WelviVio.Tests
             }
         }
 
+        /// <summary>Runs detection in-process on the model with the given elements added, then Revit's idling (the detection window's tags).</summary>
+        private static ExternalCommandData Detect(ShowDlgApp app, string file, string elements)
+        {
+            var data = new ExternalCommandData(new UIApplication(ModelFile.Parse(File.ReadAllText(Model).Replace("<activeView", elements + "<activeView"))));
+            Assert.Equal(Result.Succeeded, Run(new CmdOpeningToDb(), data, file, out _));
+            data.Application.RaiseIdling();
+            return data;
+        }
+
+        /// <summary>Whether a model line runs from (x1, y1) to (x2, y2) in plan, in millimetres.</summary>
+        private static bool HasModelLine(Document doc, double x1, double y1, double x2, double y2) =>
+            new FilteredElementCollector(doc).WhereElementIsNotElementType().OfType<ModelCurve>().Select(c => new[] { c.GeometryCurve.GetEndPoint(0) * 304.8, c.GeometryCurve.GetEndPoint(1) * 304.8 })
+                .Any(p => Math.Abs(p[0].X - x1) + Math.Abs(p[0].Y - y1) + Math.Abs(p[1].X - x2) + Math.Abs(p[1].Y - y2) < 0.01);
+
+        [Fact]
+        public void CmdOpeningToDbTagsARectangularRiserAlongItsSectionAndMergesTwoClosePipesIntoOneOpeningCoveringBoth()
+        {
+            var app = new ShowDlgApp();
+            app.OnStartup(new UIControlledApplication());
+            string file = Path.Combine(Path.GetTempPath(), "opening-" + Guid.NewGuid().ToString("N") + ".xml");
+            try
+            {
+                // The offer settings as shipped: 50 mm clearance, merged within 300 mm and widened by 300.
+                File.Delete(Path.Combine(WelviVio.LIB.Product.UserDataLocation, "自定义开洞配置默认配置.hyconfig"));
+                // A 400x200 riser duct through the floor (its width along Y) and a second DN100 pipe 200 mm beside 102 in the wall.
+                var data = Detect(app, file, "<element id=\"108\" class=\"Duct\" type=\"22\" level=\"11\" width=\"400\" height=\"200\"><curve x1=\"4000\" y1=\"4000\" z1=\"2000\" x2=\"4000\" y2=\"4000\" z2=\"6000\"/></element>"
+                    + "<element id=\"109\" class=\"Pipe\" type=\"21\" level=\"11\" diameter=\"100\"><curve x1=\"1700\" y1=\"-2000\" z1=\"1500\" x2=\"1700\" y2=\"2000\" z2=\"1500\"/></element>");
+                Document doc = data.Application.ActiveUIDocument.Document;
+                // The riser's tag is 300 across X and 500 along Y, square to the axes (its section turned 90 degrees, was 90 radians).
+                Assert.True(HasModelLine(doc, 3850, 3750, 4150, 3750));
+                // Merged: the pipes span 1450-1750 across, so the opening is 300 wide plus 300 each side (was 100 plus 300, 1250-1950).
+                Answered(file, () => typeof(DlgOpeningDetect).GetMethod("BtnAutoMergeClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(app.OpeningDetectDialog, new object[] { null, EventArgs.Empty }));
+                data.Application.RaiseIdling();
+                Assert.True(HasModelLine(doc, 1150, -150, 2050, -150));
+            }
+            finally
+            {
+                app.CloseDlgOpeningDetect();
+                app.OnShutdown(new UIControlledApplication());
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void CmdOpeningToDbFindsADuctThroughABeamsWebAndTheBeamsOpeningInTheWall()
+        {
+            var app = new ShowDlgApp();
+            app.OnStartup(new UIControlledApplication());
+            string file = Path.Combine(Path.GetTempPath(), "opening-" + Guid.NewGuid().ToString("N") + ".xml");
+            try
+            {
+                // A 200x500 beam along Y through the wall, its location line (its top) at 2800, and a duct through its web at 2600.
+                Detect(app, file, "<element id=\"51\" class=\"FamilySymbol\" category=\"OST_StructuralFraming\" family=\"Beam\" name=\"200x500\"><box x1=\"0\" y1=\"-100\" z1=\"-500\" x2=\"2000\" y2=\"100\" z2=\"0\"/>"
+                    + "<param name=\"b\" value=\"200\" storage=\"Double\" length=\"true\"/><param name=\"h\" value=\"500\" storage=\"Double\" length=\"true\"/></element>"
+                    + "<element id=\"151\" class=\"FamilyInstance\" type=\"51\" level=\"11\"><curve x1=\"500\" y1=\"-1000\" z1=\"2800\" x2=\"500\" y2=\"1000\" z2=\"2800\"/></element>"
+                    + "<element id=\"108\" class=\"Duct\" type=\"22\" level=\"11\" width=\"400\" height=\"200\"><curve x1=\"0\" y1=\"600\" z1=\"2600\" x2=\"1000\" y2=\"600\" z2=\"2600\"/></element>");
+                var openings = app.OpeningDetectDialog.OpiningList;
+                // The duct's beam opening at its own height (none was found: only the beam's underside was tried).
+                Assert.Equal(2600, openings.OfType<DbBeamToBeOpened>().Single(o => o.PipeId == 108).Location.Z * 304.8, 3);
+                // The beam's opening in the wall centred on the beam, 250 below its top (was on its top).
+                Assert.Equal(2550, openings.OfType<DbWallToBeOpened>().Single(o => o.PipeId == 151).Location.Z * 304.8, 3);
+            }
+            finally
+            {
+                app.CloseDlgOpeningDetect();
+                app.OnShutdown(new UIControlledApplication());
+                File.Delete(file);
+            }
+        }
+
         [Fact]
         public void CmdOpeningToDbEndsCancelledWhenTheDataFileIsNotChosen()
         {

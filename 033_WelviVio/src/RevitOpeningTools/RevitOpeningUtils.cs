@@ -249,8 +249,8 @@ namespace RevitOpeningTools
         }
 
         /// <summary>
-        /// The opening a beam needs in a wall it crosses: a rectangle of the beam's section at the crossing,
-        /// or null when the beam does not cross the wall.
+        /// The opening a beam needs in a wall it crosses: a rectangle of the beam's section at the crossing
+        /// (centred half its depth below its location line, the beam's top), or null when the beam does not cross the wall.
         /// </summary>
         public static DbOpeningBase CreateBeamWallOpening(Wall wall, FamilyInstance beam)
         {
@@ -263,7 +263,7 @@ namespace RevitOpeningTools
             SectionParameter section = new SectionParameter(AssistFunc.feetToMM(height), AssistFunc.feetToMM(width));
             HostType hostType = IsStructuralWall(wall.Id, wall.Document) ? HostType.eStruWall : HostType.eArchWall;
             Level level = wall.Document.GetElement(wall.LevelId) as Level;
-            return new DbWallToBeOpened(0, points[0], wall.Id.IntegerValue, beam.Id.IntegerValue, section, new BoxParameter(0.0), CutType.eOther, hostType, level?.Name ?? "")
+            return new DbWallToBeOpened(0, points[0] - XYZ.BasisZ * (height / 2.0), wall.Id.IntegerValue, beam.Id.IntegerValue, section, new BoxParameter(0.0), CutType.eOther, hostType, level?.Name ?? "")
             {
                 dWallWidth = wall.Width,
                 vtWallOrient = wall.Orientation,
@@ -300,7 +300,12 @@ namespace RevitOpeningTools
             return SolidFaces(floor).OfType<PlanarFace>().FirstOrDefault(f => f.FaceNormal.IsAlmostEqualTo(XYZ.BasisZ));
         }
 
-        public static List<Face> GetBeamFaces(FamilyInstance beam) { return SolidFaces(beam); }
+        /// <summary>The beam's faces, its long sides (upright, along its line) first: the detection meets the first, as a pipe, duct or tray through the beam's web crosses it.</summary>
+        public static List<Face> GetBeamFaces(FamilyInstance beam)
+        {
+            XYZ axis = ((beam.Location as LocationCurve)?.Curve as Line)?.Direction ?? XYZ.BasisZ;
+            return SolidFaces(beam).OrderBy(f => f is PlanarFace p && Math.Abs(p.FaceNormal.Z) < Tolerance && Math.Abs(p.FaceNormal.DotProduct(axis)) < Tolerance ? 0 : 1).ToList();
+        }
 
         private static List<Floor> FloorsCrossed(Document doc, Line line)
         {
@@ -328,12 +333,12 @@ namespace RevitOpeningTools
             return GetBeams(doc).Where(b => GetBeamFaces(b).Any(f => GetFaceIntersections(f, line).Count > 0)).ToList();
         }
 
-        /// <summary>Angle (degrees) of the curve's section axis on the floor plane: the plan angle of its width direction.</summary>
+        /// <summary>Angle (radians, as the floor opening's outlines turn by it) of the curve's section axis on the floor plane: the plan angle of its width direction.</summary>
         public static double GetSectionAxisAngle(MEPCurve curve, Floor floor)
         {
             Connector connector = curve.ConnectorManager?.Connectors.Cast<Connector>().FirstOrDefault();
             XYZ axis = connector?.CoordinateSystem?.BasisX ?? XYZ.BasisX;
-            return Math.Atan2(axis.Y, axis.X) * 180.0 / Math.PI;
+            return Math.Atan2(axis.Y, axis.X);
         }
 
         #endregion
@@ -393,10 +398,10 @@ namespace RevitOpeningTools
         /// <summary>Angles to a whole tenth of a degree, so nearly equal angles share one opening type.</summary>
         public static double RoundAngle(double angle) { return Math.Round(angle, 1); }
 
-        /// <summary>An angle (degrees) into [0, 180), a whole tenth, as the opening type names carry it.</summary>
+        /// <summary>An angle (radians) in degrees into [0, 180), a whole tenth, as the opening type names carry it.</summary>
         public static double ConvertAngle(double angle)
         {
-            double a = angle % 180.0;
+            double a = angle * 180.0 / Math.PI % 180.0;
             if (a < 0) a += 180.0;
             return RoundAngle(a);
         }

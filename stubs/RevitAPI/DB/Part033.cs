@@ -1,6 +1,6 @@
 // Stands in for Revit's RevitAPI.dll: the floor body 033_WelviVio's opening detection meets (a floor's geometry is
 // the prism of its outline, top at its level, as thick as the model file says, its bounding box that prism's) and the instance parameters a family
-// gives the instances placed (a casing's widths).
+// gives the instances placed (a casing's widths), and a beam's body (its type's box laid along its location line).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -34,5 +34,22 @@ namespace Autodesk.Revit.DB
 	public partial class FamilySymbol
 	{
 		internal readonly Dictionary<string, StorageType> instanceParameters = new Dictionary<string, StorageType>();
+	}
+
+	public partial class FamilyInstance
+	{
+		/// <summary>A beam's body: an instance placed along a line whose type has a box gets the box laid along the line (its X along the line from the start, its Z up).</summary>
+		public override GeometryElement get_Geometry(Options options)
+		{
+			GeometryElement geometry = base.get_Geometry(options);
+			if (!((Location as LocationCurve)?.Curve is Line line) || Symbol?.box == null) return geometry;
+			Transform frame = Transform.Identity;
+			frame.Origin = line.GetEndPoint(0);
+			frame.BasisX = new XYZ(line.Direction.X, line.Direction.Y, 0.0).Normalize();
+			frame.BasisY = XYZ.BasisZ.CrossProduct(frame.BasisX);
+			foreach (GeometryObject item in Symbol.get_Geometry(options))
+				if (item is Solid solid) geometry.Add(SolidUtils.CreateTransformed(solid, frame));
+			return geometry;
+		}
 	}
 }

@@ -259,7 +259,7 @@ namespace WelviVio.Revit.MEP.Opening
                 {
                     // Half of the section size plus the box margin. For example, Parameter2 = 200
                     // and margin = 50 give 150 mm from centre to edge.
-                    double width = Assist.AssistFunc.mmToFeet(SectionParameter.Parameter2 * 0.5 + BoxParameter.Parameter1);
+                    double width = Assist.AssistFunc.mmToFeet(SectionParameter.Parameter2 * 0.5 + (BoxParameter.SectionType == SectionType.Arc ? BoxParameter.Parameter1 : BoxParameter.Parameter3));
                     double height = Assist.AssistFunc.mmToFeet(SectionParameter.Parameter1 * 0.5 + BoxParameter.Parameter1);
                     Transaction ts2 = new Transaction(doc, "create");
                     ts2.Start();
@@ -442,7 +442,7 @@ namespace WelviVio.Revit.MEP.Opening
                 }
                 else
                 {
-                    double vLen = Assist.AssistFunc.mmToFeet(SectionParameter.Parameter2 * 0.5 + BoxParameter.Parameter1);
+                    double vLen = Assist.AssistFunc.mmToFeet(SectionParameter.Parameter2 * 0.5 + (BoxParameter.SectionType == SectionType.Arc ? BoxParameter.Parameter1 : BoxParameter.Parameter3));
                     double hLen = Assist.AssistFunc.mmToFeet(SectionParameter.Parameter1 * 0.5 + BoxParameter.Parameter1);
 
                     // The corners run p1→p2→p3→p4 around the centre: 2·vLen along the pipe axis

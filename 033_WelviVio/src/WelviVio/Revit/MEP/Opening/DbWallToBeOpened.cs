@@ -261,7 +261,7 @@ namespace WelviVio.Revit.MEP.Opening
 				// Half extents plus the box margin. Section sizes are in mm and converted to feet
 				// only after adding. For example, a 400×300 section with a 50 mm margin gives
 				// half-width 250 mm and half-height 200 mm.
-				double parameter = AssistFunc.mmToFeet(SectionParameter.Parameter2 * 0.5 + BoxParameter.Parameter1);
+				double parameter = AssistFunc.mmToFeet(SectionParameter.Parameter2 * 0.5 + (BoxParameter.SectionType == SectionType.Arc ? BoxParameter.Parameter1 : BoxParameter.Parameter3));
 				double parameter2 = AssistFunc.mmToFeet(SectionParameter.Parameter1 * 0.5 + BoxParameter.Parameter1);
 				Transaction transaction = new Transaction(document, StringTable.Get(7114));
 				transaction.Start();
@@ -812,7 +812,7 @@ namespace WelviVio.Revit.MEP.Opening
 					num = SectionParameter.Parameter1;
 				}
 				num = AssistFunc.mmToFeet(num);
-				double x = num * 0.5 + AssistFunc.mmToFeet(BoxParameter.Parameter1);
+				double x = num * 0.5 + AssistFunc.mmToFeet(BoxParameter.SectionType == SectionType.Arc ? BoxParameter.Parameter1 : BoxParameter.Parameter3);
 				Transform transform2 = Transform.CreateTranslation(product * x);
 				Plane arg = RevitVersionFuncs.CreatePlanByNormalAndOrigin(XYZ.BasisZ, XYZ.Zero);
 				XYZ value5 = RevitOpeningUtils.ProjectOntoPlane(value, arg);
