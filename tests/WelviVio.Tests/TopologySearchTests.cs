@@ -22,5 +22,14 @@ namespace WelviVio.Tests
             Assert.Contains("added DetailLine 100000 " + firstLine, output);
             Assert.Contains("added DetailLine 100003", output);
         }
+
+        /// <summary>An L whose east wall is drawn in two pieces: the loop offset runs round the whole L (it was cut off at the joint).</summary>
+        [Fact]
+        public void CmdTestLoopOffsetGoesRoundAnLWithAWallInTwoPieces()
+        {
+            string model = Path.Combine(Path.GetDirectoryName(Model), "topologysearch-l.xml");
+            string output = StartTests.RunThroughHost("CmdTestLoopOffset", model, button: System.Windows.Forms.DialogResult.OK);
+            Assert.Contains("added DetailLine 100001 (8100, -100, 0) - (8100, 4100, 0)", output);
+        }
     }
 }

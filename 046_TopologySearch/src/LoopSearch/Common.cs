@@ -29,19 +29,22 @@ namespace TopologySearch.LoopSearch
             return dictionary != null && dictionary.TryGetValue(key, out value) ? value : key;
         }
 
-        /// <summary>The points in the order they lie along the curve, each point once.</summary>
+        /// <summary>
+        /// The points in the order they lie along the curve, each point once: points the loop search takes for one
+        /// (within XYZComparer.Epsilon) are one, the first given kept, so a curve's own ends (given first) stay.
+        /// </summary>
         public static List<XYZ> UniqueAndSortIntersectPoints(Curve curve, List<XYZ> points)
         {
-            List<XYZ> sorted = points.OrderBy(point => curve.Project(point).Parameter).ToList();
+            NorvaDor.XYZComparer comparer = new NorvaDor.XYZComparer();
             List<XYZ> unique = new List<XYZ>();
-            foreach (XYZ point in sorted)
+            foreach (XYZ point in points)
             {
-                if (unique.Count == 0 || !unique[unique.Count - 1].IsAlmostEqualTo(point))
+                if (!unique.Any(kept => comparer.Equals(kept, point)))
                 {
                     unique.Add(point);
                 }
             }
-            return unique;
+            return unique.OrderBy(point => curve.Project(point).Parameter).ToList();
         }
     }
 }
