@@ -40,7 +40,7 @@
 //   <element class="Floor" type=".." level="11" thickness="200"><loop><pt x="0" y="0"/>...</loop></element>  (top at the level)
 //   <element class="RevitLinkInstance" name="Linked"><model ...>...</model></element>          (the linked model inline)
 //   <element class="ViewPlan" viewType="FloorPlan" level="11" scale="100" name="Level 1"/>
-//   <element class="TextNote" view="301" text="Hello"><point .../></element>
+//   <element class="TextNote" view="301" text="Hello"><point .../></element>   (width="..": the text box's width on paper)
 //   <element class="DetailLine" view="301"><curve .../></element>
 //   <connect from="101:1" to="201:0"/>                       (element id : connector index; a curve's ends are 0 and 1)
 //   <activeView id="301"/>                                   (else the first view)
@@ -282,6 +282,7 @@ namespace Autodesk.Revit.DB
 						break;
 					case TextNote note:
 						note.Text = (string)item.Attribute("text") ?? string.Empty;
+						note.Width = Length(item, "width", 0.0);
 						break;
 					case Wall wall:
 						wall.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).SetValue(Length(item, "height", 10.0));

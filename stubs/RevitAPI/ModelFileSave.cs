@@ -27,7 +27,7 @@ namespace Autodesk.Revit.DB
 				if (element is MEPSystemType systemType) item.Add(new XAttribute("classification", systemType.SystemClassification));
 				if (element is ViewFamilyType viewFamilyType) item.Add(new XAttribute("viewFamily", viewFamilyType.ViewFamily));
 				if (element is View view) item.Add(new XAttribute("viewType", view.ViewType), new XAttribute("scale", view.Scale));
-				if (element is TextNote note) item.Add(new XAttribute("text", note.Text ?? string.Empty));
+				if (element is TextNote note) item.Add(new XAttribute("text", note.Text ?? string.Empty), new XAttribute("width", note.Width));
 				if (element is FamilyInstance instance && instance.Host != null) item.Add(new XAttribute("host", instance.Host.Id.IntegerValue));
 				if (element is Floor floor) item.Add(new XAttribute("thickness", floor.thickness), floor.outline == null ? null : Loop(floor.outline));
 				if (element is FilledRegion region) item.Add(region.boundaries.Select(Loop));

@@ -279,6 +279,9 @@ namespace WelviVio.Tests
             Assert.Equal(Result.Succeeded, VelbeNexJobs.Run(new CmdTextNoteRoate(), data, out _));
             TextNote note = (TextNote)VelbeNexJobs.Doc(data).GetElement(new ElementId(601));
             Assert.Equal(135.0, Math.Round(XYZ.BasisX.AngleTo(note.BaseDirection) * 180.0 / Math.PI, 6));
+            // The left-aligned note (2000 x 350 mm at 1:100, from (1000, 20000)) turns about the middle of its foot.
+            XYZ middle = note.Coord + note.BaseDirection * (note.Width * 100 / 2);
+            Assert.Equal(new[] { 2000.0, 19650.0 }, new[] { VelbeNexJobs.Mm(middle.X), VelbeNexJobs.Mm(middle.Y) });
         }
 
         [Fact]

@@ -158,8 +158,8 @@ namespace VelbeNex.ElementEditUtility.TextNoteEditUtility
             dheight = inputTextNote.Height * tView.Scale;
             gPtsrcPos = inputTextNote.Coord;
             Transform tTransform = null;
-            // Moves Coord along the base direction by the full length for left alignment and by
-            // half for centre alignment. Right alignment, or any other value, leaves it unchanged.
+            // Moves Coord (the alignment point) back along the base direction to the text's left
+            // end: by the full length for right alignment, by half for centre alignment.
             tTransform = HandleAlingment(inputTextNote, dlen, tTransform, inputTextNote.BaseDirection);
 
             if (null != tTransform)
@@ -176,13 +176,13 @@ namespace VelbeNex.ElementEditUtility.TextNoteEditUtility
         {
             switch (inputTextNote.HorizontalAlignment)
             {
-                case HorizontalTextAlignment.Left:
+                case HorizontalTextAlignment.Right:
                     tTransform = Transform.CreateTranslation(inputBaseDirection.Multiply(-dlen));
                     break;
                 case HorizontalTextAlignment.Center:
                     tTransform = Transform.CreateTranslation(inputBaseDirection.Multiply(-0.5 * dlen));
                     break;
-                case HorizontalTextAlignment.Right:
+                case HorizontalTextAlignment.Left:
                     break;
             }
             return tTransform;
