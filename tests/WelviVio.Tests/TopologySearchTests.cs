@@ -23,13 +23,22 @@ namespace WelviVio.Tests
             Assert.Contains("added DetailLine 100003", output);
         }
 
+        private static readonly string LModel = Path.Combine(Path.GetDirectoryName(Model), "topologysearch-l.xml");
+
         /// <summary>An L whose east wall is drawn in two pieces: the loop offset runs round the whole L (it was cut off at the joint).</summary>
         [Fact]
         public void CmdTestLoopOffsetGoesRoundAnLWithAWallInTwoPieces()
         {
-            string model = Path.Combine(Path.GetDirectoryName(Model), "topologysearch-l.xml");
-            string output = StartTests.RunThroughHost("CmdTestLoopOffset", model, button: System.Windows.Forms.DialogResult.OK);
+            string output = StartTests.RunThroughHost("CmdTestLoopOffset", LModel, button: System.Windows.Forms.DialogResult.OK);
             Assert.Contains("added DetailLine 100001 (8100, -100, 0) - (8100, 4100, 0)", output);
+        }
+
+        /// <summary>The L cut in two by a wall meeting the inner corner in line with another: a loop round each cell (the second was lost there).</summary>
+        [Fact]
+        public void CmdTestGetSplitCurveWithOutsetFloorFindsBothCellsOfTheCutL()
+        {
+            string output = StartTests.RunThroughHost("CmdTestGetSplitCurveWithOutsetFloor", LModel);
+            Assert.Contains("added DetailLine 100008 (0, 8000, 0) - (0, 4000, 0)", output);
         }
     }
 }

@@ -31,15 +31,15 @@ namespace TopologySearch.LoopSearch
 
         /// <summary>
         /// The points in the order they lie along the curve, each point once: points the loop search takes for one
-        /// (within XYZComparer.Epsilon) are one, the first given kept, so a curve's own ends (given first) stay.
+        /// (within XYZComparer.Epsilon, the length its curves are stretched by to meet, that length included) are
+        /// one, the first given kept, so a curve's own ends (given first) stay.
         /// </summary>
         public static List<XYZ> UniqueAndSortIntersectPoints(Curve curve, List<XYZ> points)
         {
-            NorvaDor.XYZComparer comparer = new NorvaDor.XYZComparer();
             List<XYZ> unique = new List<XYZ>();
             foreach (XYZ point in points)
             {
-                if (!unique.Any(kept => comparer.Equals(kept, point)))
+                if (!unique.Any(kept => NorvaDor.Geometry.Lessthan_Or_Equal(kept.DistanceTo(point), NorvaDor.XYZComparer.Epsilon)))
                 {
                     unique.Add(point);
                 }
