@@ -516,7 +516,7 @@ namespace Autodesk.Revit.DB
 
 	internal static class GeometryMath
 	{
-		/// <summary>Intersection points of two curves: exact for line-line, sampled for the rest.</summary>
+		/// <summary>Intersection points of two curves: exact for line-line, sampled for the rest and then brought onto both curves.</summary>
 		internal static List<XYZ> Intersections(Curve first, Curve second)
 		{
 			List<XYZ> points = new List<XYZ>();
@@ -543,8 +543,13 @@ namespace Autodesk.Revit.DB
 					if (LineLine(Line.CreateBound(polyA[i - 1], polyA[i]), Line.CreateBound(polyB[j - 1], polyB[j]), out point)
 						&& !points.Any(p => p.IsAlmostEqualTo(point, 1e-6)))
 					{
-						XYZ onFirst = first.Project(point).XYZPoint;
-						XYZ onSecond = second.Project(onFirst).XYZPoint;
+						// Projected onto each curve in turn until it stays (the sampled point lies on a chord).
+						XYZ onFirst = first.Project(point).XYZPoint, onSecond = second.Project(onFirst).XYZPoint;
+						for (int step = 0; step < 100 && onFirst.DistanceTo(onSecond) > 1e-12; step++)
+						{
+							onFirst = first.Project(onSecond).XYZPoint;
+							onSecond = second.Project(onFirst).XYZPoint;
+						}
 						points.Add(onFirst.Add(onSecond).Divide(2.0));
 					}
 				}
