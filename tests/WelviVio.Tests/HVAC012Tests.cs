@@ -228,12 +228,13 @@ namespace WelviVio.Tests
             Assert.Empty(Fittings(doc));
         }
 
-        /// <summary>The take-off way (侧接) runs a Ø250 duct from the round duct down to the round terminal under it (hvac012-under.xml).</summary>
+        /// <summary>The take-off way (侧接) runs a Ø250 duct from the round duct down to the round terminal under it (hvac012-under.xml);
+        /// aligned left (左对齐), the riser is not moved along its own axis (its foot was left 75 mm over the terminal).</summary>
         [Fact]
         public void HYDuctConnectAirrTerminalTakeOffWayJoinsARoundTerminalUnderARoundDuct()
         {
             var data = Open("hvac012-under.xml", "<pick ids=\"101\" x=\"0\" y=\"1000\" z=\"2800\"/><pick ids=\"202\"/><pick ids=\"101\" x=\"0\" y=\"2000\" z=\"2800\"/><pick ids=\"201\"/>");
-            Assert.Equal(Result.Succeeded, Run(new HYDuctConnectAirrTerminal(), data, new List<string>(), "侧接", "管尺寸连接"));
+            Assert.Equal(Result.Succeeded, Run(new HYDuctConnectAirrTerminal(), data, new List<string>(), "侧接", "管尺寸连接", "左对齐"));
             var doc = VelbeNexJobs.Doc(data);
             var branch = VelbeNexJobs.All<Duct>(doc).Single(d => d.Id.IntegerValue > 200);
             var line = (Line)((LocationCurve)branch.Location).Curve;
