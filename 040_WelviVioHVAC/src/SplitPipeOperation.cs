@@ -940,9 +940,7 @@ namespace WelviVio.HVAC
         public FamilySymbol GetFamilySymbolyByName(string typeName, string familyName, string symbolName = "标准", BuiltInCategory cate = BuiltInCategory.INVALID)
         {
             FamilySymbol famSymbol = null;
-            // familyName has ".rfa" removed here, so the IndexOf(".rfa") checks below return -1
-            // and Substring throws. The catch then swallows that, and the tempFamily block throws
-            // outside the try.
+            // familyName has ".rfa" removed here, and the symbols are matched on that name.
             familyName = familyName.Replace(".rfa", "");
             string file = Path.Combine(WelviVio.LIB.Product.FamilyLocation, WelviVio.Revit.RevitVersion.GetVersionNumber(doc), typeName, familyName);
             Autodesk.Revit.DB.Family tempFamily = null;
@@ -975,9 +973,9 @@ namespace WelviVio.HVAC
                 }
                 foreach (Element e in eles)
                 {
-                    if ((e as FamilySymbol).Family.Name == familyName.Substring(0, familyName.IndexOf(".rfa")) && e.Name == symbolName)
+                    if ((e as FamilySymbol).Family.Name == familyName && e.Name == symbolName)
                         return famSymbol = e as FamilySymbol;
-                    else if ((e as FamilySymbol).Family.Name == familyName.Substring(0, familyName.IndexOf(".rfa")))
+                    else if ((e as FamilySymbol).Family.Name == familyName)
                         famSymbol = e as FamilySymbol;
                 }
                 if (famSymbol == null)
@@ -1010,7 +1008,7 @@ namespace WelviVio.HVAC
                 var lst = tempFamily.GetSymbols();
                 foreach (FamilySymbol f in lst)
                 {
-                    if (f.Family.Name == familyName.Substring(0, familyName.IndexOf(".rfa")) && f.Name == symbolName)
+                    if (f.Family.Name == familyName && f.Name == symbolName)
                     {
                         famSymbol = f;
                         break;

@@ -67,7 +67,8 @@ namespace libxl
 
         public bool save(string filename)
         {
-            workbook.SaveAs(filename, new SaveOptions { ValidatePackage = false });
+            // ClosedXML writes no .xls: the file, whatever its name (a BinBook's is .xls), holds the .xlsx format.
+            using (var stream = System.IO.File.Create(filename)) workbook.SaveAs(stream, new SaveOptions { ValidatePackage = false });
             return true;
         }
     }

@@ -1,7 +1,8 @@
 // Stands in for Revit's RevitAPI.dll (Autodesk.Revit.Creation, continued): fittings joining connectors, flex ducts
 // between connectors, hosted instances, curve arrays, dimensions, spot elevations, openings, rooms and area tags.
 // What they make is added to the Document's memory; fittings get a connector facing each connector they join and
-// are connected to it (the family's own geometry is Revit's to regenerate).
+// are connected to it, an elbow, tee or cross first drawing the straight runs to where their lines meet (the family's
+// own geometry is Revit's to regenerate).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -51,9 +52,48 @@ namespace Autodesk.Revit.Creation
 		public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, Element host, Level level, StructuralType structuralType)
 			=> Place(location, symbol, host, level, structuralType, null);
 
-		public FamilyInstance NewElbowFitting(Connector connector1, Connector connector2) => NewFitting(RoutingPreferenceRuleGroupType.Elbows, connector1, connector2);
-		public FamilyInstance NewTeeFitting(Connector connector1, Connector connector2, Connector connector3) => NewFitting(RoutingPreferenceRuleGroupType.Junctions, connector1, connector2, connector3);
-		public FamilyInstance NewCrossFitting(Connector connector1, Connector connector2, Connector connector3, Connector connector4) => NewFitting(RoutingPreferenceRuleGroupType.Crosses, connector1, connector2, connector3, connector4);
+		public FamilyInstance NewElbowFitting(Connector connector1, Connector connector2) => NewFitting(RoutingPreferenceRuleGroupType.Elbows, DrawToMeeting(connector1, connector2));
+		public FamilyInstance NewTeeFitting(Connector connector1, Connector connector2, Connector connector3) => NewFitting(RoutingPreferenceRuleGroupType.Junctions, DrawToMeeting(connector1, connector2, connector3));
+		public FamilyInstance NewCrossFitting(Connector connector1, Connector connector2, Connector connector3, Connector connector4) => NewFitting(RoutingPreferenceRuleGroupType.Crosses, DrawToMeeting(connector1, connector2, connector3, connector4));
+
+		/// <summary>
+		/// As Revit: the straight runs joined are drawn to where their lines meet (the first two that cross, within 0.03 ft),
+		/// each run through that point moving its joined end there; runs whose lines don't meet are left as they are.
+		/// </summary>
+		private static Connector[] DrawToMeeting(params Connector[] connectors)
+		{
+			List<Connector> runs = connectors.Where(c => ((c.Owner as MEPCurve)?.Location as LocationCurve)?.Curve is Line).ToList();
+			Func<Connector, Line> line = c => (Line)((LocationCurve)c.Owner.Location).Curve;
+			XYZ meeting = null;
+			for (int i = 0; i < runs.Count && meeting == null; i++)
+			{
+				for (int j = i + 1; j < runs.Count && meeting == null; j++)
+				{
+					XYZ a = line(runs[i]).Origin, u = line(runs[i]).Direction, b = line(runs[j]).Origin, v = line(runs[j]).Direction;
+					double cross = u.CrossProduct(v).GetLength();
+					if (cross < 1e-6) continue;
+					// The nearest points of the two lines; they meet where these lie together.
+					XYZ w = a.Subtract(b);
+					double uv = u.DotProduct(v), s = (uv * v.DotProduct(w) - u.DotProduct(w)) / (cross * cross), t = (v.DotProduct(w) - uv * u.DotProduct(w)) / (cross * cross);
+					XYZ p = a.Add(u.Multiply(s)), q = b.Add(v.Multiply(t));
+					if (p.DistanceTo(q) < 0.03) meeting = p.Add(q).Divide(2);
+				}
+			}
+			if (meeting == null) return connectors;
+			foreach (Connector connector in runs)
+			{
+				Line run = line(connector);
+				XYZ start = run.GetEndPoint(0), end = run.GetEndPoint(1);
+				XYZ along = end.Subtract(start).Normalize();
+				XYZ foot = start.Add(along.Multiply(meeting.Subtract(start).DotProduct(along)));
+				if (foot.DistanceTo(meeting) > 0.03 || connector.Origin.IsAlmostEqualTo(meeting)) continue;
+				bool atStart = connector.Origin.DistanceTo(start) < connector.Origin.DistanceTo(end);
+				if ((atStart ? end : start).IsAlmostEqualTo(meeting)) continue;
+				((LocationCurve)connector.Owner.Location).Curve = atStart ? Line.CreateBound(meeting, end) : Line.CreateBound(start, meeting);
+			}
+			return connectors;
+		}
+
 		public FamilyInstance NewTransitionFitting(Connector connector1, Connector connector2) => NewFitting(RoutingPreferenceRuleGroupType.Transitions, connector1, connector2);
 		public FamilyInstance NewUnionFitting(Connector connector1, Connector connector2) => NewFitting(RoutingPreferenceRuleGroupType.Unions, connector1, connector2);
 

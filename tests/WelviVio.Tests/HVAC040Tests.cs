@@ -1,4 +1,13 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Plumbing;
+using Autodesk.Revit.UI;
+using WelviVio.HVAC;
+using WelviVio.HVAC.Prefab;
+using WelviVio.HVAC.Prefab.MachiningCount;
 using Xunit;
 
 namespace WelviVio.Tests
@@ -235,14 +244,68 @@ namespace WelviVio.Tests
         public void ThePumpAndTankBatchesJoinThePipeToTheEquipmentsInlet(string command)
         {
             string output = StartTests.RunThroughHost("WelviVio.HVAC." + command, Model040("pump"));
-            Assert.Contains("added Pipe 100003 (2500, 0, ", output);
-            Assert.Contains("- (2500, 0, 3150)", output);
+            Assert.Contains("added Pipe 100003 (2500, 0, 3000) - (2500, 0, 3150)", output);
             Assert.Contains("FamilyInstance: 3", output);
             Assert.DoesNotContain("请选择两个管道", output);
 
             string middle = StartTests.RunThroughHost("WelviVio.HVAC." + command, Model040("pump"), "<picks><pick ids=\"201 402\"/></picks>");
             Assert.Contains("changed Pipe 201 (0, 0, 3000) - (1250, 0, 3000)", middle);
             Assert.Contains("FamilyInstance: 3", middle);
+        }
+    
+
+        /// <summary>Behind SoldeDexFireHydrantBatch's licence check: the hydrant's side inlet, facing a riser 500 mm behind it, joined to it (侧接).</summary>
+        [Fact]
+        public void TheHydrantsSideInletJoinsTheRiserBehindItByATee()
+        {
+            Document doc = ModelFile.Load(Model040("hydrant"));
+            using (var t = new Transaction(doc, "hydrant"))
+            {
+                t.Start();
+                Assert.True(new ConnFireHydrant((FamilyInstance)doc.GetElement(new ElementId(401)), new List<Pipe> { (Pipe)doc.GetElement(new ElementId(201)) }).ConnectHydrant("侧接"));
+                t.Commit();
+            }
+            // The 65 mm stub from the inlet (1700, 500, 1100) reaches the riser, where it is split and teed.
+            Curve stub = ((LocationCurve)new FilteredElementCollector(doc).OfClass(typeof(Pipe)).Cast<Pipe>().Single(p => Math.Abs(p.Diameter * 304.8 - 65) < 0.1).Location).Curve;
+            Assert.True(stub.GetEndPoint(1).IsAlmostEqualTo(new XYZ(1700, 1000, 1100) / 304.8), (stub.GetEndPoint(1) * 304.8).ToString());
+        }
+
+        /// <summary>Behind AutoNumber's licence check: numbering a system by its pipe (201) tags each pipe with the pipe number tag type.</summary>
+        [Fact]
+        public void TheNumberingTagsThePipesWithTheirNumberTagType()
+        {
+            var data = new ExternalCommandData(new UIApplication(ModelFile.Load(Model040("numbering"))));
+            Document doc = data.Application.ActiveUIDocument.Document;
+            new SplitPipeOperation(doc, data.Application.ActiveUIDocument, data.Application, data).setNum(true);
+            IndependentTag tag = new FilteredElementCollector(doc).OfClass(typeof(IndependentTag)).Cast<IndependentTag>().Single(t => t.TaggedLocalElementId.IntegerValue == 201);
+            Assert.Equal(61, tag.GetTypeId().IntegerValue);
+        }
+
+        /// <summary>Behind CmdMachiningCount's licence check: pipes 201 and 202 numbered L1-1 and L1-2 by statistics tags, the
+        /// count window's pipe systems (all ticked) exported to its .xls: a row per number, with the pipe's length.</summary>
+        [Fact]
+        public void TheMachiningCountExportsARowPerNumber()
+        {
+            Document doc = ModelFile.Load(Pipes);
+            var parts = new List<MachiningData>();
+            foreach (int id in new[] { 201, 202 })
+            {
+                Element pipe = doc.GetElement(new ElementId(id));
+                IndependentTag.Create(doc, doc.ActiveView.Id, new Reference(pipe), false, TagMode.TM_ADDBY_CATEGORY, TagOrientation.Horizontal, XYZ.Zero).Name = "统计管道标记";
+                pipe.get_Parameter(BuiltInParameter.ALL_MODEL_MARK).Set("L1-" + (id - 200));
+                parts.Add(new MachiningData(pipe));
+            }
+            string file = Path.Combine(Path.GetTempPath(), "machining-" + Guid.NewGuid().ToString("N") + ".xls");
+            var form = new FrmMachiningCount(new MachiningGroupData(parts));
+            // Its 确定 pressed as it opens, as the command reads it after ShowDialog.
+            form.Shown += (sender, e) => typeof(FrmMachiningCount).GetMethod("OnOKClicked", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(form, new object[] { form, EventArgs.Empty });
+            Assert.Equal(System.Windows.Forms.DialogResult.OK, form.ShowDialog());
+            new ExcelLibxlUtil(file).ExportToExcel("管道", "HVAC040", form.GetOutputExcelData());
+            using (var stream = File.OpenRead(file))
+            using (var book = new ClosedXML.Excel.XLWorkbook(stream))
+            {
+                Assert.Equal("L1-2 4000", book.Worksheet(1).Cell(6, 1).GetString() + " " + book.Worksheet(1).Cell(6, 5).GetString());
+            }
         }
     }
 }

@@ -107,11 +107,11 @@ namespace WelviVio.HVAC.Prefab
             // restored choice stays.
             if (m_MachGrpData.ExcelData.Keys.Count == 1)
             {
-                if (m_MachGrpData.ExcelData.ContainsKey("ExcelPipe"))
+                if (m_MachGrpData.ExcelData.ContainsKey("管道"))
                 {
                     rbtnPipe.Checked = true;
                 }
-                else if (m_MachGrpData.ExcelData.ContainsKey("ExcelDuct"))
+                else if (m_MachGrpData.ExcelData.ContainsKey("风管"))
                 {
                     rbtnDuct.Checked = true;
                 }
@@ -435,8 +435,8 @@ namespace WelviVio.HVAC.Prefab
 
             // The key follows the current radio choice, and Duct is used whenever Pipe is not
             // checked. ExcelData must hold the chosen key, or the indexer below throws.
-            string strType = "ExcelDuct";
-            if (this.rbtnPipe.Checked) strType = "ExcelPipe";
+            string strType = "风管";
+            if (this.rbtnPipe.Checked) strType = "管道";
             foreach (string systemName in subSystemNames)
             {
                 //查找需要的水路径，按照编号重新组织
