@@ -4,7 +4,7 @@ namespace BraleZa
 {
     /// <summary>
     /// The check-box tree of DlgModelView (no part held it): a Windows Forms TreeView; the form's
-    /// AfterCheck handler carries a node's check to its children.
+    /// AfterCheck handlers are empty, so a check changes only its own node.
     /// </summary>
     public class HcTriStateTreeView : TreeView
     {
