@@ -1000,7 +1000,7 @@ namespace WelviVio.HVAC
                     dir = new XYZ(0, 0, 1);
                     // Half the duct height or diameter plus the spacing, so the tag clears the
                     // duct edge. In section views the offset is always along world Z.
-                    double tQuer = wallPoint.GetWeightOrDiameter() / 2 + Assist.AssistFunc.mmToFeet(frm.commFont.TubeDistance + 0.5 * tagWidth / 2 + 10);
+                    double tQuer = wallPoint.GetHeightOrDiameter() / 2 + Assist.AssistFunc.mmToFeet(frm.commFont.TubeDistance + 0.5 * tagWidth / 2 + 10);
                     if (frm.rboUpLine.Checked)
                     {
                         leadPoints.Add(tQuer * dir);

@@ -2,19 +2,130 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Mechanical;
+using Autodesk.Revit.UI;
 using WelviVio.HVAC;
+using WelviVio.HVAC.LevelIndependentTag;
 using Xunit;
 
 namespace WelviVio.Tests
 {
     /// <summary>
     /// Part 008 (WelviVio.HVAC marks): its four commands on tests/models/hvac008-pipes.xml, and how the
-    /// quick-locate marks split a section at its boundaries.
+    /// quick-locate marks split a section at its boundaries; behind the licence check, the marks' own work on
+    /// tests/models/hvac008-marks.xml (pipes and ducts on an upper level, the tag families loaded).
     /// </summary>
     public class HVAC008Tests
     {
         private static readonly string Model = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(StartTests.BinDir)), "tests", "models", "hvac008-pipes.xml");
+
+        private static readonly string Marks = Path.Combine(Path.GetDirectoryName(Model), "hvac008-marks.xml");
+
+        /// <summary>The marks' model with the picks given, and its view of that id active.</summary>
+        private static ExternalCommandData OpenMarks(string picks, int view = 301)
+        {
+            string path = Path.Combine(Path.GetTempPath(), "hvac008-" + Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(path, Regex.Replace(File.ReadAllText(Marks), "<picks>.*?</picks>", "<picks>" + picks + "</picks>", RegexOptions.Singleline));
+            try
+            {
+                var data = new ExternalCommandData(new UIApplication(ModelFile.Load(path)));
+                data.Application.ActiveUIDocument.ActiveView = (Autodesk.Revit.DB.View)data.Application.ActiveUIDocument.Document.GetElement(new ElementId(view));
+                return data;
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        private static List<IndependentTag> Tags(Document doc) => new FilteredElementCollector(doc).OfClass(typeof(IndependentTag)).Cast<IndependentTag>().ToList();
+
+        private static XYZ Mm(IndependentTag tag) => tag.TagHeadPosition * 304.8;
+
+        [Fact]
+        public void DiameterMarkOfAPipeAlongYTakesTheLoadedMarkTypeAboveIt()
+        {
+            // PipeDiameterMark past its licence check: the pipe on Level 2 picked at its middle, its form's default (single, up).
+            ExternalCommandData data = OpenMarks("<pick ids=\"101\" x=\"1000\" y=\"3000\" z=\"7000\"/>");
+            using (var form = new FormPipeDiameterMark())
+            {
+                new PipeDiameterMarkOperation(data, form).Execute(true);
+            }
+            // One mark, of the loaded diameter mark's type (the lookup compared the family's name and "缺省" with "10658.rfa": none
+            // found), left of the pipe, above it as its text reads along Y.
+            IndependentTag tag = Tags(data.Application.ActiveUIDocument.Document).Single();
+            Assert.Equal(31, tag.GetTypeId().IntegerValue);
+            Assert.InRange(Mm(tag).X, 800, 950);
+            Assert.Equal(3000, Mm(tag).Y, 3);
+        }
+
+        [Fact]
+        public void LevelTagsOfPipesPickedByRectangleTakeTheLoadedTagOnTheLine()
+        {
+            // PipeIndepententTag past its licence check, on a plan: several pipes, no triangle, no leader, on the line.
+            if (PipeIndepententTag.wndRevit == null) PipeIndepententTag.wndRevit = new ZalreNor.WinForm.WindowHandle(IntPtr.Zero);
+            ExternalCommandData data = OpenMarks("<pick ids=\"101 102\"/>");
+            using (var form = new FrmLevelIndependentTag(true))
+            {
+                form.Show();
+                form.rdoNoTriangle.Checked = form.rdoMutliple.Checked = form.rdoNoLeadWire.Checked = form.rdoOnLine.Checked = true;
+                form.CommomFont.LeadDistance = MarkPipeLevelUtility.GetTansferDistance(form.CommomFont.LeadDistance, 30);
+                form.CommomFont.TubeDistance = MarkPipeLevelUtility.GetTansferDistance(form.CommomFont.TubeDistance, 30);
+                new LevelIndependentTagOperate(data, form).Execute(true);
+            }
+            // Each pipe gets the level tag family's type (its name was read as a file name: none found, no tag made), the sloped
+            // pipe's above it at its middle.
+            List<IndependentTag> tags = Tags(data.Application.ActiveUIDocument.Document);
+            Assert.Equal(new[] { 32, 32 }, tags.Select(t => t.GetTypeId().IntegerValue));
+            IndependentTag sloped = tags.Single(t => t.TaggedLocalElementId.IntegerValue == 102);
+            Assert.Equal(5000, Mm(sloped).X, 3);
+            Assert.InRange(Mm(sloped).Y, 2050, 2200);
+        }
+
+        /// <summary>DuctIndependentCommond's mark of one duct, without a leader, above it: size and level.</summary>
+        private static IndependentTag MarkDuct(int view, int duct)
+        {
+            ExternalCommandData data = OpenMarks("", view);
+            UIDocument uiDoc = data.Application.ActiveUIDocument;
+            Document doc = uiDoc.Document;
+            using (var form = new FrmDuctIndependent())
+            {
+                form.chbSize.Checked = form.chbLevel.Checked = true;
+                form.chbCode.Checked = form.chbAir.Checked = form.chbSpeed.Checked = false;
+                form.rboSingle.Checked = form.rboNoLine.Checked = form.rboUpLine.Checked = true;
+                form.commFont.TubeDistance = MarkPipeLevelUtility.GetTansferDistance(form.commFont.TubeDistance, 30);
+                var marks = new DuctIndependent(doc, uiDoc.Selection, data.Application, uiDoc, form, new XYZ(5000, 5000, 7000) / 304.8, new ElementSet(), 1, 1);
+                using (Transaction t = new Transaction(doc, "HY-setduct"))
+                {
+                    t.Start();
+                    marks.SetDuctTag((Duct)doc.GetElement(new ElementId(duct)), null);
+                    t.Commit();
+                }
+            }
+            return Tags(doc).Single();
+        }
+
+        [Fact]
+        public void DuctMarkOfARoundDuctTakesTheLoadedMarkTypeHalfItsDiameterAndTheGapAboveIt()
+        {
+            IndependentTag tag = MarkDuct(301, 112);
+            // The duct mark family's type (its name was read as a file name: none found, and the mark failed).
+            Assert.Equal(33, tag.GetTypeId().IntegerValue);
+            // 200 (radius) + 60 (gap) + a quarter of the text's height + 10, above the duct.
+            Assert.InRange(Mm(tag).Y - 7000, 250, 400);
+        }
+
+        [Fact]
+        public void DuctMarkInASectionClearsTheDuctByHalfItsHeight()
+        {
+            // The 400 x 200 duct in a section: the mark sits half its height (100), not half its width (200), and the gap
+            // (60 + a quarter of the text's height + 10: 166) above its centre.
+            IndependentTag tag = MarkDuct(302, 111);
+            Assert.InRange(Mm(tag).Z - 7000, 250, 300);
+        }
 
         [Theory]
         [InlineData("CmdMultipePipeDim")]

@@ -152,9 +152,9 @@ namespace WelviVio.Revit
                     FamilySymbol fsM = e as FamilySymbol;
                     if (fsM != null)
                     {
-                        // familyName is expected to carry the "缺省" suffix after the real family
-                        // name, and the type name must match fsName exactly.
-                        if (fsM.Family.Name + "缺省" == familyName && fsM.Name == fsName)
+                        // familyName is the family's file name (the family name and ".rfa"),
+                        // and the type name must match fsName exactly.
+                        if (fsM.Family.Name + ".rfa" == familyName && fsM.Name == fsName)
                         {
                             typeSymbol = fsM;
                             break;

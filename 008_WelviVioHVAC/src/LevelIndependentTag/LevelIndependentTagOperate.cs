@@ -902,7 +902,7 @@ namespace WelviVio.HVAC.LevelIndependentTag
         public FamilySymbol GetFamilySymbolyByName(string typeName, string familyName)
         {
             FamilySymbol symbol = null;
-            string fsName = Path.Combine(Product.FamilyLocation, RevitVersion.GetVersionNumber(doc), typeName, familyName);
+            string fsName = Path.Combine(Product.FamilyLocation, RevitVersion.GetVersionNumber(doc), typeName, familyName + ".rfa");
             Family family = null;
             SubTransaction transaction = null;
 
@@ -912,9 +912,9 @@ namespace WelviVio.HVAC.LevelIndependentTag
 
                 foreach (Element e in listSymbol)
                 {
-                    // The file name given must contain '.', or IndexOf returns −1 and Substring
-                    // throws. That throw is swallowed here, and the method returns null.
-                    if ((e as FamilySymbol).Family.Name == familyName.Substring(0, familyName.IndexOf('.')))
+                    // The family is found by its name (the callers give it without ".rfa"; its file,
+                    // loaded below when it is missing, is the name and ".rfa").
+                    if ((e as FamilySymbol).Family.Name == familyName)
                     {
                         // This overload returns the first symbol of the matching family, without
                         // checking the type name.
@@ -1044,7 +1044,7 @@ namespace WelviVio.HVAC.LevelIndependentTag
             {
                 familyName = "RounedFrame_ZH中心线圆管文字";
             }
-            string fsName = Path.Combine(Product.FamilyLocation, RevitVersion.GetVersionNumber(doc), typeName, familyName);
+            string fsName = Path.Combine(Product.FamilyLocation, RevitVersion.GetVersionNumber(doc), typeName, familyName + ".rfa");
             Family family = null;
             SubTransaction transaction = null;
 
@@ -1055,7 +1055,7 @@ namespace WelviVio.HVAC.LevelIndependentTag
 
                 foreach (Element e in listSymbol)
                 {
-                    if ((e as FamilySymbol).Family.Name == familyName.Substring(0, familyName.IndexOf('.')))
+                    if ((e as FamilySymbol).Family.Name == familyName)
                     {
                         if ((e as FamilySymbol).Name == symbolName)
                         {
@@ -1083,7 +1083,7 @@ namespace WelviVio.HVAC.LevelIndependentTag
             {
                 foreach (FamilySymbol proto in family.GetSymbols())
                 {
-                    if (proto.Family.Name == familyName.Substring(0, familyName.IndexOf('.')))
+                    if (proto.Family.Name == familyName)
                     {
                         if (proto.Name == symbolName)
                         {
