@@ -103,7 +103,7 @@ namespace ValteNia
             #region 创建标签指示线
 
             //指引线
-            Line l_guide = Line.CreateBound(this.p_terminalPoint, this.p_terminalPoint.Add(Utiltiy.GetUnitXYZ(this.f_drection).Multiply(this.length1)));
+            Line l_guide = Line.CreateBound(this.p_terminalPoint, this.p_terminalPoint.Add(this.f_drection.Normalize().Multiply(this.length1)));
 
             //坡度线
             Line l_fdrection2 = Line.CreateBound(this.p_terminalPoint, this.f_midPoint.Add(f_drection3.Multiply(this.length2 / 2)));

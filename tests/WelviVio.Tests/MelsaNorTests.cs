@@ -72,7 +72,8 @@ namespace WelviVio.Tests
         }
 
         /// <summary>After an auto-save the newest backup of the model's folder is renamed with its time stamp (the
-        /// paths are split at the platform's separators).</summary>
+        /// paths are split at the platform's separators); another model whose name begins with the saved one's, saved
+        /// since, is not taken for it.</summary>
         [Fact]
         public void AfterAnAutoSaveTheNewestBackupIsStamped()
         {
@@ -81,6 +82,8 @@ namespace WelviVio.Tests
             File.WriteAllText(Path.Combine(dir, "M.rvt"), "<model title=\"M\"/>");
             File.WriteAllText(Path.Combine(dir, "M.0001.rvt"), "");
             File.SetLastWriteTime(Path.Combine(dir, "M.0001.rvt"), new System.DateTime(2026, 1, 2, 3, 4, 5));
+            File.WriteAllText(Path.Combine(dir, "MEP.rvt"), "<model title=\"MEP\"/>");
+            File.SetLastWriteTime(Path.Combine(dir, "MEP.rvt"), new System.DateTime(2026, 1, 3, 3, 4, 5));
             var controlled = new UIControlledApplication();
             var app = new MelsaNor.AutoSaveApp();
             app.OnStartup(controlled);
@@ -93,6 +96,7 @@ namespace WelviVio.Tests
                 object saved = System.Activator.CreateInstance(typeof(Autodesk.Revit.DB.Events.DocumentSavedEventArgs), flags, null, new object[] { ModelFile.Load(Path.Combine(dir, "M.rvt")) }, null);
                 typeof(MelsaNor.AutoSaveApp).GetMethod("DocSavedHandler", flags).Invoke(app, new[] { null, saved });
                 Assert.True(File.Exists(Path.Combine(dir, "M@2026.1.2.3.4.5@rvt")));
+                Assert.True(File.Exists(Path.Combine(dir, "MEP.rvt")));
             }
             finally
             {

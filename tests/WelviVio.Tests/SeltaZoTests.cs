@@ -70,6 +70,48 @@ namespace WelviVio.Tests
             Assert.Equal(count, new FilteredElementCollector(bare).OfClass(typeof(FamilyInstance)).GetElementCount());
         }
 
+        private static DbOpeningBase RoundOpening(DbOpeningBase opening, string host, XYZ position)
+        {
+            opening.m_strGuid = Guid.NewGuid().ToString();
+            opening.m_strHostUniqueId = host;
+            opening.m_strOpeningNumber = "K-2";
+            opening.m_profile = new OpeningProfileCircle { m_position = position, m_directionProfile = XYZ.BasisY, m_directionCutObj = XYZ.BasisY, m_dCutDiameter = 0.5, m_dPoleSize = "0.5" };
+            return opening;
+        }
+
+        /// <summary>A round wall opening's family is given the opening's diameter (it was given the radius).</summary>
+        [Fact]
+        public void RoundWallOpeningGivesItsFamilyTheDiameter()
+        {
+            Document doc = Open(Model.Replace("</model>", "<element id=\"32\" class=\"FamilySymbol\" category=\"OST_GenericModel\" family=\"圆形通用套管\" name=\"Round\"><instanceParam name=\"洞口直径\" storage=\"Double\"/></element></model>"));
+            Element elem3D, elem2D;
+            Assert.True(RoundOpening(new DbCircleWallOpening(), "W1", new XYZ(3, 0, 5)).CreateOpeningFamilyInstance(new ViewScene { m_viewOpening2D = doc.GetElement(new ElementId(301)) as View }, out elem3D, out elem2D, "Level 1"));
+            Assert.Equal(0.5, elem3D.LookupParameter("洞口直径").AsDouble(), 6);
+        }
+
+        /// <summary>A round wall opening's preview circles, one off each face, are of the opening's size (they were twice it).</summary>
+        [Fact]
+        public void RoundWallOpeningsPreviewIsOfItsSize()
+        {
+            Document doc = Open(Model);
+            Element preview;
+            Assert.True(RoundOpening(new DbCircleWallOpening(), "W1", new XYZ(3, 0, 5)).CreateOpeningPreviewInstance(out preview, new PreViewScene(doc, ElementId.InvalidElementId)));
+            Assert.All(((Group)preview).GetMemberIds(), id => Assert.Equal(0.25, ((Arc)((CurveElement)doc.GetElement(id)).GeometryCurve).Radius, 6));
+        }
+
+        /// <summary>A round beam opening records its height range as centre ± radius (it took half the radius).</summary>
+        [Fact]
+        public void RoundBeamOpeningRecordsItsHeightRange()
+        {
+            Document doc = Open(Model.Replace("</model>", "<element id=\"51\" class=\"FamilySymbol\" category=\"OST_StructuralFraming\" family=\"Beam\" name=\"200x500\"><box x1=\"0\" y1=\"-100\" z1=\"-500\" x2=\"2000\" y2=\"100\" z2=\"0\"/></element>"
+                + "<element id=\"151\" class=\"FamilyInstance\" type=\"51\" level=\"11\" uniqueId=\"B1\"><curve x1=\"0\" y1=\"1000\" z1=\"2800\" x2=\"0\" y2=\"5000\" z2=\"2800\"/></element></model>"));
+            Element elem3D, elem2D;
+            Assert.True(RoundOpening(new DbCircleBeamOpening(), "B1", new XYZ(0, 10, 8)).CreateOpeningFamilyInstance(new ViewScene { m_viewOpening2D = doc.GetElement(new ElementId(301)) as View }, out elem3D, out elem2D, "Level 1"));
+            var data = new SeltaZo.OpeningEX.OpeningXData();
+            data.ReadOpeningXData(elem3D);
+            Assert.Equal(7.75, data.m_dMinZ, 6);
+        }
+
         [Fact]
         public void CompositeOpeningJoinsItsPartsCutSizes()
         {

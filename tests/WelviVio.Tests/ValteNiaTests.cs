@@ -78,6 +78,20 @@ namespace WelviVio.Tests
             Assert.Empty(new FilteredElementCollector(document).OfClass(typeof(DetailCurve)));
         }
 
+        /// <summary>The slope tag (the form's check box) of a segment along Y: its guide line goes on along the ditch from
+        /// the arrow's tip.</summary>
+        [Fact]
+        public void ASlopeTagsGuideLineRunsAlongTheDitch()
+        {
+            Document document = Open().Application.ActiveUIDocument.Document;
+            var stack = new InputDataStack(document);
+            stack.AddOnePoint(Point(0, 0));
+            stack.AddOnePoint(Point(0, 20));
+            var tag = new SlopeTagMaker(document, stack.GetTwoInputDataPacker(0));
+            tag.DrawTag();
+            Assert.True(XYZ.BasisY.IsAlmostEqualTo(((Line)((DetailCurve)tag.ThislstElement[0]).GeometryCurve).Direction));
+        }
+
         [Fact]
         public void ARepeatedPointIsIgnored()
         {

@@ -90,10 +90,9 @@ namespace SeltaZo.DbOpening
 
                 dataOpeningXData.m_dHeight = dataOpeningXData.m_dWidth = dHalfDiameter * 2;
                 dataOpeningXData.m_eOpeningProfile = 0;
-                // The stored Z range uses half the radius, not the full radius. For a 200
-                // diameter, radius 100, the range is Z±50.
-                dataOpeningXData.m_dMaxZ = opProfCircle.m_position.Z + (dHalfDiameter / 2);
-                dataOpeningXData.m_dMinZ = opProfCircle.m_position.Z - (dHalfDiameter / 2);
+                // The stored Z range is centre ± radius: for a 200 diameter, Z±100.
+                dataOpeningXData.m_dMaxZ = opProfCircle.m_position.Z + dHalfDiameter;
+                dataOpeningXData.m_dMinZ = opProfCircle.m_position.Z - dHalfDiameter;
 
                 dataOpeningXData.WriteOpeningXData(elemOpeningNew);
                 // The level labels are written in the same transaction, so they are rolled back

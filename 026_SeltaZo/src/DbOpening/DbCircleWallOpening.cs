@@ -66,8 +66,8 @@ namespace SeltaZo.DbOpening
                 // m_dPoleSize is a text value, so a non-numeric size throws here and the catch
                 // rolls the transaction back. Example: "0.5" gives a half width of 0.25.
                 dHalfWidth = double.Parse(openningCircle.m_dPoleSize) / 2;
-                // The parameter named for the diameter is given the half value computed above.
-                instance.GetParameter("洞口直径").Set(dHalfWidth);
+                // The opening's diameter parameter is given the full size.
+                instance.GetParameter("洞口直径").Set(2 * dHalfWidth);
                 openningXData.m_eOpeningProfile = 0;
                 openningXData.m_dPenetrationThickness = 0;
                 // Width and height both equal the full size, so "0.5" stores 0.5 for each.

@@ -102,9 +102,8 @@ namespace SeltaZo.Public
                     transaction.Start();
                     SketchPlane sketchPlane = SketchPlane.Create(doc, plane);
                     if (null == sketchPlane){ transaction.RollBack(); return false;}
-                    // The arc's radius is set to twice the value passed in, so a value of 0.5
-                    // draws a full circle of radius 1.
-                    Arc arc = Arc.Create(plane, radius * 2.0, 0, Math.PI*2);
+                    // A full circle of the radius passed in.
+                    Arc arc = Arc.Create(plane, radius, 0, Math.PI*2);
                     var modelCurve1 = doc.Create.NewModelCurve(arc, sketchPlane) as ModelArc;
                     var peviewStyleElem = doc.GetElement(elemId);
                     modelCurve1.LineStyle = peviewStyleElem;

@@ -215,9 +215,9 @@ namespace MelsaNor {
                 //通过比较最近修改时间差值获取最近的备份文件
                 for (int i = 0; i < fileAbsolutedPathCollection.Count; i++)
                 {
-                    // Picks the candidate, other than the model itself, whose write time is
-                    // closest before the model's; a plain substring test on the full path.
-                    if ((fileAbsolutedPathCollection[i].IndexOf(tempModelPrefixName) != -1)
+                    // Picks the backup (folder + name + ".", as Revit's M.0001.rvt), other than the
+                    // model itself, whose write time is closest before the model's.
+                    if ((fileAbsolutedPathCollection[i].IndexOf(tempModelFolderPath + tempModelPrefixName + ".") != -1)
                         && (String.Compare(fileAbsolutedPathCollection[i], tempDocPath) != 0))
                     {
                         System.IO.FileInfo tempBackFileInfo = new System.IO.FileInfo(fileAbsolutedPathCollection[i]);
