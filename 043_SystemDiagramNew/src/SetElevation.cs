@@ -86,12 +86,8 @@ namespace SystemDiagramNew
                         var testLine = (curveElem as DetailLine).GeometryCurve as Line;
                         XYZ ptStart = testLine.GetHYEndPoint(0);
                         XYZ ptEnd = testLine.GetHYEndPoint(1);
-                        // The diagram draws some lines from the pipe's end: the line's run is compared with the pipe's run
-                        // as the diagram maps it (scaled, then Y on the slant with Z), and the offsets follow the line.
-                        pipe.GetPoints(out XYZ pipeStart, out XYZ pipeEnd);
-                        SystemDiagramOption option = SystemDiagramOption.Instance;
-                        XYZ pipeRun = pipeEnd - pipeStart;
-                        if ((ptEnd - ptStart).DotProduct(Geometry.TransformPointToShaftSide(new XYZ(pipeRun.X * option.ScaleX, pipeRun.Y * option.ScaleY, pipeRun.Z * option.ScaleZ), option.Angle)) < 0)
+                        // The diagram draws some lines from the pipe's end: the offsets follow the line.
+                        if (SystemDiagramManager.IsDrawnFromPipeEnd(ptStart, ptEnd, pipe))
                         {
                             double start = dInvElev;
                             dInvElev = dSlope;

@@ -188,12 +188,8 @@ namespace SystemDiagramNew
             // LabelPipeElevation passes these two as the label's start and end elevations.
             scale = Assist.AssistFunc.feetToMM(connector.get_Parameter(BuiltInParameter.RBS_START_OFFSET_PARAM).AsDouble()) / 1000;
             textHeight = Assist.AssistFunc.feetToMM(connector.get_Parameter(BuiltInParameter.RBS_END_OFFSET_PARAM).AsDouble()) / 1000;
-            // The diagram draws some lines from the pipe's end (its pieces run by the diagram's Y, then X): the line's run is
-            // compared with the pipe's run as the diagram maps it (scaled, then Y on the slant with Z).
-            connector.GetPoints(out XYZ pipeStart, out XYZ pipeEnd);
-            SystemDiagramOption option = SystemDiagramOption.Instance;
-            XYZ pipeRun = pipeEnd - pipeStart;
-            if ((ptEnd - ptStart).DotProduct(Geometry.TransformPointToShaftSide(new XYZ(pipeRun.X * option.ScaleX, pipeRun.Y * option.ScaleY, pipeRun.Z * option.ScaleZ), option.Angle)) < 0)
+            // The diagram draws some lines from the pipe's end (its pieces run by the diagram's Y, then X).
+            if (IsDrawnFromPipeEnd(ptStart, ptEnd, connector))
             {
                 double start = scale;
                 scale = textHeight;
@@ -207,6 +203,16 @@ namespace SystemDiagramNew
             e = connector;
 
             return true;
+        }
+
+        /// <summary>Whether the diagram drew the line from the pipe's end: the line's run is compared with the pipe's run as
+        /// the diagram maps it (scaled, then Y on the slant with Z).</summary>
+        internal static bool IsDrawnFromPipeEnd(XYZ ptStart, XYZ ptEnd, Pipe pipe)
+        {
+            pipe.GetPoints(out XYZ pipeStart, out XYZ pipeEnd);
+            SystemDiagramOption option = SystemDiagramOption.Instance;
+            XYZ pipeRun = pipeEnd - pipeStart;
+            return (ptEnd - ptStart).DotProduct(Geometry.TransformPointToShaftSide(new XYZ(pipeRun.X * option.ScaleX, pipeRun.Y * option.ScaleY, pipeRun.Z * option.ScaleZ), option.Angle)) < 0;
         }
 
         /// <summary>
