@@ -26,7 +26,7 @@ namespace WelviVio.DataModel
         public void WriteHConnRPipeAlign(string connStyle)
         {
 
-            XMLOperating.EditNodeText(this.strWritePath, "HVAC", "Config", connStyle);
+            XMLOperating.EditNodeText(this.strWritePath, PipeConnSetting, "HRConnAlign", connStyle);
 
         }
         /// <summary>
@@ -35,7 +35,7 @@ namespace WelviVio.DataModel
         /// <param name="connDiameter"></param>
         public void WriteHConnRPipeDiameter(string connDiameter)
         {
-            XMLOperating.EditNodeText(this.strWritePath, "HVAC", "HConnRPipePressDia", connDiameter);
+            XMLOperating.EditNodeText(this.strWritePath, PipeConnSetting, "HRpipedia", connDiameter);
         }
 
         /// <summary>

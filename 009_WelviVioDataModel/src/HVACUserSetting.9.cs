@@ -259,8 +259,7 @@ namespace WelviVio.DataModel
         }
 
         /// <summary>
-        /// Only the tee value has a write method here; "HRConnAlign" and "HRpipedia" are read but
-        /// not written by this class.
+        /// The alignment and diameter values are written in HVACUserSetting.10.cs.
         /// </summary>
         public void WriteHConnRPipeTee(string connStyle)
         {

@@ -1305,7 +1305,7 @@ namespace DBService
                         DateTime created = Convert.ToDateTime(dt.Rows[i]["Created"].ToString());
                         string msg = dt.Rows[i]["Message"].ToString();
                         ReadStatus status = (ReadStatus)Convert.ToInt32(dt.Rows[i]["ReadStatus"].ToString());
-                        DbUserMessage userMessage = new DbUserMessage(id, sender, receiver, created, msg, status, mDatabase);
+                        DbUserMessage userMessage = new DbUserMessage(id, receiver, sender, created, msg, status, mDatabase);
 
                         userMessage.UpdateToDb();
                         msgList.Add(userMessage);

@@ -165,7 +165,11 @@ namespace LampUseFactorManager
                             Execute(tr, "INSERT INTO LampList (Id, Name, RCR_RI) VALUES (@p0, @p1, @p2)", lamp.EditId, lamp.LampName, lamp.RCR_RI);
                             break;
                         case EditType.Edit:
-                            Execute(tr, "UPDATE LampList SET Name=@p0, RCR_RI=@p1 WHERE Id=@p2", lamp.LampName, lamp.RCR_RI, lamp.EditId);
+                            // A lamp added and then renamed in the same session is marked Edit but not yet stored.
+                            if (Execute(tr, "UPDATE LampList SET Name=@p0, RCR_RI=@p1 WHERE Id=@p2", lamp.LampName, lamp.RCR_RI, lamp.EditId) == 0)
+                            {
+                                goto case EditType.Add;
+                            }
                             break;
                         case EditType.Remove:
                             Execute(tr, "DELETE FROM UtilizationFactor WHERE LampId=@p0", lamp.EditId);

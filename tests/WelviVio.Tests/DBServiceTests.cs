@@ -99,5 +99,28 @@ namespace WelviVio.Tests
                 user.RemoveFromDb();
             }
         }
+
+        [Fact]
+        public void MessageIsReadByItsReceiverFromItsSender()
+        {
+            BimServerDB db = BimServerDB.Default;
+            string name = "m" + Guid.NewGuid().ToString("N").Substring(0, 10);
+            var sender = new DbUser(name + "s", "", DbUser.ToMd5("pw"), "");
+            var receiver = new DbUser(name + "r", "", DbUser.ToMd5("pw"), "");
+            sender.AddToDb(db);
+            receiver.AddToDb(db);
+            try
+            {
+                sender.SendMessage(receiver.Name, "hello");
+                DbUserMessage message = receiver.GetMessage().Single();
+                Assert.Equal(sender.Name, message.Sender.Name);
+                Assert.Equal(receiver.Name, message.Receiver.Name);
+            }
+            finally
+            {
+                sender.RemoveFromDb();
+                receiver.RemoveFromDb();
+            }
+        }
     }
 }

@@ -72,6 +72,28 @@ namespace WelviVio.Tests
             Assert.Equal(0, new HVACUserSetting().GetEquipmentCoilSetText().CoolWater);
         }
 
+        [Fact]
+        public void TeeAlignmentAndDiameterWrittenAreReadBack()
+        {
+            UserFile("HVACUserSetting.xml");
+            new HVACUserSetting().WriteHConnRPipeAlign("Top");
+            new HVACUserSetting().WriteHConnRPipeDiameter("2");
+
+            Assert.Equal("Top", new HVACUserSetting().GetHConnRPipeAlign());
+            Assert.Equal("2", new HVACUserSetting().GetHConnRPipeDiameter());
+        }
+
+        [Fact]
+        public void TerminalConnectionChoiceWrittenIsReadBack()
+        {
+            UserFile("HVACUserSetting.xml");
+            new HVACUserSetting().WriteTerminalConnectionType("0");
+            new HVACUserSetting().WriteTerminalAlignType("2");
+
+            Assert.Equal("0", new HVACUserSetting().GetTerminalConnectionType());
+            Assert.Equal("2", new HVACUserSetting().GetTerminalAlignType());
+        }
+
         // ---- global user settings (Config.xml) ----
 
         [Fact]

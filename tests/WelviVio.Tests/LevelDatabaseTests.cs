@@ -119,5 +119,28 @@ namespace WelviVio.Tests
             int removed = 2;
             Assert.Empty(UtilizationFactor.GetFactorList(DatabaseType.Local, conn, ref removed));
         }
+
+        [Fact]
+        public void LampAddedAndRenamedBeforeOkIsStoredUnderItsNewName()
+        {
+            string conn = Seeded();
+            UtilizationFactor.DatabaseType = DatabaseType.Local;
+            UtilizationFactor.ConnStr = conn;
+            using (var form = new LYXSTableForm())
+            {
+                form.Show();
+                Application.DoEvents();
+                form.listBox1.Items.Add(new DataListLamp(3, "New lamp", "0", null, EditType.Add, null));
+                form.listBox1.SelectedIndex = 2;
+                using (var rename = new ReNameForm(form))
+                {
+                    rename.Show();
+                    rename.textBox1.Text = "Renamed lamp";
+                    rename.Controls.OfType<Button>().Single(b => b.Text == "OK").PerformClick();
+                }
+                form.Controls.OfType<Button>().Single(b => b.Text == "确定").PerformClick();
+            }
+            Assert.Equal(3, UtilizationFactor.GetEidByLampName(DatabaseType.Local, conn, "Renamed lamp"));
+        }
     }
 }
