@@ -585,7 +585,7 @@ namespace WeldeRex
                     _db.Connection.Open();
                 }
 
-                string cmd = @"select * from familylibdb.dimfamily where " + parStr;
+                string cmd = @"select * from hyfamilylibdb.dimfamily where " + parStr;
                 //执行查询
                 DataTable myDataTable = _db.ExecQuery( cmd );
                 //关闭连接
@@ -669,7 +669,7 @@ namespace WeldeRex
             List<DbFamily> result = new List<DbFamily>();
             try
             {
-                DataTable myDataTable = _db.ExecQuery( @"select * from familylibdb.dimfamily" + @" where lower(Name) = '" + EscapeSql( familyName ) +
+                DataTable myDataTable = _db.ExecQuery( @"select * from hyfamilylibdb.dimfamily" + @" where lower(Name) = '" + EscapeSql( familyName ) +
                                                         @"' order by Date limit " + ( end - start ).ToString() + @" offset " + start.ToString() );
 
                 //关闭连接
@@ -704,7 +704,7 @@ namespace WeldeRex
             List<DbFamily> result = new List<DbFamily>();
             try
             {
-                DataTable myDataTable = _db.ExecQuery( @"select * from familylibdb.dimfamily" +
+                DataTable myDataTable = _db.ExecQuery( @"select * from hyfamilylibdb.dimfamily" +
                                                         @" where lower(Name) = '" + EscapeSql( familyName ) + @"' order by Date" );
 
                 //关闭连接
@@ -740,7 +740,7 @@ namespace WeldeRex
                     _db.Connection.Open();
                 }
 
-                DataTable myDataTable = _db.ExecQuery( @"select * from familylibdb.dimfamily" +
+                DataTable myDataTable = _db.ExecQuery( @"select * from hyfamilylibdb.dimfamily" +
                                                         @" where lower(Name) = '" + EscapeSql( familyName ) + @"' order by Date" );
 
                 //关闭连接
@@ -780,7 +780,7 @@ namespace WeldeRex
                     _db.Connection.Open();
                 }
 
-                DataTable myDataTable = _db.ExecQuery( string.Format( @"select * from familylibdb.dimfamily where Date between '{0}' and '{1}'
+                DataTable myDataTable = _db.ExecQuery( string.Format( @"select * from hyfamilylibdb.dimfamily where Date between '{0}' and '{1}'
                                                                          limit {2} offset {3}", startTime.ToString( "yyyy-MM-dd HH:mm:ss" ),
                                                                         endTime.ToString( "yyyy-MM-dd HH:mm:ss" ), ( end - start ).ToString(), start.ToString() ) );
 
@@ -818,7 +818,7 @@ namespace WeldeRex
                     _db.Connection.Open();
                 }
 
-                DataTable myDataTable = _db.ExecQuery( string.Format( @"select * from familylibdb.dimfamily where Date between '{0}' and '{1}'",
+                DataTable myDataTable = _db.ExecQuery( string.Format( @"select * from hyfamilylibdb.dimfamily where Date between '{0}' and '{1}'",
                     startTime.ToString( "yyyy-MM-dd HH:mm:ss" ), endTime.ToString( "yyyy-MM-dd HH:mm:ss" ) ) );
 
                 //关闭连接
@@ -853,7 +853,7 @@ namespace WeldeRex
                     _db.Connection.Open();
                 }
 
-                DataTable myDataTable = _db.ExecQuery( string.Format( @"select * from familylibdb.dimfamily where Date between '{0}' and '{1}'",
+                DataTable myDataTable = _db.ExecQuery( string.Format( @"select * from hyfamilylibdb.dimfamily where Date between '{0}' and '{1}'",
                     startTime.ToString( "yyyy-MM-dd HH:mm:ss" ), endTime.ToString( "yyyy-MM-dd HH:mm:ss" ) ) );
 
                 //关闭连接

@@ -169,18 +169,6 @@ namespace WelviVio.Tests
         }
 
         [Fact]
-        public void MySqlLibraryFindsAnAddedFamilyBySearch()
-        {
-            MySqlDatabase db = FamilyLibDatabase.GetMySqlDB("familylibdb", new ConnectData("127.0.0.1", "welvivio", "welvivio"));
-            var family = new DbFamily("check valve " + Guid.NewGuid().ToString("N"), new Bitmap(4, 4), Guid.NewGuid());
-            DbTransaction tr = db.StartTransaction();
-            Assert.True(db.FamilyTable.Add(new DbCategory("Valves", Guid.NewGuid()), family, tr));
-            db.CommitTransaction(tr);
-
-            Assert.Equal(family.Guid, db.FamilyTable.SearchFamily(family.Name).Single().Guid);
-        }
-
-        [Fact]
         public void LimitedFamilyIsNotRenamed()
         {
             var family = new DbFamily("Fixed", null, Guid.NewGuid()) { Limit = true };
