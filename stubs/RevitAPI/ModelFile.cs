@@ -39,7 +39,8 @@
 //   <element class="FilledRegion" type=".." view=".."><loop><pt x="0" y="0"/>...</loop></element>   (first loop outer, others holes)
 //   <element class="Floor" type=".." level="11" thickness="200"><loop><pt x="0" y="0"/>...</loop></element>  (top at the level)
 //   <element class="RevitLinkInstance" name="Linked"><model ...>...</model></element>          (the linked model inline)
-//   <element class="ViewPlan" viewType="FloorPlan" level="11" scale="100" name="Level 1"/>
+//   <element class="ViewPlan" viewType="FloorPlan" level="11" scale="100" name="Level 1"/>  (without type: the model's first
+//                                                   ViewFamilyType of its family, else the document's default one)
 //   <element class="TextNote" view="301" text="Hello"><point .../></element>   (width="..": the text box's width on paper)
 //   <element class="DetailLine" view="301"><curve .../></element>
 //   <connect from="101:1" to="201:0"/>                       (element id : connector index; a curve's ends are 0 and 1)
@@ -278,6 +279,7 @@ namespace Autodesk.Revit.DB
 						break;
 					case View view:
 						if (item.Attribute("viewType") != null) view.ViewType = (ViewType)Enum.Parse(typeof(ViewType), (string)item.Attribute("viewType"));
+						if (item.Attribute("type") == null) view.typeId = document.ViewTypeFor(view.ViewType);
 						view.Scale = (int)Number(item, "scale", 100);
 						break;
 					case TextNote note:

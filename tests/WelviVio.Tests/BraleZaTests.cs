@@ -71,6 +71,16 @@ namespace WelviVio.Tests
             Assert.Contains(dialogs, d => d.Contains("string_NotFound"));
         }
 
+        /// <summary>From a 3D view it offers the floor plans to switch to (views read without a type were all left out).</summary>
+        [Fact]
+        public void CmdAboveFloorViewFromA3DViewOffersTheFloorPlans()
+        {
+            ExternalCommandData data = Open("braleza-levels.xml", "<activeView id=\"301\"/>", "<element id=\"401\" class=\"View3D\" viewType=\"ThreeD\" name=\"{3D}\"/><activeView id=\"401\"/>");
+            List<string> dialogs = new List<string>();
+            VelbeNexJobs.RunClosingDialogs(new BraleZa.CmdAboveFloorView(), data, dialogs);
+            Assert.Contains(dialogs, d => d.Contains("Floor Plan->Level 1"));
+        }
+
         [Fact]
         public void CmdView3dShowsTheModelViewWindowInItsView()
         {

@@ -99,7 +99,7 @@ namespace WelviVio.Tests
             Assert.All(((Group)preview).GetMemberIds(), id => Assert.Equal(0.25, ((Arc)((CurveElement)doc.GetElement(id)).GeometryCurve).Radius, 6));
         }
 
-        /// <summary>A round beam opening records its height range as centre ± radius (it took half the radius).</summary>
+        /// <summary>A round beam opening records its height range as centre ± radius (it took half the radius), and its data reads back whole.</summary>
         [Fact]
         public void RoundBeamOpeningRecordsItsHeightRange()
         {
@@ -108,7 +108,7 @@ namespace WelviVio.Tests
             Element elem3D, elem2D;
             Assert.True(RoundOpening(new DbCircleBeamOpening(), "B1", new XYZ(0, 10, 8)).CreateOpeningFamilyInstance(new ViewScene { m_viewOpening2D = doc.GetElement(new ElementId(301)) as View }, out elem3D, out elem2D, "Level 1"));
             var data = new SeltaZo.OpeningEX.OpeningXData();
-            data.ReadOpeningXData(elem3D);
+            Assert.True(data.ReadOpeningXData(elem3D));
             Assert.Equal(7.75, data.m_dMinZ, 6);
         }
 

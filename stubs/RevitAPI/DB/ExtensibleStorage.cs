@@ -149,8 +149,13 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 
 		public T Get<T>(string fieldName)
 		{
-			// A string field never set answers "", as Revit's does.
-			return values.TryGetValue(fieldName, out object value) && value is T typed ? typed : typeof(T) == typeof(string) ? (T)(object)string.Empty : default(T);
+			// A field never set answers as Revit's does: a string field "", an array or map field an empty list or map.
+			if (values.TryGetValue(fieldName, out object value) && value is T typed) return typed;
+			if (typeof(T) == typeof(string)) return (T)(object)string.Empty;
+			Type generic = typeof(T).IsGenericType ? typeof(T).GetGenericTypeDefinition() : null;
+			if (generic == typeof(IList<>) || generic == typeof(IDictionary<,>))
+				return (T)Activator.CreateInstance((generic == typeof(IList<>) ? typeof(List<>) : typeof(Dictionary<,>)).MakeGenericType(typeof(T).GetGenericArguments()));
+			return default(T);
 		}
 
 		public T Get<T>(Field field) => Get<T>(field.FieldName);

@@ -35,7 +35,15 @@ namespace Autodesk.Revit.DB
 		ThreeDimensional = 1,
 		FloorPlan = 2,
 		CeilingPlan = 3,
-		Drafting = 4
+		Drafting = 4,
+		StructuralPlan = 5,
+		AreaPlan = 6,
+		Elevation = 7,
+		Section = 8,
+		Detail = 9,
+		Legend = 10,
+		Schedule = 11,
+		Sheet = 12
 	}
 
 	public partial class View : Element
@@ -198,6 +206,34 @@ namespace Autodesk.Revit.DB
 	public partial class ViewFamilyType : ElementType
 	{
 		public ViewFamily ViewFamily { get; set; }
+	}
+
+	public partial class Document
+	{
+		private const int DefaultViewTypeIds = int.MaxValue - 100;
+		private readonly Dictionary<ViewFamily, ViewFamilyType> defaultViewTypes = new Dictionary<ViewFamily, ViewFamilyType>();
+
+		/// <summary>
+		/// A view's type when the model file gives it none (Revit's views always have one): the model's first type of the
+		/// view's family, else the document's default one of that family, made when first got and kept beside the elements
+		/// (neither collected nor listed, as a model file names none).
+		/// </summary>
+		internal ElementId ViewTypeFor(ViewType viewType)
+		{
+			string name = viewType == ViewType.ThreeD ? "ThreeDimensional" : viewType == ViewType.DraftingView ? "Drafting"
+				: viewType == ViewType.EngineeringPlan ? "StructuralPlan" : viewType == ViewType.DrawingSheet ? "Sheet" : viewType.ToString();
+			if (!Enum.TryParse(name, out ViewFamily family)) return ElementId.InvalidElementId;
+			return AllElements().OfType<ViewFamilyType>().FirstOrDefault(t => t.ViewFamily == family)?.Id ?? new ElementId(DefaultViewTypeIds + (int)family);
+		}
+
+		private ViewFamilyType DefaultViewType(ElementId id)
+		{
+			if (id == null || id.IntegerValue <= DefaultViewTypeIds || !Enum.IsDefined(typeof(ViewFamily), id.IntegerValue - DefaultViewTypeIds)) return null;
+			ViewFamily family = (ViewFamily)(id.IntegerValue - DefaultViewTypeIds);
+			if (!defaultViewTypes.TryGetValue(family, out ViewFamilyType type))
+				defaultViewTypes[family] = type = new ViewFamilyType { Id = id, Name = System.Text.RegularExpressions.Regex.Replace(family.ToString(), "(?<=[a-z])(?=[A-Z])", " "), ViewFamily = family, document = this };
+			return type;
+		}
 	}
 
 	/// <summary>Graphic overrides only change how Revit draws; the stand-in draws nothing, so the settings are not kept.</summary>
