@@ -108,7 +108,7 @@ namespace WelviVio.HVAC
         }
 
         /// <summary>
-        /// Shows the kind's fitting form; its style is taken when it closes, however (the cross form closes only as cancelled).
+        /// Shows the kind's fitting form; its style is taken whenever it closes (the cross form closes only as cancelled).
         /// </summary>
         private bool SelectFitting(ConnSelectStyle style, out ConnectDuctStyle fitting)
         {

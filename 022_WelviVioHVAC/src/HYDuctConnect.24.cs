@@ -365,7 +365,7 @@ namespace WelviVio.HVAC
             HYPiping<Duct> hypiping = new HYPiping<Duct>(ductA);
             HYPiping<Duct> hypiping2 = new HYPiping<Duct>(ductB);
             // A riser (the take-off's duct straight down or up to a terminal) has no top or bottom
-            // to line up: moved along its own axis, it left the terminal.
+            // to line up: moved along its own axis, it would leave the terminal.
             if (hypiping2.PipingPositionType == 1)
             {
                 return;

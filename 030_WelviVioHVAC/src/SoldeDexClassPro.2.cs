@@ -123,7 +123,7 @@ namespace WelviVio.HVAC
 										{
 											Pipe offsetPipe = null;
 											// The point that lies on one pipe decides which pipe
-											// gets the tee. The new link pipe copies the other
+											// gets the tee (or, at its end, an elbow). The new link pipe copies the other
 											// pipe's type and is joined to that other pipe with an
 											// elbow.
 											bool endOnFirst = firstPiping.IsPointOnPipingCurve(offsetPoints[1]);

@@ -252,7 +252,6 @@ namespace WelviVio.Tests
             Assert.Contains("changed Pipe 201 (0, 0, 3000) - (1250, 0, 3000)", middle);
             Assert.Contains("FamilyInstance: 3", middle);
         }
-    
 
         /// <summary>Behind SoldeDexFireHydrantBatch's licence check: the hydrant's side inlet, facing a riser 500 mm behind it, joined to it (侧接).</summary>
         [Fact]

@@ -193,6 +193,7 @@ namespace WelviVio.Tests
                 Assert.Equal(3, new FilteredElementCollector(upgraded).OfClass(typeof(Autodesk.Revit.DB.Plumbing.Pipe)).GetElementCount());
                 Assert.Equal(3600 / 304.8, ((Level)upgraded.GetElement(new ElementId(12))).Elevation, 6);
                 // The saved model reloads as the one saved: family and box, joins, note text, system classification, duct shape,
+                // the room's outline and the floor's outline and thickness.
                 upgraded = ModelFile.Load(Path.Combine(Path.GetDirectoryName(newDir), "cabinet.rvt"));
                 var cabinet = (FamilyInstance)upgraded.GetElement(new ElementId(201));
                 Assert.Equal("Cabinet", cabinet.Symbol.Family.Name);
@@ -201,7 +202,6 @@ namespace WelviVio.Tests
                 Assert.Equal("Cold water main", ((TextNote)upgraded.GetElement(new ElementId(401))).Text);
                 Assert.Equal(MEPSystemClassification.DomesticColdWater, ((MEPSystemType)upgraded.GetElement(new ElementId(22))).SystemClassification);
                 Assert.Equal(400 / 304.8, ((MEPCurve)upgraded.GetElement(new ElementId(111))).Width, 6);
-                // and the room's outline and the floor's outline and thickness.
                 Assert.Equal(6000 * 4000 / 304.8 / 304.8, ((Autodesk.Revit.DB.Architecture.Room)upgraded.GetElement(new ElementId(501))).Area, 6);
                 Assert.Equal(-200 / 304.8, upgraded.GetElement(new ElementId(601)).get_BoundingBox(null).Min.Z, 6);
             }

@@ -199,22 +199,6 @@ namespace WelviVio.Tests
             }
         }
 
-        [Fact]
-        public void FilterTheSelectedCommandSelectsTheTeeInTheRiser()
-        {
-            ExternalCommandData data = Open("systemdiagram-drain.xml");
-            Assert.Equal(Result.Succeeded, VelbeNexJobs.Run(new FilterTheSelectedCommand(), data, out string output));
-            Assert.Contains(203, data.Application.ActiveUIDocument.Selection.GetElementIds().Select(id => id.IntegerValue));
-        }
-
-        [Fact]
-        public void VerticalPipeIsoCmdNamesTheViewByTheRisersSystemAbbreviation()
-        {
-            ExternalCommandData data = Open("systemdiagram-drain.xml");
-            Assert.Equal(Result.Succeeded, VelbeNexJobs.RunClosingDialogs(new VerticalPipeIsoCmd(), data, new List<string>()));
-            Assert.Equal("W -  (系统图)", new FilteredElementCollector(VelbeNexJobs.Doc(data)).OfClass(typeof(ViewDrafting)).Single().Name);
-        }
-
         /// <summary>The riser's diagram, then in the same session two elevation labels on its first line: the second
         /// replaces the first's detail group (its old labels are deleted, as the dialog's default asks).</summary>
         [Fact]

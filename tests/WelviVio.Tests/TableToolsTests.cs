@@ -188,7 +188,7 @@ namespace WelviVio.Tests
                                 ((System.Windows.Forms.Button)form.AcceptButton).PerformClick();
                                 return;
                             }
-                            foreach (string unused in files) controls.OfType<System.Windows.Forms.Button>().Single(b => b.Text == "文件").PerformClick();
+                            for (int i = 0; i < files.Length; i++) controls.OfType<System.Windows.Forms.Button>().Single(b => b.Text == "文件").PerformClick();
                             ((System.Windows.Forms.ComboBox)form.Controls.Find("comboBoxExcelList", true).Single()).SelectedIndex = 0;
                             sheets = string.Join(" ", ((System.Windows.Forms.ComboBox)form.Controls.Find("comboBoxSheetName", true).Single()).Items.Cast<string>());
                             // Before the mend, the failed open left the analyser without Excel and closing the dialog threw.

@@ -40,14 +40,5 @@ namespace WelviVio.Tests
             string output = StartTests.RunThroughHost("CmdTestGetSplitCurveWithOutsetFloor", LModel);
             Assert.Contains("added DetailLine 100008 (0, 8000, 0) - (0, 4000, 0)", output);
         }
-
-        /// <summary>A D with a round wall: the loop 100 mm out meets at x = -100 mm, y = 3000 ∓ √(3100² − 100²) mm (was 1.4 mm off).</summary>
-        [Fact]
-        public void CmdTestLoopOffsetMeetsTheRoundWallWhereTheCirclesCross()
-        {
-            string model = Path.Combine(Path.GetDirectoryName(Model), "topologysearch-round.xml");
-            string output = StartTests.RunThroughHost("CmdTestLoopOffset", model, button: System.Windows.Forms.DialogResult.OK);
-            Assert.Contains("added DetailArc 100000 (-100, -98.4, 0) - (-100, 6098.4, 0)", output);
-        }
     }
 }

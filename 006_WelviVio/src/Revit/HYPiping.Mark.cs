@@ -7,7 +7,7 @@ namespace WelviVio.Revit
         /// <summary>The diameter of the piping (feet); a rectangular or oval duct's equivalent diameter.</summary>
         public double GetDiameter()
         {
-            return Piping is Autodesk.Revit.DB.Mechanical.Duct && StartConnector.Connector.Shape != ConnectorProfileType.Round ? GetDuctEQDiameter() : Piping.Diameter;
+            return Piping is Autodesk.Revit.DB.Mechanical.Duct ? GetDuctEQDiameter() : Piping.Diameter;
         }
 
         /// <summary>The unit direction of the piping, from the start of its location curve to the end.</summary>
