@@ -73,23 +73,16 @@ namespace WelviVio.Tests
         }
 
         [Fact]
-        public void TeeAlignmentAndDiameterWrittenAreReadBack()
+        public void TeeAndTerminalConnectionChoicesWrittenAreReadBack()
         {
             UserFile("HVACUserSetting.xml");
             new HVACUserSetting().WriteHConnRPipeAlign("Top");
             new HVACUserSetting().WriteHConnRPipeDiameter("2");
-
-            Assert.Equal("Top", new HVACUserSetting().GetHConnRPipeAlign());
-            Assert.Equal("2", new HVACUserSetting().GetHConnRPipeDiameter());
-        }
-
-        [Fact]
-        public void TerminalConnectionChoiceWrittenIsReadBack()
-        {
-            UserFile("HVACUserSetting.xml");
             new HVACUserSetting().WriteTerminalConnectionType("0");
             new HVACUserSetting().WriteTerminalAlignType("2");
 
+            Assert.Equal("Top", new HVACUserSetting().GetHConnRPipeAlign());
+            Assert.Equal("2", new HVACUserSetting().GetHConnRPipeDiameter());
             Assert.Equal("0", new HVACUserSetting().GetTerminalConnectionType());
             Assert.Equal("2", new HVACUserSetting().GetTerminalAlignType());
         }

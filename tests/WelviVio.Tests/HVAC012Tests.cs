@@ -48,7 +48,7 @@ namespace WelviVio.Tests
             }
         }
 
-        private static IEnumerable<System.Windows.Forms.Control> Controls(System.Windows.Forms.Control control) =>
+        internal static IEnumerable<System.Windows.Forms.Control> Controls(System.Windows.Forms.Control control) =>
             control.Controls.Cast<System.Windows.Forms.Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));
 
         private static List<FamilyInstance> Fittings(Document doc) =>

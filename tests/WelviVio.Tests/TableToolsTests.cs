@@ -180,7 +180,7 @@ namespace WelviVio.Tests
                         form.Tag = "seen";
                         form.BeginInvoke((Action)(() =>
                         {
-                            var controls = Controls(form).ToList();
+                            var controls = HVAC012Tests.Controls(form).ToList();
                             if (!(form is TableTools.Forms.ImportExcelTableForm))
                             {
                                 // The file dialog: the file's name typed, then Open.
@@ -204,9 +204,6 @@ namespace WelviVio.Tests
             Assert.Equal("First", sheets);
             Assert.Null(closing);
         }
-
-        private static IEnumerable<System.Windows.Forms.Control> Controls(System.Windows.Forms.Control parent) =>
-            parent.Controls.Cast<System.Windows.Forms.Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));
 
         [Fact]
         public void AnExcelHeadOnAPrintedPageWithAHeadingMergedOverTheLastTwoColumnsKeepsBothColumns()
