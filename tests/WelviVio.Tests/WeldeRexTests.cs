@@ -166,6 +166,9 @@ namespace WelviVio.Tests
             Assert.Equal("DN50", found.ExData.Tag1);
             Assert.Equal(family.Guid, db.FamilyTable[family.Name].Guid);
             Assert.Null(db.FamilyTable[Guid.NewGuid()]);
+            string key = family.Name.ToLower();
+            Assert.Equal(new object[] { 1, family.Guid, family.Guid }, new object[] { db.FamilyTable.SearchFamilyCount(key),
+                db.FamilyTable.SearchFamily(key).Single().Guid, db.FamilyTable.SearchFamily(new List<string> { key, "dn50" }).Single().Guid });
         }
 
         [Fact]
