@@ -153,13 +153,14 @@ namespace WelviVio.Tests
         }
 
         /// <summary>CmdImportExcelTable: two files opened with 文件 (the file dialog answered with each), then the first chosen in
-        /// the list: its sheets are listed again, and the dialog still closes.</summary>
+        /// the list: its sheets are listed again; a file then picked that is no workbook fails to open, and the dialog still closes.</summary>
         [Fact]
         public void ChoosingAnEarlierFileInTheListOpensIt()
         {
-            string[] files = new[] { "First", "Second" }.Select(name =>
+            string[] files = new[] { "First", "Second", "x" }.Select(name =>
             {
                 string path = Path.Combine(Path.GetTempPath(), "tabletools-" + Guid.NewGuid().ToString("N") + ".xlsx");
+                if (name == "x") { File.WriteAllText(path, "not a workbook"); return path; }
                 using (var workbook = new XLWorkbook())
                 {
                     workbook.Worksheets.Add(name).Cell(1, 1).Value = name;
@@ -188,10 +189,11 @@ namespace WelviVio.Tests
                                 ((System.Windows.Forms.Button)form.AcceptButton).PerformClick();
                                 return;
                             }
-                            for (int i = 0; i < files.Length; i++) controls.OfType<System.Windows.Forms.Button>().Single(b => b.Text == "文件").PerformClick();
+                            for (int i = 0; i < 2; i++) controls.OfType<System.Windows.Forms.Button>().Single(b => b.Text == "文件").PerformClick();
                             ((System.Windows.Forms.ComboBox)form.Controls.Find("comboBoxExcelList", true).Single()).SelectedIndex = 0;
                             sheets = string.Join(" ", ((System.Windows.Forms.ComboBox)form.Controls.Find("comboBoxSheetName", true).Single()).Items.Cast<string>());
-                            // Before the mend, the failed open left the analyser without Excel and closing the dialog threw.
+                            controls.OfType<System.Windows.Forms.Button>().Single(b => b.Text == "文件").PerformClick();
+                            // Before the mend, the failed open put an analyser without Excel in place of the open one and closing the dialog threw.
                             try { controls.OfType<System.Windows.Forms.Button>().Single(b => b.DialogResult == System.Windows.Forms.DialogResult.Cancel).PerformClick(); }
                             catch (Exception ex) { closing = ex; form.Dispose(); }
                         }));

@@ -185,14 +185,14 @@ namespace TableTools.Forms
         bool OpenExcelFile(string excelFile)
         {
             //打开表格分析仪
-            excelAnalyser = new ExcelTableAnalyser();
+            ExcelTableAnalyser analyser = new ExcelTableAnalyser();
 
-            // If Init fails, the previous sheet list and table heads are kept, but excelAnalyser
-            // already points to the new analyser.
-            if (!excelAnalyser.Init(excelFile))
+            // If Init fails, the previous analyser, sheet list and table heads are kept.
+            if (!analyser.Init(excelFile))
             {
                 return false;
             }
+            excelAnalyser = analyser;
 
             //填充Sheet
             List<string> sheets = new List<string>();
