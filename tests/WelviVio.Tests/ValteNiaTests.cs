@@ -78,8 +78,16 @@ namespace WelviVio.Tests
             Assert.Empty(new FilteredElementCollector(document).OfClass(typeof(DetailCurve)));
         }
 
+        /// <summary>Console output that ticks the form's slope tag box when a point is asked for, as a user does before the
+        /// first pick (the stand-in's picks pump no messages, so no timer could; the first pick locks the box).</summary>
+        private sealed class TicksTheSlopeTagBox : System.IO.StringWriter
+        {
+            public override void WriteLine(string value) => System.Windows.Forms.Application.OpenForms.OfType<FormUse>().ToList()
+                .ForEach(form => form.Controls.OfType<System.Windows.Forms.CheckBox>().Single().Checked = true);
+        }
+
         /// <summary>The slope tag (the form's check box) of a segment along Y: its guide line goes on along the ditch from
-        /// the arrow's tip.</summary>
+        /// the arrow's tip; through the command, with the box ticked, each segment's tag gets its slope text.</summary>
         [Fact]
         public void ASlopeTagsGuideLineRunsAlongTheDitch()
         {
@@ -90,6 +98,11 @@ namespace WelviVio.Tests
             var tag = new SlopeTagMaker(document, stack.GetTwoInputDataPacker(0));
             tag.DrawTag();
             Assert.True(XYZ.BasisY.IsAlmostEqualTo(((Line)((DetailCurve)tag.ThislstElement[0]).GeometryCurve).Direction));
+            ExternalCommandData data = Open();
+            System.IO.TextWriter console = Console.Out;
+            Console.SetOut(new TicksTheSlopeTagBox());
+            try { Run(new CmdDitchDrawWSD(), data); } finally { Console.SetOut(console); }
+            Assert.Equal(2, new FilteredElementCollector(data.Application.ActiveUIDocument.Document).OfClass(typeof(TextNote)).Count());
         }
 
         [Fact]

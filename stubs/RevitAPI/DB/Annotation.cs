@@ -107,6 +107,15 @@ namespace Autodesk.Revit.DB
 
 		public LeaderArray GetLeaders() => leaders;
 
+		/// <summary>The box holds the note's extent: its width along its base direction (placed by its alignment) and its
+		/// lines' height down from its point, both on paper, so times its view's scale.</summary>
+		protected override IEnumerable<XYZ> ExtraBoundingPoints()
+		{
+			double scale = (document?.GetElement(OwnerViewId) as View)?.Scale ?? 1;
+			XYZ along = BaseDirection * (Width * scale), down = UpDirection * (-Height * scale), start = Coord - along * ((int)HorizontalAlignment / 2.0);
+			return new[] { start, start + along, start + down, start + along + down };
+		}
+
 		public Leader AddLeader(TextNoteLeaderTypes leaderType)
 		{
 			XYZ direction = leaderType == TextNoteLeaderTypes.TNLT_STRAIGHT_L || leaderType == TextNoteLeaderTypes.TNLT_ARC_L ? BaseDirection.Negate() : BaseDirection;
