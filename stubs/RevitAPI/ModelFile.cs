@@ -179,6 +179,7 @@ namespace Autodesk.Revit.DB
 				else element.Category = DefaultCategory(element);
 				element.typeId = Id(item, "type");
 				element.LevelId = Id(item, "level");
+				if (element is MEPCurve) element.get_Parameter(BuiltInParameter.RBS_START_LEVEL_PARAM).SetValue(element.LevelId); // a run's reference level, as every run's in Revit
 				element.OwnerViewId = Id(item, "view");
 				if ((string)item.Attribute("uniqueId") != null) element.UniqueId = (string)item.Attribute("uniqueId");
 

@@ -229,7 +229,10 @@ namespace WelviVio.Tests
         }
 
         /// <summary>The take-off way (侧接) runs a Ø250 duct from the round duct down to the round terminal under it (hvac012-under.xml);
-        /// aligned left (左对齐), the riser is not moved along its own axis (its foot was left 75 mm over the terminal).</summary>
+        /// aligned left (左对齐), the riser is not moved along its own axis (its foot was left 75 mm over the terminal). To a
+        /// terminal beside a Ø400 duct at 6300 on Level 2 (hvac012-beside.xml; picked twice, the way taking effect from the
+        /// next pick), the leg back to the duct is on the duct's level, its top lined up with the duct's at 6500 (it was made
+        /// with no level and ended at 2875).</summary>
         [Fact]
         public void HYDuctConnectAirrTerminalTakeOffWayJoinsARoundTerminalUnderARoundDuct()
         {
@@ -241,6 +244,9 @@ namespace WelviVio.Tests
             Assert.Equal(new[] { 0.0, 2500, 2800, 0, 2500, 2200, 250 }, new[] { line.GetEndPoint(0).X, line.GetEndPoint(0).Y, line.GetEndPoint(0).Z, line.GetEndPoint(1).X, line.GetEndPoint(1).Y, line.GetEndPoint(1).Z, branch.Diameter }.Select(VelbeNexJobs.Mm));
             Assert.True(Joined(branch));
             Assert.Single(Fittings(doc));
+            data = Open("hvac012-beside.xml", "<pick ids=\"101\" x=\"0\" y=\"2500\" z=\"6300\"/><pick ids=\"201\"/><pick ids=\"101\" x=\"0\" y=\"2500\" z=\"6300\"/><pick ids=\"201\"/>");
+            Run(new HYDuctConnectAirrTerminal(), data, new List<string>(), "侧接", "管尺寸连接", "左对齐");
+            Assert.Contains(6375.0, VelbeNexJobs.All<Duct>(VelbeNexJobs.Doc(data)).Select(d => VelbeNexJobs.Mm(((LocationCurve)d.Location).Curve.GetEndPoint(1).Z)));
         }
 
         [Fact]
