@@ -140,6 +140,10 @@ namespace WelviVio.Tests
                 Assert.Equal(2600, openings.OfType<DbBeamToBeOpened>().Single(o => o.PipeId == 108).Location.Z * 304.8, 3);
                 // The beam's opening in the wall centred on the beam, 250 below its top (was on its top).
                 Assert.Equal(2550, openings.OfType<DbWallToBeOpened>().Single(o => o.PipeId == 151).Location.Z * 304.8, 3);
+                // Submitted, it is written to the plan file (it had no model file name, so its node was looked up by a null name and it was lost).
+                Answered(file, () => typeof(DlgOpeningDetect).GetMethod("BtnPlayOpeningPlanClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(app.OpeningDetectDialog, new object[] { null, EventArgs.Empty }));
+                Assert.Contains("PipeID=\"151\"", File.ReadAllText(file));
             }
             finally
             {

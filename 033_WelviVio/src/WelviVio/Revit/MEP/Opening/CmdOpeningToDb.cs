@@ -1341,6 +1341,7 @@ namespace WelviVio.Revit.MEP.Opening
                         DbOpeningBase opening = RevitOpeningUtils.CreateBeamWallOpening(wall, instance);
                         if (opening != null)
                         {
+                            opening.MEPFileName = XmlUtils.SplitPathName(doc.PathName);
                             openings.Add(opening);
                         }
                     }
