@@ -221,6 +221,7 @@ namespace WelviVio.HVAC
                     break;
                 #endregion
 
+                case ConnectDuctStyle.cross:
                 case ConnectDuctStyle.Side:
                     #region 支风管
                     listFitting.Add("数字化-ZHY-通风材料-通风管-管件-标准-支风管-支风管");
@@ -228,6 +229,7 @@ namespace WelviVio.HVAC
                     break;
                 #endregion
 
+                case ConnectDuctStyle.reducer:
                 case ConnectDuctStyle.Variable:
                     #region 风管变头
                     listFitting.Add("数字化-ZHY-通风材料-通风管-管件-标准-风管变径管-1000*1250/900*1000-L30");
@@ -318,6 +320,7 @@ namespace WelviVio.HVAC
 
                 // Round side ducts, reducers and return bends reuse the rectangular families;
                 // SetDuctReduceFitting relies on VariableRound giving exactly one name.
+                case ConnectDuctStyle.cross2:
                 case ConnectDuctStyle.SideRound:
                     #region 圆风管支管
                     listFitting.Add("数字化-ZHY-通风材料-通风管-管件-标准-支风管-支风管");
@@ -325,6 +328,7 @@ namespace WelviVio.HVAC
                     break;
                 #endregion
 
+                case ConnectDuctStyle.reducer2:
                 case ConnectDuctStyle.VariableRound:
                     #region 圆风管变径管
 

@@ -19,6 +19,9 @@
 //                                                  width/height instead of radius for rectangular connectors;
 //                                                  flow="In|Out" and system="<PipeSystemType>": the family's flow
 //                                                  direction and system classification)
+//   <element id="30" class="Family" name="Tap"><param name="FAMILY_CONTENT_PART_TYPE" storage="Integer" value="7"/></element>
+//                                                 (before its types: a family carrying its part type, PartType's number,
+//                                                  which its fittings answer, as Revit's families do)
 //   <element id="101" class="Pipe" type="21" system="22" level="11" diameter="50">     (Duct: width/height, or diameter
 //                                                    if its type is round; a duct has no parameter of the other shape;
 //                                                    the size gives a straight run its solid, get_Geometry's answer)

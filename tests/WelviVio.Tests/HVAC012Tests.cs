@@ -25,24 +25,31 @@ namespace WelviVio.Tests
         /// <summary>
         /// Runs the command in-process; each dialog it opens is recorded and closed as the host does, but those
         /// whose title is given are answered with their 确定 (OK) button, as a user who takes the offered choice,
-        /// and a panel's choice of that text is taken.
+        /// and a panel's choice of that text (option, tick box or button) is taken.
         /// </summary>
         private static Result Run(IExternalCommand command, ExternalCommandData data, List<string> dialogs, params string[] ok)
         {
             var seen = new HashSet<System.Windows.Forms.Form>();
             using (var timer = new System.Windows.Forms.Timer { Interval = 200 })
             {
-                timer.Tick += (sender, e) =>
+                System.EventHandler tick = null;
+                tick = (sender, e) =>
                 {
                     foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList())
                     {
                         if (!seen.Add(form)) { form.Close(); continue; }
                         dialogs.Add(form.Text);
                         Controls(form).OfType<System.Windows.Forms.RadioButton>().Where(b => ok.Contains(b.Text)).ToList().ForEach(b => b.Checked = true);
+                        Controls(form).OfType<System.Windows.Forms.CheckBox>().Where(b => ok.Contains(b.Text)).ToList().ForEach(b => b.Checked = true);
+                        // A panel's button is clicked as once the message box over it is answered (PerformClick skips it, disabled
+                        // under the box); the form it opens is answered by another timer, as this one waits for its tick to end.
+                        foreach (var choice in Controls(form).OfType<System.Windows.Forms.Button>().Where(b => ok.Contains(b.Text)).ToList())
+                            using (var inner = new System.Windows.Forms.Timer { Interval = 200 }) { inner.Tick += tick; inner.Start(); typeof(System.Windows.Forms.Control).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(choice, new object[] { System.EventArgs.Empty }); }
                         var button = ok.Contains(form.Text) ? Controls(form).OfType<System.Windows.Forms.Button>().FirstOrDefault(b => b.Text == "确定") : null;
                         if (button != null) button.PerformClick(); else form.Close();
                     }
                 };
+                timer.Tick += tick;
                 timer.Start();
                 return VelbeNexJobs.Run(command, data, out string output);
             }
@@ -108,6 +115,24 @@ namespace WelviVio.Tests
             Assert.Equal(Result.Succeeded, Run(new HYDuctFittingConnect(), data, new List<string>()));
             var through = (Duct)VelbeNexJobs.Doc(data).GetElement(new ElementId(101));
             Assert.Equal(new[] { 3000.0, 4000.0 }, through.ConnectorManager.Connectors.Cast<Connector>().Select(c => VelbeNexJobs.Mm(c.Origin.Y)).OrderBy(y => y));
+        }
+
+        /// <summary>
+        /// 变径 and 斜三通, chosen on the panel after a refused pick (hvac012-takeoff.xml), join the boxed pair: without
+        /// 按布管系统配置 by their style's family (the transition, 支风管), with it 斜三通 by the duct type's junction whose
+        /// family's part type is a tap.
+        /// </summary>
+        [Theory]
+        [InlineData("变径", 104, 105)]
+        [InlineData("斜三通", 101, 102)]
+        [InlineData("斜三通 按布管系统配置", 101, 102)]
+        public void HYDuctFittingConnectsReducerAndTakeOffJoinTheBoxedDucts(string choices, int first, int second)
+        {
+            File.Delete(Path.Combine(WelviVio.LIB.Product.UserDataLocation, "HVACUserSetting.xml"));
+            var data = Open("hvac012-takeoff.xml", "<pick ids=\"101\"/><pick ids=\"" + first + " " + second + "\"/>");
+            Run(new HYDuctFittingConnect(), data, new List<string>(), choices.Split(' '));
+            var doc = VelbeNexJobs.Doc(data);
+            Assert.True(Joined((Duct)doc.GetElement(new ElementId(first))) && Joined((Duct)doc.GetElement(new ElementId(second))));
         }
 
         [Fact]

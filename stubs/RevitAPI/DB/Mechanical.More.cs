@@ -16,15 +16,17 @@ namespace Autodesk.Revit.DB.Mechanical
 		private PartType partType = PartType.Undefined;
 
 		/// <summary>
-		/// The part type the fitting family declares; Revit reads it from the family. Here, unless set, it follows from the
-		/// connectors: a tap joins a curve's side, four make a cross, three a tee, two in line a union (same size) or a
-		/// transition, two at an angle an elbow.
+		/// The part type the fitting family declares; Revit reads it from the family (its FAMILY_CONTENT_PART_TYPE). Here,
+		/// unless set or the family gives it, it follows from the connectors: a tap joins a curve's side, four make a cross,
+		/// three a tee, two in line a union (same size) or a transition, two at an angle an elbow.
 		/// </summary>
 		public PartType PartType
 		{
 			get
 			{
 				if (partType != PartType.Undefined) return partType;
+				PartType declared = (PartType)((ConnectorManager.Owner as FamilyInstance)?.Symbol?.Family?.get_Parameter(BuiltInParameter.FAMILY_CONTENT_PART_TYPE).AsInteger() ?? 0);
+				if (declared != PartType.Undefined) return declared;
 				List<Connector> connectors = ConnectorManager.connectors;
 				if (connectors.Any(c => c.links.Any(l => l.ConnectorType == ConnectorType.Curve))) return PartType.TapAdjustable;
 				if (connectors.Count >= 4) return PartType.Cross;
