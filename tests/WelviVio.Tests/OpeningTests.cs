@@ -277,6 +277,14 @@ namespace WelviVio.Tests
             foreach (string cell in new[] { "开洞高度1", "DN100", "1.200", "给排水" })
                 Assert.Contains("text \"" + cell + "\"", output);
             Assert.Matches(@"added IndependentTag \d+ at \(5500, 450, 1200\) ELEM_TYPE_PARAM=建筑专业-开洞引线_16", output);
+            // Saved as the settings dialog saves them (labels, with a horizontal leader), they are read back: the mark is
+            // tagged at the point picked right of it with the _16 symbol (a bool setting stopped the save and the read, so
+            // the table's defaults held).
+            string settings = ConfigDataOperate.InitOpenHoleDataConfigFile();
+            Answered(null, () => { new ConfigDataOperate.OpenHoleConfigData(settings) { DimHoleStyle = ConfigDataOperate.EDimHoleStyle.eDimStyleByLabel, DimMajor = true }.WriteCfgData2Xml(); return 0; });
+            output = StartTests.RunThroughHost("CmdOpeningDim", Model, "<picks><pick ids=\"132\"/><pick x=\"6000\" y=\"800\" z=\"0\"/></picks>");
+            File.Delete(settings);
+            Assert.Matches(@"added IndependentTag \d+ at \(6000, 800, 1200\) ELEM_TYPE_PARAM=建筑专业-开洞引线_16", output);
         }
 
         [Fact]

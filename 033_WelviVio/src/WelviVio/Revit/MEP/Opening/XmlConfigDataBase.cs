@@ -58,9 +58,9 @@ namespace WelviVio.Revit.MEP.Opening
                             {
                                 obj = ConfigDataOperate.ConvertString2Double(att.Value);
                             }
-                            else if (strValueTypeName == "bool")
+                            else if (strValueTypeName == "boolean")
                             {
-                                obj = (att.Value == "true");
+                                obj = (att.Value.ToLower() == "true");
                             }
                             else
                             {
@@ -110,7 +110,7 @@ namespace WelviVio.Revit.MEP.Opening
                         // Doubles are written with two decimals, e.g. 12.345 becomes "12.35".
                         value = ((double)pif.GetValue(this, null)).ToString("F2");
                     }
-                    else if (strValueTypeName == "bool")
+                    else if (strValueTypeName == "boolean")
                     {
                         // bool.ToString writes "True" or "False".
                         value = ((bool)pif.GetValue(this, null)).ToString();
