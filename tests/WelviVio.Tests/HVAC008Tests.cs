@@ -67,22 +67,29 @@ namespace WelviVio.Tests
         {
             // PipeIndepententTag past its licence check, on a plan: several pipes, no triangle, no leader, on the line.
             if (PipeIndepententTag.wndRevit == null) PipeIndepententTag.wndRevit = new ZalreNor.WinForm.WindowHandle(IntPtr.Zero);
-            ExternalCommandData data = OpenMarks("<pick ids=\"101 102\"/>");
-            using (var form = new FrmLevelIndependentTag(true))
+            List<IndependentTag> TagsOn(int view)
             {
-                form.Show();
-                form.rdoNoTriangle.Checked = form.rdoMutliple.Checked = form.rdoNoLeadWire.Checked = form.rdoOnLine.Checked = true;
-                form.CommomFont.LeadDistance = MarkPipeLevelUtility.GetTansferDistance(form.CommomFont.LeadDistance, 30);
-                form.CommomFont.TubeDistance = MarkPipeLevelUtility.GetTansferDistance(form.CommomFont.TubeDistance, 30);
-                new LevelIndependentTagOperate(data, form).Execute(true);
+                ExternalCommandData data = OpenMarks("<pick ids=\"101 102\"/>", view);
+                using (var form = new FrmLevelIndependentTag(true))
+                {
+                    form.Show();
+                    form.rdoNoTriangle.Checked = form.rdoMutliple.Checked = form.rdoNoLeadWire.Checked = form.rdoOnLine.Checked = true;
+                    form.CommomFont.LeadDistance = MarkPipeLevelUtility.GetTansferDistance(form.CommomFont.LeadDistance, 30);
+                    form.CommomFont.TubeDistance = MarkPipeLevelUtility.GetTansferDistance(form.CommomFont.TubeDistance, 30);
+                    new LevelIndependentTagOperate(data, form).Execute(true);
+                }
+                return Tags(data.Application.ActiveUIDocument.Document);
             }
             // Each pipe gets the level tag family's type (its name was read as a file name: none found, no tag made), the sloped
             // pipe's above it at its middle.
-            List<IndependentTag> tags = Tags(data.Application.ActiveUIDocument.Document);
+            List<IndependentTag> tags = TagsOn(301);
             Assert.Equal(new[] { 32, 32 }, tags.Select(t => t.GetTypeId().IntegerValue));
             IndependentTag sloped = tags.Single(t => t.TaggedLocalElementId.IntegerValue == 102);
             Assert.Equal(5000, Mm(sloped).X, 3);
             Assert.InRange(Mm(sloped).Y, 2050, 2200);
+            // On the 1:50 plan the tag keeps its gap on paper: half the 1:100 plan's in the model (the scale was divided as a whole
+            // number, 50 / 100 = 0, so the tag sat on the pipe).
+            Assert.Equal((Mm(sloped).Y - 2000) / 2, Mm(TagsOn(303).Single(t => t.TaggedLocalElementId.IntegerValue == 102)).Y - 2000, 3);
         }
 
         /// <summary>DuctIndependentCommond's mark of one duct, without a leader, above it: size and level.</summary>

@@ -800,12 +800,12 @@ namespace WelviVio.HVAC.LevelIndependentTag
                 // In Fine detail the pipe is drawn with its real width, so half the diameter, in
                 // feet, is added before the paper-space gap.
                 double moveDis = doc.ActiveView.DetailLevel == Autodesk.Revit.DB.ViewDetailLevel.Fine ?
-                (singlePipe as Autodesk.Revit.DB.Plumbing.Pipe).Diameter / 2 + ((distance + 0.5 * this.tmpMarkTextHeight / 2) / 12 / 25.4) * (BradaDor.GetViewPlanScale(doc) / 100) : (distance + 0.5 * this.tmpMarkTextHeight / 2) / 12 / 25.4 * (BradaDor.GetViewPlanScale(doc) / 100);
+                (singlePipe as Autodesk.Revit.DB.Plumbing.Pipe).Diameter / 2 + ((distance + 0.5 * this.tmpMarkTextHeight / 2) / 12 / 25.4) * (BradaDor.GetViewPlanScale(doc) / 100d) : (distance + 0.5 * this.tmpMarkTextHeight / 2) / 12 / 25.4 * (BradaDor.GetViewPlanScale(doc) / 100d);
                 if (!PipeLevelTag.tagLocation) //当勾选标记在下面时，移动的方向是向下面移动
                 {
                     // The tag is placed below, so an extra fixed feet distance, scaled with the
                     // view, is added to clear the tag body.
-                    moveDis = moveDis + 0.09865824782951856 * (BradaDor.GetViewPlanScale(doc) / 100);
+                    moveDis = moveDis + 0.09865824782951856 * (BradaDor.GetViewPlanScale(doc) / 100d);
                     return projectionPoint - moveDis * pipeHorRightNeedMovePoint;
                 }
                 else
@@ -1378,7 +1378,7 @@ namespace WelviVio.HVAC.LevelIndependentTag
                 // Here, unlike TempTagLocated2, a fixed 200 mm paper clearance is added to the gap
                 // before the conversion to feet.
                 double moveDis = (doc.ActiveView.DetailLevel == ViewDetailLevel.Fine) ?
-                (singlePipe as Autodesk.Revit.DB.Plumbing.Pipe).Diameter / 2 + ((distancToPipe + 200 + this.tmpMarkTextHeight / 2) / 12 / 25.4) * (BradaDor.GetViewPlanScale(doc) / 100) : (distancToPipe + 200 + this.tmpMarkTextHeight / 2) / 12 / 25.4 * (BradaDor.GetViewPlanScale(doc) / 100);
+                (singlePipe as Autodesk.Revit.DB.Plumbing.Pipe).Diameter / 2 + ((distancToPipe + 200 + this.tmpMarkTextHeight / 2) / 12 / 25.4) * (BradaDor.GetViewPlanScale(doc) / 100d) : (distancToPipe + 200 + this.tmpMarkTextHeight / 2) / 12 / 25.4 * (BradaDor.GetViewPlanScale(doc) / 100d);
                 XYZ r2 = null;
                 #region 确定标注的位置
                 // Section views offset along world Z, because the plan perpendicular has no
