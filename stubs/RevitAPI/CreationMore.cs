@@ -97,11 +97,21 @@ namespace Autodesk.Revit.Creation
 		public FamilyInstance NewTransitionFitting(Connector connector1, Connector connector2) => NewFitting(RoutingPreferenceRuleGroupType.Transitions, connector1, connector2);
 		public FamilyInstance NewUnionFitting(Connector connector1, Connector connector2) => NewFitting(RoutingPreferenceRuleGroupType.Unions, connector1, connector2);
 
-		/// <summary>A tap: the fitting joins the connector and a new connector on the curve at the point nearest to it.</summary>
+		/// <summary>
+		/// A tap: the fitting joins the connector and a new connector on the curve at the point nearest to it; as Revit's,
+		/// a straight branch is drawn along its line to the tap (its joined end moving to where it passes the curve).
+		/// </summary>
 		public FamilyInstance NewTakeoffFitting(Connector connector, MEPCurve curve)
 		{
 			Curve line = (curve.Location as LocationCurve).Curve;
 			XYZ tap = line.Project(connector.Origin)?.XYZPoint ?? connector.Origin;
+			if ((connector.Owner as MEPCurve)?.Location is LocationCurve branch && branch.Curve is Line run && !connector.Origin.IsAlmostEqualTo(tap))
+			{
+				XYZ start = run.GetEndPoint(0), end = run.GetEndPoint(1), along = end.Subtract(start).Normalize();
+				XYZ foot = start.Add(along.Multiply(tap.Subtract(start).DotProduct(along)));
+				bool atStart = connector.Origin.DistanceTo(start) < connector.Origin.DistanceTo(end);
+				branch.Curve = atStart ? Line.CreateBound(foot, end) : Line.CreateBound(start, foot);
+			}
 			Connector onCurve = curve.ConnectorManager.Add(tap, connector.Origin.Subtract(tap).IsZeroLength() ? connector.CoordinateSystem.BasisZ.Negate() : connector.Origin.Subtract(tap).Normalize(), curve.CurveDomain, connector.Shape);
 			onCurve.ConnectorType = ConnectorType.Curve;
 			CopySize(connector, onCurve);

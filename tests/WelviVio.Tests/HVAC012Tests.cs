@@ -120,7 +120,7 @@ namespace WelviVio.Tests
         /// <summary>
         /// 变径 and 斜三通, chosen on the panel after a refused pick (hvac012-takeoff.xml), join the boxed pair: without
         /// 按布管系统配置 by their style's family (the transition, 支风管), with it 斜三通 by the duct type's junction whose
-        /// family's part type is a tap.
+        /// family's part type is a tap; the branch is drawn to the tap on the main (it was left 800 mm off it).
         /// </summary>
         [Theory]
         [InlineData("变径", 104, 105)]
@@ -133,6 +133,9 @@ namespace WelviVio.Tests
             Run(new HYDuctFittingConnect(), data, new List<string>(), choices.Split(' '));
             var doc = VelbeNexJobs.Doc(data);
             Assert.True(Joined((Duct)doc.GetElement(new ElementId(first))) && Joined((Duct)doc.GetElement(new ElementId(second))));
+            var main = (Line)((LocationCurve)doc.GetElement(new ElementId(first)).Location).Curve;
+            var joined = ((Duct)doc.GetElement(new ElementId(second))).ConnectorManager.Connectors.Cast<Connector>().Single(c => c.IsConnected).Origin;
+            Assert.Equal(0, VelbeNexJobs.Mm(main.Direction.CrossProduct(joined.Subtract(main.GetEndPoint(0))).GetLength()));
         }
 
         [Fact]

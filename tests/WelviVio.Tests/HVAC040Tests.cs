@@ -43,7 +43,7 @@ namespace WelviVio.Tests
             string output = StartTests.RunThroughHost("WelviVio.HVAC.HYTakeOffFittingConnect", Pipes,
                 "<picks><pick ids=\"201\" x=\"2500\" y=\"0\" z=\"3000\"/><pick ids=\"203\" x=\"2500\" y=\"2000\" z=\"3000\"/></picks>");
             Assert.Contains("HYTakeOffFittingConnect: Succeeded", output);
-            Assert.Contains("at (2500, 500, 3000)", output);
+            Assert.Contains("at (2500, 0, 3000)", output);
             Assert.Contains("Pipe: 4", output);
         }
 
