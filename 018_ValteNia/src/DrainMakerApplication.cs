@@ -14,7 +14,8 @@ namespace ValteNia
     public class DrainMakerApplication
     {
         /// <summary>
-        /// Set once a width was measured from two picks; the next cancel then closes the run.
+        /// Set at each run's start and once a width was measured from two picks: a cancel then closes the run (the
+        /// form's pick buttons clear it before their Esc, which measures the width).
         /// </summary>
         public static bool UseMessageTag = false;
 
@@ -33,6 +34,7 @@ namespace ValteNia
             this.doc = doc;
             this.drawType = drawType;
             this.inputDataStack = new InputDataStack(doc);
+            UseMessageTag = true;
         }
 
         public XYZ GetEndPointNow()

@@ -44,8 +44,15 @@ namespace WelviVio.Tests
             Assert.Empty(new FilteredElementCollector(document).OfClass(typeof(DetailCurve)));
         }
 
+        /// <summary>Also: Esc ends the run, as its prompt says, in a session's first run too (the flag as it starts): the width
+        /// across the ditch is asked for only when the form's pick button sends the Esc.</summary>
         [Fact]
-        public void DitchDrawWSD_PlacesOneDitchPerSegmentInAGroup() => PlacesOneDitchPerSegmentInAGroup(new CmdDitchDrawWSD());
+        public void DitchDrawWSD_PlacesOneDitchPerSegmentInAGroup()
+        {
+            PlacesOneDitchPerSegmentInAGroup(new CmdDitchDrawWSD());
+            DrainMakerApplication.UseMessageTag = false;
+            Assert.DoesNotContain("轴网点", StartTests.RunThroughHost("CmdDitchDrawWSD", Model, "<picks><pick x=\"0\" y=\"0\" z=\"0\"/><pick x=\"6000\" y=\"0\" z=\"0\"/></picks>"));
+        }
 
         [Fact]
         public void DitchDrawE_PlacesOneDitchPerSegmentInAGroup() => PlacesOneDitchPerSegmentInAGroup(new CmdDitchDrawE());

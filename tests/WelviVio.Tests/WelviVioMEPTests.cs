@@ -64,6 +64,13 @@ namespace WelviVio.Tests
             Assert.Equal(Result.Failed, result);
             Assert.Contains("Guid", message);
             Assert.Empty(new FilteredElementCollector(data.Application.ActiveUIDocument.Document).OfClass(typeof(DetailCurve)));
+            // All floor plans, none of which matches (so no transaction started): both commands end without rolling one back.
+            Assert.Equal(new[] { Result.Succeeded, Result.Succeeded }, new IExternalCommand[] { new HyDQRangeCheck(), new HyGPSRangeCheck() }
+                .Select(command => Run(command, Open(), form =>
+                {
+                    Find<RadioButton>(form, "btnAllAddAcManner").Checked = true;
+                    Find<Button>(form, "btnOK").PerformClick();
+                }, out _)).ToArray());
         }
 
         /// <summary>An outline circle recorded on a device as ClearProtectRange reads the record.</summary>

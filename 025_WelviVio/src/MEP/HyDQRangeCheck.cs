@@ -152,9 +152,9 @@ namespace WelviVio.MEP
             }
             finally
             {
-                // Rolls back only what is still uncommitted when the try block exits.
+                // Rolls back only one still started when the try block exits (none is when no view matched).
                 if (trans != null)
-                    if (trans.GetStatus() != TransactionStatus.Committed)
+                    if (trans.GetStatus() == TransactionStatus.Started)
                     {
                         trans.RollBack();
                     }

@@ -145,10 +145,10 @@ namespace WelviVio.MEP
             }
             finally
             {
-                // Rolls back only a transaction left uncommitted, such as the one open when an
+                // Rolls back only a transaction still started, such as the one open when an
                 // exception left the loop.
                 if (trans != null)
-                    if (trans.GetStatus() != TransactionStatus.Committed)
+                    if (trans.GetStatus() == TransactionStatus.Started)
                     {
                         trans.RollBack();
                     }
