@@ -115,9 +115,12 @@ namespace WelviVio.Tests
                 DbUserMessage message = receiver.GetMessage().Single();
                 Assert.Equal(sender.Name, message.Sender.Name);
                 Assert.Equal(receiver.Name, message.Receiver.Name);
+                new DlgMessageBox(receiver).Dispose();
+                Assert.Equal(0, receiver.NewMessageCount);
             }
             finally
             {
+                receiver.GetMessage().ForEach(m => m.RemoveFromDb());
                 sender.RemoveFromDb();
                 receiver.RemoveFromDb();
             }

@@ -27,7 +27,9 @@ CREATE TABLE IF NOT EXISTS user2right (Id INT AUTO_INCREMENT PRIMARY KEY, UserId
 CREATE TABLE IF NOT EXISTS user2role (Id INT AUTO_INCREMENT PRIMARY KEY, UserId INT NOT NULL, RoleId INT NOT NULL, RoleGroup VARCHAR(50) DEFAULT '');
 CREATE TABLE IF NOT EXISTS user2modal (Id INT AUTO_INCREMENT PRIMARY KEY, UserId INT NOT NULL, Modal VARCHAR(100) DEFAULT '');
 CREATE TABLE IF NOT EXISTS message (Id INT AUTO_INCREMENT PRIMARY KEY, SenderId INT, ReceiveId INT, Message TEXT, ReadStatus INT DEFAULT 0, Created VARCHAR(50));
-CREATE TABLE IF NOT EXISTS messages (id INT AUTO_INCREMENT PRIMARY KEY, sender VARCHAR(100), receiver VARCHAR(100), datetime VARCHAR(50), text TEXT, status INT DEFAULT 0);
+-- DbUserMessage reads, marks and deletes by id the messages DbUser sends to `message`: the same rows (sender, receiver: user ids).
+DROP TABLE IF EXISTS messages;
+CREATE OR REPLACE VIEW messages AS SELECT Id AS id, SenderId AS sender, ReceiveId AS receiver, Created AS datetime, Message AS text, ReadStatus AS status FROM message;
 
 -- Projects and their users
 CREATE TABLE IF NOT EXISTS mydbproject (Id INT AUTO_INCREMENT PRIMARY KEY, MyName VARCHAR(200), MyInfomation VARCHAR(500), MyRacFilePath VARCHAR(500), MyRstFilePath VARCHAR(500), MyRmeFilePath VARCHAR(500));
