@@ -170,13 +170,13 @@ namespace WelviVio.HVAC
 			double result = 0;
 			if (element is Pipe)
 			{
-				// For ducts this is the diameter or, when rectangular, a value HYPiping derives;
+				// For ducts this is the diameter or, when rectangular, the width (what the run goes around);
 				// conduit diameter and cable tray width replace it below.
 				result = new WelviVio.Revit.HYPiping<Pipe>(element as Pipe).GetDiameter();
 			}
 			else if (element is Duct)
 			{
-				result = new WelviVio.Revit.HYPiping<Duct>(element as Duct).GetDiameter();
+				result = new WelviVio.Revit.HYPiping<Duct>(element as Duct).GetWeightOrDiameter();
 			}
 			if (element is Conduit)
 			{

@@ -96,15 +96,24 @@ namespace WelviVio.Tests
             Assert.DoesNotContain("added " + kind, output);
         }
 
-        /// <summary>Its length form shown unowned beside the picks; one pipe picked alone is refused with a message.</summary>
+        /// <summary>
+        /// Its length form shown unowned beside the picks; one pipe picked alone is refused with a message. The next box,
+        /// the cable tray (its type naming its bend) and a 2000 mm wide duct crossing it: the tray rises over the duct,
+        /// its risers 2300 mm (the duct's width and three tray heights) either side of the crossing, clear of the duct.
+        /// </summary>
         [Fact]
         public void DirectAutoRoundBeamRefusesASinglePipe()
         {
-            string output = StartTests.RunThroughHost("WelviVio.HVAC.DirectAutoRoundBeam", Model, "<picks><pick ids=\"101\"/></picks>");
+            string model = File.ReadAllText(Model).Replace("<element id=\"25\" class=\"CableTrayType\" name=\"Ladder Tray\" shape=\"Rectangular\">", "<element id=\"25\" class=\"CableTrayType\" name=\"Ladder Tray\" shape=\"Rectangular\"><param name=\"RBS_CURVETYPE_DEFAULT_HORIZONTAL_BEND_PARAM\" storage=\"ElementId\" value=\"34\"/>")
+                .Replace("  <element id=\"301\"", "  <element id=\"115\" class=\"Duct\" type=\"23\" system=\"24\" level=\"11\" width=\"2000\" height=\"200\"><curve x1=\"3000\" y1=\"-4000\" z1=\"2800\" x2=\"3000\" y2=\"-1000\" z2=\"2800\"/></element>\n  <element id=\"301\"");
+            string path = Path.Combine(Path.GetTempPath(), "hvac011-tray-duct-" + Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(path, model);
+            string output = StartTests.RunThroughHost("WelviVio.HVAC.DirectAutoRoundBeam", path, "<picks><pick ids=\"101\"/><pick ids=\"131 115\"/></picks>");
             Assert.Contains("(WelviVio.HVAC.FormAllLineLength) closed by the host", output);
             Assert.Contains("MessageBoxForm) closed by the host", output);
             Assert.Contains("command WelviVio.HVAC.DirectAutoRoundBeam: Succeeded", output);
             Assert.Contains("  Pipe: 3", output);
+            Assert.Contains("(700, -2500, 2800) - (700, -2500, 3400)", output);
         }
             /// <summary>
         /// Behind DuctAlignmentAndRoungBeam's licence check: duct 111 picked alone and aligned to a given height puts its
