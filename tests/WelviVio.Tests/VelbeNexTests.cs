@@ -142,6 +142,10 @@ namespace WelviVio.Tests
             Assert.Equal(3, curves.Count);
             Assert.Contains(curves, c => VelbeNexJobs.Mm(c.Length) == 6000.0);
             Assert.Contains("Test: Done", output);
+            // Two lines crossing at the origin, one along each diagonal, are no collinear pair: both stay.
+            ExternalCommandData cross = VelbeNexJobs.Open(Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(StartTests.BinDir)), "tests", "models", "velbenex-cross.xml"));
+            VelbeNexJobs.Run(new CmdColinearGroup(), cross, out _);
+            Assert.Equal(2, VelbeNexJobs.All<ModelCurve>(VelbeNexJobs.Doc(cross)).Count);
         }
 
         [Fact]

@@ -38,7 +38,7 @@ namespace CurveKeys
         }
         /// <summary>
         /// Key text is the foot of the perpendicular from the origin onto the unbound line, plus
-        /// the absolute rounded direction. Any two pieces of one infinite line give the same foot
+        /// the rounded direction. Any two pieces of one infinite line give the same foot
         /// point and direction.
         /// </summary>
         private void ComputerKey(Curve curve)
@@ -54,14 +54,15 @@ namespace CurveKeys
             key = tempOriginPoint.ToString() + tempDirection.ToString();
         }
         /// <summary>
-        /// Absolute components make a line and its reversed copy give the same direction, e.g.
-        /// (-1,0,0) and (1,0,0) both yield (1,0,0).
+        /// The first component off zero is made positive, so a line and its reversed copy give the
+        /// same direction, e.g. (-1,0,0) and (1,0,0) both yield (1,0,0), and a mirrored line does not.
         /// </summary>
         private XYZ ComputerNormalizeCurveDirection(Curve input)
         {
             // Only Line is handled. Other curve types give null here and throw on Direction.
             Line tempLine = input as Line;
-            return new XYZ(Math.Abs(tempLine.Direction.Normalize().X), Math.Abs(tempLine.Direction.Normalize().Y), Math.Abs(tempLine.Direction.Normalize().Z));
+            XYZ d = tempLine.Direction.Normalize();
+            return Math.Round(d.X, 6) < 0 || (Math.Round(d.X, 6) == 0 && (Math.Round(d.Y, 6) < 0 || (Math.Round(d.Y, 6) == 0 && d.Z < 0))) ? d.Negate() : d;
         }
 
         private XYZ Round_XYZ(XYZ input,int i)
