@@ -227,6 +227,7 @@ namespace Autodesk.Revit.DB
 					case Autodesk.Revit.DB.Electrical.Conduit _: return Category.Of(BuiltInCategory.OST_Conduit);
 					case Autodesk.Revit.DB.Electrical.Wire _: return Category.Of(BuiltInCategory.OST_Wire);
 					case Wall _: return Category.Of(BuiltInCategory.OST_Walls);
+					case Floor _: return Category.Of(BuiltInCategory.OST_Floors);
 					case Level _: return Category.Of(BuiltInCategory.OST_Levels);
 					case Grid _: return Category.Of(BuiltInCategory.OST_Grids);
 					case Room _: return Category.Of(BuiltInCategory.OST_Rooms);

@@ -776,12 +776,12 @@ namespace AlriNo.Cmd
         }
 
         /// <summary>
-        /// Both sizes are in mm. The duct clearance is turned into feet and back to mm, then added
+        /// Both sizes are in mm. The duct clearance (the cable tray's when given) is turned into feet and back to mm, then added
         /// on both sides: 400×200 with 50 becomes 500×300.
         /// </summary>
-        public void GetNewHoleSize(ref double dHoleHeight, ref double dHoleWidth, PageData pageData)
+        public void GetNewHoleSize(ref double dHoleHeight, ref double dHoleWidth, PageData pageData, string strExtend = null)
         {
-            double dEx = AssistFunc.mmToFeet(Convert.ToDouble(pageData.DuctValue));
+            double dEx = AssistFunc.mmToFeet(Convert.ToDouble(strExtend ?? pageData.DuctValue));
             dHoleHeight = dHoleHeight + dEx * feetToMm * 2;
             dHoleWidth = dHoleWidth + dEx * feetToMm * 2;
         }
@@ -1073,7 +1073,7 @@ namespace AlriNo.Cmd
                         #region 判断一致性并修改开洞图元尺寸的大小
                         SetNewPipeSizeRect(doc, elem, dHoleHeight, dHoleWidth);
                         //预留的额外尺寸
-                        GetNewHoleSize(ref dHoleHeight, ref dHoleWidth, openingProfileBase);
+                        GetNewHoleSize(ref dHoleHeight, ref dHoleWidth, openingProfileBase, openingProfileBase.CableTrayValue);
                         dHoleHeightR = dHoleHeight;
                         lastHoleSize = dHoleHeight;
                         Parameter paramH = RevitElementExtension.GetParameter(elem, AlriNo.Properties.Resources.OPChangingDuctHeightStr);
