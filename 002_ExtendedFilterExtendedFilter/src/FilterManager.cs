@@ -59,7 +59,8 @@ namespace ExtendedFilter.ExtendedFilter
             {
                 TreeListViewItem root = TreeListViewEditor.AddRootItem(category.Key, 0, true, tree);
                 TreeListViewEditor.AddColumnItem(category.Count().ToString(), root);
-                foreach (IGrouping<ElementId, Element> type in category.GroupBy(e => e.GetTypeId()))
+                // By type and the row's name, so elements with no type (rooms) are told apart by their names.
+                foreach (var type in category.GroupBy(e => new { Type = e.GetTypeId(), Name = TypeName(doc, e) }))
                 {
                     TreeListViewItem item = TreeListViewEditor.AddItem(TypeName(doc, type.First()), 0, true, root);
                     TreeListViewEditor.AddColumnItem(type.Count().ToString(), item);

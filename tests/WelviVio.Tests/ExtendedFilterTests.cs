@@ -52,6 +52,8 @@ namespace WelviVio.Tests
             // Unchecking a category drops all its types.
             thin.Parent.Checked = false;
             Assert.Equal(new[] { 131, 132, 401 }, FilterManager.CheckedElements(groups).Select(e => e.Id.IntegerValue).OrderBy(i => i));
+            // Rooms have no type: two rooms of other names are two rows, not one under the first's name.
+            Assert.Equal(2, FilterManager.FillTree(new TreeListView(), doc, new[] { 141, 142 }.Select(id => doc.GetElement(new ElementId(id))).ToList()).Count);
         }
     }
 }
