@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.UI;
 using WelviVio.HVAC;
@@ -267,6 +268,25 @@ namespace WelviVio.Tests
             // The 65 mm stub from the inlet (1700, 500, 1100) reaches the riser, where it is split and teed.
             Curve stub = ((LocationCurve)new FilteredElementCollector(doc).OfClass(typeof(Pipe)).Cast<Pipe>().Single(p => Math.Abs(p.Diameter * 304.8 - 65) < 0.1).Location).Curve;
             Assert.True(stub.GetEndPoint(1).IsAlmostEqualTo(new XYZ(1700, 1000, 1100) / 304.8), (stub.GetEndPoint(1) * 304.8).ToString());
+        }
+
+        /// <summary>Behind CmdPipeAutoConnect's licence check, its pipe join (DealAutoConnectPipe → RiserAutoConnectUtil, 90°) on
+        /// hvac040-riser-auto.xml: a branch meeting the riser at its middle splits it there, both pieces kept, a tee; a branch
+        /// 300 mm beside it: the riser split at the branch's height, a link across to the branch's line, a tee and an elbow.</summary>
+        [Fact]
+        public void TheAutoConnectJoinsBranchesToTheRiser()
+        {
+            Func<int, Document> join = id =>
+            {
+                Document doc = ModelFile.Load(Model040("riser-auto"));
+                new Transaction(doc, "auto").Start();
+                Assert.True(new WelviVio.HVAC.RiserAutoConnectUtils.RiserAutoConnectUtil(new List<MEPCurve> { (MEPCurve)doc.GetElement(new ElementId(101)), (MEPCurve)doc.GetElement(new ElementId(id)) }).AutoConnectRiser());
+                return doc;
+            };
+            // Split at its middle: the upper piece was lost (both pieces took the lower half).
+            Assert.Contains(VelbeNexJobs.All<Pipe>(join(102)), p => ((LocationCurve)p.Location).Curve.GetEndPoint(1).IsAlmostEqualTo(new XYZ(0, 0, 9000) / 304.8));
+            // Beside it: the tee on the riser at 5000 (it took the branch's line for the riser's, the riser slanted to it).
+            Assert.Contains(VelbeNexJobs.All<FamilyInstance>(join(103)), f => ((MechanicalFitting)f.MEPModel).PartType == PartType.Tee && ((LocationPoint)f.Location).Point.IsAlmostEqualTo(new XYZ(0, 0, 5000) / 304.8));
         }
 
         /// <summary>Behind AutoNumber's licence check: numbering a system by its pipe (201) tags each pipe with the pipe number tag type.</summary>

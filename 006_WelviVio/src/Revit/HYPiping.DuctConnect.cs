@@ -43,7 +43,7 @@ namespace WelviVio.Revit
         public XYZ GetDefPlaneInterPoint(T otherPiping)
         {
             HYPiping<T> other = new HYPiping<T>(otherPiping);
-            return BradaDor.GetDLineP(StartConnector.Origin, EndConnector.Origin, other.StartConnector.Origin, other.EndConnector.Origin);
+            return BradaDor.GetDLineP(other.StartConnector.Origin, other.EndConnector.Origin, StartConnector.Origin, EndConnector.Origin);
         }
 
         /// <summary>Whether a terminal's connector section is turned 90 degrees against this run's (BasisY at right angles).</summary>

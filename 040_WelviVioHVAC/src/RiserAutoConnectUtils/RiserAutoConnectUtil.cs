@@ -2468,7 +2468,7 @@ namespace WelviVio.HVAC.RiserAutoConnectUtils
             foreach (Connector cntr in mepElem.ConnectorManager.Connectors)
             {
                 double dis = pt.DistanceTo(cntr.Origin);
-                if (dis > dDis)
+                if (dis >= dDis)
                 {
                     dDis = dis;
                     cntrFar = cntr;
