@@ -157,6 +157,12 @@ namespace WelviVio.Tests
             Assert.DoesNotContain(101, selected);
             Assert.Contains(102, selected);
             Assert.Contains(103, selected);
+            // A plan shows no level (both levels were selected).
+            Assert.DoesNotContain(11, selected);
+            // A drafting view shows no model element (the levels and pipes were selected).
+            data = new ExternalCommandData(new UIApplication(ModelFile.Parse(File.ReadAllText(Model).Replace("<activeView id=\"301\"/>", "<element id=\"302\" class=\"ViewDrafting\" viewType=\"DraftingView\" name=\"Detail\"/><activeView id=\"302\"/>"))));
+            VelbeNexJobs.Run(new MelsaNor.CmdInvertSelection(), data, out output);
+            Assert.Empty(data.Application.ActiveUIDocument.Selection.GetElementIds());
         }
 
         [Fact]

@@ -20,9 +20,13 @@ namespace Autodesk.Revit.DB
 		public FilteredElementCollector(Document document, ElementId viewId) : this(document)
 		{
 			// Elements visible in the view: model elements and the view's own annotation (not types, views or families).
-			conditions.Add(e => !(e is ElementType) && !(e is View) && !(e is Family) && (e.OwnerViewId == ElementId.InvalidElementId || e.OwnerViewId == viewId)
+			conditions.Add(e => !(e is ElementType) && !(e is View) && !(e is Family) && (e.OwnerViewId == ElementId.InvalidElementId && ShowsModel(document.GetElement(viewId) as View, e) || e.OwnerViewId == viewId)
 				&& !(document.GetElement(viewId) is View view && e.IsHidden(view)));
 		}
+
+		/// <summary>As Revit's: a drafting view, legend, sheet or schedule shows no model element, and a plan no level.</summary>
+		private static bool ShowsModel(View view, Element element) => view == null || !(view.ViewType == ViewType.DraftingView || view.ViewType == ViewType.Legend
+			|| view.ViewType == ViewType.DrawingSheet || view.ViewType == ViewType.Schedule) && !(element is Level && view is ViewPlan);
 
 		public FilteredElementCollector(Document document, ICollection<ElementId> elementIds) : this(document)
 		{
