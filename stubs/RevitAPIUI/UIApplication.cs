@@ -83,10 +83,13 @@ namespace Autodesk.Revit.UI
 		public void ShowElements(ICollection<ElementId> elementIds) { }
 		public void ShowElements(Element element) { }
 
+		/// <summary>The open view's window, the same one each time (its zoom kept), as Revit's.</summary>
+		private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<View, UIView> openViews = new System.Runtime.CompilerServices.ConditionalWeakTable<View, UIView>();
+
 		public IList<UIView> GetOpenUIViews()
 		{
 			View view = Document.ActiveView;
-			return view == null ? new List<UIView>() : new List<UIView> { new UIView(view.Id) };
+			return view == null ? new List<UIView>() : new List<UIView> { openViews.GetValue(view, v => new UIView(v.Id)) };
 		}
 
 		/// <summary>Places one instance at each queued point pick, each in its own transaction (DocumentChanged tells of it),

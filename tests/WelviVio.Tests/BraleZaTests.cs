@@ -105,6 +105,8 @@ namespace WelviVio.Tests
             ExternalCommandData data = Open("braleza-zoom.xml");
             Assert.Equal(Result.Cancelled, VelbeNexJobs.Run(new BraleZa.CmdZoomViewToSlectedArea(), data, out string output));
             Assert.Equal(2, output.Split(new[] { "[Pick] 选取对象" }, System.StringSplitOptions.None).Length - 1);
+            // The open view keeps the zoom onto the wall, (0, -100) to (6000, 100) (its window was made anew at each ask).
+            Assert.Equal(6000 / 304.8, data.Application.ActiveUIDocument.GetOpenUIViews()[0].GetZoomCorners()[1].X, 6);
         }
     }
 }
