@@ -260,7 +260,8 @@ namespace WelviVio.Tests
         /// aligned left (左对齐), the riser is not moved along its own axis (its foot was left 75 mm over the terminal). To a
         /// terminal beside a Ø400 duct at 6300 on Level 2 (hvac012-beside.xml; picked twice, the way taking effect from the
         /// next pick), the leg back to the duct is on the duct's level, its top lined up with the duct's at 6500 (it was made
-        /// with no level and ended at 2875).</summary>
+        /// with no level and ended at 2875). The boxed terminals' engine (HYDuctConnectAirrTerminalByRectangle's, behind its
+        /// licence check) joins the boxed terminal nearest the duct's end (hvac012-boxed.xml; the duct's near and far ends were one end, so it joined none).</summary>
         [Fact]
         public void HYDuctConnectAirrTerminalTakeOffWayJoinsARoundTerminalUnderARoundDuct()
         {
@@ -275,6 +276,8 @@ namespace WelviVio.Tests
             data = Open("hvac012-beside.xml", "<pick ids=\"101\" x=\"0\" y=\"2500\" z=\"6300\"/><pick ids=\"201\"/><pick ids=\"101\" x=\"0\" y=\"2500\" z=\"6300\"/><pick ids=\"201\"/>");
             Run(new HYDuctConnectAirrTerminal(), data, new List<string>(), "侧接", "管尺寸连接", "左对齐");
             Assert.Contains(6375.0, VelbeNexJobs.All<Duct>(VelbeNexJobs.Doc(data)).Select(d => VelbeNexJobs.Mm(((LocationCurve)d.Location).Curve.GetEndPoint(1).Z)));
+            doc = VelbeNexJobs.Doc(Open("hvac012-boxed.xml"));
+            using (var boxed = new Transaction(doc, "boxed")) { boxed.Start(); Assert.Equal(1, new HYDuctConnectUtil().BatchConnTerminalByFitting((Duct)doc.GetElement(new ElementId(101)), new[] { 201, 202, 203 }.Select(i => (FamilyInstance)doc.GetElement(new ElementId(i))).ToList(), XYZ.Zero, 0, 0, 1)); }
         }
 
         [Fact]

@@ -70,20 +70,13 @@ namespace WelviVio.Revit
         }
 
         /// <summary>
-        /// The end nearest the point; with onlyUnconnected, an end already joined to something is passed over
-        /// (null when both are). Every caller passes false: the nearest end, as GetCloseConnector(xyz).
+        /// The end nearest the point, or with bFar the other end (as 022's terminal joins read it: their near and far ends).
         /// </summary>
-        public Connector GetCloseConnector(XYZ xyz, bool onlyUnconnected)
+        public Connector GetCloseConnector(XYZ xyz, bool bFar)
         {
-            if (!onlyUnconnected)
+            if (bFar)
             {
-                return GetCloseConnector(xyz);
-            }
-            Connector start = m_ConnectorStart.Connector.IsConnected ? null : m_ConnectorStart.Connector;
-            Connector end = m_ConnectorEnd.Connector.IsConnected ? null : m_ConnectorEnd.Connector;
-            if (start == null || end == null)
-            {
-                return start ?? end;
+                return GetDistanceConnector(xyz);
             }
             return GetCloseConnector(xyz);
         }
