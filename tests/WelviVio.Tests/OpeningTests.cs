@@ -169,7 +169,8 @@ namespace WelviVio.Tests
             File.Delete(Path.Combine(WelviVio.LIB.Product.UserDataLocation, "自定义开洞配置默认配置.hyconfig"));
             string output = StartTests.RunThroughHost("CmdOpeningToDb", Model, button: DialogResult.OK);
             Assert.Contains("CmdOpeningToDb: Succeeded", output);
-            Assert.Equal(4, System.Text.RegularExpressions.Regex.Matches(output, "added Group ").Count);
+            // The wall tags (their group names a hidden string) outlast the window's close; the floor tag is cleared with it.
+            Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(output, "added Group ").Count);
             // The DN100 pipe's wall tag is its diameter plus the 50 mm clearance on each side, 200 across (was 150).
             Assert.Matches(@"added ModelArc \d+ \(1400, -150, 1500\) - \(1600, -150, 1500\)", output);
         }
@@ -211,7 +212,11 @@ namespace WelviVio.Tests
 
                 Assert.Equal(Result.Succeeded, Run(new CmdCheckOpening(), data, file, out output));
                 Assert.NotNull(app.OpeningCheckDialog);
+                // Its tags are drawn at idling; closed, they go at idling: the riser's floor tag too (its group was named so none found it).
+                data.Application.RaiseIdling();
                 app.CloseDlgCheckOpening();
+                data.Application.RaiseIdling();
+                Assert.False(HasModelLine(doc, 2000, 4400, 2000, 4600));
             }
             finally
             {

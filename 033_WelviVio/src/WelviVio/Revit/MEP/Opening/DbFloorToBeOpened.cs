@@ -311,7 +311,7 @@ namespace WelviVio.Revit.MEP.Opening
                     Group g = Assist.RevitVersionFuncs.NewGroup(doc, es);
                     // The group type is named after the opening Guid so it can be found again for
                     // this opening.
-                    g.GroupType.Name = "开洞:" + Guid.ToString();
+                    g.GroupType.Name = "百络孔定位" + Guid.ToString();
                     ts2.Commit();
                 }
                 catch
