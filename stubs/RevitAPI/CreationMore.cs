@@ -94,7 +94,7 @@ namespace Autodesk.Revit.Creation
 			return connectors;
 		}
 
-		public FamilyInstance NewTransitionFitting(Connector connector1, Connector connector2) => NewFitting(RoutingPreferenceRuleGroupType.Transitions, connector1, connector2);
+		public FamilyInstance NewTransitionFitting(Connector connector1, Connector connector2) => NewFitting(connector1.Shape == connector2.Shape ? RoutingPreferenceRuleGroupType.Transitions : RoutingPreferenceRuleGroupType.TransitionsRectangularToRound, connector1, connector2);
 		public FamilyInstance NewUnionFitting(Connector connector1, Connector connector2) => NewFitting(RoutingPreferenceRuleGroupType.Unions, connector1, connector2);
 
 		/// <summary>

@@ -169,6 +169,8 @@ namespace WelviVio.Tests
             string output = StartTests.RunThroughHost(command, Model("hvac012-sizes.xml"));
             Assert.Contains("added FamilyInstance", output);
             Assert.DoesNotContain("deleted Duct", output);
+            // A 400 x 200 and a Ø300 duct in line along Y on Level 2 (hvac012-tydf.xml): the type's rectangular-to-round transition.
+            Assert.Contains("added FamilyInstance 100002 \"Rectangular to Round\" at (0, 2500, 7000)", StartTests.RunThroughHost(command, Model("hvac012-tydf.xml")));
         }
 
         /// <summary>Ducts side by side at two heights, their ends across from each other (hvac012-heights.xml): a link from 101's
