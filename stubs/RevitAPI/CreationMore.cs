@@ -82,16 +82,27 @@ namespace Autodesk.Revit.Creation
 			if (meeting == null) return connectors;
 			foreach (Connector connector in runs)
 			{
-				Line run = line(connector);
-				XYZ start = run.GetEndPoint(0), end = run.GetEndPoint(1);
-				XYZ along = end.Subtract(start).Normalize();
-				XYZ foot = start.Add(along.Multiply(meeting.Subtract(start).DotProduct(along)));
-				if (foot.DistanceTo(meeting) > 0.03 || connector.Origin.IsAlmostEqualTo(meeting)) continue;
-				bool atStart = connector.Origin.DistanceTo(start) < connector.Origin.DistanceTo(end);
-				if ((atStart ? end : start).IsAlmostEqualTo(meeting)) continue;
-				((LocationCurve)connector.Owner.Location).Curve = atStart ? Line.CreateBound(meeting, end) : Line.CreateBound(start, meeting);
+				if (Foot(line(connector), meeting).DistanceTo(meeting) > 0.03 || connector.Origin.IsAlmostEqualTo(meeting)) continue;
+				DrawEndTo(connector, meeting);
 			}
 			return connectors;
+		}
+
+		/// <summary>The point of the run's (unbound) line nearest the given one.</summary>
+		private static XYZ Foot(Line run, XYZ point)
+		{
+			XYZ start = run.GetEndPoint(0), along = run.GetEndPoint(1).Subtract(start).Normalize();
+			return start.Add(along.Multiply(point.Subtract(start).DotProduct(along)));
+		}
+
+		/// <summary>The connector's end of its straight run drawn to the point (unless the other end is there).</summary>
+		private static void DrawEndTo(Connector connector, XYZ point)
+		{
+			Line run = (Line)((LocationCurve)connector.Owner.Location).Curve;
+			XYZ start = run.GetEndPoint(0), end = run.GetEndPoint(1);
+			bool atStart = connector.Origin.DistanceTo(start) < connector.Origin.DistanceTo(end);
+			if ((atStart ? end : start).IsAlmostEqualTo(point)) return;
+			((LocationCurve)connector.Owner.Location).Curve = atStart ? Line.CreateBound(point, end) : Line.CreateBound(start, point);
 		}
 
 		public FamilyInstance NewTransitionFitting(Connector connector1, Connector connector2) => NewFitting(connector1.Shape == connector2.Shape ? RoutingPreferenceRuleGroupType.Transitions : RoutingPreferenceRuleGroupType.TransitionsRectangularToRound, connector1, connector2);
@@ -106,12 +117,7 @@ namespace Autodesk.Revit.Creation
 			Curve line = (curve.Location as LocationCurve).Curve;
 			XYZ tap = line.Project(connector.Origin)?.XYZPoint ?? connector.Origin;
 			if ((connector.Owner as MEPCurve)?.Location is LocationCurve branch && branch.Curve is Line run && !connector.Origin.IsAlmostEqualTo(tap))
-			{
-				XYZ start = run.GetEndPoint(0), end = run.GetEndPoint(1), along = end.Subtract(start).Normalize();
-				XYZ foot = start.Add(along.Multiply(tap.Subtract(start).DotProduct(along)));
-				bool atStart = connector.Origin.DistanceTo(start) < connector.Origin.DistanceTo(end);
-				branch.Curve = atStart ? Line.CreateBound(foot, end) : Line.CreateBound(start, foot);
-			}
+				DrawEndTo(connector, Foot(run, tap));
 			Connector onCurve = curve.ConnectorManager.Add(tap, connector.Origin.Subtract(tap).IsZeroLength() ? connector.CoordinateSystem.BasisZ.Negate() : connector.Origin.Subtract(tap).Normalize(), curve.CurveDomain, connector.Shape);
 			onCurve.ConnectorType = ConnectorType.Curve;
 			CopySize(connector, onCurve);
