@@ -109,15 +109,20 @@ namespace Autodesk.Revit.Creation
 		public FamilyInstance NewUnionFitting(Connector connector1, Connector connector2) => NewFitting(RoutingPreferenceRuleGroupType.Unions, connector1, connector2);
 
 		/// <summary>
-		/// A tap: the fitting joins the connector and a new connector on the curve at the point nearest to it; as Revit's,
-		/// a straight branch is drawn along its line to the tap (its joined end moving to where it passes the curve).
+		/// A tap: the fitting joins the connector and a new connector on the curve at the point nearest to it (a straight
+		/// branch's: where its line passes the curve); as Revit's, a straight branch is drawn along its line to the tap.
 		/// </summary>
 		public FamilyInstance NewTakeoffFitting(Connector connector, MEPCurve curve)
 		{
 			Curve line = (curve.Location as LocationCurve).Curve;
 			XYZ tap = line.Project(connector.Origin)?.XYZPoint ?? connector.Origin;
 			if ((connector.Owner as MEPCurve)?.Location is LocationCurve branch && branch.Curve is Line run && !connector.Origin.IsAlmostEqualTo(tap))
+			{
+				// On a straight main: the branch's end moved along its line by its offset from the main's line over the sine squared.
+				double sine = (line as Line)?.Direction.CrossProduct(run.Direction).GetLength() ?? 0;
+				if (sine > 1e-9) tap = line.Project(connector.Origin.Subtract(run.Direction.Multiply(connector.Origin.Subtract(Foot((Line)line, connector.Origin)).DotProduct(run.Direction) / (sine * sine)))).XYZPoint;
 				DrawEndTo(connector, Foot(run, tap));
+			}
 			Connector onCurve = curve.ConnectorManager.Add(tap, connector.Origin.Subtract(tap).IsZeroLength() ? connector.CoordinateSystem.BasisZ.Negate() : connector.Origin.Subtract(tap).Normalize(), curve.CurveDomain, connector.Shape);
 			onCurve.ConnectorType = ConnectorType.Curve;
 			CopySize(connector, onCurve);

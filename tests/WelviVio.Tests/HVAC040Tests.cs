@@ -46,6 +46,9 @@ namespace WelviVio.Tests
             Assert.Contains("HYTakeOffFittingConnect: Succeeded", output);
             Assert.Contains("at (2500, 0, 3000)", output);
             Assert.Contains("Pipe: 4", output);
+            // A branch at 45° to the main: drawn on to where its line meets it, the tap there (it stopped 500 mm short).
+            Assert.Matches("changed Pipe 202 \\(0, 5000, 6500\\) - \\(2000, 7000, 6500\\).*\n.*FamilyInstance 100001 \"Standard\" at \\(2000, 7000, 6500\\)",
+                StartTests.RunThroughHost("WelviVio.HVAC.HYTakeOffFittingConnect", Model040("takeoff-angled")));
         }
 
         [Theory]
