@@ -62,7 +62,7 @@ namespace BraleTec.Cmd
                     return Result.Failed;
 
                 _ConfDoc = new XmlDocument();
-                string strConfPath = WelviVio.LIB.Product.DataLocation + "ConfigLog\\HYConfASCasing.xml";
+                string strConfPath = WelviVio.LIB.Product.DataLocation + "\\ConfigLog\\HYConfASCasing.xml";
                 _ConfDoc.Load(strConfPath);
                 WindowHandle pWin = new WindowHandle(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle);
                 CasingPipeAddForm pCasingPipeAddForm = new CasingPipeAddForm(pWin);
