@@ -219,8 +219,8 @@ namespace WelviVio.HVAC
             foreach (FamilyInstance t in terminals)
             {
                 location = (t.Location as LocationPoint).Point;
-                // The distance is scaled by 0.3048 before it is compared with minDist.
-                dist = line.GetProject(location).DistanceTo(startConnector.Origin) * 0.3048;
+                // Both distances are in feet, as minDist is.
+                dist = line.GetProject(location).DistanceTo(startConnector.Origin);
                 // Ties within exact equality are collected together, and a strictly closer
                 // terminal replaces the list.
                 if (dist < minDist)
@@ -240,7 +240,7 @@ namespace WelviVio.HVAC
                 location = (t.Location as LocationPoint).Point;
                 // minDist is not reset here. An end terminal has to beat the best start distance
                 // as well as the width.
-                dist = line.GetProject(location).DistanceTo(endConnector.Origin) * 0.3048;
+                dist = line.GetProject(location).DistanceTo(endConnector.Origin);
                 if (dist < minDist)
                 {
                     minDist = dist;

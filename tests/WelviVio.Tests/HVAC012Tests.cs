@@ -63,6 +63,8 @@ namespace WelviVio.Tests
 
         private static bool Joined(MEPCurve duct) => duct.ConnectorManager.Connectors.Cast<Connector>().Any(c => c.IsConnected);
 
+        private static bool Joined(Document doc, int terminal) => ((FamilyInstance)doc.GetElement(new ElementId(terminal))).MEPModel.ConnectorManager.Connectors.Cast<Connector>().Any(c => c.IsConnected);
+
         // Duct to duct: two 400 x 200 ducts meeting at a corner (hvac012-elbow.xml).
 
         [Fact]
@@ -262,8 +264,8 @@ namespace WelviVio.Tests
         /// aligned left (左对齐), the riser is not moved along its own axis (its foot was left 75 mm over the terminal). To a
         /// terminal beside a Ø400 duct at 6300 on Level 2 (hvac012-beside.xml; picked twice, the way taking effect from the
         /// next pick), the leg back to the duct is on the duct's level, its top lined up with the duct's at 6500 (it was made
-        /// with no level and ended at 2875). The boxed terminals' engine (HYDuctConnectAirrTerminalByRectangle's, behind its
-        /// licence check) joins the boxed terminal nearest the duct's end (hvac012-boxed.xml; the duct's near and far ends were one end, so it joined none).</summary>
+        /// with no level and ended at 2875). HYDuctConnectAirrTerminalByRectangle, past its licence check through its panel (btnFittingStyle), joins the
+        /// boxed terminal nearest the duct's end (hvac012-boxed.xml; the duct's near and far ends were one end, so it joined none).</summary>
         [Fact]
         public void HYDuctConnectAirrTerminalTakeOffWayJoinsARoundTerminalUnderARoundDuct()
         {
@@ -278,8 +280,38 @@ namespace WelviVio.Tests
             data = Open("hvac012-beside.xml", "<pick ids=\"101\" x=\"0\" y=\"2500\" z=\"6300\"/><pick ids=\"201\"/><pick ids=\"101\" x=\"0\" y=\"2500\" z=\"6300\"/><pick ids=\"201\"/>");
             Run(new HYDuctConnectAirrTerminal(), data, new List<string>(), "侧接", "管尺寸连接", "左对齐");
             Assert.Contains(6375.0, VelbeNexJobs.All<Duct>(VelbeNexJobs.Doc(data)).Select(d => VelbeNexJobs.Mm(((LocationCurve)d.Location).Curve.GetEndPoint(1).Z)));
-            doc = VelbeNexJobs.Doc(Open("hvac012-boxed.xml"));
-            using (var boxed = new Transaction(doc, "boxed")) { boxed.Start(); Assert.Equal(1, new HYDuctConnectUtil().BatchConnTerminalByFitting((Duct)doc.GetElement(new ElementId(101)), new[] { 201, 202, 203 }.Select(i => (FamilyInstance)doc.GetElement(new ElementId(i))).ToList(), XYZ.Zero, 0, 0, 1)); }
+            Assert.True(Joined(doc = Boxed("btnFittingStyle", "<pick ids=\"101 201 202 203 204\"/><pick ids=\"101\" x=\"0\" y=\"0\" z=\"2800\"/>"), 204));
+            // The end's elbow is for a terminal within a duct width (400) of it: 204, 300 mm from the far end, not 202, 1000 mm in
+            // (metres were compared with feet, and the duct's first metre was cut away).
+            Assert.Equal(new[] { 0.0, 4700 }, new[] { 0, 1 }.Select(i => VelbeNexJobs.Mm(((LocationCurve)doc.GetElement(new ElementId(101)).Location).Curve.GetEndPoint(i).Y)));
+            // On-duct (自身开口): the box takes the rectangular duct and terminal (its filter compared their shapes with "矩形", taking none).
+            Assert.True(Joined(Boxed("btnOnDuctStyle", "<pick ids=\"102 205\"/>"), 205));
+        }
+
+        /// <summary>HYDuctConnectAirrTerminalByRectangle past its licence check, as its code goes on (hvac012-boxed.xml): its panel
+        /// shown, a style clicked, one pass of its loop with the boxed picks.</summary>
+        private static Document Boxed(string style, string picks)
+        {
+            if (HYDuctConnectAirrTerminalByRectangle.hWndRevit == null) HYDuctConnectAirrTerminalByRectangle.hWndRevit = new WelviVio.LIB.HYWindowHandle(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle);
+            var data = Open("hvac012-boxed.xml", picks);
+            var doc = VelbeNexJobs.Doc(data);
+            var sel = data.Application.ActiveUIDocument.Selection;
+            var check = new RectangleConnTerminalCheck();
+            using (var panel = new BatchConnTerminalForm())
+            using (var pass = new Transaction(doc, "长方形管道批量连接风口"))
+            {
+                panel.Show();
+                ((System.Windows.Forms.Button)panel.Controls.Find(style, true)[0]).PerformClick();
+                pass.Start();
+                Duct duct = null; var ducts = new List<Duct>(); List<FamilyInstance> terminals = null; XYZ point = null; var noConn = new List<FamilyInstance>();
+                if (panel.BatchConnStyle == BatchConnTerminalForm.ConnStyle.Fitting && check.SelectBatchConnElementSet(sel, ref duct, ref terminals, ref point, false) == "")
+                    new HYDuctConnectUtil().BatchConnTerminalByFitting(duct, terminals, point, check.GetDuctConnectType(duct), panel.TerminalConnType, panel.AlignType);
+                if (panel.BatchConnStyle == BatchConnTerminalForm.ConnStyle.OnDuct && check.SelectBatchConnElementSet(sel, ref ducts, ref terminals) == "")
+                    foreach (var group in check.GroupDuctsAndTerminals(ducts, terminals, ref noConn, true)) check.BatchConnCloseTerminal(group.Key, group.Value);
+                pass.Commit();
+                panel.Close();
+            }
+            return doc;
         }
 
         [Fact]

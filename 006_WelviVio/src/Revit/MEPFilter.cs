@@ -383,7 +383,7 @@ namespace WelviVio.Revit
                 // The height tolerance here is twice the one in HorizonDuctFilter, and the shape
                 // is read only from the start connector.
                 if (System.Math.Abs(lc.Curve.GetEndPoint(0).Z - lc.Curve.GetEndPoint(1).Z) < 0.0032808398950131233*2
-                && BradaDor.GetConnectorSharpName(hyp.StartConnector.Connector) == "矩形")
+                && BradaDor.GetConnectorSharpName(hyp.StartConnector.Connector) == "FL_Rect")
                 {
                     return true;
                 }
@@ -391,9 +391,9 @@ namespace WelviVio.Revit
             else if (elem is FamilyInstance && elem.Category.Id.IntegerValue == (int)BuiltInCategory.OST_DuctTerminal)
             {
                 var fs = elem as FamilyInstance;
-                // A terminal qualifies when its HVAC connector shape name is "矩形"; the string must
+                // A terminal qualifies when its HVAC connector shape name is "FL_Rect"; the string must
                 // match the name returned by GetConnectorSharpName.
-                if (BradaDor.GetConnectorSharpName(BradaDor.GetElementConnector(Domain.DomainHvac, fs)) == "矩形") return true;
+                if (BradaDor.GetConnectorSharpName(BradaDor.GetElementConnector(Domain.DomainHvac, fs)) == "FL_Rect") return true;
             }
 
             return false;
