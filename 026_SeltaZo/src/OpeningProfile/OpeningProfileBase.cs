@@ -301,15 +301,18 @@ namespace SeltaZo.OpeningProfile
             }
             else
             {
+                // The clearances, tolerance, pole addition and square size are parsed as numbers (they
+                // were empty, which no parse takes), and an opening with no clearance takes its size
+                // from a file read: 50 mm clearances, the settings' own pole addition 50, 0 the rest.
                 WallPageData.RuleWay = 1;
                 WallPageData.strPipeRule = "";
                 WallPageData.strCasingRule = "";
                 WallPageData.strLevel = "中";
                 WallPageData.CheckPipe = 0;
                 WallPageData.DNValue = "";
-                WallPageData.PipeValue = "";
-                WallPageData.DuctValue = "";
-                WallPageData.CableTrayValue = "";
+                WallPageData.PipeValue = "50";
+                WallPageData.DuctValue = "50";
+                WallPageData.CableTrayValue = "50";
 
                 BeamPageData.RuleWay = 1;
                 BeamPageData.strPipeRule = "";
@@ -317,9 +320,9 @@ namespace SeltaZo.OpeningProfile
                 BeamPageData.strLevel = "中";
                 BeamPageData.CheckPipe = 0;
                 BeamPageData.DNValue = "";
-                BeamPageData.PipeValue = "";
-                BeamPageData.DuctValue = "";
-                BeamPageData.CableTrayValue = "";
+                BeamPageData.PipeValue = "50";
+                BeamPageData.DuctValue = "50";
+                BeamPageData.CableTrayValue = "50";
 
                 FloorPageData.RuleWay = 1;
                 FloorPageData.strPipeRule = "";
@@ -327,17 +330,17 @@ namespace SeltaZo.OpeningProfile
                 FloorPageData.strLevel = "中";
                 FloorPageData.CheckPipe = 0;
                 FloorPageData.DNValue = "";
-                FloorPageData.PipeValue = "";
-                FloorPageData.DuctValue = "";
-                FloorPageData.CableTrayValue = "";
+                FloorPageData.PipeValue = "50";
+                FloorPageData.DuctValue = "50";
+                FloorPageData.CableTrayValue = "50";
 
                 PublicPageData.selPage = "Wall";
                 PublicPageData.checkLevel = 0;
                 PublicPageData.strSelLevel = "";
-                PublicPageData.combineTolerance = "";
-                PublicPageData.poleAdd = "";
+                PublicPageData.combineTolerance = "0";
+                PublicPageData.poleAdd = "50";
                 PublicPageData.checkTrans = 0;
-                PublicPageData.transValue = "";
+                PublicPageData.transValue = "0";
                 // RoundValue parses roundValue with int.Parse, so this default must stay an
                 // integer string.
                 PublicPageData.checkRound = 1;

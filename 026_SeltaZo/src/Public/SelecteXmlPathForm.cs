@@ -43,6 +43,8 @@ namespace SeltaZo.Public
         public SelecteXmlPathForm(ESelecteXmlPathForm eSelecteXmlPathForm)
         {
             InitializeComponent();
+            // The exchange folder the default paths name: nothing else makes it.
+            Directory.CreateDirectory(WelviVio.LIB.Product.UserDataLocation + @".\DataExchange");
             this.eSelecteXmlPathForm = eSelecteXmlPathForm;
             // GetXmlPath also assigns xmlPathName itself, so both assignments end with the stored
             // path, or the timestamped default when none is stored or it cannot be read.
@@ -222,8 +224,7 @@ namespace SeltaZo.Public
                     node.InnerText = xmlPathName;
                     doc.AppendChild(node);
                 }
-                // Saving fails and returns false if the DataExchange folder does not exist,
-                // because it is never created here.
+                // The DataExchange folder is made by the constructor.
                 doc.Save(path);
             }
             catch (System.Exception ex)

@@ -104,12 +104,13 @@ public class CmdOpeningDesignInput : IExternalCommand
 				MessageBox.Show("洞口设计不支持当前视图类型！", "提示");
 				return Result.Cancelled;
 			}
-			string text = Product.DataLocation + "OpeningConfig\\OpeningConfigPipeRule.xml";
-			string text2 = Product.DataLocation + "OpeningConfig\\OpeningConfigCasingRule.xml";
-			string text3 = Product.UserDataLocation + "OpeningConfig\\OpeningConfigPipeRule.xml";
-			string text4 = Product.UserDataLocation + "OpeningConfig\\OpeningConfigCasingRule.xml";
+			string text = Product.DataLocation + "\\OpeningConfig\\OpeningConfigPipeRule.xml";
+			string text2 = Product.DataLocation + "\\OpeningConfig\\OpeningConfigCasingRule.xml";
+			string text3 = Product.UserDataLocation + "\\OpeningConfig\\OpeningConfigPipeRule.xml";
+			string text4 = Product.UserDataLocation + "\\OpeningConfig\\OpeningConfigCasingRule.xml";
 			// The user copy is seeded from the shipped rule file only when missing, so user edits
-			// survive later runs.
+			// survive later runs; its folder is made on the first.
+			Directory.CreateDirectory(Product.UserDataLocation + "\\OpeningConfig");
 			if (!File.Exists(text3))
 			{
 				File.Copy(text, text3);

@@ -919,9 +919,11 @@ namespace BraleTec.ConfigForm
 
 		private WindowHandle m_fWinHandle;
 
-		private double m_dpiX;
+		// 1 (96 dpi) until the constructor reads the screen's: a form scaled to its font raises Resize inside
+		// InitializeComponent, whose column widths are this times their base.
+		private double m_dpiX = 1;
 
-		private double m_dpiY;
+		private double m_dpiY = 1;
 
 		private ESelectModel m_eSelectModel;
 
