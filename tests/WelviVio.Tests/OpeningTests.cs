@@ -69,6 +69,11 @@ namespace WelviVio.Tests
                 Assert.All(floorOpenings, o => Assert.Equal(105, o.HostId));
                 Assert.Equal(new[] { 106, 107 }, floorOpenings.Select(o => o.PipeId).OrderBy(i => i));
                 Assert.Equal(300, floorOpenings.Single(o => o.PipeId == 107).SectionParameter.Parameter1);
+                // The window's edit opens DlgEdit on the selected row (its resources were missing) and then asks for the row's tag anew.
+                app.OpeningDetectDialog.dgvOpeningList.Rows[0].Selected = true;
+                Answered(file, () => typeof(DlgOpeningDetect).GetMethod("DgvOpeningListDoubleClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(app.OpeningDetectDialog, new object[] { null, EventArgs.Empty }));
+                Assert.Equal(RequestId.ChangeOpeningStyle, app.OpeningDetectDialog.Request.Take());
             }
             finally
             {
