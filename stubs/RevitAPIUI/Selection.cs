@@ -80,9 +80,11 @@ namespace Autodesk.Revit.UI.Selection
 			return answer.ElementIds.Select(id => ToReference(id, answer.Point)).Where(r => Allowed(r, selectionFilter)).ToList();
 		}
 
+		/// <summary>The rectangle waits in Revit's message loop: a window left open over it (a modeless form) answers what is due first.</summary>
 		public IList<Element> PickElementsByRectangle(ISelectionFilter selectionFilter, string statusPrompt)
 		{
 			Prompt(statusPrompt);
+			System.Windows.Forms.Application.DoEvents();
 			PickAnswer answer = Queue.Next(PickKind.Rectangle);
 			return answer.ElementIds.Select(id => document.GetElement(new ElementId(id))).Where(e => e != null && (selectionFilter == null || selectionFilter.AllowElement(e))).ToList();
 		}

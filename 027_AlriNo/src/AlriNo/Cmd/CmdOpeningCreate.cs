@@ -190,9 +190,8 @@ namespace AlriNo.Cmd
             }
 
 
-            // If neither box nor level mode is set, the returned list is empty and every opening
-            // is filtered out.
-            if (openingSelectForm.IsSelectBox)
+            // 028's form's "select objects" (its first choice) picks the area as the box does.
+            if (openingSelectForm.IsSelectBox || openingSelectForm.IsSelectObjects)
             {
                 // The picked box is kept in a field, so a later call in the same command reuses it
                 // instead of prompting again.

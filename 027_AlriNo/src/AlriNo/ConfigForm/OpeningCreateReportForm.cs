@@ -491,7 +491,7 @@ namespace AlriNo.ConfigForm
             Boolean iRow = false;
             foreach (var c in arrayVal)
             {
-                if (Convert.ToUInt32(c) >= size)
+                if (Convert.ToDouble(c) >= size)
                 {
                     iRow = true;
                 }

@@ -470,8 +470,8 @@ namespace AlriNo.ConfigForm
             CollectedXdata();
 
             // The text is in millimetres and the openings' data is in feet. For example, 300 mm
-            // comes out as about 0.984 ft.
-            double dLw = Assist.AssistFunc.mmToFeet(Convert.ToDouble(this.txtHideHeight.Text));//拿到得单位是毫米,便转换成英尺
+            // comes out as about 0.984 ft. An empty box (no settings saved yet) is 0, as the settings save it.
+            double dLw = Assist.AssistFunc.mmToFeet(Convert.ToDouble(this.txtHideHeight.Text == "" ? "0" : this.txtHideHeight.Text));//拿到得单位是毫米,便转换成英尺
 
             OpeningXData xdata = new OpeningXData();
             if (xdata == null)
