@@ -108,7 +108,8 @@ namespace BraleTec.ConfigForm
             m_steelConfigData.m_strDefaultPipeDiaType = "套管DE32";
 
             m_PVCConfigData = new BraleTec.ConfigFormData.CasingPipeDataConfig();
-            m_PVCConfigData.m_strCasingPipeName = "20型PVC防水套管DN";
+            // The name is this type's element in the last-choice file, and an XML name may not begin with a digit.
+            m_PVCConfigData.m_strCasingPipeName = XmlConvert.EncodeLocalName("20型PVC防水套管DN");
             m_PVCConfigData.m_lstPipeDiaType.Add("套管DE20");
             m_PVCConfigData.m_lstPipeDiaType.Add("套管DE25");
             m_PVCConfigData.m_lstPipeDiaType.Add("套管DE32");
