@@ -220,7 +220,7 @@ namespace SeltaZo.DbOpening
             try
             {
                 // 绘制截面所在面  左边的
-                XYZ pLeftStart = startPoint + localToStart * (m_dHostWidth / 2 + preViewScene.m_offset) + XYZ.BasisZ.Negate() * (profile.m_cutHeight / 2);
+                XYZ pLeftStart = startPoint + localToStart * (m_dHostWidth / 2 + preViewScene.m_offset) + XYZ.BasisZ.Negate() * (profile.m_cutHeight / 2 + profile.m_dExtendDist);
                 XYZ pLeftBound1;
                 XYZ pLeftBound2;
                 XYZ pLeftBound3;
@@ -270,7 +270,7 @@ namespace SeltaZo.DbOpening
                     return false;
                 }
                 // 绘制截面所在面  右边的
-                XYZ pRightStart = startPoint + localToStart.Negate() * (m_dHostWidth / 2 + preViewScene.m_offset) + XYZ.BasisZ.Negate() * (profile.m_cutHeight / 2);
+                XYZ pRightStart = startPoint + localToStart.Negate() * (m_dHostWidth / 2 + preViewScene.m_offset) + XYZ.BasisZ.Negate() * (profile.m_cutHeight / 2 + profile.m_dExtendDist);
                 XYZ pRightBound1;
                 XYZ pRightBound2;
                 XYZ pRightBound3;

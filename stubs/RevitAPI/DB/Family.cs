@@ -171,7 +171,7 @@ namespace Autodesk.Revit.DB
 		protected override IEnumerable<XYZ> ExtraBoundingPoints()
 		{
 			IEnumerable<XYZ> connectors = MEPModel.ConnectorManager.connectors.Select(c => c.Origin);
-			if (Point == null) return connectors;
+			if (Point == null) return connectors.Concat(BodyCorners());
 			XYZ[] box = Symbol?.box ?? new[] { new XYZ(-0.5, -0.5, -0.5), new XYZ(0.5, 0.5, 0.5) };
 			Transform transform = GetTransform();
 			return box.SelectMany(x => box.SelectMany(y => box.Select(z => transform.OfPoint(new XYZ(x.X, y.Y, z.Z))))).Concat(connectors);

@@ -1,6 +1,6 @@
 // Stands in for Revit's RevitAPI.dll: the floor body 033_WelviVio's opening detection meets (a floor's geometry is
 // the prism of its outline, top at its level, as thick as the model file says, its bounding box that prism's) and the instance parameters a family
-// gives the instances placed (a casing's widths), and a beam's body (its type's box laid along its location line).
+// gives the instances placed (a casing's widths), and a beam's body (its type's box laid along its location line; its bounding box that body's).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -50,6 +50,15 @@ namespace Autodesk.Revit.DB
 			foreach (GeometryObject item in Symbol.get_Geometry(options))
 				if (item is Solid solid) geometry.Add(SolidUtils.CreateTransformed(solid, frame));
 			return geometry;
+		}
+
+		/// <summary>The corners of that body (none for an instance not placed along a line or whose type has no box): its bounding box's.</summary>
+		internal IEnumerable<XYZ> BodyCorners()
+		{
+			if (!((Location as LocationCurve)?.Curve is Line line) || Symbol?.box == null) return Enumerable.Empty<XYZ>();
+			XYZ along = new XYZ(line.Direction.X, line.Direction.Y, 0.0).Normalize(), side = XYZ.BasisZ.CrossProduct(along);
+			XYZ[] box = Symbol.box;
+			return box.SelectMany(x => box.SelectMany(y => box.Select(z => line.GetEndPoint(0) + along * x.X + side * y.Y + XYZ.BasisZ * z.Z)));
 		}
 	}
 }
