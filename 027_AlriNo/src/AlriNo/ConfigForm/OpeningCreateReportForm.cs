@@ -563,6 +563,7 @@ namespace AlriNo.ConfigForm
                 elementRoot.SetAttribute("LocationY", this.Location.Y.ToString());
 
             }
+            Directory.CreateDirectory(Path.GetDirectoryName(configFileName));
             xml.Save(configFileName);
 
             m_bFormClose = true;
