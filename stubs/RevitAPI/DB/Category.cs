@@ -79,10 +79,11 @@ namespace Autodesk.Revit.DB
 		Cut = 2
 	}
 
-	/// <summary>The document's categories: the built-in ones (shared by all documents) and the sub-categories made in this document.</summary>
+	/// <summary>The document's categories: the built-in ones (Revit's ids and names, each document with its own sub-categories of them) and the sub-categories made in this document.</summary>
 	public partial class Categories : IEnumerable
 	{
 		private readonly List<Category> subcategories = new List<Category>();
+		private readonly Dictionary<BuiltInCategory, Category> builtIn = new Dictionary<BuiltInCategory, Category>();
 		private static int nextSubcategoryId = -3000000;
 		private readonly Document document;
 
@@ -90,13 +91,18 @@ namespace Autodesk.Revit.DB
 
 		internal Category Subcategory(ElementId id) => subcategories.FirstOrDefault(c => c.Id == id);
 
-		public Category get_Item(BuiltInCategory categoryId) => Category.Of(categoryId);
+		/// <summary>The built-in category as this document has it (Revit's id and name), its sub-categories this document's.</summary>
+		public Category get_Item(BuiltInCategory categoryId)
+		{
+			if (!builtIn.ContainsKey(categoryId)) builtIn[categoryId] = new Category(Category.Of(categoryId).Id, Category.Of(categoryId).Name);
+			return builtIn[categoryId];
+		}
 
 		public Category get_Item(string name)
 		{
 			foreach (BuiltInCategory category in Enum.GetValues(typeof(BuiltInCategory)))
 			{
-				if (category != BuiltInCategory.INVALID && Category.Of(category).Name == name) return Category.Of(category);
+				if (category != BuiltInCategory.INVALID && Category.Of(category).Name == name) return get_Item(category);
 			}
 			return subcategories.FirstOrDefault(c => c.Name == name);
 		}
@@ -105,11 +111,10 @@ namespace Autodesk.Revit.DB
 
 		public Category NewSubcategory(Category parentCategory, string name)
 		{
-			// A name in use in this document (the built-in parent is shared by all documents; its map holds the latest).
+			// A name in use in this document (the parent, as this document has it, holds this document's sub-categories only).
 			Category existing = subcategories.FirstOrDefault(c => c.Parent == parentCategory && c.Name == name);
 			if (existing != null) throw new Autodesk.Revit.Exceptions.ArgumentException("The name is already in use.");
 			Category subcategory = new Category(new ElementId(nextSubcategoryId--), name) { Parent = parentCategory };
-			parentCategory.SubCategories.Remove(name);
 			parentCategory.SubCategories.Insert(name, subcategory);
 			subcategories.Add(subcategory);
 			// A sub-category is a line style: its projection and cut graphics styles are elements of the document.
@@ -126,7 +131,7 @@ namespace Autodesk.Revit.DB
 		{
 			foreach (BuiltInCategory category in Enum.GetValues(typeof(BuiltInCategory)))
 			{
-				if (category != BuiltInCategory.INVALID) yield return Category.Of(category);
+				if (category != BuiltInCategory.INVALID) yield return get_Item(category);
 			}
 		}
 	}
