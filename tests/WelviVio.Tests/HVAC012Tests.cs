@@ -286,6 +286,9 @@ namespace WelviVio.Tests
             Assert.Equal(new[] { 0.0, 4700 }, new[] { 0, 1 }.Select(i => VelbeNexJobs.Mm(((LocationCurve)doc.GetElement(new ElementId(101)).Location).Curve.GetEndPoint(i).Y)));
             // On-duct (自身开口): the box takes the rectangular duct and terminal (its filter compared their shapes with "矩形", taking none).
             Assert.True(Joined(Boxed("btnOnDuctStyle", "<pick ids=\"102 205\"/>"), 205));
+            // Two flexible runs in one pass (外连外圈): the end terminal's and the one beside the duct's; the second type lookup read the
+            // first flexible duct's type parameter (an element id) as a string and threw, shown in a message box.
+            Assert.Equal(2, VelbeNexJobs.All<FlexDuct>(Boxed("btnFittingStyle", "<pick ids=\"101 204 206\"/><pick ids=\"101\" x=\"0\" y=\"0\" z=\"2800\"/>")).Count);
         }
 
         /// <summary>HYDuctConnectAirrTerminalByRectangle past its licence check, as its code goes on (hvac012-boxed.xml): its panel
@@ -299,7 +302,11 @@ namespace WelviVio.Tests
             var check = new RectangleConnTerminalCheck();
             using (var panel = new BatchConnTerminalForm())
             using (var pass = new Transaction(doc, "长方形管道批量连接风口"))
+            using (var boxes = new System.Windows.Forms.Timer { Interval = 500 })
             {
+                // A message box the pass shows is closed, as the host does.
+                boxes.Tick += (sender, e) => System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f != panel).ToList().ForEach(f => f.Close());
+                boxes.Start();
                 panel.Show();
                 ((System.Windows.Forms.Button)panel.Controls.Find(style, true)[0]).PerformClick();
                 pass.Start();

@@ -133,7 +133,7 @@ namespace WelviVio.Revit
             {
                 // Matches on the element's type name (ELEM_TYPE_PARAM) as a substring, not on the
                 // element's own name. The first match in enumeration order wins.
-                if (elem != null && elem.get_Parameter(BuiltInParameter.ELEM_TYPE_PARAM).AsString().Contains(name))
+                if (elem != null && elem.get_Parameter(BuiltInParameter.ELEM_TYPE_PARAM).AsValueString().Contains(name))
                 {
                     element = elem;
                     break;
