@@ -303,6 +303,8 @@ namespace Autodesk.Revit.DB
 	{
 		internal readonly List<ElementId> memberIds = new List<ElementId>();
 		public IList<ElementId> GetMemberIds() => memberIds.ToList();
+		/// <summary>A group's box is its members' (it has no location of its own).</summary>
+		protected override IEnumerable<XYZ> ExtraBoundingPoints() => memberIds.Select(id => document?.GetElement(id)?.get_BoundingBox(null)).Where(b => b != null).SelectMany(b => new[] { b.Min, b.Max });
 	}
 
 	public partial class FilledRegion : Element
