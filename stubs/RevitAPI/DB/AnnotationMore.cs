@@ -120,7 +120,7 @@ namespace Autodesk.Revit.DB
 	public partial class FamilyInstance
 	{
 		/// <summary>The direction the instance faces: its local Y axis (one placed along a line, such as a beam: square to the line in plan).</summary>
-		public XYZ FacingOrientation => Point == null && (Location as LocationCurve)?.Curve is Line line ? XYZ.BasisZ.CrossProduct(new XYZ(line.Direction.X, line.Direction.Y, 0.0).Normalize()) : GetTransform().BasisY;
+		public XYZ FacingOrientation => (Point == null ? LineFrame() : null)?.BasisY ?? GetTransform().BasisY;
 
 		/// <summary>The family's geometry before any cut or join: the same as the instance's own geometry here.</summary>
 		public GeometryElement GetOriginalGeometry(Options options) => get_Geometry(options);

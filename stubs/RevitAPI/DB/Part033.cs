@@ -42,23 +42,31 @@ namespace Autodesk.Revit.DB
 		public override GeometryElement get_Geometry(Options options)
 		{
 			GeometryElement geometry = base.get_Geometry(options);
-			if (!((Location as LocationCurve)?.Curve is Line line) || Symbol?.box == null) return geometry;
-			Transform frame = Transform.Identity;
-			frame.Origin = line.GetEndPoint(0);
-			frame.BasisX = new XYZ(line.Direction.X, line.Direction.Y, 0.0).Normalize();
-			frame.BasisY = XYZ.BasisZ.CrossProduct(frame.BasisX);
+			Transform frame = LineFrame();
+			if (frame == null || Symbol?.box == null) return geometry;
 			foreach (GeometryObject item in Symbol.get_Geometry(options))
 				if (item is Solid solid) geometry.Add(SolidUtils.CreateTransformed(solid, frame));
 			return geometry;
 		}
 
+		/// <summary>The frame of an instance placed along a line (none else): at the line's start, X along it in plan, Z up.</summary>
+		internal Transform LineFrame()
+		{
+			if (!((Location as LocationCurve)?.Curve is Line line)) return null;
+			Transform frame = Transform.Identity;
+			frame.Origin = line.GetEndPoint(0);
+			frame.BasisX = new XYZ(line.Direction.X, line.Direction.Y, 0.0).Normalize();
+			frame.BasisY = XYZ.BasisZ.CrossProduct(frame.BasisX);
+			return frame;
+		}
+
 		/// <summary>The corners of that body (none for an instance not placed along a line or whose type has no box): its bounding box's.</summary>
 		internal IEnumerable<XYZ> BodyCorners()
 		{
-			if (!((Location as LocationCurve)?.Curve is Line line) || Symbol?.box == null) return Enumerable.Empty<XYZ>();
-			XYZ along = new XYZ(line.Direction.X, line.Direction.Y, 0.0).Normalize(), side = XYZ.BasisZ.CrossProduct(along);
+			Transform frame = LineFrame();
+			if (frame == null || Symbol?.box == null) return Enumerable.Empty<XYZ>();
 			XYZ[] box = Symbol.box;
-			return box.SelectMany(x => box.SelectMany(y => box.Select(z => line.GetEndPoint(0) + along * x.X + side * y.Y + XYZ.BasisZ * z.Z)));
+			return box.SelectMany(x => box.SelectMany(y => box.Select(z => frame.OfPoint(new XYZ(x.X, y.Y, z.Z)))));
 		}
 	}
 }
