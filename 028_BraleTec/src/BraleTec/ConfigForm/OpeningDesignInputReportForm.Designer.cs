@@ -805,56 +805,56 @@ namespace BraleTec.ConfigForm
 			// 
 			// axisXColumn
 			// 
-			axisXColumn.HeaderText = @"专业";
+			axisXColumn.HeaderText = @"轴X";
 			axisXColumn.Name = "axisXColumn";
 			axisXColumn.ReadOnly = true;
 			axisXColumn.Width = 35;
 			// 
 			// axisYColumn
 			// 
-			axisYColumn.HeaderText = @"轴X";
+			axisYColumn.HeaderText = @"轴Y";
 			axisYColumn.Name = "axisYColumn";
 			axisYColumn.ReadOnly = true;
 			axisYColumn.Width = 35;
 			// 
 			// hostObjectColumn
 			// 
-			hostObjectColumn.HeaderText = @"轴Y";
+			hostObjectColumn.HeaderText = @"预留类型";
 			hostObjectColumn.Name = "hostObjectColumn";
 			hostObjectColumn.ReadOnly = true;
 			hostObjectColumn.Width = 80;
 			// 
 			// cutObjectColumn
 			// 
-			cutObjectColumn.HeaderText = @"预留类型";
+			cutObjectColumn.HeaderText = @"剪切类型";
 			cutObjectColumn.Name = "cutObjectColumn";
 			cutObjectColumn.ReadOnly = true;
 			cutObjectColumn.Width = 80;
 			// 
 			// floorColumn
 			// 
-			floorColumn.HeaderText = @"剪切类型";
+			floorColumn.HeaderText = @"所在层";
 			floorColumn.Name = "floorColumn";
 			floorColumn.ReadOnly = true;
 			floorColumn.Width = 80;
 			// 
 			// cutSizeColumn
 			// 
-			cutSizeColumn.HeaderText = @"所在层";
+			cutSizeColumn.HeaderText = @"剪切尺寸";
 			cutSizeColumn.Name = "cutSizeColumn";
 			cutSizeColumn.ReadOnly = true;
 			cutSizeColumn.Width = 120;
 			// 
 			// openingSizeColumn
 			// 
-			openingSizeColumn.HeaderText = @"剪切尺寸";
+			openingSizeColumn.HeaderText = @"开洞尺寸";
 			openingSizeColumn.Name = "openingSizeColumn";
 			openingSizeColumn.ReadOnly = true;
 			openingSizeColumn.Width = 120;
 			// 
 			// timeColumn
 			// 
-			timeColumn.HeaderText = @"开洞尺寸";
+			timeColumn.HeaderText = @"设计日期";
 			timeColumn.Name = "timeColumn";
 			timeColumn.ReadOnly = true;
 			timeColumn.Width = 120;
