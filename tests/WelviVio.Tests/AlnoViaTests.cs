@@ -24,6 +24,8 @@ namespace WelviVio.Tests
             Assert.Contains("CmdOutWallSearchTest2: Succeeded", output);
             // The model's one detail line and one for each outer wall; the free wall inside draws none.
             Assert.Contains("DetailLine: 5", output);
+            // Walls of Level 1 reaching up through Level 2 bound its areas too (Level 2's search found none).
+            Assert.Contains("added DetailLine 100001 (100, 0, 0) - (5900, 0, 0)", Run("CmdOutWallSearchTest2", model: Path.Combine(Path.GetDirectoryName(Model), "alnovia-tall.xml")));
         }
 
         [Fact]
