@@ -1387,7 +1387,7 @@ namespace SystemDiagramNew
                     // Arc edges are stored as a bulge. The centre is worked out first so the
                     // three-point arc builder gets a middle point.
                     Geometry.GetCenterWithBulge(startPoint, endPoint, edge.Bulge, ref center);
-                    XYZ middlePoint = Geometry.CalculatMidPoint(startPoint, endPoint, center, XYZ.BasisZ);
+                    XYZ middlePoint = Geometry.CalculatMidPoint(startPoint, endPoint, center, edge.Bulge > 0 ? XYZ.BasisZ : -XYZ.BasisZ);
                     curve = CreateArc(m_ExternalCommandData, startPoint, endPoint, middlePoint);
                 }
                 else
@@ -2054,7 +2054,7 @@ namespace SystemDiagramNew
             XYZ endPoint = Geometry.TransformPoint(end, transform);
             XYZ center = null;
             Geometry.GetCenterWithBulge(startPoint, endPoint, bulge, ref center);
-            XYZ middlePoint = Geometry.CalculatMidPoint(startPoint, endPoint, center, XYZ.BasisZ);
+            XYZ middlePoint = Geometry.CalculatMidPoint(startPoint, endPoint, center, bulge > 0 ? XYZ.BasisZ : -XYZ.BasisZ);
             try
             {
                 return CreateArc(m_ExternalCommandData, startPoint, endPoint, middlePoint);

@@ -112,6 +112,12 @@ namespace WelviVio.Tests
             {
                 string output = StartTests.RunThroughHost("CmdLegendManage", Path.Combine(Models, "systemdiagram-riser.xml"), "<picks><pick x=\"1000\" y=\"2000\" z=\"0\"/></picks>", System.Windows.Forms.DialogResult.OK);
                 Assert.Contains("added DetailLine 100001 (1000, 2000, 0) - (1304.8, 2000, 0)", output);
+                // A clockwise quarter arc (negative bulge), as a line and as a region's edge, drawn at (0, 0): it bulges 63.1 mm
+                // to the left of its chord (it was drawn as the other three quarters of its circle, on the right).
+                File.WriteAllText(file, "<LegendGroup><legendGroup><Name>阀门</Name><RightLink><SubNode>" + ClockwiseArc("CurveInfo") + "<FillRegion>" + ClockwiseArc("EdgeInfo") + "<EdgeInfo><StartPoint><X>1</X></StartPoint></EdgeInfo></FillRegion></SubNode></RightLink></legendGroup></LegendGroup>");
+                Document document = VelbeNexJobs.Doc(RunPressing(new CmdLegendManage(), "systemdiagram-valves.xml", "<pick x=\"0\" y=\"0\" z=\"0\"/>", "m_DrawBtn"));
+                Assert.Equal(63.1, VelbeNexJobs.Mm(VelbeNexJobs.All<DetailArc>(document).Single().GeometryCurve.Evaluate(0.5, true).Y), 1);
+                Assert.Equal(63.1, VelbeNexJobs.Mm(VelbeNexJobs.All<FilledRegion>(document).Single().GetBoundaries()[0].OfType<Arc>().Single().Evaluate(0.5, true).Y), 1);
             }
             finally
             {
@@ -170,6 +176,12 @@ namespace WelviVio.Tests
             {
                 string output = StartTests.RunThroughHost("CmdSystemDiagram", Path.Combine(Models, "systemdiagram-valves.xml"), button: System.Windows.Forms.DialogResult.OK);
                 Assert.Contains("(2000, 6000, 0) - (1695.2, 6000, 0)", output);
+                // A legend region edged by a clockwise quarter arc: at the first valve it bulges 126.3 mm to the left of its chord
+                // (it was drawn as the other three quarters of its circle, on the right).
+                string region(string link) => "<" + link + "><SubNode><FillRegion>" + ClockwiseArc("EdgeInfo", -1) + "<EdgeInfo><StartPoint><X>1</X></StartPoint><EndPoint><X>-1</X></EndPoint></EdgeInfo></FillRegion></SubNode></" + link + ">";
+                File.WriteAllText(legends, "<LegendGroup><legendGroup><Name>阀门</Name>" + region("LeftLink") + region("RightLink") + region("TopLink") + region("BottomLink") + "</legendGroup></LegendGroup>");
+                Document document = VelbeNexJobs.Doc(RunPressing(new CmdSystemDiagram(), "systemdiagram-valves.xml", "<pick ids=\"101\"/>", "OKButton"));
+                Assert.Equal(6126.3, VelbeNexJobs.Mm(VelbeNexJobs.All<FilledRegion>(document).First().GetBoundaries()[0].OfType<Arc>().Single().Evaluate(0.5, true).Y), 1);
             }
             finally
             {
@@ -241,6 +253,30 @@ namespace WelviVio.Tests
             {
                 File.Delete(file);
             }
+        }
+
+        /// <summary>A legend edge from (start, 0) to (1, 0) ft, a clockwise quarter arc.</summary>
+        private static string ClockwiseArc(string node, int start = 0) =>
+            "<" + node + "><StartPoint><X>" + start + "</X></StartPoint><EndPoint><X>1</X></EndPoint><Bulge>-0.41421356</Bulge></" + node + ">";
+
+        /// <summary>Runs the command on the model (its picks replaced), each dialog answered by the named button (else closed).</summary>
+        private static ExternalCommandData RunPressing(IExternalCommand command, string model, string picks, string button)
+        {
+            string path = Path.Combine(Path.GetTempPath(), "systemdiagram-" + System.Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(path, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(Path.Combine(Models, model)), "<picks>.*</picks>", "<picks>" + picks + "</picks>", System.Text.RegularExpressions.RegexOptions.Singleline));
+            ExternalCommandData data = new ExternalCommandData(new UIApplication(ModelFile.Load(path)));
+            File.Delete(path);
+            using (var timer = new System.Windows.Forms.Timer { Interval = 200 })
+            {
+                timer.Tick += (sender, e) => System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList().ForEach(form => form.BeginInvoke((System.Action)(() =>
+                {
+                    if (form.Controls.Find(button, true).FirstOrDefault() is System.Windows.Forms.Button pressed) pressed.PerformClick(); else form.Close();
+                })));
+                timer.Start();
+                string message = string.Empty;
+                command.Execute(data, ref message, new ElementSet());
+            }
+            return data;
         }
 
         private static LegendGroup Valves() =>

@@ -1271,7 +1271,7 @@ namespace SystemDiagramNew.TypeDefinition
                     var destPoint = Geometry.TransformPoint(point.EndPoint, transform);
                     XYZ center = null;
                     Geometry.GetCenterWithBulge(sourcePoint, destPoint, point.Bulge, ref center);
-                    var midPoint = Geometry.CalculatMidPoint(sourcePoint, destPoint, center, XYZ.BasisZ);
+                    var midPoint = Geometry.CalculatMidPoint(sourcePoint, destPoint, center, point.Bulge > 0 ? XYZ.BasisZ : -XYZ.BasisZ);
                     edge = Autodesk.Revit.DB.Arc.Create(sourcePoint, destPoint, midPoint);
                     // A piece that cannot be built is skipped, so the loop may end up open.
                     if (null == edge) { continue; }
