@@ -25,6 +25,16 @@ namespace WelviVio.Tests
             host.Shutdown(output);
             Assert.Contains("command BrideRex.CmdOpeningDetail stopped", output.ToString());
             Assert.Contains("WPF does not run under Mono", output.ToString());
+            // Past the check, its views chosen (the current one, as ticked), each is copied under its detail name.
+            var data = new Autodesk.Revit.UI.ExternalCommandData(new Autodesk.Revit.UI.UIApplication(ModelFile.Load(Model)));
+            object exporter = System.Activator.CreateInstance(typeof(CmdOpeningDetail).Assembly.GetType("WallOpeningExport.OpeningDetailExporter"), data);
+            using (var timer = new System.Windows.Forms.Timer { Interval = 200 })
+            {
+                timer.Tick += (sender, e) => { foreach (var form in System.Windows.Forms.Application.OpenForms.OfType<OpeningViewFloorSelectForm>().ToList()) form.DialogResult = System.Windows.Forms.DialogResult.OK; };
+                timer.Start();
+                exporter.GetType().GetMethod("Execute").Invoke(exporter, null);
+            }
+            Assert.Contains(new FilteredElementCollector(data.Application.ActiveUIDocument.Document).OfClass(typeof(ViewPlan)).ToElements(), v => v.Name == "1134Level 11122");
         }
 
         [Fact]

@@ -65,16 +65,18 @@ namespace Autodesk.Revit.DB
 
 		public Level GenLevel => document?.GetElement(LevelId) as Level;
 
-		/// <summary>VIEW_SCALE is the view's Scale, as in Revit (read and set).</summary>
+		/// <summary>VIEW_SCALE is the view's Scale and VIEW_NAME its Name, as in Revit (read and set).</summary>
 		protected override void RefreshComputed(Parameter parameter)
 		{
 			base.RefreshComputed(parameter);
 			if (parameter.BuiltIn == BuiltInParameter.VIEW_SCALE) parameter.SetValue(Scale);
+			if (parameter.BuiltIn == BuiltInParameter.VIEW_NAME) parameter.SetValue(Name);
 		}
 
 		internal override void ParameterChanged(Parameter parameter)
 		{
 			if (parameter.BuiltIn == BuiltInParameter.VIEW_SCALE) Scale = parameter.AsInteger();
+			if (parameter.BuiltIn == BuiltInParameter.VIEW_NAME) Name = parameter.AsString();
 		}
 
 		public void HideElements(ICollection<ElementId> elementIdSet)
