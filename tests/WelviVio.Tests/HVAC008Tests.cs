@@ -48,15 +48,19 @@ namespace WelviVio.Tests
         [Fact]
         public void DiameterMarkOfAPipeAlongYTakesTheLoadedMarkTypeAboveIt()
         {
-            // PipeDiameterMark past its licence check: the pipe on Level 2 picked at its middle, its form's default (single, up).
-            ExternalCommandData data = OpenMarks("<pick ids=\"101\" x=\"1000\" y=\"3000\" z=\"7000\"/>");
+            // PipeDiameterMark past its licence check: the pipe on Level 2 picked at its middle, then again, its form's default (single, up).
+            ExternalCommandData data = OpenMarks("<pick ids=\"101\" x=\"1000\" y=\"3000\" z=\"7000\"/><pick ids=\"101\" x=\"1000\" y=\"5000\" z=\"7000\"/>");
             using (var form = new FormPipeDiameterMark())
             {
                 new PipeDiameterMarkOperation(data, form).Execute(true);
             }
-            // One mark, of the loaded diameter mark's type (the lookup compared the family's name and "缺省" with "10658.rfa": none
+            // The second pick is marked too (each round ends reading the settings' tag family list, which the shipped settings
+            // lacked: it threw, and the marking ended after the first).
+            List<IndependentTag> tags = Tags(data.Application.ActiveUIDocument.Document);
+            Assert.Equal(new[] { 3000.0, 5000.0 }, tags.Select(t => Math.Round(Mm(t).Y)));
+            // The mark, of the loaded diameter mark's type (the lookup compared the family's name and "缺省" with "10658.rfa": none
             // found), left of the pipe, above it as its text reads along Y.
-            IndependentTag tag = Tags(data.Application.ActiveUIDocument.Document).Single();
+            IndependentTag tag = tags.First();
             Assert.Equal(31, tag.GetTypeId().IntegerValue);
             Assert.InRange(Mm(tag).X, 800, 950);
             Assert.Equal(3000, Mm(tag).Y, 3);
@@ -67,9 +71,10 @@ namespace WelviVio.Tests
         {
             // PipeIndepententTag past its licence check, on a plan: several pipes, no triangle, no leader, on the line.
             if (PipeIndepententTag.wndRevit == null) PipeIndepententTag.wndRevit = new ZalreNor.WinForm.WindowHandle(IntPtr.Zero);
-            List<IndependentTag> TagsOn(int view)
+            List<IndependentTag> TagsOn(int view, ViewDetailLevel detail = ViewDetailLevel.Medium)
             {
                 ExternalCommandData data = OpenMarks("<pick ids=\"101 102\"/>", view);
+                data.Application.ActiveUIDocument.ActiveView.DetailLevel = detail;
                 using (var form = new FrmLevelIndependentTag(true))
                 {
                     form.Show();
@@ -90,6 +95,9 @@ namespace WelviVio.Tests
             // On the 1:50 plan the tag keeps its gap on paper: half the 1:100 plan's in the model (the scale was divided as a whole
             // number, 50 / 100 = 0, so the tag sat on the pipe).
             Assert.Equal((Mm(sloped).Y - 2000) / 2, Mm(TagsOn(303).Single(t => t.TaggedLocalElementId.IntegerValue == 102)).Y - 2000, 3);
+            // On a Fine plan (pipes drawn to their size) the DN80 pipe's tag clears it by its own radius, 40 (it took the first
+            // picked pipe's, DN50's 25).
+            Assert.Equal(40, Mm(TagsOn(301, ViewDetailLevel.Fine).Single(t => t.TaggedLocalElementId.IntegerValue == 102)).Y - Mm(sloped).Y, 3);
         }
 
         /// <summary>DuctIndependentCommond's mark of one duct, without a leader, above it: size and level.</summary>

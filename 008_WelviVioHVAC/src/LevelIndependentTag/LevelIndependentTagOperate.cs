@@ -654,8 +654,9 @@ namespace WelviVio.HVAC.LevelIndependentTag
                     foreach (var currentElement in singleLine)
                     {
                         obmemex = TransferPipeLocationToObmemex(currentElement);
+                        singlePipe = currentElement;
                         // These tags use TempTagLocated2's projection branch, which reads obmemex,
-                        // loca1 and singlePipe. That is why obmemex and loca1 are reassigned right
+                        // loca1 and singlePipe. That is why all three are reassigned right
                         // before this point.
                         IndependentTag tag = Assist.RevitVersionFuncs.NewTag(doc, doc.ActiveView, new Reference(currentElement), false, TagMode.TM_ADDBY_CATEGORY, TagOrientation.Horizontal,
                         TempTagLocated2(Font.TubeDistance, 0));
