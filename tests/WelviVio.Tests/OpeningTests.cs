@@ -109,7 +109,10 @@ namespace WelviVio.Tests
                 File.Delete(Path.Combine(WelviVio.LIB.Product.UserDataLocation, "自定义开洞配置默认配置.hyconfig"));
                 // A 400x200 riser duct through the floor (its width along Y) and a second DN100 pipe 200 mm beside 102 in the wall.
                 var data = Detect(app, file, "<element id=\"108\" class=\"Duct\" type=\"22\" level=\"11\" width=\"400\" height=\"200\"><curve x1=\"4000\" y1=\"4000\" z1=\"2000\" x2=\"4000\" y2=\"4000\" z2=\"6000\"/></element>"
-                    + "<element id=\"109\" class=\"Pipe\" type=\"21\" level=\"11\" diameter=\"100\"><curve x1=\"1700\" y1=\"-2000\" z1=\"1500\" x2=\"1700\" y2=\"2000\" z2=\"1500\"/></element>");
+                    + "<element id=\"109\" class=\"Pipe\" type=\"21\" level=\"11\" diameter=\"100\"><curve x1=\"1700\" y1=\"-2000\" z1=\"1500\" x2=\"1700\" y2=\"2000\" z2=\"1500\"/></element>"
+                    // A second DN100 riser 200 mm beside 106, and the rectangular floor opening family.
+                    + "<element id=\"110\" class=\"Pipe\" type=\"21\" level=\"11\" diameter=\"100\"><curve x1=\"2200\" y1=\"4500\" z1=\"1500\" x2=\"2200\" y2=\"4500\" z2=\"5500\"/></element>"
+                    + "<element id=\"41\" class=\"FamilySymbol\" category=\"OST_GenericModel\" family=\"Model_RectFloorOpening\" name=\"Model_RectFloorOpening\"><instanceParam name=\"LValue(V)\"/></element>");
                 Document doc = data.Application.ActiveUIDocument.Document;
                 // The riser's tag is 300 across X and 500 along Y, square to the axes (its section turned 90 degrees, was 90 radians).
                 Assert.True(HasModelLine(doc, 3850, 3750, 4150, 3750));
@@ -118,6 +121,14 @@ namespace WelviVio.Tests
                     .Invoke(app.OpeningDetectDialog, new object[] { null, EventArgs.Empty }));
                 data.Application.RaiseIdling();
                 Assert.True(HasModelLine(doc, 1150, -150, 2050, -150));
+                // Submitted and read back, the two risers' merged floor opening is listed (it had no model file name: lost),
+                // and placed, its size text is 900 across X (a 300 span plus 300 each side) by 700 (was 700 by 700).
+                Answered(file, () => typeof(DlgOpeningDetect).GetMethod("BtnPlayOpeningPlanClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(app.OpeningDetectDialog, new object[] { null, EventArgs.Empty }));
+                app.CloseDlgOpeningDetect();
+                Run(new CmdCreateOpening(), data, file, out _);
+                Assert.Equal("900w×700", app.mDlgCreate.OpiningList.Single(o => o.HostId == 105 && o.PipeId == -1).Create(data.Application).LookupParameter("开洞-尺寸标注").AsString());
+                app.CloseDlgCreateOpening();
             }
             finally
             {

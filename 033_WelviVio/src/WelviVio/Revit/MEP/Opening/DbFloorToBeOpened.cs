@@ -545,7 +545,7 @@ namespace WelviVio.Revit.MEP.Opening
                     else
                     {
                         double width = this.SectionParameter.Parameter1 + this.BoxParameter.Parameter1 * 2;
-                        double height = this.SectionParameter.Parameter2 + this.BoxParameter.Parameter1 * 2;
+                        double height = this.SectionParameter.Parameter2 + (this.BoxParameter.SectionType == SectionType.Arc ? this.BoxParameter.Parameter1 : this.BoxParameter.Parameter3) * 2;
                         // The text is written height first, then width. For example, 200 by 100
                         // with a 50 mm margin gives "300w×200".
                         str = height.ToString("F0") + "w×" + width.ToString("F0");

@@ -1563,7 +1563,12 @@ namespace WelviVio.Revit.MEP.Opening
                     }
 
                     dob = new DbFloorToBeOpened(oList[0].mProjectId, midPoint, floorId.IntegerValue,
-                                                -1, new SectionParameter(0.0, 0.0), boxP, CutType.eOther, HostType.eFloor, oList[0].Level);
+                                                -1, new SectionParameter(0.0, 0.0), boxP, CutType.eOther, HostType.eFloor, oList[0].Level)
+                    {
+                        MEPFileName = oList[0].MEPFileName,
+                        PipeEndPoint = midPoint - XYZ.BasisZ,
+                        PipeStartPoint = midPoint + XYZ.BasisZ
+                    };
                 }
             }
             else
