@@ -328,6 +328,9 @@ namespace WelviVio.Tests
             {
                 Assert.Equal("L1-2 4000", book.Worksheet(1).Cell(6, 1).GetString() + " " + book.Worksheet(1).Cell(6, 5).GetString());
             }
+            // A duct's area, its outside (011's 400 × 200 duct of 6 m: 7.2 m²; it read 0), and a tee's system type, its pipes' (it read 无).
+            Assert.Equal(7.2, new MachiningData(ModelFile.Load(Path.Combine(Path.GetDirectoryName(Pipes), "hvac011-mep.xml")).GetElement(new ElementId(111))).Area);
+            Assert.Equal("Hot Water Supply", new MachiningData(ModelFile.Load(Model040("numbering")).GetElement(new ElementId(501))).SytemType);
         }
     }
 }

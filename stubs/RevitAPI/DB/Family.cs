@@ -178,7 +178,7 @@ namespace Autodesk.Revit.DB
 		}
 
 		/// <summary>The elevation Revit shows, the point's height above the level, unless the model file or code gave one;
-		/// the system name, its connectors' systems (a fitting's or accessory's, as Revit shows them).</summary>
+		/// the system name and system type, its connectors' systems (a fitting's or accessory's, as Revit shows them).</summary>
 		protected override void RefreshComputed(Parameter parameter)
 		{
 			base.RefreshComputed(parameter);
@@ -186,6 +186,9 @@ namespace Autodesk.Revit.DB
 				parameter.SetValue(Point.Z - ((document?.GetElement(LevelId) as Level)?.Elevation ?? 0.0));
 			string systems = parameter.BuiltIn == BuiltInParameter.RBS_SYSTEM_NAME_PARAM ? string.Join(",", MEPModel.ConnectorManager.connectors.Select(c => c.MEPSystem?.Name).Where(n => n != null).Distinct()) : "";
 			if (systems.Length > 0) parameter.SetValue(systems);
+			ElementId systemType = parameter.BuiltIn == BuiltInParameter.RBS_PIPING_SYSTEM_TYPE_PARAM || parameter.BuiltIn == BuiltInParameter.RBS_DUCT_SYSTEM_TYPE_PARAM
+				? MEPModel?.ConnectorManager.connectors.Select(c => c.MEPSystem?.GetTypeId()).FirstOrDefault(id => id != null) : null;
+			if (systemType != null) parameter.SetValue(systemType); // a fitting's system type, its connectors' system's
 		}
 	}
 

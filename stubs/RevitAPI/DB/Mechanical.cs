@@ -32,6 +32,15 @@ namespace Autodesk.Revit.DB.Mechanical
 		internal override bool CanHave(BuiltInParameter parameterId)
 			=> Profile == ConnectorProfileType.Round ? parameterId != WidthParameter && parameterId != HeightParameter : parameterId != DiameterParameter;
 
+		/// <summary>Its Area (RBS_CURVE_SURFACE_AREA), derived as Revit does: the outside of the run, its perimeter along its length.</summary>
+		protected override void RefreshComputed(Parameter parameter)
+		{
+			base.RefreshComputed(parameter);
+			Curve curve = (Location as LocationCurve)?.Curve;
+			if (parameter.BuiltIn == BuiltInParameter.RBS_CURVE_SURFACE_AREA && curve != null)
+				parameter.SetValue(curve.Length * (Profile == ConnectorProfileType.Round ? Math.PI * Diameter : 2.0 * (Width + Height)));
+		}
+
 		internal override MEPSystem NewSystem(MEPSystemType systemType)
 		{
 			return new MechanicalSystem { SystemType = (systemType as MechanicalSystemType)?.DuctSystemType ?? DuctSystemType.UndefinedSystemType, Category = Category.Of(BuiltInCategory.OST_DuctSystem) };
