@@ -440,7 +440,7 @@ namespace WelviVio.HVAC
                 MEPCurve a2;
                 // This result replaces the head and tail chosen just above, so p and p3 end up as
                 // GetOffsetCableTrays decides from pnt and vec.
-                this.GetOffsetCableTrays(out a, out a2, mEPCurveList.Cast<MEPCurve>().ToList<MEPCurve>(), pnt, vec);
+                this.GetOffsetCableTrays(out a, out a2, mEPCurveList.Cast<MEPCurve>().ToList<MEPCurve>(), pnt, pnt + vec);
                 p = (a as Conduit);
                 p3 = (a2 as Conduit);
 

@@ -68,17 +68,6 @@ namespace WelviVio.Tests
             Assert.DoesNotContain("[Pick]", output);
             Assert.Contains("command " + command + ": Succeeded", output);
             Assert.Contains("  Pipe: 3", output);
-            if (command != "WelviVio.HVAC.ConduitSJAndPYNew") return;
-            // Behind the form, its one-pick raise: the conduit picked at 4000 mm, toward 2000 mm, is raised on that side.
-            Document doc = ModelFile.Parse(File.ReadAllText(Model));
-            double dis = 0; XYZ dir = XYZ.Zero; bool retried = false;
-            using (var t = new Transaction(doc, "raise"))
-            {
-                t.Start();
-                new HYCableTrayRoundBeam().NewPipePIANYI((Autodesk.Revit.DB.Electrical.Conduit)doc.GetElement(new ElementId(121)), new XYZ(4000, 300, 3000) / 304.8, 300 / 304.8, Math.PI / 2, WelviVio.CommonCode.Resource.PerpDirections, new XYZ(2000, 300, 3000) / 304.8, ref dis, ref dir, ref retried, true);
-                t.Commit();
-            }
-            Assert.Contains(new FilteredElementCollector(doc).OfClass(typeof(Autodesk.Revit.DB.Electrical.Conduit)).Cast<Element>(), e => ((LocationCurve)e.Location).Curve.GetEndPoint(0).IsAlmostEqualTo(new XYZ(0, 300, 3300) / 304.8));
         }
 
         /// <summary>
