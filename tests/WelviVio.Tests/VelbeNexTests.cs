@@ -339,6 +339,10 @@ namespace WelviVio.Tests
             Assert.Equal(Math.Round(Math.Sqrt(7000.0 * 7000.0 + 4000.0 * 4000.0), 3), VelbeNexJobs.Mm(way.Length));
             // On the room's level (3000 mm), whatever the picks' height.
             Assert.Equal(3000.0, VelbeNexJobs.Mm(way.GetEndPoint(0).Z));
+            // A room bounded by room separation lines only (no wall to keep clear of): the way is drawn all the same.
+            ExternalCommandData separated = VelbeNexJobs.Open(Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(StartTests.BinDir)), "tests", "models", "velbenex-separated-room.xml"));
+            VelbeNexJobs.Run(new CmdShortPathTest(), separated, out _);
+            Assert.Contains(VelbeNexJobs.All<ModelCurve>(VelbeNexJobs.Doc(separated)), c => VelbeNexJobs.Mm(c.GeometryCurve.Length) == Math.Round(Math.Sqrt(4000.0 * 4000.0 + 2000.0 * 2000.0), 3));
         }
 
         [Fact]

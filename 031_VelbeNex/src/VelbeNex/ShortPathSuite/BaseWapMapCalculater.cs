@@ -286,12 +286,12 @@ namespace VelbeNex.ShortPathSuite
 
             foreach (Line useLine in lstLines)
             {
-                bIntersect = false;
+                bIntersect = true;
                 foreach (BaseCurveBean oBean in m_lstAllCanNotGoCurves)
                 {
                     // Any result other than Overlap is accepted, so touching or collinear contact
                     // with a blocked curve does not reject the line. With an empty blocked list
-                    // the loop never runs, bIntersect stays false, and every line is rejected.
+                    // the loop never runs and every line is accepted.
                     if (useLine.Intersect(oBean.ThisCurve) != SetComparisonResult.Overlap)
                     {
                         bIntersect = true;
