@@ -676,7 +676,7 @@ namespace WelviVio.HVAC
                                 if (firstPipe.IsIntersection(secondPipe.Piping))
                                 {
                                     beatchPipe.Add(firstPipe.Piping);
-                                    beatchPipe.Add(thirdPipe.Piping);
+                                    beatchPipe.Add(fourPipe.Piping);
                                     beatchPipe.Add(secondPipe.Piping);
                                     beatchPipe.Add(secondPipe.Piping);
                                     NewCrossFitting(ref beatchPipe, true);

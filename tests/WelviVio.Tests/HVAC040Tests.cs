@@ -36,6 +36,8 @@ namespace WelviVio.Tests
             string output = StartTests.RunThroughHost("WelviVio.HVAC.HYPipeSomeConnect", Pipes, "<picks><pick ids=\"201 202\"/></picks>");
             Assert.Contains("HYPipeSomeConnect: Succeeded", output);
             Assert.Contains("FamilyInstance: 1", output);
+            // Four picked: unequal branches (the first and last) and a main in two pieces, made one: a cross where they meet (none was made).
+            Assert.Contains("added FamilyInstance 100002 \"Standard\" at (0, 3000, 6000)", StartTests.RunThroughHost("WelviVio.HVAC.HYPipeSomeConnect", Model040("cross-unequal")));
         }
 
         [Fact]
