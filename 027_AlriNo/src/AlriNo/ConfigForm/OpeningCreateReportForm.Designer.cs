@@ -349,60 +349,60 @@ namespace AlriNo.ConfigForm
 			// 
 			// Column4
 			// 
-			this.Column4.HeaderText = "孔洞编号";
+			this.Column4.HeaderText = "轴网标高-X1-Y2";
 			this.Column4.Name = "Column4";
 			this.Column4.ReadOnly = true;
 			this.Column4.Width = 35;
 			// 
 			// 轴网标高Y1X2
 			// 
-			this.轴网标高Y1X2.HeaderText = "轴网标高-X1-Y2";
+			this.轴网标高Y1X2.HeaderText = "轴网标高-Y1-X2";
 			this.轴网标高Y1X2.Name = "轴网标高Y1X2";
 			this.轴网标高Y1X2.ReadOnly = true;
 			this.轴网标高Y1X2.Width = 35;
 			// 
 			// 楼层平面名称
 			// 
-			this.楼层平面名称.HeaderText = "轴网标高-Y1-X2";
+			this.楼层平面名称.HeaderText = "所属构件";
 			this.楼层平面名称.Name = "楼层平面名称";
 			this.楼层平面名称.ReadOnly = true;
 			this.楼层平面名称.Width = 80;
 			// 
 			// 编辑
 			// 
-			this.编辑.HeaderText = "所属构件";
+			this.编辑.HeaderText = "宿主构件";
 			this.编辑.Name = "编辑";
 			this.编辑.ReadOnly = true;
 			this.编辑.Width = 80;
 			// 
 			// 管道规格
 			// 
-			this.管道规格.HeaderText = "宿主构件";
+			this.管道规格.HeaderText = "楼层平面名称";
 			this.管道规格.Name = "管道规格";
 			this.管道规格.ReadOnly = true;
 			this.管道规格.Width = 120;
 			// 
 			// 孔洞尺寸
 			// 
-			this.孔洞尺寸.HeaderText = "楼层平面名称";
+			this.孔洞尺寸.HeaderText = "孔洞尺寸";
 			this.孔洞尺寸.Name = "孔洞尺寸";
 			this.孔洞尺寸.ReadOnly = true;
 			// 
 			// 洞口尺寸
 			// 
-			this.洞口尺寸.HeaderText = "孔洞尺寸";
+			this.洞口尺寸.HeaderText = "洞口尺寸";
 			this.洞口尺寸.Name = "洞口尺寸";
 			this.洞口尺寸.ReadOnly = true;
 			// 
 			// 设计日期
 			// 
-			this.设计日期.HeaderText = "洞口尺寸";
+			this.设计日期.HeaderText = "设计日期";
 			this.设计日期.Name = "设计日期";
 			this.设计日期.ReadOnly = true;
 			// 
 			// 备注信息
 			// 
-			this.备注信息.HeaderText = "设计日期";
+			this.备注信息.HeaderText = "备注信息";
 			this.备注信息.Name = "备注信息";
 			// 
 			// OpeningCreateReportForm
