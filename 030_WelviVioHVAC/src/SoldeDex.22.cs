@@ -120,12 +120,12 @@ namespace WelviVio.HVAC
                     Pipe splitpipe1 = null;
                     Pipe splitpipe2 = null;
                     //分割返回后 方向问题 生成弯头 支管方向错误
-                    double originDir = (splitPips[0].Location as LocationCurve).Curve.GetHYEndPoint(0).X / 2
-                        + (splitPips[0].Location as LocationCurve).Curve.GetHYEndPoint(1).X / 2
-                        - (newPipe1.Location as LocationCurve).Curve.GetHYEndPoint(0).X;
-                    double newDir = (newPipe2.Location as LocationCurve).Curve.GetHYEndPoint(0).X / 2
-                        + (newPipe2.Location as LocationCurve).Curve.GetHYEndPoint(1).X / 2
-                        - (newPipe1.Location as LocationCurve).Curve.GetHYEndPoint(0).X;
+                    double originDir = ((splitPips[0].Location as LocationCurve).Curve.GetHYEndPoint(0) / 2
+                        + (splitPips[0].Location as LocationCurve).Curve.GetHYEndPoint(1) / 2
+                        - (newPipe1.Location as LocationCurve).Curve.GetHYEndPoint(0)).DotProduct(v);
+                    double newDir = ((newPipe2.Location as LocationCurve).Curve.GetHYEndPoint(0) / 2
+                        + (newPipe2.Location as LocationCurve).Curve.GetHYEndPoint(1) / 2
+                        - (newPipe1.Location as LocationCurve).Curve.GetHYEndPoint(0)).DotProduct(v);
                     if (originDir * newDir < 0)
                     {
                         splitpipe1 = splitPips[0];
@@ -271,12 +271,12 @@ namespace WelviVio.HVAC
                     Pipe splitpipe1 = null;
                     Pipe splitpipe2 = null;
                     //分割返回后 方向问题 生成弯头 支管方向错误
-                    double originDir = (splitPips[0].Location as LocationCurve).Curve.GetHYEndPoint(0).X / 2
-                        + (splitPips[0].Location as LocationCurve).Curve.GetHYEndPoint(1).X / 2
-                        - (newPipe1.Location as LocationCurve).Curve.GetHYEndPoint(0).X;
-                    double newDir = (newPipe2.Location as LocationCurve).Curve.GetHYEndPoint(0).X / 2
-                        + (newPipe2.Location as LocationCurve).Curve.GetHYEndPoint(1).X / 2
-                        - (newPipe1.Location as LocationCurve).Curve.GetHYEndPoint(0).X;
+                    double originDir = ((splitPips[0].Location as LocationCurve).Curve.GetHYEndPoint(0) / 2
+                        + (splitPips[0].Location as LocationCurve).Curve.GetHYEndPoint(1) / 2
+                        - (newPipe1.Location as LocationCurve).Curve.GetHYEndPoint(0)).DotProduct(v);
+                    double newDir = ((newPipe2.Location as LocationCurve).Curve.GetHYEndPoint(0) / 2
+                        + (newPipe2.Location as LocationCurve).Curve.GetHYEndPoint(1) / 2
+                        - (newPipe1.Location as LocationCurve).Curve.GetHYEndPoint(0)).DotProduct(v);
                     if (originDir * newDir < 0)
                     {
                         splitpipe1 = splitPips[0];

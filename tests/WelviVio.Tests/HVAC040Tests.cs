@@ -77,6 +77,20 @@ namespace WelviVio.Tests
             Assert.Contains("(WelviVio.HVAC.PipeRoundBeamForm) closed by the host", output);
             Assert.Contains("Pipe: 4", output);
             Assert.DoesNotContain("FamilyInstance", output);
+
+            // Behind its window, as its OK calls SoldeDex.PipeRoundBeam: pipe 202 (along Y), one point past its end, in either order:
+            // the piece on the far side is kept, the rest lifted 500 (the sides were told by X alone: 202 was deleted, the piece under the lift kept).
+            Func<bool, bool> keeps = reversed =>
+            {
+                Document doc = ModelFile.Load(Pipes);
+                var pipe = (Pipe)doc.GetElement(new ElementId(202));
+                var points = new List<XYZ> { new XYZ(6000, 6000, 3000) / 304.8, new XYZ(6000, 2000, 3000) / 304.8 };
+                if (reversed) points.Reverse();
+                new Transaction(doc, "beam").Start();
+                new SoldeDex().PipeRoundBeam(new List<Pipe> { pipe, pipe }, points, 500 / 304.8, Math.PI / 4, new List<ElementId>());
+                return doc.GetElement(new ElementId(202)) is Pipe kept && ((LocationCurve)kept.Location).Curve.GetEndPoint(1).IsAlmostEqualTo(new XYZ(6000, 2000, 3000) / 304.8);
+            };
+            Assert.True(keeps(false) && keeps(true));
         }
 
         private static readonly string Sprinklers = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(StartTests.BinDir)), "tests", "models", "hvac040-sprinklers.xml");
