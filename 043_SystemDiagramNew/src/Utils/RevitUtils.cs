@@ -797,9 +797,7 @@ namespace SystemDiagramNew.Utils
             if (textNode != null)
             {
                 textNode.TextNoteType = WriteMarkTextNoteType(drawView.Document);
-                // AngleTo returns an unsigned angle between 0 and π. Directions below the X axis
-                // therefore give the same rotation as their mirror above it.
-                double radiant = xdir.AngleTo(XYZ.BasisX);
+                double radiant = XYZ.BasisX.AngleOnPlaneTo(xdir, XYZ.BasisZ);
                 var axisLine = Line.CreateUnbound(ptTextCenterXY, XYZ.BasisZ);
                 // The note is rotated about a vertical axis through the anchor point so the text
                 // follows the drawing direction without moving off the point.
