@@ -25,7 +25,9 @@ namespace WelviVio.Tests
             host.Shutdown(output);
             Assert.Contains("command BrideRex.CmdOpeningDetail stopped", output.ToString());
             Assert.Contains("WPF does not run under Mono", output.ToString());
-            // Past the check, its views chosen (the current one, as ticked), each is copied under its detail name.
+            // Past the check, its views chosen (the current one, as ticked), each is copied under its detail name; the
+            // settings' grid choice measures the duct through the wall from the grid along it (grid 1), at its height.
+            OpeningViewDataSetForm.BRadSelGrid = true;
             var data = new Autodesk.Revit.UI.ExternalCommandData(new Autodesk.Revit.UI.UIApplication(ModelFile.Load(Model)));
             object exporter = System.Activator.CreateInstance(typeof(CmdOpeningDetail).Assembly.GetType("WallOpeningExport.OpeningDetailExporter"), data);
             using (var timer = new System.Windows.Forms.Timer { Interval = 200 })
@@ -35,6 +37,8 @@ namespace WelviVio.Tests
                 exporter.GetType().GetMethod("Execute").Invoke(exporter, null);
             }
             Assert.Contains(new FilteredElementCollector(data.Application.ActiveUIDocument.Document).OfClass(typeof(ViewPlan)).ToElements(), v => v.Name == "1134Level 11122");
+            OpeningViewDataSetForm.BRadSelGrid = false;
+            Assert.Contains(new FilteredElementCollector(data.Application.ActiveUIDocument.Document).OfClass(typeof(CurveElement)).Cast<CurveElement>(), l => l.GeometryCurve.GetEndPoint(0).IsAlmostEqualTo(new XYZ(0, 0, 2000 / 304.8)));
         }
 
         [Fact]

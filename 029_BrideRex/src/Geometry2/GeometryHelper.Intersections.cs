@@ -6,7 +6,7 @@ namespace Geometry2
 {
     /// <summary>
     /// The element searches the opening export calls: elements of a category meeting an opening's host, which hosts
-    /// are searched, and the two parallel edges of a slab outline next to an opening.
+    /// are searched, and the grid pair next to an opening at its height.
     /// </summary>
     partial class GeometryHelper
     {
@@ -35,31 +35,12 @@ namespace Geometry2
         }
 
         /// <summary>
-        /// Of the outline's lines, the two parallel to each other that lie nearest the point (summed distance); an
-        /// empty list when no two are parallel.
+        /// A grid crossing's two lines (they cross, never parallel) at the point's height, as 029's other grid paths
+        /// take them.
         /// </summary>
         public static List<Curve> SetOfTwoCurvesAreParallel(List<Curve> curves, XYZ point)
         {
-            List<Curve> result = new List<Curve>();
-            List<Line> lines = curves.OfType<Line>().ToList();
-            double best = double.MaxValue;
-            for (int i = 0; i < lines.Count; i++)
-            {
-                for (int j = i + 1; j < lines.Count; j++)
-                {
-                    if (lines[i].Direction.CrossProduct(lines[j].Direction).GetLength() > 0.0001)
-                    {
-                        continue;
-                    }
-                    double distance = lines[i].Distance(point) + lines[j].Distance(point);
-                    if (distance < best)
-                    {
-                        best = distance;
-                        result = new List<Curve> { lines[i], lines[j] };
-                    }
-                }
-            }
-            return result;
+            return ProjectCurvesToElevation(curves, point);
         }
     }
 }

@@ -155,7 +155,7 @@ namespace WallOpeningDetails
                 return false;
             }
             Curve CurveFirst = Geometry2.GeometryHelper.GetLocationCurve(o.HostElement);
-            // Takes the two slab edges that are parallel to each other near the opening. The edge
+            // Takes the two grid lines of the nearest crossing at the opening's height. The one
             // parallel to the host element's location line, within 0.0001, is used as the short
             // side.
             List<Curve> cze = Geometry2.GeometryHelper.SetOfTwoCurvesAreParallel(pDicLines, s);
