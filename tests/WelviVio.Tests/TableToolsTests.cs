@@ -77,7 +77,8 @@ namespace WelviVio.Tests
                 : new GraphPaperDirectoryCreator(cmdData).CreateTableBody(infos.EffectiveColumnParameterList(), GraphPaperDirectoryCreator.GetViewSheetList(cmdData));
             Document document = cmdData.Application.ActiveUIDocument.Document;
             Assert.Equal(Autodesk.Revit.UI.Result.Succeeded, new TableTools.Kits.TableDrawingToRevitKit(cmdData, infos).Drawing(false));
-            Assert.Contains(new FilteredElementCollector(document).OfClass(typeof(TextNote)).Cast<TextNote>(), note => note.Text == cellText);
+            // Centred on its cell's middle, as the drawing asks (TEF_ALIGN_LEFT is 0: every text was left-aligned there).
+            Assert.Contains(new FilteredElementCollector(document).OfClass(typeof(TextNote)).Cast<TextNote>(), note => note.Text == cellText && note.HorizontalAlignment == HorizontalTextAlignment.Center);
             Assert.True(new FilteredElementCollector(document).OfClass(typeof(DetailLine)).GetElementCount() >= 4);
         }
 

@@ -564,7 +564,7 @@ namespace WelviVio.Revit
 			double sAngle = xyz.AngleOnPlaneTo(baseVec, xyz1);
 			TextNoteOptions textNoteOptions1 = new TextNoteOptions();
 			textNoteOptions1.Rotation = sAngle;
-			if (((TextAlignFlags.TEF_ALIGN_LEFT & textAlign) == TextAlignFlags.TEF_ALIGN_LEFT))
+			if ((textAlign & (TextAlignFlags.TEF_ALIGN_RIGHT | TextAlignFlags.TEF_ALIGN_CENTER)) == 0)
 			{
 				textNoteOptions1.HorizontalAlignment = HorizontalTextAlignment.Left;
 			}
