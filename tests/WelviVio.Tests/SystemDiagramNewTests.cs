@@ -182,9 +182,17 @@ namespace WelviVio.Tests
                 File.WriteAllText(legends, "<LegendGroup><legendGroup><Name>阀门</Name>" + region("LeftLink") + region("RightLink") + region("TopLink") + region("BottomLink") + "</legendGroup></LegendGroup>");
                 Document document = VelbeNexJobs.Doc(RunPressing(new CmdSystemDiagram(), "systemdiagram-valves.xml", "<pick ids=\"101\"/>", "OKButton"));
                 Assert.Equal(6126.3, VelbeNexJobs.Mm(VelbeNexJobs.All<FilledRegion>(document).First().GetBoundaries()[0].OfType<Arc>().Single().Evaluate(0.5, true).Y), 1);
+                // A legend's text 1 ft right of its base point, at the dialog's legend scale 2: 2 ft right of the first valve, as
+                // its lines are scaled (it was left unscaled, at 2304.8).
+                string note(string link) => "<" + link + "><SubNode><TextNoteInfo><Text>V</Text><Position><X>1</X></Position></TextNoteInfo></SubNode></" + link + ">";
+                File.WriteAllText(legends, "<LegendGroup><legendGroup><Name>阀门</Name>" + note("LeftLink") + note("RightLink") + note("TopLink") + note("BottomLink") + "</legendGroup></LegendGroup>");
+                SystemDiagramOption.Instance.ScaleLegend = 2;
+                document = VelbeNexJobs.Doc(RunPressing(new CmdSystemDiagram(), "systemdiagram-valves.xml", "<pick ids=\"101\"/>", "OKButton"));
+                Assert.Contains(VelbeNexJobs.All<TextNote>(document), n => n.Text == "V" && VelbeNexJobs.Mm(n.Coord.X) == 2609.6);
             }
             finally
             {
+                SystemDiagramOption.Instance.ScaleLegend = 1;
                 File.Delete(legends);
                 File.Delete(mapping);
             }

@@ -778,10 +778,10 @@ namespace SystemDiagramNew.TypeDefinition
 
             var lines = CreateDetailCurveArray(view, CArray, symbolPlaceType, placeTrafrom);
 
-            // The same shift by -symbol.Position is applied here for text, because note centres
-            // are in legend coordinates.
+            // The same shift by -symbol.Position and scale are applied here for text, because note
+            // centres are in legend coordinates.
             var translate = Autodesk.Revit.DB.Transform.CreateTranslation(-symbol.Position);
-            placeTrafrom = placeTrafrom.Multiply(translate);
+            placeTrafrom = placeTrafrom.Multiply(transform).Multiply(translate);
 
             /*创建标注*/
             List<TextNote> tags = GenerateTextNote(view, symbol, transform, placeTrafrom);
