@@ -41,7 +41,7 @@
 //   </element>
 //   <element class="FilledRegion" type=".." view=".."><loop><pt x="0" y="0"/>...</loop></element>   (first loop outer, others holes)
 //   <element class="Floor" type=".." level="11" thickness="200"><loop><pt x="0" y="0"/>...</loop></element>  (top at the level)
-//   <element class="RevitLinkInstance" name="Linked"><model ...>...</model></element>          (the linked model inline)
+//   <element class="RevitLinkInstance" name="Linked"><model ...>...</model></element>          (the linked model inline; a <point x y z rotation/> in it places it)
 //   <element class="ViewPlan" viewType="FloorPlan" level="11" scale="100" name="Level 1"/>  (without type: the model's first
 //                                                   ViewFamilyType of its family, else the document's default one)
 //   <element class="TextNote" view="301" text="Hello"><point .../></element>   (width="..": the text box's width on paper)

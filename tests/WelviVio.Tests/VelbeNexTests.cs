@@ -390,6 +390,12 @@ namespace WelviVio.Tests
             limited.OfCalss(typeof(Wall));
             limited.AddViewLimit(new BoundingBoxIsInsideFilter(new Outline(new XYZ(-1, -1, -1), new XYZ(31, 1, 20))));
             Assert.Single(limited.ToBeans());
+            // CmdOfViewLimit's box on a link turned 90° and a link nested in it: each one's wall lies inside.
+            FilteredElementCollectorLinkDocument turned = new FilteredElementCollectorLinkDocument(ModelFile.Load(Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(StartTests.BinDir)), "tests", "models", "velbenex-turned-link.xml")));
+            turned.OfCalss(typeof(Wall));
+            turned.AddViewLimit(new BoundingBoxIsInsideFilter(new Outline(new XYZ(-119.122586321865, -66.0759824410856, 0), new XYZ(123.659565909106, 68.4384532544525, 13.3))));
+            Assert.Contains(turned.ToBeans(), b => b.ElementId == 131);
+            Assert.Contains(turned.ToBeans(), b => b.ElementId == 141);
         }
 
         [Fact]

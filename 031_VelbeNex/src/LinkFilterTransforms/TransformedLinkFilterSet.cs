@@ -265,7 +265,9 @@ namespace LinkFilterTransforms
         {
             maxPoint = TransformUtility.TransformUtilityMethod.TransformPoint(outline.MaximumPoint, this.transform);
             minPoint = TransformUtility.TransformUtilityMethod.TransformPoint(outline.MinimumPoint, this.transform);
-            outline = new Outline(minPoint, maxPoint);
+            // The box round all eight corners moved, as a turned link swaps or skews its corners.
+            List<XYZ> corners = Enumerable.Range(0, 8).Select(i => TransformUtility.TransformUtilityMethod.TransformPoint(new XYZ(((i & 1) == 0 ? outline.MinimumPoint : outline.MaximumPoint).X, ((i & 2) == 0 ? outline.MinimumPoint : outline.MaximumPoint).Y, ((i & 4) == 0 ? outline.MinimumPoint : outline.MaximumPoint).Z), this.transform)).ToList();
+            outline = new Outline(new XYZ(corners.Min(p => p.X), corners.Min(p => p.Y), corners.Min(p => p.Z)), new XYZ(corners.Max(p => p.X), corners.Max(p => p.Y), corners.Max(p => p.Z)));
 
             return outline;
         }

@@ -17,7 +17,13 @@ namespace Autodesk.Revit.DB
 		/// <summary>The linked model, when the model file holds it (else none is loaded).</summary>
 		internal Document linkDocument;
 		public Document GetLinkDocument() => linkDocument;
-		public override Transform GetTransform() => Transform.Identity;
+		/// <summary>Where the linked model is placed: its point and turn about Z (a model file's &lt;point&gt;), else where it was drawn.</summary>
+		public override Transform GetTransform()
+		{
+			Transform transform = Transform.CreateRotation(XYZ.BasisZ, (Location as LocationPoint)?.Rotation ?? 0.0);
+			transform.Origin = (Location as LocationPoint)?.Point ?? XYZ.Zero;
+			return transform;
+		}
 	}
 
 	public enum ExternalFileReferenceType

@@ -429,7 +429,7 @@ namespace Autodesk.Revit.DB
 {
 	public partial class RevitLinkInstance
 	{
-		/// <summary>A linked model here is placed where it was drawn.</summary>
-		public new Transform GetTotalTransform() => Transform.Identity;
+		/// <summary>A linked model is placed by its own transform.</summary>
+		public new Transform GetTotalTransform() => GetTransform();
 	}
 }

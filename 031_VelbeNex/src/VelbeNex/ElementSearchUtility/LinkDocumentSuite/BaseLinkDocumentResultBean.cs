@@ -150,7 +150,8 @@ namespace VelbeNex.ElementSearchUtility.LinkDocumentSuite
                 }
                 else
                 {
-                    useTransform = useTransform.Multiply(var.GetTotalTransform());
+                    // The enclosing link's placement comes after the one it holds.
+                    useTransform = var.GetTotalTransform().Multiply(useTransform);
                 }
 
             }
