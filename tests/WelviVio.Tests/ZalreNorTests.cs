@@ -208,7 +208,7 @@ namespace WelviVio.Tests
         }
 
         [Fact]
-        public void SavingWithoutTheDatabaseDriverAnswersFalse()
+        public void SavingARowTheDatabaseRefusesAnswersFalseAndReadsNothing()
         {
             var manager = new ORMManger(new SqlliteConfigurationPacker(Path.Combine(Path.GetTempPath(), "zalrenor.db")));
             Assert.False(manager.TrySaveOrUpDate(new Note { Text = "x" }));
