@@ -99,6 +99,18 @@ namespace WelviVio.Tests
             Assert.All(((Group)preview).GetMemberIds(), id => Assert.Equal(0.25, ((Arc)((CurveElement)doc.GetElement(id)).GeometryCurve).Radius, 6));
         }
 
+        /// <summary>A floor opening turned by its angle is previewed turned, as it is placed (the preview lay along X whatever the angle).</summary>
+        [Fact]
+        public void TurnedFloorOpeningsPreviewIsTurnedWithIt()
+        {
+            Document doc = Open(Model);
+            var opening = new DbRectFloorOpening { m_strGuid = Guid.NewGuid().ToString(), m_profile = new OpeningProfileRect { m_position = new XYZ(3, 3, 10), m_directionProfile = XYZ.BasisZ, m_directionCutObj = XYZ.BasisZ, m_dPoleSize = "2X1", m_angle = Math.PI / 2 } };
+            Element preview;
+            Assert.True(opening.CreateOpeningPreviewInstance(out preview, new PreViewScene(doc, ElementId.InvalidElementId)));
+            List<double> xs = ((Group)preview).GetMemberIds().Select(id => ((CurveElement)doc.GetElement(id)).GeometryCurve.GetEndPoint(0).X).ToList();
+            Assert.Equal(1.0, xs.Max() - xs.Min(), 6);
+        }
+
         /// <summary>A round beam opening records its height range as centre ± radius (it took half the radius), and its data reads back whole.</summary>
         [Fact]
         public void RoundBeamOpeningRecordsItsHeightRange()

@@ -124,6 +124,8 @@ namespace SeltaZo.DbOpening
 				pts.Add(val2);
 				pts.Add(val3);
 				pts.Add(val4);
+				Transform turn = Transform.CreateRotationAtPoint(XYZ.BasisZ, obj.m_angle, position);
+				pts = pts.ConvertAll(turn.OfPoint);
 				SketchPlane val5 = null;
 				if (!CommonInterface.CreateSketchPlane(preViewScene.m_doc, XYZ.BasisZ, origin, ref val5) || val5 == null)
 				{
@@ -162,6 +164,7 @@ namespace SeltaZo.DbOpening
 				pts.Add(val8);
 				pts.Add(val9);
 				pts.Add(val10);
+				pts = pts.ConvertAll(turn.OfPoint);
 				// Reset so that a stale plane from the upper outline cannot pass the null check.
 				val5 = null;
 				if (!CommonInterface.CreateSketchPlane(preViewScene.m_doc, XYZ.BasisZ, val6, ref val5) || val5 == null)
