@@ -112,7 +112,11 @@ namespace TalreTor
             AddDetailCurve(curveInfoList, tscale, pjView);
             AddTextNote(textInfoList, tscale, pjView);
             // AddSymbols sets _symbolName, which the caller uses to find the type after loading.
-            AddSymbols(ref _symbolName, ref message);
+            if (AddSymbols(ref _symbolName, ref message) != Result.Succeeded)
+            {
+                transaction.RollBack();
+                return rvt;
+            }
 
             transaction.Commit();
 
@@ -326,9 +330,9 @@ namespace TalreTor
                 copyTextType.get_Parameter(
                             BuiltInParameter.TEXT_SIZE).Set(param_size);
 
-                double param_size2 =
+                int param_size2 =
                         textNote.get_Parameter(
-                            BuiltInParameter.TEXT_STYLE_UNDERLINE).AsDouble();
+                            BuiltInParameter.TEXT_STYLE_UNDERLINE).AsInteger();
 
                 copyTextType.get_Parameter(
                             BuiltInParameter.TEXT_STYLE_UNDERLINE).Set(param_size2);
