@@ -126,8 +126,8 @@ namespace TalreTor
             XYZ org = JigGeometry.TransformPoint(Origin, matrix);
             if (transformCoordinateSystem)
             {
-                BaseVec = JigGeometry.TransformPoint(BaseVec, matrix);
-                UpVec = JigGeometry.TransformPoint(UpVec, matrix);
+                BaseVec = matrix.OfVector(BaseVec);
+                UpVec = matrix.OfVector(UpVec);
             }
             return new JigTextInfo(theTextNoteType, org, BaseVec, UpVec, TextAlign, LineWidth, StrText);
         }
@@ -140,8 +140,8 @@ namespace TalreTor
             Origin = JigGeometry.TransformPoint(Origin, matrix);
             if (transformCoordinateSystem)
             {
-                BaseVec = JigGeometry.TransformPoint(BaseVec, matrix);
-                UpVec = JigGeometry.TransformPoint(UpVec, matrix);
+                BaseVec = matrix.OfVector(BaseVec);
+                UpVec = matrix.OfVector(UpVec);
             }
         }
     }
