@@ -102,6 +102,10 @@ namespace TalreTor
             // Original geometry is in family coordinates. The instance transform moves it to where
             // the instance sits in the project.
             GeometryElement geometryElement = element.GetOriginalGeometry(m_geomertyOption);
+            if (null == geometryElement)
+            {
+                return;
+            }
             geometryElement = geometryElement.GetTransformed(element.GetTransform());
 
             if (null == geometryElement)
