@@ -71,7 +71,8 @@ namespace WelviVio.Controls
             {
 
                 // 设置当前列
-                (this.CurrentCell.OwningColumn as DataGridViewComboBoxColumnEx).Items.Add(ss.Text);
+                if (!(this.CurrentCell.OwningColumn as DataGridViewComboBoxColumnEx).Items.Contains(ss.Text))
+                    (this.CurrentCell.OwningColumn as DataGridViewComboBoxColumnEx).Items.Add(ss.Text);
                 // The typed text is added to the column's items before it is stored, so the cell
                 // value is one of its items.
                 this.CurrentCell.Value = ss.Text;
