@@ -45,8 +45,8 @@ namespace WelviVio.Controls
                     this.Close();
                 }
             }
-            // Returning false leaves the key to normal processing, even after Close.
-            return false;
+            // The key is passed on to the base processing, even after Close.
+            return base.ProcessCmdKey(ref msg, keyData);
         }
 
 		private void HYBaseForm_Load(object sender, EventArgs e)
