@@ -118,6 +118,7 @@ namespace WelviVio.Controls
             HYGridViewNumbericColumn column = (HYGridViewNumbericColumn)base.Clone();
             column.IsInt = this.IsInt;
             column.IsPositive = this.IsPositive;
+            column.ValueRange = this.ValueRange;
 
             return column;
         }
