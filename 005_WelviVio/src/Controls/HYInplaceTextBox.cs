@@ -112,6 +112,7 @@ namespace WelviVio.Controls
                     }
                 }
             }
+            modified = false;
             this.Hide();
             // Cleared so that a later Leave finds no cell and does not write again.
             ParentCell = null;
