@@ -76,8 +76,7 @@ namespace WelviVio.Controls
 
         protected override void OnKeyPress(KeyPressEventArgs e)
         {
-            // Reset on every key so only a key rejected in this call makes the next OnTextChanged
-            // skip validation.
+            // Set only while this key is processed, so a later text change is still validated.
             this.keyRejected = false;
             if (this.IsNumber == InputSelection.number)
             {
@@ -125,6 +124,7 @@ namespace WelviVio.Controls
                 e.Handled = true;
             }
             base.OnKeyPress(e);
+            this.keyRejected = false;
         }
 
         protected override void OnLeave(EventArgs e)
