@@ -107,9 +107,9 @@ namespace WelviVio.Controls
         /// <returns></returns>
         public List<string[]> ReadPipingFittingSetInfo(string nodeName)
         {
-            // The document's first child node is taken as the root, and the named node is searched
+            // The document's root element is taken as the root, and the named node is searched
             // among that root's children.
-            XmlNode root = xmldoc.ChildNodes[0];
+            XmlNode root = xmldoc.DocumentElement;
             XmlNodeList nodes = xmldoc.SelectSingleNode(root.Name).ChildNodes;
 
             XmlNodeList subnodes = null;
@@ -133,7 +133,7 @@ namespace WelviVio.Controls
             }
             // Returns null when no child of the root has the given name, and an empty list when
             // that node exists but has no children. Each entry holds the child's name at index 0
-            // and its Value at index 1.
+            // and its text at index 1.
             if (isfind)
             {
                 foreach (XmlNode item in subnodes)
@@ -141,7 +141,7 @@ namespace WelviVio.Controls
 
                     string[] newValue = new string[2];
                     newValue[0] = item.Name;
-                    newValue[1] = item.Value;
+                    newValue[1] = item.InnerText;
                     retValue.Add(newValue);
                 }
             }
