@@ -71,6 +71,10 @@ namespace WelviVio.LIB.HYControls
             // The host window gets focus first so the Escape injected next lands there and not in
             // this dialog. This relies on hWndNewRevit, which only the two-argument constructor
             // sets.
+            if (hWndNewRevit == null)
+            {
+                return;
+            }
             SendMessage(hWndNewRevit.Handle, WM_SETFOCUS, System.IntPtr.Zero, System.IntPtr.Zero);
             // Key down and key up are sent as a pair. Without the key-up, the system would treat
             // Escape as still held.
