@@ -453,7 +453,7 @@ namespace WelviVio.LIB
             int iCount = -1;
             try
             {
-                cmd.CommandText = "select @@rowcount as RCount ";
+                cmd.CommandText = "select changes() as RCount ";
                 SQLiteDataReader dataReader = cmd.ExecuteReader();
                 if (dataReader.Read())
                 {
