@@ -1378,11 +1378,11 @@ namespace WelviVio.LIB
             foreach (string s in lstPath)
             {
                 List<string> lstFile = GetAddinFileList(s, true);
-                // Returns false at the first version folder with no .addin files, and folders
-                // later in the list are not visited.
+                // A version folder with no .addin files is skipped, and the folders later in the
+                // list are still visited.
                 if (lstFile.Count == 0)
                 {
-                    return false;
+                    continue;
                 }
 
                 foreach (string f in lstFile)
