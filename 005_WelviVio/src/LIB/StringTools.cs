@@ -23,7 +23,7 @@ namespace WelviVio.LIB
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string DoubleToString(double dValue,int precision=3)
         {
-            char point = '.';//point
+            char point = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator[0];//point
 
             char[] zeroChars = new char[] { '0' };
             string strDou;
@@ -40,7 +40,9 @@ namespace WelviVio.LIB
             if (strDou.IndexOf(point) > 0)
             {
                 string format = string.Format("F{0}",precision);
-                strDou = dValue.ToString(format).TrimEnd(zeroChars);
+                strDou = dValue.ToString(format);
+                if (strDou.IndexOf(point) > 0)
+                    strDou = strDou.TrimEnd(zeroChars);
                 // The point is trimmed only after the zeros, so a whole value loses its dangling
                 // separator.
                 strDou = strDou.TrimEnd(point);
