@@ -407,9 +407,8 @@ namespace WelviVio.LIB
         public static XmlElement GetXmlElement(string pathName, string rootNode)
         {
             XmlDocument xmlDoc = LoadXml(pathName, rootNode);
-            // Assumes the first child is the XML declaration, so the next sibling is the root; a
-            // file without a declaration yields a different node.
-            return (XmlElement)xmlDoc.FirstChild.NextSibling;
+            // Returns the document's root element, whether or not the file has a declaration.
+            return xmlDoc.DocumentElement;
         }
 
         /// <summary>
@@ -515,8 +514,8 @@ namespace WelviVio.LIB
             {
                 XmlDocument doc = new XmlDocument();
                 doc.Load(xmlPath);
-                // Reads the file directly and assumes a declaration comes before the root.
-                var root = doc.FirstChild.NextSibling;
+                // Reads the file directly and uses its root element.
+                var root = doc.DocumentElement;
                 //创建父节点
                 var parentNode = root.SelectSingleNode(parentName);
                 if (parentNode == null)
