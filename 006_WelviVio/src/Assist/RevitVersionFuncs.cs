@@ -644,9 +644,9 @@ namespace Assist
         {
             if (xyzList.Count > 2)
             {
-                // Removes at index 1 once for each interior point of the new list, then inserts
-                // the new interior points in order.
-                for (int i = 1; i < xyzList.Count - 1; i++)
+                // Removes every existing interior vertex at index 1, then inserts the new
+                // interior points in order.
+                while (wire.NumberOfVertices > 2)
                 {
                     wire.RemoveVertex(1);
                 }
