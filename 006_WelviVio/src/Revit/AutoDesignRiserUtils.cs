@@ -242,10 +242,12 @@ namespace WelviVio.Revit
                 //存在方向一致的情况删除中间管子简化预览
                 XYZ direction1 = tmpNode.PointOut.Subtract(tmpNode.PointIn).Normalize();
                 XYZ direction2 = next.PointOut.Subtract(next.PointIn).Normalize();
-                if (direction2.IsAlmostEqualTo(direction1, 0.0001) == false)
+                if (direction2.IsAlmostEqualTo(direction1, 0.0001) == false ||
+                    (next.SubElementNodes != null && next.SubElementNodes.Count > 0))
                 {
-                    // At the first change of direction the rest of the chain is simplified from
-                    // that node on, and the current node is returned.
+                    // At the first change of direction, or where the next node has branches, the
+                    // rest of the chain is simplified from that node on, and the current node is
+                    // returned.
                     AnalysisCurveNode(next);
                     return tmpNode;
                 }
