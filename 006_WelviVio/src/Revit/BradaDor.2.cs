@@ -71,6 +71,8 @@ namespace WelviVio.Revit
             }
             else
             {
+                if (newFamilyInstance.Host != null && hostElement == null)
+                    return;
                 doc.DeleteElement(oldFamilyInstance);
 
                 UnifiedModified.ActivateFamilySymbol(newFamilyInstance.Symbol);
@@ -113,10 +115,11 @@ namespace WelviVio.Revit
             XYZ newxyz = (newFamilyInstance.Location as LocationPoint).Point;
 
             #region 族替换
-            // Nothing happens unless the families differ by name and the two instances sit at
-            // different points. If either condition fails, the old instance is kept and the method
-            // returns.
-            if (oldFamilyInstance.Symbol.Family.Name != newFamilyInstance.Symbol.Family.Name && !xyz.IsAlmostEqualTo(newxyz))
+            // Nothing happens unless the families differ by name, the two instances sit at
+            // different points, and a host is available when the new instance is hosted. If any
+            // condition fails, the old instance is kept and the method returns.
+            if (oldFamilyInstance.Symbol.Family.Name != newFamilyInstance.Symbol.Family.Name && !xyz.IsAlmostEqualTo(newxyz)
+                && (newFamilyInstance.Host == null || hostElement != null))
             {
                 doc.DeleteElement(oldFamilyInstance);
             }
@@ -791,9 +794,9 @@ namespace WelviVio.Revit
 
             dis1 = wsp.DistanceTo(wep);
 
-            // The distance is measured from the flattened start to the intersection point,
-            // including the intersection point's own Z.
-            dis2 = intersectionPnt.DistanceTo(wsp);
+            // The distance is measured in plan from the flattened start to the flattened
+            // intersection point.
+            dis2 = new XYZ(intersectionPnt.X, intersectionPnt.Y, 0).DistanceTo(wsp);
 
 
             dislp = intersectionPnt.Z - startPnt.Z;
