@@ -34,12 +34,11 @@ namespace WelviVio.Revit
             var st = new XYZ(startPnt.X, startPnt.Y, 0);
             var en = new XYZ(endPnt.X, endPnt.Y, 0);
             double dis = st.DistanceTo(en);
-            double end = intersectionPnt.DistanceTo(st);
+            double end = new XYZ(intersectionPnt.X, intersectionPnt.Y, 0).DistanceTo(st);
 
             // Returns the rise from startPnt's height at the plan distance of intersectionPnt from
-            // the start, proportional to the full plan length. intersectionPnt is measured with
-            // its own Z against a flattened start, so it should lie at the start's height or Z=0
-            // plane to give a pure plan distance. Example: start Z 0, end Z 2, plan length 10,
+            // the start, proportional to the full plan length. intersectionPnt is flattened like
+            // the ends, so only its plan position counts. Example: start Z 0, end Z 2, plan length 10,
             // point 5 along gives 1. Coincident start and end in plan divides by zero.
             double res = (endPnt.Z - startPnt.Z) * end / dis;
             return res;
@@ -365,8 +364,11 @@ namespace WelviVio.Revit
         public static void SetSystemSimple(Document doc, Duct duct)
         {
             string bindSavePath = "";
-            // Assumes the duct has a mechanical system; a duct without one fails here, unlike the
-            // pipe overload which checks first.
+            // A duct without a mechanical system is left alone.
+            if (!(duct.MEPSystem is MechanicalSystem))
+            {
+                return;
+            }
             DuctSystemType stype = (duct.MEPSystem as MechanicalSystem).SystemType;
             string sss = GetDuctSystemTypeCH(stype.ToString());
             switch (sss)
@@ -477,6 +479,7 @@ namespace WelviVio.Revit
                 //椭圆
                 if (con.Shape == ConnectorSharp.Oval)
                 {
+                    para = duct.get_Parameter(BuiltInParameter.RBS_CURVE_HEIGHT_PARAM).AsDouble();
                 }
                 //矩形——高
                 else if (con.Shape == ConnectorSharp.Rect)
