@@ -48,7 +48,8 @@ namespace WelviVio.Revit
             LocationPoint roomLocation = room.Location as LocationPoint;
             UV uv = new UV();
             // The room point is shifted only by the transform origin; rotation in tsForm is
-            // ignored. roomLocation is dereferenced here before the later null check.
+            // ignored. A room without a point location returns null.
+            if (roomLocation == null) return null;
             XYZ pp = roomLocation.Point + tsForm.Origin;
             uv = new UV(pp.X, pp.Y);
             Level level = RevitExtension.RevitRoomExtension.GetLevel(room);
@@ -183,7 +184,7 @@ namespace WelviVio.Revit
                     isSpace = true;
                     break;
                 }
-                else if (sp.GetBoundarySegments(new SpatialElementBoundaryOptions()).Count > 0 && sp.GetParameter("房间信息").AsString() == room.Id.ToString())
+                else if (sp.GetBoundarySegments(new SpatialElementBoundaryOptions()).Count > 0 && sp.GetParameter("房间信息") != null && sp.GetParameter("房间信息").AsString() == room.Id.ToString())
                 {
                     isSpace = true;
                     break;
@@ -540,6 +541,10 @@ namespace WelviVio.Revit
             {
                 if (L1 != 0 || L2 != 0) return false;
             }
+
+            if (Math.Max(firPnt.X, secPnt.X) < Math.Min(sPipePnt.X, ePipePnt.X) || Math.Max(sPipePnt.X, ePipePnt.X) < Math.Min(firPnt.X, secPnt.X)
+                || Math.Max(firPnt.Y, secPnt.Y) < Math.Min(sPipePnt.Y, ePipePnt.Y) || Math.Max(sPipePnt.Y, ePipePnt.Y) < Math.Min(firPnt.Y, secPnt.Y))
+                return false;
 
             return true;
         }
