@@ -118,7 +118,10 @@ namespace WelviVio.Revit
                                 foreach (var face in solid.Faces)
                                 {
                                     PlanarFace myFace = (face as Face) as PlanarFace;
-                                    faces.Add(myFace);
+                                    if (myFace != null)
+                                    {
+                                        faces.Add(myFace);
+                                    }
                                 }
                             }
                         }
@@ -656,7 +659,7 @@ namespace WelviVio.Revit
         {
             bool isValid = false;
             // The comparison is on the classification of the pipe's connected MEP system.
-            if(pipe.MEPSystem.GetSystemClass() == mepSysClass)
+            if(pipe.MEPSystem != null && pipe.MEPSystem.GetSystemClass() == mepSysClass)
             {
                 isValid = true;
             }
