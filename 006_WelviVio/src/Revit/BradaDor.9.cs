@@ -44,9 +44,13 @@ namespace WelviVio.Revit
                 if (element != null)
                 {
                     // The box is taken in the active view. An element not shown there can give a
-                    // null box, and then Min throws. Null ids from boundary segments are skipped
+                    // null box, and such an element is skipped. Null ids from boundary segments are skipped
                     // just above.
                     var box = element.get_BoundingBox(doc.ActiveView);
+                    if (box == null)
+                    {
+                        continue;
+                    }
                     BoundingBoxIntersectsFilter bb = new BoundingBoxIntersectsFilter(new Outline(box.Min, box.Max));
                     var e = new FilteredElementCollector(doc).OfCategory(doorOrwindowBuiltInCategory).WherePasses(bb)
                         .ToElements();
@@ -455,9 +459,9 @@ namespace WelviVio.Revit
                 {
                     //基础洁具
                     var schemaName = HYBathroomPre + (elem as FamilyInstance).Symbol.Family.Name;
-                    // schemaName is built but not used, and the lookup again uses SanitaryGuid.
+                    // The schema is looked up by the family-specific name.
                     // Project information is tried as a fallback holder of the data.
-                    schema = Schema.Lookup(SanitaryGuid);
+                    schema = GetSchemaByName(schemaName);
                     if (schema != null)
                     {
                         entity = doc.ProjectInformation.GetEntity(schema);
@@ -625,10 +629,9 @@ namespace WelviVio.Revit
                 return entity.Get<T>(field, DisplayUnitType.DUT_METERS);
             }
 
-            // When a field is missing, the default is cast to T. The callers pass a Type object
-            // here, so a missing field throws InvalidCastException and ends up in the caller's
-            // catch.
-            return (T)defaultvalue;
+            // When a field is missing, the default is cast to T if it is a T. Otherwise, such as
+            // when a Type object is passed, the default value of T is returned.
+            return defaultvalue is T ? (T)defaultvalue : default(T);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
