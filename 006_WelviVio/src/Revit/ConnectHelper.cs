@@ -1379,7 +1379,7 @@ namespace WelviVio.Revit
             var l = min.DistanceTo(max);
             #endregion
             //四舍五入计算行数和列数
-            int rowNum = (int)(Math.Ceiling((sideY - disSideY * 2) / disSideY)) + 1;
+            int rowNum = (int)(Math.Ceiling((sideY - disSideY * 2) / rowDistance)) + 1;
             XYZ xyzDevice = new XYZ();
             if ((max.Y - min.Y) > 0)
             {
@@ -1521,7 +1521,7 @@ namespace WelviVio.Revit
                     xyzDevice = new XYZ(0, -1, 0);
                 }
                 //四舍五入计算行数和列数
-                int rowNum = (int)(Math.Ceiling((sideY - disSideY * 2) / disSideY)) + 1;
+                int rowNum = (int)(Math.Ceiling((sideY - disSideY * 2) / rowDistance)) + 1;
 
                 //判断N的大小
                 if (0 < N)
@@ -1735,8 +1735,8 @@ namespace WelviVio.Revit
             double sideX = (int)(line.GetProject(end).DistanceTo(end) * 304.8);
             #endregion
             //四舍五入计算行数和列数
-            int rowNum = (int)(Math.Ceiling((sideX - disSideY * 2) / disSideY)) + 1;
-            int colNum = (int)(Math.Ceiling((sideY - disSideX * 2) / disSideX)) + 1;
+            int rowNum = (int)(Math.Ceiling((sideX - disSideY * 2) / rowDistance)) + 1;
+            int colNum = (int)(Math.Ceiling((sideY - disSideX * 2) / colDistance)) + 1;
 
             XYZ oaxis = (max - min).Normalize();
             XYZ zaxis = XYZ.BasisZ.CrossProduct(oaxis).Normalize();
