@@ -38,7 +38,7 @@ namespace WelviVio.Revit
 
         public int GetHashCode(XYZ obj)
         {
-            return obj?.ToString().GetHashCode() ?? 0;
+            return 0;
         }
         #endregion
     }
