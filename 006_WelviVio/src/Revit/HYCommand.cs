@@ -572,9 +572,8 @@ namespace WelviVio.Revit
                     {
                         foreach (ViewType viewType in viewTypes)
                         {
-                            // Templates are not filtered out here, so the list offered to the user
-                            // can include view templates.
-                            if ((element as View).ViewType == viewType)
+                            // Templates are left out because they cannot become the active view.
+                            if ((element as View).ViewType == viewType && !(element as View).IsTemplate)
                             {
                                 views.Add(element as View);
                                 break;
