@@ -65,9 +65,8 @@ namespace WelviVio.Revit
         private Level GetUpperLevel(Level baseLevel)
         {
             Level result = null;
-            // Levels are scanned in collector order, which this loop treats as ascending
-            // elevation; the first level strictly higher wins and a level at equal elevation is
-            // kept only as a fallback.
+            // Levels are scanned in collector order; the lowest level strictly higher wins and a
+            // level at equal elevation is kept only as a fallback.
             FilteredElementCollector filteredElementCollector = new FilteredElementCollector(this.document);
             filteredElementCollector.OfClass(typeof(Level));
             FilteredElementIterator elementIterator = filteredElementCollector.GetElementIterator();
@@ -77,14 +76,13 @@ namespace WelviVio.Revit
                 Level level;
                 if ((level = (elementIterator.Current as Level)) != null)
                 {
-                    if (baseLevel.Elevation == level.Elevation)
+                    if (baseLevel.Elevation == level.Elevation && (result == null || result.Elevation == baseLevel.Elevation))
                     {
                         result = level;
                     }
-                    if (baseLevel.Elevation < level.Elevation)
+                    if (baseLevel.Elevation < level.Elevation && (result == null || result.Elevation == baseLevel.Elevation || level.Elevation < result.Elevation))
                     {
                         result = level;
-                        break;
                     }
                 }
             }
