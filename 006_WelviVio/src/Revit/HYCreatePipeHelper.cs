@@ -91,8 +91,12 @@ namespace WelviVio.Revit
         {
            
 
-            Level level = document.ActiveView.GenLevel;
             XYZ start = new XYZ(x,y,zStart);
+            Level level = document.ActiveView.GenLevel;
+            if (level == null)
+            {
+                level = BradaDor.GetLevelClose(start, document);
+            }
             XYZ end = new XYZ(x, y, zEnd);
             // paraDiameter goes to CreatHYPipe as parsed text with no unit conversion here, and a
             // non-numeric string throws FormatException before any pipe exists.
@@ -347,14 +351,14 @@ namespace WelviVio.Revit
             Level level = document.ActiveView.GenLevel;
             XYZ tmpTrueStart = getNewParallelPipeXYZ(tmpStart, pipeline, offset, pointUser);
             XYZ tmpTrueEnd = getNewParallelPipeXYZ(tmpEnd, pipeline, offset, pointUser);
-            // The height is levelOffset alone and does not add the level's elevation.
-            XYZ TrueStart = new XYZ(tmpTrueStart.X, tmpTrueStart.Y, levelOffset / 304.8);
-            XYZ TrueEnd = new XYZ(tmpTrueEnd.X, tmpTrueEnd.Y, levelOffset / 304.8);
+            // The height is the level's elevation plus levelOffset.
+            XYZ TrueStart = new XYZ(tmpTrueStart.X, tmpTrueStart.Y, level.ProjectElevation + levelOffset / 304.8);
+            XYZ TrueEnd = new XYZ(tmpTrueEnd.X, tmpTrueEnd.Y, level.ProjectElevation + levelOffset / 304.8);
             //坡度带来的偏移量
             double Zoffset = (TrueStart.DistanceTo(TrueEnd)) * slope / 100;
 
-            XYZ NewTrueStart = new XYZ(tmpTrueStart.X, tmpTrueStart.Y, (levelOffset / 304.8));
-            XYZ NewTrueEndt = new XYZ(tmpTrueEnd.X, tmpTrueEnd.Y, (levelOffset / 304.8) + Zoffset);
+            XYZ NewTrueStart = new XYZ(tmpTrueStart.X, tmpTrueStart.Y, level.ProjectElevation + (levelOffset / 304.8));
+            XYZ NewTrueEndt = new XYZ(tmpTrueEnd.X, tmpTrueEnd.Y, level.ProjectElevation + (levelOffset / 304.8) + Zoffset);
             Pipe pipe = document.CreatHYPipe(pipingSystemType, pipeType, level, NewTrueStart, NewTrueEndt, paraDiameter);
             document.Regenerate();
 
