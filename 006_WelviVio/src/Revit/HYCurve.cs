@@ -150,13 +150,13 @@ namespace WelviVio.Revit
                 }
                 else if (globalPoint.DistanceTo(list2[0]) < globalPoint.DistanceTo(list2[(int)count2 - 1]))
                 {
-                    // radio is a fraction of the vertex count here; radio of 1 indexes one past
-                    // the last vertex.
-                    list.Add(list2[(int)(list2.Count * radio + 0.5)]);
+                    // radio is a fraction of the vertex count here; an index past the last vertex
+                    // is held to the last vertex.
+                    list.Add(list2[Math.Max(0, Math.Min((int)(list2.Count * radio + 0.5), list2.Count - 1))]);
                 }
                 else
                 {
-                    list.Add(list2[(int)(list2.Count * (1.0 - radio) + 0.5)]);
+                    list.Add(list2[Math.Max(0, Math.Min((int)(list2.Count * (1.0 - radio) + 0.5), list2.Count - 1))]);
                 }
             }
             else
