@@ -88,7 +88,9 @@ namespace WelviVio.Revit
             {
                 // Same start-level rule as the category overload, plus the element must not be
                 // hidden in the active view.
-                ElementId elemLevelId = elem.get_Parameter(BuiltInParameter.RBS_START_LEVEL_PARAM).AsElementId();
+                Parameter levelParam = elem.get_Parameter(BuiltInParameter.RBS_START_LEVEL_PARAM);
+                if (levelParam == null) continue;
+                ElementId elemLevelId = levelParam.AsElementId();
                 if (elemLevelId == levelId && !elem.IsHidden(doc.ActiveView)) lstElems.Add(elem);
             }
             return lstElems;
@@ -188,7 +190,9 @@ namespace WelviVio.Revit
             {
                 // The level comes from the start-level parameter, so only elements that carry it,
                 // such as ducts, pipes, cable trays and conduits, give a level id to compare.
-                ElementId elemLevelId = elem.get_Parameter(BuiltInParameter.RBS_START_LEVEL_PARAM).AsElementId();
+                Parameter levelParam = elem.get_Parameter(BuiltInParameter.RBS_START_LEVEL_PARAM);
+                if (levelParam == null) continue;
+                ElementId elemLevelId = levelParam.AsElementId();
                 // ElementId equality compares id values, so a level id fetched elsewhere still
                 // matches.
                 if (elemLevelId == levelId)
