@@ -45,9 +45,9 @@ namespace WelviVio.Revit
         private Element FilterFamilyInstance()
         {
             // Every element is collected for rotation, but the last FamilyInstance in the list
-            // becomes the pivot. Ids are appended on each call, so calling RotateElem twice adds
-            // duplicate ids.
+            // becomes the pivot. The id list is rebuilt on each call.
             Element fi = null;
+            elemsToRotate = new List<ElementId>();
             foreach (var item in IlistFamilyInstance)
             {
 
