@@ -367,9 +367,9 @@ namespace WelviVio.Revit
             Line Old2line = RevitExtension.ObmeMexEx.HYGetBound(new XYZ(line2.GetHYEndPoint(0).X, line2.GetHYEndPoint(0).Y, 0), new XYZ(line2.GetHYEndPoint(1).X, line2.GetHYEndPoint(1).Y, 0));
             ObmeMex obmemex1 = new ObmeMex(Old1line);
             XYZ intersect = null;
-            // Lines with the same direction are not intersected; line1's end is used as the corner
+            // Parallel lines are not intersected; line1's end is used as the corner
             // instead.
-            if (!line1.Direction.IsAlmostEqualTo(line2.Direction))
+            if (!line1.Direction.IsAlmostEqualTo(line2.Direction) && !line1.Direction.IsAlmostEqualTo(line2.Direction.Negate()))
             {
                 intersect = obmemex1.IntersectionPoint(Old2line, false);
             }
@@ -590,6 +590,10 @@ namespace WelviVio.Revit
                 {
                     result = (result - start).Normalize();
                 }
+                else
+                {
+                    result = new XYZ(0, 0, 0);
+                }
             }
 
             return result;
@@ -694,13 +698,13 @@ namespace WelviVio.Revit
             var endpoint = Start.EndPoint;
             var spoint = otherLine.GetHYEndPoint(0);
             var ePoint = otherLine.GetHYEndPoint(1);
-            var otherObmeMex = Start.Line;
+            var otherObmeMex = Start.Line.Clone();
             Start.MakeUnBound();
             var line = new ObmeMex(otherLine.GetHYEndPoint(0), otherLine.GetHYEndPoint(1));
             line.MakeUnBound();
             var intersect = new IntersectionResultArray();
             // This line stays bounded here while the other line is made infinite; MakeUnBound on
-            // Start is called after its Line was taken.
+            // Start is called after a copy of its Line was taken.
             var inter = ((Curve)otherObmeMex).Intersect(line.Line, out intersect);
             if (inter != SetComparisonResult.Disjoint && intersect != null && !intersect.IsEmpty)
             {
