@@ -72,7 +72,7 @@ namespace WelviVio.Revit
                 //管道和构件(框选)
                 PickedBox pickedBox = sel.PickBox(PickBoxStyle.Crossing, selectionTypePara.PipingAndEquipmentTip);
 
-                foreach (var item in GetAllElement(doc, pickedBox, beConnFixtures))
+                foreach (var item in GetAllElement(doc, pickedBox, beConnFixtures) ?? new List<Element>())
                 {
                     // Box results may include elements also in the preselection, so duplicates are
                     // possible in the returned list.
@@ -117,7 +117,7 @@ namespace WelviVio.Revit
             else if (flagPiping)
             {
                 var pickedBox = sel.PickBox(PickBoxStyle.Crossing, selectionTypePara.PipingTip);
-                foreach (var item in GetAllElement(doc, pickedBox, beConnFixtures))
+                foreach (var item in GetAllElement(doc, pickedBox, beConnFixtures) ?? new List<Element>())
                 {
                     // Unlike the combined box, this branch keeps riser pipes because no riser
                     // check is made.
@@ -130,7 +130,7 @@ namespace WelviVio.Revit
             else if (flagEquipment)
             {
                 var pickedBox = sel.PickBox(PickBoxStyle.Crossing, selectionTypePara.EquipmentTip);
-                foreach (var item in GetAllElement(doc, pickedBox, beConnFixtures))
+                foreach (var item in GetAllElement(doc, pickedBox, beConnFixtures) ?? new List<Element>())
                 {
                     if(item is FamilyInstance)
                     {
@@ -152,7 +152,7 @@ namespace WelviVio.Revit
                     }
                 }
             }
-            // Returns an empty list when nothing matched, but may throw if GetAllElement returned
+            // Returns an empty list when nothing matched, including when GetAllElement returned
             // null after the message.
             return selectionTypeElements;
         }
