@@ -253,9 +253,9 @@ namespace WelviVio.Revit
 		}
 
 		/// <summary>
-		/// Returns the first pipe whose inner diameter, formatted as text, equals "920.0" and whose
+		/// Returns the first pipe whose inner diameter equals 920.0 and whose
 		/// nominal diameter text is not "300". Otherwise it returns null. The inner diameter is
-		/// compared in internal units as formatted by ToString.
+		/// compared in internal units as a number.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static Pipe CopyPipe(Document document)
@@ -266,7 +266,7 @@ namespace WelviVio.Revit
 			{
 				if (elem != null && elem is Pipe)
 				{
-					if ((elem as Pipe).get_Parameter(BuiltInParameter.RBS_PIPE_INNER_DIAM_PARAM).AsDouble().ToString() == "920.0" &&
+					if ((elem as Pipe).get_Parameter(BuiltInParameter.RBS_PIPE_INNER_DIAM_PARAM).AsDouble() == 920.0 &&
 						(elem as Pipe).get_Parameter(BuiltInParameter.RBS_PIPE_NOMINAL_DIAMETER_PARAM).AsValueString() != "300")
 					{
 						p = (Pipe)elem;
@@ -742,11 +742,11 @@ namespace WelviVio.Revit
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static TextNote CreateTextNoteAutoWrapping(this Document doc, View view, XYZ origin, XYZ vtBase, XYZ vtUp, TextAlignFlags textAlign, string strText, int iWrappingWordCount)
 		{
-			// The loop bound comes from the length before any insertion. It is evaluated on each
-			// pass, though, so the growing string can add extra iterations.
-			for (int i = 0; i < strText.Length / iWrappingWordCount; i++)
+			// The loop bound comes from the length before any insertion.
+			int iInsertCount = (strText.Length - 1) / iWrappingWordCount;
+			for (int i = 0; i < iInsertCount; i++)
 			{
-				strText = strText.Insert((i + 1) * iWrappingWordCount, " ");
+				strText = strText.Insert((i + 1) * iWrappingWordCount + i, " ");
 			}
 
 			TextNoteType tnt = null;
@@ -984,8 +984,7 @@ namespace WelviVio.Revit
 
 		/// <summary>
 		/// A reference with no linked id resolves in this document. Otherwise the linked id is
-		/// looked up in every loaded link, and the first link that holds an element with that id
-		/// wins. Ids are only unique within one document, so two links can both match.
+		/// looked up in the document of the link instance the reference points to.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static Element GetElementByRef(this Autodesk.Revit.DB.Document document, Reference reference)
@@ -1003,7 +1002,8 @@ namespace WelviVio.Revit
 			}
 			else//Element in linked doc
 			{
-				Autodesk.Revit.DB.Document linkedDoc = document.GetLinkDocument(linkedId);
+				RevitLinkInstance linkInstance = document.GetElementById(reference.ElementId) as RevitLinkInstance;
+				Autodesk.Revit.DB.Document linkedDoc = linkInstance != null ? linkInstance.GetLinkDocument() : null;
 				if (linkedDoc != null)
 				{
 					return linkedDoc.GetElementById(linkedId);
