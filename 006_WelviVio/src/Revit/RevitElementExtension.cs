@@ -657,8 +657,8 @@ namespace WelviVio.Revit
             // missing from the document always gives false.
             var targetCat = elem.Document.Settings.Categories.get_Item(buildInCat);
 
-            // This throws if elem has no category, since Category is read without a null check.
-            return null != targetCat && elem.Category.Name == targetCat.Name;
+            // An element with no category gives false.
+            return null != targetCat && elem.Category != null && elem.Category.Name == targetCat.Name;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -850,14 +850,14 @@ namespace WelviVio.Revit
                 return false;
 
             // The duct system type parameter holds an element id. When that id does not resolve to
-            // a MechanicalSystem, the answer is false.
+            // an MEPSystemType, the answer is false.
             ElementId systemTypeId = ductSystemParam.AsElementId();
 
-            MechanicalSystem mechSystem = elem.Document.GetElementById(systemTypeId) as MechanicalSystem;
+            MEPSystemType mechSystem = elem.Document.GetElementById(systemTypeId) as MEPSystemType;
             if (mechSystem == null)
                 return false;
 
-            return mechSystem.SystemType == DuctSystemType.ReturnAir;
+            return mechSystem.SystemClassification == MEPSystemClassification.ReturnAir;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1071,9 +1071,15 @@ namespace WelviVio.Revit
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static LeaderArray HyGetLeaders(this AnnotationSymbol symbol)
         {
-            // When GetLeaders does not return a LeaderArray, the cast gives null instead of
-            // throwing.
-            return symbol.GetLeaders() as LeaderArray;
+            // The leaders are copied into a new array, so appending to the result does not add
+            // leaders to the symbol.
+            LeaderArray leaders = new LeaderArray();
+            foreach (Leader leader in symbol.GetLeaders())
+            {
+                leaders.Append(leader);
+            }
+
+            return leaders;
         }
 
         /// <summary>
@@ -1096,8 +1102,8 @@ namespace WelviVio.Revit
             BaseLineInfo baseLine = new BaseLineInfo()
             {
                 BaseLineID = viewplan.GetParameter(BuiltInParameter.PLAN_VIEW_UNDERLAY_ID).AsElementId(),
-                TopLevelID = viewplan.GetParameter(BuiltInParameter.VIEWER_VOLUME_OF_INTEREST_CROP).AsElementId(),
-                BaseLineDirection = viewplan.get_Parameter(BuiltInParameter.PHASE_FILTER_PARAM).AsInteger()
+                TopLevelID = viewplan.GetParameter(BuiltInParameter.VIEW_UNDERLAY_TOP_ID).AsElementId(),
+                BaseLineDirection = viewplan.get_Parameter(BuiltInParameter.VIEW_UNDERLAY_ORIENTATION).AsInteger()
 
             };
             return baseLine;
@@ -1119,8 +1125,8 @@ namespace WelviVio.Revit
             // unchanged.
             if (ElementId.InvalidElementId != baseLineInfo.BaseLineID)
             {
-                viewplan.GetParameter(BuiltInParameter.VIEWER_VOLUME_OF_INTEREST_CROP).Set(baseLineInfo.TopLevelID);
-                viewplan.get_Parameter(BuiltInParameter.PHASE_FILTER_PARAM).Set(baseLineInfo.BaseLineDirection);
+                viewplan.GetParameter(BuiltInParameter.VIEW_UNDERLAY_TOP_ID).Set(baseLineInfo.TopLevelID);
+                viewplan.get_Parameter(BuiltInParameter.VIEW_UNDERLAY_ORIENTATION).Set(baseLineInfo.BaseLineDirection);
             }
         }
 
