@@ -482,14 +482,13 @@ namespace WelviVio.Revit
                     ElementNode nodde = new ElementNode(nextConnector.Owner, nextConnector);
                     // A rejected node is neither linked nor walked. With a filter on, any part
                     // whose type is not in listSearchElementType ends this branch. This node's own
-                    // sub connectors are then skipped as well, because of the early return.
-                    if (!doAddElems(nodde))
+                    // sub connectors are still turned into branches below.
+                    if (doAddElems(nodde))
                     {
-                        return;
+                        d.Next = nodde;
+                        nodde.Preview = d;
+                        doSearchNode(nodde);
                     }
-                    d.Next = nodde;
-                    nodde.Preview = d;
-                    doSearchNode(nodde);
                     if (d.SubConnectors != null)
                     {
                         foreach (var item in d.SubConnectors)
