@@ -220,7 +220,8 @@ namespace WelviVio.Revit
 				{
 					foreach (var pface in (geometryObject as Solid).Faces)
 					{
-						facelst.Add((PlanarFace) pface);
+						if (pface is PlanarFace)
+							facelst.Add((PlanarFace) pface);
 					}
                 }
 			}
@@ -253,7 +254,8 @@ namespace WelviVio.Revit
                 {
                     foreach (var pface in (_obj as Solid).Faces)
                     {
-                        facelst.Add((PlanarFace)pface);
+                        if (pface is PlanarFace)
+                            facelst.Add((PlanarFace)pface);
                     }
                 }
 
@@ -493,7 +495,7 @@ namespace WelviVio.Revit
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static BuiltInCategory GetAreaAreaSeparationLines()
 		{
-			return BuiltInCategory.OST_RoomSeparationLines;
+			return BuiltInCategory.OST_AreaSchemeLines;
 		}
 
 		/// <summary>

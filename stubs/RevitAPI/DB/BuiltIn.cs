@@ -87,6 +87,7 @@ namespace Autodesk.Revit.DB
 		OST_Viewers = -2000328,
 		OST_SpotElevations = -2000329,
 		OST_AreaTags = -2000330,
+		OST_AreaSchemeLines = -2000335,
 		OST_Sheets = -2000331,
 		OST_Viewports = -2000332,
 		OST_Assemblies = -2000333,
