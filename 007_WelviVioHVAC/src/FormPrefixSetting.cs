@@ -317,9 +317,9 @@ namespace WelviVio.HVAC
         }
 
         /// <summary>
-        /// True only when exactly two rows carry the name: the edited row plus one other. Matching
+        /// True when two or more rows carry the name: the edited row plus at least one other. Matching
         /// is case-sensitive and ordinal. Example: materials "A", "B", "A" give true for "A"; three
-        /// rows of "A" give false.
+        /// rows of "A" also give true.
         /// </summary>
         private bool IsExistName(string name)
         {
@@ -336,7 +336,7 @@ namespace WelviVio.HVAC
                     list.Add(obj2.ToString());
                 }
             }
-            if (list.Where<string>(x => x.Equals(name)).ToList<string>().Count == 2)
+            if (list.Where<string>(x => x.Equals(name)).ToList<string>().Count >= 2)
             {
                 return true;
             }
