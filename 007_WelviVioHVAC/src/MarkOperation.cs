@@ -459,6 +459,7 @@ namespace WelviVio.HVAC
             newOp.SuppressSpaces = false;
 
             docUnits.SetFormatOptions(UnitType.UT_Length, newOp);
+            doc.SetUnits(docUnits);
         }
 
         /// <summary>
@@ -534,6 +535,7 @@ namespace WelviVio.HVAC
                 // When the shared parameter file is missing, nothing is added.
                 if (!File.Exists(sharePara))
                 {
+                    tran.RollBack();
                     return;
                 }
                 string groupName = "管道标记";
@@ -791,10 +793,12 @@ namespace WelviVio.HVAC
             // sign is negative so the second move steps back along the move direction. For
             // example, 600 mm gives -0.984 ft.
             double textdis = -tagWidth / 609.6;
+            XYZ alignVector = endPoint.Subtract(startPoint).Normalize();
             switch (fontSetting.Align)
             {
                 case "始端对齐":
                     movePoint = startPoint.Subtract(normalVector);
+                    alignVector = startPoint.Subtract(endPoint).Normalize();
                     // The offset from GetDevision is in mm and scales with the view. For a duct
                     // aligned at the start at 1:100, 110 / 304.8 × 100 / 100 = 0.361 ft is added.
                     textdis = textdis + GetDevision(tagType, "始端对齐") / 304.8 * doc.ActiveView.Scale / 100;
@@ -815,9 +819,8 @@ namespace WelviVio.HVAC
                     break;
             }
             r.MoveElement(movePoint, tag);
-            // This second move runs along the unit direction of movePoint itself, measured from
-            // the origin, not along the line.
-            r.MoveElement(movePoint.Normalize() * textdis, tag);
+            // This second move runs along the line direction.
+            r.MoveElement(alignVector * textdis, tag);
         }
 
         public void SetAlignStyleRiserPipe(IndependentTag tag, ObmeMex obmeMex, XYZ basePoint, string tagType)
@@ -1073,6 +1076,7 @@ namespace WelviVio.HVAC
                             tempStr2 = str.Substring(i + 1);
                             break;
                         }
+                        break;
                     }
                 }
                 tempStr1 = tempStr1.TrimEnd(new char[] { '0' });
