@@ -756,12 +756,14 @@ namespace WelviVio.HVAC
         public void WriteLevIndTagData(string[] data)
         {
             // These writes edit the file on disk directly, while the read below uses the cached
-            // xmlDoc, so values written this way show up in reads only after a new UserSetting is
-            // created.
+            // xmlDoc, so the cached document is reloaded from the file afterwards.
             XMLOperating.EditNodeText(filePath, "LevelIndependentTag", "AnnType", data[0]);
             XMLOperating.EditNodeText(filePath, "LevelIndependentTag", "AnnMode", data[1]);
             XMLOperating.EditNodeText(filePath, "LevelIndependentTag", "AnnStyle", data[2]);
             XMLOperating.EditNodeText(filePath, "LevelIndependentTag", "AnnLocation", data[3]);
+            xmlDoc = new XmlDocument();
+            xmlDoc.Load(filePath);
+            xmlNodeRoot = xmlDoc.FirstChild.NextSibling;
         }
 
         public string[] ReadLevIndTagData()
