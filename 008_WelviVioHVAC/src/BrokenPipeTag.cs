@@ -148,7 +148,7 @@ namespace WelviVio.HVAC
             {
                 // Only connectors with nothing attached get a symbol, and each gets its own pair
                 // of arcs.
-                if (!item.Key.IsConnected)
+                if (!item.Key.IsConnected && !new XYZ(item.Key.Origin.X - item.Value.X, item.Key.Origin.Y - item.Value.Y, 0).IsZeroLength())
                 {
                     m_dicail_set_groups.Add(ReturnElementSetByOneConAndOnxyz(item));
                     isBroken = true;
