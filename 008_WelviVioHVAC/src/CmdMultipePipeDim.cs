@@ -422,7 +422,7 @@ namespace WelviVio.HVAC
                 // scale 100 gives 630. A text height that is not a number throws and leads to the
                 // catch below.
                 double distane = double.Parse(mpDataStruct.strLTextHeight) * this.m_document.ActiveView.Scale * 1.8;
-                if (mpDataStruct.LineType.Contains("出线"))
+                if (mpDataStruct.LineType == "出线")
                 {
                     double segmentWidth = 2000;
                     var hyLines = new WelviVio.HVAC.MultipePipeDim.MultipePipeLines(m_uiDocument, this.workPlane, mpDataStruct, needDimList, pEndPoint, segmentWidth, distane);
@@ -1344,8 +1344,9 @@ namespace WelviVio.HVAC
 
                 // Collects type names from the families named "标记" and "符号", excluding the family
                 // names themselves. The list is kept unique and sorted, with "无" first as the
-                // no-arrow option. A type without a family-name parameter throws here.
-                if (family.get_Parameter(BuiltInParameter.SYMBOL_FAMILY_NAME_PARAM).AsString() == "标记" || family.get_Parameter(BuiltInParameter.SYMBOL_FAMILY_NAME_PARAM).AsString() == "符号")
+                // no-arrow option. A type without a family-name parameter is skipped.
+                Parameter familyNamePara = family.get_Parameter(BuiltInParameter.SYMBOL_FAMILY_NAME_PARAM);
+                if (familyNamePara != null && (familyNamePara.AsString() == "标记" || familyNamePara.AsString() == "符号"))
                 {
                     if (family.Name != "符号" && family.Name != "标记" && !fontFamilyNames.Contains(family.Name))
                     {
