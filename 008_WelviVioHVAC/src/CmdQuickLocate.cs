@@ -460,6 +460,11 @@ namespace WelviVio.HVAC
                             // command then ends with Succeeded.
                             if (startPoint == null)
                             {
+                                tran.RollBack();
+                                // 关闭钩子
+                                entListCore.HookStop();
+                                // 关闭窗口
+                                frmQuickLocate.Close();
                                 return Result.Succeeded;
                             }
                             #endregion
@@ -1376,6 +1381,7 @@ namespace WelviVio.HVAC
                     }
                     if (datumPoint == null)
                     {
+                        tran.RollBack();
                         return;
                     }
 
@@ -1514,9 +1520,10 @@ namespace WelviVio.HVAC
                         }
                     }
                     // A group without any pipe, duct or tray ends the method. The transaction is
-                    // left uncommitted.
+                    // rolled back.
                     if (datumPoint == null)
                     {
+                        tran.RollBack();
                         return;
                     }
 
@@ -1666,6 +1673,10 @@ namespace WelviVio.HVAC
                     foreach (Face face in soild.Faces)
                     {
                         PlanarFace planarFaceOrg = face as PlanarFace;
+                        if (planarFaceOrg == null)
+                        {
+                            continue;
+                        }
                         // The passed flag is overwritten for every face from the element axis
                         // against the view direction, so the caller's value has no effect.
                         if (((sectionDimData.Element.Location as LocationCurve).Curve as Line).Direction.IsParallelTo(doc.ActiveView.ViewDirection))
