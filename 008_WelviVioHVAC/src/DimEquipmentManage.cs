@@ -181,16 +181,17 @@ namespace WelviVio.HVAC
 				}
 				t.Commit();//完成整个事务							
 			}
-			catch
+			catch (Exception ex)
 			{
+				BelbeTec.Show(ex.Message);
+				return false;
 			}
 			finally
 			{
 				if (t != null && t.GetStatus() == TransactionStatus.Started)
 					t.RollBack();
 			}
-			// Runs even if the first transaction failed. In that case draw is empty and
-			// ChangeLinkColor returns at once.
+			// Runs only after the first transaction committed; a failure there has returned above.
 			if (this.dData.IsLead)
 			{
 				try
