@@ -77,6 +77,7 @@ namespace WelviVio.HVAC
                 }
                 GlobalPoint = wall.GetProject(GlobalPoint);
                 SetDuctSpliterStyle(duct, GetDuctTagName());//设置标高标注分割符
+                bool leaderMode = frm.rboLine.Checked && frm.rboLine.Enabled;
                 if (frm.rboLine.Checked && frm.rboLine.Enabled)  //如果标注方式为引线
                 {
                     using (pl = new CreatePipeLevelLinesJin(UiDoc, Doc.ActiveView, GetLineDrawForWireRoute(duct), true, false, true))
@@ -105,7 +106,7 @@ namespace WelviVio.HVAC
                 }
                 // Grouping is done only in leader mode, in its own subtransaction, and the group
                 // is marked as a duct annotation.
-                if (grpElements.Size > 0 && frm.rboLine.Checked && frm.rboLine.Enabled)
+                if (grpElements.Size > 0 && leaderMode)
                 {
                     SubTransaction st = new SubTransaction(duct.Document);
                     st.Start();
@@ -842,11 +843,11 @@ namespace WelviVio.HVAC
                         //精度1
                         if (isDownUpStyle())
                         {
-                            vstyle = "单线偏移量精度0后缀上下样式";
+                            vstyle = "双线偏移量精度1后缀上下样式";
                         }
                         else
                         {
-                            vstyle = "单线偏移量精度0后缀样式";
+                            vstyle = "双线偏移量精度1后缀样式";
                         }
                     }
                 }
