@@ -232,6 +232,7 @@ namespace WelviVio.HVAC.DuctTerminalTag
           ref WelviVio.HVAC.LevelIndependentTag.DirectionVector directionVector, double movingDis)
         {
             var result = new XYZ();
+            movingDis = Assist.AssistFunc.mmToFeet(movingDis) * view.Scale / 100.0;
             // Quadrant of the cursor relative to the start point picks which way the tag grows.
             // The <= tests send ties on X or Y to the right or up case, and the four tests never
             // overlap.
