@@ -157,7 +157,7 @@ namespace WelviVio.HVAC.DuctTerminalTag
             while (true)
             {
                 // An existing selection is reused and filtered to air terminals. If it holds none,
-                // the loop repeats with the same selection.
+                // the selection is cleared and the next pass picks by rectangle.
                 if (_uiDoc.Selection.GetElementIds().Count > 0)
                 {
                     _collEle = allDuctTerminal(_uiDoc.Selection.GetElementIds().ToList());
@@ -169,6 +169,7 @@ namespace WelviVio.HVAC.DuctTerminalTag
                 if (_collEle.Count == 0)
                 {
                     // An empty selection goes back to selection again.
+                    _uiDoc.Selection.SetElementIds(new List<ElementId>());
                     continue;
                 }
                 if (!ParameterSynchroniCheckSelect())
@@ -805,7 +806,7 @@ namespace WelviVio.HVAC.DuctTerminalTag
                     // A loaded family is matched by the file name without its extension together
                     // with the type name, so a family loaded earlier is reused and not loaded
                     // again.
-                    if ((ele as FamilySymbol).Family.Name == fmlname.Substring(0, fmlname.IndexOf(".")) && ele.Name == tagType)
+                    if ((ele as FamilySymbol).Family.Name == Path.GetFileNameWithoutExtension(fmlname) && ele.Name == tagType)
                     {
                         return fml = ele as FamilySymbol;
                     }
@@ -874,8 +875,10 @@ namespace WelviVio.HVAC.DuctTerminalTag
                 Presice = _frm.commFont.Presice,
                 TubeDistance = _frm.commFont.TubeDistance
             };
-            markOperation.EditHYFamilyFont(_mf25Symbol.Family, commFont,false);
-            markOperation.EditHYFamilyFont(_mf27Symbol.Family, commFont, false);
+            if (_mf25Symbol != null)
+                markOperation.EditHYFamilyFont(_mf25Symbol.Family, commFont,false);
+            if (_mf27Symbol != null)
+                markOperation.EditHYFamilyFont(_mf27Symbol.Family, commFont, false);
         }
 
         private List<Element> allDuctTerminal(List<ElementId> selectedIds)
