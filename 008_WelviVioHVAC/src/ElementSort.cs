@@ -518,8 +518,9 @@ namespace WelviVio.HVAC
 
             foreach (GeometryObject go in element.get_Geometry(GetOptions()))
             {
-                // Each geometry object is cast to Solid. The first planar face whose normal
+                // Geometry objects that are not solids are skipped. The first planar face whose normal
                 // matches the direction gives the result, and null is returned if none matches.
+                if (!(go is Solid)) continue;
                 foreach (var face in (go as Solid).Faces)
                 {
                     if (!(face is CylindricalFace) && Assist.RevitVersionFuncs.GetFaceFaceNormal(face as PlanarFace).IsAlmostEqualTo(direction))
@@ -622,8 +623,9 @@ namespace WelviVio.HVAC
                             }
                         }
 
-                        // Every element also gets the face point from geometry projected onto the
+                        // Every element without a point yet gets the face point from geometry projected onto the
                         // search line, with linked elements converted into host coordinates.
+                        if (faceDic.ContainsKey(element)) continue;
                         XYZ g = GetFacePointInDirection(element, direction, options);
 
                         if (element.Document.IsLinked)
