@@ -193,14 +193,14 @@ namespace WelviVio.HVAC
                 // For example, with hdpi 1.5 the expanded height is 536 × 1.5 = 804.
                 base.Height = Convert.ToInt32(536.0 * hdpi);
                 gbChange.Visible = true;
-                groupSetting.Visible = true;
+                gbSetting.Visible = true;
             }
             else
             {
                 btnConvetReturn.Text = "展开";
                 base.Height = Convert.ToInt32(263.0 * hdpi);
                 gbChange.Visible = false;
-                groupSetting.Visible = false;
+                gbSetting.Visible = false;
             }
             // An empty stored value means nothing was saved yet, so a per-field default is used.
             // These three combos are DropDownList, so a text value not in their items does not
@@ -342,13 +342,13 @@ namespace WelviVio.HVAC
                 btnConvetReturn.Text = "展开";
                 base.Height = Convert.ToInt32(263.0 * hdpi);
                 gbChange.Visible = false;
-                groupSetting.Visible = false;
+                gbSetting.Visible = false;
                 return;
             }
             btnConvetReturn.Text = "收起";
             base.Height = Convert.ToInt32(536.0 * hdpi);
             gbChange.Visible = true;
-            groupSetting.Visible = true;
+            gbSetting.Visible = true;
         }
 
         /// <summary>
