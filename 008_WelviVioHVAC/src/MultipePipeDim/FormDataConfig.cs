@@ -412,9 +412,9 @@ namespace WelviVio.HVAC.MultipePipeDim
             }
 
             //// [CommonSet] 区域
-            this.bSystemType = (IniReadValue("CommonSet", "bSystemType", 1) == 1);
-            this.bPipeDiameter = (IniReadValue("CommonSet", "bPipeDiameter",1) == 1);
-            this.bLevelProvalence = (IniReadValue("CommonSet", "bLevelProvalence", 1) == 1);
+            this.bSystemType = IniReadBool("CommonSet", "bSystemType", true);
+            this.bPipeDiameter = IniReadBool("CommonSet", "bPipeDiameter", true);
+            this.bLevelProvalence = IniReadBool("CommonSet", "bLevelProvalence", true);
             // When the file exists, string settings are taken from it as read. They replace the
             // defaults assigned in the constructor.
             this.strMoreSetting = ClsIniFile.IniReadValue("CommonSet", "strMoreSetting");
@@ -430,7 +430,7 @@ namespace WelviVio.HVAC.MultipePipeDim
             this.strPipeLevelPrefix = ClsIniFile.IniReadValue("LevelSet", "strPipeLevelPrefix");
             this.strDuctLevelPrefix = ClsIniFile.IniReadValue("LevelSet", "strDuctLevelPrefix");
             this.strCableTrayLevelPrefix = ClsIniFile.IniReadValue("LevelSet", "strCableTrayLevelPrefix");
-            this.bLevelShow = (IniReadValue("LevelSet", "bLevelShow", 1) == 1);
+            this.bLevelShow = IniReadBool("LevelSet", "bLevelShow", true);
 
             // Parsed entries are appended, not assigned. This relies on the constructor creating
             // the three lists before ReadDataFromIni runs, so a second call would add the entries
@@ -487,6 +487,20 @@ namespace WelviVio.HVAC.MultipePipeDim
                 catch { }
             }
             return defaultValue;
+        }
+
+        /// <summary>
+        /// Reads a boolean setting stored as "True"/"False"; other values fall back to the integer form.
+        /// </summary>
+        private bool IniReadBool(string session, string key, bool defaultValue)
+        {
+            string stringValue = ClsIniFile.IniReadValue(session, key);
+            bool result;
+            if (stringValue != null && bool.TryParse(stringValue, out result))
+            {
+                return result;
+            }
+            return IniReadValue(session, key, defaultValue ? 1 : 0) == 1;
         }
 
         /// <summary>
