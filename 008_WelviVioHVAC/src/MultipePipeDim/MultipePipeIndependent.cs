@@ -1149,6 +1149,10 @@ namespace WelviVio.HVAC.MultipePipeDim
                         break;
                     }
                 }
+                if (targetSymbol == null)
+                {
+                    return false;
+                }
             }
             else
             {
@@ -1173,6 +1177,10 @@ namespace WelviVio.HVAC.MultipePipeDim
                     // Creates the width-specific symbol by duplicating the base symbol when none
                     // exists yet. This assumes a symbol named exactly strFamilyType was found in
                     // the loop; if it was not, idimtype2 is null here.
+                    if (idimtype2 == null)
+                    {
+                        return false;
+                    }
                     targetSymbol = idimtype2.Duplicate(strFamilyType + "_" + (longtag2 / 100.0)) as FamilySymbol;
                     family.GetSymbols().Add(targetSymbol);
                 }
