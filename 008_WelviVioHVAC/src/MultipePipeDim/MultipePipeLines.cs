@@ -195,6 +195,7 @@ namespace WelviVio.HVAC.MultipePipeDim
                     // pipe's PointPro gets a tick across it.
                     LeadLines.Add(ductList[0].Line);
                     mainLine = ductList[0].Line;
+                    vVector = ductList[0].Line.LineVector.Normalize();
                     var direction = ductList[0].Line.LineVector.CrossProduct(doc.ActiveView.ViewDirection).Normalize();
 
                     List<XYZ> startPts = new List<XYZ>();
