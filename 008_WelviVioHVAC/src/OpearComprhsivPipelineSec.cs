@@ -278,10 +278,13 @@ namespace WelviVio.HVAC
                         }
                     }
                 }
-                List<ElementId> eleSet = new List<ElementId>();
-                eleSet.Add(ele.Id);
-                view.HideElements(eleSet);
-                view.UnhideElements(eleSet);
+                if (ele != null)
+                {
+                    List<ElementId> eleSet = new List<ElementId>();
+                    eleSet.Add(ele.Id);
+                    view.HideElements(eleSet);
+                    view.UnhideElements(eleSet);
+                }
             }
         }
 
@@ -2596,7 +2599,7 @@ namespace WelviVio.HVAC
                     {
                         // The sign prefix is added only when chkLevelShow is checked, and depends
                         // on dLevel being non-zero or equal to zero within tolerance.
-                        if (Transfer.Utils.Geometry.LessThan(0d, dLevel))
+                        if (Transfer.Utils.Geometry.LessThan(dLevel, 0d))
                         {
                             strLevelPrefix = "-";
                         }
