@@ -1281,8 +1281,7 @@ namespace WelviVio.HVAC
                 currentHeight = GetTransforMeterY_DistanceMark(_doc, length * 0.8);
             }
 
-            // A point is produced only for the Revit versions listed here. For any other version
-            // this returns null, and the tag is then created with a null position.
+            // The listed Revit versions and every other version produce the same point.
             if (RevitVersion.Version == StringLookup.GetString(1756)
                 || RevitVersion.Version == StringLookup.GetString(2098)
                 || RevitVersion.Version == StringLookup.GetString(2110)
@@ -1291,6 +1290,10 @@ namespace WelviVio.HVAC
                 point = pickedPoint.Add(currentHeight * twoPointVector.Normalize());
             }
             else if (RevitVersion.Version == StringLookup.GetString(9540))
+            {
+                point = pickedPoint.Add(currentHeight * twoPointVector.Normalize());
+            }
+            else
             {
                 point = pickedPoint.Add(currentHeight * twoPointVector.Normalize());
             }
