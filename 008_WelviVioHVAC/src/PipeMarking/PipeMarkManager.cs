@@ -102,15 +102,17 @@ namespace PipeMarking
 				t.Commit();//完成整个事务
 
 			}
-			catch
+			catch (Exception ex)
 			{
+				MessageBox.Show(ex.Message);
+				return false;
 			}
 			finally
 			{
 				if (t != null && t.GetStatus() == TransactionStatus.Started)
 					t.RollBack();
 			}
-			// Returns true even when an exception was swallowed; the caller does not use this
+			// Reached only when no exception was raised; the caller does not use this
 			// value.
 			return true;
 		}
