@@ -137,16 +137,15 @@ namespace WelviVio.HVAC
             if (!(_frmSlopeIndependent.cboSlope.SelectedItem != null 
                     && _frmSlopeIndependent.cboSlope.SelectedItem.ToString() == "读取工程"))
             {
-                // The null check done above covers only the diameter write, so this Set relies on
-                // the pipe having a TagText parameter.
+                // The slope is written only when the pipe has a TagText parameter.
                 Parameter _pipeSlopeConvert = _pipeElement.GetParameter("TagText");
-                if (_frmSlopeIndependent.cboSlope.SelectedItem != null)
+                if (_pipeSlopeConvert != null && _frmSlopeIndependent.cboSlope.SelectedItem != null)
                 {
                     // The selected item wins over typed text; the text is used only when nothing
                     // is selected.
                     _pipeSlopeConvert.Set(RiseToString(_frmSlopeIndependent.cboSlope.SelectedItem.ToString()));
                 }
-                else
+                else if (_pipeSlopeConvert != null)
                 {
                     _pipeSlopeConvert.Set(RiseToString(_frmSlopeIndependent.cboSlope.Text));
                 }
