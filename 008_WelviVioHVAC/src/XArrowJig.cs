@@ -433,13 +433,13 @@ namespace WelviVio.HVAC
             // before the division by dxNum below.
             if (Math.Abs(dyNum) < 0.0001)
             {
-                return new XYZ(0, 10.0, zNum) + m_lineOrigin;
+                return new XYZ(0, 10.0, 0) + m_lineOrigin;
             }
             // A vertical line gets a perpendicular along X. dxNum would be near zero here, so this
             // return keeps the general formula from dividing by it.
             if (Math.Abs(dxNum) < 0.0001)
             {
-                return new XYZ(10.0, 0, zNum) + m_lineOrigin;
+                return new XYZ(10.0, 0, 0) + m_lineOrigin;
             }
             // 任取一纵坐标偏移量
             double dyHorNum = 10.0;
