@@ -163,6 +163,7 @@ namespace WelviVio.DataModel
                 XMLOperating.EditNodeText(oKOpYd6NuP, "PipeSectionPara", "SectionABCD7", texts[7]);
                 XMLOperating.EditNodeText(oKOpYd6NuP, "PipeSectionPara", "SectionABCD8", texts[8]);
                 XMLOperating.EditNodeText(oKOpYd6NuP, "PipeSectionPara", "SectionABCD9", texts[9]);
+                XMLOperating.EditNodeText(oKOpYd6NuP, "PipeSectionPara", "SectionABCD10", texts[10]);
                 XMLOperating.EditNodeText(oKOpYd6NuP, "PipeSectionPara", "SectionABCD11", texts[11]);
                 XMLOperating.EditNodeText(oKOpYd6NuP, "PipeSectionPara", "SectionABCD12", texts[12]);
                 XMLOperating.EditNodeText(oKOpYd6NuP, "PipeSectionPara", "SectionABCD13", texts[13]);
