@@ -147,6 +147,7 @@ namespace WelviVio.DataModel
             catch (Exception e)
             {
                 string s = e.Message;
+                dict.Clear();
                 // Fallback riser lengths per size band, e.g. size up to 50 gets 160 and above 300
                 // gets 500.
                 dict.Add(50, 160);
@@ -251,9 +252,9 @@ namespace WelviVio.DataModel
                 {
                     string[] item = new string[2];
                     item[0] = itemNode.Name;
-                    // XmlNode.Value is null for element nodes and holds the text for text nodes,
-                    // so the second entry depends on each child's node type.
-                    item[1] = itemNode.Value;
+                    // XmlNode.InnerText holds the text content of element nodes and the text
+                    // itself for text nodes.
+                    item[1] = itemNode.InnerText;
                     info.Add(item);
                 }
             }
