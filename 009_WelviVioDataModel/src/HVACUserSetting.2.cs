@@ -61,6 +61,7 @@ namespace WelviVio.DataModel
             catch (Exception ex)
             {
                 ex.ToString();
+                dicHeat.Clear();
                 // "#0.0" formats a number with one decimal place and at least one integer digit,
                 // for example 12.345 gives "12.3" and 0.04 gives "0.0".
                 dicHeat.Add("QD", "#0.0");
@@ -108,6 +109,7 @@ namespace WelviVio.DataModel
             catch (Exception ex)
             {
                 ex.ToString();
+                dicLaySetting.Clear();
                 // Fallback values used when any of the five reads or the boolean parse throws.
                 dicLaySetting.Add("LableCheck", true.ToString());
                 dicLaySetting.Add("LableText", "500/m²");
