@@ -1208,8 +1208,8 @@ namespace WelviVio.DataModel
 
                     BradaDor.DeleteTagOfElement(doc, BuiltInCategory.OST_PipeTags, pipe, doTagText, false);
 
-                    XYZ pipeVector = (item.ConnectorOut.Origin - item.ConnectorIn.Origin).Normalize();
-                    XYZ hVector = BradaDor.GetVectorByHorizontal(pipeVector);
+                    XYZ pipeVector = null;
+                    XYZ hVector = null;
                     XYZ sPoint = null;
                     XYZ ePoint = null;
                     if (item.ConnectorIn != null && item.ConnectorOut != null)
@@ -1233,6 +1233,8 @@ namespace WelviVio.DataModel
                         sPoint = vPiping.StartConnector.Origin;
                         ePoint = vPiping.EndConnector.Origin;
                     }
+                    pipeVector = (ePoint - sPoint).Normalize();
+                    hVector = BradaDor.GetVectorByHorizontal(pipeVector);
                     // The side test flips the offset so it lies left of the flow direction, then
                     // the next check flips it again if it points below horizontal. The final side
                     // is always the upward half-plane, whatever the flow direction.
@@ -1306,8 +1308,8 @@ namespace WelviVio.DataModel
                         continue;
                     }
 
-                    XYZ pipeVector = (item.ConnectorOut.Origin - item.ConnectorIn.Origin).Normalize();
-                    XYZ hVector = BradaDor.GetVectorByHorizontal(pipeVector);
+                    XYZ pipeVector = null;
+                    XYZ hVector = null;
                     XYZ sPoint = null;
                     XYZ ePoint = null;
                     if (item.ConnectorIn != null && item.ConnectorOut != null)
@@ -1331,6 +1333,8 @@ namespace WelviVio.DataModel
                         sPoint = vPiping.StartConnector.Origin;
                         ePoint = vPiping.EndConnector.Origin;
                     }
+                    pipeVector = (ePoint - sPoint).Normalize();
+                    hVector = BradaDor.GetVectorByHorizontal(pipeVector);
                     // This flip and the one below leave the offset direction in the upper
                     // half-plane, so tags on parallel pipes all land on the same visual side.
                     if (BradaDor.JudgePointLineSite(sPoint + 2 * hVector, sPoint, ePoint) != "左")//如果左右位置确定不是左边，则侧类型反向
@@ -1734,9 +1738,9 @@ namespace WelviVio.DataModel
             List<Element> groups = HYElementFilter.GetElementByCategory(doc, BuiltInCategory.OST_IOSDetailGroups);
             if (dataM != null && dataM.HasValue)
             {
-                // The value is split on "*", while the writers join with "|". Each piece is then
+                // The value is split on "|", the separator the writers use. Each piece is then
                 // compared whole against a group id.
-                List<string> groupIds = dataM.AsString().Split(new char[] { '*' }).ToList();
+                List<string> groupIds = dataM.AsString().Split(new char[] { '|' }).ToList();
                 foreach (Element group in groups)
                 {
                     if (groupIds.Contains(group.Id.ToString()))
@@ -1747,7 +1751,7 @@ namespace WelviVio.DataModel
                             doc.DeleteElement(group);
                             return;
                         }
-                        if (admitIds.Split(new char[] { '*' }).ToList().Contains(elem.Id.ToString()))
+                        if (admitIds.Split(new char[] { '|' }).ToList().Contains(elem.Id.ToString()))
                         {
                             doc.DeleteElement(group);
                         }
@@ -2249,8 +2253,8 @@ namespace WelviVio.DataModel
         /// <summary>
         /// True when any end is open, when an end meets a three- or four-connector fitting, or when
         /// it meets a two-connector fitting whose ends have different radii. Only such pipes are
-        /// tagged when tagging by this filter. The owner is cast to FamilyInstance, so anything
-        /// else attached to a connector would throw.
+        /// tagged when tagging by this filter. Owners that are not family instances, such as
+        /// other pipes or the piping system, are skipped.
         /// </summary>
         private bool pipeIsDark(Autodesk.Revit.DB.Plumbing.Pipe pipe)
         {
@@ -2261,7 +2265,7 @@ namespace WelviVio.DataModel
                 foreach (Connector con in connector.AllRefs)
                 {
                     Element owner = con.Owner;
-                    if (owner.Id != pipe.Id)
+                    if (owner.Id != pipe.Id && owner is FamilyInstance)
                     {
                         ConnectorSet connectors = (owner as FamilyInstance).MEPModel.ConnectorManager.Connectors;
                         if (connectors.Size == 3 || connectors.Size == 4)
@@ -2626,15 +2630,15 @@ namespace WelviVio.DataModel
         }
 
         /// <summary>
-        /// Spaced tag points start one spacing in from the In connector and step along the pipe
-        /// while still inside its length. A pipe no longer than the spacing gets a single point at
+        /// Spaced tag points start one spacing in from the In connector (without one, from the
+        /// pipe's end that pipeVector leaves) and step along the pipe while still inside its length. A pipe no longer than the spacing gets a single point at
         /// its midpoint instead. An unknown mode adds a null point.
         /// </summary>
         private IList<XYZ> GetMarkPointForPipeSite(ElementNode node, double distance, double outline, XYZ pipeVector, XYZ hVector, string upMiddleDown)
         {
             List<XYZ> pointList = new List<XYZ>();
             LocationCurve locationCurve = node.Element.Location as LocationCurve;
-            XYZ startPoint = node.ConnectorIn.Origin;
+            XYZ startPoint = node.ConnectorIn != null ? node.ConnectorIn.Origin : locationCurve.Curve.Evaluate(0.5, true) - locationCurve.Curve.Length / 2 * pipeVector;
             double current = distance;
             double length = locationCurve.Curve.Length;
             if (length <= distance)
