@@ -84,6 +84,7 @@ namespace WelviVio.DataModel
             }
             // On first use the template is copied in, so the record starts with the 元素名称集合 node
             // that the queries below expect.
+            Directory.CreateDirectory(Path.GetDirectoryName(this.recordPath));
             File.Copy(this.templatePath, this.recordPath);
             this.document = new XmlDocument();
             this.document.Load(this.recordPath);
