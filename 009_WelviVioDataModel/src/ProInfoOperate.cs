@@ -44,8 +44,8 @@ namespace WelviVio.DataModel
         { 
             strSharePath = Product.InstallLocation + "\\02_Data\\HYProSharedParameters.txt";
             _xmlDoc = XMLOperating.LoadXml(_xmlPath);
-            // xnl is a snapshot taken here; elements added later by AddProInfo are not in it, so
-            // UpdateInfo and the delete methods do not see them until a new instance is made.
+            // xnl is filled here and kept in step with the document by AddProInfo and the
+            // delete methods.
             this.xnl = XMLOperating.GetAllElements(_xmlDoc, "//Root");
         }
 
@@ -117,6 +117,7 @@ namespace WelviVio.DataModel
             }
             // If no entry matches, xmlElem stays null and RemoveChild throws.
             _xmlDoc.SelectSingleNode("//Root").RemoveChild(xmlElem);
+            xnl.Remove(xmlElem);
         }
 
         /// <summary>
@@ -129,11 +130,12 @@ namespace WelviVio.DataModel
             {
                 if (xn1.GetAttribute("TypeName") == typeName)
                 {
-                    // Only entries loaded at construction are removed; the snapshot list itself
-                    // keeps the removed elements, so later lookups can still find them.
+                    // Matching entries are removed from the document here and from the list
+                    // after the loop.
                     _xmlDoc.SelectSingleNode("//Root").RemoveChild(xn1);
                 }
             }
+            xnl.RemoveAll(e => e.GetAttribute("TypeName") == typeName);
         }
         
         /// <summary>
@@ -148,6 +150,7 @@ namespace WelviVio.DataModel
             xn1.SetAttribute("Name", hyProInfo.ParamName);
             xn1.SetAttribute("Value", hyProInfo.ParamValue);
             _xmlDoc.SelectSingleNode("//Root").AppendChild(xn1);
+            xnl.Add(xn1);
             return true;
         }
 
