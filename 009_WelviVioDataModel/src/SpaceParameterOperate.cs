@@ -1303,8 +1303,8 @@ namespace WelviVio.DataModel
         }
 
         /// <summary>
-        /// Returns null when the id is present in listRoom. Returns the first element when it is
-        /// absent, which throws if listRoom is empty.
+        /// Returns the matching element when the id is present in listRoom, and null when it is
+        /// absent.
         /// </summary>
         static WelviVio.BIM.RoomUse FindRoomUse(int roomUseId, IList<WelviVio.BIM.RoomUse> listRoom)
         {
@@ -1315,12 +1315,12 @@ namespace WelviVio.DataModel
                 if (item.RoomUseId == roomUseId)
                 {
                     bb = true;
-                    break;
+                    return item;
                 }
             }
             if (!bb)
             {
-                return listRoom[0];
+                return null;
             }
             return null;
         }
