@@ -23,9 +23,9 @@ namespace WelviVio.DataModel
             else
             {
                 // When there is no elevation parameter, the element's level is set to the level of
-                // the active view.
+                // the active view, if that view has one (a 3D view has none).
                 Parameter level = elem.GetParameter(BuiltInParameter.FAMILY_LEVEL_PARAM);
-                if (level != null)
+                if (level != null && doc.ActiveView.GenLevel != null)
                 {
                     level.Set(doc.ActiveView.GenLevel.Id);
                 }
