@@ -226,7 +226,7 @@ namespace DBService
                     db.Connection.Close();
                 }
 
-                if (table == null)
+                if (table == null || table.Rows.Count == 0)
                 {
                     return null;
                 }
