@@ -161,7 +161,7 @@ namespace DBService
                 {
                     db.Connection.Close();
                 }
-                if (result == null)
+                if (result == null || result.Rows.Count == 0)
                 {
                     return null;
                 }
