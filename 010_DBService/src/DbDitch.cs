@@ -5,6 +5,7 @@ using System.Data;
 using System.Linq;
 using System.Xml.Linq;
 using System.Data.Common;
+using System.Globalization;
 using Autodesk.Revit.DB;
 using DataBase;
 
@@ -282,9 +283,9 @@ namespace DBService
                 {
                     db.Connection.Open();
                 }
-                // Values are formatted into the SQL text using the current culture, so a culture
-                // with a comma decimal separator would produce invalid numeric literals.
-                string sql = string.Format("insert into ditch (ParentId, SectionType, Parameter1, Parameter2, StartPtX, StartPtY, StartPtZ, EndPtX, EndPtY, EndPtZ, RoomId) " +
+                // Values are formatted into the SQL text using the invariant culture, so numeric
+                // literals always use a period as decimal separator.
+                string sql = string.Format(CultureInfo.InvariantCulture, "insert into ditch (ParentId, SectionType, Parameter1, Parameter2, StartPtX, StartPtY, StartPtZ, EndPtX, EndPtY, EndPtZ, RoomId) " +
                     "values ({0}, {1}, {2}, {3}, {4}, {5}, {6}, {7}, {8}, {9}, {10});", m_ProjectId, (int)m_SectionParameter.SectionType, m_SectionParameter.Parameter1, m_SectionParameter.Parameter2,
                     m_StartPt.X, m_StartPt.Y, m_StartPt.Z, m_EndPt.X, m_EndPt.Y, m_EndPt.Z, m_RoomId);
                 db.ExecuteCommand(sql);
@@ -325,7 +326,7 @@ namespace DBService
                 }
                 // Every column is rewritten, including ParentId, so changing the project on the
                 // object moves the record.
-                string sql = string.Format("update ditch set ParentId={0}, SectionType={1}, Parameter1={2}, Parameter2={3}, StartPtX={4}, StartPtY={5}, StartPtZ={6}, " +
+                string sql = string.Format(CultureInfo.InvariantCulture, "update ditch set ParentId={0}, SectionType={1}, Parameter1={2}, Parameter2={3}, StartPtX={4}, StartPtY={5}, StartPtZ={6}, " +
                     "EndPtX={7}, EndPtY={8}, EndPtZ={9}, RoomId={10} where Id={11};",
                     m_ProjectId, (int)m_SectionParameter.SectionType, m_SectionParameter.Parameter1, m_SectionParameter.Parameter2,
                     m_StartPt.X, m_StartPt.Y, m_StartPt.Z, m_EndPt.X, m_EndPt.Y, m_EndPt.Z, m_RoomId, this.Id);
