@@ -4,6 +4,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using System.Data;
 using System.Data.Common;
+using System.Globalization;
 using DataBase;
 
 namespace DBService
@@ -108,9 +109,9 @@ namespace DBService
                 {
                     db.Connection.Open();
                 }
-                // Numbers go into the SQL text in the current culture's format, so a comma decimal
-                // separator would break the statement.
-                string sql = string.Format("insert into edge (StartPtX, StartPtY, StartPtZ, EndPtX, EndPtY, EndPtZ, Bulge) " +
+                // Numbers go into the SQL text in the invariant culture's format, so the decimal
+                // separator is always a point.
+                string sql = string.Format(CultureInfo.InvariantCulture, "insert into edge (StartPtX, StartPtY, StartPtZ, EndPtX, EndPtY, EndPtZ, Bulge) " +
                     "values ({0}, {1}, {2}, {3}, {4}, {5}, {6});", m_StartPt.X, m_StartPt.Y, m_StartPt.Z, m_EndPt.X, m_EndPt.Y, m_EndPt.Z, m_Bulge);
                 db.ExecuteCommand(sql);
                 this.mDatabase = db;
@@ -147,7 +148,7 @@ namespace DBService
                 }
                // All geometry columns are overwritten together, keyed by the Id assigned when
                // loading or adding.
-               string sql=string.Format("update edge set StartPtX={0}, StartPtY={1}, StartPtZ={2}, " +
+               string sql=string.Format(CultureInfo.InvariantCulture, "update edge set StartPtX={0}, StartPtY={1}, StartPtZ={2}, " +
                      "EndPtX={3}, EndPtY={4}, EndPtZ={5}, Bulge={6} where Id={7};",
                      m_StartPt.X, m_StartPt.Y, m_StartPt.Z, m_EndPt.X, m_EndPt.Y, m_EndPt.Z, m_Bulge, this.Id);
                 Database.ExecuteCommand(sql);
