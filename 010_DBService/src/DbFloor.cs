@@ -274,8 +274,7 @@ namespace DBService
                 Database.Connection.Open();
             }
             // The floor delete and the link deletes run inside this transaction.
-            // opening.RemoveFromDb is called without it, so opening rows removed before a rollback
-            // stay removed.
+            // opening.RemoveFromDb runs only after the commit, outside the transaction.
             using (DbTransaction dt = Database.StartTransaction())
             {
                 try
@@ -287,7 +286,6 @@ namespace DBService
                     //2、移除其下洞口
                     foreach (var opening in OpeningList)
                     {
-                        opening.RemoveFromDb();
                         if (Database.Connection.State == ConnectionState.Closed)
                         {
                             Database.Connection.Open();
@@ -298,8 +296,7 @@ namespace DBService
                         string sql1 = string.Format("DELETE FROM BimQuality_RelFloorOpening WHERE FloorId = {0}", Id);
                         Database.ExecuteCommand(sql1, dt);
                     }
-                    // An opening's RemoveFromDb closes the shared connection, so the connection is
-                    // reopened before Commit or Rollback.
+                    // The connection is reopened before Commit or Rollback if it is closed.
                     if (Database.Connection.State == ConnectionState.Closed)
                     {
                         Database.Connection.Open();
@@ -323,6 +320,10 @@ namespace DBService
                     }
                     throw e;
                 }
+            }
+            foreach (var opening in OpeningList)
+            {
+                opening.RemoveFromDb();
             }
 
 
