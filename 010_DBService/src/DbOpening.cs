@@ -207,12 +207,9 @@ namespace DBService
                 int mid = Convert.ToInt32(dt.Rows[0]["ModelId"]);
                 int eid = Convert.ToInt32(dt.Rows[0]["EdgeLoopId"]);
                 OpeningType type = (OpeningType) Convert.ToInt32(dt.Rows[0]["OpeningType"]);
-                // The edge loop is read twice from the same id: once passed to the constructor and
-                // once appended to it through AddLoop.
+                // The edge loop is read once and passed to the constructor.
                 DbOpening dbopening = new DbOpening(pid, DbEdgeLoop.GetFromDB(eid, db), rid, mid, type);
 
-                DbEdgeLoop dbedgeloop = DbEdgeLoop.GetFromDB(eid, db);
-                dbopening.EdgeLoop.AddLoop(dbedgeloop);
                 dbopening.mId = id;
                 dbopening.mDatabase = db;
                 return dbopening;
@@ -264,9 +261,10 @@ namespace DBService
                     int eid = Convert.ToInt32(dt.Rows[i]["EdgeLoopId"]);
                     DbEdgeLoop edgeLoop = DbEdgeLoop.GetFromDB(eid, project.Database);
                     OpeningType type = (OpeningType)Convert.ToInt32(dt.Rows[i]["OpeningType"]);
-                    // Openings built here get no mId or mDatabase, so Id stays 0 and UpdateToDb or
-                    // RemoveFromDb on them has no database to use.
+                    // Openings built here take their Id from the row and the project's database.
                     DbOpening dbopening = new DbOpening(pid, edgeLoop, rid, mid, type);
+                    dbopening.mId = Convert.ToInt32(dt.Rows[i]["Id"]);
+                    dbopening.mDatabase = project.Database;
                     openings.Add(dbopening);
                 }
 
