@@ -158,21 +158,29 @@ namespace DBService
                 {
                     for (int i = 0; i < mProjectReader.Rows.Count; i++)
                     {
-                        // Any row whose user or project cannot be loaded, or whose columns cannot
-                        // be converted, is silently dropped from the result.
+                        // Only rows whose user or project cannot be loaded (not found, or an error),
+                        // or whose columns cannot be converted, are returned; parts not yet read
+                        // keep their defaults.
+                        DbUser mDbUser = null;
+                        DbProject mProject = null;
+                        UserType mUserType = default(UserType);
+                        bool mVaild = false;
                         try
                         {
-                            DbUser mDbUser = DbUser.GetFromDB(Convert.ToInt32(mProjectReader.Rows[i]["user"]), BimServerDB.Default);
-                            DbProject mProject = DbProject.GetFromDB(Convert.ToInt32(mProjectReader.Rows[i]["project_id"]), BimServerDB.Default);
-                            UserType mUserType = (UserType)(Convert.ToInt32(mProjectReader.Rows[i]["user_type"]));
-                            bool mVaild = Convert.ToBoolean(mProjectReader.Rows[i]["Valid"]);
-                            mDbProjectUserRelations.Add(
-                                new DbProjectUserRelation(mDbUser, mProject, mUserType, mVaild));
+                            mDbUser = DbUser.GetFromDB(Convert.ToInt32(mProjectReader.Rows[i]["user"]), BimServerDB.Default);
+                            mProject = DbProject.GetFromDB(Convert.ToInt32(mProjectReader.Rows[i]["project_id"]), BimServerDB.Default);
+                            mUserType = (UserType)(Convert.ToInt32(mProjectReader.Rows[i]["user_type"]));
+                            mVaild = Convert.ToBoolean(mProjectReader.Rows[i]["Valid"]);
+                            if (mDbUser != null && mProject != null)
+                            {
+                                continue;
+                            }
                         }
                         catch
                         {
-
                         }
+                        mDbProjectUserRelations.Add(
+                            new DbProjectUserRelation(mDbUser, mProject, mUserType, mVaild));
                     }
                 }
                 return mDbProjectUserRelations;
