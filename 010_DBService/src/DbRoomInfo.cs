@@ -153,10 +153,8 @@ namespace DBService
             this.mNumber = room.Number;
             this.mRoomId = room.Id.IntegerValue;
             this.mProjectId = projectId;
-            // Height is parsed from the parameter's display string, which follows the document's
-            // unit settings, so a string with a unit suffix or a locale decimal mark makes
-            // Double.Parse throw.
-            this.mHolder = Double.Parse(room.get_Parameter(BuiltInParameter.ROOM_HEIGHT).AsValueString());
+            // Height is read in Revit internal units (feet) and converted to millimetres.
+            this.mHolder = room.get_Parameter(BuiltInParameter.ROOM_HEIGHT).AsDouble() * 304.8;
 
             this.mGuid = System.Guid.NewGuid();
 
@@ -232,11 +230,8 @@ namespace DBService
                 AddParameter(mInsertCommand, "@Function", mFunction);
                 AddParameter(mInsertCommand, "@Material", mMaterial);
                 AddParameter(mInsertCommand, "@RoomId", mRoomId);
-                // The Guid parameter is a SQL Server SqlParameter typed UniqueIdentifier, while
-                // the other parameters come from the connection's own factory.
-                SqlParameter mPara = new SqlParameter("@Guid", SqlDbType.UniqueIdentifier);
-                mPara.Value = Guid;
-                mInsertCommand.Parameters.Add(mPara);
+                // The Guid parameter, like the others, comes from the connection's own factory.
+                AddParameter(mInsertCommand, "@Guid", Guid);
                 mInsertCommand.ExecuteNonQuery();
 
                 // LAST_INSERT_ID is per connection, so it must run on the same open connection
@@ -320,9 +315,7 @@ namespace DBService
                 AddParameter(mInsertCommand, "@Function", this.mFunction);
                 AddParameter(mInsertCommand, "@Material", this.mMaterial);
                 AddParameter(mInsertCommand, "@RoomId", this.mRoomId);
-                SqlParameter mPara = new SqlParameter("@Guid", SqlDbType.UniqueIdentifier);
-                mPara.Value = Guid;
-                mInsertCommand.Parameters.Add(mPara);
+                AddParameter(mInsertCommand, "@Guid", Guid);
                 mInsertCommand.ExecuteNonQuery();
 
                 if (this.Database.Connection.State == ConnectionState.Open)
@@ -359,9 +352,7 @@ namespace DBService
                 mDeleteCommand.CommandText = string.Format(
                     "delete from room where guid = {0}",
                     "@Guid");
-                SqlParameter mPara = new SqlParameter("@Guid", SqlDbType.UniqueIdentifier);
-                mPara.Value = Guid;
-                mDeleteCommand.Parameters.Add(mPara);
+                AddParameter(mDeleteCommand, "@Guid", Guid);
                 mDeleteCommand.ExecuteNonQuery();
 
 
@@ -387,7 +378,7 @@ namespace DBService
         public void Synchronous(Room room)
         {
             // Only name and number are refreshed; height, function and material stay unchanged.
-            this.mName = room.Name;
+            this.mName = room.get_Parameter(BuiltInParameter.ROOM_NAME).AsString();
             this.mNumber = room.Number;
         }
 
@@ -524,9 +515,7 @@ namespace DBService
                 mSelectCommand.CommandText = string.Format(
                     "select * from room where guid = {0}",
                     "@Guid");
-                SqlParameter mPara = new SqlParameter("@Guid", SqlDbType.UniqueIdentifier);
-                mPara.Value = id;
-                mSelectCommand.Parameters.Add(mPara);
+                AddParameter(mSelectCommand, "@Guid", id);
 
                 IDataReader mRoomReader = mSelectCommand.ExecuteReader();
                 // The reader is copied into a table and disposed before the connection is closed,
