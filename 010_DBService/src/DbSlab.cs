@@ -350,11 +350,11 @@ namespace DBService
                 {
                     db.Connection.Open();
                 }
-                // The insert writes mRst to 活荷载 and mRac to 板模式. Id is not in the column list; it
+                // The insert writes mRac to 活荷载 and mRst to 板模式. Id is not in the column list; it
                 // comes from the database.
                 string sql = string.Format("INSERT INTO `felslab` (`项目ID`,`活荷载`,`板模式`,`厚度`) \n" +
                                             "VALUES ('{0}','{1}','{2}','{3}')",
-                                            this.mProject, this.mRst, this.mRac, this.mThick);
+                                            this.mProject, this.mRac, this.mRst, this.mThick);
                 db.ExecuteCommand(sql);
                 this.mDatabase = db;
                 // LAST_INSERT_ID is per connection. It must run on the same connection as the
@@ -363,6 +363,26 @@ namespace DBService
                 var query = db.ExecQuery(command);
                 this.mId = Convert.ToInt32(query.Rows[0][0]);
                 this.mDatabase = db;
+
+                if (this.mEdgeLoop != null)
+                {
+                    this.mEdgeLoop.AddToDb(db);
+                    if (db.Connection.State == ConnectionState.Closed)
+                    {
+                        db.Connection.Open();
+                    }
+                    DbCommand command3 = db.Connection.CreateCommand();
+                    command3.CommandText = "INSERT INTO `felslabedgeloop`(`板ID`,`边环ID`) VALUES(@SlabId, @LoopId)";
+                    DbParameter slabId = command3.CreateParameter();
+                    slabId.ParameterName = "@SlabId";
+                    slabId.Value = this.Id;
+                    command3.Parameters.Add(slabId);
+                    DbParameter loopId = command3.CreateParameter();
+                    loopId.ParameterName = "@LoopId";
+                    loopId.Value = this.mEdgeLoop.Id;
+                    command3.Parameters.Add(loopId);
+                    command3.ExecuteNonQuery();
+                }
 
                 // Each opening is saved first so that op.Id is known for the link row. Its AddToDb
                 // may close the connection, so the connection is reopened before the link insert.
@@ -407,7 +427,7 @@ namespace DBService
                 string sql = string.Format("UPDATE `felslab`\n" +
                                             "SET `项目ID`='{0}',`活荷载`='{1}',`板模式`='{2}',`厚度`='{3}'\n" +
                                             "WHERE `Id` = '{4}'",
-                                            this.mProject, this.mRst, this.mRac, this.mThick, this.Id);
+                                            this.mProject, this.mRac, this.mRst, this.mThick, this.Id);
                 this.Database.ExecuteCommand(sql);
                 if (this.Database.Connection.State == ConnectionState.Open)
                 {
@@ -432,7 +452,7 @@ namespace DBService
                 this.Database.Connection.Open();
             }
             // The three DELETE statements run in this transaction. The child RemoveFromDb calls
-            // get no transaction, so a rollback does not restore the edge loop or the openings.
+            // run after the commit, outside the transaction, as they may close the connection.
             using (var transaction = this.Database.StartTransaction())
             {
                 try
@@ -441,12 +461,6 @@ namespace DBService
 
                     this.Database.ExecuteCommand(sql, transaction);
 
-                    // Throws if mEdgeLoop is null, which happens when no edge loop link was found
-                    // on load. The catch then rolls back the deletes done so far.
-                    this.mEdgeLoop.RemoveFromDb();
-
-                    // The child RemoveFromDb may close the connection, so it is reopened before
-                    // the next command on this transaction.
                     if (this.Database.Connection.State == ConnectionState.Closed)
                     {
                         this.Database.Connection.Open();
@@ -456,7 +470,6 @@ namespace DBService
 
                     foreach (var item in this.OpeningList)
                     {
-                        item.RemoveFromDb();
                         if (this.Database.Connection.State == ConnectionState.Closed)
                         {
                             this.Database.Connection.Open();
@@ -466,8 +479,7 @@ namespace DBService
                         string command1 = string.Format("DELETE FROM `felslabopening` WHERE `板ID`='{0}'", this.Id);
                         this.Database.ExecuteCommand(command1, transaction);
                     }
-                    // Reopened because the last child call may have closed the connection. Commit
-                    // needs the open connection.
+                    // Reopened if it was closed, as Commit needs the open connection.
                     if (this.Database.Connection.State == ConnectionState.Closed)
                     {
                         this.Database.Connection.Open();
@@ -493,6 +505,14 @@ namespace DBService
                     }
                     throw e;
                 }
+            }
+            if (this.mEdgeLoop != null)
+            {
+                this.mEdgeLoop.RemoveFromDb();
+            }
+            foreach (var item in this.OpeningList)
+            {
+                item.RemoveFromDb();
             }
         }
 
