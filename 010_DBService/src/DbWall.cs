@@ -310,7 +310,7 @@ namespace DBService
                     db.Connection.Close();
                 }
 
-                if (walls == null)
+                if (walls == null || walls.Rows.Count == 0)
                 {
                     return null;
                 }
