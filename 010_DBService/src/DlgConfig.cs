@@ -67,7 +67,7 @@ namespace DBService
         {
             // Compares the trimmed current entries with the tested snapshot. If any of these
             // entries changes after a test, saving is refused until the user tests again.
-            bool flag = this.ServerIP == this.serverBox.Text.Trim() && this.UserName == this.UserBox.Text.Trim() && this.Password == this.PwdBox.Text.Trim();
+            bool flag = this.ServerIP == this.serverBox.Text.Trim() && this.UserName == this.AccountBox.Text.Trim() && this.Password == this.PwdBox.Text.Trim();
             if (flag)
             {
                 // Each call writes one setting, all under the same second key. The five writes are
@@ -114,7 +114,7 @@ namespace DBService
                 // The snapshot is taken with the same trimming that myOK_Click uses, so an
                 // untouched form compares equal.
                 this.ServerIP = this.serverBox.Text.Trim();
-                this.UserName = this.UserBox.Text.Trim();
+                this.UserName = this.AccountBox.Text.Trim();
                 this.Password = this.PwdBox.Text.Trim();
                 // This is the only place OK is enabled, because it starts disabled.
                 this.myOK.Enabled = true;
