@@ -136,7 +136,7 @@ namespace DBService
             }
             if (currentDepartment != null)
             {
-                if (user.IsAdmin())
+                if (user != null && user.IsAdmin())
                 {
                     this.btnAddDepartment.Enabled = true;
                     this.btnRemoveDepartment.Enabled = true;
@@ -1542,8 +1542,15 @@ namespace DBService
 
         private void 修改密码CToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            DlgChangePassword dlgChangePassword = new DlgChangePassword(user.Name);
-            dlgChangePassword.ShowDialog(this);
+            if (user == null)
+            {
+                Login();
+            }
+            if (user != null)
+            {
+                DlgChangePassword dlgChangePassword = new DlgChangePassword(user.Name);
+                dlgChangePassword.ShowDialog(this);
+            }
         }
 
         private void 状态检查SToolStripButton_Click(object sender, EventArgs e)
