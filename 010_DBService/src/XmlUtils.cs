@@ -19,7 +19,7 @@ namespace DBService
         {
             string fileName = doc.PathName;
             int pos = fileName.LastIndexOf("\\");
-            return fileName.Substring(0, pos);
+            return pos < 0 ? "" : fileName.Substring(0, pos);
         }
 
         /// <summary>
@@ -112,9 +112,13 @@ namespace DBService
         /// <returns>数据文件名</returns>
         public static string GetDataFileName(Document doc)
         {
+            if (string.IsNullOrEmpty(doc.PathName))
+                return ".folder";
             FileInfo FI = new FileInfo(doc.PathName);
-            int pos = FI.FullName.LastIndexOf(".rvt");
+            int pos = FI.FullName.LastIndexOf(".rvt", StringComparison.OrdinalIgnoreCase);
             int pos1 = FI.FullName.LastIndexOf("\\");
+            if (pos <= pos1)
+                pos = FI.FullName.Length;
 
             return FI.FullName.Substring(pos1 + 1, pos - pos1 - 1) + ".folder";            
         }
@@ -295,10 +299,9 @@ namespace DBService
                                 string Material = Convert.ToString(node1.Attributes["Material"].Value);
                                 string Function = Convert.ToString(node1.Attributes["Function"].Value);
 
-                                // Unlike the list overload, RoomId is read but not passed on, so
-                                // the result has 0 in that slot. If no entry matches, or an error
-                                // occurs, the result is null.
-                                Result = new DbRoomInfo(0, 0, name, Number, Function, Material, Height);
+                                // As in the list overload, RoomId is passed on. If no entry
+                                // matches, or an error occurs, the result is null.
+                                Result = new DbRoomInfo(0, RoomID, name, Number, Function, Material, Height);
                                 Result.Guid = Guid.Parse(GetRidofOfStr(node1.Name));
                                 break;
                             }
