@@ -65,6 +65,7 @@ namespace WelviVio.HVAC
                 if (array[1] == "True")
                 {
                     chbUserData.Enabled = true;
+                    chbUserData.Checked = true;
                     if (chbUserData.Checked)
                     {
                         tbHeight.Enabled = true;
@@ -81,6 +82,7 @@ namespace WelviVio.HVAC
                 if (array[1] == "True")
                 {
                     chbUserData.Enabled = true;
+                    chbUserData.Checked = true;
                     if (chbUserData.Checked)
                     {
                         tbHeight.Enabled = true;
@@ -97,6 +99,7 @@ namespace WelviVio.HVAC
                 if (array[1] == "True")
                 {
                     chbUserData.Enabled = true;
+                    chbUserData.Checked = true;
                     if (chbUserData.Checked)
                     {
                         tbHeight.Enabled = true;
@@ -159,9 +162,9 @@ namespace WelviVio.HVAC
                 txt[2] = tbHeight.Text;
             }
             txt[0] = alignmentType;
-            // Divides by 304.8 mm per foot, e.g. 150 mm becomes 0.492 ft. An empty or non-numeric
-            // box throws here before the settings are written.
-            height = double.Parse(tbHeight.Text)/304.8;
+            // Divides by 304.8 mm per foot, e.g. 150 mm becomes 0.492 ft. An empty box gives zero;
+            // a non-numeric box throws here before the settings are written.
+            height = tbHeight.Text != "" ? double.Parse(tbHeight.Text)/304.8 : 0;
             userSet.WriteDuctAlignTypeText(txt);
             // Setting DialogResult closes the modal dialog with OK.
             this.DialogResult = DialogResult.OK;
