@@ -155,8 +155,8 @@ namespace WelviVio.HVAC
                 BelbeTec.Information("本功能不能用于视图。");
                 return Autodesk.Revit.UI.Result.Cancelled;
             }
-            // Registered on the application-wide FailuresProcessing event and never unregistered
-            // here, so the handler stays attached after the command returns.
+            // Registered on the application-wide FailuresProcessing event and unregistered in the
+            // finally block, so the handler is detached when the command returns.
             var pWarning = new PreviewCreateModel.HideWarningAndErroringKit(new List<string>() { null },
                 PreviewCreateModel.HideWarningAndErroringKit.HideKitEnum.HideErroringAndWarning);
             commandData.Application.Application.FailuresProcessing += pWarning.OnFailuresProcessing;
@@ -166,14 +166,14 @@ namespace WelviVio.HVAC
             {
                 RevitVersionFuncs.ClearSelection(selection);
 
-                string transName = null;
+                string transName = "自适应梁";
                 IList<Element> fromElementList = new List<Element>();
                 List<Duct> ductList = new List<Duct>();
                 ISelectionFilter sf = new DuctSideAirVent.ElemSJPYSelectionFilter(true);
                 try
                 {
 
-                    // transName is null here, so the transaction is started with a null name. The
+                    // transName names the transaction started here. The
                     // transaction stays open while the user picks and while the dialog runs, and
                     // the form and MakePreviewModel receive it.
                     trans = new Transaction(doc, transName);
@@ -306,6 +306,7 @@ namespace WelviVio.HVAC
             }
             finally
             {
+                commandData.Application.Application.FailuresProcessing -= pWarning.OnFailuresProcessing;
                 // This runs on every exit path, including early returns that have already rolled
                 // back, so the status check prevents a second rollback.
                 if (TransactionStatus.Started == trans.GetStatus())
