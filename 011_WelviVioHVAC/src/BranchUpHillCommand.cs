@@ -117,12 +117,11 @@ namespace WelviVio.HVAC
                             if(fBUpHill.cmbLevelDatum.Text == "中心")
                             {
                                 // LevelOffset is in feet and 304.8 converts to millimetres.
-                                // Example: offset 10 ft, radius 0.5 ft, insulation 0.1 ft gives
-                                // (10 + 0.1 + 0.5) * 304.8 = 3230.88, shown as 3231. The datum
+                                // Example: offset 10 ft gives 10 * 304.8 = 3048. The datum
                                 // text decides the sign of radius and insulation; the target run
                                 // is later computed with the same rule, so the two must stay in
                                 // step.
-                                double finalLevel = (dbpipe_level_offset + heat_preservation + diameter_width)* 304.8;
+                                double finalLevel = dbpipe_level_offset * 304.8;
                                 fBUpHill.hytbFinalLevel.Text = Math.Round( (decimal)finalLevel, MidpointRounding.AwayFromZero).ToString();
                             }
                             else if (fBUpHill.cmbLevelDatum.Text == "管底")
@@ -134,9 +133,8 @@ namespace WelviVio.HVAC
                             }
                             else
                             {
-                                // For the remaining datum (top), the picked run's LevelOffset is
-                                // taken unchanged; no radius or insulation is added.
-                                double finalLevel = dbpipe_level_offset*304.8;
+                                // For the remaining datum (top), radius and insulation are added.
+                                double finalLevel = (dbpipe_level_offset + heat_preservation + diameter_width)*304.8;
                                 fBUpHill.hytbFinalLevel.Text = Math.Round((decimal)finalLevel, MidpointRounding.AwayFromZero).ToString();
                             }
                         }
@@ -286,11 +284,11 @@ namespace WelviVio.HVAC
                     else if (fBUpHill.cmbLevelDatum.Text == "中心")
                     {
                         // The shift is target minus the picked run's current centre-datum value,
-                        // both in millimetres, then converted to feet. Example: target 3231 with
-                        // offset 10 ft, radius 0.5 ft and no insulation gives 3231 - 3200.4 = 30.6
+                        // both in millimetres, then converted to feet. Example: target 3078 with
+                        // offset 10 ft gives 3078 - 3048 = 30
                         // mm up. A target text that does not parse becomes 0, which is read as a
                         // target level of zero.
-                        upDownManager.UpDownValue = UnitUtility.MMToFeet(fBUpHill.hytbFinalLevel.Text.ToDouble(0) - (main_level_offset + diameter + offser_heatpreservation) * 304.8);
+                        upDownManager.UpDownValue = UnitUtility.MMToFeet(fBUpHill.hytbFinalLevel.Text.ToDouble(0) - main_level_offset * 304.8);
                     }
                     else if (fBUpHill.cmbLevelDatum.Text == "管底")
                     {
@@ -300,9 +298,9 @@ namespace WelviVio.HVAC
                     }
                     else
                     {
-                        // For the remaining datum, only LevelOffset is compared, with no radius or
-                        // insulation.
-                        upDownManager.UpDownValue = UnitUtility.MMToFeet(fBUpHill.hytbFinalLevel.Text.ToDouble(0) - main_level_offset * 304.8);
+                        // For the remaining datum (top), radius and insulation are added, as at
+                        // extraction.
+                        upDownManager.UpDownValue = UnitUtility.MMToFeet(fBUpHill.hytbFinalLevel.Text.ToDouble(0) - (main_level_offset + diameter + offser_heatpreservation) * 304.8);
                     }
 
                     // A false result discards this iteration's changes and lets the user pick
@@ -379,10 +377,10 @@ namespace WelviVio.HVAC
                 case BuiltInCategory.OST_DuctCurves: // 风管
 
                     Parameter diaParam = elem.GetParameter(BuiltInParameter.RBS_CURVE_DIAMETER_PARAM);
-                    Parameter widthParam = elem.GetParameter(BuiltInParameter.RBS_CURVE_WIDTH_PARAM);
+                    Parameter widthParam = elem.GetParameter(BuiltInParameter.RBS_CURVE_HEIGHT_PARAM);
 
-                    // Round ducts carry a diameter parameter; rectangular ones fall back to width,
-                    // so the size measured is horizontal, not height.
+                    // Round ducts carry a diameter parameter; rectangular ones fall back to height,
+                    // so the size measured is vertical.
                     if (diaParam != null)
                     {
                         diameter = diaParam.AsDouble();
