@@ -618,7 +618,7 @@ namespace WelviVio.HVAC
 				if (Transfer.Utils.Geometry.LessThan(Math.PI * .5, angle))
 					angle = Math.PI - angle;
 
-				double viewWi = RevitElementExtension.GetParameter(e.ActiveView, "Crop Box Visible").AsDouble();
+				double viewWi = e.ActiveView.CropBox.Max.Z - e.ActiveView.CropBox.Min.Z;
 				var pEnd1Proj1 = GetProject(pEnd1, o);
 				var pEnd2Proj1 = GetProject(pEnd2, o);
 				var pMin = pEnd1;
