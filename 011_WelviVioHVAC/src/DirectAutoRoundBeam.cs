@@ -286,9 +286,9 @@ namespace WelviVio.HVAC
 						#region 转换过程
 						for (int i = 0; i < selectedElements.Count; i++)
 						{
-							// The inner index starts at 1, not i + 1, so an element can be paired
-							// with itself; the later Id comparison rejects that case.
-							for (int j = 1; j < selectedElements.Count; j++)
+							// The inner index starts at i + 1, so each pair of distinct elements
+							// is tested once.
+							for (int j = i + 1; j < selectedElements.Count; j++)
 							{
 								if (BradaDor.IsElementIntersectsElement(selectedElements.ElementAt(i), selectedElements.ElementAt(j)))
 								{
