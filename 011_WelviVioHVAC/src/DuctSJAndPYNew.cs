@@ -145,11 +145,11 @@ namespace WelviVio.HVAC
                                                // shifts its base point 1.5 along the duct.
                                                double projectdistance = l1.Line.Distance(pointB);
                                                // The sign of the entered distance and the side test
-                                               // on the first duct's start point together choose
+                                               // on the picked duct's start point together choose
                                                // which way along the duct the base point moves.
                                                if (disrecord > 0)
                                                     {
-                                                        if (hydcph.judgePointIsAnotherLine(l1.Line, h1.StartConnector.Origin))
+                                                        if (hydcph.judgePointIsAnotherLine(l1.Line, h2.StartConnector.Origin))
                                                         {
                                                             pointB = pointB + (pointB - pointE).Normalize() * projectdistance;
                                                         }
@@ -161,7 +161,7 @@ namespace WelviVio.HVAC
                                                     }
                                                     else
                                                     {
-                                                        if (hydcph.judgePointIsAnotherLine(l1.Line, h1.StartConnector.Origin))
+                                                        if (hydcph.judgePointIsAnotherLine(l1.Line, h2.StartConnector.Origin))
                                                         {
                                                             pointB = pointB - (pointB - pointE).Normalize() * projectdistance;
                                                         }
