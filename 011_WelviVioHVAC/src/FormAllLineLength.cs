@@ -61,7 +61,7 @@ namespace WelviVio.HVAC
 			// This takes effect because StartPosition is Manual in InitializeComponent.
 			base.Location = new Point(100, 100);
 			this.isUp = isUp;
-			radioButton_上1.Checked = true;
+			(isUp ? radioButton_上1 : radioButton_下1).Checked = true;
 			radioButton_又直1.Checked = true;
 			hytextBox_角度输入.Text = "15";
 		}
@@ -234,6 +234,10 @@ namespace WelviVio.HVAC
 				BelbeTec.Show("角度不能大于90！");
 				hytextBox_角度输入.Focus();
 				hytextBox_角度输入.SelectAll();
+			}
+			else
+			{
+				checkIsZero();
 			}
 		}
 
