@@ -883,7 +883,7 @@ namespace WelviVio.HVAC
 
         public ElementId GetSystemElementId()
         {
-            return cableTray.get_Parameter(BuiltInParameter.RBS_FABRICATION_HANGER_PART_NAME).AsElementId();
+            return cableTray.MEPSystem != null ? cableTray.MEPSystem.Id : ElementId.InvalidElementId;
         }
 
         /// <summary>
