@@ -129,8 +129,9 @@ namespace WelviVio.HVAC
                 CableTray ptAddpipe2 = null;
                 XYZ point1 = null;
                 XYZ point2 = null;
-                // From here distance is unsigned; its sign was used only to choose the vector
-                // above.
+                // From here distance is unsigned; its sign chooses the vector above and is kept
+                // for a retry.
+                double signedDistance = distance;
                 distance = Math.Abs(distance);
                 // The middle piece is moved by the offset vector scaled by the unsigned distance,
                 // so the vector alone carries the direction.
@@ -194,7 +195,7 @@ namespace WelviVio.HVAC
                 // The triangle test is true when point1 is off the segment from the moved middle's
                 // midpoint to the offset first pick point, meaning the sloped links would overlap
                 // or cross; it is also forced when the group flag is already set.
-                if (point1.DistanceTo(midPoint1) + midPoint2.DistanceTo(point1) > midPoint2.DistanceTo(midPoint1) || bIsGroupReCmdValue)
+                if (point1.DistanceTo(midPoint1) + midPoint2.DistanceTo(point1) > midPoint2.DistanceTo(midPoint1) + 1e-06 || bIsGroupReCmdValue)
                 {
                     if (!bIsGroupReCmdValue)
                     {
@@ -210,7 +211,7 @@ namespace WelviVio.HVAC
                             // by its saved id and repeats with a right angle; passing
                             // bIsNotXHPYJig false reuses the stored vector instead of asking
                             // again.
-                            bool b = NewPipePIANYI(doc.GetElementById(id) as CableTray, xyz1, xyz2, distance, Math.PI / 2, model, ref dPyDis, ref vecPyMove, ref bIsGroupReCmdValue, isDirect, false);
+                            bool b = NewPipePIANYI(doc.GetElementById(id) as CableTray, xyz1, xyz2, signedDistance, Math.PI / 2, model, ref dPyDis, ref vecPyMove, ref bIsGroupReCmdValue, isDirect, false);
                             doc.Regenerate();
                             return b;
                         }
@@ -312,15 +313,20 @@ namespace WelviVio.HVAC
                     Line line2 = Autodesk.Revit.DB.Line.CreateUnbound(ptPick22, ((cableTray1.Location as LocationCurve).Curve as Autodesk.Revit.DB.Line).Direction);
                     IntersectionResultArray results = new IntersectionResultArray();
                     SetComparisonResult result = ((Curve)line1).Intersect(line2, out results);
-                    // If the lines do not meet, intersect stays at the origin and both new trays
-                    // are drawn toward it.
-                    XYZ intersect = new XYZ();
+                    // If the lines do not meet, the subtransaction is rolled back and no
+                    // new trays are drawn.
+                    XYZ intersect = null;
                     if (result != SetComparisonResult.Disjoint)
                     {
                         if (results != null && !results.IsEmpty)
                         {
                             intersect = results[0].XYZPoint;
                         }
+                    }
+                    if (intersect == null)
+                    {
+                        SubTransactionSubCommit(st, false);
+                        return;
                     }
                     CableTray newCableTray1 = null;
                     CableTray newCableTray2 = null;
