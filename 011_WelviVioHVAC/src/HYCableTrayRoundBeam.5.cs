@@ -191,7 +191,7 @@ namespace WelviVio.HVAC
                     // is a length.
                     distance = Math.Abs(distance);
                     //移动
-                    ElementTransformUtils.MoveElement(doc, c2.Id, finalDistance * Math.Abs(distance));
+                    ElementTransformUtils.MoveElements(doc, id, finalDistance * Math.Abs(distance));
                     // Regenerate so the moved geometry is current before the new segments are
                     // built and checked against it.
                     doc.Regenerate();
@@ -229,7 +229,7 @@ namespace WelviVio.HVAC
                     if (!Line2.IsPointOnPipingCurve(newPick2) || !Line4.IsPointOnPipingCurve(newPick4))
                     {
                         DialogResult dr = MessageBox.Show("已生成的调平,管道对象长度过短！" + Environment.NewLine + "是否需要回滚？", "提示", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
-                        if (dr != DialogResult.Yes)
+                        if (dr == DialogResult.Yes)
                         {
                             sub.RollBack();
                             return;
@@ -330,11 +330,16 @@ namespace WelviVio.HVAC
                     XYZ point = new XYZ();
                     result = c1Line1.Intersect(c3Line2, out iResult);
 
-                    // When the lines do not meet, as with parallel conduits, point stays at the
-                    // model origin and the new segments run to it.
+                    // When the lines do not meet, as with parallel conduits, no corner point
+                    // exists and the changes are rolled back.
                     if (SetComparisonResult.Disjoint != result && iResult != null && !iResult.IsEmpty)
                     {
                         point = iResult[0].XYZPoint;
+                    }
+                    else
+                    {
+                        sub.RollBack();
+                        return;
                     }
                     // Both new segments end at the same point so they can be joined there to form
                     // the corner.
