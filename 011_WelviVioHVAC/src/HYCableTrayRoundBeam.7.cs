@@ -26,8 +26,8 @@ namespace WelviVio.HVAC
             SubTransaction st = new SubTransaction(doc);
             XYZ xyz;
             // Offsets smaller than three conduit diameters trigger a prompt. Yes replaces the
-            // offset with three diameters and keeps its sign, No keeps the typed value, and Cancel
-            // or closing the dialog returns before any change is made. For example, with a
+            // offset with three diameters and keeps its sign, while No, Cancel or closing the
+            // dialog returns before any change is made. For example, with a
             // diameter of 0.1 and a distance of -0.2, choosing Yes sets the distance to -0.3.
             if (Math.Abs(distance) < 3 * pipe1.Diameter)
             {
@@ -44,7 +44,7 @@ namespace WelviVio.HVAC
                         distance = 3 * pipe1.Diameter;
                     }
                 }
-                else if (xReDo != DialogResult.No)
+                else
                 {
                     return;
                 }
