@@ -163,7 +163,7 @@ namespace WelviVio.HVAC
                 // projX is longer than the direct distance), or when a group retry is already
                 // running. In either case the user is asked whether to redo the work as a group
                 // offset.
-                if (projX.DistanceTo(OldStartEndXYZ) + pipe01StartEndXYZ.DistanceTo(projX) > pipe01StartEndXYZ.DistanceTo(OldStartEndXYZ) || bIsGroupReCmdValue == true)
+                if (projX.DistanceTo(OldStartEndXYZ) + pipe01StartEndXYZ.DistanceTo(projX) - pipe01StartEndXYZ.DistanceTo(OldStartEndXYZ) > 0.000001 || bIsGroupReCmdValue == true)
                 {
 
                     // The dialog is shown only on the first pass; in the recursive call
@@ -509,6 +509,7 @@ namespace WelviVio.HVAC
                 CableTray pipenew = null;
                 XYZ projX = null;
 
+                double signedDistance = distance;
                 distance = Math.Abs(distance);
                 ElementTransformUtils.MoveElement(document, oldPipe1.Id, offsetEvaluateDir * Math.Abs(distance));
                 if (angle == Math.PI * 0.5)
@@ -558,8 +559,8 @@ namespace WelviVio.HVAC
                             bIsGroupReCmdValue = true;
                             subT.RollBack();
                             // vecMove is passed in, so the retry reuses the same direction, and
-                            // distance is already the non-negative magnitude.
-                            var value = NewPipePIANYI(document.GetElementById(pipeId) as CableTray, xyz1, distance, Math.PI * 0.5, model, xyzDirection, ref dPyDis, ref vecMove, ref bIsGroupReCmdValue,false);
+                            // distance keeps its original sign so the same side is chosen.
+                            var value = NewPipePIANYI(document.GetElementById(pipeId) as CableTray, xyz1, signedDistance, Math.PI * 0.5, model, xyzDirection, ref dPyDis, ref vecMove, ref bIsGroupReCmdValue,false);
                             document.Regenerate();
                             return value;
                         }
