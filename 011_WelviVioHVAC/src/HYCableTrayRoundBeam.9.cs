@@ -142,6 +142,7 @@ namespace WelviVio.HVAC
                 Conduit p8 = null;
                 XYZ xyz5 = null;
                 XYZ xyz6 = null;
+                double signedDistance = distance;
                 distance = Math.Abs(distance);
                 // The middle piece is moved before the connecting segments are built, so the
                 // midpoint taken from hyconduit2 below is its shifted position.
@@ -194,7 +195,7 @@ namespace WelviVio.HVAC
                             // already-resolved distance and direction, a right angle and
                             // bIsNotXHPYJig = false, so the retry takes vecPyMove as its direction
                             // and never opens the direction jig again.
-                            bool result = this.NewPipePIANYI(document.GetElementById(id) as Conduit, xyz1, xyz2, distance, 1.5707963267948966, model, ref dPyDis, ref vecPyMove, ref bIsGroupReCmdValue, isDirect, false);
+                            bool result = this.NewPipePIANYI(document.GetElementById(id) as Conduit, xyz1, xyz2, signedDistance, 1.5707963267948966, model, ref dPyDis, ref vecPyMove, ref bIsGroupReCmdValue, isDirect, false);
                             document.Regenerate();
                             return result;
                         }
@@ -470,6 +471,7 @@ namespace WelviVio.HVAC
                 Conduit p7 = null;
 
                 XYZ xyz3 = null;
+                double signedDistance = distance;
                 distance = Math.Abs(distance);
                 ElementTransformUtils.MoveElement(document, p3.Id, xyzDir2 * Math.Abs(distance));
                 if (angle == 1.5707963267948966)
@@ -499,7 +501,7 @@ namespace WelviVio.HVAC
                             subTransaction.RollBack();
                             // The retry passes bIsNotXHPYJig = false, so it reuses vecPyMove and
                             // does not show the jig again.
-                            bool result = this.NewPipePIANYI(document.GetElementById(id) as Conduit, xyz1, distance, 1.5707963267948966, model, xyzDirection, ref dPyDis, ref vecPyMove, ref bIsGroupReCmdValue, false);
+                            bool result = this.NewPipePIANYI(document.GetElementById(id) as Conduit, xyz1, signedDistance, 1.5707963267948966, model, xyzDirection, ref dPyDis, ref vecPyMove, ref bIsGroupReCmdValue, false);
                             document.Regenerate();
                             return result;
                         }
