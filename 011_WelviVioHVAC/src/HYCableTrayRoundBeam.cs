@@ -369,7 +369,7 @@ namespace WelviVio.HVAC
                     ids2.Add(pipe2_new2.Id);
                     //以防万一，distance 绝对值赋值防止出现负数
                     distance = Math.Abs(distance);
-                    ElementTransformUtils.MoveElement(document, pipe1_new2.Id, dir * Math.Abs(distance));
+                    ElementTransformUtils.MoveElements(document, ids2, dir * Math.Abs(distance));
                     document.Regenerate();
                     Autodesk.Revit.DB.Electrical.CableTray pipetemp1 = null;
                     Autodesk.Revit.DB.Electrical.CableTray pipetemp2 = null;
