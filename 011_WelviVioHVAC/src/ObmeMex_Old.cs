@@ -178,6 +178,10 @@ namespace WelviVio.HVAC
                 {
                     vector = (vector - start).Normalize();
                 }
+                else
+                {
+                    vector = new XYZ(0, 0, 0);
+                }
             }
             return vector;
         }
@@ -240,12 +244,15 @@ namespace WelviVio.HVAC
         {
             XYZ intersectPoint = new XYZ();
             intersectPoint = null;
-            // Both lines are rebuilt from end points and extended, so the unBound argument has no
-            // effect and the intersection of the extensions is returned.
+            // Both lines are rebuilt from end points and extended only when unBound is true, so the
+            // intersection of the extensions or of the segments is returned.
             Line thisLine = Line.CreateBound(StartPoint, EndPoint);
-            thisLine.MakeUnbound();
             Line hLine = Line.CreateBound(otherLine.GetHYEndPoint(0), otherLine.GetHYEndPoint(1));
-            hLine.MakeUnbound();
+            if (unBound)
+            {
+                thisLine.MakeUnbound();
+                hLine.MakeUnbound();
+            }
             IntersectionResultArray results = new IntersectionResultArray();
             var setResult = thisLine.Intersect(hLine, out results);
             if (setResult != SetComparisonResult.Disjoint && results != null && !results.IsEmpty)
