@@ -2934,9 +2934,9 @@ namespace WelviVio.HVAC
                     WelviVio.Controls.BelbeTec.Information(LanguageTransferHelper.GetString("tidyBranchPipeMsg5"));
                     return;
                 }
-                // Extra branches are asked for only in this mode. For a tee or cross the third and
-                // fourth runs must be distinct from the ones already picked.
-                if (connectorCount > 2 && formRoundBeamUseHand.SJORPY == "PIANYI")
+                // Extra branches are asked for only outside PIANYI, where the tee or cross is rebuilt
+                // with them. The third and fourth runs must be distinct from the ones already picked.
+                if (connectorCount > 2 && formRoundBeamUseHand.SJORPY != "PIANYI")
                 {
                     while (true)
                     {
@@ -2979,7 +2979,7 @@ namespace WelviVio.HVAC
                         }
                     }
                 }
-                if (connectorCount > 3 && formRoundBeamUseHand.SJORPY == "PIANYI")
+                if (connectorCount > 3 && formRoundBeamUseHand.SJORPY != "PIANYI")
                 {
                     while (true)
                     {
@@ -3271,7 +3271,7 @@ namespace WelviVio.HVAC
                     WelviVio.Controls.BelbeTec.Information(LanguageTransferHelper.GetString("tidyBranchPipeMsg5"));
                     return;
                 }
-                if (connectorCount > 2 && formRoundBeamUseHand.SJORPY == "PIANYI")
+                if (connectorCount > 2 && formRoundBeamUseHand.SJORPY != "PIANYI")
                 {
                     while (true)
                     {
@@ -3314,7 +3314,7 @@ namespace WelviVio.HVAC
                         }
                     }
                 }
-                if (connectorCount > 3 && formRoundBeamUseHand.SJORPY == "PIANYI")
+                if (connectorCount > 3 && formRoundBeamUseHand.SJORPY != "PIANYI")
                 {
                     while (true)
                     {
@@ -3609,7 +3609,7 @@ namespace WelviVio.HVAC
                 }
                 // Third and fourth picks are asked for only when the shared fitting is a duct
                 // fitting. An accessory with many connectors skips them.
-                if (connectorCount > 2 && formRoundBeamUseHand.SJORPY == "PIANYI" && fi.Category.Id.IntegerValue == (int)BuiltInCategory.OST_DuctFitting)
+                if (connectorCount > 2 && formRoundBeamUseHand.SJORPY != "PIANYI" && fi.Category.Id.IntegerValue == (int)BuiltInCategory.OST_DuctFitting)
                 {
                     while (true)
                     {
@@ -3652,7 +3652,7 @@ namespace WelviVio.HVAC
                         }
                     }
                 }
-                if (connectorCount > 3 && formRoundBeamUseHand.SJORPY == "PIANYI" && fi.Category.Id.IntegerValue == (int)BuiltInCategory.OST_DuctFitting)
+                if (connectorCount > 3 && formRoundBeamUseHand.SJORPY != "PIANYI" && fi.Category.Id.IntegerValue == (int)BuiltInCategory.OST_DuctFitting)
                 {
                     while (true)
                     {
@@ -3948,7 +3948,7 @@ namespace WelviVio.HVAC
                     WelviVio.Controls.BelbeTec.Information(LanguageTransferHelper.GetString("tidyBranchPipeMsg5"));
                     return;
                 }
-                if (connectorCount > 2 && formRoundBeamUseHand.SJORPY == "PIANYI" && (fi.Category.Id.IntegerValue == (int)BuiltInCategory.OST_PipeFitting))
+                if (connectorCount > 2 && formRoundBeamUseHand.SJORPY != "PIANYI" && (fi.Category.Id.IntegerValue == (int)BuiltInCategory.OST_PipeFitting))
                 {
                     while (true)
                     {
@@ -3991,7 +3991,7 @@ namespace WelviVio.HVAC
                         }
                     }
                 }
-                if (connectorCount > 3 && formRoundBeamUseHand.SJORPY == "PIANYI" && fi.Category.Id.IntegerValue == (int)BuiltInCategory.OST_PipeFitting)
+                if (connectorCount > 3 && formRoundBeamUseHand.SJORPY != "PIANYI" && fi.Category.Id.IntegerValue == (int)BuiltInCategory.OST_PipeFitting)
                 {
                     while (true)
                     {
