@@ -115,13 +115,6 @@ namespace WelviVio.HVAC.PreviewCreateModel
                         {
                             //【第二步】: 将该边投影到平面上去.
                             var curveTempPorject = GetProjectCurve(curveTemp, plane);
-                            if (curveTempPorject is Line && (curveTempPorject as Line).Direction.IsAlmostEqualTo(ptNormal))
-                            {
-                                Transaction trans1 = new Transaction(element.Document, "AA");
-                                trans1.Start();
-                                element.Document.Create.NewDetailCurve(element.Document.ActiveView, curveTempPorject);
-                                trans1.Commit();
-                            }
                           
                             //【第三步】: 替换后交点
                             IntersectionResultArray resultArray = null;
@@ -473,9 +466,11 @@ namespace WelviVio.HVAC.PreviewCreateModel
                         // curve, so beams add nothing.
                         if (LstNeedAvoid.First() is MEPCurve)
                         {
-                            dObsWidth = LstNeedAvoid.First().GetParameter(BuiltInParameter.RBS_PIPE_INSULATION_THICKNESS).AsDouble();
+                            Parameter paraObsInsulation = LstNeedAvoid.First().GetParameter(BuiltInParameter.RBS_PIPE_INSULATION_THICKNESS);
+                            dObsWidth = paraObsInsulation != null ? paraObsInsulation.AsDouble() : 0;
                         }
-                        double dSelfWidth = ele.GetParameter(BuiltInParameter.RBS_PIPE_INSULATION_THICKNESS).AsDouble();
+                        Parameter paraSelfInsulation = ele.GetParameter(BuiltInParameter.RBS_PIPE_INSULATION_THICKNESS);
+                        double dSelfWidth = paraSelfInsulation != null ? paraSelfInsulation.AsDouble() : 0;
                         dHorMove += dSelfWidth + dObsWidth;
                         dVerOffSet += dSelfWidth + dObsWidth;
                         dDelte -= dSelfWidth + dObsWidth;
@@ -1166,9 +1161,12 @@ namespace WelviVio.HVAC.PreviewCreateModel
             double dInsulation = 0;
             try
             {
-                // This throws when the element has no insulation parameter, and the catch then
-                // returns 0 for the whole size.
-                dInsulation = e.GetParameter(BuiltInParameter.RBS_PIPE_INSULATION_THICKNESS).AsDouble();
+                // An element without an insulation parameter is treated as having no insulation.
+                Parameter paraInsulation = e.GetParameter(BuiltInParameter.RBS_PIPE_INSULATION_THICKNESS);
+                if (paraInsulation != null)
+                {
+                    dInsulation = paraInsulation.AsDouble();
+                }
                 double dWidth, dHeight;
                 if (e is Duct || e is CableTray)
                 {
