@@ -58,8 +58,12 @@ namespace WelviVio.HVAC.PreviewCreateModel
             foreach (Element element in lstelem)
             {
                 BoundingBoxXYZ tempBox = GetEleBox(element);
-                // The first element seeds the running box, and later boxes only widen it on each
-                // axis.
+                if (tempBox == null)
+                {
+                    continue;
+                }
+                // The first element with a box seeds the running box, and later boxes only widen
+                // it on each axis.
                 if (min == null && max == null)
                 {
                     min = tempBox.Min;
@@ -156,12 +160,21 @@ namespace WelviVio.HVAC.PreviewCreateModel
                 {
                     direction = ((ele.Location as LocationCurve).Curve as Line).Direction.Normalize();
                     point = (ele.Location as LocationCurve).Curve.GetEndPoint(0);
+                    if (ele.Document.IsLinked && m_linkMatrix != null)
+                    {
+                        direction = m_linkMatrix.OfVector(direction).Normalize();
+                        point = m_linkMatrix.OfPoint(point);
+                    }
                     break;
                 }
                 else if (ele.Location is LocationPoint)
                 {
                     direction = ((m_elem.Location as LocationCurve).Curve as Line).Direction.Normalize();
                     point = (ele.Location as LocationPoint).Point;
+                    if (ele.Document.IsLinked && m_linkMatrix != null)
+                    {
+                        point = m_linkMatrix.OfPoint(point);
+                    }
                     break;
                 }
             }            
