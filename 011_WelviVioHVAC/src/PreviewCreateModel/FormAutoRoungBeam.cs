@@ -424,7 +424,7 @@ namespace WelviVio.HVAC.PreviewCreateModel
                 hyTextBoxOffset.Focus();
                 return;
             }
-            if (!Regex.IsMatch(hyTextBoxAngle.Text, PositivePattern))
+            if (rbCustom.Checked && !Regex.IsMatch(hyTextBoxAngle.Text, PositivePattern))
             {
                 MessageBox.Show(MsgAngle, MsgCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 hyTextBoxAngle.Focus();
@@ -571,7 +571,11 @@ namespace WelviVio.HVAC.PreviewCreateModel
                 {
                     // The custom angle is typed in degrees and stored in radians. For example, 45
                     // becomes π/4, about 0.785. An empty box leaves angle at its previous value.
-                    angle = Convert.ToDouble(hyTextBoxAngle.Text.Trim()) * Math.PI / 180d;
+                    double customAngle;
+                    if (double.TryParse(hyTextBoxAngle.Text.Trim(), out customAngle))
+                    {
+                        angle = customAngle * Math.PI / 180d;
+                    }
                 }
             }
         }
