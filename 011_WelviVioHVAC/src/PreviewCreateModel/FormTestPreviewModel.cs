@@ -75,14 +75,14 @@ namespace WelviVio.HVAC.PreviewCreateModel
         /// </summary>
         internal static bool FindChildWindow(IntPtr hWnd, IntPtr lParam, string windowText)
         {
-            FormTestPreviewModel.EnumChildWindowsCallback callback = new FormTestPreviewModel.EnumChildWindowsCallback(FormTestPreviewModel.FindChildWindow);
+            FormTestPreviewModel.EnumChildWindowsCallback callback = new FormTestPreviewModel.EnumChildWindowsCallback((h, p) => FormTestPreviewModel.FindChildWindow(h, p, windowText));
             IntPtr intPtr = FormTestPreviewModel.FindWindowEx(hWnd, IntPtr.Zero, null, windowText);
             if (intPtr != IntPtr.Zero)
             {
                 FormTestPreviewModel.s_hFoundWindow = intPtr;
                 return false;
             }
-            // The callback passes no window text, so deeper levels search with a null title.
+            // The callback passes no window text, so deeper levels search with the captured title.
             FormTestPreviewModel.EnumChildWindows(hWnd, callback, IntPtr.Zero);
             return true;
         }
@@ -185,6 +185,6 @@ namespace WelviVio.HVAC.PreviewCreateModel
             this.ResumeLayout(false);
         }
 
-        internal delegate bool EnumChildWindowsCallback(IntPtr hWnd, IntPtr parameter, string lpszWindow);
+        internal delegate bool EnumChildWindowsCallback(IntPtr hWnd, IntPtr parameter);
     }
 }
