@@ -99,15 +99,15 @@ namespace  WelviVio.HVAC.PreviewCreateModel
                 if (gemetryObj is GeometryInstance) //判断是否为几何图元实例
                 {
                     (gemetryObj as GeometryInstance).SymbolGeometry.GoElem(ref o);//展开SymbolGeometry（几何图形对象）
-                    // Returns after the first nested instance, so geometry listed after it in the
-                    // same element is not collected.
-                    return;
+                    // Continues with the next object, so geometry listed after it in the
+                    // same element is also collected.
+                    continue;
                 }
                 if (gemetryObj is GeometryElement)
                 {
                     (gemetryObj as GeometryElement).GoElem(ref o);//递归
-                    // Same early return as above for a nested geometry element.
-                    return;
+                    // Same as above for a nested geometry element.
+                    continue;
                 }
                 //如果为实体，添加具有几何图形的实体
                 if (gemetryObj is Solid)
@@ -117,9 +117,9 @@ namespace  WelviVio.HVAC.PreviewCreateModel
                     if (!(gemeryObjSolid.Edges.Size == 0 || gemeryObjSolid.Faces.Size == 0))
                     {
                         o.Add(gemetryObj);
-                        // Only the first usable solid at this level is kept; later solids are not
+                        // Every usable solid at this level is kept; later solids are also
                         // collected.
-                        return;
+                        continue;
                     }
                 }
             }
