@@ -169,6 +169,7 @@ namespace WelviVio.Plumbing
             {
                 rbtPipeCenter.Checked = true;
                 rbtPipeSide.Checked = false;
+                txtPipeWidth_Success(this, EventArgs.Empty);
             }
             else if (m_SpacingType == 1)
             {
