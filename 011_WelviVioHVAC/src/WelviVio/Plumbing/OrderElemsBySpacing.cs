@@ -466,6 +466,11 @@ namespace  WelviVio.Plumbing
                         return null;
                     }
                 }
+                if (referringLineElement == null)
+                {
+                    BelbeTec.Show(LanguageConvert.ChineseString(2170));
+                    continue;
+                }
                 XYZ p1 = referringLineElement.GetHYEndPoint(0);
                 XYZ p2 = referringLineElement.GetHYEndPoint(1);
                 XYZ p3 = referringLineElement.Origin;
