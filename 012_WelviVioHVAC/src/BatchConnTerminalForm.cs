@@ -242,9 +242,9 @@ namespace WelviVio.HVAC
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ActivateButton(Button button)
 		{
-			// PerformClick runs StyleButton_Click, so loading a saved style also sets
+			// StyleButton_Click is called directly, so loading a saved style also sets
 			// BatchConnStyle, recolours the buttons and returns focus to the host.
-			button.PerformClick();
+			this.StyleButton_Click(button, EventArgs.Empty);
 			button.Select();
 			button.Focus();
 		}
