@@ -100,7 +100,10 @@ namespace WelviVio.HVAC
                 this.txtDuctHeight.Visible = true;
                 // Switching back to rectangular restores the stored height, not the value last
                 // typed.
-                this.txtDuctHeight.Text = this.m_CalcDuctSpeed.DuctHeight.ToString();
+                if (sender != null)
+                {
+                    this.txtDuctHeight.Text = this.m_CalcDuctSpeed.DuctHeight.ToString();
+                }
                 int DuctH = Convert.ToInt32(this.txtDuctHeight.Text);
 
                 this.AddRound(this.GetRectangularLongSideStandardList(), this.lsvLengthSide, LanguageResourceHelper.GetString("ControlText37"), DuctH);//根据长边标准规格, 添加风管中心高度列表数据
@@ -121,9 +124,13 @@ namespace WelviVio.HVAC
         /// <param name="e"></param>
         private void txtDuctWidth_TextChanged(object sender, EventArgs e)
         {
-            // This fires on every keystroke, so partial or empty input reaches Convert directly.
+            // This fires on every keystroke, so partial or empty input can arrive here.
             double DuctFlow = Convert.ToDouble(this.txtDuctFlow.Text);
-            int DuctW = Convert.ToInt32(this.txtDuctWidth.Text);
+            int DuctW;
+            if (!int.TryParse(this.txtDuctWidth.Text, out DuctW))
+            {
+                return;
+            }
 
             if (this.cboDuctType.SelectedIndex == 1)
             {
@@ -151,7 +158,11 @@ namespace WelviVio.HVAC
             // swap. The width list is rebuilt against the new height.
             double DuctFlow = Convert.ToDouble(this.txtDuctFlow.Text);
             int DuctW = Convert.ToInt32(this.txtDuctWidth.Text);
-            int DuctH = Convert.ToInt32(this.txtDuctHeight.Text);
+            int DuctH;
+            if (!int.TryParse(this.txtDuctHeight.Text, out DuctH))
+            {
+                return;
+            }
 
             this.AddRound(this.GetRectangularLongSideStandardList(), this.lsvLengthSide, LanguageResourceHelper.GetString("ControlText37"), DuctH);//根据长边标准规格, 添加风管中心高度列表数据
             this.lblDuctSpeed.Text = "风速 = " + this.CalReYuanFeng(DuctFlow, DuctW, DuctH);
@@ -262,7 +273,8 @@ namespace WelviVio.HVAC
             }
             // This is raised on every text change of the flow box. A value below 1 only shows a
             // message and skips recalculation.
-            if (Convert.ToDouble(hyo.Text) < 1)
+            double flow;
+            if (!double.TryParse(hyo.Text, out flow) || flow < 1)
             {
                 BelbeTec.Information(LanguageResourceHelper.GetString("ControlText42"));
                 return;
