@@ -528,8 +528,8 @@ namespace WelviVio.HVAC
             string error = string.Empty;
             List<string> tfittingName = new List<string>();
             // With ConnForm.Flag set, the fitting is the first Junctions routing-preference rule
-            // of the first duct's type. The method returns true as soon as NewTeeFittingY is
-            // called, without checking what it produced.
+            // of the first duct's type. The method returns true only when NewTeeFittingY
+            // produced a fitting.
             if (ConnForm.Flag)
             {
                 fitting = RevitDocumentExtension.GetElementById(UIDoc.Document, SelectedDucts[0].DuctType.RoutingPreferenceManager.GetRule(RoutingPreferenceRuleGroupType.Junctions, 0).MEPPartId) as FamilySymbol;
@@ -538,8 +538,13 @@ namespace WelviVio.HVAC
                     ErrorString = "没有促成和圆变径类型";
                     return excuteResult;
                 }
-                connect.NewTeeFittingY(SelectedDucts, SelectedPoints, fitting);
-                return true;
+                teeFitting = connect.NewTeeFittingY(SelectedDucts, SelectedPoints, fitting);
+                if (teeFitting != null)
+                {
+                    excuteResult = true;
+                    UIDoc.Document.Regenerate();
+                }
+                return excuteResult;
             }
 
             // Round-rectangular tee styles need a basis shape of 1, and the styles in the next
