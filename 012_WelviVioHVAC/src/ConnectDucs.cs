@@ -118,10 +118,12 @@ namespace WelviVio.HVAC
                     }
                     else
                     {
-                        // A null operation shows a message and the loop starts again, so the user
-                        // stays in the loop until a pick is cancelled.
+                        // A null operation shows a message, rolls back the transaction and ends
+                        // the command.
                         Controls.BelbeTec.Show("暂未实现此类功能！", System.Windows.Forms.MessageBoxButtons.OK,
                             System.Windows.Forms.MessageBoxIcon.Information);
+                        myTrans.RollBack();
+                        return false;
                     }
                 }
                 catch (Autodesk.Revit.Exceptions.OperationCanceledException e)
