@@ -158,7 +158,8 @@ namespace WelviVio.HVAC
             // preferences, and only that first rule is used.
             if (ConnForm.Flag)
             {
-                familySymbol = UIDoc.Document.GetElementById(SelectedDucts[0].DuctType.RoutingPreferenceManager.GetRule(RoutingPreferenceRuleGroupType.Elbows, 0).MEPPartId) as FamilySymbol;
+                RoutingPreferenceManager routingManager = SelectedDucts[0].DuctType.RoutingPreferenceManager;
+                familySymbol = routingManager.GetNumberOfRules(RoutingPreferenceRuleGroupType.Elbows) > 0 ? UIDoc.Document.GetElementById(routingManager.GetRule(RoutingPreferenceRuleGroupType.Elbows, 0).MEPPartId) as FamilySymbol : null;
 
                 if (familySymbol == null)
                 {
