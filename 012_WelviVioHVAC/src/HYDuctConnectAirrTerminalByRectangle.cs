@@ -211,6 +211,10 @@ namespace WelviVio.HVAC
                 }
                 catch (Exception ex)
                 {
+                    if (trans.GetStatus() == TransactionStatus.Started)
+                    {
+                        trans.RollBack();
+                    }
                     BelbeTec.Error(ex.Message);
                     MainDialog.Close();
                     return Result.Failed;
