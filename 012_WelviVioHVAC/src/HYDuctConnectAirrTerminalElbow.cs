@@ -97,6 +97,10 @@ namespace WelviVio.HVAC
             catch (Exception ex)
             {
                 message = ex.Message;
+                if (transaction != null && transaction.GetStatus() == TransactionStatus.Started)
+                {
+                    transaction.RollBack();
+                }
                 return Result.Failed;
             }
             finally
@@ -104,7 +108,7 @@ namespace WelviVio.HVAC
                 // Any transaction still open when a pick is cancelled is committed. transaction is
                 // null only if an exception comes before the first Start.
                 TransactionStatus status = TransactionStatus.Uninitialized;
-                status = transaction.GetStatus();
+                if (transaction != null) status = transaction.GetStatus();
                 if (status == TransactionStatus.Started)
                 {
                     transaction.Commit();
