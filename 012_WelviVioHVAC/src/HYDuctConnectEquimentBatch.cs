@@ -194,7 +194,7 @@ namespace WelviVio.HVAC
                             sts = subTransaction.GetStatus();
                             if (sts == TransactionStatus.Started)
                             {
-                                subTransaction.Commit();
+                                subTransaction.RollBack();
                             }
                             else if (sts == TransactionStatus.Error)
                             {
