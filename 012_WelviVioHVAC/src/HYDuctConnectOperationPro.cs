@@ -517,6 +517,7 @@ namespace WelviVio.HVAC
                 // A temporary instance is placed for each symbol because PartType is read from its
                 // MEPModel. Each instance is deleted again at the end of the pass, whether or not
                 // it matches.
+                Revit.UnifiedModified.ActivateFamilySymbol(fSymbol);
                 FamilyInstance fi = o.Create.NewFamilyInstance(new XYZ(0, 0, 0), fSymbol, StructuralType.NonStructural);
 
                 if ((fi.MEPModel as MechanicalFitting).PartType == partType)
