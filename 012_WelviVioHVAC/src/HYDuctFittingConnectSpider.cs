@@ -555,9 +555,9 @@ namespace WelviVio.HVAC
 				}
 				val = sec.PickObject(ObjectType.Element, filter, text);
 				oDucts.Add(doc.GetElement(val) as Duct);
-				// This returns early when ValidateDuctShape is true, that is, when both ducts have
-				// the same shape. Only ducts of different shapes go on to the transition.
-				if (ValidateDuctShape(oDucts))
+				// This returns early when both ducts have the same diameter. Only ducts of
+				// different sizes go on to the transition.
+				if (DuplicateRoundDuctByDiameter(oDucts))
 				{
 					ok = "请选择非同径风管实现交交叉四通";
 					return ok;
@@ -1104,7 +1104,7 @@ namespace WelviVio.HVAC
 				}
 				val = sec.PickObject(ObjectType.Element, filter, text);
 				oDucts.Add(doc.GetElement(val) as Duct);
-				if (ValidateDuctShape(oDucts))
+				if (DuplicateRoundDuctByDiameter(oDucts))
 				{
 					ok = "请选择非同径风管实现交交叉四通";
 					return ok;
