@@ -138,7 +138,7 @@ namespace WelviVio.HVAC
                             sts = subTransaction.GetStatus();
                             if (sts == TransactionStatus.Started)
                             {
-                                subTransaction.Commit();
+                                subTransaction.RollBack();
                             }
                             else if (sts == TransactionStatus.Error)
                             {
