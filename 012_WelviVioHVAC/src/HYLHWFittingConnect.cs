@@ -102,6 +102,10 @@ namespace WelviVio.HVAC
             }
             catch (Exception ex)
             {
+                if (tran != null && tran.GetStatus() == TransactionStatus.Started)
+                {
+                    tran.RollBack();
+                }
                 message = ex.Message;
                 return Result.Failed;
             }
