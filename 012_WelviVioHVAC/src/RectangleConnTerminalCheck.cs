@@ -345,7 +345,7 @@ namespace WelviVio.HVAC
                     {
                         // The first duct's distance becomes the baseline even when it is -1, which
                         // is the result for a type other than 11, 22 or 33. A later duct with a
-                        // non-negative distance can never fall below -1.
+                        // non-negative distance then replaces a -1 baseline.
                         minDis = GetProjectDist(terminal, ducts[i]);
                         closeDuct = ducts[i];
                     }
@@ -354,7 +354,7 @@ namespace WelviVio.HVAC
                         distance = GetProjectDist(terminal, ducts[i]);
                         // Ducts whose distance is -1 are skipped, and on a tie the earlier duct is
                         // kept.
-                        if (distance != -1.0 && distance < minDis)
+                        if (distance != -1.0 && (minDis == -1.0 || distance < minDis))
                         {
                             minDis = GetProjectDist(terminal, ducts[i]);
                             closeDuct = ducts[i];
