@@ -178,7 +178,8 @@ namespace WelviVio.HVAC
             {
                 // When the flag is set, the transition comes from rule 0 of the duct type's
                 // Transitions routing preferences, and only that first rule is used.
-                familySymbol = UIDoc.Document.GetElementById(SelectedDucts[0].DuctType.RoutingPreferenceManager.GetRule(RoutingPreferenceRuleGroupType.Transitions, 0).MEPPartId) as FamilySymbol;
+                if (SelectedDucts[0].DuctType.RoutingPreferenceManager.GetNumberOfRules(RoutingPreferenceRuleGroupType.Transitions) > 0)
+                    familySymbol = UIDoc.Document.GetElementById(SelectedDucts[0].DuctType.RoutingPreferenceManager.GetRule(RoutingPreferenceRuleGroupType.Transitions, 0).MEPPartId) as FamilySymbol;
 
                 if (familySymbol == null)
                 {
