@@ -394,7 +394,7 @@ namespace WelviVio.HVAC
                 }
                 else
                 {
-                    if (!(d2.IsParallel(d4.Piping) || d4.IsParallel(d1.Piping) || d3.IsParallel(d1.Piping)))
+                    if (!(d2.IsParallel(d4.Piping) || d4.IsParallel(d1.Piping) || d2.IsParallel(d1.Piping)))
                     {
                         hostDucts.Add(d1.Piping);
                         hostDucts.Add(d3.Piping);
@@ -1046,8 +1046,10 @@ namespace WelviVio.HVAC
             XYZ pipe1end = connPipe.EndConnector.Origin;
             XYZ pipe2start = connPipe2.StartConnector.Origin;
             XYZ pipe2end = connPipe2.EndConnector.Origin;
-            XYZ p1 = BradaDor.GetDLineP(pipe2start, pipe2end, pipe1start, pipe1end);
-            XYZ p2 = BradaDor.GetDLineP(pipe1start, pipe1end, pipe1start, pipe1end);
+            XYZ hostStart = hostPipe.StartConnector.Origin;
+            XYZ hostEnd = hostPipe.EndConnector.Origin;
+            XYZ p1 = BradaDor.GetDLineP(pipe1start, pipe1end, hostStart, hostEnd);
+            XYZ p2 = BradaDor.GetDLineP(pipe2start, pipe2end, hostStart, hostEnd);
 
             bool isPR = hostPipe.IsPointOnPipingCurve(p1, hostPipe.GetDiameter());
             // The same tolerance applies to both points.
