@@ -81,8 +81,8 @@ namespace WelviVio.HVAC
         }
         void SelectReduceFittingForm_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // This handler is not attached in InitializeComponent, so it runs only if it is
-            // subscribed somewhere else.
+            // This handler is attached in InitializeComponent, so it runs whenever the form
+            // closes.
             new HVACUserSetting().WriteDuctConnReduceStyle(this.ductConn.ToString());
         }
         private void SelectRifLoadFitting_KeyDown(object sender, KeyEventArgs e)
@@ -166,6 +166,7 @@ namespace WelviVio.HVAC
             this.StartPosition = FormStartPosition.CenterParent;
             this.Text = "Reduce fitting";
             this.Load += new EventHandler(this.SelectRifLoadFitting_Load);
+            this.FormClosing += new FormClosingEventHandler(this.SelectReduceFittingForm_FormClosing);
             this.KeyDown += new KeyEventHandler(this.SelectRifLoadFitting_KeyDown);
             this.gBFittingStyle.ResumeLayout(false);
             this.ResumeLayout(false);
