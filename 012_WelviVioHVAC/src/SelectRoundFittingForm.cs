@@ -83,8 +83,8 @@ namespace WelviVio.HVAC
             }
         }
         /// <summary>
-        /// This is not wired to FormClosing in InitializeComponent, so the style is saved only if
-        /// it is subscribed somewhere else.
+        /// This is wired to FormClosing in InitializeComponent, so the style is saved when the
+        /// dialog closes.
         /// </summary>
         void SelectRoundFittingForm_FormClosing(object sender, FormClosingEventArgs e)
         {
@@ -173,6 +173,7 @@ namespace WelviVio.HVAC
             this.Text = "Round fitting";
             this.Load += new EventHandler(this.SelectRifLoadFitting_Load);
             this.KeyDown += new KeyEventHandler(this.SelectRifLoadFitting_KeyDown);
+            this.FormClosing += new FormClosingEventHandler(this.SelectRoundFittingForm_FormClosing);
             this.gBFittingStyle.ResumeLayout(false);
             this.ResumeLayout(false);
         }
