@@ -184,6 +184,7 @@ namespace WelviVio.HVAC
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Text = "";
             this.Load += new System.EventHandler(this.Form_CornerSel_Load);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.Form_CornerSel_FormClosing);
             this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.Form_CornerSel_KeyDown);
             this.groupBoxSide.ResumeLayout(false);
             this.ResumeLayout(false);
