@@ -123,7 +123,7 @@ namespace AlnoVia.BreakWallByLevel
                 Dispose();
                 return false;
             }
-            m_pB.Value += step;
+            m_pB.Value = Math.Min(m_pB.Value + step, m_pB.Maximum);
             // Integer percentage, e.g. Value 3 of Maximum 8 shows 37%; a Maximum of 0 would divide
             // by zero.
             label1.Text = "进度：" + ((m_pB.Value * 100) / m_pB.Maximum) + "%";
