@@ -34,6 +34,7 @@ namespace AlnoVia.BreakWallByLevel
             try
             {
                 transaction.Start();
+                int initialIdCount = lstNewWallId.Count;
                 List<Wall> levelWalls = new List<Wall>();
                 foreach (var wall in walls)
                 {
@@ -86,6 +87,9 @@ namespace AlnoVia.BreakWallByLevel
                     if (progressBar.IsStoped)
                     {
                         transaction.RollBack();
+                        lstNewWallId.RemoveRange(initialIdCount, lstNewWallId.Count - initialIdCount);
+                        progressBar.Dispose();
+                        return Result.Cancelled;
                     }
                     else
                     {
@@ -294,10 +298,17 @@ namespace AlnoVia.BreakWallByLevel
                 FamilyInstance eInstance = e as FamilyInstance;
                 if (eInstance != null)
                 {
-                    ElementId pid = eInstance.get_Parameter(BuiltInParameter.FAMILY_LEVEL_PARAM).AsElementId();
+                    Parameter levelParam = eInstance.get_Parameter(BuiltInParameter.FAMILY_LEVEL_PARAM);
+                    Parameter sillParam = eInstance.get_Parameter(BuiltInParameter.INSTANCE_SILL_HEIGHT_PARAM);
+                    Parameter headParam = eInstance.get_Parameter(BuiltInParameter.INSTANCE_HEAD_HEIGHT_PARAM);
+                    if (levelParam == null || sillParam == null || headParam == null)
+                    {
+                        continue;
+                    }
+                    ElementId pid = levelParam.AsElementId();
                     double x1 = (_doc.GetElement(pid) as Level).Elevation;
-                    double y1 = eInstance.get_Parameter(BuiltInParameter.INSTANCE_SILL_HEIGHT_PARAM).AsDouble();
-                    double y2 = eInstance.get_Parameter(BuiltInParameter.INSTANCE_HEAD_HEIGHT_PARAM).AsDouble();
+                    double y1 = sillParam.AsDouble();
+                    double y2 = headParam.AsDouble();
                     y1 = y1 + x1;
                     y2 = y2 + x1;
                     // Elevations are absolute, computed as the host level elevation plus sill or
