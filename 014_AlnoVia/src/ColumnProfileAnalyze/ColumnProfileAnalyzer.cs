@@ -38,9 +38,9 @@ namespace AlnoVia.ColumnProfileAnalyze
         public List<Pole2D> GetColumnProfile(Element column, ref List<ColumnProfileInfo> columnProfileLoopList)
         {
             List<Pole2D> poleLineList = new List<Pole2D>();
-            // Assumes every column is point-located; a column with another kind of location would
-            // throw here.
-            XYZ location = (column.Location as LocationPoint).Point;
+            // Point-located columns use their point; curve-located (slanted) columns use the
+            // start of their location curve.
+            XYZ location = column.Location is LocationPoint ? (column.Location as LocationPoint).Point : (column.Location as LocationCurve).Curve.GetEndPoint(0);
 
             var solids = GetElementSolids(column);
             foreach (var solid in solids)
@@ -111,7 +111,7 @@ namespace AlnoVia.ColumnProfileAnalyze
 
                         foreach (Edge edge in loop)
                         {
-                            Curve curve = edge.AsCurve();
+                            Curve curve = edge.AsCurveFollowingFace(face);
                             var poleLine = Pole2D.TransformWallToStructure2DPole(curve, columnId, 0, 0);
                             poleLines.Add(poleLine);
                             // Each edge is tessellated so arcs become polylines that can be tested

@@ -125,6 +125,9 @@ namespace Autodesk.Revit.DB
 	{
 		public Curve AsCurve() => curve.Clone();
 
+		/// <summary>A face's loops hold edges of their own, drawn head to tail round the loop.</summary>
+		public Curve AsCurveFollowingFace(Face faceForDir) => curve.Clone();
+
 		public UV EvaluateOnFace(double param, Face face) => face.Project(curve.Evaluate(param, true)).UVPoint;
 	}
 
