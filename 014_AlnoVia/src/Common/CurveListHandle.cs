@@ -47,13 +47,21 @@ namespace AlnoVia.Common
 
             // 对各曲线向外偏移得到新的偏移曲线列表
             var offsetCurves = GetOffsetCurves(uiApp, mergeCurves, offset);
+            if (offsetCurves == null)
+            {
+                return null;
+            }
 
             // 相邻的曲线进行关联，使曲线首位相连
             var resultCurves = GetLinkCurves(uiApp, offsetCurves);
 
-            // Only the first loop from the searcher is returned; an empty result throws here
-            // rather than returning null.
-            return GetOuterClosedAreaCurves(cmdData, resultCurves)[0];
+            // Only the first loop from the searcher is returned; an empty result returns null.
+            var loops = GetOuterClosedAreaCurves(cmdData, resultCurves);
+            if (loops == null || loops.Count == 0)
+            {
+                return null;
+            }
+            return loops[0];
         }
 
         /// <summary>
@@ -84,7 +92,12 @@ namespace AlnoVia.Common
                 intermediateCurve = mergeCurve;
             }
             // The loop is closed, so the last run may continue the first one. If goalCurves is
-            // empty, because every curve merged into one, indexing it throws.
+            // empty, because every curve merged into one, that single curve is returned.
+            if (goalCurves.Count == 0)
+            {
+                goalCurves.Add(intermediateCurve);
+                return goalCurves;
+            }
             Curve finalCurve = CurveAssistFunc.Combine2Curve(uiApp, intermediateCurve, goalCurves[0]);
             if (null == finalCurve)
             {
