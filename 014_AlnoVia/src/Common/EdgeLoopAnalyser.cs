@@ -125,6 +125,11 @@ namespace AlnoVia.Common
                 // arcs forming a circle.
                 lastBulge = nextEdge.Bulge;
             }
+            if (orderEdge.Count != edges.Count)
+            {
+                message = "The edges form more than one loop.";
+                return false;
+            }
             serializedEdges.AddRange(orderEdge);
             return true;
         }
