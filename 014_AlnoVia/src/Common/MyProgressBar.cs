@@ -107,7 +107,7 @@ namespace AlnoVia.Common
                 Dispose();
                 return false;
             }
-            _progressBar.Value += step;    //增量
+            _progressBar.Value = Math.Min(_progressBar.Value + step, _progressBar.Maximum);    //增量
             // Integer percent, for example a value of 45 out of a maximum of 120 shows 37 %.
             _lblByPercent.Text = "计算完成   ... [ " + (_progressBar.Value * 100) / _progressBar.Maximum + " % ]";
             // DoEvents lets the form repaint and take cancel clicks while the caller's loop runs
