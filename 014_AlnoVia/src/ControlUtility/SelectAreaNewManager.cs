@@ -1010,8 +1010,8 @@ namespace AlnoVia.ControlUtility
 
                     deleteT.Commit();
 
-                    // The record of drawn curve ids is emptied entirely after each delete.
-                    m_lstDetailCurveId.Clear();
+                    // Ids whose elements no longer exist are dropped from the record after each delete.
+                    m_lstDetailCurveId.RemoveAll(id => m_ActiveDocument.GetElement(id) == null);
                 }
             }
             catch (Exception ex)
@@ -1384,16 +1384,8 @@ namespace AlnoVia.ControlUtility
                 foreach (SelAreaEdgeInfo edgeInfo in listEdgeInfo)
                 {
                     XYZ ptStart = edgeInfo.StartPoint;
-                    // Negative Z is clamped to 0. Positive Z is kept as it is.
-                    if (Geometry.LessThan(ptStart.Z, 0.0))
-                    {
-                        ptStart = new XYZ(ptStart.X, ptStart.Y, 0.0);
-                    }
+                    // Points are kept as they are, so they stay on the view plane.
                     XYZ ptEnd = edgeInfo.EndPoint;
-                    if (Geometry.LessThan(ptEnd.Z, 0.0))
-                    {
-                        ptEnd = new XYZ(ptEnd.X, ptEnd.Y, 0.0);
-                    }
                     // Zero-length edges are skipped because Line.CreateBound throws on degenerate
                     // lines. A rectangle picked with two equal corners therefore draws only its
                     // non-zero sides.
