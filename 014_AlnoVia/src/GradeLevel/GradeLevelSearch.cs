@@ -49,9 +49,9 @@ namespace AlnoVia.GradeLevel
             if (indexValue != -1 && indexValue != 0)
             {
                 Level downLevel = lstLevels[(int)indexValue - 1];
-                // A non-story level has LEVEL_IS_BUILDING_STORY shown as "0". If the parameter is
+                // A non-story level has LEVEL_IS_BUILDING_STORY set to 0. If the parameter is
                 // missing, get_Parameter returns null and this line throws.
-                if (downLevel.get_Parameter(BuiltInParameter.LEVEL_IS_BUILDING_STORY).AsValueString() == "0")
+                if (downLevel.get_Parameter(BuiltInParameter.LEVEL_IS_BUILDING_STORY).AsInteger() == 0)
                 {
                     output = downLevel;
                 }
@@ -59,7 +59,7 @@ namespace AlnoVia.GradeLevel
             else if ((int)indexValue + 1 < lstLevels.Count)
             {
                 Level topLevel = lstLevels[(int)indexValue + 1];
-                if (topLevel.get_Parameter(BuiltInParameter.LEVEL_IS_BUILDING_STORY).AsValueString() == "0")
+                if (topLevel.get_Parameter(BuiltInParameter.LEVEL_IS_BUILDING_STORY).AsInteger() == 0)
                 {
                     output = topLevel;
                 }
