@@ -51,9 +51,9 @@ namespace AlnoVia.Previewer
         //没有文字 文字就是""  线段和圆弧是一定要画得
         public void Draw()
         {
-            // With no curves the background is not cleared and text notes are not drawn either.
-            // The bounding box would be null, so the transform could not be built.
-            if (m_Curves.Count < 1)
+            // With no curves, or no scaled curve, the background is not cleared and text notes are
+            // not drawn either. The bounding box would be null, so the transform could not be built.
+            if (m_Curves.Count < 1 || null == GetBoundingBox())
                 return;
 
             m_Graphics.SmoothingMode = Drawing2D.SmoothingMode.HighQuality;
