@@ -335,7 +335,7 @@ namespace AlnoVia.StructurePoleSuit
                 // This is the swept angle times the radius. The true flag is passed identically to
                 // the side-line length methods below so that all three lengths measure the same
                 // sweep.
-                return Geometry.BetweenTheAngles( startAngel, endAngle, true ) * radius;
+                return ( Geometry.LessThan( m_Bulge, 0 ) ? Geometry.BetweenTheAngles( endAngle, startAngel, true ) : Geometry.BetweenTheAngles( startAngel, endAngle, true ) ) * radius;
             }
             else
             {
@@ -356,7 +356,7 @@ namespace AlnoVia.StructurePoleSuit
                 double startAngel = Geometry.getAngle( ptCenter, m_ptPositiveStart );
                 double endAngle = Geometry.getAngle( ptCenter, m_ptPositiveEnd );
 
-                return Geometry.BetweenTheAngles( startAngel, endAngle, true ) * radius;
+                return ( Geometry.LessThan( m_Bulge, 0 ) ? Geometry.BetweenTheAngles( endAngle, startAngel, true ) : Geometry.BetweenTheAngles( startAngel, endAngle, true ) ) * radius;
             }
             else
             {
@@ -375,7 +375,7 @@ namespace AlnoVia.StructurePoleSuit
                 double startAngel = Geometry.getAngle( ptCenter, m_ptNegativeStart );
                 double endAngle = Geometry.getAngle( ptCenter, m_ptNegativeEnd );
 
-                return Geometry.BetweenTheAngles( startAngel, endAngle, true ) * radius;
+                return ( Geometry.LessThan( m_Bulge, 0 ) ? Geometry.BetweenTheAngles( endAngle, startAngel, true ) : Geometry.BetweenTheAngles( startAngel, endAngle, true ) ) * radius;
             }
             else
             {
