@@ -87,10 +87,10 @@ namespace AlnoVia.Utils
             double lenth2 = Math.Sqrt(Math.Pow(right.X, 2) + Math.Pow(right.Y, 2));
             // A zero-length vector makes the divisor 0 and gives NaN.
             double angle = Math.Acos(CrossValue / (lenth1 * lenth2));
-            // This compares Atan of X/Y, not Atan2, so when a Y is 0 the ratio becomes an infinity
-            // and the side test follows its sign; for (1,0) against (0,1) Atan(inf)=PI/2 against
-            // Atan(0)=0, so the angle stays PI/2.
-            if (Geometry.LessThan(Math.Atan(X / Y), Math.Atan(right.X / right.Y)))
+            // The side follows the sign of the cross product projected on normal; for (1,0) against
+            // (0,1) with normal (0,0,1) it is positive, so the angle stays PI/2.
+            double side = (Y * right.Z - Z * right.Y) * normal.X + (Z * right.X - X * right.Z) * normal.Y + (X * right.Y - Y * right.X) * normal.Z;
+            if (Geometry.LessThan(side, 0))
                 angle = Math.PI * 2 - angle;
             return angle;
         }
