@@ -76,10 +76,9 @@ namespace AlnoVia.Utils
                 }
 
                 Options options = new Options();
-                // The geometry options take the active view of the current UI document, not the
-                // family view found above, so the geometry returned depends on which view the user
-                // has open.
-                options.View = uiApp.ActiveUIDocument.ActiveView;//revit 默认的是false，2D模型拿不到curves
+                // The geometry options take the family view found above, so the geometry returned
+                // does not depend on which view the user has open.
+                options.View = firstView;//revit 默认的是false，2D模型拿不到curves
                 options.ComputeReferences = true;
                 // Instance geometry is a fallback used only when no symbolic curve was taken.
                 if (curves.Count == 0)
