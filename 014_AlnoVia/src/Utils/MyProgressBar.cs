@@ -109,9 +109,9 @@ namespace AlnoVia.Utils
                 return false;
             }
 
-            // Uses > rather than >=, so one call past the total still reaches the bar update
+            // Uses >= so a call after the total has been reached stops before the bar update
             // below.
-            if (progressInd > progressBarTotal.Maximum)
+            if (progressInd >= progressBarTotal.Maximum)
             {
                 this.Dispose();
                 return false;
@@ -127,21 +127,21 @@ namespace AlnoVia.Utils
                 progressBarSub.Value = 0;
             }
 
-            // ProgressBar throws if Value goes past Maximum, so step sizes must fit within both
-            // the overall count and the stage count.
-            progressBarTotal.Value += step;
+            // ProgressBar throws if Value goes past Maximum, so both bars stop at their maximum
+            // when a step runs past the end of the total or of the stage.
+            progressBarTotal.Value = Math.Min(progressBarTotal.Value + step, progressBarTotal.Maximum);
             // Integer percentage that truncates. For example, 3 of 8 shows 37 %. A total of zero
             // would divide by zero here.
             labelTotal.Text = "Total : " + progressBarTotal.Value * 100 / progressBarTotal.Maximum + " %.";
 
-            progressBarSub.Value += step;
+            progressBarSub.Value = Math.Min(progressBarSub.Value + step, progressBarSub.Maximum);
             string msg = subTypeInfoList[subInfoInd].Value;
             labelSub.Text = msg + " : " + progressBarSub.Value * 100 / progressBarSub.Maximum + " %.";
 
             // Pumps messages so the window repaints and the Cancel click or close is handled
             // during the caller's loop.
             Application.DoEvents();
-            progressInd++;
+            progressInd += step;
             return true;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -172,9 +172,10 @@ namespace AlnoVia.Utils
         private void ProgressBarFormClosing(object sender, FormClosingEventArgs e)
         {
             // Any close, including the Cancel button, asks for confirmation. Answering No keeps
-            // running, although the close itself is not cancelled here.
+            // running and cancels the close.
             if(MessageBox.Show("Progress will be stopped. Are you sure?","Waning",MessageBoxButtons.YesNo,MessageBoxIcon.Exclamation)!=DialogResult.Yes)
             {
+                e.Cancel = true;
                 IsStop = false;
                 return;
             }
