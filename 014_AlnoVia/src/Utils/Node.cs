@@ -33,8 +33,8 @@ namespace AlnoVia.Utils
         /// <param name="index"></param>
         public void RemoveEdge(int index)
         {
-            // Index 0 fails this test and is never removed; out-of-range indices do nothing.
-            if (index > 0 && index < poleList.Count)
+            // Out-of-range indices do nothing.
+            if (index >= 0 && index < poleList.Count)
             {
                 poleList.RemoveAt(index);
                 AnticlockwiseSortElements();
@@ -88,9 +88,9 @@ namespace AlnoVia.Utils
         {
             poleList = new List<Pole>();
             position = rhs.position;
-            // The list is shared with rhs, not copied, so changes to one node's poles show in the
-            // other.
-            poleList = rhs.poleList;
+            // The list is copied from rhs, so adding, removing or sorting poles on one node does
+            // not change the other.
+            poleList = new List<Pole>(rhs.poleList);
         }
 
         public Node(XYZ ptPosition, List<Pole> poleList)
