@@ -764,6 +764,8 @@ namespace AlnoVia.Utils
             _NegativeStartPoint = rhs._NegativeStartPoint;
             _NegativeEndPoint = rhs._NegativeEndPoint;
             _IsPositiveDirection = rhs._IsPositiveDirection;
+            _Element = rhs._Element;
+            _RevitLinkInstance = rhs._RevitLinkInstance;
         }
 
         /// <summary>
