@@ -54,7 +54,14 @@ namespace AlnoVia.Utils.SelectMaterial
             {
                 // The raw sizes are passed on, and DrawFillPattern repeats the same fallback so
                 // that both agree on the canvas size.
-                DrawFillPattern(graphics, fillPattern, actualWidth, actualHeight);
+                try
+                {
+                    DrawFillPattern(graphics, fillPattern, actualWidth, actualHeight);
+                }
+                catch (System.Exception)
+                {
+                    return bitmap;
+                }
             }
             if (fillPattern != null)
             {
@@ -190,7 +197,7 @@ namespace AlnoVia.Utils.SelectMaterial
             }
             catch(Exception)
             {
-
+                throw;
             }
 
         }
