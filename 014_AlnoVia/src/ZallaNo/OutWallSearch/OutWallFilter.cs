@@ -119,7 +119,7 @@ namespace ZallaNo.OutWallSearch
 
             List<WallData> wallList = new List<WallData>();
             // A wall whose location is neither a line nor an arc yields a null WallData, which is
-            // still added to the list.
+            // left out of the list.
             success = ChangeWallsToWallData(wallsByLevel, ref wallList);
             if(!success)
             {
@@ -437,7 +437,10 @@ namespace ZallaNo.OutWallSearch
                     //将墙信息换为墙线等的数据
                     WallData wallData = WallToWallData(wall);
                     //添加区间的墙到所有墙
-                    lstWallData.Add(wallData);
+                    if (wallData != null)
+                    {
+                        lstWallData.Add(wallData);
+                    }
                 }
             }
             return true;
@@ -569,11 +572,17 @@ namespace ZallaNo.OutWallSearch
                                     //添加到RoomData.BoundingSegment链表
                                     lstBoundingSegment.Add(boundingSegment_temp);
 
-                                    // The linked wall is added once for each boundary segment that
-                                    // touches it, so the same wall can show up more than once in
-                                    // lstWallData.
-                                    WallData wallData = WallToWallData(wall);
-                                    lstWallData.Add(wallData);
+                                    // The linked wall is added only the first time a boundary
+                                    // segment touches it, so it shows up once in lstWallData; one
+                                    // that is neither a line nor an arc is left out.
+                                    if (!lstWallData.Any(w => w != null && w.Doc.Equals(linkDocument) && w.Id.IntegerValue == linkElementId.IntegerValue))
+                                    {
+                                        WallData wallData = WallToWallData(wall);
+                                        if (wallData != null)
+                                        {
+                                            lstWallData.Add(wallData);
+                                        }
+                                    }
 
                                 }
                             }
