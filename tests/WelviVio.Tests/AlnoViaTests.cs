@@ -79,8 +79,8 @@ namespace WelviVio.Tests
             var orientation = WallData.OutWallOrientations.OWO_Two_Sided;
 
             var wall = new WallData(positive, negative, centre, null, new ElementId(1));
-            // A wall no room meets is kept, with no side to face out.
-            Assert.True(wall.IsOutWall(ref orientation));
+            // A wall no room meets is no outer wall, with no side to face out.
+            Assert.False(wall.IsOutWall(ref orientation));
             Assert.Equal(WallData.OutWallOrientations.OWO_None, orientation);
             wall.AddPositiveFindedInfo(new EdgeInfo(new XYZ(0, 0, 0), new XYZ(10, 0, 0), 0));
             Assert.True(wall.IsOutWall(ref orientation));

@@ -226,7 +226,7 @@ namespace ZallaNo.OutWallSearch
             }
             // Reached only when neither face was found.
             orientations = OutWallOrientations.OWO_None;
-            return true;
+            return false;
         }
 
         public bool IsOutWallWithCenterLineSegment(Curve wallCenterLineSegment)
