@@ -954,6 +954,7 @@ namespace NorbeBex
                             StairArchStdBuildingType.m_dPublicgy_Pro02_Width = StairArchStdLadderData.m_dStairArchStdLadderSixWidth.ToString("#.#");
                             StairArchStdBuildingType.m_dPublicgy_Pro01_Height = StairArchStdLadderData.m_dStairArchStdTreadHeight.ToString("#.#");
                             StairArchStdBuildingType.m_dPublicgy_Pro02_Height = StairArchStdLadderData.m_dStairArchStdTreadWidth.ToString("#.#");
+                            StairArchStdBuildingType.m_dLimit_TDjg = StairArchStdLadderData.m_dStairArchStdLadderHeight.ToString("#.#");
                         }
                     }
                     else if (StairArchStdCondition.m_StairArchStdLimitType == StairArchStdLimitConditionType.SASLCT_SpecialEmergencyStair)
@@ -996,6 +997,7 @@ namespace NorbeBex
 
                 // 平台宽度
                 StairArchStdBuildingType.m_dLimit_TJkd = o.m_StairArchStdLandData.m_dStairArchStdLandWidth.ToString("#.#");
+                StairArchStdBuildingType.m_dLimit_PTjg = o.m_StairArchStdLandData.m_dStairArchStdLandHeight.ToString("#.#");
 
                 StairArchStdBuildingType.m_sLimit_Remark = o.m_sStairArchStdReMark;
             }
@@ -1290,6 +1292,8 @@ namespace NorbeBex
                     oStairArchStdLimitNode.AppendChild(CreatePropertyItem(StairArchStdData01Convertor.m_dLimit_TJkd, StairArchStdData01Convertor.GetType().GetFields()[iIndex++].Name, doc));
                     oStairArchStdLimitNode.AppendChild(CreatePropertyItem(StairArchStdData01Convertor.m_dLimit_HLglhight, StairArchStdData01Convertor.GetType().GetFields()[iIndex++].Name, doc));
                     oStairArchStdLimitNode.AppendChild(CreatePropertyItem(StairArchStdData01Convertor.m_dLimit_HLhight, StairArchStdData01Convertor.GetType().GetFields()[iIndex++].Name, doc));
+                    oStairArchStdLimitNode.AppendChild(CreatePropertyItem(StairArchStdData01Convertor.m_dLimit_TDjg, StairArchStdData01Convertor.GetType().GetFields()[iIndex++].Name, doc));
+                    oStairArchStdLimitNode.AppendChild(CreatePropertyItem(StairArchStdData01Convertor.m_dLimit_PTjg, StairArchStdData01Convertor.GetType().GetFields()[iIndex++].Name, doc));
                     oStairArchStdLimitNode.AppendChild(CreatePropertyItem(StairArchStdData01Convertor.m_sLimit_Remark, StairArchStdData01Convertor.GetType().GetFields()[iIndex++].Name, doc));
                 }
             }
@@ -1793,7 +1797,7 @@ namespace NorbeBex
             double dStairArchStdLandHeight = StairsClearHeightData.m_dStairArchStdLandHeightMin;
             if (1 == iflg)
             {
-                dStairArchStdLandHeight = StairsClearHeightData.m_dStairArchStdLandHeightMin;
+                dStairArchStdLandHeight = StairsClearHeightData.m_dStairArchStdLandHeightMax;
             }
             // The limit comes from the single entry without Statndard and is the same for every
             // range, so strUsingRange only labels the message. Equality passes.
@@ -2198,7 +2202,7 @@ namespace NorbeBex
         {
             /// <summary>
             /// Field order matters: CreateStairArchResStdNode names each element by its position in
-            /// GetFields(), so these 26 fields must stay in the order of its calls. Every field
+            /// GetFields(), so these 28 fields must stay in the order of its calls. Every field
             /// holds a formatted string, whatever its prefix suggests.
             /// </summary>
             public string sPublicgy_Type;
@@ -2226,6 +2230,8 @@ namespace NorbeBex
             public string m_dLimit_TJkd;
             public string m_dLimit_HLglhight;
             public string m_dLimit_HLhight;
+            public string m_dLimit_TDjg;
+            public string m_dLimit_PTjg;
             public string m_sLimit_Remark;
         }
 
