@@ -17,7 +17,8 @@ namespace AssemblyTypeBinding
         #region ___________________________________字段
         static Regex regex_name = new Regex(@"^([a-zA-Z\]\[\`\,]+)");
         static Regex regex_generic = new Regex(@"\[(.*)\]");
-        static Regex regex_fullname = new Regex(@"\[[a-zA-Z\.\,]*\]");
+        static Regex regex_fullname = new Regex(@"^[^\[\]]+");
+        static Regex regex_argument = new Regex(@"\[(?>[^\[\]]+|\[(?<d>)|\](?<-d>))*(?(d)(?!))\]");
 
         static Type genericType = typeof(NoneSerizeElementPacker<>);
         static Type InfoTransformerType = typeof(IClassInformationTransformer<>);
@@ -92,9 +93,12 @@ namespace AssemblyTypeBinding
             Type resultType = null;
             Assembly strongAssembly = null;
             #region check current cache
-            if (mycache.TryGetValue(key, out resultType))
+            lock (mycache)
             {
-                return resultType;
+                if (mycache.TryGetValue(key, out resultType))
+                {
+                    return resultType;
+                }
             }
             #endregion
 
@@ -153,7 +157,10 @@ namespace AssemblyTypeBinding
             if (null != resultType)
             {
                 // Only hits are cached, so a failing name is searched in full on every call.
-                mycache.Add(key, resultType);
+                lock (mycache)
+                {
+                    mycache[key] = resultType;
+                }
             }
 
             return resultType;
@@ -245,7 +252,7 @@ namespace AssemblyTypeBinding
                 parametersNames = regex_generic.Match(typeFullName).Value;
                 parametersNames = TrimTypeName(parametersNames);
                 KeyValuePair<string, string> info;
-                foreach (Match itemVal in regex_generic.Matches(parametersNames))
+                foreach (Match itemVal in regex_argument.Matches(parametersNames))
                 {
                     parametersString.Add(TrimTypeName(itemVal.Value));
                 }
