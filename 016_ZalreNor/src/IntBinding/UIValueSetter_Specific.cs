@@ -127,13 +127,13 @@ namespace PointBinding
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override Point ParseValue(string value)
         {
-            // Positive matches are collected first, then negative ones, so order in the list is
-            // not order in the string.
+            // Signed matches are collected first in string order, then negative ones are appended
+            // again after them.
             var poisd = new List<int>();
 
-            var regexStr = @"\d+";
-            // "\d+" also matches the digits of a negative number, so "-5" contributes 5 here and
-            // -5 below.
+            var regexStr = @"-?\d+";
+            // "-?\d+" keeps the sign of a negative number, so "-5" contributes -5 here and
+            // -5 again below.
             foreach (var item in Regex.Matches(value, regexStr))
             {
                 var i = int.Parse(((Match)item).Value);
@@ -148,8 +148,8 @@ namespace PointBinding
             }
 
             // With fewer than two numbers this throws, which the caller turns into false. For
-            // "{X=10,Y=20}" the result is (10,20); for "{X=-3,Y=4}" the list is 3,4,-3, giving
-            // (3,4).
+            // "{X=10,Y=20}" the result is (10,20); for "{X=-3,Y=4}" the list is -3,4,-3, giving
+            // (-3,4).
             return new Point(poisd[0], poisd[1]);
         }
     }
