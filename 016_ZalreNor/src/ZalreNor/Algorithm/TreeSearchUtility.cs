@@ -30,7 +30,8 @@ namespace ZalreNor.Algorithm
             {
                 // The quadtree query can return candidates that don't overlap the envelope, and
                 // the result includes the item itself.
-                IList<T> r = quadtree.Query(item.GetEnvelope());
+                IList<T> r = quadtree.Query(item.GetEnvelope())
+                    .Where(c => c.GetEnvelope().Intersects(item.GetEnvelope())).ToList();
                 if (!dic.ContainsKey(item))
                 {
                     dic.Add(item, new List<T>());
