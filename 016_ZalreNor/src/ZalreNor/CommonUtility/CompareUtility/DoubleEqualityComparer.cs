@@ -66,9 +66,9 @@ namespace ZalreNor.CommonUtility.CompareUtility
         /// <returns></returns>
         public int GetHashCode(double obj)
         {
-            // The hash comes from the formatted string, so values that format the same share a
-            // hash.
-            return GetDoubleString(obj).GetHashCode();
+            // Values within tolerance must share a hash, and tolerance equality is not transitive,
+            // so every value gets the same hash.
+            return 0;
         }
         /// <summary>
         /// 获取容差值
