@@ -55,10 +55,10 @@ namespace ZalreNor.ExcelUtility.ModelLayer
         /// </summary>
         public string ChartTitle
         {
-            get { return (string)this._objectRef.GetType().InvokeMember("ChartTitle", System.Reflection.BindingFlags.GetProperty, null, _objectRef.GetType().InvokeMember("Characters", System.Reflection.BindingFlags.GetProperty, null, _objectRef, null), new object[] { }); }
+            get { return (string)this._objectRef.GetType().InvokeMember("Text", System.Reflection.BindingFlags.GetProperty, null, _objectRef.GetType().InvokeMember("ChartTitle", System.Reflection.BindingFlags.GetProperty, null, _objectRef, null), new object[] { }); }
             set
             {
-                this._objectRef.GetType().InvokeMember("ChartTitle", System.Reflection.BindingFlags.SetProperty, null, _objectRef.GetType().InvokeMember("Characters", System.Reflection.BindingFlags.GetProperty, null, _objectRef, null), new object[] { value });
+                this._objectRef.GetType().InvokeMember("Text", System.Reflection.BindingFlags.SetProperty, null, _objectRef.GetType().InvokeMember("ChartTitle", System.Reflection.BindingFlags.GetProperty, null, _objectRef, null), new object[] { value });
             }
         }
 
