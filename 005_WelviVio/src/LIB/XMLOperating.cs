@@ -421,8 +421,8 @@ namespace WelviVio.LIB
             XmlDocument xmlDoc = new XmlDocument();
             XmlElement xmlElem = xmlDoc.CreateElement(onlyNode);
             xmlDoc.AppendChild(xmlElem);
-            // Saved without an XML declaration, so the FirstChild.NextSibling helpers here do not
-            // find this root.
+            // Saved without an XML declaration; the helpers here take the document's root element,
+            // so they find this root.
             xmlDoc.Save(pathName);
         }
 
@@ -437,9 +437,9 @@ namespace WelviVio.LIB
         {
             try
             {
-                // Same declaration-then-root assumption; any failure, including a missing child,
+                // Searched under the root element; any failure, including a missing child,
                 // returns "".
-                XmlElement xmlElem = xmlDoc.FirstChild.NextSibling.SelectSingleNode(childName) as XmlElement;
+                XmlElement xmlElem = xmlDoc.DocumentElement.SelectSingleNode(childName) as XmlElement;
                 return xmlElem.GetAttribute(cValue);
             }
             catch (Exception)
@@ -460,7 +460,7 @@ namespace WelviVio.LIB
             try
             {
                 // Failures are swallowed, and the change stays in memory until the caller saves.
-                XmlElement xmlElem = xmlDoc.FirstChild.NextSibling.SelectSingleNode(childName) as XmlElement;
+                XmlElement xmlElem = xmlDoc.DocumentElement.SelectSingleNode(childName) as XmlElement;
                 xmlElem.SetAttribute(valueName, vValue);
             }
             catch (Exception)
@@ -480,7 +480,7 @@ namespace WelviVio.LIB
             string result;//返回值
             try
             {
-                var root = xmlDoc.FirstChild.NextSibling;
+                var root = xmlDoc.DocumentElement;
                 var parentNode = root.SelectSingleNode(parentName);
                 if (parentNode == null)
                 {
