@@ -1609,7 +1609,7 @@ namespace WelviVio.Revit
                 }
 
                 //四舍五入计算行数和列数
-                int colNum = (int)(Math.Ceiling((sideX - disSideX * 2) / disSideX)) + 1;
+                int colNum = (int)(Math.Ceiling((sideX - disSideX * 2) / colDistance)) + 1;
 
                 //判断N的大小
                 if (0 < N)
