@@ -326,7 +326,7 @@ namespace WelviVio.Revit
                     if (level.Name == levelName)
                     {
 
-                        height = level.ProjectElevation + offset / 0.3048;
+                        height = level.ProjectElevation + offset / 304.8;
                     }
 
                 }
