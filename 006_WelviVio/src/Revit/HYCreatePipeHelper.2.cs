@@ -92,8 +92,12 @@ namespace WelviVio.Revit
         {
            
 
-            Level level = document.ActiveView.GenLevel;
             XYZ start = new XYZ(x,y,zStart);
+            Level level = document.ActiveView.GenLevel;
+            if (level == null)
+            {
+                level = BradaDor.GetLevelClose(start, document);
+            }
             XYZ end = new XYZ(x, y, zEnd);
             // paraDiameter goes to CreatHYPipe as parsed text with no unit conversion here, and a
             // non-numeric string throws FormatException before any pipe exists.
