@@ -161,6 +161,25 @@ namespace WelviVio.Tests
             Assert.Contains("text \"1.000m\"", output);
         }
 
+        /// <summary>The diagram of the valves' main, the first valve naming as its sanitary use a basin whose stored data holds
+        /// only its type and short name (no legend name, as older data): the data is read, with no message (a missing field
+        /// threw, and the read ended in "no custom data").</summary>
+        [Fact]
+        public void CmdSystemDiagramReadsSanitaryDataThatLacksAField()
+        {
+            string model = File.ReadAllText(Path.Combine(Models, "systemdiagram-valves.xml"))
+                .Replace("<point x=\"2000\" y=\"0\" z=\"3000\" rotation=\"0\"/></element>", "<point x=\"2000\" y=\"0\" z=\"3000\" rotation=\"0\"/><param name=\"H-给排水专业用途\" value=\"洗脸盆\"/></element>")
+                .Replace("  <connect from=\"101:1\"", "  <element id=\"35\" class=\"FamilySymbol\" category=\"OST_PlumbingFixtures\" family=\"洗脸盆\" name=\"Standard\"/>\n"
+                    + "  <element id=\"501\" class=\"FamilyInstance\" type=\"35\" level=\"11\"><point x=\"0\" y=\"5000\" z=\"0\"/>"
+                    + "<entity schema=\"213e7db1-ddad-4b0e-81e2-43c9aed9c350\" field=\"SanitaryType\" value=\"Type1\"/>"
+                    + "<entity schema=\"213e7db1-ddad-4b0e-81e2-43c9aed9c350\" field=\"ShortName\" value=\"XL\"/></element>\n  <connect from=\"101:1\"");
+            string path = Path.Combine(Path.GetTempPath(), "systemdiagram-sanitary-" + System.Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(path, model);
+            string output = StartTests.RunThroughHost("CmdSystemDiagram", path, button: System.Windows.Forms.DialogResult.OK);
+            Assert.Contains("CmdSystemDiagram: Succeeded", output);
+            Assert.DoesNotContain("卫浴设备不存在自定义数据", output);
+        }
+
         /// <summary>The diagram of a cold-water main with a gate valve, the valve's family mapped to a legend: the legend is
         /// drawn at the valve's node on the drafting view's plane (it took the node's height in the model as its Z).</summary>
         [Fact]
