@@ -49,11 +49,12 @@ namespace WelviVio.Revit
                 }
                 catch
                 {
+                    if (newFamilyInstance.Host != null && hostElement == null)
+                        return;
                     doc.DeleteElement(oldFamilyInstance);
                     UnifiedModified.ActivateFamilySymbol(newFamilyInstance.Symbol);
                     // The replacement copies whether the new instance is hosted. If it is hosted
-                    // but the old one had no host, nothing is created, and the old instance is
-                    // already gone.
+                    // but the old one had no host, the old instance is kept, as returned above.
                     if (newFamilyInstance.Host == null)
                     {
                         // The replacement takes the type of newFamilyInstance but the position of
