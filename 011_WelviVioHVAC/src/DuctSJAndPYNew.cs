@@ -270,7 +270,7 @@ namespace WelviVio.HVAC
                                             double projectdistance = l1.Line.Distance(pointB);
                                                 if (disrecord > 0)
                                                     {
-                                                        if (hydcph.judgePointIsAnotherLine(l1.Line, h1.StartConnector.Origin))
+                                                        if (hydcph.judgePointIsAnotherLine(l1.Line, h3.StartConnector.Origin))
                                                         {
                                                             pointB = pointB + (pointB - pointE).Normalize() * projectdistance;
                                                         }
@@ -282,7 +282,7 @@ namespace WelviVio.HVAC
                                                     }
                                                     else
                                                     {
-                                                        if (hydcph.judgePointIsAnotherLine(l1.Line, h1.StartConnector.Origin))
+                                                        if (hydcph.judgePointIsAnotherLine(l1.Line, h3.StartConnector.Origin))
                                                         {
                                                             pointB = pointB - (pointB - pointE).Normalize() * projectdistance;
                                                         }
