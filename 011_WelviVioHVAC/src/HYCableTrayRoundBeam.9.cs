@@ -178,7 +178,7 @@ namespace WelviVio.HVAC
                 // overshoots past that midpoint the path folds back, so the user is offered the
                 // right-angle retry. Once bIsGroupReCmdValue is set, the inner check is skipped
                 // and the method goes on to connect.
-                if (xyz5.DistanceTo(xyz7) + xyz8.DistanceTo(xyz5) > xyz8.DistanceTo(xyz7) || bIsGroupReCmdValue)
+                if (xyz5.DistanceTo(xyz7) + xyz8.DistanceTo(xyz5) > xyz8.DistanceTo(xyz7) + 1e-06 || bIsGroupReCmdValue)
                 {
                     if (!bIsGroupReCmdValue)
                     {
@@ -314,7 +314,7 @@ namespace WelviVio.HVAC
                 HYConduit hyconduit2 = new HYConduit(p2);
                 XYZ xyz7 = (hyconduit2.EndXYZ + hyconduit2.StartXYZ) / 2.0;
                 XYZ xyz8 = pnt + xyzDir * Math.Abs(distance);
-                if (xyz5.DistanceTo(xyz7) + xyz8.DistanceTo(xyz5) > xyz8.DistanceTo(xyz7) || bIsGroupReCmdValue)
+                if (xyz5.DistanceTo(xyz7) + xyz8.DistanceTo(xyz5) > xyz8.DistanceTo(xyz7) + 1e-06 || bIsGroupReCmdValue)
                 {
                     if (!bIsGroupReCmdValue)
                     {
