@@ -115,6 +115,21 @@ namespace WelviVio.Tests
             Assert.Contains("  Pipe: 3", output);
             Assert.Contains("(700, -2500, 2800) - (700, -2500, 3400)", output);
         }
+
+        /// <summary>
+        /// Behind AutoRoundBeamSpider's licence check: the clash extents of pipe 101 around pipe 102 are read from 102's
+        /// edges and leave the model as it was (a debug step drew 102's lengthwise edges in the plan as detail lines).
+        /// </summary>
+        [Fact]
+        public void RoundBeamClashExtentsDrawNothingInTheModel()
+        {
+            Document doc = ModelFile.Parse(File.ReadAllText(Model));
+            int before = new FilteredElementCollector(doc).WhereElementIsNotElementType().GetElementCount();
+            var manager = new WelviVio.HVAC.PreviewCreateModel.AutoRoungBeamManager(new System.Collections.Generic.List<Element> { doc.GetElement(new ElementId(101)) },
+                new System.Collections.Generic.List<Element> { doc.GetElement(new ElementId(102)) });
+            manager.GetMaxMinPoint(out XYZ min, out XYZ max);
+            Assert.Equal(before, new FilteredElementCollector(doc).WhereElementIsNotElementType().GetElementCount());
+        }
             /// <summary>
         /// Behind DuctAlignmentAndRoungBeam's licence check: duct 111 picked alone and aligned to a given height puts its
         /// centre there in centre mode, its top in top mode.
