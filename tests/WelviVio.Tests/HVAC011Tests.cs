@@ -210,5 +210,16 @@ namespace WelviVio.Tests
             Assert.True(piece.GetEndPoint(0).IsAlmostEqualTo(new XYZ(6000, 0, 3300) / 304.8), piece.GetEndPoint(0).ToString());
             Assert.True(piece.GetEndPoint(1).IsAlmostEqualTo(new XYZ(6000, 0, 3000) / 304.8));
         }
+
+        /// <summary>
+        /// Behind BranchUpHillCommand's licence check: a rectangular duct's vertical size, half of which its bottom and top
+        /// datums add or take off, is its height (duct 111, 400 × 200 mm: 200 mm; the width was read).
+        /// </summary>
+        [Fact]
+        public void BranchUpHillMeasuresARectangularDuctByItsHeight()
+        {
+            Document doc = ModelFile.Parse(File.ReadAllText(Model));
+            Assert.Equal(200, new BranchUpHillCommand().GetDiameterOrWidth(doc.GetElement(new ElementId(111))) * 304.8, 6);
+        }
     }
 }
