@@ -131,7 +131,7 @@ namespace WelviVio.HVAC
                         switch (mTS)
                         {
                             case TransactionStatus.Started:
-                                sub.Commit();
+                                sub.RollBack();
                                 break;
                             case TransactionStatus.Error:
                                 sub.RollBack();
