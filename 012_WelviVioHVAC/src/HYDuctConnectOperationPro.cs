@@ -166,7 +166,7 @@ namespace WelviVio.HVAC
                     catch (Exception ex)
                     {
                         // After an error the message is shown and the loop goes on. The finally
-                        // block below then commits whatever the sub-transaction had already
+                        // block below then rolls back whatever the sub-transaction had already
                         // changed.
                         System.Windows.Forms.MessageBox.Show(ex.Message, "连线提示", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                     }
@@ -177,10 +177,10 @@ namespace WelviVio.HVAC
                             TransactionStatus subTrsSS = TransactionStatus.Uninitialized;
                             subTrsSS = subTrs.GetStatus();
                             // A sub-transaction that is still open, for example after an exception
-                            // from NewSomeConnect, is committed, not rolled back.
+                            // from NewSomeConnect, is rolled back.
                             if (subTrsSS == TransactionStatus.Started)
                             {
-                                subTrs.Commit();
+                                subTrs.RollBack();
                             }
                             else if (subTrsSS == TransactionStatus.Error)
                             {
