@@ -116,6 +116,10 @@ namespace WelviVio.HVAC
             catch (Exception ex)
             {
                 message = ex.Message;
+                if (trans != null && trans.GetStatus() == TransactionStatus.Started)
+                {
+                    trans.RollBack();
+                }
 
                 return Result.Failed;
             }
