@@ -103,6 +103,10 @@ namespace WelviVio.HVAC
             catch (Exception ex)
             {
                 message = ex.Message;
+                if (tran != null && tran.GetStatus() == TransactionStatus.Started)
+                {
+                    tran.RollBack();
+                }
                 return Result.Failed;
             }
             finally
