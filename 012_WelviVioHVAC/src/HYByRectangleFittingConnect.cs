@@ -102,6 +102,10 @@ namespace WelviVio.HVAC
             catch (Exception ex)
             {
                 message = ex.Message;
+                if (trans != null && trans.GetStatus() == TransactionStatus.Started)
+                {
+                    trans.RollBack();
+                }
 
                 return Result.Failed;
             }
@@ -110,7 +114,7 @@ namespace WelviVio.HVAC
                 // trans is assigned before the first pick, so it is set whenever this block runs
                 // after the loop starts; an open transaction left by a cancel is committed.
                 TransactionStatus mTS = TransactionStatus.Uninitialized;
-                mTS = trans.GetStatus();
+                if (trans != null) mTS = trans.GetStatus();
                 switch (mTS)
                 {
                     case TransactionStatus.Started:
