@@ -327,7 +327,8 @@ namespace WelviVio.HVAC
             {
                 // The first Transitions rule of the duct type only has to exist. Its symbol is
                 // then replaced by the one looked up by name for the loop style.
-                fitting = RevitDocumentExtension.GetElementById(UIDoc.Document, SelectedDucts[0].DuctType.RoutingPreferenceManager.GetRule(RoutingPreferenceRuleGroupType.Transitions, 0).MEPPartId) as FamilySymbol;
+                if (SelectedDucts[0].DuctType.RoutingPreferenceManager.GetNumberOfRules(RoutingPreferenceRuleGroupType.Transitions) > 0)
+                    fitting = RevitDocumentExtension.GetElementById(UIDoc.Document, SelectedDucts[0].DuctType.RoutingPreferenceManager.GetRule(RoutingPreferenceRuleGroupType.Transitions, 0).MEPPartId) as FamilySymbol;
                 if (fitting == null)
                 {
                     ErrorString = "没有矩形回路类型";
