@@ -123,7 +123,7 @@ namespace WelviVio.HVAC
 				}
 				if (ifAutoChangeFitDuct)
 				{
-					val3 = RevitDocumentExtension.GetElementById(doc, oDucts[0].DuctType.RoutingPreferenceManager.GetRule(RoutingPreferenceRuleGroupType.Elbows, 0).MEPPartId) as FamilySymbol;
+					val3 = oDucts[0].DuctType.RoutingPreferenceManager.GetNumberOfRules(RoutingPreferenceRuleGroupType.Elbows) > 0 ? RevitDocumentExtension.GetElementById(doc, oDucts[0].DuctType.RoutingPreferenceManager.GetRule(RoutingPreferenceRuleGroupType.Elbows, 0).MEPPartId) as FamilySymbol : null;
 					if (val3 == null)
 					{
 						return "没有连接件族";
@@ -500,7 +500,7 @@ namespace WelviVio.HVAC
 				}
 				if (ifAutoChangeFitDuct)
 				{
-					val3 = RevitDocumentExtension.GetElementById(doc, oDucts[0].DuctType.RoutingPreferenceManager.GetRule(RoutingPreferenceRuleGroupType.Transitions, 0).MEPPartId) as FamilySymbol;
+					val3 = oDucts[0].DuctType.RoutingPreferenceManager.GetNumberOfRules(RoutingPreferenceRuleGroupType.Transitions) > 0 ? RevitDocumentExtension.GetElementById(doc, oDucts[0].DuctType.RoutingPreferenceManager.GetRule(RoutingPreferenceRuleGroupType.Transitions, 0).MEPPartId) as FamilySymbol : null;
 					if (val3 == null)
 					{
 						return "没有连接件族";
@@ -624,7 +624,7 @@ namespace WelviVio.HVAC
 				}
 				// The Transitions rule 0 must resolve before continuing, even though val3 is then
 				// replaced by the style's symbol at 565.
-				val3 = RevitDocumentExtension.GetElementById(doc, oDucts[0].DuctType.RoutingPreferenceManager.GetRule(RoutingPreferenceRuleGroupType.Transitions, 0).MEPPartId) as FamilySymbol;
+				val3 = oDucts[0].DuctType.RoutingPreferenceManager.GetNumberOfRules(RoutingPreferenceRuleGroupType.Transitions) > 0 ? RevitDocumentExtension.GetElementById(doc, oDucts[0].DuctType.RoutingPreferenceManager.GetRule(RoutingPreferenceRuleGroupType.Transitions, 0).MEPPartId) as FamilySymbol : null;
 				if (val3 == null)
 				{
 					return "没有连接件族";
@@ -700,7 +700,7 @@ namespace WelviVio.HVAC
 				}
 				if (ifAutoChangeFitDuct)
 				{
-					val3 = RevitDocumentExtension.GetElementById(doc, oDucts[0].DuctType.RoutingPreferenceManager.GetRule(RoutingPreferenceRuleGroupType.Elbows, 0).MEPPartId) as FamilySymbol;
+					val3 = oDucts[0].DuctType.RoutingPreferenceManager.GetNumberOfRules(RoutingPreferenceRuleGroupType.Elbows) > 0 ? RevitDocumentExtension.GetElementById(doc, oDucts[0].DuctType.RoutingPreferenceManager.GetRule(RoutingPreferenceRuleGroupType.Elbows, 0).MEPPartId) as FamilySymbol : null;
 					if (val3 == null)
 					{
 						return "没有连接件族";
@@ -1051,7 +1051,7 @@ namespace WelviVio.HVAC
 				}
 				if (ifAutoChangeFitDuct)
 				{
-					val3 = RevitDocumentExtension.GetElementById(doc, oDucts[0].DuctType.RoutingPreferenceManager.GetRule(RoutingPreferenceRuleGroupType.Transitions, 0).MEPPartId) as FamilySymbol;
+					val3 = oDucts[0].DuctType.RoutingPreferenceManager.GetNumberOfRules(RoutingPreferenceRuleGroupType.Transitions) > 0 ? RevitDocumentExtension.GetElementById(doc, oDucts[0].DuctType.RoutingPreferenceManager.GetRule(RoutingPreferenceRuleGroupType.Transitions, 0).MEPPartId) as FamilySymbol : null;
 					if (val3 == null)
 					{
 						return "没有连接件族";
@@ -1164,7 +1164,7 @@ namespace WelviVio.HVAC
 				{
 					return "选择的风管需都为矩形";
 				}
-				val3 = RevitDocumentExtension.GetElementById(doc, oDucts[0].DuctType.RoutingPreferenceManager.GetRule(RoutingPreferenceRuleGroupType.Transitions, 0).MEPPartId) as FamilySymbol;
+				val3 = oDucts[0].DuctType.RoutingPreferenceManager.GetNumberOfRules(RoutingPreferenceRuleGroupType.Transitions) > 0 ? RevitDocumentExtension.GetElementById(doc, oDucts[0].DuctType.RoutingPreferenceManager.GetRule(RoutingPreferenceRuleGroupType.Transitions, 0).MEPPartId) as FamilySymbol : null;
 				if (val3 == null)
 				{
 					return "没有连接件族";
