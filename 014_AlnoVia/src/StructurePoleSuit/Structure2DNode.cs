@@ -198,9 +198,9 @@ namespace AlnoVia.StructurePoleSuit
             _Tag = "";
 
             _Position = rhs._Position;
-            // The pole list is shared with the source rather than copied, so changes through
-            // either node affect both.
-            _PoleList = rhs._PoleList;
+            // The pole list is copied from the source, so adding, removing or sorting poles on
+            // one node does not change the other.
+            _PoleList = new List<Structure2DPole>(rhs._PoleList);
             _Tag = rhs._Tag;
         }
 
