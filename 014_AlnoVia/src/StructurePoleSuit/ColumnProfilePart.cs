@@ -149,11 +149,11 @@ namespace AlnoVia.StructurePoleSuit
 
                 double positiveStartAng = Geometry.getAngle(center, m_ptPositiveStart);
                 double positiveEndAng = Geometry.getAngle(center, m_ptPositiveEnd);
-                positiveSectionLength = Geometry.BetweenTheAngles(positiveStartAng, positiveEndAng, true) * arcRadius;
+                positiveSectionLength = (Geometry.LessThan(m_Bulge, 0) ? Geometry.BetweenTheAngles(positiveEndAng, positiveStartAng, true) : Geometry.BetweenTheAngles(positiveStartAng, positiveEndAng, true)) * arcRadius;
 
                 double negativeStartAng = Geometry.getAngle(center, m_ptNegativeStart);
                 double negativeEndAng = Geometry.getAngle(center, m_ptNegativeEnd);
-                negativeSectionLength = Geometry.BetweenTheAngles(negativeStartAng, negativeEndAng, true) * arcRadius;
+                negativeSectionLength = (Geometry.LessThan(m_Bulge, 0) ? Geometry.BetweenTheAngles(negativeEndAng, negativeStartAng, true) : Geometry.BetweenTheAngles(negativeStartAng, negativeEndAng, true)) * arcRadius;
             }
             else
             {
