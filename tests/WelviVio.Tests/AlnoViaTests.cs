@@ -37,6 +37,16 @@ namespace WelviVio.Tests
         }
 
         [Fact]
+        public void CmdOutWallSearchTest1SaysAWallNoRoomMeetsIsNoOuterWall()
+        {
+            // A wall standing alone outside the outline, with a detail line on its centre line: no room meets either face.
+            string model = Path.Combine(Path.GetTempPath(), "alnovia-" + Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(model, File.ReadAllText(Model).Replace("<activeView", "<element id=\"126\" class=\"Wall\" type=\"25\" level=\"11\" height=\"3000\"><curve x1=\"8000\" y1=\"0\" z1=\"0\" x2=\"10000\" y2=\"0\" z2=\"0\"/>"
+                + "<param name=\"Structural\" storage=\"Integer\" value=\"0\"/></element><element id=\"402\" class=\"DetailLine\" view=\"301\"><curve x1=\"8000\" y1=\"0\" z1=\"0\" x2=\"10000\" y2=\"0\" z2=\"0\"/></element><activeView"));
+            Assert.Contains("[TaskDialog] 126: 不是外墙", Run("CmdOutWallSearchTest1", "<picks><pick ids=\"126\"/><pick ids=\"402\"/></picks>", model));
+        }
+
+        [Fact]
         public void CmdOutWallSearchTest1EndsQuietlyWhenThePickIsCancelled()
         {
             string output = Run("CmdOutWallSearchTest1", "<picks/>");
