@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using DataBase;
 using System.Data;
+using System.Globalization;
 using MySql.Data.MySqlClient;
 using Autodesk.Revit.DB;
 
@@ -348,7 +349,7 @@ namespace DBService
                 }
                 // Both parameters are always written, including Parameter2 for an arc section. The
                 // values are formatted straight into the SQL text.
-                string cmdStr = string.Format("INSERT INTO `structure`.`beam` (`SectionType`, `Parameter1`, `Parameter2`, `RacId`, `RstId`, `StartX`, `StartY`, `StartZ`, `EndX`, `EndY`, `EndZ`, `Bulge`, `ProjectId`) VALUES ({0}, {1}, {2}, {3}, {4}, {5}, {6}, {7}, {8}, {9}, {10}, {11}, {12});",
+                string cmdStr = string.Format(CultureInfo.InvariantCulture, "INSERT INTO `structure`.`beam` (`SectionType`, `Parameter1`, `Parameter2`, `RacId`, `RstId`, `StartX`, `StartY`, `StartZ`, `EndX`, `EndY`, `EndZ`, `Bulge`, `ProjectId`) VALUES ({0}, {1}, {2}, {3}, {4}, {5}, {6}, {7}, {8}, {9}, {10}, {11}, {12});",
                     (int)mParam.SectionType, mParam.Parameter1, mParam.Parameter2, mRac, mRst, mStartPt.X, mStartPt.Y, mStartPt.Z, mEndPt.X, mEndPt.Y, mEndPt.Z, mBulge, mProId);
                 db.ExecuteCommand(cmdStr);
                 // LAST_INSERT_ID is tracked per connection. It must run on the same still-open
@@ -391,7 +392,7 @@ namespace DBService
 
                 // Every column is rewritten, ProjectId included, so changing mProId moves the beam
                 // to another project. The row is matched by Id alone.
-                string cmdStr = string.Format("Update `structure`.`beam` SET `SectionType` = {0}, `Parameter1` = {1}, `Parameter2` = {2}, `RacId` = {3}, `RstId` = {4}, `StartX` = {5}, `StartY` = {6}, `StartZ` = {7}, `EndX` = {8}, `EndY` = {9}, `EndZ` = {10}, `Bulge` = {11}, `ProjectId` = {12} WHERE `BeamId` = {13};",
+                string cmdStr = string.Format(CultureInfo.InvariantCulture, "Update `structure`.`beam` SET `SectionType` = {0}, `Parameter1` = {1}, `Parameter2` = {2}, `RacId` = {3}, `RstId` = {4}, `StartX` = {5}, `StartY` = {6}, `StartZ` = {7}, `EndX` = {8}, `EndY` = {9}, `EndZ` = {10}, `Bulge` = {11}, `ProjectId` = {12} WHERE `BeamId` = {13};",
                     (int)mParam.SectionType, mParam.Parameter1, mParam.Parameter2, mRac, mRst, mStartPt.X, mStartPt.Y, mStartPt.Z, mEndPt.X, mEndPt.Y,
                     mEndPt.Z, mBulge, mProId, Id);
 
