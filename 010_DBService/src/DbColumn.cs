@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using DataBase;
 using System.Data;
+using System.Globalization;
 using System.ComponentModel;
 
 namespace DBService
@@ -373,7 +374,7 @@ namespace DBService
                 }
                 // Values are written into the SQL text in the same order as the column list. Para2
                 // is written for every section type, and the key is not part of the insert.
-                var sql = string.Format(
+                var sql = string.Format(CultureInfo.InvariantCulture,
                     "insert into Column(SectionType,Para1,Para2,RacId,RstId,ORGX,ORGY,ORGZ,Angle,Height,ProjectId) values ({0},{1},{2},{3},{4},{5},{6},{7},{8},{9},{10})",
                     (int)SectionParameter.SectionType, SectionParameter.Parameter1, SectionParameter.Parameter2, RacId,
                     RstId,
@@ -415,7 +416,7 @@ namespace DBService
                 // Every stored field is rewritten from the current property values, and the row is
                 // matched by Id. The object must already carry a key and a database from a load or
                 // an insert.
-                var sql = string.Format(
+                var sql = string.Format(CultureInfo.InvariantCulture,
                     "update Column set SectionType={0},Para1={1},Para2={2},RacId={3},RstId={4},ORGX={5},ORGY={6},ORGZ={7},Angle={8},Height={9},ProjectId={10} where Id={11}",
                     (int)SectionParameter.SectionType, SectionParameter.Parameter1, SectionParameter.Parameter2, RacId, RstId,
                     Location.X,
