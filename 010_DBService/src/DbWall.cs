@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using System.Data;
+using System.Globalization;
 using System.ComponentModel;
 using DataBase;
 
@@ -455,9 +456,9 @@ namespace DBService
                     db.Connection.Open();
                 }
 
-                // Values are formatted into the SQL text with the current culture's number format,
+                // Values are formatted into the SQL text with the invariant culture's number format,
                 // and the point fields are written in the order x, y, z.
-                string sql = string.Format(@"insert into dbwall(thick,rac_id,rst_id,startpt_x,startpt_y,startpt_z,endpt_x,endpt_y,endpt_z,bulge,project_id,height) 
+                string sql = string.Format(CultureInfo.InvariantCulture, @"insert into dbwall(thick,rac_id,rst_id,startpt_x,startpt_y,startpt_z,endpt_x,endpt_y,endpt_z,bulge,project_id,height) 
                     values({0},{1},{2},{3},{4},{5},{6},{7},{8},{9},{10},{11})", m_Thick, m_RacId, m_RstId, m_StartPt.X, m_StartPt.Y, m_StartPt.Z, m_EndPt.X,
                         m_EndPt.Y, m_EndPt.Z, m_Bulge, mProjectId, m_Height);
                 db.ExecuteCommand(sql);
@@ -514,7 +515,7 @@ namespace DBService
                     Database.Connection.Open();
                 }
 
-                string sql = string.Format(@"update dbwall set thick={0},rac_id={1},rst_id={2},startpt_x={3},startpt_y={4},startpt_z={5},endpt_x={6},
+                string sql = string.Format(CultureInfo.InvariantCulture, @"update dbwall set thick={0},rac_id={1},rst_id={2},startpt_x={3},startpt_y={4},startpt_z={5},endpt_x={6},
                     endpt_y={7},endpt_z={8},bulge={9},project_id={10},height={12} where id={13}", m_Thick, m_RacId, m_RstId, m_StartPt.X, m_StartPt.Y, m_StartPt.Z, m_EndPt.X,
                                         m_EndPt.Y, m_EndPt.Z, m_Bulge, mProjectId, this, m_Height, Id);
                 Database.ExecuteCommand(sql);
