@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Data;
 using System.Data.Common;
+using System.Globalization;
 using System.Runtime.CompilerServices;
 using MySql.Data.MySqlClient;
 using DataBase;
@@ -352,7 +353,7 @@ namespace DBService
                 }
                 // The insert writes mRac to 活荷载 and mRst to 板模式. Id is not in the column list; it
                 // comes from the database.
-                string sql = string.Format("INSERT INTO `felslab` (`项目ID`,`活荷载`,`板模式`,`厚度`) \n" +
+                string sql = string.Format(CultureInfo.InvariantCulture, "INSERT INTO `felslab` (`项目ID`,`活荷载`,`板模式`,`厚度`) \n" +
                                             "VALUES ('{0}','{1}','{2}','{3}')",
                                             this.mProject, this.mRac, this.mRst, this.mThick);
                 db.ExecuteCommand(sql);
@@ -424,7 +425,7 @@ namespace DBService
                 }
                 // Only the slab row is updated. The edge loop, the openings and their link rows
                 // are left as stored.
-                string sql = string.Format("UPDATE `felslab`\n" +
+                string sql = string.Format(CultureInfo.InvariantCulture, "UPDATE `felslab`\n" +
                                             "SET `项目ID`='{0}',`活荷载`='{1}',`板模式`='{2}',`厚度`='{3}'\n" +
                                             "WHERE `Id` = '{4}'",
                                             this.mProject, this.mRac, this.mRst, this.mThick, this.Id);
