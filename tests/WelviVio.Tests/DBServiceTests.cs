@@ -125,5 +125,24 @@ namespace WelviVio.Tests
                 receiver.RemoveFromDb();
             }
         }
+
+        [Fact]
+        public void RoomStoredOnTheServerIsFoundByItsGuidAndRemoved()
+        {
+            BimServerDB db = BimServerDB.Default;
+            var room = new DbRoomInfo(0, 7, "会议室", "101", "办公", "", 3000);
+            room.AddToDb(db);
+            try
+            {
+                DbRoomInfo read = DbRoomInfo.GetFromDB(room.Guid, db);
+                Assert.Equal("会议室", read.Name);
+                Assert.Equal(7, read.RoomId);
+            }
+            finally
+            {
+                room.RemoveFromDb();
+            }
+            Assert.Null(DbRoomInfo.GetFromDB(room.Guid, db));
+        }
     }
 }
