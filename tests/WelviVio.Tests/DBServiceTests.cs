@@ -144,5 +144,16 @@ namespace WelviVio.Tests
             }
             Assert.Null(DbRoomInfo.GetFromDB(room.Guid, db));
         }
+
+        [Fact]
+        public void OpeningReadBackHasItsOutlineOnce()
+        {
+            BimServerDB db = BimServerDB.Default;
+            var opening = new DbOpening(0, DbEdgeLoop.CreatetRectLoop(XYZ.Zero, 1, 1), 0, 0, OpeningType.Rme);
+            opening.AddToDb(db);
+            DbOpening read = DbOpening.GetFromDB(opening.Id, db);
+            read.RemoveFromDb();
+            Assert.Equal(4, read.EdgeLoop.Count);
+        }
     }
 }
