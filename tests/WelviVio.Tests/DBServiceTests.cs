@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
+using System.Data.Common;
 using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
@@ -154,6 +156,28 @@ namespace WelviVio.Tests
             DbOpening read = DbOpening.GetFromDB(opening.Id, db);
             read.RemoveFromDb();
             Assert.Equal(4, read.EdgeLoop.Count);
+        }
+
+        [Fact]
+        public void FloorWithAnOpeningIsRemovedWithIt()
+        {
+            BimServerDB db = BimServerDB.Default;
+            var opening = new DbOpening(0, DbEdgeLoop.CreatetRectLoop(XYZ.Zero, 1, 1), 0, 0, OpeningType.Rme);
+            var floor = new DbFloor(0, 0, 0, new List<DbOpening> { opening });
+            floor.AddToDb(db);
+
+            DbFloor.GetFromDB(floor.Id, db).RemoveFromDb();
+
+            db.Open();
+            DbCommand count = db.Connection.CreateCommand();
+            count.CommandText = "SELECT COUNT(*) FROM BimQuality_FloorTable WHERE Id = @Id";
+            DbParameter id = count.CreateParameter();
+            id.ParameterName = "@Id";
+            id.Value = floor.Id;
+            count.Parameters.Add(id);
+            long left = Convert.ToInt64(count.ExecuteScalar());
+            db.Close();
+            Assert.Equal(0, left);
         }
     }
 }
