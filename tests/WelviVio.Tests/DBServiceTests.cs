@@ -179,5 +179,20 @@ namespace WelviVio.Tests
             db.Close();
             Assert.Equal(0, left);
         }
+
+        [Fact]
+        public void SlabStoredWithItsOutlineIsReadBackWithIt()
+        {
+            BimServerDB db = BimServerDB.Default;
+            var slab = new DbSlab(0, 2, 1, 120, DbEdgeLoop.CreatetRectLoop(XYZ.Zero, 1, 1), new List<DbOpening>());
+            slab.AddToDb(db);
+
+            DbSlab read = DbSlab.GetFromDB(slab.Id, db);
+            read.RemoveFromDb();
+
+            Assert.Equal(4, read.EdgeLoop.Count);
+            Assert.Equal(2, read.RacId);
+            Assert.Equal(1, read.RstId);
+        }
     }
 }
