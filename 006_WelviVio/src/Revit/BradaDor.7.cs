@@ -523,9 +523,9 @@ namespace WelviVio.Revit
             List<Element> elemList = HYElementFilter.GetElementByCategory(doc, BuiltInCategory.OST_IOSDetailGroups);
             if (para != null && para.HasValue)
             {
-                // The parameter holds group element ids joined by '*'. For example, "1203*1207"
-                // lists two groups to delete.
-                var grs = para.AsString().Split('*').ToList();
+                // The parameter holds group element ids joined by '|', as 009's writers join them.
+                // For example, "1203|1207" lists two groups to delete.
+                var grs = para.AsString().Split('|').ToList();
                 foreach (var item in elemList)
                 {
                     // The ids are compared as whole strings, so 120 does not match an entry of
