@@ -16,12 +16,9 @@ namespace PointEqualityTools
 
         public int GetHashCode( XYZ a )
         {
-            // Hashing rounds each coordinate to four decimals; two points that pass the tolerance
-            // test but round differently, e.g. 0.00004 and 0.00006, get different hashes.
-            string s = a.X.ToString( "0.0000" );
-            string t = a.Y.ToString( "0.0000" );
-            string u = a.Z.ToString( "0.0000" );
-            return (s + ";" + t + ";" + u).GetHashCode();
+            // Points within the tolerance must share a hash, and tolerance equality is not
+            // transitive, so every point gets the same hash.
+            return 0;
         }
     }
 }
