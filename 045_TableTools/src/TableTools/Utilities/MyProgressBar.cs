@@ -111,7 +111,7 @@ namespace TableTools.Utilities
 
         /// <summary>
         /// Advances both bars by step and returns false once the user has cancelled or the overall
-        /// bar has been passed, closing the window in those cases; callers should stop on false.
+        /// bar has been filled, closing the window in those cases; callers should stop on false.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool ProgressStep(int step)
@@ -122,14 +122,13 @@ namespace TableTools.Utilities
                 return false;
             }
 
-            if (m_ProgressIndex > this.m_ProgressBar.Maximum)
+            if (m_ProgressIndex >= this.m_ProgressBar.Maximum)
             {
                 this.Dispose();
                 return false;
             }
 
-            // The stage is found from the call count, not from the accumulated value, so stages
-            // line up with the counts only when every step is 1.
+            // The stage is found from the accumulated steps, the same sum the overall bar shows.
             int i = GetSubType();
 
             // On entering a new stage the inner bar is reset to that stage's own length.
@@ -140,11 +139,11 @@ namespace TableTools.Utilities
                 this.m_ProgressBar2.Value = 0;
             }
 
-            this.m_ProgressBar.Value += step;
+            this.m_ProgressBar.Value = Math.Min(this.m_ProgressBar.Value + step, this.m_ProgressBar.Maximum);
             // Integer percentage: with a value of 3 of 8 this shows 37%.
             m_Label1.Text = "当前进度：" + this.m_ProgressBar.Value * 100 / this.m_ProgressBar.Maximum + "%";
 
-            this.m_ProgressBar2.Value += step;
+            this.m_ProgressBar2.Value = Math.Min(this.m_ProgressBar2.Value + step, this.m_ProgressBar2.Maximum);
 
             string btn = m_SubTypeInfoList[i].Value;
             m_Label2.Text = btn + "：" + this.m_ProgressBar2.Value * 100 / this.m_ProgressBar2.Maximum + "%";
@@ -152,14 +151,14 @@ namespace TableTools.Utilities
             // Pumps the message loop so the bars repaint and the Cancel button can be clicked
             // during a long Revit operation.
             System.Windows.Forms.Application.DoEvents();
-            this.m_ProgressIndex += 1;
+            this.m_ProgressIndex += step;
 
             return true;
         }
 
         /// <summary>
-        /// Maps the number of calls so far to a stage index; with stages 3 and 5, calls 0-2 give 0
-        /// and calls 3-7 give 1. Past the last stage it returns the stage count.
+        /// Maps the steps so far to a stage index; with stages 3 and 5, steps 0-2 give 0 and steps
+        /// 3-7 give 1. Past the last stage it returns the stage count.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private int GetSubType()
