@@ -117,9 +117,9 @@ namespace LevelDatabase
                 return false;
             }
 
-            // progressBarValue counts calls, not summed steps, so this guard only matches the
-            // maximum when every step is 1.
-            if (progressBarValue > progressBarTotal.Maximum)
+            // progressBarValue sums the steps, so a call after the total has been reached stops
+            // here before the bar update below.
+            if (progressBarValue >= progressBarTotal.Maximum)
             {
                 Dispose();
                 return false;
@@ -134,20 +134,20 @@ namespace LevelDatabase
                 progressBarSub.Value = 0;
             }
 
-            // ProgressBar throws ArgumentOutOfRangeException if Value would pass Maximum, so
-            // callers must keep steps within each sub-task's Key.
-            progressBarTotal.Value += step;                                                                             //大任务累加
+            // ProgressBar throws ArgumentOutOfRangeException if Value would pass Maximum, so both
+            // bars stop at their maximum when a step runs past the end of the total or sub-task.
+            progressBarTotal.Value = Math.Min(progressBarTotal.Value + step, progressBarTotal.Maximum);                 //大任务累加
             // Integer percentage, e.g. value 3 of 8 shows 37%; a zero total would divide by zero.
             labelTotal.Text = "安装总进度：" + (progressBarTotal.Value * 100 / progressBarTotal.Maximum) + "%";       //大任务进度信息
 
-            progressBarSub.Value += step;                                               //子任务
+            progressBarSub.Value = Math.Min(progressBarSub.Value + step, progressBarSub.Maximum);    //子任务
             string SubTypeInfo = subTypeInfoList[subTypeID].Value;
             labelSub.Text = SubTypeInfo + "   " + progressBarSub.Value * 100 / progressBarSub.Maximum + "%";           //子任务进度信息
 
             // Pumps pending messages so the cancel button and the closing prompt can run during
             // the caller's loop.
             Application.DoEvents();
-            progressBarValue++;                                                                                         //步进累加
+            progressBarValue += step;                                                                                   //步进累加
 
             return true;
         }
@@ -161,7 +161,7 @@ namespace LevelDatabase
             int index = 0;                                                  //key-val的索引，即key
             int progressVal = this.progressBarValue;
 
-            // Walks the sub-task sizes subtracting each from the call count; with keys 3 and 5,
+            // Walks the sub-task sizes subtracting each from the summed steps; with keys 3 and 5,
             // count 4 falls past the first and yields index 1.
             foreach (var item in subTypeInfoList)
             {
