@@ -76,14 +76,15 @@ namespace TopologySearch.LoopSearch
 
         public double AngleOnPlaneTo(KeyPoint right, KeyPoint normal)
         {
-            // Planar: Z is ignored. If either vector has zero length, vt is zero and the result is
-            // NaN.
+            // Planar: Z is ignored by the dot product and lengths. If either vector has zero
+            // length, vt is zero and the result is NaN.
             double nDot = this.X * right.X + this.Y * right.Y;
             double vt = Math.Sqrt(Math.Pow(this.X, 2) + Math.Pow(this.Y, 2)) * Math.Sqrt(Math.Pow(right.X, 2) + Math.Pow(right.Y, 2));
             double value = Math.Acos(nDot / vt);
-            // Atan of x/y orders the two directions. When this one's is smaller, the 0..π acos
-            // result is replaced by its reflex angle 2π minus it.
-            if (Geometry.LessThan(Math.Atan((this.X / this.Y)), Math.Atan(right.X / right.Y)))  /*弧度*/
+            // The side follows the sign of the cross product projected on normal. When it is
+            // negative, the 0..π acos result is replaced by its reflex angle 2π minus it.
+            double side = (this.Y * right.Z - this.Z * right.Y) * normal.X + (this.Z * right.X - this.X * right.Z) * normal.Y + (this.X * right.Y - this.Y * right.X) * normal.Z;
+            if (Geometry.LessThan(side, 0))  /*弧度*/
             {
                 value = 2 * Math.PI - value;
             }
