@@ -277,9 +277,9 @@ namespace WelviVio.HVAC
                     // The sign of distance has already been used to pick direction. From here on
                     // distance is a magnitude and direction carries the sign.
                     distance = Math.Abs(distance);
-                    ElementTransformUtils.MoveElement(doc, lessPipe1.Id, direction * Math.Abs(distance));
-                    // Regenerate so the moved piece's location curve is current before its
-                    // direction is read below.
+                    ElementTransformUtils.MoveElements(doc, eids, direction * Math.Abs(distance));
+                    // Regenerate so the moved pieces' location curves are current before their
+                    // directions are read below.
                     doc.Regenerate();
 
                
