@@ -322,7 +322,7 @@ namespace WelviVio.HVAC
                         !hYPiping2.IsPointOnPipingCurve(PointMovePS2))
                     {
                         DialogResult diaResult = MessageBox.Show("请注意短连接位置，可能生成不在直线上，是否回滚操作？", "提示", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
-                        if (diaResult != DialogResult.Yes)
+                        if (diaResult == DialogResult.Yes)
                         {
                             subTrans.RollBack();
                             return;
