@@ -429,12 +429,17 @@ namespace WelviVio.HVAC
                     IntersectionResultArray ira = new IntersectionResultArray();
                     SetComparisonResult comparisonResult;
                     // If the lines do not intersect, for example when they are parallel or skew,
-                    // intersect keeps its default origin value.
+                    // no corner exists and the changes are rolled back.
                     XYZ intersect = new XYZ();
                     comparisonResult = directLine1.Intersect(directLine2, out ira);
                     if (SetComparisonResult.Disjoint != comparisonResult && ira != null && !ira.IsEmpty)
                     {
                         intersect = ira[0].XYZPoint;
+                    }
+                    else
+                    {
+                        subTrans.RollBack();
+                        return;
                     }
 
                     Autodesk.Revit.DB.Plumbing.Pipe pNew1 = BradaDor.NewPipe(mainPipe1, p1ptBreak, intersect);
