@@ -226,7 +226,7 @@ namespace WelviVio.HVAC
                 // The sum equals the direct distance only when newXYZ03 lies between dct2Fir and
                 // the moved midpoint. Otherwise the slope reaches past the middle of the moved
                 // piece. On a retry the flag skips this test and connects at once.
-                if (newXYZ03.DistanceTo(mediuXYZ) + dct2Fir.DistanceTo(newXYZ03) > dct2Fir.DistanceTo(mediuXYZ) || bIsGroupReCmdValue)
+                if (newXYZ03.DistanceTo(mediuXYZ) + dct2Fir.DistanceTo(newXYZ03) > dct2Fir.DistanceTo(mediuXYZ) + 1e-06 || bIsGroupReCmdValue)
                 {
                     {
                         if (!bIsGroupReCmdValue)
@@ -409,7 +409,7 @@ namespace WelviVio.HVAC
                 var hyToNow = new HYPiping<Pipe>(forPipe02);
                 var mediuXYZ = (hyToNow.EndConnector.Origin + hyToNow.StartConnector.Origin) / 2;
                 var dct2Fir = (liveXyz1 + (forPipe02Dir * Math.Abs(distance)));
-                if ((newXYZ03.DistanceTo(mediuXYZ) + dct2Fir.DistanceTo(newXYZ03) > dct2Fir.DistanceTo(mediuXYZ)) || bIsGroupReCmdValue)
+                if ((newXYZ03.DistanceTo(mediuXYZ) + dct2Fir.DistanceTo(newXYZ03) > dct2Fir.DistanceTo(mediuXYZ) + 1e-06) || bIsGroupReCmdValue)
                 {
                     {
                         if (!bIsGroupReCmdValue)
