@@ -471,7 +471,8 @@ namespace WelviVio.HVAC
                 HYPiping<Duct> new2poiping = new HYPiping<Duct>(ele22);
 
                 // Unlike the two-duct overload, no duct size is added here, so the middle section
-                // moves by exactly |distance|.
+                // moves by exactly |distance|. The signed value is kept for a retry.
+                double signedDistance = distance;
                 distance = Math.Abs(distance);
                 doc.Regenerate();
                 ElementTransformUtils.MoveElement(doc, ele22.Id, newXyz3 * Math.Abs(distance));
@@ -560,7 +561,7 @@ namespace WelviVio.HVAC
 
                             // The original id is reused because the rollback restores the uncut
                             // duct.
-                            bool bReResult = NewPipePIANYI((doc.GetElementById(idGiveUp)) as Duct,xyz1 ,xyz2,distance,Math.PI/2, model, 
+                            bool bReResult = NewPipePIANYI((doc.GetElementById(idGiveUp)) as Duct,xyz1 ,xyz2,signedDistance,Math.PI/2, model, 
                                 ref dPyDis, ref vecPyMove, ref bIsGroupReCmdValue, isDirect, false);
                             doc.Regenerate();
                             return bReResult;
