@@ -185,7 +185,9 @@ namespace WelviVio.HVAC
                         Move = GetCurveNormal(CurveBefore as Curve, false);
                     }
                 }
-                // The sign has already chosen Move, so from here on only the magnitude is used.
+                // The sign has already chosen Move, so from here on only the magnitude is used;
+                // the signed value is kept for a retry.
+                double signedDistance = distance;
                 distance = Math.Abs(distance);
                 //pipe2
                 ElementTransformUtils.MoveElement(doc, pipe2.Id, Move * Math.Abs(distance));
@@ -235,7 +237,7 @@ namespace WelviVio.HVAC
                             // reuses vecPyMove instead of running the direction jig. It also runs
                             // with bIsGroupReCmdValue set, so it connects the pieces without
                             // asking again.
-                            var value = NewPipePIANYI(element as Pipe, xyz1, distance, Math.PI / 2, model, xyzDirection, ref dPyDis, ref vecPyMove, ref bIsGroupReCmdValue, bIsSJPY, false);
+                            var value = NewPipePIANYI(element as Pipe, xyz1, signedDistance, Math.PI / 2, model, xyzDirection, ref dPyDis, ref vecPyMove, ref bIsGroupReCmdValue, bIsSJPY, false);
                             doc.Regenerate();//更新视图
                             return value;
                         }
