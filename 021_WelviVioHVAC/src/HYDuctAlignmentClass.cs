@@ -177,9 +177,8 @@ namespace WelviVio.HVAC
                     distance = Math.Abs(distance) + aPiping.GetHeightOrDiameter();
 
                     doc.Regenerate();
-                    // Only ele12 is moved here. ele22 is listed as modified but is never
-                    // translated.
-                    ElementTransformUtils.MoveElement(doc, ele12.Id, newXyz3 * Math.Abs(distance));
+                    // Both inner pieces, ele12 and ele22, are moved together.
+                    ElementTransformUtils.MoveElements(doc, list_ModifiedElementIds, newXyz3 * Math.Abs(distance));
                     doc.Regenerate();
                     Duct duct1 = null;
                     Duct duc3 = null;
