@@ -542,7 +542,7 @@ namespace WelviVio.HVAC
                 // Triangle test: if p1_1 does not lie between the moved section's midpoint and the
                 // offset cut point, the angled ends overshoot the middle section. Inside a group
                 // rerun, this branch is always taken.
-                if (p1_1.DistanceTo(mid1point) + (p1_1.DistanceTo(orgmidpoint)) > (orgmidpoint.DistanceTo(mid1point))
+                if (p1_1.DistanceTo(mid1point) + (p1_1.DistanceTo(orgmidpoint)) > (orgmidpoint.DistanceTo(mid1point)) + 1e-06
                     ||
                     bIsGroupReCmdValue
                     )
