@@ -177,7 +177,7 @@ namespace WelviVio.HVAC
                 // sloped link would land outside the moved stretch, so the range is too short for
                 // this angle and distance.
                 if (pipeMovePipDownPt1.DistanceTo(ptMoveUpperMidpt) + ptOutheMoveDisPt.DistanceTo(pipeMovePipDownPt1) 
-                    > (ptOutheMoveDisPt.DistanceTo(ptMoveUpperMidpt))
+                    > (ptOutheMoveDisPt.DistanceTo(ptMoveUpperMidpt)) + 1e-06
                     | bIsGroupReCmdValue)
                 {
                     
