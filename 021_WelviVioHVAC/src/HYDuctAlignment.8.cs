@@ -421,7 +421,8 @@ namespace WelviVio.HVAC
 
                 HYPiping<Duct> newBendPip = new HYPiping<Duct>(pipeLongOut);
                 // The sign has already chosen the side, so only the size of the distance is kept
-                // from here on.
+                // from here on; the signed value is kept for a retry.
+                double signedDistance = distance;
                 distance = Math.Abs(distance);
                 doc.Regenerate();
 
@@ -491,7 +492,7 @@ namespace WelviVio.HVAC
                             #region 平移 
                             // The retry forces angle π/2 and passes false, so it reuses vecPyMove
                             // and skips the direction pick.
-                            bool bResult = NewPipePIANYI(pipSRT, xyz1, distance, Math.PI / 2, model, xyzDirection, 
+                            bool bResult = NewPipePIANYI(pipSRT, xyz1, signedDistance, Math.PI / 2, model, xyzDirection, 
                                 ref dPyDis, ref vecPyMove,ref bIsGroupReCmdValue,false);
                             doc.Regenerate();
                             return bResult;
