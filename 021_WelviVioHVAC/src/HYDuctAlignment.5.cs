@@ -448,14 +448,16 @@ namespace WelviVio.HVAC
                     IntersectionResultArray array = new IntersectionResultArray();
                     SetComparisonResult setComparisonResult = line1.Intersect(line2, out array);
                     XYZ xyzPt = new XYZ();
-                    // If the lines do not meet, or no point comes back, xyzPt stays at the origin
-                    // and the new ducts are drawn toward it.
-                    if (SetComparisonResult.Disjoint != setComparisonResult)
+                    // If the lines do not meet, or no point comes back, no corner exists and the
+                    // changes are rolled back.
+                    if (SetComparisonResult.Disjoint != setComparisonResult && array != null && !array.IsEmpty)
                     {
-                        if (array != null && !array.IsEmpty)
-                        {
-                            xyzPt = array.get_Item(0).XYZPoint;
-                        }
+                        xyzPt = array.get_Item(0).XYZPoint;
+                    }
+                    else
+                    {
+                        subTrans.RollBack();
+                        return;
                     }
 
                     Duct duct1n = BradaDor.NewDuct(ductBridge1, pos1, xyzPt);
