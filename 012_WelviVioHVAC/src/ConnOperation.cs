@@ -327,7 +327,8 @@ namespace WelviVio.HVAC
             {
                 // The first Transitions rule of the duct type only has to exist. Its symbol is
                 // then replaced by the one looked up by name for the loop style.
-                fitting = RevitDocumentExtension.GetElementById(UIDoc.Document, SelectedDucts[0].DuctType.RoutingPreferenceManager.GetRule(RoutingPreferenceRuleGroupType.Transitions, 0).MEPPartId) as FamilySymbol;
+                if (SelectedDucts[0].DuctType.RoutingPreferenceManager.GetNumberOfRules(RoutingPreferenceRuleGroupType.Transitions) > 0)
+                    fitting = RevitDocumentExtension.GetElementById(UIDoc.Document, SelectedDucts[0].DuctType.RoutingPreferenceManager.GetRule(RoutingPreferenceRuleGroupType.Transitions, 0).MEPPartId) as FamilySymbol;
                 if (fitting == null)
                 {
                     ErrorString = "没有矩形回路类型";
@@ -528,8 +529,8 @@ namespace WelviVio.HVAC
             string error = string.Empty;
             List<string> tfittingName = new List<string>();
             // With ConnForm.Flag set, the fitting is the first Junctions routing-preference rule
-            // of the first duct's type. The method returns true as soon as NewTeeFittingY is
-            // called, without checking what it produced.
+            // of the first duct's type. The method returns true only when NewTeeFittingY
+            // produced a fitting.
             if (ConnForm.Flag)
             {
                 fitting = RevitDocumentExtension.GetElementById(UIDoc.Document, SelectedDucts[0].DuctType.RoutingPreferenceManager.GetRule(RoutingPreferenceRuleGroupType.Junctions, 0).MEPPartId) as FamilySymbol;
@@ -538,8 +539,13 @@ namespace WelviVio.HVAC
                     ErrorString = "没有促成和圆变径类型";
                     return excuteResult;
                 }
-                connect.NewTeeFittingY(SelectedDucts, SelectedPoints, fitting);
-                return true;
+                teeFitting = connect.NewTeeFittingY(SelectedDucts, SelectedPoints, fitting);
+                if (teeFitting != null)
+                {
+                    excuteResult = true;
+                    UIDoc.Document.Regenerate();
+                }
+                return excuteResult;
             }
 
             // Round-rectangular tee styles need a basis shape of 1, and the styles in the next

@@ -123,7 +123,7 @@ namespace WelviVio.HVAC
 				}
 				if (ifAutoChangeFitDuct)
 				{
-					val3 = RevitDocumentExtension.GetElementById(doc, oDucts[0].DuctType.RoutingPreferenceManager.GetRule(RoutingPreferenceRuleGroupType.Elbows, 0).MEPPartId) as FamilySymbol;
+					val3 = oDucts[0].DuctType.RoutingPreferenceManager.GetNumberOfRules(RoutingPreferenceRuleGroupType.Elbows) > 0 ? RevitDocumentExtension.GetElementById(doc, oDucts[0].DuctType.RoutingPreferenceManager.GetRule(RoutingPreferenceRuleGroupType.Elbows, 0).MEPPartId) as FamilySymbol : null;
 					if (val3 == null)
 					{
 						return "没有连接件族";
@@ -500,7 +500,7 @@ namespace WelviVio.HVAC
 				}
 				if (ifAutoChangeFitDuct)
 				{
-					val3 = RevitDocumentExtension.GetElementById(doc, oDucts[0].DuctType.RoutingPreferenceManager.GetRule(RoutingPreferenceRuleGroupType.Transitions, 0).MEPPartId) as FamilySymbol;
+					val3 = oDucts[0].DuctType.RoutingPreferenceManager.GetNumberOfRules(RoutingPreferenceRuleGroupType.Transitions) > 0 ? RevitDocumentExtension.GetElementById(doc, oDucts[0].DuctType.RoutingPreferenceManager.GetRule(RoutingPreferenceRuleGroupType.Transitions, 0).MEPPartId) as FamilySymbol : null;
 					if (val3 == null)
 					{
 						return "没有连接件族";
@@ -555,9 +555,9 @@ namespace WelviVio.HVAC
 				}
 				val = sec.PickObject(ObjectType.Element, filter, text);
 				oDucts.Add(doc.GetElement(val) as Duct);
-				// This returns early when ValidateDuctShape is true, that is, when both ducts have
-				// the same shape. Only ducts of different shapes go on to the transition.
-				if (ValidateDuctShape(oDucts))
+				// This returns early when both ducts have the same diameter. Only ducts of
+				// different sizes go on to the transition.
+				if (DuplicateRoundDuctByDiameter(oDucts))
 				{
 					ok = "请选择非同径风管实现交交叉四通";
 					return ok;
@@ -624,7 +624,7 @@ namespace WelviVio.HVAC
 				}
 				// The Transitions rule 0 must resolve before continuing, even though val3 is then
 				// replaced by the style's symbol at 565.
-				val3 = RevitDocumentExtension.GetElementById(doc, oDucts[0].DuctType.RoutingPreferenceManager.GetRule(RoutingPreferenceRuleGroupType.Transitions, 0).MEPPartId) as FamilySymbol;
+				val3 = oDucts[0].DuctType.RoutingPreferenceManager.GetNumberOfRules(RoutingPreferenceRuleGroupType.Transitions) > 0 ? RevitDocumentExtension.GetElementById(doc, oDucts[0].DuctType.RoutingPreferenceManager.GetRule(RoutingPreferenceRuleGroupType.Transitions, 0).MEPPartId) as FamilySymbol : null;
 				if (val3 == null)
 				{
 					return "没有连接件族";
@@ -700,7 +700,7 @@ namespace WelviVio.HVAC
 				}
 				if (ifAutoChangeFitDuct)
 				{
-					val3 = RevitDocumentExtension.GetElementById(doc, oDucts[0].DuctType.RoutingPreferenceManager.GetRule(RoutingPreferenceRuleGroupType.Elbows, 0).MEPPartId) as FamilySymbol;
+					val3 = oDucts[0].DuctType.RoutingPreferenceManager.GetNumberOfRules(RoutingPreferenceRuleGroupType.Elbows) > 0 ? RevitDocumentExtension.GetElementById(doc, oDucts[0].DuctType.RoutingPreferenceManager.GetRule(RoutingPreferenceRuleGroupType.Elbows, 0).MEPPartId) as FamilySymbol : null;
 					if (val3 == null)
 					{
 						return "没有连接件族";
@@ -1051,7 +1051,7 @@ namespace WelviVio.HVAC
 				}
 				if (ifAutoChangeFitDuct)
 				{
-					val3 = RevitDocumentExtension.GetElementById(doc, oDucts[0].DuctType.RoutingPreferenceManager.GetRule(RoutingPreferenceRuleGroupType.Transitions, 0).MEPPartId) as FamilySymbol;
+					val3 = oDucts[0].DuctType.RoutingPreferenceManager.GetNumberOfRules(RoutingPreferenceRuleGroupType.Transitions) > 0 ? RevitDocumentExtension.GetElementById(doc, oDucts[0].DuctType.RoutingPreferenceManager.GetRule(RoutingPreferenceRuleGroupType.Transitions, 0).MEPPartId) as FamilySymbol : null;
 					if (val3 == null)
 					{
 						return "没有连接件族";
@@ -1104,7 +1104,7 @@ namespace WelviVio.HVAC
 				}
 				val = sec.PickObject(ObjectType.Element, filter, text);
 				oDucts.Add(doc.GetElement(val) as Duct);
-				if (ValidateDuctShape(oDucts))
+				if (DuplicateRoundDuctByDiameter(oDucts))
 				{
 					ok = "请选择非同径风管实现交交叉四通";
 					return ok;
@@ -1164,7 +1164,7 @@ namespace WelviVio.HVAC
 				{
 					return "选择的风管需都为矩形";
 				}
-				val3 = RevitDocumentExtension.GetElementById(doc, oDucts[0].DuctType.RoutingPreferenceManager.GetRule(RoutingPreferenceRuleGroupType.Transitions, 0).MEPPartId) as FamilySymbol;
+				val3 = oDucts[0].DuctType.RoutingPreferenceManager.GetNumberOfRules(RoutingPreferenceRuleGroupType.Transitions) > 0 ? RevitDocumentExtension.GetElementById(doc, oDucts[0].DuctType.RoutingPreferenceManager.GetRule(RoutingPreferenceRuleGroupType.Transitions, 0).MEPPartId) as FamilySymbol : null;
 				if (val3 == null)
 				{
 					return "没有连接件族";

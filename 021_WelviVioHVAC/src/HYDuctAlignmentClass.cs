@@ -177,9 +177,8 @@ namespace WelviVio.HVAC
                     distance = Math.Abs(distance) + aPiping.GetHeightOrDiameter();
 
                     doc.Regenerate();
-                    // Only ele12 is moved here. ele22 is listed as modified but is never
-                    // translated.
-                    ElementTransformUtils.MoveElement(doc, ele12.Id, newXyz3 * Math.Abs(distance));
+                    // Both inner pieces, ele12 and ele22, are moved together.
+                    ElementTransformUtils.MoveElements(doc, list_ModifiedElementIds, newXyz3 * Math.Abs(distance));
                     doc.Regenerate();
                     Duct duct1 = null;
                     Duct duc3 = null;
@@ -471,7 +470,8 @@ namespace WelviVio.HVAC
                 HYPiping<Duct> new2poiping = new HYPiping<Duct>(ele22);
 
                 // Unlike the two-duct overload, no duct size is added here, so the middle section
-                // moves by exactly |distance|.
+                // moves by exactly |distance|. The signed value is kept for a retry.
+                double signedDistance = distance;
                 distance = Math.Abs(distance);
                 doc.Regenerate();
                 ElementTransformUtils.MoveElement(doc, ele22.Id, newXyz3 * Math.Abs(distance));
@@ -542,7 +542,7 @@ namespace WelviVio.HVAC
                 // Triangle test: if p1_1 does not lie between the moved section's midpoint and the
                 // offset cut point, the angled ends overshoot the middle section. Inside a group
                 // rerun, this branch is always taken.
-                if (p1_1.DistanceTo(mid1point) + (p1_1.DistanceTo(orgmidpoint)) > (orgmidpoint.DistanceTo(mid1point))
+                if (p1_1.DistanceTo(mid1point) + (p1_1.DistanceTo(orgmidpoint)) > (orgmidpoint.DistanceTo(mid1point)) + 1e-06
                     ||
                     bIsGroupReCmdValue
                     )
@@ -560,7 +560,7 @@ namespace WelviVio.HVAC
 
                             // The original id is reused because the rollback restores the uncut
                             // duct.
-                            bool bReResult = NewPipePIANYI((doc.GetElementById(idGiveUp)) as Duct,xyz1 ,xyz2,distance,Math.PI/2, model, 
+                            bool bReResult = NewPipePIANYI((doc.GetElementById(idGiveUp)) as Duct,xyz1 ,xyz2,signedDistance,Math.PI/2, model, 
                                 ref dPyDis, ref vecPyMove, ref bIsGroupReCmdValue, isDirect, false);
                             doc.Regenerate();
                             return bReResult;

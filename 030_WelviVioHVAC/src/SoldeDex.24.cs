@@ -277,9 +277,9 @@ namespace WelviVio.HVAC
                     // The sign of distance has already been used to pick direction. From here on
                     // distance is a magnitude and direction carries the sign.
                     distance = Math.Abs(distance);
-                    ElementTransformUtils.MoveElement(doc, lessPipe1.Id, direction * Math.Abs(distance));
-                    // Regenerate so the moved piece's location curve is current before its
-                    // direction is read below.
+                    ElementTransformUtils.MoveElements(doc, eids, direction * Math.Abs(distance));
+                    // Regenerate so the moved pieces' location curves are current before their
+                    // directions are read below.
                     doc.Regenerate();
 
                
@@ -322,7 +322,7 @@ namespace WelviVio.HVAC
                         !hYPiping2.IsPointOnPipingCurve(PointMovePS2))
                     {
                         DialogResult diaResult = MessageBox.Show("请注意短连接位置，可能生成不在直线上，是否回滚操作？", "提示", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
-                        if (diaResult != DialogResult.Yes)
+                        if (diaResult == DialogResult.Yes)
                         {
                             subTrans.RollBack();
                             return;
@@ -429,12 +429,17 @@ namespace WelviVio.HVAC
                     IntersectionResultArray ira = new IntersectionResultArray();
                     SetComparisonResult comparisonResult;
                     // If the lines do not intersect, for example when they are parallel or skew,
-                    // intersect keeps its default origin value.
+                    // no corner exists and the changes are rolled back.
                     XYZ intersect = new XYZ();
                     comparisonResult = directLine1.Intersect(directLine2, out ira);
                     if (SetComparisonResult.Disjoint != comparisonResult && ira != null && !ira.IsEmpty)
                     {
                         intersect = ira[0].XYZPoint;
+                    }
+                    else
+                    {
+                        subTrans.RollBack();
+                        return;
                     }
 
                     Autodesk.Revit.DB.Plumbing.Pipe pNew1 = BradaDor.NewPipe(mainPipe1, p1ptBreak, intersect);

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
+using System.Data.Common;
 using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
@@ -124,6 +126,73 @@ namespace WelviVio.Tests
                 sender.RemoveFromDb();
                 receiver.RemoveFromDb();
             }
+        }
+
+        [Fact]
+        public void RoomStoredOnTheServerIsFoundByItsGuidAndRemoved()
+        {
+            BimServerDB db = BimServerDB.Default;
+            var room = new DbRoomInfo(0, 7, "会议室", "101", "办公", "", 3000);
+            room.AddToDb(db);
+            try
+            {
+                DbRoomInfo read = DbRoomInfo.GetFromDB(room.Guid, db);
+                Assert.Equal("会议室", read.Name);
+                Assert.Equal(7, read.RoomId);
+            }
+            finally
+            {
+                room.RemoveFromDb();
+            }
+            Assert.Null(DbRoomInfo.GetFromDB(room.Guid, db));
+        }
+
+        [Fact]
+        public void OpeningReadBackHasItsOutlineOnce()
+        {
+            BimServerDB db = BimServerDB.Default;
+            var opening = new DbOpening(0, DbEdgeLoop.CreatetRectLoop(XYZ.Zero, 1, 1), 0, 0, OpeningType.Rme);
+            opening.AddToDb(db);
+            DbOpening read = DbOpening.GetFromDB(opening.Id, db);
+            read.RemoveFromDb();
+            Assert.Equal(4, read.EdgeLoop.Count);
+        }
+
+        [Fact]
+        public void FloorWithAnOpeningIsRemovedWithIt()
+        {
+            BimServerDB db = BimServerDB.Default;
+            var opening = new DbOpening(0, DbEdgeLoop.CreatetRectLoop(XYZ.Zero, 1, 1), 0, 0, OpeningType.Rme);
+            var floor = new DbFloor(0, 0, 0, new List<DbOpening> { opening });
+            floor.AddToDb(db);
+
+            DbFloor.GetFromDB(floor.Id, db).RemoveFromDb();
+
+            db.Open();
+            DbCommand count = db.Connection.CreateCommand();
+            count.CommandText = "SELECT COUNT(*) FROM BimQuality_FloorTable WHERE Id = @Id";
+            DbParameter id = count.CreateParameter();
+            id.ParameterName = "@Id";
+            id.Value = floor.Id;
+            count.Parameters.Add(id);
+            long left = Convert.ToInt64(count.ExecuteScalar());
+            db.Close();
+            Assert.Equal(0, left);
+        }
+
+        [Fact]
+        public void SlabStoredWithItsOutlineIsReadBackWithIt()
+        {
+            BimServerDB db = BimServerDB.Default;
+            var slab = new DbSlab(0, 2, 1, 120, DbEdgeLoop.CreatetRectLoop(XYZ.Zero, 1, 1), new List<DbOpening>());
+            slab.AddToDb(db);
+
+            DbSlab read = DbSlab.GetFromDB(slab.Id, db);
+            read.RemoveFromDb();
+
+            Assert.Equal(4, read.EdgeLoop.Count);
+            Assert.Equal(2, read.RacId);
+            Assert.Equal(1, read.RstId);
         }
     }
 }

@@ -115,6 +115,21 @@ namespace WelviVio.Tests
             Assert.Contains("  Pipe: 3", output);
             Assert.Contains("(700, -2500, 2800) - (700, -2500, 3400)", output);
         }
+
+        /// <summary>
+        /// Behind AutoRoundBeamSpider's licence check: the clash extents of pipe 101 around pipe 102 are read from 102's
+        /// edges and leave the model as it was (a debug step drew 102's lengthwise edges in the plan as detail lines).
+        /// </summary>
+        [Fact]
+        public void RoundBeamClashExtentsDrawNothingInTheModel()
+        {
+            Document doc = ModelFile.Parse(File.ReadAllText(Model));
+            int before = new FilteredElementCollector(doc).WhereElementIsNotElementType().GetElementCount();
+            var manager = new WelviVio.HVAC.PreviewCreateModel.AutoRoungBeamManager(new System.Collections.Generic.List<Element> { doc.GetElement(new ElementId(101)) },
+                new System.Collections.Generic.List<Element> { doc.GetElement(new ElementId(102)) });
+            manager.GetMaxMinPoint(out XYZ min, out XYZ max);
+            Assert.Equal(before, new FilteredElementCollector(doc).WhereElementIsNotElementType().GetElementCount());
+        }
             /// <summary>
         /// Behind DuctAlignmentAndRoungBeam's licence check: duct 111 picked alone and aligned to a given height puts its
         /// centre there in centre mode, its top in top mode.
@@ -194,6 +209,17 @@ namespace WelviVio.Tests
             Curve piece = ((LocationCurve)new FilteredElementCollector(doc).OfClass(typeof(Autodesk.Revit.DB.Plumbing.Pipe)).Last().Location).Curve;
             Assert.True(piece.GetEndPoint(0).IsAlmostEqualTo(new XYZ(6000, 0, 3300) / 304.8), piece.GetEndPoint(0).ToString());
             Assert.True(piece.GetEndPoint(1).IsAlmostEqualTo(new XYZ(6000, 0, 3000) / 304.8));
+        }
+
+        /// <summary>
+        /// Behind BranchUpHillCommand's licence check: a rectangular duct's vertical size, half of which its bottom and top
+        /// datums add or take off, is its height (duct 111, 400 × 200 mm: 200 mm; the width was read).
+        /// </summary>
+        [Fact]
+        public void BranchUpHillMeasuresARectangularDuctByItsHeight()
+        {
+            Document doc = ModelFile.Parse(File.ReadAllText(Model));
+            Assert.Equal(200, new BranchUpHillCommand().GetDiameterOrWidth(doc.GetElement(new ElementId(111))) * 304.8, 6);
         }
     }
 }

@@ -407,9 +407,8 @@ namespace WelviVio.LIB
         public static XmlElement GetXmlElement(string pathName, string rootNode)
         {
             XmlDocument xmlDoc = LoadXml(pathName, rootNode);
-            // Assumes the first child is the XML declaration, so the next sibling is the root; a
-            // file without a declaration yields a different node.
-            return (XmlElement)xmlDoc.FirstChild.NextSibling;
+            // Returns the document's root element, whether or not the file has a declaration.
+            return xmlDoc.DocumentElement;
         }
 
         /// <summary>
@@ -422,8 +421,8 @@ namespace WelviVio.LIB
             XmlDocument xmlDoc = new XmlDocument();
             XmlElement xmlElem = xmlDoc.CreateElement(onlyNode);
             xmlDoc.AppendChild(xmlElem);
-            // Saved without an XML declaration, so the FirstChild.NextSibling helpers here do not
-            // find this root.
+            // Saved without an XML declaration; the helpers here take the document's root element,
+            // so they find this root.
             xmlDoc.Save(pathName);
         }
 
@@ -438,9 +437,9 @@ namespace WelviVio.LIB
         {
             try
             {
-                // Same declaration-then-root assumption; any failure, including a missing child,
+                // Searched under the root element; any failure, including a missing child,
                 // returns "".
-                XmlElement xmlElem = xmlDoc.FirstChild.NextSibling.SelectSingleNode(childName) as XmlElement;
+                XmlElement xmlElem = xmlDoc.DocumentElement.SelectSingleNode(childName) as XmlElement;
                 return xmlElem.GetAttribute(cValue);
             }
             catch (Exception)
@@ -461,7 +460,7 @@ namespace WelviVio.LIB
             try
             {
                 // Failures are swallowed, and the change stays in memory until the caller saves.
-                XmlElement xmlElem = xmlDoc.FirstChild.NextSibling.SelectSingleNode(childName) as XmlElement;
+                XmlElement xmlElem = xmlDoc.DocumentElement.SelectSingleNode(childName) as XmlElement;
                 xmlElem.SetAttribute(valueName, vValue);
             }
             catch (Exception)
@@ -481,7 +480,7 @@ namespace WelviVio.LIB
             string result;//返回值
             try
             {
-                var root = xmlDoc.FirstChild.NextSibling;
+                var root = xmlDoc.DocumentElement;
                 var parentNode = root.SelectSingleNode(parentName);
                 if (parentNode == null)
                 {
@@ -515,8 +514,8 @@ namespace WelviVio.LIB
             {
                 XmlDocument doc = new XmlDocument();
                 doc.Load(xmlPath);
-                // Reads the file directly and assumes a declaration comes before the root.
-                var root = doc.FirstChild.NextSibling;
+                // Reads the file directly and uses its root element.
+                var root = doc.DocumentElement;
                 //创建父节点
                 var parentNode = root.SelectSingleNode(parentName);
                 if (parentNode == null)
