@@ -121,12 +121,23 @@ typedef struct {
 
 static pthread_mutex_t profile_lock = PTHREAD_MUTEX_INITIALIZER;
 
+/* Opens a profile by its Windows path: backslashes separate folders, as on Windows. */
+static FILE *profile_fopen(const char *path, const char *mode)
+{
+    char *p = strdup(path);
+    if (!p) return NULL;
+    for (char *c = p; *c; c++) if (*c == '\\') *c = '/';
+    FILE *f = fopen(p, mode);
+    free(p);
+    return f;
+}
+
 /* Reads the file; a missing file gives an empty profile. Returns 0 on success, -1 if unreadable. */
 static int profile_load(const char *path, profile *pf, int *exists)
 {
     pf->text = NULL; pf->len = 0; pf->enc = ENC_PLAIN; pf->newline = "\r\n";
     *exists = 0;
-    FILE *f = fopen(path, "rb");
+    FILE *f = profile_fopen(path, "rb");
     if (!f) {
         pf->text = calloc(1, 1);
         return (errno == ENOENT && pf->text) ? 0 : -1;
@@ -174,7 +185,7 @@ static int profile_load(const char *path, profile *pf, int *exists)
 
 static int profile_save(const char *path, const profile *pf)
 {
-    FILE *f = fopen(path, "wb");
+    FILE *f = profile_fopen(path, "wb");
     if (!f) return -1;
     int ok = 1;
     if (pf->enc == ENC_UTF16LE) {
