@@ -194,7 +194,7 @@ namespace DBService
         /// <param name="command"></param>
         /// <param name="name"></param>
         /// <param name="value"></param>
-        private static void AddParameter(DbCommand command, string name, object value)
+        internal static void AddParameter(DbCommand command, string name, object value)
         {
             DbParameter mPara = command.CreateParameter();
             mPara.ParameterName = name;

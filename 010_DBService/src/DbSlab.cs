@@ -374,14 +374,8 @@ namespace DBService
                     }
                     DbCommand command3 = db.Connection.CreateCommand();
                     command3.CommandText = "INSERT INTO `felslabedgeloop`(`板ID`,`边环ID`) VALUES(@SlabId, @LoopId)";
-                    DbParameter slabId = command3.CreateParameter();
-                    slabId.ParameterName = "@SlabId";
-                    slabId.Value = this.Id;
-                    command3.Parameters.Add(slabId);
-                    DbParameter loopId = command3.CreateParameter();
-                    loopId.ParameterName = "@LoopId";
-                    loopId.Value = this.mEdgeLoop.Id;
-                    command3.Parameters.Add(loopId);
+                    DbRoomInfo.AddParameter(command3, "@SlabId", this.Id);
+                    DbRoomInfo.AddParameter(command3, "@LoopId", this.mEdgeLoop.Id);
                     command3.ExecuteNonQuery();
                 }
 
