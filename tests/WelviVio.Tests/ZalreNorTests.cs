@@ -103,6 +103,15 @@ namespace WelviVio.Tests
         }
 
         [Fact]
+        public void APointTakesThePrecisionItIsGiven()
+        {
+            HYPointXYZ point = new HYPointXYZ(1.23456, 2.34567, 3.45678, false, 2);
+            Assert.Equal(1.23, point.X, 9);
+            Assert.Equal(2.35, point.Y, 9);
+            Assert.Equal(3.46, point.Z, 9);
+        }
+
+        [Fact]
         public void CenterAndInnerPointOfASquareLieInside()
         {
             HYPointXYZ center, inner;

@@ -67,11 +67,11 @@ namespace ZalreNor.Geometry
             // 精度模式
             if (!ifRealValue)
             {
-                // This rounds to 3 decimals with banker's rounding (MidpointRounding.ToEven).
-                // usePrecisionDegree is not used here; the constant is always applied.
-                this.X = System.Math.Round(inputX, m_nDefualtUsePrecisionDegree);
-                this.Y = System.Math.Round(inputY, m_nDefualtUsePrecisionDegree);
-                this.Z = System.Math.Round(inputZ, m_nDefualtUsePrecisionDegree);
+                // This rounds to usePrecisionDegree decimals with banker's rounding (MidpointRounding.ToEven).
+                // usePrecisionDegree defaults to the constant m_nDefualtUsePrecisionDegree.
+                this.X = System.Math.Round(inputX, usePrecisionDegree);
+                this.Y = System.Math.Round(inputY, usePrecisionDegree);
+                this.Z = System.Math.Round(inputZ, usePrecisionDegree);
             }
             // 真实值模式
             else

@@ -77,7 +77,7 @@ namespace VelbeNex.RevitTopologySuite
         /// </summary>
         private HYPolygon m_HYPolygon;
         //记录映像精度
-        private int nDegree;
+        private int nDegree = HYPointXYZ.m_nDefualtUsePrecisionDegree;
 
         /// <summary>
         /// Internal accessors let the converter read and store the polygon and precision without
@@ -96,8 +96,8 @@ namespace VelbeNex.RevitTopologySuite
             return nDegree;
         }
         /// <summary>
-        /// Nothing shown calls this setter, so the precision degree keeps its default of zero
-        /// unless set elsewhere.
+        /// The public constructors set the precision degree they are given; the internal one keeps
+        /// the default of three.
         /// </summary>
         private void SetValueOfPrecisionDegree(int value)
         {
@@ -346,6 +346,7 @@ namespace VelbeNex.RevitTopologySuite
                 // Zero is accepted as a precision degree; only negative values are rejected.
                 throw new ArgumentException();
             }
+            SetValueOfPrecisionDegree(usePrecisionDegree);
             //集合:
             List<Curve> lstCuvesInput = new List<Curve>();
             //工作基准Z坐标
