@@ -56,9 +56,9 @@ namespace ZalreNor.IO
             FileStream pFileStream = null;
             try
             {
-                // OpenOrCreate does not truncate, so writing shorter data over a longer file
-                // leaves the old trailing bytes in place.
-                pFileStream = new FileStream(fileName, FileMode.OpenOrCreate);
+                // Create truncates an existing file, so writing shorter data over a longer file
+                // leaves no old trailing bytes in place.
+                pFileStream = new FileStream(fileName, FileMode.Create);
                 pFileStream.Write(pReadByte, 0, pReadByte.Length);
             }
             catch
