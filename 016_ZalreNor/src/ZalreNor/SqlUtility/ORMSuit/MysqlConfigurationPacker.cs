@@ -87,7 +87,7 @@ namespace ZalreNor.SqlUtility.ORMSuit
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal override NHibernate.Dialect.Dialect CreateDialect()
         {
-            return new NHibernate.Dialect.SQLiteDialect();
+            return new NHibernate.Dialect.MySQLDialect();
         }
 
     }
