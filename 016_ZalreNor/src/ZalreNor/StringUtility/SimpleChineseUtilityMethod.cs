@@ -51,9 +51,8 @@ namespace ZalreNor.StringUtility
             {
                 return lstfirstPY;
             }
-            // The anchored regex yields at most one match, so the result is either empty or a
-            // single inner list.
-            MatchCollection matches = ifSimpleChineseCharRegex.Matches(input);
+            // Each run of consecutive Chinese characters yields one inner list.
+            MatchCollection matches = Regex.Matches(input, @"[\u4E00-\u9FA5]+");
             foreach (Match m in matches)
             {
                 List<char> temp = new List<char>();
@@ -87,10 +86,9 @@ namespace ZalreNor.StringUtility
         {
             try
             {
-                // Encoding.Default follows the system code page, so results depend on machine
-                // settings; a single-byte result makes b[1] throw, which the catch turns into
-                // null.
-                byte[] b = System.Text.Encoding.Default.GetBytes(str);
+                // GB2312 gives the two-byte codes that the ranges below use; a single-byte result
+                // makes b[1] throw, which the catch turns into null.
+                byte[] b = System.Text.Encoding.GetEncoding("GB2312").GetBytes(str);
                 long c;
                 int d = Convert.ToInt32(b[0]);
                 int f = Convert.ToInt32(b[1]);
