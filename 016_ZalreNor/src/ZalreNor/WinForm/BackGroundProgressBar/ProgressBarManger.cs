@@ -61,13 +61,13 @@ namespace ZalreNor.WinForm.BackGroundProgressBar
         }
 
         /// <summary>
-        /// The work starts on a thread-pool thread before the modal ShowDialog call blocks, so the
+        /// The work starts on a thread-pool thread once the modal dialog has been shown, so the
         /// dialog stays up until RunWork closes it.
         /// </summary>
         public void ShowFormAndDoWork(IWin32Window parentForm = null)
         {
             progressForm = new ProgressDialogs.ProgressForm(this);
-            workRunner.BeginInvoke(null, null);
+            progressForm.Shown += (s, e) => workRunner.BeginInvoke(null, null);
             if (parentForm == null)
                 progressForm.ShowDialog();//模态对话框
             else
@@ -131,6 +131,11 @@ namespace ZalreNor.WinForm.BackGroundProgressBar
             if (progressForm != null &&
                 !progressForm.IsDisposed)
             {
+                if (progressForm.InvokeRequired)
+                {
+                    progressForm.BeginInvoke(new MethodInvoker(CloseProgressForm));
+                    return;
+                }
                 // The flag must be set before Close, because FormClosing aborts the thread
                 // whenever the flag is false.
                 progressForm.SetWorkCompleted(true);//先设定可以结束，不然在执行关闭的时候会终止线程。
