@@ -84,19 +84,24 @@ namespace ZalreNor.XmlUtility
                     if (!string.IsNullOrWhiteSpace(tmpAttributeKvp.Value.UseXmlAttributeName))
                     {
                         string name = tmpAttributeKvp.Value.UseXmlAttributeName;
-                        // A null property value throws here, and the catch turns it into a false
-                        // result for this whole node.
-                        string value = tmpAttributeKvp.Key.GetValue(inputObject).ToString();
+                        // A null property value adds no attribute; the rest of the node is still built.
+                        object rawValue = tmpAttributeKvp.Key.GetValue(inputObject);
+                        if (rawValue == null)
+                            continue;
+                        string value = rawValue.ToString();
                         rootXmlInfoBean.LstKvpAttribute.Add(new KeyValuePair<string, string>(name, value));
                     }
                 }
                 //添加子节点
                 foreach (var tmpPropertyInfo in transformTypeInfo.GetEnumerableProperties())
                 {
-                    // Each child property must hold an IEnumerable; a null value makes the foreach
-                    // throw and the node fail. Items that cannot become nodes are skipped, not
+                    // Each child property should hold an IEnumerable; a null or non-enumerable value
+                    // adds no children. Items that cannot become nodes are skipped, not
                     // failing the parent.
-                    foreach (var tmpItem in (tmpPropertyInfo.GetValue(inputObject) as IEnumerable))
+                    IEnumerable tmpItems = tmpPropertyInfo.GetValue(inputObject) as IEnumerable;
+                    if (tmpItems == null)
+                        continue;
+                    foreach (var tmpItem in tmpItems)
                     {
                         XmlNodeInformationBean tmpSubNode = null;
                         // Recursion has no cycle check, so an object graph that contains itself
