@@ -61,7 +61,7 @@ namespace WelviVio.Public
         {
             baseDuct = ductA;
             anotherDuct = ductB;
-            this.baseVector = baseVector;
+            this.baseVector = baseVector.Normalize();
             GetConnector();
             // Must run after GetConnector, because the corner points are built from
             // baseCloseConnector's origin, size and coordinate system.
