@@ -352,7 +352,7 @@ namespace ValteNia
                     }
                 }
                 //后目标模型宽度
-                if (_twoInputDatas[1].GetPoint(1).DistanceTo(lstPoints[1]) > lstPoints[2].DistanceTo(lstPoints[1]))
+                if (_lstBoundryCurvePacker[1].GetPoint(1).DistanceTo(lstPoints[1]) > lstPoints[2].DistanceTo(lstPoints[1]))
                 {
                     throw new CornerMakerException(StaticRescource.StrCornerOutSide);
                 }
