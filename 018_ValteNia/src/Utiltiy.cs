@@ -101,9 +101,9 @@ namespace ValteNia
                 else if (curve is Arc)
                 {
                     var center = (curve as Arc).Center;
-                    // The arc is rebuilt from its swapped end points and its center, so it keeps
-                    // the same circle but runs the other way.
-                    return Arc.Create(curve.GetEndPoint(1), curve.GetEndPoint(0),center);
+                    // The arc is rebuilt from its swapped end points and its middle point, so it
+                    // keeps the same circle but runs the other way.
+                    return Arc.Create(curve.GetEndPoint(1), curve.GetEndPoint(0), curve.Evaluate(0.5, true));
                 }
                 throw e;
             }
