@@ -54,6 +54,13 @@ namespace WelviVio.HVAC.DuctSideAirVent
                     jigImpl.VecOrthoLine = viewDir.CrossProduct(vecMep);
                 }
 
+                // When the view looks along the curve (a vertical curve in a plan view), the
+                // view's right direction is perpendicular to it.
+                if (jigImpl.VecOrthoLine.IsZeroLength())
+                {
+                    jigImpl.VecOrthoLine = uiDoc.Document.ActiveView.RightDirection;
+                }
+
                 bool bSnapXYZPt  = false;
                 Double dSnapParam = 0.0;
                 XYZ ptPicked = jigImpl.PickEndPoint(jigImpl.StartPoint, ref bSnapXYZPt, ref dSnapParam, "请选择终点, 方向垂直于管道:");
