@@ -314,9 +314,9 @@ namespace WelviVio.HVAC
             List<Connector> connectors = new List<Connector>();
             foreach (var item in BradaDor.GetElementAllConnector(skl))
             {
-                // cons is used without a null test, so an open connector on skl throws when
-                // reading Owner.
+                // An open connector on skl has nothing attached and is skipped.
                 var cons = BradaDor.GetConnectConnector(item);
+                if (cons == null) continue;
                 Autodesk.Revit.DB.Element owner = cons.Owner;
                 if (owner != null)
                 {
