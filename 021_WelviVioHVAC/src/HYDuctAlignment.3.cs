@@ -360,9 +360,14 @@ namespace WelviVio.HVAC
         private Curve FindWallEdgeCurve(Wall wall, XYZ xyz)
         {
             Curve targetCurve = null;
-            // The search point uses the wall base offset as Z. Only edges that pass within 0.0001
-            // of that point match.
+            // The search point uses the level elevation plus the wall base offset as Z. Only edges
+            // that pass within 0.0001 of that point match.
             double elevation = wall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).AsDouble();
+            Level baseLevel = wall.Document.GetElement(wall.LevelId) as Level;
+            if (baseLevel != null)
+            {
+                elevation += baseLevel.ProjectElevation;
+            }
             XYZ p = new XYZ(xyz.X, xyz.Y, elevation);
             Options opt = new Options
             {
