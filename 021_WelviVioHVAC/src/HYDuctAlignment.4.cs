@@ -230,6 +230,7 @@ namespace WelviVio.HVAC
                         ElementTransformUtils.MoveElements(doc, copyElem, temp1);
                         doc.Regenerate();
                         ElementTransformUtils.MoveElements(doc, copyElem, new XYZ(0, 0, offSet));
+                        doc.Regenerate();
                         XYZ temp = null;
                         // Only the first element's location is used to work out the move. All
                         // elements then get the same vector, which keeps their layout relative to
