@@ -61,9 +61,9 @@ namespace WelviVio.HVAC
                             // When hit equals rotate, neither branch runs and no size changes.
                             if (hit > rotate )
                             {
-                                // The size is copied only when both width and height differ, so an
-                                // end that already matches in one dimension keeps its size.
-                                if (item2.Width != item.Width && item2.Height != item.Height)  //那么尺寸就等于链接的尺寸 
+                                // The size is copied when either width or height differs, so the
+                                // end takes the size of its connected duct.
+                                if (item2.Width != item.Width || item2.Height != item.Height)  //那么尺寸就等于链接的尺寸 
                                 {
                                     item.Width =   item2.Width ;
                                     item.Height =   item2.Height;
@@ -74,7 +74,7 @@ namespace WelviVio.HVAC
                                 // In the rotated case the duct's height becomes the fitting's
                                 // width and the duct's width its height, which keeps the end
                                 // aligned with the turned duct.
-                                if (item2.Width != item.Height && item2.Height != item.Width) //那么尺寸就等于链接的尺寸 
+                                if (item2.Width != item.Height || item2.Height != item.Width) //那么尺寸就等于链接的尺寸 
                                 {
                                     item.Width =   item2.Height ;
                                     item.Height =   item2.Width;

@@ -183,6 +183,14 @@ namespace WelviVio.Tests
             Assert.Contains("added FamilyInstance 100004 at (0, 1500, 2000)", StartTests.RunThroughHost("HYDuctSomeConnect", Model("hvac012-heights.xml")));
         }
 
+        /// <summary>Round ducts side by side, their ends across from each other (hvac012-side.xml): a link across, joined
+        /// to each duct's end by an elbow.</summary>
+        [Fact]
+        public void RoundDuctsSideBySideWithTheirEndsAcrossAreJoinedByElbows()
+        {
+            Assert.Contains("added FamilyInstance 100003 \"Standard\" at (0, 1500, 3000)", StartTests.RunThroughHost("HYDuctSomeConnect", Model("hvac012-side.xml")));
+        }
+
         [Theory]
         [InlineData("HYElbowFittingConnect", "弯头")]
         [InlineData("HYTYDFFittingConnect", "同心渐缩管")]
