@@ -257,7 +257,7 @@ namespace WelviVio.HVAC
                             if (hyPipingOneFourDef.IsIntersection(hyPipingTwoFourDef.Piping))
                             {
                                 newPipingList.Add(hyPipingOneFourDef.Piping);
-                                newPipingList.Add(hyPipingThreeFourDef.Piping);
+                                newPipingList.Add(hyPipingFourFourDef.Piping);
                                 newPipingList.Add(hyPipingTwoFourDef.Piping);
                                 newPipingList.Add(hyPipingTwoFourDef.Piping);
                                 this.NewCrossFitting(newPipingList);
@@ -330,15 +330,15 @@ namespace WelviVio.HVAC
                     else if (hyPipingTwoFourDef.IsPipingOnLine(hyPipingFourFourDef.Piping))
                     {
 
-                        // This branch and the next one compare Diameter directly, while the
-                        // branches above use IsSameSize.
-                        if (hyPipingTwoFourDef.Piping.Diameter == hyPipingFourFourDef.Piping.Diameter 
+                        // This branch and the next one use IsSameSize, like the branches
+                        // above.
+                        if (IsSameSize(hyPipingTwoFourDef, hyPipingFourFourDef)
                             && hyPipingTwoFourDef.GetSystemElementId() == hyPipingFourFourDef.GetSystemElementId())
                         {
                             hyPipingTwoFourDef.Combine(hyPipingFourFourDef.Piping);
                             nFlags++;
                         }
-                        if (hyPipingOneFourDef.Piping.Diameter == hyPipingThreeFourDef.Piping.Diameter 
+                        if (IsSameSize(hyPipingOneFourDef, hyPipingThreeFourDef)
                           && hyPipingOneFourDef.GetSystemElementId() == hyPipingThreeFourDef.GetSystemElementId())
                         {
                             hyPipingOneFourDef.Combine(hyPipingThreeFourDef.Piping);
@@ -388,13 +388,13 @@ namespace WelviVio.HVAC
                     {
                         // In this branch, the 3-4 pair is the first pair. The flag bits refer to
                         // it, and then to the 1-2 pair.
-                        if (hyPipingThreeFourDef.Piping.Diameter == hyPipingFourFourDef.Piping.Diameter 
+                        if (IsSameSize(hyPipingThreeFourDef, hyPipingFourFourDef)
                             && hyPipingThreeFourDef.GetSystemElementId() == hyPipingFourFourDef.GetSystemElementId())
                         {
                             hyPipingThreeFourDef.Combine(hyPipingFourFourDef.Piping);
                             nFlags++;
                         }
-                        if (hyPipingOneFourDef.Piping.Diameter == hyPipingTwoFourDef.Piping.Diameter && 
+                        if (IsSameSize(hyPipingOneFourDef, hyPipingTwoFourDef) && 
                             hyPipingOneFourDef.GetSystemElementId() == hyPipingTwoFourDef.GetSystemElementId())
                         {
                             hyPipingOneFourDef.Combine(hyPipingTwoFourDef.Piping);

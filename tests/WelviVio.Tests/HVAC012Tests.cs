@@ -191,6 +191,14 @@ namespace WelviVio.Tests
             Assert.Contains("added FamilyInstance 100003 \"Standard\" at (0, 1500, 3000)", StartTests.RunThroughHost("HYDuctSomeConnect", Model("hvac012-side.xml")));
         }
 
+        /// <summary>A run reducing across a crossing and a branch in two pieces, picked run, branch, branch, run
+        /// (hvac012-cross.xml): the branch pieces are merged and a cross joins the run's two ducts and the branch.</summary>
+        [Fact]
+        public void ARunReducingAcrossACrossingAndABranchInTwoPiecesGetACross()
+        {
+            Assert.Contains("added FamilyInstance 100003 \"Standard\" at (0, 0, 3000)", StartTests.RunThroughHost("HYDuctSomeConnect", Model("hvac012-cross.xml")));
+        }
+
         [Theory]
         [InlineData("HYElbowFittingConnect", "弯头")]
         [InlineData("HYTYDFFittingConnect", "同心渐缩管")]
