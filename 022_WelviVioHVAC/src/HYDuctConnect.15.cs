@@ -104,10 +104,14 @@ namespace WelviVio.HVAC
 					{
 						if (hypiping2.IsPointOnPipingCurve(connVerticalTerminal.PointOnDuct, hypiping2.GetDuctWidthOrHeight(0) / 3.0))
 						{
-							// The cross result is not checked through connMSG, unlike the tee
+							// The cross result is checked through connMSG, as in the tee
 							// paths.
 							this.GetCrossFittingInputs(hypiping2.Piping, hypiping2.Piping, connVerticalTerminal.ConnDuct, connVerticalTerminal2.ConnDuct, ref connectedDucts, ref pointList, ref joinStyleList, 2);
 							this.NewCrossFitting(connectedDucts, pointList, joinStyleList, ref connMSG);
+							if (!string.IsNullOrEmpty(connMSG))
+							{
+								return false;
+							}
 							flag = true;
 							document.Regenerate();
 							connDucts.Add(duct3);
@@ -263,7 +267,10 @@ namespace WelviVio.HVAC
 					{
 						// This call also reassigns connDucts, so the caller sees only the ducts
 						// from connecting the second outlet.
-						this.ConnectVerticalTerminal(terminal2, duct4, ref connMSG, ref connDucts);
+						if (!this.ConnectVerticalTerminal(terminal2, duct4, ref connMSG, ref connDucts))
+						{
+							return false;
+						}
 					}
 					else
 					{
@@ -544,9 +551,9 @@ namespace WelviVio.HVAC
 						hyrotateFamilyInstance.MovePiping(duct2);
 						document.Regenerate();
 						hypiping = new HYPiping<Duct>(duct2);
-						// The outlet elbow is placed before the tee. If the tee then fails, flag
-						// is false, but the elbow and the new piece are still committed by this
-						// sub-transaction.
+						// The outlet elbow is placed before the tee. If the tee then fails, the
+						// method returns early and the elbow and the new piece are rolled back
+						// with this sub-transaction.
 						document.Create.NewElbowFitting(hypiping.GetCloseConnector(connVerticalTerminal.PointOnFace, false), connVerticalTerminal.Connector);
 						flag = true;
 						this.GetTeeFittingInputs(hypiping3.Piping, hypiping3.Piping, duct2, ref connectedDucts, ref pointList, ref joinStyleList, 0);
@@ -561,6 +568,7 @@ namespace WelviVio.HVAC
 						else
 						{
 							flag = false;
+							return flag;
 						}
 						document.Regenerate();
 						break;
@@ -570,6 +578,10 @@ namespace WelviVio.HVAC
 						// can connect the outlet to duct4 afresh.
 						RevitDocumentExtension.DeleteElement(document, connVerticalTerminal.ConnDuct);
 						this.DuctConnectAirTerminalTakeOff(duct4, terminal1, ref connMSG);
+						if (!string.IsNullOrEmpty(connMSG))
+						{
+							return false;
+						}
 						connDucts.Add(duct4);
 						break;
 					case 219:
