@@ -217,13 +217,13 @@ namespace WelviVio.HVAC
                             // returns false with the subtransaction rolled back.
                             List<string> JunctionTypes = new List<string>();
 
-                            if (ductPiping.Shape == ConnectorProfileType.Round)
+                            if (ductPiping.Shape == ConnectorSharp.Round)
                             {
                                 JunctionTypes.Add("Y注");
                                 JunctionTypes.Add("侧接圆形Y");
                                 JunctionTypes.Add("顺流三通");
                             }
-                            else if (ductPiping.Shape == ConnectorProfileType.Rectangular)
+                            else if (ductPiping.Shape == ConnectorSharp.Rect)
                             {
                                 JunctionTypes.Add("Y形三通");
                                 JunctionTypes.Add("侧接矩形Y");
@@ -293,13 +293,13 @@ namespace WelviVio.HVAC
 
                         List<string> JunctionTypes = new List<string>();
 
-                        if (ductPiping.Shape == ConnectorProfileType.Round)
+                        if (ductPiping.Shape == ConnectorSharp.Round)
                         {
                             JunctionTypes.Add("Y注");
                             JunctionTypes.Add("侧接圆形Y");
                             JunctionTypes.Add("顺流三通");
                         }
-                        else if (ductPiping.Shape == ConnectorProfileType.Rectangular)
+                        else if (ductPiping.Shape == ConnectorSharp.Rect)
                         {
                             JunctionTypes.Add("Y形三通");
                             JunctionTypes.Add("侧接矩形Y");
@@ -362,13 +362,13 @@ namespace WelviVio.HVAC
 
                         List<string> JunctionTypes = new List<string>();
 
-                        if (ductPiping.Shape == ConnectorProfileType.Round)
+                        if (ductPiping.Shape == ConnectorSharp.Round)
                         {
                             JunctionTypes.Add("Y注");
                             JunctionTypes.Add("侧接圆形Y");
                             JunctionTypes.Add("顺流三通");
                         }
-                        else if (ductPiping.Shape == ConnectorProfileType.Rectangular)
+                        else if (ductPiping.Shape == ConnectorSharp.Rect)
                         {
                             JunctionTypes.Add("Y形三通");
                             JunctionTypes.Add("侧接矩形Y");
@@ -402,7 +402,7 @@ namespace WelviVio.HVAC
 
                 }
                 #endregion
-                else if (ductConnector1 == null || ductConnector2 == null)
+                else
                 {
                     return false;
                 }
