@@ -319,7 +319,7 @@ namespace WelviVio.HVAC
             {
                 // For round shapes both width and height are diameters. The two areas are only
                 // used to compare against each other.
-                arEa1 = Math.PI * ductWidth * ductHeight;
+                arEa1 = Math.PI * ductWidth * ductHeight / 4;
             }
             else
             {
@@ -327,7 +327,7 @@ namespace WelviVio.HVAC
             }
             if (conn.Shape == ConnectorSharp.Round)
             {
-                arEa2 = Math.PI * portWidth * portHeight;
+                arEa2 = Math.PI * portWidth * portHeight / 4;
             }
             else
             {
@@ -459,7 +459,7 @@ namespace WelviVio.HVAC
                 XYZ line1p1 = mep.StartConnector.Origin;
                 XYZ line1p2 = mep.EndConnector.Origin;
 
-                // linep1 lies on the duct axis and linep2 on the port's offset line. Each is that
+                // linep1 lies on the port's offset line and linep2 on the duct axis. Each is that
                 // line's closest point to the other line. Null means the closest points could not
                 // be computed.
                 XYZ linep1 = BradaDor.GetDLineP(line1p1, line1p2, pts[0], pts[1]);
