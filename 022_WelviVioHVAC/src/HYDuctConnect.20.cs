@@ -249,9 +249,8 @@ namespace WelviVio.HVAC
             if (!have)
             {
                 Family fam = null;
-                // The path adds no extension here, unlike EnsureTakeOffSymbol, so the resource
-                // name must already name the file.
-                var famPath = Path.Combine(Product.FamilyLocation, RevitVersion.Version, Resources.Fittings_FamilyPath, Resources.Fittings_Fitting003);
+                // The path adds the family file extension, as in EnsureTakeOffSymbol.
+                var famPath = Path.Combine(Product.FamilyLocation, RevitVersion.Version, Resources.Fittings_FamilyPath, Resources.Fittings_Fitting003 + Resources.Fitting_Family_Rfa);
                 var load = doc.LoadFamily(famPath, out fam);
                 if (load)
                 {
