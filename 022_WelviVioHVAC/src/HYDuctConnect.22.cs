@@ -418,7 +418,7 @@ namespace WelviVio.HVAC
                 // The cross is used only when both terminal axes hit the main duct at the same
                 // point. If only one axis intersects, or the points differ, nothing is built and
                 // false is committed.
-                if (returnIntersection1 != null && returnIntersection1.IsAlmostEqualTo(returnIntersection2))
+                if (returnIntersection1 != null && returnIntersection2 != null && returnIntersection1.IsAlmostEqualTo(returnIntersection2))
                 {
                     Duct duct1 = BradaDor.NewDuct(sourceDuctNew.Piping, returnIntersection1, airTermnalConn.Origin);  //转向管段
                     ApplyConnectorSize(airTermnalConn, duct1, false);
