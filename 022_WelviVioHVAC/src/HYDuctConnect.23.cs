@@ -307,7 +307,7 @@ namespace WelviVio.HVAC
                 XYZ splitPoint2 = GetCurveIntersection(airTerminalConnCurve2, ductConnCurve);
 
                 //如果风口连接的方向，都在主管方向上，说明是在一条直线上
-                if (splitPoint != null && splitPoint.IsAlmostEqualTo(splitPoint2))
+                if (splitPoint != null && splitPoint2 != null && splitPoint.IsAlmostEqualTo(splitPoint2))
                 {
                     // Each branch is sized and the document regenerated before it is connected, so
                     // its connectors exist at their final size when it joins the terminal.
@@ -757,7 +757,10 @@ namespace WelviVio.HVAC
 
                 // Commit is reached even when neither layout matched; in that case nothing was
                 // created and the empty list is returned.
-                subTrans.Commit();
+                if (result != null)
+                {
+                    subTrans.Commit();
+                }
                 return result;
             }
             catch (Exception excep)
