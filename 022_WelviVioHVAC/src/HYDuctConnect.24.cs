@@ -101,6 +101,7 @@ namespace WelviVio.HVAC
                         if (list8 == null)
                         {
                             result = null;
+                            return result;
                         }
                         else
                         {
@@ -124,24 +125,24 @@ namespace WelviVio.HVAC
                             {
                                 list3.Add(list8[0]);
                                 hyduct = new HYPiping<Duct>(list8[0]);
-                                list4.Add(BradaDor.GetElementCurve(list8[0], 0) + BradaDor.GetElementCurve(list8[0], 1) / 2.0);
+                                list4.Add((BradaDor.GetElementCurve(list8[0], 0) + BradaDor.GetElementCurve(list8[0], 1)) / 2.0);
                                 list3.Add(list8[1]);
                                 hypiping5 = new HYPiping<Duct>(list8[1]);
-                                list4.Add(BradaDor.GetElementCurve(list8[1], 0) + BradaDor.GetElementCurve(list8[1], 1) / 2.0);
+                                list4.Add((BradaDor.GetElementCurve(list8[1], 0) + BradaDor.GetElementCurve(list8[1], 1)) / 2.0);
                             }
                             else
                             {
                                 list3.Add(list8[1]);
                                 hyduct = new HYPiping<Duct>(list8[1]);
-                                list4.Add(BradaDor.GetElementCurve(list8[1], 0) + BradaDor.GetElementCurve(list8[1], 1) / 2.0);
+                                list4.Add((BradaDor.GetElementCurve(list8[1], 0) + BradaDor.GetElementCurve(list8[1], 1)) / 2.0);
                                 list3.Add(list8[0]);
                                 hypiping5 = new HYPiping<Duct>(list8[0]);
-                                list4.Add(BradaDor.GetElementCurve(list8[0], 0) + BradaDor.GetElementCurve(list8[0], 1) / 2.0);
+                                list4.Add((BradaDor.GetElementCurve(list8[0], 0) + BradaDor.GetElementCurve(list8[0], 1)) / 2.0);
                             }
                             list3.Add(hypiping2.Piping);
-                            list4.Add(BradaDor.GetElementCurve(hypiping2.Piping, 0) + BradaDor.GetElementCurve(hypiping2.Piping, 1) / 2.0);
+                            list4.Add((BradaDor.GetElementCurve(hypiping2.Piping, 0) + BradaDor.GetElementCurve(hypiping2.Piping, 1)) / 2.0);
                             list3.Add(hypiping4.Piping);
-                            list4.Add(BradaDor.GetElementCurve(hypiping4.Piping, 0) + BradaDor.GetElementCurve(hypiping4.Piping, 1) / 2.0);
+                            list4.Add((BradaDor.GetElementCurve(hypiping4.Piping, 0) + BradaDor.GetElementCurve(hypiping4.Piping, 1)) / 2.0);
                             list5 = new List<string>();
                             // The main duct's connector shape picks the fitting family: round uses
                             // the rounded cross or Y-tee names, rectangular uses three fixed
@@ -184,11 +185,11 @@ namespace WelviVio.HVAC
                             list3 = new List<Duct>();
                             list4 = new List<XYZ>();
                             list3.Add(hyduct.Piping);
-                            list4.Add(BradaDor.GetElementCurve(hyduct.Piping, 0) + BradaDor.GetElementCurve(hyduct.Piping, 1) / 2.0);
+                            list4.Add((BradaDor.GetElementCurve(hyduct.Piping, 0) + BradaDor.GetElementCurve(hyduct.Piping, 1)) / 2.0);
                             list3.Add(hypiping2.Piping);
-                            list4.Add(BradaDor.GetElementCurve(hypiping2.Piping, 0) + BradaDor.GetElementCurve(hypiping2.Piping, 1) / 2.0);
+                            list4.Add((BradaDor.GetElementCurve(hypiping2.Piping, 0) + BradaDor.GetElementCurve(hypiping2.Piping, 1)) / 2.0);
                             list3.Add(hypiping4.Piping);
-                            list4.Add(BradaDor.GetElementCurve(hypiping4.Piping, 0) + BradaDor.GetElementCurve(hypiping4.Piping, 1) / 2.0);
+                            list4.Add((BradaDor.GetElementCurve(hypiping4.Piping, 0) + BradaDor.GetElementCurve(hypiping4.Piping, 1)) / 2.0);
                             ConnectDuctManage connectDuctManage2 = new ConnectDuctManage();
                             list5 = connectDuctManage2.GetYShapeTeeNames();
                             connectDuctsByFitting.IsConnecteddByYShapeTee(list3, list4, list5, ref text);
@@ -198,11 +199,11 @@ namespace WelviVio.HVAC
                             list3 = new List<Duct>();
                             list4 = new List<XYZ>();
                             list3.Add(hypiping2.Piping);
-                            list4.Add(BradaDor.GetElementCurve(hypiping2.Piping, 0) + BradaDor.GetElementCurve(hypiping2.Piping, 1) / 2.0);
+                            list4.Add((BradaDor.GetElementCurve(hypiping2.Piping, 0) + BradaDor.GetElementCurve(hypiping2.Piping, 1)) / 2.0);
                             list3.Add(hypiping4.Piping);
-                            list4.Add(BradaDor.GetElementCurve(hypiping4.Piping, 0) + BradaDor.GetElementCurve(hypiping4.Piping, 1) / 2.0);
+                            list4.Add((BradaDor.GetElementCurve(hypiping4.Piping, 0) + BradaDor.GetElementCurve(hypiping4.Piping, 1)) / 2.0);
                             list3.Add(hyduct.Piping);
-                            list4.Add(BradaDor.GetElementCurve(hyduct.Piping, 0) + BradaDor.GetElementCurve(hyduct.Piping, 1) / 2.0);
+                            list4.Add((BradaDor.GetElementCurve(hyduct.Piping, 0) + BradaDor.GetElementCurve(hyduct.Piping, 1)) / 2.0);
                             list5.Add(MessageCatalog.StringTable.GetString(5978));
                             list5.Add(MessageCatalog.StringTable.GetString(6002));
                             list5.Add(MessageCatalog.StringTable.GetString(6028));
