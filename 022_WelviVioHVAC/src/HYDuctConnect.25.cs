@@ -216,9 +216,10 @@ namespace WelviVio.HVAC
                     }
                     else
                     {
-                        // Returning null when the split fails also stops the Commit result from
-                        // being used as success.
+                        // Returning null here when the split fails skips the Commit, so the
+                        // finally block rolls back the new terminal ducts.
                         ducts = null;
+                        return ducts;
                     }
                 }
                 else if (crossPoint == null && crossPoint2 == null)
@@ -379,6 +380,7 @@ namespace WelviVio.HVAC
                             else
                             {
                                 ducts = null;
+                                return ducts;
                             }
                         }
                         else
