@@ -594,7 +594,7 @@ namespace WelviVio.HVAC
                             {
                                 newTee.GetParameter("SHRD_SIZE_REDUCER_NOMINAL_H").Set(parDN1.AsDouble());
                             }
-                            if (!parDN2.IsReadOnly)
+                            if (parDN2 != null && !parDN2.IsReadOnly)
                             {
                                 newTee.GetParameter("SHRD_SIZE_REDUCER_NPS_H").Set(parDN2.AsDouble());
                             }
