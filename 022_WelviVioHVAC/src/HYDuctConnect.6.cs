@@ -119,6 +119,8 @@ namespace WelviVio.HVAC
 
                     //分离
                     List<Duct> ductSepars = new List<Duct>();
+                    t = new SubTransaction(doc);
+                    t.Start();
                     ductSepars = ductMainR.Separate(intersectionL);
 
                     // Separate splits the single selected main run at the branch crossing. Element
@@ -209,8 +211,11 @@ namespace WelviVio.HVAC
                 // Every model change below runs inside this sub-transaction. Any early return
                 // before Commit leaves it uncommitted, and the finally block then rolls back the
                 // placed tee, the transitions and the split.
-                t = new SubTransaction(doc);
-                t.Start();
+                if (t == null)
+                {
+                    t = new SubTransaction(doc);
+                    t.Start();
+                }
 
                 HYRotateFamilyInstance rotat = new HYRotateFamilyInstance();
 
@@ -573,6 +578,8 @@ namespace WelviVio.HVAC
 
                     //分离
                     List<Duct> ductSepars = new List<Duct>();
+                    t = new SubTransaction(doc);
+                    t.Start();
                     ductSepars = ductMainR.Separate(intersectionL);
 
                     ductMainC = new HYPiping<Duct>(ductSepars[1], ductMainL.GlobalPoint);
@@ -645,8 +652,11 @@ namespace WelviVio.HVAC
                 ConnectHelper helper = new ConnectHelper();
 
 
-                t = new SubTransaction(doc);
-                t.Start();
+                if (t == null)
+                {
+                    t = new SubTransaction(doc);
+                    t.Start();
+                }
 
                 HYRotateFamilyInstance rotat = new HYRotateFamilyInstance();
 
