@@ -281,7 +281,7 @@ namespace WelviVio.HVAC
                     return tee;
                 }
 
-                flag = CopyDuctSizeToFitting(teeFitting, duct11.Piping, 3, false);
+                flag = CopyDuctSizeToFitting(teeFitting, duct3.Piping, 3, false);
                 if (flag != 0 && flag != 1)
                 {
                     connMSG = StringResource.Load("ductConnect_cantFindDefaultFitting");
