@@ -657,11 +657,14 @@ namespace WelviVio.HVAC
                 // The caller's list is replaced with the four ducts that now meet at the crossing,
                 // in the order ac, first, c, second. Where a duct was split, the list holds the
                 // split-off piece rather than the duct that was passed in.
-                ducts.Clear();
-                ducts.Add(ac.Piping);
-                ducts.Add(first.Piping);
-                ducts.Add(c.Piping);
-                ducts.Add(second.Piping);
+                if (first != null && second != null)
+                {
+                    ducts.Clear();
+                    ducts.Add(ac.Piping);
+                    ducts.Add(first.Piping);
+                    ducts.Add(c.Piping);
+                    ducts.Add(second.Piping);
+                }
                 doc.Regenerate();
                 subCon.Commit();
                 return bConCreate;
