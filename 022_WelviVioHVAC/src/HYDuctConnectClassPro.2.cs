@@ -252,7 +252,7 @@ namespace WelviVio.HVAC
                 foreach (Duct duct in lastDucts)
                 {
                     HYPiping<Duct> pipe = new HYPiping<Duct>(duct);
-                    if (conn.Shape != pipe.StartConnector.Connector.Shape)
+                    if (conn.Shape != pipe.StartConnector.Connector.Shape && !conn.IsConnected)
                     {
                         Connector closeConnector = pipe.GetCloseConnector(conn.Origin, false);
                         if (closeConnector.IsConnected)
