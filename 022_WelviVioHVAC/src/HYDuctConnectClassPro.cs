@@ -295,12 +295,10 @@ namespace WelviVio.HVAC
                         connectPipes.Add(pipeBra);
                         connectNames = new List<string>();
                         pipe = new HYPiping<Duct>(connectPipes[0]);
-                        // Operator precedence gives start + end/2, not the midpoint (start +
-                        // end)/2. For example, start (0,0,0) and end (10,0,0) give (5,0,0) only
-                        // because start is at the origin; start (2,0,0) would give (7,0,0).
-                        connectCenterPoints.Add(BradaDor.GetElementCurve(connectPipes[0], 0) + BradaDor.GetElementCurve(connectPipes[0], 1) / 2);
-                        connectCenterPoints.Add(BradaDor.GetElementCurve(connectPipes[1], 0) + BradaDor.GetElementCurve(connectPipes[1], 1) / 2);//大端与短尾三通
-                        connectCenterPoints.Add(BradaDor.GetElementCurve(connectPipes[2], 0) + BradaDor.GetElementCurve(connectPipes[2], 1) / 2);
+                        // Each center point is the midpoint (start + end)/2 of the duct's curve.
+                        connectCenterPoints.Add((BradaDor.GetElementCurve(connectPipes[0], 0) + BradaDor.GetElementCurve(connectPipes[0], 1)) / 2);
+                        connectCenterPoints.Add((BradaDor.GetElementCurve(connectPipes[1], 0) + BradaDor.GetElementCurve(connectPipes[1], 1)) / 2);//大端与短尾三通
+                        connectCenterPoints.Add((BradaDor.GetElementCurve(connectPipes[2], 0) + BradaDor.GetElementCurve(connectPipes[2], 1)) / 2);
                         if (sharpName == m3miotXHVd(7278))
                         {
                             ConnectDuctManage manageRoundAngleTee = new ConnectDuctManage();
@@ -410,9 +408,9 @@ namespace WelviVio.HVAC
                         connectPipes.Add(pipeTemp);
                         connectNames = new List<string>();
                         pipe = new HYPiping<Duct>(connectPipes[0]);
-                        connectCenterPoints.Add(BradaDor.GetElementCurve(connectPipes[0], 0) + BradaDor.GetElementCurve(connectPipes[0], 1) / 2);
-                        connectCenterPoints.Add(BradaDor.GetElementCurve(connectPipes[1], 0) + BradaDor.GetElementCurve(connectPipes[1], 1) / 2);//大端与短尾三通
-                        connectCenterPoints.Add(BradaDor.GetElementCurve(connectPipes[2], 0) + BradaDor.GetElementCurve(connectPipes[2], 1) / 2);
+                        connectCenterPoints.Add((BradaDor.GetElementCurve(connectPipes[0], 0) + BradaDor.GetElementCurve(connectPipes[0], 1)) / 2);
+                        connectCenterPoints.Add((BradaDor.GetElementCurve(connectPipes[1], 0) + BradaDor.GetElementCurve(connectPipes[1], 1)) / 2);//大端与短尾三通
+                        connectCenterPoints.Add((BradaDor.GetElementCurve(connectPipes[2], 0) + BradaDor.GetElementCurve(connectPipes[2], 1)) / 2);
                         if (sharpName == m3miotXHVd(7278))
                         {
                             ConnectDuctManage manageRoundAngleTee = new ConnectDuctManage();
