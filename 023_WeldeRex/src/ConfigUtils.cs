@@ -194,6 +194,12 @@ namespace WeldeRex
                 v_2022.AppendChild(ServerDbData_2022);
                 v_2022.AppendChild(LocalProjectDbData_2022);
                 v_2022.AppendChild(CompanyDbData_2022);
+                //2023, 2024
+                foreach (XmlNode child in v_2022.ChildNodes)
+                {
+                    v_2023.AppendChild(child.CloneNode(true));
+                    v_2024.AppendChild(child.CloneNode(true));
+                }
                 //
                 root.AppendChild(v_2018);
                 root.AppendChild(v_2019);

@@ -191,5 +191,23 @@ namespace WelviVio.Tests
             Assert.IsType<LocalDbData>(ConfigUtils.ReadFamilyLibXmlFile("LocalDbData", "2019"));
             Assert.Null(ConfigUtils.ReadFamilyLibXmlFile("LocalDbData", "1999"));
         }
+
+        [Fact]
+        public void NewLibrarySettingsFileTakesSettingsFor2023()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "FamilyLibDataManager_" + Guid.NewGuid().ToString("N") + ".xml");
+            try
+            {
+                ConfigUtils.CreateFamilyLibXmlFile(file);
+                ConfigUtils.WriteFamilyLibXmlFile(file, "2023", "LocalDbData", new LocalDbData("/libs"));
+                var xml = new System.Xml.XmlDocument();
+                xml.Load(file);
+                Assert.Equal("/libs", xml.SelectSingleNode("Versions/v2023/LocalPathData").Attributes["databasePath"].Value);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
     }
 }
