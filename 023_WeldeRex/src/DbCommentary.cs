@@ -167,7 +167,7 @@ namespace WeldeRex
                     db.Connection.Open();
                 }
                 //数据库中添加新项
-                string comm = string.Format(SQLDefination.InsertProjectCommentary, dbFamily.Guid, this.user.Id, this.user.Name , this.text, System.DateTime.Now.ToString());
+                string comm = string.Format(SQLDefination.InsertProjectCommentary, dbFamily.Guid, this.user.Id, this.user.Name , (this.text ?? string.Empty).Replace("'", "''"), System.DateTime.Now.ToString());
                 db.ExecuteCommand(comm);
                 //关闭数据库
                 if (db.Connection.State == ConnectionState.Open)
