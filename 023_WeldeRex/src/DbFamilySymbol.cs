@@ -134,9 +134,10 @@ namespace WeldeRex
                 transaction.Commit();
             }
 
-            // The lookup uses the exact stored name, so a type found earlier only under its upper
-            // or lower case spelling is not returned here.
-            Autodesk.Revit.DB.FamilySymbol retSymbol = FamilyUtil.FindSymbol(rFamily, mName);
+            // The lookup tries the same three spellings as the check above.
+            Autodesk.Revit.DB.FamilySymbol retSymbol = FamilyUtil.FindSymbol(rFamily, mName)
+                ?? FamilyUtil.FindSymbol(rFamily, mName.ToUpper())
+                ?? FamilyUtil.FindSymbol(rFamily, mName.ToLower());
 
             // Use statistics are updated on every call, whether or not a type was created.
             Family.UseCountAndDatePlus();
@@ -215,7 +216,9 @@ namespace WeldeRex
                 transaction.Commit();
             }
 
-            Autodesk.Revit.DB.FamilySymbol retSymbol = FamilyUtil.FindSymbol(rFamily, mName);
+            Autodesk.Revit.DB.FamilySymbol retSymbol = FamilyUtil.FindSymbol(rFamily, mName)
+                ?? FamilyUtil.FindSymbol(rFamily, mName.ToUpper())
+                ?? FamilyUtil.FindSymbol(rFamily, mName.ToLower());
             Family.UseCountAndDatePlus();
 
             return retSymbol;
