@@ -179,12 +179,12 @@ namespace WeldeRex
         }
 
         /// <summary>
-        /// The hash uses the name as written, so two definitions equal under case-insensitive
-        /// Equals may hash differently.
+        /// The hash uses the upper-cased name, so definitions equal under case-insensitive
+        /// Equals hash alike.
         /// </summary>
         public override int GetHashCode()
         {
-            return this.Name.GetHashCode();
+            return this.Name.ToUpper().GetHashCode();
         }
 
     }
