@@ -333,13 +333,13 @@ namespace WeldeRex
                 DbData dbData = ConfigUtils.ReadFamilyLibXmlFile(XmlFilesName.AllDatabases, version);
                 if (dbData is LocalDbData)
                 {
-                    // The local and user branches both open from the configured or default path,
-                    // not from the user folder path.
+                    // The local branch opens from the configured or default path, and the user
+                    // branch from the user folder path.
                     db = FamilyLibDatabase.GetSqliteDB(st, version);
                 }
                 else if (dbData is UserDbData)
                 {
-                    db = FamilyLibDatabase.GetSqliteDB(st, version);
+                    db = FamilyLibDatabase.GetSqliteDB((dbData as UserDbData).DatabasePath, st, version);
                 }
                 else if (dbData is ServerDbData)
                 {
