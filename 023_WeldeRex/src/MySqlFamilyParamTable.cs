@@ -29,6 +29,21 @@ namespace WeldeRex
         }
 
         /// <summary>
+        /// Reads the 参数类型 column, which the add path writes as text; numeric values are still accepted.
+        /// </summary>
+        private static ParamDefinitionType ToParamDefinitionType(object value)
+        {
+            string text = value.ToString().Trim();
+            if (text == "族参数")
+                return ParamDefinitionType.CustomParam;
+            if (text == "类型参数")
+                return ParamDefinitionType.TypeParam;
+            if (text == "实例参数")
+                return ParamDefinitionType.InstanceParam;
+            return (ParamDefinitionType)Convert.ToInt32(value);
+        }
+
+        /// <summary>
         /// Every insert runs on the caller's transaction, so committing or rolling back is up to
         /// the caller. An empty list writes nothing and returns true. Items whose
         /// ParamDefinitionType matches none of the three branches are skipped without error.
@@ -156,7 +171,7 @@ namespace WeldeRex
                     if (dt != null && dt.Rows.Count > 0)
                     {
                         string name = dt.Rows[0]["参数名称"].ToString().Trim();
-                        ParamDefinitionType pType = (ParamDefinitionType)Convert.ToInt32(dt.Rows[0]["参数类型"]);
+                        ParamDefinitionType pType = ToParamDefinitionType(dt.Rows[0]["参数类型"]);
                         string cName = dt.Rows[0]["中文名称"].ToString().Trim();
                         int order = Convert.ToInt32(dt.Rows[0]["参数排序"]);
                         string unit = dt.Rows[0]["参数单位"].ToString().Trim();
@@ -221,7 +236,7 @@ namespace WeldeRex
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {
                         string name = dt.Rows[i]["参数名称"].ToString().Trim();
-                        ParamDefinitionType pType = (ParamDefinitionType)Convert.ToInt32(dt.Rows[i]["参数类型"]);
+                        ParamDefinitionType pType = ToParamDefinitionType(dt.Rows[i]["参数类型"]);
                         string cName = dt.Rows[i]["中文名称"].ToString().Trim();
                         int order = Convert.ToInt32(dt.Rows[i]["参数排序"]);
                         string unit = dt.Rows[i]["参数单位"].ToString().Trim();
