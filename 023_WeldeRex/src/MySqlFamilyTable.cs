@@ -423,9 +423,9 @@ namespace WeldeRex
             {
                 for (int i = 0; i < myDataTable.Rows.Count; i++)
                 {
-                    // Every row needs non-null image bytes, because the cast and the Bitmap
-                    // constructor both throw on a missing preview.
-                    Image img = new Bitmap( new MemoryStream( (byte[])myDataTable.Rows[i][Family.Image] ) ); //将DataTable中照片数据转换为照片  
+                    // A row with a NULL preview gives a null image.
+                    object imgData = myDataTable.Rows[i][Family.Image];
+                    Image img = imgData == DBNull.Value ? null : new Bitmap( new MemoryStream( (byte[])imgData ) ); //将DataTable中照片数据转换为照片  
 
                     DbFamily family = new DbFamily( myDataTable.Rows[i][Family.Name].ToString().Trim(), img,
                         new Guid( myDataTable.Rows[i][Family.Guid].ToString() ) );
@@ -571,9 +571,9 @@ namespace WeldeRex
             string parStr = @"lower(concat(Name,Tag1,Tag2,Summary)) like '%" + EscapeSql( keys[0] );
             for (int i = 1; i < keys.Count; i++)
             {
-                parStr = parStr + @"%" + EscapeSql( keys[i] ) + @"%";
+                parStr = parStr + @"%" + EscapeSql( keys[i] );
             }
-            parStr += @"'";
+            parStr += @"%'";
             #endregion
 
             List<DbFamily> result = new List<DbFamily>();

@@ -172,6 +172,21 @@ namespace WelviVio.Tests
         }
 
         [Fact]
+        public void MySqlFamilyWithoutImageIsFoundByAKeyInsideItsName()
+        {
+            MySqlDatabase db = FamilyLibDatabase.GetMySqlDB("familylibdb", new ConnectData("127.0.0.1", "welvivio", "welvivio"));
+            var category = new DbCategory("Valves", Guid.NewGuid()) { KeyName = "VLV" };
+            string mark = Guid.NewGuid().ToString("N");
+            var family = new DbFamily("Ball " + mark + " valve", null, Guid.NewGuid());
+            DbTransaction tr = db.StartTransaction();
+            Assert.True(db.FamilyTable.Add(category, family, tr));
+            db.CommitTransaction(tr);
+
+            Assert.Null(db.FamilyTable[family.Guid].Image);
+            Assert.Equal(family.Guid, db.FamilyTable.SearchFamily(new List<string> { mark }).Single().Guid);
+        }
+
+        [Fact]
         public void LimitedFamilyIsNotRenamed()
         {
             var family = new DbFamily("Fixed", null, Guid.NewGuid()) { Limit = true };
