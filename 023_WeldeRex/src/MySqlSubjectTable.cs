@@ -23,7 +23,7 @@ namespace WeldeRex {
                 // connection is left closed after each call.
                 if (database.Connection.State == ConnectionState.Closed)
                     database.Connection.Open();
-                DataTable dataTable = database.ExecQuery(string.Format("SELECT fid FROM subject WHERE id = '{0}'", id.ToString()));
+                DataTable dataTable = database.ExecQuery(string.Format("SELECT fid,ver FROM subject WHERE id = '{0}'", id.ToString()));
                 if (database.Connection.State == ConnectionState.Open)
                     database.Connection.Close();
                 if (dataTable != null && dataTable.Rows.Count > 0) {
@@ -46,7 +46,7 @@ namespace WeldeRex {
             if (database.Connection.State == ConnectionState.Closed)
                 database.Connection.Open();
             List<DbSubject> list = new List<DbSubject>();
-            DataTable dataTable = database.ExecQuery(string.Format("SELECT id,fid FROM subject"));
+            DataTable dataTable = database.ExecQuery(string.Format("SELECT fid,ver,id FROM subject"));
             if (database.Connection.State == ConnectionState.Open)
                 database.Connection.Close();
             if (dataTable != null) {
