@@ -46,6 +46,7 @@ namespace WeldeRex
                 cmdNamePara = cmdNamePara + "," + QuoteName(dt.Columns[i].ColumnName) + " ";
             }
             cmdNamePara = cmdNamePara + ") VALUES (";
+            List<DataRow> failedRows = new List<DataRow>();
             for (int j = 0; j < dt.Rows.Count; j++)
             {
                 // Rows with an empty or blank NAME_ are reported and skipped; the NAME_ column
@@ -72,15 +73,19 @@ namespace WeldeRex
                 catch
                 {
                     MessageBox.Show(family.Name + "族中第" + (j + 1).ToString() + "行存储出现问题，请修正后进行存储", "提示");
+                    failedRows.Add(dt.Rows[j]);
                     continue;
                 }
 
             }
-            // The rows are cleared even when some of them were skipped or failed, so the caller
-            // cannot tell from the table which rows reached the database; the method always
-            // returns true.
-            dt.Rows.Clear();
-            return true;
+            // Rows that failed to store are kept in the table so they can be corrected and saved
+            // again; all other rows are removed. The method returns false if any row failed.
+            for (int r = dt.Rows.Count - 1; r >= 0; r--)
+            {
+                if (!failedRows.Contains(dt.Rows[r]))
+                    dt.Rows.RemoveAt(r);
+            }
+            return failedRows.Count == 0;
         }
         public void Update(DataTable dt, DbFamily family)
         {
