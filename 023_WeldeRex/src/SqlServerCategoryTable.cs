@@ -57,8 +57,8 @@ namespace WeldeRex
                     cmd.Parameters.AddWithValue("@KeyName", (object)category.KeyName ?? string.Empty);
 
                     SqlParameter photoParameter = new
-                        SqlParameter("@Image", DbType.Binary);
-                    photoParameter.Value = buf;
+                        SqlParameter("@Image", SqlDbType.VarBinary);
+                    photoParameter.Value = (object)buf ?? DBNull.Value;
                     cmd.Parameters.Add(photoParameter);
                     cmd.ExecuteNonQuery();
 
@@ -103,7 +103,8 @@ namespace WeldeRex
                     cmd.Parameters.AddWithValue("@KeyName", (object)category.KeyName ?? string.Empty);
 
                     SqlParameter imageParameter = new
-                        SqlParameter("@Image", DbType.Byte);
+                        SqlParameter("@Image", SqlDbType.VarBinary);
+                    imageParameter.Value = DBNull.Value;
                     byte[] buf = null;
                     if (category.Image != null)
                     {
@@ -173,8 +174,9 @@ namespace WeldeRex
                     cmd.Parameters.AddWithValue("@Description", (object)category.Description ?? string.Empty);
                     cmd.Parameters.AddWithValue("@KeyName", (object)category.KeyName ?? string.Empty);
                     SqlParameter imageParameter = new
-                        SqlParameter("@Image", DbType.Binary);
-                    // With no image the parameter keeps no value.
+                        SqlParameter("@Image", SqlDbType.VarBinary);
+                    // With no image the parameter holds a null value.
+                    imageParameter.Value = DBNull.Value;
                     byte[] buf = null;
                     if (category.Image != null)
                     {
@@ -204,15 +206,15 @@ namespace WeldeRex
         {
             get
             {
-                DataTable dt = db.ExecQuery(string.Format("SELECT [Limit] ,[Guid] ,[ParentGuid] ,[Image],[Description],[Version],[KeyName] FROM FamilyLibCategory WHERE Guid = '{0}'", id.ToString()));
+                DataTable dt = db.ExecQuery(string.Format("SELECT [Limit] ,[Guid] ,[ParentGuid] ,[Image],[Description],[Version],[KeyName],[Name] FROM FamilyLibCategory WHERE Guid = '{0}'", id.ToString()));
                 if (dt != null && dt.Rows.Count > 0)
                 {
-                    // The first constructor argument takes column 1, which in this SELECT is Guid,
-                    // not a name column.
-                    DbCategory category = new DbCategory(dt.Rows[0][1].ToString().Trim(), new Guid(dt.Rows[0][2].ToString()));
-                    // Index 4 is the Description column in this SELECT, not Image, so buf is null
-                    // unless that column holds bytes.
-                    Byte[] buf = dt.Rows[0][4] as Byte[];
+                    // The first constructor argument takes the Name column, added at the end of
+                    // this SELECT.
+                    DbCategory category = new DbCategory(dt.Rows[0]["Name"].ToString().Trim(), new Guid(dt.Rows[0][2].ToString()));
+                    // Index 3 is the Image column in this SELECT, so buf is null when no image
+                    // is stored.
+                    Byte[] buf = dt.Rows[0][3] as Byte[];
                     Image image = null;
                     if (buf != null)
                     {
@@ -225,9 +227,8 @@ namespace WeldeRex
                         image = new Bitmap(200, 200);
                     }
                     category.Image = image;
-                    // Column 3 holds the image bytes here; new Guid on their ToString text throws
-                    // for any stored image.
-                    category.SetId(new Guid(dt.Rows[0][3].ToString()));
+                    // Column 1 holds the category's own Guid.
+                    category.SetId(new Guid(dt.Rows[0][1].ToString()));
                     category.Limit = Convert.ToBoolean(dt.Rows[0][0]);
                     category.Description = dt.Rows[0]["Description"].ToString();
                     category.Version = dt.Rows[0]["Version"].ToString();
@@ -251,11 +252,11 @@ namespace WeldeRex
             get
             {
                 DbCategory category = null;
-                DataTable dt = db.ExecQuery(string.Format("SELECT [Limit] ,[Guid] ,[ParentGuid] ,[Image],[Description],[Version],[KeyName] FROM FamilyLibCategory WHERE Name = '{0}'", (name ?? string.Empty).Replace("'", "''")));
+                DataTable dt = db.ExecQuery(string.Format("SELECT [Limit] ,[Guid] ,[ParentGuid] ,[Image],[Description],[Version],[KeyName],[Name] FROM FamilyLibCategory WHERE Name = '{0}'", (name ?? string.Empty).Replace("'", "''")));
                 if (dt != null && dt.Rows.Count > 0)
                 {
-                    category = new DbCategory(dt.Rows[0][1].ToString().Trim(), new Guid(dt.Rows[0][2].ToString()));
-                    Byte[] buf = dt.Rows[0][4] as Byte[];
+                    category = new DbCategory(dt.Rows[0]["Name"].ToString().Trim(), new Guid(dt.Rows[0][2].ToString()));
+                    Byte[] buf = dt.Rows[0][3] as Byte[];
                     Image image = null;
                     if (buf != null)
                     {
@@ -266,7 +267,7 @@ namespace WeldeRex
                         image = new Bitmap(200, 200);
                     }
                     category.Image = image;
-                    category.SetId(new Guid(dt.Rows[0][3].ToString()));
+                    category.SetId(new Guid(dt.Rows[0][1].ToString()));
                     category.Limit = Convert.ToBoolean(dt.Rows[0][0]);
                     category.Description = dt.Rows[0]["Description"].ToString();
                     category.Version = dt.Rows[0]["Version"].ToString();
@@ -285,11 +286,11 @@ namespace WeldeRex
             get
             {
                 DbCategory category = null;
-                DataTable dt = db.ExecQuery(string.Format("SELECT [Limit] ,[Guid] ,[ParentGuid] ,[Image],[Description],[Version],[KeyName] FROM FamilyLibCategory WHERE Name = '{0}'", (name ?? string.Empty).Replace("'", "''")));
+                DataTable dt = db.ExecQuery(string.Format("SELECT [Limit] ,[Guid] ,[ParentGuid] ,[Image],[Description],[Version],[KeyName],[Name] FROM FamilyLibCategory WHERE Name = '{0}'", (name ?? string.Empty).Replace("'", "''")));
                 if (dt != null && dt.Rows.Count > 0)
                 {
-                    category = new DbCategory(dt.Rows[0][1].ToString().Trim(), new Guid(dt.Rows[0][2].ToString()));
-                    Byte[] buf = dt.Rows[0][4] as Byte[];
+                    category = new DbCategory(dt.Rows[0]["Name"].ToString().Trim(), new Guid(dt.Rows[0][2].ToString()));
+                    Byte[] buf = dt.Rows[0][3] as Byte[];
                     Image image = null;
                     if (buf != null)
                     {
@@ -300,7 +301,7 @@ namespace WeldeRex
                         image = new Bitmap(200, 200);
                     }
                     category.Image = image;
-                    category.SetId(new Guid(dt.Rows[0][3].ToString()));
+                    category.SetId(new Guid(dt.Rows[0][1].ToString()));
                     category.Limit = Convert.ToBoolean(dt.Rows[0][0]);
                     category.Description = dt.Rows[0]["Description"].ToString();
                     category.Version = dt.Rows[0]["Version"].ToString();
@@ -325,7 +326,7 @@ namespace WeldeRex
                 {
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {
-                        DbCategory category = new DbCategory(dt.Rows[i][0].ToString().Trim(), new Guid(dt.Rows[i][2].ToString()));
+                        DbCategory category = new DbCategory(dt.Rows[i][0].ToString().Trim(), new Guid(dt.Rows[i][3].ToString()));
                         Byte[] buf = dt.Rows[i][4] as Byte[];
                         Image image = null;
                         if (buf != null)
@@ -337,8 +338,8 @@ namespace WeldeRex
                             image = new Bitmap(200, 200);
                         }
                         category.Image = image;
-                        // ParentGuid is passed to SetId while Guid went to the constructor.
-                        category.SetId(new Guid(dt.Rows[i][3].ToString()));
+                        // Guid is passed to SetId while ParentGuid went to the constructor.
+                        category.SetId(new Guid(dt.Rows[i][2].ToString()));
                         category.Limit = Convert.ToBoolean(dt.Rows[i][1]);
                         category.Description = dt.Rows[i]["Description"].ToString();
                         category.Version = dt.Rows[i]["Version"].ToString();
@@ -364,7 +365,7 @@ namespace WeldeRex
             {
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
-                    DbCategory category = new DbCategory(dt.Rows[i][0].ToString().Trim(), new Guid(dt.Rows[i][2].ToString()));
+                    DbCategory category = new DbCategory(dt.Rows[i][0].ToString().Trim(), new Guid(dt.Rows[i][3].ToString()));
                     Byte[] buf = dt.Rows[i][4] as Byte[];
                     Image image = null;
                     if (buf != null)
@@ -376,7 +377,7 @@ namespace WeldeRex
                         image = new Bitmap(200, 200);
                     }
                     category.Image = image;
-                    category.SetId(new Guid(dt.Rows[i][3].ToString()));
+                    category.SetId(new Guid(dt.Rows[i][2].ToString()));
                     category.Limit = Convert.ToBoolean(dt.Rows[i][1]);
                     category.Description = dt.Rows[i]["Description"].ToString().Trim();
                     category.Version = dt.Rows[i]["Version"].ToString();
