@@ -88,9 +88,8 @@ namespace WeldeRex
                     family.Guid.ToString() + "'");
                 DataTable dt2 = db.ExecQuery("SELECT Name FROM FamilyLibFamily WHERE Guid = '" +
                     family.Guid.ToString() + "'");
-                // The tables are only checked for null, so a family with no file or no name row
-                // fails on Rows[0] rather than returning null.
-                if (dt != null && dt2 != null)
+                // A family with no file or no name row returns null.
+                if (dt != null && dt2 != null && dt.Rows.Count > 0 && dt2.Rows.Count > 0)
                 {
                     byte[] content = (byte[])dt.Rows[0][0];
                     string fullPath = fileLocation + @"RevitTemp\" + dt2.Rows[0][0].ToString() + ".rfa";
@@ -102,13 +101,13 @@ namespace WeldeRex
         }
 
         /// <summary>
-        /// Commits on success. On failure the exception is rethrown and the transaction is neither
-        /// committed nor rolled back here.
+        /// Commits on success. On failure the transaction is rolled back and the exception is
+        /// rethrown.
         /// </summary>
         public bool Replace(DbFamily family, FileInfo fi)
         {
-            DbTransaction tr = db.StartTransaction();
             byte[] buf = Assist.FileUtil.ReadFile(fi.FullName);
+            DbTransaction tr = db.StartTransaction();
             try
             {
                 using (SqlCommand cmd = ((SqlConnection)db.Connection).CreateCommand())
@@ -127,7 +126,12 @@ namespace WeldeRex
             }
             catch(Exception ex)
             {
+                tr.Rollback();
                 throw ex;
+            }
+            finally
+            {
+                tr.Dispose();
             }
         }
 
@@ -188,7 +192,12 @@ namespace WeldeRex
             }
             catch (Exception ex)
             {
+                tr.Rollback();
                 throw ex;
+            }
+            finally
+            {
+                tr.Dispose();
             }
         }
     }
