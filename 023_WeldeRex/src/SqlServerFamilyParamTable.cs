@@ -26,6 +26,20 @@ namespace WeldeRex
         {
             return value == null ? null : value.Replace("'", "''");
         }
+
+        /// <summary>
+        /// Reads a stored Type value, either the word written by Add or an integer.
+        /// </summary>
+        private static ParamDefinitionType ParseDefType(object value)
+        {
+            string s = value.ToString().Trim();
+            int n;
+            if (int.TryParse(s, out n)) return (ParamDefinitionType)n;
+            if (s == "Project") return ParamDefinitionType.CustomParam;
+            if (s == "Type") return ParamDefinitionType.TypeParam;
+            if (s == "Instance") return ParamDefinitionType.InstanceParam;
+            throw new FormatException("Unknown parameter definition type: " + s);
+        }
         
         /// <summary>
         /// Inserts one row per definition, all inside the caller's transaction. The first failure
@@ -122,7 +136,7 @@ namespace WeldeRex
                     {
                         // Trim drops the padding that fixed-width character columns return.
                         string name = dt.Rows[0]["Name"].ToString().Trim();
-                        ParamDefinitionType defType = (ParamDefinitionType)System.Convert.ToInt32(dt.Rows[0]["Type"]);
+                        ParamDefinitionType defType = ParseDefType(dt.Rows[0]["Type"]);
                         string cnName = dt.Rows[0]["CNName"].ToString().Trim();
                         int order = System.Convert.ToInt32(dt.Rows[0]["Paramorder"]);
                         string unit = dt.Rows[0]["Paramunit"].ToString().Trim();
@@ -170,9 +184,9 @@ namespace WeldeRex
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {
                         string name = dt.Rows[i]["Name"].ToString().Trim();
-                        // Type is read as an integer and cast to ParamDefinitionType, so the
-                        // stored value must convert with Convert.ToInt32.
-                        ParamDefinitionType defType = (ParamDefinitionType)System.Convert.ToInt32(dt.Rows[i]["Type"]);
+                        // Type is read as the word written by Add, or as an integer, and mapped
+                        // to ParamDefinitionType.
+                        ParamDefinitionType defType = ParseDefType(dt.Rows[i]["Type"]);
                         string cnName = dt.Rows[i]["CNName"].ToString().Trim();
                         int order = System.Convert.ToInt32(dt.Rows[i]["Paramorder"]);
                         string unit = dt.Rows[i]["Paramunit"].ToString().Trim();
