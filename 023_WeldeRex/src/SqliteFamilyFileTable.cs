@@ -52,7 +52,7 @@ namespace WeldeRex
         {
             try
             {
-                sqliteDb.ExecuteCommand("Delete FamilyFile where GUID='" + family.Guid.ToString() + "';", tr);
+                sqliteDb.ExecuteCommand("Delete from FamilyFile where GUID='" + family.Guid.ToString() + "';", tr);
                 return true;
             }
             catch (Exception ex)
@@ -95,8 +95,8 @@ namespace WeldeRex
         /// </summary>
         public bool Replace(DbFamily family, FileInfo fi)
         {
-            DbTransaction tr = this.sqliteDb.StartTransaction();
             byte[] buffer = Assist.FileUtil.ReadFile(fi.FullName);
+            DbTransaction tr = this.sqliteDb.StartTransaction();
             try
             {
                 using (DbCommand command = sqliteDb.Connection.CreateCommand())
@@ -116,6 +116,8 @@ namespace WeldeRex
             }
             catch (Exception ex)
             {
+                tr.Rollback();
+                tr.Dispose();
                 throw ex;
             }
         }

@@ -119,6 +119,19 @@ namespace WelviVio.Tests
         }
 
         [Fact]
+        public void RemovedFamilyFileLeavesNoRow()
+        {
+            using (SqliteDatabase db = NewLibrary())
+            {
+                DbFamily family = StoreFamily(db, "Fan", new byte[] { 5 });
+                DbTransaction tr = db.StartTransaction();
+                Assert.True(db.FamilyFileTable.Remove(family, tr));
+                db.CommitTransaction(tr);
+                Assert.Empty(db.ExecQuery("select GUID from FamilyFile where GUID='" + family.Guid + "'").Rows);
+            }
+        }
+
+        [Fact]
         public void FamilyFileAndImagesComeBackFromTheLibrary()
         {
             using (SqliteDatabase db = NewLibrary())
