@@ -137,7 +137,7 @@ namespace WeldeRex
         public Image Get2DImg(DbFamily Family)
         {
             Image retImg = null;
-            System.Data.DataTable dt = sqliteDb.ExecQuery(string.Format("select TwoDImg from FamilyImg where GUID='{0}'"
+            System.Data.DataTable dt = sqliteDb.ExecQuery(string.Format("select TwoDImg from FamilyImg where GUID='{0}' and TwoDImg is not null"
                 , Family.Guid.ToString()));
             if (dt != null && dt.Rows.Count > 0)
             {
@@ -162,9 +162,9 @@ namespace WeldeRex
             {
                 command.CommandText = string.Format("update FamilyImg set LargeImg=@LargeImg where GUID='{1}'", "@LargeImg", family.Guid.ToString());
                 byte[] buffer = null;
-                // Whether bytes are written depends on family.Image, not on img; when family.Image
-                // is null the column is set to null whatever img holds.
-                if (family.Image != null)
+                // Whether bytes are written depends on img; when img is null the column is set
+                // to null.
+                if (img != null)
                 {
                     MemoryStream memoryStream = new MemoryStream();
                     img.Save(memoryStream, System.Drawing.Imaging.ImageFormat.Jpeg);
@@ -191,7 +191,7 @@ namespace WeldeRex
             {
                 command.CommandText = string.Format("update FamilyImg set SmallImg=@SmallImg where GUID='{1}'", "@SmallImg", family.Guid.ToString());
                 byte[] buffer = null;
-                if (family.Image != null)
+                if (img != null)
                 {
                     MemoryStream memoryStream = new MemoryStream();
                     img.Save(memoryStream, System.Drawing.Imaging.ImageFormat.Jpeg);
@@ -218,7 +218,7 @@ namespace WeldeRex
             {
                 command.CommandText = string.Format("update FamilyImg set TwoDImg=@TwoDImg where GUID='{1}'", "@TwoDImg", family.Guid.ToString());
                 byte[] buffer = null;
-                if (family.Image != null)
+                if (img != null)
                 {
                     MemoryStream memoryStream = new MemoryStream();
                     img.Save(memoryStream, System.Drawing.Imaging.ImageFormat.Jpeg);
@@ -243,7 +243,7 @@ namespace WeldeRex
         {
             try
             {
-                sqliteDb.ExecuteCommand("Delete FamilyImg where GUID='" + family.Guid.ToString() + "';", tr);
+                sqliteDb.ExecuteCommand("Delete from FamilyImg where GUID='" + family.Guid.ToString() + "';", tr);
                 return true;
             }
             catch (Exception ex)

@@ -147,6 +147,21 @@ namespace WelviVio.Tests
         }
 
         [Fact]
+        public void TwoDImageStoredAfterTheLargeOneComesBack()
+        {
+            using (SqliteDatabase db = NewLibrary())
+            {
+                var family = new DbFamily("Damper", null, Guid.NewGuid());
+                var images = (SqliteFamilyImgTable)db.FamilyImgTable;
+                DbTransaction tr = db.StartTransaction();
+                images.AddLargeImg(family, new Bitmap(8, 8), tr);
+                images.Add2DImg(family, new Bitmap(4, 4), tr);
+                db.CommitTransaction(tr);
+                Assert.Equal(4, db.FamilyImgTable.Get2DImg(family).Width);
+            }
+        }
+
+        [Fact]
         public void LibraryFamilyLoadsIntoTheDocumentOnce()
         {
             using (SqliteDatabase db = NewLibrary())
