@@ -74,8 +74,8 @@ namespace WeldeRex
                     cmd.Parameters.Add(sqlPara);
                     cmd.ExecuteNonQuery();
                     // This runs only after the insert succeeds. The in-memory key name is then
-                    // overwritten with the category's, even when the family supplied its own.
-                    family.KeyName = category.KeyName;
+                    // set to the key name that was written to the row.
+                    family.KeyName = keyname;
                     family.SetDatabase(_db);
                 }
                 flag = true;
@@ -274,8 +274,8 @@ namespace WeldeRex
         }
 
         /// <summary>
-        /// Turns each result row into a DbFamily attached to this database. Every row must carry
-        /// non-null thumbnail bytes, because the cast and new Bitmap throw otherwise.
+        /// Turns each result row into a DbFamily attached to this database. A row without
+        /// thumbnail bytes gets a null image.
         /// </summary>
         private List<DbFamily> ToFamilyList(DataTable dt)
         {
@@ -284,10 +284,15 @@ namespace WeldeRex
             {
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
-                    MemoryStream ms = new MemoryStream((byte[])dt.Rows[i][StringTable.qian(13892)]);
-                    // The Bitmap reads from the MemoryStream, which is never disposed, so the
-                    // stream stays alive for as long as the image does.
-                    Image img = new Bitmap(ms);
+                    byte[] imgBytes = dt.Rows[i][StringTable.qian(13892)] as byte[];
+                    Image img = null;
+                    if (imgBytes != null)
+                    {
+                        MemoryStream ms = new MemoryStream(imgBytes);
+                        // The Bitmap reads from the MemoryStream, which is never disposed, so the
+                        // stream stays alive for as long as the image does.
+                        img = new Bitmap(ms);
+                    }
                     DbFamily family = new DbFamily(dt.Rows[i][StringTable.qian(13914)].ToString().Trim(), img, new Guid(dt.Rows[i][StringTable.qian(13938)].ToString()));
                     family.Limit = Convert.ToBoolean(dt.Rows[i][StringTable.qian(9944)].ToString());
                     family.Version = dt.Rows[i][StringTable.qian(5664)].ToString().Trim();
