@@ -313,9 +313,8 @@ namespace WeldeRex
                     cmd += string.Format("{0} {1},", source.Columns[i].ColumnName.Trim(), str);
                 }
 
-                // This adds a second primary key clause on Guid after the one given to the first
-                // column.
-                cmd += "PRIMARY KEY(" + "Guid" + "))";
+                // The trailing comma after the last column is dropped and the statement closed.
+                cmd = cmd.TrimEnd(',') + ")";
                 if (_database.ExecuteCommand(cmd, tran))
                 {
                     return true;
@@ -517,8 +516,7 @@ namespace WeldeRex
                 }
 
                 FamilyManager fmm = familyDoc.FamilyManager;
-                // When the tag parameter already exists, Commit is never reached and the
-                // transaction stays open.
+                // The transaction is committed whether or not the tag parameter is added.
                 Transaction tr = new Transaction(familyDoc, "族中族类型标识(2)");
                 tr.Start();
                 try
@@ -543,14 +541,17 @@ namespace WeldeRex
                                     BuiltInParameterGroup.PG_DATA,
                                     ParameterType.Text, false);
                             fmm.Set(dparameter, family.Guid.ToString());
-                            tr.Commit();
                         }
                     }
-
+                    tr.Commit();
                 }
                 catch
                 {
                     tr.RollBack();
+                }
+                finally
+                {
+                    tr.Dispose();
                 }
             }
 
