@@ -24,8 +24,8 @@ namespace WeldeRex
         public bool AddLargeImg(DbFamily family ,System.Drawing.Image img, DbTransaction tr)
         {           
             byte[] imgByte = null;            
-            // With no image, imgByte stays null and that null is passed as the Img parameter
-            // value.
+            // With no image, imgByte stays null and a database null is passed as the Img
+            // parameter value.
             if(img!=null)
             {
                 MemoryStream ms = new MemoryStream();
@@ -42,8 +42,8 @@ namespace WeldeRex
                 // The Guid is formatted into the SQL text, while the image bytes go in as the @Img
                 // parameter.
                 cmd.CommandText = string.Format("INSERT INTO FamilyLargeCaptureImages(Guid ,{1}) VALUES ('{0}',@{1});", family.Guid.ToString(), "Img");
-                SqlParameter pa = new SqlParameter("Img", DbType.Binary);
-                pa.Value = imgByte;
+                SqlParameter pa = new SqlParameter("Img", SqlDbType.VarBinary);
+                pa.Value = (object)imgByte ?? DBNull.Value;
                 cmd.Parameters.Add(pa);
                 cmd.ExecuteNonQuery();
             }
@@ -63,8 +63,8 @@ namespace WeldeRex
                 cmd.Transaction = (SqlTransaction)tr;
                 // Same as AddLargeImg, but it targets the separate 2D table.
                 cmd.CommandText = string.Format("INSERT INTO FamilyLargeCaptureImages2D(Guid ,{1}) VALUES ('{0}',@{1});", family.Guid.ToString(), "Img");
-                SqlParameter pa = new SqlParameter("Img", DbType.Binary);
-                pa.Value = imgByte;
+                SqlParameter pa = new SqlParameter("Img", SqlDbType.VarBinary);
+                pa.Value = (object)imgByte ?? DBNull.Value;
                 cmd.Parameters.Add(pa);
                 cmd.ExecuteNonQuery();
             }
@@ -98,12 +98,12 @@ namespace WeldeRex
                 cmd.Transaction = (SqlTransaction)tr;
                 cmd.CommandText = string.Format("INSERT INTO FamilyLargeCaptureImages(Guid ,{1}, {2}) VALUES ('{0}',@{1}, @{2});", family.Guid.ToString(), "Img", "Img2D");
 
-                SqlParameter pa = new SqlParameter("Img", DbType.Binary);
-                pa.Value = imgByte;
+                SqlParameter pa = new SqlParameter("Img", SqlDbType.VarBinary);
+                pa.Value = (object)imgByte ?? DBNull.Value;
                 cmd.Parameters.Add(pa);
 
-                SqlParameter pa2 = new SqlParameter("Img2D", DbType.Binary);
-                pa2.Value = imgByte2D;
+                SqlParameter pa2 = new SqlParameter("Img2D", SqlDbType.VarBinary);
+                pa2.Value = (object)imgByte2D ?? DBNull.Value;
                 cmd.Parameters.Add(pa2);
 
                 cmd.ExecuteNonQuery();
@@ -146,7 +146,7 @@ namespace WeldeRex
                 // Runs without a transaction, so it commits on its own, apart from any caller
                 // transaction.
                 cmd.CommandText = string.Format("UPDATE FamilyLargeCaptureImages Set {0} =@{0} where Guid = '{1}'", "Img", family.Guid.ToString());
-                SqlParameter pa = new SqlParameter("Img", DbType.Binary);
+                SqlParameter pa = new SqlParameter("Img", SqlDbType.VarBinary);
                 byte[] imgByte = null;
                 if (img != null)
                 {
@@ -154,7 +154,7 @@ namespace WeldeRex
                     img.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
                     imgByte = ms.ToArray();
                 }
-                pa.Value = imgByte;
+                pa.Value = (object)imgByte ?? DBNull.Value;
                 cmd.Parameters.Add(pa);
                 int res = cmd.ExecuteNonQuery();
                 // ExecuteNonQuery returns the affected row count. An unknown Guid gives 0 and
@@ -174,7 +174,7 @@ namespace WeldeRex
                 // Writes to FamilySmallCaptureImages. No Add method in this class inserts into
                 // that table.
                 cmd.CommandText = string.Format("UPDATE FamilySmallCaptureImages Set {0} =@{0} where Guid = '{1}'", "Img", family.Guid.ToString());
-                SqlParameter pa = new SqlParameter("Img", DbType.Binary);
+                SqlParameter pa = new SqlParameter("Img", SqlDbType.VarBinary);
                 byte[] imgByte = null;
                 if (img != null)
                 {
@@ -182,7 +182,7 @@ namespace WeldeRex
                     img.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
                     imgByte = ms.ToArray();
                 }
-                pa.Value = imgByte;
+                pa.Value = (object)imgByte ?? DBNull.Value;
                 cmd.Parameters.Add(pa);
                 int res = cmd.ExecuteNonQuery();
                 if (res != -1)
@@ -198,7 +198,7 @@ namespace WeldeRex
             using (SqlCommand cmd = (SqlCommand)this._database.Connection.CreateCommand())
             {
                 cmd.CommandText = string.Format("UPDATE FamilyLargeCaptureImages2D Set {0} =@{0} where Guid = '{1}'", "Img", family.Guid.ToString());
-                SqlParameter pa = new SqlParameter("Img", DbType.Binary);
+                SqlParameter pa = new SqlParameter("Img", SqlDbType.VarBinary);
                 byte[] imgByte = null;
                 if (img != null)
                 {
@@ -206,7 +206,7 @@ namespace WeldeRex
                     img.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
                     imgByte = ms.ToArray();
                 }
-                pa.Value = imgByte;
+                pa.Value = (object)imgByte ?? DBNull.Value;
                 cmd.Parameters.Add(pa);
                 int res = cmd.ExecuteNonQuery();
                 if (res != -1)
