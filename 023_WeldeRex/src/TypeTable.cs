@@ -472,13 +472,10 @@ namespace WeldeRex
                             FamilyParameter newParam = famManager.AddParameter("徽有北风-族ID", BuiltInParameterGroup.PG_TEXT, Autodesk.Revit.DB.ParameterType.Text, false);
                             // 为参数设置值
                             famManager.Set(newParam, _family.Guid.ToString());
-
-                            // Commit happens only when the ID parameter was just added. If it
-                            // already exists, or the document is not a family document, the
-                            // transaction is neither committed nor rolled back here.
-                            trans1.Commit();
                         }
                     }
+                    // The transaction is committed whether or not the ID parameter was added.
+                    trans1.Commit();
                 }
                 catch
                 {
@@ -579,9 +576,8 @@ namespace WeldeRex
                     {
                         if (famManager.get_Parameter("徽有北风-族ID") == null)
                         {
-                            // EditValve is set only when the ID parameter is added. If the family
-                            // already has it, the new type is not reloaded into the project unless
-                            // something else sets the flag.
+                            // EditValve is also set after the new type is created, so the family
+                            // is reloaded into the project whether or not the parameter is added here.
                             EditValve = true;
                             // 添加参数:徽有北风-族ID
                             FamilyParameter newParam = famManager.AddParameter("徽有北风-族ID", BuiltInParameterGroup.PG_TEXT, Autodesk.Revit.DB.ParameterType.Text, false);
@@ -596,6 +592,7 @@ namespace WeldeRex
                     }
                     // 这个操作会自动的添加一些类型，添加类型后会自动修改已存在的类型，为新添加的类型添加参数值，所以要先在前面添加参数
                     famManager.NewType(_typeName);
+                    EditValve = true;
 
                     // 经过增加类型的操作，类型会激活，然后比对参数表信息为族添加参数
                     // 用sql语句按类型名查询该类型的一行参数值
