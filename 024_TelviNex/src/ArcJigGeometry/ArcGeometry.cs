@@ -21,8 +21,8 @@ namespace ArcJigGeometry
         {
             try
             {
-                // If the three points are collinear the solver divides by zero; the center cast
-                // then throws or goes wrong, and the catch turns that into false.
+                // If the three points are collinear the solver divides by zero; the checked center
+                // cast then throws, and the catch turns that into false.
                 CircleSolver circle = CircleSolver.FromThreePoints(ptStart, ptEnd, ptOnArc);
 
                 XYZ start = new XYZ(ptStart.X, ptStart.Y, 0.0);
@@ -89,8 +89,8 @@ namespace ArcJigGeometry
 
                 // The cast to int truncates toward zero, so the center can be off by up to one
                 // pixel and the radius follows from that rounded center.
-                circle.Center.X = (int)(numX / denom);
-                circle.Center.Y = (int)(numY / denom);
+                circle.Center.X = checked((int)(numX / denom));
+                circle.Center.Y = checked((int)(numY / denom));
 
                 // The radius is measured to p1 only, so p2 and p3 can lie slightly off the circle
                 // after the rounding.
