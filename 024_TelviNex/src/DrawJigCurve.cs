@@ -247,6 +247,7 @@ namespace TelviNex
 			catch (Exception)
 			{
 				xArc3PtJig.Dispose();
+				return Result.Failed;
 			}
 			return Result.Succeeded;
 		}
@@ -298,6 +299,7 @@ namespace TelviNex
 			catch (Exception)
 			{
 				xArcJig.Dispose();
+				return Result.Failed;
 			}
 			return Result.Succeeded;
 		}
