@@ -43,14 +43,22 @@ namespace TelviNex
             }
 
             // Start a non-cancellable state for a transaction
-            Transaction t = new Transaction(uidoc.Document);
-            t.Start("创建线");
-            // Arc.Create takes the two ends first and then the point on the arc, which sets which
-            // way it bulges.
-            Arc arc = Arc.Create(start, end,mid);
-            uidoc.Document.Create.NewDetailCurve(uidoc.ActiveView, arc);
-            t.Commit();
-            m_Jig.Dispose();
+            try
+            {
+                using (Transaction t = new Transaction(uidoc.Document))
+                {
+                    t.Start("创建线");
+                    // Arc.Create takes the two ends first and then the point on the arc, which sets which
+                    // way it bulges.
+                    Arc arc = Arc.Create(start, end,mid);
+                    uidoc.Document.Create.NewDetailCurve(uidoc.ActiveView, arc);
+                    t.Commit();
+                }
+            }
+            finally
+            {
+                m_Jig.Dispose();
+            }
             return Result.Succeeded;
         }
     }

@@ -94,6 +94,15 @@ namespace WelviVio.Tests
         }
 
         [Fact]
+        public void Jig3PtArcThroughCollinearPointsFailsAndLeavesNoTransactionOpen()
+        {
+            var data = Open(Pt(0, 0) + Pt(4000, 0) + Pt(2000, 0));
+            Assert.ThrowsAny<Autodesk.Revit.Exceptions.ArgumentException>(() => Run(new Jig3PtArc(), data));
+            Assert.False(data.Application.ActiveUIDocument.Document.IsModifiable);
+            Assert.Empty(NewCurves(data));
+        }
+
+        [Fact]
         public void JigArcSnapsTheEndOntoTheCircleAndTakesTheArcOnTheNearSide()
         {
             var data = Open(Pt(0, 0) + Pt(2000, 0) + Pt(0, 3000));
