@@ -403,9 +403,16 @@ namespace TelviNex
                 System.Drawing.Graphics g = paintEventArgs.Graphics;
                 // The arc through start, end and the cursor is previewed in screen space;
                 // collinear points make ArcGeometry fail.
-                XArc2D arc = new XArc2D(ptStart, ptEnd, ptOnCurve);
-                XGraphics gra = new XGraphics(g, JigPen);
-                arc.Draw(gra);
+                try
+                {
+                    XArc2D arc = new XArc2D(ptStart, ptEnd, ptOnCurve);
+                    XGraphics gra = new XGraphics(g, JigPen);
+                    arc.Draw(gra);
+                }
+                catch
+                {
+
+                }
             }
         }
 
