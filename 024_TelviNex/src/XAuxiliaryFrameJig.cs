@@ -105,11 +105,10 @@ namespace TelviNex
                 base.Draw(paintEventArgs);
                 if (!m_ptCur.IsEmpty)
                 {
-                    // (1, tan a) normalised is (cos a, sin a) for |a| < 90, and yVector is its
-                    // perpendicular. Example: angle 30 gives xVector (0.866, 0.5, 0). At exactly
-                    // 90 degrees the tangent blows up and the direction degenerates.
-                    xVector = new XYZ(1, Math.Tan(angle * Math.PI / 180), 0).Normalize(); 
-                    yVector = new XYZ(-Math.Tan(angle * Math.PI / 180), 1, 0).Normalize();
+                    // xVector is (cos a, sin a) for any angle, and yVector is its
+                    // perpendicular. Example: angle 30 gives xVector (0.866, 0.5, 0).
+                    xVector = new XYZ(Math.Cos(angle * Math.PI / 180), Math.Sin(angle * Math.PI / 180), 0).Normalize(); 
+                    yVector = new XYZ(-Math.Sin(angle * Math.PI / 180), Math.Cos(angle * Math.PI / 180), 0).Normalize();
 
                     XGraphics xGraphic = new XGraphics(paintEventArgs.Graphics, JigPen);
 
