@@ -83,11 +83,13 @@ namespace TelviNex
                     // The typed value is taken as millimetres and divided by 304.8 to get Revit
                     // internal feet, so typing 1000 gives an offset of about 3.281 ft along the
                     // cursor direction.
-                    double dlzInput = Convert.ToDouble(strInput)/304.8;
+                    double dlzInput;
+                    bool bValidInput = double.TryParse(strInput, out dlzInput);
+                    dlzInput = dlzInput/304.8;
                     // If the cursor sits exactly on the base point this direction has zero length,
                     // and the resulting point depends on what Normalize returns for a zero vector.
                     XYZ vDir = (wPt - BasePoint).Normalize();
-                    PickPoint = BasePoint + vDir * dlzInput;
+                    PickPoint = bValidInput ? BasePoint + vDir * dlzInput : null;
                 }
                 else
                 {
