@@ -178,7 +178,13 @@ namespace TelviNex
                     string _sInputValue = m_prompDlg.GetInputValue();
                     // The typed value is in millimetres and Revit works in feet. For example, 3000
                     // mm becomes about 9.8425 ft.
-                    double _inputValue = WelviVio.LIB.NumbericTools.mmToFeet(Convert.ToDouble(_sInputValue));
+                    double _dInput;
+                    if (!double.TryParse(_sInputValue, out _dInput))
+                    {
+                        JigStage = EStage.eNoOper;
+                        return null;
+                    }
+                    double _inputValue = WelviVio.LIB.NumbericTools.mmToFeet(_dInput);
 
                     XYZ vecTemp = (_InputPoint - StartPoint).Normalize();
 
@@ -192,7 +198,7 @@ namespace TelviNex
                 }
             }
             // As in PickStartPoint, the stage is cleared on every path. The returned value is null
-            // only for a cancel without typed input.
+            // only for a cancel without valid typed input.
             JigStage = EStage.eNoOper;
             return EndPoint;
         }
