@@ -129,6 +129,7 @@ namespace TelviNex
             }
             catch
             {
+                EndPoint = null;
             }
 
             JigStage = EStage.eNoOper;
