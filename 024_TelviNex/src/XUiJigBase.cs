@@ -139,11 +139,10 @@ namespace TelviNex
                 // > 0) gives 3π/2, upward gives π/2.
                 return (dy > 0 ? 4.71238898038469 : 1.5707963267948966);
             }
-            double tan = (double)dy / (double)dx;
-            // Screen Y grows downward, so the slope is negated. Atan only returns -π/2..π/2, so
-            // the result is folded into 0..2π but never lands in the left half-plane. For example,
-            // (-1,-1) gives π/4, not 3π/4.
-            double angle = Math.Atan(-tan);
+            // Screen Y grows downward, so the Y component is negated. Atan2 covers all four
+            // quadrants, and the result is folded into 0..2π. For example,
+            // (-1,-1) gives 3π/4.
+            double angle = Math.Atan2(-(double)dy, (double)dx);
             if (angle < 0.0)
             {
                 angle += 6.283185307179586;

@@ -212,13 +212,13 @@ namespace WelviVio.Tests
                 Same(P(snappedX, snappedY), snapped);
         }
 
-        /// <summary>Screen angles count from +X anticlockwise with Y down; a direction in the left half is turned
-        /// round into the right half (up-left gives 7/4 pi, as down-right).</summary>
+        /// <summary>Screen angles count from +X anticlockwise with Y down, in all four quadrants (up-left gives
+        /// 3/4 pi).</summary>
         [Theory]
         [InlineData(0, 10, 3 * Math.PI / 2)]
         [InlineData(0, -10, Math.PI / 2)]
         [InlineData(10, -10, Math.PI / 4)]
-        [InlineData(-10, -10, 7 * Math.PI / 4)]
+        [InlineData(-10, -10, 3 * Math.PI / 4)]
         public void TwoPointAngleOnScreen(int dx, int dy, double angle)
         {
             var from = new System.Drawing.Point(100, 100);
