@@ -384,7 +384,7 @@ namespace WelviVio.MEP
                     subtrans1.Start();
                     // A full circle from 0 to 2π in the XY plane, at the Z of the insert point.
                     Arc arc = doc.CreatHYArc(insert, radius, 0, 2 * Math.PI, XYZ.BasisX, XYZ.BasisY);
-                    detCurveIns = doc.CreatHYDetailCurve(arc);
+                    detCurveIns = doc.Create.NewDetailCurve(view, arc);
                     subtrans1.Commit();
                 }
             }
@@ -395,7 +395,7 @@ namespace WelviVio.MEP
                 {
                     subtrans2.Start();
                     Arc arc = doc.CreatHYArc(insert, radius, 0, 2 * Math.PI, XYZ.BasisX, XYZ.BasisY);
-                    detCurveIns = doc.CreatHYDetailCurve(arc);
+                    detCurveIns = doc.Create.NewDetailCurve(view, arc);
                     subtrans2.Commit();
                 }
             }
