@@ -378,7 +378,11 @@ namespace WelviVio.MEP
             else
             {
                 // The parent folder is created on a first save.
-                System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(filename));
+                string folder = System.IO.Path.GetDirectoryName(filename);
+                if (!string.IsNullOrEmpty(folder))
+                {
+                    System.IO.Directory.CreateDirectory(folder);
+                }
                 xe = new XElement("ProjectAutomationOption");
             }
 
