@@ -138,5 +138,16 @@ namespace WelviVio.Tests
             Assert.Equal(0.384287, duct.Rm, 5);
             Assert.Equal(3.84287, duct.FrictionalResistance, 4);
         }
+
+        /// <summary>A cross's part 2 is its second side: its coefficient goes there, the first side's stays.</summary>
+        [Fact]
+        public void CrossTakesPartTwoAsTheSecondSideCoefficient()
+        {
+            HYCross cross = new HYCross();
+            cross.SetCoeffient(0.4, 1);
+            cross.SetCoeffient(1.3, 2);
+            Assert.Equal(0.4, cross.SideCoefficient);
+            Assert.Equal(1.3, cross.Side2Coefficient);
+        }
     }
 }

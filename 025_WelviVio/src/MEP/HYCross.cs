@@ -72,7 +72,7 @@ namespace WelviVio.MEP
         {
             if (partIndex == 2)
             {
-                SideCoefficient = coef;
+                Side2Coefficient = coef;
                 return;
             }
             base.SetCoeffient(coef, partIndex);
