@@ -149,5 +149,16 @@ namespace WelviVio.Tests
             Assert.Equal(0.4, cross.SideCoefficient);
             Assert.Equal(1.3, cross.Side2Coefficient);
         }
+
+        /// <summary>The main range bounds a rectangular duct's large side (width), the side range its small side.</summary>
+        [Fact]
+        public void RectangularSpecsTakeTheMainRangeOnTheWidth()
+        {
+            var specs = new HYDuctSpecifications(new[] { 800, 400 }.Select(w => new HYDuctSpecification { Size = new HYTubeSize(HYTubeShape.Rectangular, w, 320) }));
+            var option = new HYDuctSystemOption { MainRangeEnable = true, MainRange = new HYRange(700, 900) };
+            Assert.True(specs.FilterRectangularSpecs(option, out var mainSize, out var sideSize));
+            Assert.Equal(800, Assert.Single(mainSize).Size.Width);
+            Assert.Equal(2, sideSize.Count());
+        }
     }
 }

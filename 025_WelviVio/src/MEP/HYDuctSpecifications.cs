@@ -183,7 +183,7 @@ namespace WelviVio.MEP
             if (Option.MainRangeEnable)//是否按主截面区间筛选
             {
                 mainSize = from spec in rectFactors
-                           where Option.MainRange.Test(spec.Size.Height) == 0
+                           where Option.MainRange.Test(spec.Size.Width) == 0
                            orderby spec.Size descending
                            select spec;
             }
