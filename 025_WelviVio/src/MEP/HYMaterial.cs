@@ -110,22 +110,21 @@ namespace WelviVio.MEP
         public void WriteXml(XElement xe)
         {
             // Errors are swallowed. XAttribute throws on a null value, so a null Annotate, Segment
-            // or Schedule stops the write part way, and xe is left without a Specifications child.
+            // or Schedule is written as an empty string.
             try
             {
                 xe.Add(
                    new XAttribute("Name", Name),
                    new XAttribute("TubeType", TubeType),
-                   new XAttribute("Annotate", Annotate),
+                   new XAttribute("Annotate", Annotate ?? string.Empty),
                    new XAttribute("Roughness", Roughness),
-                   new XAttribute("Segment", Segment),
-                   new XAttribute("Schedule", Schedule)
+                   new XAttribute("Segment", Segment ?? string.Empty),
+                   new XAttribute("Schedule", Schedule ?? string.Empty)
                    );
 
                 XElement xeSpecification = new XElement("Specifications");
-                // A null Specifications throws here, after the attributes have already been added
-                // to xe.
-                foreach (HYPipeSpecification k in Specifications)
+                // A null Specifications is written as an empty Specifications element.
+                foreach (HYPipeSpecification k in Specifications ?? new HYPipeSpecifications())
                 {
                     XElement xeElement = new XElement("element");
                     k.WriteXml(xeElement);
