@@ -160,5 +160,23 @@ namespace WelviVio.Tests
             Assert.Equal(800, Assert.Single(mainSize).Size.Width);
             Assert.Equal(2, sideSize.Count());
         }
+
+        /// <summary>A range written where the decimal separator is a comma reads back the same.</summary>
+        [Fact]
+        public void RangeTextReadsBackUnderACommaCulture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                HYRange range = HYRange.FromString(new HYRange(1.5, 2.25).ToString());
+                Assert.Equal(1.5, range.Min);
+                Assert.Equal(2.25, range.Max);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
     }
 }

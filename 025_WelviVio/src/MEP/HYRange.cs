@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml.Linq;
 
 namespace WelviVio.MEP
@@ -175,8 +176,8 @@ namespace WelviVio.MEP
 
         public override string ToString()
         {
-            // Two decimals in the current culture; FromString parses this text back.
-            return this.m_Min.ToString("F2") + "," + this.m_Max.ToString("F2");
+            // Two decimals in the invariant culture; FromString parses this text back.
+            return this.m_Min.ToString("F2", CultureInfo.InvariantCulture) + "," + this.m_Max.ToString("F2", CultureInfo.InvariantCulture);
         }
         public static HYRange FromString(string str)
         {
@@ -186,8 +187,8 @@ namespace WelviVio.MEP
                 // Only the first two comma-separated parts are used. Null text, fewer than two
                 // parts or unparsable numbers give the unset (0, 0) range instead of an exception.
                 string[] strs = str.Split(',');
-                min = double.Parse(strs[0]);
-                max = double.Parse(strs[1]);
+                min = double.Parse(strs[0], CultureInfo.InvariantCulture);
+                max = double.Parse(strs[1], CultureInfo.InvariantCulture);
                 return new HYRange(min, max);
             }
             catch
