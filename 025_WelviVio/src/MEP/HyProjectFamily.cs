@@ -202,6 +202,7 @@ namespace WelviVio.MEP
                     fDoc.ExportImage(imgOpt);
                     imgUrl = imgOpt.FilePath + ".png";
                 }
+                fDoc.Close(false);
             }
             else
             {
