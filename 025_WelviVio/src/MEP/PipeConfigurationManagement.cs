@@ -216,7 +216,7 @@ namespace WelviVio.MEP
                 else if (typeNum == 2)
                     familyName = "AB-等径3通";
                 else if (typeNum == 31)
-                    familyName = "AC-斜四通";
+                    familyName = "AC-斜三通";
                 else if (typeNum == 32)
                     familyName = "AD-斜四通";
                 else if (typeNum == 41)
