@@ -19,13 +19,16 @@ namespace WelviVio.MEP
             string sharedParamsPath)
         {
             // When the application has no shared parameter file set, or the file at the path is
-            // missing, an empty file is written there and made current. Otherwise the
+            // missing, the path is made current, an empty file being written there only if none exists. Otherwise the
             // application's existing file is opened, which need not be sharedParamsPath.
             if(app.SharedParametersFilename.Length == 0 || !System.IO.File.Exists(sharedParamsPath))
             {
-                System.IO.StreamWriter streamWriter =
-                    new System.IO.StreamWriter(sharedParamsPath);
-                streamWriter.Close();
+                if (!System.IO.File.Exists(sharedParamsPath))
+                {
+                    System.IO.StreamWriter streamWriter =
+                        new System.IO.StreamWriter(sharedParamsPath);
+                    streamWriter.Close();
+                }
 
                 app.SharedParametersFilename = sharedParamsPath;
 
@@ -86,7 +89,7 @@ namespace WelviVio.MEP
             if (sharedParamsDefinition == null)
             {
                 ExternalDefinitionCreationOptions options = new ExternalDefinitionCreationOptions(sharedGroupName, sharedGroupType);
-                options.Visible = false;
+                options.Visible = visible;
                 sharedParamsDefinition = sharedGroup.Definitions.Create(options);
             }
             return sharedParamsDefinition;
@@ -124,9 +127,16 @@ namespace WelviVio.MEP
                 try
                 {
                     Binding binding = uiApp.Application.Create.NewInstanceBinding((CategorySet)categories);
-                    // Insert returns false without throwing when the definition is already bound,
-                    // and the subtransaction still commits.
-                    doc.ParameterBindings.Insert(sharedParamDefinition, binding);
+                    // Insert returns false without throwing when the definition is already bound;
+                    // the category is then added to the existing binding.
+                    if (!doc.ParameterBindings.Insert(sharedParamDefinition, binding))
+                    {
+                        ElementBinding existing = (ElementBinding)doc.ParameterBindings.get_Item(sharedParamDefinition);
+                        CategorySet boundCategories = existing.Categories;
+                        boundCategories.Insert(category);
+                        existing.Categories = boundCategories;
+                        doc.ParameterBindings.ReInsert(sharedParamDefinition, existing);
+                    }
                 }
                 catch (Exception ex)
                 {
@@ -174,10 +184,18 @@ namespace WelviVio.MEP
             DefinitionFile sharedParamsFile =
                 CreateSharedParams(app,                  
                     sharedParamsPath);
+            if (sharedParamsFile == null)
+            {
+                return;
+            }
 
             var sharedParamsGroup =
                 GetOrCreateSharedParamsGroup(sharedParamsFile,
                     sharedParamsGroupName);
+            if (sharedParamsGroup == null)
+            {
+                return;
+            }
 
             var visible = category.AllowsBoundParameters;
 
