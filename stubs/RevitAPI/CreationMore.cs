@@ -14,6 +14,7 @@ namespace Autodesk.Revit.Creation
 	/// <summary>The face of a host an opening is cut from.</summary>
 	public enum eRefFace
 	{
+		CenterY = 0,
 		Top = 2,
 		Left = 4
 	}

@@ -104,7 +104,7 @@ namespace SeltaZo.DbOpening
                 curveArray.Append(line4);
                 // The four lines must join end to end as a single closed loop in this order
                 // (p1-p2-p3-p4-p1), or opening creation fails.
-                Opening opening = doc.Create.NewOpening(element, curveArray, Autodesk.Revit.Creation.eRefFace.Top);
+                Opening opening = doc.Create.NewOpening(element, curveArray, Autodesk.Revit.Creation.eRefFace.CenterY);
 
                 // Distances are measured from the transformed corners, so p1-p2 is the vertical
                 // size (2 × half_y) and p1-p4 is the size along the beam (2 × half_x).
@@ -316,7 +316,10 @@ namespace SeltaZo.DbOpening
             }
             catch (Exception)
             {
-                trans.RollBack();
+                if (trans.HasStarted())
+                {
+                    trans.RollBack();
+                }
                 elemPreview = null;
                 return false;
             }
