@@ -186,7 +186,10 @@ namespace SeltaZo.DbOpening
 			}
 			catch (Exception)
 			{
-				transaction.RollBack();
+				if (transaction.GetStatus() == TransactionStatus.Started)
+				{
+					transaction.RollBack();
+				}
 				elemPreview = null;
 				return false;
 			}
