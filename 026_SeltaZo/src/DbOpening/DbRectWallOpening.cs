@@ -204,7 +204,10 @@ namespace SeltaZo.DbOpening
             }
             catch (System.Exception)
             {
-                tran.RollBack();
+                if (tran.GetStatus() == TransactionStatus.Started)
+                {
+                    tran.RollBack();
+                }
                 elemPreview = null;
                 return false;
             }
