@@ -154,8 +154,8 @@ namespace SeltaZo.Opening2D
             {
                 return null;
             }
-            // The name passed here is not used. The first FillPatternElement in the document is
-            // returned, or null if there is none.
+            // The name passed here is not used. The first solid FillPatternElement in the document
+            // is returned, or null if there is none.
             FillPatternElement fillPatternElement = this.GetFillPatternSupport("Solid fill");
             if (fillPatternElement == null)
             {
@@ -188,7 +188,7 @@ namespace SeltaZo.Opening2D
         private FillPatternElement GetFillPatternSupport(string strName)
         {
             FilteredElementCollector source = new FilteredElementCollector(this.m_doc);
-            return source.OfClass(typeof(FillPatternElement)).Cast<FillPatternElement>().FirstOrDefault<FillPatternElement>();
+            return source.OfClass(typeof(FillPatternElement)).Cast<FillPatternElement>().FirstOrDefault<FillPatternElement>(e => e.GetFillPattern().IsSolidFill);
         }
         #endregion
     }

@@ -180,6 +180,9 @@ namespace Autodesk.Revit.DB
 
 		public IList<FillGrid> GetFillGrids() => grids.ToList();
 
+		/// <summary>A pattern of no grids fills solid.</summary>
+		public bool IsSolidFill => grids.Count == 0;
+
 		public bool IsEqual(FillPattern other)
 			=> other != null && other.Name == Name && other.Target == Target && other.grids.Count == grids.Count;
 	}
