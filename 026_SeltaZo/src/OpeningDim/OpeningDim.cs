@@ -166,9 +166,9 @@ namespace SeltaZo.OpeningDim
                 FamilySymbol familySymbol = BradaDor.GetFamilySymbol(strFamilyName, strDirection, doc, BuiltInCategory.OST_GenericAnnotation);
                 if (null == familySymbol)
                 {
-                    // The file name is used as given, without adding an extension, unlike
+                    // The family file extension is added to the file name, as in
                     // GetOpeningDimSymbol.
-                    var fullFilename = Path.Combine(Product.FamilyLocation, RevitVersion.Version, RevitVersion.OpeningDimFolder, strFamilyName);
+                    var fullFilename = Path.Combine(Product.FamilyLocation, RevitVersion.Version, RevitVersion.OpeningDimFolder, strFamilyName + ".rfa");
                     doc.LoadFamily(fullFilename);
                     familySymbol = BradaDor.GetFamilySymbol(strFamilyName, strDirection, doc, BuiltInCategory.OST_GenericAnnotation);
                 }
@@ -225,7 +225,7 @@ namespace SeltaZo.OpeningDim
             string strValue = parameter.AsString();
             string strPattern = StaticString.ID_HIDE_TAG_SIZE_PATTERN;
             // A size matching the hide pattern selects the family variant that hides the tag text.
-            if (Regex.IsMatch(strValue, strPattern))
+            if (Regex.IsMatch(strValue ?? "", strPattern))
             {
                 return true;
             }
@@ -606,9 +606,9 @@ namespace SeltaZo.OpeningDim
                         Parameter parameter = textNoteStyle.GetParameter(BuiltInParameter.TEXT_SIZE);
                         if (null != parameter)
                         {
-                            // Scale / 100 is integer division. At a scale of 250 it gives 2, so
-                            // the size is 0.02 ft. Any scale below 100 gives 0.
-                            double fTextSize = 0.01 * (doc.ActiveView.Scale / 100);
+                            // The size is 0.01 ft for every 100 of scale. At a scale of 250 it
+                            // gives 0.025 ft.
+                            double fTextSize = 0.01 * (doc.ActiveView.Scale / 100.0);
                             parameter.Set(fTextSize);
                         }
 
@@ -714,6 +714,11 @@ namespace SeltaZo.OpeningDim
                 }
                 catch
                 {
+                    BelbeTec.Show(StaticString.ID_SET_OPENING_NUMBER_PARAMETER_ERROR);
+                    if (transCreateAnnotationSymbol.HasStarted())
+                    {
+                        transCreateAnnotationSymbol.RollBack();
+                    }
                 }
             }
 
