@@ -70,9 +70,8 @@ namespace SeltaZo.OpeningProfile
 				num = RoundValue(num);
 				num2 = RoundValue(num2);
 			}
-			// Stored as width X height in feet, which only matches the value passed in when
-			// bIsFeet was false.
-			m_dPoleSize = (num / 304.8).ToString() + "X" + (num2 / 304.8).ToString();
+			// Stored as width X height in feet, whichever unit was passed in.
+			m_dPoleSize = bIsFeet ? (num.ToString() + "X" + num2.ToString()) : ((num / 304.8).ToString() + "X" + (num2 / 304.8).ToString());
 			return num.ToString("F") + "X" + num2.ToString("F");
 		}
 
