@@ -135,6 +135,10 @@ namespace SeltaZo.ProvideData2TrackDim
             }
             catch (System.Exception ex)
             {
+                if (transaction.HasStarted())
+                {
+                    transaction.RollBack();
+                }
                 return null;
             }
         }
