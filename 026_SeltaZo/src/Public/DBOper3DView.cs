@@ -152,7 +152,7 @@ namespace SeltaZo.Public
                 ViewOrientation3D viewOrientation3D = new ViewOrientation3D(viewDir2, upNormalVector, eventNormal);
                 view3D.SetOrientation(viewOrientation3D);
 
-                Parameter nVolume = view3D.get_Parameter(BuiltInParameter.VIEWER_VOLUME_OF_INTEREST_CROP);
+                Parameter nVolume = view3D.get_Parameter(BuiltInParameter.VIEWER_MODEL_CLIP_BOX_ACTIVE);
                 // Turns off the section box crop so the whole model shows.
                 if (!(nVolume is null) && nVolume.AsInteger() == 1)
                 {

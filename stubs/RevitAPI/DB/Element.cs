@@ -154,7 +154,8 @@ namespace Autodesk.Revit.DB
 				return StorageType.String;
 			}
 			if (text.StartsWith("TEXT_STYLE_") || parameterId == BuiltInParameter.TEXT_BACKGROUND || parameterId == BuiltInParameter.TEXT_BOX_VISIBILITY
-				|| parameterId == BuiltInParameter.VIEW_SCALE || parameterId == BuiltInParameter.FAMILY_HOSTING_BEHAVIOR || parameterId == BuiltInParameter.VIEWER_VOLUME_OF_INTEREST_CROP)
+				|| parameterId == BuiltInParameter.VIEW_SCALE || parameterId == BuiltInParameter.FAMILY_HOSTING_BEHAVIOR || parameterId == BuiltInParameter.VIEWER_VOLUME_OF_INTEREST_CROP
+				|| parameterId == BuiltInParameter.VIEWER_MODEL_CLIP_BOX_ACTIVE)
 			{
 				return StorageType.Integer;
 			}
