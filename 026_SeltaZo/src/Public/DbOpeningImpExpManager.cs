@@ -217,7 +217,10 @@ namespace SeltaZo.Public
             }
             catch (Exception)
             {
-                //ignore
+                BelbeTec.Show("导入XML文件出错了", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                openingList.Clear();
+                xmlRead.Close();
+                return false;
             }
 
             xmlRead.Close();
@@ -364,7 +367,8 @@ namespace SeltaZo.Public
                 m_strVersion = strVersion;
                 m_strDesignUser = Convert.ToString(node.Attributes["DesignUser"].Value);
                 m_strDesignDate = Convert.ToString(node.Attributes["DesignDate"].Value);
-                m_strSelectModel = Convert.ToString(node.Attributes["SelectModel"].Value);
+                XmlAttribute xmlAttrSelectModel = node.Attributes["SelectModel"];
+                m_strSelectModel = xmlAttrSelectModel != null ? Convert.ToString(xmlAttrSelectModel.Value) : string.Empty;
             }
             catch (Exception)
             {
