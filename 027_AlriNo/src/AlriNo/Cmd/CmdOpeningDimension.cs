@@ -359,8 +359,9 @@ namespace AlriNo.Cmd
                             {
                                 continue;
                             }
-                            // Unlike the other branches this end point is not flattened to the tag
+                            // As in the other branches this end point is flattened to the tag
                             // level.
+                            pEnd = new XYZ(pEnd.X, pEnd.Y, insertTag.Z);//修改高度为插入点高度
                             pDimDir = (pEnd - insertTag).Normalize();
                             pStart = GetDimStartPoint(direction, pDimDir);
                             if (pStart == null)
@@ -512,12 +513,12 @@ namespace AlriNo.Cmd
             if (datas.m_strHostObject != "墙")
             {
                 // Non-wall hosts use the horizontal perpendicular of the profile direction; walls
-                // cross with X instead.
+                // use the same.
                 direction2 = XYZ.BasisZ.CrossProduct(direction1);
             }
             else
             {
-                direction2 = XYZ.BasisX.CrossProduct(direction1);
+                direction2 = XYZ.BasisZ.CrossProduct(direction1);
             }
             double dWidthHost = datas.m_dHostWidth;
 
