@@ -648,7 +648,8 @@ namespace AlriNo.ConfigForm
                 {
                     foreach (DataGridViewRow dataGridViewRow in sectionGridView.Rows)
                     {
-                        dataGridViewRow.Cells[0].Value = true;
+                        if ((String)dataGridViewRow.Cells[1].Tag != "don't")
+                            dataGridViewRow.Cells[0].Value = true;
                     }
                 }
                 else if (ckbSend.Checked && (!ckbNoSend.Checked))
@@ -657,7 +658,7 @@ namespace AlriNo.ConfigForm
                     {
                         // Here iCount is incremented after the test, so `<` selects the same first
                         // dataGridViewCount rows as in the checked branch.
-                        if (iCount < dataGridViewCount)
+                        if (iCount < dataGridViewCount && (String)dataGridViewRow.Cells[1].Tag != "don't")
                         {
                             dataGridViewRow.Cells[0].Value = true;
                         }
@@ -668,7 +669,7 @@ namespace AlriNo.ConfigForm
                 {
                     foreach (DataGridViewRow dataGridViewRow in sectionGridView.Rows)
                     {
-                        if (iCount >= dataGridViewCount)
+                        if (iCount >= dataGridViewCount && (String)dataGridViewRow.Cells[1].Tag != "don't")
                         {
                             dataGridViewRow.Cells[0].Value = true;
                         }
@@ -725,7 +726,8 @@ namespace AlriNo.ConfigForm
                     {
                         break;
                     }
-                    dataGridViewRow.Cells[0].Value = true;
+                    if ((String)dataGridViewRow.Cells[1].Tag != "don't")
+                        dataGridViewRow.Cells[0].Value = true;
                 }
             }
 
@@ -765,7 +767,7 @@ namespace AlriNo.ConfigForm
                 foreach (DataGridViewRow dataGridViewRow in sectionGridView.Rows)
                 {
                     iCount++;
-                    if (iCount > dataGridViewCount)
+                    if (iCount > dataGridViewCount && (String)dataGridViewRow.Cells[1].Tag != "don't")
                     {
                         dataGridViewRow.Cells[0].Value = true;
                     }
