@@ -100,6 +100,12 @@ namespace AlriNo.ConfigForm
                     else
                     {
                         int selectedIndex = this.comboBox1.SelectedIndex;
+                        if (selectedIndex < 0)
+                        {
+                            WelviVio.Controls.BelbeTec.Show("请选择会签单！");
+                            base.DialogResult = DialogResult.None;
+                            return;
+                        }
                         // views and comboBox1.Items are filled together in the same order in the
                         // Shown handler, so the combo index addresses the matching ViewPlan in
                         // views.
@@ -175,8 +181,9 @@ namespace AlriNo.ConfigForm
 
         private void button2_Click(object sender, EventArgs e)
         {
-            // button2 also carries DialogResult OK from the designer, and clearing closeByoperate
-            // here keeps FormClosed from changing it, so the caller sees OK on cancel too.
+            // button2 also carries DialogResult OK from the designer, so it is replaced with Cancel
+            // here, and clearing closeByoperate keeps FormClosed from changing it.
+            base.DialogResult = DialogResult.Cancel;
             this.closeByoperate = false;
             base.Close();
         }
