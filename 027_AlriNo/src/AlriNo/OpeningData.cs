@@ -179,6 +179,8 @@ namespace AlriNo
                     bar.RefreshProgressBar();
                     if (bar.m_stopTag)
                     {
+                        transaction.RollBack();
+                        bar.Dispose();
                         return false;
                     }
                 }
@@ -196,7 +198,7 @@ namespace AlriNo
 
         /// <summary>
         /// Sorts newest first. A date of 2020-05-02 against 2020-05-01 gives -1, so it comes first.
-        /// Equal dates give 1, and a null other gives -1.
+        /// Equal dates give 0, and a null other gives -1.
         /// </summary>
         public int CompareTo(OpeningData other)
         {
@@ -207,6 +209,10 @@ namespace AlriNo
                 return -1;
             }
             DateTime userTime = Convert.ToDateTime(other.m_strCreateData);
+            if (createTime.CompareTo(userTime) == 0)
+            {
+                return 0;
+            }
             if (createTime.CompareTo(userTime) <= 0)
             {
                 return 1;
