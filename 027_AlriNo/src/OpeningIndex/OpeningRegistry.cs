@@ -15,7 +15,7 @@ namespace OpeningIndex
         private static Dictionary<string, List<Element>> s_dicOpenings = new Dictionary<string, List<Element>>();
 
         /// <summary>
-        /// Maps an opening name to the highest number found for it.
+        /// Maps an opening shape name to the highest number found for it.
         /// </summary>
         private static Dictionary<string, int> s_dicOpeningNumbers = new Dictionary<string, int>();
 
@@ -33,7 +33,7 @@ namespace OpeningIndex
                 WhereElementIsNotElementType();
 
             // One instance is reused for every element. After the loop its m_strOpeningName holds
-            // the name from the last element read, and that name selects the result.
+            // the name from the last element read; the type argument selects the result.
             SeltaZo.OpeningEX.OpeningXData pOpeningXData = new SeltaZo.OpeningEX.OpeningXData();
             if (pOpeningXData != null)
             {
@@ -44,7 +44,7 @@ namespace OpeningIndex
 
                 foreach (var item in s_dicOpeningNumbers.Keys)
                 {
-                    if (item == pOpeningXData.m_strOpeningName)
+                    if (item == type)
                     {
                         return s_dicOpeningNumbers[item];
                     }
@@ -71,21 +71,22 @@ namespace OpeningIndex
             try
             {
                 // The name is split on '*' and the second part is parsed as the number. For
-                // example, a stored 1 and a name "A*7" become 7. The first time a name is seen, 1
-                // is recorded.
-                if (s_dicOpeningNumbers.ContainsKey(openingXData.m_strOpeningName))
+                // example, a stored 1 and a name "A*7" become 7. Numbers are kept per shape (the
+                // part before '*'); the first name of a shape without a number records 1.
+                string[] str_array = openingXData.m_strOpeningName.Split(new string[] { "*" }, StringSplitOptions.RemoveEmptyEntries);
+                string strShape = openingXData.m_strOpeningName.Split('*')[0];
+                int num = 0;
+                if (s_dicOpeningNumbers.ContainsKey(strShape))
                 {
-                    int i = s_dicOpeningNumbers[openingXData.m_strOpeningName];
-                    string[] str_array = openingXData.m_strOpeningName.Split(new string[] { "*" }, StringSplitOptions.RemoveEmptyEntries);
-                    int num = 0;
+                    int i = s_dicOpeningNumbers[strShape];
                     if (Int32.TryParse(str_array[1], out num) && num > i)
                     {
-                        s_dicOpeningNumbers[openingXData.m_strOpeningName] = num;
+                        s_dicOpeningNumbers[strShape] = num;
                     }
                 }
                 else
                 {
-                    s_dicOpeningNumbers.Add(openingXData.m_strOpeningName, 1);
+                    s_dicOpeningNumbers.Add(strShape, str_array.Length > 1 && Int32.TryParse(str_array[1], out num) ? num : 1);
                 }
             }
             catch
