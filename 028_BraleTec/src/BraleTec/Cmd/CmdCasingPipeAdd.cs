@@ -545,15 +545,17 @@ namespace BraleTec.Cmd
                                         + WelviVio.Revit.RevitVersion.Version + "\\" + strFamilyName + ".rfa");
 
             Family family = null;
+            var transLoad = new Transaction(doc, "LoadFamilyFile");
             try
             {
-                var transLoad = new Transaction(doc, "LoadFamilyFile");
                 transLoad.Start();
                 doc.LoadFamily(famFilePath, out family);
                 transLoad.Commit();
             }
             catch (Exception error)
             {
+                if (transLoad.GetStatus() == TransactionStatus.Started)
+                    transLoad.RollBack();
                 WelviVio.Controls.BelbeTec.Show(error.Message);
                 return null;
             }
