@@ -340,9 +340,9 @@ public class CmdOpeningDesignInput : IExternalCommand
 				pickedReferences = selection.PickObjects(ObjectType.Element, selectionFilter, "请选择需要设计的管线（七秒自动确认）");
 				pickCount++;
 			}
-			// The same picked references are resolved against each document in turn, so an ID can
-			// resolve to an unrelated element or to null in a linked document.
-			foreach (Reference item in pickedReferences)
+			// The picked references belong to the host document, so they are resolved only there;
+			// linked documents add nothing in this mode.
+			foreach (Reference item in doc.Equals(cmdData.Application.ActiveUIDocument.Document) ? pickedReferences : new List<Reference>())
 			{
 				Element element = doc.GetElement(item.ElementId);
 				list.Add(element);
@@ -444,7 +444,7 @@ public class CmdOpeningDesignInput : IExternalCommand
 			List<double> floorElevates = OpeningHelper.GetLevelElevations(cmdData.Application.ActiveUIDocument.Document);
 			int index = floorElevates.IndexOf(cmdData.Application.ActiveUIDocument.Document.ActiveView.GenLevel.Elevation);
 			double num = 0.0;
-			num = ((index < floorElevates.Count - 1) ? (floorElevates[index + 1] - floorElevates[index]) : 13.0);
+			num = ((index >= 0 && index < floorElevates.Count - 1) ? (floorElevates[index + 1] - floorElevates[index]) : 13.0);
 			foreach (Document item in docs)
 			{
 				FilteredElementCollector filteredElementCollector = new FilteredElementCollector(item);
