@@ -126,6 +126,7 @@ namespace BraleTec.Cmd
             }
             catch (System.Exception)
             {
+                bResult = false;
             }
             return bResult;
         }
