@@ -173,11 +173,10 @@ namespace BraleTec.ConfigForm
                         return;
                     }
                 }
-                // Finds the table by the node's position. The root's children and the dictionary
-                // must list the tables in the same order.
+                // Finds the table by the node's text, which still holds the old name here.
                 int i = e.Node.Index;
-                string strKey = xmlSnapPipeRuleData.ElementAt(i).Key;
-                List<PipeRuleData> value = xmlSnapPipeRuleData.ElementAt(i).Value;
+                string strKey = e.Node.Text;
+                List<PipeRuleData> value = xmlSnapPipeRuleData[strKey];
                 // A key cannot be changed in place, so the entry is removed and re-added under the
                 // new name with the same row list.
                 xmlSnapPipeRuleData.Remove(strKey);
@@ -195,8 +194,8 @@ namespace BraleTec.ConfigForm
                     }
                 }
                 int i = e.Node.Index;
-                string strKey = xmlSnapCasingRuleData.ElementAt(i).Key;
-                List<CasingRuleData> value = xmlSnapCasingRuleData.ElementAt(i).Value;
+                string strKey = e.Node.Text;
+                List<CasingRuleData> value = xmlSnapCasingRuleData[strKey];
                 xmlSnapCasingRuleData.Remove(strKey);
                 xmlSnapCasingRuleData.Add(e.Label,value);
             }
@@ -435,6 +434,11 @@ namespace BraleTec.ConfigForm
                     // row. Otherwise the user must pick the row to copy.
                     if (dgvData.RowCount <= 1)
                     {
+                        List<PipeRuleData> rules;
+                        if (tvwName.SelectedNode != null && xmlSnapPipeRuleData.TryGetValue(tvwName.SelectedNode.Text, out rules))
+                        {
+                            rules.Add(new PipeRuleData { strDN = "", strD = "", strT = "" });
+                        }
                         dgvData.Rows.Add();
                     }
                     else
@@ -446,6 +450,11 @@ namespace BraleTec.ConfigForm
                 {
                     if (dgvData.RowCount <= 1)
                     {
+                        List<CasingRuleData> rules;
+                        if (tvwName.SelectedNode != null && xmlSnapCasingRuleData.TryGetValue(tvwName.SelectedNode.Text, out rules))
+                        {
+                            rules.Add(new CasingRuleData { strDN = "", strD = "" });
+                        }
                         dgvData.Rows.Add();
                     }
                     else
@@ -485,8 +494,9 @@ namespace BraleTec.ConfigForm
                 }
                 return;
             }
-            // The grid row is removed first. Its cells are still read after removal to find the
-            // matching rule.
+            // The row's position is taken before the grid row is removed, and the rule at that
+            // position is removed.
+            int iRow = Selrow.Index;
             dgvData.Rows.Remove(Selrow);
             if (strType == "圆形套管")
             {
@@ -494,30 +504,8 @@ namespace BraleTec.ConfigForm
                 {
                     if (item.Key == tvwName.SelectedNode.Text)
                     {
-                        foreach (PipeRuleData pipeRuleData in item.Value)
-                        {
-                            // The rule is found by DN, not by position. The first rule whose DN
-                            // matches is removed, so with duplicate DNs the earliest one goes. An
-                            // empty cell matches a rule whose DN is "".
-                            if(Selrow.Cells[0].Value == null)
-                            {
-                                if (pipeRuleData.strDN == "")
-                                {
-                                    // The loop breaks right after Remove, so the list is not
-                                    // enumerated after it changes.
-                                    item.Value.Remove(pipeRuleData);
-                                    break;
-                                }
-                            }
-                            else
-                            {
-                                if (pipeRuleData.strDN == Selrow.Cells[0].Value.ToString())
-                                {
-                                    item.Value.Remove(pipeRuleData);
-                                    break;
-                                }
-                            }
-                        }
+                        // The rule is found by position, which matches the grid row order.
+                        item.Value.RemoveAt(iRow);
                         break;
                     }
                 }
@@ -528,25 +516,7 @@ namespace BraleTec.ConfigForm
                 {
                     if (item.Key == tvwName.SelectedNode.Text)
                     {
-                        foreach (CasingRuleData casingRuleData in item.Value)
-                        {
-                            if (Selrow.Cells[0].Value == null)
-                            {
-                                if (casingRuleData.strDN == "")
-                                {
-                                    item.Value.Remove(casingRuleData);
-                                    break;
-                                }
-                            }
-                            else
-                            {
-                                if (casingRuleData.strDN == Selrow.Cells[0].Value.ToString())
-                                {
-                                    item.Value.Remove(casingRuleData);
-                                    break;
-                                }
-                            }
-                        }
+                        item.Value.RemoveAt(iRow);
                         break;
                     }
                 }
@@ -888,7 +858,8 @@ namespace BraleTec.ConfigForm
                         // The grid row index is used as the list index, so grid rows and the
                         // table's list must stay in the same order.
                         int i1 = dgvData.CurrentRow.Index;
-                        PipeRuleData data = item.Value[i1];
+                        PipeRuleData data = new PipeRuleData();
+                        item.Value[i1] = data;
                         if (dgvData.CurrentRow.Cells[0].Value != null)
                         {
                             data.strDN = dgvData.CurrentRow.Cells[0].Value.ToString();
@@ -923,7 +894,8 @@ namespace BraleTec.ConfigForm
                     if (item.Key == tvwName.SelectedNode.Text)
                     {
                         int i1 = dgvData.CurrentRow.Index;
-                        CasingRuleData data = item.Value[i1];
+                        CasingRuleData data = new CasingRuleData();
+                        item.Value[i1] = data;
                         if (dgvData.CurrentRow.Cells[0].Value != null)
                         {
                             data.strDN = dgvData.CurrentRow.Cells[0].Value.ToString();
