@@ -403,8 +403,8 @@ namespace BraleTec.ConfigForm
 		}
 
 		/// <summary>
-		/// cmbOtherLevel must have a selected item at this point, because SelectedItem.ToString()
-		/// is called on it directly.
+		/// The other level is read from cmbOtherLevel.Text, which is empty when no item is
+		/// selected.
 		/// </summary>
 		public void getFormPublicData(ref PublicPageData publicPageData)
 		{
@@ -449,7 +449,7 @@ namespace BraleTec.ConfigForm
 				publicPageData.checkWarm = 0;
 			}
 
-			publicPageData.strSelLevel = cmbOtherLevel.SelectedItem.ToString();
+			publicPageData.strSelLevel = cmbOtherLevel.Text;
 			publicPageData.combineTolerance = tbCombineTolerance.Text;
 			publicPageData.poleAdd = tbPoleaccount.Text;
 			publicPageData.transValue = tbCasingOffset.Text;
