@@ -72,7 +72,8 @@ namespace BraleTec.EquipCollector
                 string curElemDes = item.NamePattern;
                 // The span and the pick geometry come from the active view's document, whatever
                 // doc is being scanned.
-                var elemArray = GetElemArray(selectForm, cmdData, doc, item.Category, GetLevelHeight(cmdData), pickedBox);
+                double span = (selectForm.IsSelectBox == true || selectForm.IsSelectLevel == true) ? GetLevelHeight(cmdData) : 0;
+                var elemArray = GetElemArray(selectForm, cmdData, doc, item.Category, span, pickedBox);
 
                 foreach (var item1 in elemArray)
                 {
@@ -255,9 +256,9 @@ namespace BraleTec.EquipCollector
                 box.Max = new XYZ(maxX, maxY, 0);
                 box.Min = new XYZ(minX, minY, 0);
 
-                // Both the extrusion and the query use the active document.
+                // The extrusion uses the active document, and the query uses doc.
                 return SolidHelper
-                            .CollectIntersectingElements(cmdData.Application.ActiveUIDocument.Document,
+                            .CollectIntersectingElements(doc,
                             SolidHelper.CreateRectangularExtrusion(cmdData.Application.ActiveUIDocument.Document, box, span,
                             cmdData.Application.ActiveUIDocument.Document.ActiveView.GenLevel.Elevation), filterCategory)
                             .ToElements();
@@ -275,7 +276,7 @@ namespace BraleTec.EquipCollector
                 box.Min = new XYZ(minX, minY, 0);
 
                 return SolidHelper
-                  .CollectIntersectingElements(cmdData.Application.ActiveUIDocument.Document,
+                  .CollectIntersectingElements(doc,
                   SolidHelper.CreateRectangularExtrusion(cmdData.Application.ActiveUIDocument.Document, box, span,
                   cmdData.Application.ActiveUIDocument.Document.ActiveView.GenLevel.Elevation),
                   filterCategory).ToElements();
