@@ -353,7 +353,7 @@ namespace FloorOpenings
                                     dbOpeningBase.m_strCutElementId = resultProfile.SizeText;
                                     dbOpeningBase.m_strCutUniqueId = resultProfile.Description;
                                     dbOpeningBase.m_strFloorPlan = resultProfile.Comments;
-                                    dbOpeningBase.m_strGuid = new System.Guid().ToString();
+                                    dbOpeningBase.m_strGuid = System.Guid.NewGuid().ToString();
                                     dbOpeningBase.m_strHostUniqueId = resultProfile.ViewName;
                                 }
                             }
@@ -442,7 +442,7 @@ namespace FloorOpenings
                                 dbOpeningBase.m_strCutElementId = resultProfile.SizeText;
                                 dbOpeningBase.m_strCutUniqueId = resultProfile.Description;
                                 dbOpeningBase.m_strFloorPlan = resultProfile.Comments;
-                                dbOpeningBase.m_strGuid = new System.Guid().ToString();
+                                dbOpeningBase.m_strGuid = System.Guid.NewGuid().ToString();
                                 dbOpeningBase.m_strHostUniqueId = resultProfile.ViewName;
                             }
                         }
