@@ -111,8 +111,7 @@ namespace OpeningPlacement
             Outline outline = new Outline(min, maximum);
             XYZ xyz1 = null;
             XYZ xyz2 = null;
-           // Only the first matching opening found is compared, so one outside the zone can hide
-           // another inside it.
+           // Each matching opening found is compared in turn until one passes the range check.
            if(!JudgesRouteCollision(outline, ref xyz1, ref xyz2))
             {
                 return false;
@@ -158,7 +157,10 @@ namespace OpeningPlacement
                     FamilyInstance fsMEP = ele as FamilyInstance;
                     xyz1 = fsMEP.get_BoundingBox(null).Min;
                     xyz2 = fsMEP.get_BoundingBox(null).Max;
-                    return true;
+                    if (RangeCheck(xyz1, xyz2, outline.MinimumPoint, outline.MaximumPoint))
+                    {
+                        return true;
+                    }
                 }
             }
             foreach (RevitLinkInstance link in lstLink)
@@ -167,9 +169,15 @@ namespace OpeningPlacement
                 if (null != docLink)
                 {
                     FilteredElementCollector fecs = new FilteredElementCollector(docLink);
-                    // The filter outline is reused unchanged in link coordinates, so it is tested
-                    // without the link transform.
-                    fecs.WherePasses(filter).OfCategory(BuiltInCategory.OST_GenericModel).WhereElementIsNotElementType();
+                    // The filter outline is moved into link coordinates by the inverse link
+                    // transform before it is tested.
+                    BoundingBoxIntersectsFilter linkFilter = filter;
+                    Transform linkTs = link.GetTotalTransform();
+                    if (null != linkTs)
+                    {
+                        linkFilter = new BoundingBoxIntersectsFilter(TransformOutline(outline, linkTs.Inverse));
+                    }
+                    fecs.WherePasses(linkFilter).OfCategory(BuiltInCategory.OST_GenericModel).WhereElementIsNotElementType();
                     foreach (Element ele in fecs)
                     {
                         if (ele is FamilyInstance && OpeningXData.IsIncludeSchema(ele))
@@ -185,7 +193,10 @@ namespace OpeningPlacement
                             {
                                 xyz1 = ts.OfPoint(xyz1);
                                 xyz2 = ts.OfPoint(xyz2);
-                                return true;
+                                if (RangeCheck(xyz1, xyz2, outline.MinimumPoint, outline.MaximumPoint))
+                                {
+                                    return true;
+                                }
                             }                           
                         }
                     }
@@ -193,6 +204,34 @@ namespace OpeningPlacement
             }
             // No opening hit in the main document or any loaded link.
             return false;
+        }
+        private Outline TransformOutline(Outline outline, Transform tf)
+        {
+            XYZ a = outline.MinimumPoint;
+            XYZ b = outline.MaximumPoint;
+            Outline result = null;
+            foreach (double x in new double[] { a.X, b.X })
+            {
+                foreach (double y in new double[] { a.Y, b.Y })
+                {
+                    foreach (double z in new double[] { a.Z, b.Z })
+                    {
+                        XYZ p = tf.OfPoint(new XYZ(x, y, z));
+                        if (null == result)
+                        {
+                            result = new Outline(p, p);
+                        }
+                        else
+                        {
+                            XYZ lo = result.MinimumPoint;
+                            XYZ hi = result.MaximumPoint;
+                            result = new Outline(new XYZ(Math.Min(lo.X, p.X), Math.Min(lo.Y, p.Y), Math.Min(lo.Z, p.Z)),
+                                new XYZ(Math.Max(hi.X, p.X), Math.Max(hi.Y, p.Y), Math.Max(hi.Z, p.Z)));
+                        }
+                    }
+                }
+            }
+            return result;
         }
         //闪避区范围,为在访问区域上下左右扩展
         private void AreaVoidBoundary(OpeningParameters mepData, ref XYZ startPoint, ref XYZ endPoint)
