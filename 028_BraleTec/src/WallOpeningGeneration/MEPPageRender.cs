@@ -359,9 +359,8 @@ namespace WallOpeningGeneration
                                     dbOpen.m_strCutElementId = result.SizeText;
                                     dbOpen.m_strCutUniqueId = result.Description;
                                     dbOpen.m_strFloorPlan = result.Comments;
-                                    // new Guid() always gives the all-zero Guid, so every swapped
-                                    // opening gets the same m_strGuid.
-                                    dbOpen.m_strGuid = new System.Guid().ToString();
+                                    // Each swapped opening gets a new m_strGuid of its own.
+                                    dbOpen.m_strGuid = System.Guid.NewGuid().ToString();
                                     dbOpen.m_strHostUniqueId = result.ViewName;
                                 }
                             }
@@ -436,7 +435,7 @@ namespace WallOpeningGeneration
                                 dbOpen.m_strCutElementId = result.SizeText;
                                 dbOpen.m_strCutUniqueId = result.Description;
                                 dbOpen.m_strFloorPlan = result.Comments;
-                                dbOpen.m_strGuid = new System.Guid().ToString();
+                                dbOpen.m_strGuid = System.Guid.NewGuid().ToString();
                                 dbOpen.m_strHostUniqueId = result.ViewName;
                             }
                         }
