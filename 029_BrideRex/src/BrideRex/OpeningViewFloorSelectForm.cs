@@ -241,20 +241,20 @@ namespace BrideRex
                     }
                 }
                 // The new entry carries the command and file name as attributes. The option values
-                // are attached beneath it using the key attribute name.
+                // are attached beneath it, one attribute per option.
                 System.Xml.XmlElement newElementInfo = doc.CreateElement(OpeningViewTagRegInfo);
                 AppendAttribute(doc, ReSetElement, newElementInfo, OpeningViewTagRevitCommand, strCommandName);
                 AppendAttribute(doc, ReSetElement, newElementInfo, OpeningViewTagRevitFile, strPath);
                 System.Xml.XmlElement newElementAttr = doc.CreateElement(Resources.strSetFileBeamTop);
                 // The flags are stored as bool.ToString text, so they read back as "True" or
                 // "False".
-                AppendAttribute(doc, newElementInfo, newElementAttr, OpeningViewTagNode, OpeningViewDataSetForm.BChkBeamDimTop.ToString());
+                AppendAttribute(doc, newElementInfo, newElementAttr, Resources.strSetFileBeamTop, OpeningViewDataSetForm.BChkBeamDimTop.ToString());
                 doc.CreateElement(Resources.strSetFileBeamBottom);
-                AppendAttribute(doc, newElementInfo, newElementAttr, OpeningViewTagNode, OpeningViewDataSetForm.BChkBeamDimBottom.ToString());
+                AppendAttribute(doc, newElementInfo, newElementAttr, Resources.strSetFileBeamBottom, OpeningViewDataSetForm.BChkBeamDimBottom.ToString());
                 doc.CreateElement(Resources.strSetFileSelGrid);
-                AppendAttribute(doc, newElementInfo, newElementAttr, OpeningViewTagNode, OpeningViewDataSetForm.BRadSelGrid.ToString());
+                AppendAttribute(doc, newElementInfo, newElementAttr, Resources.strSetFileSelGrid, OpeningViewDataSetForm.BRadSelGrid.ToString());
                 doc.CreateElement(Resources.strSetFileSelWall);
-                AppendAttribute(doc, newElementInfo, newElementAttr, OpeningViewTagNode, OpeningViewDataSetForm.BRadSelWall.ToString());
+                AppendAttribute(doc, newElementInfo, newElementAttr, Resources.strSetFileSelWall, OpeningViewDataSetForm.BRadSelWall.ToString());
                 // The file is written only after all nodes are built. An exception before this
                 // line leaves the file on disk unchanged and returns false.
                 helper.SaveXml(strIndex);
