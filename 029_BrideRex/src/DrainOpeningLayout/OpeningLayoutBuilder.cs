@@ -298,6 +298,7 @@ namespace DrainOpeningLayout
             {
                 Transform instTransfrom = selectElement.LinkInstance.GetTransform();
                 curveAllLineFirstPoint = instTransfrom.OfPoint(curveAllLineFirstPoint);
+                tempLocat = instTransfrom.OfPoint(tempLocat);
                 for (int i = 0; i < curveAllLine.Count; i++)
                 {
                     curveAllLine[i] = curveAllLine[i].CreateTransformed(instTransfrom);
