@@ -99,6 +99,10 @@ namespace OpeningCollection
 			foreach (FamilyInstance item in list)
 			{
 				BoundingBoxXYZ box = item.get_BoundingBox(view);
+				if (box == null)
+				{
+					continue;
+				}
 				// The search box is extended 100 mm below the equipment so linked speciality
 				// equipment just beneath it is found.
 				BoundingBoxIntersectsFilter boxFilter = new BoundingBoxIntersectsFilter(new Outline(box.Min - new XYZ(0.0, 0.0, NumbericTools.mmToFeet(100.0)), box.Max));
@@ -115,9 +119,12 @@ namespace OpeningCollection
 						{
 							value.HostElement = familyInstance;
 							value.LinkInstance = useLinkeInstance;
-							// Add throws if the same equipment instance matches twice; the catch
-							// in the calling code does not cover this method.
-							models.Add(item, value);
+							// The first match is kept if the same equipment instance matches
+							// twice.
+							if (!models.ContainsKey(item))
+							{
+								models.Add(item, value);
+							}
 						}
 					}
 				}
@@ -287,8 +294,8 @@ namespace OpeningCollection
 			else
 			{
 				// Anything that is not a group is treated as a point-based family instance; any
-				// other element throws, and CollectByCategory catches it.
-				point = ((element as FamilyInstance).Location as LocationPoint).Point;
+				// other element gives null, and CollectByCategory skips it.
+				point = ((element as FamilyInstance)?.Location as LocationPoint)?.Point;
 			}
 			return point;
 		}
