@@ -31,7 +31,7 @@ namespace OpeningWallGeometry
                 // to wall side lines offset by half the wall width.
                 if (BrideRex.OpeningViewDataSetForm.BRadSelGrid == true)
                 {
-                    FindWallAxis(hostLink, activeView, dictionarySelWall, ptInOpening);
+                    isDraw = FindWallAxis(hostLink, activeView, dictionarySelWall, ptInOpening);
                 }
                 else
                 {
@@ -256,7 +256,7 @@ namespace OpeningWallGeometry
                 return false;
             }
 
-            // In this branch only the result for the last edge in the loop decides; if there are
+            // In this branch any edge that the curve crosses decides; if there are
             // no edges, point1 stays null.
             if (t == null)
             {
@@ -266,6 +266,10 @@ namespace OpeningWallGeometry
                     // The tested curve is lifted to the edge's Z values so the intersection is
                     // computed in 3D at the face's height.
                     point1 = new HYCurve(Line.CreateBound(new XYZ(o.GetEndPoint(0).X, o.GetEndPoint(0).Y, item.GetEndPoint(0).Z), new XYZ(o.GetEndPoint(1).X, o.GetEndPoint(1).Y, item.GetEndPoint(1).Z))).IntersectionAllPoint(item);
+                    if (point1.Count > 0)
+                    {
+                        return true;
+                    }
                 }
                 if (point1.Count > 0)
                 {
@@ -276,7 +280,8 @@ namespace OpeningWallGeometry
             {
                 foreach (var item in lstcs)
                 {
-                    List<Autodesk.Revit.DB.XYZ> point1 = new HYCurve(Line.CreateBound(new XYZ(o.GetEndPoint(0).X, o.GetEndPoint(0).Y, item.GetEndPoint(0).Z), new XYZ(o.GetEndPoint(1).X, o.GetEndPoint(1).Y, item.GetEndPoint(1).Z))).IntersectionAllPoint(item);
+                    Curve edge = item.CreateTransformed(t);
+                    List<Autodesk.Revit.DB.XYZ> point1 = new HYCurve(Line.CreateBound(new XYZ(o.GetEndPoint(0).X, o.GetEndPoint(0).Y, edge.GetEndPoint(0).Z), new XYZ(o.GetEndPoint(1).X, o.GetEndPoint(1).Y, edge.GetEndPoint(1).Z))).IntersectionAllPoint(edge);
                     if (point1.Count > 0)
                     {
                         return true;
