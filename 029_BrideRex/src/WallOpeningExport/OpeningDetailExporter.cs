@@ -369,7 +369,7 @@ namespace WallOpeningExport
                             // plan, so the view being deleted is never the one open in the UI.
                             if (uiDocument.ActiveView.Name.Equals(FamilyName))
                             {
-                                uiDocument.ActiveView = viewPlanCollector.First() as ViewPlan;
+                                uiDocument.ActiveView = viewPlanN;
                             }
                             // Each deletion is committed in its own transaction, so it stays in
                             // place even if a later step fails and the catch block rolls back.
@@ -417,7 +417,10 @@ namespace WallOpeningExport
             {
                 // Only the transaction that is currently open is rolled back. Copies committed
                 // before the exception stay in the model and stay in detailViews.
-                transaction.RollBack();
+                if (transaction.GetStatus() == TransactionStatus.Started)
+                {
+                    transaction.RollBack();
+                }
             }
 
             if (detailViews.Count < 1)
