@@ -374,8 +374,8 @@ namespace WallOpeningTags
                     // before the intersection check.
                     Line
                     ac = Line.CreateBound(
-                                          new XYZ(o.GetEndPoint(0).X, o.GetEndPoint(0).Y, aa.GetEndPoint(0).Z),
-                                          new XYZ(o.GetEndPoint(1).X, o.GetEndPoint(1).Y, aa.GetEndPoint(1).Z));
+                                          new XYZ(o.GetEndPoint(0).X, o.GetEndPoint(0).Y, ab.GetEndPoint(0).Z),
+                                          new XYZ(o.GetEndPoint(1).X, o.GetEndPoint(1).Y, ab.GetEndPoint(1).Z));
                     HYCurve
                     ad = new HYCurve(ac);
                     y = ad.IntersectionAllPoint(ab);
@@ -395,8 +395,8 @@ namespace WallOpeningTags
 
                     Line
                     ah = Line.CreateBound(
-                                          new XYZ(o.GetEndPoint(0).X, o.GetEndPoint(0).Y, ae.GetEndPoint(0).Z),
-                                          new XYZ(o.GetEndPoint(1).X, o.GetEndPoint(1).Y, ae.GetEndPoint(1).Z));
+                                          new XYZ(o.GetEndPoint(0).X, o.GetEndPoint(0).Y, ag.GetEndPoint(0).Z),
+                                          new XYZ(o.GetEndPoint(1).X, o.GetEndPoint(1).Y, ag.GetEndPoint(1).Z));
 
                     HYCurve
                     ai = new HYCurve(ah);
