@@ -64,11 +64,13 @@ namespace WallOpeningTools
             string sizeText = null;
             double levelElevation =
             viewPlan.GenLevel.Elevation;
-            // The return value is ignored. If it returns false, both texts stay null and are still
-            // passed on to DrawOpeningLabels.
-            BuildLabelText(hostLink,
+            // If it returns false, there is no text and no label is drawn; the dimensions stay.
+            if (!BuildLabelText(hostLink,
             labelType, levelElevation, ref elevationText,
-            ref sizeText);
+            ref sizeText))
+            {
+                return;
+            }
             // The label anchors on the two points with the smallest Y, so the list needs at least
             // two entries or the indexing below throws.
             points = points.OrderBy(
@@ -379,9 +381,8 @@ namespace WallOpeningTools
         {
             List<XYZ>
             facePoints = GetBottomFacePoints(hostLink);
-            // An empty list passes this check, and facePoints[0] then throws, which rolls back the
-            // whole transaction.
-            if (facePoints == null || facePoints.Count < 0)
+            // A null or empty list returns false here, before facePoints[0] is read.
+            if (facePoints == null || facePoints.Count == 0)
             {
                 return false;
             }
