@@ -642,13 +642,13 @@ namespace WelviVio.HVAC
                 fvec = elec.Origin.Add(elec.CoordinateSystem.BasisZ * SupplyLength);
                 bSupplyOn = IsCurveOnGraph(fvec, cenChild);
             }
-            elec = GetSupplyCon(fins, 1);
+            elec = GetSupplyCon(fins, 2);
             if (elec != null)
             {
                 fvec = elec.Origin.Add(elec.CoordinateSystem.BasisZ * ReturnLength);
                 bReturnOn = IsCurveOnGraph(fvec, cenChild);
             }
-            elec = GetSupplyCon(fins, 1);
+            elec = GetSupplyCon(fins, 3);
             if (elec != null)
             {
                 fvec = elec.Origin.Add(elec.CoordinateSystem.BasisZ * SanitaryLength);
