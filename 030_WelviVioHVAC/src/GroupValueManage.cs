@@ -906,6 +906,10 @@ namespace WelviVio.HVAC
         {
             FamilySymbol familySymbol = GetFamilySymbol(Doc, "标记", "管道标记.rfa", "管线外壁3.0mm");
             FamilySymbol familySymbol1 = GetFamilySymbol(Doc, "标记", "管道标记.rfa", "公称直径三位有效数字");
+            if (familySymbol == null || familySymbol1 == null)
+            {
+                return;
+            }
 
             // 管道标记
             double phlen = (pipe.Location as LocationCurve).Curve.Length;
@@ -929,8 +933,7 @@ namespace WelviVio.HVAC
 
             IndependentTag ph_k = RevitVersionFuncs.NewTag(Doc, Doc.ActiveView, new Reference(pipe), false, TagMode.TM_ADDBY_CATEGORY, TagOrientation.Horizontal, lkpoint);
 
-            // Both tags are created by category and then switched to the wanted types; a null
-            // symbol here throws.
+            // Both tags are created by category and then switched to the wanted types.
             ph_d.ChangeTypeId(familySymbol.Id);
             ph_k.ChangeTypeId(familySymbol1.Id);
 
