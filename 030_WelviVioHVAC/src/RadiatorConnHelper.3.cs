@@ -284,7 +284,7 @@ namespace WelviVio.HVAC
                     newPipes = SeparatePipeAtPoint(oldLine, oldPipe, Point1, newPipe2);
                     createdPipes.Add(newPipe2);
                 }
-                else if (l1 >= d1)//（将边1，边2用两跟水平直管段和一个90度,接在从新设置的连接点上）（方式4b3另法）
+                else if (l1 >= d1 && h1 - l1 > l2)//（将边1，边2用两跟水平直管段和一个90度,接在从新设置的连接点上）（方式4b3另法）
                 {
                     newPipe1 = BradaDor.NewPipe(ProperPipe.Piping, startPoint, Point3);
                     SetPipeDiameter(newPipe1, D1);
@@ -320,7 +320,8 @@ namespace WelviVio.HVAC
             // Splitting is only done when Point1 lies on the finite pipe and is at least 1.5
             // diameters from each end, leaving room for the tee on both pieces. For example, a 0.2
             // ft pipe needs 0.3 ft on each side.
-            if (line.IsPointOnLine(second) && line.StartPoint.DistanceTo(second) >= (v * 1.5) && line.EndPoint.DistanceTo(second) >= (v * 1.5))
+            ObmeMex pipeLine = new ObmeMex(oldPipe.StartConnector.Origin, oldPipe.EndConnector.Origin);
+            if (pipeLine.IsPointOnLine(second) && pipeLine.StartPoint.DistanceTo(second) >= (v * 1.5) && pipeLine.EndPoint.DistanceTo(second) >= (v * 1.5))
             {
                 // Separate yields two pieces. Index 0 and index 1 are both stored in the class
                 // field separatedPipes and returned.
@@ -399,6 +400,7 @@ namespace WelviVio.HVAC
 
             //原连接管段转变成直线
             ObmeMex oldLine = new ObmeMex(oldPipe.StartConnector.Origin, oldPipe.EndConnector.Origin);
+            ObmeMex pipeLine = new ObmeMex(oldPipe.StartConnector.Origin, oldPipe.EndConnector.Origin);
             //线无限长
             oldLine.MakeUnBound();
             //推荐管段最近的点
@@ -427,7 +429,7 @@ namespace WelviVio.HVAC
                 // Point1 when the tee is added.
                 pc.NewElbowFitting(pipes, true);
 
-                if (oldLine.IsPointOnLine(Point1) && oldLine.StartPoint.DistanceTo(Point1) >= (D2 * 1.5) && oldLine.EndPoint.DistanceTo(Point1) >= (D2 * 1.5))
+                if (pipeLine.IsPointOnLine(Point1) && pipeLine.StartPoint.DistanceTo(Point1) >= (D2 * 1.5) && pipeLine.EndPoint.DistanceTo(Point1) >= (D2 * 1.5))
                 {
                     //对原管段打断操作
                     pipeSeperated = oldPipe.Separate(Point1);
@@ -471,7 +473,7 @@ namespace WelviVio.HVAC
                 hy.MovePiping(newPipe2);
                 pc.NewElbowFitting(pipes, true);
 
-                if (oldLine.IsPointOnLine(Point1) && oldLine.StartPoint.DistanceTo(Point1) >= (D2 * 1.5) && oldLine.EndPoint.DistanceTo(Point1) >= (D2 * 1.5))
+                if (pipeLine.IsPointOnLine(Point1) && pipeLine.StartPoint.DistanceTo(Point1) >= (D2 * 1.5) && pipeLine.EndPoint.DistanceTo(Point1) >= (D2 * 1.5))
                 {
                     //对原管段打断操作
                     pipeSeperated = oldPipe.Separate(Point1);
