@@ -633,12 +633,12 @@ namespace WelviVio.HVAC
                     supplyPipe = true;
                     returnPipe = true;
                     break;
-                // The unnumbered supply-and-return value clears both flags, unlike the "No.3"
-                // variant, which sets both.
+                // The unnumbered supply-and-return value sets both flags, like the "No.3"
+                // variant.
                 case "供回水":
                 case "Supply and Return":
-                    supplyPipe = false;
-                    returnPipe = false;
+                    supplyPipe = true;
+                    returnPipe = true;
                     break;
                 // An unrecognised value is treated as supply only.
                 default:
