@@ -644,6 +644,7 @@ namespace WelviVio.HVAC
         private bool ConnectRadiatorsToPipes(List<RadiatorConnParam> paramsList, XYZ basePnt, ref int i)
         {
             bool flag = true;
+            SubTransaction subTran = null;
             try
             {
                 Pipe pipeSupply = SupplyPipe;
@@ -665,7 +666,7 @@ namespace WelviVio.HVAC
                         {
                             // Each radiator has its own subtransaction, so a failed radiator is
                             // rolled back alone and earlier committed radiators stay.
-                            SubTransaction subTran = new SubTransaction(pipeSupply.Document);
+                            subTran = new SubTransaction(pipeSupply.Document);
                             subTran.Start();
                             ConnectionPattern pipePosit = DetermineRouteCase(item, pipeSupply, pipeReturn);
                             IList<Pipe> pipeListNew1 = new List<Pipe>();
@@ -923,6 +924,14 @@ namespace WelviVio.HVAC
             {
                 // An exception ends the loop for all remaining radiators. Radiators committed
                 // before it keep their pipes.
+                if (subTran != null)
+                {
+                    if (subTran.GetStatus() == TransactionStatus.Started)
+                    {
+                        subTran.RollBack();
+                    }
+                    subTran.Dispose();
+                }
                 flag = false;
                 Message = e.Message;
             }
