@@ -542,7 +542,7 @@ namespace WelviVio.HVAC
             double secondZ = secondPiping.StartConnector.Origin.Z;
             // Both mains clear the branch band. Unlike the vertical case, there is no Tolerance
             // margin here.
-            if ((firstZ - firstDiameter / 2.0 > topZ && secondZ - secondDiameter / 2.0 > topZ) || (firstZ + firstDiameter / 2.0 < bottomZ && secondZ - secondDiameter / 2.0 < bottomZ))
+            if ((firstZ - firstDiameter / 2.0 > topZ && secondZ - secondDiameter / 2.0 > topZ) || (firstZ + firstDiameter / 2.0 < bottomZ && secondZ + secondDiameter / 2.0 < bottomZ))
             {
                 // Both mains lie within the branch reach in plan, so the one nearer the connector
                 // axis in 3D is the near one.
