@@ -339,6 +339,10 @@ namespace WelviVio.HVAC
                                 i = j - 1;
                                 break;
                             }
+                            else if (j + 1 >= num)
+                            {
+                                i = num;
+                            }
                         }
                     }
                     else
