@@ -31,15 +31,15 @@ namespace WelviVio.HVAC
 
             //得到支连接口
             Connector Zliando = null;
-            // Picks the tee connector whose origin differs from the main connector's origin. With
-            // several such connectors, the last one found wins.
+            // Picks the tee connector whose origin differs from the main connector's origin and
+            // whose direction is not opposite to it, so the run end is skipped.
             ConnectorSetIterator ConnectorIterator = tee.MEPModel.ConnectorManager.Connectors.ForwardIterator();
             while (ConnectorIterator.MoveNext())
             {
                 Connector conn = ConnectorIterator.Current as Connector;
                 // Connectors are compared by position rather than identity, so any connector
                 // sitting at the main connector's origin is excluded.
-                if (!conn.Origin.IsAlmostEqualTo(Mliando.Origin))
+                if (!conn.Origin.IsAlmostEqualTo(Mliando.Origin) && !conn.CoordinateSystem.BasisZ.IsAlmostEqualTo(-Mliando.CoordinateSystem.BasisZ))
                 {
                     Zliando = conn;
                 }
@@ -67,8 +67,7 @@ namespace WelviVio.HVAC
             }
             rotateBy0.RotateElem(tee, point, rotateAxis, angle);//旋转
             XYZ pipeDir = (mainPipe.StartConnector.Origin - mainPipe.EndConnector.Origin).Normalize();
-            // This axis is computed once, before the loop, from the connector directions before
-            // any turn about the pipe axis. Later passes do not recompute it.
+            // This axis is computed before the loop and recomputed on each pass after the turn.
             XYZ rotateAx = mainDistCloseConn.CoordinateSystem.BasisZ.CrossProduct(Zliando.CoordinateSystem.BasisZ).Normalize();
             int rotateCount = 0;
             // The tee is turned about the main pipe's direction until the branch connector lines
@@ -76,7 +75,8 @@ namespace WelviVio.HVAC
             // tee can be left misaligned and the method still goes on to extend the pipes.
             while (!AreConnectorsAligned2(mainDistCloseConn, Zliando) && rotateCount < 3)
             {
-                angle = BradaDor.GetTwoVectorAngle(mainDistCloseConn.CoordinateSystem.BasisZ, Zliando.CoordinateSystem.BasisZ, rotateAx) * 180 / Math.PI;//度
+                rotateAx = mainDistCloseConn.CoordinateSystem.BasisZ.CrossProduct(Zliando.CoordinateSystem.BasisZ).Normalize();
+                angle = 360 - BradaDor.GetTwoVectorAngle(mainDistCloseConn.CoordinateSystem.BasisZ, Zliando.CoordinateSystem.BasisZ, pipeDir) * 180 / Math.PI;//度
                 if (rotateAx.IsAlmostEqualTo(new XYZ(0, 0, 0)))
                 {
                     // When the axis collapses (parallel or opposite directions), a half turn is
