@@ -99,6 +99,7 @@ namespace WelviVio.HVAC
                         {
                             q.Add(doc.GetElementById(item.ElementId));
                         }
+                        connectHelper.AlignElement(startHYPipe, endHYPipe, q);
                     }
                     IList<Element> connectedItem = new List<Element>();
                     //查找最远点
