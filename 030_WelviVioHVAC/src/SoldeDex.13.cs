@@ -371,7 +371,7 @@ namespace WelviVio.HVAC
             // The tee could not be placed. The fittings at inPipe's ends are removed, outPipe and
             // inPipe are rejoined with an elbow, and the tee is retried using the pipe found
             // beyond inPipe.
-            if (!result)
+            if (!result && inPipe != null)
             {
                 listPipes.Clear();
                 List<Connector> conns = BradaDor.GetPipeConnConnector(inPipe);
@@ -672,7 +672,10 @@ namespace WelviVio.HVAC
                     }
                 }
                 document.Regenerate();
-                subTran.Commit();
+                if (isconnect)
+                {
+                    subTran.Commit();
+                }
                 return isconnect;
             }
             catch (Exception e)
