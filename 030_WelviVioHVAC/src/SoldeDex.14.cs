@@ -302,10 +302,7 @@ namespace WelviVio.HVAC
                     // flag reflects only the last group's message state; message is shared and
                     // never reset, so once any call writes to it flag stays false for all later
                     // groups.
-                    if (message == "")
-                    {
-                        flag = true;
-                    }
+                    flag = message == "";
                 }
 
                 return flag;
