@@ -73,9 +73,9 @@ namespace WelviVio.HVAC {
                 bool isDouble = false;
                 for (int j = i + 1; j < familyInstances.Count; j++)
                 {
-                    // The first later instance that faces this one across the reference pipe is
+                    // The first later unpaired instance that faces this one across the reference pipe is
                     // taken as its partner, and the search stops there.
-                    if (AreEquipmentsFacingAcrossPipe(familyInstances[i], familyInstances[j], CompareObj))
+                    if (!IsInstanceAlreadyCoiled(doubleCoilEquipments, familyInstances[i]) && !IsInstanceAlreadyCoiled(doubleCoilEquipments, familyInstances[j]) && AreEquipmentsFacingAcrossPipe(familyInstances[i], familyInstances[j], CompareObj))
                     {
                         doubleCoilEquipments.Add(new EquipmentCoilDouble(familyInstances[i], familyInstances[j], true, GetDistanceToPipe(familyInstances[i], CompareObj)));
                         isDouble = true;
@@ -83,8 +83,8 @@ namespace WelviVio.HVAC {
                     }
                 }
                 // A unit that is already recorded as the second member of an earlier pair is not
-                // added again. A unit already paired can still start a new pair of its own,
-                // because this check is skipped when isDouble is true.
+                // added again. A unit already paired cannot start a new pair of its own,
+                // because the partner search above skips paired units.
                 if (!isDouble && !IsInstanceAlreadyCoiled(doubleCoilEquipments, familyInstances[i]))
                 {
                     doubleCoilEquipments.Add(new EquipmentCoilDouble(familyInstances[i], null, false, GetDistanceToPipe(familyInstances[i], CompareObj)));
