@@ -156,6 +156,14 @@ namespace WelviVio.HVAC
                                         ConnectFanCoilGroup(ref p, lists, globalPnt,
                                             tapDir, extendLength, ref strErr,
                                             fsList, bFlex, flexLength);
+
+                                        if (lists.Count > 1 && lists[1].Count > 0)
+                                        {
+                                            ConnectFanCoilGroup(ref p,
+                                                new List<List<FanCoilParameter>> { lists[1] },
+                                                globalPnt, tapDir, extendLength, ref strErr,
+                                                fsList, bFlex, flexLength);
+                                        }
                                     }
 
                                     #endregion
