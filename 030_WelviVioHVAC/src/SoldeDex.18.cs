@@ -297,7 +297,7 @@ namespace WelviVio.HVAC
 			FamilySymbol fs = connPipeMange.GetFamilySymbolByName(familySymbolName, pipe1.Document, ref connMSG);
 
 			NewTeeFittingConn(returnObj, fs, ref connMSG);
-			return null;
+			return returnObj;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
