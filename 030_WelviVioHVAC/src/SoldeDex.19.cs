@@ -89,11 +89,11 @@ namespace WelviVio.HVAC
                 bool flag1 = false;
 
                 // Pairs instance i with the first later instance that faces it across the
-                // reference pipe; a later instance already paired is not excluded here, so pairing
+                // reference pipe; instances already in a pair are not paired again, so pairing
                 // depends on list order.
                 for (int j = i + 1; j < familyInstances.Count; j++)
                 {
-                    if (AreEquipmentsFacingAcrossPipe(familyInstances[i], familyInstances[j], selectedHYPipe))
+                    if (!IsInstanceAlreadyCoiled(equipmentCoils, familyInstances[i]) && !IsInstanceAlreadyCoiled(equipmentCoils, familyInstances[j]) && AreEquipmentsFacingAcrossPipe(familyInstances[i], familyInstances[j], selectedHYPipe))
                     {
                         equipmentCoils.Add(new EquipmentCoilDouble(familyInstances[i], familyInstances[j], true, GetDistanceToPipe(familyInstances[i], selectedHYPipe)));
                         flag1 = true;
