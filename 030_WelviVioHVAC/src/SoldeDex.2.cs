@@ -252,7 +252,7 @@ namespace WelviVio.HVAC
 				{
 					pnt2 = InterPnt;
 				}
-				if (conn2.IsConnected)
+				else if (conn2.IsConnected)
 				{
 					pnt1 = InterPnt;
 				}
