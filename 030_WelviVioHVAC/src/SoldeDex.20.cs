@@ -207,7 +207,10 @@ namespace WelviVio.HVAC
 							{
 								double num = this.GetDistanceSystemTypeSet(connector.PipeSystemType);
 								point = GetPointAlongConnector(connector, num);
-								HYPiping<Pipe> newPiping = new HYPiping<Pipe>(BradaDor.NewPipe(piping.Piping, connector, point));
+								Pipe branchPipe = BradaDor.NewPipe(piping.Piping, connector, point);
+								ApplyConnectorSizeToPipe(connector, branchPipe);
+								doc.Regenerate();
+								HYPiping<Pipe> newPiping = new HYPiping<Pipe>(branchPipe);
 								// The new pipe's end that lies on the connector origin is the one
 								// attached; the other end is the free point along the connector.
 								if (newPiping.StartConnector.Origin.IsAlmostEqualTo(connector.Origin))
