@@ -493,7 +493,7 @@ namespace WelviVio.HVAC
                                 }
                                 
                                 valvepipe = BradaDor.NewPipe(p.Piping, branchStart, branchEnd);
-                                ApplyConnectorSizeToPipe(item, newvalvepipe);
+                                ApplyConnectorSizeToPipe(item, valvepipe);
 
                                 // The list is reused so the second elbow joins the vertical leg to
                                 // the horizontal branch.
@@ -642,7 +642,7 @@ namespace WelviVio.HVAC
                         }
                         
                         valvepipe = BradaDor.NewPipe(p.Piping, branchStart, branchEnd);
-                        ApplyConnectorSizeToPipe(item, newvalvepipe);
+                        ApplyConnectorSizeToPipe(item, valvepipe);
 
                         elemt.Clear();
                         elemt.Add(valvepipe);
