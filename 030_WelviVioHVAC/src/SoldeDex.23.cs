@@ -124,16 +124,13 @@ namespace WelviVio.HVAC
                     Pipe fPipe = null;
                     Pipe bPipe = null;
 
-                    // fDistance and bDistance are X offsets from the raised leg's start to the
+                    // fDistance and bDistance are offsets along d from the raised leg's start to the
                     // midpoint of the first piece and to the midpoint of the raised run. Opposite
                     // signs mean that piece lies on the other side from the raised run, so it is
                     // kept as the front pipe. Otherwise the second piece is kept. This comparison
-                    // uses X only, so for a pipe running along Y both values are near zero and the
-                    // choice falls to the else branch.
-                    double fDistance = RevitDocumentExtension.GetHYEndPoint((pipingS[0].Location as LocationCurve).Curve, 0).X / 2 + RevitDocumentExtension.GetHYEndPoint((pipingS[0].Location as LocationCurve).Curve, 1).X / 2
-                            - RevitDocumentExtension.GetHYEndPoint((pipe1.Location as LocationCurve).Curve, 0).X;
-                    double bDistance = RevitDocumentExtension.GetHYEndPoint((pipe2.Location as LocationCurve).Curve, 0).X / 2 + RevitDocumentExtension.GetHYEndPoint((pipe2.Location as LocationCurve).Curve, 1).X / 2
-                            - RevitDocumentExtension.GetHYEndPoint((pipe1.Location as LocationCurve).Curve, 0).X;
+                    // is measured along the pipe direction, so it holds for any plan orientation.
+                    double fDistance = (PipeMidPoint(pipingS[0]) - RevitDocumentExtension.GetHYEndPoint((pipe1.Location as LocationCurve).Curve, 0)).DotProduct(d);
+                    double bDistance = (PipeMidPoint(pipe2) - RevitDocumentExtension.GetHYEndPoint((pipe1.Location as LocationCurve).Curve, 0)).DotProduct(d);
 
                     if (fDistance * bDistance < 0.0)
                     {
@@ -202,10 +199,8 @@ namespace WelviVio.HVAC
                     Pipe fPipe = null;
                     Pipe bPipe = null;
 
-                    double fDistance = RevitDocumentExtension.GetHYEndPoint((pipingS[0].Location as LocationCurve).Curve, 0).X / 2 + RevitDocumentExtension.GetHYEndPoint((pipingS[0].Location as LocationCurve).Curve, 1).X / 2
-                            - RevitDocumentExtension.GetHYEndPoint((pipe1.Location as LocationCurve).Curve, 0).X;
-                    double bDistance = RevitDocumentExtension.GetHYEndPoint((pipe2.Location as LocationCurve).Curve, 0).X / 2 + RevitDocumentExtension.GetHYEndPoint((pipe2.Location as LocationCurve).Curve, 1).X / 2
-                            - RevitDocumentExtension.GetHYEndPoint((pipe1.Location as LocationCurve).Curve, 0).X;
+                    double fDistance = (PipeMidPoint(pipingS[0]) - RevitDocumentExtension.GetHYEndPoint((pipe1.Location as LocationCurve).Curve, 0)).DotProduct(d);
+                    double bDistance = (PipeMidPoint(pipe2) - RevitDocumentExtension.GetHYEndPoint((pipe1.Location as LocationCurve).Curve, 0)).DotProduct(d);
 
                     if (fDistance * bDistance < 0.0)
                     {
