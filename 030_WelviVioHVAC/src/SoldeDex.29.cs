@@ -82,11 +82,10 @@ namespace WelviVio.HVAC
                                 // term negative.
                                 dis = Math.Abs(offset) / Math.Tan(newangle) + duct_width / 2 + pipe_Diameter;
                             }
-                            // dis is compared with the full width, not half of it. In the
-                            // right-angle case this fails whenever 2 × diameter is less than the
-                            // width, for example 0.7 < 1.0 above, and the method returns before
-                            // anything is rerouted.
-                            if (dis < duct_width)
+                            // dis is compared with half the width. In the right-angle case it
+                            // always passes, for example 0.7 >= 0.5 above, so the method goes on
+                            // to the offset check.
+                            if (dis < duct_width / 2)
                             {
                                 BelbeTec.Show("偏移距离过小,请重新选择避让距离");
                                 return;
@@ -140,7 +139,7 @@ namespace WelviVio.HVAC
                             {
                                 dis = Math.Abs(offset) / Math.Tan(newangle) + duct_width / 2 + pipe_Diameter;
                             }
-                            if (dis < duct_width)
+                            if (dis < duct_width / 2)
                             {
                                 BelbeTec.Show("偏移距离过小,请重新选择避让距离");
                                 return;
@@ -193,7 +192,7 @@ namespace WelviVio.HVAC
                                 {
                                     dis = Math.Abs(offset) / Math.Tan(newangle) + cross_width / 2 + pipe_height;
                                 }
-                                if (dis < cross_width)
+                                if (dis < cross_width / 2)
                                 {
                                     BelbeTec.Show("偏移距离过小,请重新选择避让距离");
                                     return;
@@ -242,7 +241,7 @@ namespace WelviVio.HVAC
                                 {
                                     dis = Math.Abs(offset) / Math.Tan(newangle) + cross_width / 2 + pipe_height;
                                 }
-                                if (dis < cross_width)
+                                if (dis < cross_width / 2)
                                 {
                                     BelbeTec.Show("偏移距离过小,请重新选择避让距离");
                                     return;
@@ -296,7 +295,7 @@ namespace WelviVio.HVAC
                                 {
                                     dis = Math.Abs(offset) / Math.Tan(newangle) + cross_width / 2 + duct_height;
                                 }
-                                if (dis < cross_width)
+                                if (dis < cross_width / 2)
                                 {
                                     BelbeTec.Show("偏移距离过小,请重新选择避让距离");
                                     return;
@@ -345,7 +344,7 @@ namespace WelviVio.HVAC
                                 {
                                     dis = Math.Abs(offset) / Math.Tan(newangle) + cross_width / 2 + duct_height;
                                 }
-                                if (dis < cross_width)
+                                if (dis < cross_width / 2)
                                 {
                                     BelbeTec.Show("偏移距离过小,请重新选择避让距离");
                                     return;
