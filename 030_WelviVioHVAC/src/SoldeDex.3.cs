@@ -451,6 +451,7 @@ namespace WelviVio.HVAC
                         if (transitionFamilySymbol != null)
                         {
                             fitting = doc.Create.NewTransitionFitting(connectors[0], connectors[1]);
+                            fitting.Symbol = transitionFamilySymbol;
                         }
                     }
                     else
