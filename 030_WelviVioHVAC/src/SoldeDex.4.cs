@@ -91,12 +91,15 @@ namespace WelviVio.HVAC
 
                     }
 
-                    // The caller's list is replaced with the pipes in tee order, branch first, so
-                    // that a piece made by splitting is handed back.
-                    pipes.Clear();
-                    pipes.Add(hPipe0.Piping);
-                    pipes.Add(hPipe1.Piping);
-                    pipes.Add(hPipe2New.Piping);
+                    // When a third leg is found, the caller's list is replaced with the pipes in tee
+                    // order, branch first, so that a piece made by splitting is handed back.
+                    if (hPipe2New != null)
+                    {
+                        pipes.Clear();
+                        pipes.Add(hPipe0.Piping);
+                        pipes.Add(hPipe1.Piping);
+                        pipes.Add(hPipe2New.Piping);
+                    }
                 }
                 if (beReginerate)
                 {
@@ -343,10 +346,13 @@ namespace WelviVio.HVAC
                         }
                     }
 
-                    pipes.Clear();
-                    pipes.Add(hPipe0.Piping);
-                    pipes.Add(hPipe1.Piping);
-                    pipes.Add(hPipe2New.Piping);
+                    if (hPipe2New != null)
+                    {
+                        pipes.Clear();
+                        pipes.Add(hPipe0.Piping);
+                        pipes.Add(hPipe1.Piping);
+                        pipes.Add(hPipe2New.Piping);
+                    }
                 }
                 return tee;
             }
@@ -394,7 +400,7 @@ namespace WelviVio.HVAC
                 //获取文档
                 Document doc = pipes[0].Document;
 
-                SortPipesWithPoints(pipes, ref xyzs);
+                pipes = SortPipesWithPoints(pipes, ref xyzs);
                 HYPiping<Pipe> hPipe0 = new HYPiping<Pipe>(pipes[0], xyzs[2]);
                 HYPiping<Pipe> hPipe1 = new HYPiping<Pipe>(pipes[1], xyzs[0]);
                 HYPiping<Pipe> hPipe2 = new HYPiping<Pipe>(pipes[2], xyzs[1]);
