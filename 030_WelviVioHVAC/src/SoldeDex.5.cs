@@ -77,7 +77,7 @@ namespace WelviVio.HVAC
             LocationCurve locationCurve = pipe.Location as LocationCurve;
             XYZ startPoint = locationCurve.Curve.GetHYEndPoint(0);
             XYZ endPoint = locationCurve.Curve.GetHYEndPoint(1);
-            if (startPoint.IsAlmostEqualTo(result))
+            if (startPoint.IsAlmostEqualTo(point))
             {
                 result = endPoint;
             }
