@@ -528,10 +528,9 @@ namespace WelviVio.HVAC
             // the cosine is zero and the scale blows up.
             XYZ projectedStart = (1 / Math.Cos(Angle)) * StartPoint - EndPoint;
             double angleToV = WelviVio.Revit.BradaDor.GetTwoVectorAngle(EndPoint, v, EndPoint.CrossProduct(v));
-            // Uses the same Angle factor as StartPoint, not angleToV, so v is only truly projected
-            // when both vectors make the same angle with EndPoint. angleToV is computed but never
-            // read.
-            XYZ projectedV = (1 / Math.Cos(Angle)) * v - EndPoint;
+            // Scales v by 1/cos(angleToV) in the same way, so only its part across EndPoint
+            // remains.
+            XYZ projectedV = (1 / Math.Cos(angleToV)) * v - EndPoint;
             return WelviVio.Revit.BradaDor.GetTwoVectorAngle(projectedStart, projectedV, projectedStart.CrossProduct(projectedV));
         }
 
