@@ -248,15 +248,15 @@ namespace WelviVio.HVAC
                 if (!AreConnectorsAligned(c1, conMain))
                 {
                     double up123 = c1.CoordinateSystem.BasisZ.AngleTo(conMain.CoordinateSystem.BasisZ);
-                    // For parallel or antiparallel directions the cross product is zero, so the Z
+                    // For parallel or antiparallel directions the cross product is near zero, so the Z
                     // axis is used as the rotation axis instead.
-                    if (up123 == 0 || up123 == Math.PI)
+                    if (up123 < 0.0001 || Math.PI - up123 < 0.0001)
                     {
                         ptAlign = new XYZ(0, 0, 1);
                     }
                     else
                     {
-                        ptAlign = c1.CoordinateSystem.BasisZ.CrossProduct(-1 * conMain.CoordinateSystem.BasisZ);
+                        ptAlign = c1.CoordinateSystem.BasisZ.CrossProduct(-1 * conMain.CoordinateSystem.BasisZ).Normalize();
                     }
                     ptAlignBound = ObmeMexEx.HYGetBound(centerXYZ, centerXYZ + ptAlign * 3);
                     ptAngleBetween = BradaDor.GetTwoVectorAngle(c1.CoordinateSystem.BasisZ, -1 * conMain.CoordinateSystem.BasisZ, ptAlign);
