@@ -310,6 +310,10 @@ namespace WelviVio.HVAC
                     // The caller's list is rewritten in the order first leg, its partner, second
                     // run's first leg, its partner. Split pipes are therefore handed back to the
                     // caller.
+                    if (hYPiping5 == null || hYPiping6 == null)
+                    {
+                        throw new Exception("分离失败");
+                    }
                     pipes.Clear();
                     pipes.Add(hYPiping.Piping);
                     pipes.Add(hYPiping5.Piping);
