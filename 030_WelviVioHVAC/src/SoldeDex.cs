@@ -305,6 +305,8 @@ namespace WelviVio.HVAC
             }
 
             #region 放置旁通三通
+            SubTransaction st = null;
+            FamilyInstance newFi = null;
             try
             {
                 // 放置三通连接件
@@ -319,7 +321,7 @@ namespace WelviVio.HVAC
                 // The symbol is activated before placement, and the document regenerated after it,
                 // so the new instance's connectors carry real geometry before they are read.
                 ts.Activate();
-                FamilyInstance newFi = doc.Create.NewFamilyInstance(intersectionPoint, ts,
+                newFi = doc.Create.NewFamilyInstance(intersectionPoint, ts,
                     StructuralType.NonStructural);
                 doc.Regenerate();
 
@@ -348,7 +350,7 @@ namespace WelviVio.HVAC
                 }
 
                 // 2.分割主立管(非强制刷新)
-                SubTransaction st = new SubTransaction(doc);
+                st = new SubTransaction(doc);
                 st.Start();
                 pipes = separatedPiping.Separate(intersectionPoint);
 
@@ -400,6 +402,14 @@ namespace WelviVio.HVAC
             catch (Exception exs) // 连接失败
             {
                 msg = exs.Message;
+                if (st != null && st.GetStatus() == TransactionStatus.Started)
+                {
+                    st.RollBack();
+                    if (newFi != null && newFi.IsValidObject)
+                    {
+                        doc.Delete(newFi.Id);
+                    }
+                }
                 return false;
             }
             #endregion
@@ -625,7 +635,7 @@ namespace WelviVio.HVAC
             XYZ midPoint = (temp.Add(endPointB)) / 2;
 
             // 实现三通的位置微调（经常产生对不齐情况）
-            XYZ vecTrans = new XYZ(temp.X - midPoint.X, temp.Y - midPoint.Y, temp.Z - midPoint.Z);
+            XYZ vecTrans = new XYZ(midPoint.X - temp.X, midPoint.Y - temp.Y, midPoint.Z - temp.Z);
             newFi.Location.Move(vecTrans);
             doc.Regenerate();
         }
@@ -700,9 +710,9 @@ namespace WelviVio.HVAC
 
                             // 判断移动拉伸线段（重新计算smallDL）
                             smallDL += ((dNewV - dMidMoveToSource) / Math.Sin(Math.PI / 4));
-                            // This rejects only when both lines are too short, and it deletes the
+                            // This rejects when either line is too short, and it deletes the
                             // moved pipe that GetMoveConnectorPipe produced.
-                            if (verticalLine.Line.Length < smallDL && planeLine.Line.Length < smallDL)
+                            if (verticalLine.Line.Length < smallDL || planeLine.Line.Length < smallDL)
                             {
                                 msg = "Faild to connect!";
                                 doc.Delete(midMovePipe.Id);
