@@ -189,7 +189,7 @@ namespace WelviVio.HVAC {
                 // The cross path only applies when both heads meet the main at the same point.
                 // IsAlmostEqualTo uses Revit's default tolerance. When exactly one head meets the
                 // main, neither branch runs and the method commits without drawing anything.
-                if (intersectionPoint != null && intersectionPoint.IsAlmostEqualTo(intersectionPoint2))
+                if (intersectionPoint != null && intersectionPoint2 != null && intersectionPoint.IsAlmostEqualTo(intersectionPoint2))
                 {
                     Pipe toOne = BradaDor.NewPipe(pipe, intersectionPoint, connector.Origin);
                     ApplyConnectorSizeToPipe(connector, toOne);

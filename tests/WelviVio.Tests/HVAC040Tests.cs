@@ -225,7 +225,7 @@ namespace WelviVio.Tests
 
             string apart = StartTests.RunThroughHost("WelviVio.HVAC.SoldeDexHSprinklersCross", Sprinklers,
                 "<picks><pick ids=\"201\"/><pick ids=\"401\"/><pick ids=\"402\"/></picks>");
-            Assert.Contains("SoldeDexHSprinklersCross: Failed", apart);
+            Assert.Contains("操作失败", apart);
             Assert.DoesNotContain("added", apart);
         }
 
