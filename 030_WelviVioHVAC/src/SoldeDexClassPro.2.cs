@@ -337,8 +337,7 @@ namespace WelviVio.HVAC
 								pipes.Add(firstPiping.Piping);
 								pipes.Add(secondPiping.Piping);
 								// The branch pipe may be null. The tee is still requested with
-								// only the two pipes, and the flange step then receives a null
-								// pipe.
+								// only the two pipes, and the flange step is then skipped.
 								Pipe branchPipe = SoldeDex.GetPointOnPipe(pipes);
 								XYZ teePoint = firstPiping.IntersectionPoint(secondPiping.Piping);
 								bool hasBranchPipe = branchPipe != null;
@@ -351,7 +350,7 @@ namespace WelviVio.HVAC
 								{
 									resultPipes.Add(connectedPipe);
 								}
-								bool needsTeeFlange = flangeSymbols != null && flangeSymbols.Count > 0;
+								bool needsTeeFlange = hasBranchPipe && flangeSymbols != null && flangeSymbols.Count > 0;
 								if (needsTeeFlange)
 								{
 									GroupValueManage teeFlange = new GroupValueManage(doc, branchPipe, teePoint, 50.0, flangeSymbols);
@@ -881,11 +880,11 @@ namespace WelviVio.HVAC
 		public static TopologyRelateKindEnum SelectConnectType(PlanarFace planarFaceOne, PlanarFace planarFaceTwo, Document doc, Element hyDuct, Element hyDuct1)
 		{
 			XYZ direction = (((LocationCurve)hyDuct.Location).Curve as Line).Direction;
-			// Angle of the face normal around the Z axis. The rotation below is π/2 minus this
-			// angle.
-			double angleOnPlaneTo = planarFaceOne.FaceNormal.AngleOnPlaneTo(XYZ.Zero, XYZ.BasisZ);
 			Plane plane = RevitVersionFuncs.CreatePlanByNormalAndOrigin(XYZ.BasisZ, XYZ.Zero);
 			XYZ projectedNormal = SoldeDex.CalcProjPointByPlane(planarFaceOne.FaceNormal, plane);
+			// Slope of the face normal out of the XY plane, taken as negative (0 for a level
+			// pipe). The rotation below is π/2 minus this angle, which lays the face flat.
+			double angleOnPlaneTo = -planarFaceOne.FaceNormal.AngleTo(projectedNormal);
 			XYZ rotationAxis;
 			// A normal that already lies in the XY plane equals its own projection, which would
 			// make the cross product zero. In that case the axis is taken against BasisZ instead.
