@@ -165,7 +165,7 @@ namespace WelviVio.HVAC // 定义HVAC类所在的命名空间
                 return con.Owner as Pipe; // 返回该管道
             }
             // Only transitions are passed through; an owner that is a pipe returns earlier.
-            if (con.Owner is FamilyInstance && (con.Owner as FamilyInstance).MEPModel != null && (((con.Owner as FamilyInstance).MEPModel as MechanicalFitting)).PartType == PartType.Transition) // 如果拥有者是变径管件
+            if (con.Owner is FamilyInstance && (con.Owner as FamilyInstance).MEPModel is MechanicalFitting && (((con.Owner as FamilyInstance).MEPModel as MechanicalFitting)).PartType == PartType.Transition) // 如果拥有者是变径管件
             {
                 foreach (Connector ct in ((con.Owner as FamilyInstance).MEPModel.ConnectorManager.Connectors)) // 遍历变径管件的连接器
                 {
@@ -796,7 +796,7 @@ namespace WelviVio.HVAC // 定义HVAC类所在的命名空间
             }
             // Like GetPipe, but every transition crossed is added to listFi so the caller can
             // delete it together with the fitting.
-            if (con.Owner is FamilyInstance && (con.Owner as FamilyInstance).MEPModel != null && (((con.Owner as FamilyInstance).MEPModel as MechanicalFitting)).PartType == PartType.Transition) // 如果拥有者是变径管件
+            if (con.Owner is FamilyInstance && (con.Owner as FamilyInstance).MEPModel is MechanicalFitting && (((con.Owner as FamilyInstance).MEPModel as MechanicalFitting)).PartType == PartType.Transition) // 如果拥有者是变径管件
             {
                 listFi.Add(con.Owner); // 添加到待删除元素列表
                 foreach (Connector ct in ((con.Owner as FamilyInstance).MEPModel.ConnectorManager.Connectors)) // 遍历变径管件的连接器
