@@ -874,6 +874,11 @@ namespace WelviVio.HVAC
             {
                 if (rdoCustomAngleAt45.Checked)
                 {
+                    if (txtCustomAngleAt45.Text == "")
+                    {
+                        BelbeTec.Show("自定义角度不能为空！");
+                        return;
+                    }
                     // With digits-only text, a value below 0.1 can only be zero.
                     if (System.Convert.ToDouble(txtCustomAngleAt45.Text.Trim()) < 0.1)
                     {
@@ -927,6 +932,11 @@ namespace WelviVio.HVAC
             {
                 if (rdoCustomAngleAt0.Checked)
                 {
+                    if (txtCustomAngleAt0.Text == "")
+                    {
+                        BelbeTec.Show("自定义角度不能为空！");
+                        return;
+                    }
                     if (System.Convert.ToDouble(txtCustomAngleAt0.Text.Trim()) < 0.1)
                     {
                         System.Windows.Forms.MessageBox.Show("角度不能设置为0度", "系统提示", MessageBoxButtons.OK, MessageBoxIcon.Hand);
