@@ -481,8 +481,8 @@ namespace PolygonConversion
         }
 
         /// <summary>
-        /// Fails on null or unbound curves. An arc emits all tessellation points; any other curve
-        /// emits only its start point.
+        /// Fails on null or unbound curves. An arc emits all tessellation points but the last; any
+        /// other curve emits only its start point.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         static bool CurveToPoints(Curve curve, out List<HYPointXYZ> lstPoints, bool ifTailPoint = false, bool contain = true, int precisionCount = 3)
@@ -500,7 +500,7 @@ namespace PolygonConversion
             {
                 if (curve is Arc)
                 {
-                    for (int i = 0; i < curve.Tessellate().Count; i++)
+                    for (int i = 0; i < curve.Tessellate().Count - 1; i++)
                     {
                         lstPoints.Add(ToHYPoint(curve.Tessellate()[i], contain, precisionCount));
                     }
@@ -512,8 +512,7 @@ namespace PolygonConversion
 
                 if (ifTailPoint)
                 {
-                    // The arc's last tessellation point is appended again, so an arc's end point
-                    // appears twice.
+                    // The arc's last tessellation point is its end point and is appended only here.
                     if (curve is Arc)
                     {
                         lstPoints.Add(ToHYPoint(curve.Tessellate()[curve.Tessellate().Count - 1], contain, precisionCount));
