@@ -425,6 +425,20 @@ namespace WelviVio.Tests
             Assert.Equal(new[] { 601 }, data.Application.ActiveUIDocument.Selection.GetElementIds().Select(i => i.IntegerValue));
         }
 
+        [Fact]
+        public void TestCmdCurrentDocInA3DViewFitsTheSectionBoxToThePickedWallAcross()
+        {
+            string xml = File.ReadAllText(Path.Combine(VelbeNexJobs.Models, "velbenex-room.xml")).Replace("<activeView id=\"201\"/>", "<element id=\"202\" class=\"View3D\" name=\"{3D}\"/><activeView id=\"202\"/>");
+            string path = Path.Combine(Path.GetTempPath(), "velbenex-" + Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(path, Regex.Replace(xml, "<picks>.*?</picks>", "<picks><pick ids=\"121\"/></picks>", RegexOptions.Singleline));
+            ExternalCommandData data = new ExternalCommandData(new UIApplication(ModelFile.Load(path)));
+            File.Delete(path);
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.Run(new TestCmdCurrentDoc(), data, out _));
+            // The wall along X is 200 mm thick about y = 0; the box keeps its other sides.
+            BoundingBoxXYZ box = ((View3D)VelbeNexJobs.Doc(data).ActiveView).GetSectionBox();
+            Assert.Equal(new[] { -50, -100 / 304.8, 50, 100 / 304.8 }.Select(v => Math.Round(v, 6)), new[] { box.Min.X, box.Min.Y, box.Max.X, box.Max.Y }.Select(v => Math.Round(v, 6)));
+        }
+
         // The document's GUID, shared parameters, the ORM suite.
 
         [Fact]

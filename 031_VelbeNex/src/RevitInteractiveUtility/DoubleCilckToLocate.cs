@@ -29,8 +29,8 @@ namespace RevitInteractiveUtility
     }
 
     /// <summary>
-    /// The returned list is always empty here, since the ids from LocateOtherDocumentElement are
-    /// discarded; the bounding box lines are only drawn for an element from another document.
+    /// The returned list holds the ids from LocateOtherDocumentElement; the bounding box lines are
+    /// only drawn for an element from another document.
     /// </summary>
     public static List<ElementId> DoubleClickToLocate(UIDocument uiDoc, View view, Element elementToLocate, Document currenDoc, bool isAddBoundingBox = false)
     {
@@ -56,7 +56,7 @@ namespace RevitInteractiveUtility
         RevitTransactionManger.DoTransaction(uiDoc.Document, AdjustViewWork, input, out Exception _, false);
         return list;
       }
-      LocateOtherDocumentElement(currenDoc, elementToLocate, uiDoc, isAddBoundingBox);
+      list = LocateOtherDocumentElement(currenDoc, elementToLocate, uiDoc, isAddBoundingBox);
       return list;
     }
 
@@ -89,16 +89,16 @@ namespace RevitInteractiveUtility
     }
 
     /// <summary>
-    /// Only Y of max is set, through a result that is ignored, and min gets the Z of the element,
-    /// so the applied box is the section box as read.
+    /// The Y extent of the section box is set to that of the element's box, and the result is
+    /// applied to the view.
     /// </summary>
     private static void AdjustSectionBox(View3D view3D, BoundingBoxXYZ boundingBox)
     {
       BoundingBoxXYZ sectionBox = view3D.GetSectionBox();
       XYZ max = sectionBox.Max;
       XYZ min = sectionBox.Min;
-      XYZUtilityMethod.SetY(max, boundingBox.Max.Y);
-      min = XYZUtilityMethod.SetY(min, boundingBox.Min.Z);
+      sectionBox.Max = XYZUtilityMethod.SetY(max, boundingBox.Max.Y);
+      sectionBox.Min = XYZUtilityMethod.SetY(min, boundingBox.Min.Y);
       RevitDocumentExtension.SetHYSectionBox(view3D, sectionBox);
     }
 
