@@ -95,12 +95,13 @@ namespace TextNoteCreation
                 TextNoteOptions txtNoteOptions = new TextNoteOptions();
                 FilteredElementCollector col = new FilteredElementCollector(doc);
                 ElementId firstTypeId = col.OfClass(typeof(TextNoteType)).ToElementIds().ToList().First();
-                txtNoteOptions.TypeId = firstTypeId;
+                TextNoteType sizedType = (doc.GetElement(firstTypeId) as TextNoteType).Duplicate(typeString + " " + fontSize + " " + Guid.NewGuid().ToString("N")) as TextNoteType;
+                txtNoteOptions.TypeId = sizedType.Id;
                 textsString = textsString.Where(t => !string.IsNullOrWhiteSpace(t)).ToList();
                 for (int i = 0; i < textsString.Count; i++)
                 {
-                    // The font size and font are set on the note's type, not the note, so they
-                    // change every note sharing that type, including notes created earlier.
+                    // The font size and font are set on the note's type, not the note; that type
+                    // is a copy made for this call, so other notes in the document keep theirs.
                     TextNote textNoteNew = TextNote.Create(doc, view.Id, XYZ.Zero, textsString[i], txtNoteOptions);
                     if (textNoteNew != null)
                     {
