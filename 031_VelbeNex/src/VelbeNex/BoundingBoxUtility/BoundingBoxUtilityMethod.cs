@@ -236,16 +236,16 @@ namespace VelbeNex.BoundingBoxUtility
         /// <returns></returns>
         public static BoundingBoxUV CalculateBoundingBox2D(Arc arc)
         {
-            XYZ endPoint1 = arc.GetEndPoint(0);
-            XYZ endPoint2 = arc.GetEndPoint(1);
             XYZ centerPoint = arc.Center;
             XYZ normal = arc.Normal;
             double radius = arc.Radius;
             // A full circle has no endpoints to bound it, so the box is the whole circle's square.
-            if (arc.IsCyclic)
+            if (!arc.IsBound)
             {
                 return new BoundingBoxUV(centerPoint.X - radius, centerPoint.Y - radius, centerPoint.X + radius, centerPoint.Y + radius);
             }
+            XYZ endPoint1 = arc.GetEndPoint(0);
+            XYZ endPoint2 = arc.GetEndPoint(1);
             return CalculateBoundingBox2D(endPoint1, endPoint2, centerPoint, normal, radius);
         }
 
