@@ -49,6 +49,7 @@ namespace VelbeNex.BoundingBoxUtility
             for (; i < points.Count; i++)
             {
                 var dirX = points[i] - points[j];
+                if (dirX.IsZeroLength()) { j = i; continue; }
                 dirX = dirX.Normalize();
                 // Rotating dirX by +90° about Z gives the in-plane perpendicular, so the box is
                 // oriented with dirY to the left of dirX.
