@@ -163,7 +163,10 @@ namespace SeltaZo.DbOpening
             }
             catch(Exception ex)
             {
-                trans.RollBack();
+                if (trans.GetStatus() == TransactionStatus.Started)
+                {
+                    trans.RollBack();
+                }
                 elemPreview = null;
                 return false;
             }
