@@ -173,7 +173,10 @@ namespace SeltaZo.DbOpening
             }
             catch (Exception)
             {
-                transAction.RollBack();
+                if (transAction.HasStarted())
+                {
+                    transAction.RollBack();
+                }
                 elemPreview = null;
                 return false;
             }
