@@ -192,7 +192,10 @@ namespace SeltaZo.DbOpening
             }
             catch (Exception)
             {
-                transAction.RollBack();
+                if (transAction.HasStarted())
+                {
+                    transAction.RollBack();
+                }
                 return false;
             }
 
