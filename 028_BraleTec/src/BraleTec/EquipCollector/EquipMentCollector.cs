@@ -134,7 +134,7 @@ namespace BraleTec.EquipCollector
                 floorHis.IndexOf(cmdData.Application.ActiveUIDocument.Document.ActiveView.GenLevel.Elevation);
 
             double span = 0;
-            if (curFloor < floorHis.Count - 1)
+            if (curFloor >= 0 && curFloor < floorHis.Count - 1)
             {
                 span = floorHis[curFloor + 1] - floorHis[curFloor];
             }
