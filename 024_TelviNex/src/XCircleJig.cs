@@ -78,7 +78,13 @@ namespace TelviNex
                     CmdEndType = ECmdEndType.eOther;
                     var strLen = m_prompDlg.GetInputValue();
                     // 304.8 mm per foot; for example 609.6 typed gives 2 feet.
-                    var len1 = Convert.ToDouble(strLen) / 304.8;
+                    double len1;
+                    if (!double.TryParse(strLen, out len1))
+                    {
+                        JigStage = EStage.eNoOper;
+                        return 0;
+                    }
+                    len1 = len1 / 304.8;
                     // If the cursor sits exactly on the centre the direction has zero length and
                     // Normalize cannot give a usable vector.
                     var vector = (curPoint - CenterPoint).Normalize();
