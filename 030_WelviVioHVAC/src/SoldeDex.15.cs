@@ -215,7 +215,7 @@ namespace WelviVio.HVAC {
                     bool isDouble = false;
                     for (int j = i + 1; j < familyInstances.Count; j++)
                     {
-                        if (AreEquipmentsFacingAcrossPipe(familyInstances[i], familyInstances[j], CompareObj))
+                        if (!IsInstanceAlreadyCoiled(doubleCoilEquipments, familyInstances[i]) && !IsInstanceAlreadyCoiled(doubleCoilEquipments, familyInstances[j]) && AreEquipmentsFacingAcrossPipe(familyInstances[i], familyInstances[j], CompareObj))
                         {
                             doubleCoilEquipments.Add(new EquipmentCoilDouble(familyInstances[i], familyInstances[j], true, GetDistanceToPipe(familyInstances[i], CompareObj)));
                             isDouble = true;
