@@ -556,7 +556,7 @@ namespace WelviVio.HVAC
 				bool flag = false;
 				for (int j = i + 1; j < familyInstances.Count; j++)
 				{
-					if (this.AreEquipmentsFacingAcrossPipe(familyInstances[i], familyInstances[j], hypiping))
+					if (!this.IsInstanceAlreadyCoiled(list4, familyInstances[i]) && !this.IsInstanceAlreadyCoiled(list4, familyInstances[j]) && this.AreEquipmentsFacingAcrossPipe(familyInstances[i], familyInstances[j], hypiping))
 					{
 						list4.Add(new EquipmentCoilDouble(familyInstances[i], familyInstances[j], true, this.GetDistanceToPipe(familyInstances[i], hypiping)));
 						flag = true;
