@@ -726,11 +726,12 @@ namespace WelviVio.HVAC.PipeAutoConnect
         public static TopologyRelateKindEnum SelectConnectType(PlanarFace planarFaceOne, PlanarFace planarFaceTwo, Document doc, Element hyDuct, Element hyDuct1)
         {
             XYZ v = ((hyDuct.Location as LocationCurve).Curve as Line).Direction;
-            // Measures the face normal's angle about Z, and rotating by (pi/2 - angle) about the
-            // cross axis brings both sections into a common orientation before comparing polygons.
-            double angel = planarFaceOne.FaceNormal.AngleOnPlaneTo(XYZ.Zero, XYZ.BasisZ);
             Plane plane = RevitVersionFuncs.CreatePlanByNormalAndOrigin(XYZ.BasisZ, XYZ.Zero);
             XYZ projFNormalect = CalcProjPointByPlane(planarFaceOne.FaceNormal, plane);
+            // Measures the face normal's slope out of XY, taken as negative (0 for a level pipe),
+            // and rotating by (pi/2 - angle) about the cross axis lays both sections flat before
+            // comparing polygons.
+            double angel = -planarFaceOne.FaceNormal.AngleTo(projFNormalect);
             XYZ cross;
             //盘查向量是否共线
             if (projFNormalect.IsParallelTo(planarFaceOne.FaceNormal))
