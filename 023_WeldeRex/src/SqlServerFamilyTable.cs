@@ -55,8 +55,8 @@ namespace WeldeRex
         {
             bool flag = false;
             byte[] imgByte = null;
-            // With no image, imgByte stays null and the @image parameter is sent with a null
-            // value.
+            // With no image, imgByte stays null and the @image parameter is sent as a database
+            // null.
             if (family.Image != null)
             {
                 MemoryStream stream = new MemoryStream();
@@ -80,8 +80,8 @@ namespace WeldeRex
                     // KeyName come from the category, not from the family.
                     cmd.CommandText = string.Format("INSERT INTO Families(Name,Image,ParentId,Limit,[Version],Description,Guid,Date,KeyName,EID1,EID2,TAG1,TAG2) VALUES('{0}',{1},'{2}','{3}','{4}','{5}','{6}','{7}','{8}','{9}','{10}','{11}','{12}')", EscapeSql(family.Name), "@image", category.Guid.ToString(), intConvert, EscapeSql(family.Version), EscapeSql(family.Description), family.Guid.ToString(), family.Date.ToString(), EscapeSql(category.KeyName), family.ExData.Eid1, family.ExData.Eid2, EscapeSql(family.ExData.Tag1), EscapeSql(family.ExData.Tag2));
 
-                    SqlParameter param = new SqlParameter("@image", System.Data.DbType.Binary);
-                    param.Value = imgByte;
+                    SqlParameter param = new SqlParameter("@image", SqlDbType.VarBinary);
+                    param.Value = (object)imgByte ?? DBNull.Value;
                     cmd.Parameters.Add(param);
                     cmd.ExecuteNonQuery();
                     // The family takes on the category's KeyName and this database only after the
@@ -163,7 +163,7 @@ namespace WeldeRex
                 // matched by Guid, so Guid itself is never changed.
                 cmd.CommandText = string.Format("UPDATE Families SET Name='{0}',ParentId='{1}',Limit='{2}',[Version]='{3}',Description='{4}',Image={5},KeyName='{6}',EID1='{7}',EID2='{8}',TAG1='{9}',TAG2='{10}',Date='{11}',Check='{12}',Count='{13}' WHERE Guid='{14}'",
                     EscapeSql(family.Name), family.ParentId.ToString(), limit, EscapeSql(family.Version), EscapeSql(family.Description), "@image", EscapeSql(family.KeyName), family.ExData.Eid1, family.ExData.Eid2, EscapeSql(family.ExData.Tag1), EscapeSql(family.ExData.Tag2), family.Date.ToString("yyyy/MM/dd HH:mm:ss"), check, family.Count, family.Guid.ToString());
-                SqlParameter param = new SqlParameter("@image", System.Data.DbType.Binary);
+                SqlParameter param = new SqlParameter("@image", SqlDbType.VarBinary);
                 byte[] imgByte = null;
                 if (family.Image != null)
                 {
@@ -171,7 +171,7 @@ namespace WeldeRex
                     family.Image.Save(stream, System.Drawing.Imaging.ImageFormat.Jpeg);
                     imgByte = stream.ToArray();
                 }
-                param.Value = imgByte;
+                param.Value = (object)imgByte ?? DBNull.Value;
                 cmd.Parameters.Add(param);
                 // ExecuteNonQuery returns the number of affected rows, so an update that matches
                 // no Guid returns 0 and still counts as success.
