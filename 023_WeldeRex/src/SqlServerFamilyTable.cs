@@ -276,7 +276,9 @@ namespace WeldeRex
             {
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
-                    Image img = new Bitmap(new MemoryStream(((System.Byte[])dt.Rows[i]["Image"])));
+                    // A row with a NULL image gives a null image.
+                    System.Byte[] imgBytes = dt.Rows[i]["Image"] as System.Byte[];
+                    Image img = imgBytes == null ? null : new Bitmap(new MemoryStream(imgBytes));
                     DbFamily family = new DbFamily(dt.Rows[i]["Name"].ToString().Trim(), img, new Guid( dt.Rows[i]["Guid"].ToString()));
                     // Limit and Check are read as booleans, matching the 0 or 1 values that Add
                     // and Update write.
