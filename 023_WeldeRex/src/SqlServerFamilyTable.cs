@@ -373,7 +373,7 @@ namespace WeldeRex
         public List<DbFamily> SearchFamily(List<string> keys)
         {
             // keys must contain at least one item, or keys[0] throws. With keys ["a","b"] the
-            // clause becomes: name like '%a%' or name like '%b%' or name like '%'. The last
+            // clause becomes: name like '%a%' or name like '%b%' or name like '%%'. The last
             // pattern matches every name, so more than one key returns all rows.
             string condition = "where name like '%" + EscapeSql(keys[0]);
 
@@ -381,7 +381,7 @@ namespace WeldeRex
             {
                 condition = condition + "%' or name like '%" + EscapeSql(keys[i]) + "%' or name like '%";
             }
-            condition += "'";
+            condition += "%'";
             List<DbFamily> result = new List<DbFamily>();
             try
             {
