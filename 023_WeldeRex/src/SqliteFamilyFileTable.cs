@@ -76,9 +76,8 @@ namespace WeldeRex
                 FileInfo retVal = null;
                 DataTable dt1 = this.sqliteDb.ExecQuery("select FileBuffer from FamilyFile where GUID='" + family.Guid.ToString() + "';");
                 DataTable dt2 = this.sqliteDb.ExecQuery("select Name from Family where GUID='" + family.Guid.ToString() + "';");
-                // Only null tables are checked; a GUID with no FamilyFile or Family row reaches
-                // Rows[0] and throws instead of returning null.
-                if (dt1 != null && dt2!=null)
+                // A GUID with no FamilyFile or Family row returns null.
+                if (dt1 != null && dt2!=null && dt1.Rows.Count > 0 && dt2.Rows.Count > 0)
                 {
                     byte[] buffer = (byte[])dt1.Rows[0][0];
                     string fileFullName = strTempPath +dt2.Rows[0][0].ToString()+ ".rfa";
