@@ -84,9 +84,8 @@ namespace WeldeRex
                 {
                     db.Connection.Close();
                 }
-                // Only null tables are checked; a GUID with no row makes Rows[0] throw, and a NULL
-                // File value makes the byte[] cast fail.
-                if (dt != null&&fileName!=null)
+                // A GUID with no row returns null; a NULL File value makes the byte[] cast fail.
+                if (dt != null&&fileName!=null&&dt.Rows.Count>0&&fileName.Rows.Count>0)
                 {
                     byte[] data = (byte[])dt.Rows[0][0];
                     // The file is named after the stored FileName plus ".rfa", so two families
@@ -105,6 +104,9 @@ namespace WeldeRex
         /// </summary>
         public bool Replace(DbFamily family, FileInfo fi)
         {
+            //更新文件信息
+            byte[] data = FileUtil.ReadFile(fi.FullName);
+
             if ((db.Connection as MySqlConnection).State == ConnectionState.Closed)
             {
                 db.Connection.Open();
@@ -112,9 +114,6 @@ namespace WeldeRex
 
             //添加事物处理机制
             DbTransaction tr = db.StartTransaction();
-
-            //更新文件信息
-            byte[] data = FileUtil.ReadFile(fi.FullName);
             try
             {
                 using (MySqlCommand myCommand = (db.Connection as MySqlConnection).CreateCommand())
