@@ -202,9 +202,9 @@ namespace LevelDatabase
                 var dt = this.db.ExecQuery( $"select limit,name,id,parentId,image,Version,description from category where id='{id.ToString()}'" );
                 if ( dt != null && dt.Rows.Count > 0 )
                 {
-                    // The Guid built from column 2 is given as the id, then SetId below is called
-                    // with the parentId column.
-                    var category = new DbCategory( dt.Rows[0][1].ToString().Trim(), new Guid( dt.Rows[0][2].ToString() ) );
+                    // The Guid built from column 3 is given as the parent id, then SetId below is
+                    // called with the id column.
+                    var category = new DbCategory( dt.Rows[0][1].ToString().Trim(), new Guid( dt.Rows[0][3].ToString() ) );
                     var bs = dt.Rows[0][4] as byte[];
                     Image image = null;
                     if ( bs != null )
@@ -220,7 +220,7 @@ namespace LevelDatabase
                         image = new Bitmap( 200, 200 );
                     }
                     category.Image = image;
-                    category.SetId( new Guid( dt.Rows[0][3].ToString() ) );
+                    category.SetId( new Guid( dt.Rows[0][2].ToString() ) );
                     category.Limit = Convert.ToBoolean( dt.Rows[0][0] );
                     category.Description = dt.Rows[0]["description"].ToString();
                     category.Version = dt.Rows[0]["Version"].ToString();
@@ -245,7 +245,7 @@ namespace LevelDatabase
                 var dt = this.db.ExecQuery( $"select limit,name,id,parentId,image,Version,description from category where name ='{name?.Replace( "'", "''" )}'" );
                 if ( dt != null && dt.Rows.Count > 0 )
                 {
-                    category = new DbCategory( dt.Rows[0][1].ToString().Trim(), new Guid( dt.Rows[0][2].ToString() ) );
+                    category = new DbCategory( dt.Rows[0][1].ToString().Trim(), new Guid( dt.Rows[0][3].ToString() ) );
                     var bs = dt.Rows[0][4] as byte[];
                     Image image = null;
                     if ( bs != null )
@@ -257,7 +257,7 @@ namespace LevelDatabase
                         image = new Bitmap( 200, 200 );
                     }
                     category.Image = image;
-                    category.SetId( new Guid( dt.Rows[0][3].ToString() ) );
+                    category.SetId( new Guid( dt.Rows[0][2].ToString() ) );
                     category.Limit = Convert.ToBoolean( dt.Rows[0][0] );
                     category.Description = dt.Rows[0]["description"].ToString();
                     category.Version = dt.Rows[0]["Version"].ToString();
@@ -281,9 +281,7 @@ namespace LevelDatabase
                 {
                     for ( int i = 0; i < dt.Rows.Count; i++ )
                     {
-                        // Unlike the single-row lookups, the name is taken from column 0, the
-                        // limit column, and the limit from column 1, the name column.
-                        var category = new DbCategory( dt.Rows[i][0].ToString().Trim(), new Guid( dt.Rows[i][2].ToString() ) );
+                        var category = new DbCategory( dt.Rows[i][1].ToString().Trim(), new Guid( dt.Rows[i][3].ToString() ) );
                         var bs = dt.Rows[i][4] as byte[];
                         Image image = null;
                         if ( bs != null )
@@ -295,8 +293,8 @@ namespace LevelDatabase
                             image = new Bitmap( 200, 200 );
                         }
                         category.Image = image;
-                        category.SetId( new Guid( dt.Rows[i][3].ToString() ) );
-                        category.Limit = Convert.ToBoolean( dt.Rows[i][1] );
+                        category.SetId( new Guid( dt.Rows[i][2].ToString() ) );
+                        category.Limit = Convert.ToBoolean( dt.Rows[i][0] );
                         category.Description = dt.Rows[i]["description"].ToString();
                         category.Version = dt.Rows[i]["Version"].ToString();
                         category.SetDatabase(this.db);
@@ -320,7 +318,7 @@ namespace LevelDatabase
             {
                 for ( int i = 0; i < dt.Rows.Count; i++ )
                 {
-                    var category = new DbCategory( dt.Rows[i][0].ToString().Trim(), new Guid( dt.Rows[i][2].ToString() ) );
+                    var category = new DbCategory( dt.Rows[i][1].ToString().Trim(), new Guid( dt.Rows[i][3].ToString() ) );
                     var bs = dt.Rows[i][4] as byte[];
                     Image image = null;
                     if ( bs != null )
@@ -332,8 +330,8 @@ namespace LevelDatabase
                         image = new Bitmap( 200, 200 );
                     }
                     category.Image = image;
-                    category.SetId( new Guid( dt.Rows[i][3].ToString() ) );
-                    category.Limit = Convert.ToBoolean( dt.Rows[i][1] );
+                    category.SetId( new Guid( dt.Rows[i][2].ToString() ) );
+                    category.Limit = Convert.ToBoolean( dt.Rows[i][0] );
                     // Only this method trims the description; the other reads keep surrounding
                     // spaces.
                     category.Description = dt.Rows[i]["description"].ToString().Trim();
