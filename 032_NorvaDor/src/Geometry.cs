@@ -240,17 +240,17 @@ namespace NorvaDor
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static BoundingBoxUV CalculateBoundingBox2D(Arc arc)
         {
-            XYZ ptStart = arc.GetHYEndPoint(0);
-            XYZ ptEnd = arc.GetHYEndPoint(1);
             XYZ ptCenter = arc.Center;
             XYZ normal = arc.Normal;
             double radius = arc.Radius;
             // A closed circle has no distinct end points to bound it, so the box is the full
             // square of the circle.
-            if (arc.IsCyclic)
+            if (!arc.IsBound)
             {
                 return new BoundingBoxUV(ptCenter.X - radius,ptCenter.Y - radius, ptCenter.X + radius,ptCenter.Y + radius);
             }
+            XYZ ptStart = arc.GetHYEndPoint(0);
+            XYZ ptEnd = arc.GetHYEndPoint(1);
             return CalculateBoundingBox2D(ptStart, ptEnd, ptCenter, normal, radius);
         }
 

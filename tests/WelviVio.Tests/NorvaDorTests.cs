@@ -124,6 +124,13 @@ namespace WelviVio.Tests
             Assert.False(MinAreaBoundingBoxCalculator.MinAreaRect(new List<XYZ> { XYZ.Zero, new XYZ(1, 0, 0), new XYZ(2, 0, 0) }, ref box, ref length, ref width));
         }
 
+        [Fact]
+        public void TheBoxOfAHalfArcIsItsOwnExtent()
+        {
+            BoundingBoxUV box = Geometry.CalculateBoundingBox2D(Arc.Create(new XYZ(10, 0, 0), new XYZ(-10, 0, 0), new XYZ(0, 10, 0)));
+            Assert.Equal(new[] { -10.0, 0.0, 10.0, 10.0 }, new[] { box.Min.U, box.Min.V, box.Max.U, box.Max.V }.Select(v => Math.Round(v, 6)));
+        }
+
         // Points written as text and read back.
 
         [Fact]
