@@ -125,6 +125,16 @@ namespace WelviVio.Tests
         }
 
         [Fact]
+        public void AClosedLoopRepeatingItsFirstPointHasItsMinimumBox()
+        {
+            List<XYZ> box = null;
+            double length = 0, width = 0;
+            List<XYZ> loop = new List<XYZ> { XYZ.Zero, new XYZ(8, 0, 0), new XYZ(8, 2, 0), new XYZ(0, 2, 0), XYZ.Zero };
+            Assert.True(MinAreaBoundingBoxCalculator.MinAreaRect(loop, ref box, ref length, ref width));
+            Assert.Equal(16.0, length * width, 6);
+        }
+
+        [Fact]
         public void TheBoxOfAHalfArcIsItsOwnExtent()
         {
             BoundingBoxUV box = Geometry.CalculateBoundingBox2D(Arc.Create(new XYZ(10, 0, 0), new XYZ(-10, 0, 0), new XYZ(0, 10, 0)));

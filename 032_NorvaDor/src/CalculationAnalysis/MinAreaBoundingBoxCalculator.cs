@@ -51,8 +51,8 @@ namespace NorvaDor.CalculationAnalysis
         /// <summary>
         /// The vertices are expected to be ordered convex-hull vertices. Each edge, from the last
         /// vertex back to the first and then each consecutive pair, is tried as one side of the
-        /// rectangle, and the smallest area is kept. Duplicate consecutive points give a zero
-        /// vector here.
+        /// rectangle, and the smallest area is kept. Duplicate consecutive points give no edge and
+        /// are skipped.
         /// </summary>
         private static double CalculatPoliConvex(List<XYZ> listSortedVertexes, ref BoundingBoxState boxPara)
         {
@@ -73,6 +73,7 @@ namespace NorvaDor.CalculationAnalysis
                 double forReturnAngle = 90 * Math.PI / 180;
                 XYZ directionVector = new XYZ(0, 0, 0);
 
+                if ((listSortedVertexes[leftPointNum] - listSortedVertexes[rightPointNum]).IsZeroLength()) { rightPointNum = leftPointNum; leftPointNum = leftPointNum + 1; continue; }
                 XYZ LengthDirect = (listSortedVertexes[leftPointNum] - listSortedVertexes[rightPointNum]).Normalize();
                 directionVector = CreateRotationAtPoint(XYZ.BasisZ, forReturnAngle, new XYZ(0, 0, 0)).OfPoint(LengthDirect);
 
