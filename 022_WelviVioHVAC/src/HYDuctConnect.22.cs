@@ -119,12 +119,11 @@ namespace WelviVio.HVAC
                         ducts.Add(pipeNew);
                         ductShapeNames = new List<string>();
                         sourceDuctNew=new HYPiping<Duct>(ducts[0]);
-                        // The expression is start + end / 2, not (start + end) / 2, so this is not
-                        // the segment midpoint. The points serve only as picking hints for the tee
-                        // routines; changing the formula changes which fitting geometry they pick.
-                        ductPnts.Add(BradaDor.GetElementCurve(ducts[0], 0) + BradaDor.GetElementCurve(ducts[0], 1) / 2);
-                        ductPnts.Add(BradaDor.GetElementCurve(ducts[1], 0) + BradaDor.GetElementCurve(ducts[1], 1) / 2);
-                        ductPnts.Add(BradaDor.GetElementCurve(ducts[2], 0) + BradaDor.GetElementCurve(ducts[2], 1) / 2);
+                        // Each point is the midpoint (start + end) / 2 of the duct's curve, a
+                        // picking hint for the tee routines.
+                        ductPnts.Add((BradaDor.GetElementCurve(ducts[0], 0) + BradaDor.GetElementCurve(ducts[0], 1)) / 2);
+                        ductPnts.Add((BradaDor.GetElementCurve(ducts[1], 0) + BradaDor.GetElementCurve(ducts[1], 1)) / 2);
+                        ductPnts.Add((BradaDor.GetElementCurve(ducts[2], 0) + BradaDor.GetElementCurve(ducts[2], 1)) / 2);
                         {
                             // The fitting family is chosen from the main duct's connector shape.
                             // Any other shape throws, and the catch makes the whole
@@ -254,9 +253,9 @@ namespace WelviVio.HVAC
                                 ducts.Add(ductLine);
                                 ductShapeNames = new List<string>();
                                 sourceDuctNew = new HYPiping<Duct>(ducts[0]);
-                                ductPnts.Add(BradaDor.GetElementCurve(ducts[0], 0) + BradaDor.GetElementCurve(ducts[0], 1) / 2);
-                                ductPnts.Add(BradaDor.GetElementCurve(ducts[1], 0) + BradaDor.GetElementCurve(ducts[1], 1) / 2);
-                                ductPnts.Add(BradaDor.GetElementCurve(ducts[2], 0) + BradaDor.GetElementCurve(ducts[2], 1) / 2);
+                                ductPnts.Add((BradaDor.GetElementCurve(ducts[0], 0) + BradaDor.GetElementCurve(ducts[0], 1)) / 2);
+                                ductPnts.Add((BradaDor.GetElementCurve(ducts[1], 0) + BradaDor.GetElementCurve(ducts[1], 1)) / 2);
+                                ductPnts.Add((BradaDor.GetElementCurve(ducts[2], 0) + BradaDor.GetElementCurve(ducts[2], 1)) / 2);
                                 {
                                     if (sourceShapeSharpID == ConstMin.PLUMBINGFITUNGRIGHTANGLETEESAME)
                                     {
