@@ -52,7 +52,7 @@ namespace WeldeRex
         {
             try
             {
-                sqliteDb.ExecuteCommand("Delete FamilyFile where GUID='" + family.Guid.ToString() + "';", tr);
+                sqliteDb.ExecuteCommand("Delete from FamilyFile where GUID='" + family.Guid.ToString() + "';", tr);
                 return true;
             }
             catch (Exception ex)
@@ -76,9 +76,8 @@ namespace WeldeRex
                 FileInfo retVal = null;
                 DataTable dt1 = this.sqliteDb.ExecQuery("select FileBuffer from FamilyFile where GUID='" + family.Guid.ToString() + "';");
                 DataTable dt2 = this.sqliteDb.ExecQuery("select Name from Family where GUID='" + family.Guid.ToString() + "';");
-                // Only null tables are checked; a GUID with no FamilyFile or Family row reaches
-                // Rows[0] and throws instead of returning null.
-                if (dt1 != null && dt2!=null)
+                // A GUID with no FamilyFile or Family row returns null.
+                if (dt1 != null && dt2!=null && dt1.Rows.Count > 0 && dt2.Rows.Count > 0)
                 {
                     byte[] buffer = (byte[])dt1.Rows[0][0];
                     string fileFullName = strTempPath +dt2.Rows[0][0].ToString()+ ".rfa";
@@ -95,8 +94,8 @@ namespace WeldeRex
         /// </summary>
         public bool Replace(DbFamily family, FileInfo fi)
         {
-            DbTransaction tr = this.sqliteDb.StartTransaction();
             byte[] buffer = Assist.FileUtil.ReadFile(fi.FullName);
+            DbTransaction tr = this.sqliteDb.StartTransaction();
             try
             {
                 using (DbCommand command = sqliteDb.Connection.CreateCommand())
@@ -116,6 +115,8 @@ namespace WeldeRex
             }
             catch (Exception ex)
             {
+                tr.Rollback();
+                tr.Dispose();
                 throw ex;
             }
         }

@@ -119,6 +119,19 @@ namespace WelviVio.Tests
         }
 
         [Fact]
+        public void RemovedFamilyFileLeavesNoRow()
+        {
+            using (SqliteDatabase db = NewLibrary())
+            {
+                DbFamily family = StoreFamily(db, "Fan", new byte[] { 5 });
+                DbTransaction tr = db.StartTransaction();
+                Assert.True(db.FamilyFileTable.Remove(family, tr));
+                db.CommitTransaction(tr);
+                Assert.Empty(db.ExecQuery("select GUID from FamilyFile where GUID='" + family.Guid + "'").Rows);
+            }
+        }
+
+        [Fact]
         public void FamilyFileAndImagesComeBackFromTheLibrary()
         {
             using (SqliteDatabase db = NewLibrary())
@@ -130,6 +143,21 @@ namespace WelviVio.Tests
                 Assert.Equal(8, db.FamilyImgTable.GetLargeImg(family).Width);
                 Assert.Equal(4, db.FamilyImgTable.Get2DImg(family).Width);
                 file.Delete();
+            }
+        }
+
+        [Fact]
+        public void TwoDImageStoredAfterTheLargeOneComesBack()
+        {
+            using (SqliteDatabase db = NewLibrary())
+            {
+                var family = new DbFamily("Damper", null, Guid.NewGuid());
+                var images = (SqliteFamilyImgTable)db.FamilyImgTable;
+                DbTransaction tr = db.StartTransaction();
+                images.AddLargeImg(family, new Bitmap(8, 8), tr);
+                images.Add2DImg(family, new Bitmap(4, 4), tr);
+                db.CommitTransaction(tr);
+                Assert.Equal(4, db.FamilyImgTable.Get2DImg(family).Width);
             }
         }
 
@@ -172,6 +200,21 @@ namespace WelviVio.Tests
         }
 
         [Fact]
+        public void MySqlFamilyWithoutImageIsFoundByAKeyInsideItsName()
+        {
+            MySqlDatabase db = FamilyLibDatabase.GetMySqlDB("familylibdb", new ConnectData("127.0.0.1", "welvivio", "welvivio"));
+            var category = new DbCategory("Valves", Guid.NewGuid()) { KeyName = "VLV" };
+            string mark = Guid.NewGuid().ToString("N");
+            var family = new DbFamily("Ball " + mark + " valve", null, Guid.NewGuid());
+            DbTransaction tr = db.StartTransaction();
+            Assert.True(db.FamilyTable.Add(category, family, tr));
+            db.CommitTransaction(tr);
+
+            Assert.Null(db.FamilyTable[family.Guid].Image);
+            Assert.Equal(family.Guid, db.FamilyTable.SearchFamily(new List<string> { mark }).Single().Guid);
+        }
+
+        [Fact]
         public void LimitedFamilyIsNotRenamed()
         {
             var family = new DbFamily("Fixed", null, Guid.NewGuid()) { Limit = true };
@@ -190,6 +233,24 @@ namespace WelviVio.Tests
             ConfigUtils.WriteFamilyLibXmlFile(file, "2019", "LocalDbData", new LocalDbData(""));
             Assert.IsType<LocalDbData>(ConfigUtils.ReadFamilyLibXmlFile("LocalDbData", "2019"));
             Assert.Null(ConfigUtils.ReadFamilyLibXmlFile("LocalDbData", "1999"));
+        }
+
+        [Fact]
+        public void NewLibrarySettingsFileTakesSettingsFor2023()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "FamilyLibDataManager_" + Guid.NewGuid().ToString("N") + ".xml");
+            try
+            {
+                ConfigUtils.CreateFamilyLibXmlFile(file);
+                ConfigUtils.WriteFamilyLibXmlFile(file, "2023", "LocalDbData", new LocalDbData("/libs"));
+                var xml = new System.Xml.XmlDocument();
+                xml.Load(file);
+                Assert.Equal("/libs", xml.SelectSingleNode("Versions/v2023/LocalPathData").Attributes["databasePath"].Value);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
     }
 }

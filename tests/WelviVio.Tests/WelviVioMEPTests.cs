@@ -138,5 +138,45 @@ namespace WelviVio.Tests
             Assert.Equal(0.384287, duct.Rm, 5);
             Assert.Equal(3.84287, duct.FrictionalResistance, 4);
         }
+
+        /// <summary>A cross's part 2 is its second side: its coefficient goes there, the first side's stays.</summary>
+        [Fact]
+        public void CrossTakesPartTwoAsTheSecondSideCoefficient()
+        {
+            HYCross cross = new HYCross();
+            cross.SetCoeffient(0.4, 1);
+            cross.SetCoeffient(1.3, 2);
+            Assert.Equal(0.4, cross.SideCoefficient);
+            Assert.Equal(1.3, cross.Side2Coefficient);
+        }
+
+        /// <summary>The main range bounds a rectangular duct's large side (width), the side range its small side.</summary>
+        [Fact]
+        public void RectangularSpecsTakeTheMainRangeOnTheWidth()
+        {
+            var specs = new HYDuctSpecifications(new[] { 800, 400 }.Select(w => new HYDuctSpecification { Size = new HYTubeSize(HYTubeShape.Rectangular, w, 320) }));
+            var option = new HYDuctSystemOption { MainRangeEnable = true, MainRange = new HYRange(700, 900) };
+            Assert.True(specs.FilterRectangularSpecs(option, out var mainSize, out var sideSize));
+            Assert.Equal(800, Assert.Single(mainSize).Size.Width);
+            Assert.Equal(2, sideSize.Count());
+        }
+
+        /// <summary>A range written where the decimal separator is a comma reads back the same.</summary>
+        [Fact]
+        public void RangeTextReadsBackUnderACommaCulture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                HYRange range = HYRange.FromString(new HYRange(1.5, 2.25).ToString());
+                Assert.Equal(1.5, range.Min);
+                Assert.Equal(2.25, range.Max);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
     }
 }
