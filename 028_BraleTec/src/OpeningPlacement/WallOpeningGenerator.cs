@@ -223,10 +223,7 @@ namespace OpeningPlacement
                         }
                         else
                         {
-                            XYZ lo = result.MinimumPoint;
-                            XYZ hi = result.MaximumPoint;
-                            result = new Outline(new XYZ(Math.Min(lo.X, p.X), Math.Min(lo.Y, p.Y), Math.Min(lo.Z, p.Z)),
-                                new XYZ(Math.Max(hi.X, p.X), Math.Max(hi.Y, p.Y), Math.Max(hi.Z, p.Z)));
+                            result.AddPoint(p);
                         }
                     }
                 }

@@ -752,6 +752,13 @@ namespace Autodesk.Revit.DB
 		public XYZ MinimumPoint { get; set; }
 		public XYZ MaximumPoint { get; set; }
 
+		/// <summary>Grows the outline to take in the point.</summary>
+		public void AddPoint(XYZ point)
+		{
+			MinimumPoint = new XYZ(Math.Min(MinimumPoint.X, point.X), Math.Min(MinimumPoint.Y, point.Y), Math.Min(MinimumPoint.Z, point.Z));
+			MaximumPoint = new XYZ(Math.Max(MaximumPoint.X, point.X), Math.Max(MaximumPoint.Y, point.Y), Math.Max(MaximumPoint.Z, point.Z));
+		}
+
 		public bool Contains(XYZ point, double tolerance)
 		{
 			return point.X >= MinimumPoint.X - tolerance && point.X <= MaximumPoint.X + tolerance && point.Y >= MinimumPoint.Y - tolerance
