@@ -171,15 +171,14 @@ namespace VelbeNex.CurveUtility.CurveGroupSuite
                 double dTempNewCurveEnd = tempNewCurve.Project(tempOldCurve.GetEndPoint(1)).Parameter;
                 // 计算单位
                 double dTemp = (dTempNewCurveEnd - dTempNewCurveStart) * UnitUtility.MMToFeet(dExtendLength) / tempOldCurve.Length;
-                // Only Line and Arc are handled; any other curve type reaches the Arc branch,
-                // where the as-cast gives null.
+                // Only Line and Arc are extended; any other curve type keeps its original extent.
                 if (tempOldCurve is Line)
                 {
                     tempNewCurve.MakeBound(
                         dTempNewCurveStart - dTemp,
                         dTempNewCurveEnd + dTemp);
                 }
-                else
+                else if (tempOldCurve is Arc)
                 {
                     Arc innerArc = tempOldCurve as Arc;
                     // The normalized midpoint keeps the rebuilt arc on the same side as the source
@@ -200,6 +199,10 @@ namespace VelbeNex.CurveUtility.CurveGroupSuite
                         tempNewCurve = Arc.Create(start, end, middle);
                     }
 
+                }
+                else
+                {
+                    tempNewCurve = tempOldCurve.Clone();
                 }
                 // The extended curve is a new object, so it maps back to its source getter; the
                 // grouping overload relies on this to return the original inputs.
