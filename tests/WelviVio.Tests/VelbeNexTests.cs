@@ -165,6 +165,15 @@ namespace WelviVio.Tests
         }
 
         [Fact]
+        public void IsAntiClockwiseGoesByTheLoopsAreaNotByItsTurns()
+        {
+            // A clockwise square with two points on each side: four right turns, eight straight on.
+            List<XYZ> loop = new[] { 0, 1, 2, 3 }.Select(y => new XYZ(0, y, 0)).Concat(new[] { 1, 2, 3 }.Select(x => new XYZ(x, 3, 0)))
+                .Concat(new[] { 2, 1, 0 }.Select(y => new XYZ(3, y, 0))).Concat(new[] { 2, 1 }.Select(x => new XYZ(x, 0, 0))).ToList();
+            Assert.False(VelbeNex.CurveUtility.CurveUtilityMethod.IsAntiClockwise(loop));
+        }
+
+        [Fact]
         public void CurveGroupsJoinCurvesThatTouchOrCross()
         {
             List<Curve> curves = new List<Curve>

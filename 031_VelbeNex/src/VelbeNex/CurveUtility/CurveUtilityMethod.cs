@@ -57,8 +57,8 @@ namespace VelbeNex.CurveUtility
                 return false;
             }
 
-            // The point must lie within tolerance of both the bound curve and its unbounded
-            // extension, so ifBound is never consulted and a point past an end point always fails.
+            // With ifBound the point must lie within tolerance of both the bound curve and its
+            // unbounded extension; otherwise only the unbounded extension is checked.
             Curve clone = inputCurve.Clone();
             if (clone.IsBound)
                 clone.MakeUnbound();
@@ -73,7 +73,7 @@ namespace VelbeNex.CurveUtility
 
             double precision = MathUtility.GetPrecision(3);
 
-            if (MathUtility.Lessthan_Or_Equal(distanceOne, precision)
+            if ((!ifBound || MathUtility.Lessthan_Or_Equal(distanceOne, precision))
                 && MathUtility.Lessthan_Or_Equal(distanceTwo, precision))
                 return true;
             else
@@ -469,6 +469,7 @@ namespace VelbeNex.CurveUtility
             var count = 0;
             var iAi = 0;
             var iZhen = 0;
+            double area = 0.0;
             // Each vertex is tested through the turn from its previous to its next point, wrapping
             // at both ends, and only X and Y are used.
             for (long pi = 0; pi < loop.Count; pi++, count++)
@@ -494,9 +495,10 @@ namespace VelbeNex.CurveUtility
                     p2 = loop[count + 1];
                 }
 
-                // A positive Z cross product is a left turn; a majority of left turns means
-                // anticlockwise. Zero values from collinear vertices count toward anticlockwise.
+                // A positive Z cross product is a left turn; the orientation is decided by the
+                // sign of the signed area summed over the edges, positive meaning anticlockwise.
                 var crossValue = (p1.X - p0.X) * (p2.Y - p1.Y) - (p1.Y - p0.Y) * (p2.X - p1.X);
+                area += p1.X * p2.Y - p2.X * p1.Y;
                 if (MathUtility.LessThan(crossValue, 0))
                 {
                     iAi++;
@@ -507,7 +509,7 @@ namespace VelbeNex.CurveUtility
                 }
             }
 
-            if (iZhen > iAi)
+            if (area > 0)
             {
                 return true;
             }
