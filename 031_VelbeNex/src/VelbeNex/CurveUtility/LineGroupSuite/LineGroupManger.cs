@@ -40,18 +40,27 @@ return lstRes;
   IntersectionResultArray res;
   XYZEqualityComparer comparer = new XYZEqualityComparer();
   comparer.SetPrecision(inputUsePrecision);
+  Dictionary<XYZ, XYZ> dicMovedEnd = new Dictionary<XYZ, XYZ>();
 
   for(int i=0;i<dicNonLinkEnd.Count;i++)
 {var first = dicNonLinkEnd.ElementAt(i);
+  XYZ firstKey = first.Key;
     for(int j=i+1;j<dicNonLinkEnd.Count;j++)
 {  var second=dicNonLinkEnd.ElementAt(j);
+   XYZ secondKey = second.Key;
+   if(dicMovedEnd.TryGetValue(firstKey, out XYZ firstEnd)) { first = new KeyValuePair<XYZ, ILineGeter>(firstEnd, first.Value); }
+   if(dicMovedEnd.TryGetValue(secondKey, out XYZ secondEnd)) { second = new KeyValuePair<XYZ, ILineGeter>(secondEnd, second.Value); }
 
 
  // Only an Overlap result carries a single crossing point to move both free ends onto.
  if(SetComparisonResult.Overlap ==first.Value.UseLine.Intersect(second.Value.UseLine,out res))
 { XYZ oInterSectionPoint=res[0].XYZPoint;
-  first.Value.UseLine=FunAjustOneLine(comparer,ref first,oInterSectionPoint);
-    second.Value.UseLine=FunAjustOneLine(comparer,ref second,oInterSectionPoint);
+  Line firstAdjusted=FunAjustOneLine(comparer,ref first,oInterSectionPoint);
+  if(!ReferenceEquals(firstAdjusted, first.Value.UseLine)) { dicMovedEnd[firstKey]=oInterSectionPoint; }
+  first.Value.UseLine=firstAdjusted;
+    Line secondAdjusted=FunAjustOneLine(comparer,ref second,oInterSectionPoint);
+    if(!ReferenceEquals(secondAdjusted, second.Value.UseLine)) { dicMovedEnd[secondKey]=oInterSectionPoint; }
+    second.Value.UseLine=secondAdjusted;
  }
 }
 }
