@@ -24,9 +24,9 @@ namespace VelbeNex.ElementAssistUtility
             {
                 if (objNext is GeometryInstance)
                 {
-                    // Returns on the first nested instance, so solids and instances listed after
-                    // it at this level are skipped.
-                    return GetFaces(objNext, ref arFaces);
+                    // Nested instances are traversed, then solids and instances listed after
+                    // it at this level are still collected.
+                    GetFaces(objNext, ref arFaces);
                 }
                 else if (objNext is Solid)
                 {
