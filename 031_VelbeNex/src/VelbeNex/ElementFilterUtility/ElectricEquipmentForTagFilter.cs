@@ -8,12 +8,12 @@ namespace VelbeNex.ElementFilterUtility
     public class ElectricEquipmentForTagFilter : BaseFamilyInstanceFilter
     {
         /// <summary>
-        /// Passes only family instances in the electrical circuit tag category.
+        /// Passes only family instances in the mechanical equipment category.
         /// </summary>
         public ElectricEquipmentForTagFilter()
             : base()
         {
-            m_useCategory = BuiltInCategory.OST_ElectricalCircuitTags;
+            m_useCategory = BuiltInCategory.OST_MechanicalEquipment;
         }
 
     }
