@@ -438,8 +438,12 @@ namespace VelbeNex.ElementSearchUtility.LinkDocumentSuite
             if (null == this.lstResult)
             {
                 // The first search walks the host and its links through the callback. The level
-                // limit is not applied on this pass, only on later ones.
+                // limit is applied on this pass as well as on later ones.
                 this.lstResult = LinkDocumentUtility.CollectLinkedResults(this.document, useFilter, new CollectElementsCallback(SearchAllFilteredElement), false);
+                if (this.ifUseOffsetLevel && null != this.lstResult)
+                {
+                    this.lstResult = GetExactZValueElement(this.lstResult, this.offsetLevelValue, this.offsetToleranceLevelValue);
+                }
             }
             else
             {
