@@ -295,10 +295,9 @@ namespace VelbeNex.ElementSearchUtility.LinkDocumentSuite
 
             bIfSucess = true;
             GeometryElement geo = inputInstance.get_Geometry(new Options());
-            // The geometry is first moved into document coordinates by the instance's own
-            // transform. The optional link transform is applied after that.
-            Transform result = ((Instance)inputInstance).GetTotalTransform();
-            return GetGeometryLimitValue(geo.GetTransformed(result), useTransform);
+            // The geometry is already in document coordinates. The optional link transform is
+            // applied to it.
+            return GetGeometryLimitValue(geo, useTransform);
         }
         /// <summary>
         /// 获取元素边界
