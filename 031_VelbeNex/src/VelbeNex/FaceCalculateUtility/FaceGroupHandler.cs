@@ -32,9 +32,8 @@ namespace VelbeNex.FaceCalculateUtility
             m_XNumber = inputXNumber;
             m_YNumber = inputYNumber;
             m_ZNumber = inputZNumber;
-            // Null when no extents could be found, so GroupFacesIntoRunners would then throw on
-            // this list.
-            m_lstAllSpiltBoxPacker = InitialSplitBoxPacker(lstBasePacker);
+            // Empty when no extents could be found, so GroupFacesIntoRunners then yields no runners.
+            m_lstAllSpiltBoxPacker = InitialSplitBoxPacker(lstBasePacker) ?? new List<SplitBoxPacker>();
         }
 
         /// <summary>
