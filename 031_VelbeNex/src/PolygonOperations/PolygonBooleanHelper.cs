@@ -25,7 +25,7 @@ namespace PolygonOperations
         /// Both polygons are moved flat onto Z = 0 first, so faces at different heights can still
         /// be compared.
         /// </summary>
-        private static bool IsRelated(RevitPolygonDataBean a, RevitPolygonDataBean b)
+        internal static bool IsRelated(RevitPolygonDataBean a, RevitPolygonDataBean b)
         {
             a = MoveToElevation(a, 0);
             b = MoveToElevation(b, 0);

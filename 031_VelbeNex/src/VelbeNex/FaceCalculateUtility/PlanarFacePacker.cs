@@ -297,22 +297,29 @@ namespace VelbeNex.FaceCalculateUtility
                 new List<RevitPolygonDataBean>();
             for (int i = 0; i < ThisPolygon.Count; i++)
             {
+                List<RevitPolygonDataBean> remainParts = 
+                    new List<RevitPolygonDataBean>() { ThisPolygon[i] };
                 foreach (RevitPolygonDataBean newExtFace in targetExternalFaces)
                 {
-                    List<RevitPolygonDataBean> polys = 
-                        PolygonBooleanHelper.Subtract(ThisPolygon[i], newExtFace);
-                    // When the difference is empty the polygon is kept whole, so a fully covered
-                    // polygon is not dropped by this step.
-                    if (polys.Count != 0) resultUnionExtEdges.AddRange(polys);
-                    else resultUnionExtEdges.Add(ThisPolygon[i]);
+                    List<RevitPolygonDataBean> nextParts = new List<RevitPolygonDataBean>();
+                    foreach (RevitPolygonDataBean eachPart in remainParts)
+                    {
+                        // A part the region does not touch is kept as it is (Subtract gives
+                        // nothing for it).
+                        if (!PolygonBooleanHelper.IsRelated(eachPart, newExtFace)) { nextParts.Add(eachPart); continue; }
+                        List<RevitPolygonDataBean> polys = 
+                            PolygonBooleanHelper.Subtract(eachPart, newExtFace);
+                        // When the difference is empty the part is fully covered and is dropped.
+                        if (polys.Count != 0) nextParts.AddRange(polys);
+                    }
+                    remainParts = nextParts;
                 }
+                resultUnionExtEdges.AddRange(remainParts);
             }
 
-            // If nothing came out, the previous polygons are kept instead of being cleared.
-            if (resultUnionExtEdges.Count != 0)
-            {
-                this.ThisPolygon = resultUnionExtEdges;
-            }
+            // If nothing came out, the face is wholly covered and its polygons are cleared.
+            this.ThisPolygon = resultUnionExtEdges;
+            this.EffectArea = this.ThisPolygon.Sum(p => p.Area.HasValue ? p.Area.Value : 0);
 
             this.GetNeighbours()[targetFaceInfo] = true;
         }
