@@ -151,7 +151,8 @@ namespace VelbeNex.FormUtility
 							if (!childAttList[AttributeCounter].Value.Equals(newRootNode.Attributes[AttributeCounter].Value))
 								break;
 						// 若特有属性一致，再进行InnerText检验
-						if (preRootNode.ChildNodes[i].InnerText.Equals(newRootNode.InnerText))
+						if (childAttList[AttributeCounter].Name.Equals(m_strDefaultXmlNameName)
+							|| preRootNode.ChildNodes[i].InnerText.Equals(newRootNode.InnerText))
 						{
 							ifNodeReplaceTag = true;
 							// After a replace, the outer loop keeps scanning later children with
