@@ -468,11 +468,13 @@ namespace WelviVio.Tests
         }
 
         [Fact]
-        public void SharedParameterEditorTestStopsWithoutItsSharedParameterFile()
+        public void SharedParameterEditorTestAddsNothingWithoutItsSharedParameterFile()
         {
-            // The command's fixed path D:\TestCache\temp names no file here, so no definition file opens.
+            // The command's fixed path D:\TestCache\temp names no file here, so no definition file opens:
+            // nothing is bound, and the user's shared-parameter file setting is put back.
             ExternalCommandData data = VelbeNexJobs.Open("velbenex-room.xml");
-            Assert.Throws<NullReferenceException>(() => VelbeNexJobs.Run(new SharedParameterEditorTest(), data, out _));
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.Run(new SharedParameterEditorTest(), data, out _));
+            Assert.Equal(string.Empty, data.Application.Application.SharedParametersFilename);
             Wall wall = (Wall)VelbeNexJobs.Doc(data).GetElement(new ElementId(121));
             Assert.Empty(wall.GetParameters("YHPara01"));
         }

@@ -37,8 +37,8 @@ namespace VelbeNex.ParameterEditUtility
             // binding, since opening the given file overwrites it.
             string filename = application.SharedParametersFilename;
 
-            // Each step may return null on failure, and the next step dereferences that result
-            // without checking.
+            // Each step may return null on failure; the next step then gives null too, and binding
+            // a null definition fails, so the setting below is still restored.
             DefinitionFile definitionFile = GetSharedParameterFileInPdms(application);
             DefinitionGroup group = GetDfgrpDefinitionGroup(definitionFile, parameterGroup);
             Definition definition = AddSharedParameter(group, defType, parameterName);
@@ -114,6 +114,10 @@ namespace VelbeNex.ParameterEditUtility
 
         private static DefinitionGroup GetDfgrpDefinitionGroup(DefinitionFile file, string groupName)
         {
+            if (file == null)
+            {
+                return null;
+            }
             DefinitionGroup group = file.Groups[groupName];
             if (group == null)
             {
@@ -134,6 +138,10 @@ namespace VelbeNex.ParameterEditUtility
         {
             // An existing definition of the same name is reused, even when its parameter type
             // differs from the requested one.
+            if (group == null)
+            {
+                return null;
+            }
             Definition definition = group.Definitions[parameterName];
             if (definition == null)
             {
