@@ -119,13 +119,17 @@ namespace VelbeNex.RevitDimensionUtility
                 return DimensionType_Result;
             }
             // Prefers the first type that passed IsParameterCanSet; otherwise duplicates
-            // GeneralDimensionType, which is null when no type of the wanted family exists.
+            // GeneralDimensionType, and returns null when no type of the wanted family exists.
             if (lstSetableDimensionTypes.Count > 0)
             {
                 DimensionType_Result = (lstSetableDimensionTypes.First() as ElementType).Duplicate(strDimensionTypeName) as DimensionType;
             }
             else
             {
+                if (GeneralDimensionType == null)
+                {
+                    return null;
+                }
                 DimensionType_Result = GeneralDimensionType.Duplicate(strDimensionTypeName) as DimensionType;
             }
 
