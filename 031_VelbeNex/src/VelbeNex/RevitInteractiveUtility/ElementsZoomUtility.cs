@@ -497,7 +497,12 @@ namespace VelbeNex.RevitInteractiveUtility
             }
 
             // 判定高度再给标高
-            var heightZ = input.get_BoundingBox(uiDoc.ActiveView).Min.Z;
+            BoundingBoxXYZ inputBox = input.get_BoundingBox(uiDoc.ActiveView);
+            if (null == inputBox)
+            {
+                return null;
+            }
+            var heightZ = inputBox.Min.Z;
             List<Level> allLevels = GetAllSortedLevels(uiDoc.Document);
             foreach (var level in allLevels)
             {
