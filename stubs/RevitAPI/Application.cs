@@ -16,6 +16,8 @@ namespace Autodesk.Revit.ApplicationServices
 		public LanguageType Language { get; internal set; } = LanguageType.Chinese_Simplified;
 		public Color BackgroundColor { get; internal set; } = new Color(255, 255, 255);
 		public string SharedParametersFilename { get; set; } = string.Empty;
+		/// <summary>Revit's tolerance within which two points are one (about 0.16 mm), in feet.</summary>
+		public double VertexTolerance { get; } = 0.0005233832795;
 
 		/// <summary>The shared-parameter file named by SharedParametersFilename, read afresh; null when no such file exists.</summary>
 		public DefinitionFile OpenSharedParameterFile()

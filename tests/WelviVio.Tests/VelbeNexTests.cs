@@ -146,6 +146,10 @@ namespace WelviVio.Tests
             ExternalCommandData cross = VelbeNexJobs.Open(Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(StartTests.BinDir)), "tests", "models", "velbenex-cross.xml"));
             VelbeNexJobs.Run(new CmdColinearGroup(), cross, out _);
             Assert.Equal(2, VelbeNexJobs.All<ModelCurve>(VelbeNexJobs.Doc(cross)).Count);
+            // Detail lines are no model curves: they are not grouped, and stay.
+            ExternalCommandData annotation = VelbeNexJobs.Open("velbenex-annotation.xml");
+            VelbeNexJobs.Run(new CmdColinearGroup(), annotation, out _);
+            Assert.Equal(4, VelbeNexJobs.All<DetailLine>(VelbeNexJobs.Doc(annotation)).Count);
         }
 
         [Fact]

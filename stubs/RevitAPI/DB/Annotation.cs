@@ -281,7 +281,26 @@ namespace Autodesk.Revit.DB
 			set => Location = new LocationCurve(value);
 		}
 
-		public SketchPlane SketchPlane { get; set; }
+		private SketchPlane sketchPlane;
+
+		/// <summary>The plane the curve is drawn on. A model curve always has one in Revit: one read from a model file
+		/// without it gets the plane through it (flat where the curve is, else upright), made when first asked for.</summary>
+		public SketchPlane SketchPlane
+		{
+			get
+			{
+				if (sketchPlane == null && this is ModelCurve && document != null && GeometryCurve != null)
+				{
+					Curve curve = GeometryCurve;
+					XYZ direction = curve.GetEndPoint(1).Subtract(curve.GetEndPoint(0));
+					XYZ normal = curve is Arc arc ? arc.Normal : (Math.Abs(direction.Z) < XYZ.Tolerance ? XYZ.BasisZ : direction.CrossProduct(XYZ.BasisZ));
+					if (normal.IsZeroLength()) normal = XYZ.BasisX;
+					sketchPlane = SketchPlane.Create(document, Plane.CreateByNormalAndOrigin(normal.Normalize(), curve.GetEndPoint(0)));
+				}
+				return sketchPlane;
+			}
+			set => sketchPlane = value;
+		}
 
 		/// <summary>The line styles a curve can take: the document's graphics styles.</summary>
 		public ICollection<ElementId> GetLineStyleIds()

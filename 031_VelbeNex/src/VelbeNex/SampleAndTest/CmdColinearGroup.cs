@@ -2,6 +2,7 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using VelbeNex.CurveUtility.ColinearCurveGroup;
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -22,12 +23,14 @@ namespace VelbeNex.SampleAndTest
                 .ToList();
 
             List<Curve> curves = new List<Curve>();
+            List<Plane> planes = new List<Plane>();
 
             foreach (Element elem in lstElem)
             {
                 if (elem is ModelCurve)
                 {
                     curves.Add((elem as ModelCurve).GeometryCurve);
+                    planes.Add((elem as ModelCurve).SketchPlane.GetPlane());
 
                 }
             }
@@ -40,20 +43,31 @@ namespace VelbeNex.SampleAndTest
             using (Transaction t=new Transaction(doc, "Test"))
             {
                 t.Start();
-                // All collected curve elements are deleted, including any that are not model
-                // curves, before the grouped curves are redrawn.
+                // The collected model curves are deleted before the grouped curves are redrawn.
                 foreach (Element elem in lstElem)
                 {
-                    doc.Delete(elem.Id);
+                    if (elem is ModelCurve)
+                        doc.Delete(elem.Id);
                 }
+                Dictionary<Plane, SketchPlane> sketchPlanes = new Dictionary<Plane, SketchPlane>();
                 foreach (List<Curve> lst in allGroup)
                 {
                     foreach (Curve curve in lst)
                     {
 
-                        // Curves are redrawn on the active view's sketch plane, so that view needs
-                        // one for this call to work.
-                        doc.Create.NewModelCurve(curve, doc.ActiveView.SketchPlane);
+                        // Curves are redrawn on a plane of the original curves that contains them,
+                        // falling back to the active view's sketch plane.
+                        Plane pl = FindPlane(planes, curve, doc.Application.VertexTolerance);
+                        SketchPlane sp = doc.ActiveView.SketchPlane;
+                        if (pl != null)
+                        {
+                            if (!sketchPlanes.TryGetValue(pl, out sp))
+                            {
+                                sp = SketchPlane.Create(doc, pl);
+                                sketchPlanes[pl] = sp;
+                            }
+                        }
+                        doc.Create.NewModelCurve(curve, sp);
 
                     }
                 }
@@ -63,6 +77,17 @@ namespace VelbeNex.SampleAndTest
 
             TaskDialog.Show("Test", "Done");
             return Result.Succeeded;
+        }
+
+        private static Plane FindPlane(List<Plane> planes, Curve curve, double tol)
+        {
+            foreach (Plane p in planes)
+            {
+                if (Math.Abs(p.Normal.DotProduct(curve.GetEndPoint(0) - p.Origin)) <= tol
+                    && Math.Abs(p.Normal.DotProduct(curve.GetEndPoint(1) - p.Origin)) <= tol)
+                    return p;
+            }
+            return null;
         }
     }
 }
