@@ -243,7 +243,7 @@ namespace WelviVio.Tests
         public void CmdRevitFilledRegionTopologyStopsWhenThePickIsNoFilledRegion()
         {
             ExternalCommandData data = VelbeNexJobs.Open("velbenex-annotation.xml", "<pick ids=\"601\"/><pick ids=\"502\"/>");
-            Assert.Throws<NullReferenceException>(() => VelbeNexJobs.Run(new CmdRevitFilledRegionTopology(), data, out _));
+            Assert.Equal(Result.Cancelled, VelbeNexJobs.Run(new CmdRevitFilledRegionTopology(), data, out _));
             Assert.Equal(2, VelbeNexJobs.All<FilledRegion>(VelbeNexJobs.Doc(data)).Count);
         }
 
@@ -253,10 +253,12 @@ namespace WelviVio.Tests
         [InlineData(typeof(CmdRevitDetailCurvePolygonMergedFind))]
         public void DetailCurvePolygonCommandsTurnTheClosedDetailLinesIntoAFilledRegion(Type command)
         {
-            ExternalCommandData data = VelbeNexJobs.Open("velbenex-annotation.xml", "<pick ids=\"401 402 403 404\"/>");
+            // The text note caught in the rectangle is no detail curve: it stays.
+            ExternalCommandData data = VelbeNexJobs.Open("velbenex-annotation.xml", "<pick ids=\"401 402 403 404 601\"/>");
             Assert.Equal(Result.Succeeded, VelbeNexJobs.Run((IExternalCommand)Activator.CreateInstance(command), data, out _));
             Document document = VelbeNexJobs.Doc(data);
             Assert.Empty(VelbeNexJobs.All<DetailCurve>(document));
+            Assert.Single(VelbeNexJobs.All<TextNote>(document));
             Assert.Contains(VelbeNexJobs.All<FilledRegion>(document), r => VelbeNexJobs.Area(r) == 12.0);
         }
 

@@ -30,10 +30,14 @@ namespace VelbeNex.SampleAndTest
 
             Reference secondRef = uiDoc.Selection.PickObject(ObjectType.Element, "请选择第二个面");
 
-            // The cast gives null for anything that is not a filled region, and
-            // GeometryRevitPolygon then fails on it.
+            // The cast gives null for anything that is not a filled region, so such a pick
+            // ends the command.
             FilledRegion firstfilledRegion = doc.GetElement(firstRef.ElementId) as FilledRegion;
             FilledRegion secondfilledRegion = doc.GetElement(secondRef.ElementId) as FilledRegion;
+            if (firstfilledRegion == null || secondfilledRegion == null)
+            {
+                return Result.Cancelled;
+            }
 
             RevitPolygonDataBean firstPolygon = GeometryRevitPolygon(firstfilledRegion);
             RevitPolygonDataBean secondPolygon = GeometryRevitPolygon(secondfilledRegion);
@@ -123,15 +127,15 @@ namespace VelbeNex.SampleAndTest
                     lstLoops.AddRange(item.LstHolesCurveLoop);
                 }
 
-                // A failed create is swallowed so the remaining results are still attempted; a
-                // null useType also ends up here.
+                // A failed create is passed on to the caller so its transaction is not
+                // committed; a null useType also ends up here.
                 try
                 {
                     FilledRegion.Create(doc, useType.Id, doc.ActiveView.Id, lstLoops);
                 }
                 catch (Exception)
                 {
-
+                    throw;
                 }
             }
         }
@@ -209,8 +213,7 @@ namespace VelbeNex.SampleAndTest
 
             foreach (var item in lstSelection)
             {
-                // Elements that are not detail curves are skipped but still deleted below with the
-                // rest of the selection.
+                // Elements that are not detail curves are skipped and left in place.
                 if (item is DetailCurve)
                 {
                     lstCurves.Add((item as DetailCurve).GeometryCurve);
@@ -230,9 +233,9 @@ namespace VelbeNex.SampleAndTest
                 {
                     trans.Start();
                     
-                    // The whole selection is deleted before regions are built; any exception rolls
+                    // The selected detail curves are deleted before regions are built; any exception rolls
                     // back both the deletion and the creation.
-                    doc.Delete(lstSelection.Select(p => p.Id).ToList());
+                    doc.Delete(lstSelection.Where(p => p is DetailCurve).Select(p => p.Id).ToList());
 
                     List<RevitPolygonDataBean> lstAllResult = new List<RevitPolygonDataBean>();
 
@@ -311,7 +314,7 @@ namespace VelbeNex.SampleAndTest
                         // and the selection is never deleted.
                         if (flag == false)
                         {
-                            doc.Delete(lstSelection.Select(p => p.Id).ToList());
+                            doc.Delete(lstSelection.Where(p => p is DetailCurve).Select(p => p.Id).ToList());
 
                             flag = true;
                         }
