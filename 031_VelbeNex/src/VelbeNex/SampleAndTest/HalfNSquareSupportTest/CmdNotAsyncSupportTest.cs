@@ -20,7 +20,7 @@ namespace VelbeNex.SampleAndTest.HalfNSquareSupportTest
         public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
         {
             FilteredElementCollector filter = new FilteredElementCollector(commandData.Application.ActiveUIDocument.Document);
-            List<ModelCurve> modelCurveLists = filter.OfClass(typeof(CurveElement)).ToElements().ToList().Select(p => p as ModelCurve).ToList();
+            List<ModelCurve> modelCurveLists = filter.OfClass(typeof(CurveElement)).ToElements().ToList().OfType<ModelCurve>().ToList();
             DateTime startTime = DateTime.Now;
             Dictionary<ModelCurve, Dictionary<ModelCurve, bool>> interSectDic = new Dictionary<ModelCurve, Dictionary<ModelCurve, bool>>();
             foreach (ModelCurve model in modelCurveLists)
