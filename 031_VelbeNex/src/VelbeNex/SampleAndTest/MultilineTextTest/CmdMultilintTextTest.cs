@@ -27,9 +27,9 @@ namespace VelbeNex.SampleAndTest.MultilineTextTest
                     cenList.Add(new XYZ(i * 100.0, 0.0, 0.0));
                 FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document);
                 List<Element> textNoteTypeList = filteredElementCollector.OfClass(typeof(TextNoteType)).ToElements().ToList();
-                // Takes the fourth text note type found, so the document must hold at least four
-                // or this throws.
-                TextNoteType textNoteType = textNoteTypeList[3] as TextNoteType;
+                // Takes the fourth text note type found, or the last one found if there are fewer
+                // than four.
+                TextNoteType textNoteType = textNoteTypeList[System.Math.Min(3, textNoteTypeList.Count - 1)] as TextNoteType;
                 double textHeigth = 0.0;
                 double textWidth = 0.0;
                 foreach (XYZ cen in cenList)
