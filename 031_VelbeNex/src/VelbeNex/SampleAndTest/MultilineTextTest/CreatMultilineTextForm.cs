@@ -133,9 +133,12 @@ namespace VelbeNex.SampleAndTest.MultilineTextTest
             LocationAlign = inputOrigion.LocationAlign;
             cmbAlign.Text = inputOrigion.cmbAlign.Text;
             rtbText.Text = inputOrigion.rtbText.Text;
+            txtFont.Text = inputOrigion.txtFont.Text;
+            txtWidth.Text = inputOrigion.txtWidth.Text;
+            txtRowPitch.Text = inputOrigion.txtRowPitch.Text;
 
-            // CurrentObj re-reads this form's own boxes, which still hold the designer defaults.
-            // So MultiFont, MultiSize and RowPitch end up taken from those boxes, not from the
+            // CurrentObj re-reads this form's own boxes, which now hold the source form's values.
+            // So MultiFont, MultiSize and RowPitch end up taken from those boxes, matching the
             // source form. Load has not run yet, so Align here is the source's dictionary.
             CurrentObj();
         }
@@ -221,7 +224,12 @@ namespace VelbeNex.SampleAndTest.MultilineTextTest
             // OK runs CurrentObj first, so a parse failure shows the message and leaves every
             // property unchanged. The coordinate boxes are re-read only when the stored position
             // is the origin.
-            if (CurrentObj() && MultiLocation.Position.IsAlmostEqualTo(XYZ.Zero))
+            if (!CurrentObj())
+            {
+                DialogResult = DialogResult.None;
+                return;
+            }
+            if (MultiLocation.Position.IsAlmostEqualTo(XYZ.Zero))
             {
                 // 当用户未填充坐标点位信息时
                 try
@@ -239,8 +247,8 @@ namespace VelbeNex.SampleAndTest.MultilineTextTest
 
             }
 
-            // Close runs whether or not CurrentObj succeeded. The caller gets the button's
-            // DialogResult, Yes, in both cases.
+            // Close runs only after CurrentObj succeeded. The caller then gets the button's
+            // DialogResult, Yes.
             Close();
         }
 
