@@ -104,10 +104,14 @@ namespace VelbeNex.SampleAndTest.ProjectGroupLineTest
             }
             else
             {
-                Reference reference = commandData.Application.ActiveUIDocument.Selection.PickObject(ObjectType.Element, "拾取房间,将以房间边界为参照");
-                Element element = commandData.Application.ActiveUIDocument.Document.GetElement(reference);
-                // Picking anything other than a room leaves room null and throws on the next line.
-                Room room = element as Room;
+                Room room = null;
+                // Picking anything other than a room prompts again until a room is picked.
+                while (null == room)
+                {
+                    Reference reference = commandData.Application.ActiveUIDocument.Selection.PickObject(ObjectType.Element, "拾取房间,将以房间边界为参照");
+                    Element element = commandData.Application.ActiveUIDocument.Document.GetElement(reference);
+                    room = element as Room;
+                }
                 IList<IList<BoundarySegment>> wallList = room.GetBoundarySegments(new SpatialElementBoundaryOptions());
                 foreach (IList<BoundarySegment> seg in wallList)
                 {
