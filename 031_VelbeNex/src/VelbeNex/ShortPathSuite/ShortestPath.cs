@@ -155,15 +155,15 @@ namespace VelbeNex.ShortPathSuite
                 {
                     continue;
                 }
-                vertex.Visited = true;
-                // Reaching the start ends the walk regardless of the weight check.
-                if (vertex.Equals(startVertex))
+                // Reaching the start ends the walk once the weight check holds.
+                if (vertex.Equals(startVertex) && IsEqual(endVertex.Weight, vertex.Weight + edge.Weight))
                 {
                     lstEdge.Insert(0, edge);
                     return true;
                 }
                 if (IsEqual(endVertex.Weight, vertex.Weight + edge.Weight))
                 {
+                    vertex.Visited = true;
                     prevVertex = vertex;
                     lstEdge.Insert(0, edge);
                     break;
