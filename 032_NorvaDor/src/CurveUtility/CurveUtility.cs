@@ -306,11 +306,11 @@ namespace NorvaDor.CurveUtility
                 XYZ ptDirstart = null;
                 double dis1 = curARc.Distance(ptFour);
                 double dis2 = curARc.Distance(ptThird);
-                if (dis1 < dis2)
+                if (dis1 < tol)
                 {
                     ptDirEnd = ptFour;
                 }
-                else
+                if (dis2 < tol)
                 {
                     ptDirstart = ptThird;
                 }
@@ -318,11 +318,11 @@ namespace NorvaDor.CurveUtility
                 dis1 = subARc.Distance(ptSecond);
                 dis2 = subARc.Distance(ptFirst);
 
-                if (dis1 < dis2)
+                if (ptDirEnd == null && dis1 < tol)
                 {
                     ptDirEnd = ptSecond;
                 }
-                else
+                if (ptDirstart == null && dis2 < tol)
                 {
                     ptDirstart = ptFirst;
                 }
