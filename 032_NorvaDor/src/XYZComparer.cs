@@ -21,9 +21,9 @@ namespace NorvaDor
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public int GetHashCode(XYZ p)
 		{
-			// The hash rounds to eight decimals while Equals allows 0.05, so equal points can hash
-			// differently and hashed de-duplication may keep near-duplicates.
-			return ("X+" + p.X.ToString("F8") + "Y+" + p.Y.ToString("F8") + "Y+" + p.Z.ToString("F8") + "Z+").GetHashCode();
+			// Equals allows a tolerance, so every point shares one hash and Equals decides
+			// equality; hashed de-duplication then compares within Epsilon.
+			return 0;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
