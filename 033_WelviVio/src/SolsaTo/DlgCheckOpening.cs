@@ -118,7 +118,7 @@ namespace SolsaTo
                 else
                 {
                     MessageBox.Show("文件不存在,请调用打开并选择正确的文件");
-                    this.Close();
+                    this.Shown += (s, e) => this.Close();
                 }
 
             }
@@ -264,8 +264,13 @@ namespace SolsaTo
                             break;
                         }
                     }
-                    XYZ min = ele.get_BoundingBox(mUiDoc.ActiveView).Min;
-                    XYZ max = ele.get_BoundingBox(mUiDoc.ActiveView).Max;
+                    BoundingBoxXYZ box = ele.get_BoundingBox(mUiDoc.ActiveView);
+                    if (box == null)
+                    {
+                        return;
+                    }
+                    XYZ min = box.Min;
+                    XYZ max = box.Max;
                     // Worked example: for a tag box with min 0 and max 1 on an axis, offset
                     // becomes 10, min becomes 10 and max becomes -9. The corners swap, and the
                     // rectangle spans 19 units, which is nineteen times the tag's size.
