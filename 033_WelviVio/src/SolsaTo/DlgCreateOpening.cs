@@ -31,6 +31,8 @@ namespace SolsaTo
 
         private string FileName;
 
+        private bool m_bFileMissing;
+
         /// <summary>
         /// 当前的开洞数据列表
         /// </summary>
@@ -167,8 +169,8 @@ namespace SolsaTo
             }
             else
             {
-                // If the file is missing, Close is called inside the constructor, but the code
-                // carries on building the lists and controls afterwards.
+                // If the file is missing, the dialog is marked to close when it loads; the lists
+                // and controls are still built.
                 System.IO.FileInfo fi = new System.IO.FileInfo(this.FileName);
                 if (fi.Exists == true)
                 {
@@ -206,7 +208,7 @@ namespace SolsaTo
                 else
                 {
                     MessageBox.Show("指定路径的文件不存在！");
-                    this.Close();
+                    this.m_bFileMissing = true;
                 }
             }
 
@@ -270,6 +272,11 @@ namespace SolsaTo
         /// <param name="e"></param>
         private void DlgCreateOpening_Load(object sender, EventArgs e)
         {
+            if (this.m_bFileMissing)
+            {
+                this.Close();
+                return;
+            }
             Document document = this.UiDoc.Document;
             //如果当前工作集不可编辑，禁止编辑工作集
             WorksetTable worksetTable = document.GetWorksetTable();
