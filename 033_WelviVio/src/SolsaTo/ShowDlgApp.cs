@@ -222,10 +222,12 @@ namespace SolsaTo
                 RequestHandler.DelOpening(OpeningCheckDialog.mUiDoc.Document, OpeningCheckDialog.FamilyInstanceList);
             }
 
-            // This runs on every idle call, even when there is no request, and requires an active
-            // document.
-            var col = new FilteredElementCollector(app.ActiveUIDocument.Document);
-            col.OfClass(typeof(Autodesk.Revit.DB.Group)).ToElements();
+            // This runs only after a request was taken, and only while a document is active.
+            if (request != RequestId.None && app != null && app.ActiveUIDocument != null)
+            {
+                var col = new FilteredElementCollector(app.ActiveUIDocument.Document);
+                col.OfClass(typeof(Autodesk.Revit.DB.Group)).ToElements();
+            }
         }
 
         [DllImport("user32.dll", EntryPoint = "SendMessageA")]
