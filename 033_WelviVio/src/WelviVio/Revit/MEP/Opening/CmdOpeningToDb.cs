@@ -599,7 +599,7 @@ namespace WelviVio.Revit.MEP.Opening
                                             // This result replaces the one from the structural
                                             // parameter above, so IsStructuralWall decides the
                                             // host type.
-                                            hostType = RevitOpeningUtils.IsStructuralWall(wall.Id, doc) ? HostType.eStruWall : HostType.eArchWall;
+                                            hostType = RevitOpeningUtils.IsStructuralWall(wall.Id, wall.Document) ? HostType.eStruWall : HostType.eArchWall;
                                             DbWallToBeOpened wallOpening = new DbWallToBeOpened(projectId, point, wall.Id.IntegerValue, tray.Id.IntegerValue, sectionParameter, boxParameter, CutType.eBridge, hostType, RevitElementExtension.GetHYLevel(wall).Name);
                                             // The status is worked out from the current document
                                             // and the opening point, so it may already show the
@@ -784,7 +784,7 @@ namespace WelviVio.Revit.MEP.Opening
                                             {
                                                 hostType = HostType.eStruWall;
                                             }
-                                            hostType = RevitOpeningUtils.IsStructuralWall(wall.Id, doc) ? HostType.eStruWall : HostType.eArchWall;
+                                            hostType = RevitOpeningUtils.IsStructuralWall(wall.Id, wall.Document) ? HostType.eStruWall : HostType.eArchWall;
                                             DbWallToBeOpened wallOpening = new DbWallToBeOpened(projectId, point, wall.Id.IntegerValue, pipe.Id.IntegerValue, sectionParameter, boxParameter, CutType.ePipe, hostType, RevitElementExtension.GetHYLevel(wall).Name);
                                             wallOpening.Status = RevitOpeningUtils.GetOpeningStatus(app, pipe, doc, relativePoint, point);
                                             wallOpening.MEPFileName = mepFileName;
@@ -922,8 +922,9 @@ namespace WelviVio.Revit.MEP.Opening
                     }
                 }
             }
-            catch (System.Exception)
+            catch (System.Exception exp)
             {
+                MessageBox.Show(exp.Message);
             }
             form.Dispose();
             return true;
@@ -977,7 +978,7 @@ namespace WelviVio.Revit.MEP.Opening
                                         {
                                             hostType = HostType.eStruWall;
                                         }
-                                        hostType = RevitOpeningUtils.IsStructuralWall(wall.Id, doc) ? HostType.eStruWall : HostType.eArchWall;
+                                        hostType = RevitOpeningUtils.IsStructuralWall(wall.Id, wall.Document) ? HostType.eStruWall : HostType.eArchWall;
                                         DbWallToBeOpened wallOpening = new DbWallToBeOpened(projectId, point, wall.Id.IntegerValue, duct.Id.IntegerValue, sectionParameter, boxParameter, CutType.eDuct, hostType, RevitElementExtension.GetHYLevel(wall).Name);
                                         wallOpening.Status = RevitOpeningUtils.GetOpeningStatus(app, duct, doc, relativePoint, point);
                                         wallOpening.MEPFileName = mepFileName;
@@ -1152,7 +1153,7 @@ namespace WelviVio.Revit.MEP.Opening
                                     }
                                     // This result replaces the one from the structural parameter
                                     // above.
-                                    hostType = RevitOpeningUtils.IsStructuralWall(wall.Id, doc) ? HostType.eStruWall : HostType.eArchWall;
+                                    hostType = RevitOpeningUtils.IsStructuralWall(wall.Id, wall.Document) ? HostType.eStruWall : HostType.eArchWall;
                                     dbwall = new DbWallToBeOpened(projectId, point, wall.Id.IntegerValue, duct.Id.IntegerValue, parameter, boxParameter, CutType.eDuct, hostType, RevitElementExtension.GetHYLevel(wall).Name);
                                     dbwall.Status = RevitOpeningUtils.GetOpeningStatus(app, duct, doc, relativePoint, point);
                                     dbwall.MEPFileName = mepFileName;
