@@ -16,9 +16,15 @@ namespace WelviVio.Revit.MEP.Opening
         {
             Document doc = cmdData.Application.ActiveUIDocument.Document;
 
-            // Shows the owner of the active workset; GetWorksetTable is used without checking that
-            // the document is workshared.
-            MessageBox.Show(GetActiveWorkset(doc).Owner); 
+            // Shows the owner of the active workset; a document that is not workshared
+            // may have none.
+            Workset workset = GetActiveWorkset(doc);
+            if (workset == null)
+            {
+                messages = "The document is not workshared.";
+                return Result.Failed;
+            }
+            MessageBox.Show(workset.Owner); 
 
             return Result.Succeeded;
         }
