@@ -69,6 +69,8 @@ namespace WelviVio.Tests
                 Assert.All(floorOpenings, o => Assert.Equal(105, o.HostId));
                 Assert.Equal(new[] { 106, 107 }, floorOpenings.Select(o => o.PipeId).OrderBy(i => i));
                 Assert.Equal(300, floorOpenings.Single(o => o.PipeId == 107).SectionParameter.Parameter1);
+                // The create window's merge keeps an opening that has no other of its kind (it was dropped).
+                Assert.Equal(2, DbOpeningBase.Combine(new DbOpeningBase[] { openings[0], floorOpenings[0] }.ToList(), data.Application, 300, 300, true).Count);
                 // The window's edit opens DlgEdit on the selected row (its resources were missing) and then asks for the row's tag anew.
                 app.OpeningDetectDialog.dgvOpeningList.Rows[0].Selected = true;
                 Answered(file, () => typeof(DlgOpeningDetect).GetMethod("DgvOpeningListDoubleClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)

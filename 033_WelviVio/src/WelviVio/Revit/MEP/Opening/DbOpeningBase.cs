@@ -1022,11 +1022,10 @@ namespace WelviVio.Revit.MEP.Opening
                                     {
                                         // When the wall is not in the active document, this opens
                                         // each linked file in turn until one contains the same
-                                        // element id. doc is reassigned for the rest of this call,
-                                        // so later lookups in this loop pass use the linked
-                                        // document.
-                                        doc = uiApp.Application.OpenDocumentFile(lf.FileName);
-                                        wall = doc.GetElement(wallId) as Wall;
+                                        // element id. The linked document is held separately, so
+                                        // later lookups still start from the active document.
+                                        Document linkDoc = uiApp.Application.OpenDocumentFile(lf.FileName);
+                                        wall = linkDoc.GetElement(wallId) as Wall;
                                         if (wall != null)
                                             break;
                                     }
@@ -1270,6 +1269,8 @@ namespace WelviVio.Revit.MEP.Opening
 
                     }
                 }
+                if (!dobList.Any(l => l.Contains(ws)))
+                    dobList.Add(new List<DbOpeningBase> { ws });
             }
 
             // Each group collapses to one opening, so the result has as many entries as there are
@@ -1886,6 +1887,8 @@ namespace WelviVio.Revit.MEP.Opening
                 return null;
             }
             // When LoadFamily fails without throwing, fml stays null here.
+            if (fml == null)
+                return null;
             return fml.GetSymbols().FirstOrDefault();
         }
         #endregion
