@@ -618,6 +618,8 @@ namespace WelviVio.Revit.MEP.Opening
 					{
 						Transaction transaction2 = new Transaction(document, StringTable.Get(5036));
 						transaction2.Start();
+						try
+						{
 						UnifiedModified.ActivateFamilySymbol(familySymbol);
 						AssistFunc.mmToFeet(BoxParameter.Parameter1);
 						Level level = document.GetElement(wall.LevelId) as Level;
@@ -640,10 +642,16 @@ namespace WelviVio.Revit.MEP.Opening
 							familyInstance = MirrorOperater.MirrorParasiticElement(document, familyInstance, plane, false, true);
 						}
 						transaction2.Commit();
+						}
+						catch
+						{
+							transaction2.RollBack();
+							throw;
+						}
 					}
 					Status = OpeningStatus.Opened;
 					// This code runs after the transaction ends. An exception inside the
-					// transaction above leaves it open and is caught outside, so null is returned.
+					// transaction above rolls it back and is caught outside, so null is returned.
 					SetDate(familyInstance);
 					RevitOpeningUtils.LinkOpeningRegion(filledRegion, guidOpening3D, familyInstance.Id.IntegerValue);
 					AddSharedParameter(familyInstance);
