@@ -109,23 +109,28 @@ namespace WelviVio.Revit.MEP.Opening
         {
             try
             {
-                this._Opening.Remark = this.rtbRemark.Text;
-
                 if (this._IsBox)
                 {
-                    this._Opening.BoxParameter.Parameter1 = Convert.ToDouble(this.txtParameter1.Text);
-                    this._Opening.BoxParameter.Parameter2 = Convert.ToDouble(this.txtParameter2.Text);
-                    this._Opening.BoxParameter.Parameter3 = Convert.ToDouble(this.txtParameter3.Text);
-                    this._Opening.BoxParameter.Parameter4 = Convert.ToDouble(this.txtParameter4.Text);
+                    Double p1 = Convert.ToDouble(this.txtParameter1.Text);
+                    Double p2 = Convert.ToDouble(this.txtParameter2.Text);
+                    Double p3 = Convert.ToDouble(this.txtParameter3.Text);
+                    Double p4 = Convert.ToDouble(this.txtParameter4.Text);
+                    this._Opening.BoxParameter.Parameter1 = p1;
+                    this._Opening.BoxParameter.Parameter2 = p2;
+                    this._Opening.BoxParameter.Parameter3 = p3;
+                    this._Opening.BoxParameter.Parameter4 = p4;
                 }
                 else
                 {
                     this._Opening.BoxParameter.Parameter1 = Convert.ToDouble(this.txtDiameter.Text);
                 }
+
+                this._Opening.Remark = this.rtbRemark.Text;
             }
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                this.DialogResult = DialogResult.None;
             }
             return;
         }
