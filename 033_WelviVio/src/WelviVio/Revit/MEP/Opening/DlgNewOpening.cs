@@ -20,15 +20,29 @@ private void buttonOk_Click(object e, EventArgs o)
             bool checked_ = radioRound.Checked;
             if (checked_)
             {
-                SectionParameter = new SectionParameter(Convert.ToDouble(textDiameter.Text));
+                double diameter;
+                if (!double.TryParse(textDiameter.Text, out diameter))
+                {
+                    MessageBox.Show("Enter a valid number.");
+                    DialogResult = DialogResult.None;
+                    return;
+                }
+                SectionParameter = new SectionParameter(diameter);
                 // A round opening gets a single-value box setting, fixed at zero offset.
                 BoxParameter = new BoxParameter(0.0);
             }
             else
             {
-                // Width is parsed before height. If height fails to parse, SectionParameter is
-                // never assigned here, because the constructor call never completes.
-                SectionParameter = new SectionParameter(Convert.ToDouble(textRectWidth.Text), Convert.ToDouble(textRectHeight.Text));
+                // Width is parsed before height. If either fails to parse, SectionParameter is
+                // not assigned and the dialog stays open.
+                double width, height;
+                if (!double.TryParse(textRectWidth.Text, out width) || !double.TryParse(textRectHeight.Text, out height))
+                {
+                    MessageBox.Show("Enter a valid number.");
+                    DialogResult = DialogResult.None;
+                    return;
+                }
+                SectionParameter = new SectionParameter(width, height);
                 // A rectangular opening gets four zero offsets, one per side.
                 BoxParameter = new BoxParameter(0.0, 0.0, 0.0, 0.0);
             }
