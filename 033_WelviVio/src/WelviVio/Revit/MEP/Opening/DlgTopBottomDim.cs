@@ -416,8 +416,12 @@ namespace WelviVio.Revit.MEP.Opening
 
                 // Setting Text on a DropDownList selects the item whose display name matches. That
                 // raises SelectedIndexChanged, which sets SpotDimensionType. If no name matches,
-                // the selection does not change.
+                // the selection does not change, so the first listed type is selected below.
                 this.SpotDimensionType_cbb.Text = sr.ReadLine();
+                if (this.SpotDimensionType_cbb.SelectedIndex < 0 && this.SpotDimensionType_cbb.Items.Count > 0)
+                {
+                    this.SpotDimensionType_cbb.SelectedIndex = 0;
+                }
                 string topChecked = sr.ReadLine();
                 this.checkBox_Top.Checked = Boolean.Parse(topChecked);
                 string bottomChecked = sr.ReadLine();
