@@ -278,7 +278,9 @@ namespace WelviVio.Revit.MEP.Opening
 				// with all changes together.
 				xmlDoc.Save(strPath);
 			}
-			catch {
+			catch (Exception ep) {
+				System.Windows.Forms.MessageBox.Show(ep.Message);
+				this.DialogResult = System.Windows.Forms.DialogResult.None;
 			}
 		}
 		#endregion
