@@ -27,11 +27,13 @@ namespace WelviVio.Revit.MEP.Opening
                 // An empty size counts as 0, so such entries sort before every real size.
                 double a = string.IsNullOrEmpty(DrivePipeDn) ? 0: Convert.ToDouble(DrivePipeDn);
                 double b = string.IsNullOrEmpty(oData.DrivePipeDn) ? 0 : Convert.ToDouble(oData.DrivePipeDn);
-                // Equal sizes give -1, never 0.
-                if (a <= b)
+                // Equal sizes give 0.
+                if (a < b)
                     return -1;
-                else
+                else if (a > b)
                     return 1;
+                else
+                    return 0;
             }
             catch
             {
