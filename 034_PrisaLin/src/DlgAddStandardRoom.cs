@@ -159,7 +159,7 @@ namespace PrisaLin
         {
             this.m_fileDialog.Filter = "族文件(*.rfa)|*.rfa";
             m_fileDialog.RestoreDirectory = true;
-            m_fileDialog.Multiselect = true;
+            m_fileDialog.Multiselect = false;
             m_fileDialog.FilterIndex = 1;
             // The loop shows the dialog again only after a pick without ".rfa" in its name. A
             // valid pick ends the loop with break, and cancelling ends it through the while
@@ -203,7 +203,8 @@ namespace PrisaLin
                     }
                     catch (Exception)
                     {
-
+                        mFamilyPath.Text = "";
+                        lFamilyFile.Text = "";
                     }
                     break;
                 }
@@ -303,13 +304,12 @@ namespace PrisaLin
                                 viewUpMid = RotateTo(viewUpMid, -Math.PI / 2, XYZ.BasisZ);
                                 XYZ viewUp = RotateTo(viewUpBase, Math.PI / 2, viewUpMid);
                                 ViewOrientation3D viewOrientation = new ViewOrientation3D(viewCameraPoint, viewUp, viewUpBase);
-                                view3d.SetOrientation(viewOrientation);
-
-                                // Changing the display style and graphics parameter edits the
-                                // family document, so it must happen inside a transaction; the
-                                // orientation set above is applied before the transaction starts.
+                                // Changing the orientation, display style and graphics parameter
+                                // edits the family document, so it must happen inside a
+                                // transaction.
                                 Transaction ts = new Transaction(revitDoc);
                                 ts.Start("GetThumbnailImage");
+                                view3d.SetOrientation(viewOrientation);
                                 view3d.DisplayStyle = DisplayStyle.RealisticWithEdges;
                                 // m_settingInnMdofy is fixed at 3 in the constructor and is
                                 // written to MODEL_GRAPHICS_STYLE for both the existing and the
@@ -377,8 +377,8 @@ namespace PrisaLin
 
             string pathSmallJpgImage = curPath + "\\HYSmallImage.jpg";
             // SetImgDpi96 reads _f with Image.FromFile, so if neither candidate file exists the
-            // exception reaches the caller, and btnOpenFamilyFile_Click swallows it without
-            // clearing the path fields.
+            // exception reaches the caller, and btnOpenFamilyFile_Click catches it and clears the
+            // path fields.
             SetImgDpi96(_f, pathSmallJpgImage);
             System.Drawing.Image.GetThumbnailImageAbort emptyFunc = new System.Drawing.Image.GetThumbnailImageAbort(ThumbnailCallback);
             System.Drawing.Image image = System.Drawing.Image.FromFile(pathSmallJpgImage);
@@ -395,6 +395,7 @@ namespace PrisaLin
             {
                 WelviVio.Controls.BelbeTec.Show(ex.Message);
             }
+            revitDoc.Close(false);
             // Opening the family made it the active document, so the document that was active
             // before is reopened by path to give the user back their project; a never-saved
             // document has an empty PathName here.
