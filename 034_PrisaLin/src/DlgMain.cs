@@ -1807,7 +1807,7 @@ namespace PrisaLin
 
         private void miSubjectAddCategory_Click(object o, EventArgs s)
         {
-            CreateCategory();
+            AddCategory();
         }
 
         private void miFile1_Click(object o, EventArgs s)
