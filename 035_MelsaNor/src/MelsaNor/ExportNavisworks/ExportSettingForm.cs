@@ -865,7 +865,7 @@ namespace MelsaNor.ExportNavisworks {
             // 
             // m_BottomLevel
             // 
-            this.m_BottomLevel.HeaderText = "顶标高";
+            this.m_BottomLevel.HeaderText = "底标高";
             this.m_BottomLevel.Name = "m_BottomLevelAsmttlbI8e";
             this.m_BottomLevel.ReadOnly = true;
             this.m_BottomLevel.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
@@ -873,14 +873,14 @@ namespace MelsaNor.ExportNavisworks {
             // 
             // m_BottomOffset
             // 
-            this.m_BottomOffset.HeaderText = "顶偏移";
+            this.m_BottomOffset.HeaderText = "底偏移";
             this.m_BottomOffset.Name = "m_BottomOffsetAsmtvONytS";
             this.m_BottomOffset.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
             this.m_BottomOffset.Width = 70;
             // 
             // m_TopLevel
             // 
-            this.m_TopLevel.HeaderText = "底标高";
+            this.m_TopLevel.HeaderText = "顶标高";
             this.m_TopLevel.Name = "m_TopLevelAsmt87y3hU";
             this.m_TopLevel.ReadOnly = true;
             this.m_TopLevel.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
@@ -888,7 +888,7 @@ namespace MelsaNor.ExportNavisworks {
             // 
             // m_TopOffset
             // 
-            this.m_TopOffset.HeaderText = "底偏移";
+            this.m_TopOffset.HeaderText = "顶偏移";
             this.m_TopOffset.Name = "m_TopOffsetAsmtGZ8Sf1";
             this.m_TopOffset.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.NotSortable;
             this.m_TopOffset.Width = 70;
@@ -981,7 +981,7 @@ namespace MelsaNor.ExportNavisworks {
             this.label1.Name = "label1Asmt5s5JW7";
             this.label1.Size = new System.Drawing.Size(53, 12);
             this.label1.TabIndex = 44;
-            this.label1.Text = "顶偏移：";
+            this.label1.Text = "底偏移：";
             // 
             // label2
             // 
@@ -990,7 +990,7 @@ namespace MelsaNor.ExportNavisworks {
             this.label2.Name = "label2Asmtn6tT9g";
             this.label2.Size = new System.Drawing.Size(53, 12);
             this.label2.TabIndex = 45;
-            this.label2.Text = "底偏移：";
+            this.label2.Text = "顶偏移：";
             // 
             // m_test
             // 
