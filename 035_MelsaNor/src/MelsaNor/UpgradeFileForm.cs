@@ -175,7 +175,7 @@ namespace MelsaNor
             
             // Saving is deferred until every file has been opened, so all upgraded documents stay
             // open at once until this loop. A failed save skips that document's Close call and
-            // gives no line in the report.
+            // adds a failure line to the report.
             for (i = 0; i < list.Count; i++)
             {
                 try
@@ -186,6 +186,7 @@ namespace MelsaNor
                 catch (Exception ex2)
                 {
                     string message = ex2.Message;
+                    str = str + Environment.NewLine + GetNameFromFullPath(list2[i]) + "      保存失败：" + message;
                 }
             }
             tBoxReport.Text = str;
