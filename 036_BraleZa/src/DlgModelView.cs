@@ -97,8 +97,8 @@ namespace BraleZa
 		{
 			es = new System.Collections.Generic.List<ElementId>();
 			this.m_uiApp = uiApp;
-			// Captured once. ShowByLevel reads this field, while ShowByCategory and the
-			// double-click handlers reread the active document on each call.
+			// Set here and refreshed by ShowByLevel before it reads this field, while
+			// ShowByCategory and the double-click handlers reread the active document on each call.
 			this.m_doc = uiApp.ActiveUIDocument.Document;
 			InitializeComponent();
 			Request = new Request();
@@ -362,6 +362,7 @@ namespace BraleZa
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void ShowByLevel()
 		{
+			this.m_doc = this.m_uiApp.ActiveUIDocument.Document;
 			tvByLevel.Nodes.Clear();
 			System.Collections.Generic.Dictionary<string, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<Element>>> dictionary = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<Element>>>();
 			SearchDocumentByLevel(dictionary, m_doc, typeof(FamilyInstance));
@@ -382,9 +383,9 @@ namespace BraleZa
 			SearchDocumentByLevel(dictionary, m_doc, typeof(Ceiling));
 			SearchDocumentByLevel(dictionary, m_doc, typeof(BeamSystem));
 			SearchDocumentByLevel(dictionary, m_doc, RevitVersionFuncs.GetBoundaryConditionsType());
-			SearchDocumentByCategory(dictionary, m_doc, BuiltInCategory.OST_Stairs);
-			SearchDocumentByCategory(dictionary, m_doc, typeof(ImportInstance));
-			SearchDocumentByCategory(dictionary, m_doc, typeof(RevitLinkInstance));
+			SearchDocumentByLevel(dictionary, m_doc, BuiltInCategory.OST_Stairs);
+			SearchDocumentByLevel(dictionary, m_doc, typeof(ImportInstance));
+			SearchDocumentByLevel(dictionary, m_doc, typeof(RevitLinkInstance));
 			System.Windows.Forms.TreeNode treeNode = new System.Windows.Forms.TreeNode();
 			treeNode.Text = m_doc.Title;
 			treeNode.Tag = m_doc.Title;
