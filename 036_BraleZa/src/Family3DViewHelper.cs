@@ -8,6 +8,8 @@ namespace BraleZa
 {
 	public class Family3DViewHelper
 	{
+		private Document m_familyDoc = null;
+
 		#region 私有方法
 		private void InitPreview( Document familyDoc, ElementHost previewControlHost )
 		{
@@ -66,11 +68,12 @@ namespace BraleZa
 			}
 #endregion
 
-			// With no usable view the old preview is disposed but still left as the host's child.
+			// With no usable view the old preview is disposed and removed from the host.
 			if (null == printedView)
 			{
 				if (null != oldPreview)
 				{
+					previewControlHost.Child = null;
 					oldPreview.Dispose();
 					oldPreview = null;
 				}
@@ -89,8 +92,12 @@ namespace BraleZa
 		public void InitPreviewControl( Document doc, FamilySymbol fs, ElementHost elementHost )
 		{
 			// EditFamily opens the family as a separate document whose views feed the preview.
+			Document previousDoc = m_familyDoc;
 			Document familyDoc = doc.EditFamily(fs.Family);
 			InitPreview(familyDoc, elementHost);
+			m_familyDoc = familyDoc;
+			if (null != previousDoc && previousDoc != familyDoc)
+				previousDoc.Close(false);
 		}
 	}
 }

@@ -64,9 +64,10 @@ namespace BraleZa
 
         public void UpdateElementHost(Document doc, FamilySymbol fs)
         {
-            // A new helper is made on each call, so every update builds a fresh preview in
-            // elementHost1.
-            this.window1 = new Family3DViewHelper();
+            // The helper is kept across calls, so each update builds a fresh preview in
+            // elementHost1 and closes the family document of the preview it replaces.
+            if (this.window1 == null)
+                this.window1 = new Family3DViewHelper();
             this.window1.InitPreviewControl(doc, fs, this.elementHost1);
             // The group box caption names the family of the given symbol; fs must not be null.
             this.gb_preview.Text = "预览(族）：" + fs.Family.Name;
