@@ -341,7 +341,7 @@ namespace BraleZa
                     }
 
                     int startPos = viewName.LastIndexOf(baseName);
-                    if (startPos <= -1)
+                    if ((startPos <= -1) || (startPos + baseName.Length >= viewName.Length))
                     {
                         continue;
                     }
