@@ -252,6 +252,10 @@ namespace WelviVio.HVAC
             // derived value.
             if (this.txtSingleVolume.Enabled)
             {
+                if (string.IsNullOrEmpty(this.txtAirVolume.Text) || string.IsNullOrEmpty(this.txtSingleVolume.Text))
+                {
+                    return;
+                }
                 this.totalAirVolume = Convert.ToDouble(this.txtAirVolume.Text);
                 this.singleAirVolume = Convert.ToDouble(this.txtSingleVolume.Text);
                 // The cast truncates toward zero and the remainder check rounds any leftover up,
@@ -275,6 +279,10 @@ namespace WelviVio.HVAC
         {
             if (this.txtCount.Enabled)
             {
+                if (string.IsNullOrEmpty(this.txtAirVolume.Text) || string.IsNullOrEmpty(this.txtCount.Text))
+                {
+                    return;
+                }
                 this.totalAirVolume = Convert.ToDouble(this.txtAirVolume.Text);
                 this.airPortCount = Convert.ToInt16(this.txtCount.Text);
                 // Writing the single volume back fires txtSingleVolume_TextChanged. It returns at
@@ -289,6 +297,10 @@ namespace WelviVio.HVAC
         {
             // Both branches do the same thing: a change in total volume always keeps the count and
             // recomputes the per-terminal volume, whichever box is active.
+            if (string.IsNullOrEmpty(this.txtAirVolume.Text) || string.IsNullOrEmpty(this.txtCount.Text))
+            {
+                return;
+            }
             if (this.txtCount.Enabled)
             {
                 this.totalAirVolume = Convert.ToDouble(this.txtAirVolume.Text);
