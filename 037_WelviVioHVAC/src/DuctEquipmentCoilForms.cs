@@ -842,7 +842,12 @@ namespace WelviVio.HVAC
                 // Order matters: the symbol is resolved, then the offset is captured, then the
                 // detail parameters are loaded, then the catalogue entry for the caller is looked
                 // up.
+                this.fs = null;
                 this.GetLayFamilySymbolInfo(eId, this.categoryName);
+                if (this.fs == null)
+                {
+                    return;
+                }
                 this.LayParaSetSave();
                 this.LoadFamilyInfo(eId, this.categoryName);
                 this.LayResetPara(eId);
@@ -953,16 +958,14 @@ namespace WelviVio.HVAC
         {
             List<ListItem> lstDuct = this.hyReader.GetInfoById(categoryName, id);
 
-            // The existing instance is reused, so fields for names not present in this family's
-            // list keep their previous values.
-            if (this.equipmentCoilSetDetailParas == null)
-            {
-                this.equipmentCoilSetDetailParas = new EquipmentCoilSetDetailParas();
-            }
+            // A new instance is created, so fields for names not present in this family's list
+            // keep their defaults.
+            this.equipmentCoilSetDetailParas = new EquipmentCoilSetDetailParas();
             foreach (ListItem lstItem in lstDuct)
             {
-                // An empty value is replaced with the "no view" text before the switch, so the
-                // Name field never ends up blank.
+                // An empty Name value is replaced with the "no view" text before the switch, so the
+                // Name field never ends up blank. Other empty values are skipped.
+                if (lstItem.Value == "" && lstItem.Name != Resource.Name) continue;
                 if (lstItem.Value == "") lstItem.Value = Resource.NoFamilyView;
                 switch (lstItem.Name)
                 {
@@ -1353,7 +1356,7 @@ namespace WelviVio.HVAC
             if (this.TreeView1.SelectedNode != null)
             {
                 // Selecting a family node (level 1) uses its first type. A type node (level 2) is
-                // used directly. The root level leaves fs unchanged.
+                // used directly. The root level clears fs and stops with a prompt.
                 if (this.TreeView1.SelectedNode.Level == 1)
                 {
                     this.fs = this.TreeView1.SelectedNode.Nodes[0].Tag as FamilySymbol;
@@ -1361,6 +1364,16 @@ namespace WelviVio.HVAC
                 else if (this.TreeView1.SelectedNode.Level == 2)
                 {
                     this.fs = this.TreeView1.SelectedNode.Tag as FamilySymbol;
+                }
+                else
+                {
+                    this.fs = null;
+                }
+
+                if (this.fs == null)
+                {
+                    MessageBox.Show(Resource.NotSelectedDevice, Resource.Prompt, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    return;
                 }
 
                 this.LayParaSetSave();
@@ -1499,13 +1512,15 @@ namespace WelviVio.HVAC
             #region 根据族类型读取其参数赋值
             if (ele is FamilySymbol)
             {
+                Document familyDoc = null;
                 try
                 {
                     FamilySymbol famSymbol = ele as FamilySymbol;
                     // EditFamily opens the family's own document so its FamilyManager can read
                     // parameter formulas. The values come from the family definition, not from the
                     // instance placed in the project.
-                    FamilyManager familyManager = this._doc.EditFamily(famSymbol.Family).FamilyManager;
+                    familyDoc = this._doc.EditFamily(famSymbol.Family);
+                    FamilyManager familyManager = familyDoc.FamilyManager;
 
                     string fsWindyPara = familyManager.get_Parameter(Resource.Wind).Formula;
                     if (!string.IsNullOrEmpty(fsWindyPara))
@@ -1550,6 +1565,13 @@ namespace WelviVio.HVAC
                     // Any failure while reading the family parameters leaves the three boxes as
                     // they were. Selecting the node still succeeds.
                     ex.ToString();
+                }
+                finally
+                {
+                    if (familyDoc != null)
+                    {
+                        familyDoc.Close(false);
+                    }
                 }
             }
             else
