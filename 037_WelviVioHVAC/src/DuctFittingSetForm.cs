@@ -218,58 +218,58 @@ namespace WelviVio.HVAC
 
             //矩形弯管
             LIB.DBFamilyListItem dbitem = m_RectElbowCombo.SelectedItem as LIB.DBFamilyListItem;
-            dbreader.FamilyLoad(dbitem.Family as WeldeRex.DbFamily, doc);
+            if (dbitem != null) dbreader.FamilyLoad(dbitem.Family as WeldeRex.DbFamily, doc);
             OkBar.Value = 9;
 
             //矩形三通
             dbitem = this.m_RectTeeCombo.SelectedItem as LIB.DBFamilyListItem;
-            dbreader.FamilyLoad(dbitem.Family as WeldeRex.DbFamily, doc);
+            if (dbitem != null) dbreader.FamilyLoad(dbitem.Family as WeldeRex.DbFamily, doc);
             OkBar.Value = 18;
 
             //矩形四通
             dbitem = this.m_RectXCombo.SelectedItem as LIB.DBFamilyListItem;
-            dbreader.FamilyLoad(dbitem.Family as WeldeRex.DbFamily, doc);
+            if (dbitem != null) dbreader.FamilyLoad(dbitem.Family as WeldeRex.DbFamily, doc);
             OkBar.Value = 27;
 
             //矩形变径
             dbitem = this.m_RectTransitionCombo.SelectedItem as LIB.DBFamilyListItem;
-            dbreader.FamilyLoad(dbitem.Family as WeldeRex.DbFamily, doc);
+            if (dbitem != null) dbreader.FamilyLoad(dbitem.Family as WeldeRex.DbFamily, doc);
             OkBar.Value = 36;
 
             // Takeoff step, between the transition and the slot terminal, in step with the
             // progress values.
             dbitem = this.m_RectTakeoff.SelectedItem as LIB.DBFamilyListItem;
-            dbreader.FamilyLoad(dbitem.Family as WeldeRex.DbFamily, doc);
+            if (dbitem != null) dbreader.FamilyLoad(dbitem.Family as WeldeRex.DbFamily, doc);
             OkBar.Value = 45;
 
             //矩形风口
             dbitem = this.m_RectTYDF.SelectedItem as LIB.DBFamilyListItem;
-            dbreader.FamilyLoad(dbitem.Family as WeldeRex.DbFamily, doc);
+            if (dbitem != null) dbreader.FamilyLoad(dbitem.Family as WeldeRex.DbFamily, doc);
             OkBar.Value = 54;
 
             //圆弯头
             dbitem = this.m_RoundElbowCombo.SelectedItem as LIB.DBFamilyListItem;
-            dbreader.FamilyLoad(dbitem.Family as WeldeRex.DbFamily, doc);
+            if (dbitem != null) dbreader.FamilyLoad(dbitem.Family as WeldeRex.DbFamily, doc);
             OkBar.Value = 63;
 
             //圆三通
             dbitem = this.m_RoundTeeCombo.SelectedItem as LIB.DBFamilyListItem;
-            dbreader.FamilyLoad(dbitem.Family as WeldeRex.DbFamily, doc);
+            if (dbitem != null) dbreader.FamilyLoad(dbitem.Family as WeldeRex.DbFamily, doc);
             OkBar.Value = 72;
 
             //圆四通
             dbitem = this.m_RoundXCombo.SelectedItem as LIB.DBFamilyListItem;
-            dbreader.FamilyLoad(dbitem.Family as WeldeRex.DbFamily, doc);
+            if (dbitem != null) dbreader.FamilyLoad(dbitem.Family as WeldeRex.DbFamily, doc);
             OkBar.Value = 81;
 
             //圆变径
             dbitem = this.m_RoundTransitionCombo.SelectedItem as LIB.DBFamilyListItem;
-            dbreader.FamilyLoad(dbitem.Family as WeldeRex.DbFamily, doc);
+            if (dbitem != null) dbreader.FamilyLoad(dbitem.Family as WeldeRex.DbFamily, doc);
             OkBar.Value = 90;
 
             //圆风口
             dbitem = this.m_RoundTYDF.SelectedItem as LIB.DBFamilyListItem;
-            dbreader.FamilyLoad(dbitem.Family as WeldeRex.DbFamily, doc);
+            if (dbitem != null) dbreader.FamilyLoad(dbitem.Family as WeldeRex.DbFamily, doc);
             OkBar.Value = 100;
 
         }

@@ -128,5 +128,15 @@ namespace WelviVio.Tests
             Assert.Equal(DialogResult.Cancel, Closing(() => new DuctFittingSetForm(doc).ShowDialog(), titles));
             Assert.Single(titles);
         }
+
+        [Fact]
+        public void DuctFittingSetCreateWithNoFamilyChosenCloses()
+        {
+            // 创建 with a kind left unchosen (the library offers none here) saves and closes with OK.
+            Document doc = Open();
+            var titles = new List<string>();
+            Assert.Equal(DialogResult.OK, Closing(() => new DuctFittingSetForm(doc).ShowDialog(), titles, form => ((Button)form.AcceptButton).PerformClick()));
+            Assert.Single(titles);
+        }
     }
 }
