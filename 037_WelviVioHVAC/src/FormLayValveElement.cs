@@ -507,7 +507,10 @@ namespace WelviVio.HVAC
                 AddValve(id);
 
                 //窗体关闭
-                DialogResult = DialogResult.OK;
+                if (fs != null)
+                {
+                    DialogResult = DialogResult.OK;
+                }
             }
             catch (Exception ex)
             {
@@ -707,6 +710,7 @@ namespace WelviVio.HVAC
             catch (Exception ex)
             {
                 ex.ToString();
+                fs = null;
                 MessageBox.Show("没有族在当前项目中！", "提 醒", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }
