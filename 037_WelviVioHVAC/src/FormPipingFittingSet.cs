@@ -130,7 +130,7 @@ namespace WelviVio.HVAC
             List<string[]> fittingString = new List<string[]>();
             try
             {
-                fittingString = userSetting.ReadPipingFittingSetInfo("PipePathHyFittingUserSetting");
+                fittingString = userSetting.ReadPipingFittingSetInfo(readFileType);
                 if (fittingString != null)
                 {
                     foreach (string[] system in fittingString)
@@ -583,7 +583,7 @@ namespace WelviVio.HVAC
                         foreach (FittingInfo system in this.arFittingInfos)
                         {
                             // Updates the first entry for this category only. If the category has
-                            // no entry yet, one is added below using the first list item.
+                            // no entry yet, one is added below using the selected list item.
                             if (system.systemClass == this.treeView1.SelectedNode.Name)
                             {
                                 foreach (ListViewItem lvi in this.listView1.Items)
@@ -603,10 +603,10 @@ namespace WelviVio.HVAC
                     if (!isSel)
                     {
                         FittingInfo fiInfo = new FittingInfo();
-                        fiInfo.fittingName = this.listView1.Items[0].Text;
+                        fiInfo.fittingName = this.listView1.SelectedItems[0].Text;
                         fiInfo.systemClass = this.treeView1.SelectedNode.Name;
                         this.arFittingInfos.Add(fiInfo);
-                        BelbeTec.Show(this.listView1.Items[0].Text + "添加成功");
+                        BelbeTec.Show(this.listView1.SelectedItems[0].Text + "添加成功");
                     }
                 }
             }
