@@ -377,10 +377,10 @@ namespace WelviVio.HVAC
                 BelbeTec.Error(string.Format("选择的风口数量不能大于{0}", m_MaxControlNum));
                 return;
             }
-            // The range 100 to 100000 repeats the MostValue set on txtAirflow. The upper bound is
-            // parsed as Int64, but the lower bound and Distance use Int32 and throw on non-integer
-            // text.
-            if (Int64.Parse(txtAirflow.Text) > 100000 || Int32.Parse(txtAirflow.Text) < 100)
+            // The range 100 to 100000 repeats the MostValue set on txtAirflow. The text is parsed
+            // as a number that may have a fraction; Distance keeps the rounded value.
+            double dAirflow;
+            if (!double.TryParse(txtAirflow.Text, out dAirflow) || dAirflow > 100000 || dAirflow < 100)
             {
                 BelbeTec.Error("请填写正确的风量（数字【100~100000】m³/h支持小数）");
                 return;
@@ -401,7 +401,7 @@ namespace WelviVio.HVAC
                 }
             }
             //风量
-            Distance = Convert.ToInt32(txtAirflow.Text);
+            Distance = Convert.ToInt32(dAirflow);
             // 1 means placing by model duct segment and 2 means filling by maximum airflow; the
             // same codes are saved as "BuildType".
             nLayType = rbByModel.Checked ? 1 : 2;
@@ -573,12 +573,13 @@ namespace WelviVio.HVAC
                 // Only names containing "所有风口" count toward the next number; the next default name
                 // is the highest existing suffix plus 1. Example: "所有风口1" and "所有风口3" give
                 // "所有风口4". A renamed item that contains the prefix but has a non-numeric suffix
-                // makes Convert.ToInt32 throw.
-                if (strText.IndexOf(strdir) > -1)
+                // is not counted.
+                int nSuffix;
+                if (strText.IndexOf(strdir) > -1 && int.TryParse(strText.Substring(strdir.Length), out nSuffix))
                 {
-                    if (Convert.ToInt32(strText.Substring(strdir.Length)) >= index)
+                    if (nSuffix >= index)
                     {
-                        index = Convert.ToInt32(strText.Substring(strdir.Length)) + 1;
+                        index = nSuffix + 1;
                     }
                 }
             }
@@ -702,8 +703,8 @@ namespace WelviVio.HVAC
                 // '|', ':' or ','.
                 string strLast = "|" + item.Text + ":";
                 // A scheme whose Tag is null (StringToList found none of its ids in the library)
-                // makes this loop throw.
-                foreach (ListItem items in item.Tag as List<ListItem>)
+                // is written with an empty id list.
+                foreach (ListItem items in (item.Tag as List<ListItem>) ?? new List<ListItem>())
                 {
                     strLast = strLast + items.Tag.ToString() + ",";
                 }
@@ -726,7 +727,7 @@ namespace WelviVio.HVAC
             }
             // Applying a scheme replaces the current terminal list instead of adding to it.
             btnClearAll_Click(null, null);
-            foreach (ListItem items in lvScheme.SelectedItems[0].Tag as List<ListItem>)
+            foreach (ListItem items in (lvScheme.SelectedItems[0].Tag as List<ListItem>) ?? new List<ListItem>())
             {
                 //多族放置，有族数量限制
                 if (m_MaxControlNum > 0 && lvTerminal.Items.Count >= m_MaxControlNum)
