@@ -167,15 +167,20 @@ namespace WelviVio.HVAC
             // defaults (3 × 3, 1000 mm spacing, 500 mm margins).
             ReadFile();
         }
+        private string ReadValue(string key, string current)
+        {
+            string value = this.userSetting.GetValue(this.nodeName, key);
+            return string.IsNullOrEmpty(value) ? current : value;
+        }
         private void ReadFile()
         {
-            this.txtRowCount.Text = this.userSetting.GetValue(this.nodeName, "RowCount_AQ");
-            this.txtColCount.Text = this.userSetting.GetValue(this.nodeName, "ColCount_AQ");
-            this.txtRatio.Text = this.userSetting.GetValue(this.nodeName, "Ratio_AQ");
-            this.txtRowDistance.Text = this.userSetting.GetValue(this.nodeName, "RowDistance_AQ");
-            this.txtColDistance.Text = this.userSetting.GetValue(this.nodeName, "ColDistance_AQ");
-            this.txtRowDistanceSide.Text = this.userSetting.GetValue(this.nodeName, "RowDistanceSide_AQ");
-            this.txtColDistanceSide.Text = this.userSetting.GetValue(this.nodeName, "ColDistanceSide_AQ");
+            this.txtRowCount.Text = ReadValue("RowCount_AQ", this.txtRowCount.Text);
+            this.txtColCount.Text = ReadValue("ColCount_AQ", this.txtColCount.Text);
+            this.txtRatio.Text = ReadValue("Ratio_AQ", this.txtRatio.Text);
+            this.txtRowDistance.Text = ReadValue("RowDistance_AQ", this.txtRowDistance.Text);
+            this.txtColDistance.Text = ReadValue("ColDistance_AQ", this.txtColDistance.Text);
+            this.txtRowDistanceSide.Text = ReadValue("RowDistanceSide_AQ", this.txtRowDistanceSide.Text);
+            this.txtColDistanceSide.Text = ReadValue("ColDistanceSide_AQ", this.txtColDistanceSide.Text);
             string str = this.userSetting.GetValue(this.nodeName, "LayAreaType_SE");
             this.txtAngle.Text = this.userSetting.GetValue(this.nodeName, "LayAreaTypeLongRow_AQ");
             // A missing stored angle falls back to 0 so that OK does not reject an empty angle.
@@ -184,8 +189,8 @@ namespace WelviVio.HVAC
                 this.txtAngle.Text = "0";
             }
 
-            // The stored texts must parse as numbers. An empty or non-numeric stored value makes
-            // Convert throw while the form loads.
+            // The stored texts must parse as numbers. An empty stored value keeps the designer
+            // default; a non-numeric stored value makes Convert throw while the form loads.
             if (str == "RectLayAreaParamers")
             {
                 this.rbDistance.Checked = true;
