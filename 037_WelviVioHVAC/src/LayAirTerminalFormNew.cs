@@ -969,7 +969,7 @@ namespace WelviVio.HVAC
                 else if (airTerminalParaNew.ThroatDiameter > 0.0001)
                 {
                     //圆形风管
-                    area = Math.PI * airTerminalParaNew.ThroatDiameter * airTerminalParaNew.ThroatDiameter / 1000000;
+                    area = Math.PI * airTerminalParaNew.ThroatDiameter * airTerminalParaNew.ThroatDiameter / 4 / 1000000;
                 }
                 // If either text fails to parse, flow stays at 0 and the factor stays at 1. If the
                 // factor ends up at 0 or below, the guard below keeps the previous speed text.
@@ -1160,9 +1160,9 @@ namespace WelviVio.HVAC
             lstItems.Add(new ListItem("喉口高", airTerminalParaNew.ThroatHeight.ToString()));
             lstItems.Add(new ListItem("喉口直径", airTerminalParaNew.ThroatDiameter.ToString()));
             lstItems.Add(new ListItem("落差", airTerminalParaNew.Drop.ToString()));
-            // The edited sizes are written back to the library record of the current row, so later
-            // selections of that row load these values.
-            if (!familyDataReader.SetInfoById(FamilyTypeTextCn.FaceTerminal, int.Parse(gvAirTerminalType.Rows[optionAirTerminal].Cells["Key"].Value.ToString()), lstItems))
+            // In the menu library, the edited sizes are written back to the library record of the
+            // current row, so later selections of that row load these values.
+            if (menuOption == 0 && !familyDataReader.SetInfoById(FamilyTypeTextCn.FaceTerminal, int.Parse(gvAirTerminalType.Rows[optionAirTerminal].Cells["Key"].Value.ToString()), lstItems))
             {
                 BelbeTec.Information(WelviVio.LIB.ErrorMsg.WriteDataFail);
             }
