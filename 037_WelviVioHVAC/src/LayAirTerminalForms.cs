@@ -312,14 +312,6 @@ namespace WelviVio.HVAC
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void btnOk_Click(object sender, EventArgs e)
         {
-            // Converts the entered size to Revit internal feet, treating the entry as metres
-            // (×1000 gives mm, ÷304.8 mm per foot). For example, 0.5 gives 500 / 304.8 ≈ 1.640 ft.
-            // txtWidth feeds dLength and txtChang feeds dWidth. The saved keys follow the same
-            // pairing ("Lenght" ← txtWidth, "Width" ← txtChang), so change both places together.
-            dLength = Convert.ToDouble(txtWidth.Text)*1000/304.8;
-            dWidth = Convert.ToDouble(txtChang.Text)* 1000 / 304.8;
-            dRadius = Convert.ToDouble(txtRadius.Text) * 1000 / 304.8;
-
             if (txtName.Text.Trim() == "" || txtWindSpeed.Text.Trim() == "" || txtWindVolume.Text.Trim() == "" ||
                 txtFlangeDistance.Text.Trim() == "" || txtAngle.Text.Trim() == "")
             {
@@ -327,9 +319,16 @@ namespace WelviVio.HVAC
                 return;
             }
             SetUserSetting();
-            FillMidParameter();
             try
             {
+                // Converts the entered size to Revit internal feet, treating the entry as metres
+                // (×1000 gives mm, ÷304.8 mm per foot). For example, 0.5 gives 500 / 304.8 ≈ 1.640 ft.
+                // txtWidth feeds dLength and txtChang feeds dWidth. The saved keys follow the same
+                // pairing ("Lenght" ← txtWidth, "Width" ← txtChang), so change both places together.
+                dLength = Convert.ToDouble(txtWidth.Text)*1000/304.8;
+                dWidth = Convert.ToDouble(txtChang.Text)* 1000 / 304.8;
+                dRadius = Convert.ToDouble(txtRadius.Text) * 1000 / 304.8;
+                FillMidParameter();
                 if (lbSymbols.SelectedItem != null && _selectedNode != null && "" != lbSymbols.SelectedItem.ToString())
                 {
                     //创建族实例
@@ -521,6 +520,8 @@ namespace WelviVio.HVAC
                         // Find matches node Name keys through all descendants. Only the first
                         // match is used.
                         TreeNode[] tn = _treeViewFamil.Nodes.Find(airPortSelForm.strFamilyName, true);
+                        if (tn.Length == 0)
+                            return;
                         _treeViewFamil.SelectedNode = tn[0];
                         _treeViewFamil.SelectedNode.BackColor = System.Drawing.Color.DodgerBlue;
                         _treeViewFamil.SelectedNode.ForeColor = System.Drawing.Color.White;
