@@ -313,15 +313,19 @@ namespace WelviVio.HVAC
             // Settings are written before the offset is parsed, so an entry that fails conversion
             // is still saved and reloaded next time.
             UpDataConfigSetting();
-            GetCheckValue();
             try
             {
+                GetCheckValue();
                 if (listBox_size.SelectedItem != null && previousTreeNode != null && "" != listBox_size.SelectedItem.ToString())
                 {
+                    fs = null;
                     GetFamilySymbol();
-                    // Reached even when GetFamilySymbol only showed its message for a missing
-                    // symbol, in which case fs keeps whatever it held before.
-                    this.DialogResult = DialogResult.OK;
+                    // Not reached when GetFamilySymbol only showed its message for a missing
+                    // symbol, in which case fs is still null.
+                    if (fs != null)
+                    {
+                        this.DialogResult = DialogResult.OK;
+                    }
                 }
                 else
                 {
