@@ -91,7 +91,7 @@ namespace WelviVio.HVAC
             btnConnect.Location = new Point(69, 289);
             btnConnect.Size = new Size(75, 23);
             btnConnect.Anchor = AnchorStyles.Right | AnchorStyles.Bottom;
-            btnConnect.MouseClick += new MouseEventHandler(btnConnect_Click);
+            btnConnect.Click += new EventHandler(btnConnect_Click);
             btnConnect.Text = "继续";
             btnConnect.TabIndex = 2;
             // This replaces the AcceptButton set in InitializeComponent, so the default button
