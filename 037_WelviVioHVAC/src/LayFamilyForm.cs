@@ -427,9 +427,10 @@ namespace WelviVio.HVAC
                     {
                         this.layAutoParam = new LayAutoParameter();
                     }
-                    // checkInput(true) only rejects a blank count, so this parse can still throw
-                    // on non-integer text. The exception goes to the catch below.
-                    this.layAutoParam.AllCount = int.Parse(this.countTB.Text.Trim());
+                    // checkInput(true) only rejects a blank count. Non-integer text such as the
+                    // default keeps the default count of LayAutoParameter.
+                    int allCount;
+                    this.layAutoParam.AllCount = int.TryParse(this.countTB.Text.Trim(), out allCount) ? allCount : new LayAutoParameter().AllCount;
 
                     if ((this.lboxSymbol.SelectedItem != null) && (selectedNode != null) && ("" != lboxSymbol.SelectedItem.ToString()))
                     {
