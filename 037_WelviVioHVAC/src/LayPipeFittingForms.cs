@@ -53,7 +53,7 @@ namespace WelviVio.HVAC
             btnConnect.Location = new Point(69, 289);
             btnConnect.Size = new Size(75, 23);
             btnConnect.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
-            btnConnect.MouseClick += new MouseEventHandler(btnConnect_Click);
+            btnConnect.Click += new EventHandler(btnConnect_Click);
             btnConnect.Text = "连 接 [\u25ef]";
             btnConnect.TabIndex = 2;
             // This replaces the designer's AcceptButton (btnOk), so pressing Enter goes to the
@@ -269,9 +269,9 @@ namespace WelviVio.HVAC
             }
             else
             {
-                // No exception is thrown here, so the caller still sets its DialogResult and the
-                // dialog closes while fs keeps its previous value.
-                MessageBox.Show("未找到所选的管件类型！", "提示信息", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                // The button handlers catch this and show the message. DialogResult is not
+                // set, so the dialog stays open.
+                throw new Exception("未找到所选的管件类型！");
             }
         }
         #endregion

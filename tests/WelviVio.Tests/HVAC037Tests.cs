@@ -69,6 +69,23 @@ namespace WelviVio.Tests
             Assert.Equal(new[] { "管件布置 - 三通" }, titles);
         }
 
+        [Theory]
+        [InlineData(true, "提示")]
+        [InlineData(false, "提示信息")]
+        public void JoinsFittingDialogTakesEnterAsContinue(bool duct, string message)
+        {
+            // Enter presses the accept button (继续 / 连接); with no type chosen it asks for one.
+            Document doc = Open();
+            var titles = new List<string>();
+            var lay = new ILayForm(doc);
+            Assert.Null(Closing(() => duct ? lay.LayDuctFittingFormShow(doc, "三通") : lay.LayPipeFittingFormShow(doc, "三通"), titles, form =>
+            {
+                Closing(() => { ((Button)form.AcceptButton).PerformClick(); return 0; }, titles);
+                form.Close();
+            }));
+            Assert.Equal(message, titles.Last());
+        }
+
         [Fact]
         public void RadiatorValveDialogOpensOnThePipeAccessories()
         {
