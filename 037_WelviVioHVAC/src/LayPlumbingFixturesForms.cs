@@ -246,13 +246,18 @@ namespace WelviVio.HVAC
             // Settings are saved before the numbers are parsed, so the user's entries are stored
             // even when a later step fails.
             SaveUserChoiceRecord();
-            LayViewPluginRibbonExecuter();
 
             try
             {
+                LayViewPluginRibbonExecuter();
+
                 if (lstBoxType.SelectedItem != null && tnCurrent != null && "" != lstBoxType.SelectedItem.ToString())
                 {
                     GetSymbol();
+                    if (fs == null)
+                    {
+                        return;
+                    }
 
                     // layType must be read from the toolbar before the mode check below uses it.
                     Revit2019ToolTime();
@@ -331,8 +336,8 @@ namespace WelviVio.HVAC
         }
 
         /// <summary>
-        /// When the type is not found, only a message is shown. fs and isOnFace keep their earlier
-        /// values, and the caller still goes on to close the dialog.
+        /// When the type is not found, only a message is shown and fs is cleared, so the caller
+        /// keeps the dialog open.
         /// </summary>
         private void GetSymbol()
         {
@@ -351,6 +356,7 @@ namespace WelviVio.HVAC
             else
             {
                 MessageBox.Show("该族类型在系统中不存在！", "提示", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                fs = null;
             }
         }
 
