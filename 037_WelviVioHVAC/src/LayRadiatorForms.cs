@@ -364,6 +364,10 @@ namespace WelviVio.HVAC
                     // The family is loaded into the document before the layout mode is checked, so
                     // fs may already be set when the dialog stays open below.
                     LoadRadiatorFamily();
+                    if (fs == null)
+                    {
+                        return;
+                    }
 
                     SelectLayType();
 
@@ -404,8 +408,8 @@ namespace WelviVio.HVAC
 
             WeldeRex.DbFamilySymbol dfs = idataReader.GetFamilySymbol(df, fn);
 
-            // When the symbol is not found, a message is shown and the method returns normally.
-            // The caller still goes on to set the layout mode.
+            // When the symbol is not found, a message is shown, fs is cleared and the method
+            // returns normally. The caller then keeps the dialog open.
             if (dfs != null)
             {
                 fs = dfs.Create(doc);
@@ -421,6 +425,7 @@ namespace WelviVio.HVAC
             else
             {
                 MessageBox.Show("未找到构件，请使构件预览可见后再使用本工具！", "提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                fs = null;
                 return;
             }
         }
