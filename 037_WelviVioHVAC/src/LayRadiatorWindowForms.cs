@@ -78,8 +78,13 @@ namespace WelviVio.HVAC
         /// </summary>
         private void ok_Click(object sender, EventArgs e)
         {
-            this.layWindowParameter.Distance =
-                Convert.ToDouble(this.textBoxDistance.Text.Trim());
+            double distance;
+            if (!double.TryParse(this.textBoxDistance.Text.Trim(), out distance))
+            {
+                this.DialogResult = DialogResult.None;
+                return;
+            }
+            this.layWindowParameter.Distance = distance;
 
             SetUserSettingValue();
             // Setting DialogResult closes a modal form; the button's own Cancel result is
