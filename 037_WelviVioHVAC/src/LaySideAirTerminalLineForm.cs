@@ -138,8 +138,14 @@ namespace WelviVio.HVAC
             // These fields are fixed here, and none of the radio buttons, textBoxParameter4 or
             // numericUpDownEqual is read.
             this.layParameter.BeBasePoint = true;
-            // Throws on empty or non-integer text, which leaves the dialog open with no message.
-            this.layParameter.Distance = Convert.ToInt32(this.textBoxParameter1.Text);
+            // Empty or non-integer text is rejected with a message and the dialog stays open.
+            int distance;
+            if (!int.TryParse(this.textBoxParameter1.Text, out distance))
+            {
+                BelbeTec.Show("绘制距离应该大于200mm，请重新输入后确认。");
+                return;
+            }
+            this.layParameter.Distance = distance;
             // Distances of 200 or less are rejected and the dialog stays open for another entry;
             // 201 is the smallest accepted value.
             if (this.layParameter.Distance <= 200)
