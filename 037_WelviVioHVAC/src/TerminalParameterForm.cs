@@ -100,6 +100,16 @@ namespace WelviVio.HVAC
         }
         void OkBtnClick(object sender, EventArgs e)
         {
+            foreach (HYTextBox box in new HYTextBox[] { resistanceText, terminalSizeText, terminalHeightText,
+                terminalThickText, throateSizeText, throatHeightText })
+            {
+                double value;
+                if (box.Enabled && !double.TryParse(box.Text.Trim(), out value))
+                {
+                    BelbeTec.Show("输入不能为空");
+                    return;
+                }
+            }
             // All fields are written back before ParaInput runs, because ParaInput compares the
             // values stored in airTerminalPara rather than the text boxes.
             airTerminalPara.Drop = double.Parse(resistanceText.Text.Trim());
@@ -145,7 +155,8 @@ namespace WelviVio.HVAC
             if (!(sender is HYTextBox)) return;
             HYTextBox s = sender as HYTextBox;
             // The comparison is exact, so any nonzero value such as 0.01 is accepted here.
-            if (double.Parse(s.Text.Trim()) == 0)
+            double parsed;
+            if (double.TryParse(s.Text.Trim(), out parsed) && parsed == 0)
             {
                 BelbeTec.Show("输入不能为零");
                 switch (s.Name)
@@ -181,14 +192,14 @@ namespace WelviVio.HVAC
             }
         }
         /// <summary>
-        /// This returns true only when the neck is strictly smaller than the face. For example, a
-        /// 400 face with a 400 neck is rejected.
+        /// This returns false when the neck is not strictly smaller than a face of the same shape.
+        /// For example, a 400 face with a 400 neck is rejected.
         /// </summary>
         bool ParaInput()
         {
             // The width and height checks run only when both the face and the neck are
-            // rectangular. Any other combination, including a mixed one, falls through to the
-            // diameter comparison.
+            // rectangular. The diameter comparison runs only when both are round; a mixed
+            // combination is not compared.
             if (terminalHeightLabel.Enabled && throatHeightLabel.Enabled)
             {
                 // Width is checked first, so the height message appears only after the widths
@@ -204,7 +215,7 @@ namespace WelviVio.HVAC
                     return false;
                 }
             }
-            else
+            else if (!terminalHeightLabel.Enabled && !throatHeightLabel.Enabled)
             {
                 if (airTerminalPara.TerminalDiameter <= airTerminalPara.ThroatDiameter)
                 {
