@@ -241,7 +241,7 @@ namespace LampUseFactorManager
 			this.btnNo.Name = "btnNo";
 			this.btnNo.Size = new System.Drawing.Size(75, 23);
 			this.btnNo.TabIndex = 3;
-			this.btnNo.Text = "确认";
+			this.btnNo.Text = "取消";
 			this.btnNo.UseVisualStyleBackColor = true;
 			this.btnNo.Click += new EventHandler(this.BtnCancel_Click);
 			// 
