@@ -42,10 +42,11 @@ namespace LampUseFactorManager
             {
                 using (DbCommand comm = dbCon.CreateCommand())
                 {
-                    // The connection is closed and reopened before the command runs on the given
-                    // transaction.
-                    dbCon.Close();
-                    dbCon.Open();
+                    // The connection stays open so the command runs on the given transaction.
+                    if (dbCon.State != ConnectionState.Open)
+                    {
+                        dbCon.Open();
+                    }
                     comm.Transaction = tr;
                     comm.CommandText = commandStr;
                     comm.CommandType = CommandType.Text;
@@ -120,7 +121,8 @@ namespace LampUseFactorManager
             }
             catch (Exception)
             {
-                return dt;
+                dr.Dispose();
+                throw;
             }
 
         }
@@ -133,13 +135,17 @@ namespace LampUseFactorManager
             try
             {
                 DataTable dt = new DataTable();
-                DbCommand comm = dbCon.CreateCommand();
-                comm.Transaction = tr;
-                comm.CommandText = sqlStr;
-                comm.CommandType = CommandType.Text;
-                DbDataReader dr = comm.ExecuteReader();
-                dt = dr2dt(dr);
-                return dt;
+                using (DbCommand comm = dbCon.CreateCommand())
+                {
+                    comm.Transaction = tr;
+                    comm.CommandText = sqlStr;
+                    comm.CommandType = CommandType.Text;
+                    using (DbDataReader dr = comm.ExecuteReader())
+                    {
+                        dt = dr2dt(dr);
+                    }
+                    return dt;
+                }
             }
             catch
             {
@@ -148,21 +154,10 @@ namespace LampUseFactorManager
         }
 
         /// <summary>
-        /// dbCon is static, so collecting any one instance disposes the connection shared by all
-        /// callers.
+        /// dbCon is static and shared by all callers, so collecting an instance leaves it open.
         /// </summary>
         ~Database()
         {
-            if (dbCon != null)
-            {
-                try
-                {
-                    dbCon.Dispose();
-                }
-                catch
-                {
-                }
-            }
         }
         #endregion
     }
