@@ -40,10 +40,13 @@ namespace LampUseFactorManager
         /// <returns>??????????</returns>
         public int GetHashCode(DataGroup obj)
         {
-            // This hash comes from DataGroup itself, not from the three references compared above.
-            // Two groups that Equals calls equal can therefore hash differently and be treated as
-            // distinct by hash-based collections.
-            return obj.GetHashCode();
+            // This hash comes from the three references compared above, so groups that Equals
+            // calls equal hash the same in hash-based collections.
+            int hash = 17;
+            hash = hash * 31 + EqualityComparer<object>.Default.GetHashCode(obj.CeiRef);
+            hash = hash * 31 + EqualityComparer<object>.Default.GetHashCode(obj.GroupRef);
+            hash = hash * 31 + EqualityComparer<object>.Default.GetHashCode(obj.WallRef);
+            return hash;
         }
     }
     #endregion
@@ -294,12 +297,11 @@ namespace LampUseFactorManager
         public static string GetRegistData(string version)
         {
             // Each OpenSubKey returns null when the key is missing, which leads to a
-            // NullReferenceException further along the chain. Opening for write under LocalMachine
-            // also needs rights to write to that hive.
-            return Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE", true)
-                .OpenSubKey("WelviVio_Soft", true)
-                .OpenSubKey("TalribexSolutions", true)
-                .OpenSubKey(version, true)
+            // NullReferenceException further along the chain. The keys are opened read-only.
+            return Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE")
+                .OpenSubKey("WelviVio_Soft")
+                .OpenSubKey("TalribexSolutions")
+                .OpenSubKey(version)
                 .GetValue("ydb").ToString();
         }
     }
