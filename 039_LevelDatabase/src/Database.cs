@@ -127,14 +127,17 @@ namespace LevelDatabase
 		{
 			try
 			{
-				// This overload leaves the command undisposed and closes the reader only inside
-				// ReaderToTable.
-				DbCommand dbCommand = dbCon.CreateCommand();
-				dbCommand.Transaction = tr;
-				dbCommand.CommandText = sqlStr;
-				dbCommand.CommandType = CommandType.Text;
-				IDataReader o = dbCommand.ExecuteReader();
-				return ReaderToTable(o);
+				// This overload disposes both the command and the reader once the table is built.
+				using (DbCommand dbCommand = dbCon.CreateCommand())
+				{
+					dbCommand.Transaction = tr;
+					dbCommand.CommandText = sqlStr;
+					dbCommand.CommandType = CommandType.Text;
+					using (IDataReader o = dbCommand.ExecuteReader())
+					{
+						return ReaderToTable(o);
+					}
+				}
 			}
 			catch
 			{
@@ -171,7 +174,8 @@ namespace LevelDatabase
 			}
 			catch (Exception)
 			{
-				return dataTable;
+				o.Dispose();
+				throw;
 			}
 		}
 
