@@ -324,9 +324,9 @@ namespace LevelDatabase
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override int GetHashCode()
 		{
-			// Hashing uses the name, which Equals ignores; equal objects still get equal hashes
-			// only while their names match, and a null name throws.
-			return mName.GetHashCode();
+			// Hashing uses the Guid, which Equals also compares, so equal objects get equal
+			// hashes.
+			return mGuid.GetHashCode();
 		}
 	}
 }
