@@ -66,7 +66,7 @@ namespace LevelDatabase
 
                     //String.Format是string类的一个静态方法，它的第一个参数是格式控制串(Format control string
                     cmd.CommandText = String.Format("INSERT INTO tbl_object (name,image,category_id,objectlimit,ver,description,guid,date,eId1,eId2,tag1,tag2) VALUES ('{0}',@Blob,'{2}',{3},'{4}','{5}','{6}','{7}',{8},{9},'{10}','{11}')",
-                        Escape(dbObject.Name), "@Blob", category.Guid.ToString(), limit, Escape(dbObject.Version), Escape(dbObject.Description), dbObject.Guid.ToString(), dbObject.Date.ToString(), dbObject.ExData.Eid1, dbObject.ExData.Eid2, Escape(dbObject.ExData.Tag1), Escape(dbObject.ExData.Tag2));
+                        Escape(dbObject.Name), "@Blob", category.Guid.ToString(), limit, Escape(dbObject.Version), Escape(dbObject.Description), dbObject.Guid.ToString(), dbObject.Date.ToString("yyyy-MM-dd"), dbObject.ExData.Eid1, dbObject.ExData.Eid2, Escape(dbObject.ExData.Tag1), Escape(dbObject.ExData.Tag2));
 
                     // Sending the image as a typed Blob parameter keeps binary JPEG bytes out of
                     // the SQL text; a null value stores no image.
@@ -152,7 +152,7 @@ namespace LevelDatabase
 
             using (MySqlCommand cmd = cn.CreateCommand())
             {
-                cmd.CommandText = String.Format("UPDATE tbl_object SET name='{0}',category_id='{1}',objectlimit={2},ver='{3}',description='{4}',image=@Blob,eId1={5},eId2={6},tag1='{7}',tag2='{8}' WHERE guid='{9}'",
+                cmd.CommandText = String.Format("UPDATE tbl_object SET name='{0}',category_id='{1}',objectlimit={2},ver='{3}',description='{4}',image=@Blob,eId1={6},eId2={7},tag1='{8}',tag2='{9}' WHERE guid='{10}'",
                     Escape(family.Name), family.ParentId.ToString(), limit, Escape(family.Version), Escape(family.Description), "@Blob", family.ExData.Eid1, family.ExData.Eid2, Escape(family.ExData.Tag1), Escape(family.ExData.Tag2), family.Guid.ToString());
 
                 MySqlParameter blob = new MySqlParameter("@Blob", MySqlDbType.Blob);
@@ -230,9 +230,8 @@ namespace LevelDatabase
 
                 if (dt != null && dt.Rows.Count > 0)
                 {
-                    // The image column is cast straight to byte[], so a row whose image is NULL
-                    // throws here rather than yielding an object without a picture.
-                    Image img = new Bitmap(new MemoryStream((byte[])dt.Rows[0]["image"]));
+                    // A row whose image is NULL yields an object without a picture.
+                    Image img = dt.Rows[0]["image"] == DBNull.Value ? null : new Bitmap(new MemoryStream((byte[])dt.Rows[0]["image"]));
                     DbObject item = new DbObject(dt.Rows[0]["name"].ToString().Trim(), img, new Guid(dt.Rows[0]["guid"].ToString()));
 
                     // objectlimit is written as 1 or 0 and read back through its string form
@@ -283,7 +282,7 @@ namespace LevelDatabase
 
                 if (dt != null && dt.Rows.Count > 0)
                 {
-                    Image img = new Bitmap(new MemoryStream((byte[])dt.Rows[0]["image"]));
+                    Image img = dt.Rows[0]["image"] == DBNull.Value ? null : new Bitmap(new MemoryStream((byte[])dt.Rows[0]["image"]));
                     DbObject item = new DbObject(dt.Rows[0]["name"].ToString().Trim(), img, new Guid(dt.Rows[0]["guid"].ToString()));
 
                     item.Limit = Convert.ToBoolean(dt.Rows[0]["objectlimit"].ToString());
@@ -331,7 +330,7 @@ namespace LevelDatabase
                 {
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {
-                        Image img = new Bitmap(new MemoryStream((byte[])dt.Rows[i]["image"]));
+                        Image img = dt.Rows[i]["image"] == DBNull.Value ? null : new Bitmap(new MemoryStream((byte[])dt.Rows[i]["image"]));
                         DbObject family = new DbObject(dt.Rows[i]["name"].ToString().Trim(), img, new Guid(dt.Rows[i]["guid"].ToString()));
 
                         family.Limit = Convert.ToBoolean(dt.Rows[i]["objectlimit"].ToString());
@@ -379,7 +378,7 @@ namespace LevelDatabase
             {
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
-                    Image img = new Bitmap(new MemoryStream((byte[])dt.Rows[i]["image"]));
+                    Image img = dt.Rows[i]["image"] == DBNull.Value ? null : new Bitmap(new MemoryStream((byte[])dt.Rows[i]["image"]));
                     DbObject family = new DbObject(dt.Rows[i]["name"].ToString().Trim(), img, new Guid(dt.Rows[i]["guid"].ToString()));
 
                     family.Limit = Convert.ToBoolean(dt.Rows[i]["objectlimit"].ToString());
@@ -454,7 +453,7 @@ namespace LevelDatabase
                     // empty list, and a negative start throws.
                     for (int i = start; i < (dt.Rows.Count > end ? end : dt.Rows.Count); i++)
                     {
-                        Image img = new Bitmap(new MemoryStream((byte[])dt.Rows[i]["image"]));
+                        Image img = dt.Rows[i]["image"] == DBNull.Value ? null : new Bitmap(new MemoryStream((byte[])dt.Rows[i]["image"]));
                         DbObject family = new DbObject(dt.Rows[i]["name"].ToString().Trim(), img, new Guid(dt.Rows[i]["guid"].ToString()));
 
                         family.Limit = Convert.ToBoolean(dt.Rows[i]["objectlimit"].ToString());
@@ -513,7 +512,7 @@ namespace LevelDatabase
                     // objects, so start=0, end=10 on 3 matches returns all 3.
                     for (int i = start; i < (dt.Rows.Count > end ? end : dt.Rows.Count); i++)
                     {
-                        Image img = new Bitmap(new MemoryStream((byte[])dt.Rows[i]["image"]));
+                        Image img = dt.Rows[i]["image"] == DBNull.Value ? null : new Bitmap(new MemoryStream((byte[])dt.Rows[i]["image"]));
                         DbObject family = new DbObject(dt.Rows[i]["name"].ToString().Trim(), img, new Guid(dt.Rows[i]["guid"].ToString()));
 
                         family.Limit = Convert.ToBoolean(dt.Rows[i]["objectlimit"].ToString());
@@ -570,7 +569,7 @@ namespace LevelDatabase
                 {
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {
-                        Image img = new Bitmap(new MemoryStream((byte[])dt.Rows[i]["image"]));
+                        Image img = dt.Rows[i]["image"] == DBNull.Value ? null : new Bitmap(new MemoryStream((byte[])dt.Rows[i]["image"]));
                         DbObject family = new DbObject(dt.Rows[i]["name"].ToString().Trim(), img, new Guid(dt.Rows[i]["guid"].ToString().Trim()));
 
                         family.Limit = Convert.ToBoolean(dt.Rows[i]["objectlimit"].ToString());
@@ -674,7 +673,7 @@ namespace LevelDatabase
                     // still fetched each call, so deep pages cost as much as the first.
                     for (int i = start; i < (dt.Rows.Count > end ? end : dt.Rows.Count); i++)
                     {
-                        Image img = new Bitmap(new MemoryStream((byte[])dt.Rows[i]["image"]));
+                        Image img = dt.Rows[i]["image"] == DBNull.Value ? null : new Bitmap(new MemoryStream((byte[])dt.Rows[i]["image"]));
                         DbObject family = new DbObject(dt.Rows[i]["name"].ToString().Trim(), img, new Guid(dt.Rows[i]["guid"].ToString()));
 
                         family.Limit = Convert.ToBoolean(dt.Rows[i]["objectlimit"].ToString());
@@ -732,7 +731,7 @@ namespace LevelDatabase
                 {
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {
-                        Image img = new Bitmap(new MemoryStream((byte[])dt.Rows[i]["image"]));
+                        Image img = dt.Rows[i]["image"] == DBNull.Value ? null : new Bitmap(new MemoryStream((byte[])dt.Rows[i]["image"]));
                         DbObject family = new DbObject(dt.Rows[i]["name"].ToString().Trim(), img, new Guid(dt.Rows[i]["guid"].ToString().Trim()));
 
                         family.Limit = Convert.ToBoolean(dt.Rows[i]["objectlimit"].ToString());
