@@ -331,7 +331,7 @@ namespace LevelDatabase
                                     DbObject tempfam = ObjectTable[v.dbObject.Guid];
                                     if (tempfam != null)
                                     {
-                                        if (MessageBox.Show("体代的族 " + tempfam.Name + " 与本地的族 " + v + " 的 GUID值相同.要将 " + v + " 改名为 '" + v.dbObject.Name + "'吗?", "问题", MessageBoxButtons.YesNo) != DialogResult.Yes)
+                                        if (MessageBox.Show("体代的族 " + tempfam.Name + " 与本地的族 " + v + " 的 GUID值相同.要将 " + v + " 改名为 '" + v.dbObject.Name + "'吗?", "问题", MessageBoxButtons.YesNo) == DialogResult.Yes)
                                         {
                                             tempfam.Rename(v.dbObject.Name);
                                         }
