@@ -77,8 +77,8 @@ namespace LevelDatabase
                 var dt = this.db.ExecQuery( $"select file from objectfile where objectid='{dbObject.Guid.ToString()}'" );
                 var dtName = this.db.ExecQuery( $"select name from object where id='{dbObject.Guid.ToString()}'" );
 
-                // Only null results are checked; an object with no stored file fails on Rows[0].
-                if ( dt != null && dtName != null )
+                // Null or empty results give null.
+                if ( dt != null && dtName != null && dt.Rows.Count > 0 && dtName.Rows.Count > 0 )
                 {
                     buffer = (Byte[])dt.Rows[0][0];
                     // The file is written to a folder named after the object under the assembly's
@@ -93,10 +93,10 @@ namespace LevelDatabase
 
         public bool Replace( DbObject dbObject, FileInfo fi )
         {
-            // The transaction is committed on success; on an exception it is neither committed nor
-            // rolled back here.
-            DbTransaction tr = this.db.StartTransaction();
+            // The transaction is committed on success; on an exception it is rolled back when
+            // disposed.
             Byte[] buffer = Assist.ReadFile( fi.FullName );
+            DbTransaction tr = this.db.StartTransaction();
             try
             {
                 using ( SqlCommand cmd = ( this.db.dbCon as SqlConnection ).CreateCommand() )
@@ -115,6 +115,10 @@ namespace LevelDatabase
             catch ( Exception e )
             {
                 throw e;
+            }
+            finally
+            {
+                tr.Dispose();
             }
         }
     }
