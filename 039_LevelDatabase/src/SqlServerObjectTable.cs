@@ -4,6 +4,7 @@ using System.Data.Common;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
+using System.Globalization;
 
 namespace LevelDatabase
 {
@@ -57,14 +58,14 @@ namespace LevelDatabase
 
                     // The image goes in through the @image parameter, not through the format
                     // arguments. Placeholder {1} does not appear in the template, so the "@image"
-                    // argument below is never used. The time column gets Date.ToString() in the
-                    // current culture, unlike ReDateByNow, which uses a fixed format.
+                    // argument below is never used. The time column gets Date in the same fixed
+                    // format that ReDateByNow uses.
                     cmd.CommandText =string.Format("insert into " + db.DbTableName + "(name,image,father,limit,version,description,guid,time,eid1,eid2,tag1,tag2) values('{0}',@image,'{2}',{3},'{4}','{5}','{6}','{7}',{8},{9},'{10}','{11}')",EscapeSql(dbObject.Name)
                        , "@image", category.Guid.ToString(), ilimit, EscapeSql(dbObject.Version)
-                       , EscapeSql(dbObject.Description), dbObject.Guid.ToString(), dbObject.Date.ToString()
+                       , EscapeSql(dbObject.Description), dbObject.Guid.ToString(), dbObject.Date.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)
                        ,dbObject.ExData.Eid1,dbObject.ExData.Eid2,EscapeSql(dbObject.ExData.Tag1),EscapeSql(dbObject.ExData.Tag2));
-                    SqlParameter parImage = new SqlParameter("@image", DbType.Binary);
-                    parImage.Value = ImageData;
+                    SqlParameter parImage = new SqlParameter("@image", SqlDbType.VarBinary);
+                    parImage.Value = (object)ImageData ?? DBNull.Value;
                     cmd.Parameters.Add(parImage);
                     cmd.ExecuteNonQuery();
                     // The database is attached only after the insert succeeds, so an object whose
@@ -112,7 +113,7 @@ namespace LevelDatabase
             where guid='{9}'", EscapeSql(family.Name)
             , family.ParentId.ToString(), limit, EscapeSql(family.Version)
             , EscapeSql(family.Description),  family.ExData.Eid1, family.ExData.Eid2, EscapeSql(family.ExData.Tag1), EscapeSql(family.ExData.Tag2),family.Guid.ToString());
-                SqlParameter parImage = new SqlParameter("@image", DbType.Binary);
+                SqlParameter parImage = new SqlParameter("@image", SqlDbType.VarBinary);
                 // A null Image sends a null parameter value for the image column.
                 byte[] ImageData = null;
                 if (family.Image != null)
@@ -121,7 +122,7 @@ namespace LevelDatabase
                     family.Image.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
                     ImageData = ms.ToArray();
                 }
-                parImage.Value = ImageData;
+                parImage.Value = (object)ImageData ?? DBNull.Value;
                 cmd.Parameters.Add(parImage);
                 // ExecuteNonQuery returns the number of rows the update touched. A guid with no
                 // matching row gives 0, which still returns true here.
@@ -162,10 +163,9 @@ namespace LevelDatabase
                 DataTable dt = db.ExecQuery("select * from " + db.DbTableName + " where guid='" + id.ToString() + "'");
                 if (dt != null && dt.Rows.Count > 0)
                 {
-                    // The image column is cast straight to byte[]. A row whose image is NULL comes
-                    // back as DBNull, so the cast throws. A blob that is not a readable image
-                    // makes the Bitmap constructor throw.
-                    System.Drawing.Image iTemp = new System.Drawing.Bitmap(new MemoryStream((byte[])dt.Rows[0]["image"]));
+                    // A row whose image is NULL gives an item without a picture. A blob that is
+                    // not a readable image makes the Bitmap constructor throw.
+                    System.Drawing.Image iTemp = dt.Rows[0]["image"] == DBNull.Value ? null : new System.Drawing.Bitmap(new MemoryStream((byte[])dt.Rows[0]["image"]));
                     DbObject temp = new DbObject(dt.Rows[0]["name"].ToString().Trim(), iTemp, new Guid(dt.Rows[0]["guid"].ToString()));
                     // A bit column reads back as the text "True" or "False", which
                     // Convert.ToBoolean accepts. Add and Update write 1 or 0 for it.
@@ -203,7 +203,7 @@ namespace LevelDatabase
                 DataTable dt = db.ExecQuery("select * from " + db.DbTableName + " where name='" + EscapeSql(name) + "'");
                 if (dt != null && dt.Rows.Count > 0)
                 { 
-                    System.Drawing.Image iTemp = new System.Drawing.Bitmap(new MemoryStream((byte[])dt.Rows[0]["image"]));
+                    System.Drawing.Image iTemp = dt.Rows[0]["image"] == DBNull.Value ? null : new System.Drawing.Bitmap(new MemoryStream((byte[])dt.Rows[0]["image"]));
                     DbObject temp = new DbObject(dt.Rows[0]["name"].ToString().Trim(), iTemp, new Guid(dt.Rows[0]["guid"].ToString()));
                     temp.Limit =Convert.ToBoolean(dt.Rows[0]["limit"].ToString());
                     temp.Version= dt.Rows[0]["version"].ToString().Trim();
@@ -242,7 +242,7 @@ namespace LevelDatabase
                 {
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {
-                        System.Drawing.Image iTemp = new System.Drawing.Bitmap(new MemoryStream((byte[])dt.Rows[i]["image"]));
+                        System.Drawing.Image iTemp = dt.Rows[i]["image"] == DBNull.Value ? null : new System.Drawing.Bitmap(new MemoryStream((byte[])dt.Rows[i]["image"]));
                         DbObject temp = new DbObject( dt.Rows[i]["name"].ToString().Trim(), iTemp, new Guid(dt.Rows[i]["guid"].ToString()));
                         temp.Limit = Convert.ToBoolean(dt.Rows[i]["limit"].ToString());
                         temp.Version = dt.Rows[i]["version"].ToString().Trim();
@@ -279,7 +279,7 @@ namespace LevelDatabase
             {
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
-                    System.Drawing.Image iTemp = new System.Drawing.Bitmap(new MemoryStream((byte[])dt.Rows[i]["image"]));
+                    System.Drawing.Image iTemp = dt.Rows[i]["image"] == DBNull.Value ? null : new System.Drawing.Bitmap(new MemoryStream((byte[])dt.Rows[i]["image"]));
                     DbObject temp = new DbObject( dt.Rows[i]["name"].ToString().Trim(), iTemp, new Guid(dt.Rows[i]["guid"].ToString()));
                     temp.Limit = Convert.ToBoolean(dt.Rows[i]["limit"].ToString());
                     temp.Version = dt.Rows[i]["version"].ToString().Trim();
@@ -338,7 +338,7 @@ namespace LevelDatabase
                     // no catch around it.
                     for (int i = start; i < ((dt.Rows.Count > end) ? end : dt.Rows.Count); i++)
                     {
-                        System.Drawing.Image iTemp = new System.Drawing.Bitmap(new MemoryStream((byte[])dt.Rows[i]["image"]));
+                        System.Drawing.Image iTemp = dt.Rows[i]["image"] == DBNull.Value ? null : new System.Drawing.Bitmap(new MemoryStream((byte[])dt.Rows[i]["image"]));
                         DbObject temp = new DbObject( dt.Rows[i]["name"].ToString().Trim(), iTemp, new Guid(dt.Rows[i]["guid"].ToString()));
                         temp.Limit = Convert.ToBoolean(dt.Rows[i]["limit"].ToString());
                         temp.Version = dt.Rows[i]["version"].ToString().Trim();
@@ -383,7 +383,7 @@ namespace LevelDatabase
                     // gets whatever rows were added before the failure, possibly none.
                     for (int i = start; i < ((dt.Rows.Count > end) ? end : dt.Rows.Count); i++)
                     {
-                        System.Drawing.Image iTemp = new System.Drawing.Bitmap(new MemoryStream((byte[])dt.Rows[i]["image"]));
+                        System.Drawing.Image iTemp = dt.Rows[i]["image"] == DBNull.Value ? null : new System.Drawing.Bitmap(new MemoryStream((byte[])dt.Rows[i]["image"]));
                         DbObject temp = new DbObject( dt.Rows[i]["name"].ToString().Trim(), iTemp, new Guid(dt.Rows[i]["guid"].ToString()));
                         temp.Limit = Convert.ToBoolean(dt.Rows[i]["limit"].ToString());
                         temp.Version = dt.Rows[i]["version"].ToString().Trim();
@@ -425,7 +425,7 @@ namespace LevelDatabase
                 {
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {
-                        System.Drawing.Image iTemp = new System.Drawing.Bitmap(new MemoryStream((byte[])dt.Rows[i]["image"]));
+                        System.Drawing.Image iTemp = dt.Rows[i]["image"] == DBNull.Value ? null : new System.Drawing.Bitmap(new MemoryStream((byte[])dt.Rows[i]["image"]));
                         DbObject temp = new DbObject( dt.Rows[i]["name"].ToString().Trim(), iTemp, new Guid(dt.Rows[i]["guid"].ToString().Trim()));
                         temp.Limit = Convert.ToBoolean(dt.Rows[i]["limit"].ToString());
                         temp.Version = dt.Rows[i]["version"].ToString().Trim();
@@ -493,7 +493,7 @@ namespace LevelDatabase
                     // built so far.
                     for (int i = start; i < ((dt.Rows.Count > end) ? end : dt.Rows.Count); i++)
                     {
-                        System.Drawing.Image iTemp = new System.Drawing.Bitmap(new MemoryStream((byte[])dt.Rows[i]["image"]));
+                        System.Drawing.Image iTemp = dt.Rows[i]["image"] == DBNull.Value ? null : new System.Drawing.Bitmap(new MemoryStream((byte[])dt.Rows[i]["image"]));
                         DbObject temp = new DbObject( dt.Rows[i]["name"].ToString().Trim(), iTemp, new Guid(dt.Rows[i]["guid"].ToString()));
                         temp.Limit = Convert.ToBoolean(dt.Rows[i]["limit"].ToString());
                         temp.Version = dt.Rows[i]["version"].ToString().Trim();
@@ -535,7 +535,7 @@ namespace LevelDatabase
                 {
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {
-                        System.Drawing.Image iTemp = new System.Drawing.Bitmap(new MemoryStream((byte[])dt.Rows[i]["image"]));
+                        System.Drawing.Image iTemp = dt.Rows[i]["image"] == DBNull.Value ? null : new System.Drawing.Bitmap(new MemoryStream((byte[])dt.Rows[i]["image"]));
                         DbObject temp = new DbObject( dt.Rows[i]["name"].ToString().Trim(), iTemp, new Guid(dt.Rows[i]["guid"].ToString().Trim()));
                         temp.Limit = Convert.ToBoolean(dt.Rows[i]["limit"].ToString());
                         temp.Version = dt.Rows[i]["version"].ToString().Trim();
