@@ -253,7 +253,7 @@ new object[] { "@I", bs }, null, new object[0]);
                 {
                     for (int i = 0; i < source.Rows.Count; i++)
                     {
-                        DbCategory category = new DbCategory(source.Rows[i][0].ToString().Trim(), new Guid(source.Rows[i][2].ToString()));
+                        DbCategory category = new DbCategory(source.Rows[i][1].ToString().Trim(), new Guid(source.Rows[i][2].ToString()));
                         Byte[] imageBytes = source.Rows[i][4] as Byte[];
                         Image image = null;
                         if (imageBytes != null)
@@ -266,7 +266,7 @@ new object[] { "@I", bs }, null, new object[0]);
                         }
                         category.Image = image;
                         category.SetId(new Guid(source.Rows[i][3].ToString()));
-                        category.Limit = Convert.ToBoolean(source.Rows[i][1]);
+                        category.Limit = Convert.ToBoolean(source.Rows[i][0]);
                         category.Description = source.Rows[i][5].ToString();
                         category.Version = source.Rows[i][6].ToString();
                         category.SetDatabase(db);
@@ -288,7 +288,7 @@ new object[] { "@I", bs }, null, new object[0]);
             {
                 for (int i = 0; i < source.Rows.Count; i++)
                 {
-                    DbCategory category = new DbCategory(source.Rows[i][0].ToString().Trim(), new Guid(source.Rows[i][2].ToString()));
+                    DbCategory category = new DbCategory(source.Rows[i][1].ToString().Trim(), new Guid(source.Rows[i][2].ToString()));
                     Byte[] imageBytes = source.Rows[i][4] as Byte[];                    
                     Image image = null;
                     if (imageBytes != null)
@@ -301,7 +301,7 @@ new object[] { "@I", bs }, null, new object[0]);
                     }
                     category.Image = image;
                     category.SetId(new Guid(source.Rows[i][3].ToString()));
-                    category.Limit = Convert.ToBoolean(source.Rows[i][1]);
+                    category.Limit = Convert.ToBoolean(source.Rows[i][0]);
                     category.Description = source.Rows[i][5].ToString();
                     category.Version = source.Rows[i][6].ToString();
                     category.SetDatabase(db);
