@@ -44,11 +44,21 @@ namespace LevelDatabase
                         BindingFlags.CreateInstance,
                         null,
                         new object[] {
-                            FileTableName.objectFileTable,
+                            "@content",
                             fileBuffer
+                        }, null, new object[0]);
+                    object guidParam = m_db.Sqlite.CreateInstance(
+                        SqliteDatabase.SQLiteParameter,
+                        true,
+                        BindingFlags.CreateInstance,
+                        null,
+                        new object[] {
+                            "@guid",
+                            family.Guid.ToString()
                         }, null, new object[0]);
 
                     cmd.Parameters.Add(o);
+                    cmd.Parameters.Add(guidParam);
                     cmd.ExecuteNonQuery();
                 }
                 return true;
@@ -105,8 +115,8 @@ namespace LevelDatabase
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool Replace(DbObject family, FileInfo fi)
         {
-            DbTransaction tr = m_db.StartTransaction();
             byte[] fileBuffer = Assist.ReadFile(fi.FullName);
+            DbTransaction tr = m_db.StartTransaction();
             try
             {
                 using (DbCommand cmd = m_db.dbCon.CreateCommand())
@@ -120,7 +130,7 @@ namespace LevelDatabase
                         BindingFlags.CreateInstance,
                         null,
                         new object[] {
-                            FileTableName.objectFileTable,
+                            "@content",
                             fileBuffer
                         }, null, new object[0]);
                     // Binds the object's Guid text to @guid, so only that row's content changes.
@@ -143,7 +153,12 @@ namespace LevelDatabase
             }
             catch (Exception ex)
             {
+                tr.Rollback();
                 throw ex;
+            }
+            finally
+            {
+                tr.Dispose();
             }
         }
     }
