@@ -181,7 +181,7 @@ namespace LevelDatabase
                 {
                     // The MemoryStream is not disposed because a Bitmap built from a stream needs
                     // that stream for as long as the Bitmap lives.
-                    Image image = new Bitmap(new MemoryStream((byte[])ele.Rows[0]["Image"]));
+                    Image image = Convert.IsDBNull(ele.Rows[0]["Image"]) ? null : new Bitmap(new MemoryStream((byte[])ele.Rows[0]["Image"]));
                     DbObject dbfamily = new DbObject(ele.Rows[0]["Name"].ToString().Trim(), image, new Guid(ele.Rows[0]["Guid"].ToString()));
                     dbfamily.Limit = Convert.ToBoolean(ele.Rows[0]["Limit"].ToString());
                     dbfamily.Version = ele.Rows[0]["Version"].ToString().Trim();
@@ -220,7 +220,7 @@ namespace LevelDatabase
                 DataTable ele = db.ExecQuery("SELECT * FROM T_QXK WHERE Name = " + "'" + EscapeSql(name) + "'" + " ;");
                 if (ele != null && ele.Rows.Count > 0)
                 {
-                    Image image = new Bitmap(new MemoryStream((byte[])ele.Rows[0]["Image"]));
+                    Image image = Convert.IsDBNull(ele.Rows[0]["Image"]) ? null : new Bitmap(new MemoryStream((byte[])ele.Rows[0]["Image"]));
                     DbObject dbfamily = new DbObject(ele.Rows[0]["Name"].ToString().Trim(), image, new Guid(ele.Rows[0]["Guid"].ToString()));
                     dbfamily.Limit = Convert.ToBoolean(ele.Rows[0]["Limit"].ToString());
                     dbfamily.Version = ele.Rows[0]["Version"].ToString().Trim();
@@ -259,7 +259,7 @@ namespace LevelDatabase
                 {
                     for (int i = 0; i < ele.Rows.Count; i++)
                     {
-                        Image image = new Bitmap(new MemoryStream((byte[])ele.Rows[i]["Image"]));
+                        Image image = Convert.IsDBNull(ele.Rows[i]["Image"]) ? null : new Bitmap(new MemoryStream((byte[])ele.Rows[i]["Image"]));
                         DbObject dbfamily = new DbObject(ele.Rows[i]["Name"].ToString().Trim(), image, new Guid(ele.Rows[i]["Guid"].ToString()));
                         dbfamily.Limit = Convert.ToBoolean(ele.Rows[i]["Limit"].ToString());
                         dbfamily.Version = ele.Rows[i]["Version"].ToString().Trim();
@@ -299,7 +299,7 @@ namespace LevelDatabase
                 {
                     for (int i = 0; i < ele.Rows.Count; i++)
                     {
-                        Image image = new Bitmap(new MemoryStream((byte[])ele.Rows[i]["Image"]));
+                        Image image = Convert.IsDBNull(ele.Rows[i]["Image"]) ? null : new Bitmap(new MemoryStream((byte[])ele.Rows[i]["Image"]));
                         DbObject dbfamily = new DbObject(ele.Rows[i]["Name"].ToString().Trim(), image, new Guid(ele.Rows[i]["Guid"].ToString()));
                         dbfamily.Limit = Convert.ToBoolean(ele.Rows[i]["Limit"].ToString());
                         dbfamily.Version = ele.Rows[i]["Version"].ToString().Trim();
@@ -334,7 +334,7 @@ namespace LevelDatabase
             {
                 for (int i = 0; i < ele.Rows.Count; i++)
                 {
-                    Image image = new Bitmap(new MemoryStream((byte[])ele.Rows[i]["Image"]));
+                    Image image = Convert.IsDBNull(ele.Rows[i]["Image"]) ? null : new Bitmap(new MemoryStream((byte[])ele.Rows[i]["Image"]));
                     DbObject dbfamily = new DbObject(ele.Rows[i]["Name"].ToString().Trim(), image, new Guid(ele.Rows[i]["Guid"].ToString().Trim()));
                     dbfamily.Limit = Convert.ToBoolean(ele.Rows[i]["Limit"].ToString());
                     dbfamily.Version = ele.Rows[i]["Version"].ToString().Trim();
@@ -396,7 +396,7 @@ namespace LevelDatabase
                 {
                     for (int i = 0; i < ele.Rows.Count; i++)
                     {
-                        Image image = new Bitmap(new MemoryStream((byte[])ele.Rows[i]["Image"]));
+                        Image image = Convert.IsDBNull(ele.Rows[i]["Image"]) ? null : new Bitmap(new MemoryStream((byte[])ele.Rows[i]["Image"]));
                         DbObject dbfamily = new DbObject(ele.Rows[i]["Name"].ToString().Trim(), image, new Guid(ele.Rows[i]["Guid"].ToString().Trim()));
                         dbfamily.Limit = Convert.ToBoolean(ele.Rows[i]["Limit"].ToString());
                         dbfamily.Version = ele.Rows[i]["Version"].ToString().Trim();
@@ -421,6 +421,10 @@ namespace LevelDatabase
             catch
             {
 
+            }
+            finally
+            {
+                transaction.Dispose();
             }
             return dbfamilys;
         }
@@ -437,7 +441,7 @@ namespace LevelDatabase
                 {
                     for (int i = 0; i < ele.Rows.Count; i++)
                     {
-                        Image image = new Bitmap(new MemoryStream((byte[])ele.Rows[i]["Image"]));
+                        Image image = Convert.IsDBNull(ele.Rows[i]["Image"]) ? null : new Bitmap(new MemoryStream((byte[])ele.Rows[i]["Image"]));
                         DbObject dbfamily = new DbObject(ele.Rows[i]["Name"].ToString().Trim(), image, new Guid(ele.Rows[i]["Guid"].ToString().Trim()));
                         dbfamily.Limit = Convert.ToBoolean(ele.Rows[i]["Limit"].ToString());
                         dbfamily.Version = ele.Rows[i]["Version"].ToString().Trim();
@@ -462,6 +466,10 @@ namespace LevelDatabase
             catch
             {
 
+            }
+            finally
+            {
+                transaction.Dispose();
             }
             return dbfamilys;
         }
@@ -485,6 +493,10 @@ namespace LevelDatabase
             {
 
             }
+            finally
+            {
+                transaction.Dispose();
+            }
             return count;
         }
 
@@ -506,7 +518,7 @@ namespace LevelDatabase
                 {
                     for (int i = 0; i < ele.Rows.Count; i++)
                     {
-                        Image image = new Bitmap(new MemoryStream((byte[])ele.Rows[i]["Image"]));
+                        Image image = Convert.IsDBNull(ele.Rows[i]["Image"]) ? null : new Bitmap(new MemoryStream((byte[])ele.Rows[i]["Image"]));
                         DbObject dbfamily = new DbObject(ele.Rows[i]["Name"].ToString().Trim(), image, new Guid(ele.Rows[i]["Guid"].ToString().Trim()));
                         dbfamily.Limit = Convert.ToBoolean(ele.Rows[i]["Limit"].ToString());
                         dbfamily.Version = ele.Rows[i]["Version"].ToString().Trim();
@@ -533,6 +545,10 @@ namespace LevelDatabase
             {
 
             }
+            finally
+            {
+                transaction.Dispose();
+            }
             return dbfamilys;
         }
 
@@ -549,7 +565,7 @@ namespace LevelDatabase
                 {
                     for (int i = 0; i < ele.Rows.Count; i++)
                     {
-                        Image image = new Bitmap(new MemoryStream((byte[])ele.Rows[i]["Image"]));
+                        Image image = Convert.IsDBNull(ele.Rows[i]["Image"]) ? null : new Bitmap(new MemoryStream((byte[])ele.Rows[i]["Image"]));
                         DbObject dbfamily = new DbObject(ele.Rows[i]["Name"].ToString().Trim(), image, new Guid(ele.Rows[i]["Guid"].ToString().Trim()));
                         dbfamily.Limit = Convert.ToBoolean(ele.Rows[i]["Limit"].ToString());
                         dbfamily.Version = ele.Rows[i]["Version"].ToString().Trim();
@@ -575,6 +591,10 @@ namespace LevelDatabase
             {
 
             }
+            finally
+            {
+                transaction.Dispose();
+            }
             return dbfamilys;
         }
 
@@ -596,6 +616,10 @@ namespace LevelDatabase
             catch
             {
 
+            }
+            finally
+            {
+                transaction.Dispose();
             }
             return count;
         }
