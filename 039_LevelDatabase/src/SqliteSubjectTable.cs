@@ -15,10 +15,9 @@ namespace LevelDatabase
         {
             get
             {
-                // Only a null table is checked; a non-null result with no rows would fail on
-                // Rows[0] instead of returning null.
+                // A null table or a result with no rows returns null.
                 var dt = db.ExecQuery($"select name,version from subject where id='{id.ToString()}'");
-                if (dt != null)
+                if (dt != null && dt.Rows.Count > 0)
                 {
                     var ss = new DbSubject(dt.Rows[0][0].ToString().Trim(), id) { Version = dt.Rows[0][1].ToString() };
                     ss.SetDatabase(this.db);
