@@ -152,7 +152,7 @@ namespace WelviVio.HVAC
         private void btn_OK_Click(object sender, EventArgs e)
         {
             // Any parse exception inside this block skips the remaining checks and the bFlex
-            // assignment. Execution then continues after the catch with the values as they stand.
+            // assignment, and the dialog stays open.
             try
             {
                 // Each distance must lie in 10..10000 inclusive. The first failing box gets focus
@@ -198,11 +198,16 @@ namespace WelviVio.HVAC
             }
             catch (Exception)
             {
+                return;
             }
             this.maxDistance = GetLargestVal();
-            // Parsed again whether or not the box is ticked, so the length box must hold a number
-            // even when disabled.
-            this.FlexLength = double.Parse(this.txt_FlexRubber.Text);
+            // Parsed again whether or not the box is ticked; text that is not a number leaves
+            // FlexLength as it was.
+            double flexLength;
+            if (double.TryParse(this.txt_FlexRubber.Text, out flexLength))
+            {
+                this.FlexLength = flexLength;
+            }
             this.accessory = new List<Autodesk.Revit.DB.FamilySymbol>(4)
             {
                 null,
@@ -398,8 +403,8 @@ namespace WelviVio.HVAC
         }
 
         /// <summary>
-        /// Double-click removes the first symbol whose family name equals the shown text, and
-        /// always removes the shown entry.
+        /// Double-click removes the first symbol whose family name, or that name without the
+        /// display prefix, equals the shown text, and always removes the shown entry.
         /// </summary>
         private void list_Layout_MouseDoubleClick(object sender, MouseEventArgs e)
         {
@@ -409,7 +414,7 @@ namespace WelviVio.HVAC
                 {
                     foreach (FamilySymbol item in LayoutFamilySymbol)
                     {
-                        if (item.Family.Name.Equals(list_Layout.SelectedItem as string ?? ""))
+                        if (item.Family.Name.Equals(list_Layout.SelectedItem as string ?? "") || (item.Family.Name.Length > 3 && item.Family.Name.Substring(0, 3).Equals(PU6ef3QPUnPwE1C0FA4.KT2qFEQKtZXZ0FfxgoW.uP5HJJSYA9(0)) && item.Family.Name.Substring(3).Equals(list_Layout.SelectedItem as string ?? "")))
                         {
                             LayoutFamilySymbol.Remove(item);
                             break;
@@ -435,7 +440,7 @@ namespace WelviVio.HVAC
                 {
                     foreach (FamilySymbol item in YardFamilySymbol)
                     {
-                        if (item.Family.Name.Equals(list_Yard.SelectedItem as string ?? ""))
+                        if (item.Family.Name.Equals(list_Yard.SelectedItem as string ?? "") || (item.Family.Name.Length > 3 && item.Family.Name.Substring(0, 3).Equals(PU6ef3QPUnPwE1C0FA4.KT2qFEQKtZXZ0FfxgoW.uP5HJJSYA9(0)) && item.Family.Name.Substring(3).Equals(list_Yard.SelectedItem as string ?? "")))
                         {
                             YardFamilySymbol.Remove(item);
                             break;
@@ -489,9 +494,14 @@ namespace WelviVio.HVAC
             }
             catch (Exception)
             {
+                return;
             }
             this.maxDistance = GetLargestVal();
-            this.FlexLength = double.Parse(this.txt_FlexRubber.Text);
+            double flexLength;
+            if (double.TryParse(this.txt_FlexRubber.Text, out flexLength))
+            {
+                this.FlexLength = flexLength;
+            }
             this.accessory = new List<Autodesk.Revit.DB.FamilySymbol>(4)
             {
                 null,
