@@ -134,7 +134,8 @@ namespace WelviVio.HVAC
             source.ValueMember = "SysTypeId";
             source.DisplayMember = "SysTypeName";
             // With no types of the wanted class, li2 is empty and there is no index 0 to select.
-            source.SelectedIndex = index2;
+            if (li2.Count > 0)
+            { source.SelectedIndex = index2; }
         }
 
         private void SetComboboxPipeType(Document doc, ComboBox source, string s1)
