@@ -309,6 +309,10 @@ namespace WelviVio.HVAC
                 // The pipe starts at the bottom connector and ends along the inlet connector's
                 // direction.
                 newPipe = CreateReturnPipe(con, conStart, extendLength);
+                if (newPipe == null)
+                {
+                    return false;
+                }
                 // 判断管道梯度 连接主管
                 result = ConnectRiserMain(hYPiping.Piping, newPipe,true);
             }
@@ -316,6 +320,10 @@ namespace WelviVio.HVAC
             {
                 extendLength = height + ExtendPipeLength;
                 newPipe = CreateReturnPipe(con, conStart, extendLength);
+                if (newPipe == null)
+                {
+                    return false;
+                }
                 // 判断管道梯度 连接主管
                 result = ConnectMainPipe(hYPiping.Piping, newPipe);
             }
@@ -1616,6 +1624,7 @@ namespace WelviVio.HVAC
             // Wall alignment happens before the pipe-side check, so the instance may be mirrored
             // twice.
             familyInstance = MirrorToWall(familyInstance);
+            GetInstanceConnectors(familyInstance, out conStart, out conVertical, out conStruct);
 
             if (conStart == null)
             {
@@ -1717,11 +1726,10 @@ namespace WelviVio.HVAC
             Transform transform = familyInstance.GetTransform();
 
             Outline otl = null;
-            // The box is moved by the transform only when the transform is a pure translation;
-            // rotated instances use the raw box.
+            // The element box is already in model coordinates, so it is used as is.
             if (transform != null && transform.IsTranslation)
             {
-                otl = new Outline(transform.OfPoint(bou.Min), transform.OfPoint(bou.Max));
+                otl = new Outline(bou.Min, bou.Max);
             }
             else
             {
@@ -1772,7 +1780,7 @@ namespace WelviVio.HVAC
             Outline otl = null;
             if (transform != null && transform.IsTranslation)
             {
-                otl = new Outline(transform.OfPoint(box.Min), transform.OfPoint(box.Max));
+                otl = new Outline(box.Min, box.Max);
             }
             else
             {
@@ -1798,6 +1806,10 @@ namespace WelviVio.HVAC
             {
                 //// 与构件方向相同的墙
                 Wall wall = GetMatchedWall(walls, familyInstance);
+                if (wall == null)
+                {
+                    return familyInstance;
+                }
                 Options options = new Options();
                 options.DetailLevel = ViewDetailLevel.Fine;
 
