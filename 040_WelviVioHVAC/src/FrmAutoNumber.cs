@@ -134,7 +134,7 @@ namespace WelviVio.HVAC
             }
             else
             {
-                str = "所有管路";
+                str = "逐个编号";
             }
             this.m_UserSetting.WriteValue("AutoNumberSetting", "AutoNumberType", str);
             this.m_UserSetting.WriteValue("AutoNumberSetting", "PreFix", this.txtPrefix.Text);
