@@ -70,9 +70,13 @@ namespace WelviVio.HVAC
                         {
                             foreach (ElementId id in Sel.GetElementIds())
                             {
-                                // A preselected element that is not a Pipe is added as null here;
-                                // the count check below does not filter it out.
-                                list2.Add(doc.GetElementById(id) as Pipe);
+                                // A preselected element that is not a Pipe is skipped here, so
+                                // the count check below sees only ducts.
+                                Pipe preselected = doc.GetElementById(id) as Pipe;
+                                if (preselected != null)
+                                {
+                                    list2.Add(preselected);
+                                }
                             }
                         }
                         else

@@ -202,6 +202,10 @@ namespace WelviVio.Tests
             // Falling away from the corner, it meets the riser at 88.6°: both drawn back from the corner, a piece across it.
             string falling = StartTests.RunThroughHost("WelviVio.HVAC." + command, Model040("slope-falling"), picks);
             Assert.Contains("added Pipe 100004 (6000, 0, 4025) - (6000, 100, 4122.5)", falling);
+            // A pipe selected beforehand with an element of another kind (the level): that one is passed over (taken as a null pipe, it threw).
+            string selected = StartTests.RunThroughHost("WelviVio.HVAC." + command, Model040("slope"), "<selection ids=\"201 11\"/>" + picks);
+            Assert.DoesNotContain("Object reference", selected);
+            Assert.Contains("added Pipe 100002 (6000, 0, 3000) - (6000, 0, 3975)", selected);
         }
 
         [Fact]
