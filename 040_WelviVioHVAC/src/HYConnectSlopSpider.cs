@@ -279,7 +279,8 @@ namespace WelviVio.HVAC
                         catch (Exception ex)
                         {
                             MessageBox.Show(ex.Message, "红业提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                            subTrans.RollBack();
+                            if (subTrans.GetStatus() == TransactionStatus.Started)
+                                subTrans.RollBack();
                             // The pass continues after an error, so one bad pair does not end the
                             // command.
                             continue;
