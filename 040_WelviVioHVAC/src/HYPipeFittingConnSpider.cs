@@ -187,7 +187,7 @@ namespace WelviVio.HVAC
                                         {
                                             WelviVio.Revit.UnifiedModified.ActivateFamilySymbol(element as FamilySymbol);
                                             FamilyInstance instance = m_doc.Create.NewFamilyInstance(new XYZ(0, 0, 0), element as FamilySymbol,
-                                                element, m_doc.ActiveView.GenLevel, StructuralType.NonStructural);
+                                                StructuralType.NonStructural);
                                             MechanicalFitting fitting = instance.MEPModel as MechanicalFitting;
                                             // The probe instance is deleted in both branches, so
                                             // only the chosen symbol survives; its placement is
