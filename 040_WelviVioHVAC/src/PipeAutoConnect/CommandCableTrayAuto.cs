@@ -171,6 +171,7 @@ namespace WelviVio.HVAC.PipeAutoConnect
                 // The first attempt failed, so its riser is deleted before the fallback builds
                 // another one. Otherwise two risers would be left in the model.
                 document.DeleteElement(newcableTray.CableTray);
+                newcableTray = null;
                 try // 如果发生错误了尝试另外一种解决方案: 目标桥架端点不变, 需要修改修改桥架终点, 再创建桥架连接.
                 {
                     var to1 = Common.GetOtherConnector(toBeCableTray, connectorSet[0]);
@@ -239,7 +240,10 @@ namespace WelviVio.HVAC.PipeAutoConnect
                 }
                 catch (Exception)
                 {
-                    document.DeleteElement(newcableTray.CableTray);
+                    if (newcableTray != null)
+                    {
+                        document.DeleteElement(newcableTray.CableTray);
+                    }
                     return false;
                 }
             }
