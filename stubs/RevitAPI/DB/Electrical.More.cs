@@ -22,15 +22,6 @@ namespace Autodesk.Revit.DB.Electrical
 	public partial class CableTrayType : MEPCurveType
 	{
 		public CableTrayShape ShapeType { get; set; } = CableTrayShape.Ladder;
-
-		/// <summary>The fitting families of the type: the first rule of the routing preference group.</summary>
-		private FamilySymbol Fitting(RoutingPreferenceRuleGroupType groupType)
-		{
-			return RoutingPreferenceManager.GetNumberOfRules(groupType) > 0 ? document?.GetElement(RoutingPreferenceManager.GetRule(groupType, 0).MEPPartId) as FamilySymbol : null;
-		}
-
-		public FamilySymbol Elbow => Fitting(RoutingPreferenceRuleGroupType.Elbows);
-		public FamilySymbol Transition => Fitting(RoutingPreferenceRuleGroupType.Transitions);
 	}
 
 	public partial class ConduitType : MEPCurveType

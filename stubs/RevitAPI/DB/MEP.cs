@@ -484,6 +484,15 @@ namespace Autodesk.Revit.DB
 	{
 		public RoutingPreferenceManager RoutingPreferenceManager { get; } = new RoutingPreferenceManager();
 		public ConnectorProfileType Shape { get; set; } = ConnectorProfileType.Round;
+
+		/// <summary>The fitting families of the type: the first rule of the routing preference group.</summary>
+		private FamilySymbol Fitting(RoutingPreferenceRuleGroupType groupType)
+		{
+			return RoutingPreferenceManager.GetNumberOfRules(groupType) > 0 ? document?.GetElement(RoutingPreferenceManager.GetRule(groupType, 0).MEPPartId) as FamilySymbol : null;
+		}
+
+		public FamilySymbol Elbow => Fitting(RoutingPreferenceRuleGroupType.Elbows);
+		public FamilySymbol Transition => Fitting(RoutingPreferenceRuleGroupType.Transitions);
 	}
 
 	public abstract partial class MEPSystemType : ElementType

@@ -860,7 +860,7 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
             if (hYpipe2.IsZAxis() == false)
             {
                 // Throws if the new tray lacks this parameter.
-                Parameter parameterCenter = newCableTray.get_Parameter(BuiltInParameter.FABRICATION_PART_ELEVATION_CENTER);
+                Parameter parameterCenter = newCableTray.get_Parameter(BuiltInParameter.RBS_OFFSET_PARAM);
                 parameterCenter.Set(sourceCableTray.get_Parameter(parameterCenter.Definition).AsDouble());
             }
 
@@ -1127,7 +1127,8 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
         /// <returns></returns>
         public ElementId GetSystemElementId()
         {
-            return this.m_cableTray.get_Parameter(BuiltInParameter.RBS_DUCT_SYSTEM_TYPE_PARAM).AsElementId();
+            Parameter parameter = this.m_cableTray.get_Parameter(BuiltInParameter.RBS_DUCT_SYSTEM_TYPE_PARAM);
+            return parameter != null ? parameter.AsElementId() : ElementId.InvalidElementId;
         }
         /// <summary>
         /// 都在水平面上，且高度相等
@@ -1327,8 +1328,8 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
         {
             bool result = false;
            // True only when the tray type has both a transition and an elbow set.
-           FamilySymbol ductTransitionCircularCircularOrigin = ((this.m_cableTray.Document.GetElementById(this.m_cableTray.GetTypeId()) as CableTrayType) as CableTrayType).Transition;
-            FamilySymbol ductElbowCircularOrigin = ((this.m_cableTray.Document.GetElementById(this.m_cableTray.GetTypeId()) as CableTrayType) as CableTrayType).Elbow;
+           FamilySymbol ductTransitionCircularCircularOrigin = ((this.m_cableTray.Document.GetElementById(this.m_cableTray.GetTypeId()) as MEPCurveType) as MEPCurveType).Transition;
+            FamilySymbol ductElbowCircularOrigin = ((this.m_cableTray.Document.GetElementById(this.m_cableTray.GetTypeId()) as MEPCurveType) as MEPCurveType).Elbow;
             if (ductElbowCircularOrigin != null && ductTransitionCircularCircularOrigin != null)
             {
                 result = true;
@@ -1498,6 +1499,10 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
             else if (this.CableTray is Pipe)
             {
                 parameter = this.CableTray.get_Parameter(BuiltInParameter.RBS_PIPE_DIAMETER_PARAM);
+            }
+            else if (this.CableTray is Conduit)
+            {
+                parameter = this.CableTray.get_Parameter(BuiltInParameter.RBS_CONDUIT_DIAMETER_PARAM);
             }
 
             if (parameter != null)
