@@ -717,10 +717,10 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
                 for (int i = 0; i < conduitss.Count; i += 2)
                 {
                     HYCableTray<Conduit> pipe1, pipe2;
-                    // Each pair is ordered so that pipe1 has the larger width value, which makes
-                    // the wider run the reference for the position checks. The loop moves by two
+                    // Each pair is ordered so that pipe1 has the larger diameter, which makes
+                    // the larger run the reference for the position checks. The loop moves by two
                     // and reads item i+1, so it expects an even count.
-                    if (conduitss[i].CableTray.get_Parameter(BuiltInParameter.RBS_CABLETRAY_WIDTH_PARAM).AsDouble() > conduitss[i + 1].CableTray.get_Parameter(BuiltInParameter.RBS_CABLETRAY_WIDTH_PARAM).AsDouble())
+                    if (conduitss[i].GetDiameter() > conduitss[i + 1].GetDiameter())
                     {
                         pipe1 = new HYCableTray<Conduit>(conduitss[i].CableTray);
                         pipe2 = new HYCableTray<Conduit>(conduitss[i + 1].CableTray);
@@ -1297,7 +1297,7 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
                             if (conduit6.IsIntersection(conduit7.CableTray))
                             {
                                 conduitS.Add(conduit6.CableTray);
-                                conduitS.Add(conduit8.CableTray);
+                                conduitS.Add(conduit9.CableTray);
                                 conduitS.Add(conduit7.CableTray);
                                 conduitS.Add(conduit7.CableTray);
                                 NewCrossFitting(conduitS);
