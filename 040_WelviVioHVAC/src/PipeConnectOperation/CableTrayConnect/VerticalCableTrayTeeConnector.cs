@@ -576,11 +576,10 @@ namespace PipeConnectOperation.CableTrayConnect
 				double firstLength = firstOffset.GetLength();
 				if (firstLength <= 1E-05)
 				{
-					// If the first branch is already aligned, the method returns without checking
-					// the second branch.
-					return;
+					// If the first branch is already aligned, it stays in place and the second
+					// branch is still checked.
 				}
-				if (firstLength <= maxDistance)
+				else if (firstLength <= maxDistance)
 				{
 					Element cableTray = firstBranchTray.CableTray;
 					Location location = cableTray.Location;
@@ -597,7 +596,7 @@ namespace PipeConnectOperation.CableTrayConnect
 			{
 				XYZ secondOffset = new XYZ(connector.Origin.X, connector.Origin.Y, secondConnector.Origin.Z) - secondConnector.Origin;
 				double secondLength = secondOffset.GetLength();
-				// Returns here too, leaving nothing after this step to run.
+				// Returns here, leaving nothing after this step to run.
 				if (secondLength <= 1E-05)
 				{
 					return;
