@@ -80,7 +80,8 @@ namespace PipeConnectOperationPro.Commands
                 }
                 catch (Exception)
                 {
-                    transWithLock.RollBack();
+                    if (transWithLock.GetStatus() == TransactionStatus.Started)
+                        transWithLock.RollBack();
                 }
                 if (isSuccess)
                     return isSuccess;
