@@ -282,7 +282,7 @@ namespace WelviVio.HVAC.Prefab
             //清空
             this.ClearGridView(dgvFlowSystem);
 
-            dgvFlowSystem.AllowUserToAddRows = true;
+            dgvFlowSystem.AllowUserToAddRows = false;
 
             // Rebuilding resets every tick to true, so ticks made under the other kind are not
             // kept.
