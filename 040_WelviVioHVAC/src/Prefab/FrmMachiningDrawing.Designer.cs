@@ -136,7 +136,9 @@ namespace WelviVio.HVAC.Prefab
         public int GetViewScale()
         {
             int scale = 0;
-            int.TryParse(this.cmbViewScale.Text, out scale);
+            string scaleText = this.cmbViewScale.Text;
+            int colon = scaleText.LastIndexOf(':');
+            int.TryParse(colon >= 0 ? scaleText.Substring(colon + 1) : scaleText, out scale);
             return scale;
         }
 
