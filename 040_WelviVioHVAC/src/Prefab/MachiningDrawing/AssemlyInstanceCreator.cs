@@ -382,14 +382,12 @@ namespace WelviVio.HVAC.Prefab.MachiningDrawing
         }
 
         /// <summary>
-        /// Sets the detail number parameter on the viewport's type, not on the instance, so every
-        /// viewport sharing that type is affected. This relies on the type exposing
+        /// Sets the detail number parameter on the viewport instance, which exposes
         /// VIEWPORT_DETAIL_NUMBER.
         /// </summary>
         private void SetOneToOneViewPort(Viewport viewPort)
         {            
-            ElementType dtype = (ElementType)m_doc.GetElement(viewPort.GetTypeId());
-            Parameter pa = dtype.get_Parameter(BuiltInParameter.VIEWPORT_DETAIL_NUMBER);
+            Parameter pa = viewPort.get_Parameter(BuiltInParameter.VIEWPORT_DETAIL_NUMBER);
             pa.Set(0);
         }
 
