@@ -607,6 +607,12 @@ namespace WelviVio.HVAC.Prefab.MachiningDrawing
 
             sSaveFamilyFilePath = tempPath + "\\" + sFamilyName + ".rfa";
 
+            m_frameLength = AssistFunc.mmToFeet(m_frameLength);
+            m_frameWidth = AssistFunc.mmToFeet(m_frameWidth);
+
+            m_viewFrameLength = AssistFunc.mmToFeet(m_viewFrameLength);
+            m_viewFrameWidth = AssistFunc.mmToFeet(m_viewFrameWidth);
+
             //判断原本位置是否存在文件
             if (!File.Exists(sSaveFamilyFilePath))
             {
@@ -623,11 +629,6 @@ namespace WelviVio.HVAC.Prefab.MachiningDrawing
                     var famManager = famDoc.FamilyManager;
 
                     var familyTypeCur = famManager.NewType(sFamilyName);
-                    m_frameLength = AssistFunc.mmToFeet(m_frameLength);
-                    m_frameWidth = AssistFunc.mmToFeet(m_frameWidth);
-
-                    m_viewFrameLength = AssistFunc.mmToFeet(m_viewFrameLength);
-                    m_viewFrameWidth = AssistFunc.mmToFeet(m_viewFrameWidth);
 
                     var parameterLengthOff = famManager.get_Parameter("FrameOffsetLR");
                     // The offset and orientation defaults are written only when the template lacks
@@ -716,9 +717,9 @@ namespace WelviVio.HVAC.Prefab.MachiningDrawing
                     XYZ ptRightBottom = bottomRightPos - XYZ.BasisX * m_viewFrameWidth + XYZ.BasisY * m_viewFrameWidth;
 
                     Line dLineLeft = Line.CreateBound(ptLeftTop, ptLeftBottom);
-                    Line dLineTop = Line.CreateBound(ptLeftBottom, ptRightBottom);
+                    Line dLineTop = Line.CreateBound(ptLeftBottom, ptRightTop);
                     Line dLineRight = Line.CreateBound(ptRightBottom, ptRightTop);
-                    Line dLineBottom = Line.CreateBound(ptRightTop, ptLeftTop);
+                    Line dLineBottom = Line.CreateBound(ptRightBottom, ptLeftTop);
 
                     famDoc.FamilyCreate.NewDetailCurve(viewFrame, dLineLeft);
                     famDoc.FamilyCreate.NewDetailCurve(viewFrame, dLineTop);
@@ -833,9 +834,9 @@ namespace WelviVio.HVAC.Prefab.MachiningDrawing
                 XYZ ptRightBottom = bottomRightPos - XYZ.BasisX * m_viewFrameWidth + XYZ.BasisY * m_viewFrameWidth;
 
                 Line dLineLeft = Line.CreateBound(ptLeftTop, ptLeftBottom);
-                Line dLineTop = Line.CreateBound(ptLeftBottom, ptRightBottom);
+                Line dLineTop = Line.CreateBound(ptLeftBottom, ptRightTop);
                 Line dLineRight = Line.CreateBound(ptRightBottom, ptRightTop);
-                Line dLineBottom = Line.CreateBound(ptRightTop, ptLeftTop);
+                Line dLineBottom = Line.CreateBound(ptRightBottom, ptLeftTop);
 
                 docFrameTmp.FamilyCreate.NewDetailCurve(viewFrame, dLineLeft);
                 docFrameTmp.FamilyCreate.NewDetailCurve(viewFrame, dLineTop);
@@ -1061,6 +1062,7 @@ namespace WelviVio.HVAC.Prefab.MachiningDrawing
             catch
             {
                 tranCreateSheet.RollBack();
+                m_viewSheet = null;
             }
         }
         private bool RemoveOldViewInViewSheet()
@@ -1227,6 +1229,7 @@ namespace WelviVio.HVAC.Prefab.MachiningDrawing
                 BelbeTec.Show("图纸创建失败：error with 【InsertFamilyIntoViewSheet】");
                 tranAddFam.RollBack();
             }
+            m_document.Application.FailuresProcessing -= new EventHandler<Autodesk.Revit.DB.Events.FailuresProcessingEventArgs>(FailuresProcessingCallback);
 
         }
 
