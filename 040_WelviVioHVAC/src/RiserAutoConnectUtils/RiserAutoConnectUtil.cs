@@ -755,7 +755,7 @@ namespace WelviVio.HVAC.RiserAutoConnectUtils
                         // line, on either side. Otherwise the link is built vertically from ptEnd.
                         if (dir.IsAlmostEqualTo(dir2) || dir.IsAlmostEqualTo(-dir2))
                         {
-                            Line.CreateBound(ptInterExt, ptEnd11);
+                            ExchangePoint(pipeExt, ptInterExt, ptEnd11);
                         }
 
                         Line newLn = Line.CreateBound(ptEnd, ptInterTemp);
@@ -1057,7 +1057,7 @@ namespace WelviVio.HVAC.RiserAutoConnectUtils
                 //构造一条直线
                 Line ln = Line.CreateBound(cnct1.Origin, pt);
                 //构造一个临时管道
-                MEPCurve pipeTemp = _doc.GetElement(ElementTransformUtils.CopyElement(_doc, (pipe1 as Pipe).Id, XYZ.Zero).First()) as MEPCurve;
+                MEPCurve pipeTemp = _doc.GetElement(ElementTransformUtils.CopyElement(_doc, pipe1.Id, XYZ.Zero).First()) as MEPCurve;
                 LocationCurve lc = pipeTemp.Location as LocationCurve;
                 lc.Curve = ln;
 
@@ -1407,7 +1407,7 @@ namespace WelviVio.HVAC.RiserAutoConnectUtils
             double dEndToMinDis = 0;
             Connector connect1 = GetNearPointConnector(pipe1, ptInter, out dEndToMinDis);
             Connector connect2 = GetNearPointConnector(pipe2, ptInter, out dEndToMinDis);
-            if (!connect1.IsConnected || !connect2.IsConnected)
+            if (!connect1.IsConnected && !connect2.IsConnected)
             {
                 ExtendConnectorToPoint(pipe1, ptInter, connect1);
                 ExtendConnectorToPoint(pipe2, ptInter, connect2);
@@ -1510,7 +1510,7 @@ namespace WelviVio.HVAC.RiserAutoConnectUtils
                 LocationCurve lc1 = pipeTemp.Location as LocationCurve;
                 lc1.Curve = Line.CreateBound(ptInter1, ptInter2);
 
-                double dOffset = Math.Abs(ptInter1.Z - ptInter2.Z) * Math.Cos(m_dAngle);
+                double dOffset = Math.Abs(ptInter1.Z - ptInter2.Z) * Math.Tan(Math.PI * 0.5 - m_dAngle);
                 XYZ dir = (connect2.Origin - ptInter2).Normalize();
                 XYZ ptProjZ = new XYZ(ptInter2.X + dOffset * dir.X, ptInter2.Y + dOffset * dir.Y, ptInter2.Z + dOffset * dir.Z);
                 lc1.Curve = Line.CreateBound(ptInter1, ptProjZ);
@@ -2072,12 +2072,19 @@ namespace WelviVio.HVAC.RiserAutoConnectUtils
                         #region 弯头【2】
                         if (null != connectTemp2)
                         {
-                            doc.Create.NewElbowFitting(connectTemp2, cnctTee_2);
                             // The lower curve's connector is looked up at the crossing, so the
                             // lower curve must already end there.
                             XYZ lottTempTee = new XYZ(ptInter.X, ptInter.Y, ptLowStart.Z);
                             Connector connectTemp3 = GetNearPointConnector(pipeLowMep, lottTempTee, out connectTemp0);
-                            doc.Create.NewElbowFitting(connectTemp3, cnctTee_1);
+                            if (null != cnctTee_1 && null != cnctTee_2)
+                            {
+                                doc.Create.NewElbowFitting(connectTemp2, cnctTee_2);
+                                doc.Create.NewElbowFitting(connectTemp3, cnctTee_1);
+                            }
+                            else
+                            {
+                                doc.Create.NewElbowFitting(connectTemp2, connectTemp3);
+                            }
                         }
                         #endregion
                     }
@@ -2603,7 +2610,7 @@ namespace WelviVio.HVAC.RiserAutoConnectUtils
                     Line line = (mep.Location as LocationCurve).Curve as Line;
                     XYZ pt1 = line.GetEndPoint(0);
                     XYZ pt2 = line.GetEndPoint(1);
-                    if (pt1.X == ptInter.X && pt1.Y == ptInter.Y || pt2.X == ptInter.X && pt2.Y == ptInter.Y)
+                    if (new XYZ(pt1.X, pt1.Y, 0).DistanceTo(new XYZ(ptInter.X, ptInter.Y, 0)) < _dMinDis || new XYZ(pt2.X, pt2.Y, 0).DistanceTo(new XYZ(ptInter.X, ptInter.Y, 0)) < _dMinDis)
                     {
                         pipeExt = mep;
                         break;
