@@ -474,8 +474,9 @@ namespace WelviVio.HVAC
             welviVio.WriteHConnRPipeAlign(m_GTeeAlign);
             welviVio.WriteHConnRPipeDiameter(m_GTeeDiameter);
 
-            // The result is set to Cancel on every close, after the choices are saved.
-            DialogResult = DialogResult.Cancel;
+            // The result is set to Cancel on every close that was not confirmed with OK, after the choices are saved.
+            if (DialogResult != DialogResult.OK)
+                DialogResult = DialogResult.Cancel;
         }
         /// <summary>
         /// 设置界面键盘按下事件
