@@ -630,14 +630,14 @@ namespace WelviVio.HVAC
                 else
                 {
                     // No collected elements means a plain pipe with no block in the span, so the
-                    // code goes straight on to fitting the sleeve. Any other count commits the
-                    // deletions already made and ends the command as failed.
+                    // code goes straight on to fitting the sleeve. Any other count rolls back the
+                    // copies already made and ends the command as failed.
                     if (copyIds.Count == 0)
                     {
                     }
                     else
                     {
-                        trans.Commit();
+                        trans.RollBack();
                         BelbeTec.Error("运气不太好，没有创建圆形套管的块。");
                         return Result.Failed;
                     }
@@ -683,9 +683,14 @@ namespace WelviVio.HVAC
                     // length unit, before use.
                     sp.PipeRoundBeam(pipes, points, mm2Ft(offset), angle, DownElementIds);
                 }
+                else
+                {
+                    // Cancelling the dialog rolls back the copy, delete and combine steps done
+                    // above.
+                    trans.RollBack();
+                    return Result.Cancelled;
+                }
 
-                // Cancelling the dialog still commits the copy, delete and combine steps done
-                // above.
                 trans.Commit();
                 return Result.Succeeded;
             }
