@@ -84,7 +84,7 @@ namespace WelviVio.HVAC
                         }
                         SoldeDex pipe = new SoldeDex();
                         // An empty branch list is still passed to the connect call. A failure
-                        // breaks out of the loop, and finally commits whatever was started.
+                        // breaks out of the loop, and finally rolls back whatever was started.
                         if (!(pipe.PipeConnBranchPipe(Doc, mainPipe, bPipes)))
                         {
                             BelbeTec.Information("操作失败！");
@@ -111,7 +111,7 @@ namespace WelviVio.HVAC
                         ts = st.GetStatus();
                         if (ts == TransactionStatus.Started)
                         {
-                            st.Commit();
+                            st.RollBack();
                         }
                         else if (ts == TransactionStatus.Error)
                         {
