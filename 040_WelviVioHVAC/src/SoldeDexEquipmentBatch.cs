@@ -405,6 +405,9 @@ namespace WelviVio.HVAC
                                     {
                                         BelbeTec.Information("生成接管失败");
                                         subTran.RollBack();
+
+                                        subTran = new Transaction(doc, strTransaction);
+                                        subTran.Start();
                                     }
                                 }
                                 else
