@@ -190,13 +190,17 @@ namespace WelviVio.HVAC
                     }
                     catch (Exception ex)
                     {
+                        if (subTransaction.GetStatus() == TransactionStatus.Started)
+                        {
+                            subTransaction.RollBack();
+                        }
                         BelbeTec.Error(ex.Message);
                         continue;
                     }
                     finally
                     {
-                        // Commits the open round even after an exception; only an error status
-                        // causes a rollback.
+                        // Commits the open round; a round that threw was already rolled back, and
+                        // only an error status causes a rollback here.
                         if (subTransaction != null)
                         {
                             TransactionStatus status = TransactionStatus.Uninitialized;
