@@ -261,8 +261,12 @@ namespace WelviVio.HVAC
                 }
                 catch (System.Exception ex)
                 {
-                    // Any other error is shown and the loop continues. The finally block commits a
-                    // started transaction or rolls back one in error.
+                    // Any other error rolls back a started transaction, is shown, and the loop
+                    // continues. The finally block commits a started transaction or rolls back one in error.
+                    if (t.GetStatus() == TransactionStatus.Started)
+                    {
+                        t.RollBack();
+                    }
                     BelbeTec.Error(ex.Message);
                     continue;
                 }
