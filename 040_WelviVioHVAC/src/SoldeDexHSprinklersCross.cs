@@ -83,13 +83,13 @@ namespace WelviVio.HVAC
             finally
             {
                 // A cancel during a pick leaves the current round's transaction started with no
-                // changes, and it is committed here. If the exception happens before the first
+                // changes, and it is rolled back here. If the exception happens before the first
                 // transaction is created, t is null and this line throws.
                 TransactionStatus ts = new TransactionStatus();
                 ts = t.GetStatus();
                 if (ts == TransactionStatus.Started)
                 {
-                    t.Commit();
+                    t.RollBack();
                 }
                 else if (ts == TransactionStatus.Error)
                 {
