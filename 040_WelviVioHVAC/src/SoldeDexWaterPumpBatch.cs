@@ -198,14 +198,15 @@ namespace WelviVio.HVAC
                     catch (Exception ex)
                     {
                         MessageBox.Show(ex.Message, "SoldeDexWaterPumpBatch - 连接管道到设备", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        if (subTransaction.GetStatus() == TransactionStatus.Started) subTransaction.RollBack();
                         // Errors are reported and the loop goes on to a new round instead of
                         // ending the command.
                         continue;
                     }
                     finally
                     {
-                        // An open sub-transaction is committed even after an exception; only one
-                        // in error status is rolled back.
+                        // A sub-transaction still open here is committed; one in error status is
+                        // rolled back.
                         if (subTransaction != null)
                         {
                             TransactionStatus status = TransactionStatus.Uninitialized;
@@ -236,7 +237,7 @@ namespace WelviVio.HVAC
                 // The outer transaction is committed whenever it is still open, including after a
                 // failure, so earlier rounds are kept.
                 TransactionStatus status = TransactionStatus.Uninitialized;
-                status = transaction.GetStatus();
+                if (transaction != null) status = transaction.GetStatus();
                 if (status == TransactionStatus.Started)
                 {
                     transaction.Commit();
