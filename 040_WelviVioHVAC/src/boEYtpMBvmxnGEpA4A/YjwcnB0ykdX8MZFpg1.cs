@@ -111,10 +111,12 @@ namespace boEYtpMBvmxnGEpA4A
             // Tray 4's width is the farthest a loose tray may be moved sideways to line up with
             // the fitting.
             AlignTraysToFitting(tray4.CableTray.Width);
-            // Trays 1 and 2 may have been moved, so their near connectors are fetched again before
-            // connecting.
+            // Trays 1 and 2 may have been moved, so their near and far connectors are fetched again
+            // before connecting.
             nearConnector1 = tray1.GetCloseConnector(connectPoint);
             nearConnector2 = tray2.GetCloseConnector(connectPoint);
+            farConnector1 = Common.GetOtherConnector(tray1, nearConnector1);
+            farConnector2 = Common.GetOtherConnector(tray2, nearConnector2);
             ConnectFitting();
             Common.RefreshModel(document, fitting);
             // Sizes are restored only after connecting, so the fitting keeps the temporary shared
@@ -167,6 +169,8 @@ namespace boEYtpMBvmxnGEpA4A
             AlignTraysToFitting(thirdSorted.CableTray.Width);
             nearConnector1 = tray1.GetCloseConnector(connectPoint);
             nearConnector2 = tray2.GetCloseConnector(connectPoint);
+            farConnector1 = Common.GetOtherConnector(tray1, nearConnector1);
+            farConnector2 = Common.GetOtherConnector(tray2, nearConnector2);
             ConnectFitting();
             Common.RefreshModel(document, fitting);
             secondSorted.CableTray.GetParameter(BuiltInParameter.RBS_CABLETRAY_WIDTH_PARAM).Set(secondWidth);
@@ -193,12 +197,12 @@ namespace boEYtpMBvmxnGEpA4A
             HYCableTray<CableTray>[] sortedTrays = Common.GetTrayWidthSort(new HYCableTray<CableTray>[] { tray3, tray4 });
             firstSorted = sortedTrays[0];
             secondSorted = sortedTrays[1];
-            // These start at zero, so for variants that no case below handles, tray 1's width is
-            // set back to 0.0 at the end.
+            // These start at zero, except tray 1's width, which is saved first so variants that no
+            // case below handles keep it at the end.
             double tray2Height = 0.0;
             double secondWidth = 0.0;
             double secondHeight = 0.0;
-            double tray1Width = 0.0;
+            double tray1Width = tray1.CableTray.Width;
             tray2Height = tray2.CableTray.Height;
             tray2.CableTray.GetParameter(BuiltInParameter.RBS_CABLETRAY_HEIGHT_PARAM).Set(firstSorted.CableTray.Height);
             secondWidth = secondSorted.CableTray.Width;
@@ -228,6 +232,7 @@ namespace boEYtpMBvmxnGEpA4A
             document.Regenerate();
             AlignFirstTrayToFitting(firstSorted.CableTray.Width);
             nearConnector1 = tray1.GetCloseConnector(connectPoint);
+            farConnector1 = Common.GetOtherConnector(tray1, nearConnector1);
             ConnectFitting();
             Common.RefreshModel(document, fitting);
             tray2.CableTray.GetParameter(BuiltInParameter.RBS_CABLETRAY_HEIGHT_PARAM).Set(tray2Height);
@@ -329,7 +334,7 @@ namespace boEYtpMBvmxnGEpA4A
 
         /// <summary>
         /// Same as the method above for trays 1 and 2, but only an upward-facing connector is used
-        /// as the target. If tray 1 needs no move, the method returns early and tray 2 is not
+        /// as the target. A tray that needs no move is left in place, and the other tray is still
         /// aligned.
         /// </summary>
         private void AlignTraysToFitting(double maxDistance)
@@ -347,14 +352,12 @@ namespace boEYtpMBvmxnGEpA4A
             {
                 XYZ vectorToMove = new XYZ(connector.Origin.X, connector.Origin.Y, farConnector1.Origin.Z) - farConnector1.Origin;
                 double length = vectorToMove.GetLength();
-                if (length <= 0.00001)
-                    return;
-                if (length <= maxDistance)
+                if (length > 0.00001 && length <= maxDistance)
                 {
                     tray1.CableTray.Location.Move(vectorToMove);
                     tray1 = new HYCableTray<CableTray>(tray1.CableTray);
                 }
-                else
+                else if (length > maxDistance)
                     throw new MyException(PU6ef3QPUnPwE1C0FA4.KT2qFEQKtZXZ0FfxgoW.uP5HJJSYA9(18264));
             }
             if (!farConnector2.IsConnected)
