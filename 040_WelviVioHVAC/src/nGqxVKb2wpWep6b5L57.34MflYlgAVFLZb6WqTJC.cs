@@ -24,6 +24,11 @@ namespace WelviVio.HVAC
         /// </summary>
         public static HYWindowHandle hWndRevit = null;
 
+        /// <summary>
+        /// The riser picked on the current pass; its plan position is the one risers are matched to.
+        /// </summary>
+        private Autodesk.Revit.DB.Plumbing.Pipe m_pickedRiser = null;
+
         [DllImport("user32.dll", EntryPoint = "SendMessageA")]
         public static extern int SendMessage(
             IntPtr hwnd,             // handle to destination window 
@@ -80,6 +85,7 @@ namespace WelviVio.HVAC
                         searchCM.DoSearch();
                         ElementNode rootFemi = searchCM.GetListRoot();
                         List<ElementNode> elementNodeList = new List<ElementNode>();
+                        m_pickedRiser = trunkPipe;
                         recursiveFindTrunk(rootFemi, ref elementNodeList);
                         List<Autodesk.Revit.DB.Plumbing.Pipe> trunks = new List<Autodesk.Revit.DB.Plumbing.Pipe>();
                         // If the search returns the same pipe twice, Add throws. The outer catch
@@ -196,9 +202,8 @@ namespace WelviVio.HVAC
         }
 
         /// <summary>
-        /// Collects risers in the tree that share the X and Y of each node's own midpoint, within
-        /// 0.001. Because center1 and center2 come from the same pipe, this keeps every riser
-        /// reached through Next and SubElementNode.
+        /// Collects risers in the tree, reached through Next and SubElementNode, that share the X
+        /// and Y of the picked riser's midpoint, within 0.001.
         /// </summary>
         private List<ElementNode> recursiveFindTrunk(ElementNode node, ref List<ElementNode> nodes)
         {
@@ -213,7 +218,9 @@ namespace WelviVio.HVAC
                 Autodesk.Revit.DB.Plumbing.Pipe nodepipe = node.Element as Autodesk.Revit.DB.Plumbing.Pipe;
                 Line pline = (nodepipe.Location as LocationCurve).Curve as Line;
                 XYZ center2 = (pline.GetHYEndPoint(0) + pline.GetHYEndPoint(1)) / 2;
-                if (BradaDor.isRiserPipe(nodepipe) && Math.Abs(center2.X - center1.X) < 0.001 && Math.Abs(center2.Y - center1.Y) < 0.001)
+                Line pline0 = m_pickedRiser != null ? (m_pickedRiser.Location as LocationCurve).Curve as Line : pline1;
+                XYZ center0 = (pline0.GetHYEndPoint(0) + pline0.GetHYEndPoint(1)) / 2;
+                if (BradaDor.isRiserPipe(nodepipe) && Math.Abs(center2.X - center0.X) < 0.001 && Math.Abs(center2.Y - center0.Y) < 0.001)
                 {
                     // Always true for a node compared with itself, since center1 equals center2.
                     if (center2.Z < center1.Z || center2.IsAlmostEqualTo(center1))
