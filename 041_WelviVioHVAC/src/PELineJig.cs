@@ -44,6 +44,10 @@ namespace WelviVio.HVAC
 
             // These drawing resources and sizes are static, so they are shared by all jigs, and
             // each constructor replaces them.
+            s_iJigCount++;
+            if (SizeFont != null) SizeFont.Dispose();
+            if (TextFormat != null) TextFormat.Dispose();
+            if (SizeTextBrush != null) SizeTextBrush.Dispose();
             SizeFont = new Font("Arial", 2.5f * SizeOffset, GraphicsUnit.Pixel);
             TextFormat = new StringFormat(StringFormatFlags.NoClip);
             TextFormat.Alignment = System.Drawing.StringAlignment.Center;
@@ -73,6 +77,10 @@ namespace WelviVio.HVAC
             SizeOffset = (int)(0.006 * iOffset);
             BorderLength = (int)(0.04 * iOffset);
 
+            s_iJigCount++;
+            if (SizeFont != null) SizeFont.Dispose();
+            if (TextFormat != null) TextFormat.Dispose();
+            if (SizeTextBrush != null) SizeTextBrush.Dispose();
             SizeFont = new Font("Arial", 2.5f * SizeOffset, GraphicsUnit.Pixel);
             TextFormat = new StringFormat(StringFormatFlags.NoClip);
             TextFormat.Alignment = System.Drawing.StringAlignment.Center;
@@ -93,9 +101,16 @@ namespace WelviVio.HVAC
         public void Dispose()
         {
             base.Dispose();
-            SizeFont.Dispose();
-            TextFormat.Dispose();
-            SizeTextBrush.Dispose();
+            if (!m_bReleased)
+            {
+                m_bReleased = true;
+                if (--s_iJigCount == 0)
+                {
+                    SizeFont.Dispose();
+                    TextFormat.Dispose();
+                    SizeTextBrush.Dispose();
+                }
+            }
             OnMouseLeaveFormClientEvent -= new WndMsgManager.MouseLeaveFormClientEvnetHandler(JigUiBase_OnMouseLeaveFormClientEvent);
             OnMouseMoveIntoFormClientEvent -= new WndMsgManager.MouseMoveIntoFormClientEvnetHandler(JigUiBase_OnMouseMoveIntoFormClientEvent);
         }
@@ -516,6 +531,9 @@ namespace WelviVio.HVAC
             get { return PELineJig.m_TextFormat; }
             set { PELineJig.m_TextFormat = value; }
         }
+
+        private static int s_iJigCount = 0;
+        private bool m_bReleased = false;
 
         private static SolidBrush m_SizeTextBrush;
         public static SolidBrush SizeTextBrush
