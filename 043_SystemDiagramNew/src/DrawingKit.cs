@@ -485,7 +485,7 @@ namespace SystemDiagramNew
             catch (Exception ex)
             {
                 Log.Error(ex.Message);
-                return Result.Succeeded;
+                return Result.Failed;
             }
             #endregion
         }
@@ -871,13 +871,13 @@ namespace SystemDiagramNew
                 HandleElevationIsNodePosition(newPipe, newPipe.StartPoint, pipingSystemInfo);
                 return;
             }
-            // Each endpoint is keyed by its XYZ, so points only merge when they are exactly equal.
+            // Each endpoint is keyed by its XYZ, and endpoints that are almost equal share one key.
             // An endpoint that appears only once is a free end of the run.
             var d = new Dictionary<XYZ, List<PipeInfo>>();
             foreach (var pipeInfo in lstPipeInfo)
             {
-                XYZ startPoint = pipeInfo.StartPoint;
-                XYZ endPoint = pipeInfo.EndPoint;
+                XYZ startPoint = d.Keys.FirstOrDefault(k => k.IsAlmostEqualTo(pipeInfo.StartPoint)) ?? pipeInfo.StartPoint;
+                XYZ endPoint = d.Keys.FirstOrDefault(k => k.IsAlmostEqualTo(pipeInfo.EndPoint)) ?? pipeInfo.EndPoint;
 
                 if (!d.ContainsKey(startPoint))
                 {
@@ -988,11 +988,11 @@ namespace SystemDiagramNew
                 if (pipe.IsLinked(outPipe))
                 {
                     pipeGroup.Add(outPipe);
-                    // After removing an item, i is decremented so the next element is not skipped.
-                    // The recursive call may also have removed items further along the list.
+                    // After removing an item and recursing, the scan restarts from the beginning,
+                    // because the recursive call may have removed items anywhere in the list.
                     outPipes.RemoveAt(i);
                     RecuriseFindPipe(outPipe, ref outPipes, ref pipeGroup);
-                    i--;
+                    i = -1;
                 }
             }
         }
@@ -1040,7 +1040,7 @@ namespace SystemDiagramNew
             bool labelPipeDiameter,
             bool labelElevation)
         {
-            if (labelPipeDiameter)
+            if (labelPipeDiameter && pipeInfo.DrawingPipeLabel)
             {
                 // Only the diameter is drawn here. The labelElevation flag is not used in this
                 // method.
@@ -1152,11 +1152,11 @@ namespace SystemDiagramNew
                     var second = twp.Value[1];
                     if (first.TheNodeType == Node.NodeType.NT_PIPEFITTING_TRAP_S)
                     {
-                        DrawTrapPipeLegend_XIshaped(first, second, custScaleTrans);
+                        DrawTrapPipeLegend_XIshaped(first, second, Transform.Identity);
                     }
                     else if (first.TheNodeType == Node.NodeType.NT_PIPEFITTING_TRAP_P)
                     {
-                        DrawTrapPipeLegend_PShaped(first, second, custScaleTrans);
+                        DrawTrapPipeLegend_PShaped(first, second, Transform.Identity);
                     }
                 }
             }
@@ -1597,11 +1597,11 @@ namespace SystemDiagramNew
             XYZ secondLineEnd = lineEnd - XYZ.BasisY * offset;
             RevitUtils.NewDetailLine(View, secondLineStart, secondLineEnd);
 
-            // The crop box spans from the title's baseline to the top node, across the full X
+            // The crop box spans from the title's lower underline to the top node, across the full X
             // range of the nodes.
             View.CropBox = new BoundingBoxXYZ
             {
-                Min = new XYZ(minX, titlePosition.Y, 0),
+                Min = new XYZ(minX, secondLineStart.Y, 0),
                 Max = new XYZ(maxX, maxY, 0)
             };
             return Result.Succeeded;

@@ -227,12 +227,12 @@ namespace WelviVio.Tests
             try
             {
                 string output = StartTests.RunThroughHost("CmdSystemDiagram CmdSetPipeElevation", Path.Combine(Models, "systemdiagram-drain.xml"),
-                    "<picks><pick ids=\"102\"/><pick ids=\"100017\" x=\"19000\" y=\"3020\" z=\"0\"/><pick x=\"19000\" y=\"2900\" z=\"0\"/></picks>",
+                    "<picks><pick ids=\"102\"/><pick ids=\"100015\" x=\"19000\" y=\"3020\" z=\"0\"/><pick x=\"19000\" y=\"2900\" z=\"0\"/></picks>",
                     System.Windows.Forms.DialogResult.OK);
-                Assert.Contains("added DetailLine 100017 (20000, 3000, 0) - (10000, 3200, 0)", output);
+                Assert.Contains("added DetailLine 100015 (20000, 3000, 0) - (10000, 3200, 0)", output);
                 Assert.Contains("text \"H =-13182\"", output);
                 // The label's text runs along the line, which falls to the right (it was turned as if the line rose).
-                ExternalCommandData data = RunPressing(new CmdSystemDiagram(), "systemdiagram-drain.xml", "<pick ids=\"102\"/><pick ids=\"100017\" x=\"19000\" y=\"3020\" z=\"0\"/><pick x=\"19000\" y=\"2900\" z=\"0\"/>", "OKButton");
+                ExternalCommandData data = RunPressing(new CmdSystemDiagram(), "systemdiagram-drain.xml", "<pick ids=\"102\"/><pick ids=\"100015\" x=\"19000\" y=\"3020\" z=\"0\"/><pick x=\"19000\" y=\"2900\" z=\"0\"/>", "OKButton");
                 VelbeNexJobs.RunClosingDialogs(new CmdSetPipeElevation(), data, new List<string>());
                 Assert.Equal(-0.02, VelbeNexJobs.All<TextNote>(VelbeNexJobs.Doc(data)).Single(n => n.Text.StartsWith("H =")).BaseDirection.Y, 3);
             }
