@@ -146,6 +146,10 @@ namespace SystemDiagramNew
             // The existing entity is read and updated so that link fields already stored on the
             // element are kept alongside the text.
             Entity entity = elem.GetEntity(schema);
+            if (!entity.IsValid())
+            {
+                entity = new Entity(schema);
+            }
             Field field = schema.GetField(textFieldKey);
             if (field != null && entity != null)
             {
@@ -160,11 +164,10 @@ namespace SystemDiagramNew
             Schema schema = GetMarkMapperSchema();
             Entity entity = elem.GetEntity(schema);
             Field field = schema.GetField(textFieldKey);
-            if (field != null && entity != null)
+            if (field != null && entity != null && entity.IsValid())
             {
                 // When the element has no entity of this schema the returned entity is not null
-                // but invalid, so reading from it goes through the Revit API rather than returning
-                // the empty default.
+                // but invalid, so it is skipped and the empty default is returned.
                 result = entity.Get<string>(field);
             }
 
@@ -261,14 +264,14 @@ namespace SystemDiagramNew
             isPipeMark = entity.Get<bool>(isPipeMarkKey);
             pipeId = new ElementId(entity.Get<int>(pipeIdKey));
             // Only markId2 to markId4 count as children; markId1 holds the view id and is exposed
-            // by GetPrimaryLinkId instead. Slots never set read back as an invalid id and are
-            // filtered out, so an element linked with no children yields an empty sequence.
+            // by GetPrimaryLinkId instead. Slots never set read back as zero and are filtered out
+            // with invalid ids, so an element linked with no children yields an empty sequence.
             markIds = new List<ElementId>
             {
                 new ElementId(entity.Get<int>(markId2Key)),
                 new ElementId(entity.Get<int>(markId3Key)),
                 new ElementId(entity.Get<int>(markId4Key))
-            }.Where(id => id != ElementId.InvalidElementId);
+            }.Where(id => id != ElementId.InvalidElementId && id.IntegerValue != 0);
             return true;
         }
 
@@ -294,7 +297,7 @@ namespace SystemDiagramNew
                 new ElementId(entity.Get<int>(markId3Key)),
                 new ElementId(entity.Get<int>(markId4Key))
             };
-            return source.Where(id => id != ElementId.InvalidElementId);
+            return source.Where(id => id != ElementId.InvalidElementId && id.IntegerValue != 0);
         }
 
         internal static bool HasElementSchema(this Element elem)
