@@ -13,12 +13,9 @@ namespace PointEqualityComparers
 
         public int GetHashCode(XYZ a)
         {
-            // The hash uses each coordinate rounded to five decimals.
-            var rt = a.X.ToString("F5");
-            var rt2 = a.Y.ToString("F5");
-            var rt3 = a.Z.ToString("F5");
-            return ("{X" + rt + ",Y" + rt2 + ",Z" + rt3 + "}"
-                ).GetHashCode();
+            // Equality uses a tolerance, so every point shares one hash
+            // and matching is left to Equals.
+            return 0;
         }
     }
 }
