@@ -69,9 +69,9 @@ namespace SystemDiagramNew
                         double dSlope = pipe.get_Parameter(BuiltInParameter.RBS_END_OFFSET_PARAM).AsDouble();//终点标高
                         dInvElev = Assist.AssistFunc.feetToMM(dInvElev) / 1000;
                         dSlope = Assist.AssistFunc.feetToMM(dSlope) / 1000;
-                        // customText is parsed even when isCustom is false. Text that is not a
+                        // customText is parsed only when isCustom is true. Text that is not a
                         // number throws, the catch below swallows it, and Execute returns false.
-                        double customElevation = Convert.ToDouble(customText);
+                        double customElevation = isCustom ? Convert.ToDouble(customText) : 0;
 
                         // The list index is shifted by SetPipeElevation.offset to get the number
                         // of decimal places.

@@ -224,6 +224,8 @@ namespace WelviVio.Tests
         public void CmdSetPipeElevationLabelsALineDrawnFromThePipesEndWithThatEndsOffset()
         {
             PipeElevationSettingData.Instance.IsCustom = false;
+            // The custom box, unused when unchecked, may be empty (its text was parsed anyway, and no label was drawn).
+            PipeElevationSettingData.Instance.CustomText = "";
             try
             {
                 string output = StartTests.RunThroughHost("CmdSystemDiagram CmdSetPipeElevation", Path.Combine(Models, "systemdiagram-drain.xml"),
@@ -239,6 +241,7 @@ namespace WelviVio.Tests
             finally
             {
                 PipeElevationSettingData.Instance.IsCustom = true;
+                PipeElevationSettingData.Instance.CustomText = "0";
             }
         }
 
