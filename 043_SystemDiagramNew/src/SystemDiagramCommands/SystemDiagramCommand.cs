@@ -445,8 +445,8 @@ namespace SystemDiagramCommands
         }
         /// <summary>
         /// The loading form is created here and shown owned by the main window, and ribbon buttons
-        /// are disabled while drawing. They are re-enabled only after AnalyseAndDraw returns
-        /// normally, and the analysis result is not passed on: this method always returns true.
+        /// are disabled while drawing. They are re-enabled once AnalyseAndDraw ends, even if it
+        /// throws, and the analysis result is not passed on: this method always returns true.
         /// </summary>
         private bool DrawDiagram()
         {
@@ -454,11 +454,17 @@ namespace SystemDiagramCommands
             loadingForm = new LoadingForm();
             loadingForm.Show(processHandle);
             DisableRibbonItems();
-            AnalyseAndDraw(loadingForm);
-            EnableRibbonItems();
-            // The form is closed but its field stays set, so a later CloseLoadingForm will close
-            // it again and dispose it.
-            loadingForm.Close();
+            try
+            {
+                AnalyseAndDraw(loadingForm);
+            }
+            finally
+            {
+                EnableRibbonItems();
+                // The form is closed but its field stays set, so a later CloseLoadingForm will close
+                // it again and dispose it.
+                loadingForm.Close();
+            }
             return true;
         }
 
