@@ -160,10 +160,11 @@ namespace SystemDiagramNew.SystemDiagramLegend
             identity.BasisY = -XYZ.BasisY;
             identity.BasisZ = XYZ.BasisZ;
             var boundingBoxUV = GetBoundingBox();
-            // The box is only built while the reference box list is empty, so repeated Draw calls
-            // do not keep adding edges.
-            if (DrawReferenceBox && m_solids.Count == 0)
+            // The box is rebuilt from an empty reference box list, so repeated Draw calls do not
+            // keep adding edges.
+            if (DrawReferenceBox)
             {
+                m_solids.Clear();
                 // The box is a square of side m_referenceBoxSize centred on the content bounds;
                 // with bounds centred at (10, 4) its corners span (7, 1) to (13, 7).
                 var num = boundingBoxUV.Min.U + (boundingBoxUV.Max.U - boundingBoxUV.Min.U) / 2.0;
