@@ -680,6 +680,7 @@ namespace SystemDiagramNew.SystemDiagramLegend
             if (!GetSelectedLegend(ref msg))
             {
                 MessageBox.Show(msg, GlobalSetting.LGTitleData[12]);//"提示");
+                this.DialogResult = DialogResult.None;
                 return;
             }
             // m_Result records which action closed the dialog. The buttons' DialogResult is OK for
@@ -696,6 +697,7 @@ namespace SystemDiagramNew.SystemDiagramLegend
             if (!GetSelectedLegend(ref message))
             {
                 MessageBox.Show(message, GlobalSetting.LGTitleData[12]);//"提示");
+                this.DialogResult = DialogResult.None;
                 return;
             }
             m_Result = ResultType.RT_OnDrawing;
@@ -841,7 +843,7 @@ namespace SystemDiagramNew.SystemDiagramLegend
             TreeNode selectedNode = null;
             // If a category is selected, the new legend goes under it. If a legend is selected, it
             // goes under that legend's parent category.
-            if (m_LegendTreeView.SelectedNode.GetNodeCount(false) > 0)
+            if (m_LegendTreeView.SelectedNode.Parent == null)
             {
                 selectedNode = m_LegendTreeView.SelectedNode;
             }
