@@ -133,9 +133,9 @@ namespace SystemDiagramNew.SystemDiagramLegend
 			{
 				string name;
 				Image preview = null;
-				// Unlike LoadMoveLegendSymbol, this path builds the bitmap with no File.Exists
-				// check, so the image path must exist.
-				preview = new Bitmap(item.image);
+				// As in LoadMoveLegendSymbol, a missing image file leaves the preview empty.
+				if (File.Exists(item.image))
+					preview = new Bitmap(item.image);
 				name = FullFilePathToFileName(item.name);
 				int mappingDataIndex = mMappingDatas.FindIndex(x => x.FamilyName.CompareTo(name) == 0);
 				string legName = "";
@@ -238,7 +238,8 @@ namespace SystemDiagramNew.SystemDiagramLegend
 			{
 				string name2;
 				Image preview = null;
-				preview = new Bitmap(item.image);
+				if (File.Exists(item.image))
+					preview = new Bitmap(item.image);
 				name2 = FullFilePathToFileName(item.name);
 				// On the first tank missing from mFamList, this returns and drops all remaining
 				// tanks. By contrast, LoadTheNode skips just that one node.
@@ -451,13 +452,21 @@ namespace SystemDiagramNew.SystemDiagramLegend
 			else
 			{
 				int legendIndex = 0;
-				// Assumes the stored legend name still exists in the legend file. If it does not,
-				// FindIndex returns -1 and the indexer throws.
+				// A stored legend name that no longer exists in the legend file is shown as
+				// unmapped.
 				legendIndex = mLegendGroupList
 					.FindIndex(x => x.TheName.CompareTo(fd.LegendName) == 0);
-				mCurrentLegendGroup = mLegendGroupList[legendIndex];
-				lblLegendName.Text = mCurrentLegendGroup.TheName;
-				treeLegend.SelectedNode = Find(mCurrentLegendGroup.TheName);
+				if (legendIndex == -1)
+				{
+					lblLegendName.Text = "";
+					treeLegend.SelectedNode = null;
+				}
+				else
+				{
+					mCurrentLegendGroup = mLegendGroupList[legendIndex];
+					lblLegendName.Text = mCurrentLegendGroup.TheName;
+					treeLegend.SelectedNode = Find(mCurrentLegendGroup.TheName);
+				}
 			}
 			// Refresh repaints the form, which makes the previewers request their content again
 			// through DefWndProc.
