@@ -277,17 +277,27 @@ namespace SystemDiagramNew
 
             PipingSystem pSystem = pipe.MEPSystem as PipingSystem;
 
+            if (pSystem == null)
+            {
+                return null;
+            }
+
+            ElementSet eles = new ElementSet();
+
             IEnumerable<Element> pSystemElements = Enumerable.Empty<Element>();
 
 			foreach (var element in pSystem.PipingNetwork)
 			{
 				Element network = (Element)element;
+				FiltrationElements(network, selMethod, boxSels, selectFloorLevel, ref eles);
 			}
 			
             foreach (var element in pSystem.Elements)
 			{
 				Element SystemElement = (Element)element;
+				FiltrationElements(SystemElement, selMethod, boxSels, selectFloorLevel, ref eles);
 			}
+            pSystemElements = eles.Cast<Element>();
             SystemDiagramAnalyser analyser = new SystemDiagramAnalyser(_cmdData);
 
             SystemDiagramNew.TypeDefinition.PipingSystemInfo systemInfo =
