@@ -17,15 +17,18 @@ namespace SystemDiagramNew.TypeDefinition
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int Compare(Node node1, Node node2)
         {
-            // Nodes are ordered by Z, then Y, then X, with tolerance from Geometry. This never
-            // returns 0: nodes at equal positions compare as 1 both ways, so their relative order
-            // after sorting is not fixed.
+            // Nodes are ordered by Z, then Y, then X, with tolerance from Geometry. Nodes at
+            // equal positions compare as 0, so their relative order after sorting is not fixed.
             var pos1 = node1.Position;
             var pos2 = node2.Position;
             if (Geometry.IsEqual(pos1.Z, pos2.Z))
             {
                 if (Geometry.IsEqual(pos1.Y, pos2.Y))
                 {
+                    if (Geometry.IsEqual(pos1.X, pos2.X))
+                    {
+                        return 0;
+                    }
                     if (Geometry.LessThan(pos1.X, pos2.X))
                     {
                         return -1;
