@@ -77,8 +77,8 @@ namespace SystemDiagramNew.TypeDefinition
                 return false;
             }
             // An element is allowed if any of its connectors belongs to this system, compared by
-            // id. This assumes every connector's MEPSystem is not null.
-            return elem.GetConnectors().Contains(a => a.MEPSystem.Id == this.System.Id);
+            // id. Connectors without a system are skipped.
+            return elem.GetConnectors().Contains(a => a.MEPSystem != null && a.MEPSystem.Id == this.System.Id);
         }
         /// <summary>
         /// 允许引用
