@@ -87,6 +87,7 @@ namespace SystemDiagramNew.Utils
 
             duplicate.get_Parameter(BuiltInParameter.TEXT_SIZE).Set(height);
             duplicate.get_Parameter(BuiltInParameter.TEXT_WIDTH_SCALE).Set(factor);
+            duplicate.get_Parameter(BuiltInParameter.TEXT_FONT).Set(fontName);
             // Leader offset is reset to zero on every new duplicate.
             duplicate.get_Parameter(BuiltInParameter.LEADER_OFFSET_SHEET).Set(0.0);
             return duplicate;
