@@ -67,9 +67,9 @@ namespace SystemDiagramNew
 
         private string GetSystemTypeName()
         {
-            // If no element is an MEPCurve (only fittings or accessories), this is null and the
-            // calls below fail.
-            Element element = DrawElements.FirstOrDefault(a => a is MEPCurve);
+            // If no element is an MEPCurve (only fittings or accessories), the first element is
+            // used instead.
+            Element element = DrawElements.FirstOrDefault(a => a is MEPCurve) ?? DrawElements.First();
             string mark = element.GetMark();
             Parameter parameter = element.GetParameter(BuiltInParameter.RBS_DUCT_PIPE_SYSTEM_ABBREVIATION_PARAM);
             // A missing abbreviation gives an empty prefix, e.g. " - M1" for a pipe marked M1.
@@ -189,10 +189,14 @@ namespace SystemDiagramNew
             // The loading form is parented to the Revit main window; it is only closed if drawing
             // does not throw.
             lf.Show(hWnd);
-            DrawDiagram2(view, viewName);
+            bool drawn = DrawDiagram2(view, viewName);
             lf.Close();
-            // Always true here; DrawDiagram2's success value is not passed on.
-            return true;
+            // DrawDiagram2's success value is passed on.
+            if (drawn == false)
+            {
+                ErrorMessage = "绘制系统图失败";
+            }
+            return drawn;
         }
 
         /// <summary>
