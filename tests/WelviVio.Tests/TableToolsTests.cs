@@ -37,6 +37,13 @@ namespace WelviVio.Tests
         }
 
         [Fact]
+        public void TheImportOpensItsScreenInAModelWithoutItsTextType()
+        {
+            string output = StartTests.RunThroughHost("CmdImportExcelTable", Path.Combine(Path.GetDirectoryName(Model), "braleza-zoom.xml"));
+            Assert.Contains("(TableTools.Forms.ImportExcelTableForm) closed by the host", output);
+        }
+
+        [Fact]
         public void RefreshingWithoutLegendGroupsSaysSoAndFails()
         {
             string output = Run("CmdRefreshDoorWindowLegend");

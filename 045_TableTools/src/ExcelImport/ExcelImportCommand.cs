@@ -41,9 +41,9 @@ namespace ExcelImport
             TextNoteType textNoteType = GetGeneralTableType();
             double fontSize = GetTextSize(textNoteType);
             double fontScale = GetTextScale(textNoteType);
-            // Dereferences textNoteType.Name, so a document without the 3.5 style throws here even
-            // though the lookups above accept null.
-            using (ImportExcelTableForm form = new ImportExcelTableForm(textNoteType.Name, fontSize, fontScale))
+            // Without the 3.5 style the form receives the style name together with the default size
+            // and scale.
+            using (ImportExcelTableForm form = new ImportExcelTableForm(textNoteType != null ? textNoteType.Name : "通用表格3.5号#zenrinex", fontSize, fontScale))
             {
                 if (form.ShowDialog() == DialogResult.OK)
                 {
