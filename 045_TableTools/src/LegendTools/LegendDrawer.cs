@@ -736,6 +736,7 @@ namespace LegendTools
                     {
                         if (!strCurSizeInfo.Equals(lastSizeInfo as string))
                         {
+                            litAllElementIds.Clear();
                             object lastValue = SchemaStorage.ReadElementValue(document, allGroupInfos[nTypeId], StringResources.StringResources.DIS4yb8Uth(560));
                             if (lastValue != null && lastValue is List<ElementId>)
                             {
