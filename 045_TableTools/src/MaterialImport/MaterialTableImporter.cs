@@ -462,7 +462,7 @@ namespace MaterialImport
 			}
 			protocolEle.AppendChild(filterlist);
 
-			// A failed save is swallowed; the message is captured but never reported.
+			// A failed save is reported to the user with the exception's message.
 			try
 			{
 				doc.Save(protocolpath);
@@ -471,6 +471,7 @@ namespace MaterialImport
 			catch (Exception ex)
 			{
 				string str = ex.Message;
+				System.Windows.Forms.MessageBox.Show(str);
 			}
 		}
 		#endregion
