@@ -430,11 +430,11 @@ namespace Microsoft.Office.Interop.Excel
             set { m_font.FontSize = Convert.ToDouble(value); }
         }
 
-        /// <summary>An ARGB colour.</summary>
+        /// <summary>As Excel's: red + green × 256 + blue × 65536.</summary>
         public object Color
         {
-            get { return m_font.FontColor.Color.ToArgb(); }
-            set { m_font.FontColor = XLColor.FromArgb(Convert.ToInt32(value)); }
+            get { return System.Drawing.ColorTranslator.ToOle(m_font.FontColor.Color); }
+            set { m_font.FontColor = XLColor.FromColor(System.Drawing.ColorTranslator.FromOle(Convert.ToInt32(value))); }
         }
     }
 

@@ -308,5 +308,15 @@ namespace WelviVio.Tests
             Assert.Equal("Z2", range.StartCell);
             Assert.Equal("AA4", range.EndCell);
         }
+
+        [Fact]
+        public void AWideTableGetsAWidthForEachColumnPastZ()
+        {
+            var analyser = new ExcelTableAnalyser();
+            analyser.CreateDoc();
+            // The 27th width goes to column AA.
+            Assert.Null(Record.Exception(() => analyser.SetWidthHeight(Enumerable.Repeat(10.0, 27).ToList(), new List<double>())));
+            analyser.Close();
+        }
     }
 }

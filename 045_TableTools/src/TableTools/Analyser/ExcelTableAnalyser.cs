@@ -173,6 +173,7 @@ namespace TableTools.Analyser
                 }
                 m_excelbook = null;
                 m_currentSheet = null;
+                throw;
             }
         }
 
@@ -185,8 +186,11 @@ namespace TableTools.Analyser
             {
                 // Alerts are turned off so Quit does not stop on a save prompt; unsaved changes
                 // are discarded.
-                m_excelApp.DisplayAlerts = false;
-                m_excelApp.AlertBeforeOverwriting = false;
+                if (m_excelApp != null)
+                {
+                    m_excelApp.DisplayAlerts = false;
+                    m_excelApp.AlertBeforeOverwriting = false;
+                }
             }
             finally
             {
@@ -620,9 +624,8 @@ namespace TableTools.Analyser
             
             for (int i = 0; i < colWidth.Count; i++)
             {
-                // Column letters come from character codes starting at 65, so index 0 maps to
-                // column A and only the first 26 widths map to single-letter columns.
-                string rangeIndex = Common.AscII2Chr(i + 65) + ":" + Common.AscII2Chr(i + 65);
+                // Column letters as Excel's (1 is A, 27 is AA), so index 0 maps to column A.
+                string rangeIndex = ExcelRange.ColumnName(i + 1) + ":" + ExcelRange.ColumnName(i + 1);
                 m_currentRange = m_currentSheet.Range[rangeIndex];
                 m_currentRange.ColumnWidth = colWidth[i];
             }
@@ -645,18 +648,18 @@ namespace TableTools.Analyser
         {
             switch (colorName)
             {
-                case "yellow": return System.Drawing.Color.Yellow.ToArgb();
-                case "gray": return System.Drawing.Color.Gray.ToArgb();
-                case "lightgray": return System.Drawing.Color.LightGray.ToArgb();
-                case "gainsboro": return System.Drawing.Color.Gainsboro.ToArgb();
-                case "turquoise": return System.Drawing.Color.Turquoise.ToArgb();
-                case "peachpuff": return System.Drawing.Color.PeachPuff.ToArgb();
-                case "white": return System.Drawing.Color.White.ToArgb();
-                case "black": return System.Drawing.Color.Black.ToArgb();
+                case "yellow": return ColorTranslator.ToOle(System.Drawing.Color.Yellow);
+                case "gray": return ColorTranslator.ToOle(System.Drawing.Color.Gray);
+                case "lightgray": return ColorTranslator.ToOle(System.Drawing.Color.LightGray);
+                case "gainsboro": return ColorTranslator.ToOle(System.Drawing.Color.Gainsboro);
+                case "turquoise": return ColorTranslator.ToOle(System.Drawing.Color.Turquoise);
+                case "peachpuff": return ColorTranslator.ToOle(System.Drawing.Color.PeachPuff);
+                case "white": return ColorTranslator.ToOle(System.Drawing.Color.White);
+                case "black": return ColorTranslator.ToOle(System.Drawing.Color.Black);
                 default:
                     break;
             }
-            return System.Drawing.Color.White.ToArgb();
+            return ColorTranslator.ToOle(System.Drawing.Color.White);
         }
     }
 }
