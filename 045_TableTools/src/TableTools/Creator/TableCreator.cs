@@ -206,7 +206,7 @@ namespace TableTools.Creator
             }
             xmlRoot.AppendChild(xmlCellHeightInfos);
 
-            // As in RemoveProgram, a save failure is discarded and the method returns normally.
+            // Unlike RemoveProgram, a save failure is shown to the user, and the method then returns normally.
             try
             {
                 //最后保存XML
@@ -215,6 +215,7 @@ namespace TableTools.Creator
             catch (Exception e)
             {
                 string errMsg = e.Message;
+                MessageBox.Show(errMsg, "提示");
             }
         }
 
