@@ -90,12 +90,13 @@ namespace TableTools.DataDefine
         public List<StatisticalCategory> StatisticalCategoryList
         {
             get { return m_StatisticalCategoryList; }
-            // Clears the current list in place before swapping in the new one, so anyone still
+            // Clears the current list in place before swapping in a different one, so anyone still
             // holding the old list sees it emptied. The new list is stored by reference, not
             // copied.
             set
             {
-                m_StatisticalCategoryList.Clear();
+                if (!ReferenceEquals(m_StatisticalCategoryList, value))
+                    m_StatisticalCategoryList.Clear();
                 m_StatisticalCategoryList = value;
             }
         }
@@ -104,11 +105,12 @@ namespace TableTools.DataDefine
         public List<FilterType> FilterTypeList
         {
             get { return m_FilterTypeList; }
-            // Same as StatisticalCategoryList: the old list is cleared in place and the given list
+            // Same as StatisticalCategoryList: the old list, if different, is cleared in place and the given list
             // is kept by reference.
             set
             {
-                m_FilterTypeList.Clear();
+                if (!ReferenceEquals(m_FilterTypeList, value))
+                    m_FilterTypeList.Clear();
                 m_FilterTypeList = value;
             }
         }
