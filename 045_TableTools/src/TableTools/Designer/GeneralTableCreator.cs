@@ -241,7 +241,7 @@ namespace TableTools.Designer
 			}
 
             // Default sizes are in feet, while caller lists are documented as millimetres and are
-            // passed on unchanged.
+            // converted to feet.
             double defaultSize = Common.MMToFeet(10);
             if (rowHeightList == null) 
             {
@@ -250,6 +250,14 @@ namespace TableTools.Designer
                 {
                     rowHeightList.Add(defaultSize);
                 }
+            }
+            else
+            {
+                rowHeightList = rowHeightList.ConvertAll(h => Common.MMToFeet(h));
+            }
+            if (colWidthList != null)
+            {
+                colWidthList = colWidthList.ConvertAll(w => Common.MMToFeet(w));
             }
             if (colWidthList == null) 
             {
