@@ -211,10 +211,11 @@ namespace TableTools.Forms
         /// <param name="e">A FormClosingEventArgs that contains the event data.</param>
         private void OnConfirm(object sender, FormClosingEventArgs e)
         {
+            // The analyser is closed however the dialog ends.
+            m_ExcelTableAnalyser.Close();
+
             if (this.DialogResult == DialogResult.OK)
             {
-                // The analyser is closed only on OK. A cancelled dialog leaves it open.
-                m_ExcelTableAnalyser.Close();
 
                 if(m_IsMap)
                 {
@@ -409,6 +410,11 @@ namespace TableTools.Forms
                 btnCancel.Left  = 436;
                 this.Width      = 535;
                 dataGridTable.Visible = false;
+                return;
+            }
+
+            if (m_TableHeads.Count == 0)
+            {
                 return;
             }
 
