@@ -952,6 +952,7 @@ namespace WelviVio.HVAC.PipeAutoConnect
                             {  //抛出异常形式退出多管连接功能或进行后续操作
                                 MessageBox.Show("未选择可用连接桥架.");
                                 tranTran.RollBack();
+                                return;
                             }
 
                             // The transition family is set up on the tray before the fitting is
@@ -1769,12 +1770,13 @@ namespace WelviVio.HVAC.PipeAutoConnect
                 {
                     // OrderByDescending returns a new list that is discarded here, so the groups
                     // are not reordered; trimming below keeps only the first two groups in their
-                    // discovery order, and nDim still holds the pre-trim count.
+                    // discovery order, and nDim is then updated to the trimmed count.
                     lstModeLinsGroupins.OrderByDescending(g => g.Count).ToList();
                     for (int i = lstModeLinsGroupins.Count - 1; i > 1; --i)
                     {
                         lstModeLinsGroupins.RemoveAt(i);
                     }
+                    nDim = lstModeLinsGroupins.Count;
                 }
                 if (nDim == 2)
                 {
