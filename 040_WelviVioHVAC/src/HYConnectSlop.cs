@@ -211,7 +211,8 @@ namespace WelviVio.HVAC
                         MessageBox.Show(ex.Message, "提示", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                         // After this rollback the finally block finds the sub-transaction no
                         // longer started and does nothing more.
-                        strans.RollBack();
+                        if (strans.GetStatus() == TransactionStatus.Started)
+                            strans.RollBack();
                     }
                     finally
                     {
