@@ -181,7 +181,7 @@ namespace WelviVio.HVAC
                                             // The symbol has to be active before NewFamilyInstance
                                             // can place it.
                                             UnifiedModified.ActivateFamilySymbol(element as FamilySymbol);
-                                            FamilyInstance FInstance = m_doc.Create.NewFamilyInstance(new XYZ(0, 0, 0), element as FamilySymbol, element, m_doc.ActiveView.GenLevel, Autodesk.Revit.DB.Structure.StructuralType.NonStructural);
+                                            FamilyInstance FInstance = m_doc.Create.NewFamilyInstance(new XYZ(0, 0, 0), element as FamilySymbol, Autodesk.Revit.DB.Structure.StructuralType.NonStructural);
                                             if ((FInstance.MEPModel as MechanicalFitting).PartType == PartType.Tee)
                                             {
                                                 familySymbol = element as FamilySymbol;
