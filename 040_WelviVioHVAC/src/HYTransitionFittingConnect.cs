@@ -92,6 +92,10 @@ namespace WelviVio.HVAC
             catch (Exception ex)
             {
                 message = ex.Message;
+                if (trans != null && trans.GetStatus() == TransactionStatus.Started)
+                {
+                    trans.RollBack();
+                }
                 return Autodesk.Revit.UI.Result.Failed;
             }
             finally
