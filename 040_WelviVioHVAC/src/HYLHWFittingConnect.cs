@@ -108,6 +108,10 @@ namespace WelviVio.HVAC
             catch (Exception ex)
             {
                 message = ex.Message;
+                if (t != null && t.GetStatus() == TransactionStatus.Started)
+                {
+                    t.RollBack();
+                }
                 return Result.Failed;
             }
             finally
