@@ -86,6 +86,10 @@ namespace WelviVio.HVAC
             catch (Exception ex)
             {
                 message = ex.Message;
+                if (t != null && t.GetStatus() == TransactionStatus.Started)
+                {
+                    t.RollBack();
+                }
                 return Result.Failed;
             }
             finally
