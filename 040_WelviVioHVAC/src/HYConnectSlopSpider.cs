@@ -107,7 +107,11 @@ namespace WelviVio.HVAC
                             {
                                 foreach (ElementId elemid in sel.GetElementIds())
                                 {
-                                    selPipespicks.Add(doc.GetElementById(elemid) as Pipe);
+                                    Pipe preselected = doc.GetElementById(elemid) as Pipe;
+                                    if (preselected != null)
+                                    {
+                                        selPipespicks.Add(preselected);
+                                    }
                                 }
                             }
                             else
