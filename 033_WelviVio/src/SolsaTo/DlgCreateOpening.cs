@@ -949,12 +949,17 @@ namespace SolsaTo
                             }
                         }
 
-                        // The bounding box comes from the active view and can be null there, which
-                        // throws. Adding ten times the size to the minimum and subtracting it from
+                        // The bounding box comes from the active view and can be null there; then
+                        // nothing is zoomed. Adding ten times the size to the minimum and subtracting it from
                         // the maximum swaps the corners: a box 1 wide gives pmin + 10 and pmax -
                         // 10, a 19-wide rectangle reversed around the tag.
-                        XYZ pmin = tag.get_BoundingBox(this.UiDoc.ActiveView).Min;
-                        XYZ pmax = tag.get_BoundingBox(this.UiDoc.ActiveView).Max;
+                        BoundingBoxXYZ box = tag.get_BoundingBox(this.UiDoc.ActiveView);
+                        if (box == null)
+                        {
+                            return;
+                        }
+                        XYZ pmin = box.Min;
+                        XYZ pmax = box.Max;
 
                         XYZ ss = pmax - pmin;
 
@@ -990,8 +995,13 @@ namespace SolsaTo
                             }
                         }
 
-                        XYZ pmin = tag.get_BoundingBox(this.UiDoc.ActiveView).Min;
-                        XYZ pmax = tag.get_BoundingBox(this.UiDoc.ActiveView).Max;
+                        BoundingBoxXYZ box = tag.get_BoundingBox(this.UiDoc.ActiveView);
+                        if (box == null)
+                        {
+                            return;
+                        }
+                        XYZ pmin = box.Min;
+                        XYZ pmax = box.Max;
 
                         XYZ ss = pmax - pmin;
 
