@@ -20,9 +20,8 @@ namespace VelbeNex.SampleAndTest.HalfNSquareSupportTest
         public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
         {
             FilteredElementCollector filter = new FilteredElementCollector(commandData.Application.ActiveUIDocument.Document);
-            // Curve elements that are not model curves become null entries and are still passed to
-            // the adapter.
-            List<ModelCurve> modelCurveLists = filter.OfClass(typeof(CurveElement)).ToElements().ToList().Select(p => p as ModelCurve).ToList();
+            // Curve elements that are not model curves are left out.
+            List<ModelCurve> modelCurveLists = filter.OfClass(typeof(CurveElement)).ToElements().ToList().OfType<ModelCurve>().ToList();
             List<IElement> elementList = new List<IElement>();
             foreach (ModelCurve model in modelCurveLists)
             {
