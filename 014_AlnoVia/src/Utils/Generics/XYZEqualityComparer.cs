@@ -32,14 +32,9 @@ namespace AlnoVia.Utils.Generics
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int GetHashCode(KeyPoint p)
         {
-            // Each coordinate is divided by 10 and rounded to a whole number, so a hash bucket is
-            // about 10 units wide. Points within 0.032 of each other that lie on either side of a
-            // rounding edge (e.g. X 4.99 → "" and 5.01 → "1") hash apart and are not matched.
-            const int fault = 10;
-            var strX = (p.X / fault).ToString("#");
-            var strY = (p.Y / fault).ToString("#");
-            var strZ = (p.Z / fault).ToString("#");
-            return ("(" + strX + "," + strY + "," + strZ + ")").GetHashCode();
+            // Equals allows a tolerance, so every key point shares one hash and Equals decides
+            // equality.
+            return 0;
         }
     }
 
