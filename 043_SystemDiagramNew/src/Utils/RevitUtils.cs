@@ -691,6 +691,7 @@ namespace SystemDiagramNew.Utils
             target.get_Parameter(BuiltInParameter.TEXT_SIZE).Set(size);
             //字宽比
             target.get_Parameter(BuiltInParameter.TEXT_WIDTH_SCALE).Set(factor);
+            target.get_Parameter(BuiltInParameter.TEXT_FONT).Set(fontName);
             //行间距
             target.get_Parameter(BuiltInParameter.LEADER_LINE_HEIGHT).Set(0.0);
             // A value of 1 sets the text background to transparent, so labels do not hide the
