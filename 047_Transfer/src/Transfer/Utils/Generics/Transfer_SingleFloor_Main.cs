@@ -117,18 +117,15 @@ namespace PointComparison
     {
         public bool Equals(XYZ a, XYZ b)
         {
-            // Points match within 0.0001, but the hash rounds each coordinate to 4 decimals, so
-            // two points almost equal across a rounding boundary (e.g. 0.00004 and 0.00006) hash
-            // differently and are not found as equal in hashed collections.
+            // Points match within 0.0001.
             return a.IsAlmostEqualTo(b, 0.0001);
         }
 
         public int GetHashCode(XYZ a)
         {
-            string x = a.X.ToString("F4");
-            string y = a.Y.ToString("F4");
-            string z = a.Z.ToString("F4");
-            return ("X:" + x + "Y:" + y + "Z:" + z).GetHashCode();
+            // Equality uses a tolerance, so every point shares one hash
+            // and matching is left to Equals.
+            return 0;
         }
     }
 }
