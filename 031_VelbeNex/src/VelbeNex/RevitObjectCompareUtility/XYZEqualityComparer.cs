@@ -15,8 +15,7 @@ namespace VelbeNex.RevitObjectCompareUtility
         }
 
         /// <summary>
-        /// Equality uses the tolerance, but GetHashCode rounds to strings, so two points within
-        /// tolerance that round differently get different hashes.
+        /// Equality uses the tolerance.
         /// </summary>
         public bool Equals(XYZ p, XYZ q)
         {
@@ -24,16 +23,12 @@ namespace VelbeNex.RevitObjectCompareUtility
         }
 
         /// <summary>
-        /// The hash comes from each coordinate formatted at the set precision, so points that
-        /// format the same land in the same bucket.
+        /// Equality uses a tolerance, so every point shares one hash and matching is left to
+        /// Equals.
         /// </summary>
         public int GetHashCode(XYZ p)
         {
-            string x = dec.GetDoubleString(p.X);
-            string y = dec.GetDoubleString(p.Y);
-            string z = dec.GetDoubleString(p.Z);
-
-            return ("{" + x + ", " + y + ", " + z + "}").GetHashCode();
+            return 0;
         }
         public XYZEqualityComparer()
         {
