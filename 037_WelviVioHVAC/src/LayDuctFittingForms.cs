@@ -323,8 +323,8 @@ namespace WelviVio.HVAC
             if (null != fsym)
             {
                 // fs is the public result the caller reads after the dialog closes. When the type
-                // is missing, a message is shown, fs keeps its previous value, and DialogResult is
-                // still set by the caller of LoadFamily.
+                // is missing, the button handlers catch the exception below and show its message;
+                // DialogResult is not set, so the dialog stays open.
                 fs = fsym.Create(doc);
                 if (fs == null)
                 {
@@ -333,7 +333,7 @@ namespace WelviVio.HVAC
             }
             else
             {
-                MessageBox.Show("该族无此类型.", "提示", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                throw new Exception("该族无此类型.");
             }
         }
         #endregion
