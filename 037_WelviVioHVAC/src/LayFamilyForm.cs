@@ -400,7 +400,7 @@ namespace WelviVio.HVAC
             }
             else
             {
-                MessageBox.Show("选择的族名称与族类型不相符。", "提示", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                throw new Exception("选择的族名称与族类型不相符。");
             }
         }
         /// <summary>
