@@ -365,7 +365,7 @@ namespace WelviVio.HVAC
             }
             else
             {
-                MessageBox.Show("请选择族类型", "提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                throw new Exception("请选择族类型");
             }
         }
 
