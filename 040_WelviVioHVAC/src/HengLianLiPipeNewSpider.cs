@@ -72,8 +72,9 @@ namespace WelviVio.HVAC
                         search.DoSearch();
                         ElementNode eleRoot = search.GetListRoot();
                         List<ElementNode> root = new List<ElementNode>();
-                        // The walk follows both Next and every SubElementNode, so risers on all
-                        // branches of the connected system are collected.
+                        m_pickedRiser = riserPipeTemp;
+                        // The walk follows both Next and every SubElementNode, so risers in line
+                        // with the picked one on all branches of the connected system are collected.
                         GetRootNil(eleRoot, ref root);
 
                         List<Pipe> Rootpipes = new List<Pipe>();
@@ -200,6 +201,11 @@ namespace WelviVio.HVAC
         }
         public static HYWindowHandle hWndRevit;
 
+        /// <summary>
+        /// The riser picked on the current pass; its plan position is the one risers are matched to.
+        /// </summary>
+        private Pipe m_pickedRiser = null;
+
         #region hwndsource
         [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "SendMessageA")]
         public static extern int SendMessage(IntPtr hwnd, int wMsg, IntPtr wParam, IntPtr lParam);
@@ -223,9 +229,11 @@ namespace WelviVio.HVAC
                 Pipe temp = riserPipe.Element as Pipe;
                 Line t = (temp.Location as LocationCurve).Curve as Line;
                 XYZ tp = (t.GetHYEndPoint(0) + t.GetHYEndPoint(1)) / 2;
-                // p and tp both come from the same pipe, so the X/Y and Z tests always hold; only
-                // isRiserPipe decides whether the node is collected.
-                if (BradaDor.isRiserPipe(temp) && Math.Abs(tp.X - p.X) < 0.001 && Math.Abs(tp.Y - p.Y) < 0.001)
+                Line line0 = m_pickedRiser != null ? (m_pickedRiser.Location as LocationCurve).Curve as Line : line;
+                XYZ p0 = (line0.GetHYEndPoint(0) + line0.GetHYEndPoint(1)) / 2;
+                // Risers that share the picked riser's X and Y are collected. p and tp both come
+                // from the same pipe, so the Z test always holds.
+                if (BradaDor.isRiserPipe(temp) && Math.Abs(tp.X - p0.X) < 0.001 && Math.Abs(tp.Y - p0.Y) < 0.001)
                 {
                     if (tp.Z < p.Z || tp.IsAlmostEqualTo(p))
                     {
