@@ -189,15 +189,15 @@ namespace WelviVio.HVAC
                     catch (Exception ex)
                     {
                         MessageBox.Show(ex.Message, "SoldeDexWaterTanksBatch - 连接管道到设备", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        if (subTransaction.GetStatus() == TransactionStatus.Started) subTransaction.RollBack();
                         // Any other error in a round is shown and the loop goes on, so one failed
                         // connection does not end the command.
                         continue;
                     }
                     finally
                     {
-                        // A sub-transaction still open after an error is committed here, not
-                        // rolled back, so partial changes of a failed round stay in the outer
-                        // transaction.
+                        // A sub-transaction still open here is committed; one in error status is
+                        // rolled back.
                         if (subTransaction != null)
                         {
                             TransactionStatus status = TransactionStatus.Uninitialized;
