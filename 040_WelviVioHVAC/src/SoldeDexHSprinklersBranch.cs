@@ -247,7 +247,7 @@ namespace WelviVio.HVAC
                                     System.Windows.Forms.MessageBox.Show(ex.Message, commandData.Application.Application.VersionName,
                                           System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Stop);
                                     // After a creation error, continue skips the commit, and
-                                    // finally commits the started sub-transaction with any partial
+                                    // finally rolls back the started sub-transaction with any partial
                                     // pipe in it.
                                     continue;
                                 }
@@ -266,7 +266,7 @@ namespace WelviVio.HVAC
                             ts = st.GetStatus();
                             if (ts == TransactionStatus.Started)
                             {
-                                st.Commit();
+                                st.RollBack();
                             }
                             else if (ts == TransactionStatus.Error)
                             {
