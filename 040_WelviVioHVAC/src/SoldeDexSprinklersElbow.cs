@@ -162,6 +162,7 @@ namespace WelviVio.HVAC
             catch (Exception ex)
             {
                 message = ex.Message;
+                if (transaction != null && transaction.GetStatus() == TransactionStatus.Started) transaction.RollBack();
                 return Result.Failed;
             }
             finally
