@@ -175,7 +175,7 @@ new object[] { "@I", bs }, null, new object[0]);
                     id.ToString()));
                 if (source != null && source.Rows.Count > 0)
                 {
-                    DbCategory category = new DbCategory(source.Rows[0][1].ToString().Trim(), new Guid(source.Rows[0][2].ToString()));
+                    DbCategory category = new DbCategory(source.Rows[0][1].ToString().Trim(), new Guid(source.Rows[0][3].ToString()));
                     Byte[] imageBytes = source.Rows[0][4] as Byte[];                 
                     Image image = null;
                     if (imageBytes != null)
@@ -187,7 +187,7 @@ new object[] { "@I", bs }, null, new object[0]);
                         image = new Bitmap(200, 200);
                     }                    
                     category.Image = image; 
-                    category.SetId(new Guid(source.Rows[0][3].ToString()));
+                    category.SetId(new Guid(source.Rows[0][2].ToString()));
                     category.Limit = Convert.ToBoolean(source.Rows[0][0]);
                     category.Description = source.Rows[0][5].ToString();
                     category.Version = source.Rows[0][6].ToString();
@@ -213,7 +213,7 @@ new object[] { "@I", bs }, null, new object[0]);
                     Escape(name)));
                     if (source != null && source.Rows.Count > 0)
                     {
-                        category = new DbCategory(source.Rows[0][1].ToString().Trim(), new Guid(source.Rows[0][2].ToString()));
+                        category = new DbCategory(source.Rows[0][1].ToString().Trim(), new Guid(source.Rows[0][3].ToString()));
                         Byte[] imageBytes = source.Rows[0][4] as Byte[];
                         Image image = null;
                         if(imageBytes!=null)
@@ -225,7 +225,7 @@ new object[] { "@I", bs }, null, new object[0]);
                             image = new Bitmap(200, 200);
                         }
                         category.Image = image;
-                        category.SetId(new Guid(source.Rows[0][3].ToString()));
+                        category.SetId(new Guid(source.Rows[0][2].ToString()));
                         category.Limit = Convert.ToBoolean(source.Rows[0][0]);
                         category.Description = source.Rows[0][5].ToString();
                         category.Version = source.Rows[0][6].ToString();
@@ -253,7 +253,7 @@ new object[] { "@I", bs }, null, new object[0]);
                 {
                     for (int i = 0; i < source.Rows.Count; i++)
                     {
-                        DbCategory category = new DbCategory(source.Rows[i][1].ToString().Trim(), new Guid(source.Rows[i][2].ToString()));
+                        DbCategory category = new DbCategory(source.Rows[i][1].ToString().Trim(), new Guid(source.Rows[i][3].ToString()));
                         Byte[] imageBytes = source.Rows[i][4] as Byte[];
                         Image image = null;
                         if (imageBytes != null)
@@ -265,7 +265,7 @@ new object[] { "@I", bs }, null, new object[0]);
                             image = new Bitmap(200, 200);
                         }
                         category.Image = image;
-                        category.SetId(new Guid(source.Rows[i][3].ToString()));
+                        category.SetId(new Guid(source.Rows[i][2].ToString()));
                         category.Limit = Convert.ToBoolean(source.Rows[i][0]);
                         category.Description = source.Rows[i][5].ToString();
                         category.Version = source.Rows[i][6].ToString();
@@ -288,7 +288,7 @@ new object[] { "@I", bs }, null, new object[0]);
             {
                 for (int i = 0; i < source.Rows.Count; i++)
                 {
-                    DbCategory category = new DbCategory(source.Rows[i][1].ToString().Trim(), new Guid(source.Rows[i][2].ToString()));
+                    DbCategory category = new DbCategory(source.Rows[i][1].ToString().Trim(), new Guid(source.Rows[i][3].ToString()));
                     Byte[] imageBytes = source.Rows[i][4] as Byte[];                    
                     Image image = null;
                     if (imageBytes != null)
@@ -300,7 +300,7 @@ new object[] { "@I", bs }, null, new object[0]);
                         image = new Bitmap(200, 200);
                     }
                     category.Image = image;
-                    category.SetId(new Guid(source.Rows[i][3].ToString()));
+                    category.SetId(new Guid(source.Rows[i][2].ToString()));
                     category.Limit = Convert.ToBoolean(source.Rows[i][0]);
                     category.Description = source.Rows[i][5].ToString();
                     category.Version = source.Rows[i][6].ToString();
