@@ -96,10 +96,10 @@ namespace LevelDatabase
                 byte[] buffers = null;
                 FileInfo fi = null;
                 // Both queries read from the object's Guid-named table. Only the first row of each
-                // is used, so an empty table throws here instead of returning null.
+                // is used; a null or empty result gives null.
                 DataTable dt = m_db.ExecQuery("select content from " + family.Guid.ToString() + ";");
                 DataTable dt2 = m_db.ExecQuery("select name from " + family.Guid.ToString() + ";");
-                if (dt != null && dt2 != null)
+                if (dt != null && dt2 != null && dt.Rows.Count > 0 && dt2.Rows.Count > 0)
                 {
                     buffers = (byte[])dt.Rows[0][0];
                     // The file name comes from the stored name plus exeName. For example, name
