@@ -120,11 +120,11 @@ namespace LevelDatabase
 
 		public bool Replace(DbObject dbObject, FileInfo fi)
 		{
-			// The file is read and the command run inside this transaction, and it is committed
+			// The file is read before the transaction starts, and the transaction is committed
 			// only after the update has run.
-			DbTransaction tr = this.database.StartTransaction();
-			
 			byte[] bytes = Assist.ReadFile(fi.FullName);
+			
+			DbTransaction tr = this.database.StartTransaction();
 			
 			MySqlConnection connection = this.database.dbCon as MySqlConnection;
 			try
