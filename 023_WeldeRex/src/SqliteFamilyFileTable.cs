@@ -175,6 +175,7 @@ namespace WeldeRex
             }
             catch (Exception ex)
             {
+                tr.Rollback();
                 throw ex;
             }
         }
