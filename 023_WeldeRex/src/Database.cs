@@ -183,14 +183,17 @@ namespace WeldeRex
 			try
 			{
 				DataTable dt = new DataTable();
-				// This overload does not dispose the command; the reader is disposed inside
-				// CreateTable.
-				DbCommand mom = Connection.CreateCommand();
-				mom.Transaction = tr;
-				mom.CommandText = sqlStr;
-				mom.CommandType = CommandType.Text;
-				IDataReader IDR = mom.ExecuteReader();
-				return CreateTable(IDR);
+				// This overload disposes both the command and the reader once the table is built.
+				using (DbCommand mom = Connection.CreateCommand())
+				{
+					mom.Transaction = tr;
+					mom.CommandText = sqlStr;
+					mom.CommandType = CommandType.Text;
+					using (IDataReader IDR = mom.ExecuteReader())
+					{
+						return CreateTable(IDR);
+					}
+				}
 			}
 			catch
 			{
@@ -230,9 +233,8 @@ namespace WeldeRex
 			}
 			catch (Exception)
 			{
-				// On a read error the rows loaded so far are returned as a partial table, with no
-				// error reported.
-				return tempTable;
+				IDR.Dispose();
+				throw;
 			}
 		}
 		/// <summary>
