@@ -73,7 +73,7 @@ namespace WeldeRex
                     // strings format as empty text, so a null Name is stored as ''.
                     cmd.CommandText = string.Format( @"insert into familylibdb.dimfamily (Name,Image,ParentId,Limits,Version,Description,Id,Date,FileKeyName,Eid1,Eid2,Tag1,Tag2) 
                                                         values ('{0}',?{1},'{2}',{3},'{4}','{5}','{6}','{7}','{8}','{9}','{10}','{11}','{12}')",
-                        EscapeSql( family.Name ), @"Image", category.Guid.ToString(), limit, EscapeSql( family.Version ), EscapeSql( family.Description ), family.Guid.ToString(), family.Date.ToString(),
+                        EscapeSql( family.Name ), @"Image", category.Guid.ToString(), limit, EscapeSql( family.Version ), EscapeSql( family.Description ), family.Guid.ToString(), family.Date.ToString( "yyyy-MM-dd HH:mm:ss" ),
                         EscapeSql( category.KeyName ), family.ExData.Eid1, family.ExData.Eid2, EscapeSql( family.ExData.Tag1 ), EscapeSql( family.ExData.Tag2 ) );
                     MySqlParameter param = new MySqlParameter( @"Image", MySqlDbType.Blob );
                     param.Value = imgSource;
