@@ -78,7 +78,7 @@ namespace WeldeRex
                     // Only the image is a real parameter; every text value must go through
                     // EscapeSql before it is formatted into the statement. The row's ParentId and
                     // KeyName come from the category, not from the family.
-                    cmd.CommandText = string.Format("INSERT INTO Families(Name,Image,ParentId,Limit,[Version],Description,Guid,Date,KeyName,EID1,EID2,TAG1,TAG2) VALUES('{0}',{1},'{2}','{3}','{4}','{5}','{6}','{7}','{8}','{9}','{10}','{11}','{12}')", EscapeSql(family.Name), "@image", category.Guid.ToString(), intConvert, EscapeSql(family.Version), EscapeSql(family.Description), family.Guid.ToString(), family.Date.ToString(), EscapeSql(category.KeyName), family.ExData.Eid1, family.ExData.Eid2, EscapeSql(family.ExData.Tag1), EscapeSql(family.ExData.Tag2));
+                    cmd.CommandText = string.Format("INSERT INTO Families(Name,Image,ParentId,Limit,[Version],Description,Guid,Date,KeyName,EID1,EID2,TAG1,TAG2) VALUES('{0}',{1},'{2}','{3}','{4}','{5}','{6}','{7}','{8}','{9}','{10}','{11}','{12}')", EscapeSql(family.Name), "@image", category.Guid.ToString(), intConvert, EscapeSql(family.Version), EscapeSql(family.Description), family.Guid.ToString(), family.Date.ToString("yyyy-MM-dd HH:mm:ss"), EscapeSql(category.KeyName), family.ExData.Eid1, family.ExData.Eid2, EscapeSql(family.ExData.Tag1), EscapeSql(family.ExData.Tag2));
 
                     SqlParameter param = new SqlParameter("@image", SqlDbType.VarBinary);
                     param.Value = (object)imgByte ?? DBNull.Value;
