@@ -44,11 +44,21 @@ namespace LevelDatabase
                         BindingFlags.CreateInstance,
                         null,
                         new object[] {
-                            FileTableName.objectFileTable,
+                            "@content",
                             fileBuffer
+                        }, null, new object[0]);
+                    object guidParam = m_db.Sqlite.CreateInstance(
+                        SqliteDatabase.SQLiteParameter,
+                        true,
+                        BindingFlags.CreateInstance,
+                        null,
+                        new object[] {
+                            "@guid",
+                            family.Guid.ToString()
                         }, null, new object[0]);
 
                     cmd.Parameters.Add(o);
+                    cmd.Parameters.Add(guidParam);
                     cmd.ExecuteNonQuery();
                 }
                 return true;
@@ -86,10 +96,10 @@ namespace LevelDatabase
                 byte[] buffers = null;
                 FileInfo fi = null;
                 // Both queries read from the object's Guid-named table. Only the first row of each
-                // is used, so an empty table throws here instead of returning null.
+                // is used; a null or empty result gives null.
                 DataTable dt = m_db.ExecQuery("select content from " + family.Guid.ToString() + ";");
                 DataTable dt2 = m_db.ExecQuery("select name from " + family.Guid.ToString() + ";");
-                if (dt != null && dt2 != null)
+                if (dt != null && dt2 != null && dt.Rows.Count > 0 && dt2.Rows.Count > 0)
                 {
                     buffers = (byte[])dt.Rows[0][0];
                     // The file name comes from the stored name plus exeName. For example, name
@@ -105,8 +115,8 @@ namespace LevelDatabase
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool Replace(DbObject family, FileInfo fi)
         {
-            DbTransaction tr = m_db.StartTransaction();
             byte[] fileBuffer = Assist.ReadFile(fi.FullName);
+            DbTransaction tr = m_db.StartTransaction();
             try
             {
                 using (DbCommand cmd = m_db.dbCon.CreateCommand())
@@ -120,7 +130,7 @@ namespace LevelDatabase
                         BindingFlags.CreateInstance,
                         null,
                         new object[] {
-                            FileTableName.objectFileTable,
+                            "@content",
                             fileBuffer
                         }, null, new object[0]);
                     // Binds the object's Guid text to @guid, so only that row's content changes.
@@ -143,7 +153,12 @@ namespace LevelDatabase
             }
             catch (Exception ex)
             {
+                tr.Rollback();
                 throw ex;
+            }
+            finally
+            {
+                tr.Dispose();
             }
         }
     }

@@ -107,7 +107,11 @@ namespace WelviVio.HVAC
                             {
                                 foreach (ElementId elemid in sel.GetElementIds())
                                 {
-                                    selPipespicks.Add(doc.GetElementById(elemid) as Pipe);
+                                    Pipe preselected = doc.GetElementById(elemid) as Pipe;
+                                    if (preselected != null)
+                                    {
+                                        selPipespicks.Add(preselected);
+                                    }
                                 }
                             }
                             else
@@ -279,7 +283,8 @@ namespace WelviVio.HVAC
                         catch (Exception ex)
                         {
                             MessageBox.Show(ex.Message, "红业提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                            subTrans.RollBack();
+                            if (subTrans.GetStatus() == TransactionStatus.Started)
+                                subTrans.RollBack();
                             // The pass continues after an error, so one bad pair does not end the
                             // command.
                             continue;

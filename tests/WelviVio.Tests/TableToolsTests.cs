@@ -37,6 +37,13 @@ namespace WelviVio.Tests
         }
 
         [Fact]
+        public void TheImportOpensItsScreenInAModelWithoutItsTextType()
+        {
+            string output = StartTests.RunThroughHost("CmdImportExcelTable", Path.Combine(Path.GetDirectoryName(Model), "braleza-zoom.xml"));
+            Assert.Contains("(TableTools.Forms.ImportExcelTableForm) closed by the host", output);
+        }
+
+        [Fact]
         public void RefreshingWithoutLegendGroupsSaysSoAndFails()
         {
             string output = Run("CmdRefreshDoorWindowLegend");
@@ -300,6 +307,16 @@ namespace WelviVio.Tests
             var range = new ExcelRange(2, 26, 3, 2, "x", "Normal", true, "", null, "");
             Assert.Equal("Z2", range.StartCell);
             Assert.Equal("AA4", range.EndCell);
+        }
+
+        [Fact]
+        public void AWideTableGetsAWidthForEachColumnPastZ()
+        {
+            var analyser = new ExcelTableAnalyser();
+            analyser.CreateDoc();
+            // The 27th width goes to column AA.
+            Assert.Null(Record.Exception(() => analyser.SetWidthHeight(Enumerable.Repeat(10.0, 27).ToList(), new List<double>())));
+            analyser.Close();
         }
     }
 }

@@ -146,6 +146,10 @@ namespace WelviVio.Tests
             ExternalCommandData cross = VelbeNexJobs.Open(Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(StartTests.BinDir)), "tests", "models", "velbenex-cross.xml"));
             VelbeNexJobs.Run(new CmdColinearGroup(), cross, out _);
             Assert.Equal(2, VelbeNexJobs.All<ModelCurve>(VelbeNexJobs.Doc(cross)).Count);
+            // Detail lines are no model curves: they are not grouped, and stay.
+            ExternalCommandData annotation = VelbeNexJobs.Open("velbenex-annotation.xml");
+            VelbeNexJobs.Run(new CmdColinearGroup(), annotation, out _);
+            Assert.Equal(4, VelbeNexJobs.All<DetailLine>(VelbeNexJobs.Doc(annotation)).Count);
         }
 
         [Fact]
@@ -162,6 +166,15 @@ namespace WelviVio.Tests
             List<string> dialogs = new List<string>();
             Assert.Equal(Result.Succeeded, VelbeNexJobs.RunClosingDialogs(new SampleAndTest.ModelessFormControlSuite.CmdSampleOne(), VelbeNexJobs.Open("velbenex-lines.xml"), dialogs));
             Assert.Contains(dialogs, d => d.StartsWith("442"));
+        }
+
+        [Fact]
+        public void IsAntiClockwiseGoesByTheLoopsAreaNotByItsTurns()
+        {
+            // A clockwise square with two points on each side: four right turns, eight straight on.
+            List<XYZ> loop = new[] { 0, 1, 2, 3 }.Select(y => new XYZ(0, y, 0)).Concat(new[] { 1, 2, 3 }.Select(x => new XYZ(x, 3, 0)))
+                .Concat(new[] { 2, 1, 0 }.Select(y => new XYZ(3, y, 0))).Concat(new[] { 2, 1 }.Select(x => new XYZ(x, 0, 0))).ToList();
+            Assert.False(VelbeNex.CurveUtility.CurveUtilityMethod.IsAntiClockwise(loop));
         }
 
         [Fact]
@@ -230,7 +243,7 @@ namespace WelviVio.Tests
         public void CmdRevitFilledRegionTopologyStopsWhenThePickIsNoFilledRegion()
         {
             ExternalCommandData data = VelbeNexJobs.Open("velbenex-annotation.xml", "<pick ids=\"601\"/><pick ids=\"502\"/>");
-            Assert.Throws<NullReferenceException>(() => VelbeNexJobs.Run(new CmdRevitFilledRegionTopology(), data, out _));
+            Assert.Equal(Result.Cancelled, VelbeNexJobs.Run(new CmdRevitFilledRegionTopology(), data, out _));
             Assert.Equal(2, VelbeNexJobs.All<FilledRegion>(VelbeNexJobs.Doc(data)).Count);
         }
 
@@ -240,10 +253,12 @@ namespace WelviVio.Tests
         [InlineData(typeof(CmdRevitDetailCurvePolygonMergedFind))]
         public void DetailCurvePolygonCommandsTurnTheClosedDetailLinesIntoAFilledRegion(Type command)
         {
-            ExternalCommandData data = VelbeNexJobs.Open("velbenex-annotation.xml", "<pick ids=\"401 402 403 404\"/>");
+            // The text note caught in the rectangle is no detail curve: it stays.
+            ExternalCommandData data = VelbeNexJobs.Open("velbenex-annotation.xml", "<pick ids=\"401 402 403 404 601\"/>");
             Assert.Equal(Result.Succeeded, VelbeNexJobs.Run((IExternalCommand)Activator.CreateInstance(command), data, out _));
             Document document = VelbeNexJobs.Doc(data);
             Assert.Empty(VelbeNexJobs.All<DetailCurve>(document));
+            Assert.Single(VelbeNexJobs.All<TextNote>(document));
             Assert.Contains(VelbeNexJobs.All<FilledRegion>(document), r => VelbeNexJobs.Area(r) == 12.0);
         }
 
@@ -459,11 +474,13 @@ namespace WelviVio.Tests
         }
 
         [Fact]
-        public void SharedParameterEditorTestStopsWithoutItsSharedParameterFile()
+        public void SharedParameterEditorTestAddsNothingWithoutItsSharedParameterFile()
         {
-            // The command's fixed path D:\TestCache\temp names no file here, so no definition file opens.
+            // The command's fixed path D:\TestCache\temp names no file here, so no definition file opens:
+            // nothing is bound, and the user's shared-parameter file setting is put back.
             ExternalCommandData data = VelbeNexJobs.Open("velbenex-room.xml");
-            Assert.Throws<NullReferenceException>(() => VelbeNexJobs.Run(new SharedParameterEditorTest(), data, out _));
+            Assert.Equal(Result.Succeeded, VelbeNexJobs.Run(new SharedParameterEditorTest(), data, out _));
+            Assert.Equal(string.Empty, data.Application.Application.SharedParametersFilename);
             Wall wall = (Wall)VelbeNexJobs.Doc(data).GetElement(new ElementId(121));
             Assert.Empty(wall.GetParameters("YHPara01"));
         }
