@@ -56,13 +56,13 @@ namespace TableTools.Forms
 			this.totalTechParams = categoryInfos;
 
 			this.templateType = templateType;
+			this.subject = subjectType;
 			// A template path that does not exist on disk is replaced by the default template for
 			// the subject.
 			if (File.Exists(templatePath))
 				this.templatePath = templatePath;
 			else
 				this.templatePath = GetTemplatePath();
-			this.subject = subjectType;
 			this.currentTemplateDirPath = GetTemplateDirPath();
 
 			// InitializeComponent must run before Init, because Init fills the grid it creates.
