@@ -306,13 +306,14 @@ namespace TableTools.Forms
                 else//匹配项,基础匹配
                 {
                     // i is always j + 1, so column j defaults to the j-th property; for example,
-                    // the third column gets properties[2]. This requires no more columns than
-                    // m_properties.Count + 1, the last column getting the empty choice.
-                    valueMapping.Value = properties[i - 1];
+                    // the third column gets properties[2]. Columns beyond m_properties.Count
+                    // get the empty choice.
+                    var defaultIndex = Math.Min(i - 1, properties.Count - 1);
+                    valueMapping.Value = properties[defaultIndex];
                     // The default is written back into the header, so it is saved on close even if
                     // the user never edits it.
                     m_tableHeads[m_selectIndex].GetEffectiveRow()[j].Key =
-                        new TableHeadCellKey(properties[i - 1]);
+                        new TableHeadCellKey(properties[defaultIndex]);
                 }
 
                 rowValue.Cells.Add(valueMapping);//第二列是表头匹配值
