@@ -318,5 +318,23 @@ namespace WelviVio.Tests
             Assert.Null(Record.Exception(() => analyser.SetWidthHeight(Enumerable.Repeat(10.0, 27).ToList(), new List<double>())));
             analyser.Close();
         }
+
+        [Fact]
+        public void AStoredManualWidthSettingIsKeptWhenTheFormIsSaved()
+        {
+            var cmdData = new ExternalCommandData(new UIApplication(ModelFile.Load(Model)));
+            string style = Path.Combine(Path.GetDirectoryName(StartTests.BinDir), "Resource", "TableRes", "table_门窗明细表.TTS");
+            string file = Path.Combine(Path.GetTempPath(), "tabletools-" + Guid.NewGuid().ToString("N") + ".TTS");
+            var creator = new GraphPaperDirectoryCreator(cmdData);
+            TableInfos infos = creator.ReadTableSetting(style);
+            infos.AutoCellsSize = false;
+            creator.WriteTableSetting(infos, file);
+            string message = "";
+            using (var form = new TableTools.Forms.TableCommonForm(cmdData, file, style, "门窗明细表", "门窗明细表", new List<string>(), new Dictionary<string, string>()))
+                Assert.True(form.SaveData(ref message));
+            // The form opened on automatic widths and saved them over the manual setting.
+            Assert.False(creator.ReadTableSetting(file).AutoCellsSize);
+            File.Delete(file);
+        }
     }
 }

@@ -306,6 +306,10 @@ namespace TableTools.Forms
                 this.cbx_GDTable.Checked = false;
                 this.cbx_CreateNew.Checked = true;
             }
+            if (!this.theTableInfos.AutoCellsSize)
+            {
+                this.rbt_RBT2.Checked = true;
+            }
 
             Autodesk.Revit.DB.FilteredElementCollector collector = new Autodesk.Revit.DB.FilteredElementCollector(this.cmdData.Application.ActiveUIDocument.Document);
             collector.OfClass(typeof(Autodesk.Revit.DB.TextNoteType));
