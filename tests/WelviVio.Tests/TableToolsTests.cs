@@ -336,5 +336,23 @@ namespace WelviVio.Tests
             Assert.False(creator.ReadTableSetting(file).AutoCellsSize);
             File.Delete(file);
         }
+
+        [Fact]
+        public void TheMappingOfASecondSheetKeepsTheFirstSheetsOfTheSameWorkbook()
+        {
+            string source = "tabletools-" + Guid.NewGuid().ToString("N") + ".xlsx";
+            // A stored mapping file (a new one is not written: its XML declaration is set with a doubled version).
+            string stored = WelviVio.LIB.Product.WorkingLocation + @"\TableHeadColumnMapping.xml";
+            if (!File.Exists(stored)) File.WriteAllText(stored, "<TableColumnMapping/>");
+            foreach (int sheet in new[] { 0, 1 })
+            {
+                var scheme = new TableTools.Forms.HeadColumnMappingScheme(source, sheet);
+                scheme.AddMappingItem(new KeyValuePair<string, string>("类型", "Sheet" + sheet));
+                Assert.True(TableTools.Forms.TableHeadColumnMappingStorage.WriteColumnMappingInfo(scheme));
+            }
+            var first = new TableTools.Forms.HeadColumnMappingScheme(source, 0);
+            Assert.True(TableTools.Forms.TableHeadColumnMappingStorage.ReadColumnMappingInfo(ref first));
+            Assert.Equal("Sheet0", first.MappingInfo.Single().Value);
+        }
     }
 }

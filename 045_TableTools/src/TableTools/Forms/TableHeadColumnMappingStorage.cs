@@ -116,17 +116,21 @@ namespace TableTools.Forms
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void InnerWriteColumnMappingInfoWithRootNode( XmlDocument doc, XmlNode rootNode, HeadColumnMappingScheme scheme )
         {
-            // Any existing scheme element for this source is removed together with all its sheets.
-            // Writing sheet 1 therefore drops a stored sheet 0 for the same source, and only one
-            // sheet per source survives.
+            // An existing scheme element for this source is kept, and only the element of this
+            // sheet is replaced, so stored sheets of the same source survive.
             XmlNode schemeNode = InnerFindNodeWithSchemeName( rootNode, scheme.SourceName );
             if( schemeNode != null )
             {
-                rootNode.RemoveChild( schemeNode );
+                XmlNode oldSheetNode = schemeNode.SelectSingleNode( "Sheet" + scheme.SheetIndex.ToString() );
+                if( oldSheetNode != null )
+                    schemeNode.RemoveChild( oldSheetNode );
             }
-            schemeNode = doc.CreateElement( "", "ColumnMappingScheme", "" );
-            ((XmlElement)schemeNode).SetAttribute( "Name", scheme.SourceName );
-            rootNode.AppendChild( schemeNode );
+            else
+            {
+                schemeNode = doc.CreateElement( "", "ColumnMappingScheme", "" );
+                ((XmlElement)schemeNode).SetAttribute( "Name", scheme.SourceName );
+                rootNode.AppendChild( schemeNode );
+            }
 
             XmlNode sheetIndexNode = doc.CreateElement( "", "Sheet" + scheme.SheetIndex.ToString(), "" );
             schemeNode.AppendChild( sheetIndexNode );
