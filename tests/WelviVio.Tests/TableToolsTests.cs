@@ -354,5 +354,32 @@ namespace WelviVio.Tests
             Assert.True(TableTools.Forms.TableHeadColumnMappingStorage.ReadColumnMappingInfo(ref first));
             Assert.Equal("Sheet0", first.MappingInfo.Single().Value);
         }
+
+        [Fact]
+        public void TheMaterialProgrammesStayOpenAfterEditAndEscapeCancelsThem()
+        {
+            var data = new ExternalCommandData(new UIApplication(ModelFile.Load(Model)));
+            string afterEdit = null, afterEscape = null, message = string.Empty;
+            using (var timer = new System.Windows.Forms.Timer { Interval = 200 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    var form = System.Windows.Forms.Application.OpenForms.OfType<TableTools.Forms.TestMaterialInterfaceForm>().FirstOrDefault(f => f.Visible);
+                    if (form == null || afterEdit != null) return;
+                    ((System.Windows.Forms.Button)form.Controls.Find("EditProgramBtn", true).Single()).PerformClick();
+                    afterEdit = form.DialogResult.ToString();
+                    // Escape pressed in the list: the edit ran and the dialog closed as cancelled.
+                    System.Windows.Forms.Control list = form.Controls.Find("ProgramNameList", true).Single();
+                    var key = System.Windows.Forms.Message.Create(list.Handle, 0x100, (IntPtr)System.Windows.Forms.Keys.Escape, IntPtr.Zero);
+                    list.PreProcessMessage(ref key);
+                    afterEscape = form.DialogResult.ToString();
+                    form.Close();
+                };
+                timer.Start();
+                Assert.Equal(Result.Cancelled, new CmdTestDrawingMaterialTable().Execute(data, ref message, new ElementSet()));
+            }
+            Assert.Equal("None", afterEdit);
+            Assert.Equal("Cancel", afterEscape);
+        }
     }
 }

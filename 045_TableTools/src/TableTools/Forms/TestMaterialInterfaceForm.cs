@@ -155,6 +155,18 @@ namespace TableTools.Forms
             m_TheTableInfos = Sample_HandleTablesFromLinks(paths, combinations, filters);
         }
 
+        // Escape cancels the dialog without running a button's handler.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override bool ProcessDialogKey(Keys keyData)
+        {
+            if (keyData == Keys.Escape)
+            {
+                DialogResult = DialogResult.Cancel;
+                return true;
+            }
+            return base.ProcessDialogKey(keyData);
+        }
+
         // 模拟数据处理
         [MethodImpl(MethodImplOptions.NoInlining)]
         private ImportMaterialTableInfos Sample_HandleTablesFromLinks(List<string> linkPath, List<CombinationOfAttributes> combinationModeList, List<MaterialProgramInfos.FilterType> filterModeList)
@@ -267,7 +279,7 @@ namespace TableTools.Forms
             this.AddProgramBtn.UseVisualStyleBackColor = true;
             this.AddProgramBtn.Click += new System.EventHandler(this.AddProgramBtn_Click);
             // EditProgramBtn
-            this.EditProgramBtn.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.EditProgramBtn.DialogResult = System.Windows.Forms.DialogResult.None;
             this.EditProgramBtn.Location = new System.Drawing.Point(337, 50);
             this.EditProgramBtn.Name = "EditProgramBtn";
             this.EditProgramBtn.Size = new System.Drawing.Size(75, 23);
@@ -304,7 +316,7 @@ namespace TableTools.Forms
             // TestMaterialInterfaceForm
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.CancelButton = this.EditProgramBtn;
+            this.CancelButton = null;
             this.ClientSize = new System.Drawing.Size(424, 211);
             this.Controls.Add(this.Reading1Btn);
             this.Controls.Add(this.OKBtn);
