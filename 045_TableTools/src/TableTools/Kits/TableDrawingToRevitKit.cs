@@ -1228,7 +1228,14 @@ namespace TableTools.Kits
                 }
 
                 //设置组的名称
-                tempgroup.GroupType.Name = TableTools_Global.GROUPTYPE_TABLE_PREFIX;
+                try
+                {
+                    tempgroup.GroupType.Name = TableTools_Global.GROUPTYPE_TABLE_PREFIX;
+                }
+                catch (Autodesk.Revit.Exceptions.ArgumentException)
+                {
+                    //名称已被使用时保留默认名称
+                }
 
                 return tempgroup;
             }
