@@ -805,9 +805,9 @@ namespace TableTools.Utilities
                         if (secondPos - firstPos == 1)
                         {
                             // firstPos and secondPos are positions in removeIndexList, not node
-                            // indexes; they are used here as node indexes directly.
-                            XYZ firstPoint = nodeList[firstPos].Position;
-                            XYZ secondPoint = nodeList[secondPos].Position;
+                            // indexes; the node indexes are firstIndex and secondIndex.
+                            XYZ firstPoint = nodeList[firstIndex].Position;
+                            XYZ secondPoint = nodeList[secondIndex].Position;
                             RemoveEdgeOnNodes(firstPoint, secondPoint, ref nodeList);
                             RemoveEdgeOnNodes(secondPoint, firstPoint, ref nodeList);
                         }
