@@ -780,13 +780,12 @@ namespace TopologySearch
                     if (IsOverlapCurve(curve, referenceLoop[i]))
                     {
                         matchIndex = i;
+                        Curve reversedCurve = null;
+                        if (!IsSameDirection(curve, referenceLoop[i], ref reversedCurve))
+                        {
+                            adjustedCurve = reversedCurve;
+                        }
                         break;
-                    }
-
-                    Curve reversedCurve = null;
-                    if (!IsSameDirection(curve, referenceLoop[i], ref reversedCurve))
-                    {
-                        adjustedCurve = reversedCurve;
                     }
                 }
 
@@ -1096,7 +1095,7 @@ namespace TopologySearch
                             }
                             catch (System.Exception)
                             {
-                                i--;
+                                continue;
                             }
                         }
                     }
