@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 namespace FailureHandling
 {
     /// <summary>
-    /// Deleting every message assumes all of them are warnings; Continue then lets the transaction
+    /// Only messages that are warnings are deleted; Continue then lets the transaction
     /// commit.
     /// </summary>
     class FailureWarningSuppressor:IFailuresPreprocessor
@@ -17,7 +17,8 @@ namespace FailureHandling
             IList<FailureMessageAccessor> failMessAccessors = failuresAccessor.GetFailureMessages();
             foreach (FailureMessageAccessor failMessAccessor in failMessAccessors)
             {
-                failuresAccessor.DeleteWarning(failMessAccessor);
+                if (failMessAccessor.GetSeverity() == FailureSeverity.Warning)
+                    failuresAccessor.DeleteWarning(failMessAccessor);
             }
             return FailureProcessingResult.Continue;
         }             

@@ -75,8 +75,8 @@ namespace Transfer.CrossDocument
                 }
 
                 failureHandlingOptions = trans.GetFailureHandlingOptions();
-                // The preprocessor removes every failure message, so overlap or join warnings
-                // raised by the copied elements do not stop the commit or prompt the user.
+                // The preprocessor removes every warning, so overlap or join warnings raised by
+                // the copied elements do not stop the commit or prompt the user.
                 failureHandlingOptions.SetFailuresPreprocessor(new FailureWarningSuppressor());
                 trans.Commit(failureHandlingOptions);
             }
