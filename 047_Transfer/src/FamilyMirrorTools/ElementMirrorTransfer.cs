@@ -293,7 +293,7 @@ namespace FamilyMirrorTools
                         // NewFamilyInstance then throws, which ends here as Failed.
                         Reference refer = FindHostFace(host, point, hand);
 
-                        Autodesk.Revit.DB.XYZ handDirection = srcInst.HandOrientation;
+                        Autodesk.Revit.DB.XYZ handDirection = TransformDirection(srcInst.HandOrientation);
                         WelviVio.Revit.UnifiedModified.ActivateFamilySymbol(operationType);
                         copiedFamily = m_commandData.Application.ActiveUIDocument.Document.Create.NewFamilyInstance(refer, point, handDirection, operationType);
                     }
@@ -454,8 +454,8 @@ namespace FamilyMirrorTools
             }
             Autodesk.Revit.DB.XYZ point = (loc as LocationPoint).Point;
             Autodesk.Revit.DB.XYZ hostPoint = returntemp(point);
-            Autodesk.Revit.DB.XYZ handOrFacing = null;
-            // handOrFacing starts null and FindNearestPointElement only adds an offset to it, so
+            Autodesk.Revit.DB.XYZ handOrFacing = Autodesk.Revit.DB.XYZ.Zero;
+            // handOrFacing starts at zero and FindNearestPointElement only adds an offset to it, so
             // its value is not used here; only the returned element matters.
             Element host = FindNearestPointElement(tagged.GetType(), hostPoint, ref handOrFacing);
             if (host == null)
