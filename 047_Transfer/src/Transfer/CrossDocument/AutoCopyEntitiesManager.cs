@@ -106,6 +106,10 @@ namespace Transfer.CrossDocument
                 // With the first-element check above, later ids that are not walls give a null
                 // here.
                 Wall wall = doc.GetElement(id) as Wall;               
+                if (wall == null)
+                {
+                    continue;
+                }
                 if (!isCopyWindow)
                 {
                     deleteElementIds.AddRange(GetComponentsInWall(doc, wall, typeof(FamilyInstance),BuiltInCategory.OST_Windows));
