@@ -289,8 +289,8 @@ namespace Transfer.CrossDocument
                     // Each node is cloned so that ExpanTreeNode can set icons and collect leaves
                     // on this form's own tree.
                     TreeNode n = item.Clone() as TreeNode;
-                    ExpanTreeNode(n);
                     treeView1.Nodes.Add(n);
+                    ExpanTreeNode(n);
                 }
 
                 this.treeView1.ExpandAll();
@@ -380,6 +380,7 @@ namespace Transfer.CrossDocument
                     // takes its place.
                     ctl.Dispose();
                     ctl = null;
+                    panel.Child = null;
                 }
                 return;
             }
@@ -422,6 +423,7 @@ namespace Transfer.CrossDocument
                 {
                     ctl.Dispose();
                     ctl = null;
+                    panel.Child = null;
                 }
                 return;
             }
@@ -430,6 +432,7 @@ namespace Transfer.CrossDocument
             if (ctl != null)
             {
                 ctl.Dispose();
+                panel.Child = null;
             }
             
             try
@@ -588,8 +591,8 @@ namespace Transfer.CrossDocument
                 return;
             }
 
-            // A count of 1 means the combo box holds only the "open other" entry.
-            if (!radioButton_room.Checked && comboBox.Items.Count == 1)
+            // No real document is chosen when nothing is selected or the "open other" entry is selected.
+            if (!radioButton_room.Checked && (comboBox.SelectedIndex < 0 || comboBox.SelectedIndex >= comboBox.Items.Count - 1))
             {
 
                 System.Windows.Forms.MessageBox.Show("选择的标准构件为空，请重新选择。", "注意");
