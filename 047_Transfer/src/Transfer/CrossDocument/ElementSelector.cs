@@ -232,7 +232,8 @@ namespace Transfer.CrossDocument
         /// <summary>
         /// Walks outward from thisConnector: connectors at the same origin as the entry point are
         /// skipped so the walk does not turn back the way it came, and every owner found through
-        /// AllRefs is added to relatedIdList and then walked from its own connector.
+        /// AllRefs that is not yet in relatedIdList is added to it and then walked from its own
+        /// connector.
         /// </summary>
         private void FindOtherConnector(CableTrayConduitBase curve, Connector thisConnector, ref List<ElementId> elementIdList, ref List<ElementId> unHostedParasticElementIdList, ref List<ElementId> relatedIdList)
         {
@@ -253,6 +254,9 @@ namespace Transfer.CrossDocument
                     // AllRefs can list a connector owned by the curve itself; skipping it keeps
                     // the curve from being added to its own group.
                     if (otherInstance.Id.IntegerValue == curve.Id.IntegerValue)
+                        continue;
+
+                    if (relatedIdList.Exists(aId => aId.IntegerValue == otherInstance.Id.IntegerValue))
                         continue;
 
                     relatedIdList.Add(otherInstance.Id);
@@ -299,6 +303,9 @@ namespace Transfer.CrossDocument
                     Element otherInstance = con.Owner;
 
                     if (otherInstance.Id.IntegerValue == family.Id.IntegerValue)
+                        continue;
+
+                    if (relatedIdList.Exists(aId => aId.IntegerValue == otherInstance.Id.IntegerValue))
                         continue;
 
                     relatedIdList.Add(otherInstance.Id);
