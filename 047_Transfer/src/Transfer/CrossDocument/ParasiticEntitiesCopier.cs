@@ -185,9 +185,10 @@ namespace Transfer.CrossDocument
             familyDoc.SaveAs(fileName, option);
             familyDoc.Close(false);
             //如果族样板并未存在于当前项目中，则仍然找不到
+            Transaction tr = null;
             try
             {
-                Transaction tr = new Transaction(m_targetDocument);
+                tr = new Transaction(m_targetDocument);
                 tr.Start("Load Family");
                 // Loading happens in its own committed transaction, before the placement
                 // transaction starts. The temp file is deleted whether or not the load succeeds.
@@ -197,6 +198,10 @@ namespace Transfer.CrossDocument
             catch (Exception ex)
             {
                 ex.ToString();
+                if (tr != null && tr.HasStarted() && !tr.HasEnded())
+                {
+                    tr.RollBack();
+                }
                 File.Delete(fileName);
                 return loadedFamily;
             }
