@@ -88,6 +88,15 @@ namespace Transfer.CrossDocument
                     pts.Add(endPoints);
                 }
                 newWire = HyRevitUtils.CreateWire(m_doc, newType, m_doc.ActiveView, ent.WiringType, pts, null, null);
+                // Conductor counts and parameters are set inside the transaction opened here.
+                if (null != newWire)
+                {
+                    newWire.GroundConductorNum = ent.GroundConductorNum;
+                    newWire.HotConductorNum = ent.HotConductorNum;
+                    newWire.NeutralConductorNum = ent.NeutralConductorNum;
+
+                    ParameterCopier.CopyParameters(ent, ref newWire);
+                }
             }
             catch (Exception e)
             {
@@ -103,14 +112,6 @@ namespace Transfer.CrossDocument
             {
                 return;
             }
-
-            // Conductor counts and parameters are set after the commit, so these writes happen
-            // outside the transaction opened here.
-            newWire.GroundConductorNum = ent.GroundConductorNum;
-            newWire.HotConductorNum = ent.HotConductorNum;
-            newWire.NeutralConductorNum = ent.NeutralConductorNum;
-
-            ParameterCopier.CopyParameters(ent, ref newWire);
 
         }
 
@@ -129,11 +130,12 @@ namespace Transfer.CrossDocument
                 double radius = 0;
                 Geometry.GetRadiusWithBulge(startPoint, endPoint, fci.Bulge, ref radius);
                 XYZ midpoint = Geometry.CalculatMidPoint(startPoint, endPoint);
-                // This point lies on the arc, straight out from the center through the chord
-                // midpoint. For example, with center (0,0), ends (1,0) and (0,1) and radius 1, the
-                // chord midpoint (0.5,0.5) becomes (0.707,0.707).
-                XYZ normal=(midpoint - center).Normalize() * radius;
-                midpoint = center + normal;
+                // This point lies on the arc, offset from the chord midpoint by the sagitta given by
+                // the bulge. For example, with ends (1,0) and (0,1) and radius 1, the chord
+                // midpoint (0.5,0.5) becomes (0.707,0.707).
+                XYZ chord = endPoint - startPoint;
+                XYZ normal = chord.CrossProduct(XYZ.BasisZ).Normalize() * (fci.Bulge * chord.GetLength() / 2);
+                midpoint = midpoint + normal;
                 newCurve = m_cmdData.Application.ActiveUIDocument.Document.CreatHYArc(startPoint, endPoint, midpoint);
             }
             else
