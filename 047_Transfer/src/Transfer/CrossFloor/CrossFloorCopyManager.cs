@@ -63,6 +63,7 @@ namespace Transfer.CrossFloor
 					return Autodesk.Revit.UI.Result.Failed;
 				}
 				this.selectionSetManager.WriteInfoToFile();
+				this.converterData = new ClassificationBatchConverterData(this.currentDoc);
 				if (!this.ClassifyElements(selectedElList, ref message))
 				{
 					return Autodesk.Revit.UI.Result.Failed;
