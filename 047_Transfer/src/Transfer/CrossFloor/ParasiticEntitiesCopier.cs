@@ -408,7 +408,7 @@ namespace Transfer.CrossFloor
 								// The normal is sampled at a UV built from the origin's X and Y;
 								// this face only counts if it points straight up and the line
 								// meets it.
-								if (planarFace.ComputeNormal(new UV(planarFace.Origin.X, planarFace.Origin.Y)).IsAlmostEqualTo(XYZ.BasisZ) && planarFace.Intersect(line, out intersectionResultArray) == SetComparisonResult.Subset)
+								if (planarFace.ComputeNormal(new UV(planarFace.Origin.X, planarFace.Origin.Y)).IsAlmostEqualTo(XYZ.BasisZ) && planarFace.Intersect(line, out intersectionResultArray) == SetComparisonResult.Overlap)
 								{
 									return element;
 								}
