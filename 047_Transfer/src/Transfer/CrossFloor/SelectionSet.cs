@@ -422,6 +422,13 @@ namespace Transfer.CrossFloor
                         }
                     }
                 }
+
+                if (currDocViewNode == null)
+                {
+                    currDocViewNode = xmlDoc.CreateElement("", "DocView", "");
+                    currDocViewNode.SetAttribute("SetName", m_strCurrDocPathName);
+                    docViewNode.AppendChild(currDocViewNode);
+                }
             }
             else
             {
@@ -438,8 +445,8 @@ namespace Transfer.CrossFloor
                 xmlDoc.AppendChild(docViewDict);
             }
 
-            // This code runs when an existing file has no DocView for this model. In that case
-            // currDocViewNode is still null here, and AppendChild would throw.
+            // When an existing file has no DocView for this model, a new DocView was added above,
+            // so currDocViewNode is never null here.
             XmlElement currViewNode = xmlDoc.CreateElement("", "ViewId", "");
             currViewNode.SetAttribute("Id", m_currViewId.IntegerValue.ToString());
             currDocViewNode.AppendChild(currViewNode);
