@@ -116,14 +116,14 @@ namespace Transfer.SingleFloor
                 return Result.Cancelled;
             }
             // Runs until a target pick is cancelled, so one base frame can be applied to many
-            // targets, each copy in its own transaction. The method only returns Cancelled or
-            // Failed from here.
+            // targets, each copy in its own transaction. Cancelling a target pick ends the command
+            // and keeps the copies already made.
             while (true)
             {
                 Transform tTarget = new Transform(Transform.Identity);
                 if (!GetTransformElement(bByWall, false, ref tTarget))
                 {
-                    return Result.Cancelled;
+                    return Result.Succeeded;
                 }
 
                 // Maps a point from the base frame to the same local position in the target frame.
@@ -484,8 +484,8 @@ namespace Transfer.SingleFloor
             //计算交点
             IntersectionResultArray ira;
             // Both lines are flattened to z = 0 and bounded, so parallel walls or walls whose
-            // bounded lines do not meet give no intersection. The pick then fails and the command
-            // is cancelled.
+            // bounded lines do not meet give no intersection. The pick then fails as a cancelled
+            // pick does.
             SetComparisonResult scr = line1.Intersect(line2, out ira);
 
             if (scr != SetComparisonResult.Overlap)
@@ -504,7 +504,7 @@ namespace Transfer.SingleFloor
 
             // Both walls lie at z = 0, so this cross product is vertical. It is used as BasisZ,
             // and its sign depends on the order in which the two walls are picked.
-            XYZ BasisY = BasisX.CrossProduct(BasisZ);
+            XYZ BasisY = BasisX.CrossProduct(BasisZ).Normalize();
             // BasisY is rebuilt from Z and X so the three axes stay orthogonal even when the walls
             // meet at an angle other than 90 degrees.
             XYZ BasisY2 = BasisY.CrossProduct(BasisX);
