@@ -448,6 +448,7 @@ namespace Transfer.SingleFloor
             catch (Exception ex)
             {
                 string str = ex.Message;
+                MessageBox.Show(str);
             }
         }
     }
