@@ -539,6 +539,25 @@ namespace Transfer.SingleFloor
         }
 
         /// <summary>
+        /// 勾选状态即将改变
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void TypeList_ItemCheck(object sender, ItemCheckEventArgs e)
+        {
+            if (lstSelectionSet.SelectedIndex < 0)
+            {
+                return;
+            }
+            SelectionSet ss = m_SelectionSetManager.SelectionSetList[lstSelectionSet.SelectedIndex];
+            List<SelectionSet.TypeSelectedState> typeSelectedStateList
+                = ss.TypeSelectedStateList;
+            typeSelectedStateList[e.Index].TheChecked = e.NewValue == CheckState.Checked;
+            ss.TypeSelectedStateList = typeSelectedStateList;
+        }
+
+        /// <summary>
         /// 选择集列表绘制项事件
         /// </summary>
         /// <param name="sender"></param>
@@ -720,7 +739,7 @@ namespace Transfer.SingleFloor
             btnUncheckAll.Name = "btnUncheckAll";
             btnUncheckAll.Size = new System.Drawing.Size(60, 23);
             btnUncheckAll.TabIndex = 3;
-            btnUncheckAll.Text = "反选";
+            btnUncheckAll.Text = "全部取消";
             btnUncheckAll.UseVisualStyleBackColor = true;
             btnUncheckAll.Click += new System.EventHandler(this.UncheckAll_Click);
             // 
@@ -744,6 +763,7 @@ namespace Transfer.SingleFloor
             chkTypeList.Size = new System.Drawing.Size(201, 180);
             chkTypeList.TabIndex = 1;
             chkTypeList.SelectedIndexChanged += new System.EventHandler(this.TypeList_SelectedIndexChanged);
+            chkTypeList.ItemCheck += new System.Windows.Forms.ItemCheckEventHandler(this.TypeList_ItemCheck);
             // 
             // grpTransformType
             // 
@@ -764,7 +784,7 @@ namespace Transfer.SingleFloor
             btnInvert.Name = "btnInvert";
             btnInvert.Size = new System.Drawing.Size(60, 23);
             btnInvert.TabIndex = 4;
-            btnInvert.Text = "全部取消";
+            btnInvert.Text = "反选";
             btnInvert.UseVisualStyleBackColor = true;
             btnInvert.Click += new System.EventHandler(this.InvertCheck_Click);
             // 
