@@ -321,29 +321,27 @@ namespace Transfer.SingleFloor
             FilteredElementCollector collector = new FilteredElementCollector(doc);
             IList<Element> eleList = collector.OfClass(eleType).WherePasses(eleCatFilter).ToElements();
 
-            // Matching is by the wall's base level, so every matching insert on that level in the
-            // whole document is collected, not only those hosted by this wall.
-            ElementId wallLevelId = wall.get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT).AsElementId();
+            // Matching is by host element id, so only inserts hosted by this wall are collected.
             foreach (Element e in eleList)
             {
                 ElementId hostId = null;
                 if (e.GetType() == typeof(FamilyInstance))//窗實體
                 {
-                    // Windows and doors are compared by their host's base constraint, so a family
-                    // instance whose host lacks that parameter or has no host is not handled here.
-                    hostId = (e as FamilyInstance).Host.get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT).AsElementId();
+                    // Windows and doors are compared by their host element id; an instance with no
+                    // host never matches.
+                    Element host = (e as FamilyInstance).Host;
+                    hostId = host != null ? host.Id : null;
                 }
                 else if (e.GetType() == typeof(Opening))//窗預設開口 與 門預設開口
                 {
-                    // Openings are compared by host element id against a level id, unlike the
-                    // family instance branch.
+                    // Openings are compared by host element id, like the family instance branch.
                     hostId = (e as Opening).Host.Id;
                 }
                 else
                 {
                     continue;
                 }
-                if (wallLevelId.Equals(hostId))
+                if (wall.Id.Equals(hostId))
                 {
                     idArray.Add(e.Id);
                 }
