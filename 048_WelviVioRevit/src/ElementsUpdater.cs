@@ -71,7 +71,7 @@ namespace WelviVio.Revit
                     {
                         FailedString = "文档标题不匹配";
                         flag = false;
-                        break;
+                        return false;
                     }
                 }
 
@@ -91,7 +91,7 @@ namespace WelviVio.Revit
                 {
                     if (transaction.HasStarted())
                     {
-                        // Also reached after a break or an exception, so a transaction that never
+                        // Also reached after an early return or an exception, so a transaction that never
                         // committed is always rolled back and the run reported as failed.
                         if (transaction.GetStatus() != TransactionStatus.Committed)
                         {
