@@ -60,7 +60,7 @@ namespace WelviVio.Revit
                 // Regenerating before the commit lets the model recompute geometry that depends on
                 // the changed sizes.
                 document.Regenerate();
-                isSuccess = trans.Commit() == TransactionStatus.Committed;
+                isSuccess = isSuccess && trans.Commit() == TransactionStatus.Committed;
             }
             catch (System.Exception ex)
             {
