@@ -69,9 +69,9 @@ namespace WelviVio.Revit
                 // Regenerate before the first commit so the new sizes propagate through connected
                 // elements before the ducts are moved in the second transaction.
                 document.Regenerate();
-                // The result of the first commit replaces the accumulated flag, so a per-element
-                // failure is reported as success whenever the transaction itself commits.
-                flag = ts.Commit() == TransactionStatus.Committed;
+                // The result of the first commit is combined with the accumulated flag, so a
+                // per-element failure is still reported when the transaction itself commits.
+                flag &= ts.Commit() == TransactionStatus.Committed;
                 
                 // The same Transaction object is reused for a second transaction; ducts are moved
                 // only after the resized geometry has been committed.
