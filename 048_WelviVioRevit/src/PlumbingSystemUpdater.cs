@@ -21,9 +21,9 @@ namespace WelviVio.Revit
         { }
         protected override bool Update(string docTitle)
         {
-            // Starts false, so the &= from UpdatePipe can never set it; only the commit result
-            // below sets it true.
-            bool flag = false;
+            // Starts true; each pipe update, a title mismatch and the commit result below can
+            // only clear it.
+            bool flag = true;
 
             // 处理喷头数据
             List<HYUpdateElementInfo> sprinklerList = new List<HYUpdateElementInfo>();
@@ -68,7 +68,7 @@ namespace WelviVio.Revit
                 }
 
                 document.Regenerate();
-                flag = transaction.Commit() == TransactionStatus.Committed;
+                flag &= transaction.Commit() == TransactionStatus.Committed;
 
                 // 写喷头数据
                 foreach (HYUpdateElementInfo info in sprinklerList)
