@@ -89,8 +89,9 @@ namespace WelviVio.Revit
             }
             else
             {
-                // The failure message reads FailedString from updateOperation.
-                BelbeTec.Error(string.Format("更新族时，{0}的尺寸发生错误！", this.updateOperation.FailedString));
+                // The failure message reads FailedString from updateOperation; with none set (nothing here
+                // sets it) the reason is left empty.
+                BelbeTec.Error(string.Format("更新族时，{0}的尺寸发生错误！", this.updateOperation != null ? (object)this.updateOperation.FailedString : string.Empty));
             }
             this.Close();
         }
