@@ -67,7 +67,13 @@ namespace Autodesk.Revit.DB
 
 		public IList<FailureMessageAccessor> GetFailureMessages() => new List<FailureMessageAccessor>(messages);
 		public string GetTransactionName() => transactionName;
-		public void DeleteWarning(FailureMessageAccessor failure) { if (failure.GetSeverity() == FailureSeverity.Warning) messages.Remove(failure); }
+		/// <summary>As Revit: a failure that is not a warning cannot be deleted (ArgumentException).</summary>
+		public void DeleteWarning(FailureMessageAccessor failure)
+		{
+			if (failure.GetSeverity() != FailureSeverity.Warning)
+				throw new Autodesk.Revit.Exceptions.ArgumentException("failure is not a warning.");
+			messages.Remove(failure);
+		}
 		public void DeleteAllWarnings() => messages.RemoveAll(message => message.GetSeverity() == FailureSeverity.Warning);
 		public void ResolveFailure(FailureMessageAccessor failure) => messages.Remove(failure);
 	}
