@@ -47,7 +47,8 @@ namespace WelviVio.Revit.MEP.Opening
                 {
                     // The warnings are deleted before the result is set, so Revit does not show
                     // them to the user during the rollback.
-                    failuresAccessor.DeleteWarning(failureMessage);
+                    if (failureMessage.GetSeverity() == FailureSeverity.Warning)
+                        failuresAccessor.DeleteWarning(failureMessage);
                 }
                 args.SetProcessingResult(FailureProcessingResult.ProceedWithRollBack);
             }
