@@ -73,7 +73,8 @@ namespace TableTools
             {
                 foreach (FailureMessageAccessor item in failList)
                 {
-                    Failures.DeleteWarning(item);
+                    if (item.GetSeverity() == FailureSeverity.Warning)
+                        Failures.DeleteWarning(item);
                 }
                 // ProceedWithCommit is needed after deleting the warnings so Revit commits without
                 // showing them.
@@ -159,7 +160,8 @@ namespace TableTools
             {
                 foreach (FailureMessageAccessor item in failList)
                 {
-                    Failures.DeleteWarning(item);
+                    if (item.GetSeverity() == FailureSeverity.Warning)
+                        Failures.DeleteWarning(item);
                 }
                 data.SetProcessingResult(FailureProcessingResult.ProceedWithCommit);
             }
@@ -212,7 +214,8 @@ namespace TableTools
             {
                 foreach (FailureMessageAccessor item in failList)
                 {
-                    failures.DeleteWarning(item);
+                    if (item.GetSeverity() == FailureSeverity.Warning)
+                        failures.DeleteWarning(item);
                 }
 
                 data.SetProcessingResult(FailureProcessingResult.ProceedWithCommit);
