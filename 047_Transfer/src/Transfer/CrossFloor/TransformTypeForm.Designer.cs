@@ -71,6 +71,7 @@ namespace Transfer.CrossFloor
             this.checkedListBoxTypes.Size = new System.Drawing.Size(201, 180);
             this.checkedListBoxTypes.TabIndex = 1;
             this.checkedListBoxTypes.SelectedIndexChanged += new System.EventHandler(this.checkedListBoxTypes_SelectedIndexChanged);
+            this.checkedListBoxTypes.ItemCheck += new System.Windows.Forms.ItemCheckEventHandler(this.checkedListBoxTypes_ItemCheck);
             // 
             // groupBoxTypes
             // 

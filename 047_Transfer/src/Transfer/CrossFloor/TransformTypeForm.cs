@@ -516,6 +516,21 @@ namespace Transfer.CrossFloor
             this.Documment_SelectionChanged(null, null);
         }
 
+        //勾选状态即将改变
+        private void checkedListBoxTypes_ItemCheck(object sender, ItemCheckEventArgs e)
+        {
+            //选中项不存在
+            if (this.listBoxSets.SelectedIndex < 0)
+            {
+                return;
+            }
+
+            //选择集
+            SelectionSet selectionSet = this.m_selectionSetList.SelectionSetList[this.listBoxSets.SelectedIndex];
+            //类型状态
+            selectionSet.TypeSelectedStateList[e.Index].TheChecked = e.NewValue == CheckState.Checked;
+        }
+
         //选择列表绘制
         private void listBoxSets_DrawItem(object sender, DrawItemEventArgs e)
         {
