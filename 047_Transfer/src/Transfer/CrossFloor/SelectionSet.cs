@@ -462,7 +462,7 @@ namespace Transfer.CrossFloor
                 if (System.IO.File.Exists(m_ProFilePathName))
                 {
                     // The file is saved Hidden, so clear that flag first. Saving over a hidden
-                    // file can fail, and then the catch below would swallow the error silently.
+                    // file can fail, and then the catch below would only show the error.
                     System.IO.File.SetAttributes(m_ProFilePathName, System.IO.FileAttributes.Normal);
                 }
                 xmlDoc.Save(m_ProFilePathName);
@@ -473,6 +473,7 @@ namespace Transfer.CrossFloor
             catch (Exception exc)
             {
                 string error = exc.Message;
+                System.Windows.Forms.MessageBox.Show(error);
             }
         }
         #endregion our operation
