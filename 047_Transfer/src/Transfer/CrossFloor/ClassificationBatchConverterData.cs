@@ -304,8 +304,9 @@ namespace Transfer.CrossFloor
                         Connector refs_Connector = refs_ConnectorSetIterator.Current as Connector;
                         Element refs_Element = refs_Connector.Owner;
                         // AllRefs can list connectors owned by this same element, so those are
-                        // skipped by comparing integer ids.
-                        if (refs_Element.Id.IntegerValue != cableTray_Conduit.Id.IntegerValue)
+                        // skipped by comparing integer ids, and so are elements already in the
+                        // group, so a ring of trays and fittings is walked once.
+                        if (refs_Element.Id.IntegerValue != cableTray_Conduit.Id.IntegerValue && !generalFamilyInstancesId.Exists(aId => aId.IntegerValue == refs_Element.Id.IntegerValue))
                         {
                             // Every connected element is recorded in the group before branching,
                             // fittings and segments alike.
@@ -359,8 +360,8 @@ namespace Transfer.CrossFloor
                     {
                         Connector refs_Connector = refs_ConnectorSetIterator.Current as Connector;
                         Element refs_Element = refs_Connector.Owner;
-                        // Self references are skipped by integer id, as in the segment walk.
-                        if (refs_Element.Id.IntegerValue != t_FamilyInstance.Id.IntegerValue)
+                        // Self references and elements already in the group are skipped, as in the segment walk.
+                        if (refs_Element.Id.IntegerValue != t_FamilyInstance.Id.IntegerValue && !generalFamilyInstancesId.Exists(aId => aId.IntegerValue == refs_Element.Id.IntegerValue))
                         {
                             generalFamilyInstancesId.Add(refs_Element.Id);
                             if (refs_Element.GetType() == typeof(Autodesk.Revit.DB.FamilyInstance))
