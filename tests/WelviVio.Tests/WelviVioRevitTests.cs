@@ -105,5 +105,26 @@ namespace WelviVio.Tests
             Connector joined = ((MEPCurve)document.GetElement(new ElementId(102))).ConnectorManager.Connectors.Cast<Connector>().First(c => c.IsConnected && c.AllRefs.Cast<Connector>().Any(r => r.Owner.Id.IntegerValue == 101));
             Assert.Equal(50.0, joined.Radius * 304.8, 6);
         }
+
+        /// <summary>An update file whose second entry is of another document: the update fails, and the pipe updaters
+        /// that keep one transaction leave pipe 101 at its 50.</summary>
+        [Theory]
+        [InlineData(typeof(ElementsUpdater), true)]
+        [InlineData(typeof(HVACPipeUpdater), true)]
+        [InlineData(typeof(PlumbingSystemUpdater), false)]
+        [InlineData(typeof(HVACDuctUpdater), false)]
+        public void AnUpdateWithAnEntryOfAnotherDocumentFails(System.Type updaterType, bool rolledBack)
+        {
+            Document document = Open("").Application.ActiveUIDocument.Document;
+            var nodes = new System.Collections.Generic.List<HYUpdateElementInfo>
+            {
+                new HYUpdateElementInfo { DocumentTitle = "Revit", ElementID = 101, PipeDN = 100 },
+                new HYUpdateElementInfo { DocumentTitle = "Other", ElementID = 102, PipeDN = 100 }
+            };
+            var updater = (ElementsUpdater)System.Activator.CreateInstance(updaterType, document, nodes);
+            Assert.False(updater.UpdateElementInfo());
+            if (rolledBack)
+                Assert.Equal(50.0, document.GetElement(new ElementId(101)).get_Parameter(BuiltInParameter.RBS_PIPE_DIAMETER_PARAM).AsDouble() * 304.8, 6);
+        }
     }
 }
