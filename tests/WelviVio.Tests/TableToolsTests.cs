@@ -341,9 +341,6 @@ namespace WelviVio.Tests
         public void TheMappingOfASecondSheetKeepsTheFirstSheetsOfTheSameWorkbook()
         {
             string source = "tabletools-" + Guid.NewGuid().ToString("N") + ".xlsx";
-            // A stored mapping file (a new one is not written: its XML declaration is set with a doubled version).
-            string stored = WelviVio.LIB.Product.WorkingLocation + @"\TableHeadColumnMapping.xml";
-            if (!File.Exists(stored)) File.WriteAllText(stored, "<TableColumnMapping/>");
             foreach (int sheet in new[] { 0, 1 })
             {
                 var scheme = new TableTools.Forms.HeadColumnMappingScheme(source, sheet);

@@ -43,7 +43,7 @@ namespace TableTools.Forms
             if( !File.Exists( programData ) )
             {
                 XmlNode theData = doc.CreateNode( XmlNodeType.XmlDeclaration, "", "" );
-                theData.InnerText += "version=\"1.0\" encoding=\"UTF-8\"";
+                theData.InnerText = "version=\"1.0\" encoding=\"UTF-8\"";
                 doc.AppendChild( theData );
                 rootNode = doc.CreateElement( "", "TableColumnMapping", "" );
                 doc.AppendChild( rootNode );
