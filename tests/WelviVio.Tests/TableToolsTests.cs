@@ -318,5 +318,65 @@ namespace WelviVio.Tests
             Assert.Null(Record.Exception(() => analyser.SetWidthHeight(Enumerable.Repeat(10.0, 27).ToList(), new List<double>())));
             analyser.Close();
         }
+
+        [Fact]
+        public void AStoredManualWidthSettingIsKeptWhenTheFormIsSaved()
+        {
+            var cmdData = new ExternalCommandData(new UIApplication(ModelFile.Load(Model)));
+            string style = Path.Combine(Path.GetDirectoryName(StartTests.BinDir), "Resource", "TableRes", "table_门窗明细表.TTS");
+            string file = Path.Combine(Path.GetTempPath(), "tabletools-" + Guid.NewGuid().ToString("N") + ".TTS");
+            var creator = new GraphPaperDirectoryCreator(cmdData);
+            TableInfos infos = creator.ReadTableSetting(style);
+            infos.AutoCellsSize = false;
+            creator.WriteTableSetting(infos, file);
+            string message = "";
+            using (var form = new TableTools.Forms.TableCommonForm(cmdData, file, style, "门窗明细表", "门窗明细表", new List<string>(), new Dictionary<string, string>()))
+                Assert.True(form.SaveData(ref message));
+            // The form opened on automatic widths and saved them over the manual setting.
+            Assert.False(creator.ReadTableSetting(file).AutoCellsSize);
+            File.Delete(file);
+        }
+
+        [Fact]
+        public void TheMappingOfASecondSheetKeepsTheFirstSheetsOfTheSameWorkbook()
+        {
+            string source = "tabletools-" + Guid.NewGuid().ToString("N") + ".xlsx";
+            foreach (int sheet in new[] { 0, 1 })
+            {
+                var scheme = new TableTools.Forms.HeadColumnMappingScheme(source, sheet);
+                scheme.AddMappingItem(new KeyValuePair<string, string>("类型", "Sheet" + sheet));
+                Assert.True(TableTools.Forms.TableHeadColumnMappingStorage.WriteColumnMappingInfo(scheme));
+            }
+            var first = new TableTools.Forms.HeadColumnMappingScheme(source, 0);
+            Assert.True(TableTools.Forms.TableHeadColumnMappingStorage.ReadColumnMappingInfo(ref first));
+            Assert.Equal("Sheet0", first.MappingInfo.Single().Value);
+        }
+
+        [Fact]
+        public void TheMaterialProgrammesStayOpenAfterEditAndEscapeCancelsThem()
+        {
+            var data = new ExternalCommandData(new UIApplication(ModelFile.Load(Model)));
+            string afterEdit = null, afterEscape = null, message = string.Empty;
+            using (var timer = new System.Windows.Forms.Timer { Interval = 200 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    var form = System.Windows.Forms.Application.OpenForms.OfType<TableTools.Forms.TestMaterialInterfaceForm>().FirstOrDefault(f => f.Visible);
+                    if (form == null || afterEdit != null) return;
+                    ((System.Windows.Forms.Button)form.Controls.Find("EditProgramBtn", true).Single()).PerformClick();
+                    afterEdit = form.DialogResult.ToString();
+                    // Escape pressed in the list: the edit ran and the dialog closed as cancelled.
+                    System.Windows.Forms.Control list = form.Controls.Find("ProgramNameList", true).Single();
+                    var key = System.Windows.Forms.Message.Create(list.Handle, 0x100, (IntPtr)System.Windows.Forms.Keys.Escape, IntPtr.Zero);
+                    list.PreProcessMessage(ref key);
+                    afterEscape = form.DialogResult.ToString();
+                    form.Close();
+                };
+                timer.Start();
+                Assert.Equal(Result.Cancelled, new CmdTestDrawingMaterialTable().Execute(data, ref message, new ElementSet()));
+            }
+            Assert.Equal("None", afterEdit);
+            Assert.Equal("Cancel", afterEscape);
+        }
     }
 }

@@ -75,8 +75,8 @@ namespace Transfer.CrossDocument
                 }
 
                 failureHandlingOptions = trans.GetFailureHandlingOptions();
-                // The preprocessor removes every failure message, so overlap or join warnings
-                // raised by the copied elements do not stop the commit or prompt the user.
+                // The preprocessor removes every warning, so overlap or join warnings raised by
+                // the copied elements do not stop the commit or prompt the user.
                 failureHandlingOptions.SetFailuresPreprocessor(new FailureWarningSuppressor());
                 trans.Commit(failureHandlingOptions);
             }
@@ -106,6 +106,10 @@ namespace Transfer.CrossDocument
                 // With the first-element check above, later ids that are not walls give a null
                 // here.
                 Wall wall = doc.GetElement(id) as Wall;               
+                if (wall == null)
+                {
+                    continue;
+                }
                 if (!isCopyWindow)
                 {
                     deleteElementIds.AddRange(GetComponentsInWall(doc, wall, typeof(FamilyInstance),BuiltInCategory.OST_Windows));

@@ -422,6 +422,13 @@ namespace Transfer.CrossFloor
                         }
                     }
                 }
+
+                if (currDocViewNode == null)
+                {
+                    currDocViewNode = xmlDoc.CreateElement("", "DocView", "");
+                    currDocViewNode.SetAttribute("SetName", m_strCurrDocPathName);
+                    docViewNode.AppendChild(currDocViewNode);
+                }
             }
             else
             {
@@ -438,8 +445,8 @@ namespace Transfer.CrossFloor
                 xmlDoc.AppendChild(docViewDict);
             }
 
-            // This code runs when an existing file has no DocView for this model. In that case
-            // currDocViewNode is still null here, and AppendChild would throw.
+            // When an existing file has no DocView for this model, a new DocView was added above,
+            // so currDocViewNode is never null here.
             XmlElement currViewNode = xmlDoc.CreateElement("", "ViewId", "");
             currViewNode.SetAttribute("Id", m_currViewId.IntegerValue.ToString());
             currDocViewNode.AppendChild(currViewNode);
@@ -455,7 +462,7 @@ namespace Transfer.CrossFloor
                 if (System.IO.File.Exists(m_ProFilePathName))
                 {
                     // The file is saved Hidden, so clear that flag first. Saving over a hidden
-                    // file can fail, and then the catch below would swallow the error silently.
+                    // file can fail, and then the catch below would only show the error.
                     System.IO.File.SetAttributes(m_ProFilePathName, System.IO.FileAttributes.Normal);
                 }
                 xmlDoc.Save(m_ProFilePathName);
@@ -466,6 +473,7 @@ namespace Transfer.CrossFloor
             catch (Exception exc)
             {
                 string error = exc.Message;
+                System.Windows.Forms.MessageBox.Show(error);
             }
         }
         #endregion our operation
