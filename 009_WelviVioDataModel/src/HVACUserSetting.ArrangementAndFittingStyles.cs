@@ -259,7 +259,7 @@ namespace WelviVio.DataModel
         }
 
         /// <summary>
-        /// The alignment and diameter values are written in HVACUserSetting.10.cs.
+        /// The alignment and diameter values are written in HVACUserSetting.PipeAlignmentAndWaterCalculations.cs.
         /// </summary>
         public void WriteHConnRPipeTee(string connStyle)
         {
