@@ -46,7 +46,7 @@ namespace ControlFactories
             }
             else if (packer.UseControl is NumericUpDown)
             {
-                rule = new jwhJvMRS42Ld0L4oJ2.NumericControlHandler(packer, flag);
+                rule = new NumericControls.NumericControlHandler(packer, flag);
             }
             else if (packer.UseControl is TextBox || packer.UseControl is ComboBox || packer.UseControl is UserControl || packer.UseControl is Button)
             {

@@ -3,7 +3,7 @@ using RemindRuleBases;
 using RuleProviders;
 using System.Runtime.CompilerServices;
 
-namespace jwhJvMRS42Ld0L4oJ2
+namespace NumericControls
 {
     /// <summary>
     /// 数值类控件的提醒规则
