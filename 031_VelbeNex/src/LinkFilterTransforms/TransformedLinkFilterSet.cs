@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 
-using f1cpbTleW8rw8gHAc2F;
+using LinkFilterWrappers;
 using VelbeNex.ElementSearchUtility.LinkDocumentSuite;
 using Transforms;
 using TransformUtility = VelbeNex.TransformUtility;

@@ -1,7 +1,7 @@
 using Autodesk.Revit.DB;
 using System.Runtime.CompilerServices;
 
-namespace f1cpbTleW8rw8gHAc2F
+namespace LinkFilterWrappers
 {
     /// <summary>
     /// 要启动的链接对应的过滤器对象

@@ -5,7 +5,7 @@ using System.Runtime.CompilerServices;
 using ZalreNor.Math;
 using TransformedFilters;
 using LinkFilterTransforms;
-using f1cpbTleW8rw8gHAc2F;
+using LinkFilterWrappers;
 using cgaojMlzepiblebaY9Q;
 
 namespace VelbeNex.ElementSearchUtility.LinkDocumentSuite
