@@ -1,7 +1,7 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI.Selection;
 
-namespace bWANNoTM5trcmiv3nn
+namespace WallFilters
 {
     internal class WallSelectionFilter : ISelectionFilter
     {
