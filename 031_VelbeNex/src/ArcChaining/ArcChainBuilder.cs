@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using VelbeNex.CurveUtility;
 
-namespace LKmkiSlWCWrNkn5CFjK
+namespace ArcChaining
 {
     /// <summary>
     /// 将沿同一圆弧的连续点收集起来，最后还原为一段圆弧

@@ -5,7 +5,7 @@ namespace PolygonConversion
     using ZalreNor.Math;
     using VelbeNex.CurveUtility;
     using VelbeNex.RevitTopologySuite;
-    using LKmkiSlWCWrNkn5CFjK;
+    using ArcChaining;
     using System;
     using System.Collections.Generic;
     using System.Linq;
