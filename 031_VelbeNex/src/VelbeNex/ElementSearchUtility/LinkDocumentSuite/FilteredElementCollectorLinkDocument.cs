@@ -6,7 +6,6 @@ using ZalreNor.Math;
 using TransformedFilters;
 using LinkFilterTransforms;
 using LinkFilterWrappers;
-using cgaojMlzepiblebaY9Q;
 
 namespace VelbeNex.ElementSearchUtility.LinkDocumentSuite
 {

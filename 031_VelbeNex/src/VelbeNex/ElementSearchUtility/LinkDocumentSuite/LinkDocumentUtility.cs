@@ -78,7 +78,7 @@ namespace VelbeNex.ElementSearchUtility.LinkDocumentSuite
         /// <param name="bIfSearchLinkContainLink"></param>
         /// <returns></returns>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static List<BaseLinkDocumentResultBean> CollectLinkedResults(Autodesk.Revit.DB.Document inputDocument, object inputValidator, cgaojMlzepiblebaY9Q.CollectElementsCallback packTransform, bool bIfSearchLinkContainLink = false)
+        internal static List<BaseLinkDocumentResultBean> CollectLinkedResults(Autodesk.Revit.DB.Document inputDocument, object inputValidator, CollectElementsCallback packTransform, bool bIfSearchLinkContainLink = false)
         {
             // The search starts at the host document, with no current link instance and an empty
             // chain of enclosing link instances.
@@ -96,7 +96,7 @@ namespace VelbeNex.ElementSearchUtility.LinkDocumentSuite
         /// <param name="bIfSearchLinkContainLink"></param>
         /// <returns>单个文件内的Bean列表</returns>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static List<BaseLinkDocumentResultBean> CollectLinkedResultsRecursive(Autodesk.Revit.DB.Document inputDocument, Autodesk.Revit.DB.RevitLinkInstance useLinkInstance, List<Autodesk.Revit.DB.RevitLinkInstance> laterLinkInstance, object inputValidator, cgaojMlzepiblebaY9Q.CollectElementsCallback packTransform, bool bIfSearchLinkContainLink = false)
+        internal static List<BaseLinkDocumentResultBean> CollectLinkedResultsRecursive(Autodesk.Revit.DB.Document inputDocument, Autodesk.Revit.DB.RevitLinkInstance useLinkInstance, List<Autodesk.Revit.DB.RevitLinkInstance> laterLinkInstance, object inputValidator, CollectElementsCallback packTransform, bool bIfSearchLinkContainLink = false)
         {
             // Stays null unless the validator is a TransformedFilterScope. In that case each link
             // gets its own validator built from the link's inverse transform.
