@@ -12,7 +12,6 @@ using WelviVio.HVAC.PipeAutoConnect.Utils;
 using WelviVio.HVAC.RiserAutoConnectUtils;
 using PipeConnect.ControlLayer;
 using PipeConnectOperation.CableTrayConnect;
-using boEYtpMBvmxnGEpA4A;
 
 namespace WelviVio.HVAC.PipeAutoConnect.Utils
 {
@@ -520,7 +519,7 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
                     HYCableTray<CableTray> tray = null;
                     HYCableTray<CableTray> tray7 = null;
                     // The horizontal branch whose X basis lines up with the riser's X basis is
-                    // passed first to YjwcnB0ykdX8MZFpg1, and the other branch is passed second. If
+                    // passed first to VerticalCableTrayCrossConnector, and the other branch is passed second. If
                     // neither lines up, tray stays null, no cross is made and false is returned.
                     if (transframe1.BasisX.IsAlmostEqualTo(transframe3.BasisX, 0.01) || transframe1.BasisX.IsAlmostEqualTo(-transframe3.BasisX, 0.01))
                     {
@@ -536,7 +535,7 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
                     if (tray != null && tray7 != null)
                     {
                         trayframePoint = trayframe3.GetLineProject(trayframe4.EndXYZ);
-                        var fittingTools = new YjwcnB0ykdX8MZFpg1(doc, trayframe1, tray5, tray, tray7,
+                        var fittingTools = new VerticalCableTrayCrossConnector(doc, trayframe1, tray5, tray, tray7,
                             VerticalCableTrayFittingTypeGroup.VerticalLeftRightCross, trayframePoint);
                         back = fittingTools.T3aTylVkrR();
                     }
@@ -573,11 +572,11 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
                         if (Common.IsVerticalIntersection(trayframe1, parallel2) && trayframe1.IsSamePlan(parallel2.CableTray))
                         {
                             // The horizontal through tray is split where the perpendicular branch
-                            // crosses it. That same point is handed to YjwcnB0ykdX8MZFpg1 as the cross
+                            // crosses it. That same point is handed to VerticalCableTrayCrossConnector as the cross
                             // centre.
                             var trayframePoint = trayframe1.IntersectionPoint(parallel2.CableTray);
                             tray5 = Common.SeparateCableTray(ref trayframe1, trayframe2, trayframePoint);
-                            var directFittingTools = new YjwcnB0ykdX8MZFpg1(doc, parallel1, parallel2, trayframe1,
+                            var directFittingTools = new VerticalCableTrayCrossConnector(doc, parallel1, parallel2, trayframe1,
                                 tray5, VerticalCableTrayFittingTypeGroup.VerticalUpDownCross, trayframePoint);
                             back = directFittingTools.eNTTXLjtYv();
                         }
@@ -597,7 +596,7 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
 
                         trayframePoint = trayframe1.GetLineProject(trayframe3.EndXYZ);
                         tray6 = Common.SeparateCableTray(ref trayframe1, trayframe2, trayframePoint);
-                        var crossTools = new YjwcnB0ykdX8MZFpg1(doc, trayframe3, tray5, trayframe1, tray6, VerticalCableTrayFittingTypeGroup.VerticalCross, trayframePoint);
+                        var crossTools = new VerticalCableTrayCrossConnector(doc, trayframe3, tray5, trayframe1, tray6, VerticalCableTrayFittingTypeGroup.VerticalCross, trayframePoint);
                         back = crossTools.d6WThV9rg8();
                     }
                     else if (trayframe3.IsCableTrayOnLine(trayframe4.CableTray) && trayframe3.IsXYPlan() && trayframe1.IsParallel(trayframe2.CableTray) && trayframe1.IsZAxis())
@@ -614,7 +613,7 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
                         tray5 = Common.SeparateCableTray(ref trayframe1, trayframe2, trayframePoint);
                         trayframePoint = trayframe3.GetLineProject(trayframe1.EndXYZ);
                         tray6 = Common.SeparateCableTray(ref trayframe3, trayframe4, trayframePoint);
-                        var crossTools = new YjwcnB0ykdX8MZFpg1(doc, trayframe1, tray5, trayframe3, tray6, VerticalCableTrayFittingTypeGroup.VerticalCross, trayframePoint);
+                        var crossTools = new VerticalCableTrayCrossConnector(doc, trayframe1, tray5, trayframe3, tray6, VerticalCableTrayFittingTypeGroup.VerticalCross, trayframePoint);
                         back = crossTools.d6WThV9rg8();
                     }
                 }

@@ -9,14 +9,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace boEYtpMBvmxnGEpA4A
+namespace PipeConnectOperation.CableTrayConnect
 {
     /// <summary>
     /// Joins four cable tray ends at one point with a cross fitting. The connectors are read once
     /// in the constructor and re-read after trays are moved, because a moved tray gets new
     /// connector objects.
     /// </summary>
-    internal class YjwcnB0ykdX8MZFpg1
+    internal class VerticalCableTrayCrossConnector
     {
         private Document document;
         private HYCableTray<CableTray> tray1;
@@ -36,7 +36,7 @@ namespace boEYtpMBvmxnGEpA4A
         private Connector farConnector4;
         private FamilyInstance fitting;
 
-        public YjwcnB0ykdX8MZFpg1(Document document, HYCableTray<CableTray> leftTray1, HYCableTray<CableTray> rightTray1, HYCableTray<CableTray> leftTray2, HYCableTray<CableTray> rightTray2, VerticalCableTrayFittingTypeGroup type2, XYZ point)
+        public VerticalCableTrayCrossConnector(Document document, HYCableTray<CableTray> leftTray1, HYCableTray<CableTray> rightTray1, HYCableTray<CableTray> leftTray2, HYCableTray<CableTray> rightTray2, VerticalCableTrayFittingTypeGroup type2, XYZ point)
         {
             // This call runs before any field is set and takes no arguments.
             RuntimeSupport.RuntimeGuard.Initialize();
