@@ -298,11 +298,11 @@ namespace WelviVio.HVAC
                 double distance = Math.Abs(p1.Z - p2.Z) * Math.Cos(dAngle);
 
                 XYZ nd = (s2.Origin - p2).Normalize();
-                XYZ nd_2 = new XYZ(p2.X + distance * nd.X, p2.Y + distance * nd.Y, p2.Z + distance * nd.Z);
+                XYZ middleEnd = new XYZ(p2.X + distance * nd.X, p2.Y + distance * nd.Y, p2.Z + distance * nd.Z);
 
-                middleLocation.Curve = Line.CreateBound(p1, nd_2);
+                middleLocation.Curve = Line.CreateBound(p1, middleEnd);
 
-                MoveNearestEndTo(nd_2, ref second);
+                MoveNearestEndTo(middleEnd, ref second);
 
                 Connector secondStart = GetNearestConnector(middle, p1, out d);
 
@@ -311,11 +311,11 @@ namespace WelviVio.HVAC
                     doc.Create.NewElbowFitting(s1, secondStart);
                 }
 
-                Connector secondStart_2 = GetNearestConnector(middle, nd_2, out d);
+                Connector secondEnd = GetNearestConnector(middle, middleEnd, out d);
 
-                if (secondStart_2 != null)
+                if (secondEnd != null)
                 {
-                    doc.Create.NewElbowFitting(s2, secondStart_2);
+                    doc.Create.NewElbowFitting(s2, secondEnd);
                 }
 
             }
@@ -425,7 +425,7 @@ namespace WelviVio.HVAC
                         // This is the intersection projected to the second run's height. The
                         // second run is trimmed back to this point.
                         XYZ horinormal = new XYZ(normal.X, normal.Y, secMepEndC1.Z);
-                        Line l_1 = Line.CreateBound(secMepEndC1, secMepEndC2);
+                        Line secondRunLine = Line.CreateBound(secMepEndC1, secMepEndC2);
                         double d1 = secMepEndC1.DistanceTo(horinormal);
                         double d2 = secMepEndC2.DistanceTo(horinormal);
 
@@ -569,17 +569,17 @@ namespace WelviVio.HVAC
 
                             LocationCurve plocation = PhMep.Location as LocationCurve;
 
-                            XYZ pe_1 = new XYZ(HoriP2.X, HoriP2.Y, HoriP2.Z);
-                            XYZ pe_2 = new XYZ(pe_1.X, pe_1.Y, pe_1.Z) + hori_nd.Multiply(dLeginLength);
+                            XYZ legStart = new XYZ(HoriP2.X, HoriP2.Y, HoriP2.Z);
+                            XYZ legEnd = new XYZ(legStart.X, legStart.Y, legStart.Z) + hori_nd.Multiply(dLeginLength);
 
-                            plocation.Curve = Line.CreateBound(pe_1, pe_2);
+                            plocation.Curve = Line.CreateBound(legStart, legEnd);
 
                             // The slope start is pushed along by the leg length as well, so the
                             // sloped segment keeps its angle and ends at the far end of the new
                             // horizontal leg.
                             HoriP1 = HoriP1 + hori_nd.Multiply(dLeginLength);
 
-                            XYZ pStart = pe_2;
+                            XYZ pStart = legEnd;
 
                             parentLocation.Curve = Line.CreateBound(HoriP1, pStart);
 
@@ -596,9 +596,9 @@ namespace WelviVio.HVAC
                             }
 
 
-                            double d_1 = 0;
-                            conLeftH = GetNearestConnector(PhMep, pe_1, out d_1);
-                            conRightH = GetNearestConnector(PhMep, pStart, out d_1);
+                            double connectorDistance = 0;
+                            conLeftH = GetNearestConnector(PhMep, legStart, out connectorDistance);
+                            conRightH = GetNearestConnector(PhMep, pStart, out connectorDistance);
                         }
                         // do creat straight mep end
                         double d = 0;

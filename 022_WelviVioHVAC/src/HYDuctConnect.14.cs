@@ -73,28 +73,28 @@ namespace WelviVio.HVAC
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool GetExtend3DMep(List<MEPCurve> lstMepCurve, double dCalcAngle, ref XYZ ptExtend, ref XYZ ptSplit, ref MEPCurve notSplitMep, ref MEPCurve splitMep)
         {
-            HYPiping<MEPCurve> hypMepCurve_0 = new HYPiping<MEPCurve>(lstMepCurve[0]);
-            HYPiping<MEPCurve> hypMepCurve_1 = new HYPiping<MEPCurve>(lstMepCurve[1]);
-            MEPCurve mepCurve_0 = hypMepCurve_0.Piping;
-            MEPCurve mepCurve_1 = hypMepCurve_1.Piping;
-            ObmeMex obmeMex = new ObmeMex((mepCurve_0.Location as LocationCurve).Curve as Line);
-            XYZ ptInter_0 = hypMepCurve_0.GetDefPlaneInterPoint(mepCurve_1);
-            XYZ ptInter_1 = hypMepCurve_1.GetDefPlaneInterPoint(mepCurve_0);
+            HYPiping<MEPCurve> firstPiping = new HYPiping<MEPCurve>(lstMepCurve[0]);
+            HYPiping<MEPCurve> secondPiping = new HYPiping<MEPCurve>(lstMepCurve[1]);
+            MEPCurve firstCurve = firstPiping.Piping;
+            MEPCurve secondCurve = secondPiping.Piping;
+            ObmeMex obmeMex = new ObmeMex((firstCurve.Location as LocationCurve).Curve as Line);
+            XYZ firstCrossing = firstPiping.GetDefPlaneInterPoint(secondCurve);
+            XYZ secondCrossing = secondPiping.GetDefPlaneInterPoint(firstCurve);
             // The duct whose own curve holds the crossing point is the one to be cut; the other
             // duct is stretched toward its own crossing point.
-            if (obmeMex.IsPointOnLine(ptInter_0))
+            if (obmeMex.IsPointOnLine(firstCrossing))
             {
-                splitMep = mepCurve_0;
-                notSplitMep = mepCurve_1;
-                ptExtend = ptInter_1;
-                ptSplit = ptInter_0;
+                splitMep = firstCurve;
+                notSplitMep = secondCurve;
+                ptExtend = secondCrossing;
+                ptSplit = firstCrossing;
             }
             else
             {
-                splitMep = mepCurve_1;
-                notSplitMep = mepCurve_0;
-                ptExtend = ptInter_0;
-                ptSplit = ptInter_1;
+                splitMep = secondCurve;
+                notSplitMep = firstCurve;
+                ptExtend = firstCrossing;
+                ptSplit = secondCrossing;
             }
             // The offset grows as the angle drops: at 90 degrees it is zero, at 45 degrees it
             // equals the extend-to-split distance, and it has no bound as the angle nears zero.

@@ -223,15 +223,15 @@ namespace WelviVio.HVAC
 					ductProcesser_Rod2 = new HYPiping<Duct>(ductProcesser_4.Piping, ductProcesser_4.GlobalPoint);
 				}
 
-				Connector ctr_1 = ductProcesser_1.GetCloseConnector(linePoint1, false);
-				Connector ctr_1_R = ductProcesser_Rod1.GetCloseConnector(linePoint1, false);
-				Connector ctr_2 = ductProcesser_3.GetCloseConnector(linePoint1, false);
-				Connector ctr_2_R = ductProcesser_Rod2.GetCloseConnector(linePoint1, false);
+				Connector duct1Connector = ductProcesser_1.GetCloseConnector(linePoint1, false);
+				Connector rod1Connector = ductProcesser_Rod1.GetCloseConnector(linePoint1, false);
+				Connector duct3Connector = ductProcesser_3.GetCloseConnector(linePoint1, false);
+				Connector rod2Connector = ductProcesser_Rod2.GetCloseConnector(linePoint1, false);
 
 				// The fitting needs the two pieces of the first run to face each other, so their
 				// end connectors must point in opposite directions; a small tolerance allows for
 				// rounding left by the split.
-				if (!ctr_1.CoordinateSystem.BasisZ.IsAlmostEqualTo(-1 * ctr_1_R.CoordinateSystem.BasisZ, 0.003))
+				if (!duct1Connector.CoordinateSystem.BasisZ.IsAlmostEqualTo(-1 * rod1Connector.CoordinateSystem.BasisZ, 0.003))
 				{
 					connMSG = HYRes.Duct1AndDuct2AndNotInAMiddle_Line;
 					return crossFitting;
@@ -239,7 +239,7 @@ namespace WelviVio.HVAC
 
 				// Same opposite-facing rule for the second run, checked with a tighter tolerance
 				// than the first.
-				if (!ctr_2.CoordinateSystem.BasisZ.IsAlmostEqualTo(-1 * ctr_2_R.CoordinateSystem.BasisZ, 0.0005))
+				if (!duct3Connector.CoordinateSystem.BasisZ.IsAlmostEqualTo(-1 * rod2Connector.CoordinateSystem.BasisZ, 0.0005))
 				{
 					connMSG = HYRes.Duct3AndDuct4AndNotInAMiddle_Line;
 					return crossFitting;
@@ -307,31 +307,31 @@ namespace WelviVio.HVAC
 				subTransaction = new SubTransaction(doc);
 				subTransaction.Start();
 				UnifiedModified.ActivateFamilySymbol(fs);
-				FamilyInstance fi_1 = doc.Create.NewFamilyInstance(linePoint1, fs, StructuralType.NonStructural);
+				FamilyInstance newCross = doc.Create.NewFamilyInstance(linePoint1, fs, StructuralType.NonStructural);
 				doc.Regenerate();
 				// Size indices 1, 2, 4 and 5 follow the order main, main-out, branch, branch-out
 				// that the connector lookups below assume.
-				CopyDuctSizeToFitting(fi_1, ductProcesser_1.Piping, 1, false);
-				CopyDuctSizeToFitting(fi_1, ductProcesser_Rod1.Piping, 2, false);
-				CopyDuctSizeToFitting(fi_1, ductProcesser_3.Piping, 4, false);
-				CopyDuctSizeToFitting(fi_1, ductProcesser_Rod2.Piping, 5, false);
-				Connector tee0_1 = helper.GetTeeMainConnector(fi_1);
-				Connector tee0_2 = helper.GetTeeOutConnector(fi_1, tee0_1.CoordinateSystem.BasisZ);
+				CopyDuctSizeToFitting(newCross, ductProcesser_1.Piping, 1, false);
+				CopyDuctSizeToFitting(newCross, ductProcesser_Rod1.Piping, 2, false);
+				CopyDuctSizeToFitting(newCross, ductProcesser_3.Piping, 4, false);
+				CopyDuctSizeToFitting(newCross, ductProcesser_Rod2.Piping, 5, false);
+				Connector tee0_1 = helper.GetTeeMainConnector(newCross);
+				Connector tee0_2 = helper.GetTeeOutConnector(newCross, tee0_1.CoordinateSystem.BasisZ);
 				// The first branch connector is taken as the one facing negative Y in the
 				// unrotated family.
-				Connector tee90_1 = helper.GetTeeOutConnector(fi_1, (new XYZ(0, -1, 0)));
-				Connector teeout = helper.GetTeeOutConnector(fi_1, tee90_1.CoordinateSystem.BasisZ);
+				Connector tee90_1 = helper.GetTeeOutConnector(newCross, (new XYZ(0, -1, 0)));
+				Connector teeout = helper.GetTeeOutConnector(newCross, tee90_1.CoordinateSystem.BasisZ);
 				// A small shift along the main connector, before rotation, moves the fitting off
 				// the exact crossing point.
-				moverFI.MoveFamilyInstance(fi_1, (tee0_1.CoordinateSystem.BasisZ) * 0.05);
+				moverFI.MoveFamilyInstance(newCross, (tee0_1.CoordinateSystem.BasisZ) * 0.05);
 				// Rotation is about a vertical axis through the crossing, so the fitting only
 				// turns in plan.
 				Line ax = Revit.RevitExtension.ObmeMexEx.HYGetBound(linePoint1, linePoint1 + new XYZ(0, 0, 1));
 				ax.MakeUnbound();
 				double angle = 0.0;
-				if (tee0_1 != null && ctr_1 != null && !tee0_1.CoordinateSystem.BasisZ.IsAlmostEqualTo(-1 * ctr_1.CoordinateSystem.BasisZ))
+				if (tee0_1 != null && duct1Connector != null && !tee0_1.CoordinateSystem.BasisZ.IsAlmostEqualTo(-1 * duct1Connector.CoordinateSystem.BasisZ))
 				{
-					angle = ctr_1.CoordinateSystem.BasisZ.AngleTo(-1 * tee0_1.CoordinateSystem.BasisZ);
+					angle = duct1Connector.CoordinateSystem.BasisZ.AngleTo(-1 * tee0_1.CoordinateSystem.BasisZ);
 				}
 
 				// The angle has no sign, so a first turn can go the wrong way; if the connectors
@@ -340,21 +340,21 @@ namespace WelviVio.HVAC
 				// −0.5 rad.
 				if (angle > 0.0001)
 				{
-					ElementTransformUtils.RotateElement(doc, fi_1.Id, ax, angle);
+					ElementTransformUtils.RotateElement(doc, newCross.Id, ax, angle);
 					doc.Regenerate();
-					if (!ctr_1.CoordinateSystem.BasisZ.IsAlmostEqualTo(-(tee0_1.CoordinateSystem.BasisZ)))
+					if (!duct1Connector.CoordinateSystem.BasisZ.IsAlmostEqualTo(-(tee0_1.CoordinateSystem.BasisZ)))
 					{
-						ElementTransformUtils.RotateElement(doc, fi_1.Id, ax, 2 * Math.PI - 2 * angle);
+						ElementTransformUtils.RotateElement(doc, newCross.Id, ax, 2 * Math.PI - 2 * angle);
 						doc.Regenerate();
 					}
 				}
 
 				// If the branch connector is not placed against duct 3, the fitting is mirrored
 				// and the four connectors are taken again from the mirrored instance.
-				int looctionR = ductProcesser_1.CheckConnLocation(tee90_1, ctr_2);
+				int looctionR = ductProcesser_1.CheckConnLocation(tee90_1, duct3Connector);
 				if (looctionR != 1 && looctionR != 0)
 				{
-					IList<Connector> connectors = MirrorCrossAndGetConnectors(ref fi_1, tee0_1, tee0_2, tee90_1, teeout);
+					IList<Connector> connectors = MirrorCrossAndGetConnectors(ref newCross, tee0_1, tee0_2, tee90_1, teeout);
 					if (connectors.Count <= 0)
 					{
 						connMSG = HYRes.Tee90TeeMain_0Connector;
@@ -369,7 +369,7 @@ namespace WelviVio.HVAC
 
 				// Checked again after any mirroring: -1 means the branch crosses over duct 3, -2
 				// means it is placed wrongly.
-				looctionR = ductProcesser_1.CheckConnLocation(tee90_1, ctr_2);
+				looctionR = ductProcesser_1.CheckConnLocation(tee90_1, duct3Connector);
 				if (looctionR == -1)
 				{
 					connMSG = HYRes.Duct3AndFittingCrossOver;
@@ -381,7 +381,7 @@ namespace WelviVio.HVAC
 					return fi;
 				}
 
-				looctionR = ductProcesser_1.CheckConnLocation(teeout, ctr_2_R);
+				looctionR = ductProcesser_1.CheckConnLocation(teeout, rod2Connector);
 				if (looctionR == -1)
 				{
 					connMSG = HYRes.Duct4AndFittingCrossOver;
@@ -399,7 +399,7 @@ namespace WelviVio.HVAC
 				Connector connectorTemp1 = null;
 				Connector connectorTemp2 = null;
 
-				ctr_1.ConnectTo(tee0_1);
+				duct1Connector.ConnectTo(tee0_1);
 				IList<Duct> ductProcessesSet = new List<Duct>();
 				ductProcessesSet.Add(ductProcesser_1.Piping);
 				ductProcessesSet.Add(ductProcesser_3.Piping);
@@ -408,14 +408,14 @@ namespace WelviVio.HVAC
 				// Reducers are set for all four ducts before any mismatched sizes are joined
 				// below.
 				dal.SetDuctReduceFitting(ductProcessesSet);
-				int resultInt1 = ductProcesser_1.CheckConnLocation(tee0_2, ctr_1_R);
+				int resultInt1 = ductProcesser_1.CheckConnLocation(tee0_2, rod1Connector);
 				// Result 1 means the connectors line up; equal sizes join directly, otherwise a
 				// transition is added.
 				if (resultInt1 == 1)
 				{
-					if (AreConnectorSizesEqual(tee0_2, ctr_1_R))
+					if (AreConnectorSizesEqual(tee0_2, rod1Connector))
 					{
-						tee0_2.ConnectTo(ctr_1_R);
+						tee0_2.ConnectTo(rod1Connector);
 					}
 					else
 					{
@@ -433,11 +433,11 @@ namespace WelviVio.HVAC
 						// The duct is only a temporary piece to build the transition against the
 						// real duct; it is deleted and the transition's free end is then joined to
 						// the fitting.
-						transition = doc.Create.NewTransitionFitting(ductConnector, ctr_1_R);
+						transition = doc.Create.NewTransitionFitting(ductConnector, rod1Connector);
 						doc.DeleteElement(ductTemp);
 						doc.Regenerate();
 
-						connectorTemp2 = FindOpposingFreeConnector(fi_1, ctr_1_R);
+						connectorTemp2 = FindOpposingFreeConnector(newCross, rod1Connector);
 						connectorTemp1 = FindOpposingFreeConnector(transition, tee0_2);
 						if (connectorTemp2 != null && connectorTemp1 != null)
 						{
@@ -456,11 +456,11 @@ namespace WelviVio.HVAC
 						ductConnector = ExtendDuctToConnector(ductProcesser_Rod1.Piping, tee0_2, ref ductTemp);
 					}
 
-					transition = doc.Create.NewTransitionFitting(ductConnector, ctr_1_R);
+					transition = doc.Create.NewTransitionFitting(ductConnector, rod1Connector);
 					doc.DeleteElement(ductTemp);
 					doc.Regenerate();
 
-					connectorTemp2 = FindOpposingFreeConnector(fi_1, ctr_1_R);
+					connectorTemp2 = FindOpposingFreeConnector(newCross, rod1Connector);
 					connectorTemp1 = FindOpposingFreeConnector(transition, tee0_2);
 					if (connectorTemp2 != null && connectorTemp1 != null)
 					{
@@ -468,21 +468,21 @@ namespace WelviVio.HVAC
 					}
 				}
 
-				if (ductProcesser_1.CheckConnLocation(tee90_1, ctr_2) == 1)
+				if (ductProcesser_1.CheckConnLocation(tee90_1, duct3Connector) == 1)
 				{
-					if (AreConnectorSizesEqual(tee90_1, ctr_2))
+					if (AreConnectorSizesEqual(tee90_1, duct3Connector))
 					{
-						tee90_1.ConnectTo(ctr_2);
+						tee90_1.ConnectTo(duct3Connector);
 					}
 					else
 					{
 						ductConnector = ExtendDuctToConnector(ductProcesser_3.Piping, tee90_1, ref ductTemp);
 
-						transition = doc.Create.NewTransitionFitting(ductConnector, ctr_2);
+						transition = doc.Create.NewTransitionFitting(ductConnector, duct3Connector);
 						doc.DeleteElement(ductTemp);
 						doc.Regenerate();
 
-						connectorTemp2 = FindOpposingFreeConnector(fi_1, ctr_2);
+						connectorTemp2 = FindOpposingFreeConnector(newCross, duct3Connector);
 						connectorTemp1 = FindOpposingFreeConnector(transition, tee90_1);
 						if (connectorTemp2 != null && connectorTemp1 != null)
 						{
@@ -494,11 +494,11 @@ namespace WelviVio.HVAC
 				{
 					ductConnector = ExtendDuctToConnector(ductProcesser_3.Piping, tee90_1, ref ductTemp);
 
-					transition = doc.Create.NewTransitionFitting(ductConnector, ctr_2);
+					transition = doc.Create.NewTransitionFitting(ductConnector, duct3Connector);
 					doc.DeleteElement(ductTemp);
 					doc.Regenerate();
 
-					connectorTemp2 = FindOpposingFreeConnector(fi_1, ctr_2);
+					connectorTemp2 = FindOpposingFreeConnector(newCross, duct3Connector);
 					connectorTemp1 = FindOpposingFreeConnector(transition, tee90_1);
 					if (connectorTemp2 != null && connectorTemp1 != null)
 					{
@@ -506,21 +506,21 @@ namespace WelviVio.HVAC
 					}
 				}
 
-				if (ductProcesser_1.CheckConnLocation(teeout, ctr_2_R) == 1)
+				if (ductProcesser_1.CheckConnLocation(teeout, rod2Connector) == 1)
 				{
-					if (AreConnectorSizesEqual(teeout, ctr_2_R))
+					if (AreConnectorSizesEqual(teeout, rod2Connector))
 					{
-						teeout.ConnectTo(ctr_2_R);
+						teeout.ConnectTo(rod2Connector);
 					}
 					else
 					{
 						ductConnector = ExtendDuctToConnector(ductProcesser_Rod2.Piping, teeout, ref ductTemp);
 
-						transition = doc.Create.NewTransitionFitting(ductConnector, ctr_2_R);
+						transition = doc.Create.NewTransitionFitting(ductConnector, rod2Connector);
 						doc.DeleteElement(ductTemp);
 						doc.Regenerate();
 
-						connectorTemp2 = FindOpposingFreeConnector(fi_1, ctr_2_R);
+						connectorTemp2 = FindOpposingFreeConnector(newCross, rod2Connector);
 						connectorTemp1 = FindOpposingFreeConnector(transition, teeout);
 						if (connectorTemp2 != null && connectorTemp1 != null)
 						{
@@ -532,11 +532,11 @@ namespace WelviVio.HVAC
 				{
 					ductConnector = ExtendDuctToConnector(ductProcesser_Rod2.Piping, teeout, ref ductTemp);
 
-					transition = doc.Create.NewTransitionFitting(ductConnector, ctr_2_R);
+					transition = doc.Create.NewTransitionFitting(ductConnector, rod2Connector);
 					doc.DeleteElement(ductTemp);
 					doc.Regenerate();
 
-					connectorTemp2 = FindOpposingFreeConnector(fi_1, ctr_2_R);
+					connectorTemp2 = FindOpposingFreeConnector(newCross, rod2Connector);
 					connectorTemp1 = FindOpposingFreeConnector(transition, teeout);
 					if (connectorTemp2 != null && connectorTemp1 != null)
 					{
@@ -546,16 +546,16 @@ namespace WelviVio.HVAC
 
 				doc.Regenerate();
 				// The fitting height follows the larger of the two second-run ducts.
-				SetFittingHeight(fi_1, GetLargerDuctSize(ductProcesser_Rod2.Piping, ductProcesser_3.Piping));
+				SetFittingHeight(newCross, GetLargerDuctSize(ductProcesser_Rod2.Piping, ductProcesser_3.Piping));
 
 				// Secondary sizes cross over: indices 1 and 2 get half the second-run size, 4 and
 				// 5 half the first-run size.
 				double radius0_1 = ductProcesser_3.GetDiameter() / 2;
 				double radius2_3 = ductProcesser_1.GetDiameter() / 2;
-				SetSecondaryDimension(fi_1, radius0_1, 1);
-				SetSecondaryDimension(fi_1, radius0_1, 2);
-				SetSecondaryDimension(fi_1, radius2_3, 4);
-				SetSecondaryDimension(fi_1, radius2_3, 5);
+				SetSecondaryDimension(newCross, radius0_1, 1);
+				SetSecondaryDimension(newCross, radius0_1, 2);
+				SetSecondaryDimension(newCross, radius2_3, 4);
+				SetSecondaryDimension(newCross, radius2_3, 5);
 
 				moverFI.MovePiping(ductProcesser_1.Piping);
 				moverFI.MovePiping(ductProcesser_3.Piping);
@@ -563,7 +563,7 @@ namespace WelviVio.HVAC
 				moverFI.MovePiping(ductProcesser_Rod2.Piping);
 
 				subTransaction.Commit();
-				crossFitting = fi_1;
+				crossFitting = newCross;
 			}
 			catch (Exception ex)
 			{
@@ -589,14 +589,14 @@ namespace WelviVio.HVAC
 		/// <summary>
 		/// 判断直径大小
 		/// </summary>
-		/// <param name="ddd">风管1</param>
-		/// <param name="pipeProcesser_2">风管2</param>
+		/// <param name="firstDuct">风管1</param>
+		/// <param name="secondDuct">风管2</param>
 		/// <returns>风管直径大小</returns>
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private double MaxDiameter(HYPiping<Duct> ddd, HYPiping<Duct> pipeProcesser_2)
+		private double MaxDiameter(HYPiping<Duct> firstDuct, HYPiping<Duct> secondDuct)
 		{
 			// Returns the larger of the two diameters; equal values return either one.
-			return ddd.GetDiameter() > pipeProcesser_2.GetDiameter() ? ddd.GetDiameter() : pipeProcesser_2.GetDiameter();
+			return firstDuct.GetDiameter() > secondDuct.GetDiameter() ? firstDuct.GetDiameter() : secondDuct.GetDiameter();
 		}
 	}
 }

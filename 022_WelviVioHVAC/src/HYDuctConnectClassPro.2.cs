@@ -732,14 +732,14 @@ namespace WelviVio.HVAC
                 {
                     // The library path is built from the product family folder, the version number
                     // of the document, a subfolder and fileName with an extension.
-                    string path_1 = Path.Combine(Product.FamilyLocation, RevitVersion.GetVersionNumber(doc), MessageCatalog.StringTable.m3miotXHVd(7878), fileName + MessageCatalog.StringTable.m3miotXHVd(4164));
+                    string familyPath = Path.Combine(Product.FamilyLocation, RevitVersion.GetVersionNumber(doc), MessageCatalog.StringTable.m3miotXHVd(7878), fileName + MessageCatalog.StringTable.m3miotXHVd(4164));
 
                     subTran = new SubTransaction(doc);
                     subTran.Start();
 
                     // Loading happens in its own subtransaction. Any failure is swallowed and
                     // rolled back, so the method then returns null.
-                    doc.LoadFamilySymbol(path_1, typeName, out fsResult);
+                    doc.LoadFamilySymbol(familyPath, typeName, out fsResult);
                     resultFs = fsResult;
 
                     subTran.Commit();
