@@ -94,14 +94,14 @@ namespace WelviVio.HVAC
             //将盘管机组与回路对应
             CommTrackAndFan(fic_list, _cenRoot, ref ctList);
             //创建机组的垂直向量
-            XYZ vec_1 = CreatFanDivVector(ctList) * -1;
+            XYZ offsetDirection = CreatFanDivVector(ctList) * -1;
             //获取回路线
             List<ObmeMex> l_list = null;
             GetCurveLine(_cenRoot, ref l_list);
             //1、平移指定距离
-            List<ObmeMex> line_1 = CreatMoveLine(l_list, CoilConnSet.SupplyDistance / 304.8, vec_1);
-            List<ObmeMex> line_2 = CreatMoveLine(line_1, CoilConnSet.ReturnDistance / 304.8, vec_1);
-            List<ObmeMex> line_3 = CreatMoveLine(line_2, CoilConnSet.SanitaryDistance / 304.8, vec_1);
+            List<ObmeMex> supplyLines = CreatMoveLine(l_list, CoilConnSet.SupplyDistance / 304.8, offsetDirection);
+            List<ObmeMex> returnLines = CreatMoveLine(supplyLines, CoilConnSet.ReturnDistance / 304.8, offsetDirection);
+            List<ObmeMex> sanitaryLines = CreatMoveLine(returnLines, CoilConnSet.SanitaryDistance / 304.8, offsetDirection);
             // Only the first unit's connectors decide which lines are drawn. Supply and return
             // types draw lines 1 and 2, and any other type draws the sanitary line.
             var elecs = BradaDor.GetElementConnector(CoilFans[0], Domain.DomainPiping);
@@ -121,13 +121,13 @@ namespace WelviVio.HVAC
                     switch (ele.PipeSystemType)
                     {
                         case PipeSystemType.SupplyHydronic:
-                            spipes = CreatGujardConnPipe(line_1, 1);
+                            spipes = CreatGujardConnPipe(supplyLines, 1);
                             break;
                         case PipeSystemType.ReturnHydronic:
-                            rpipes = CreatGujardConnPipe(line_2, 2);
+                            rpipes = CreatGujardConnPipe(returnLines, 2);
                             break;
                         default:
-                            sapipes = CreatGujardConnPipe(line_3, 3);
+                            sapipes = CreatGujardConnPipe(sanitaryLines, 3);
                             break;
                     }
                 }
@@ -300,8 +300,8 @@ namespace WelviVio.HVAC
                     // the direction toward the unit horizontal relative to the run.
                     XYZ prf = uLine.GetProject(fvec);
                     fvec = new XYZ(fvec.X, fvec.Y, prf.Z);
-                    XYZ vec_1 = fvec.Subtract(prf).Normalize();
-                    vnew = (cen.PointIn.Subtract(cen.PointOut).Normalize().CrossProduct(vec_1)).Normalize();
+                    XYZ unitDirection = fvec.Subtract(prf).Normalize();
+                    vnew = (cen.PointIn.Subtract(cen.PointOut).Normalize().CrossProduct(unitDirection)).Normalize();
                     vnew *= -1;
                     break;
                 }
@@ -345,8 +345,8 @@ namespace WelviVio.HVAC
         private List<ObmeMex> CreatMoveLine(List<ObmeMex> lines, double dis, XYZ vVec)
         {
             List<ObmeMex> hLines = new List<ObmeMex>();
-            IList<ObmeMex> lines_0 = MoveCurvesLines(lines, dis, vVec);
-            IList<XYZ> lPoints = CreatMoveLinesPoint(lines_0, lines);
+            IList<ObmeMex> movedLines = MoveCurvesLines(lines, dis, vVec);
+            IList<XYZ> lPoints = CreatMoveLinesPoint(movedLines, lines);
 
             // Fewer than two points means no segment could be rebuilt, and an empty list is
             // returned.
@@ -385,15 +385,15 @@ namespace WelviVio.HVAC
         /// <summary>
         /// 线条求交获取顶点
         /// </summary>
-        /// <param name="lines_1"></param>
-        /// <param name="lines_0"></param>
+        /// <param name="movedLines"></param>
+        /// <param name="originalLines"></param>
         /// <returns></returns>
         [System.Runtime.CompilerServices.MethodImpl(
     System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private IList<XYZ> CreatMoveLinesPoint(IList<ObmeMex> lines_1, IList<ObmeMex> lines_0)
+        private IList<XYZ> CreatMoveLinesPoint(IList<ObmeMex> movedLines, IList<ObmeMex> originalLines)
         {
             IList<XYZ> lPoints = new List<XYZ>();
-            if (lines_1 == null || lines_1.Count < 1)
+            if (movedLines == null || movedLines.Count < 1)
             {
                 return lPoints;
             }
@@ -401,13 +401,13 @@ namespace WelviVio.HVAC
             XYZ pIntersection = null;
             // A single segment has no neighbour to meet, so both ends are projected onto its
             // unbounded copy. This keeps the offset line as long as the run.
-            if (lines_1.Count == 1)
+            if (movedLines.Count == 1)
             {
-                ObmeMex line_1 = new ObmeMex(lines_1[0].StartPoint, lines_1[0].EndPoint);
-                line_1.MakeUnBound();
-                pIntersection = line_1.GetProject(lines_0[0].StartPoint);
+                ObmeMex segmentLine = new ObmeMex(movedLines[0].StartPoint, movedLines[0].EndPoint);
+                segmentLine.MakeUnBound();
+                pIntersection = segmentLine.GetProject(originalLines[0].StartPoint);
                 lPoints.Add(pIntersection);
-                pIntersection = line_1.GetProject(lines_0[0].EndPoint);
+                pIntersection = segmentLine.GetProject(originalLines[0].EndPoint);
                 lPoints.Add(pIntersection);
             }
             else
@@ -416,22 +416,22 @@ namespace WelviVio.HVAC
                 // two ends come from projecting the original run's ends onto the first and last
                 // offset segments. Three segments give four points, which rebuild three joined
                 // segments.
-                double dindex = lines_1.Count;
+                double dindex = movedLines.Count;
                 for (int i = 0; i + 1 < dindex; i++)
                 {
-                    ObmeMex line_1 = new ObmeMex(lines_1[i].StartPoint, lines_1[i].EndPoint);
-                    ObmeMex line_2 = new ObmeMex(lines_1[i + 1].StartPoint, lines_1[i + 1].EndPoint);
+                    ObmeMex segmentLine = new ObmeMex(movedLines[i].StartPoint, movedLines[i].EndPoint);
+                    ObmeMex nextLine = new ObmeMex(movedLines[i + 1].StartPoint, movedLines[i + 1].EndPoint);
                     if (i == 0)
                     {
-                        pIntersection = line_1.GetProject(lines_0[0].StartPoint);
+                        pIntersection = segmentLine.GetProject(originalLines[0].StartPoint);
                         lPoints.Add(pIntersection);
                     }
-                    pIntersection = line_1.IntersectionPoint(line_2.Line, true);
+                    pIntersection = segmentLine.IntersectionPoint(nextLine.Line, true);
                     lPoints.Add(pIntersection);
                 }
-                ObmeMex line_k = new ObmeMex(lines_1.Last().StartPoint, lines_1.Last().EndPoint);
-                line_k.MakeUnBound();
-                pIntersection = line_k.GetProject(lines_0.Last().EndPoint);
+                ObmeMex lastLine = new ObmeMex(movedLines.Last().StartPoint, movedLines.Last().EndPoint);
+                lastLine.MakeUnBound();
+                pIntersection = lastLine.GetProject(originalLines.Last().EndPoint);
                 lPoints.Add(pIntersection);
             }
             return lPoints;

@@ -440,18 +440,18 @@ namespace WelviVio.HVAC
                 if (!autoParaList[0].Connector.IsConnected)
                 {
                     FamilyInstance elem1Fi = document.GetElementById(autoParaList[0].ElementId) as FamilyInstance;
-                    Connector connector_1 = GetFirstConnector(elem1Fi);
-                    Connector connector_2 = hynewpipe.StartConnector.Connector;
-                    Connector connector_3 = hynewpipe.EndConnector.Connector;
+                    Connector headConnector = GetFirstConnector(elem1Fi);
+                    Connector pipeStartConnector = hynewpipe.StartConnector.Connector;
+                    Connector pipeEndConnector = hynewpipe.EndConnector.Connector;
                     // The pipe end whose direction is opposite to the head connector's Z axis is
                     // connected. If neither end matches, the head is left unconnected.
-                    if (hynewpipe.StartConnector.Direction.IsAlmostEqualTo(-connector_1.CoordinateSystem.BasisZ))
+                    if (hynewpipe.StartConnector.Direction.IsAlmostEqualTo(-headConnector.CoordinateSystem.BasisZ))
                     {
-                        connector_2.ConnectTo(connector_1);
+                        pipeStartConnector.ConnectTo(headConnector);
                     }
-                    else if (hynewpipe.EndConnector.Direction.IsAlmostEqualTo(-connector_1.CoordinateSystem.BasisZ))
+                    else if (hynewpipe.EndConnector.Direction.IsAlmostEqualTo(-headConnector.CoordinateSystem.BasisZ))
                     {
-                        connector_3.ConnectTo(connector_1);
+                        pipeEndConnector.ConnectTo(headConnector);
                     }
                 }
 

@@ -49,18 +49,18 @@ namespace WelviVio.HVAC
             // A vertical gap pa-to-pa1 within this small tolerance counts as the same height, so
             // the branch runs level from the main pipe's end straight onto the secondary pipe.
             if (dis <= 0.016404199475065617) {
-                Pipe pipe_0 = piping0.Piping;
+                Pipe branchPipe = piping0.Piping;
                 // If pa1 is not on the main pipe's line, a new run from the main pipe's end to pa1
-                // is added and elbowed on. From then on it stands in as pipe_0.
+                // is added and elbowed on. From then on it stands in as branchPipe.
                 if (!line0.IsPointOnCurveLine(pa1))
                 {
-                    Pipe pipe_1 = BradaDor.NewPipe(piping0.Piping, xyz0, pa1);
-                    SetPipeDiameter(pipe_0, diameter0);
+                    Pipe newRun = BradaDor.NewPipe(piping0.Piping, xyz0, pa1);
+                    SetPipeDiameter(branchPipe, diameter0);
                     fittingList = new List<Pipe>();
-                    fittingList.Add(pipe_0);
-                    fittingList.Add(pipe_1);
+                    fittingList.Add(branchPipe);
+                    fittingList.Add(newRun);
                     NewElbowFitting(fittingList, true);
-                    pipe_0 = pipe_1;
+                    branchPipe = newRun;
                 }
                 // A tee is used only when pa1 lies within the secondary pipe and leaves at least
                 // 1.5 diameters on each side. For a 0.1 diameter, each remaining part must be 0.15
@@ -73,7 +73,7 @@ namespace WelviVio.HVAC
                     pipes = piping.Separate(pa1);
                     m_RotationFitting_per.MovePiping(pipes[0]);
                     m_RotationFitting_per.MovePiping(pipes[1]);
-                    m_RotationFitting_per.MovePiping(pipe_0);
+                    m_RotationFitting_per.MovePiping(branchPipe);
                     doc.Regenerate();
                     
                     // The part whose midpoint lies farthest from p_xyz becomes the main pipe for
@@ -82,37 +82,37 @@ namespace WelviVio.HVAC
                     fittingList = new List<Pipe>();
                     fittingList.Add(pipes[0]);
                     fittingList.Add(pipes[1]);
-                    fittingList.Add(pipe_0);
+                    fittingList.Add(branchPipe);
                     NewTeeFitting(ref fittingList, true);
                 }
                 else
                 {
                     fittingList = new List<Pipe>();
                     fittingList.Add(piping.Piping);
-                    fittingList.Add(pipe_0);
+                    fittingList.Add(branchPipe);
                     NewElbowFitting(fittingList, true);
                 }
                 if (isGroup)
                 {
                     // Group renaming runs only after all fittings exist. A failure throws, so the
                     // caller's transaction sees an exception, not a partial result.
-                    GroupValueManage manage = new GroupValueManage(pipe_0.Document, pipe_0, xyz0, 100, p_list, true);
+                    GroupValueManage manage = new GroupValueManage(branchPipe.Document, branchPipe, xyz0, 100, p_list, true);
                     if (!manage.Go())
                         throw new Exception("更改组名失败");
                 }
             }
             else if (dis > (diameter0 + diameter) * 1.5)
             {
-                Pipe pipe_0 = piping0.Piping;
+                Pipe branchPipe = piping0.Piping;
                 if (!line0.IsPointOnCurveLine(pa))
                 {
-                    Pipe pipe_1 = BradaDor.NewPipe(piping0.Piping, xyz0, pa);
-                    SetPipeDiameter(pipe_0, diameter0);
+                    Pipe newRun = BradaDor.NewPipe(piping0.Piping, xyz0, pa);
+                    SetPipeDiameter(branchPipe, diameter0);
                     fittingList = new List<Pipe>();
-                    fittingList.Add(pipe_0);
-                    fittingList.Add(pipe_1);
+                    fittingList.Add(branchPipe);
+                    fittingList.Add(newRun);
                     NewElbowFitting(fittingList, true);
-                    pipe_0 = pipe_1;
+                    branchPipe = newRun;
                 }
                 // The vertical segment runs from the main pipe's height at pa down or up to pa1 on
                 // the secondary line. It takes the main pipe's diameter.
@@ -120,7 +120,7 @@ namespace WelviVio.HVAC
                 SetPipeDiameter(pipe_each, diameter0);
                 m_RotationFitting_per.MovePiping(pipe_each);
                 fittingList = new List<Pipe>();
-                fittingList.Add(pipe_0);
+                fittingList.Add(branchPipe);
                 fittingList.Add(pipe_each);
                 NewElbowFitting(fittingList, true);
                 if (line1.IsPointOnLine(pa1) && line1.StartPoint.DistanceTo(pa1) >= diameter * 1.5 && line1.EndPoint.DistanceTo(pa1) >= diameter * 1.5)
@@ -146,7 +146,7 @@ namespace WelviVio.HVAC
                 }
                 if (isGroup)
                 {
-                    GroupValueManage manage = new GroupValueManage(pipe_0.Document, pipe_0, xyz0, 100, p_list, true);
+                    GroupValueManage manage = new GroupValueManage(branchPipe.Document, branchPipe, xyz0, 100, p_list, true);
                     if (!manage.Go())
                         throw new Exception("更改组名失败");
                 }
@@ -195,16 +195,16 @@ namespace WelviVio.HVAC
             // branch is joined without a riser.
             if (Math.Abs(singleDis) <= (diameter0 + diameter) / 2)
             {
-                Pipe pipe_0 = piping0.Piping;
+                Pipe branchPipe = piping0.Piping;
                 if (!line0.IsPointOnCurveLine(pa))
                 {
-                    Pipe pipe_1 = BradaDor.NewPipe(piping0.Piping, xyz0, pa1);
-                    SetPipeDiameter(pipe_0, diameter0);
+                    Pipe newRun = BradaDor.NewPipe(piping0.Piping, xyz0, pa1);
+                    SetPipeDiameter(branchPipe, diameter0);
                     fittingList = new List<Pipe>();
-                    fittingList.Add(pipe_0);
-                    fittingList.Add(pipe_1);
+                    fittingList.Add(branchPipe);
+                    fittingList.Add(newRun);
                     NewElbowFitting(fittingList, true);
-                    pipe_0 = pipe_1;
+                    branchPipe = newRun;
                 }
                 if (line1.IsPointOnLine(pa1) && line1.StartPoint.DistanceTo(pa1) >= diameter * 1.5 && line1.EndPoint.DistanceTo(pa1) >= diameter * 1.5)
                 {
@@ -216,19 +216,19 @@ namespace WelviVio.HVAC
                     fittingList = new List<Pipe>();
                     fittingList.Add(pipes[0]);
                     fittingList.Add(pipes[1]);
-                    fittingList.Add(pipe_0);
+                    fittingList.Add(branchPipe);
                     NewTeeFitting(ref fittingList, true);
                 }
                 else
                 {
                     fittingList = new List<Pipe>();
                     fittingList.Add(piping.Piping);
-                    fittingList.Add(pipe_0);
+                    fittingList.Add(branchPipe);
                     NewElbowFitting(fittingList, true);
                 }
                 if (isGroup)
                 {
-                    GroupValueManage manage = new GroupValueManage(pipe_0.Document, pipe_0, xyz0, 100, p_list, true);
+                    GroupValueManage manage = new GroupValueManage(branchPipe.Document, branchPipe, xyz0, 100, p_list, true);
                     if (!manage.Go())
                         throw new Exception("更改组名失败");
                 }
@@ -240,25 +240,25 @@ namespace WelviVio.HVAC
             else if (singleDis >= (diameter0 + diameter) * 1.5)
             {                
                 XYZ xyzNew = pa;
-                Pipe pipe_0 = piping0.Piping;
+                Pipe branchPipe = piping0.Piping;
                 if (!line0.IsPointOnCurveLine(pa))
                 {
                     // The first leg ends at the offset point given by disA, not at pa. The second
                     // leg then spans from there to pa1.
                     xyzNew = GetOffsetPoint(xyz0, pa, disA);
-                    Pipe pipe_1 = BradaDor.NewPipe(piping0.Piping, xyz0, xyzNew);
-                    SetPipeDiameter(pipe_0, diameter0);
+                    Pipe newRun = BradaDor.NewPipe(piping0.Piping, xyz0, xyzNew);
+                    SetPipeDiameter(branchPipe, diameter0);
                     fittingList = new List<Pipe>();
-                    fittingList.Add(pipe_0);
-                    fittingList.Add(pipe_1);
+                    fittingList.Add(branchPipe);
+                    fittingList.Add(newRun);
                     NewElbowFitting(fittingList, true);
-                    pipe_0 = pipe_1;
+                    branchPipe = newRun;
                 }
                 Pipe pipe_each = BradaDor.NewPipe(piping0.Piping, xyzNew, pa1);
                 SetPipeDiameter(pipe_each, diameter0);
                 m_RotationFitting_per.MovePiping(pipe_each);
                 fittingList = new List<Pipe>();
-                fittingList.Add(pipe_0);
+                fittingList.Add(branchPipe);
                 fittingList.Add(pipe_each);
                 NewElbowFitting(fittingList, true);
 
@@ -284,7 +284,7 @@ namespace WelviVio.HVAC
                 }
                 if (isGroup)
                 {
-                    GroupValueManage manage = new GroupValueManage(pipe_0.Document, pipe_0, xyz0, 100, p_list, true);
+                    GroupValueManage manage = new GroupValueManage(branchPipe.Document, branchPipe, xyz0, 100, p_list, true);
                     if (!manage.Go())
                         throw new Exception("更改组名失败");
                 }
@@ -330,21 +330,21 @@ namespace WelviVio.HVAC
         /// <returns></returns>
         private Pipe FindFarthestPipe(List<Pipe> pipes, XYZ p3)
         {
-            Pipe pipe_0 = null;
+            Pipe farthestPipe = null;
             double distance = 0;
             foreach (Pipe pipe in pipes)
             {
                 HYPiping<Pipe> piping = new HYPiping<Pipe>(pipe);
                 // The midpoint is the average of the two connector origins. Pipes whose midpoint
                 // is at distance 0 from p3 are never chosen, so the result may be null.
-                XYZ xyz_0 = piping.StartConnector.Origin.Add(piping.EndConnector.Origin) / 2;
-                if (xyz_0.DistanceTo(p3) > distance)
+                XYZ pipeMidpoint = piping.StartConnector.Origin.Add(piping.EndConnector.Origin) / 2;
+                if (pipeMidpoint.DistanceTo(p3) > distance)
                 {
-                    distance = xyz_0.DistanceTo(p3);
-                    pipe_0 = pipe;
+                    distance = pipeMidpoint.DistanceTo(p3);
+                    farthestPipe = pipe;
                 }
             }
-            return pipe_0;
+            return farthestPipe;
         }
 
         /// <summary>
@@ -384,11 +384,11 @@ namespace WelviVio.HVAC
             // outcome of a split. Any other count returns null.
             if (alignedPipings.Count == 2)
             {
-                XYZ xyz_0 = alignedPipings[0].StartConnector.Origin.Add(alignedPipings[0].EndConnector.Origin) / 2;
-                XYZ xyz_1 = alignedPipings[1].StartConnector.Origin.Add(alignedPipings[1].EndConnector.Origin) / 2;
+                XYZ firstMidpoint = alignedPipings[0].StartConnector.Origin.Add(alignedPipings[0].EndConnector.Origin) / 2;
+                XYZ secondMidpoint = alignedPipings[1].StartConnector.Origin.Add(alignedPipings[1].EndConnector.Origin) / 2;
                 // Of the two segments, the one whose midpoint is nearer p_xyz is returned. On
                 // equal distance the second one wins.
-                p_returnPipe = p_xyz.DistanceTo(xyz_0) > xyz_1.DistanceTo(p_xyz) ? alignedPipings[0].Piping : alignedPipings[1].Piping;
+                p_returnPipe = p_xyz.DistanceTo(firstMidpoint) > secondMidpoint.DistanceTo(p_xyz) ? alignedPipings[0].Piping : alignedPipings[1].Piping;
             }
             return p_returnPipe;
         }
@@ -432,9 +432,9 @@ namespace WelviVio.HVAC
             // is chosen.
             if (alignedPipings.Count == 2)
             {
-                XYZ xyz_0 = alignedPipings[0].StartConnector.Origin.Add(alignedPipings[0].EndConnector.Origin) / 2;
-                XYZ xyz_1 = alignedPipings[1].StartConnector.Origin.Add(alignedPipings[1].EndConnector.Origin) / 2;
-                p_returnPipe = p_xyz.DistanceTo(xyz_0) > xyz_1.DistanceTo(p_xyz) ? alignedPipings[0].Piping : alignedPipings[1].Piping;
+                XYZ firstMidpoint = alignedPipings[0].StartConnector.Origin.Add(alignedPipings[0].EndConnector.Origin) / 2;
+                XYZ secondMidpoint = alignedPipings[1].StartConnector.Origin.Add(alignedPipings[1].EndConnector.Origin) / 2;
+                p_returnPipe = p_xyz.DistanceTo(firstMidpoint) > secondMidpoint.DistanceTo(p_xyz) ? alignedPipings[0].Piping : alignedPipings[1].Piping;
             }
             return p_returnPipe;
         }
@@ -518,8 +518,8 @@ namespace WelviVio.HVAC
             IList<Pipe> fittingList = new List<Pipe>();
             if (sameIndex != 0)
             {
-                Pipe pipe_0 = CreateConnectingPipe(doc, p_pipe, p_fanCoils[0]);
-                Pipe pipe_1 = CreateConnectingPipe(doc, p_pipe, p_fanCoils[sameIndex]);
+                Pipe firstConnectingPipe = CreateConnectingPipe(doc, p_pipe, p_fanCoils[0]);
+                Pipe secondConnectingPipe = CreateConnectingPipe(doc, p_pipe, p_fanCoils[sameIndex]);
                 XYZ xyz0 = p_fanCoils[0].ConnPoint;
                 XYZ xyz1 = p_fanCoils[sameIndex].ConnPoint;
                 double connDiameter = p_fanCoils[0].Connector.Radius * 2;
@@ -531,8 +531,8 @@ namespace WelviVio.HVAC
                     double dis = p_fanCoils[0].PointOnFace.DistanceTo(p_fanCoils[0].PointOnPipe);
                     if (dis <= 0.016404199475065617)
                     {
-                        fittingList.Add(pipe_0);
-                        fittingList.Add(pipe_1);
+                        fittingList.Add(firstConnectingPipe);
+                        fittingList.Add(secondConnectingPipe);
                         fittingList.Add(p_pipe);
                         fittingList.Add(p_pipe);
                     }
@@ -549,39 +549,39 @@ namespace WelviVio.HVAC
                 if (sameIndex > 1)
                 {
                     // The side is chosen by whether fan coil 1's extend point projects onto
-                    // pipe_0. If it does not, pipe_1 takes the first group.
-                    if (helper.GetProjectOnPipe(pipe_0, p_fanCoils[1].ExtendPoint) != null)
+                    // firstConnectingPipe. If it does not, secondConnectingPipe takes the first group.
+                    if (helper.GetProjectOnPipe(firstConnectingPipe, p_fanCoils[1].ExtendPoint) != null)
                     {
                         fanCoils = CollectFanCoilsFromIndex(doc, p_fanCoils, 1);
-                        xyz0 = GetNearerConnectorOrigin(pipe_0, p_fanCoils[0].ExtendPoint);
-                        CreateBranchPipes(doc, ref pipe_0, fanCoils, p_index, xyz0, ref error);
+                        xyz0 = GetNearerConnectorOrigin(firstConnectingPipe, p_fanCoils[0].ExtendPoint);
+                        CreateBranchPipes(doc, ref firstConnectingPipe, fanCoils, p_index, xyz0, ref error);
                         fanCoils = CollectFanCoilsFromIndex(doc, p_fanCoils, sameIndex + 1);
-                        xyz1 = GetNearerConnectorOrigin(pipe_1, p_fanCoils[sameIndex].ExtendPoint);
-                        CreateBranchPipes(doc, ref pipe_1, fanCoils, p_index, xyz1, ref error);
+                        xyz1 = GetNearerConnectorOrigin(secondConnectingPipe, p_fanCoils[sameIndex].ExtendPoint);
+                        CreateBranchPipes(doc, ref secondConnectingPipe, fanCoils, p_index, xyz1, ref error);
                     }
                     else
                     {
                         fanCoils = CollectFanCoilsFromIndex(doc, p_fanCoils, 1);
-                        xyz0 = GetNearerConnectorOrigin(pipe_1, p_fanCoils[0].ExtendPoint);
-                        CreateBranchPipes(doc, ref pipe_1, fanCoils, p_index, xyz0, ref error);
+                        xyz0 = GetNearerConnectorOrigin(secondConnectingPipe, p_fanCoils[0].ExtendPoint);
+                        CreateBranchPipes(doc, ref secondConnectingPipe, fanCoils, p_index, xyz0, ref error);
                         fanCoils = CollectFanCoilsFromIndex(doc, p_fanCoils, sameIndex + 1);
-                        xyz1 = GetNearerConnectorOrigin(pipe_0, p_fanCoils[sameIndex].ExtendPoint);
-                        CreateBranchPipes(doc, ref pipe_0, fanCoils, p_index, xyz1, ref error);
+                        xyz1 = GetNearerConnectorOrigin(firstConnectingPipe, p_fanCoils[sameIndex].ExtendPoint);
+                        CreateBranchPipes(doc, ref firstConnectingPipe, fanCoils, p_index, xyz1, ref error);
                     }
                 }
                 else if (sameIndex + 1 < p_fanCoils.Count)
                 {
-                    if (helper.GetProjectOnPipe(pipe_0, p_fanCoils[1].ExtendPoint) != null)
+                    if (helper.GetProjectOnPipe(firstConnectingPipe, p_fanCoils[1].ExtendPoint) != null)
                     {
                         fanCoils = CollectFanCoilsFromIndex(doc, p_fanCoils, sameIndex + 1);
-                        xyz1 = GetNearerConnectorOrigin(pipe_0, p_fanCoils[sameIndex].ExtendPoint);
-                        CreateBranchPipes(doc, ref pipe_0, fanCoils, p_index, xyz1, ref error);
+                        xyz1 = GetNearerConnectorOrigin(firstConnectingPipe, p_fanCoils[sameIndex].ExtendPoint);
+                        CreateBranchPipes(doc, ref firstConnectingPipe, fanCoils, p_index, xyz1, ref error);
                     }
                     else
                     {
                         fanCoils = CollectFanCoilsFromIndex(doc, p_fanCoils, sameIndex + 1);
-                        xyz1 = GetNearerConnectorOrigin(pipe_1, p_fanCoils[sameIndex].ExtendPoint);
-                        CreateBranchPipes(doc, ref pipe_1, fanCoils, p_index, xyz1, ref error);
+                        xyz1 = GetNearerConnectorOrigin(secondConnectingPipe, p_fanCoils[sameIndex].ExtendPoint);
+                        CreateBranchPipes(doc, ref secondConnectingPipe, fanCoils, p_index, xyz1, ref error);
                     }
                 }
             }

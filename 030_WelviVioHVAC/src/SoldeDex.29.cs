@@ -35,9 +35,9 @@ namespace WelviVio.HVAC
                     { //如果两个构件是相交
                         if (listElement.ElementAt(i) is Pipe && listElement.ElementAt(j) is Duct)
                         {
-                            ObmeMex line_0 = new ObmeMex(BradaDor.getDuctOrPipeLine(listElement.ElementAt(i) as Pipe));
+                            ObmeMex runLine = new ObmeMex(BradaDor.getDuctOrPipeLine(listElement.ElementAt(i) as Pipe));
                             //获取管道线并进行标识
-                            point = line_0.IntersectionPoint(BradaDor.getIntersectLine(BradaDor.getDuctOrPipeLine(listElement.ElementAt(i) as Pipe), BradaDor.getDuctOrPipeLine(listElement.ElementAt(j) as Duct)));
+                            point = runLine.IntersectionPoint(BradaDor.getIntersectLine(BradaDor.getDuctOrPipeLine(listElement.ElementAt(i) as Pipe), BradaDor.getDuctOrPipeLine(listElement.ElementAt(j) as Duct)));
                             SoldeDex pipealignment = new SoldeDex();
                             IList<XYZ> xyzlist = new List<XYZ>();
                             IList<Pipe> listpipe = new List<Pipe>();
@@ -100,7 +100,7 @@ namespace WelviVio.HVAC
                             // This step is reached only after both checks pass. The point list is
                             // built from the moved run's own line around the intersection point,
                             // using dis along that line.
-                            xyzlist = line_0.GetLineXYZList(point, dis);
+                            xyzlist = runLine.GetLineXYZList(point, dis);
                             pipealignment.PipeRoundBeam(listpipe, xyzlist, offset, newangle);
                             // Setting both counters to Count ends the inner loop and the outer
                             // loop, so at most one reroute happens per call.
@@ -111,9 +111,9 @@ namespace WelviVio.HVAC
                         {
                             // This branch mirrors the pipe-and-duct case with i and j swapped. The
                             // moved run is still the pipe, now at index j.
-                            ObmeMex line_0 = new ObmeMex(BradaDor.getDuctOrPipeLine(listElement.ElementAt(j) as Pipe));
+                            ObmeMex runLine = new ObmeMex(BradaDor.getDuctOrPipeLine(listElement.ElementAt(j) as Pipe));
                             //获取管道线并进行标识
-                            point = line_0.IntersectionPoint(BradaDor.getIntersectLine(BradaDor.getDuctOrPipeLine(listElement.ElementAt(j) as Pipe), BradaDor.getDuctOrPipeLine(listElement.ElementAt(i) as Duct)));
+                            point = runLine.IntersectionPoint(BradaDor.getIntersectLine(BradaDor.getDuctOrPipeLine(listElement.ElementAt(j) as Pipe), BradaDor.getDuctOrPipeLine(listElement.ElementAt(i) as Duct)));
                             SoldeDex pipealignment = new SoldeDex();
                             IList<XYZ> xyzlist = new List<XYZ>();
                             IList<Pipe> listpipe = new List<Pipe>();
@@ -149,7 +149,7 @@ namespace WelviVio.HVAC
                                 BelbeTec.Show("偏移距离过小,请重新选择偏移值");
                                 return;
                             }
-                            xyzlist = line_0.GetLineXYZList(point, dis);
+                            xyzlist = runLine.GetLineXYZList(point, dis);
                             pipealignment.PipeRoundBeam(listpipe, xyzlist, offset, newangle);
                             i = listElement.Count;
                             j = listElement.Count;
@@ -159,9 +159,9 @@ namespace WelviVio.HVAC
                             // On a tie in diameter, element i is the one moved.
                             if (GetPipeDiameter(listElement.ElementAt(i) as Pipe) <= GetPipeDiameter(listElement.ElementAt(j) as Pipe))
                             {
-                                ObmeMex line_0 = new ObmeMex(BradaDor.getDuctOrPipeLine(listElement.ElementAt(i) as Pipe));
+                                ObmeMex runLine = new ObmeMex(BradaDor.getDuctOrPipeLine(listElement.ElementAt(i) as Pipe));
                                 //获取管道线并进行标识
-                                point = line_0.IntersectionPoint(BradaDor.getIntersectLine(BradaDor.getDuctOrPipeLine(listElement.ElementAt(i) as Pipe), BradaDor.getDuctOrPipeLine(listElement.ElementAt(j) as Pipe)));
+                                point = runLine.IntersectionPoint(BradaDor.getIntersectLine(BradaDor.getDuctOrPipeLine(listElement.ElementAt(i) as Pipe), BradaDor.getDuctOrPipeLine(listElement.ElementAt(j) as Pipe)));
                                 SoldeDex pipealignment = new SoldeDex();
                                 IList<XYZ> xyzlist = new List<XYZ>();
                                 IList<Pipe> listpipe = new List<Pipe>();
@@ -204,7 +204,7 @@ namespace WelviVio.HVAC
                                     BelbeTec.Show("偏移距离过小,请重新选择偏移值");
                                     return;
                                 }
-                                xyzlist = line_0.GetLineXYZList(point, dis);
+                                xyzlist = runLine.GetLineXYZList(point, dis);
                                 pipealignment.PipeRoundBeam(listpipe, xyzlist, offset, newangle);
                                 i = listElement.Count;
                                 j = listElement.Count;
@@ -213,9 +213,9 @@ namespace WelviVio.HVAC
                             {
                                 // This branch mirrors the one above with i and j swapped, so the
                                 // pipe at j, which has the smaller diameter, is moved.
-                                ObmeMex line_0 = new ObmeMex(BradaDor.getDuctOrPipeLine(listElement.ElementAt(j) as Pipe));
+                                ObmeMex runLine = new ObmeMex(BradaDor.getDuctOrPipeLine(listElement.ElementAt(j) as Pipe));
                                 //获取管道线并进行标识
-                                point = line_0.IntersectionPoint(BradaDor.getIntersectLine(BradaDor.getDuctOrPipeLine(listElement.ElementAt(j) as Pipe), BradaDor.getDuctOrPipeLine(listElement.ElementAt(i) as Pipe)));
+                                point = runLine.IntersectionPoint(BradaDor.getIntersectLine(BradaDor.getDuctOrPipeLine(listElement.ElementAt(j) as Pipe), BradaDor.getDuctOrPipeLine(listElement.ElementAt(i) as Pipe)));
                                 SoldeDex pipealignment = new SoldeDex();
                                 IList<XYZ> xyzlist = new List<XYZ>();
                                 IList<Pipe> listpipe = new List<Pipe>();
@@ -251,7 +251,7 @@ namespace WelviVio.HVAC
                                     BelbeTec.Show("偏移距离过小,请重新选择偏移值");
                                     return;
                                 }
-                                xyzlist = line_0.GetLineXYZList(point, dis);
+                                xyzlist = runLine.GetLineXYZList(point, dis);
                                 pipealignment.PipeRoundBeam(listpipe, xyzlist, offset, newangle);
                                 i = listElement.Count;
                                 j = listElement.Count;
@@ -262,9 +262,9 @@ namespace WelviVio.HVAC
                             // Ducts are compared by height only. On a tie, the duct at i is moved.
                             if (GetDuctHeight(listElement.ElementAt(i) as Duct) <= GetDuctHeight(listElement.ElementAt(j) as Duct))
                             {
-                                ObmeMex line_0 = new ObmeMex(BradaDor.getDuctOrPipeLine(listElement.ElementAt(i) as Duct));
+                                ObmeMex runLine = new ObmeMex(BradaDor.getDuctOrPipeLine(listElement.ElementAt(i) as Duct));
                                 //获取管道线并进行标识
-                                point = line_0.IntersectionPoint(BradaDor.getIntersectLine(BradaDor.getDuctOrPipeLine(listElement.ElementAt(i) as Duct), BradaDor.getDuctOrPipeLine(listElement.ElementAt(j) as Duct)));
+                                point = runLine.IntersectionPoint(BradaDor.getIntersectLine(BradaDor.getDuctOrPipeLine(listElement.ElementAt(i) as Duct), BradaDor.getDuctOrPipeLine(listElement.ElementAt(j) as Duct)));
                                 // Ducts go through HYDuctAlignment.DuctRoundBeam instead of
                                 // PipeRoundBeam. The list again holds the moved duct twice.
                                 HYDuctAlignment pipealignment = new HYDuctAlignment();
@@ -307,7 +307,7 @@ namespace WelviVio.HVAC
                                     BelbeTec.Show("偏移距离过小,请重新选择偏移值");
                                     return;
                                 }
-                                xyzlist = line_0.GetLineXYZList( point, dis);
+                                xyzlist = runLine.GetLineXYZList( point, dis);
                                 pipealignment.DuctRoundBeam(listpipe, xyzlist, offset, newangle);
                                 i = listElement.Count;
                                 j = listElement.Count;
@@ -316,9 +316,9 @@ namespace WelviVio.HVAC
                             {
                                 // This branch mirrors the one above with i and j swapped, so the
                                 // lower duct at j is moved and the duct at i is the one crossed.
-                                ObmeMex line_0 = new ObmeMex(BradaDor.getDuctOrPipeLine(listElement.ElementAt(j) as Duct));
+                                ObmeMex runLine = new ObmeMex(BradaDor.getDuctOrPipeLine(listElement.ElementAt(j) as Duct));
                                 //获取管道线并进行标识
-                                point = line_0.IntersectionPoint(BradaDor.getIntersectLine(BradaDor.getDuctOrPipeLine(listElement.ElementAt(j) as Duct), BradaDor.getDuctOrPipeLine(listElement.ElementAt(i) as Duct)));
+                                point = runLine.IntersectionPoint(BradaDor.getIntersectLine(BradaDor.getDuctOrPipeLine(listElement.ElementAt(j) as Duct), BradaDor.getDuctOrPipeLine(listElement.ElementAt(i) as Duct)));
                                 HYDuctAlignment pipealignment = new HYDuctAlignment();
                                 IList<XYZ> xyzlist = new List<XYZ>();
                                 IList<Duct> listpipe = new List<Duct>();
@@ -354,7 +354,7 @@ namespace WelviVio.HVAC
                                     BelbeTec.Show("偏移距离过小,请重新选择偏移值");
                                     return;
                                 }
-                                xyzlist = line_0.GetLineXYZList(point, dis);
+                                xyzlist = runLine.GetLineXYZList(point, dis);
                                 pipealignment.DuctRoundBeam(listpipe, xyzlist, offset, newangle);
                                 i = listElement.Count;
                                 j = listElement.Count;
