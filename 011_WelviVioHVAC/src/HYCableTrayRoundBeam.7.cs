@@ -57,30 +57,30 @@ namespace WelviVio.HVAC
                 // only shows a message and creates nothing.
                 if (pipe1.Id != pipe2.Id && pipe1.Id != pipe3.Id && pipe1.Id != pipe4.Id && pipe2.Id != pipe3.Id && pipe2.Id != pipe4.Id && pipe3.Id != pipe4.Id)
                 {
-                    HYPiping<Conduit> hY_1 = new HYPiping<Conduit>(pipe1, ptPick1);
-                    HYPiping<Conduit> hY_2 = new HYPiping<Conduit>(pipe2, ptPick2);
-                    HYPiping<Conduit> hY_3 = new HYPiping<Conduit>(pipe3, ptPick3);
-                    HYPiping<Conduit> hY_4 = new HYPiping<Conduit>(pipe4, ptPick4);
+                    HYPiping<Conduit> piping1 = new HYPiping<Conduit>(pipe1, ptPick1);
+                    HYPiping<Conduit> piping2 = new HYPiping<Conduit>(pipe2, ptPick2);
+                    HYPiping<Conduit> piping3 = new HYPiping<Conduit>(pipe3, ptPick3);
+                    HYPiping<Conduit> piping4 = new HYPiping<Conduit>(pipe4, ptPick4);
 
-                    XYZ ptproject_1 = hY_1.GetProject(ptPick1);
-                    XYZ ptproject_2 = hY_2.GetProject(ptPick2);
-                    XYZ ptproject_3 = hY_3.GetProject(ptPick3);
-                    XYZ ptproject_4 = hY_4.GetProject(ptPick4);
+                    XYZ projected1 = piping1.GetProject(ptPick1);
+                    XYZ projected2 = piping2.GetProject(ptPick2);
+                    XYZ projected3 = piping3.GetProject(ptPick3);
+                    XYZ projected4 = piping4.GetProject(ptPick4);
                     // This is a probe point off the first conduit's curve. It is used only to get
                     // a horizontal direction perpendicular to that conduit. If the probe lies on
                     // the curve, a second probe point is used so the projection gives a non-zero
                     // vector.
                     XYZ oldxyz = new XYZ(100, 100, 100);
-                    if (hY_1.IsPointOnPipingCurve(oldxyz)) oldxyz = new XYZ(177, 258, 0);
-                    XYZ xyZ = hY_1.GetProject(oldxyz, false);
+                    if (piping1.IsPointOnPipingCurve(oldxyz)) oldxyz = new XYZ(177, 258, 0);
+                    XYZ xyZ = piping1.GetProject(oldxyz, false);
                     // The probe is dropped to the height of its projection, so the difference is
                     // horizontal and points away from the conduit.
                     xyz = new XYZ(oldxyz.X, oldxyz.Y, xyZ.Z) - xyZ;
                     xyz = xyz.Normalize();       //xyz为oldpoint在MEP上投影到Z等于0的XY平面上与原来的点组成的向量方向在立管
-                    XYZ ptpojectTrue = hY_1.StartConnector.Connector.Origin + xyz * 10;
+                    XYZ ptpojectTrue = piping1.StartConnector.Connector.Origin + xyz * 10;
                     // If a point ten units along this direction from the start connector does not
                     // pass the line test, the direction is flipped.
-                    if (new HYCreatePipeHelper().judgePointIsAnotherLine(hY_1.GetLocationCurve() as Line, ptpojectTrue) == false)
+                    if (new HYCreatePipeHelper().judgePointIsAnotherLine(piping1.GetLocationCurve() as Line, ptpojectTrue) == false)
                     {
                         xyz = -1 * xyz.Normalize();
                     }
@@ -99,13 +99,13 @@ namespace WelviVio.HVAC
                     }
 
                     ////在预计绘制管道端用平面取出管道
-                    List<Conduit> list_connectors_plane_1 = hY_1.Separate(ptproject_1);
+                    List<Conduit> list_connectors_plane_1 = piping1.Separate(projected1);
                     // Each conduit is split at its projected pick point. The code assumes every
                     // split returns at least two pieces, because ElementAt(1) is read without
                     // checking the count.
-                    List<Conduit> list_connectors_plane_2 = hY_2.Separate(ptproject_2);
-                    List<Conduit> list_connectors_plane_3 = hY_3.Separate(ptproject_3);
-                    List<Conduit> list_connectors_plane_4 = hY_4.Separate(ptproject_4);
+                    List<Conduit> list_connectors_plane_2 = piping2.Separate(projected2);
+                    List<Conduit> list_connectors_plane_3 = piping3.Separate(projected3);
+                    List<Conduit> list_connectors_plane_4 = piping4.Separate(projected4);
 
                     Conduit pipe_separate_project_1 = null;
                     Conduit pipe_connect_project_1 = null;
@@ -120,8 +120,8 @@ namespace WelviVio.HVAC
                     Conduit pipe_connect_project_4 = null;
 
                     //这里的分离管子，找到连接管和分离管，并区别他们
-                    if ((GetCenSerPoint(list_connectors_plane_1.ElementAt(0)).DistanceTo(ptproject_1) + GetCenSerPoint(list_connectors_plane_1.ElementAt(0)).DistanceTo(ptproject_2))
-                        > (GetCenSerPoint(list_connectors_plane_1.ElementAt(1)).DistanceTo(ptproject_1) + GetCenSerPoint(list_connectors_plane_1.ElementAt(1)).DistanceTo(ptproject_2)))
+                    if ((GetCenSerPoint(list_connectors_plane_1.ElementAt(0)).DistanceTo(projected1) + GetCenSerPoint(list_connectors_plane_1.ElementAt(0)).DistanceTo(projected2))
+                        > (GetCenSerPoint(list_connectors_plane_1.ElementAt(1)).DistanceTo(projected1) + GetCenSerPoint(list_connectors_plane_1.ElementAt(1)).DistanceTo(projected2)))
                     {
                         pipe_separate_project_1 = list_connectors_plane_1.ElementAt(0);
                         pipe_connect_project_1 = list_connectors_plane_1.ElementAt(1);
@@ -131,8 +131,8 @@ namespace WelviVio.HVAC
                         pipe_separate_project_1 = list_connectors_plane_1.ElementAt(1);
                         pipe_connect_project_1 = list_connectors_plane_1.ElementAt(0);
                     }
-                    if ((GetCenSerPoint(list_connectors_plane_2.ElementAt(0)).DistanceTo(ptproject_2) + GetCenSerPoint(list_connectors_plane_2.ElementAt(0)).DistanceTo(ptproject_1))
-                        > (GetCenSerPoint(list_connectors_plane_2.ElementAt(1)).DistanceTo(ptproject_2) + GetCenSerPoint(list_connectors_plane_2.ElementAt(1)).DistanceTo(ptproject_1)))
+                    if ((GetCenSerPoint(list_connectors_plane_2.ElementAt(0)).DistanceTo(projected2) + GetCenSerPoint(list_connectors_plane_2.ElementAt(0)).DistanceTo(projected1))
+                        > (GetCenSerPoint(list_connectors_plane_2.ElementAt(1)).DistanceTo(projected2) + GetCenSerPoint(list_connectors_plane_2.ElementAt(1)).DistanceTo(projected1)))
                     {
                         pipe_separate_project_2 = list_connectors_plane_2.ElementAt(0);
                         pipe_connect_project_2 = list_connectors_plane_2.ElementAt(1);
@@ -144,8 +144,8 @@ namespace WelviVio.HVAC
                     }
                     // Conduits 3 and 4 use the fitting's location point as the reference instead
                     // of the opposite pick. The code assumes the fitting has a LocationPoint.
-                    if ((GetCenSerPoint(list_connectors_plane_3.ElementAt(0)).DistanceTo(ptproject_3) + GetCenSerPoint(list_connectors_plane_3.ElementAt(0)).DistanceTo((familyInstance.Location as LocationPoint).Point))
-                        > (GetCenSerPoint(list_connectors_plane_3.ElementAt(1)).DistanceTo(ptproject_3) + GetCenSerPoint(list_connectors_plane_3.ElementAt(1)).DistanceTo((familyInstance.Location as LocationPoint).Point)))
+                    if ((GetCenSerPoint(list_connectors_plane_3.ElementAt(0)).DistanceTo(projected3) + GetCenSerPoint(list_connectors_plane_3.ElementAt(0)).DistanceTo((familyInstance.Location as LocationPoint).Point))
+                        > (GetCenSerPoint(list_connectors_plane_3.ElementAt(1)).DistanceTo(projected3) + GetCenSerPoint(list_connectors_plane_3.ElementAt(1)).DistanceTo((familyInstance.Location as LocationPoint).Point)))
                     {
                         pipe_separate_project_3 = list_connectors_plane_3.ElementAt(0);
                         pipe_connect_project_3 = list_connectors_plane_3.ElementAt(1);
@@ -155,8 +155,8 @@ namespace WelviVio.HVAC
                         pipe_separate_project_3 = list_connectors_plane_3.ElementAt(1);
                         pipe_connect_project_3 = list_connectors_plane_3.ElementAt(0);
                     }
-                    if ((GetCenSerPoint(list_connectors_plane_4.ElementAt(0)).DistanceTo(ptproject_4) + GetCenSerPoint(list_connectors_plane_4.ElementAt(0)).DistanceTo((familyInstance.Location as LocationPoint).Point))
-                        > (GetCenSerPoint(list_connectors_plane_4.ElementAt(1)).DistanceTo(ptproject_4) + GetCenSerPoint(list_connectors_plane_4.ElementAt(1)).DistanceTo((familyInstance.Location as LocationPoint).Point)))
+                    if ((GetCenSerPoint(list_connectors_plane_4.ElementAt(0)).DistanceTo(projected4) + GetCenSerPoint(list_connectors_plane_4.ElementAt(0)).DistanceTo((familyInstance.Location as LocationPoint).Point))
+                        > (GetCenSerPoint(list_connectors_plane_4.ElementAt(1)).DistanceTo(projected4) + GetCenSerPoint(list_connectors_plane_4.ElementAt(1)).DistanceTo((familyInstance.Location as LocationPoint).Point)))
                     {
                         pipe_separate_project_4 = list_connectors_plane_4.ElementAt(0);
                         pipe_connect_project_4 = list_connectors_plane_4.ElementAt(1);
@@ -184,25 +184,25 @@ namespace WelviVio.HVAC
                     Conduit p2 = null;
                     Conduit p3 = null;
                     Conduit p4 = null;
-                    XYZ xyz_1 = null;
-                    XYZ xyz_2 = null;
-                    XYZ xyz_3 = null;
-                    XYZ xyz_4 = null;
+                    XYZ topEnd1 = null;
+                    XYZ topEnd2 = null;
+                    XYZ topEnd3 = null;
+                    XYZ topEnd4 = null;
 
                     // This is an exact floating-point comparison. Only an angle equal to Math.PI /
                     // 2 takes the vertical branch. Any other value, even one very close to it,
                     // goes through Math.Tan.
                     if (angle == Math.PI / 2)
                     {
-                        xyz_1 = ptproject_1 + normal * Math.Abs(distance);
-                        xyz_2 = ptproject_2 + normal * Math.Abs(distance);
-                        xyz_3 = ptproject_3 + normal * Math.Abs(distance);
-                        xyz_4 = ptproject_4 + normal * Math.Abs(distance);
+                        topEnd1 = projected1 + normal * Math.Abs(distance);
+                        topEnd2 = projected2 + normal * Math.Abs(distance);
+                        topEnd3 = projected3 + normal * Math.Abs(distance);
+                        topEnd4 = projected4 + normal * Math.Abs(distance);
 
-                        p1 = BradaDor.NewMepCurve(pipe_separate_project_1, ptproject_1, xyz_1) as Conduit;
-                        p2 = BradaDor.NewMepCurve(pipe_separate_project_2, ptproject_2, xyz_2) as Conduit;
-                        p3 = BradaDor.NewMepCurve(pipe_separate_project_3, ptproject_3, xyz_3) as Conduit;
-                        p4 = BradaDor.NewMepCurve(pipe_separate_project_4, ptproject_4, xyz_4) as Conduit;
+                        p1 = BradaDor.NewMepCurve(pipe_separate_project_1, projected1, topEnd1) as Conduit;
+                        p2 = BradaDor.NewMepCurve(pipe_separate_project_2, projected2, topEnd2) as Conduit;
+                        p3 = BradaDor.NewMepCurve(pipe_separate_project_3, projected3, topEnd3) as Conduit;
+                        p4 = BradaDor.NewMepCurve(pipe_separate_project_4, projected4, topEnd4) as Conduit;
 
                     }
                     else
@@ -211,25 +211,25 @@ namespace WelviVio.HVAC
                         // distance / tan(angle) along the moved piece, away from the pick point.
                         // For example, with a distance of 1 and an angle of PI/4, the top end sits
                         // 1 up and 1 along.
-                        xyz_1 = ptproject_1 + normal * Math.Abs(distance) + (Math.Abs(distance) / Math.Tan(angle)) * (BradaDor.getLocationCurveDirectionfarAwayfromXYZ(pipe_connect_project_1, ptproject_1).Normalize());
-                        xyz_2 = ptproject_2 + normal * Math.Abs(distance) + (Math.Abs(distance) / Math.Tan(angle)) * (BradaDor.getLocationCurveDirectionfarAwayfromXYZ(pipe_connect_project_2, ptproject_2).Normalize());
-                        xyz_3 = ptproject_3 + normal * Math.Abs(distance) + (Math.Abs(distance) / Math.Tan(angle)) * (BradaDor.getLocationCurveDirectionfarAwayfromXYZ(pipe_connect_project_3, ptproject_3).Normalize());
-                        xyz_4 = ptproject_4 + normal * Math.Abs(distance) + (Math.Abs(distance) / Math.Tan(angle)) * (BradaDor.getLocationCurveDirectionfarAwayfromXYZ(pipe_connect_project_4, ptproject_4).Normalize());
+                        topEnd1 = projected1 + normal * Math.Abs(distance) + (Math.Abs(distance) / Math.Tan(angle)) * (BradaDor.getLocationCurveDirectionfarAwayfromXYZ(pipe_connect_project_1, projected1).Normalize());
+                        topEnd2 = projected2 + normal * Math.Abs(distance) + (Math.Abs(distance) / Math.Tan(angle)) * (BradaDor.getLocationCurveDirectionfarAwayfromXYZ(pipe_connect_project_2, projected2).Normalize());
+                        topEnd3 = projected3 + normal * Math.Abs(distance) + (Math.Abs(distance) / Math.Tan(angle)) * (BradaDor.getLocationCurveDirectionfarAwayfromXYZ(pipe_connect_project_3, projected3).Normalize());
+                        topEnd4 = projected4 + normal * Math.Abs(distance) + (Math.Abs(distance) / Math.Tan(angle)) * (BradaDor.getLocationCurveDirectionfarAwayfromXYZ(pipe_connect_project_4, projected4).Normalize());
 
-                        p1 = BradaDor.NewMepCurve(pipe_separate_project_1, ptproject_1, xyz_1) as Conduit;
-                        p2 = BradaDor.NewMepCurve(pipe_separate_project_2, ptproject_2, xyz_2) as Conduit;
-                        p3 = BradaDor.NewMepCurve(pipe_separate_project_3, ptproject_3, xyz_3) as Conduit;
-                        p4 = BradaDor.NewMepCurve(pipe_separate_project_4, ptproject_4, xyz_4) as Conduit;
+                        p1 = BradaDor.NewMepCurve(pipe_separate_project_1, projected1, topEnd1) as Conduit;
+                        p2 = BradaDor.NewMepCurve(pipe_separate_project_2, projected2, topEnd2) as Conduit;
+                        p3 = BradaDor.NewMepCurve(pipe_separate_project_3, projected3, topEnd3) as Conduit;
+                        p4 = BradaDor.NewMepCurve(pipe_separate_project_4, projected4, topEnd4) as Conduit;
                     }
 
                     //最后连接
-                    HYPiping<Conduit> hY_p1 = new HYPiping<Conduit>(pipe_connect_project_1);
-                    HYPiping<Conduit> hY_p2 = new HYPiping<Conduit>(pipe_connect_project_2);
-                    HYPiping<Conduit> hY_p3 = new HYPiping<Conduit>(pipe_connect_project_3);
-                    HYPiping<Conduit> hY_p4 = new HYPiping<Conduit>(pipe_connect_project_4);
+                    HYPiping<Conduit> innerPiping1 = new HYPiping<Conduit>(pipe_connect_project_1);
+                    HYPiping<Conduit> innerPiping2 = new HYPiping<Conduit>(pipe_connect_project_2);
+                    HYPiping<Conduit> innerPiping3 = new HYPiping<Conduit>(pipe_connect_project_3);
+                    HYPiping<Conduit> innerPiping4 = new HYPiping<Conduit>(pipe_connect_project_4);
                     // Each computed top end must lie on its moved inner piece. If any one misses,
                     // the user chooses whether to join anyway or to roll back the sub-transaction.
-                    if (!hY_p1.IsPointOnPipingCurve(xyz_1) || !hY_p2.IsPointOnPipingCurve(xyz_2) || !hY_p3.IsPointOnPipingCurve(xyz_3) || !hY_p4.IsPointOnPipingCurve(xyz_4))
+                    if (!innerPiping1.IsPointOnPipingCurve(topEnd1) || !innerPiping2.IsPointOnPipingCurve(topEnd2) || !innerPiping3.IsPointOnPipingCurve(topEnd3) || !innerPiping4.IsPointOnPipingCurve(topEnd4))
                     {
                         if (System.Windows.Forms.MessageBox.Show("主圆弧对具有不满足直角或45度角，是否继续?"
                             , "提示", MessageBoxButtons.YesNo, MessageBoxIcon.Question)
@@ -243,17 +243,17 @@ namespace WelviVio.HVAC
                     // Each conduit is joined in two steps: first the outer piece to the new
                     // segment at the pick point, then the segment to the moved inner piece at its
                     // top end.
-                    ConnectWithElbow(pipe_separate_project_1, p1, ptproject_1, ptproject_1);
-                    ConnectWithElbow(p1, pipe_connect_project_1, xyz_1, ptproject_1);
+                    ConnectWithElbow(pipe_separate_project_1, p1, projected1, projected1);
+                    ConnectWithElbow(p1, pipe_connect_project_1, topEnd1, projected1);
 
-                    ConnectWithElbow(pipe_separate_project_2, p2, ptproject_2, ptproject_2);
-                    ConnectWithElbow(p2, pipe_connect_project_2, xyz_2, ptproject_2);
+                    ConnectWithElbow(pipe_separate_project_2, p2, projected2, projected2);
+                    ConnectWithElbow(p2, pipe_connect_project_2, topEnd2, projected2);
 
-                    ConnectWithElbow(pipe_separate_project_3, p3, ptproject_3, ptproject_3);
-                    ConnectWithElbow(p3, pipe_connect_project_3, xyz_3, ptproject_3);
+                    ConnectWithElbow(pipe_separate_project_3, p3, projected3, projected3);
+                    ConnectWithElbow(p3, pipe_connect_project_3, topEnd3, projected3);
 
-                    ConnectWithElbow(pipe_separate_project_4, p4, ptproject_4, ptproject_4);
-                    ConnectWithElbow(p4, pipe_connect_project_4, xyz_4, ptproject_4);
+                    ConnectWithElbow(pipe_separate_project_4, p4, projected4, projected4);
+                    ConnectWithElbow(p4, pipe_connect_project_4, topEnd4, projected4);
                 }
                 else
                 {

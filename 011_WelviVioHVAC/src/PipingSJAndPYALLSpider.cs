@@ -581,11 +581,11 @@ namespace WelviVio.HVAC
                                                     {
                                                         if (pp.dictionary.ContainsKey(cccc))
                                                         {
-                                                            double d_1 = pp.ptFamilyInstance.DistanceTo(GetPipePoint(lsPipe[0]));
-                                                            double d_2 = pp.ptFamilyInstance.DistanceTo(GetPipePoint(lsPipe[1]));
+                                                            double firstPieceDistance = pp.ptFamilyInstance.DistanceTo(GetPipePoint(lsPipe[0]));
+                                                            double secondPieceDistance = pp.ptFamilyInstance.DistanceTo(GetPipePoint(lsPipe[1]));
                                                             if (fi.Id == pp.familyInstanceID)
                                                             {
-                                                                if (d_1 < d_2)
+                                                                if (firstPieceDistance < secondPieceDistance)
                                                                 {
                                                                     p1 = lsPipe[0];
                                                                     p2 = lsPipe[1];
@@ -613,9 +613,9 @@ namespace WelviVio.HVAC
                                                         if (pp.dictionary.ContainsKey(cccc))
                                                         {
                                                             pp.dictionary.Remove(cccc);
-                                                            double d_1 = pp.ptFamilyInstance.DistanceTo(GetPipePoint(lsPipe[0]));
-                                                            double d_2 = pp.ptFamilyInstance.DistanceTo(GetPipePoint(lsPipe[1]));
-                                                            if (d_1 < d_2)
+                                                            double firstPieceDistance = pp.ptFamilyInstance.DistanceTo(GetPipePoint(lsPipe[0]));
+                                                            double secondPieceDistance = pp.ptFamilyInstance.DistanceTo(GetPipePoint(lsPipe[1]));
+                                                            if (firstPieceDistance < secondPieceDistance)
                                                             {
                                                                 pp.dictionary.Add(lsPipe[0].Id, false);
                                                             }
@@ -682,11 +682,11 @@ namespace WelviVio.HVAC
                                                 {
                                                     if (pp.dictionary.ContainsKey(cccc))
                                                     {
-                                                        double d_1 = pp.ptFamilyInstance.DistanceTo(GetPipePoint(lsPipe[0]));
-                                                        double d_2 = pp.ptFamilyInstance.DistanceTo(GetPipePoint(lsPipe[1]));
+                                                        double firstPieceDistance = pp.ptFamilyInstance.DistanceTo(GetPipePoint(lsPipe[0]));
+                                                        double secondPieceDistance = pp.ptFamilyInstance.DistanceTo(GetPipePoint(lsPipe[1]));
                                                         if (fi.Id == pp.familyInstanceID)
                                                         {
-                                                            if (d_1 < d_2)
+                                                            if (firstPieceDistance < secondPieceDistance)
                                                             {
                                                                 p1 = lsPipe[0];
                                                                 p2 = lsPipe[1];
@@ -709,9 +709,9 @@ namespace WelviVio.HVAC
                                                     if (pp.dictionary.ContainsKey(cccc))
                                                     {
                                                         pp.dictionary.Remove(cccc);
-                                                        double d_1 = pp.ptFamilyInstance.DistanceTo(GetPipePoint(lsPipe[0]));
-                                                        double d_2 = pp.ptFamilyInstance.DistanceTo(GetPipePoint(lsPipe[1]));
-                                                        if (d_1 < d_2)
+                                                        double firstPieceDistance = pp.ptFamilyInstance.DistanceTo(GetPipePoint(lsPipe[0]));
+                                                        double secondPieceDistance = pp.ptFamilyInstance.DistanceTo(GetPipePoint(lsPipe[1]));
+                                                        if (firstPieceDistance < secondPieceDistance)
                                                         {
                                                             pp.dictionary.Add(lsPipe[0].Id, false);
                                                         }
@@ -1900,11 +1900,11 @@ namespace WelviVio.HVAC
                 {
                     if (pp.dictionary.ContainsKey(eid))
                     {
-                        double d_1 = pp.ptFamilyInstance.DistanceTo(GetPipePoint(lsPipe[0]));
-                        double d_2 = pp.ptFamilyInstance.DistanceTo(GetPipePoint(lsPipe[1]));
+                        double firstPieceDistance = pp.ptFamilyInstance.DistanceTo(GetPipePoint(lsPipe[0]));
+                        double secondPieceDistance = pp.ptFamilyInstance.DistanceTo(GetPipePoint(lsPipe[1]));
                         if (fi.Id == pp.familyInstanceID)
                         {
-                            if (d_1 < d_2)
+                            if (firstPieceDistance < secondPieceDistance)
                             {
                                 p1 = lsPipe[0];
                                 p2 = lsPipe[1];
@@ -1926,9 +1926,9 @@ namespace WelviVio.HVAC
                     if (pp.dictionary.ContainsKey(eid))
                     {
                         pp.dictionary.Remove(eid);
-                        double d_1 = pp.ptFamilyInstance.DistanceTo(GetPipePoint(lsPipe[0]));
-                        double d_2 = pp.ptFamilyInstance.DistanceTo(GetPipePoint(lsPipe[1]));
-                        if (d_1 < d_2)
+                        double firstPieceDistance = pp.ptFamilyInstance.DistanceTo(GetPipePoint(lsPipe[0]));
+                        double secondPieceDistance = pp.ptFamilyInstance.DistanceTo(GetPipePoint(lsPipe[1]));
+                        if (firstPieceDistance < secondPieceDistance)
                         {
                             pp.dictionary.Add(lsPipe[0].Id, false);
                         }
