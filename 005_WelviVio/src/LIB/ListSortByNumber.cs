@@ -30,25 +30,25 @@ namespace WelviVio.LIB
                 //如果当前字符都为数字类
                 if (Char.IsDigit(arr1[i]) && Char.IsDigit(arr2[j]))
                 {
-                    string s_1 = "";
+                    string digits1 = "";
                     while (i < arr1.Length && Char.IsDigit(arr1[i]))
                     {
-                        s_1 += arr1[i].ToString();
+                        digits1 += arr1[i].ToString();
                         i++;
                     }
-                    string s_2 = "";
+                    string digits2 = "";
                     while (j < arr2.Length && Char.IsDigit(arr2[j]))
                     {
-                        s_2 += arr2[j].ToString();
+                        digits2 += arr2[j].ToString();
                         j++;
                     }
                     // Equal numeric runs ("05" vs "5") do not decide the order; a run beyond int
                     // range throws OverflowException.
-                    if (int.Parse(s_1) > int.Parse(s_2))
+                    if (int.Parse(digits1) > int.Parse(digits2))
                     {
                         return 1;
                     }
-                    if (int.Parse(s_1) < int.Parse(s_2))
+                    if (int.Parse(digits1) < int.Parse(digits2))
                     {
                         return -1;
                     }
