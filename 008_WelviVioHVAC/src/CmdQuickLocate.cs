@@ -961,13 +961,13 @@ namespace WelviVio.HVAC
                             {
                                 if (!doc.ActiveView.ViewDirection.IsParallelTo(planarFaceOrg.FaceNormal))
                                 {
-                                    double dAngle_1 = doc.ActiveView.ViewDirection.AngleTo(planarFaceOrg.FaceNormal);
-                                    double dAngle_2 = doc.ActiveView.ViewDirection.AngleTo(planarFaceOrg.FaceNormal * -1);
+                                    double normalAngle = doc.ActiveView.ViewDirection.AngleTo(planarFaceOrg.FaceNormal);
+                                    double reversedNormalAngle = doc.ActiveView.ViewDirection.AngleTo(planarFaceOrg.FaceNormal * -1);
                                     // A face is kept only when its normal lies more than 45° from
                                     // the view direction in both senses. This means the face
                                     // stands roughly edge-on in the view and can carry a linear
                                     // dimension.
-                                    if (dAngle_1 > Math.PI / 4.0 && dAngle_2 > Math.PI / 4.0)
+                                    if (normalAngle > Math.PI / 4.0 && reversedNormalAngle > Math.PI / 4.0)
                                     {
                                         // Walls, floors and framing have two parallel faces. The
                                         // first one is held, and when the second arrives, only the
@@ -1693,9 +1693,9 @@ namespace WelviVio.HVAC
                             {
                                 if (!doc.ActiveView.ViewDirection.IsParallelTo(planarFaceOrg.FaceNormal))
                                 {
-                                    double dAngle_1 = doc.ActiveView.ViewDirection.AngleTo(planarFaceOrg.FaceNormal);
-                                    double dAngle_2 = doc.ActiveView.ViewDirection.AngleTo(planarFaceOrg.FaceNormal * -1);
-                                    if (dAngle_1 > Math.PI / 4.0 && dAngle_2 > Math.PI / 4.0)
+                                    double normalAngle = doc.ActiveView.ViewDirection.AngleTo(planarFaceOrg.FaceNormal);
+                                    double reversedNormalAngle = doc.ActiveView.ViewDirection.AngleTo(planarFaceOrg.FaceNormal * -1);
+                                    if (normalAngle > Math.PI / 4.0 && reversedNormalAngle > Math.PI / 4.0)
                                     {
                                         if (sectionDimData.Element is Wall||sectionDimData.Element is Autodesk.Revit.DB.Floor
                                             ||sectionDimData.Element.Category.Id.IntegerValue==(int)BuiltInCategory.OST_StructuralFraming)//墙也是成对的需要特殊测量
@@ -1868,9 +1868,9 @@ namespace WelviVio.HVAC
                             {
                                 if (!doc.ActiveView.ViewDirection.IsParallelTo(planarFaceOrg.FaceNormal))
                                 {
-                                    double dAngle_1 = doc.ActiveView.ViewDirection.AngleTo(planarFaceOrg.FaceNormal);
-                                    double dAngle_2 = doc.ActiveView.ViewDirection.AngleTo(planarFaceOrg.FaceNormal * -1);
-                                    if (dAngle_1 > Math.PI / 4.0 && dAngle_2 > Math.PI / 4.0)
+                                    double normalAngle = doc.ActiveView.ViewDirection.AngleTo(planarFaceOrg.FaceNormal);
+                                    double reversedNormalAngle = doc.ActiveView.ViewDirection.AngleTo(planarFaceOrg.FaceNormal * -1);
+                                    if (normalAngle > Math.PI / 4.0 && reversedNormalAngle > Math.PI / 4.0)
                                     {
                                         if (sectionDimData.Element is Wall || sectionDimData.Element is Autodesk.Revit.DB.Floor 
                                             || sectionDimData.Element.Category.Id.IntegerValue == (int)BuiltInCategory.OST_StructuralFraming)//墙也是成对的需要特殊测量

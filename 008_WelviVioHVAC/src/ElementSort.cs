@@ -262,8 +262,8 @@ namespace WelviVio.HVAC
             // An empty or null dictionary gives an empty outer list, not two empty inner lists.
             if (dic != null && dic.Count > 0)
             {
-                List<Element> ele_1 = new List<Element>();
-                List<Element> ele_2 = new List<Element>();
+                List<Element> firstGroup = new List<Element>();
+                List<Element> secondGroup = new List<Element>();
                 #region
                 // In both branches every element goes into the first list and the second stays
                 // empty. The caller still always gets two lists whenever the dictionary is not
@@ -272,19 +272,19 @@ namespace WelviVio.HVAC
                 {
                     foreach (KeyValuePair<Element, XYZ> pair in dic)
                     {
-                        ele_1.Add(pair.Key);
+                        firstGroup.Add(pair.Key);
                     }
                 }
                 else if (Math.Abs(document.ActiveView.RightDirection.Y) > 0)
                 {
                     foreach (KeyValuePair<Element, XYZ> pair in dic)
                     {
-                        ele_1.Add(pair.Key);
+                        firstGroup.Add(pair.Key);
                     }
                 }
                 #endregion
-                eles.Add(ele_1);
-                eles.Add(ele_2);
+                eles.Add(firstGroup);
+                eles.Add(secondGroup);
             }
             return eles;
         }
@@ -300,8 +300,8 @@ namespace WelviVio.HVAC
 
             if (dic != null && dic.Count > 0)
             {
-                List<Element> ele_1 = new List<Element>();
-                List<Element> ele_2 = new List<Element>();
+                List<Element> topRow = new List<Element>();
+                List<Element> secondRow = new List<Element>();
 
                 // The row band is the first (highest) start point plus or minus the element's half
                 // width or height with insulation, so a start point inside that band joins the top
@@ -312,7 +312,7 @@ namespace WelviVio.HVAC
                 {
                     if (pair.Value.Z <= z && pair.Value.Z >= z1)
                     {
-                        ele_1.Add(pair.Key);
+                        topRow.Add(pair.Key);
                     }
                     else
                     {
@@ -320,16 +320,16 @@ namespace WelviVio.HVAC
                         // pipes and conduits can fall into the second.
                         if (pair.Key is Duct || pair.Key is CableTray)
                         {
-                            ele_1.Add(pair.Key);
+                            topRow.Add(pair.Key);
                         }
                         else
                         {
-                            ele_2.Add(pair.Key);
+                            secondRow.Add(pair.Key);
                         }
                     }
                 }
-                eles.Add(ele_1);
-                eles.Add(ele_2);
+                eles.Add(topRow);
+                eles.Add(secondRow);
             }
             return eles;
         }
