@@ -736,10 +736,10 @@ namespace WelviVio.HVAC
             else
             {
                 FamilySymbol fitingFamilySymbol = GetYShapeTeeFamilySymbol(listElementNode);
-                Revit.HYPiping<Duct> hyDuct_1 = new Revit.HYPiping<Duct>(startDuct);
+                Revit.HYPiping<Duct> startPiping = new Revit.HYPiping<Duct>(startDuct);
                 // The geometry is flattened to Z = 0, so the side test below works in plan only.
-                XYZ sPoint = BradaDor.SetZToZero(hyDuct_1.StartConnector.Origin);
-                XYZ ePoint = BradaDor.SetZToZero(hyDuct_1.EndConnector.Origin);
+                XYZ sPoint = BradaDor.SetZToZero(startPiping.StartConnector.Origin);
+                XYZ ePoint = BradaDor.SetZToZero(startPiping.EndConnector.Origin);
                 pickPoint = BradaDor.SetZToZero(pickPoint);
                 ObmeMex lineStart = new ObmeMex(sPoint, ePoint);
                 lineStart.MakeUnBound();
@@ -1082,23 +1082,23 @@ namespace WelviVio.HVAC
             {
                 return null;
             }
-            HYPiping<Duct> ductPiping_1 = new HYPiping<Duct>(ducts[0], pickPoints[0]);
-            HYPiping<Duct> ductPiping_2 = new HYPiping<Duct>(ducts[1], pickPoints[1]);
-            HYPiping<Duct> ductPiping_3 = new HYPiping<Duct>(ducts[2], pickPoints[2]);
+            HYPiping<Duct> firstPiping = new HYPiping<Duct>(ducts[0], pickPoints[0]);
+            HYPiping<Duct> secondPiping = new HYPiping<Duct>(ducts[1], pickPoints[1]);
+            HYPiping<Duct> thirdPiping = new HYPiping<Duct>(ducts[2], pickPoints[2]);
             List<HYPiping<Duct>> listDucts = new List<HYPiping<Duct>>();
             // Ducts are compared by element id, because different wrapper objects may refer to the
             // same duct.
-            if (ductPiping_1.Piping.Id.IntegerValue == existsfitting.Id.IntegerValue)
+            if (firstPiping.Piping.Id.IntegerValue == existsfitting.Id.IntegerValue)
             {
-                listDucts = OverDucts3(ductPiping_1, ductPiping_2, ductPiping_3, ref dir);
+                listDucts = OverDucts3(firstPiping, secondPiping, thirdPiping, ref dir);
             }
-            else if (ductPiping_2.Piping.Id.IntegerValue == existsfitting.Id.IntegerValue)
+            else if (secondPiping.Piping.Id.IntegerValue == existsfitting.Id.IntegerValue)
             {
-                listDucts = OverDucts3(ductPiping_2, ductPiping_1, ductPiping_3, ref dir);
+                listDucts = OverDucts3(secondPiping, firstPiping, thirdPiping, ref dir);
             }
             else
             {
-                listDucts = OverDucts3(ductPiping_3, ductPiping_1, ductPiping_2, ref dir);
+                listDucts = OverDucts3(thirdPiping, firstPiping, secondPiping, ref dir);
             }
             return listDucts;
         }
@@ -1376,10 +1376,10 @@ namespace WelviVio.HVAC
                 HYPiping<Duct> hyDuct = new HYPiping<Duct>(tempDuct);
                 XYZ startPoint = hyDuct.StartConnector.Origin;
                 XYZ endPoint = hyDuct.EndConnector.Origin;
-                double distance_1 = startPoint.DistanceTo(pickPoint);
-                double distance_2 = endPoint.DistanceTo(pickPoint);
+                double startDistance = startPoint.DistanceTo(pickPoint);
+                double endDistance = endPoint.DistanceTo(pickPoint);
                 // On a tie, the start point is used.
-                XYZ localPoint = distance_1 > distance_2 ? endPoint : startPoint;
+                XYZ localPoint = startDistance > endDistance ? endPoint : startPoint;
                 localPoints.Add(localPoint);
             }
             return localPoints;
@@ -1429,10 +1429,10 @@ namespace WelviVio.HVAC
                 bool isSameDir = false;
                 if (conCount == 2 && allCons.ElementAt(0).IsConnected && allCons.ElementAt(1).IsConnected)
                 {
-                    XYZ dir_1 = allCons.ElementAt(0).CoordinateSystem.BasisZ;
-                    XYZ dir_2 = allCons.ElementAt(1).CoordinateSystem.BasisZ;
+                    XYZ firstDirection = allCons.ElementAt(0).CoordinateSystem.BasisZ;
+                    XYZ secondDirection = allCons.ElementAt(1).CoordinateSystem.BasisZ;
                     // Two opposed connectors make a straight-through piece. This is not a tee.
-                    if(dir_1.IsAlmostEqualTo(dir_2 * -1, 1e-4))
+                    if(firstDirection.IsAlmostEqualTo(secondDirection * -1, 1e-4))
                     {
                         isYShapTee = false;
                     }
@@ -1444,11 +1444,11 @@ namespace WelviVio.HVAC
                     }    
                     if(isYShapTee)
                     {
-                        Duct duct_1 = GetDuctFromConnector(allCons.ElementAt(0));
-                        Duct duct_2 = GetDuctFromConnector(allCons.ElementAt(1));
+                        Duct firstDuct = GetDuctFromConnector(allCons.ElementAt(0));
+                        Duct secondDuct = GetDuctFromConnector(allCons.ElementAt(1));
                         // A two-connector fitting still counted as Y-shaped is dropped when either
                         // side fails to reach a duct or is a riser.
-                        if(duct_1 == null || duct_2 == null || BradaDor.IsRiserDuct(duct_1) || BradaDor.IsRiserDuct(duct_2))
+                        if(firstDuct == null || secondDuct == null || BradaDor.IsRiserDuct(firstDuct) || BradaDor.IsRiserDuct(secondDuct))
                         {
                             isYShapTee = false;
                         }
@@ -1550,12 +1550,12 @@ namespace WelviVio.HVAC
                     {
                         continue;
                     }
-                    Connector nextCon_1 = BradaDor.GetConnectConnector(nextCon);
-                    if (nextCon_1 == null)
+                    Connector farConnector = BradaDor.GetConnectConnector(nextCon);
+                    if (farConnector == null)
                     {
                         continue;
                     }
-                    Element owner = nextCon_1.Owner;
+                    Element owner = farConnector.Owner;
                     if (owner is Duct)
                     {
                         connDucts.Add(owner as Duct);
