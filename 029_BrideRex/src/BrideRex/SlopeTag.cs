@@ -142,8 +142,8 @@ namespace BrideRex
             double factorTextY = 1;
             // UpDirection is read again after rotation so the one-height lift is perpendicular to
             // the arrow, clearing the line.
-            XYZ textNoteYAxis_2 = mTextNote.UpDirection.Normalize();
-            XYZ moveVector = factorTextY * height * textNoteYAxis_2;
+            XYZ rotatedYAxis = mTextNote.UpDirection.Normalize();
+            XYZ moveVector = factorTextY * height * rotatedYAxis;
             ElementTransformUtils.MoveElement(doc, mTextNote.Id, moveVector);
             //create elementset
             ElementSet elemSet = new ElementSet();
