@@ -359,10 +359,10 @@ namespace SolsaTo
                 View3D view3D = null;
                 // This transaction only wraps a read of existing 3D views. It is committed whether
                 // or not a "{3D}" view was found.
-                Transaction t_1 = new Transaction(Doc.Document, "收集3D视图");
+                Transaction collectTransaction = new Transaction(Doc.Document, "收集3D视图");
                 try
                 {
-                    t_1.Start();
+                    collectTransaction.Start();
                     FilteredElementCollector collector = new FilteredElementCollector(Doc.Document);
                     collector.OfClass(typeof(View3D));
                     foreach (Element view in collector.ToElements())
@@ -375,11 +375,11 @@ namespace SolsaTo
                             break;
                         }
                     }
-                    t_1.Commit();
+                    collectTransaction.Commit();
                 }
                 catch
                 {
-                    t_1.RollBack();
+                    collectTransaction.RollBack();
                 }
 
                 if (view3D == null)
