@@ -1790,7 +1790,7 @@ namespace WelviVio.HVAC.RiserAutoConnectUtils
                             #endregion
 
                             MEPCurve tempMep = null;
-                            Connector cnctTee_1 = null, cnctTee_2 = null;
+                            Connector stubStartConnector = null, stubEndConnector = null;
 
                             #region 创建水平管
 
@@ -1836,8 +1836,8 @@ namespace WelviVio.HVAC.RiserAutoConnectUtils
                                     locationCurve.Curve = Line.CreateBound(ptInter1, ptEnd);
                                 }
                                 double dEndToMinDis = 0;
-                                cnctTee_1 = GetNearPointConnector(tempMep, tempStart, out dEndToMinDis);
-                                cnctTee_2 = GetNearPointConnector(tempMep, tempEnd, out dEndToMinDis);
+                                stubStartConnector = GetNearPointConnector(tempMep, tempStart, out dEndToMinDis);
+                                stubEndConnector = GetNearPointConnector(tempMep, tempEnd, out dEndToMinDis);
                             }
                             #endregion
 
@@ -1866,8 +1866,8 @@ namespace WelviVio.HVAC.RiserAutoConnectUtils
                                 }
                                 else
                                 {
-                                    doc.Create.NewTeeFitting(lstAppro.First(), lstAppro.Last(), cnctTee_1);
-                                    doc.Create.NewElbowFitting(connectTemp2, cnctTee_2);
+                                    doc.Create.NewTeeFitting(lstAppro.First(), lstAppro.Last(), stubStartConnector);
+                                    doc.Create.NewElbowFitting(connectTemp2, stubEndConnector);
                                     FixedMepCurveForMove(lstConnectLowMep, Mep1);
                                     FixedMepCurveForMove(lstConnectHoriMep, pipehHighMep);
                                 }
@@ -2007,7 +2007,7 @@ namespace WelviVio.HVAC.RiserAutoConnectUtils
                         lc22.Curve = newLn;
                         #endregion
 
-                        Connector cnctTee_1 = null, cnctTee_2 = null;
+                        Connector stubStartConnector = null, stubEndConnector = null;
 
                         #region 创建水平管
 
@@ -2052,8 +2052,8 @@ namespace WelviVio.HVAC.RiserAutoConnectUtils
                             }
 
                             double dEndToMinDis = 0;
-                            cnctTee_1 = GetNearPointConnector(tempMep, tempStart, out dEndToMinDis);
-                            cnctTee_2 = GetNearPointConnector(tempMep, tempEnd, out dEndToMinDis);
+                            stubStartConnector = GetNearPointConnector(tempMep, tempStart, out dEndToMinDis);
+                            stubEndConnector = GetNearPointConnector(tempMep, tempEnd, out dEndToMinDis);
                         }
                         #endregion
 
@@ -2076,10 +2076,10 @@ namespace WelviVio.HVAC.RiserAutoConnectUtils
                             // lower curve must already end there.
                             XYZ lottTempTee = new XYZ(ptInter.X, ptInter.Y, ptLowStart.Z);
                             Connector connectTemp3 = GetNearPointConnector(pipeLowMep, lottTempTee, out connectTemp0);
-                            if (null != cnctTee_1 && null != cnctTee_2)
+                            if (null != stubStartConnector && null != stubEndConnector)
                             {
-                                doc.Create.NewElbowFitting(connectTemp2, cnctTee_2);
-                                doc.Create.NewElbowFitting(connectTemp3, cnctTee_1);
+                                doc.Create.NewElbowFitting(connectTemp2, stubEndConnector);
+                                doc.Create.NewElbowFitting(connectTemp3, stubStartConnector);
                             }
                             else
                             {
