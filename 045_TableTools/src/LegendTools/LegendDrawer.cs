@@ -1255,18 +1255,18 @@ namespace LegendTools
                 return null;
             }
 
-            DetailCurve eleLine_1 = m_commandData.Application.ActiveUIDocument.Document.Create.NewDetailCurve(curView, firstLine);
-            references.Append(eleLine_1.GeometryCurve.Reference);
-            lstDimensionIds.Add(eleLine_1.Id);
+            DetailCurve firstDetailCurve = m_commandData.Application.ActiveUIDocument.Document.Create.NewDetailCurve(curView, firstLine);
+            references.Append(firstDetailCurve.GeometryCurve.Reference);
+            lstDimensionIds.Add(firstDetailCurve.Id);
 
             Line secondLine = null;
             if (!TryCreateLine(endPoint, endPoint - tmpLengthUnitLine, true, ref secondLine))
             {
                 return null;
             }
-            DetailCurve eleLine_2 = m_commandData.Application.ActiveUIDocument.Document.Create.NewDetailCurve(curView, secondLine);
-            references.Append(eleLine_2.GeometryCurve.Reference);
-            lstDimensionIds.Add(eleLine_2.Id);
+            DetailCurve secondDetailCurve = m_commandData.Application.ActiveUIDocument.Document.Create.NewDetailCurve(curView, secondLine);
+            references.Append(secondDetailCurve.GeometryCurve.Reference);
+            lstDimensionIds.Add(secondDetailCurve.Id);
 
             // The dimension line is shifted by space along Unit, parallel to the measured edge.
             startPoint += Unit * space;

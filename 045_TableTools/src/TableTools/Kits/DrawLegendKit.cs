@@ -392,25 +392,25 @@ namespace TableTools.Kits
             //【NOTE】先看是否有点包含，
             //【NOTE】再看反过来是否有包含，
             //【NOTE】如果有，以此根据起点终点建立新的线
-            var startSelf_1 = first.GetHYEndPoint(0);
-            var endSelf_1 = first.GetHYEndPoint(1);
-            var direction1 = endSelf_1 - startSelf_1;
-            var start_2 = second.GetHYEndPoint(0);
-            var end_2 = second.GetHYEndPoint(1);
-            var direction2 = end_2 - start_2;
+            var firstStart = first.GetHYEndPoint(0);
+            var firstEnd = first.GetHYEndPoint(1);
+            var direction1 = firstEnd - firstStart;
+            var secondStart = second.GetHYEndPoint(0);
+            var secondEnd = second.GetHYEndPoint(1);
+            var direction2 = secondEnd - secondStart;
             if (!NorvaDor.Geometry.IsParallel(direction1, direction2))
             {
                 return false;
             }
-            var oneToTwoStart = NorvaDor.Geometry.Is_Point_OnSegment(start_2, end_2, startSelf_1);
-            var oneToTwoEnd = NorvaDor.Geometry.Is_Point_OnSegment(start_2, end_2, endSelf_1);
+            var oneToTwoStart = NorvaDor.Geometry.Is_Point_OnSegment(secondStart, secondEnd, firstStart);
+            var oneToTwoEnd = NorvaDor.Geometry.Is_Point_OnSegment(secondStart, secondEnd, firstEnd);
             if (!oneToTwoStart && !oneToTwoEnd)
             {
                 return false;
             }
 
-            var twoOneToStart = NorvaDor.Geometry.Is_Point_OnSegment(startSelf_1, endSelf_1, start_2);
-            var twoOneToEnd = NorvaDor.Geometry.Is_Point_OnSegment(startSelf_1, endSelf_1, end_2);
+            var twoOneToStart = NorvaDor.Geometry.Is_Point_OnSegment(firstStart, firstEnd, secondStart);
+            var twoOneToEnd = NorvaDor.Geometry.Is_Point_OnSegment(firstStart, firstEnd, secondEnd);
             if (!twoOneToStart && !twoOneToEnd)
             {
                 return false;
@@ -421,33 +421,33 @@ namespace TableTools.Kits
             XYZ endPoint = null;
             if (oneToTwoStart & oneToTwoEnd)
             {
-                startPoint = start_2;
-                endPoint = end_2;
+                startPoint = secondStart;
+                endPoint = secondEnd;
             }
             else if (twoOneToStart & twoOneToEnd)
             {
-                startPoint = startSelf_1;
-                endPoint = endSelf_1;
+                startPoint = firstStart;
+                endPoint = firstEnd;
             }
             else if (oneToTwoStart & twoOneToStart)
             {
-                startPoint = endSelf_1;
-                endPoint = end_2;
+                startPoint = firstEnd;
+                endPoint = secondEnd;
             }
             else if (oneToTwoStart & twoOneToEnd)
             {
-                startPoint = endSelf_1;
-                endPoint = start_2;
+                startPoint = firstEnd;
+                endPoint = secondStart;
             }
             else if (oneToTwoEnd & twoOneToStart)
             {
-                startPoint = startSelf_1;
-                endPoint = end_2;
+                startPoint = firstStart;
+                endPoint = secondEnd;
             }
             else if (oneToTwoEnd & twoOneToEnd)
             {
-                startPoint = startSelf_1;
-                endPoint = start_2;
+                startPoint = firstStart;
+                endPoint = secondStart;
             }
 
             second = WelviVio.Revit.RevitExtension.ObmeMexEx.HYGetBound(startPoint, endPoint);
