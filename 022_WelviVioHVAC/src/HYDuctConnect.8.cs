@@ -45,15 +45,15 @@ namespace WelviVio.HVAC
 
 				doc = ducts[0].Document;
 
-				HYPiping<Duct> ductProcesser_1 = new HYPiping<Duct>(ducts[0], xyzs[0]);
-				HYPiping<Duct> ductProcesser_2 = new HYPiping<Duct>(ducts[1], xyzs[1]);
-				HYPiping<Duct> ductProcesser_3 = new HYPiping<Duct>(ducts[2], xyzs[2]);
-				HYPiping<Duct> ductProcesser_4 = new HYPiping<Duct>(ducts[3], xyzs[3]);
-				HYPiping<Duct> ductProcesser_Rod1 = null;
-				HYPiping<Duct> ductProcesser_Rod2 = null;
+				HYPiping<Duct> duct1Piping = new HYPiping<Duct>(ducts[0], xyzs[0]);
+				HYPiping<Duct> duct2Piping = new HYPiping<Duct>(ducts[1], xyzs[1]);
+				HYPiping<Duct> duct3Piping = new HYPiping<Duct>(ducts[2], xyzs[2]);
+				HYPiping<Duct> duct4Piping = new HYPiping<Duct>(ducts[3], xyzs[3]);
+				HYPiping<Duct> rod1Piping = null;
+				HYPiping<Duct> rod2Piping = null;
 				// All four picks on one duct give no crossing, so it returns with a message and
 				// nothing is created.
-				if (ductProcesser_1.Piping.Id.Equals(ductProcesser_2.Piping.Id) && ductProcesser_1.Piping.Id.Equals(ductProcesser_3.Piping.Id) && ductProcesser_1.Piping.Id.Equals(ductProcesser_4.Piping.Id))
+				if (duct1Piping.Piping.Id.Equals(duct2Piping.Piping.Id) && duct1Piping.Piping.Id.Equals(duct3Piping.Piping.Id) && duct1Piping.Piping.Id.Equals(duct4Piping.Piping.Id))
 				{
 					connMSG = HYRes.ConnectDuctLinesFine;
 					return fi;
@@ -62,50 +62,50 @@ namespace WelviVio.HVAC
 				{
 					// A first-run duct that is also a second-run duct cannot form both runs of a
 					// cross.
-					if (ductProcesser_1.Piping.Id.Equals(ductProcesser_3.Piping.Id) ||
-						ductProcesser_1.Piping.Id.Equals(ductProcesser_4.Piping.Id))
+					if (duct1Piping.Piping.Id.Equals(duct3Piping.Piping.Id) ||
+						duct1Piping.Piping.Id.Equals(duct4Piping.Piping.Id))
 					{
 						connMSG = HYRes.Duct1AndDuct3sAndDuct4s;
 						return fi;
 					}
 
-					if (ductProcesser_2.Piping.Id.Equals(ductProcesser_3.Piping.Id) ||
-						ductProcesser_2.Piping.Id.Equals(ductProcesser_4.Piping.Id))
+					if (duct2Piping.Piping.Id.Equals(duct3Piping.Piping.Id) ||
+						duct2Piping.Piping.Id.Equals(duct4Piping.Piping.Id))
 					{
 						connMSG = HYRes.Duct2AndDuct3sAndDuct4s;
 						return fi;
 					}
 				}
 
-				XYZ ductStart_1 = ductProcesser_1.StartConnector.Origin;
-				XYZ ductEnd_1 = ductProcesser_1.EndConnector.Origin;
-				ObmeMex ductLine_1 = new ObmeMex(ductStart_1, ductEnd_1);
+				XYZ duct1Start = duct1Piping.StartConnector.Origin;
+				XYZ duct1End = duct1Piping.EndConnector.Origin;
+				ObmeMex duct1Line = new ObmeMex(duct1Start, duct1End);
 
-				XYZ ductStart_2 = ductProcesser_2.StartConnector.Origin;
-				XYZ ductEnd_2 = ductProcesser_2.EndConnector.Origin;
-				ObmeMex ductLine_2 = new ObmeMex(ductStart_2, ductEnd_2);
+				XYZ duct2Start = duct2Piping.StartConnector.Origin;
+				XYZ duct2End = duct2Piping.EndConnector.Origin;
+				ObmeMex duct2Line = new ObmeMex(duct2Start, duct2End);
 
-				XYZ ductStart_3 = ductProcesser_3.StartConnector.Origin;
-				XYZ ductEnd_3 = ductProcesser_3.EndConnector.Origin;
-				ObmeMex ductLine_2_3 = new ObmeMex(ductStart_3, ductEnd_3);
+				XYZ duct3Start = duct3Piping.StartConnector.Origin;
+				XYZ duct3End = duct3Piping.EndConnector.Origin;
+				ObmeMex duct3Line = new ObmeMex(duct3Start, duct3End);
 
-				XYZ ductStart_4 = ductProcesser_4.StartConnector.Origin;
-				XYZ ductEnd_4 = ductProcesser_4.EndConnector.Origin;
-				ObmeMex ductLine_2_4 = new ObmeMex(ductStart_4, ductEnd_4);
+				XYZ duct4Start = duct4Piping.StartConnector.Origin;
+				XYZ duct4End = duct4Piping.EndConnector.Origin;
+				ObmeMex duct4Line = new ObmeMex(duct4Start, duct4End);
 
-				if (!ductLine_1.IsParallel(ductLine_2.Line, 0.0001))
+				if (!duct1Line.IsParallel(duct2Line.Line, 0.0001))
 				{
 					connMSG = HYRes.Duct1AndDuct2NotParallel;
 					return crossFitting;
 				}
 
-				if (!ductLine_2_3.IsParallel(ductLine_2_4.Line, 0.0001))
+				if (!duct3Line.IsParallel(duct4Line.Line, 0.0001))
 				{
 					connMSG = HYRes.Duct3AndDuct4NotParallel;
 					return crossFitting;
 				}
 
-				if (!ductLine_1.IsVertical(ductLine_2_3.Line))
+				if (!duct1Line.IsVertical(duct3Line.Line))
 				{
 					connMSG = HYRes.Duct1AndDuct3sAndDuct4sNotinPerpendicular;
 					return crossFitting;
@@ -113,28 +113,28 @@ namespace WelviVio.HVAC
 
 				// Foot of the perpendicular from each second-run duct onto the first run's line;
 				// if the second-run ducts are collinear, both points coincide at the crossing.
-				XYZ linePoint1 = BradaDor.GetDLineP(ductStart_3, ductEnd_3, ductStart_1, ductEnd_1);
-				XYZ linePoint2 = BradaDor.GetDLineP(ductStart_4, ductEnd_4, ductStart_1, ductEnd_1);
+				XYZ linePoint1 = BradaDor.GetDLineP(duct3Start, duct3End, duct1Start, duct1End);
+				XYZ linePoint2 = BradaDor.GetDLineP(duct4Start, duct4End, duct1Start, duct1End);
 
 				// Two points farther apart than twice the larger second-run diameter mean ducts 3
 				// and 4 are not on one line through the crossing.
-				if (linePoint1.DistanceTo(linePoint2) > MaxDiameter(ductProcesser_3, ductProcesser_4) * 2)
+				if (linePoint1.DistanceTo(linePoint2) > MaxDiameter(duct3Piping, duct4Piping) * 2)
 				{
 					connMSG = HYRes.FittingNewLocitonNoExist;
 					return crossFitting;
 				}
 
-				XYZ linePoint11 = BradaDor.GetDLineP(ductStart_1, ductEnd_1, ductStart_3, ductEnd_3);
-				XYZ linePoint22 = BradaDor.GetDLineP(ductStart_1, ductEnd_1, ductStart_4, ductEnd_4);
+				XYZ linePoint11 = BradaDor.GetDLineP(duct1Start, duct1End, duct3Start, duct3End);
+				XYZ linePoint22 = BradaDor.GetDLineP(duct1Start, duct1End, duct4Start, duct4End);
 
-				if (linePoint11.DistanceTo(linePoint22) > MaxDiameter(ductProcesser_2, ductProcesser_1) * 2)
+				if (linePoint11.DistanceTo(linePoint22) > MaxDiameter(duct2Piping, duct1Piping) * 2)
 				{
 					connMSG = HYRes.FittingNewLocitonNoExist;
 					return crossFitting;
 				}
 
-				bool isonline_1 = ductLine_1.IsPointOnLine(linePoint1);
-				bool isonline_2 = ductLine_2_3.IsPointOnLine(linePoint11);
+				bool crossingOnDuct1Line = duct1Line.IsPointOnLine(linePoint1);
+				bool crossingOnDuct3Line = duct3Line.IsPointOnLine(linePoint11);
 
 				// Checked after the on-line tests above, which already used these points.
 				if (linePoint1 == null || linePoint11 == null)
@@ -147,9 +147,9 @@ namespace WelviVio.HVAC
 				double onLine = 0;
 				// When ducts 1 and 2 are one element, the duct is continuous through the crossing
 				// and is split at the crossing point into two pieces.
-				if (ductProcesser_1.Piping.UniqueId == ductProcesser_2.Piping.UniqueId)
+				if (duct1Piping.Piping.UniqueId == duct2Piping.Piping.UniqueId)
                 {
-					if (!isonline_1)
+					if (!crossingOnDuct1Line)
 					{
 						connMSG = HYRes.First_2_3_NotOnOneLine;
 						return crossFitting;
@@ -157,7 +157,7 @@ namespace WelviVio.HVAC
 
 					IList<Duct> ducts12 = new List<Duct>();
 
-					ducts12 = ductProcesser_1.Separate(linePoint1);
+					ducts12 = duct1Piping.Separate(linePoint1);
 
 					// Each endpoint distance is summed to both ends of the second piece; the
 					// picked point closer to that piece makes it the branch side, so the first
@@ -166,31 +166,31 @@ namespace WelviVio.HVAC
 					onLine = xyzs[1].DistanceTo(BradaDor.GetElementCurve(ducts12[1], 0)) + xyzs[1].DistanceTo(BradaDor.GetElementCurve(ducts12[1], 1));
 					if (dis1 > onLine)
 					{
-						ductProcesser_Rod1 = new HYPiping<Duct>(ducts12[1], ductProcesser_1.GlobalPoint);
-						ductProcesser_1 = new HYPiping<Duct>(ducts12[0], ductProcesser_1.GlobalPoint);
+						rod1Piping = new HYPiping<Duct>(ducts12[1], duct1Piping.GlobalPoint);
+						duct1Piping = new HYPiping<Duct>(ducts12[0], duct1Piping.GlobalPoint);
 					}
 					else
 					{
-						ductProcesser_Rod1 = new HYPiping<Duct>(ducts12[0], ductProcesser_1.GlobalPoint);
-						ductProcesser_1 = new HYPiping<Duct>(ducts12[1], ductProcesser_1.GlobalPoint);
+						rod1Piping = new HYPiping<Duct>(ducts12[0], duct1Piping.GlobalPoint);
+						duct1Piping = new HYPiping<Duct>(ducts12[1], duct1Piping.GlobalPoint);
 					}
 
 					// Regenerate before moving so the split pieces have updated geometry and
 					// connectors for the next steps.
 					doc.Regenerate();
-					moverFI.MovePiping(ductProcesser_Rod1.Piping);
-					moverFI.MovePiping(ductProcesser_1.Piping);
+					moverFI.MovePiping(rod1Piping.Piping);
+					moverFI.MovePiping(duct1Piping.Piping);
 				}
 				else
 				{
-					ductProcesser_Rod1 = new HYPiping<Duct>(ductProcesser_2.Piping, ductProcesser_2.GlobalPoint);					
+					rod1Piping = new HYPiping<Duct>(duct2Piping.Piping, duct2Piping.GlobalPoint);					
 				}
 
 				// The second run is split the same way, at the foot point on its own line; the
 				// side is still judged from the first two picked points.
-				if (ductProcesser_3.Piping.UniqueId == ductProcesser_4.Piping.UniqueId)
+				if (duct3Piping.Piping.UniqueId == duct4Piping.Piping.UniqueId)
 				{
-					if (!isonline_2)
+					if (!crossingOnDuct3Line)
 					{
 						connMSG = HYRes.Third_4_5_NotOnOneLine;
 						return crossFitting;
@@ -198,35 +198,35 @@ namespace WelviVio.HVAC
 
 					IList<Duct> ducts34 = new List<Duct>();
 
-					ducts34 = ductProcesser_3.Separate(linePoint11);
+					ducts34 = duct3Piping.Separate(linePoint11);
 
 					double dis1 = xyzs[0].DistanceTo(BradaDor.GetElementCurve(ducts34[1], 0)) + xyzs[0].DistanceTo(BradaDor.GetElementCurve(ducts34[1], 1));
 					onLine = xyzs[1].DistanceTo(BradaDor.GetElementCurve(ducts34[1], 0)) + xyzs[1].DistanceTo(BradaDor.GetElementCurve(ducts34[1], 1));
 
 					if (dis1 > onLine)
 					{
-						ductProcesser_Rod2 = new HYPiping<Duct>(ducts34[1], ductProcesser_3.GlobalPoint);
-						ductProcesser_3 = new HYPiping<Duct>(ducts34[0], ductProcesser_3.GlobalPoint);
+						rod2Piping = new HYPiping<Duct>(ducts34[1], duct3Piping.GlobalPoint);
+						duct3Piping = new HYPiping<Duct>(ducts34[0], duct3Piping.GlobalPoint);
 					}
 					else
 					{
-						ductProcesser_Rod2 = new HYPiping<Duct>(ducts34[0], ductProcesser_3.GlobalPoint);
-						ductProcesser_3 = new HYPiping<Duct>(ducts34[1], ductProcesser_3.GlobalPoint);
+						rod2Piping = new HYPiping<Duct>(ducts34[0], duct3Piping.GlobalPoint);
+						duct3Piping = new HYPiping<Duct>(ducts34[1], duct3Piping.GlobalPoint);
 					}
 
 					doc.Regenerate();
-					moverFI.MovePiping(ductProcesser_Rod2.Piping);
-					moverFI.MovePiping(ductProcesser_3.Piping);
+					moverFI.MovePiping(rod2Piping.Piping);
+					moverFI.MovePiping(duct3Piping.Piping);
 				}
 				else
 				{
-					ductProcesser_Rod2 = new HYPiping<Duct>(ductProcesser_4.Piping, ductProcesser_4.GlobalPoint);
+					rod2Piping = new HYPiping<Duct>(duct4Piping.Piping, duct4Piping.GlobalPoint);
 				}
 
-				Connector duct1Connector = ductProcesser_1.GetCloseConnector(linePoint1, false);
-				Connector rod1Connector = ductProcesser_Rod1.GetCloseConnector(linePoint1, false);
-				Connector duct3Connector = ductProcesser_3.GetCloseConnector(linePoint1, false);
-				Connector rod2Connector = ductProcesser_Rod2.GetCloseConnector(linePoint1, false);
+				Connector duct1Connector = duct1Piping.GetCloseConnector(linePoint1, false);
+				Connector rod1Connector = rod1Piping.GetCloseConnector(linePoint1, false);
+				Connector duct3Connector = duct3Piping.GetCloseConnector(linePoint1, false);
+				Connector rod2Connector = rod2Piping.GetCloseConnector(linePoint1, false);
 
 				// The fitting needs the two pieces of the first run to face each other, so their
 				// end connectors must point in opposite directions; a small tolerance allows for
@@ -250,10 +250,10 @@ namespace WelviVio.HVAC
 				if (listName == null)
 				{
 					IList<Duct> ductProcesses = new List<Duct>();
-					ductProcesses.Add(ductProcesser_1.Piping);
-					ductProcesses.Add(ductProcesser_Rod1.Piping);
-					ductProcesses.Add(ductProcesser_3.Piping);
-					ductProcesses.Add(ductProcesser_Rod2.Piping);
+					ductProcesses.Add(duct1Piping.Piping);
+					ductProcesses.Add(rod1Piping.Piping);
+					ductProcesses.Add(duct3Piping.Piping);
+					ductProcesses.Add(rod2Piping.Piping);
 					NewSomeConnect(ductProcesses);
 					return null;
 				}
@@ -262,7 +262,7 @@ namespace WelviVio.HVAC
 				// The duct relation picks the family: -1 rejects, 0, 1 and 2 index listName, and
 				// any other value falls back to the second name, so listName needs at least three
 				// entries.
-				int connR = ductProcesser_1.CheckDuctsRelation(ductProcesser_1.Piping,ductProcesser_3.Piping);
+				int connR = duct1Piping.CheckDuctsRelation(duct1Piping.Piping,duct3Piping.Piping);
 				if (connR == -1)
 				{
 					connMSG = HYRes.Pro_None_FittinGzPDn;
@@ -311,10 +311,10 @@ namespace WelviVio.HVAC
 				doc.Regenerate();
 				// Size indices 1, 2, 4 and 5 follow the order main, main-out, branch, branch-out
 				// that the connector lookups below assume.
-				CopyDuctSizeToFitting(newCross, ductProcesser_1.Piping, 1, false);
-				CopyDuctSizeToFitting(newCross, ductProcesser_Rod1.Piping, 2, false);
-				CopyDuctSizeToFitting(newCross, ductProcesser_3.Piping, 4, false);
-				CopyDuctSizeToFitting(newCross, ductProcesser_Rod2.Piping, 5, false);
+				CopyDuctSizeToFitting(newCross, duct1Piping.Piping, 1, false);
+				CopyDuctSizeToFitting(newCross, rod1Piping.Piping, 2, false);
+				CopyDuctSizeToFitting(newCross, duct3Piping.Piping, 4, false);
+				CopyDuctSizeToFitting(newCross, rod2Piping.Piping, 5, false);
 				Connector tee0_1 = helper.GetTeeMainConnector(newCross);
 				Connector tee0_2 = helper.GetTeeOutConnector(newCross, tee0_1.CoordinateSystem.BasisZ);
 				// The first branch connector is taken as the one facing negative Y in the
@@ -351,7 +351,7 @@ namespace WelviVio.HVAC
 
 				// If the branch connector is not placed against duct 3, the fitting is mirrored
 				// and the four connectors are taken again from the mirrored instance.
-				int looctionR = ductProcesser_1.CheckConnLocation(tee90_1, duct3Connector);
+				int looctionR = duct1Piping.CheckConnLocation(tee90_1, duct3Connector);
 				if (looctionR != 1 && looctionR != 0)
 				{
 					IList<Connector> connectors = MirrorCrossAndGetConnectors(ref newCross, tee0_1, tee0_2, tee90_1, teeout);
@@ -369,7 +369,7 @@ namespace WelviVio.HVAC
 
 				// Checked again after any mirroring: -1 means the branch crosses over duct 3, -2
 				// means it is placed wrongly.
-				looctionR = ductProcesser_1.CheckConnLocation(tee90_1, duct3Connector);
+				looctionR = duct1Piping.CheckConnLocation(tee90_1, duct3Connector);
 				if (looctionR == -1)
 				{
 					connMSG = HYRes.Duct3AndFittingCrossOver;
@@ -381,7 +381,7 @@ namespace WelviVio.HVAC
 					return fi;
 				}
 
-				looctionR = ductProcesser_1.CheckConnLocation(teeout, rod2Connector);
+				looctionR = duct1Piping.CheckConnLocation(teeout, rod2Connector);
 				if (looctionR == -1)
 				{
 					connMSG = HYRes.Duct4AndFittingCrossOver;
@@ -401,14 +401,14 @@ namespace WelviVio.HVAC
 
 				duct1Connector.ConnectTo(tee0_1);
 				IList<Duct> ductProcessesSet = new List<Duct>();
-				ductProcessesSet.Add(ductProcesser_1.Piping);
-				ductProcessesSet.Add(ductProcesser_3.Piping);
-				ductProcessesSet.Add(ductProcesser_Rod1.Piping);
-				ductProcessesSet.Add(ductProcesser_Rod2.Piping);
+				ductProcessesSet.Add(duct1Piping.Piping);
+				ductProcessesSet.Add(duct3Piping.Piping);
+				ductProcessesSet.Add(rod1Piping.Piping);
+				ductProcessesSet.Add(rod2Piping.Piping);
 				// Reducers are set for all four ducts before any mismatched sizes are joined
 				// below.
 				dal.SetDuctReduceFitting(ductProcessesSet);
-				int resultInt1 = ductProcesser_1.CheckConnLocation(tee0_2, rod1Connector);
+				int resultInt1 = duct1Piping.CheckConnLocation(tee0_2, rod1Connector);
 				// Result 1 means the connectors line up; equal sizes join directly, otherwise a
 				// transition is added.
 				if (resultInt1 == 1)
@@ -423,11 +423,11 @@ namespace WelviVio.HVAC
 						// piece, to make the transition.
 						if (name.Contains(HYXyzJudgment.judgment))
 						{
-							ductConnector = ExtendDuctToConnector(ductProcesser_1.Piping, tee0_2, ref ductTemp);
+							ductConnector = ExtendDuctToConnector(duct1Piping.Piping, tee0_2, ref ductTemp);
 						}
 						else
 						{
-							ductConnector = ExtendDuctToConnector(ductProcesser_Rod1.Piping, tee0_2, ref ductTemp);
+							ductConnector = ExtendDuctToConnector(rod1Piping.Piping, tee0_2, ref ductTemp);
 						}
 
 						// The duct is only a temporary piece to build the transition against the
@@ -449,11 +449,11 @@ namespace WelviVio.HVAC
 				{
 					if (name.Contains(HYXyzJudgment.judgment))
 					{
-						ductConnector = ExtendDuctToConnector(ductProcesser_1.Piping, tee0_2, ref ductTemp);
+						ductConnector = ExtendDuctToConnector(duct1Piping.Piping, tee0_2, ref ductTemp);
 					}
 					else
 					{
-						ductConnector = ExtendDuctToConnector(ductProcesser_Rod1.Piping, tee0_2, ref ductTemp);
+						ductConnector = ExtendDuctToConnector(rod1Piping.Piping, tee0_2, ref ductTemp);
 					}
 
 					transition = doc.Create.NewTransitionFitting(ductConnector, rod1Connector);
@@ -468,7 +468,7 @@ namespace WelviVio.HVAC
 					}
 				}
 
-				if (ductProcesser_1.CheckConnLocation(tee90_1, duct3Connector) == 1)
+				if (duct1Piping.CheckConnLocation(tee90_1, duct3Connector) == 1)
 				{
 					if (AreConnectorSizesEqual(tee90_1, duct3Connector))
 					{
@@ -476,7 +476,7 @@ namespace WelviVio.HVAC
 					}
 					else
 					{
-						ductConnector = ExtendDuctToConnector(ductProcesser_3.Piping, tee90_1, ref ductTemp);
+						ductConnector = ExtendDuctToConnector(duct3Piping.Piping, tee90_1, ref ductTemp);
 
 						transition = doc.Create.NewTransitionFitting(ductConnector, duct3Connector);
 						doc.DeleteElement(ductTemp);
@@ -492,7 +492,7 @@ namespace WelviVio.HVAC
 				}
 				else
 				{
-					ductConnector = ExtendDuctToConnector(ductProcesser_3.Piping, tee90_1, ref ductTemp);
+					ductConnector = ExtendDuctToConnector(duct3Piping.Piping, tee90_1, ref ductTemp);
 
 					transition = doc.Create.NewTransitionFitting(ductConnector, duct3Connector);
 					doc.DeleteElement(ductTemp);
@@ -506,7 +506,7 @@ namespace WelviVio.HVAC
 					}
 				}
 
-				if (ductProcesser_1.CheckConnLocation(teeout, rod2Connector) == 1)
+				if (duct1Piping.CheckConnLocation(teeout, rod2Connector) == 1)
 				{
 					if (AreConnectorSizesEqual(teeout, rod2Connector))
 					{
@@ -514,7 +514,7 @@ namespace WelviVio.HVAC
 					}
 					else
 					{
-						ductConnector = ExtendDuctToConnector(ductProcesser_Rod2.Piping, teeout, ref ductTemp);
+						ductConnector = ExtendDuctToConnector(rod2Piping.Piping, teeout, ref ductTemp);
 
 						transition = doc.Create.NewTransitionFitting(ductConnector, rod2Connector);
 						doc.DeleteElement(ductTemp);
@@ -530,7 +530,7 @@ namespace WelviVio.HVAC
 				}
 				else
 				{
-					ductConnector = ExtendDuctToConnector(ductProcesser_Rod2.Piping, teeout, ref ductTemp);
+					ductConnector = ExtendDuctToConnector(rod2Piping.Piping, teeout, ref ductTemp);
 
 					transition = doc.Create.NewTransitionFitting(ductConnector, rod2Connector);
 					doc.DeleteElement(ductTemp);
@@ -546,21 +546,21 @@ namespace WelviVio.HVAC
 
 				doc.Regenerate();
 				// The fitting height follows the larger of the two second-run ducts.
-				SetFittingHeight(newCross, GetLargerDuctSize(ductProcesser_Rod2.Piping, ductProcesser_3.Piping));
+				SetFittingHeight(newCross, GetLargerDuctSize(rod2Piping.Piping, duct3Piping.Piping));
 
 				// Secondary sizes cross over: indices 1 and 2 get half the second-run size, 4 and
 				// 5 half the first-run size.
-				double radius0_1 = ductProcesser_3.GetDiameter() / 2;
-				double radius2_3 = ductProcesser_1.GetDiameter() / 2;
+				double radius0_1 = duct3Piping.GetDiameter() / 2;
+				double radius2_3 = duct1Piping.GetDiameter() / 2;
 				SetSecondaryDimension(newCross, radius0_1, 1);
 				SetSecondaryDimension(newCross, radius0_1, 2);
 				SetSecondaryDimension(newCross, radius2_3, 4);
 				SetSecondaryDimension(newCross, radius2_3, 5);
 
-				moverFI.MovePiping(ductProcesser_1.Piping);
-				moverFI.MovePiping(ductProcesser_3.Piping);
-				moverFI.MovePiping(ductProcesser_Rod1.Piping);
-				moverFI.MovePiping(ductProcesser_Rod2.Piping);
+				moverFI.MovePiping(duct1Piping.Piping);
+				moverFI.MovePiping(duct3Piping.Piping);
+				moverFI.MovePiping(rod1Piping.Piping);
+				moverFI.MovePiping(rod2Piping.Piping);
 
 				subTransaction.Commit();
 				crossFitting = newCross;
