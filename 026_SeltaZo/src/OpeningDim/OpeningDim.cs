@@ -770,9 +770,9 @@ namespace SeltaZo.OpeningDim
                         }
                         // If all four edges have the same origin height, line2 stays null. This
                         // throws, the catch swallows it, and the BasisX default is returned.
-                        XYZ MidPoint_1 = (line2.GetEndPoint(0) + line2.GetEndPoint(1)) / 2;
-                        XYZ MidPoint_2 = (line1.GetEndPoint(0) + line1.GetEndPoint(1)) / 2;
-                        origin = (MidPoint_1 + MidPoint_2) / 2;
+                        XYZ line2Midpoint = (line2.GetEndPoint(0) + line2.GetEndPoint(1)) / 2;
+                        XYZ line1Midpoint = (line1.GetEndPoint(0) + line1.GetEndPoint(1)) / 2;
+                        origin = (line2Midpoint + line1Midpoint) / 2;
                     }
                 }
                 catch
