@@ -5,8 +5,7 @@ using System.Runtime.CompilerServices;
 using ZalreNor.Math;
 using TransformedFilters;
 using LinkFilterTransforms;
-using f1cpbTleW8rw8gHAc2F;
-using cgaojMlzepiblebaY9Q;
+using LinkFilterWrappers;
 
 namespace VelbeNex.ElementSearchUtility.LinkDocumentSuite
 {
