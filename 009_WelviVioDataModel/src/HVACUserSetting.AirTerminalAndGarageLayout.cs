@@ -13,10 +13,10 @@ namespace WelviVio.DataModel
         public void WritePipingFittingSetInfo(string nodeName,List<string[]> list)
         {
             //写入保存路由管道配件设置值
-            XmlNode xnRoot = FJXpbkiM0N.ChildNodes[0];
+            XmlNode xnRoot = doc.ChildNodes[0];
             // Only the direct children of the document's first child are searched, so a node of
             // this name at a deeper level is not reused.
-            XmlNodeList xll = FJXpbkiM0N.SelectSingleNode(xnRoot.Name).ChildNodes;
+            XmlNodeList xll = doc.SelectSingleNode(xnRoot.Name).ChildNodes;
             XmlNode xn = null;
             bool exist = false;
             foreach (XmlNode x1 in xll)
@@ -46,7 +46,7 @@ namespace WelviVio.DataModel
             {
                 // The new node is appended at the end of the root, so its position depends on when
                 // it was first written.
-                XmlNode xnd = FJXpbkiM0N.CreateElement(nodeName);
+                XmlNode xnd = doc.CreateElement(nodeName);
                 xnRoot.AppendChild(xnd);
                 xn = xnd;
             }
@@ -57,7 +57,7 @@ namespace WelviVio.DataModel
                 // Each entry is read as a name/value pair. An array shorter than two throws
                 // IndexOutOfRangeException, and values[0] must be a valid XML element name or
                 // CreateElement throws.
-                XmlNode xcd = FJXpbkiM0N.CreateElement(values[0]);
+                XmlNode xcd = doc.CreateElement(values[0]);
                 xcd.InnerText = values[1];
                 // Entries are appended in list order, and duplicate names in the list become
                 // sibling elements with the same name.
@@ -73,18 +73,18 @@ namespace WelviVio.DataModel
         {
             //文本框填充
             string[] texts = { "", "", "", "", "", "","","" };
-            // Reads go through FJXpbkiM0N while the Write methods edit oKOpYd6NuP, so a value
+            // Reads go through doc while the Write methods edit curfilePath, so a value
             // saved here shows up in a Get only when both refer to the same document.
-            texts[0] = XMLOperating.GetNodeText(FJXpbkiM0N, "AT", "InstallWallDis");
-            texts[1] = XMLOperating.GetNodeText(FJXpbkiM0N, "AT", "HorizonLayoutPattern");
-            texts[2] = XMLOperating.GetNodeText(FJXpbkiM0N, "AT", "VerticalLayoutPattern");
-            texts[3] = XMLOperating.GetNodeText(FJXpbkiM0N, "AT", "VerticalDis");
-            texts[4] = XMLOperating.GetNodeText(FJXpbkiM0N, "AT", "VerticalConfirmIndex");
-            texts[5] = XMLOperating.GetNodeText(FJXpbkiM0N, "AT", "EndPointDis");
-            texts[6] = XMLOperating.GetNodeText(FJXpbkiM0N, "AT", "MaxAirTerminalSumPerEndZone");
+            texts[0] = XMLOperating.GetNodeText(doc, "AT", "InstallWallDis");
+            texts[1] = XMLOperating.GetNodeText(doc, "AT", "HorizonLayoutPattern");
+            texts[2] = XMLOperating.GetNodeText(doc, "AT", "VerticalLayoutPattern");
+            texts[3] = XMLOperating.GetNodeText(doc, "AT", "VerticalDis");
+            texts[4] = XMLOperating.GetNodeText(doc, "AT", "VerticalConfirmIndex");
+            texts[5] = XMLOperating.GetNodeText(doc, "AT", "EndPointDis");
+            texts[6] = XMLOperating.GetNodeText(doc, "AT", "MaxAirTerminalSumPerEndZone");
             // Indexes 0 to 7 are the contract with WriteAirTerminalText, so both must keep the
             // same order.
-            texts[7] = XMLOperating.GetNodeText(FJXpbkiM0N, "AT", "BySize");
+            texts[7] = XMLOperating.GetNodeText(doc, "AT", "BySize");
             return texts;
         }
 
@@ -98,14 +98,14 @@ namespace WelviVio.DataModel
             // raising an error. Entries past index 7 are never written.
             if (texts.Count() >= 8)
             {
-                XMLOperating.EditNodeText(oKOpYd6NuP, "AT", "InstallWallDis", texts[0]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "AT", "HorizonLayoutPattern", texts[1]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "AT", "VerticalLayoutPattern", texts[2]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "AT", "VerticalDis", texts[3]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "AT", "VerticalConfirmIndex", texts[4]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "AT", "EndPointDis", texts[5]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "AT", "MaxAirTerminalSumPerEndZone", texts[6]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "AT", "BySize", texts[7]);
+                XMLOperating.EditNodeText(curfilePath, "AT", "InstallWallDis", texts[0]);
+                XMLOperating.EditNodeText(curfilePath, "AT", "HorizonLayoutPattern", texts[1]);
+                XMLOperating.EditNodeText(curfilePath, "AT", "VerticalLayoutPattern", texts[2]);
+                XMLOperating.EditNodeText(curfilePath, "AT", "VerticalDis", texts[3]);
+                XMLOperating.EditNodeText(curfilePath, "AT", "VerticalConfirmIndex", texts[4]);
+                XMLOperating.EditNodeText(curfilePath, "AT", "EndPointDis", texts[5]);
+                XMLOperating.EditNodeText(curfilePath, "AT", "MaxAirTerminalSumPerEndZone", texts[6]);
+                XMLOperating.EditNodeText(curfilePath, "AT", "BySize", texts[7]);
             }
         }
 
@@ -120,12 +120,12 @@ namespace WelviVio.DataModel
         {
             //文本框填充
             string[] texts = { "", "", "", "", ""};
-            texts[0] = XMLOperating.GetNodeText(FJXpbkiM0N, "SAT", "LayMountHeight");
-            texts[1] = XMLOperating.GetNodeText(FJXpbkiM0N, "SAT", "WallTerminalDis");
-            texts[2] = XMLOperating.GetNodeText(FJXpbkiM0N, "SAT", "ProjectionLengthLimit");
-            texts[3] = XMLOperating.GetNodeText(FJXpbkiM0N, "SAT", "LayAlignType");
+            texts[0] = XMLOperating.GetNodeText(doc, "SAT", "LayMountHeight");
+            texts[1] = XMLOperating.GetNodeText(doc, "SAT", "WallTerminalDis");
+            texts[2] = XMLOperating.GetNodeText(doc, "SAT", "ProjectionLengthLimit");
+            texts[3] = XMLOperating.GetNodeText(doc, "SAT", "LayAlignType");
             // The order 0 to 4 must match WriteSideAirTerminalInfo.
-            texts[4] = XMLOperating.GetNodeText(FJXpbkiM0N, "SAT", "WallProDis");
+            texts[4] = XMLOperating.GetNodeText(doc, "SAT", "WallProDis");
 
 
 
@@ -140,11 +140,11 @@ namespace WelviVio.DataModel
             // part of the group.
             if (texts.Count() >= 5)
             {
-                XMLOperating.EditNodeText(oKOpYd6NuP, "SAT", "LayMountHeight", texts[0]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "SAT", "WallTerminalDis", texts[1]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "SAT", "ProjectionLengthLimit", texts[2]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "SAT", "LayAlignType", texts[3]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "SAT", "WallProDis", texts[4]);
+                XMLOperating.EditNodeText(curfilePath, "SAT", "LayMountHeight", texts[0]);
+                XMLOperating.EditNodeText(curfilePath, "SAT", "WallTerminalDis", texts[1]);
+                XMLOperating.EditNodeText(curfilePath, "SAT", "ProjectionLengthLimit", texts[2]);
+                XMLOperating.EditNodeText(curfilePath, "SAT", "LayAlignType", texts[3]);
+                XMLOperating.EditNodeText(curfilePath, "SAT", "WallProDis", texts[4]);
             }
         }
         #endregion
@@ -155,17 +155,17 @@ namespace WelviVio.DataModel
         {
             //读取设置
             string[] texts = { "", "", "", "", "", "", "", "", "" };
-            texts[0] = XMLOperating.GetNodeText(this.FJXpbkiM0N, "TLYZ", "OpenningDirection");
-            texts[1] = XMLOperating.GetNodeText(this.FJXpbkiM0N, "TLYZ", "Mark");
-            texts[2] = XMLOperating.GetNodeText(this.FJXpbkiM0N, "TLYZ", "ExstBoundaryDis");
-            texts[3] = XMLOperating.GetNodeText(this.FJXpbkiM0N, "TLYZ", "RowSpace");
-            texts[4] = XMLOperating.GetNodeText(this.FJXpbkiM0N, "TLYZ", "ColSpace");
-            texts[5] = XMLOperating.GetNodeText(this.FJXpbkiM0N, "TLYZ", "GridType");
-            texts[6] = XMLOperating.GetNodeText(this.FJXpbkiM0N, "TLYZ", "AirTerminalType");
+            texts[0] = XMLOperating.GetNodeText(this.doc, "TLYZ", "OpenningDirection");
+            texts[1] = XMLOperating.GetNodeText(this.doc, "TLYZ", "Mark");
+            texts[2] = XMLOperating.GetNodeText(this.doc, "TLYZ", "ExstBoundaryDis");
+            texts[3] = XMLOperating.GetNodeText(this.doc, "TLYZ", "RowSpace");
+            texts[4] = XMLOperating.GetNodeText(this.doc, "TLYZ", "ColSpace");
+            texts[5] = XMLOperating.GetNodeText(this.doc, "TLYZ", "GridType");
+            texts[6] = XMLOperating.GetNodeText(this.doc, "TLYZ", "AirTerminalType");
             // The key is spelled "Opeening" here but "Opening" under TLYX. Each must match its
             // stored file exactly, so changing either spelling loses the saved value.
-            texts[7] = XMLOperating.GetNodeText(this.FJXpbkiM0N, "TLYZ", "Opeening");
-            texts[8] = XMLOperating.GetNodeText(this.FJXpbkiM0N, "TLYZ", "Height");
+            texts[7] = XMLOperating.GetNodeText(this.doc, "TLYZ", "Opeening");
+            texts[8] = XMLOperating.GetNodeText(this.doc, "TLYZ", "Height");
             return texts;
         }
 
@@ -177,15 +177,15 @@ namespace WelviVio.DataModel
             // GetTerminalLayMidText.
             if (texts.Count() >= 9)
             {
-                XMLOperating.EditNodeText(this.oKOpYd6NuP, "TLYZ", "OpenningDirection", texts[0]);
-                XMLOperating.EditNodeText(this.oKOpYd6NuP, "TLYZ", "Mark", texts[1]);
-                XMLOperating.EditNodeText(this.oKOpYd6NuP, "TLYZ", "ExstBoundaryDis", texts[2]);
-                XMLOperating.EditNodeText(this.oKOpYd6NuP, "TLYZ", "RowSpace", texts[3]);
-                XMLOperating.EditNodeText(this.oKOpYd6NuP, "TLYZ", "ColSpace", texts[4]);
-                XMLOperating.EditNodeText(this.oKOpYd6NuP, "TLYZ", "GridType", texts[5]);
-                XMLOperating.EditNodeText(this.oKOpYd6NuP, "TLYZ", "AirTerminalType", texts[6]);
-                XMLOperating.EditNodeText(this.oKOpYd6NuP, "TLYZ", "Opeening", texts[7]);
-                XMLOperating.EditNodeText(this.oKOpYd6NuP, "TLYZ", "Height", texts[8]);
+                XMLOperating.EditNodeText(this.curfilePath, "TLYZ", "OpenningDirection", texts[0]);
+                XMLOperating.EditNodeText(this.curfilePath, "TLYZ", "Mark", texts[1]);
+                XMLOperating.EditNodeText(this.curfilePath, "TLYZ", "ExstBoundaryDis", texts[2]);
+                XMLOperating.EditNodeText(this.curfilePath, "TLYZ", "RowSpace", texts[3]);
+                XMLOperating.EditNodeText(this.curfilePath, "TLYZ", "ColSpace", texts[4]);
+                XMLOperating.EditNodeText(this.curfilePath, "TLYZ", "GridType", texts[5]);
+                XMLOperating.EditNodeText(this.curfilePath, "TLYZ", "AirTerminalType", texts[6]);
+                XMLOperating.EditNodeText(this.curfilePath, "TLYZ", "Opeening", texts[7]);
+                XMLOperating.EditNodeText(this.curfilePath, "TLYZ", "Height", texts[8]);
             }
         }
         #endregion
@@ -203,34 +203,34 @@ namespace WelviVio.DataModel
             GarageLineParam glParam = new GarageLineParam( );
 
             //偶数停车线车道线距离
-            string str = XMLOperating.GetNodeText(this.FJXpbkiM0N, "GarageLine", "EvenNumDistance");
+            string str = XMLOperating.GetNodeText(this.doc, "GarageLine", "EvenNumDistance");
             // A missing or empty node falls back to a default. For example, "" becomes "5900",
             // while "6000" is kept as it is.
             glParam.EvenNumDistance = CheckNull(str, "5900");
             //设备安装详图偏移距离
-            str = XMLOperating.GetNodeText(this.FJXpbkiM0N, "GarageLine", "InstallOffset");
+            str = XMLOperating.GetNodeText(this.doc, "GarageLine", "InstallOffset");
             glParam.InstallOffset = CheckNull(str, "3700");
             //净高距离
-            str = XMLOperating.GetNodeText(this.FJXpbkiM0N, "GarageLine", "JZLDistance");
+            str = XMLOperating.GetNodeText(this.doc, "GarageLine", "JZLDistance");
             // The defaults are text values, not numbers, so "2.6" is returned as a string and any
             // parsing happens in the caller.
             glParam.JZLDistance = CheckNull(str, "2.6");
             // 车道线排布样式
-            str = XMLOperating.GetNodeText(this.FJXpbkiM0N, "GarageLine", "LightLayStyle");
+            str = XMLOperating.GetNodeText(this.doc, "GarageLine", "LightLayStyle");
             // Text defaults like this one have to match the option text the caller compares
             // against word for word.
             glParam.LightLayStyle = CheckNull(str, "风机箱间距");
             //奇数停车位车道线距离
-            str = XMLOperating.GetNodeText(this.FJXpbkiM0N, "GarageLine", "OddNumDistance");
+            str = XMLOperating.GetNodeText(this.doc, "GarageLine", "OddNumDistance");
             glParam.OddNumDistance = CheckNull(str, "5900");
             //升柱水平管距离
-            str = XMLOperating.GetNodeText(this.FJXpbkiM0N, "GarageLine", "SZLLayStyle");
+            str = XMLOperating.GetNodeText(this.doc, "GarageLine", "SZLLayStyle");
             glParam.SZLLayStyle = CheckNull(str, "大于设备夹墙 底部排布");
             //烟柱排风低差
-            str = XMLOperating.GetNodeText(this.FJXpbkiM0N, "GarageLine", "YZLDirection");
+            str = XMLOperating.GetNodeText(this.doc, "GarageLine", "YZLDirection");
             glParam.YZLDirection = CheckNull(str, "南北设备间排烟柱继续");
             //烟柱距离车道线距离
-            str = XMLOperating.GetNodeText(this.FJXpbkiM0N, "GarageLine", "YZLDistance");
+            str = XMLOperating.GetNodeText(this.doc, "GarageLine", "YZLDistance");
             glParam.YZLDistance = CheckNull(str, "2.6");
 
 
@@ -247,21 +247,21 @@ namespace WelviVio.DataModel
         public void SaveGarageLineInterfaceInfo(GarageLineParam glParam)
         {
             //偶数停车线车道线距离
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, "GarageLine", "EvenNumDistance", glParam.EvenNumDistance);
+            XMLOperating.EditNodeText(this.curfilePath, "GarageLine", "EvenNumDistance", glParam.EvenNumDistance);
             //设备安装详图偏移距离
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, "GarageLine", "InstallOffset", glParam.InstallOffset);
+            XMLOperating.EditNodeText(this.curfilePath, "GarageLine", "InstallOffset", glParam.InstallOffset);
             //净高距离
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, "GarageLine", "JZLDistance", glParam.JZLDistance);
+            XMLOperating.EditNodeText(this.curfilePath, "GarageLine", "JZLDistance", glParam.JZLDistance);
             // 车道线排布样式
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, "GarageLine", "LightLayStyle", glParam.LightLayStyle);
+            XMLOperating.EditNodeText(this.curfilePath, "GarageLine", "LightLayStyle", glParam.LightLayStyle);
             //奇数停车位车道线距离
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, "GarageLine", "OddNumDistance", glParam.OddNumDistance);
+            XMLOperating.EditNodeText(this.curfilePath, "GarageLine", "OddNumDistance", glParam.OddNumDistance);
             //升柱水平管距离
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, "GarageLine", "SZLLayStyle", glParam.SZLLayStyle);
+            XMLOperating.EditNodeText(this.curfilePath, "GarageLine", "SZLLayStyle", glParam.SZLLayStyle);
             //烟柱排风低差
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, "GarageLine", "YZLDirection", glParam.YZLDirection);
+            XMLOperating.EditNodeText(this.curfilePath, "GarageLine", "YZLDirection", glParam.YZLDirection);
             //烟柱距离车道线距离
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, "GarageLine", "YZLDistance", glParam.YZLDistance);
+            XMLOperating.EditNodeText(this.curfilePath, "GarageLine", "YZLDistance", glParam.YZLDistance);
         }
 
         /// <summary>
@@ -300,16 +300,16 @@ namespace WelviVio.DataModel
             string[] texts = { "", "", "", "", "", "", "", "","" };
             // Unlike TLYZ, this group has RectDirection first, so every later index is one higher
             // than in GetTerminalLayMidText.
-            texts[0] = XMLOperating.GetNodeText(this.FJXpbkiM0N, "TLYX", "RectDirection");
-            texts[1] = XMLOperating.GetNodeText(this.FJXpbkiM0N, "TLYX", "OpenningDirection");
-            texts[2] = XMLOperating.GetNodeText(this.FJXpbkiM0N, "TLYX", "Mark");
-            texts[3] = XMLOperating.GetNodeText(this.FJXpbkiM0N, "TLYX", "ExstBoundaryDis");
-            texts[4] = XMLOperating.GetNodeText(this.FJXpbkiM0N, "TLYX", "RowSpace");
-            texts[5] = XMLOperating.GetNodeText(this.FJXpbkiM0N, "TLYX", "ColSpace");
-            texts[6] = XMLOperating.GetNodeText(this.FJXpbkiM0N, "TLYX", "GridType");
-            texts[7] = XMLOperating.GetNodeText(this.FJXpbkiM0N, "TLYX", "AirTerminalType");
+            texts[0] = XMLOperating.GetNodeText(this.doc, "TLYX", "RectDirection");
+            texts[1] = XMLOperating.GetNodeText(this.doc, "TLYX", "OpenningDirection");
+            texts[2] = XMLOperating.GetNodeText(this.doc, "TLYX", "Mark");
+            texts[3] = XMLOperating.GetNodeText(this.doc, "TLYX", "ExstBoundaryDis");
+            texts[4] = XMLOperating.GetNodeText(this.doc, "TLYX", "RowSpace");
+            texts[5] = XMLOperating.GetNodeText(this.doc, "TLYX", "ColSpace");
+            texts[6] = XMLOperating.GetNodeText(this.doc, "TLYX", "GridType");
+            texts[7] = XMLOperating.GetNodeText(this.doc, "TLYX", "AirTerminalType");
             // Spelled "Opening" under TLYX, unlike "Opeening" under TLYZ.
-            texts[8] = XMLOperating.GetNodeText(this.FJXpbkiM0N, "TLYX", "Opening");
+            texts[8] = XMLOperating.GetNodeText(this.doc, "TLYX", "Opening");
             return texts;
         }
         #endregion

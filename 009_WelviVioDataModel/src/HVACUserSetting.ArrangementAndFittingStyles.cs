@@ -16,20 +16,20 @@ namespace WelviVio.DataModel
         /// </summary>
         public Dictionary<string, string> GetPipeArrangementSetting()
         {
-            // Every value is read from the document held in FJXpbkiM0N, while the write methods
-            // edit oKOpYd6NuP, so a value written here is only returned by a later read if both
+            // Every value is read from the document held in doc, while the write methods
+            // edit curfilePath, so a value written here is only returned by a later read if both
             // fields refer to the same document.
             return new Dictionary<string, string>() 
             {
-                {"RectangleDuctLev",XMLOperating.GetNodeText(FJXpbkiM0N,PipeArrangement,"RectangleDuctLev")},
-                {"RoundDuctLev",XMLOperating.GetNodeText(FJXpbkiM0N,PipeArrangement,"RoundDuctLev")},
-                {"FlexDuctLev",XMLOperating.GetNodeText(FJXpbkiM0N,PipeArrangement,"FlexDuctLev")},
+                {"RectangleDuctLev",XMLOperating.GetNodeText(doc,PipeArrangement,"RectangleDuctLev")},
+                {"RoundDuctLev",XMLOperating.GetNodeText(doc,PipeArrangement,"RoundDuctLev")},
+                {"FlexDuctLev",XMLOperating.GetNodeText(doc,PipeArrangement,"FlexDuctLev")},
 
-                {"ITIsPerpect",XMLOperating.GetNodeText(FJXpbkiM0N,PipeArrangement,"ITIsPerpect")},
-                {"ITRectangleDuctLev",XMLOperating.GetNodeText(FJXpbkiM0N,PipeArrangement,"ITRectangleDuctLev")},
-                {"ITRoundDuctLev",XMLOperating.GetNodeText(FJXpbkiM0N,PipeArrangement,"ITRoundDuctLev")},
-                {"ITFlexDuctLev",XMLOperating.GetNodeText(FJXpbkiM0N,PipeArrangement,"ITFlexDuctLev")},
-                {"DuctOffset",XMLOperating.GetNodeText(FJXpbkiM0N,PipeArrangement,"DuctOffset")}
+                {"ITIsPerpect",XMLOperating.GetNodeText(doc,PipeArrangement,"ITIsPerpect")},
+                {"ITRectangleDuctLev",XMLOperating.GetNodeText(doc,PipeArrangement,"ITRectangleDuctLev")},
+                {"ITRoundDuctLev",XMLOperating.GetNodeText(doc,PipeArrangement,"ITRoundDuctLev")},
+                {"ITFlexDuctLev",XMLOperating.GetNodeText(doc,PipeArrangement,"ITFlexDuctLev")},
+                {"DuctOffset",XMLOperating.GetNodeText(doc,PipeArrangement,"DuctOffset")}
             };
         }
 
@@ -44,7 +44,7 @@ namespace WelviVio.DataModel
             // reads.
             foreach (KeyValuePair<string,string> kv in dicPipeSetting)
             {
-                XMLOperating.EditNodeText(oKOpYd6NuP, PipeArrangement, kv.Key, kv.Value);
+                XMLOperating.EditNodeText(curfilePath, PipeArrangement, kv.Key, kv.Value);
             }
         }
 
@@ -62,27 +62,27 @@ namespace WelviVio.DataModel
             // spelling to match the stored nodes and the write method.
             return new Dictionary<string, string>()
             { 
-                {"SupFans",XMLOperating.GetNodeText(FJXpbkiM0N,SectorLayoutSetting,"SupFans")},
-                {"InhaleFans",XMLOperating.GetNodeText(FJXpbkiM0N,SectorLayoutSetting,"InhaleFans")},
+                {"SupFans",XMLOperating.GetNodeText(doc,SectorLayoutSetting,"SupFans")},
+                {"InhaleFans",XMLOperating.GetNodeText(doc,SectorLayoutSetting,"InhaleFans")},
                 
-                {"SupFlexTubeBenginAngle",XMLOperating.GetNodeText(FJXpbkiM0N,SectorLayoutSetting,"SupFlexTubeBenginAngle")},
-                {"SupFlexTubeEndAngle",XMLOperating.GetNodeText(FJXpbkiM0N,SectorLayoutSetting,"SupFlexTubeEndAngle")},
-                {"AirOutFlexTubeBenginAngle",XMLOperating.GetNodeText(FJXpbkiM0N,SectorLayoutSetting,"AirOutFlexTubeBenginAngle")},
-                {"AirOutBranchAngle",XMLOperating.GetNodeText(FJXpbkiM0N,SectorLayoutSetting,"AirOutBranchAngle")},
-                {"AirOutFlexTubeEndAngle",XMLOperating.GetNodeText(FJXpbkiM0N,SectorLayoutSetting,"AirOutFlexTubeEndAngle")},
+                {"SupFlexTubeBenginAngle",XMLOperating.GetNodeText(doc,SectorLayoutSetting,"SupFlexTubeBenginAngle")},
+                {"SupFlexTubeEndAngle",XMLOperating.GetNodeText(doc,SectorLayoutSetting,"SupFlexTubeEndAngle")},
+                {"AirOutFlexTubeBenginAngle",XMLOperating.GetNodeText(doc,SectorLayoutSetting,"AirOutFlexTubeBenginAngle")},
+                {"AirOutBranchAngle",XMLOperating.GetNodeText(doc,SectorLayoutSetting,"AirOutBranchAngle")},
+                {"AirOutFlexTubeEndAngle",XMLOperating.GetNodeText(doc,SectorLayoutSetting,"AirOutFlexTubeEndAngle")},
 
-                {"InhaleBranchAngle",XMLOperating.GetNodeText(FJXpbkiM0N,SectorLayoutSetting,"InhaleBranchAngle")},
-                {"FreshAirFlexTubeBenginAngle",XMLOperating.GetNodeText(FJXpbkiM0N,SectorLayoutSetting,"FreshAirFlexTubeBenginAngle")},
-                {"FreshAirBranchAngle",XMLOperating.GetNodeText(FJXpbkiM0N,SectorLayoutSetting,"FreshAirBranchAngle")},
-                {"FreshAirFlexTubeEndAngle",XMLOperating.GetNodeText(FJXpbkiM0N,SectorLayoutSetting,"FreshAirFlexTubeEndAngle")},
+                {"InhaleBranchAngle",XMLOperating.GetNodeText(doc,SectorLayoutSetting,"InhaleBranchAngle")},
+                {"FreshAirFlexTubeBenginAngle",XMLOperating.GetNodeText(doc,SectorLayoutSetting,"FreshAirFlexTubeBenginAngle")},
+                {"FreshAirBranchAngle",XMLOperating.GetNodeText(doc,SectorLayoutSetting,"FreshAirBranchAngle")},
+                {"FreshAirFlexTubeEndAngle",XMLOperating.GetNodeText(doc,SectorLayoutSetting,"FreshAirFlexTubeEndAngle")},
 
-                {"FCUBackFlexTubeBenginAngle",XMLOperating.GetNodeText(FJXpbkiM0N,SectorLayoutSetting,"FCUBackFlexTubeBenginAngle")},
-                {"FCUBackBranchAngle",XMLOperating.GetNodeText(FJXpbkiM0N,SectorLayoutSetting,"FCUBackBranchAngle")},
-                {"FCUBackFlexTubeEndAngle",XMLOperating.GetNodeText(FJXpbkiM0N,SectorLayoutSetting,"FCUBackFlexTubeEndAngle")},
+                {"FCUBackFlexTubeBenginAngle",XMLOperating.GetNodeText(doc,SectorLayoutSetting,"FCUBackFlexTubeBenginAngle")},
+                {"FCUBackBranchAngle",XMLOperating.GetNodeText(doc,SectorLayoutSetting,"FCUBackBranchAngle")},
+                {"FCUBackFlexTubeEndAngle",XMLOperating.GetNodeText(doc,SectorLayoutSetting,"FCUBackFlexTubeEndAngle")},
 
-                {"VRFBackFlexTubeBenginAngle",XMLOperating.GetNodeText(FJXpbkiM0N,SectorLayoutSetting,"VRFBackFlexTubeBenginAngle")},
-                {"VRFBackBranchAngle",XMLOperating.GetNodeText(FJXpbkiM0N,SectorLayoutSetting,"VRFBackBranchAngle")},
-                {"VRFBackFlexTubeEndAngle",XMLOperating.GetNodeText(FJXpbkiM0N,SectorLayoutSetting,"VRFBackFlexTubeEndAngle")}
+                {"VRFBackFlexTubeBenginAngle",XMLOperating.GetNodeText(doc,SectorLayoutSetting,"VRFBackFlexTubeBenginAngle")},
+                {"VRFBackBranchAngle",XMLOperating.GetNodeText(doc,SectorLayoutSetting,"VRFBackBranchAngle")},
+                {"VRFBackFlexTubeEndAngle",XMLOperating.GetNodeText(doc,SectorLayoutSetting,"VRFBackFlexTubeEndAngle")}
             };
         }
 
@@ -96,7 +96,7 @@ namespace WelviVio.DataModel
             // check that the angle text is numeric.
             foreach (KeyValuePair<string, string> kv in dicLaySetting)
             {
-                XMLOperating.EditNodeText(oKOpYd6NuP, SectorLayoutSetting, kv.Key, kv.Value);
+                XMLOperating.EditNodeText(curfilePath, SectorLayoutSetting, kv.Key, kv.Value);
             }
         }
 
@@ -110,92 +110,92 @@ namespace WelviVio.DataModel
         /// </summary>
         public string GetDuctConnRoundTeeStyle()
         {
-            return XMLOperating.GetNodeText(FJXpbkiM0N,DuctConnectSetting,"RoundTeeStyle");
+            return XMLOperating.GetNodeText(doc,DuctConnectSetting,"RoundTeeStyle");
         }
 
         public void WriteDuctConnRoundTeeStyle(string teeStyle)
         {
-            XMLOperating.EditNodeText(oKOpYd6NuP, DuctConnectSetting, "RoundTeeStyle", teeStyle);
+            XMLOperating.EditNodeText(curfilePath, DuctConnectSetting, "RoundTeeStyle", teeStyle);
         }
         
         public string GetDuctConnElbowStyle()
         {
-            return XMLOperating.GetNodeText(FJXpbkiM0N,DuctConnectSetting,"ElbowStyle");
+            return XMLOperating.GetNodeText(doc,DuctConnectSetting,"ElbowStyle");
         }
 
         public void WriteDuctConnElbowStyle(string elbowStyle)
         {
-            XMLOperating.EditNodeText(oKOpYd6NuP, DuctConnectSetting, "ElbowStyle", elbowStyle);
+            XMLOperating.EditNodeText(curfilePath, DuctConnectSetting, "ElbowStyle", elbowStyle);
         }
 
         public string GetDuctConnRoundElbowStyle()
         {
-            return XMLOperating.GetNodeText(FJXpbkiM0N,DuctConnectSetting,"RoundElbowStyle");
+            return XMLOperating.GetNodeText(doc,DuctConnectSetting,"RoundElbowStyle");
         }
 
         public void WriteDuctConnRoundElbowStyle(string elbowStyle)
         {
-            XMLOperating.EditNodeText(oKOpYd6NuP, DuctConnectSetting, "RoundElbowStyle", elbowStyle);
+            XMLOperating.EditNodeText(curfilePath, DuctConnectSetting, "RoundElbowStyle", elbowStyle);
         }
 
         public string GetDuctConnCrossStyle()
         {
-            return XMLOperating.GetNodeText(FJXpbkiM0N,DuctConnectSetting,"CrossStyle");
+            return XMLOperating.GetNodeText(doc,DuctConnectSetting,"CrossStyle");
         }
 
         public void WriteDuctConnCrossStyle(string crossStyle)
         {
-            XMLOperating.EditNodeText(oKOpYd6NuP, DuctConnectSetting, "CrossStyle", crossStyle);
+            XMLOperating.EditNodeText(curfilePath, DuctConnectSetting, "CrossStyle", crossStyle);
         }
 
         public string GetDuctConnRoundCrossStyle()
         {
-            return XMLOperating.GetNodeText(FJXpbkiM0N,DuctConnectSetting,"RoundCrossStyle");
+            return XMLOperating.GetNodeText(doc,DuctConnectSetting,"RoundCrossStyle");
         }
 
         public void WriteDuctConnRoundCrossStyle(string crossStyle)
         {
-            XMLOperating.EditNodeText(oKOpYd6NuP, DuctConnectSetting, "RoundCrossStyle", crossStyle);
+            XMLOperating.EditNodeText(curfilePath, DuctConnectSetting, "RoundCrossStyle", crossStyle);
         }
 
         public string GetDuctConnReduceStyle()
         {
-            return XMLOperating.GetNodeText(FJXpbkiM0N,DuctConnectSetting,"ReduceStyle");
+            return XMLOperating.GetNodeText(doc,DuctConnectSetting,"ReduceStyle");
         }
 
         public void WriteDuctConnReduceStyle(string reduceStyle)
         {
-            XMLOperating.EditNodeText(oKOpYd6NuP, DuctConnectSetting, "ReduceStyle", reduceStyle);
+            XMLOperating.EditNodeText(curfilePath, DuctConnectSetting, "ReduceStyle", reduceStyle);
         }
 
         public string GetDuctConnRoundStyle()
         {
-            return XMLOperating.GetNodeText(FJXpbkiM0N, DuctConnectSetting, "RoundStyle");
+            return XMLOperating.GetNodeText(doc, DuctConnectSetting, "RoundStyle");
         }
 
         public void WriteDuctConnRoundStyle(string roundStyle)
         {
-            XMLOperating.EditNodeText(oKOpYd6NuP, DuctConnectSetting, "RoundStyle", roundStyle);
+            XMLOperating.EditNodeText(curfilePath, DuctConnectSetting, "RoundStyle", roundStyle);
         }
 
         public string GetDuctConnLateralStyle()
         {
-            return XMLOperating.GetNodeText(FJXpbkiM0N, DuctConnectSetting, "LateralStyle");
+            return XMLOperating.GetNodeText(doc, DuctConnectSetting, "LateralStyle");
         }
 
         public void WriteDuctConnLateralStyle(string lateralStyle)
         {
-            XMLOperating.EditNodeText(oKOpYd6NuP, DuctConnectSetting, "LateralStyle", lateralStyle);
+            XMLOperating.EditNodeText(curfilePath, DuctConnectSetting, "LateralStyle", lateralStyle);
         }
 
         public string GetDuctShapeStyle()
         {
-            return XMLOperating.GetNodeText(FJXpbkiM0N, DuctConnectSetting, "ShapeStyle");
+            return XMLOperating.GetNodeText(doc, DuctConnectSetting, "ShapeStyle");
         }
 
         public void WriteDuctShapeStyle(string shapeStyle)
         {
-            XMLOperating.EditNodeText(oKOpYd6NuP, DuctConnectSetting, "ShapeStyle", shapeStyle);
+            XMLOperating.EditNodeText(curfilePath, DuctConnectSetting, "ShapeStyle", shapeStyle);
         }
 
         /// <summary>
@@ -204,21 +204,21 @@ namespace WelviVio.DataModel
         /// </summary>
         public string GetRevitPeizhi()
         {
-            return XMLOperating.GetNodeText(FJXpbkiM0N, DuctConnectSetting, "isrevit");
+            return XMLOperating.GetNodeText(doc, DuctConnectSetting, "isrevit");
         }
 
         public void WriteRevitPeizhi(string isrevit)
         {
-            XMLOperating.EditNodeText(oKOpYd6NuP, DuctConnectSetting, "isrevit", isrevit);
+            XMLOperating.EditNodeText(curfilePath, DuctConnectSetting, "isrevit", isrevit);
         }
         public string GetDuctConnBackStyle()
         {
-            return XMLOperating.GetNodeText(FJXpbkiM0N, DuctConnectSetting, "BackStyle");
+            return XMLOperating.GetNodeText(doc, DuctConnectSetting, "BackStyle");
         }
 
         public void WriteDuctConnBackStyle(string backStyle)
         {
-            XMLOperating.EditNodeText(oKOpYd6NuP, DuctConnectSetting, "BackStyle", backStyle);
+            XMLOperating.EditNodeText(curfilePath, DuctConnectSetting, "BackStyle", backStyle);
         }
 
         #endregion 
@@ -231,12 +231,12 @@ namespace WelviVio.DataModel
         /// </summary>
         public string GetPipeConnStyle()
         {
-            return XMLOperating.GetNodeText(FJXpbkiM0N, PipeConnSetting, "LineDirec");
+            return XMLOperating.GetNodeText(doc, PipeConnSetting, "LineDirec");
         }
 
         public void WritePipeConnStyle(string connStyle)
         {
-            XMLOperating.EditNodeText(oKOpYd6NuP, PipeConnSetting, "LineDirec", connStyle);
+            XMLOperating.EditNodeText(curfilePath, PipeConnSetting, "LineDirec", connStyle);
         }
 
         /// <summary>
@@ -245,17 +245,17 @@ namespace WelviVio.DataModel
         /// </summary>
         public string GetHConnRPipeTee()
         {
-            return XMLOperating.GetNodeText(FJXpbkiM0N, PipeConnSetting, "HRConnTee");
+            return XMLOperating.GetNodeText(doc, PipeConnSetting, "HRConnTee");
         }
 
         public string GetHConnRPipeAlign()
         {
-            return XMLOperating.GetNodeText(FJXpbkiM0N, PipeConnSetting, "HRConnAlign");
+            return XMLOperating.GetNodeText(doc, PipeConnSetting, "HRConnAlign");
         }
 
         public string GetHConnRPipeDiameter()
         {
-            return XMLOperating.GetNodeText(FJXpbkiM0N, PipeConnSetting, "HRpipedia");
+            return XMLOperating.GetNodeText(doc, PipeConnSetting, "HRpipedia");
         }
 
         /// <summary>
@@ -263,7 +263,7 @@ namespace WelviVio.DataModel
         /// </summary>
         public void WriteHConnRPipeTee(string connStyle)
         {
-            XMLOperating.EditNodeText(oKOpYd6NuP, PipeConnSetting, "HRConnTee", connStyle);
+            XMLOperating.EditNodeText(curfilePath, PipeConnSetting, "HRConnTee", connStyle);
         }
 
         #endregion

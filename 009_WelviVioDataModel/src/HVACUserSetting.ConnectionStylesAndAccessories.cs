@@ -12,9 +12,9 @@ namespace WelviVio.DataModel
         /// </summary>
         public void WriteFloorPipeConn(FloorPipeConnParam fpcp)
         {
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, "FloorPipeConn", "ScDistance", fpcp.ScDistance.ToString());
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, "FloorPipeConn", "FpDistance", fpcp.FpDistance.ToString());
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, "FloorPipeConn", "BtDistance", fpcp.BtDistance.ToString());
+            XMLOperating.EditNodeText(this.curfilePath, "FloorPipeConn", "ScDistance", fpcp.ScDistance.ToString());
+            XMLOperating.EditNodeText(this.curfilePath, "FloorPipeConn", "FpDistance", fpcp.FpDistance.ToString());
+            XMLOperating.EditNodeText(this.curfilePath, "FloorPipeConn", "BtDistance", fpcp.BtDistance.ToString());
         }
 
         #region （给水排水 3.5.1 生成用户连接管道属性）
@@ -28,15 +28,15 @@ namespace WelviVio.DataModel
                 // Any failed read from here to line 40 sends control to the catch block, which
                 // resets every field to its default, including fields that were already read
                 // successfully. One malformed value therefore discards the whole saved group.
-                swc.ConnStyle = Convert.ToBoolean(XMLOperating.GetNodeText(this.FJXpbkiM0N, "SupplyWaterConnSettings", "ConnStyle"));
-                swc.WaterMeter = Convert.ToBoolean(XMLOperating.GetNodeText(this.FJXpbkiM0N, "SupplyWaterConnSettings", "WaterMeter"));
-                swc.MainPipeOffset = XMLOperating.GetNodeText(this.FJXpbkiM0N, "SupplyWaterConnSettings", "MainPipeOffset");
-                swc.ValveOffset = XMLOperating.GetNodeText(this.FJXpbkiM0N, "SupplyWaterConnSettings", "ValveOffset");
-                swc.Diameter = XMLOperating.GetNodeText(this.FJXpbkiM0N, "SupplyWaterConnSettings", "Diameter");
-                swc.Angle = XMLOperating.GetNodeText(this.FJXpbkiM0N, "SupplyWaterConnSettings", "Angle");
-                swc.BeDraw = Convert.ToBoolean(XMLOperating.GetNodeText(this.FJXpbkiM0N, "SupplyWaterConnSettings", "BeDraw"));
-                swc.BLinkBathe = Convert.ToBoolean(XMLOperating.GetNodeText(this.FJXpbkiM0N, "SupplyWaterConnSettings", "BLinkBathe"));
-                swc.BIsParallel = Convert.ToBoolean(XMLOperating.GetNodeText(this.FJXpbkiM0N, "SupplyWaterConnSettings", "BIsParallel"));
+                swc.ConnStyle = Convert.ToBoolean(XMLOperating.GetNodeText(this.doc, "SupplyWaterConnSettings", "ConnStyle"));
+                swc.WaterMeter = Convert.ToBoolean(XMLOperating.GetNodeText(this.doc, "SupplyWaterConnSettings", "WaterMeter"));
+                swc.MainPipeOffset = XMLOperating.GetNodeText(this.doc, "SupplyWaterConnSettings", "MainPipeOffset");
+                swc.ValveOffset = XMLOperating.GetNodeText(this.doc, "SupplyWaterConnSettings", "ValveOffset");
+                swc.Diameter = XMLOperating.GetNodeText(this.doc, "SupplyWaterConnSettings", "Diameter");
+                swc.Angle = XMLOperating.GetNodeText(this.doc, "SupplyWaterConnSettings", "Angle");
+                swc.BeDraw = Convert.ToBoolean(XMLOperating.GetNodeText(this.doc, "SupplyWaterConnSettings", "BeDraw"));
+                swc.BLinkBathe = Convert.ToBoolean(XMLOperating.GetNodeText(this.doc, "SupplyWaterConnSettings", "BLinkBathe"));
+                swc.BIsParallel = Convert.ToBoolean(XMLOperating.GetNodeText(this.doc, "SupplyWaterConnSettings", "BIsParallel"));
             }
             catch (Exception)
             {
@@ -62,15 +62,15 @@ namespace WelviVio.DataModel
         /// </summary>
         public void WriteSupplyWaterConn(SupplyWaterConn swc)
         {
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, "SupplyWaterConnSettings", "ConnStyle", swc.ConnStyle.ToString());
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, "SupplyWaterConnSettings", "WaterMeter", swc.WaterMeter.ToString());
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, "SupplyWaterConnSettings", "BeDraw", swc.BeDraw.ToString());
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, "SupplyWaterConnSettings", "ValveOffset", swc.ValveOffset);
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, "SupplyWaterConnSettings", "MainPipeOffset", swc.MainPipeOffset);
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, "SupplyWaterConnSettings", "Diameter", swc.Diameter);
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, "SupplyWaterConnSettings", "Angle", swc.Angle);
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, "SupplyWaterConnSettings", "BLinkBathe", swc.BLinkBathe.ToString());
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, "SupplyWaterConnSettings", "BIsParallel", swc.BIsParallel.ToString());
+            XMLOperating.EditNodeText(this.curfilePath, "SupplyWaterConnSettings", "ConnStyle", swc.ConnStyle.ToString());
+            XMLOperating.EditNodeText(this.curfilePath, "SupplyWaterConnSettings", "WaterMeter", swc.WaterMeter.ToString());
+            XMLOperating.EditNodeText(this.curfilePath, "SupplyWaterConnSettings", "BeDraw", swc.BeDraw.ToString());
+            XMLOperating.EditNodeText(this.curfilePath, "SupplyWaterConnSettings", "ValveOffset", swc.ValveOffset);
+            XMLOperating.EditNodeText(this.curfilePath, "SupplyWaterConnSettings", "MainPipeOffset", swc.MainPipeOffset);
+            XMLOperating.EditNodeText(this.curfilePath, "SupplyWaterConnSettings", "Diameter", swc.Diameter);
+            XMLOperating.EditNodeText(this.curfilePath, "SupplyWaterConnSettings", "Angle", swc.Angle);
+            XMLOperating.EditNodeText(this.curfilePath, "SupplyWaterConnSettings", "BLinkBathe", swc.BLinkBathe.ToString());
+            XMLOperating.EditNodeText(this.curfilePath, "SupplyWaterConnSettings", "BIsParallel", swc.BIsParallel.ToString());
         }
         #endregion
 
@@ -83,11 +83,11 @@ namespace WelviVio.DataModel
                 // Convert.ToInt32 throws on text that is not a whole number, such as "600.5". When
                 // that happens, GetConnRadiatorSet falls back to the defaults below for all five
                 // fields.
-                crs.ConnStyle = Convert.ToInt32(XMLOperating.GetNodeText(this.FJXpbkiM0N, "ConnRadiatorSet", "ConnStyle"));
-                crs.ReturnName = XMLOperating.GetNodeText(this.FJXpbkiM0N, "ConnRadiatorSet", "ReturnName");
-                crs.SupplyName = XMLOperating.GetNodeText(this.FJXpbkiM0N, "ConnRadiatorSet", "SupplyName");
-                crs.ReturnLength = Convert.ToInt32(XMLOperating.GetNodeText(this.FJXpbkiM0N, "ConnRadiatorSet", "ReturnLength"));
-                crs.SupplyLength = Convert.ToInt32(XMLOperating.GetNodeText(this.FJXpbkiM0N, "ConnRadiatorSet", "SupplyLength"));
+                crs.ConnStyle = Convert.ToInt32(XMLOperating.GetNodeText(this.doc, "ConnRadiatorSet", "ConnStyle"));
+                crs.ReturnName = XMLOperating.GetNodeText(this.doc, "ConnRadiatorSet", "ReturnName");
+                crs.SupplyName = XMLOperating.GetNodeText(this.doc, "ConnRadiatorSet", "SupplyName");
+                crs.ReturnLength = Convert.ToInt32(XMLOperating.GetNodeText(this.doc, "ConnRadiatorSet", "ReturnLength"));
+                crs.SupplyLength = Convert.ToInt32(XMLOperating.GetNodeText(this.doc, "ConnRadiatorSet", "SupplyLength"));
             }
             catch (Exception)
             {
@@ -105,11 +105,11 @@ namespace WelviVio.DataModel
         {
             // The integer fields are written with ToString so that Convert.ToInt32 in
             // GetConnRadiatorSet can read them back.
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, "ConnRadiatorSet", "ConnStyle", crs.ConnStyle.ToString());
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, "ConnRadiatorSet", "SupplyName", crs.SupplyName);
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, "ConnRadiatorSet", "ReturnName", crs.ReturnName);
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, "ConnRadiatorSet", "ReturnLength", crs.ReturnLength.ToString());
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, "ConnRadiatorSet", "SupplyLength", crs.SupplyLength.ToString());
+            XMLOperating.EditNodeText(this.curfilePath, "ConnRadiatorSet", "ConnStyle", crs.ConnStyle.ToString());
+            XMLOperating.EditNodeText(this.curfilePath, "ConnRadiatorSet", "SupplyName", crs.SupplyName);
+            XMLOperating.EditNodeText(this.curfilePath, "ConnRadiatorSet", "ReturnName", crs.ReturnName);
+            XMLOperating.EditNodeText(this.curfilePath, "ConnRadiatorSet", "ReturnLength", crs.ReturnLength.ToString());
+            XMLOperating.EditNodeText(this.curfilePath, "ConnRadiatorSet", "SupplyLength", crs.SupplyLength.ToString());
         }
         #endregion
 
@@ -119,9 +119,9 @@ namespace WelviVio.DataModel
             // Each slot is replaced by whatever GetNodeText returns, so these empty strings only
             // set the array length. The order is supply, return, then self.
             string[] result = { "", "", "" };
-            result[0] = XMLOperating.GetNodeText(FJXpbkiM0N, "DuctcmbValveType", "SupplyName");
-            result[1] = XMLOperating.GetNodeText(FJXpbkiM0N, "DuctcmbValveType", "ReturnName");
-            result[2] = XMLOperating.GetNodeText(FJXpbkiM0N, "DuctcmbValveType", "SelfName");
+            result[0] = XMLOperating.GetNodeText(doc, "DuctcmbValveType", "SupplyName");
+            result[1] = XMLOperating.GetNodeText(doc, "DuctcmbValveType", "ReturnName");
+            result[2] = XMLOperating.GetNodeText(doc, "DuctcmbValveType", "SelfName");
             return result;
         }
 
@@ -131,9 +131,9 @@ namespace WelviVio.DataModel
             // the third are never stored. A null array throws here.
             if (texts.Count() > 2)
             {
-                XMLOperating.EditNodeText(this.oKOpYd6NuP, "DuctcmbValveType", "SupplyName", texts[0]);
-                XMLOperating.EditNodeText(this.oKOpYd6NuP, "DuctcmbValveType", "ReturnName", texts[1]);
-                XMLOperating.EditNodeText(this.oKOpYd6NuP, "DuctcmbValveType", "SelfName", texts[2]);
+                XMLOperating.EditNodeText(this.curfilePath, "DuctcmbValveType", "SupplyName", texts[0]);
+                XMLOperating.EditNodeText(this.curfilePath, "DuctcmbValveType", "ReturnName", texts[1]);
+                XMLOperating.EditNodeText(this.curfilePath, "DuctcmbValveType", "SelfName", texts[2]);
             }
         }
         #endregion
@@ -143,9 +143,9 @@ namespace WelviVio.DataModel
         {
             // The slot order is the same as for DuctcmbValveType: supply, return, then self.
             string[] result = { "", "", "" };
-            result[0] = XMLOperating.GetNodeText(FJXpbkiM0N, "PipecmbValveType", "SupplyName");
-            result[1] = XMLOperating.GetNodeText(FJXpbkiM0N, "PipecmbValveType", "ReturnName");
-            result[2] = XMLOperating.GetNodeText(FJXpbkiM0N, "PipecmbValveType", "SelfName");
+            result[0] = XMLOperating.GetNodeText(doc, "PipecmbValveType", "SupplyName");
+            result[1] = XMLOperating.GetNodeText(doc, "PipecmbValveType", "ReturnName");
+            result[2] = XMLOperating.GetNodeText(doc, "PipecmbValveType", "SelfName");
             return result;
         }
 
@@ -154,9 +154,9 @@ namespace WelviVio.DataModel
             // Saving needs at least three entries, the same rule as WriteDuctcmbValveTypeText.
             if (texts.Count() > 2)
             {
-                XMLOperating.EditNodeText(this.oKOpYd6NuP, "PipecmbValveType", "SupplyName", texts[0]);
-                XMLOperating.EditNodeText(this.oKOpYd6NuP, "PipecmbValveType", "ReturnName", texts[1]);
-                XMLOperating.EditNodeText(this.oKOpYd6NuP, "PipecmbValveType", "SelfName", texts[2]);
+                XMLOperating.EditNodeText(this.curfilePath, "PipecmbValveType", "SupplyName", texts[0]);
+                XMLOperating.EditNodeText(this.curfilePath, "PipecmbValveType", "ReturnName", texts[1]);
+                XMLOperating.EditNodeText(this.curfilePath, "PipecmbValveType", "SelfName", texts[2]);
             }
         }
         #endregion
@@ -166,23 +166,23 @@ namespace WelviVio.DataModel
         {
             // Both this key and PipeSelect live under the Accessory node. They are separate
             // values, so renaming either one must keep them distinct.
-            return XMLOperating.GetNodeText(FJXpbkiM0N, "Accessory", "SelectedText");
+            return XMLOperating.GetNodeText(doc, "Accessory", "SelectedText");
         }
 
         public void WriteAccessoryText(string text)
         {
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, "Accessory", "SelectedText", text);
+            XMLOperating.EditNodeText(this.curfilePath, "Accessory", "SelectedText", text);
         }
         #endregion
 
         #region (绘制给水管连接附件)
         public string GetPipeAccessoryText()
         {
-            return XMLOperating.GetNodeText(FJXpbkiM0N, "Accessory", "PipeSelect");
+            return XMLOperating.GetNodeText(doc, "Accessory", "PipeSelect");
         }
         public void WritePipeAccessoryText(string text)
         {
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, "Accessory", "PipeSelect", text);
+            XMLOperating.EditNodeText(this.curfilePath, "Accessory", "PipeSelect", text);
         }
         #endregion
 
@@ -190,24 +190,24 @@ namespace WelviVio.DataModel
         public string GetDuctConnTerminalStyle()
         {
             // PositionSetText and AlignType share the DuctConnTerminalStyle node.
-            return XMLOperating.GetNodeText(FJXpbkiM0N, "DuctConnTerminalStyle", "PositionSetText");
+            return XMLOperating.GetNodeText(doc, "DuctConnTerminalStyle", "PositionSetText");
         }
 
         public void WriteDuctConnTerminalStyle(string connStyle)
         {
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, "DuctConnTerminalStyle", "PositionSetText", connStyle);
+            XMLOperating.EditNodeText(this.curfilePath, "DuctConnTerminalStyle", "PositionSetText", connStyle);
         }
         #endregion
 
         #region （根据风管关系连接风管的管道为是否平齐）
         public string GetDuctConnAlignTerminalType()
         {
-            return XMLOperating.GetNodeText(FJXpbkiM0N, "DuctConnTerminalStyle", "AlignType");
+            return XMLOperating.GetNodeText(doc, "DuctConnTerminalStyle", "AlignType");
         }
 
         public void WriteDuctConnAlignTerminalType(string alignType)
         {
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, "DuctConnTerminalStyle", "AlignType", alignType);
+            XMLOperating.EditNodeText(this.curfilePath, "DuctConnTerminalStyle", "AlignType", alignType);
         }
         #endregion
 
@@ -218,7 +218,7 @@ namespace WelviVio.DataModel
             // reading throws. The other getters let the exception reach the caller.
             try
             {
-                return XMLOperating.GetNodeText(FJXpbkiM0N, "BatchConnTerminalStyle", "PositionSetText");
+                return XMLOperating.GetNodeText(doc, "BatchConnTerminalStyle", "PositionSetText");
             }
             catch (Exception)
             {
@@ -228,7 +228,7 @@ namespace WelviVio.DataModel
 
         public void WriteBatchConnTerminalStyle(string connStyle)
         {
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, "BatchConnTerminalStyle", "PositionSetText", connStyle);
+            XMLOperating.EditNodeText(this.curfilePath, "BatchConnTerminalStyle", "PositionSetText", connStyle);
         }
         #endregion
 
@@ -237,24 +237,24 @@ namespace WelviVio.DataModel
         {
             // The DuctConnStyle node holds three separate keys: PositionSetText,
             // SelectConnStyleIndex and StyleIndex. Each Get/Write pair must use its own key.
-            return XMLOperating.GetNodeText(FJXpbkiM0N, "DuctConnStyle", "PositionSetText");
+            return XMLOperating.GetNodeText(doc, "DuctConnStyle", "PositionSetText");
         }
 
         public void WriteDuctConnStyle(string connStyle)
         {
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, "DuctConnStyle", "PositionSetText", connStyle);
+            XMLOperating.EditNodeText(this.curfilePath, "DuctConnStyle", "PositionSetText", connStyle);
         }
         #endregion
 
         #region （暖通智能连接风管系统 连接方式选择 ）
         public string getDuctConnSelectStyle()
         {
-            return XMLOperating.GetNodeText(FJXpbkiM0N, "DuctConnStyle", "SelectConnStyleIndex");
+            return XMLOperating.GetNodeText(doc, "DuctConnStyle", "SelectConnStyleIndex");
         }
 
         public void WriteDuctConnSelectStyle(string connSelectStyle)
         {
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, "DuctConnStyle", "SelectConnStyleIndex", connSelectStyle);
+            XMLOperating.EditNodeText(this.curfilePath, "DuctConnStyle", "SelectConnStyleIndex", connSelectStyle);
         }
         #endregion
 
@@ -265,24 +265,24 @@ namespace WelviVio.DataModel
         /// </summary>
         public string GetAutoDesignSetting(string nodeName)
         {
-            return XMLOperating.GetNodeText(FJXpbkiM0N, "AutoDesignSetting", nodeName);
+            return XMLOperating.GetNodeText(doc, "AutoDesignSetting", nodeName);
         }
 
         public void WriteAutoDesignSetting(string nodeName, string nodeValue)
         {
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, "AutoDesignSetting", nodeName, nodeValue);
+            XMLOperating.EditNodeText(this.curfilePath, "AutoDesignSetting", nodeName, nodeValue);
         }
         #endregion
 
         #region （智能连接风管系统 是否添加三通）  
         public string GetDuctConnTeeStyle()
         {
-            return XMLOperating.GetNodeText(FJXpbkiM0N, "DuctConnStyle", "StyleIndex");
+            return XMLOperating.GetNodeText(doc, "DuctConnStyle", "StyleIndex");
         }
 
         public void WriteDuctConnTeeStyle(string teeStyle)
         {
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, "DuctConnStyle", "StyleIndex", teeStyle);
+            XMLOperating.EditNodeText(this.curfilePath, "DuctConnStyle", "StyleIndex", teeStyle);
         }
         #endregion
     }

@@ -16,13 +16,13 @@ namespace WelviVio.DataModel
             // keys match the element names under DrainageCalSetting.
             return new Dictionary<string, string>()
             {
-               { "TabIndex",LIB.XMLOperating.GetNodeText(FJXpbkiM0N,"DrainageCalSetting","TabIndex")},
-                { "EditTable1",LIB.XMLOperating.GetNodeText(FJXpbkiM0N,"DrainageCalSetting","EditTable1") },
-                {"EditTable2",LIB.XMLOperating.GetNodeText(FJXpbkiM0N,"DrainageCalSetting","EditTable2") },
-                {"EditTable3",LIB.XMLOperating.GetNodeText(FJXpbkiM0N,"DrainageCalSetting","EditTable3") },
-                {"EditTable4",LIB.XMLOperating.GetNodeText(FJXpbkiM0N,"DrainageCalSetting","EditTable4") },
-                {"EditTable5",LIB.XMLOperating.GetNodeText(FJXpbkiM0N,"DrainageCalSetting","EditTable5") },
-                {"EditTable6",LIB.XMLOperating.GetNodeText(FJXpbkiM0N,"DrainageCalSetting","EditTable6") }
+               { "TabIndex",LIB.XMLOperating.GetNodeText(doc,"DrainageCalSetting","TabIndex")},
+                { "EditTable1",LIB.XMLOperating.GetNodeText(doc,"DrainageCalSetting","EditTable1") },
+                {"EditTable2",LIB.XMLOperating.GetNodeText(doc,"DrainageCalSetting","EditTable2") },
+                {"EditTable3",LIB.XMLOperating.GetNodeText(doc,"DrainageCalSetting","EditTable3") },
+                {"EditTable4",LIB.XMLOperating.GetNodeText(doc,"DrainageCalSetting","EditTable4") },
+                {"EditTable5",LIB.XMLOperating.GetNodeText(doc,"DrainageCalSetting","EditTable5") },
+                {"EditTable6",LIB.XMLOperating.GetNodeText(doc,"DrainageCalSetting","EditTable6") }
             };
         }
 
@@ -36,7 +36,7 @@ namespace WelviVio.DataModel
             // under DrainageCalSetting.
             foreach (var item in dicLaySetting)
             {
-                LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "DrainageCalSetting", item.Key, item.Value);
+                LIB.XMLOperating.EditNodeText(curfilePath, "DrainageCalSetting", item.Key, item.Value);
             }
         }
 
@@ -54,9 +54,9 @@ namespace WelviVio.DataModel
             {
                 // Any exception from these reads sends control to the catch block, which supplies
                 // the fixed display formats.
-                dicHeat.Add("QD", LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "HeatCoolLoadEstimate", "QD"));
-                dicHeat.Add("WD", LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "HeatCoolLoadEstimate", "WD"));
-                dicHeat.Add("WX", LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "HeatCoolLoadEstimate", "WX"));
+                dicHeat.Add("QD", LIB.XMLOperating.GetNodeText(doc, "HeatCoolLoadEstimate", "QD"));
+                dicHeat.Add("WD", LIB.XMLOperating.GetNodeText(doc, "HeatCoolLoadEstimate", "WD"));
+                dicHeat.Add("WX", LIB.XMLOperating.GetNodeText(doc, "HeatCoolLoadEstimate", "WX"));
             }
             catch (Exception ex)
             {
@@ -80,7 +80,7 @@ namespace WelviVio.DataModel
             // unchanged.
             foreach (var item in dicLaySetting)
             {
-                LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "HeatCoolLoadEstimate", item.Key, item.Value);
+                LIB.XMLOperating.EditNodeText(curfilePath, "HeatCoolLoadEstimate", item.Key, item.Value);
             }
         }
 
@@ -96,15 +96,15 @@ namespace WelviVio.DataModel
             Dictionary<string, string> dicLaySetting = new Dictionary<string, string>();
             try
             {
-                string strLible = LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "PipeDiameterSetting", "LableCheck");
+                string strLible = LIB.XMLOperating.GetNodeText(doc, "PipeDiameterSetting", "LableCheck");
                 // Convert.ToBoolean accepts "True" or "False" in any case and maps null to false.
                 // Other text throws, so the defaults apply. The stored value always comes back as
                 // "True" or "False".
                 dicLaySetting.Add("LableCheck", Convert.ToBoolean(strLible).ToString());
-                dicLaySetting.Add("LableText", LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "PipeDiameterSetting", "LableText"));
-                dicLaySetting.Add("LableHight", LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "PipeDiameterSetting", "LableHight"));
-                dicLaySetting.Add("LableWidth", LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "PipeDiameterSetting", "LableWidth"));
-                dicLaySetting.Add("LableType", LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "PipeDiameterSetting", "LableType"));
+                dicLaySetting.Add("LableText", LIB.XMLOperating.GetNodeText(doc, "PipeDiameterSetting", "LableText"));
+                dicLaySetting.Add("LableHight", LIB.XMLOperating.GetNodeText(doc, "PipeDiameterSetting", "LableHight"));
+                dicLaySetting.Add("LableWidth", LIB.XMLOperating.GetNodeText(doc, "PipeDiameterSetting", "LableWidth"));
+                dicLaySetting.Add("LableType", LIB.XMLOperating.GetNodeText(doc, "PipeDiameterSetting", "LableType"));
             }
             catch (Exception ex)
             {
@@ -129,7 +129,7 @@ namespace WelviVio.DataModel
             // be text that Convert.ToBoolean accepts, or the next read falls back to the defaults.
             foreach (var item in dicLaySetting)
             {
-                LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "PipeDiameterSetting", item.Key, item.Value);
+                LIB.XMLOperating.EditNodeText(curfilePath, "PipeDiameterSetting", item.Key, item.Value);
             }
         }
 
@@ -146,16 +146,16 @@ namespace WelviVio.DataModel
             // returned as raw text with no parsing.
             return new Dictionary<string, string>()
             {
-                 { "TabIndex",LIB.XMLOperating.GetNodeText(FJXpbkiM0N,"CalcInsulationThickness","TabIndex")},
-                {"CalType",LIB.XMLOperating.GetNodeText(FJXpbkiM0N,"CalcInsulationThickness","CalType") },
-                {"HeatCold",LIB.XMLOperating.GetNodeText(FJXpbkiM0N,"CalcInsulationThickness","HeatCold") },
-                {"Dew",LIB.XMLOperating.GetNodeText(FJXpbkiM0N,"CalcInsulationThickness","Dew") },
-                {"LocationName",LIB.XMLOperating.GetNodeText(FJXpbkiM0N,"CalcInsulationThickness","LocationName") },
-                {"Material",LIB.XMLOperating.GetNodeText(FJXpbkiM0N,"CalcInsulationThickness","Material") },
-                {"TmGW",LIB.XMLOperating.GetNodeText(FJXpbkiM0N,"CalcInsulationThickness","TmGW") },
-                {"TmBR",LIB.XMLOperating.GetNodeText(FJXpbkiM0N,"CalcInsulationThickness","TmBR") },
-                {"TjWin",LIB.XMLOperating.GetNodeText(FJXpbkiM0N,"CalcInsulationThickness","TjWin") },
-                {"Thickness",LIB.XMLOperating.GetNodeText(FJXpbkiM0N,"CalcInsulationThickness","Thickness") }
+                 { "TabIndex",LIB.XMLOperating.GetNodeText(doc,"CalcInsulationThickness","TabIndex")},
+                {"CalType",LIB.XMLOperating.GetNodeText(doc,"CalcInsulationThickness","CalType") },
+                {"HeatCold",LIB.XMLOperating.GetNodeText(doc,"CalcInsulationThickness","HeatCold") },
+                {"Dew",LIB.XMLOperating.GetNodeText(doc,"CalcInsulationThickness","Dew") },
+                {"LocationName",LIB.XMLOperating.GetNodeText(doc,"CalcInsulationThickness","LocationName") },
+                {"Material",LIB.XMLOperating.GetNodeText(doc,"CalcInsulationThickness","Material") },
+                {"TmGW",LIB.XMLOperating.GetNodeText(doc,"CalcInsulationThickness","TmGW") },
+                {"TmBR",LIB.XMLOperating.GetNodeText(doc,"CalcInsulationThickness","TmBR") },
+                {"TjWin",LIB.XMLOperating.GetNodeText(doc,"CalcInsulationThickness","TjWin") },
+                {"Thickness",LIB.XMLOperating.GetNodeText(doc,"CalcInsulationThickness","Thickness") }
             };
 
         }
@@ -169,7 +169,7 @@ namespace WelviVio.DataModel
             // GetCalcInsulationThickness.
             foreach (var item in dicLaySetting)
             {
-                LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "CalcInsulationThickness", item.Key, item.Value);
+                LIB.XMLOperating.EditNodeText(curfilePath, "CalcInsulationThickness", item.Key, item.Value);
             }
         }
 
@@ -181,23 +181,23 @@ namespace WelviVio.DataModel
             LIB.DuctInsulationParam ductParam = new LIB.DuctInsulationParam();
             try
             {
-                ductParam.TabIndex = Convert.ToInt32(LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "CalcInsulationThickness", "TabIndex"));
-                ductParam.CalcType = LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "CalcInsulationThickness", "CalType");
-                ductParam.Heating = LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "CalcInsulationThickness", "HeatCold");
-                ductParam.Dewing = LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "CalcInsulationThickness", "Dew");
-                ductParam.LocationName = LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "CalcInsulationThickness", "LocationName");
-                ductParam.InsulationMaterial = LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "CalcInsulationThickness", "Material");
+                ductParam.TabIndex = Convert.ToInt32(LIB.XMLOperating.GetNodeText(doc, "CalcInsulationThickness", "TabIndex"));
+                ductParam.CalcType = LIB.XMLOperating.GetNodeText(doc, "CalcInsulationThickness", "CalType");
+                ductParam.Heating = LIB.XMLOperating.GetNodeText(doc, "CalcInsulationThickness", "HeatCold");
+                ductParam.Dewing = LIB.XMLOperating.GetNodeText(doc, "CalcInsulationThickness", "Dew");
+                ductParam.LocationName = LIB.XMLOperating.GetNodeText(doc, "CalcInsulationThickness", "LocationName");
+                ductParam.InsulationMaterial = LIB.XMLOperating.GetNodeText(doc, "CalcInsulationThickness", "Material");
                 // Numbers are parsed with the current culture, and the write method formats them
                 // with the current culture too. A file written under one decimal separator may not
                 // parse under another.
-                ductParam.WarmMediumTemp = Convert.ToDouble(LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "CalcInsulationThickness", "TmGW"));
-                ductParam.PreventMediumTemp = Convert.ToDouble(LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "CalcInsulationThickness", "TmBR"));
-                ductParam.WinterDesignTemp = Convert.ToDouble(LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "CalcInsulationThickness", "TjWin"));
+                ductParam.WarmMediumTemp = Convert.ToDouble(LIB.XMLOperating.GetNodeText(doc, "CalcInsulationThickness", "TmGW"));
+                ductParam.PreventMediumTemp = Convert.ToDouble(LIB.XMLOperating.GetNodeText(doc, "CalcInsulationThickness", "TmBR"));
+                ductParam.WinterDesignTemp = Convert.ToDouble(LIB.XMLOperating.GetNodeText(doc, "CalcInsulationThickness", "TjWin"));
                 // TjDew and TjSum are read here and written by WriteCalcPipeInsulationThickness,
                 // but GetCalcInsulationThickness does not return them.
-                ductParam.RoomDewTemp = Convert.ToDouble(LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "CalcInsulationThickness", "TjDew"));
-                ductParam.SummerDesignTemp = Convert.ToDouble(LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "CalcInsulationThickness", "TjSum"));
-                ductParam.Thickness = Convert.ToDouble(LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "CalcInsulationThickness", "Thickness"));
+                ductParam.RoomDewTemp = Convert.ToDouble(LIB.XMLOperating.GetNodeText(doc, "CalcInsulationThickness", "TjDew"));
+                ductParam.SummerDesignTemp = Convert.ToDouble(LIB.XMLOperating.GetNodeText(doc, "CalcInsulationThickness", "TjSum"));
+                ductParam.Thickness = Convert.ToDouble(LIB.XMLOperating.GetNodeText(doc, "CalcInsulationThickness", "Thickness"));
             }
             catch (Exception ex)
             {
@@ -228,20 +228,20 @@ namespace WelviVio.DataModel
         {
             // These writes cover the same twelve nodes that GetPipeInsulationThickness reads, so
             // the values round-trip when the culture is unchanged.
-            LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "CalcInsulationThickness", "TabIndex", ductParam.TabIndex.ToString());
-            LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "CalcInsulationThickness", "CalType", ductParam.CalcType);
-            LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "CalcInsulationThickness", "HeatCold", ductParam.Heating);
-            LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "CalcInsulationThickness", "Dew", ductParam.Dewing);
-            LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "CalcInsulationThickness", "LocationName", ductParam.LocationName);
-            LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "CalcInsulationThickness", "Material", ductParam.InsulationMaterial);
+            LIB.XMLOperating.EditNodeText(curfilePath, "CalcInsulationThickness", "TabIndex", ductParam.TabIndex.ToString());
+            LIB.XMLOperating.EditNodeText(curfilePath, "CalcInsulationThickness", "CalType", ductParam.CalcType);
+            LIB.XMLOperating.EditNodeText(curfilePath, "CalcInsulationThickness", "HeatCold", ductParam.Heating);
+            LIB.XMLOperating.EditNodeText(curfilePath, "CalcInsulationThickness", "Dew", ductParam.Dewing);
+            LIB.XMLOperating.EditNodeText(curfilePath, "CalcInsulationThickness", "LocationName", ductParam.LocationName);
+            LIB.XMLOperating.EditNodeText(curfilePath, "CalcInsulationThickness", "Material", ductParam.InsulationMaterial);
             // double.ToString() without a format keeps the full value, for example 60 is stored as
             // "60" and 5.5 as "5.5".
-            LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "CalcInsulationThickness", "TmGW", ductParam.WarmMediumTemp.ToString());
-            LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "CalcInsulationThickness", "TmBR", ductParam.PreventMediumTemp.ToString());
-            LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "CalcInsulationThickness", "TjWin", ductParam.WinterDesignTemp.ToString());
-            LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "CalcInsulationThickness", "TjDew", ductParam.RoomDewTemp.ToString());
-            LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "CalcInsulationThickness", "TjSum", ductParam.SummerDesignTemp.ToString());
-            LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "CalcInsulationThickness", "Thickness", ductParam.Thickness.ToString());
+            LIB.XMLOperating.EditNodeText(curfilePath, "CalcInsulationThickness", "TmGW", ductParam.WarmMediumTemp.ToString());
+            LIB.XMLOperating.EditNodeText(curfilePath, "CalcInsulationThickness", "TmBR", ductParam.PreventMediumTemp.ToString());
+            LIB.XMLOperating.EditNodeText(curfilePath, "CalcInsulationThickness", "TjWin", ductParam.WinterDesignTemp.ToString());
+            LIB.XMLOperating.EditNodeText(curfilePath, "CalcInsulationThickness", "TjDew", ductParam.RoomDewTemp.ToString());
+            LIB.XMLOperating.EditNodeText(curfilePath, "CalcInsulationThickness", "TjSum", ductParam.SummerDesignTemp.ToString());
+            LIB.XMLOperating.EditNodeText(curfilePath, "CalcInsulationThickness", "Thickness", ductParam.Thickness.ToString());
         }
 
         #endregion

@@ -37,35 +37,35 @@ namespace WelviVio.DataModel
             {
                 rValue.TabIndex =
                     Convert.ToInt32(
-                        XMLOperating.GetNodeText(FJXpbkiM0N, psud(0x12F2), psud(0x10FE)));
+                        XMLOperating.GetNodeText(doc, psud(0x12F2), psud(0x10FE)));
                 rValue.CalcType =
-                    XMLOperating.GetNodeText(FJXpbkiM0N, psud(0x12F2), psud(0x1142));
+                    XMLOperating.GetNodeText(doc, psud(0x12F2), psud(0x1142));
                 rValue.Heating =
-                    XMLOperating.GetNodeText(FJXpbkiM0N, psud(0x12F2), psud(0x1156));
+                    XMLOperating.GetNodeText(doc, psud(0x12F2), psud(0x1156));
                 rValue.Dewing =
-                    XMLOperating.GetNodeText(FJXpbkiM0N, psud(0x12F2), psud(0x1168));
+                    XMLOperating.GetNodeText(doc, psud(0x12F2), psud(0x1168));
                 rValue.LocationName =
-                    XMLOperating.GetNodeText(FJXpbkiM0N, psud(0x12F2), psud(0x1178));
+                    XMLOperating.GetNodeText(doc, psud(0x12F2), psud(0x1178));
                 rValue.InsulationMaterial =
-                    XMLOperating.GetNodeText(FJXpbkiM0N, psud(0x12F2), psud(0x1194));
+                    XMLOperating.GetNodeText(doc, psud(0x12F2), psud(0x1194));
                 rValue.WarmMediumTemp =
                     Convert.ToDouble(
-                        XMLOperating.GetNodeText(FJXpbkiM0N, psud(0x12F2), psud(0x1218)));
+                        XMLOperating.GetNodeText(doc, psud(0x12F2), psud(0x1218)));
                 rValue.PreventMediumTemp =
                     Convert.ToDouble(
-                        XMLOperating.GetNodeText(FJXpbkiM0N, psud(0x12F2), psud(0x1238)));
+                        XMLOperating.GetNodeText(doc, psud(0x12F2), psud(0x1238)));
                 rValue.WinterDesignTemp =
                     Convert.ToDouble(
-                        XMLOperating.GetNodeText(FJXpbkiM0N, psud(0x12F2), psud(0x125E)));
+                        XMLOperating.GetNodeText(doc, psud(0x12F2), psud(0x125E)));
                 rValue.RoomDewTemp =
                     Convert.ToDouble(
-                        XMLOperating.GetNodeText(FJXpbkiM0N, psud(0x12F2), psud(0x1282)));
+                        XMLOperating.GetNodeText(doc, psud(0x12F2), psud(0x1282)));
                 rValue.SummerDesignTemp =
                     Convert.ToDouble(
-                        XMLOperating.GetNodeText(FJXpbkiM0N, psud(0x12F2), psud(0x129C)));
+                        XMLOperating.GetNodeText(doc, psud(0x12F2), psud(0x129C)));
                 rValue.Thickness =
                     Convert.ToDouble(
-                        XMLOperating.GetNodeText(FJXpbkiM0N, psud(0x12F2), psud(0x1202)));
+                        XMLOperating.GetNodeText(doc, psud(0x12F2), psud(0x1202)));
             }
             catch (Exception ex)
             {
@@ -98,18 +98,18 @@ namespace WelviVio.DataModel
         {
             // Nothing here catches exceptions. If an edit throws partway through, the nodes before
             // it keep their new values and the rest keep their old ones.
-            XMLOperating.EditNodeText(oKOpYd6NuP, psud(0x12F2), psud(0x10FE), ductParam.TabIndex.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, psud(0x12F2), psud(0x1142), ductParam.CalcType);
-            XMLOperating.EditNodeText(oKOpYd6NuP, psud(0x12F2), psud(0x1156), ductParam.Heating);
-            XMLOperating.EditNodeText(oKOpYd6NuP, psud(0x12F2), psud(0x1168), ductParam.Dewing);
-            XMLOperating.EditNodeText(oKOpYd6NuP, psud(0x12F2), psud(0x1178), ductParam.LocationName);
-            XMLOperating.EditNodeText(oKOpYd6NuP, psud(0x12F2), psud(0x1194), ductParam.InsulationMaterial);
-            XMLOperating.EditNodeText(oKOpYd6NuP, psud(0x12F2), psud(0x1218), ductParam.WarmMediumTemp.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, psud(0x12F2), psud(0x1238), ductParam.PreventMediumTemp.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, psud(0x12F2), psud(0x125E), ductParam.WinterDesignTemp.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, psud(0x12F2), psud(0x1282), ductParam.RoomDewTemp.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, psud(0x12F2), psud(0x129C), ductParam.SummerDesignTemp.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, psud(0x12F2), psud(0x1202), ductParam.Thickness.ToString());
+            XMLOperating.EditNodeText(curfilePath, psud(0x12F2), psud(0x10FE), ductParam.TabIndex.ToString());
+            XMLOperating.EditNodeText(curfilePath, psud(0x12F2), psud(0x1142), ductParam.CalcType);
+            XMLOperating.EditNodeText(curfilePath, psud(0x12F2), psud(0x1156), ductParam.Heating);
+            XMLOperating.EditNodeText(curfilePath, psud(0x12F2), psud(0x1168), ductParam.Dewing);
+            XMLOperating.EditNodeText(curfilePath, psud(0x12F2), psud(0x1178), ductParam.LocationName);
+            XMLOperating.EditNodeText(curfilePath, psud(0x12F2), psud(0x1194), ductParam.InsulationMaterial);
+            XMLOperating.EditNodeText(curfilePath, psud(0x12F2), psud(0x1218), ductParam.WarmMediumTemp.ToString());
+            XMLOperating.EditNodeText(curfilePath, psud(0x12F2), psud(0x1238), ductParam.PreventMediumTemp.ToString());
+            XMLOperating.EditNodeText(curfilePath, psud(0x12F2), psud(0x125E), ductParam.WinterDesignTemp.ToString());
+            XMLOperating.EditNodeText(curfilePath, psud(0x12F2), psud(0x1282), ductParam.RoomDewTemp.ToString());
+            XMLOperating.EditNodeText(curfilePath, psud(0x12F2), psud(0x129C), ductParam.SummerDesignTemp.ToString());
+            XMLOperating.EditNodeText(curfilePath, psud(0x12F2), psud(0x1202), ductParam.Thickness.ToString());
         }
 
         #endregion
@@ -127,43 +127,43 @@ namespace WelviVio.DataModel
             try
             {
                 rValue.FittingName =
-                    XMLOperating.GetNodeText(FJXpbkiM0N, psud(0x1322), psud(0x1356));
+                    XMLOperating.GetNodeText(doc, psud(0x1322), psud(0x1356));
                 rValue.LevelGageType =
-                    XMLOperating.GetNodeText(FJXpbkiM0N, psud(0x1322), psud(0x1370));
+                    XMLOperating.GetNodeText(doc, psud(0x1322), psud(0x1370));
                 // These sizes are parsed as whole numbers with Convert.ToInt32. Text such as
                 // "700.5" throws, and every fitting value then reverts to its default.
                 rValue.CircleManHoleDiameter =
                     Convert.ToInt32(
-                        XMLOperating.GetNodeText(FJXpbkiM0N, psud(0x1322), psud(0x138E)));
+                        XMLOperating.GetNodeText(doc, psud(0x1322), psud(0x138E)));
                 rValue.SquareManHoleSide =
                     Convert.ToInt32(
-                        XMLOperating.GetNodeText(FJXpbkiM0N, psud(0x1322), psud(0x13BE)));
+                        XMLOperating.GetNodeText(doc, psud(0x1322), psud(0x13BE)));
                 rValue.SpillwayDiameter =
                     Convert.ToInt32(
-                        XMLOperating.GetNodeText(FJXpbkiM0N, psud(0x1322), psud(0x13E4)));
+                        XMLOperating.GetNodeText(doc, psud(0x1322), psud(0x13E4)));
                 rValue.SpillwayDisTankBottom =
                     Convert.ToInt32(
-                        XMLOperating.GetNodeText(FJXpbkiM0N, psud(0x1322), psud(0x1408)));
+                        XMLOperating.GetNodeText(doc, psud(0x1322), psud(0x1408)));
                 rValue.WaterInletType =
-                    XMLOperating.GetNodeText(FJXpbkiM0N, psud(0x1322), psud(0x1436));
+                    XMLOperating.GetNodeText(doc, psud(0x1322), psud(0x1436));
                 rValue.WaterInletDiameter =
                     Convert.ToInt32(
-                        XMLOperating.GetNodeText(FJXpbkiM0N, psud(0x1322), psud(0x1456)));
+                        XMLOperating.GetNodeText(doc, psud(0x1322), psud(0x1456)));
                 rValue.WaterInletDisTankTop =
                     Convert.ToInt32(
-                        XMLOperating.GetNodeText(FJXpbkiM0N, psud(0x1322), psud(0x147E)));
+                        XMLOperating.GetNodeText(doc, psud(0x1322), psud(0x147E)));
                 rValue.WaterOutletDiameter =
                     Convert.ToInt32(
-                        XMLOperating.GetNodeText(FJXpbkiM0N, psud(0x1322), psud(0x14AA)));
+                        XMLOperating.GetNodeText(doc, psud(0x1322), psud(0x14AA)));
                 rValue.WaterOutletDisTankButtom =
                     Convert.ToInt32(
-                        XMLOperating.GetNodeText(FJXpbkiM0N, psud(0x1322), psud(0x14D4)));
+                        XMLOperating.GetNodeText(doc, psud(0x1322), psud(0x14D4)));
                 rValue.WaterVentDiameter =
                     Convert.ToInt32(
-                        XMLOperating.GetNodeText(FJXpbkiM0N, psud(0x1322), psud(0x1508)));
+                        XMLOperating.GetNodeText(doc, psud(0x1322), psud(0x1508)));
                 rValue.WaterVentHeight =
                     Convert.ToInt32(
-                        XMLOperating.GetNodeText(FJXpbkiM0N, psud(0x1322), psud(0x152E)));
+                        XMLOperating.GetNodeText(doc, psud(0x1322), psud(0x152E)));
             }
             catch (Exception ex)
             {
@@ -198,24 +198,24 @@ namespace WelviVio.DataModel
         {
             // No exception handling is done here. A failure partway through leaves the section
             // partly updated.
-            XMLOperating.EditNodeText(oKOpYd6NuP, psud(0x1322), psud(0x1356), waterTankFittingParam.FittingName);
-            XMLOperating.EditNodeText(oKOpYd6NuP, psud(0x1322), psud(0x1370), waterTankFittingParam.LevelGageType);
-            XMLOperating.EditNodeText(oKOpYd6NuP, psud(0x1322), psud(0x138E),
+            XMLOperating.EditNodeText(curfilePath, psud(0x1322), psud(0x1356), waterTankFittingParam.FittingName);
+            XMLOperating.EditNodeText(curfilePath, psud(0x1322), psud(0x1370), waterTankFittingParam.LevelGageType);
+            XMLOperating.EditNodeText(curfilePath, psud(0x1322), psud(0x138E),
                 waterTankFittingParam.CircleManHoleDiameter.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, psud(0x1322), psud(0x13BE),
+            XMLOperating.EditNodeText(curfilePath, psud(0x1322), psud(0x13BE),
                 waterTankFittingParam.SquareManHoleSide.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, psud(0x1322), psud(0x13E4), waterTankFittingParam.SpillwayDiameter.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, psud(0x1322), psud(0x1408),
+            XMLOperating.EditNodeText(curfilePath, psud(0x1322), psud(0x13E4), waterTankFittingParam.SpillwayDiameter.ToString());
+            XMLOperating.EditNodeText(curfilePath, psud(0x1322), psud(0x1408),
                 waterTankFittingParam.SpillwayDisTankBottom.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, psud(0x1322), psud(0x1436), waterTankFittingParam.WaterInletType.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, psud(0x1322), psud(0x1456), waterTankFittingParam.WaterInletDiameter.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, psud(0x1322), psud(0x147E),
+            XMLOperating.EditNodeText(curfilePath, psud(0x1322), psud(0x1436), waterTankFittingParam.WaterInletType.ToString());
+            XMLOperating.EditNodeText(curfilePath, psud(0x1322), psud(0x1456), waterTankFittingParam.WaterInletDiameter.ToString());
+            XMLOperating.EditNodeText(curfilePath, psud(0x1322), psud(0x147E),
                 waterTankFittingParam.WaterInletDisTankTop.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, psud(0x1322), psud(0x14AA), waterTankFittingParam.WaterOutletDiameter.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, psud(0x1322), psud(0x14D4),
+            XMLOperating.EditNodeText(curfilePath, psud(0x1322), psud(0x14AA), waterTankFittingParam.WaterOutletDiameter.ToString());
+            XMLOperating.EditNodeText(curfilePath, psud(0x1322), psud(0x14D4),
                 waterTankFittingParam.WaterOutletDisTankButtom.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, psud(0x1322), psud(0x1508), waterTankFittingParam.WaterVentDiameter.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, psud(0x1322), psud(0x152E), waterTankFittingParam.WaterVentHeight.ToString());
+            XMLOperating.EditNodeText(curfilePath, psud(0x1322), psud(0x1508), waterTankFittingParam.WaterVentDiameter.ToString());
+            XMLOperating.EditNodeText(curfilePath, psud(0x1322), psud(0x152E), waterTankFittingParam.WaterVentHeight.ToString());
         }
 
         #endregion

@@ -21,10 +21,10 @@ namespace WelviVio.DataModel
                 // Array positions map to fixed node names. GetTextMarkText and GetRiserDuctText
                 // return values in the same order their writers expect, so any reordering must
                 // change both sides.
-                LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "ConfigList", "Align3DWaterPipeText", texts[0]);
-                LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "ConfigList", "Align3DWaterPipeSize", texts[1]);
-                LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "ConfigList", "Align3DValveText", texts[2]);
-                LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "ConfigList", "Align3DElbowRadius", texts[3]);
+                LIB.XMLOperating.EditNodeText(curfilePath, "ConfigList", "Align3DWaterPipeText", texts[0]);
+                LIB.XMLOperating.EditNodeText(curfilePath, "ConfigList", "Align3DWaterPipeSize", texts[1]);
+                LIB.XMLOperating.EditNodeText(curfilePath, "ConfigList", "Align3DValveText", texts[2]);
+                LIB.XMLOperating.EditNodeText(curfilePath, "ConfigList", "Align3DElbowRadius", texts[3]);
             }
         }
 
@@ -39,9 +39,9 @@ namespace WelviVio.DataModel
             // order GetTextMarkText returns.
             if (texts.Count() >= 3)
             {
-                LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "ConfigList", "TextMarkFlow", texts[0]);
-                LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "ConfigList", "TextMarkSectionSize", texts[1]);
-                LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "ConfigList", "TextMarkSectionHeight", texts[2]);
+                LIB.XMLOperating.EditNodeText(curfilePath, "ConfigList", "TextMarkFlow", texts[0]);
+                LIB.XMLOperating.EditNodeText(curfilePath, "ConfigList", "TextMarkSectionSize", texts[1]);
+                LIB.XMLOperating.EditNodeText(curfilePath, "ConfigList", "TextMarkSectionHeight", texts[2]);
             }
         }
 
@@ -55,9 +55,9 @@ namespace WelviVio.DataModel
             // Each slot is replaced by the node text, so the empty starting values only set the
             // array length.
             string[] strs = new string[] { "", "", "" };
-            strs[0] = LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "ConfigList", "TextMarkFlow");
-            strs[1] = LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "ConfigList", "TextMarkSectionSize");
-            strs[2] = LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "ConfigList", "TextMarkSectionHeight");
+            strs[0] = LIB.XMLOperating.GetNodeText(doc, "ConfigList", "TextMarkFlow");
+            strs[1] = LIB.XMLOperating.GetNodeText(doc, "ConfigList", "TextMarkSectionSize");
+            strs[2] = LIB.XMLOperating.GetNodeText(doc, "ConfigList", "TextMarkSectionHeight");
             return strs;
         }
 
@@ -68,16 +68,16 @@ namespace WelviVio.DataModel
             // Ten slots, in the same order WriteRiserDuctText takes. Flags such as RiseDuctIsInit
             // and RiseDuctIsKZ stay as raw text here and are not converted.
             string[] strs = new string[] { "", "", "", "", "", "", "", "", "", "" };
-            strs[0] = LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "ConfigList", "RiseDuctN");
-            strs[1] = LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "ConfigList", "RiseDuctJ");
-            strs[2] = LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "ConfigList", "RiseDuctIsInit");
-            strs[3] = LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "ConfigList", "RiseDuctDk");
-            strs[4] = LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "ConfigList", "RiseDuctLogo");
-            strs[5] = LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "ConfigList", "RiseDuctDefaultSize");
-            strs[6] = LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "ConfigList", "RiseDuctIsKZ");
-            strs[7] = LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "ConfigList", "RiseDuctDuctInterval");
-            strs[8] = LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "ConfigList", "RiseDuctValveInterval");
-            strs[9] = LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "ConfigList", "RiseDuctLimitation");
+            strs[0] = LIB.XMLOperating.GetNodeText(doc, "ConfigList", "RiseDuctN");
+            strs[1] = LIB.XMLOperating.GetNodeText(doc, "ConfigList", "RiseDuctJ");
+            strs[2] = LIB.XMLOperating.GetNodeText(doc, "ConfigList", "RiseDuctIsInit");
+            strs[3] = LIB.XMLOperating.GetNodeText(doc, "ConfigList", "RiseDuctDk");
+            strs[4] = LIB.XMLOperating.GetNodeText(doc, "ConfigList", "RiseDuctLogo");
+            strs[5] = LIB.XMLOperating.GetNodeText(doc, "ConfigList", "RiseDuctDefaultSize");
+            strs[6] = LIB.XMLOperating.GetNodeText(doc, "ConfigList", "RiseDuctIsKZ");
+            strs[7] = LIB.XMLOperating.GetNodeText(doc, "ConfigList", "RiseDuctDuctInterval");
+            strs[8] = LIB.XMLOperating.GetNodeText(doc, "ConfigList", "RiseDuctValveInterval");
+            strs[9] = LIB.XMLOperating.GetNodeText(doc, "ConfigList", "RiseDuctLimitation");
             return strs;
         }
 
@@ -88,16 +88,16 @@ namespace WelviVio.DataModel
             // ten.
             if (texts.Count() >= 10)
             {
-                LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "ConfigList", "RiseDuctN", texts[0]);
-                LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "ConfigList", "RiseDuctJ", texts[1]);
-                LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "ConfigList", "RiseDuctIsInit", texts[2]);
-                LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "ConfigList", "RiseDuctDk", texts[3]);
-                LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "ConfigList", "RiseDuctLogo", texts[4]);
-                LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "ConfigList", "RiseDuctDefaultSize", texts[5]);
-                LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "ConfigList", "RiseDuctIsKZ", texts[6]);
-                LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "ConfigList", "RiseDuctDuctInterval", texts[7]);
-                LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "ConfigList", "RiseDuctValveInterval", texts[8]);
-                LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "ConfigList", "RiseDuctLimitation", texts[9]);
+                LIB.XMLOperating.EditNodeText(curfilePath, "ConfigList", "RiseDuctN", texts[0]);
+                LIB.XMLOperating.EditNodeText(curfilePath, "ConfigList", "RiseDuctJ", texts[1]);
+                LIB.XMLOperating.EditNodeText(curfilePath, "ConfigList", "RiseDuctIsInit", texts[2]);
+                LIB.XMLOperating.EditNodeText(curfilePath, "ConfigList", "RiseDuctDk", texts[3]);
+                LIB.XMLOperating.EditNodeText(curfilePath, "ConfigList", "RiseDuctLogo", texts[4]);
+                LIB.XMLOperating.EditNodeText(curfilePath, "ConfigList", "RiseDuctDefaultSize", texts[5]);
+                LIB.XMLOperating.EditNodeText(curfilePath, "ConfigList", "RiseDuctIsKZ", texts[6]);
+                LIB.XMLOperating.EditNodeText(curfilePath, "ConfigList", "RiseDuctDuctInterval", texts[7]);
+                LIB.XMLOperating.EditNodeText(curfilePath, "ConfigList", "RiseDuctValveInterval", texts[8]);
+                LIB.XMLOperating.EditNodeText(curfilePath, "ConfigList", "RiseDuctLimitation", texts[9]);
             }
         }
 
@@ -108,11 +108,11 @@ namespace WelviVio.DataModel
             // Five values in the order obstacle, single door drop, double door drop, per second,
             // freeze. WriteSubstantialWaterColumnCalculationText uses the same order.
             string[] strs = new string[] { "", "", "", "", "" };
-            strs[0] = LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "ConfigList", "SubstantialWaterColumnCalculationObstacle");
-            strs[1] = LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "ConfigList", "SubstantialWaterColumnCalculationSingleDoorPressureDrop");
-            strs[2] = LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "ConfigList", "SubstantialWaterColumnCalculationDoubleDoorPressureDrop");
-            strs[3] = LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "ConfigList", "SubstantialWaterColumnCalculationPerSecond");
-            strs[4] = LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "ConfigList", "SubstantialWaterColumnCalculationFreeze");
+            strs[0] = LIB.XMLOperating.GetNodeText(doc, "ConfigList", "SubstantialWaterColumnCalculationObstacle");
+            strs[1] = LIB.XMLOperating.GetNodeText(doc, "ConfigList", "SubstantialWaterColumnCalculationSingleDoorPressureDrop");
+            strs[2] = LIB.XMLOperating.GetNodeText(doc, "ConfigList", "SubstantialWaterColumnCalculationDoubleDoorPressureDrop");
+            strs[3] = LIB.XMLOperating.GetNodeText(doc, "ConfigList", "SubstantialWaterColumnCalculationPerSecond");
+            strs[4] = LIB.XMLOperating.GetNodeText(doc, "ConfigList", "SubstantialWaterColumnCalculationFreeze");
             return strs;
         }
 
@@ -122,11 +122,11 @@ namespace WelviVio.DataModel
             // Needs all five items. Fewer leaves the stored calculation values unchanged.
             if (texts.Count() >= 5)
             {
-                LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "ConfigList", "SubstantialWaterColumnCalculationObstacle", texts[0]);
-                LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "ConfigList", "SubstantialWaterColumnCalculationSingleDoorPressureDrop", texts[1]);
-                LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "ConfigList", "SubstantialWaterColumnCalculationDoubleDoorPressureDrop", texts[2]);
-                LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "ConfigList", "SubstantialWaterColumnCalculationPerSecond", texts[3]);
-                LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "ConfigList", "SubstantialWaterColumnCalculationFreeze", texts[4]);
+                LIB.XMLOperating.EditNodeText(curfilePath, "ConfigList", "SubstantialWaterColumnCalculationObstacle", texts[0]);
+                LIB.XMLOperating.EditNodeText(curfilePath, "ConfigList", "SubstantialWaterColumnCalculationSingleDoorPressureDrop", texts[1]);
+                LIB.XMLOperating.EditNodeText(curfilePath, "ConfigList", "SubstantialWaterColumnCalculationDoubleDoorPressureDrop", texts[2]);
+                LIB.XMLOperating.EditNodeText(curfilePath, "ConfigList", "SubstantialWaterColumnCalculationPerSecond", texts[3]);
+                LIB.XMLOperating.EditNodeText(curfilePath, "ConfigList", "SubstantialWaterColumnCalculationFreeze", texts[4]);
             }
         }
 
@@ -136,8 +136,8 @@ namespace WelviVio.DataModel
         {
             // Slot 0 holds the distance and slot 1 its state, both as stored text.
             string[] strs = new string[] { "", "" };
-            strs[0] = LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "ConfigList", "SetterDistance");
-            strs[1] = LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "ConfigList", "SetterDistanceState");
+            strs[0] = LIB.XMLOperating.GetNodeText(doc, "ConfigList", "SetterDistance");
+            strs[1] = LIB.XMLOperating.GetNodeText(doc, "ConfigList", "SetterDistanceState");
             return strs;
         }
 
@@ -147,8 +147,8 @@ namespace WelviVio.DataModel
             // Needs both distance and state. A single item writes nothing.
             if(texts.Count() >= 2)
             {
-                LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "ConfigList", "SetterDistance", texts[0]);
-                LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "ConfigList", "SetterDistanceState", texts[1]);
+                LIB.XMLOperating.EditNodeText(curfilePath, "ConfigList", "SetterDistance", texts[0]);
+                LIB.XMLOperating.EditNodeText(curfilePath, "ConfigList", "SetterDistanceState", texts[1]);
             }
         }
 
@@ -157,13 +157,13 @@ namespace WelviVio.DataModel
         {
             LIB.EquipmentCoilParam ecp = new LIB.EquipmentCoilParam()
             {
-                StructType = LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "ConfigList", "EquipmentCoilStructType"),
-                InstallType = LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "ConfigList", "EquipmentCoilInstallType"),
-                ConnectType = LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "ConfigList", "EquipmentCoilConnectType"),
-                OffSet = Convert.ToDouble(LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "ConfigList", "EquipmentCoilOffSet")),
-                Tag = Convert.ToBoolean(LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "ConfigList", "EquipmentCoilTag")),
-                Name = LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "ConfigList", "EquipmentCoilName"),
-                Factory = LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "ConfigList", "EquipmentCoilFactory")
+                StructType = LIB.XMLOperating.GetNodeText(doc, "ConfigList", "EquipmentCoilStructType"),
+                InstallType = LIB.XMLOperating.GetNodeText(doc, "ConfigList", "EquipmentCoilInstallType"),
+                ConnectType = LIB.XMLOperating.GetNodeText(doc, "ConfigList", "EquipmentCoilConnectType"),
+                OffSet = Convert.ToDouble(LIB.XMLOperating.GetNodeText(doc, "ConfigList", "EquipmentCoilOffSet")),
+                Tag = Convert.ToBoolean(LIB.XMLOperating.GetNodeText(doc, "ConfigList", "EquipmentCoilTag")),
+                Name = LIB.XMLOperating.GetNodeText(doc, "ConfigList", "EquipmentCoilName"),
+                Factory = LIB.XMLOperating.GetNodeText(doc, "ConfigList", "EquipmentCoilFactory")
             };
             return ecp;
         }
@@ -178,10 +178,10 @@ namespace WelviVio.DataModel
             // DefaultValve stays as text, while the three water values must parse as numbers.
             LIB.EquipmentCoilSetParam ecsp = new LIB.EquipmentCoilSetParam()
             {
-                SupplyWater = double.Parse(LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "ConfigList", "EquipmentCoilSetSupplyWater")),
-                ReturnWater = double.Parse(LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "ConfigList", "EquipmentCoilSetReturnWater")),
-                CoolWater = double.Parse(LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "ConfigList", "EquipmentCoilSetCoolWater")),
-                DefaultValve = LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "ConfigList", "EquipmentCoilSetDefaultValve")
+                SupplyWater = double.Parse(LIB.XMLOperating.GetNodeText(doc, "ConfigList", "EquipmentCoilSetSupplyWater")),
+                ReturnWater = double.Parse(LIB.XMLOperating.GetNodeText(doc, "ConfigList", "EquipmentCoilSetReturnWater")),
+                CoolWater = double.Parse(LIB.XMLOperating.GetNodeText(doc, "ConfigList", "EquipmentCoilSetCoolWater")),
+                DefaultValve = LIB.XMLOperating.GetNodeText(doc, "ConfigList", "EquipmentCoilSetDefaultValve")
             };
             return ecsp;
         }
@@ -194,15 +194,15 @@ namespace WelviVio.DataModel
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void WriteEquipmentCoilText(LIB.EquipmentCoilParam ecp)
         {
-            LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "ConfigList", "EquipmentCoilStructType", ecp.StructType);
-            LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "ConfigList", "EquipmentCoilInstallType", ecp.InstallType);
-            LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "ConfigList", "EquipmentCoilConnectType", ecp.ConnectType);
+            LIB.XMLOperating.EditNodeText(curfilePath, "ConfigList", "EquipmentCoilStructType", ecp.StructType);
+            LIB.XMLOperating.EditNodeText(curfilePath, "ConfigList", "EquipmentCoilInstallType", ecp.InstallType);
+            LIB.XMLOperating.EditNodeText(curfilePath, "ConfigList", "EquipmentCoilConnectType", ecp.ConnectType);
             // Tag.ToString writes "True" or "False", which Convert.ToBoolean reads back. OffSet
             // follows the same culture rule as the coil set values.
-            LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "ConfigList", "EquipmentCoilOffSet", ecp.OffSet.ToString());
-            LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "ConfigList", "EquipmentCoilTag", ecp.Tag.ToString());
-            LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "ConfigList", "EquipmentCoilName", ecp.Name);
-            LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "ConfigList", "EquipmentCoilFactory", ecp.Factory);
+            LIB.XMLOperating.EditNodeText(curfilePath, "ConfigList", "EquipmentCoilOffSet", ecp.OffSet.ToString());
+            LIB.XMLOperating.EditNodeText(curfilePath, "ConfigList", "EquipmentCoilTag", ecp.Tag.ToString());
+            LIB.XMLOperating.EditNodeText(curfilePath, "ConfigList", "EquipmentCoilName", ecp.Name);
+            LIB.XMLOperating.EditNodeText(curfilePath, "ConfigList", "EquipmentCoilFactory", ecp.Factory);
         }
 
 
@@ -212,10 +212,10 @@ namespace WelviVio.DataModel
             // double.ToString writes with the current culture, matching the double.Parse reads. A
             // file written under a comma-decimal culture, for example "7,5", will not parse the
             // same way under a dot-decimal culture.
-            LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "ConfigList", "EquipmentCoilSetSupplyWater", ecsp.SupplyWater.ToString());
-            LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "ConfigList", "EquipmentCoilSetReturnWater", ecsp.ReturnWater.ToString());
-            LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "ConfigList", "EquipmentCoilSetCoolWater", ecsp.CoolWater.ToString());
-            LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "ConfigList", "EquipmentCoilSetDefaultValve", ecsp.DefaultValve);
+            LIB.XMLOperating.EditNodeText(curfilePath, "ConfigList", "EquipmentCoilSetSupplyWater", ecsp.SupplyWater.ToString());
+            LIB.XMLOperating.EditNodeText(curfilePath, "ConfigList", "EquipmentCoilSetReturnWater", ecsp.ReturnWater.ToString());
+            LIB.XMLOperating.EditNodeText(curfilePath, "ConfigList", "EquipmentCoilSetCoolWater", ecsp.CoolWater.ToString());
+            LIB.XMLOperating.EditNodeText(curfilePath, "ConfigList", "EquipmentCoilSetDefaultValve", ecsp.DefaultValve);
         }
 
 
@@ -229,8 +229,8 @@ namespace WelviVio.DataModel
         {
             LIB.PumpCoilSetParam pcsp = new LIB.PumpCoilSetParam()
             {
-                SupplyWater = double.Parse(LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "ConfigList", "EquipmentCoilSetSupplyWater")),
-                DefaultValve = LIB.XMLOperating.GetNodeText(FJXpbkiM0N, "ConfigList", "EquipmentCoilSetDefaultValve")
+                SupplyWater = double.Parse(LIB.XMLOperating.GetNodeText(doc, "ConfigList", "EquipmentCoilSetSupplyWater")),
+                DefaultValve = LIB.XMLOperating.GetNodeText(doc, "ConfigList", "EquipmentCoilSetDefaultValve")
             };
             return pcsp;
         }
@@ -243,8 +243,8 @@ namespace WelviVio.DataModel
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void WritePumpValveText(LIB.PumpCoilSetParam pcsp)
         {
-            LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "ConfigList", "EquipmentCoilSetSupplyWater", pcsp.SupplyWater.ToString());
-            LIB.XMLOperating.EditNodeText(oKOpYd6NuP, "ConfigList", "EquipmentCoilSetDefaultValve", pcsp.DefaultValve);
+            LIB.XMLOperating.EditNodeText(curfilePath, "ConfigList", "EquipmentCoilSetSupplyWater", pcsp.SupplyWater.ToString());
+            LIB.XMLOperating.EditNodeText(curfilePath, "ConfigList", "EquipmentCoilSetDefaultValve", pcsp.DefaultValve);
         }
     }
 }

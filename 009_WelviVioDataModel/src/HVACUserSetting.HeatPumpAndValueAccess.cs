@@ -22,15 +22,15 @@ namespace WelviVio.DataModel
             // CalculateHeatParam.
             return new Dictionary<string, string>()
             {
-                { "BuildingType", XMLOperating.GetNodeText(FJXpbkiM0N, "CalculateHeatParam","BuildingType") },
-                { "TotalHeatCoefficient", XMLOperating.GetNodeText(FJXpbkiM0N, "CalculateHeatParam","TotalHeatCoefficient") },
-                { "HeatLineUnitLength", XMLOperating.GetNodeText(FJXpbkiM0N, "CalculateHeatParam","HeatLineUnitLength") },
-                { "HeatLineSize", XMLOperating.GetNodeText(FJXpbkiM0N, "CalculateHeatParam","HeatLineSize") },
-                { "HeatDiffT", XMLOperating.GetNodeText(FJXpbkiM0N, "CalculateHeatParam","HeatDiffT") },
-                { "Vh", XMLOperating.GetNodeText(FJXpbkiM0N, "CalculateHeatParam","Vh") },
-                { "Dv", XMLOperating.GetNodeText(FJXpbkiM0N, "CalculateHeatParam","Dv") },
-                { "GA", XMLOperating.GetNodeText(FJXpbkiM0N, "CalculateHeatParam","GA") },
-                { "Density", XMLOperating.GetNodeText(FJXpbkiM0N, "CalculateHeatParam","Density") },
+                { "BuildingType", XMLOperating.GetNodeText(doc, "CalculateHeatParam","BuildingType") },
+                { "TotalHeatCoefficient", XMLOperating.GetNodeText(doc, "CalculateHeatParam","TotalHeatCoefficient") },
+                { "HeatLineUnitLength", XMLOperating.GetNodeText(doc, "CalculateHeatParam","HeatLineUnitLength") },
+                { "HeatLineSize", XMLOperating.GetNodeText(doc, "CalculateHeatParam","HeatLineSize") },
+                { "HeatDiffT", XMLOperating.GetNodeText(doc, "CalculateHeatParam","HeatDiffT") },
+                { "Vh", XMLOperating.GetNodeText(doc, "CalculateHeatParam","Vh") },
+                { "Dv", XMLOperating.GetNodeText(doc, "CalculateHeatParam","Dv") },
+                { "GA", XMLOperating.GetNodeText(doc, "CalculateHeatParam","GA") },
+                { "Density", XMLOperating.GetNodeText(doc, "CalculateHeatParam","Density") },
             };
         }
 
@@ -42,7 +42,7 @@ namespace WelviVio.DataModel
             // Each key becomes the child node name under CalculateHeatParam. An empty dictionary
             // writes nothing, and a null one throws when enumerated.
             foreach (KeyValuePair<string, string> kvp in dicHeatSetting)
-                XMLOperating.EditNodeText(oKOpYd6NuP, "CalculateHeatParam", kvp.Key, kvp.Value);
+                XMLOperating.EditNodeText(curfilePath, "CalculateHeatParam", kvp.Key, kvp.Value);
         }
 
         /// <summary>
@@ -60,13 +60,13 @@ namespace WelviVio.DataModel
                 // Dictionary.Add throws ArgumentException on a duplicate key, so the three fixed
                 // keys added below must never also be public property names of
                 // DrawYxFloorPipeData. Otherwise this method throws instead of returning.
-                dicDrawPipeData.Add(p.Name, XMLOperating.GetNodeText(FJXpbkiM0N, "YxFloorPipeDraw", p.Name));
+                dicDrawPipeData.Add(p.Name, XMLOperating.GetNodeText(doc, "YxFloorPipeDraw", p.Name));
             }
             // These three keys are added on top of the reflected property names, so callers always
             // find them even though DrawYxFloorPipeData does not supply them.
-            dicDrawPipeData.Add("PipeType", XMLOperating.GetNodeText(FJXpbkiM0N, "YxFloorPipeDraw", "PipeType"));
-            dicDrawPipeData.Add("FloorElevation", XMLOperating.GetNodeText(FJXpbkiM0N, "YxFloorPipeDraw", "FloorElevation"));
-            dicDrawPipeData.Add("FloorHeight", XMLOperating.GetNodeText(FJXpbkiM0N, "YxFloorPipeDraw", "FloorHeight"));
+            dicDrawPipeData.Add("PipeType", XMLOperating.GetNodeText(doc, "YxFloorPipeDraw", "PipeType"));
+            dicDrawPipeData.Add("FloorElevation", XMLOperating.GetNodeText(doc, "YxFloorPipeDraw", "FloorElevation"));
+            dicDrawPipeData.Add("FloorHeight", XMLOperating.GetNodeText(doc, "YxFloorPipeDraw", "FloorHeight"));
             return dicDrawPipeData;
         }
 
@@ -82,11 +82,11 @@ namespace WelviVio.DataModel
                 // Same rule as the parameterless overload: a property named PipeType,
                 // FloorElevation or FloorHeight would make the later Add calls throw. Here the
                 // parent node is whatever strLineTypeName names.
-                dicDrawSettingData.Add(p.Name, XMLOperating.GetNodeText(FJXpbkiM0N, strLineTypeName, p.Name));
+                dicDrawSettingData.Add(p.Name, XMLOperating.GetNodeText(doc, strLineTypeName, p.Name));
             }
-            dicDrawSettingData.Add("PipeType", XMLOperating.GetNodeText(FJXpbkiM0N, strLineTypeName, "PipeType"));
-            dicDrawSettingData.Add("FloorElevation", XMLOperating.GetNodeText(FJXpbkiM0N, strLineTypeName, "FloorElevation"));
-            dicDrawSettingData.Add("FloorHeight", XMLOperating.GetNodeText(FJXpbkiM0N, strLineTypeName, "FloorHeight"));
+            dicDrawSettingData.Add("PipeType", XMLOperating.GetNodeText(doc, strLineTypeName, "PipeType"));
+            dicDrawSettingData.Add("FloorElevation", XMLOperating.GetNodeText(doc, strLineTypeName, "FloorElevation"));
+            dicDrawSettingData.Add("FloorHeight", XMLOperating.GetNodeText(doc, strLineTypeName, "FloorHeight"));
 
             return dicDrawSettingData;
         }
@@ -100,7 +100,7 @@ namespace WelviVio.DataModel
             // from GetYxFloorPipeDrawSetting stores every value, including PipeType,
             // FloorElevation and FloorHeight.
             foreach (KeyValuePair<string, string> kvp in dicLaySetting)
-                XMLOperating.EditNodeText(oKOpYd6NuP, "YxFloorPipeDraw", kvp.Key, kvp.Value);
+                XMLOperating.EditNodeText(curfilePath, "YxFloorPipeDraw", kvp.Key, kvp.Value);
         }
 
         /// <summary>
@@ -112,7 +112,7 @@ namespace WelviVio.DataModel
             // node. It pairs with GetYxFloorPipeDrawSetting(strLineTypeName) to keep separate
             // settings per line type.
             foreach (KeyValuePair<string, string> kvp in dicLaySetting)
-                XMLOperating.EditNodeText(oKOpYd6NuP, strLineTypeName, kvp.Key, kvp.Value);
+                XMLOperating.EditNodeText(curfilePath, strLineTypeName, kvp.Key, kvp.Value);
         }
 
         /// <summary>
@@ -127,7 +127,7 @@ namespace WelviVio.DataModel
             // returned and the child nodes read under PumpSelection.
             foreach (PropertyInfo p in sPData.GetType().GetProperties())
             {
-                dicSPSData.Add(p.Name, XMLOperating.GetNodeText(FJXpbkiM0N, "PumpSelection", p.Name));
+                dicSPSData.Add(p.Name, XMLOperating.GetNodeText(doc, "PumpSelection", p.Name));
             }
             return dicSPSData;
         }
@@ -144,7 +144,7 @@ namespace WelviVio.DataModel
             // the GPumpSelection node.
             foreach (PropertyInfo p in gPSData.GetType().GetProperties())
             {
-                dicGPSData.Add(p.Name, XMLOperating.GetNodeText(FJXpbkiM0N, "GPumpSelection", p.Name));
+                dicGPSData.Add(p.Name, XMLOperating.GetNodeText(doc, "GPumpSelection", p.Name));
             }
 
             return dicGPSData;
@@ -158,7 +158,7 @@ namespace WelviVio.DataModel
             // noteName is used as the parent node name, and each key becomes one of its child
             // nodes.
             foreach (KeyValuePair<string, string> kvp in dic)
-                XMLOperating.EditNodeText(oKOpYd6NuP, noteName, kvp.Key, kvp.Value);
+                XMLOperating.EditNodeText(curfilePath, noteName, kvp.Key, kvp.Value);
         }
 
         /// <summary>
@@ -166,7 +166,7 @@ namespace WelviVio.DataModel
         /// </summary>
         public void WriteValue(string parentName, string subName, string value)
         {
-            XMLOperating.EditNodeText(oKOpYd6NuP, parentName, subName, value);
+            XMLOperating.EditNodeText(curfilePath, parentName, subName, value);
         }
 
         /// <summary>
@@ -174,7 +174,7 @@ namespace WelviVio.DataModel
         /// </summary>
         public string ReadValue(string parentName, string subName)
         {
-            return XMLOperating.GetNodeText(FJXpbkiM0N, parentName, subName);
+            return XMLOperating.GetNodeText(doc, parentName, subName);
         }
 
         /// <summary>
@@ -188,12 +188,12 @@ namespace WelviVio.DataModel
             {
                 // The index-to-node mapping must match ReadReliefInfo, so that writing the array
                 // it returns stores every value back under the same node.
-                XMLOperating.EditNodeText(oKOpYd6NuP, "ReliefValveSetting", "ReliefValveNo", settings[0]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "ReliefValveSetting", "PipeReliefValveNo", settings[1]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "ReliefValveSetting", "Drain", settings[2]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "ReliefValveSetting", "SetPressure", settings[3]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "ReliefValveSetting", "Material", settings[4]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "ReliefValveSetting", "MaterialId", settings[5]);
+                XMLOperating.EditNodeText(curfilePath, "ReliefValveSetting", "ReliefValveNo", settings[0]);
+                XMLOperating.EditNodeText(curfilePath, "ReliefValveSetting", "PipeReliefValveNo", settings[1]);
+                XMLOperating.EditNodeText(curfilePath, "ReliefValveSetting", "Drain", settings[2]);
+                XMLOperating.EditNodeText(curfilePath, "ReliefValveSetting", "SetPressure", settings[3]);
+                XMLOperating.EditNodeText(curfilePath, "ReliefValveSetting", "Material", settings[4]);
+                XMLOperating.EditNodeText(curfilePath, "ReliefValveSetting", "MaterialId", settings[5]);
             }
         }
 
@@ -206,12 +206,12 @@ namespace WelviVio.DataModel
             // ReliefValveNo and index 5 is MaterialId.
             return new string[]
             {
-                XMLOperating.GetNodeText(FJXpbkiM0N, "ReliefValveSetting", "ReliefValveNo"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "ReliefValveSetting", "PipeReliefValveNo"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "ReliefValveSetting", "Drain"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "ReliefValveSetting", "SetPressure"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "ReliefValveSetting", "Material"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "ReliefValveSetting", "MaterialId"),
+                XMLOperating.GetNodeText(doc, "ReliefValveSetting", "ReliefValveNo"),
+                XMLOperating.GetNodeText(doc, "ReliefValveSetting", "PipeReliefValveNo"),
+                XMLOperating.GetNodeText(doc, "ReliefValveSetting", "Drain"),
+                XMLOperating.GetNodeText(doc, "ReliefValveSetting", "SetPressure"),
+                XMLOperating.GetNodeText(doc, "ReliefValveSetting", "Material"),
+                XMLOperating.GetNodeText(doc, "ReliefValveSetting", "MaterialId"),
             };
         }
 
@@ -224,16 +224,16 @@ namespace WelviVio.DataModel
             // index 0 to Material at index 9.
             return new string[]
             {
-                XMLOperating.GetNodeText(FJXpbkiM0N, "PipeSetting", "Space"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "PipeSetting", "Fill"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "PipeSetting", "FullConstraint"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "PipeSetting", "TranslatePipe"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "PipeSetting", "Transition"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "PipeSetting", "InterruptedFlow"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "PipeSetting", "HighSaving"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "PipeSetting", "DayBus"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "PipeSetting", "RacLimitation"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "PipeSetting", "Material"),
+                XMLOperating.GetNodeText(doc, "PipeSetting", "Space"),
+                XMLOperating.GetNodeText(doc, "PipeSetting", "Fill"),
+                XMLOperating.GetNodeText(doc, "PipeSetting", "FullConstraint"),
+                XMLOperating.GetNodeText(doc, "PipeSetting", "TranslatePipe"),
+                XMLOperating.GetNodeText(doc, "PipeSetting", "Transition"),
+                XMLOperating.GetNodeText(doc, "PipeSetting", "InterruptedFlow"),
+                XMLOperating.GetNodeText(doc, "PipeSetting", "HighSaving"),
+                XMLOperating.GetNodeText(doc, "PipeSetting", "DayBus"),
+                XMLOperating.GetNodeText(doc, "PipeSetting", "RacLimitation"),
+                XMLOperating.GetNodeText(doc, "PipeSetting", "Material"),
             };
         }
 
@@ -246,16 +246,16 @@ namespace WelviVio.DataModel
             // but it reads from the WarmPipeSetting node instead.
             return new string[]
             {
-                XMLOperating.GetNodeText(FJXpbkiM0N, "WarmPipeSetting", "Space"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "WarmPipeSetting", "Fill"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "WarmPipeSetting", "FullConstraint"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "WarmPipeSetting", "TranslatePipe"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "WarmPipeSetting", "Transition"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "WarmPipeSetting", "InterruptedFlow"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "WarmPipeSetting", "HighSaving"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "WarmPipeSetting", "DayBus"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "WarmPipeSetting", "RacLimitation"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "WarmPipeSetting", "Material"),
+                XMLOperating.GetNodeText(doc, "WarmPipeSetting", "Space"),
+                XMLOperating.GetNodeText(doc, "WarmPipeSetting", "Fill"),
+                XMLOperating.GetNodeText(doc, "WarmPipeSetting", "FullConstraint"),
+                XMLOperating.GetNodeText(doc, "WarmPipeSetting", "TranslatePipe"),
+                XMLOperating.GetNodeText(doc, "WarmPipeSetting", "Transition"),
+                XMLOperating.GetNodeText(doc, "WarmPipeSetting", "InterruptedFlow"),
+                XMLOperating.GetNodeText(doc, "WarmPipeSetting", "HighSaving"),
+                XMLOperating.GetNodeText(doc, "WarmPipeSetting", "DayBus"),
+                XMLOperating.GetNodeText(doc, "WarmPipeSetting", "RacLimitation"),
+                XMLOperating.GetNodeText(doc, "WarmPipeSetting", "Material"),
             };
         }
 
@@ -270,16 +270,16 @@ namespace WelviVio.DataModel
             {
                 // Indices 0 to 9 must stay in the same order as ReadPipeSettingInfo, so that a
                 // read, edit and write round trip keeps each value under its own node.
-                XMLOperating.EditNodeText(oKOpYd6NuP, "PipeSetting", "Space", settings[0]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "PipeSetting", "Fill", settings[1]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "PipeSetting", "FullConstraint", settings[2]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "PipeSetting", "TranslatePipe", settings[3]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "PipeSetting", "Transition", settings[4]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "PipeSetting", "InterruptedFlow", settings[5]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "PipeSetting", "HighSaving", settings[6]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "PipeSetting", "DayBus", settings[7]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "PipeSetting", "RacLimitation", settings[8]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "PipeSetting", "Material", settings[9]);
+                XMLOperating.EditNodeText(curfilePath, "PipeSetting", "Space", settings[0]);
+                XMLOperating.EditNodeText(curfilePath, "PipeSetting", "Fill", settings[1]);
+                XMLOperating.EditNodeText(curfilePath, "PipeSetting", "FullConstraint", settings[2]);
+                XMLOperating.EditNodeText(curfilePath, "PipeSetting", "TranslatePipe", settings[3]);
+                XMLOperating.EditNodeText(curfilePath, "PipeSetting", "Transition", settings[4]);
+                XMLOperating.EditNodeText(curfilePath, "PipeSetting", "InterruptedFlow", settings[5]);
+                XMLOperating.EditNodeText(curfilePath, "PipeSetting", "HighSaving", settings[6]);
+                XMLOperating.EditNodeText(curfilePath, "PipeSetting", "DayBus", settings[7]);
+                XMLOperating.EditNodeText(curfilePath, "PipeSetting", "RacLimitation", settings[8]);
+                XMLOperating.EditNodeText(curfilePath, "PipeSetting", "Material", settings[9]);
             }
         }
     }

@@ -19,24 +19,24 @@ namespace WelviVio.DataModel {
             System.Collections.Generic.Dictionary<string, string> result = new System.Collections.Generic.Dictionary<string, string>();
             // All eighteen reads use the same parent section and differ only in the child node
             // name.
-            string nodeText01 = WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18618));
-            string nodeText02 = WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18654));
-            string nodeText03 = WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18676));
-            string nodeText04 = WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18708));
-            string nodeText05 = WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18734));
-            string nodeText06 = WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18766));
-            string nodeText07 = WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18794));
-            string nodeText08 = WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18820));
-            string nodeText09 = WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18840));
-            string nodeText10 = WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18862));
-            string nodeText11 = WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18884));
-            string nodeText12 = WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18902));
-            string nodeText13 = WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18932));
-            string nodeText14 = WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18958));
-            string nodeText15 = WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18982));
-            string nodeText16 = WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19006));
-            string nodeText17 = WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19032));
-            string nodeText18 = WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19052));
+            string nodeText01 = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18618));
+            string nodeText02 = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18654));
+            string nodeText03 = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18676));
+            string nodeText04 = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18708));
+            string nodeText05 = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18734));
+            string nodeText06 = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18766));
+            string nodeText07 = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18794));
+            string nodeText08 = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18820));
+            string nodeText09 = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18840));
+            string nodeText10 = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18862));
+            string nodeText11 = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18884));
+            string nodeText12 = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18902));
+            string nodeText13 = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18932));
+            string nodeText14 = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18958));
+            string nodeText15 = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18982));
+            string nodeText16 = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19006));
+            string nodeText17 = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19032));
+            string nodeText18 = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19052));
             // The keys must match the node names read above, one for one, or a later write would
             // edit a different node from the one that was read.
             result.Add(l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18618), nodeText01);
@@ -69,7 +69,7 @@ namespace WelviVio.DataModel {
             // Only the keys present are written. Nodes missing from userData keep their stored
             // text.
             foreach (string key in userData.Keys) {
-                WelviVio.LIB.XMLOperating.EditNodeText(oKOpYd6NuP, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), key, userData[key]);
+                WelviVio.LIB.XMLOperating.EditNodeText(curfilePath, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(18574), key, userData[key]);
             }
         }
 
@@ -82,7 +82,7 @@ namespace WelviVio.DataModel {
             {
                 ""
             };
-            array[0] = WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19074), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19120));
+            array[0] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19074), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19120));
             return array;
         }
         /// <summary>
@@ -92,7 +92,7 @@ namespace WelviVio.DataModel {
         public void WriteIndoorAutomaticLayoutText(string[] texts) {
             // Enumerable.Count throws ArgumentNullException when texts is null.
             if (System.Linq.Enumerable.Count<string>(texts) >= 1) {
-                WelviVio.LIB.XMLOperating.EditNodeText(oKOpYd6NuP, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19074), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19120), texts[0]);
+                WelviVio.LIB.XMLOperating.EditNodeText(curfilePath, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19074), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19120), texts[0]);
             }
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -101,7 +101,7 @@ namespace WelviVio.DataModel {
             {
                 ""
             };
-            array[0] = WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19154), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19214));
+            array[0] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19154), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19214));
             return array;
         }
         /// <summary>
@@ -110,7 +110,7 @@ namespace WelviVio.DataModel {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void WriteIndoorAutomaticLayoutSettingText(string[] texts) {
             if (System.Linq.Enumerable.Count<string>(texts) >= 1) {
-                WelviVio.LIB.XMLOperating.EditNodeText(oKOpYd6NuP, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19154), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19214), texts[0]);
+                WelviVio.LIB.XMLOperating.EditNodeText(curfilePath, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19154), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19214), texts[0]);
             }
         }
         /// <summary>
@@ -131,14 +131,14 @@ namespace WelviVio.DataModel {
                 "",
                 ""
             };
-            array[0] = WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19280));
-            array[1] = WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19322));
-            array[2] = WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19364));
-            array[3] = WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19410));
-            array[4] = WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19470));
-            array[5] = WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19526));
-            array[6] = WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19578));
-            array[7] = WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19630));
+            array[0] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19280));
+            array[1] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19322));
+            array[2] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19364));
+            array[3] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19410));
+            array[4] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19470));
+            array[5] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19526));
+            array[6] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19578));
+            array[7] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19630));
             return array;
         }
         /// <summary>
@@ -146,7 +146,7 @@ namespace WelviVio.DataModel {
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string GetVRVDimPreFix() {
-            string text = WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19526));
+            string text = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19526));
             // When the stored text equals this marker value, the caller gets an empty prefix
             // instead.
             if (text == l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19662)) {
@@ -159,7 +159,7 @@ namespace WelviVio.DataModel {
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string GetVRVDimSpliter() {
-            string text = WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19578));
+            string text = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19578));
             // When the stored text equals this marker value, it is replaced with a fixed
             // separator, so callers never see the marker itself.
             if (text == l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19668)) {
@@ -175,26 +175,26 @@ namespace WelviVio.DataModel {
         public void WriteMultilineSettingText(string[] texts) {
             if (System.Linq.Enumerable.Count<string>(texts) >= 8) {
                 // Slot 0 is written even when it is null.
-                WelviVio.LIB.XMLOperating.EditNodeText(oKOpYd6NuP, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19280), texts[0]);
+                WelviVio.LIB.XMLOperating.EditNodeText(curfilePath, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19280), texts[0]);
                 // A null in slots 1 to 4 means "leave this node as stored". So a caller can update
                 // part of the section by passing null for the entries it does not change.
                 if (texts[1] != null) {
-                    WelviVio.LIB.XMLOperating.EditNodeText(oKOpYd6NuP, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19322), texts[1]);
+                    WelviVio.LIB.XMLOperating.EditNodeText(curfilePath, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19322), texts[1]);
                 }
                 if (texts[2] != null) {
-                    WelviVio.LIB.XMLOperating.EditNodeText(oKOpYd6NuP, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19364), texts[2]);
+                    WelviVio.LIB.XMLOperating.EditNodeText(curfilePath, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19364), texts[2]);
                 }
                 if (texts[3] != null) {
-                    WelviVio.LIB.XMLOperating.EditNodeText(oKOpYd6NuP, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19410), texts[3]);
+                    WelviVio.LIB.XMLOperating.EditNodeText(curfilePath, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19410), texts[3]);
                 }
                 if (texts[4] != null) {
-                    WelviVio.LIB.XMLOperating.EditNodeText(oKOpYd6NuP, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19470), texts[4]);
+                    WelviVio.LIB.XMLOperating.EditNodeText(curfilePath, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19470), texts[4]);
                 }
                 // Slots 5 to 7 are written unconditionally. A caller that wants to keep them must
                 // pass back the values it read.
-                WelviVio.LIB.XMLOperating.EditNodeText(oKOpYd6NuP, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19526), texts[5]);
-                WelviVio.LIB.XMLOperating.EditNodeText(oKOpYd6NuP, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19578), texts[6]);
-                WelviVio.LIB.XMLOperating.EditNodeText(oKOpYd6NuP, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19630), texts[7]);
+                WelviVio.LIB.XMLOperating.EditNodeText(curfilePath, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19526), texts[5]);
+                WelviVio.LIB.XMLOperating.EditNodeText(curfilePath, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19578), texts[6]);
+                WelviVio.LIB.XMLOperating.EditNodeText(curfilePath, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19630), texts[7]);
             }
         }
         /// <summary>
@@ -207,16 +207,16 @@ namespace WelviVio.DataModel {
                 "",
                 ""
             };
-            array[0] = WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19676), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19718));
-            array[1] = WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19676), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19734));
+            array[0] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19676), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19718));
+            array[1] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19676), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19734));
             return array;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void WriteFactorImportSettingText(string[] texts) {
             // With fewer than two elements, neither node is written.
             if (System.Linq.Enumerable.Count<string>(texts) >= 2) {
-                WelviVio.LIB.XMLOperating.EditNodeText(oKOpYd6NuP, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19676), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19718), texts[0]);
-                WelviVio.LIB.XMLOperating.EditNodeText(oKOpYd6NuP, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19676), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19734), texts[1]);
+                WelviVio.LIB.XMLOperating.EditNodeText(curfilePath, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19676), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19718), texts[0]);
+                WelviVio.LIB.XMLOperating.EditNodeText(curfilePath, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19676), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19734), texts[1]);
             }
         }
         /// <summary>
@@ -229,16 +229,16 @@ namespace WelviVio.DataModel {
                 "",
                 ""
             };
-            array[0] = WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19748), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19778));
-            array[1] = WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19748), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19796));
+            array[0] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19748), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19778));
+            array[1] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19748), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19796));
             return array;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void WriteDuctConnectEquimentBatchText(string[] texts) {
             // With fewer than two elements, neither node is written.
             if (System.Linq.Enumerable.Count<string>(texts) >= 2) {
-                WelviVio.LIB.XMLOperating.EditNodeText(oKOpYd6NuP, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19748), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19778), texts[0]);
-                WelviVio.LIB.XMLOperating.EditNodeText(oKOpYd6NuP, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19748), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19796), texts[1]);
+                WelviVio.LIB.XMLOperating.EditNodeText(curfilePath, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19748), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19778), texts[0]);
+                WelviVio.LIB.XMLOperating.EditNodeText(curfilePath, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19748), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19796), texts[1]);
             }
         }
         /// <summary>
@@ -253,13 +253,13 @@ namespace WelviVio.DataModel {
             // GetProperties does not guarantee any order, so callers should look values up by key,
             // not by position.
             foreach (PropertyInfo property in floorPipeData.GetType().GetProperties()) {
-                settings.Add(property.Name, WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19812), property.Name));
+                settings.Add(property.Name, WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19812), property.Name));
             }
             // Dictionary.Add throws if a DrawFloorPipeData property has the same name as one of
             // these three extra keys.
-            settings.Add(l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19842), WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19812), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19842)));
-            settings.Add(l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(2094), WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19812), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(2094)));
-            settings.Add(l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19864), WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19812), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19864)));
+            settings.Add(l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19842), WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19812), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19842)));
+            settings.Add(l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(2094), WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19812), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(2094)));
+            settings.Add(l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19864), WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19812), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19864)));
             return settings;
         }
         /// <summary>
@@ -274,13 +274,13 @@ namespace WelviVio.DataModel {
             foreach (PropertyInfo property in floorPipeData.GetType().GetProperties()) {
                 // strSelFloorPipeDraw is passed straight through as the section name, so it must
                 // match a section in the file exactly.
-                settings.Add(property.Name, WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, strSelFloorPipeDraw, property.Name));
+                settings.Add(property.Name, WelviVio.LIB.XMLOperating.GetNodeText(doc, strSelFloorPipeDraw, property.Name));
             }
             // These three extra keys must also stay distinct from every DrawFloorPipeData property
             // name, or Add throws.
-            settings.Add(l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19842), WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, strSelFloorPipeDraw, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19842)));
-            settings.Add(l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(2094), WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, strSelFloorPipeDraw, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(2094)));
-            settings.Add(l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19864), WelviVio.LIB.XMLOperating.GetNodeText(FJXpbkiM0N, strSelFloorPipeDraw, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19864)));
+            settings.Add(l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19842), WelviVio.LIB.XMLOperating.GetNodeText(doc, strSelFloorPipeDraw, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19842)));
+            settings.Add(l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(2094), WelviVio.LIB.XMLOperating.GetNodeText(doc, strSelFloorPipeDraw, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(2094)));
+            settings.Add(l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19864), WelviVio.LIB.XMLOperating.GetNodeText(doc, strSelFloorPipeDraw, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19864)));
             return settings;
         }
         /// <summary>
@@ -290,7 +290,7 @@ namespace WelviVio.DataModel {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void WriteFloorPipeDrawSetting(System.Collections.Generic.Dictionary<string, string> dicLaySetting) {
             foreach (KeyValuePair<string, string> item in dicLaySetting) {
-                WelviVio.LIB.XMLOperating.EditNodeText(oKOpYd6NuP, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19812), item.Key, item.Value);
+                WelviVio.LIB.XMLOperating.EditNodeText(curfilePath, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19812), item.Key, item.Value);
             }
         }
         /// <summary>
@@ -302,7 +302,7 @@ namespace WelviVio.DataModel {
             // Each key becomes a child node name under strPgStyle. Entries are written in the
             // dictionary's enumeration order.
             foreach (KeyValuePair<string, string> item in dicLaySetting) {
-                WelviVio.LIB.XMLOperating.EditNodeText(oKOpYd6NuP, strPgStyle, item.Key, item.Value);
+                WelviVio.LIB.XMLOperating.EditNodeText(curfilePath, strPgStyle, item.Key, item.Value);
             }
         }
     }

@@ -8,7 +8,7 @@ namespace WelviVio.DataModel
         /// <summary>
         /// Returns the air pressure tank settings, keyed by the same HVACDocTree names used as XML
         /// child nodes under the AirPressureTank group, so the result can be edited and passed
-        /// straight back to WriteAirPressureTankSetting. Every value is read from FJXpbkiM0N as
+        /// straight back to WriteAirPressureTankSetting. Every value is read from doc as
         /// text, and callers parse numbers themselves.
         /// </summary>
         public Dictionary<string, string> GetAirPressureTankSetting()
@@ -17,14 +17,14 @@ namespace WelviVio.DataModel
             // constants ever held the same string, building this dictionary would throw
             // ArgumentException instead of keeping either value.
             Dictionary<string, string> dic = new Dictionary<string, string>() {
-                { HVACDocTree.TankDiameter, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.AirPressureTank ,HVACDocTree.TankDiameter)},
-                { HVACDocTree.Width, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.AirPressureTank ,HVACDocTree.Width) },
-                { HVACDocTree.Length, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.AirPressureTank ,HVACDocTree.Length) },
-                { HVACDocTree.Height, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.AirPressureTank ,HVACDocTree.Height) },
-                { HVACDocTree.PressureTankType, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.AirPressureTank ,HVACDocTree.PressureTankType) },
-                { HVACDocTree.TankArrange, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.AirPressureTank ,HVACDocTree.TankArrange) },
-                { HVACDocTree.TankNumber, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.AirPressureTank ,HVACDocTree.TankNumber) },
-                { HVACDocTree.TankSpacing, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.AirPressureTank ,HVACDocTree.TankSpacing) },
+                { HVACDocTree.TankDiameter, XMLOperating.GetNodeText(doc, HVACDocTree.AirPressureTank ,HVACDocTree.TankDiameter)},
+                { HVACDocTree.Width, XMLOperating.GetNodeText(doc, HVACDocTree.AirPressureTank ,HVACDocTree.Width) },
+                { HVACDocTree.Length, XMLOperating.GetNodeText(doc, HVACDocTree.AirPressureTank ,HVACDocTree.Length) },
+                { HVACDocTree.Height, XMLOperating.GetNodeText(doc, HVACDocTree.AirPressureTank ,HVACDocTree.Height) },
+                { HVACDocTree.PressureTankType, XMLOperating.GetNodeText(doc, HVACDocTree.AirPressureTank ,HVACDocTree.PressureTankType) },
+                { HVACDocTree.TankArrange, XMLOperating.GetNodeText(doc, HVACDocTree.AirPressureTank ,HVACDocTree.TankArrange) },
+                { HVACDocTree.TankNumber, XMLOperating.GetNodeText(doc, HVACDocTree.AirPressureTank ,HVACDocTree.TankNumber) },
+                { HVACDocTree.TankSpacing, XMLOperating.GetNodeText(doc, HVACDocTree.AirPressureTank ,HVACDocTree.TankSpacing) },
             };
             return dic;
         }
@@ -38,9 +38,9 @@ namespace WelviVio.DataModel
         {
             foreach (KeyValuePair<string, string> item in dicLaySetting)
             {
-                // Writes go through oKOpYd6NuP, not the FJXpbkiM0N used by the getter. Each key
+                // Writes go through curfilePath, not the doc used by the getter. Each key
                 // must match a child node name under AirPressureTank for EditNodeText to find it.
-                XMLOperating.EditNodeText(oKOpYd6NuP, HVACDocTree.AirPressureTank, item.Key, item.Value);
+                XMLOperating.EditNodeText(curfilePath, HVACDocTree.AirPressureTank, item.Key, item.Value);
             }
         }
 
@@ -51,9 +51,9 @@ namespace WelviVio.DataModel
         public Dictionary<string, string> GetLaySubWaterCatcherSetting()
         {
             Dictionary<string, string> dic = new Dictionary<string, string>() {
-                { HVACDocTree.LineType, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.SubWaterCatcher ,HVACDocTree.LineType)},
-                { HVACDocTree.Orientation, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.SubWaterCatcher ,HVACDocTree.Orientation)},
-                { HVACDocTree.Diameter, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.SubWaterCatcher ,HVACDocTree.Diameter)},
+                { HVACDocTree.LineType, XMLOperating.GetNodeText(doc, HVACDocTree.SubWaterCatcher ,HVACDocTree.LineType)},
+                { HVACDocTree.Orientation, XMLOperating.GetNodeText(doc, HVACDocTree.SubWaterCatcher ,HVACDocTree.Orientation)},
+                { HVACDocTree.Diameter, XMLOperating.GetNodeText(doc, HVACDocTree.SubWaterCatcher ,HVACDocTree.Diameter)},
             };
             return dic;
         }
@@ -66,7 +66,7 @@ namespace WelviVio.DataModel
         {
             foreach (KeyValuePair<string, string> item in dicLaySetting)
             {
-                XMLOperating.EditNodeText(oKOpYd6NuP, HVACDocTree.SubWaterCatcher, item.Key, item.Value);
+                XMLOperating.EditNodeText(curfilePath, HVACDocTree.SubWaterCatcher, item.Key, item.Value);
             }
         }
 
@@ -78,9 +78,9 @@ namespace WelviVio.DataModel
         public Dictionary<string, string> GetLayPumpBaseSetting()
         {
             Dictionary<string, string> dic = new Dictionary<string, string>() {
-                { HVACDocTree.BaseHeight, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.PumpBase ,HVACDocTree.BaseHeight)},
-                { HVACDocTree.Diameter, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.PumpBase ,HVACDocTree.Diameter)},
-                { HVACDocTree.BaseConnectArrange, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.PumpBase,HVACDocTree.BaseConnectArrange)},
+                { HVACDocTree.BaseHeight, XMLOperating.GetNodeText(doc, HVACDocTree.PumpBase ,HVACDocTree.BaseHeight)},
+                { HVACDocTree.Diameter, XMLOperating.GetNodeText(doc, HVACDocTree.PumpBase ,HVACDocTree.Diameter)},
+                { HVACDocTree.BaseConnectArrange, XMLOperating.GetNodeText(doc, HVACDocTree.PumpBase,HVACDocTree.BaseConnectArrange)},
             };
             return dic;
         }
@@ -93,7 +93,7 @@ namespace WelviVio.DataModel
         {
             foreach (KeyValuePair<string, string> item in dicLaySetting)
             {
-                XMLOperating.EditNodeText(oKOpYd6NuP, HVACDocTree.PumpBase, item.Key, item.Value);
+                XMLOperating.EditNodeText(curfilePath, HVACDocTree.PumpBase, item.Key, item.Value);
             }
         }
 
@@ -104,13 +104,13 @@ namespace WelviVio.DataModel
         public Dictionary<string, string> GetLayPumpSetting()
         {
             Dictionary<string, string> dic = new Dictionary<string, string>() {
-                { HVACDocTree.ReplenishType, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.Pump ,HVACDocTree.ReplenishType)},
-                { HVACDocTree.Direction, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.Pump ,HVACDocTree.Direction)},
-                { HVACDocTree.BaseHeight, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.Pump ,HVACDocTree.BaseHeight)},
-                { HVACDocTree.WaterHighType, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.Pump ,HVACDocTree.WaterHighType)},
-                { HVACDocTree.Diameter, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.Pump ,HVACDocTree.Diameter) },
-                { HVACDocTree.DistanceFromFloor, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.Pump ,HVACDocTree.DistanceFromFloor) },
-                { HVACDocTree.NumberAndSpace, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.Pump, HVACDocTree.NumberAndSpace) },
+                { HVACDocTree.ReplenishType, XMLOperating.GetNodeText(doc, HVACDocTree.Pump ,HVACDocTree.ReplenishType)},
+                { HVACDocTree.Direction, XMLOperating.GetNodeText(doc, HVACDocTree.Pump ,HVACDocTree.Direction)},
+                { HVACDocTree.BaseHeight, XMLOperating.GetNodeText(doc, HVACDocTree.Pump ,HVACDocTree.BaseHeight)},
+                { HVACDocTree.WaterHighType, XMLOperating.GetNodeText(doc, HVACDocTree.Pump ,HVACDocTree.WaterHighType)},
+                { HVACDocTree.Diameter, XMLOperating.GetNodeText(doc, HVACDocTree.Pump ,HVACDocTree.Diameter) },
+                { HVACDocTree.DistanceFromFloor, XMLOperating.GetNodeText(doc, HVACDocTree.Pump ,HVACDocTree.DistanceFromFloor) },
+                { HVACDocTree.NumberAndSpace, XMLOperating.GetNodeText(doc, HVACDocTree.Pump, HVACDocTree.NumberAndSpace) },
             };
             return dic;
         }
@@ -123,7 +123,7 @@ namespace WelviVio.DataModel
         {
             foreach (KeyValuePair<string, string> item in dicLaySetting)
             {
-                XMLOperating.EditNodeText(oKOpYd6NuP, HVACDocTree.Pump, item.Key, item.Value);
+                XMLOperating.EditNodeText(curfilePath, HVACDocTree.Pump, item.Key, item.Value);
             }
         }
 
@@ -134,20 +134,20 @@ namespace WelviVio.DataModel
         public Dictionary<string, string> GetFansLaySetting()
         {
             Dictionary<string, string> dic = new Dictionary<string, string>() {
-                { HVACDocTree.FourWayValveType, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.Fans ,HVACDocTree.FourWayValveType)},
-                { HVACDocTree.ArrangePattern, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.Fans ,HVACDocTree.ArrangePattern)},
-                { HVACDocTree.MainConnectDiameter, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.Fans ,HVACDocTree.MainConnectDiameter)},
-                { HVACDocTree.SubConnectDiameter, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.Fans,HVACDocTree.SubConnectDiameter)},
-                { HVACDocTree.SubUnitGap, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.Fans,HVACDocTree.SubUnitGap)},
-                { HVACDocTree.InnerLength, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.Fans ,HVACDocTree.InnerLength) },
-                { HVACDocTree.Diameter, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.Fans ,HVACDocTree.Diameter) },
-                { HVACDocTree.InnerWidth, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.Fans ,HVACDocTree.InnerWidth) },
-                { HVACDocTree.OutputCtlLength, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.Fans ,HVACDocTree.OutputCtlLength) },
-                { HVACDocTree.OutputCtlWidth, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.Fans ,HVACDocTree.OutputCtlWidth) },
-                { HVACDocTree.OutputSwitchLength, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.Fans ,HVACDocTree.OutputSwitchLength) },
-                { HVACDocTree.OutputSwitchWidth, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.Fans ,HVACDocTree.OutputSwitchWidth) },
-                { HVACDocTree.OutputBoxHeight, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.Fans ,HVACDocTree.OutputBoxHeight) },
-                { HVACDocTree.OutputBoxOffset, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.Fans ,HVACDocTree.OutputBoxOffset) },
+                { HVACDocTree.FourWayValveType, XMLOperating.GetNodeText(doc, HVACDocTree.Fans ,HVACDocTree.FourWayValveType)},
+                { HVACDocTree.ArrangePattern, XMLOperating.GetNodeText(doc, HVACDocTree.Fans ,HVACDocTree.ArrangePattern)},
+                { HVACDocTree.MainConnectDiameter, XMLOperating.GetNodeText(doc, HVACDocTree.Fans ,HVACDocTree.MainConnectDiameter)},
+                { HVACDocTree.SubConnectDiameter, XMLOperating.GetNodeText(doc, HVACDocTree.Fans,HVACDocTree.SubConnectDiameter)},
+                { HVACDocTree.SubUnitGap, XMLOperating.GetNodeText(doc, HVACDocTree.Fans,HVACDocTree.SubUnitGap)},
+                { HVACDocTree.InnerLength, XMLOperating.GetNodeText(doc, HVACDocTree.Fans ,HVACDocTree.InnerLength) },
+                { HVACDocTree.Diameter, XMLOperating.GetNodeText(doc, HVACDocTree.Fans ,HVACDocTree.Diameter) },
+                { HVACDocTree.InnerWidth, XMLOperating.GetNodeText(doc, HVACDocTree.Fans ,HVACDocTree.InnerWidth) },
+                { HVACDocTree.OutputCtlLength, XMLOperating.GetNodeText(doc, HVACDocTree.Fans ,HVACDocTree.OutputCtlLength) },
+                { HVACDocTree.OutputCtlWidth, XMLOperating.GetNodeText(doc, HVACDocTree.Fans ,HVACDocTree.OutputCtlWidth) },
+                { HVACDocTree.OutputSwitchLength, XMLOperating.GetNodeText(doc, HVACDocTree.Fans ,HVACDocTree.OutputSwitchLength) },
+                { HVACDocTree.OutputSwitchWidth, XMLOperating.GetNodeText(doc, HVACDocTree.Fans ,HVACDocTree.OutputSwitchWidth) },
+                { HVACDocTree.OutputBoxHeight, XMLOperating.GetNodeText(doc, HVACDocTree.Fans ,HVACDocTree.OutputBoxHeight) },
+                { HVACDocTree.OutputBoxOffset, XMLOperating.GetNodeText(doc, HVACDocTree.Fans ,HVACDocTree.OutputBoxOffset) },
             };
             return dic;
         }
@@ -160,7 +160,7 @@ namespace WelviVio.DataModel
         {
             foreach (KeyValuePair<string, string> item in dicLaySetting)
             {
-                XMLOperating.EditNodeText(oKOpYd6NuP, HVACDocTree.Fans, item.Key, item.Value);
+                XMLOperating.EditNodeText(curfilePath, HVACDocTree.Fans, item.Key, item.Value);
             }
         }
 
@@ -172,17 +172,17 @@ namespace WelviVio.DataModel
         public Dictionary<string, string> GetFireExtinguisherLaySetting()
         {
             Dictionary<string, string> dic = new Dictionary<string, string>() {
-                { HVACDocTree.LayoutPattern, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.FireExtinguisherBalance ,HVACDocTree.LayoutPattern)},
-                { HVACDocTree.SubUnitGap, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.FireExtinguisherBalance ,HVACDocTree.SubUnitGap)},
-                { HVACDocTree.SurfaceArea, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.FireExtinguisherBalance ,HVACDocTree.SurfaceArea)},
-                { HVACDocTree.SurfaceType, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.FireExtinguisherBalance ,HVACDocTree.SurfaceType)},
-                { HVACDocTree.BasicDiameter, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.FireExtinguisherBalance ,HVACDocTree.BasicDiameter)},
-                { HVACDocTree.ConnectDiameter, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.FireExtinguisherBalance,HVACDocTree.ConnectDiameter)},
-                { HVACDocTree.LineType, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.FireExtinguisherBalance ,HVACDocTree.LineType)},
-                { HVACDocTree.BoxSpacing, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.FireExtinguisherBalance ,HVACDocTree.BoxSpacing)},
-                { HVACDocTree.WallOffset, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.FireExtinguisherBalance ,HVACDocTree.WallOffset)},
-                { HVACDocTree.Diameter, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.FireExtinguisherBalance ,HVACDocTree.Diameter)},
-                { HVACDocTree.InstallHeight, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.FireExtinguisherBalance ,HVACDocTree.InstallHeight)},
+                { HVACDocTree.LayoutPattern, XMLOperating.GetNodeText(doc, HVACDocTree.FireExtinguisherBalance ,HVACDocTree.LayoutPattern)},
+                { HVACDocTree.SubUnitGap, XMLOperating.GetNodeText(doc, HVACDocTree.FireExtinguisherBalance ,HVACDocTree.SubUnitGap)},
+                { HVACDocTree.SurfaceArea, XMLOperating.GetNodeText(doc, HVACDocTree.FireExtinguisherBalance ,HVACDocTree.SurfaceArea)},
+                { HVACDocTree.SurfaceType, XMLOperating.GetNodeText(doc, HVACDocTree.FireExtinguisherBalance ,HVACDocTree.SurfaceType)},
+                { HVACDocTree.BasicDiameter, XMLOperating.GetNodeText(doc, HVACDocTree.FireExtinguisherBalance ,HVACDocTree.BasicDiameter)},
+                { HVACDocTree.ConnectDiameter, XMLOperating.GetNodeText(doc, HVACDocTree.FireExtinguisherBalance,HVACDocTree.ConnectDiameter)},
+                { HVACDocTree.LineType, XMLOperating.GetNodeText(doc, HVACDocTree.FireExtinguisherBalance ,HVACDocTree.LineType)},
+                { HVACDocTree.BoxSpacing, XMLOperating.GetNodeText(doc, HVACDocTree.FireExtinguisherBalance ,HVACDocTree.BoxSpacing)},
+                { HVACDocTree.WallOffset, XMLOperating.GetNodeText(doc, HVACDocTree.FireExtinguisherBalance ,HVACDocTree.WallOffset)},
+                { HVACDocTree.Diameter, XMLOperating.GetNodeText(doc, HVACDocTree.FireExtinguisherBalance ,HVACDocTree.Diameter)},
+                { HVACDocTree.InstallHeight, XMLOperating.GetNodeText(doc, HVACDocTree.FireExtinguisherBalance ,HVACDocTree.InstallHeight)},
             };
             return dic;
         }
@@ -195,7 +195,7 @@ namespace WelviVio.DataModel
         {
             foreach (KeyValuePair<string, string> item in dicLaySetting)
             {
-                XMLOperating.EditNodeText(oKOpYd6NuP, HVACDocTree.FireExtinguisherBalance, item.Key, item.Value);
+                XMLOperating.EditNodeText(curfilePath, HVACDocTree.FireExtinguisherBalance, item.Key, item.Value);
             }
         }
         /// <summary>
@@ -207,12 +207,12 @@ namespace WelviVio.DataModel
         {
             Dictionary<string, string> dic = new Dictionary<string, string>() {
 
-                { HVACDocTree.TransferType, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.FireExtinguisherCalculator ,HVACDocTree.TransferType)},
-                { HVACDocTree.End1Diameter, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.FireExtinguisherCalculator ,HVACDocTree.End1Diameter)},
-                { HVACDocTree.End2Diameter, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.FireExtinguisherCalculator ,HVACDocTree.End2Diameter)},
-                { HVACDocTree.EngineType, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.FireExtinguisherCalculator,HVACDocTree.EngineType)},
-                { HVACDocTree.EngineInternalDiameter, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.FireExtinguisherCalculator,HVACDocTree.EngineInternalDiameter)},
-                { HVACDocTree.LineType, XMLOperating.GetNodeText(FJXpbkiM0N, HVACDocTree.FireExtinguisherCalculator ,HVACDocTree.LineType) },
+                { HVACDocTree.TransferType, XMLOperating.GetNodeText(doc, HVACDocTree.FireExtinguisherCalculator ,HVACDocTree.TransferType)},
+                { HVACDocTree.End1Diameter, XMLOperating.GetNodeText(doc, HVACDocTree.FireExtinguisherCalculator ,HVACDocTree.End1Diameter)},
+                { HVACDocTree.End2Diameter, XMLOperating.GetNodeText(doc, HVACDocTree.FireExtinguisherCalculator ,HVACDocTree.End2Diameter)},
+                { HVACDocTree.EngineType, XMLOperating.GetNodeText(doc, HVACDocTree.FireExtinguisherCalculator,HVACDocTree.EngineType)},
+                { HVACDocTree.EngineInternalDiameter, XMLOperating.GetNodeText(doc, HVACDocTree.FireExtinguisherCalculator,HVACDocTree.EngineInternalDiameter)},
+                { HVACDocTree.LineType, XMLOperating.GetNodeText(doc, HVACDocTree.FireExtinguisherCalculator ,HVACDocTree.LineType) },
             };
             return dic;
         }
@@ -225,7 +225,7 @@ namespace WelviVio.DataModel
         {
             foreach (KeyValuePair<string, string> item in dicLaySetting)
             {
-                XMLOperating.EditNodeText(oKOpYd6NuP, HVACDocTree.FireExtinguisherCalculator, item.Key, item.Value);
+                XMLOperating.EditNodeText(curfilePath, HVACDocTree.FireExtinguisherCalculator, item.Key, item.Value);
             }
         }
     }

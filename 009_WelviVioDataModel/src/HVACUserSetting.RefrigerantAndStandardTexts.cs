@@ -19,14 +19,14 @@ namespace WelviVio.DataModel
             // a fixed order. The order is what WriteCalHFCSettingText expects: index 0 is the max
             // diameter difference and index 7 is R410A.
             string[] texts = new string[8] { "", "", "", "", "", "", "", "" };
-            texts[0] = XMLOperating.GetNodeText(FJXpbkiM0N, RefrigerantCalConfiguration.NodeName, RefrigerantCalConfiguration.RTMaxDiameterDifference);
-            texts[1] = XMLOperating.GetNodeText(FJXpbkiM0N, RefrigerantCalConfiguration.NodeName, RefrigerantCalConfiguration.RTRefrigerationType);
-            texts[2] = XMLOperating.GetNodeText(FJXpbkiM0N, RefrigerantCalConfiguration.NodeName, RefrigerantCalConfiguration.RTTopStandard);
-            texts[3] = XMLOperating.GetNodeText(FJXpbkiM0N, RefrigerantCalConfiguration.NodeName, RefrigerantCalConfiguration.RTRatedCooling);
-            texts[4] = XMLOperating.GetNodeText(FJXpbkiM0N, RefrigerantCalConfiguration.NodeName, RefrigerantCalConfiguration.RTFanCoil);
-            texts[5] = XMLOperating.GetNodeText(FJXpbkiM0N, RefrigerantCalConfiguration.NodeName, RefrigerantCalConfiguration.RTWeight);
-            texts[6] = XMLOperating.GetNodeText(FJXpbkiM0N, RefrigerantCalConfiguration.NodeName, RefrigerantCalConfiguration.RTR22);
-            texts[7] = XMLOperating.GetNodeText(FJXpbkiM0N, RefrigerantCalConfiguration.NodeName, RefrigerantCalConfiguration.RTR410A);
+            texts[0] = XMLOperating.GetNodeText(doc, RefrigerantCalConfiguration.NodeName, RefrigerantCalConfiguration.RTMaxDiameterDifference);
+            texts[1] = XMLOperating.GetNodeText(doc, RefrigerantCalConfiguration.NodeName, RefrigerantCalConfiguration.RTRefrigerationType);
+            texts[2] = XMLOperating.GetNodeText(doc, RefrigerantCalConfiguration.NodeName, RefrigerantCalConfiguration.RTTopStandard);
+            texts[3] = XMLOperating.GetNodeText(doc, RefrigerantCalConfiguration.NodeName, RefrigerantCalConfiguration.RTRatedCooling);
+            texts[4] = XMLOperating.GetNodeText(doc, RefrigerantCalConfiguration.NodeName, RefrigerantCalConfiguration.RTFanCoil);
+            texts[5] = XMLOperating.GetNodeText(doc, RefrigerantCalConfiguration.NodeName, RefrigerantCalConfiguration.RTWeight);
+            texts[6] = XMLOperating.GetNodeText(doc, RefrigerantCalConfiguration.NodeName, RefrigerantCalConfiguration.RTR22);
+            texts[7] = XMLOperating.GetNodeText(doc, RefrigerantCalConfiguration.NodeName, RefrigerantCalConfiguration.RTR410A);
             return texts;
         }
         /// <summary>
@@ -42,14 +42,14 @@ namespace WelviVio.DataModel
             // anything is written.
             if (texts.Count() >= 8)
             {
-                XMLOperating.EditNodeText(oKOpYd6NuP, RefrigerantCalConfiguration.NodeName, RefrigerantCalConfiguration.RTMaxDiameterDifference, texts[0]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, RefrigerantCalConfiguration.NodeName, RefrigerantCalConfiguration.RTRefrigerationType, texts[1]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, RefrigerantCalConfiguration.NodeName, RefrigerantCalConfiguration.RTTopStandard, texts[2]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, RefrigerantCalConfiguration.NodeName, RefrigerantCalConfiguration.RTRatedCooling, texts[3]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, RefrigerantCalConfiguration.NodeName, RefrigerantCalConfiguration.RTFanCoil, texts[4]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, RefrigerantCalConfiguration.NodeName, RefrigerantCalConfiguration.RTWeight, texts[5]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, RefrigerantCalConfiguration.NodeName, RefrigerantCalConfiguration.RTR22, texts[6]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, RefrigerantCalConfiguration.NodeName, RefrigerantCalConfiguration.RTR410A, texts[7]);
+                XMLOperating.EditNodeText(curfilePath, RefrigerantCalConfiguration.NodeName, RefrigerantCalConfiguration.RTMaxDiameterDifference, texts[0]);
+                XMLOperating.EditNodeText(curfilePath, RefrigerantCalConfiguration.NodeName, RefrigerantCalConfiguration.RTRefrigerationType, texts[1]);
+                XMLOperating.EditNodeText(curfilePath, RefrigerantCalConfiguration.NodeName, RefrigerantCalConfiguration.RTTopStandard, texts[2]);
+                XMLOperating.EditNodeText(curfilePath, RefrigerantCalConfiguration.NodeName, RefrigerantCalConfiguration.RTRatedCooling, texts[3]);
+                XMLOperating.EditNodeText(curfilePath, RefrigerantCalConfiguration.NodeName, RefrigerantCalConfiguration.RTFanCoil, texts[4]);
+                XMLOperating.EditNodeText(curfilePath, RefrigerantCalConfiguration.NodeName, RefrigerantCalConfiguration.RTWeight, texts[5]);
+                XMLOperating.EditNodeText(curfilePath, RefrigerantCalConfiguration.NodeName, RefrigerantCalConfiguration.RTR22, texts[6]);
+                XMLOperating.EditNodeText(curfilePath, RefrigerantCalConfiguration.NodeName, RefrigerantCalConfiguration.RTR410A, texts[7]);
             }
         }
         #endregion
@@ -64,20 +64,20 @@ namespace WelviVio.DataModel
             // WriteLayFireVoltageEquipmentText requires, so an array from this method can be
             // passed straight back to it.
             string[] texts = new string[11] { "", "", "", "", "", "", "", "", "", "", "" };
-            texts[0] = XMLOperating.GetNodeText(FJXpbkiM0N, LayFireVoltageEquipmentConfiguration.NodeName, LayFireVoltageEquipmentConfiguration.LFSPower);
-            texts[1] = XMLOperating.GetNodeText(FJXpbkiM0N, LayFireVoltageEquipmentConfiguration.NodeName, LayFireVoltageEquipmentConfiguration.LFSVoltage);
-            texts[2] = XMLOperating.GetNodeText(FJXpbkiM0N, LayFireVoltageEquipmentConfiguration.NodeName, LayFireVoltageEquipmentConfiguration.LFSStorageTime);
-            texts[3] = XMLOperating.GetNodeText(FJXpbkiM0N, LayFireVoltageEquipmentConfiguration.NodeName, LayFireVoltageEquipmentConfiguration.LFSWeight);
-            texts[4] = XMLOperating.GetNodeText(FJXpbkiM0N, LayFireVoltageEquipmentConfiguration.NodeName, LayFireVoltageEquipmentConfiguration.LFSVolume);
-            texts[5] = XMLOperating.GetNodeText(FJXpbkiM0N, LayFireVoltageEquipmentConfiguration.NodeName, LayFireVoltageEquipmentConfiguration.LFSBatteryPackAddress);
-            texts[6] = XMLOperating.GetNodeText(FJXpbkiM0N, LayFireVoltageEquipmentConfiguration.NodeName, LayFireVoltageEquipmentConfiguration.LFSBatteryPackArea);
-            texts[7] = XMLOperating.GetNodeText(FJXpbkiM0N, LayFireVoltageEquipmentConfiguration.NodeName, LayFireVoltageEquipmentConfiguration.LFSBatteryPackEnergy);
+            texts[0] = XMLOperating.GetNodeText(doc, LayFireVoltageEquipmentConfiguration.NodeName, LayFireVoltageEquipmentConfiguration.LFSPower);
+            texts[1] = XMLOperating.GetNodeText(doc, LayFireVoltageEquipmentConfiguration.NodeName, LayFireVoltageEquipmentConfiguration.LFSVoltage);
+            texts[2] = XMLOperating.GetNodeText(doc, LayFireVoltageEquipmentConfiguration.NodeName, LayFireVoltageEquipmentConfiguration.LFSStorageTime);
+            texts[3] = XMLOperating.GetNodeText(doc, LayFireVoltageEquipmentConfiguration.NodeName, LayFireVoltageEquipmentConfiguration.LFSWeight);
+            texts[4] = XMLOperating.GetNodeText(doc, LayFireVoltageEquipmentConfiguration.NodeName, LayFireVoltageEquipmentConfiguration.LFSVolume);
+            texts[5] = XMLOperating.GetNodeText(doc, LayFireVoltageEquipmentConfiguration.NodeName, LayFireVoltageEquipmentConfiguration.LFSBatteryPackAddress);
+            texts[6] = XMLOperating.GetNodeText(doc, LayFireVoltageEquipmentConfiguration.NodeName, LayFireVoltageEquipmentConfiguration.LFSBatteryPackArea);
+            texts[7] = XMLOperating.GetNodeText(doc, LayFireVoltageEquipmentConfiguration.NodeName, LayFireVoltageEquipmentConfiguration.LFSBatteryPackEnergy);
             // Same as in the write method: these two positions reuse RefrigerantCalConfiguration's
             // element names under this group's node. The index order here must match
             // WriteLayFireVoltageEquipmentText, since callers round-trip the array by position.
-            texts[8] = XMLOperating.GetNodeText(FJXpbkiM0N, LayFireVoltageEquipmentConfiguration.NodeName, RefrigerantCalConfiguration.RTR22);
-            texts[9] = XMLOperating.GetNodeText(FJXpbkiM0N, LayFireVoltageEquipmentConfiguration.NodeName, RefrigerantCalConfiguration.RTR410A);
-            texts[10] = XMLOperating.GetNodeText(FJXpbkiM0N, LayFireVoltageEquipmentConfiguration.NodeName, LayFireVoltageEquipmentConfiguration.LFSEnergyBattery);
+            texts[8] = XMLOperating.GetNodeText(doc, LayFireVoltageEquipmentConfiguration.NodeName, RefrigerantCalConfiguration.RTR22);
+            texts[9] = XMLOperating.GetNodeText(doc, LayFireVoltageEquipmentConfiguration.NodeName, RefrigerantCalConfiguration.RTR410A);
+            texts[10] = XMLOperating.GetNodeText(doc, LayFireVoltageEquipmentConfiguration.NodeName, LayFireVoltageEquipmentConfiguration.LFSEnergyBattery);
             return texts;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -89,17 +89,17 @@ namespace WelviVio.DataModel
             // RTR410A renames the elements in both groups at once.
             if (texts.Count() >= 11)
             {
-                XMLOperating.EditNodeText(oKOpYd6NuP, LayFireVoltageEquipmentConfiguration.NodeName, LayFireVoltageEquipmentConfiguration.LFSPower, texts[0]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, LayFireVoltageEquipmentConfiguration.NodeName, LayFireVoltageEquipmentConfiguration.LFSVoltage, texts[1]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, LayFireVoltageEquipmentConfiguration.NodeName, LayFireVoltageEquipmentConfiguration.LFSStorageTime, texts[2]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, LayFireVoltageEquipmentConfiguration.NodeName, LayFireVoltageEquipmentConfiguration.LFSWeight, texts[3]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, LayFireVoltageEquipmentConfiguration.NodeName, LayFireVoltageEquipmentConfiguration.LFSVolume, texts[4]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, LayFireVoltageEquipmentConfiguration.NodeName, LayFireVoltageEquipmentConfiguration.LFSBatteryPackAddress, texts[5]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, LayFireVoltageEquipmentConfiguration.NodeName, LayFireVoltageEquipmentConfiguration.LFSBatteryPackArea, texts[6]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, LayFireVoltageEquipmentConfiguration.NodeName, LayFireVoltageEquipmentConfiguration.LFSBatteryPackEnergy, texts[7]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, LayFireVoltageEquipmentConfiguration.NodeName, RefrigerantCalConfiguration.RTR22, texts[8]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, LayFireVoltageEquipmentConfiguration.NodeName, RefrigerantCalConfiguration.RTR410A, texts[9]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, LayFireVoltageEquipmentConfiguration.NodeName, LayFireVoltageEquipmentConfiguration.LFSEnergyBattery, texts[10]);
+                XMLOperating.EditNodeText(curfilePath, LayFireVoltageEquipmentConfiguration.NodeName, LayFireVoltageEquipmentConfiguration.LFSPower, texts[0]);
+                XMLOperating.EditNodeText(curfilePath, LayFireVoltageEquipmentConfiguration.NodeName, LayFireVoltageEquipmentConfiguration.LFSVoltage, texts[1]);
+                XMLOperating.EditNodeText(curfilePath, LayFireVoltageEquipmentConfiguration.NodeName, LayFireVoltageEquipmentConfiguration.LFSStorageTime, texts[2]);
+                XMLOperating.EditNodeText(curfilePath, LayFireVoltageEquipmentConfiguration.NodeName, LayFireVoltageEquipmentConfiguration.LFSWeight, texts[3]);
+                XMLOperating.EditNodeText(curfilePath, LayFireVoltageEquipmentConfiguration.NodeName, LayFireVoltageEquipmentConfiguration.LFSVolume, texts[4]);
+                XMLOperating.EditNodeText(curfilePath, LayFireVoltageEquipmentConfiguration.NodeName, LayFireVoltageEquipmentConfiguration.LFSBatteryPackAddress, texts[5]);
+                XMLOperating.EditNodeText(curfilePath, LayFireVoltageEquipmentConfiguration.NodeName, LayFireVoltageEquipmentConfiguration.LFSBatteryPackArea, texts[6]);
+                XMLOperating.EditNodeText(curfilePath, LayFireVoltageEquipmentConfiguration.NodeName, LayFireVoltageEquipmentConfiguration.LFSBatteryPackEnergy, texts[7]);
+                XMLOperating.EditNodeText(curfilePath, LayFireVoltageEquipmentConfiguration.NodeName, RefrigerantCalConfiguration.RTR22, texts[8]);
+                XMLOperating.EditNodeText(curfilePath, LayFireVoltageEquipmentConfiguration.NodeName, RefrigerantCalConfiguration.RTR410A, texts[9]);
+                XMLOperating.EditNodeText(curfilePath, LayFireVoltageEquipmentConfiguration.NodeName, LayFireVoltageEquipmentConfiguration.LFSEnergyBattery, texts[10]);
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -108,14 +108,14 @@ namespace WelviVio.DataModel
             // Positions 0 to 7 follow the same field order as WriteFrmHYStandardText. Reordering
             // one method without the other would store values under the wrong elements.
             string[] texts = new string[8] { "", "", "", "", "", "", "", "" };
-            texts[0] = XMLOperating.GetNodeText(FJXpbkiM0N, FrmHYStandardConfiguration.NodeName, FrmHYStandardConfiguration.FHYSMaxDecibelGrade);
-            texts[1] = XMLOperating.GetNodeText(FJXpbkiM0N, FrmHYStandardConfiguration.NodeName, FrmHYStandardConfiguration.FHYSAverageNoise);
-            texts[2] = XMLOperating.GetNodeText(FJXpbkiM0N, FrmHYStandardConfiguration.NodeName, FrmHYStandardConfiguration.FHYSTemperatureRise);
-            texts[3] = XMLOperating.GetNodeText(FJXpbkiM0N, FrmHYStandardConfiguration.NodeName, FrmHYStandardConfiguration.FHYSHeatDissipationPower);
-            texts[4] = XMLOperating.GetNodeText(FJXpbkiM0N, FrmHYStandardConfiguration.NodeName, FrmHYStandardConfiguration.FHYSOverallDimensions);
-            texts[5] = XMLOperating.GetNodeText(FJXpbkiM0N, FrmHYStandardConfiguration.NodeName, FrmHYStandardConfiguration.FHYSDegreeOfProtection);
-            texts[6] = XMLOperating.GetNodeText(FJXpbkiM0N, FrmHYStandardConfiguration.NodeName, FrmHYStandardConfiguration.FHYSControlLineDiameter);
-            texts[7] = XMLOperating.GetNodeText(FJXpbkiM0N, FrmHYStandardConfiguration.NodeName, FrmHYStandardConfiguration.FHYSChildBusDiameter);
+            texts[0] = XMLOperating.GetNodeText(doc, FrmHYStandardConfiguration.NodeName, FrmHYStandardConfiguration.FHYSMaxDecibelGrade);
+            texts[1] = XMLOperating.GetNodeText(doc, FrmHYStandardConfiguration.NodeName, FrmHYStandardConfiguration.FHYSAverageNoise);
+            texts[2] = XMLOperating.GetNodeText(doc, FrmHYStandardConfiguration.NodeName, FrmHYStandardConfiguration.FHYSTemperatureRise);
+            texts[3] = XMLOperating.GetNodeText(doc, FrmHYStandardConfiguration.NodeName, FrmHYStandardConfiguration.FHYSHeatDissipationPower);
+            texts[4] = XMLOperating.GetNodeText(doc, FrmHYStandardConfiguration.NodeName, FrmHYStandardConfiguration.FHYSOverallDimensions);
+            texts[5] = XMLOperating.GetNodeText(doc, FrmHYStandardConfiguration.NodeName, FrmHYStandardConfiguration.FHYSDegreeOfProtection);
+            texts[6] = XMLOperating.GetNodeText(doc, FrmHYStandardConfiguration.NodeName, FrmHYStandardConfiguration.FHYSControlLineDiameter);
+            texts[7] = XMLOperating.GetNodeText(doc, FrmHYStandardConfiguration.NodeName, FrmHYStandardConfiguration.FHYSChildBusDiameter);
             return texts;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -125,14 +125,14 @@ namespace WelviVio.DataModel
             // saved, and extra values are ignored.
             if (texts.Count() >= 8)
             {
-                XMLOperating.EditNodeText(oKOpYd6NuP, FrmHYStandardConfiguration.NodeName, FrmHYStandardConfiguration.FHYSMaxDecibelGrade, texts[0]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, FrmHYStandardConfiguration.NodeName, FrmHYStandardConfiguration.FHYSAverageNoise, texts[1]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, FrmHYStandardConfiguration.NodeName, FrmHYStandardConfiguration.FHYSTemperatureRise, texts[2]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, FrmHYStandardConfiguration.NodeName, FrmHYStandardConfiguration.FHYSHeatDissipationPower, texts[3]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, FrmHYStandardConfiguration.NodeName, FrmHYStandardConfiguration.FHYSOverallDimensions, texts[4]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, FrmHYStandardConfiguration.NodeName, FrmHYStandardConfiguration.FHYSDegreeOfProtection, texts[5]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, FrmHYStandardConfiguration.NodeName, FrmHYStandardConfiguration.FHYSControlLineDiameter, texts[6]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, FrmHYStandardConfiguration.NodeName, FrmHYStandardConfiguration.FHYSChildBusDiameter, texts[7]);
+                XMLOperating.EditNodeText(curfilePath, FrmHYStandardConfiguration.NodeName, FrmHYStandardConfiguration.FHYSMaxDecibelGrade, texts[0]);
+                XMLOperating.EditNodeText(curfilePath, FrmHYStandardConfiguration.NodeName, FrmHYStandardConfiguration.FHYSAverageNoise, texts[1]);
+                XMLOperating.EditNodeText(curfilePath, FrmHYStandardConfiguration.NodeName, FrmHYStandardConfiguration.FHYSTemperatureRise, texts[2]);
+                XMLOperating.EditNodeText(curfilePath, FrmHYStandardConfiguration.NodeName, FrmHYStandardConfiguration.FHYSHeatDissipationPower, texts[3]);
+                XMLOperating.EditNodeText(curfilePath, FrmHYStandardConfiguration.NodeName, FrmHYStandardConfiguration.FHYSOverallDimensions, texts[4]);
+                XMLOperating.EditNodeText(curfilePath, FrmHYStandardConfiguration.NodeName, FrmHYStandardConfiguration.FHYSDegreeOfProtection, texts[5]);
+                XMLOperating.EditNodeText(curfilePath, FrmHYStandardConfiguration.NodeName, FrmHYStandardConfiguration.FHYSControlLineDiameter, texts[6]);
+                XMLOperating.EditNodeText(curfilePath, FrmHYStandardConfiguration.NodeName, FrmHYStandardConfiguration.FHYSChildBusDiameter, texts[7]);
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -144,14 +144,14 @@ namespace WelviVio.DataModel
             // names come from FrmHYStandardConfiguration. The heating variant therefore shares its
             // field names and index layout with GetFrmHYStandardText and differs only in the node
             // it reads from. Changing a name in FrmHYStandardConfiguration affects both groups.
-            texts[0] = XMLOperating.GetNodeText(FJXpbkiM0N, FrmHYStandardHeatingConfiguration.NodeName, FrmHYStandardConfiguration.FHYSMaxDecibelGrade);
-            texts[1] = XMLOperating.GetNodeText(FJXpbkiM0N, FrmHYStandardHeatingConfiguration.NodeName, FrmHYStandardConfiguration.FHYSAverageNoise);
-            texts[2] = XMLOperating.GetNodeText(FJXpbkiM0N, FrmHYStandardHeatingConfiguration.NodeName, FrmHYStandardConfiguration.FHYSTemperatureRise);
-            texts[3] = XMLOperating.GetNodeText(FJXpbkiM0N, FrmHYStandardHeatingConfiguration.NodeName, FrmHYStandardConfiguration.FHYSHeatDissipationPower);
-            texts[4] = XMLOperating.GetNodeText(FJXpbkiM0N, FrmHYStandardHeatingConfiguration.NodeName, FrmHYStandardConfiguration.FHYSOverallDimensions);
-            texts[5] = XMLOperating.GetNodeText(FJXpbkiM0N, FrmHYStandardHeatingConfiguration.NodeName, FrmHYStandardConfiguration.FHYSDegreeOfProtection);
-            texts[6] = XMLOperating.GetNodeText(FJXpbkiM0N, FrmHYStandardHeatingConfiguration.NodeName, FrmHYStandardConfiguration.FHYSControlLineDiameter);
-            texts[7] = XMLOperating.GetNodeText(FJXpbkiM0N, FrmHYStandardHeatingConfiguration.NodeName, FrmHYStandardConfiguration.FHYSChildBusDiameter);
+            texts[0] = XMLOperating.GetNodeText(doc, FrmHYStandardHeatingConfiguration.NodeName, FrmHYStandardConfiguration.FHYSMaxDecibelGrade);
+            texts[1] = XMLOperating.GetNodeText(doc, FrmHYStandardHeatingConfiguration.NodeName, FrmHYStandardConfiguration.FHYSAverageNoise);
+            texts[2] = XMLOperating.GetNodeText(doc, FrmHYStandardHeatingConfiguration.NodeName, FrmHYStandardConfiguration.FHYSTemperatureRise);
+            texts[3] = XMLOperating.GetNodeText(doc, FrmHYStandardHeatingConfiguration.NodeName, FrmHYStandardConfiguration.FHYSHeatDissipationPower);
+            texts[4] = XMLOperating.GetNodeText(doc, FrmHYStandardHeatingConfiguration.NodeName, FrmHYStandardConfiguration.FHYSOverallDimensions);
+            texts[5] = XMLOperating.GetNodeText(doc, FrmHYStandardHeatingConfiguration.NodeName, FrmHYStandardConfiguration.FHYSDegreeOfProtection);
+            texts[6] = XMLOperating.GetNodeText(doc, FrmHYStandardHeatingConfiguration.NodeName, FrmHYStandardConfiguration.FHYSControlLineDiameter);
+            texts[7] = XMLOperating.GetNodeText(doc, FrmHYStandardHeatingConfiguration.NodeName, FrmHYStandardConfiguration.FHYSChildBusDiameter);
             return texts;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -162,14 +162,14 @@ namespace WelviVio.DataModel
             {
                 // Uses the same child names as WriteFrmHYStandardText under the heating node. Keep
                 // the index order in step with GetFrmHYStandardHeatingText.
-                XMLOperating.EditNodeText(oKOpYd6NuP, FrmHYStandardHeatingConfiguration.NodeName, FrmHYStandardConfiguration.FHYSMaxDecibelGrade, texts[0]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, FrmHYStandardHeatingConfiguration.NodeName, FrmHYStandardConfiguration.FHYSAverageNoise, texts[1]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, FrmHYStandardHeatingConfiguration.NodeName, FrmHYStandardConfiguration.FHYSTemperatureRise, texts[2]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, FrmHYStandardHeatingConfiguration.NodeName, FrmHYStandardConfiguration.FHYSHeatDissipationPower, texts[3]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, FrmHYStandardHeatingConfiguration.NodeName, FrmHYStandardConfiguration.FHYSOverallDimensions, texts[4]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, FrmHYStandardHeatingConfiguration.NodeName, FrmHYStandardConfiguration.FHYSDegreeOfProtection, texts[5]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, FrmHYStandardHeatingConfiguration.NodeName, FrmHYStandardConfiguration.FHYSControlLineDiameter, texts[6]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, FrmHYStandardHeatingConfiguration.NodeName, FrmHYStandardConfiguration.FHYSChildBusDiameter, texts[7]);
+                XMLOperating.EditNodeText(curfilePath, FrmHYStandardHeatingConfiguration.NodeName, FrmHYStandardConfiguration.FHYSMaxDecibelGrade, texts[0]);
+                XMLOperating.EditNodeText(curfilePath, FrmHYStandardHeatingConfiguration.NodeName, FrmHYStandardConfiguration.FHYSAverageNoise, texts[1]);
+                XMLOperating.EditNodeText(curfilePath, FrmHYStandardHeatingConfiguration.NodeName, FrmHYStandardConfiguration.FHYSTemperatureRise, texts[2]);
+                XMLOperating.EditNodeText(curfilePath, FrmHYStandardHeatingConfiguration.NodeName, FrmHYStandardConfiguration.FHYSHeatDissipationPower, texts[3]);
+                XMLOperating.EditNodeText(curfilePath, FrmHYStandardHeatingConfiguration.NodeName, FrmHYStandardConfiguration.FHYSOverallDimensions, texts[4]);
+                XMLOperating.EditNodeText(curfilePath, FrmHYStandardHeatingConfiguration.NodeName, FrmHYStandardConfiguration.FHYSDegreeOfProtection, texts[5]);
+                XMLOperating.EditNodeText(curfilePath, FrmHYStandardHeatingConfiguration.NodeName, FrmHYStandardConfiguration.FHYSControlLineDiameter, texts[6]);
+                XMLOperating.EditNodeText(curfilePath, FrmHYStandardHeatingConfiguration.NodeName, FrmHYStandardConfiguration.FHYSChildBusDiameter, texts[7]);
             }
         }
         #region 冷媒管创建
@@ -182,7 +182,7 @@ namespace WelviVio.DataModel
             // A one-element array keeps this group in the same array shape as the others, even
             // though it stores a single value.
             string[] texts = new string[1] { "" };
-            texts[0] = XMLOperating.GetNodeText(FJXpbkiM0N, RefrigerantPipeCreateConfiguration.NodeName, RefrigerantPipeCreateConfiguration.RTInset);
+            texts[0] = XMLOperating.GetNodeText(doc, RefrigerantPipeCreateConfiguration.NodeName, RefrigerantPipeCreateConfiguration.RTInset);
             return texts;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -191,7 +191,7 @@ namespace WelviVio.DataModel
             // An empty array writes nothing. Only texts[0] is ever used.
             if (texts.Count() >= 1)
             {
-                XMLOperating.EditNodeText(oKOpYd6NuP, RefrigerantPipeCreateConfiguration.NodeName, RefrigerantPipeCreateConfiguration.RTInset, texts[0]);
+                XMLOperating.EditNodeText(curfilePath, RefrigerantPipeCreateConfiguration.NodeName, RefrigerantPipeCreateConfiguration.RTInset, texts[0]);
             }
         }
         #endregion

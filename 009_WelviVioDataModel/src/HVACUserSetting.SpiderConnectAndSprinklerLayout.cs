@@ -16,44 +16,44 @@ namespace WelviVio.DataModel
         {
             // Rectangular and round entries use separate keys even where the member name is the
             // same, so Elbow, Tee, Cross, TYDF and Transition must not be collapsed onto one key.
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(14760), EncryptedStrings.Get(10696), dfs.RectFitting.Elbow);
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(14760), EncryptedStrings.Get(10696), dfs.RectFitting.Elbow);
 
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(14760), EncryptedStrings.Get(9946), dfs.RectFitting.Tee);
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(14760), EncryptedStrings.Get(9946), dfs.RectFitting.Tee);
 
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(14760), EncryptedStrings.Get(10734), dfs.RectFitting.Cross);
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(14760), EncryptedStrings.Get(10734), dfs.RectFitting.Cross);
 
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(14760), EncryptedStrings.Get(14792), dfs.RectFitting.TYDF);
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(14760), EncryptedStrings.Get(14792), dfs.RectFitting.TYDF);
 
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(14760), EncryptedStrings.Get(14804), dfs.RectFitting.Transition);
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(14760), EncryptedStrings.Get(14804), dfs.RectFitting.Transition);
 
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(14760), EncryptedStrings.Get(14828), dfs.RectFitting.TakeOff);
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(14760), EncryptedStrings.Get(14828), dfs.RectFitting.TakeOff);
 
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(14760), EncryptedStrings.Get(14846), dfs.RoundFitting.Elbow);
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(14760), EncryptedStrings.Get(14846), dfs.RoundFitting.Elbow);
 
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(14760), EncryptedStrings.Get(14870), dfs.RoundFitting.Tee);
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(14760), EncryptedStrings.Get(14870), dfs.RoundFitting.Tee);
 
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(14760), EncryptedStrings.Get(14890), dfs.RoundFitting.Cross);
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(14760), EncryptedStrings.Get(14890), dfs.RoundFitting.Cross);
 
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(14760), EncryptedStrings.Get(14914), dfs.RoundFitting.TYDF);
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(14760), EncryptedStrings.Get(14914), dfs.RoundFitting.TYDF);
 
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(14760), EncryptedStrings.Get(14936), dfs.RoundFitting.Transition);
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(14760), EncryptedStrings.Get(14936), dfs.RoundFitting.Transition);
         }
 
         /// <summary>
         /// The read and the write for a setting take the same section and key pair. Getters pass
-        /// this.FJXpbkiM0N and writers pass this.oKOpYd6NuP, so a new setting needs both calls kept
+        /// this.doc and writers pass this.curfilePath, so a new setting needs both calls kept
         /// in step on section and key.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string GetDWGExportValue()
         {
-            return XMLOperating.GetNodeText(this.FJXpbkiM0N, EncryptedStrings.Get(14970), EncryptedStrings.Get(6022));
+            return XMLOperating.GetNodeText(this.doc, EncryptedStrings.Get(14970), EncryptedStrings.Get(6022));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void WriteDWGExportValue(string text)
         {
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(14970), EncryptedStrings.Get(6022), text);
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(14970), EncryptedStrings.Get(6022), text);
         }
 
         /// <summary>
@@ -63,25 +63,25 @@ namespace WelviVio.DataModel
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string GetRadiatorText()
         {
-            return XMLOperating.GetNodeText(this.FJXpbkiM0N, EncryptedStrings.Get(14994), EncryptedStrings.Get(7522));
+            return XMLOperating.GetNodeText(this.doc, EncryptedStrings.Get(14994), EncryptedStrings.Get(7522));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void WriteRadiatorText(string text)
         {
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(14994), EncryptedStrings.Get(7522), text);
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(14994), EncryptedStrings.Get(7522), text);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string GetRadioChecked()
         {
-            return XMLOperating.GetNodeText(this.FJXpbkiM0N, EncryptedStrings.Get(15032), EncryptedStrings.Get(15056));
+            return XMLOperating.GetNodeText(this.doc, EncryptedStrings.Get(15032), EncryptedStrings.Get(15056));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void WriteRadioChecked(string text)
         {
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(15032), EncryptedStrings.Get(15056), text);
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(15032), EncryptedStrings.Get(15056), text);
         }
 
         /// <summary>
@@ -91,49 +91,49 @@ namespace WelviVio.DataModel
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string GetHYPipeSomeConnectSpiderConnectStyleText()
         {
-            return XMLOperating.GetNodeText(this.FJXpbkiM0N, EncryptedStrings.Get(15074), EncryptedStrings.Get(15148));
+            return XMLOperating.GetNodeText(this.doc, EncryptedStrings.Get(15074), EncryptedStrings.Get(15148));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void WriteHYPipeSomeConnectSpiderConnectStyleText(string text)
         {
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(15074), EncryptedStrings.Get(15148), text);
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(15074), EncryptedStrings.Get(15148), text);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string GetHYConnectBatchSpiderConnectStyleText()
         {
-            return XMLOperating.GetNodeText(this.FJXpbkiM0N, EncryptedStrings.Get(15170), EncryptedStrings.Get(15148));
+            return XMLOperating.GetNodeText(this.doc, EncryptedStrings.Get(15170), EncryptedStrings.Get(15148));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void WriteHYConnectBatchSpiderConnectStyleText(string text)
         {
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(15170), EncryptedStrings.Get(15148), text);
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(15170), EncryptedStrings.Get(15148), text);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string GetHYDuctSomeConnectSpiderConnectStyleText()
         {
-            return XMLOperating.GetNodeText(this.FJXpbkiM0N, EncryptedStrings.Get(15238), EncryptedStrings.Get(15148));
+            return XMLOperating.GetNodeText(this.doc, EncryptedStrings.Get(15238), EncryptedStrings.Get(15148));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void WriteHYDuctSomeConnectSpiderConnectStyleText(string text)
         {
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(15238), EncryptedStrings.Get(15148), text);
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(15238), EncryptedStrings.Get(15148), text);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string GetOrderPipesBySpacingSpiderConnectStyleText()
         {
-            return XMLOperating.GetNodeText(this.FJXpbkiM0N, EncryptedStrings.Get(15312), EncryptedStrings.Get(15148));
+            return XMLOperating.GetNodeText(this.doc, EncryptedStrings.Get(15312), EncryptedStrings.Get(15148));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void WriteOrderPipesBySpacingSpiderConnectStyleText(string text)
         {
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(15312), EncryptedStrings.Get(15148), text);
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(15312), EncryptedStrings.Get(15148), text);
         }
 
         /// <summary>
@@ -148,20 +148,20 @@ namespace WelviVio.DataModel
                        {
                            TopDistance =
                                double.Parse(
-                                   XMLOperating.GetNodeText(this.FJXpbkiM0N, EncryptedStrings.Get(15390), EncryptedStrings.Get(15414))), 
+                                   XMLOperating.GetNodeText(this.doc, EncryptedStrings.Get(15390), EncryptedStrings.Get(15414))), 
                            BottomDistance =
                                double.Parse(
-                                   XMLOperating.GetNodeText(this.FJXpbkiM0N, EncryptedStrings.Get(15390), EncryptedStrings.Get(15440))), 
+                                   XMLOperating.GetNodeText(this.doc, EncryptedStrings.Get(15390), EncryptedStrings.Get(15440))), 
                            LeftDistance =
                                double.Parse(
-                                   XMLOperating.GetNodeText(this.FJXpbkiM0N, EncryptedStrings.Get(15390), EncryptedStrings.Get(15472))), 
+                                   XMLOperating.GetNodeText(this.doc, EncryptedStrings.Get(15390), EncryptedStrings.Get(15472))), 
                            RightDistance =
                                double.Parse(
-                                   XMLOperating.GetNodeText(this.FJXpbkiM0N, EncryptedStrings.Get(15390), EncryptedStrings.Get(15500))), 
+                                   XMLOperating.GetNodeText(this.doc, EncryptedStrings.Get(15390), EncryptedStrings.Get(15500))), 
                            RowCount =
-                               int.Parse(XMLOperating.GetNodeText(this.FJXpbkiM0N, EncryptedStrings.Get(15390), EncryptedStrings.Get(15530))), 
+                               int.Parse(XMLOperating.GetNodeText(this.doc, EncryptedStrings.Get(15390), EncryptedStrings.Get(15530))), 
                            ColCount =
-                               int.Parse(XMLOperating.GetNodeText(this.FJXpbkiM0N, EncryptedStrings.Get(15390), EncryptedStrings.Get(15550)))
+                               int.Parse(XMLOperating.GetNodeText(this.doc, EncryptedStrings.Get(15390), EncryptedStrings.Get(15550)))
                        };
         }
 
@@ -173,17 +173,17 @@ namespace WelviVio.DataModel
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void WriteLayTerminalMid(LayMidParameter lmPara)
         {
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(15390), EncryptedStrings.Get(15414), lmPara.TopDistance.ToString());
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(15390), EncryptedStrings.Get(15414), lmPara.TopDistance.ToString());
 
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(15390), EncryptedStrings.Get(15440), lmPara.BottomDistance.ToString());
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(15390), EncryptedStrings.Get(15440), lmPara.BottomDistance.ToString());
 
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(15390), EncryptedStrings.Get(15472), lmPara.LeftDistance.ToString());
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(15390), EncryptedStrings.Get(15472), lmPara.LeftDistance.ToString());
 
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(15390), EncryptedStrings.Get(15500), lmPara.RightDistance.ToString());
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(15390), EncryptedStrings.Get(15500), lmPara.RightDistance.ToString());
 
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(15390), EncryptedStrings.Get(15530), lmPara.RowCount.ToString());
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(15390), EncryptedStrings.Get(15530), lmPara.RowCount.ToString());
 
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(15390), EncryptedStrings.Get(15550), lmPara.ColCount.ToString());
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(15390), EncryptedStrings.Get(15550), lmPara.ColCount.ToString());
         }
 
         /// <summary>
@@ -196,20 +196,20 @@ namespace WelviVio.DataModel
             return new LayLineParameter
                        {
                            Count =
-                               int.Parse(XMLOperating.GetNodeText(this.FJXpbkiM0N, EncryptedStrings.Get(15570), EncryptedStrings.Get(7288))), 
+                               int.Parse(XMLOperating.GetNodeText(this.doc, EncryptedStrings.Get(15570), EncryptedStrings.Get(7288))), 
                            Ratio =
                                double.Parse(
-                                   XMLOperating.GetNodeText(this.FJXpbkiM0N, EncryptedStrings.Get(15570), EncryptedStrings.Get(15596))), 
+                                   XMLOperating.GetNodeText(this.doc, EncryptedStrings.Get(15570), EncryptedStrings.Get(15596))), 
                            Distance =
-                               double.Parse(XMLOperating.GetNodeText(this.FJXpbkiM0N, EncryptedStrings.Get(15570), EncryptedStrings.Get(7522))), 
+                               double.Parse(XMLOperating.GetNodeText(this.doc, EncryptedStrings.Get(15570), EncryptedStrings.Get(7522))), 
                            DistanceSide =
                                int.Parse(
-                                   XMLOperating.GetNodeText(this.FJXpbkiM0N, EncryptedStrings.Get(15570), EncryptedStrings.Get(15610))), 
+                                   XMLOperating.GetNodeText(this.doc, EncryptedStrings.Get(15570), EncryptedStrings.Get(15610))), 
                            LimitFlag =
                                int.Parse(
-                                   XMLOperating.GetNodeText(this.FJXpbkiM0N, EncryptedStrings.Get(15570), EncryptedStrings.Get(15638))), 
+                                   XMLOperating.GetNodeText(this.doc, EncryptedStrings.Get(15570), EncryptedStrings.Get(15638))), 
                            OneLine =
-                               int.Parse(XMLOperating.GetNodeText(this.FJXpbkiM0N, EncryptedStrings.Get(15570), EncryptedStrings.Get(15652)))
+                               int.Parse(XMLOperating.GetNodeText(this.doc, EncryptedStrings.Get(15570), EncryptedStrings.Get(15652)))
                        };
         }
 
@@ -221,17 +221,17 @@ namespace WelviVio.DataModel
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void WriteLaySprinklersLine(LayLineParameter lmPara)
         {
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(15570), EncryptedStrings.Get(7288), lmPara.Count.ToString());
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(15570), EncryptedStrings.Get(7288), lmPara.Count.ToString());
 
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(15570), EncryptedStrings.Get(15596), lmPara.Ratio.ToString());
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(15570), EncryptedStrings.Get(15596), lmPara.Ratio.ToString());
 
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(15570), EncryptedStrings.Get(7522), lmPara.Distance.ToString());
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(15570), EncryptedStrings.Get(7522), lmPara.Distance.ToString());
 
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(15570), EncryptedStrings.Get(15610), lmPara.DistanceSide.ToString());
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(15570), EncryptedStrings.Get(15610), lmPara.DistanceSide.ToString());
 
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(15570), EncryptedStrings.Get(15638), lmPara.LimitFlag.ToString());
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(15570), EncryptedStrings.Get(15638), lmPara.LimitFlag.ToString());
 
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(15570), EncryptedStrings.Get(15652), lmPara.OneLine.ToString());
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(15570), EncryptedStrings.Get(15652), lmPara.OneLine.ToString());
         }
 
         /// <summary>
@@ -247,31 +247,31 @@ namespace WelviVio.DataModel
             return new LayMidParameter
                        {
                            Type =
-                               int.Parse(XMLOperating.GetNodeText(this.FJXpbkiM0N, EncryptedStrings.Get(15670), EncryptedStrings.Get(8254))), 
+                               int.Parse(XMLOperating.GetNodeText(this.doc, EncryptedStrings.Get(15670), EncryptedStrings.Get(8254))), 
                            RowCount =
-                               int.Parse(XMLOperating.GetNodeText(this.FJXpbkiM0N, EncryptedStrings.Get(15670), EncryptedStrings.Get(15530))), 
+                               int.Parse(XMLOperating.GetNodeText(this.doc, EncryptedStrings.Get(15670), EncryptedStrings.Get(15530))), 
                            ColCount =
-                               int.Parse(XMLOperating.GetNodeText(this.FJXpbkiM0N, EncryptedStrings.Get(15670), EncryptedStrings.Get(15550))), 
+                               int.Parse(XMLOperating.GetNodeText(this.doc, EncryptedStrings.Get(15670), EncryptedStrings.Get(15550))), 
                            LeftDistance =
                                int.Parse(
-                                   XMLOperating.GetNodeText(this.FJXpbkiM0N, EncryptedStrings.Get(15670), EncryptedStrings.Get(15472))), 
+                                   XMLOperating.GetNodeText(this.doc, EncryptedStrings.Get(15670), EncryptedStrings.Get(15472))), 
                            RightDistance =
                                int.Parse(
                                    XMLOperating.GetNodeText(
-                                       this.FJXpbkiM0N, 
+                                       this.doc, 
                                        EncryptedStrings.Get(15670), 
                                        EncryptedStrings.Get(15500))), 
                            TopDistance =
-                               int.Parse(XMLOperating.GetNodeText(this.FJXpbkiM0N, EncryptedStrings.Get(15670), EncryptedStrings.Get(15414))), 
+                               int.Parse(XMLOperating.GetNodeText(this.doc, EncryptedStrings.Get(15670), EncryptedStrings.Get(15414))), 
                            BottomDistance =
                                int.Parse(
-                                   XMLOperating.GetNodeText(this.FJXpbkiM0N, EncryptedStrings.Get(15670), EncryptedStrings.Get(15440))), 
+                                   XMLOperating.GetNodeText(this.doc, EncryptedStrings.Get(15670), EncryptedStrings.Get(15440))), 
                            RowDistance =
                                int.Parse(
-                                   XMLOperating.GetNodeText(this.FJXpbkiM0N, EncryptedStrings.Get(15670), EncryptedStrings.Get(15694))), 
+                                   XMLOperating.GetNodeText(this.doc, EncryptedStrings.Get(15670), EncryptedStrings.Get(15694))), 
                            ColDistance =
                                int.Parse(
-                                   XMLOperating.GetNodeText(this.FJXpbkiM0N, EncryptedStrings.Get(15670), EncryptedStrings.Get(15720)))
+                                   XMLOperating.GetNodeText(this.doc, EncryptedStrings.Get(15670), EncryptedStrings.Get(15720)))
                        };
         }
 
@@ -283,23 +283,23 @@ namespace WelviVio.DataModel
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void WriteLaySprinklersMid(LayMidParameter lmPara)
         {
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(15670), EncryptedStrings.Get(8254), lmPara.Type.ToString());
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(15670), EncryptedStrings.Get(8254), lmPara.Type.ToString());
 
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(15670), EncryptedStrings.Get(15530), lmPara.RowCount.ToString());
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(15670), EncryptedStrings.Get(15530), lmPara.RowCount.ToString());
 
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(15670), EncryptedStrings.Get(15550), lmPara.ColCount.ToString());
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(15670), EncryptedStrings.Get(15550), lmPara.ColCount.ToString());
 
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(15670), EncryptedStrings.Get(15472), lmPara.LeftDistance.ToString());
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(15670), EncryptedStrings.Get(15472), lmPara.LeftDistance.ToString());
 
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(15670), EncryptedStrings.Get(15500), lmPara.RightDistance.ToString());
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(15670), EncryptedStrings.Get(15500), lmPara.RightDistance.ToString());
 
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(15670), EncryptedStrings.Get(15414), lmPara.TopDistance.ToString());
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(15670), EncryptedStrings.Get(15414), lmPara.TopDistance.ToString());
 
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(15670), EncryptedStrings.Get(15440), lmPara.BottomDistance.ToString());
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(15670), EncryptedStrings.Get(15440), lmPara.BottomDistance.ToString());
 
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(15670), EncryptedStrings.Get(15694), lmPara.RowDistance.ToString());
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(15670), EncryptedStrings.Get(15694), lmPara.RowDistance.ToString());
 
-            XMLOperating.EditNodeText(this.oKOpYd6NuP, EncryptedStrings.Get(15670), EncryptedStrings.Get(15720), lmPara.ColDistance.ToString());
+            XMLOperating.EditNodeText(this.curfilePath, EncryptedStrings.Get(15670), EncryptedStrings.Get(15720), lmPara.ColDistance.ToString());
         }
     }
 }

@@ -18,35 +18,35 @@ namespace WelviVio.DataModel
         public LayAreaParameter GetLaySprinklersArea()
         {
             LayAreaParameter lmPara = new LayAreaParameter();
-            lmPara.RowCount = int.Parse(XMLOperating.GetNodeText(FJXpbkiM0N, "LaySprinklersArea", "RowCount"));
-            lmPara.ColCount = int.Parse(XMLOperating.GetNodeText(FJXpbkiM0N, "LaySprinklersArea", "ColCount"));
+            lmPara.RowCount = int.Parse(XMLOperating.GetNodeText(doc, "LaySprinklersArea", "RowCount"));
+            lmPara.ColCount = int.Parse(XMLOperating.GetNodeText(doc, "LaySprinklersArea", "ColCount"));
             // double.Parse uses the current culture, as do the ToString calls in the writer. A
             // file written under one decimal separator may not read back under another.
-            lmPara.Ratio = double.Parse(XMLOperating.GetNodeText(FJXpbkiM0N, "LaySprinklersArea", "Ratio"));
-            lmPara.RowDistance = double.Parse(XMLOperating.GetNodeText(FJXpbkiM0N, "LaySprinklersArea", "RowDistance"));
-            lmPara.ColDistance = double.Parse(XMLOperating.GetNodeText(FJXpbkiM0N, "LaySprinklersArea", "ColDistance"));
-            lmPara.RowDistanceSide = double.Parse(XMLOperating.GetNodeText(FJXpbkiM0N, "LaySprinklersArea", "RowDistanceSide"));
-            lmPara.ColDistanceSide = double.Parse(XMLOperating.GetNodeText(FJXpbkiM0N, "LaySprinklersArea", "ColDistanceSide"));
+            lmPara.Ratio = double.Parse(XMLOperating.GetNodeText(doc, "LaySprinklersArea", "Ratio"));
+            lmPara.RowDistance = double.Parse(XMLOperating.GetNodeText(doc, "LaySprinklersArea", "RowDistance"));
+            lmPara.ColDistance = double.Parse(XMLOperating.GetNodeText(doc, "LaySprinklersArea", "ColDistance"));
+            lmPara.RowDistanceSide = double.Parse(XMLOperating.GetNodeText(doc, "LaySprinklersArea", "RowDistanceSide"));
+            lmPara.ColDistanceSide = double.Parse(XMLOperating.GetNodeText(doc, "LaySprinklersArea", "ColDistanceSide"));
             // Danger is kept as raw text and is never parsed, unlike the numeric fields around it.
-            lmPara.Danger = XMLOperating.GetNodeText(FJXpbkiM0N, "LaySprinklersArea", "Danger");//火灾危险等级
-            lmPara.LimitFlag = int.Parse(XMLOperating.GetNodeText(FJXpbkiM0N, "LaySprinklersArea", "LimitFlag"));
+            lmPara.Danger = XMLOperating.GetNodeText(doc, "LaySprinklersArea", "Danger");//火灾危险等级
+            lmPara.LimitFlag = int.Parse(XMLOperating.GetNodeText(doc, "LaySprinklersArea", "LimitFlag"));
             return lmPara;
         }
         /// <summary>
-        /// Writes through oKOpYd6NuP rather than the FJXpbkiM0N used for reading. Changes show up
+        /// Writes through curfilePath rather than the doc used for reading. Changes show up
         /// in the Get methods only if both refer to the same data.
         /// </summary>
         public void WriteLaySprinklersArea(LayAreaParameter lmPara)
         {
-            XMLOperating.EditNodeText(oKOpYd6NuP, "LaySprinklersArea", "RowCount", lmPara.RowCount.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, "LaySprinklersArea", "ColCount", lmPara.ColCount.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, "LaySprinklersArea", "Ratio", lmPara.Ratio.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, "LaySprinklersArea", "RowDistance", lmPara.RowDistance.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, "LaySprinklersArea", "ColDistance", lmPara.ColDistance.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, "LaySprinklersArea", "RowDistanceSide", lmPara.RowDistanceSide.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, "LaySprinklersArea", "ColDistanceSide", lmPara.ColDistanceSide.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, "LaySprinklersArea", "Danger", lmPara.Danger);//火灾危险等级
-            XMLOperating.EditNodeText(oKOpYd6NuP, "LaySprinklersArea", "LimitFlag", lmPara.LimitFlag.ToString());
+            XMLOperating.EditNodeText(curfilePath, "LaySprinklersArea", "RowCount", lmPara.RowCount.ToString());
+            XMLOperating.EditNodeText(curfilePath, "LaySprinklersArea", "ColCount", lmPara.ColCount.ToString());
+            XMLOperating.EditNodeText(curfilePath, "LaySprinklersArea", "Ratio", lmPara.Ratio.ToString());
+            XMLOperating.EditNodeText(curfilePath, "LaySprinklersArea", "RowDistance", lmPara.RowDistance.ToString());
+            XMLOperating.EditNodeText(curfilePath, "LaySprinklersArea", "ColDistance", lmPara.ColDistance.ToString());
+            XMLOperating.EditNodeText(curfilePath, "LaySprinklersArea", "RowDistanceSide", lmPara.RowDistanceSide.ToString());
+            XMLOperating.EditNodeText(curfilePath, "LaySprinklersArea", "ColDistanceSide", lmPara.ColDistanceSide.ToString());
+            XMLOperating.EditNodeText(curfilePath, "LaySprinklersArea", "Danger", lmPara.Danger);//火灾危险等级
+            XMLOperating.EditNodeText(curfilePath, "LaySprinklersArea", "LimitFlag", lmPara.LimitFlag.ToString());
         }
         /// <summary>
         /// Same layout and keys as the area pattern, but under the LaySprinklersLingXing section.
@@ -55,28 +55,28 @@ namespace WelviVio.DataModel
         public LayAreaParameter GetLaySprinklersLingXing()
         {
             LayAreaParameter lmPara = new LayAreaParameter();
-            lmPara.RowCount = int.Parse(XMLOperating.GetNodeText(FJXpbkiM0N, "LaySprinklersLingXing", "RowCount"));
-            lmPara.ColCount = int.Parse(XMLOperating.GetNodeText(FJXpbkiM0N, "LaySprinklersLingXing", "ColCount"));
-            lmPara.Ratio = double.Parse(XMLOperating.GetNodeText(FJXpbkiM0N, "LaySprinklersLingXing", "Ratio"));
-            lmPara.RowDistance = double.Parse(XMLOperating.GetNodeText(FJXpbkiM0N, "LaySprinklersLingXing", "RowDistance"));
-            lmPara.ColDistance = double.Parse(XMLOperating.GetNodeText(FJXpbkiM0N, "LaySprinklersLingXing", "ColDistance"));
-            lmPara.RowDistanceSide = double.Parse(XMLOperating.GetNodeText(FJXpbkiM0N, "LaySprinklersLingXing", "RowDistanceSide"));
-            lmPara.ColDistanceSide = double.Parse(XMLOperating.GetNodeText(FJXpbkiM0N, "LaySprinklersLingXing", "ColDistanceSide"));
-            lmPara.Danger = XMLOperating.GetNodeText(FJXpbkiM0N, "LaySprinklersLingXing", "Danger");//火灾危险等级
-            lmPara.LimitFlag = int.Parse(XMLOperating.GetNodeText(FJXpbkiM0N, "LaySprinklersLingXing", "LimitFlag"));
+            lmPara.RowCount = int.Parse(XMLOperating.GetNodeText(doc, "LaySprinklersLingXing", "RowCount"));
+            lmPara.ColCount = int.Parse(XMLOperating.GetNodeText(doc, "LaySprinklersLingXing", "ColCount"));
+            lmPara.Ratio = double.Parse(XMLOperating.GetNodeText(doc, "LaySprinklersLingXing", "Ratio"));
+            lmPara.RowDistance = double.Parse(XMLOperating.GetNodeText(doc, "LaySprinklersLingXing", "RowDistance"));
+            lmPara.ColDistance = double.Parse(XMLOperating.GetNodeText(doc, "LaySprinklersLingXing", "ColDistance"));
+            lmPara.RowDistanceSide = double.Parse(XMLOperating.GetNodeText(doc, "LaySprinklersLingXing", "RowDistanceSide"));
+            lmPara.ColDistanceSide = double.Parse(XMLOperating.GetNodeText(doc, "LaySprinklersLingXing", "ColDistanceSide"));
+            lmPara.Danger = XMLOperating.GetNodeText(doc, "LaySprinklersLingXing", "Danger");//火灾危险等级
+            lmPara.LimitFlag = int.Parse(XMLOperating.GetNodeText(doc, "LaySprinklersLingXing", "LimitFlag"));
             return lmPara;
         }
         public void WriteLaySprinklersLingXing(LayAreaParameter lmPara)
         {
-            XMLOperating.EditNodeText(oKOpYd6NuP, "LaySprinklersLingXing", "RowCount", lmPara.RowCount.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, "LaySprinklersLingXing", "ColCount", lmPara.ColCount.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, "LaySprinklersLingXing", "Ratio", lmPara.Ratio.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, "LaySprinklersLingXing", "RowDistance", lmPara.RowDistance.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, "LaySprinklersLingXing", "ColDistance", lmPara.ColDistance.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, "LaySprinklersLingXing", "RowDistanceSide", lmPara.RowDistanceSide.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, "LaySprinklersLingXing", "ColDistanceSide", lmPara.ColDistanceSide.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, "LaySprinklersLingXing", "Danger", lmPara.Danger);//火灾危险等级
-            XMLOperating.EditNodeText(oKOpYd6NuP, "LaySprinklersLingXing", "LimitFlag", lmPara.LimitFlag.ToString());
+            XMLOperating.EditNodeText(curfilePath, "LaySprinklersLingXing", "RowCount", lmPara.RowCount.ToString());
+            XMLOperating.EditNodeText(curfilePath, "LaySprinklersLingXing", "ColCount", lmPara.ColCount.ToString());
+            XMLOperating.EditNodeText(curfilePath, "LaySprinklersLingXing", "Ratio", lmPara.Ratio.ToString());
+            XMLOperating.EditNodeText(curfilePath, "LaySprinklersLingXing", "RowDistance", lmPara.RowDistance.ToString());
+            XMLOperating.EditNodeText(curfilePath, "LaySprinklersLingXing", "ColDistance", lmPara.ColDistance.ToString());
+            XMLOperating.EditNodeText(curfilePath, "LaySprinklersLingXing", "RowDistanceSide", lmPara.RowDistanceSide.ToString());
+            XMLOperating.EditNodeText(curfilePath, "LaySprinklersLingXing", "ColDistanceSide", lmPara.ColDistanceSide.ToString());
+            XMLOperating.EditNodeText(curfilePath, "LaySprinklersLingXing", "Danger", lmPara.Danger);//火灾危险等级
+            XMLOperating.EditNodeText(curfilePath, "LaySprinklersLingXing", "LimitFlag", lmPara.LimitFlag.ToString());
         }
 
         /// <summary>
@@ -85,23 +85,23 @@ namespace WelviVio.DataModel
         public ConnectionTypeParam GetConnectionType()
         {
             ConnectionTypeParam ConnPara = new ConnectionTypeParam();
-            ConnPara.Type = int.Parse(XMLOperating.GetNodeText(FJXpbkiM0N, "ConnectionType", "Type"));
-            ConnPara.Distance = double.Parse(XMLOperating.GetNodeText(FJXpbkiM0N, "ConnectionType", "Distance"));
+            ConnPara.Type = int.Parse(XMLOperating.GetNodeText(doc, "ConnectionType", "Type"));
+            ConnPara.Distance = double.Parse(XMLOperating.GetNodeText(doc, "ConnectionType", "Distance"));
             return ConnPara;
         }
         public void WriteConnectionType(ConnectionTypeParam ConnPara)
         {
-            XMLOperating.EditNodeText(oKOpYd6NuP, "ConnectionType", "Type", ConnPara.Type.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, "ConnectionType", "Distance", ConnPara.Distance.ToString());
+            XMLOperating.EditNodeText(curfilePath, "ConnectionType", "Type", ConnPara.Type.ToString());
+            XMLOperating.EditNodeText(curfilePath, "ConnectionType", "Distance", ConnPara.Distance.ToString());
         }
 
         public string GetTerminalConnectionType()
         {
-            return XMLOperating.GetNodeText(FJXpbkiM0N, "TerminalConnectionType", "Type");
+            return XMLOperating.GetNodeText(doc, "TerminalConnectionType", "Type");
         }
         public void WriteTerminalConnectionType(string text)
         {
-            XMLOperating.EditNodeText(oKOpYd6NuP, "TerminalConnectionType", "Type", text);
+            XMLOperating.EditNodeText(curfilePath, "TerminalConnectionType", "Type", text);
         }
 
         /// <summary>
@@ -110,20 +110,20 @@ namespace WelviVio.DataModel
         /// </summary>
         public string GetTerminalAlignType()
         {
-            return XMLOperating.GetNodeText(FJXpbkiM0N, "TerminalConnectionType", "Align");
+            return XMLOperating.GetNodeText(doc, "TerminalConnectionType", "Align");
         }
         public void WriteTerminalAlignType(string text)
         {
-            XMLOperating.EditNodeText(oKOpYd6NuP, "TerminalConnectionType", "Align", text);
+            XMLOperating.EditNodeText(curfilePath, "TerminalConnectionType", "Align", text);
         }
 
         public string GetFloorPipeConnType()
         {
-            return XMLOperating.GetNodeText(FJXpbkiM0N, "FloorPipeConnType", "Type");
+            return XMLOperating.GetNodeText(doc, "FloorPipeConnType", "Type");
         }
         public void WriteFloorPipeConnType(string text)
         {
-            XMLOperating.EditNodeText(oKOpYd6NuP, "FloorPipeConnType", "Type", text);
+            XMLOperating.EditNodeText(curfilePath, "FloorPipeConnType", "Type", text);
         }
 
         /// <summary>
@@ -137,12 +137,12 @@ namespace WelviVio.DataModel
             // A bad or missing entry sends control to the fallback values below.
             try
             {
-                dict.Add(50, Convert.ToDouble(XMLOperating.GetNodeText(FJXpbkiM0N, "DrawVerticalPipeLength", "小于50mm_0")));
-                dict.Add(100, Convert.ToDouble(XMLOperating.GetNodeText(FJXpbkiM0N, "DrawVerticalPipeLength", "小于100mm_0")));
-                dict.Add(199, Convert.ToDouble(XMLOperating.GetNodeText(FJXpbkiM0N, "DrawVerticalPipeLength", "小于199mm_0")));
-                dict.Add(200, Convert.ToDouble(XMLOperating.GetNodeText(FJXpbkiM0N, "DrawVerticalPipeLength", "小于200mm_0")));
-                dict.Add(300, Convert.ToDouble(XMLOperating.GetNodeText(FJXpbkiM0N, "DrawVerticalPipeLength", "小于300mm_0")));
-                dict.Add(1000000, Convert.ToDouble(XMLOperating.GetNodeText(FJXpbkiM0N, "DrawVerticalPipeLength", "大于300mm_0")));
+                dict.Add(50, Convert.ToDouble(XMLOperating.GetNodeText(doc, "DrawVerticalPipeLength", "小于50mm_0")));
+                dict.Add(100, Convert.ToDouble(XMLOperating.GetNodeText(doc, "DrawVerticalPipeLength", "小于100mm_0")));
+                dict.Add(199, Convert.ToDouble(XMLOperating.GetNodeText(doc, "DrawVerticalPipeLength", "小于199mm_0")));
+                dict.Add(200, Convert.ToDouble(XMLOperating.GetNodeText(doc, "DrawVerticalPipeLength", "小于200mm_0")));
+                dict.Add(300, Convert.ToDouble(XMLOperating.GetNodeText(doc, "DrawVerticalPipeLength", "小于300mm_0")));
+                dict.Add(1000000, Convert.ToDouble(XMLOperating.GetNodeText(doc, "DrawVerticalPipeLength", "大于300mm_0")));
             }
             catch (Exception e)
             {
@@ -171,22 +171,22 @@ namespace WelviVio.DataModel
                 switch (pair.Key) 
                 {
                     case 50:
-                        XMLOperating.EditNodeText(oKOpYd6NuP, "DrawVerticalPipeLength", "小于50mm_0", pair.Value.ToString());
+                        XMLOperating.EditNodeText(curfilePath, "DrawVerticalPipeLength", "小于50mm_0", pair.Value.ToString());
                         break;
                     case 100:
-                        XMLOperating.EditNodeText(oKOpYd6NuP, "DrawVerticalPipeLength", "小于100mm_0", pair.Value.ToString());
+                        XMLOperating.EditNodeText(curfilePath, "DrawVerticalPipeLength", "小于100mm_0", pair.Value.ToString());
                         break;
                     case 199:
-                        XMLOperating.EditNodeText(oKOpYd6NuP, "DrawVerticalPipeLength", "小于199mm_0", pair.Value.ToString());
+                        XMLOperating.EditNodeText(curfilePath, "DrawVerticalPipeLength", "小于199mm_0", pair.Value.ToString());
                         break;
                     case 200:
-                        XMLOperating.EditNodeText(oKOpYd6NuP, "DrawVerticalPipeLength", "小于200mm_0", pair.Value.ToString());
+                        XMLOperating.EditNodeText(curfilePath, "DrawVerticalPipeLength", "小于200mm_0", pair.Value.ToString());
                         break;
                     case 300:
-                        XMLOperating.EditNodeText(oKOpYd6NuP, "DrawVerticalPipeLength", "小于300mm_0", pair.Value.ToString());
+                        XMLOperating.EditNodeText(curfilePath, "DrawVerticalPipeLength", "小于300mm_0", pair.Value.ToString());
                         break;
                     default:
-                        XMLOperating.EditNodeText(oKOpYd6NuP, "DrawVerticalPipeLength", "大于300mm_0", pair.Value.ToString());
+                        XMLOperating.EditNodeText(curfilePath, "DrawVerticalPipeLength", "大于300mm_0", pair.Value.ToString());
                         break;
                 }
             }
@@ -200,24 +200,24 @@ namespace WelviVio.DataModel
             {
                 // Positions are fixed: 0 to 5 map to DN25, DN32, DN40, DN50, DN65 and DN80. The
                 // reader below uses the same order.
-                XMLOperating.EditNodeText(oKOpYd6NuP, "DuctAlignmentPipingFitting", "DN25", texts[0]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "DuctAlignmentPipingFitting", "DN32", texts[1]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "DuctAlignmentPipingFitting", "DN40", texts[2]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "DuctAlignmentPipingFitting", "DN50", texts[3]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "DuctAlignmentPipingFitting", "DN65", texts[4]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "DuctAlignmentPipingFitting", "DN80", texts[5]);
+                XMLOperating.EditNodeText(curfilePath, "DuctAlignmentPipingFitting", "DN25", texts[0]);
+                XMLOperating.EditNodeText(curfilePath, "DuctAlignmentPipingFitting", "DN32", texts[1]);
+                XMLOperating.EditNodeText(curfilePath, "DuctAlignmentPipingFitting", "DN40", texts[2]);
+                XMLOperating.EditNodeText(curfilePath, "DuctAlignmentPipingFitting", "DN50", texts[3]);
+                XMLOperating.EditNodeText(curfilePath, "DuctAlignmentPipingFitting", "DN65", texts[4]);
+                XMLOperating.EditNodeText(curfilePath, "DuctAlignmentPipingFitting", "DN80", texts[5]);
             }
         }
         public string[] GetDuctAlignmentPipingFittingText()
         {
             // Always returns six slots, in the same DN order the writer uses.
             string[] texts = { "", "", "", "", "", "" };
-            texts[0] = XMLOperating.GetNodeText(FJXpbkiM0N, "DuctAlignmentPipingFitting", "DN25");
-            texts[1] = XMLOperating.GetNodeText(FJXpbkiM0N, "DuctAlignmentPipingFitting", "DN32");
-            texts[2] = XMLOperating.GetNodeText(FJXpbkiM0N, "DuctAlignmentPipingFitting", "DN40");
-            texts[3] = XMLOperating.GetNodeText(FJXpbkiM0N, "DuctAlignmentPipingFitting", "DN50");
-            texts[4] = XMLOperating.GetNodeText(FJXpbkiM0N, "DuctAlignmentPipingFitting", "DN65");
-            texts[5] = XMLOperating.GetNodeText(FJXpbkiM0N, "DuctAlignmentPipingFitting", "DN80");
+            texts[0] = XMLOperating.GetNodeText(doc, "DuctAlignmentPipingFitting", "DN25");
+            texts[1] = XMLOperating.GetNodeText(doc, "DuctAlignmentPipingFitting", "DN32");
+            texts[2] = XMLOperating.GetNodeText(doc, "DuctAlignmentPipingFitting", "DN40");
+            texts[3] = XMLOperating.GetNodeText(doc, "DuctAlignmentPipingFitting", "DN50");
+            texts[4] = XMLOperating.GetNodeText(doc, "DuctAlignmentPipingFitting", "DN65");
+            texts[5] = XMLOperating.GetNodeText(doc, "DuctAlignmentPipingFitting", "DN80");
             return texts;
         }
 
@@ -228,9 +228,9 @@ namespace WelviVio.DataModel
         /// </summary>
         public List<string[]> ReadPipingFittingSetInfo(string nodeName)
         {
-            // The section is searched only under the first child of FJXpbkiM0N, taken as the root.
-            XmlNode templateNode = FJXpbkiM0N.ChildNodes[0];
-            XmlNodeList list = FJXpbkiM0N.SelectSingleNode(templateNode.Name).ChildNodes;
+            // The section is searched only under the first child of doc, taken as the root.
+            XmlNode templateNode = doc.ChildNodes[0];
+            XmlNodeList list = doc.SelectSingleNode(templateNode.Name).ChildNodes;
             XmlNodeList selectedChild = null;
             List<string[]> info = new List<string[]>();
             bool isNodeNameExit = false;

@@ -16,22 +16,22 @@ namespace WelviVio.DataModel
             string defaultValue = "2000";
             try
             {
-                waterTankFoundationParam.SericesType = XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "SericesType");
-                waterTankFoundationParam.Length = Convert.ToDouble(XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "Length"));
-                waterTankFoundationParam.Width = Convert.ToDouble(XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "Width"));
-                waterTankFoundationParam.Height = Convert.ToDouble(XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "Height"));
+                waterTankFoundationParam.SericesType = XMLOperating.GetNodeText(doc, "WaterTankSetting", "SericesType");
+                waterTankFoundationParam.Length = Convert.ToDouble(XMLOperating.GetNodeText(doc, "WaterTankSetting", "Length"));
+                waterTankFoundationParam.Width = Convert.ToDouble(XMLOperating.GetNodeText(doc, "WaterTankSetting", "Width"));
+                waterTankFoundationParam.Height = Convert.ToDouble(XMLOperating.GetNodeText(doc, "WaterTankSetting", "Height"));
                 // Convert.ToBoolean accepts "True" and "False" in any case, which matches what
                 // bool.ToString writes back.
-                waterTankFoundationParam.FoundationChecked = Convert.ToBoolean(XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "FoundationChecked"));
-                waterTankFoundationParam.SteelChassisChecked = Convert.ToBoolean(XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "SteelChassisChecked"));
-                waterTankFoundationParam.Direction = XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "Direction");
-                waterTankFoundationParam.Span = Convert.ToDouble(XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "Span"));
-                waterTankFoundationParam.FoundHeight = Convert.ToDouble(XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "FoundHeight"));
-                waterTankFoundationParam.FoundWidth = Convert.ToDouble(XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "FoundWidth"));
-                waterTankFoundationParam.FoundLength = Convert.ToDouble(XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "FoundLength"));
-                waterTankFoundationParam.SteelChassisHeight = Convert.ToDouble(XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "SteelChassisHeight"));
-                waterTankFoundationParam.Offset = Convert.ToDouble(XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "Offset"));
-                waterTankFoundationParam.Name = XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "Name");
+                waterTankFoundationParam.FoundationChecked = Convert.ToBoolean(XMLOperating.GetNodeText(doc, "WaterTankSetting", "FoundationChecked"));
+                waterTankFoundationParam.SteelChassisChecked = Convert.ToBoolean(XMLOperating.GetNodeText(doc, "WaterTankSetting", "SteelChassisChecked"));
+                waterTankFoundationParam.Direction = XMLOperating.GetNodeText(doc, "WaterTankSetting", "Direction");
+                waterTankFoundationParam.Span = Convert.ToDouble(XMLOperating.GetNodeText(doc, "WaterTankSetting", "Span"));
+                waterTankFoundationParam.FoundHeight = Convert.ToDouble(XMLOperating.GetNodeText(doc, "WaterTankSetting", "FoundHeight"));
+                waterTankFoundationParam.FoundWidth = Convert.ToDouble(XMLOperating.GetNodeText(doc, "WaterTankSetting", "FoundWidth"));
+                waterTankFoundationParam.FoundLength = Convert.ToDouble(XMLOperating.GetNodeText(doc, "WaterTankSetting", "FoundLength"));
+                waterTankFoundationParam.SteelChassisHeight = Convert.ToDouble(XMLOperating.GetNodeText(doc, "WaterTankSetting", "SteelChassisHeight"));
+                waterTankFoundationParam.Offset = Convert.ToDouble(XMLOperating.GetNodeText(doc, "WaterTankSetting", "Offset"));
+                waterTankFoundationParam.Name = XMLOperating.GetNodeText(doc, "WaterTankSetting", "Name");
                 // The three listed models share the RT912DN15 dimension keys; every other model,
                 // including an empty or unknown one, reads the RT913EN20 keys.
                 if (waterTankFoundationParam.SericesType == "RT912D-D-N15" || waterTankFoundationParam.SericesType == "RT913D-D-N15" || waterTankFoundationParam.SericesType == "RT913E-D-N15")
@@ -39,15 +39,15 @@ namespace WelviVio.DataModel
                     // An empty node text falls back to the string "2000", so the tank dimensions
                     // stay text here, unlike the foundation values above, which are parsed to
                     // double.
-                    waterTankFoundationParam.WaterTankLength = XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "RT912DN15Length") != "" ? XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "RT912DN15Length") : defaultValue;
-                    waterTankFoundationParam.WaterTankWidth = XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "RT912DN15Width") != "" ? XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "RT912DN15Width") : defaultValue;
-                    waterTankFoundationParam.WaterTankHeight = XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "RT912DN15Height") != "" ? XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "RT912DN15Height") : defaultValue;
+                    waterTankFoundationParam.WaterTankLength = XMLOperating.GetNodeText(doc, "WaterTankSetting", "RT912DN15Length") != "" ? XMLOperating.GetNodeText(doc, "WaterTankSetting", "RT912DN15Length") : defaultValue;
+                    waterTankFoundationParam.WaterTankWidth = XMLOperating.GetNodeText(doc, "WaterTankSetting", "RT912DN15Width") != "" ? XMLOperating.GetNodeText(doc, "WaterTankSetting", "RT912DN15Width") : defaultValue;
+                    waterTankFoundationParam.WaterTankHeight = XMLOperating.GetNodeText(doc, "WaterTankSetting", "RT912DN15Height") != "" ? XMLOperating.GetNodeText(doc, "WaterTankSetting", "RT912DN15Height") : defaultValue;
                 }
                 else
                 {
-                    waterTankFoundationParam.WaterTankLength = XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "RT913EN20Length") != "" ? XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "RT913EN20Length") : defaultValue;
-                    waterTankFoundationParam.WaterTankWidth = XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "RT913EN20Width") != "" ? XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "RT913EN20Width") : defaultValue;
-                    waterTankFoundationParam.WaterTankHeight = XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "RT913EN20Height") != "" ? XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "RT913EN20Height") : defaultValue;
+                    waterTankFoundationParam.WaterTankLength = XMLOperating.GetNodeText(doc, "WaterTankSetting", "RT913EN20Length") != "" ? XMLOperating.GetNodeText(doc, "WaterTankSetting", "RT913EN20Length") : defaultValue;
+                    waterTankFoundationParam.WaterTankWidth = XMLOperating.GetNodeText(doc, "WaterTankSetting", "RT913EN20Width") != "" ? XMLOperating.GetNodeText(doc, "WaterTankSetting", "RT913EN20Width") : defaultValue;
+                    waterTankFoundationParam.WaterTankHeight = XMLOperating.GetNodeText(doc, "WaterTankSetting", "RT913EN20Height") != "" ? XMLOperating.GetNodeText(doc, "WaterTankSetting", "RT913EN20Height") : defaultValue;
                 }
             }
             catch (Exception ex)
@@ -90,15 +90,15 @@ namespace WelviVio.DataModel
                 // read just the dimensions from this result.
                 if (sericesType == "RT912D-D-N15" || sericesType == "RT913D-D-N15" || sericesType == "RT913E-D-N15")
                 {
-                    waterTankFoundationParam.WaterTankLength = XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "RT912DN15Length") != "" ? XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "RT912DN15Length") : defaultValue;
-                    waterTankFoundationParam.WaterTankWidth = XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "RT912DN15Width") != "" ? XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "RT912DN15Width") : defaultValue;
-                    waterTankFoundationParam.WaterTankHeight = XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "RT912DN15Height") != "" ? XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "RT912DN15Height") : defaultValue;
+                    waterTankFoundationParam.WaterTankLength = XMLOperating.GetNodeText(doc, "WaterTankSetting", "RT912DN15Length") != "" ? XMLOperating.GetNodeText(doc, "WaterTankSetting", "RT912DN15Length") : defaultValue;
+                    waterTankFoundationParam.WaterTankWidth = XMLOperating.GetNodeText(doc, "WaterTankSetting", "RT912DN15Width") != "" ? XMLOperating.GetNodeText(doc, "WaterTankSetting", "RT912DN15Width") : defaultValue;
+                    waterTankFoundationParam.WaterTankHeight = XMLOperating.GetNodeText(doc, "WaterTankSetting", "RT912DN15Height") != "" ? XMLOperating.GetNodeText(doc, "WaterTankSetting", "RT912DN15Height") : defaultValue;
                 }
                 else
                 {
-                    waterTankFoundationParam.WaterTankLength = XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "RT913EN20Length") != "" ? XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "RT913EN20Length") : defaultValue;
-                    waterTankFoundationParam.WaterTankWidth = XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "RT913EN20Width") != "" ? XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "RT913EN20Width") : defaultValue;
-                    waterTankFoundationParam.WaterTankHeight = XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "RT913EN20Height") != "" ? XMLOperating.GetNodeText(FJXpbkiM0N, "WaterTankSetting", "RT913EN20Height") : defaultValue;
+                    waterTankFoundationParam.WaterTankLength = XMLOperating.GetNodeText(doc, "WaterTankSetting", "RT913EN20Length") != "" ? XMLOperating.GetNodeText(doc, "WaterTankSetting", "RT913EN20Length") : defaultValue;
+                    waterTankFoundationParam.WaterTankWidth = XMLOperating.GetNodeText(doc, "WaterTankSetting", "RT913EN20Width") != "" ? XMLOperating.GetNodeText(doc, "WaterTankSetting", "RT913EN20Width") : defaultValue;
+                    waterTankFoundationParam.WaterTankHeight = XMLOperating.GetNodeText(doc, "WaterTankSetting", "RT913EN20Height") != "" ? XMLOperating.GetNodeText(doc, "WaterTankSetting", "RT913EN20Height") : defaultValue;
                 }
             }
             catch (Exception ex)
@@ -135,13 +135,13 @@ namespace WelviVio.DataModel
             ConnectMultiOnlineParam connectMultiOnlineParam = new ConnectMultiOnlineParam();
             try
             {
-                connectMultiOnlineParam.Manifold = Convert.ToBoolean(XMLOperating.GetNodeText(FJXpbkiM0N, "CNHY_CNHYHVACConnectMultiOnlineConfigurationXML", "Manifold"));
-                connectMultiOnlineParam.ChangeDouble = Convert.ToBoolean(XMLOperating.GetNodeText(FJXpbkiM0N, "CNHY_CNHYHVACConnectMultiOnlineConfigurationXML", "ChangeDouble"));
+                connectMultiOnlineParam.Manifold = Convert.ToBoolean(XMLOperating.GetNodeText(doc, "CNHY_CNHYHVACConnectMultiOnlineConfigurationXML", "Manifold"));
+                connectMultiOnlineParam.ChangeDouble = Convert.ToBoolean(XMLOperating.GetNodeText(doc, "CNHY_CNHYHVACConnectMultiOnlineConfigurationXML", "ChangeDouble"));
                 // The value is parsed with the current culture. It is written back with
                 // double.ToString in the same culture, so a file is read correctly only under the
                 // culture it was written in.
-                connectMultiOnlineParam.Distance = Convert.ToDouble(XMLOperating.GetNodeText(FJXpbkiM0N, "CNHY_CNHYHVACConnectMultiOnlineConfigurationXML", "Distance"));
-                connectMultiOnlineParam.DistanceEnable = Convert.ToBoolean(XMLOperating.GetNodeText(FJXpbkiM0N, "CNHY_CNHYHVACConnectMultiOnlineConfigurationXML", "DistanceEnable"));
+                connectMultiOnlineParam.Distance = Convert.ToDouble(XMLOperating.GetNodeText(doc, "CNHY_CNHYHVACConnectMultiOnlineConfigurationXML", "Distance"));
+                connectMultiOnlineParam.DistanceEnable = Convert.ToBoolean(XMLOperating.GetNodeText(doc, "CNHY_CNHYHVACConnectMultiOnlineConfigurationXML", "DistanceEnable"));
             }
             catch (Exception ex)
             {
@@ -163,10 +163,10 @@ namespace WelviVio.DataModel
         {
             // Writes go through a different field than the reads in this class use. A value
             // written here is only seen by the readers if both refer to the same file.
-            XMLOperating.EditNodeText(oKOpYd6NuP, "CNHY_CNHYHVACConnectMultiOnlineConfigurationXML", "Manifold", connectMultiOnlineParam.Manifold.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, "CNHY_CNHYHVACConnectMultiOnlineConfigurationXML", "ChangeDouble", connectMultiOnlineParam.ChangeDouble.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, "CNHY_CNHYHVACConnectMultiOnlineConfigurationXML", "Distance", connectMultiOnlineParam.Distance.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, "CNHY_CNHYHVACConnectMultiOnlineConfigurationXML", "DistanceEnable", connectMultiOnlineParam.DistanceEnable.ToString());
+            XMLOperating.EditNodeText(curfilePath, "CNHY_CNHYHVACConnectMultiOnlineConfigurationXML", "Manifold", connectMultiOnlineParam.Manifold.ToString());
+            XMLOperating.EditNodeText(curfilePath, "CNHY_CNHYHVACConnectMultiOnlineConfigurationXML", "ChangeDouble", connectMultiOnlineParam.ChangeDouble.ToString());
+            XMLOperating.EditNodeText(curfilePath, "CNHY_CNHYHVACConnectMultiOnlineConfigurationXML", "Distance", connectMultiOnlineParam.Distance.ToString());
+            XMLOperating.EditNodeText(curfilePath, "CNHY_CNHYHVACConnectMultiOnlineConfigurationXML", "DistanceEnable", connectMultiOnlineParam.DistanceEnable.ToString());
         }
 
         /// <summary>
@@ -174,11 +174,11 @@ namespace WelviVio.DataModel
         /// </summary>
         public void WriteVRVDimPipeData(VRVDimPipeData dimData)
         {
-            XMLOperating.EditNodeText(oKOpYd6NuP, "CNHY_CNHYHVACVRVDimPipeConfigurationXML", "IsWriteDiaToPipe", dimData.IsWriteDiaToPipe.ToString());
+            XMLOperating.EditNodeText(curfilePath, "CNHY_CNHYHVACVRVDimPipeConfigurationXML", "IsWriteDiaToPipe", dimData.IsWriteDiaToPipe.ToString());
             // The diameters are stored as raw strings and are not validated here.
-            XMLOperating.EditNodeText(oKOpYd6NuP, "CNHY_CNHYHVACVRVDimPipeConfigurationXML", "GasPipeDia", dimData.GasPipeDia);
-            XMLOperating.EditNodeText(oKOpYd6NuP, "CNHY_CNHYHVACVRVDimPipeConfigurationXML", "LiquidPipeDia", dimData.LiquidPipeDia);
-            XMLOperating.EditNodeText(oKOpYd6NuP, "CNHY_CNHYHVACVRVDimPipeConfigurationXML", "DimPosition", dimData.DimPosition.ToString());
+            XMLOperating.EditNodeText(curfilePath, "CNHY_CNHYHVACVRVDimPipeConfigurationXML", "GasPipeDia", dimData.GasPipeDia);
+            XMLOperating.EditNodeText(curfilePath, "CNHY_CNHYHVACVRVDimPipeConfigurationXML", "LiquidPipeDia", dimData.LiquidPipeDia);
+            XMLOperating.EditNodeText(curfilePath, "CNHY_CNHYHVACVRVDimPipeConfigurationXML", "DimPosition", dimData.DimPosition.ToString());
         }
 
         /// <summary>
@@ -190,19 +190,19 @@ namespace WelviVio.DataModel
             vrvDimPipeData.IsWriteDiaToPipe = false;
             // An absent or empty node leaves the false default. Text that is present but not a
             // boolean still throws, because this method has no catch block.
-            string isWriteDiaToPipe = XMLOperating.GetNodeText(FJXpbkiM0N, "CNHY_CNHYHVACVRVDimPipeConfigurationXML", "IsWriteDiaToPipe");
+            string isWriteDiaToPipe = XMLOperating.GetNodeText(doc, "CNHY_CNHYHVACVRVDimPipeConfigurationXML", "IsWriteDiaToPipe");
             if (isWriteDiaToPipe != null && !isWriteDiaToPipe.IsEmpty())
             {
                 vrvDimPipeData.IsWriteDiaToPipe = Convert.ToBoolean(isWriteDiaToPipe);
             }
-            string gasPipeDia = XMLOperating.GetNodeText(FJXpbkiM0N, "CNHY_CNHYHVACVRVDimPipeConfigurationXML", "GasPipeDia");
+            string gasPipeDia = XMLOperating.GetNodeText(doc, "CNHY_CNHYHVACVRVDimPipeConfigurationXML", "GasPipeDia");
             // When the node is empty, GasPipeDia keeps whatever value a new VRVDimPipeData starts
             // with.
             if (!gasPipeDia.IsEmpty())
             {
                 vrvDimPipeData.GasPipeDia = gasPipeDia;
             }
-            string liquidPipeDia = XMLOperating.GetNodeText(FJXpbkiM0N, "CNHY_CNHYHVACVRVDimPipeConfigurationXML", "LiquidPipeDia");
+            string liquidPipeDia = XMLOperating.GetNodeText(doc, "CNHY_CNHYHVACVRVDimPipeConfigurationXML", "LiquidPipeDia");
             if (!liquidPipeDia.IsEmpty())
             {
                 vrvDimPipeData.LiquidPipeDia = liquidPipeDia;
@@ -210,7 +210,7 @@ namespace WelviVio.DataModel
             // Position 0 is used when the node is missing or empty. Convert.ToInt16 throws on text
             // outside the Int16 range or on non-numeric text.
             vrvDimPipeData.DimPosition = 0;
-            string dimPosition = XMLOperating.GetNodeText(FJXpbkiM0N, "CNHY_CNHYHVACVRVDimPipeConfigurationXML", "DimPosition");
+            string dimPosition = XMLOperating.GetNodeText(doc, "CNHY_CNHYHVACVRVDimPipeConfigurationXML", "DimPosition");
             if (dimPosition != null && !dimPosition.IsEmpty())
             {
                 vrvDimPipeData.DimPosition = Convert.ToInt16(dimPosition);
@@ -225,14 +225,14 @@ namespace WelviVio.DataModel
         {
             // Booleans are written with ToString, which produces "True" or "False". Prefix, Number
             // and DimPosition are written as strings unchanged.
-            XMLOperating.EditNodeText(oKOpYd6NuP, "CNHY_VRVDimEquipConfigurationXML", "IsCustomName", dimData.IsCustomName.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, "CNHY_VRVDimEquipConfigurationXML", "IsModel", dimData.IsModel.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, "CNHY_VRVDimEquipConfigurationXML", "IsPrefix", dimData.IsPrefix.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, "CNHY_VRVDimEquipConfigurationXML", "Prefix", dimData.Prefix);
-            XMLOperating.EditNodeText(oKOpYd6NuP, "CNHY_VRVDimEquipConfigurationXML", "IsCold", dimData.IsCold.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, "CNHY_VRVDimEquipConfigurationXML", "IsNumber", dimData.IsNumber.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, "CNHY_VRVDimEquipConfigurationXML", "Number", dimData.Number);
-            XMLOperating.EditNodeText(oKOpYd6NuP, "CNHY_VRVDimEquipConfigurationXML", "DimPosition", dimData.DimPosition);
+            XMLOperating.EditNodeText(curfilePath, "CNHY_VRVDimEquipConfigurationXML", "IsCustomName", dimData.IsCustomName.ToString());
+            XMLOperating.EditNodeText(curfilePath, "CNHY_VRVDimEquipConfigurationXML", "IsModel", dimData.IsModel.ToString());
+            XMLOperating.EditNodeText(curfilePath, "CNHY_VRVDimEquipConfigurationXML", "IsPrefix", dimData.IsPrefix.ToString());
+            XMLOperating.EditNodeText(curfilePath, "CNHY_VRVDimEquipConfigurationXML", "Prefix", dimData.Prefix);
+            XMLOperating.EditNodeText(curfilePath, "CNHY_VRVDimEquipConfigurationXML", "IsCold", dimData.IsCold.ToString());
+            XMLOperating.EditNodeText(curfilePath, "CNHY_VRVDimEquipConfigurationXML", "IsNumber", dimData.IsNumber.ToString());
+            XMLOperating.EditNodeText(curfilePath, "CNHY_VRVDimEquipConfigurationXML", "Number", dimData.Number);
+            XMLOperating.EditNodeText(curfilePath, "CNHY_VRVDimEquipConfigurationXML", "DimPosition", dimData.DimPosition);
         }
     }
 }

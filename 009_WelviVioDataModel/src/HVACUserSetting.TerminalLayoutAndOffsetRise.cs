@@ -24,15 +24,15 @@ namespace WelviVio.DataModel
                 // match the index list above: 0 Length_xsw, 1 Size_xsw, 2 TraditionRect, 3
                 // TraditionRound, 4 TraditionSeparate, 5 CodeName1, 6 CodeName2, 7 CodeValue1, 8
                 // CodeValue2.
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.TerminalLayRectText", "Length_xsw", texts[0]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.TerminalLayRectText", "Size_xsw", texts[1]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.TerminalLayRectText", "TraditionRect", texts[2]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.TerminalLayRectText", "TraditionRound", texts[3]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.TerminalLayRectText", "TraditionSeparate", texts[4]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.TerminalLayRectText", "CodeName1", texts[5]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.TerminalLayRectText", "CodeName2", texts[6]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.TerminalLayRectText", "CodeValue1", texts[7]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.TerminalLayRectText", "CodeValue2", texts[8]);
+                XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.TerminalLayRectText", "Length_xsw", texts[0]);
+                XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.TerminalLayRectText", "Size_xsw", texts[1]);
+                XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.TerminalLayRectText", "TraditionRect", texts[2]);
+                XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.TerminalLayRectText", "TraditionRound", texts[3]);
+                XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.TerminalLayRectText", "TraditionSeparate", texts[4]);
+                XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.TerminalLayRectText", "CodeName1", texts[5]);
+                XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.TerminalLayRectText", "CodeName2", texts[6]);
+                XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.TerminalLayRectText", "CodeValue1", texts[7]);
+                XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.TerminalLayRectText", "CodeValue2", texts[8]);
             }
         }
 
@@ -46,13 +46,13 @@ namespace WelviVio.DataModel
             // The empty-string fill is replaced by every read below; each slot ends up holding
             // whatever GetNodeText returns for its node.
             string[] texts = new string[5] { "", "", "", "", "" };
-            // Reads go through FJXpbkiM0N while writes go through oKOpYd6NuP, so a value only
+            // Reads go through doc while writes go through curfilePath, so a value only
             // comes back here if both refer to the same settings file.
-            texts[0] = XMLOperating.GetNodeText(FJXpbkiM0N, "WelviVio.DataManagePro.TerminalLayLineText", "Length_xsw");
-            texts[1] = XMLOperating.GetNodeText(FJXpbkiM0N, "WelviVio.DataManagePro.TerminalLayLineText", "Size_xsw");
-            texts[2] = XMLOperating.GetNodeText(FJXpbkiM0N, "WelviVio.DataManagePro.TerminalLayLineText", "TraditionRound");
-            texts[3] = XMLOperating.GetNodeText(FJXpbkiM0N, "WelviVio.DataManagePro.TerminalLayLineText", "TemplateMC");
-            texts[4] = XMLOperating.GetNodeText(FJXpbkiM0N, "WelviVio.DataManagePro.TerminalLayLineText", "TemplatePosition");
+            texts[0] = XMLOperating.GetNodeText(doc, "WelviVio.DataManagePro.TerminalLayLineText", "Length_xsw");
+            texts[1] = XMLOperating.GetNodeText(doc, "WelviVio.DataManagePro.TerminalLayLineText", "Size_xsw");
+            texts[2] = XMLOperating.GetNodeText(doc, "WelviVio.DataManagePro.TerminalLayLineText", "TraditionRound");
+            texts[3] = XMLOperating.GetNodeText(doc, "WelviVio.DataManagePro.TerminalLayLineText", "TemplateMC");
+            texts[4] = XMLOperating.GetNodeText(doc, "WelviVio.DataManagePro.TerminalLayLineText", "TemplatePosition");
             return texts;
         }
         //0:长度单位保留小数位数 1:风管规格单位保留小数位数 2:样板模板保存名称 3:风管风口模板样式 4:风管风口放置位置
@@ -63,11 +63,11 @@ namespace WelviVio.DataModel
             // TraditionRound, 3 under TemplateMC and 4 under TemplatePosition.
             if (texts.Count() >= 5)
             {
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.TerminalLayLineText", "Length_xsw", texts[0]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.TerminalLayLineText", "Size_xsw", texts[1]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.TerminalLayLineText", "TraditionRound", texts[2]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.TerminalLayLineText", "TemplateMC", texts[3]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.TerminalLayLineText", "TemplatePosition", texts[4]);
+                XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.TerminalLayLineText", "Length_xsw", texts[0]);
+                XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.TerminalLayLineText", "Size_xsw", texts[1]);
+                XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.TerminalLayLineText", "TraditionRound", texts[2]);
+                XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.TerminalLayLineText", "TemplateMC", texts[3]);
+                XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.TerminalLayLineText", "TemplatePosition", texts[4]);
             }
         }
         //风管放置风口模板布置样式
@@ -76,7 +76,7 @@ namespace WelviVio.DataModel
         {
             // Single template style for placing air terminals on ducts, kept apart from the
             // TemplateMC node under TerminalLayLineText.
-            return XMLOperating.GetNodeText(FJXpbkiM0N, "WelviVio.DataManagePro.TerminalLayText", "TemplateMC");
+            return XMLOperating.GetNodeText(doc, "WelviVio.DataManagePro.TerminalLayText", "TemplateMC");
         }
         /// <summary>
         /// Stores one string with no length check; the text is written as given.
@@ -84,7 +84,7 @@ namespace WelviVio.DataModel
         [MethodImpl(MethodImplOptions.NoInlining)]
 		public void WriteTerminalLayText(string text)
         {
-            XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.TerminalLayText", "TemplateMC", text);
+            XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.TerminalLayText", "TemplateMC", text);
         }
 		/// <summary>
 		//升降符号设置
@@ -97,9 +97,9 @@ namespace WelviVio.DataModel
             // node makes int.Parse or double.Parse throw instead of yielding a default.
             return new SystemUpDownSetPara()
             {
-                Style = int.Parse(XMLOperating.GetNodeText(FJXpbkiM0N, "WelviVio.DataManagePro.SystemUpDownSet", "Style")),
-                UpTo = double.Parse(XMLOperating.GetNodeText(FJXpbkiM0N, "WelviVio.DataManagePro.SystemUpDownSet", "UpTo")),
-                UpBy = double.Parse(XMLOperating.GetNodeText(FJXpbkiM0N, "WelviVio.DataManagePro.SystemUpDownSet", "UpBy"))
+                Style = int.Parse(XMLOperating.GetNodeText(doc, "WelviVio.DataManagePro.SystemUpDownSet", "Style")),
+                UpTo = double.Parse(XMLOperating.GetNodeText(doc, "WelviVio.DataManagePro.SystemUpDownSet", "UpTo")),
+                UpBy = double.Parse(XMLOperating.GetNodeText(doc, "WelviVio.DataManagePro.SystemUpDownSet", "UpBy"))
             };
         }
         /// <summary>
@@ -112,9 +112,9 @@ namespace WelviVio.DataModel
             // These values are written with ToString() under the current culture, which matches
             // the Parse calls in GetSystemUpDownPara only while both run under the same culture;
             // for example 1.5 written where the decimal separator is a comma becomes "1,5".
-            XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.SystemUpDownSet", "Style", sysup.Style.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.SystemUpDownSet", "UpTo", sysup.UpTo.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.SystemUpDownSet", "UpBy", sysup.UpBy.ToString());
+            XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.SystemUpDownSet", "Style", sysup.Style.ToString());
+            XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.SystemUpDownSet", "UpTo", sysup.UpTo.ToString());
+            XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.SystemUpDownSet", "UpBy", sysup.UpBy.ToString());
         }
 		/// <summary>
 		//偏移升降
@@ -125,18 +125,18 @@ namespace WelviVio.DataModel
             // The twelve slots follow the order of the comment above WritepianyishengjiangText,
             // and index 8 is the only one stored under wuxiyasuan_iscm.
             string[] texts = new string[12] { "", "", "", "", "", "", "", "", "", "", "", "" };
-            texts[0] = XMLOperating.GetNodeText(FJXpbkiM0N, "WelviVio.DataManagePro.pianyishengjiangText", "length_soft");//设置长度单位保留小数位数
-            texts[1] = XMLOperating.GetNodeText(FJXpbkiM0N, "WelviVio.DataManagePro.pianyishengjiangText", "features_soft");//设置特征单位保留小数位数
-            texts[2] = XMLOperating.GetNodeText(FJXpbkiM0N, "WelviVio.DataManagePro.pianyishengjiangText", "PlaceStyle");
-            texts[3] = XMLOperating.GetNodeText(FJXpbkiM0N, "WelviVio.DataManagePro.pianyishengjiangText", "YL_OneText");
-            texts[4] = XMLOperating.GetNodeText(FJXpbkiM0N, "WelviVio.DataManagePro.pianyishengjiangText", "UpDown_OneText");
-            texts[5] = XMLOperating.GetNodeText(FJXpbkiM0N, "WelviVio.DataManagePro.pianyishengjiangText", "YL_TwoText");
-            texts[6] = XMLOperating.GetNodeText(FJXpbkiM0N, "WelviVio.DataManagePro.pianyishengjiangText", "UpDown_TwoText");
-            texts[7] = XMLOperating.GetNodeText(FJXpbkiM0N, "WelviVio.DataManagePro.pianyishengjiangText", "YLTwoTable");
-            texts[8] = XMLOperating.GetNodeText(FJXpbkiM0N, "WelviVio.DataManagePro.pianyishengjiangText", "wuxiyasuan_iscm");
-            texts[9] = XMLOperating.GetNodeText(FJXpbkiM0N, "WelviVio.DataManagePro.pianyishengjiangText", "YLStandardName");
-            texts[10] = XMLOperating.GetNodeText(FJXpbkiM0N, "WelviVio.DataManagePro.pianyishengjiangText", "CommonNameValue");
-            texts[11] = XMLOperating.GetNodeText(FJXpbkiM0N, "WelviVio.DataManagePro.pianyishengjiangText", "StandardLength");
+            texts[0] = XMLOperating.GetNodeText(doc, "WelviVio.DataManagePro.pianyishengjiangText", "length_soft");//设置长度单位保留小数位数
+            texts[1] = XMLOperating.GetNodeText(doc, "WelviVio.DataManagePro.pianyishengjiangText", "features_soft");//设置特征单位保留小数位数
+            texts[2] = XMLOperating.GetNodeText(doc, "WelviVio.DataManagePro.pianyishengjiangText", "PlaceStyle");
+            texts[3] = XMLOperating.GetNodeText(doc, "WelviVio.DataManagePro.pianyishengjiangText", "YL_OneText");
+            texts[4] = XMLOperating.GetNodeText(doc, "WelviVio.DataManagePro.pianyishengjiangText", "UpDown_OneText");
+            texts[5] = XMLOperating.GetNodeText(doc, "WelviVio.DataManagePro.pianyishengjiangText", "YL_TwoText");
+            texts[6] = XMLOperating.GetNodeText(doc, "WelviVio.DataManagePro.pianyishengjiangText", "UpDown_TwoText");
+            texts[7] = XMLOperating.GetNodeText(doc, "WelviVio.DataManagePro.pianyishengjiangText", "YLTwoTable");
+            texts[8] = XMLOperating.GetNodeText(doc, "WelviVio.DataManagePro.pianyishengjiangText", "wuxiyasuan_iscm");
+            texts[9] = XMLOperating.GetNodeText(doc, "WelviVio.DataManagePro.pianyishengjiangText", "YLStandardName");
+            texts[10] = XMLOperating.GetNodeText(doc, "WelviVio.DataManagePro.pianyishengjiangText", "CommonNameValue");
+            texts[11] = XMLOperating.GetNodeText(doc, "WelviVio.DataManagePro.pianyishengjiangText", "StandardLength");
             return texts;
         }
         //长度单位保留小数位数/特征单位保留小数位数/放置位置样式/第一组样板名称/第一组升降大小/第二组样板名称/第二组升降大小/三个样板统一设置表
@@ -150,18 +150,18 @@ namespace WelviVio.DataModel
             {
                 // Positions 0 to 11 must stay in step with GetpianyishengjiangText, because both
                 // sides address the nodes only by index.
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.pianyishengjiangText", "length_soft", texts[0]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.pianyishengjiangText", "features_soft", texts[1]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.pianyishengjiangText", "PlaceStyle", texts[2]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.pianyishengjiangText", "YL_OneText", texts[3]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.pianyishengjiangText", "UpDown_OneText", texts[4]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.pianyishengjiangText", "YL_TwoText", texts[5]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.pianyishengjiangText", "UpDown_TwoText", texts[6]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.pianyishengjiangText", "YLTwoTable", texts[7]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.pianyishengjiangText", "wuxiyasuan_iscm", texts[8]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.pianyishengjiangText", "YLStandardName", texts[9]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.pianyishengjiangText", "CommonNameValue", texts[10]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.pianyishengjiangText", "StandardLength", texts[11]);
+                XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.pianyishengjiangText", "length_soft", texts[0]);
+                XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.pianyishengjiangText", "features_soft", texts[1]);
+                XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.pianyishengjiangText", "PlaceStyle", texts[2]);
+                XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.pianyishengjiangText", "YL_OneText", texts[3]);
+                XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.pianyishengjiangText", "UpDown_OneText", texts[4]);
+                XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.pianyishengjiangText", "YL_TwoText", texts[5]);
+                XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.pianyishengjiangText", "UpDown_TwoText", texts[6]);
+                XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.pianyishengjiangText", "YLTwoTable", texts[7]);
+                XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.pianyishengjiangText", "wuxiyasuan_iscm", texts[8]);
+                XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.pianyishengjiangText", "YLStandardName", texts[9]);
+                XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.pianyishengjiangText", "CommonNameValue", texts[10]);
+                XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.pianyishengjiangText", "StandardLength", texts[11]);
             }
         }
 		/// <summary>
@@ -173,17 +173,17 @@ namespace WelviVio.DataModel
             // Eleven slots, one per node under LayExtinguisherText, in the same order
             // WriteLayExtinguisherText expects.
             string[] texts = new string[11] { "", "", "", "", "", "", "", "", "", "", "" };
-            texts[0] = XMLOperating.GetNodeText(FJXpbkiM0N, "WelviVio.DataManagePro.LayExtinguisherText", "length_xiafang");
-            texts[1] = XMLOperating.GetNodeText(FJXpbkiM0N, "WelviVio.DataManagePro.LayExtinguisherText", "external_xiafang");
-            texts[2] = XMLOperating.GetNodeText(FJXpbkiM0N, "WelviVio.DataManagePro.LayExtinguisherText", "ConstructPressure_xiafang");
-            texts[3] = XMLOperating.GetNodeText(FJXpbkiM0N, "WelviVio.DataManagePro.LayExtinguisherText", "b_wendu_xiafang");
-            texts[4] = XMLOperating.GetNodeText(FJXpbkiM0N, "WelviVio.DataManagePro.LayExtinguisherText", "STpiaoyi_xiafang");
-            texts[5] = XMLOperating.GetNodeText(FJXpbkiM0N, "WelviVio.DataManagePro.LayExtinguisherText", "Buidling_Pressure");
-            texts[6] = XMLOperating.GetNodeText(FJXpbkiM0N, "WelviVio.DataManagePro.LayExtinguisherText", "Components_xiafang");
-            texts[7] = XMLOperating.GetNodeText(FJXpbkiM0N, "WelviVio.DataManagePro.LayExtinguisherText", "Components_xiafang_MC");
-            texts[8] = XMLOperating.GetNodeText(FJXpbkiM0N, "WelviVio.DataManagePro.LayExtinguisherText", "Components_xiafang_LXPC");
-            texts[9] = XMLOperating.GetNodeText(FJXpbkiM0N, "WelviVio.DataManagePro.LayExtinguisherText", "Components_xiafang_z");
-            texts[10] = XMLOperating.GetNodeText(FJXpbkiM0N, "WelviVio.DataManagePro.LayExtinguisherText", "Components_xiafang_y");
+            texts[0] = XMLOperating.GetNodeText(doc, "WelviVio.DataManagePro.LayExtinguisherText", "length_xiafang");
+            texts[1] = XMLOperating.GetNodeText(doc, "WelviVio.DataManagePro.LayExtinguisherText", "external_xiafang");
+            texts[2] = XMLOperating.GetNodeText(doc, "WelviVio.DataManagePro.LayExtinguisherText", "ConstructPressure_xiafang");
+            texts[3] = XMLOperating.GetNodeText(doc, "WelviVio.DataManagePro.LayExtinguisherText", "b_wendu_xiafang");
+            texts[4] = XMLOperating.GetNodeText(doc, "WelviVio.DataManagePro.LayExtinguisherText", "STpiaoyi_xiafang");
+            texts[5] = XMLOperating.GetNodeText(doc, "WelviVio.DataManagePro.LayExtinguisherText", "Buidling_Pressure");
+            texts[6] = XMLOperating.GetNodeText(doc, "WelviVio.DataManagePro.LayExtinguisherText", "Components_xiafang");
+            texts[7] = XMLOperating.GetNodeText(doc, "WelviVio.DataManagePro.LayExtinguisherText", "Components_xiafang_MC");
+            texts[8] = XMLOperating.GetNodeText(doc, "WelviVio.DataManagePro.LayExtinguisherText", "Components_xiafang_LXPC");
+            texts[9] = XMLOperating.GetNodeText(doc, "WelviVio.DataManagePro.LayExtinguisherText", "Components_xiafang_z");
+            texts[10] = XMLOperating.GetNodeText(doc, "WelviVio.DataManagePro.LayExtinguisherText", "Components_xiafang_y");
             return texts;
         }
         //长度单位设置保留小数位数/风口连管长度/1#楼焊接钢管的建筑层数小于3层时的工作压力/1#楼焊接钢管建筑层数大于3层时的工作压力
@@ -197,17 +197,17 @@ namespace WelviVio.DataModel
             {
                 // Index 5 maps to the node spelled Buidling_Pressure; the reader uses the same
                 // spelling, so renaming it on one side alone would lose that value.
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.LayExtinguisherText", "length_xiafang", texts[0]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.LayExtinguisherText", "external_xiafang", texts[1]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.LayExtinguisherText", "ConstructPressure_xiafang", texts[2]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.LayExtinguisherText", "b_wendu_xiafang", texts[3]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.LayExtinguisherText", "STpiaoyi_xiafang", texts[4]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.LayExtinguisherText", "Buidling_Pressure", texts[5]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.LayExtinguisherText", "Components_xiafang", texts[6]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.LayExtinguisherText", "Components_xiafang_MC", texts[7]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.LayExtinguisherText", "Components_xiafang_LXPC", texts[8]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.LayExtinguisherText", "Components_xiafang_z", texts[9]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WelviVio.DataManagePro.LayExtinguisherText", "Components_xiafang_y", texts[10]);
+                XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.LayExtinguisherText", "length_xiafang", texts[0]);
+                XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.LayExtinguisherText", "external_xiafang", texts[1]);
+                XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.LayExtinguisherText", "ConstructPressure_xiafang", texts[2]);
+                XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.LayExtinguisherText", "b_wendu_xiafang", texts[3]);
+                XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.LayExtinguisherText", "STpiaoyi_xiafang", texts[4]);
+                XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.LayExtinguisherText", "Buidling_Pressure", texts[5]);
+                XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.LayExtinguisherText", "Components_xiafang", texts[6]);
+                XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.LayExtinguisherText", "Components_xiafang_MC", texts[7]);
+                XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.LayExtinguisherText", "Components_xiafang_LXPC", texts[8]);
+                XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.LayExtinguisherText", "Components_xiafang_z", texts[9]);
+                XMLOperating.EditNodeText(curfilePath, "WelviVio.DataManagePro.LayExtinguisherText", "Components_xiafang_y", texts[10]);
             }
         }
     }

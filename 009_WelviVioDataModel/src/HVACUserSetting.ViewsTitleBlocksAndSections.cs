@@ -19,11 +19,11 @@ namespace WelviVio.DataModel
             // malformed node makes the whole load throw and no partial object is returned.
             SystemViewSetParam svsp = new SystemViewSetParam()
             {
-                Ratio = int.Parse(XMLOperating.GetNodeText(FJXpbkiM0N, "SystemView", "Ratio")),
-                DetailLevel = int.Parse(XMLOperating.GetNodeText(FJXpbkiM0N, "SystemView", "DetailLevel")),
-                Angle = int.Parse(XMLOperating.GetNodeText(FJXpbkiM0N, "SystemView", "Angle")),
-                ViewAngle = Convert.ToBoolean(XMLOperating.GetNodeText(FJXpbkiM0N, "SystemView", "ViewAngle")),
-                View3D = Convert.ToBoolean(XMLOperating.GetNodeText(FJXpbkiM0N, "SystemView", "View3D")),
+                Ratio = int.Parse(XMLOperating.GetNodeText(doc, "SystemView", "Ratio")),
+                DetailLevel = int.Parse(XMLOperating.GetNodeText(doc, "SystemView", "DetailLevel")),
+                Angle = int.Parse(XMLOperating.GetNodeText(doc, "SystemView", "Angle")),
+                ViewAngle = Convert.ToBoolean(XMLOperating.GetNodeText(doc, "SystemView", "ViewAngle")),
+                View3D = Convert.ToBoolean(XMLOperating.GetNodeText(doc, "SystemView", "View3D")),
             };
             return svsp;
         }
@@ -34,11 +34,11 @@ namespace WelviVio.DataModel
         {
             // bool.ToString writes "True" or "False", which Convert.ToBoolean reads back on the
             // next load. Integers are written as plain digits for int.Parse.
-            XMLOperating.EditNodeText(oKOpYd6NuP, "SystemView", "Ratio", svsp.Ratio.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, "SystemView", "DetailLevel", svsp.DetailLevel.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, "SystemView", "Angle", svsp.Angle.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, "SystemView", "ViewAngle", svsp.ViewAngle.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, "SystemView", "View3D", svsp.View3D.ToString());
+            XMLOperating.EditNodeText(curfilePath, "SystemView", "Ratio", svsp.Ratio.ToString());
+            XMLOperating.EditNodeText(curfilePath, "SystemView", "DetailLevel", svsp.DetailLevel.ToString());
+            XMLOperating.EditNodeText(curfilePath, "SystemView", "Angle", svsp.Angle.ToString());
+            XMLOperating.EditNodeText(curfilePath, "SystemView", "ViewAngle", svsp.ViewAngle.ToString());
+            XMLOperating.EditNodeText(curfilePath, "SystemView", "View3D", svsp.View3D.ToString());
         }
 
 
@@ -53,8 +53,8 @@ namespace WelviVio.DataModel
             // Both values must be integer text, or int.Parse throws and the load fails.
             AddTitleBlocksSetParam atbsp = new AddTitleBlocksSetParam()
             {
-                Size = int.Parse(XMLOperating.GetNodeText(FJXpbkiM0N, "AddTitleBlocks", "Size")),
-                Width = int.Parse(XMLOperating.GetNodeText(FJXpbkiM0N, "AddTitleBlocks", "Width"))
+                Size = int.Parse(XMLOperating.GetNodeText(doc, "AddTitleBlocks", "Size")),
+                Width = int.Parse(XMLOperating.GetNodeText(doc, "AddTitleBlocks", "Width"))
             };
             return atbsp;
         }
@@ -64,8 +64,8 @@ namespace WelviVio.DataModel
         public void WriteAddTitleBlocksText(AddTitleBlocksSetParam atbsp)
         {
             // Values are stored as integer text so GetAddTitleBlocksText can parse them back.
-            XMLOperating.EditNodeText(oKOpYd6NuP, "AddTitleBlocks", "Size", atbsp.Size.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, "AddTitleBlocks", "Width", atbsp.Width.ToString());
+            XMLOperating.EditNodeText(curfilePath, "AddTitleBlocks", "Size", atbsp.Size.ToString());
+            XMLOperating.EditNodeText(curfilePath, "AddTitleBlocks", "Width", atbsp.Width.ToString());
         }
 
 
@@ -80,7 +80,7 @@ namespace WelviVio.DataModel
         {
             DesignNoteSetParam dnsp = new DesignNoteSetParam()
             {
-                Major = int.Parse(XMLOperating.GetNodeText(FJXpbkiM0N, "DesignNote", "Major")),
+                Major = int.Parse(XMLOperating.GetNodeText(doc, "DesignNote", "Major")),
             };
             return dnsp;
         }
@@ -88,7 +88,7 @@ namespace WelviVio.DataModel
         public void WriteDesignNoteText(DesignNoteSetParam dnsp)
         {
             // Writes the integer as text so it parses back on read.
-            XMLOperating.EditNodeText(oKOpYd6NuP, "DesignNote", "Major", dnsp.Major.ToString());
+            XMLOperating.EditNodeText(curfilePath, "DesignNote", "Major", dnsp.Major.ToString());
         }
 
 
@@ -105,7 +105,7 @@ namespace WelviVio.DataModel
         {
             // Reads the single-value DuctAlign node, which is separate from the four-entry
             // DuctAlign3 node.
-            return XMLOperating.GetNodeText(FJXpbkiM0N, "DuctAlign", "Item");
+            return XMLOperating.GetNodeText(doc, "DuctAlign", "Item");
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -115,17 +115,17 @@ namespace WelviVio.DataModel
             // index 3 are not stored. The order is Top, ETC, Center, Bottom.
             if (texts.Count() >= 4)
             {
-                XMLOperating.EditNodeText(oKOpYd6NuP, "DuctAlign3", "Top", texts[0]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "DuctAlign3", "ETC", texts[1]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "DuctAlign3", "Center", texts[2]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "DuctAlign3", "Bottom", texts[3]);
+                XMLOperating.EditNodeText(curfilePath, "DuctAlign3", "Top", texts[0]);
+                XMLOperating.EditNodeText(curfilePath, "DuctAlign3", "ETC", texts[1]);
+                XMLOperating.EditNodeText(curfilePath, "DuctAlign3", "Center", texts[2]);
+                XMLOperating.EditNodeText(curfilePath, "DuctAlign3", "Bottom", texts[3]);
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void WriteDuctAlignTypeText(string text)
         {
             // Writes only the DuctAlign/Item node. The array overload writes DuctAlign3 instead.
-            XMLOperating.EditNodeText(oKOpYd6NuP, "DuctAlign", "Item", text);
+            XMLOperating.EditNodeText(curfilePath, "DuctAlign", "Item", text);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -134,10 +134,10 @@ namespace WelviVio.DataModel
             // Uses the same Top, ETC, Center, Bottom order as the four-entry writer, and every
             // placeholder is overwritten by a node read.
             string[] texts = new string[] { "", "", "", "" };
-            texts[0] = XMLOperating.GetNodeText(FJXpbkiM0N, "DuctAlign3", "Top");
-            texts[1] = XMLOperating.GetNodeText(FJXpbkiM0N, "DuctAlign3", "ETC");
-            texts[2] = XMLOperating.GetNodeText(FJXpbkiM0N, "DuctAlign3", "Center");
-            texts[3] = XMLOperating.GetNodeText(FJXpbkiM0N, "DuctAlign3", "Bottom");
+            texts[0] = XMLOperating.GetNodeText(doc, "DuctAlign3", "Top");
+            texts[1] = XMLOperating.GetNodeText(doc, "DuctAlign3", "ETC");
+            texts[2] = XMLOperating.GetNodeText(doc, "DuctAlign3", "Center");
+            texts[3] = XMLOperating.GetNodeText(doc, "DuctAlign3", "Bottom");
 
             return texts;
         }
@@ -153,25 +153,25 @@ namespace WelviVio.DataModel
             // GetPipeSectionText.
             if (texts.Count() == 19)
             {
-                XMLOperating.EditNodeText(oKOpYd6NuP, "PipeSectionPara", "SectionABCD0", texts[0]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "PipeSectionPara", "SectionABCD1", texts[1]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "PipeSectionPara", "SectionABCD2", texts[2]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "PipeSectionPara", "SectionABCD3", texts[3]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "PipeSectionPara", "SectionABCD4", texts[4]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "PipeSectionPara", "SectionABCD5", texts[5]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "PipeSectionPara", "SectionABCD6", texts[6]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "PipeSectionPara", "SectionABCD7", texts[7]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "PipeSectionPara", "SectionABCD8", texts[8]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "PipeSectionPara", "SectionABCD9", texts[9]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "PipeSectionPara", "SectionABCD10", texts[10]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "PipeSectionPara", "SectionABCD11", texts[11]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "PipeSectionPara", "SectionABCD12", texts[12]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "PipeSectionPara", "SectionABCD13", texts[13]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "PipeSectionPara", "SectionABCD14", texts[14]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "PipeSectionPara", "SectionABCD15", texts[15]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "PipeSectionPara", "SectionABCD16", texts[16]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "PipeSectionPara", "SectionABCD17", texts[17]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "PipeSectionPara", "SectionABCD18", texts[18]);
+                XMLOperating.EditNodeText(curfilePath, "PipeSectionPara", "SectionABCD0", texts[0]);
+                XMLOperating.EditNodeText(curfilePath, "PipeSectionPara", "SectionABCD1", texts[1]);
+                XMLOperating.EditNodeText(curfilePath, "PipeSectionPara", "SectionABCD2", texts[2]);
+                XMLOperating.EditNodeText(curfilePath, "PipeSectionPara", "SectionABCD3", texts[3]);
+                XMLOperating.EditNodeText(curfilePath, "PipeSectionPara", "SectionABCD4", texts[4]);
+                XMLOperating.EditNodeText(curfilePath, "PipeSectionPara", "SectionABCD5", texts[5]);
+                XMLOperating.EditNodeText(curfilePath, "PipeSectionPara", "SectionABCD6", texts[6]);
+                XMLOperating.EditNodeText(curfilePath, "PipeSectionPara", "SectionABCD7", texts[7]);
+                XMLOperating.EditNodeText(curfilePath, "PipeSectionPara", "SectionABCD8", texts[8]);
+                XMLOperating.EditNodeText(curfilePath, "PipeSectionPara", "SectionABCD9", texts[9]);
+                XMLOperating.EditNodeText(curfilePath, "PipeSectionPara", "SectionABCD10", texts[10]);
+                XMLOperating.EditNodeText(curfilePath, "PipeSectionPara", "SectionABCD11", texts[11]);
+                XMLOperating.EditNodeText(curfilePath, "PipeSectionPara", "SectionABCD12", texts[12]);
+                XMLOperating.EditNodeText(curfilePath, "PipeSectionPara", "SectionABCD13", texts[13]);
+                XMLOperating.EditNodeText(curfilePath, "PipeSectionPara", "SectionABCD14", texts[14]);
+                XMLOperating.EditNodeText(curfilePath, "PipeSectionPara", "SectionABCD15", texts[15]);
+                XMLOperating.EditNodeText(curfilePath, "PipeSectionPara", "SectionABCD16", texts[16]);
+                XMLOperating.EditNodeText(curfilePath, "PipeSectionPara", "SectionABCD17", texts[17]);
+                XMLOperating.EditNodeText(curfilePath, "PipeSectionPara", "SectionABCD18", texts[18]);
             }
         }
 
@@ -181,25 +181,25 @@ namespace WelviVio.DataModel
             // Entry i holds node SectionABCDi, for i from 0 to 18, so the array always has 19
             // entries and callers index it by that number.
             string[] texts = {
-                XMLOperating.GetNodeText(FJXpbkiM0N, "PipeSectionPara", "SectionABCD0"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "PipeSectionPara", "SectionABCD1"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "PipeSectionPara", "SectionABCD2"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "PipeSectionPara", "SectionABCD3"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "PipeSectionPara", "SectionABCD4"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "PipeSectionPara", "SectionABCD5"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "PipeSectionPara", "SectionABCD6"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "PipeSectionPara", "SectionABCD7"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "PipeSectionPara", "SectionABCD8"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "PipeSectionPara", "SectionABCD9"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "PipeSectionPara", "SectionABCD10"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "PipeSectionPara", "SectionABCD11"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "PipeSectionPara", "SectionABCD12"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "PipeSectionPara", "SectionABCD13"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "PipeSectionPara", "SectionABCD14"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "PipeSectionPara", "SectionABCD15"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "PipeSectionPara", "SectionABCD16"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "PipeSectionPara", "SectionABCD17"),
-                XMLOperating.GetNodeText(FJXpbkiM0N, "PipeSectionPara", "SectionABCD18"),
+                XMLOperating.GetNodeText(doc, "PipeSectionPara", "SectionABCD0"),
+                XMLOperating.GetNodeText(doc, "PipeSectionPara", "SectionABCD1"),
+                XMLOperating.GetNodeText(doc, "PipeSectionPara", "SectionABCD2"),
+                XMLOperating.GetNodeText(doc, "PipeSectionPara", "SectionABCD3"),
+                XMLOperating.GetNodeText(doc, "PipeSectionPara", "SectionABCD4"),
+                XMLOperating.GetNodeText(doc, "PipeSectionPara", "SectionABCD5"),
+                XMLOperating.GetNodeText(doc, "PipeSectionPara", "SectionABCD6"),
+                XMLOperating.GetNodeText(doc, "PipeSectionPara", "SectionABCD7"),
+                XMLOperating.GetNodeText(doc, "PipeSectionPara", "SectionABCD8"),
+                XMLOperating.GetNodeText(doc, "PipeSectionPara", "SectionABCD9"),
+                XMLOperating.GetNodeText(doc, "PipeSectionPara", "SectionABCD10"),
+                XMLOperating.GetNodeText(doc, "PipeSectionPara", "SectionABCD11"),
+                XMLOperating.GetNodeText(doc, "PipeSectionPara", "SectionABCD12"),
+                XMLOperating.GetNodeText(doc, "PipeSectionPara", "SectionABCD13"),
+                XMLOperating.GetNodeText(doc, "PipeSectionPara", "SectionABCD14"),
+                XMLOperating.GetNodeText(doc, "PipeSectionPara", "SectionABCD15"),
+                XMLOperating.GetNodeText(doc, "PipeSectionPara", "SectionABCD16"),
+                XMLOperating.GetNodeText(doc, "PipeSectionPara", "SectionABCD17"),
+                XMLOperating.GetNodeText(doc, "PipeSectionPara", "SectionABCD18"),
             };
 
             return texts;
@@ -226,20 +226,20 @@ namespace WelviVio.DataModel
             {
                 RectFitting =
                 {
-                    Elbow = XMLOperating.GetNodeText(FJXpbkiM0N, "DuctFittingSet", "RectElbow"),
-                    Tee = XMLOperating.GetNodeText(FJXpbkiM0N, "DuctFittingSet", "RectTee"),
-                    Cross = XMLOperating.GetNodeText(FJXpbkiM0N, "DuctFittingSet", "RectCross"),
-                    TYDF = XMLOperating.GetNodeText(FJXpbkiM0N, "DuctFittingSet", "RectTYDF"),
-                    Transition = XMLOperating.GetNodeText(FJXpbkiM0N, "DuctFittingSet", "RectTransition"),
-                    TakeOff = XMLOperating.GetNodeText(FJXpbkiM0N, "DuctFittingSet", "RectTakeOff"),
+                    Elbow = XMLOperating.GetNodeText(doc, "DuctFittingSet", "RectElbow"),
+                    Tee = XMLOperating.GetNodeText(doc, "DuctFittingSet", "RectTee"),
+                    Cross = XMLOperating.GetNodeText(doc, "DuctFittingSet", "RectCross"),
+                    TYDF = XMLOperating.GetNodeText(doc, "DuctFittingSet", "RectTYDF"),
+                    Transition = XMLOperating.GetNodeText(doc, "DuctFittingSet", "RectTransition"),
+                    TakeOff = XMLOperating.GetNodeText(doc, "DuctFittingSet", "RectTakeOff"),
                 },
                 RoundFitting =
                 {
-                    Elbow = XMLOperating.GetNodeText(FJXpbkiM0N, "DuctFittingSet", "RoundElbow"),
-                    Tee = XMLOperating.GetNodeText(FJXpbkiM0N, "DuctFittingSet", "RoundTee"),
-                    Cross = XMLOperating.GetNodeText(FJXpbkiM0N, "DuctFittingSet", "RoundCross"),
-                    TYDF = XMLOperating.GetNodeText(FJXpbkiM0N, "DuctFittingSet", "RoundTYDF"),
-                    Transition = XMLOperating.GetNodeText(FJXpbkiM0N, "DuctFittingSet", "RoundTransition"),
+                    Elbow = XMLOperating.GetNodeText(doc, "DuctFittingSet", "RoundElbow"),
+                    Tee = XMLOperating.GetNodeText(doc, "DuctFittingSet", "RoundTee"),
+                    Cross = XMLOperating.GetNodeText(doc, "DuctFittingSet", "RoundCross"),
+                    TYDF = XMLOperating.GetNodeText(doc, "DuctFittingSet", "RoundTYDF"),
+                    Transition = XMLOperating.GetNodeText(doc, "DuctFittingSet", "RoundTransition"),
                 }
             };
             return dfs;

@@ -16,7 +16,7 @@ namespace WelviVio.DataModel
             // constructor gives it, so a partly written section still yields a usable object.
             VRVDimEquipData userData = new VRVDimEquipData();
 
-            string usePrefix = XMLOperating.GetNodeText(FJXpbkiM0N, "HVACSettingProject", "IsCustomName");
+            string usePrefix = XMLOperating.GetNodeText(doc, "HVACSettingProject", "IsCustomName");
             if (!string.IsNullOrEmpty(usePrefix))
             {
                 // Convert.ToBoolean accepts only "True" or "False", ignoring case and surrounding
@@ -25,18 +25,18 @@ namespace WelviVio.DataModel
                 userData.IsCustomName = Convert.ToBoolean(usePrefix);
             }
 
-            string model = XMLOperating.GetNodeText(FJXpbkiM0N, "HVACSettingProject", "IsModel");
+            string model = XMLOperating.GetNodeText(doc, "HVACSettingProject", "IsModel");
             if (!string.IsNullOrEmpty(model))
             {
                 userData.IsModel = Convert.ToBoolean(model);
             }
-            string prefix = XMLOperating.GetNodeText(FJXpbkiM0N, "HVACSettingProject", "IsPrefix");
+            string prefix = XMLOperating.GetNodeText(doc, "HVACSettingProject", "IsPrefix");
             if (!string.IsNullOrEmpty(prefix))
             {
                 userData.IsPrefix = Convert.ToBoolean(prefix);
             }
 
-            string prefixContent = XMLOperating.GetNodeText(FJXpbkiM0N, "HVACSettingProject", "Prefix");
+            string prefixContent = XMLOperating.GetNodeText(doc, "HVACSettingProject", "Prefix");
             if (!string.IsNullOrEmpty(prefixContent))
             {
                 // An empty Prefix in the file is treated as unset, so an empty prefix cannot be
@@ -44,19 +44,19 @@ namespace WelviVio.DataModel
                 userData.Prefix = prefixContent;
             }
 
-            string isCold = XMLOperating.GetNodeText(FJXpbkiM0N, "HVACSettingProject", "IsCold");
+            string isCold = XMLOperating.GetNodeText(doc, "HVACSettingProject", "IsCold");
             if (!string.IsNullOrEmpty(isCold))
             {
                 userData.IsCold = Convert.ToBoolean(isCold);
             }
 
-            string isNumber = XMLOperating.GetNodeText(FJXpbkiM0N, "HVACSettingProject", "IsNumber");
+            string isNumber = XMLOperating.GetNodeText(doc, "HVACSettingProject", "IsNumber");
             if (!string.IsNullOrEmpty(isNumber))
             {
                 userData.IsNumber = Convert.ToBoolean(isNumber);
             }
       
-            string dimPosition = XMLOperating.GetNodeText(FJXpbkiM0N, "HVACSettingProject", "DimPosition");
+            string dimPosition = XMLOperating.GetNodeText(doc, "HVACSettingProject", "DimPosition");
             if (!string.IsNullOrEmpty(dimPosition))
             {
                 userData.DimPosition = dimPosition;
@@ -71,8 +71,8 @@ namespace WelviVio.DataModel
         /// </summary>
         public void WriteVRVCalSysCalMainFormPosition(string x,string y)
         {
-            XMLOperating.EditNodeText(oKOpYd6NuP, "VRVCalSysSettingProject", "PositionX", x);
-            XMLOperating.EditNodeText(oKOpYd6NuP, "VRVCalSysSettingProject", "PositionY", y);
+            XMLOperating.EditNodeText(curfilePath, "VRVCalSysSettingProject", "PositionX", x);
+            XMLOperating.EditNodeText(curfilePath, "VRVCalSysSettingProject", "PositionY", y);
         }
         /// <summary>
         /// 读取VRV窗口位置（x,y）
@@ -84,13 +84,13 @@ namespace WelviVio.DataModel
             // text rather than null when nothing was saved, so callers must parse it and handle
             // the empty case.
             string[] result = new string[2];
-            string x = XMLOperating.GetNodeText(FJXpbkiM0N, "VRVCalSysSettingProject", "PositionX");
+            string x = XMLOperating.GetNodeText(doc, "VRVCalSysSettingProject", "PositionX");
             if (string.IsNullOrEmpty(x))
             {
                 x = "";
             }
             result[0] = x;
-            string y = XMLOperating.GetNodeText(FJXpbkiM0N, "VRVCalSysSettingProject", "PositionY");
+            string y = XMLOperating.GetNodeText(doc, "VRVCalSysSettingProject", "PositionY");
             if (string.IsNullOrEmpty(y))
             {
                 y = "";
@@ -101,7 +101,7 @@ namespace WelviVio.DataModel
       
         public void WriteVRVCalRuleTemplateName(string calRuleTemplateName)
         {
-            XMLOperating.EditNodeText(oKOpYd6NuP, "VRVCalSysSettingProject", "VRVCalRuleTemplateName", calRuleTemplateName);
+            XMLOperating.EditNodeText(curfilePath, "VRVCalSysSettingProject", "VRVCalRuleTemplateName", calRuleTemplateName);
         }
         /// <summary>
         /// 写入默认VRV制冷剂设置
@@ -109,7 +109,7 @@ namespace WelviVio.DataModel
         /// <param name="refrigerantTemplateName"></param>
         public void WriteVRVRefrigerantTemplateName(string refrigerantTemplateName)
         {
-            XMLOperating.EditNodeText(oKOpYd6NuP, "VRVCalSysSettingProject", "VRVRefrigerantTemplateName", refrigerantTemplateName);
+            XMLOperating.EditNodeText(curfilePath, "VRVCalSysSettingProject", "VRVRefrigerantTemplateName", refrigerantTemplateName);
         }
         /// <summary>
         /// 读取VRV计算规则设置
@@ -118,7 +118,7 @@ namespace WelviVio.DataModel
         public string ReadVRVCalRuleTemplateName()
         {
             //如果未保存过，提供一个默认值
-            string CalRuleTemplateName = XMLOperating.GetNodeText(FJXpbkiM0N, "VRVCalSysSettingProject", "VRVCalRuleTemplateName");
+            string CalRuleTemplateName = XMLOperating.GetNodeText(doc, "VRVCalSysSettingProject", "VRVCalRuleTemplateName");
             // An empty stored name falls back to the default template, so saving an empty name
             // cannot clear the setting.
             if (string.IsNullOrEmpty(CalRuleTemplateName))
@@ -134,7 +134,7 @@ namespace WelviVio.DataModel
         public string ReadVRVRefrigerantTemplateName()
         {
             //如果未保存过，提供一个默认值
-            string refrigerantTemplateName = XMLOperating.GetNodeText(FJXpbkiM0N, "VRVCalSysSettingProject", "VRVRefrigerantTemplateName");
+            string refrigerantTemplateName = XMLOperating.GetNodeText(doc, "VRVCalSysSettingProject", "VRVRefrigerantTemplateName");
             if (string.IsNullOrEmpty(refrigerantTemplateName))
             {
                 refrigerantTemplateName = "标准模板";
@@ -151,51 +151,51 @@ namespace WelviVio.DataModel
             // Each call passes a single key, so each value is written separately. The numbers are
             // stored with ToString under the current culture, so readers must parse them with the
             // same culture.
-            XMLOperating.EditNodeText(oKOpYd6NuP, "WaterTankFoundationSizeProject", "SericesType", waterTankParam.SericesType);
+            XMLOperating.EditNodeText(curfilePath, "WaterTankFoundationSizeProject", "SericesType", waterTankParam.SericesType);
 
-            XMLOperating.EditNodeText(oKOpYd6NuP, "WaterTankFoundationSizeProject", "Length", waterTankParam.Length.ToString());
+            XMLOperating.EditNodeText(curfilePath, "WaterTankFoundationSizeProject", "Length", waterTankParam.Length.ToString());
 
-            XMLOperating.EditNodeText(oKOpYd6NuP, "WaterTankFoundationSizeProject", "Width", waterTankParam.Width.ToString());
+            XMLOperating.EditNodeText(curfilePath, "WaterTankFoundationSizeProject", "Width", waterTankParam.Width.ToString());
 
-            XMLOperating.EditNodeText(oKOpYd6NuP, "WaterTankFoundationSizeProject", "Height", waterTankParam.Height.ToString());
+            XMLOperating.EditNodeText(curfilePath, "WaterTankFoundationSizeProject", "Height", waterTankParam.Height.ToString());
 
             // The booleans are stored as "True" or "False", which Convert.ToBoolean reads back.
-            XMLOperating.EditNodeText(oKOpYd6NuP, "WaterTankFoundationSizeProject", "FoundationChecked", waterTankParam.FoundationChecked.ToString());
+            XMLOperating.EditNodeText(curfilePath, "WaterTankFoundationSizeProject", "FoundationChecked", waterTankParam.FoundationChecked.ToString());
 
-            XMLOperating.EditNodeText(oKOpYd6NuP, "WaterTankFoundationSizeProject", "SteelChassisChecked", waterTankParam.SteelChassisChecked.ToString());
+            XMLOperating.EditNodeText(curfilePath, "WaterTankFoundationSizeProject", "SteelChassisChecked", waterTankParam.SteelChassisChecked.ToString());
 
-            XMLOperating.EditNodeText(oKOpYd6NuP, "WaterTankFoundationSizeProject", "Direction", waterTankParam.Direction);
+            XMLOperating.EditNodeText(curfilePath, "WaterTankFoundationSizeProject", "Direction", waterTankParam.Direction);
 
-            XMLOperating.EditNodeText(oKOpYd6NuP, "WaterTankFoundationSizeProject", "Span", waterTankParam.Span.ToString());
+            XMLOperating.EditNodeText(curfilePath, "WaterTankFoundationSizeProject", "Span", waterTankParam.Span.ToString());
 
-            XMLOperating.EditNodeText(oKOpYd6NuP, "WaterTankFoundationSizeProject", "FoundHeight", waterTankParam.FoundHeight.ToString());
+            XMLOperating.EditNodeText(curfilePath, "WaterTankFoundationSizeProject", "FoundHeight", waterTankParam.FoundHeight.ToString());
 
-            XMLOperating.EditNodeText(oKOpYd6NuP, "WaterTankFoundationSizeProject", "FoundWidth", waterTankParam.FoundWidth.ToString());
+            XMLOperating.EditNodeText(curfilePath, "WaterTankFoundationSizeProject", "FoundWidth", waterTankParam.FoundWidth.ToString());
 
-            XMLOperating.EditNodeText(oKOpYd6NuP, "WaterTankFoundationSizeProject", "FoundLength", waterTankParam.FoundLength.ToString());
+            XMLOperating.EditNodeText(curfilePath, "WaterTankFoundationSizeProject", "FoundLength", waterTankParam.FoundLength.ToString());
 
-            XMLOperating.EditNodeText(oKOpYd6NuP, "WaterTankFoundationSizeProject", "SteelChassisHeight", waterTankParam.SteelChassisHeight.ToString());
+            XMLOperating.EditNodeText(curfilePath, "WaterTankFoundationSizeProject", "SteelChassisHeight", waterTankParam.SteelChassisHeight.ToString());
 
-            XMLOperating.EditNodeText(oKOpYd6NuP, "WaterTankFoundationSizeProject", "Offset", waterTankParam.Offset.ToString());
+            XMLOperating.EditNodeText(curfilePath, "WaterTankFoundationSizeProject", "Offset", waterTankParam.Offset.ToString());
 
-            XMLOperating.EditNodeText(oKOpYd6NuP, "WaterTankFoundationSizeProject", "Name", waterTankParam.Name);
+            XMLOperating.EditNodeText(curfilePath, "WaterTankFoundationSizeProject", "Name", waterTankParam.Name);
 
             // Only these three service types store their tank size under the FangXing keys; every
             // other value, including null, goes to the YuanXing keys. Both sets are kept, so
             // switching type does not overwrite the other shape's last size.
             if (waterTankParam.SericesType == "消防水箱" || waterTankParam.SericesType == "拳" || waterTankParam.SericesType == "方形")
             {
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WaterTankFoundationSizeProject", "WaterTankLengthFangXing", waterTankParam.WaterTankLength);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WaterTankFoundationSizeProject", "WaterTankWidthFangXing", waterTankParam.WaterTankWidth);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WaterTankFoundationSizeProject", "WaterTankHeightFangXing", waterTankParam.WaterTankHeight);
+                XMLOperating.EditNodeText(curfilePath, "WaterTankFoundationSizeProject", "WaterTankLengthFangXing", waterTankParam.WaterTankLength);
+                XMLOperating.EditNodeText(curfilePath, "WaterTankFoundationSizeProject", "WaterTankWidthFangXing", waterTankParam.WaterTankWidth);
+                XMLOperating.EditNodeText(curfilePath, "WaterTankFoundationSizeProject", "WaterTankHeightFangXing", waterTankParam.WaterTankHeight);
             }
             else
             {
                 // The else branch also catches an empty or unrecognised SericesType, so such input
                 // overwrites the YuanXing sizes.
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WaterTankFoundationSizeProject", "WaterTankLengthYuanXing", waterTankParam.WaterTankLength);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WaterTankFoundationSizeProject", "WaterTankWidthYuanXing", waterTankParam.WaterTankWidth);
-                XMLOperating.EditNodeText(oKOpYd6NuP, "WaterTankFoundationSizeProject", "WaterTankHeightYuanXing", waterTankParam.WaterTankHeight);
+                XMLOperating.EditNodeText(curfilePath, "WaterTankFoundationSizeProject", "WaterTankLengthYuanXing", waterTankParam.WaterTankLength);
+                XMLOperating.EditNodeText(curfilePath, "WaterTankFoundationSizeProject", "WaterTankWidthYuanXing", waterTankParam.WaterTankWidth);
+                XMLOperating.EditNodeText(curfilePath, "WaterTankFoundationSizeProject", "WaterTankHeightYuanXing", waterTankParam.WaterTankHeight);
             }
 
         }
@@ -207,16 +207,16 @@ namespace WelviVio.DataModel
             // parsing it.
             return new Dictionary<string, string>()
             {
-                { "RectIsSeparated", XMLOperating.GetNodeText(FJXpbkiM0N, "CalcDuctInsulationSetting", "RectIsSeparated") },
-                { "RectSeparatedExhaustInsulationType", XMLOperating.GetNodeText(FJXpbkiM0N, "CalcDuctInsulationSetting", "RectSeparatedExhaustInsulationType") },
-                { "RectSeparatedExhaustInsulationThickness", XMLOperating.GetNodeText(FJXpbkiM0N, "CalcDuctInsulationSetting", "RectSeparatedExhaustInsulationThickness") },
-                { "RectSeparatedSupplyInsulationType", XMLOperating.GetNodeText(FJXpbkiM0N, "CalcDuctInsulationSetting", "RectSeparatedSupplyInsulationType") },
-                { "RectSeparatedSupplyInsulationThickness", XMLOperating.GetNodeText(FJXpbkiM0N, "CalcDuctInsulationSetting", "RectSeparatedSupplyInsulationThickness") },
-                { "RectNoSeparatedInsulationType", XMLOperating.GetNodeText(FJXpbkiM0N, "CalcDuctInsulationSetting", "RectNoSeparatedInsulationType") },
-                { "RectNoSeparatedInsulationThicknessIndoor", XMLOperating.GetNodeText(FJXpbkiM0N, "CalcDuctInsulationSetting", "RectNoSeparatedInsulationThicknessIndoor") },
-                { "RectNoSeparatedInsulationThicknessOutDoor", XMLOperating.GetNodeText(FJXpbkiM0N, "CalcDuctInsulationSetting", "RectNoSeparatedInsulationThicknessOutDoor") },
-                { "RoundDuctInsulationType", XMLOperating.GetNodeText(FJXpbkiM0N, "CalcDuctInsulationSetting", "RoundDuctInsulationType") },
-                { "RoundDuctInsulationThickness", XMLOperating.GetNodeText(FJXpbkiM0N, "CalcDuctInsulationSetting", "RoundDuctInsulationThickness") }
+                { "RectIsSeparated", XMLOperating.GetNodeText(doc, "CalcDuctInsulationSetting", "RectIsSeparated") },
+                { "RectSeparatedExhaustInsulationType", XMLOperating.GetNodeText(doc, "CalcDuctInsulationSetting", "RectSeparatedExhaustInsulationType") },
+                { "RectSeparatedExhaustInsulationThickness", XMLOperating.GetNodeText(doc, "CalcDuctInsulationSetting", "RectSeparatedExhaustInsulationThickness") },
+                { "RectSeparatedSupplyInsulationType", XMLOperating.GetNodeText(doc, "CalcDuctInsulationSetting", "RectSeparatedSupplyInsulationType") },
+                { "RectSeparatedSupplyInsulationThickness", XMLOperating.GetNodeText(doc, "CalcDuctInsulationSetting", "RectSeparatedSupplyInsulationThickness") },
+                { "RectNoSeparatedInsulationType", XMLOperating.GetNodeText(doc, "CalcDuctInsulationSetting", "RectNoSeparatedInsulationType") },
+                { "RectNoSeparatedInsulationThicknessIndoor", XMLOperating.GetNodeText(doc, "CalcDuctInsulationSetting", "RectNoSeparatedInsulationThicknessIndoor") },
+                { "RectNoSeparatedInsulationThicknessOutDoor", XMLOperating.GetNodeText(doc, "CalcDuctInsulationSetting", "RectNoSeparatedInsulationThicknessOutDoor") },
+                { "RoundDuctInsulationType", XMLOperating.GetNodeText(doc, "CalcDuctInsulationSetting", "RoundDuctInsulationType") },
+                { "RoundDuctInsulationThickness", XMLOperating.GetNodeText(doc, "CalcDuctInsulationSetting", "RoundDuctInsulationThickness") }
 
             };
         }
@@ -231,7 +231,7 @@ namespace WelviVio.DataModel
             // stored and the later ones are not.
             foreach (var k in dicLaySetting)
             {
-                XMLOperating.EditNodeText(oKOpYd6NuP, "CalcDuctInsulationSetting", k.Key, k.Value);
+                XMLOperating.EditNodeText(curfilePath, "CalcDuctInsulationSetting", k.Key, k.Value);
             }
         }
 
@@ -241,16 +241,16 @@ namespace WelviVio.DataModel
             // because WriteSupplyCalSetting writes each key back as a node name.
             return new Dictionary<string, string>()
             {
-                { "PoketingDoorWidth", XMLOperating.GetNodeText(FJXpbkiM0N, "SupplyCalSetting", "PoketingDoorWidth") },
-                { "PoketingDoorHeight", XMLOperating.GetNodeText(FJXpbkiM0N, "SupplyCalSetting", "PoketingDoorHeight") },
-                { "PoketingDoorOffsetBottom", XMLOperating.GetNodeText(FJXpbkiM0N, "SupplyCalSetting", "PoketingDoorOffsetBottom") },
-                { "PoketingDoorOffsetHorizontal", XMLOperating.GetNodeText(FJXpbkiM0N, "SupplyCalSetting", "PoketingDoorOffsetHorizontal") },
-                { "PoketingDoorDepth", XMLOperating.GetNodeText(FJXpbkiM0N, "SupplyCalSetting", "PoketingDoorDepth") },
-                { "PoketingDoorThickness", XMLOperating.GetNodeText(FJXpbkiM0N, "SupplyCalSetting", "PoketingDoorThickness") },
-                { "IsCheckFireHole", XMLOperating.GetNodeText(FJXpbkiM0N, "SupplyCalSetting", "IsCheckFireHole") },
-                { "FireHoleSize", XMLOperating.GetNodeText(FJXpbkiM0N, "SupplyCalSetting", "FireHoleSize") },
-                { "IsCheckScreenHole", XMLOperating.GetNodeText(FJXpbkiM0N, "SupplyCalSetting", "IsCheckScreenHole") },
-                {"ScreenHoleSize", XMLOperating.GetNodeText(FJXpbkiM0N,"SupplyCalSetting","ScreenHoleSize") }
+                { "PoketingDoorWidth", XMLOperating.GetNodeText(doc, "SupplyCalSetting", "PoketingDoorWidth") },
+                { "PoketingDoorHeight", XMLOperating.GetNodeText(doc, "SupplyCalSetting", "PoketingDoorHeight") },
+                { "PoketingDoorOffsetBottom", XMLOperating.GetNodeText(doc, "SupplyCalSetting", "PoketingDoorOffsetBottom") },
+                { "PoketingDoorOffsetHorizontal", XMLOperating.GetNodeText(doc, "SupplyCalSetting", "PoketingDoorOffsetHorizontal") },
+                { "PoketingDoorDepth", XMLOperating.GetNodeText(doc, "SupplyCalSetting", "PoketingDoorDepth") },
+                { "PoketingDoorThickness", XMLOperating.GetNodeText(doc, "SupplyCalSetting", "PoketingDoorThickness") },
+                { "IsCheckFireHole", XMLOperating.GetNodeText(doc, "SupplyCalSetting", "IsCheckFireHole") },
+                { "FireHoleSize", XMLOperating.GetNodeText(doc, "SupplyCalSetting", "FireHoleSize") },
+                { "IsCheckScreenHole", XMLOperating.GetNodeText(doc, "SupplyCalSetting", "IsCheckScreenHole") },
+                {"ScreenHoleSize", XMLOperating.GetNodeText(doc,"SupplyCalSetting","ScreenHoleSize") }
 
             };
         }
@@ -262,7 +262,7 @@ namespace WelviVio.DataModel
         {
             foreach(var k in dicLaySetting)
             {
-                XMLOperating.EditNodeText(oKOpYd6NuP, "SupplyCalSetting", k.Key, k.Value);
+                XMLOperating.EditNodeText(curfilePath, "SupplyCalSetting", k.Key, k.Value);
             }           
         }      
     }

@@ -11,8 +11,6 @@ namespace WelviVio.DataModel
         private XmlDocument doc;
         string curfilePath = "";
         // The other pieces of this class read the document and the file path under these names.
-        private XmlDocument FJXpbkiM0N => doc;
-        private string oKOpYd6NuP => curfilePath;
         private XmlDocument xmlDocWrite => doc;
         private string strWritePath => curfilePath;
         // Group names the duct, sector, pipe arrangement and pipe connection settings are kept under.

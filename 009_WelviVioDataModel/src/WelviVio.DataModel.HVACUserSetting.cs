@@ -21,16 +21,16 @@ namespace WelviVio.DataModel
                 // The index order is fixed: 0 type, 1 size, 2 lining, 3 thickness, 4 insulation, 5
                 // texture, 6 shade, 7 cladding, 8 slope, 9 slope direction. Callers must build the
                 // array in this order.
-                XMLOperating.EditNodeText(oKOpYd6NuP, HVACConfigFileModel.RootNodeName, HVACConfigFileModel.WarmPipeless_Type, settings[0]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, HVACConfigFileModel.RootNodeName, HVACConfigFileModel.WarmPipeless_Size, settings[1]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, HVACConfigFileModel.RootNodeName, HVACConfigFileModel.WarmPipeless_Lining, settings[2]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, HVACConfigFileModel.RootNodeName, HVACConfigFileModel.WarmPipeless_Thick, settings[3]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, HVACConfigFileModel.RootNodeName, HVACConfigFileModel.WarmPipeless_Insulation, settings[4]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, HVACConfigFileModel.RootNodeName, HVACConfigFileModel.WarmPipeless_Textured, settings[5]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, HVACConfigFileModel.RootNodeName, HVACConfigFileModel.WarmPipeless_Shade, settings[6]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, HVACConfigFileModel.RootNodeName, HVACConfigFileModel.WarmPipeless_Cladding, settings[7]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, HVACConfigFileModel.RootNodeName, HVACConfigFileModel.WarmPipeless_Slope, settings[8]);
-                XMLOperating.EditNodeText(oKOpYd6NuP, HVACConfigFileModel.RootNodeName, HVACConfigFileModel.WarmPipeless_SlopeDirection, settings[9]);
+                XMLOperating.EditNodeText(curfilePath, HVACConfigFileModel.RootNodeName, HVACConfigFileModel.WarmPipeless_Type, settings[0]);
+                XMLOperating.EditNodeText(curfilePath, HVACConfigFileModel.RootNodeName, HVACConfigFileModel.WarmPipeless_Size, settings[1]);
+                XMLOperating.EditNodeText(curfilePath, HVACConfigFileModel.RootNodeName, HVACConfigFileModel.WarmPipeless_Lining, settings[2]);
+                XMLOperating.EditNodeText(curfilePath, HVACConfigFileModel.RootNodeName, HVACConfigFileModel.WarmPipeless_Thick, settings[3]);
+                XMLOperating.EditNodeText(curfilePath, HVACConfigFileModel.RootNodeName, HVACConfigFileModel.WarmPipeless_Insulation, settings[4]);
+                XMLOperating.EditNodeText(curfilePath, HVACConfigFileModel.RootNodeName, HVACConfigFileModel.WarmPipeless_Textured, settings[5]);
+                XMLOperating.EditNodeText(curfilePath, HVACConfigFileModel.RootNodeName, HVACConfigFileModel.WarmPipeless_Shade, settings[6]);
+                XMLOperating.EditNodeText(curfilePath, HVACConfigFileModel.RootNodeName, HVACConfigFileModel.WarmPipeless_Cladding, settings[7]);
+                XMLOperating.EditNodeText(curfilePath, HVACConfigFileModel.RootNodeName, HVACConfigFileModel.WarmPipeless_Slope, settings[8]);
+                XMLOperating.EditNodeText(curfilePath, HVACConfigFileModel.RootNodeName, HVACConfigFileModel.WarmPipeless_SlopeDirection, settings[9]);
             }
         }
 
@@ -44,20 +44,20 @@ namespace WelviVio.DataModel
             // its default value.
             LIB.BreakPipePara para = new LIB.BreakPipePara();
             // A missing or non-numeric flag is read as 0 through ToInt(0).
-            int type = XMLOperating.GetNodeText(FJXpbkiM0N, HVACPipeManageFileModel.PipeBreakRootName, HVACPipeManageFileModel.BreakPipeFlag).ToInt(0);
+            int type = XMLOperating.GetNodeText(doc, HVACPipeManageFileModel.PipeBreakRootName, HVACPipeManageFileModel.BreakPipeFlag).ToInt(0);
             // Only 0, 1 and 2 are accepted. For example, 5 or -1 leaves the default break type in
             // place.
             if (type> -1 && type < 3)
             {
                 para.BreakType = type;
             }
-            string onePtBreakGap = XMLOperating.GetNodeText(FJXpbkiM0N, HVACPipeManageFileModel.PipeBreakRootName, HVACPipeManageFileModel.OnePtBreakGap);
+            string onePtBreakGap = XMLOperating.GetNodeText(doc, HVACPipeManageFileModel.PipeBreakRootName, HVACPipeManageFileModel.OnePtBreakGap);
             // Null or empty gap text keeps the default instead of replacing it with a blank.
             if (onePtBreakGap != null && !onePtBreakGap.IsEmpty())
             {
                 para.OnePtBreakGap = onePtBreakGap;
             }
-            string morePtBreakGap = XMLOperating.GetNodeText(FJXpbkiM0N, HVACPipeManageFileModel.PipeBreakRootName, HVACPipeManageFileModel.MorePtBreakGap);
+            string morePtBreakGap = XMLOperating.GetNodeText(doc, HVACPipeManageFileModel.PipeBreakRootName, HVACPipeManageFileModel.MorePtBreakGap);
             if (morePtBreakGap != null && !morePtBreakGap.IsEmpty())
             {
                 para.MorePtBreakGap = morePtBreakGap;
@@ -73,9 +73,9 @@ namespace WelviVio.DataModel
         { 
             // BreakType is stored as integer text so that ReadBreakPipeData can parse it back. The
             // gap values are stored as the strings they already are.
-            XMLOperating.EditNodeText(oKOpYd6NuP, HVACPipeManageFileModel.PipeBreakRootName, HVACPipeManageFileModel.BreakPipeFlag, para.BreakType.ToString());
-            XMLOperating.EditNodeText(oKOpYd6NuP, HVACPipeManageFileModel.PipeBreakRootName, HVACPipeManageFileModel.OnePtBreakGap, para.OnePtBreakGap);
-            XMLOperating.EditNodeText(oKOpYd6NuP, HVACPipeManageFileModel.PipeBreakRootName, HVACPipeManageFileModel.MorePtBreakGap, para.MorePtBreakGap);
+            XMLOperating.EditNodeText(curfilePath, HVACPipeManageFileModel.PipeBreakRootName, HVACPipeManageFileModel.BreakPipeFlag, para.BreakType.ToString());
+            XMLOperating.EditNodeText(curfilePath, HVACPipeManageFileModel.PipeBreakRootName, HVACPipeManageFileModel.OnePtBreakGap, para.OnePtBreakGap);
+            XMLOperating.EditNodeText(curfilePath, HVACPipeManageFileModel.PipeBreakRootName, HVACPipeManageFileModel.MorePtBreakGap, para.MorePtBreakGap);
         }
 
     }
