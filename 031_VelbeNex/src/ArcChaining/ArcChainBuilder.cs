@@ -19,13 +19,13 @@ namespace ArcChaining
         }
 
         /// <summary> 加入下一个点 </summary>
-        internal void t1xo4m4Jv8(XYZ point)
+        internal void AddPoint(XYZ point)
         {
             m_Points.Add(point);
         }
 
         /// <summary> 点是否仍在基准圆弧上（可继续延长） </summary>
-        internal bool flqorYcOQ6(XYZ point)
+        internal bool IsOnBaseArc(XYZ point)
         {
             return CurveUtilityMethod.IfPointOnCurve(m_BaseArc, point, true);
         }
@@ -33,7 +33,7 @@ namespace ArcChaining
         /// <summary>
         /// 由首尾点及中间一点生成圆弧；只有两点时，取基准圆弧上两点之间的中点
         /// </summary>
-        internal Curve QlUoKnGJuE()
+        internal Curve CreateArc()
         {
             XYZ start = m_Points[0];
             XYZ end = m_Points[m_Points.Count - 1];

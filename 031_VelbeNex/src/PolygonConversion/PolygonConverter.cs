@@ -150,7 +150,7 @@ namespace PolygonConversion
                 // Handling last arc element.
                 if (arcBuilder != null)
                 {
-                    curve = arcBuilder.QlUoKnGJuE();
+                    curve = arcBuilder.CreateArc();
 
                     if (null != curve)
                     {
@@ -200,8 +200,8 @@ namespace PolygonConversion
                                 // loop does not break.
                                 arcBuilder = new CurveChainBuilder(arcSimple);
 
-                                arcBuilder.t1xo4m4Jv8(startPoint);
-                                arcBuilder.t1xo4m4Jv8(endPoint);
+                                arcBuilder.AddPoint(startPoint);
+                                arcBuilder.AddPoint(endPoint);
                             }
                         }
                     }
@@ -223,16 +223,16 @@ namespace PolygonConversion
             {
                 // When endPoint no longer continues the arc, the arc is closed and i steps back so
                 // this segment is handled again as the start of a new curve.
-                if (arcBuilder.flqorYcOQ6(endPoint))
+                if (arcBuilder.IsOnBaseArc(endPoint))
                 {
-                    arcBuilder.t1xo4m4Jv8(endPoint);
+                    arcBuilder.AddPoint(endPoint);
                 }
                 else
                 {
                     // 说明是首尾相连了
                     try
                     {
-                        curve = arcBuilder.QlUoKnGJuE();
+                        curve = arcBuilder.CreateArc();
                     }
                     catch (Exception)
                     {
