@@ -537,7 +537,7 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
                         trayframePoint = trayframe3.GetLineProject(trayframe4.EndXYZ);
                         var fittingTools = new VerticalCableTrayCrossConnector(doc, trayframe1, tray5, tray, tray7,
                             VerticalCableTrayFittingTypeGroup.VerticalLeftRightCross, trayframePoint);
-                        back = fittingTools.T3aTylVkrR();
+                        back = fittingTools.ConnectHorizontalCross();
                     }
                 }
                 else
@@ -578,7 +578,7 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
                             tray5 = Common.SeparateCableTray(ref trayframe1, trayframe2, trayframePoint);
                             var directFittingTools = new VerticalCableTrayCrossConnector(doc, parallel1, parallel2, trayframe1,
                                 tray5, VerticalCableTrayFittingTypeGroup.VerticalUpDownCross, trayframePoint);
-                            back = directFittingTools.eNTTXLjtYv();
+                            back = directFittingTools.ConnectVerticalCross();
                         }
                     }
                     else if (trayframe1.IsCableTrayOnLine(trayframe2.CableTray) && trayframe1.IsXYPlan() && trayframe3.IsParallel(trayframe4.CableTray) && trayframe3.IsZAxis())
@@ -597,7 +597,7 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
                         trayframePoint = trayframe1.GetLineProject(trayframe3.EndXYZ);
                         tray6 = Common.SeparateCableTray(ref trayframe1, trayframe2, trayframePoint);
                         var crossTools = new VerticalCableTrayCrossConnector(doc, trayframe3, tray5, trayframe1, tray6, VerticalCableTrayFittingTypeGroup.VerticalCross, trayframePoint);
-                        back = crossTools.d6WThV9rg8();
+                        back = crossTools.ConnectHorizontalCrossByPairs();
                     }
                     else if (trayframe3.IsCableTrayOnLine(trayframe4.CableTray) && trayframe3.IsXYPlan() && trayframe1.IsParallel(trayframe2.CableTray) && trayframe1.IsZAxis())
                     {
@@ -614,7 +614,7 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
                         trayframePoint = trayframe3.GetLineProject(trayframe1.EndXYZ);
                         tray6 = Common.SeparateCableTray(ref trayframe3, trayframe4, trayframePoint);
                         var crossTools = new VerticalCableTrayCrossConnector(doc, trayframe1, tray5, trayframe3, tray6, VerticalCableTrayFittingTypeGroup.VerticalCross, trayframePoint);
-                        back = crossTools.d6WThV9rg8();
+                        back = crossTools.ConnectHorizontalCrossByPairs();
                     }
                 }
                 tran.Commit();

@@ -76,7 +76,7 @@ namespace PipeConnectOperation.CableTrayConnect
         /// connected, and each resized tray gets its size back at the end. If anything throws
         /// between resizing and restoring, the trays keep their temporary sizes.
         /// </summary>
-        public bool T3aTylVkrR()
+        public bool ConnectHorizontalCross()
         {
             fittingType = GetCrossFittingType();
             FamilySymbol familySymbol = CableTrayFittingFamilies.GetCableTrayFittingSymbol(document, fittingType, tray1);
@@ -133,7 +133,7 @@ namespace PipeConnectOperation.CableTrayConnect
         /// Same as the method above, but each pair (1 with 2, and 3 with 4) is made the same size
         /// as its own first sorted tray. Both pairs are restored afterwards.
         /// </summary>
-        public bool d6WThV9rg8()
+        public bool ConnectHorizontalCrossByPairs()
         {
             fittingType = GetCrossFittingType();
             FamilySymbol familySymbol = CableTrayFittingFamilies.GetCableTrayFittingSymbol(document, fittingType, tray1);
@@ -186,7 +186,7 @@ namespace PipeConnectOperation.CableTrayConnect
         /// Tray 1's width is changed by variant, and only tray 1 is realigned. This method does not
         /// regenerate after the sizes are restored.
         /// </summary>
-        public bool eNTTXLjtYv()
+        public bool ConnectVerticalCross()
         {
             fittingType = GetVerticalCrossFittingType();
             FamilySymbol familySymbol = CableTrayFittingFamilies.GetCableTrayFittingSymbol(document, fittingType, tray1);
