@@ -21,14 +21,14 @@ namespace WelviVio.Revit.MEP.Opening
     /// </summary>
     public class OpeningFillRegionFilter : ISelectionFilter
     {
-        private double WUrtFpKfSr;
+        private double m_dMinSize;
         public OpeningFillRegionFilter(double dMinSize)
         {
          
             // This default is always overwritten by the constructor argument on the next line.
-            WUrtFpKfSr = 300.0;
+            m_dMinSize = 300.0;
           
-            WUrtFpKfSr = dMinSize;
+            m_dMinSize = dMinSize;
         }
 
         public bool AllowElement(Element elem)
@@ -43,7 +43,7 @@ namespace WelviVio.Revit.MEP.Opening
                 bool flag2 = elementById != null && elementById.Name == "2D开洞6"; 
                 if (flag2)    
                 {
-                    return CmdOpeningDim.IsOpening2DRegionSizeStatify(elem, WUrtFpKfSr);
+                    return CmdOpeningDim.IsOpening2DRegionSizeStatify(elem, m_dMinSize);
                 }
             }
             return false;
