@@ -173,7 +173,7 @@ public void AddOnePoint(OneInputDataPacker onePoint) {
       }
 
       // The first triple has no previous point; each later one is chained to the previous triple's
-      // IuTSgsBlGX value.
+      // GetRegisartPoint value.
       if (2 == top) {
         threePackers.Add(new ThreeInputDataPacker(this.twoPackers[0], this.twoPackers[1], null, false));
       } else if (2 < top) {
