@@ -401,9 +401,7 @@ namespace TalreTor
             // fewer than two occurrences gives index -1, and Substring throws.
             string root = codeBase.Substring(0, index);
             index = root.LastIndexOf(GetWord(2086));
-            string parent = root.Substring(0, index);
-
-            return parent;
+            return root.Substring(0, index);
         }
 
         /// <summary>

@@ -89,15 +89,15 @@ namespace TalreTor
         }
         public void HookStop()
         {
-            bool flag = true;
+            bool unhooked = true;
             if (hKeyboardHook != 0)
             {
-                flag = UnhookWindowsHookEx(hKeyboardHook);
+                unhooked = UnhookWindowsHookEx(hKeyboardHook);
                 // Reset before any throw, so a later HookStart can install again even if unhooking
                 // failed.
                 hKeyboardHook = 0;
             }
-            if (!flag)
+            if (!unhooked)
             {
                 throw new Exception(ResourceStrings.ResourceStrings.GetString(510));
             }
