@@ -44,19 +44,19 @@ internal partial class Module1
     /// </summary>
     internal unsafe static void FreeSbtree(sbt_t_shape** sbtree)
     {
-        ulong num = *(ulong*)sbtree;
-        if (num != 0)
+        ulong node = *(ulong*)sbtree;
+        if (node != 0)
         {
-            FreeSbtree((sbt_t_shape**)(num + 8uL));
-            // The slot is reread instead of reusing num, since the left-child call only touches
+            FreeSbtree((sbt_t_shape**)(node + 8uL));
+            // The slot is reread instead of reusing node, since the left-child call only touches
             // memory reached through that child.
             FreeSbtree((sbt_t_shape**)(*(ulong*)sbtree + 16uL));
-            num = *(ulong*)sbtree;
+            node = *(ulong*)sbtree;
             // Rechecked after both children are freed; a null slot here is skipped rather than
             // passed to free.
-            if (num != 0)
+            if (node != 0)
             {
-                free((void*)num);
+                free((void*)node);
                 *(long*)sbtree = 0L;
             }
         }

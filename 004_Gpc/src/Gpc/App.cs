@@ -176,8 +176,7 @@ public sealed partial class Polygon : AbstractDisposable, IPolygon
     {
         // The returned handle is valid only while this object is undisposed; disposal frees the
         // memory it points to.
-        IntPtr result = new((void*)mNativePolygon);
-        return result;
+        return new((void*)mNativePolygon);
     }
 
     /// <summary>
