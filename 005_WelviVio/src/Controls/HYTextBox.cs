@@ -181,7 +181,7 @@ namespace WelviVio.Controls
             }
             else
             {
-                double num;
+                double enteredValue;
                 if ((this.IsNumber == InputSelection.number) && (this.Text != null))
                 {
                     try
@@ -189,11 +189,11 @@ namespace WelviVio.Controls
                         // Text that cannot be parsed, including a partial entry like "-" or "",
                         // throws, is caught below and returns without validation. Base TextChanged
                         // handlers are not raised for it.
-                        num = Convert.ToDouble(this.Text.Trim());
+                        enteredValue = Convert.ToDouble(this.Text.Trim());
                         // Values beyond the Int32 magnitude, for example 3000000000, are not
                         // accepted as new text: the handler returns before the regex check and
                         // leaves lastValidText unchanged.
-                        if ((num > 2147483647.0) || (num < -2147483647.0))
+                        if ((enteredValue > 2147483647.0) || (enteredValue < -2147483647.0))
                         {
                             this.SelectAll();
                             return;
@@ -358,8 +358,8 @@ namespace WelviVio.Controls
                 {
                     // Text that cannot be parsed keeps its last colour because the exception is
                     // swallowed.
-                    double num = Convert.ToDouble(this.Text.Trim());
-                    if ((num > this.MostValue.Maximum) || (num < this.MostValue.Minimal))
+                    double enteredValue = Convert.ToDouble(this.Text.Trim());
+                    if ((enteredValue > this.MostValue.Maximum) || (enteredValue < this.MostValue.Minimal))
                     {
                         this.ForeColor = Color.Red;
                     }

@@ -32,7 +32,7 @@ namespace WelviVio.Controls
                 return true;
             }
             // A range within 1E-09 of 0–0 is treated as unset and accepts every value.
-            if ((Math.Abs((double)(this.Maximum - this.Minimal)) < 1E-09) && (Math.Abs(this.Maximum) < 1E-09))
+            if ((Math.Abs(this.Maximum - this.Minimal) < 1E-09) && (Math.Abs(this.Maximum) < 1E-09))
             {
                 return true;
             }

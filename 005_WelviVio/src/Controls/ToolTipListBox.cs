@@ -38,18 +38,18 @@ namespace WelviVio.Controls
         protected override void OnMouseMove(MouseEventArgs e)
         {
             base.OnMouseMove(e);
-            int num = base.IndexFromPoint(e.Location);
+            int hoverIndex = base.IndexFromPoint(e.Location);
             // Clearing the text off any item hides the tooltip. Resetting lastIndex lets the same
             // item show again when the mouse returns.
-            if (num == -1)
+            if (hoverIndex == -1)
             {
                 this.lastIndex = -1;
                 this.SetToolTipText("");
             }
-            else if (num != this.lastIndex)
+            else if (hoverIndex != this.lastIndex)
             {
-                this.lastIndex = num;
-                string itemText = base.GetItemText(base.Items[num]);
+                this.lastIndex = hoverIndex;
+                string itemText = base.GetItemText(base.Items[hoverIndex]);
                 this.SetToolTipText(itemText);
             }
         }
