@@ -133,93 +133,93 @@ namespace WelviVio.Revit
             {
                 throw new Exception("参入的数据有误，请检查");
             }
-            List<XYZ> list2 = this.Curve.Tessellate().ToList<XYZ>();
-            double count2 = list2.Count;
+            List<XYZ> vertices = this.Curve.Tessellate().ToList<XYZ>();
+            double vertexCount = vertices.Count;
             if (count == 1)
             {
                 if (radio < 0.0001)
                 {
-                    if (globalPoint.DistanceTo(list2[0]) < globalPoint.DistanceTo(list2[(int)count2 - 1]))
+                    if (globalPoint.DistanceTo(vertices[0]) < globalPoint.DistanceTo(vertices[(int)vertexCount - 1]))
                     {
-                        list.Add(list2[0]);
+                        list.Add(vertices[0]);
                     }
                     else
                     {
-                        list.Add(list2[(int)count2 - 1]);
+                        list.Add(vertices[(int)vertexCount - 1]);
                     }
                 }
-                else if (globalPoint.DistanceTo(list2[0]) < globalPoint.DistanceTo(list2[(int)count2 - 1]))
+                else if (globalPoint.DistanceTo(vertices[0]) < globalPoint.DistanceTo(vertices[(int)vertexCount - 1]))
                 {
                     // radio is a fraction of the vertex count here; an index past the last vertex
                     // is held to the last vertex.
-                    list.Add(list2[Math.Max(0, Math.Min((int)(list2.Count * radio + 0.5), list2.Count - 1))]);
+                    list.Add(vertices[Math.Max(0, Math.Min((int)(vertices.Count * radio + 0.5), vertices.Count - 1))]);
                 }
                 else
                 {
-                    list.Add(list2[Math.Max(0, Math.Min((int)(list2.Count * (1.0 - radio) + 0.5), list2.Count - 1))]);
+                    list.Add(vertices[Math.Max(0, Math.Min((int)(vertices.Count * (1.0 - radio) + 0.5), vertices.Count - 1))]);
                 }
             }
             else
             {
                 // Spacing in vertex-index units: 11 vertices, count 4, radio 0.5 gives 11/4.5 ≈
                 // 2.44, so the first point sits at index 1.22.
-                double num = count2 / (count + radio);
+                double indexSpacing = vertexCount / (count + radio);
                 XYZ xYZ = null;
                 XYZ xYZ2 = null;
-                int num2 = 0;
-                int num3 = 0;
-                double num4 = 0.0;
-                if (globalPoint.DistanceTo(list2[0]) < globalPoint.DistanceTo(list2[(int)count2 - 1]))
+                int lowerIndex = 0;
+                int upperIndex = 0;
+                double fraction = 0.0;
+                if (globalPoint.DistanceTo(vertices[0]) < globalPoint.DistanceTo(vertices[(int)vertexCount - 1]))
                 {
                     for (int i = 0; i < count; i++)
                     {
-                        num2 = (int)Math.Floor(num * (i + radio));
-                        num3 = (int)Math.Ceiling(num * (i + radio));
-                        num4 = num * (i + radio) - num2;
-                        if (num3 > count2 - 1.0)
+                        lowerIndex = (int)Math.Floor(indexSpacing * (i + radio));
+                        upperIndex = (int)Math.Ceiling(indexSpacing * (i + radio));
+                        fraction = indexSpacing * (i + radio) - lowerIndex;
+                        if (upperIndex > vertexCount - 1.0)
                         {
-                            num3 = (int)count2 - 1;
+                            upperIndex = (int)vertexCount - 1;
                         }
-                        if (num2 > count2 - 1.0)
+                        if (lowerIndex > vertexCount - 1.0)
                         {
-                            num2 = (int)count2 - 1;
+                            lowerIndex = (int)vertexCount - 1;
                         }
-                        xYZ = list2[num2];
-                        xYZ2 = list2[num3];
+                        xYZ = vertices[lowerIndex];
+                        xYZ2 = vertices[upperIndex];
                         XYZ xYZ3 = xYZ2 - xYZ;
                         // Interpolates between neighbouring vertices by the fractional part; when
                         // both indices are equal the difference is zero and Normalize yields a
                         // zero vector, leaving the vertex itself.
-                        XYZ xYZ4 = xYZ + xYZ3.GetLength() * num4 * xYZ3.Normalize();
+                        XYZ xYZ4 = xYZ + xYZ3.GetLength() * fraction * xYZ3.Normalize();
                         list.Add(new XYZ(xYZ4.X, xYZ4.Y, offSet));
                     }
                 }
                 else
                 {
-                    double num5 = (count2 - 1.0) / 2.0;
-                    int num6 = 0;
-                    int num7 = 0;
+                    double middleIndex = (vertexCount - 1.0) / 2.0;
+                    int lowerMirrorShift = 0;
+                    int upperMirrorShift = 0;
                     for (int j = 0; j < count; j++)
                     {
-                        num2 = (int)Math.Floor(num * (j + radio));
-                        num3 = (int)Math.Ceiling(num * (j + radio));
-                        num4 = num * (j + radio) - num2;
-                        if (num3 > count2 - 1.0)
+                        lowerIndex = (int)Math.Floor(indexSpacing * (j + radio));
+                        upperIndex = (int)Math.Ceiling(indexSpacing * (j + radio));
+                        fraction = indexSpacing * (j + radio) - lowerIndex;
+                        if (upperIndex > vertexCount - 1.0)
                         {
-                            num3 = (int)count2 - 1;
+                            upperIndex = (int)vertexCount - 1;
                         }
-                        if (num2 > count2 - 1.0)
+                        if (lowerIndex > vertexCount - 1.0)
                         {
-                            num2 = (int)count2 - 1;
+                            lowerIndex = (int)vertexCount - 1;
                         }
                         // Mirrors the indices about the middle vertex so positions are counted
                         // from the far end; with 11 vertices index 2 maps to 8.
-                        num6 = (int)((num5 - num2) * 2.0);
-                        num7 = (int)((num5 - num3) * 2.0);
-                        xYZ = list2[num3 + num7];
-                        xYZ2 = list2[num2 + num6];
+                        lowerMirrorShift = (int)((middleIndex - lowerIndex) * 2.0);
+                        upperMirrorShift = (int)((middleIndex - upperIndex) * 2.0);
+                        xYZ = vertices[upperIndex + upperMirrorShift];
+                        xYZ2 = vertices[lowerIndex + lowerMirrorShift];
                         XYZ xYZ5 = xYZ - xYZ2;
-                        XYZ xYZ6 = xYZ2 + xYZ5.GetLength() * num4 * xYZ5.Normalize();
+                        XYZ xYZ6 = xYZ2 + xYZ5.GetLength() * fraction * xYZ5.Normalize();
                         list.Add(new XYZ(xYZ6.X, xYZ6.Y, offSet));
                     }
                 }
@@ -237,35 +237,35 @@ namespace WelviVio.Revit
             }
             XYZ xYZ = null;
             XYZ xYZ2 = null;
-            List<XYZ> list2 = this.Curve.Tessellate().ToList<XYZ>();
+            List<XYZ> vertices = this.Curve.Tessellate().ToList<XYZ>();
             double length = this.Curve.Length;
             // Ceiling can include a position at or past the end; no vertex then exceeds it and
             // that point is silently omitted.
-            int num = (int)Math.Ceiling((length - sideDistance) / distance);
+            int pointCount = (int)Math.Ceiling((length - sideDistance) / distance);
             if (length > sideDistance)
             {
-                double num2 = sideDistance;
-                if (globalPoint.DistanceTo(list2[0]) < globalPoint.DistanceTo(list2[list2.Count - 1]))
+                double targetDistance = sideDistance;
+                if (globalPoint.DistanceTo(vertices[0]) < globalPoint.DistanceTo(vertices[vertices.Count - 1]))
                 {
-                    for (int i = 0; i < num; i++)
+                    for (int i = 0; i < pointCount; i++)
                     {
-                        num2 = sideDistance + distance * i;
-                        double num3 = 0.0;
-                        for (int j = 0; j < list2.Count; j++)
+                        targetDistance = sideDistance + distance * i;
+                        double walkedLength = 0.0;
+                        for (int j = 0; j < vertices.Count; j++)
                         {
                             if (j > 0)
                             {
-                                num3 += list2[j - 1].DistanceTo(list2[j]);
+                                walkedLength += vertices[j - 1].DistanceTo(vertices[j]);
                             }
-                            if (num2 < num3 && j > 0)
+                            if (targetDistance < walkedLength && j > 0)
                             {
-                                xYZ = list2[j - 1];
-                                xYZ2 = list2[j];
+                                xYZ = vertices[j - 1];
+                                xYZ2 = vertices[j];
                                 // Distance back from the later vertex converted to distance
                                 // forward from the earlier one within the segment.
-                                double num4 = xYZ.DistanceTo(xYZ2) - (num3 - num2);
+                                double segmentOffset = xYZ.DistanceTo(xYZ2) - (walkedLength - targetDistance);
                                 XYZ xYZ3 = (xYZ2 - xYZ).Normalize();
-                                XYZ xYZ4 = xYZ + xYZ3 * num4;
+                                XYZ xYZ4 = xYZ + xYZ3 * segmentOffset;
                                 list.Add(new XYZ(xYZ4.X, xYZ4.Y, offSet));
                                 break;
                             }
@@ -274,23 +274,23 @@ namespace WelviVio.Revit
                 }
                 else
                 {
-                    for (int k = 0; k < num; k++)
+                    for (int k = 0; k < pointCount; k++)
                     {
-                        num2 = sideDistance + distance * k;
-                        double num5 = 0.0;
-                        for (int num6 = list2.Count - 1; num6 >= 0; num6--)
+                        targetDistance = sideDistance + distance * k;
+                        double walkedLength = 0.0;
+                        for (int vertexIndex = vertices.Count - 1; vertexIndex >= 0; vertexIndex--)
                         {
-                            if (num6 < list2.Count - 1)
+                            if (vertexIndex < vertices.Count - 1)
                             {
-                                num5 += list2[num6].DistanceTo(list2[num6 + 1]);
+                                walkedLength += vertices[vertexIndex].DistanceTo(vertices[vertexIndex + 1]);
                             }
-                            if (num2 < num5 && num6 < list2.Count - 1)
+                            if (targetDistance < walkedLength && vertexIndex < vertices.Count - 1)
                             {
-                                xYZ = list2[num6 + 1];
-                                xYZ2 = list2[num6];
-                                double num7 = xYZ2.DistanceTo(xYZ) - (num5 - num2);
+                                xYZ = vertices[vertexIndex + 1];
+                                xYZ2 = vertices[vertexIndex];
+                                double segmentOffset = xYZ2.DistanceTo(xYZ) - (walkedLength - targetDistance);
                                 XYZ xYZ3 = (xYZ2 - xYZ).Normalize();
-                                XYZ xYZ5 = xYZ + xYZ3 * num7;
+                                XYZ xYZ5 = xYZ + xYZ3 * segmentOffset;
                                 list.Add(new XYZ(xYZ5.X, xYZ5.Y, offSet));
                                 break;
                             }
@@ -320,59 +320,59 @@ namespace WelviVio.Revit
             }
             XYZ xYZ = null;
             XYZ xYZ3 = null;
-            List<XYZ> list2 = this.Curve.Tessellate().ToList<XYZ>();
+            List<XYZ> vertices = this.Curve.Tessellate().ToList<XYZ>();
             // xYZ is the current circle centre; xYZ3 is the reference used to pick the forward of
             // two intersections.
-            if (globalPoint.DistanceTo(list2[0]) < globalPoint.DistanceTo(list2[list2.Count - 1]))
+            if (globalPoint.DistanceTo(vertices[0]) < globalPoint.DistanceTo(vertices[vertices.Count - 1]))
             {
-                xYZ = list2[0];
-                xYZ3 = list2[0];
+                xYZ = vertices[0];
+                xYZ3 = vertices[0];
             }
             else
             {
-                xYZ = list2[list2.Count - 1];
-                xYZ3 = list2[list2.Count - 1];
+                xYZ = vertices[vertices.Count - 1];
+                xYZ3 = vertices[vertices.Count - 1];
             }
-            double num = sideDistance;
-            int num2 = 0;
+            double radius = sideDistance;
+            int iteration = 0;
             do
             {
-                if (num2 > 0)
+                if (iteration > 0)
                 {
-                    num = distance;
+                    radius = distance;
                 }
                 Arc arc;
-                List<XYZ> list3;
+                List<XYZ> hits;
                 // A first margin at or below this small length uses the end point itself instead
                 // of a tiny circle.
-                if (num <= 0.16404199475065617 && num2 == 0)
+                if (radius <= 0.16404199475065617 && iteration == 0)
                 {
-                    list3 = new List<XYZ>();
-                    list3.Add(xYZ);
+                    hits = new List<XYZ>();
+                    hits.Add(xYZ);
                 }
                 else
                 {
-                    arc = RevitDocumentExtension.CreatHYArc(doc, xYZ, num, 0.0, 6.283185307179586, XYZ.BasisX, XYZ.BasisY);
-                    list3 = this.IntersectionAllPoint(arc);
+                    arc = RevitDocumentExtension.CreatHYArc(doc, xYZ, radius, 0.0, Math.PI * 2, XYZ.BasisX, XYZ.BasisY);
+                    hits = this.IntersectionAllPoint(arc);
                 }
-                if (list3 == null)
+                if (hits == null)
                 {
                     throw new Exception("参入的数据有误，请检查");
                 }
                 // A circle missing the curve restarts the list with the middle vertex only while
                 // at most one point exists; later misses just spend iterations until the 1000 cap.
-                if (list3.Count < 1)
+                if (hits.Count < 1)
                 {
                     if (list.Count <= 1)
                     {
                         list = new List<XYZ>();
-                        XYZ xYZ4 = list2[(list2.Count - list2.Count % 2) / 2];
+                        XYZ xYZ4 = vertices[(vertices.Count - vertices.Count % 2) / 2];
                         list.Add(new XYZ(xYZ4.X, xYZ4.Y, elevation));
                         continue;
                     }
                     continue;
                 }
-                if (list3.Count == 1)
+                if (hits.Count == 1)
                 {
                     if (list.Count > 1)
                     {
@@ -380,12 +380,12 @@ namespace WelviVio.Revit
                         // the curve.
                         break;
                     }
-                    xYZ = list3[0];
-                    list.Add(new XYZ(list3[0].X, list3[0].Y, elevation));
+                    xYZ = hits[0];
+                    list.Add(new XYZ(hits[0].X, hits[0].Y, elevation));
                     continue;
                 }
 
-                if (list3.Count != 2)
+                if (hits.Count != 2)
                 {
                     break;
                 }
@@ -395,18 +395,18 @@ namespace WelviVio.Revit
                     // farther from it moves forward.
                     xYZ3 = list[list.Count - 2];
                 }
-                if (xYZ3.DistanceTo(list3[0]) > xYZ3.DistanceTo(list3[1]))
+                if (xYZ3.DistanceTo(hits[0]) > xYZ3.DistanceTo(hits[1]))
                 {
-                    list.Add(new XYZ(list3[0].X, list3[0].Y, elevation));
-                    xYZ = list3[0];
+                    list.Add(new XYZ(hits[0].X, hits[0].Y, elevation));
+                    xYZ = hits[0];
                 }
                 else
                 {
-                    list.Add(new XYZ(list3[1].X, list3[1].Y, elevation));
-                    xYZ = list3[1];
+                    list.Add(new XYZ(hits[1].X, hits[1].Y, elevation));
+                    xYZ = hits[1];
                 }
             }
-            while (++num2 < 1000);
+            while (++iteration < 1000);
             return list;
         }
 
