@@ -199,17 +199,17 @@ namespace WelviVio.Revit
 			// view's detail level and visibility.
 			var option1 = new Options {ComputeReferences = true, View = doc.ActiveView};
             GeometryElement geometryElement1 = fi.get_Geometry(option1);
-			var list1 = new List<GeometryObject>();
+			var geometryObjects = new List<GeometryObject>();
 			var enumerator1 = geometryElement1.GetEnumerator();
 			while (enumerator1.MoveNext())
 			{
 				GeometryObject current = enumerator1.Current;
-				list1.Add(current);
+				geometryObjects.Add(current);
 			}
 
-			for (int index = 0; index < list1.Count; ++index)
+			for (int index = 0; index < geometryObjects.Count; ++index)
 			{
-				GeometryObject geometryObject = list1[index];
+				GeometryObject geometryObject = geometryObjects[index];
 				// Nested GeometryInstance objects are expanded recursively, so faces from symbol
 				// geometry at any depth end up in one flat list.
 				if (geometryObject is GeometryInstance)
@@ -236,15 +236,15 @@ namespace WelviVio.Revit
             // GetInstanceGeometry returns the geometry already transformed to the instance's
             // placement, so the collected faces are in model coordinates.
             GeometryElement geometryElement = g.GetInstanceGeometry();
-            var list1 = new List<GeometryObject>();
+            var geometryObjects = new List<GeometryObject>();
             var enumerator1 = geometryElement.GetEnumerator();
             while (enumerator1.MoveNext())
             {
                 GeometryObject current = enumerator1.Current;
-                list1.Add(current);
+                geometryObjects.Add(current);
             }
 
-            foreach (var _obj in list1)
+            foreach (var _obj in geometryObjects)
             {
                 if (_obj is GeometryInstance)
                 {
@@ -681,13 +681,13 @@ namespace WelviVio.Revit
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static void ClearSegmentFitting(Autodesk.Revit.DB.Plumbing.PipeType pipeType, int num)
+		public static void ClearSegmentFitting(Autodesk.Revit.DB.Plumbing.PipeType pipeType, int groupCode)
 		{
 			var rulemgr = pipeType.RoutingPreferenceManager;
 			var rufft = RoutingPreferenceRuleGroupType.Undefined;
-			// The num codes are 0 Segments, 1 Elbows, 2 Junctions, 3 Crosses, 4 Transitions, 5
+			// The groupCode values are 0 Segments, 1 Elbows, 2 Junctions, 3 Crosses, 4 Transitions, 5
 			// Unions and 10 Caps. Any other value leaves the type unchanged.
-			switch (num)
+			switch (groupCode)
 			{
 				case 0: 
 					rufft = RoutingPreferenceRuleGroupType.Segments; 
@@ -725,14 +725,14 @@ namespace WelviVio.Revit
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static IList<ElementId> GetSegmentFitting(Autodesk.Revit.DB.Plumbing.PipeType pipeType, int num)
+		public static IList<ElementId> GetSegmentFitting(Autodesk.Revit.DB.Plumbing.PipeType pipeType, int groupCode)
 		{
 			var idList = new List<ElementId>();
 			var rulemgr = pipeType.RoutingPreferenceManager;
 			var rufft = RoutingPreferenceRuleGroupType.Undefined;
 			// This switch maps only codes 0 to 4. Codes 5 and 10 return an empty list here,
 			// although the clear and set methods accept them.
-			switch (num)
+			switch (groupCode)
 			{
 				case 0: 
 					rufft = RoutingPreferenceRuleGroupType.Segments; 
@@ -769,12 +769,12 @@ namespace WelviVio.Revit
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static bool SetSegmentFitting(Autodesk.Revit.DB.Plumbing.PipeType pipeType, int num, ElementId elemId, string description)
+		public static bool SetSegmentFitting(Autodesk.Revit.DB.Plumbing.PipeType pipeType, int groupCode, ElementId elemId, string description)
 		{
 			bool returnValue = false;
 			var rulemgr = pipeType.RoutingPreferenceManager;
 			var rufft = RoutingPreferenceRuleGroupType.Undefined;
-			switch (num)
+			switch (groupCode)
 			{
 				case 0: 
 					rufft = RoutingPreferenceRuleGroupType.Segments; 
@@ -813,7 +813,7 @@ namespace WelviVio.Revit
 					}
 				}
 				rulemgr.AddRule(rufft, new RoutingPreferenceRule(elemId, description), 0);
-				// The result is true whenever num maps to a group; it does not check that elemId
+				// The result is true whenever groupCode maps to a group; it does not check that elemId
 				// refers to a usable part.
 				returnValue = true;
 			}
@@ -821,11 +821,11 @@ namespace WelviVio.Revit
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static IList<RoutingPreferenceRule> GetSegmentRuleFitting(Autodesk.Revit.DB.Plumbing.PipeType pipeType, int num)
+		public static IList<RoutingPreferenceRule> GetSegmentRuleFitting(Autodesk.Revit.DB.Plumbing.PipeType pipeType, int groupCode)
 		{
 			var rulemgr = pipeType.RoutingPreferenceManager;
 			var rufft = RoutingPreferenceRuleGroupType.Undefined;
-			switch (num)
+			switch (groupCode)
 			{
 				case 0: 
 					rufft = RoutingPreferenceRuleGroupType.Segments; 
@@ -857,11 +857,11 @@ namespace WelviVio.Revit
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static IList<RoutingPreferenceRule> GetSegmentRuleFitting(Autodesk.Revit.DB.Mechanical.DuctType pipeType, int num)
+		public static IList<RoutingPreferenceRule> GetSegmentRuleFitting(Autodesk.Revit.DB.Mechanical.DuctType pipeType, int groupCode)
 		{
 			var rulemgr = pipeType.RoutingPreferenceManager;
 			var rufft = RoutingPreferenceRuleGroupType.Undefined;
-			switch (num)
+			switch (groupCode)
 			{
 				case 0:
 					rufft = RoutingPreferenceRuleGroupType.Segments;
@@ -901,11 +901,11 @@ namespace WelviVio.Revit
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static bool SetSegmentRuleFitting(Autodesk.Revit.DB.Plumbing.PipeType pipeType, int num, IList<RoutingPreferenceRule> ruleList)
+		public static bool SetSegmentRuleFitting(Autodesk.Revit.DB.Plumbing.PipeType pipeType, int groupCode, IList<RoutingPreferenceRule> ruleList)
 		{
 			var rulemgr = pipeType.RoutingPreferenceManager;
 			var rufft = RoutingPreferenceRuleGroupType.Undefined;
-			switch (num)
+			switch (groupCode)
 			{
 				case 0:
 					rufft = RoutingPreferenceRuleGroupType.Segments;
@@ -938,11 +938,11 @@ namespace WelviVio.Revit
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static bool SetSegmentRuleFitting(Autodesk.Revit.DB.Mechanical.DuctType ductType, int num, IList<RoutingPreferenceRule> ruleList)
+		public static bool SetSegmentRuleFitting(Autodesk.Revit.DB.Mechanical.DuctType ductType, int groupCode, IList<RoutingPreferenceRule> ruleList)
 		{
 			var rulemgr = ductType.RoutingPreferenceManager;
 			var rufft = RoutingPreferenceRuleGroupType.Undefined;
-			switch (num)
+			switch (groupCode)
 			{
 				case 0:
 					rufft = RoutingPreferenceRuleGroupType.Segments;
