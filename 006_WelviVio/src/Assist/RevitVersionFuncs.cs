@@ -1053,8 +1053,7 @@ namespace Assist
             catch (Exception ex)
             {
                 string errorMessage = ex.Message;
-                string strException = nameof(ConnectWire);
-                return strException;
+                return nameof(ConnectWire);
             }
         }
 
@@ -1264,8 +1263,7 @@ namespace Assist
         /// </summary>
         private static ObmeMex GetObmeMex(XYZ p1, XYZ p2)
         {
-            ObmeMex theLine = new ObmeMex(p1.SetZToZero(), p2.SetZToZero());
-            return theLine;
+            return new ObmeMex(p1.SetZToZero(), p2.SetZToZero());
         }
 
         /// <summary>

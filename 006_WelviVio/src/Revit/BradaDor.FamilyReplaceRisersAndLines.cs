@@ -499,7 +499,7 @@ namespace WelviVio.Revit
                 var proofPipeSize = pipe2.get_Parameter(BuiltInParameter.RBS_PIPE_DIAMETER_PARAM).AsDouble();
 
                 //如果两个管线管径相差超过0.05不改变其位置
-                if (Math.Abs(baseSize - proofPipeSize) > (double)0.05)
+                if (Math.Abs(baseSize - proofPipeSize) > 0.05)
                 {
                     return false;
                 }
@@ -510,7 +510,7 @@ namespace WelviVio.Revit
                 if (prootHys.Piping.Location is LocationCurve lc)
                 {
                     //管线进行位移
-                    lc.Move((double)distance * vector);
+                    lc.Move(distance * vector);
 
                     //校对位移后新连管角度
                     XYZ endXYZ = basehys.GetCloseConnector(prootHys.StartConnector.Origin).Origin;
@@ -556,9 +556,7 @@ namespace WelviVio.Revit
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static double DistanceTwoXYZ(XYZ xyz1, XYZ xyz2)
         {
-            double d = xyz1.DistanceTo(xyz2);
-
-            return d;
+            return xyz1.DistanceTo(xyz2);
         }
         #endregion 
         #endregion
@@ -600,9 +598,7 @@ namespace WelviVio.Revit
             // The point is extended beyond endXYZ along the start-to-end direction. For example,
             // (0,0,0) to (2,0,0) with distance 3 gives (5,0,0). A negative distance steps back
             // toward the start.
-            XYZ endVector = endXYZ + (distance * vector);
-
-            return endVector;
+            return endXYZ + (distance * vector);
         }
         #endregion
         #endregion
@@ -637,9 +633,7 @@ namespace WelviVio.Revit
             // closed circle around originPoint in the active view.
             Curve curve = doc.CreatHYArc(originPoint, radius, startAngle, endAngle, XYZ.BasisX, XYZ.BasisY);
 
-            DetailCurve detailCurve = doc.Create.NewDetailCurve(activeView, curve);
-
-            return detailCurve;
+            return doc.Create.NewDetailCurve(activeView, curve);
         }
         #endregion
 

@@ -139,16 +139,14 @@ namespace WelviVio.Revit
         {
             XYZ endPoint1 = (duct.Location as LocationCurve).Curve.GetHYEndPoint(0);
             XYZ endPoint2 = (duct.Location as LocationCurve).Curve.GetHYEndPoint(1);
-            Line ductLine = ObmeMexEx.HYGetBound(endPoint1, endPoint2);
-            return ductLine;
+            return ObmeMexEx.HYGetBound(endPoint1, endPoint2);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static Line getDuctOrPipeLine(Pipe duct)
         {
             XYZ endPoint1 = (duct.Location as LocationCurve).Curve.GetHYEndPoint(0);
             XYZ endPoint2 = (duct.Location as LocationCurve).Curve.GetHYEndPoint(1);
-            Line ductLine = ObmeMexEx.HYGetBound(endPoint1, endPoint2);
-            return ductLine;
+            return ObmeMexEx.HYGetBound(endPoint1, endPoint2);
         }
         #endregion
         #region 把平面的直线往下移动
@@ -162,8 +160,7 @@ namespace WelviVio.Revit
             XYZ endP = line2.GetHYEndPoint(1);
             XYZ startP1 = new XYZ(startP.X, startP.Y, z);
             XYZ endP1 = new XYZ(endP.X, endP.Y, z);
-            Line ductLine = ObmeMexEx.HYGetBound(startP1,endP1);
-            return ductLine;
+            return ObmeMexEx.HYGetBound(startP1,endP1);
         }
         #endregion 
         #region 根据向量和直线，判断向量是否与直线垂直，true是垂直
@@ -409,17 +406,17 @@ namespace WelviVio.Revit
         {
             // If the list repeats the first point at the end, that closing point is excluded from
             // the count. Fewer than three distinct vertices give area 0.
-            int j, num = points.Count;
+            int j, vertexCount = points.Count;
             if (points.First() == points.Last())
-                --num;
-            if (num < 3)
+                --vertexCount;
+            if (vertexCount < 3)
                 return 0;
 
             double area = 0;
             // Fan triangulation from points[0]: each term is twice a signed triangle area.
             // Example: the square (0,0),(1,0),(1,1),(0,1) gives 1 + 1 = 2, halved to 1. The
             // absolute value is returned, so winding order does not matter.
-            for (int i = 1; i < num - 1; ++i)
+            for (int i = 1; i < vertexCount - 1; ++i)
             {
                 j = i + 1;
                 area += (points[i].X - points[0].X) * (points[j].Y - points[0].Y) - (points[j].X - points[0].X) * (points[i].Y - points[0].Y);

@@ -75,8 +75,7 @@ namespace WelviVio.Revit
                                 var p = (elem.Location as LocationPoint).Point;
                                 Curve curv = baseCurve;
                                 var project = new HYCurve(curv).GetProject(p, false);
-                                bool truth = project.DistanceTo(p) < max;
-                                if (truth)
+                                if (project.DistanceTo(p) < max)
                                 {
                                     result.Add(elem);
                                     break;

@@ -40,8 +40,7 @@ namespace WelviVio.Revit
             // the start, proportional to the full plan length. intersectionPnt is flattened like
             // the ends, so only its plan position counts. Example: start Z 0, end Z 2, plan length 10,
             // point 5 along gives 1. Coincident start and end in plan divides by zero.
-            double res = (endPnt.Z - startPnt.Z) * end / dis;
-            return res;
+            return (endPnt.Z - startPnt.Z) * end / dis;
         }
 
         /// <summary>
@@ -64,8 +63,7 @@ namespace WelviVio.Revit
             // scaled by full plan length over pnt's plan distance. Example: pnt 4 along a plan
             // length of 10 sits 0.2 above the start, so the end rise is 0.5. A pnt that coincides
             // with the start in plan divides by zero.
-            double res = (pnt.Z - startPnt.Z) * dis / end;
-            return res;
+            return (pnt.Z - startPnt.Z) * dis / end;
         }
 
         /// <summary>

@@ -486,7 +486,7 @@ namespace WelviVio.Revit
             Connector result = null;
             // The running minimum starts at double.MaxValue, so the first unconnected connector
             // always qualifies and an element with none returns null.
-            double num = double.MaxValue;
+            double lowestZ = double.MaxValue;
             if (elem is FamilyInstance)
             {
                 ConnectorSet connectors = (elem as FamilyInstance).MEPModel.ConnectorManager.Connectors;
@@ -498,9 +498,9 @@ namespace WelviVio.Revit
                     // The whole set is scanned with no break, so the result is the unconnected
                     // connector with the lowest Origin.Z. For example, Z values 3.0, 1.5 and 1.5
                     // pick the second 1.5.
-                    if (connector != null && !connector.IsConnected && num >= connector.Origin.Z)
+                    if (connector != null && !connector.IsConnected && lowestZ >= connector.Origin.Z)
                     {
-                        num = connector.Origin.Z;
+                        lowestZ = connector.Origin.Z;
                         result = connector;
                     }
                 }

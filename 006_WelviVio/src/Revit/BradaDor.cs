@@ -394,8 +394,7 @@ namespace WelviVio.Revit
             pattren.SetSegments(segments);
             // Creation requires an open transaction and fails if patternName already exists in the
             // document.
-            LinePatternElement pattern = LinePatternElement.Create(doc, pattren);
-            return pattern;
+            return LinePatternElement.Create(doc, pattren);
            }
 
 
@@ -473,8 +472,7 @@ namespace WelviVio.Revit
             segments.Add(new LinePatternSegment(LinePatternSegmentType.Space, 0.02));
             LinePattern pattren = new LinePattern(patternName);
             pattren.SetSegments(segments);
-            LinePatternElement pattern = LinePatternElement.Create(doc, pattren);
-            return pattern;
+            return LinePatternElement.Create(doc, pattren);
         }
 
         /// <summary>

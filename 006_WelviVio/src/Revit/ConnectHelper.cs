@@ -1152,21 +1152,21 @@ namespace WelviVio.Revit
                 throw new Exception("喷淋坐标计算错误");
             }
 
-            bool flag1 = false;
-            bool flag2 = false;
+            bool rowsFound = false;
+            bool columnsFound = false;
             //判断N的大小
             if (0 < N)
             {
                 // Searches spacings from rowDistance down in steps of N, stopping below
                 // lessDistance, all in whole millimetres. The first spacing that either divides
                 // the inner length exactly or leaves an acceptable edge margin wins. If no spacing
-                // qualifies, flag1 stays false and the method throws further down.
+                // qualifies, rowsFound stays false and the method throws further down.
                 for (int i = (int)rowDistance; i >= lessDistance; i = i - N)
                 {
                     if ((sideY - disSideY * 2) % i == 0)
                     {
                         rowNum = (int)(Math.Ceiling((sideY - disSideY * 2) / i)) + 1;
-                        flag1 = true;
+                        rowsFound = true;
                         disX = i;
                         break;
                     }
@@ -1184,7 +1184,7 @@ namespace WelviVio.Revit
                         // each margin becomes 200 and there are 5 rows.
                         if (s > 0 && (s / 2) <= disSideY && (s / 2) >= 100)
                         {
-                            flag1 = true;
+                            rowsFound = true;
                             disX = i;
                             disSideY = ((s) / 2);
                             rowNum = ICount + 1;   //排数
@@ -1213,7 +1213,7 @@ namespace WelviVio.Revit
                 if ((sideY - disSideY * 2) % rowDistance == 0)
                 {
                     rowNum = (int)(Math.Ceiling((sideY - disSideY * 2) / rowDistance)) + 1;
-                    flag1 = true;
+                    rowsFound = true;
                     disX = rowDistance;
                 }
                 else
@@ -1223,7 +1223,7 @@ namespace WelviVio.Revit
                     // gives ICount 4 and spacing 2300.
                     int ICount = (int)Math.Ceiling((sideY - disSideY * 2) / rowDistance);
                     //按用户指定方式创建喷淋
-                    flag1 = true;
+                    rowsFound = true;
                     disSideY = rowDistanceSide;
                     rowNum = ICount + 1;   //排数
                     disX = (sideY - disSideY * 2) / ICount;
@@ -1237,7 +1237,7 @@ namespace WelviVio.Revit
                     if ((sideX - disSideX * 2) % i == 0)
                     {
                         colNum = (int)(Math.Ceiling((sideX - disSideX * 2) / i)) + 1;
-                        flag2 = true;
+                        columnsFound = true;
                         disY = i;
                         break;
                     }
@@ -1250,7 +1250,7 @@ namespace WelviVio.Revit
 
                         if (s > 0 && (s / 2) <= disSideX && (s / 2) >= 100)
                         {
-                            flag2 = true;
+                            columnsFound = true;
                             disY = i;
                             disSideX = ((s) / 2);
                             colNum = ICount + 1;   //排数
@@ -1281,7 +1281,7 @@ namespace WelviVio.Revit
                 if ((sideX - disSideX * 2) % colDistance == 0)
                 {
                     colNum = (int)(Math.Ceiling((sideX - disSideX * 2) / colDistance)) + 1;
-                    flag2 = true;
+                    columnsFound = true;
                     disY = colDistance;
                 }
                 else
@@ -1289,14 +1289,14 @@ namespace WelviVio.Revit
                     //排数  灯长/方向间隔
                     int ICount = (int)Math.Ceiling((sideX - disSideX * 2) / colDistance);
                     //按用户指定方式创建喷淋
-                    flag2 = true;
+                    columnsFound = true;
                     disSideX = colDistanceSide;
                     colNum = ICount + 1;   //排数
                     disY = (sideX - disSideX * 2) / ICount;
                 }
             }
 
-            if (flag1 && flag2)
+            if (rowsFound && columnsFound)
             {
                 double X = min.X;
                 double Y = min.Y;
@@ -1959,17 +1959,17 @@ namespace WelviVio.Revit
             {
                 return;
             }
-            int num = (int)d;
-            int v = num % N;
+            int roundedValue = (int)d;
+            int v = roundedValue % N;
             if (v > N / 2)
             {
-                num += N - v;
+                roundedValue += N - v;
             }
             else
             {
-                num -= v;
+                roundedValue -= v;
             }
-            d = num;
+            d = roundedValue;
         }
 
         /// <summary>
@@ -2013,8 +2013,8 @@ namespace WelviVio.Revit
             {
                 return xyzList;
             }
-            bool flag1 = false;
-            bool flag2 = false;
+            bool rowsFound = false;
+            bool columnsFound = false;
             //判断N的大小
             if (0 < N)
             {
@@ -2023,7 +2023,7 @@ namespace WelviVio.Revit
                     if ((sideY - disSideY * 2) % i == 0)
                     {
                         rowNum = (int)(Math.Ceiling((sideY - disSideY * 2) / i)) + 1;
-                        flag1 = true;
+                        rowsFound = true;
                         disX = i;
                         break;
                     }
@@ -2036,7 +2036,7 @@ namespace WelviVio.Revit
 
                         if (s > 0 && (s / 2) <= disSideY && (s / 2) >= 100)
                         {
-                            flag1 = true;
+                            rowsFound = true;
                             disX = i;
                             disSideY = ((s) / 2);
                             rowNum = ICount + 1;   //排数
@@ -2059,14 +2059,14 @@ namespace WelviVio.Revit
                 if ((sideY - disSideY * 2) % rowDistance == 0)
                 {
                     rowNum = (int)(Math.Ceiling((sideY - disSideY * 2) / rowDistance)) + 1;
-                    flag1 = true;
+                    rowsFound = true;
                     disX = rowDistance;
                 }
                 else
                 {
                     int ICount = (int)Math.Ceiling((sideY - disSideY * 2) / rowDistance);
                     //按用户指定方式创建喷淋
-                    flag1 = true;
+                    rowsFound = true;
                     disSideY = rowDistanceSide;
                     rowNum = ICount + 1;   //排数
                     disX = (sideY - disSideY * 2) / ICount;
@@ -2080,7 +2080,7 @@ namespace WelviVio.Revit
                     if ((sideX - disSideX) % i == 0)
                     {
                         colNum = (int)(Math.Ceiling((sideX - disSideX) / i)) + 1;
-                        flag2 = true;
+                        columnsFound = true;
                         disY = i;
                         break;
                     }
@@ -2096,7 +2096,7 @@ namespace WelviVio.Revit
                         // and its quarter, the smallest edge offset, must be at least 100 mm.
                         if (s > 0 && s <= disSideX && (s / 4) >= 100)
                         {
-                            flag2 = true;
+                            columnsFound = true;
                             disY = i;
                             disSideX = s;
                             colNum = ICount + 1;   //排数
@@ -2122,7 +2122,7 @@ namespace WelviVio.Revit
                 if ((sideX - disSideX) % colDistance == 0)
                 {
                     colNum = (int)(Math.Ceiling((sideX - disSideX) / colDistance)) + 1;
-                    flag2 = true;
+                    columnsFound = true;
                     disY = colDistance;
                 }
                 else
@@ -2130,7 +2130,7 @@ namespace WelviVio.Revit
                     //排数  灯长/方向间隔
                     int ICount = (int)Math.Ceiling((sideX - disSideX) / colDistance);
                     //按用户指定方式创建喷淋
-                    flag2 = true;
+                    columnsFound = true;
                     // Without N the width after the margin is divided evenly over the rounded-up
                     // count, and disSideX stays at the 4/3-scaled value.
                     disY = (sideX - disSideX) / ICount;
@@ -2139,7 +2139,7 @@ namespace WelviVio.Revit
             }
 
             // If neither search found a spacing the result is an empty list, not an exception.
-            if (flag1 && flag2)
+            if (rowsFound && columnsFound)
             {
                 double X = min.X;
                 double Y = min.Y;
@@ -2521,8 +2521,7 @@ namespace WelviVio.Revit
             // returns null and can fall beyond the pipe ends.
             ObmeMex line = new ObmeMex(pipePing.StartConnector.Origin, pipePing.EndConnector.Origin);
             line.MakeUnBound();
-            XYZ point = line.GetProject(connPoint);
-            return point;
+            return line.GetProject(connPoint);
         }
 
         /// <summary>

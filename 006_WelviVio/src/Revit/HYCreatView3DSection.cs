@@ -193,16 +193,16 @@ namespace WelviVio.Revit
                 {
                     string name = view.Name;
                     string text = viewName;
-                    int num = name.LastIndexOf(text);
-                    if (num > -1)
+                    int matchIndex = name.LastIndexOf(text);
+                    if (matchIndex > -1)
                     {
-                        string text2 = name.Substring(num + text.Length);
+                        string suffixText = name.Substring(matchIndex + text.Length);
                         int value;
                         try
                         {
                             // Names whose text after the last match is empty or not an integer are
                             // skipped by the caught conversion error.
-                            value = Convert.ToInt32(text2);
+                            value = Convert.ToInt32(suffixText);
                             list.Add(value);
                         }
                         catch (Exception)
@@ -212,13 +212,13 @@ namespace WelviVio.Revit
                 }
             }
             list.Sort();
-            int num2 = 0;
+            int suffix = 0;
             if (list.Count > 0)
             {
-                num2 = list[list.Count - 1];
+                suffix = list[list.Count - 1];
             }
-            num2++;
-            view3D.Name = viewName + num2;
+            suffix++;
+            view3D.Name = viewName + suffix;
         }
     }
 }

@@ -33,8 +33,7 @@ namespace WelviVio.Revit
         {
             // A view-scoped collector yields only the elements visible in that view.
             // document.ActiveView must be non-null here, or building the collector fails.
-            var viewElementSet = new FilteredElementCollector(this.document, this.document.ActiveView.Id);
-            return viewElementSet;
+            return new FilteredElementCollector(this.document, this.document.ActiveView.Id);
         }
 
         /// <summary>
@@ -44,8 +43,7 @@ namespace WelviVio.Revit
         /// <returns>指定视图中的图元</returns>
         public FilteredElementCollector GetActiveViewElemSet(View view)
         {
-            var viewElementSet = new FilteredElementCollector(this.document, view.Id);
-            return viewElementSet;
+            return new FilteredElementCollector(this.document, view.Id);
         }
 
         /// <summary>
@@ -101,8 +99,7 @@ namespace WelviVio.Revit
             // GetElementsByBICategory for the whole document. ToList materialises the result, so
             // later model changes are not reflected in it.
             var viewElementSet = new FilteredElementCollector(this.document, this.document.ActiveView.Id);
-            var specElementSet = viewElementSet.OfCategory(bICategory).ToList();
-            return specElementSet;
+            return viewElementSet.OfCategory(bICategory).ToList();
         }
 
         /// <summary>
@@ -248,8 +245,7 @@ namespace WelviVio.Revit
             var builtInCatefory = new LogicalOrFilter(builtInCategoryFilter);
             // WherePasses narrows the same collector and returns it. snGridInFilter and the
             // returned value are therefore one object.
-            var snindowDoorAndGridFilter = snGridInFilter.WherePasses(builtInCatefory);
-            return snindowDoorAndGridFilter;
+            return snGridInFilter.WherePasses(builtInCatefory);
         }
 
         /// <summary>
@@ -369,8 +365,7 @@ namespace WelviVio.Revit
             // The class filter drops duct-fitting types, so only placed instances are returned.
             ducts.OfClass(typeof(FamilyInstance))
                 .OfCategory(BuiltInCategory.OST_DuctFitting);
-            var ductCol = ducts.ToElements();
-            return ductCol;
+            return ducts.ToElements();
         }
 
         /// <summary>

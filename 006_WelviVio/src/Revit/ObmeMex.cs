@@ -409,9 +409,7 @@ namespace WelviVio.Revit
         /// </summary>
         public double GetDistance(XYZ point)
         {
-            var result = this.m_line.Distance(point);
-
-            return result;
+            return this.m_line.Distance(point);
         }
 
         /// <summary>
@@ -880,9 +878,7 @@ namespace WelviVio.Revit
             // Z is interpolated linearly by the signed plan position along the line from the lower end
             // (negative past it); e.g. a rise of 2 over a plan length of 4 gives Z = low + 1 at 2, low - 1 at -2.
             var temp1 = equalZ * xydistance2 / xydistance1;
-            var result = new XYZ(point.X, point.Y, lowPoint.Z + temp1);
-
-            return result;
+            return new XYZ(point.X, point.Y, lowPoint.Z + temp1);
         }
 
         /// <summary>

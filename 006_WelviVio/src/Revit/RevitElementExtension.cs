@@ -867,8 +867,7 @@ namespace WelviVio.Revit
             Parameter param = element.get_Parameter(builtInParameter);
             if (param == null) return 0.0;
 
-            double value = param.AsDouble();
-            return value;
+            return param.AsDouble();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -38,8 +38,7 @@ namespace WelviVio.Revit.Electric
         {
             // Unlike the List overload, points are passed unchanged, including any that sit on a
             // connector.
-            Wire resultWire = Wire.Create(document, wireType.Id, view.Id, wiringType, vertexPoints, startConnectorTo, endConnectorTo);
-            return resultWire;
+            return Wire.Create(document, wireType.Id, view.Id, wiringType, vertexPoints, startConnectorTo, endConnectorTo);
         }
 
         /// <summary>
@@ -142,9 +141,7 @@ namespace WelviVio.Revit.Electric
             }
             wirePointList.Add(newEnd);
 
-            Wire resultWire = Wire.Create(document, wireType.Id, view.Id, wiringType, wirePointList, panelConn, endConnectorTo);
-
-            return resultWire;
+            return Wire.Create(document, wireType.Id, view.Id, wiringType, wirePointList, panelConn, endConnectorTo);
         }
     }
 }
