@@ -379,11 +379,11 @@ namespace WelviVio.HVAC
         {
             int bVk = 0x1b;
             int dwFlags = 0;
-            int num3 = 2;
+            int keyUpFlags = 2;
             // Flag 0 presses the key and flag 2 releases it. Both calls are needed or the key
             // stays logically down.
             keybd_event((byte) bVk, 0, dwFlags, 0);
-            keybd_event((byte) bVk, 0, num3, 0);
+            keybd_event((byte) bVk, 0, keyUpFlags, 0);
         }
 
         private void UpdateMessageToCommand()

@@ -330,10 +330,10 @@ namespace WelviVio.HVAC
             List<string> list = new List<string>();
             for (int i = 0; i < this.dgvShow.Rows.Count; i++)
             {
-                object obj2 = this.dgvShow.Rows[i].Cells["ColMaterial"].Value;
-                if (obj2 != null)
+                object material = this.dgvShow.Rows[i].Cells["ColMaterial"].Value;
+                if (material != null)
                 {
-                    list.Add(obj2.ToString());
+                    list.Add(material.ToString());
                 }
             }
             if (list.Where<string>(x => x.Equals(name)).ToList<string>().Count >= 2)
@@ -380,11 +380,11 @@ namespace WelviVio.HVAC
 
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
-            int num = 0x100;
-            int num2 = 260;
+            int keyDownMessage = 0x100;
+            int sysKeyDownMessage = 260;
             // Escape on a key-down message closes the form. Returning false leaves the key to
             // normal processing.
-            if (((msg.Msg == num) || (msg.Msg == num2)) && (keyData == Keys.Escape))
+            if (((msg.Msg == keyDownMessage) || (msg.Msg == sysKeyDownMessage)) && (keyData == Keys.Escape))
             {
                 base.Close();
             }

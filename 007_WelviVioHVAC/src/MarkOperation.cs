@@ -199,9 +199,7 @@ namespace WelviVio.HVAC
 
             // The result is in feet. For example, 1 becomes 30 mm, and at 1:200 that is 30 / 304.8
             // × 2 = 0.197 ft.
-            double ans = fontSetting.LeadDistance / 304.8 * sacle;
-
-            return ans;
+            return fontSetting.LeadDistance / 304.8 * sacle;
         }
 
         /// <summary>
@@ -231,8 +229,7 @@ namespace WelviVio.HVAC
         private double GetTansferDistance(double oriDistance, int factor=30)
         {
             // The default factor is 30, which every caller here relies on.
-            double newDistance = oriDistance * factor;
-            return newDistance;
+            return oriDistance * factor;
         }
 
         #region lineleaderAssess
