@@ -1297,8 +1297,7 @@ namespace WelviVio.HVAC
                 LogicalOrFilter allJudge = new LogicalOrFilter(new List<ElementFilter> { filterPipe, filterDuct, filterCableTray });
                 // Only elements visible in the active view are collected. Any failure gives an
                 // empty list, so nothing can be picked.
-                List<Element> listElementHori = new FilteredElementCollector(doc, doc.ActiveView.Id)/*在该视图下过滤*/.WherePasses(allJudge).ToElements().ToList<Element>();
-                return listElementHori;
+                return new FilteredElementCollector(doc, doc.ActiveView.Id)/*在该视图下过滤*/.WherePasses(allJudge).ToElements().ToList<Element>();
             }
             catch
             {

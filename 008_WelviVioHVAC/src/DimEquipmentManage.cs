@@ -221,8 +221,7 @@ namespace WelviVio.HVAC
 		{
 			try
 			{
-				double scale = (doc.ActiveView.Scale / 100.0);
-				return scale;
+				return doc.ActiveView.Scale / 100.0;
 			}
 			catch
 			{
@@ -316,8 +315,8 @@ namespace WelviVio.HVAC
 		{
 			List<MechanicalSystemType> mechanicalSystemTypeList = new List<MechanicalSystemType>();
 		   FilteredElementCollector col = new FilteredElementCollector(doc);
-			IList<Element> list2 = col.OfClass(typeof(MechanicalSystemType)).ToElements();
-			foreach (var item in list2)
+			IList<Element> systemTypes = col.OfClass(typeof(MechanicalSystemType)).ToElements();
+			foreach (var item in systemTypes)
 			{
 				MechanicalSystemType mechanicalSystemType = item as MechanicalSystemType;
 				mechanicalSystemTypeList.Add(mechanicalSystemType);

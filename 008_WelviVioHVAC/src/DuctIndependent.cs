@@ -1058,19 +1058,19 @@ namespace WelviVio.HVAC
                 : m.GetDuctTagByName("独立标注", GetMarkViewStyle(), GetDuctFlowTag(), false);
             //临时
             IndependentTag tag2 = RevitVersionFuncs.NewTag(Doc, Doc.ActiveView, new Reference(dpiping.Piping), false, TagMode.TM_ADDBY_CATEGORY, TagOrientation.Horizontal, new XYZ());
-            int num = 2;
+            int maxTextLength = 2;
             if (tagTypeUp != null)
             {
                 tag2.ChangeTypeId(tagTypeUp.Id);
-                num = tag2.TagText.Length <= 0 ? 2 : tag2.TagText.Length;
+                maxTextLength = tag2.TagText.Length <= 0 ? 2 : tag2.TagText.Length;
             }
             if (tagTypeDown != null)
             {
                 tag2.ChangeTypeId(tagTypeDown.Id);
-                num = tag2.TagText.Length > num ? tag2.TagText.Length : num;
+                maxTextLength = tag2.TagText.Length > maxTextLength ? tag2.TagText.Length : maxTextLength;
             }
             Doc.Delete(tag2.Id);
-            return num;
+            return maxTextLength;
         }
         #region 标注参数设置
         /// <summary>
@@ -1480,8 +1480,7 @@ namespace WelviVio.HVAC
         private double GetWallLevel(Duct aduct)
         {
             // The elevation is the reference level's elevation plus the duct's level offset.
-            double bWallLevel = aduct.LevelOffset + aduct.ReferenceLevel.GetParameter(BuiltInParameter.LEVEL_ELEV).AsDouble();
-            return bWallLevel;
+            return aduct.LevelOffset + aduct.ReferenceLevel.GetParameter(BuiltInParameter.LEVEL_ELEV).AsDouble();
         }
         
         #endregion

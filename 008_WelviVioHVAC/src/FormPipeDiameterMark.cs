@@ -483,11 +483,11 @@ namespace WelviVio.HVAC
         {
             try
             {
-                int num = Convert.ToInt32(cmbDiameterValue.Text);
+                int diameter = Convert.ToInt32(cmbDiameterValue.Text);
                 // Accepted diameters run from 15 to 500 inclusive. A value outside that range, or
                 // text that is not an integer, keeps focus in the combo box with its text
                 // selected.
-                if (num < 15 || num > 500)
+                if (diameter < 15 || diameter > 500)
                 {
                     WelviVio.Controls.BelbeTec.Warning("大了你不爽，小了你不满意，不合理的只有你的心。");
                     cmbDiameterValue.Focus();

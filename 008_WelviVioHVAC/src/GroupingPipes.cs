@@ -124,8 +124,7 @@ namespace WelviVio.HVAC
         {
             HYPiping<Pipe> combinePipeUtil = new HYPiping<Pipe>(pipe);
             XYZ newPoint = combinePipeUtil.GetProject(p, true);
-            bool b = combinePipeUtil.IsPointOnPipingCurve(newPoint);
-            return b;
+            return combinePipeUtil.IsPointOnPipingCurve(newPoint);
         }
 
         /// <summary>
@@ -208,8 +207,7 @@ namespace WelviVio.HVAC
         private bool IsPipesParallel(Pipe a, Pipe b)
         {
             HYPiping<Pipe> combinePipeUtil = new HYPiping<Pipe>(a);
-            bool b1 = combinePipeUtil.IsParallel(b);
-            return b1;
+            return combinePipeUtil.IsParallel(b);
         }
 
         /// <summary>

@@ -599,7 +599,7 @@ namespace WelviVio.HVAC
                 // The angle is π/2 in radians. Only walls whose location line is perpendicular to
                 // the pipe, within 0.0001 rad, are used for crossing marks. Pipes that run through
                 // a wall at a slant get no marks from that wall.
-                if (Math.Abs(GetWallVector(item).AngleTo(pickVector) - 1.5707963267948966) > 0.0001)
+                if (Math.Abs(GetWallVector(item).AngleTo(pickVector) - Math.PI / 2) > 0.0001)
                 {
                     continue;
                 }
@@ -1547,8 +1547,7 @@ namespace WelviVio.HVAC
                         // fitting back into the pipe.
                         XYZ xyzLeftV = item.CoordinateSystem.BasisZ * -1;
                         XYZ tempPoint = xyzLeft.Add(xyzLeftV * leftRightLength);
-                        bool IsGood = SetIsCorrectVector(result, tempPoint, dms.TubeLength, line);
-                        if (IsGood)
+                        if (SetIsCorrectVector(result, tempPoint, dms.TubeLength, line))
                         {
                             result.Add(tempPoint, xyzLeftV);
                         }
@@ -2939,8 +2938,7 @@ namespace WelviVio.HVAC
             // The radius is 50 at 1:100 and scales with the view. It is passed without converting
             // mm to feet.
             double Kwidth = (50) * _doc.ActiveView.Scale / 100;
-            FilledRegion result = FilledRegionManage.CreatRoundFilledRegion(doc, pp, Kwidth);
-            return result;
+            return FilledRegionManage.CreatRoundFilledRegion(doc, pp, Kwidth);
         }
 
         private DetailCurve DrawPointLine(XYZ xyzEnd, XYZ xyzStart, Document doc)

@@ -302,7 +302,7 @@ namespace WelviVio.HVAC.DuctTerminalTag
         private ObmeMex CreateObmeMexBetween_0_90_180_270_line(List<Line> lines)
         {
             ObmeMex lineTempResult = null;
-            int flag = 0;
+            int horizontalCount = 0;
             XYZ xyzTem = new XYZ(1, 0, 0);
             foreach (var ele in lines)
             {
@@ -313,10 +313,10 @@ namespace WelviVio.HVAC.DuctTerminalTag
                 if (xyzTemp.IsAlmostEqualTo(xyzTem, 0.0001) || xyzTemp.IsAlmostEqualTo(-1 * xyzTem, 0.0001))
                 {
                     lineTempResult = lineTemp;
-                    flag++;
+                    horizontalCount++;
                 }
             }
-            if (flag != 1)
+            if (horizontalCount != 1)
             {
                 lineTempResult = null;
             }
@@ -340,11 +340,11 @@ namespace WelviVio.HVAC.DuctTerminalTag
             {
                 DetailCurve detaile = _doc.CreatHYDetailCurve(_locationLines.ElementAt(i));
                 newgrpElements.Insert(detaile);
-                int num = 0;
+                int styleIndex = 0;
                 // The style list is fetched again on every iteration.
-                while (num < RevitVersionFuncs.LineStyles(_doc, detaile).Size)
+                while (styleIndex < RevitVersionFuncs.LineStyles(_doc, detaile).Size)
                 {
-                    GraphicsStyle gs = RevitVersionFuncs.LineStyles(_doc, detaile)[num] as GraphicsStyle;
+                    GraphicsStyle gs = RevitVersionFuncs.LineStyles(_doc, detaile)[styleIndex] as GraphicsStyle;
                     // This is the built-in category id of lines (OST_Lines) matched by hash code.
                     // The first line style of that category becomes the curve's style.
                     int lineCategoryHash = -2000042;
@@ -353,7 +353,7 @@ namespace WelviVio.HVAC.DuctTerminalTag
                         detaile.LineStyle = gs;
                         break;
                     }
-                    num++;
+                    styleIndex++;
                 }
             }
         }

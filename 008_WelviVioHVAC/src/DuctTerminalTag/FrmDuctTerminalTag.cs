@@ -153,9 +153,9 @@ namespace WelviVio.HVAC.DuctTerminalTag
             int wkeyUp = 27;
             int kEYEVENTF_EXTENDEDKEY = 0;
             int kEYEVENTF_KEYUP = 2;
-            int num = 7;
+            int wmSetFocus = 7;
             // Posts message 7 to the host main window before the Escape keystrokes are sent.
-            SendMessage(DuctTerminalTagCommand.wndRevit.Handle, num, IntPtr.Zero, IntPtr.Zero);
+            SendMessage(DuctTerminalTagCommand.wndRevit.Handle, wmSetFocus, IntPtr.Zero, IntPtr.Zero);
             keybd_event((byte)wkeyUp, 0, kEYEVENTF_EXTENDEDKEY, 0);
             keybd_event((byte)wkeyUp, 0, kEYEVENTF_KEYUP, 0);
             contorProcess = false;

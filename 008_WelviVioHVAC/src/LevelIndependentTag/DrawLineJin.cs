@@ -91,13 +91,13 @@ namespace WelviVio.HVAC.LevelIndependentTag
             XYZ xyz = plane.Origin;
             XYZ xyz1 = plane.XVec;
             XYZ xyz2 = plane.YVec;
-            XYZ xyz3 = plane.Normal;
+            XYZ normal = plane.Normal;
 
             // Dividing by |N|² means Normal need not be unit length. A zero normal would divide by
             // zero.
-            double param1 = (xyz3.X * xyz3.Y * xyz.Y + xyz3.Y * xyz3.Y * p.X - xyz3.X * xyz3.Y * p.Y + xyz3.X * xyz3.Z * xyz.Z + xyz3.Z * xyz3.Z * p.X - xyz3.X * xyz3.Z * p.Z + xyz3.X * xyz3.X * xyz.X) / (xyz3.X * xyz3.X + xyz3.Y * xyz3.Y + xyz3.Z * xyz3.Z); //这样求出垂足
-            double param2 = (xyz3.Y * xyz3.Z * xyz.Z + xyz3.Z * xyz3.Z * p.Y - xyz3.Y * xyz3.Z * p.Z + xyz3.Y * xyz3.X * xyz.X + xyz3.X * xyz3.X * p.Y - xyz3.X * xyz3.Y * p.X + xyz3.Y * xyz3.Y * xyz.Y) / (xyz3.X * xyz3.X + xyz3.Y * xyz3.Y + xyz3.Z * xyz3.Z);
-            double param3 = (xyz3.X * xyz.X * xyz3.Z + xyz3.X * xyz3.X * p.Z - xyz3.X * p.X * xyz3.Z + xyz3.Y * xyz.Y * xyz3.Z + xyz3.Y * xyz3.Y * p.Z - xyz3.Y * p.Y * xyz3.Z + xyz3.Z * xyz3.Z * xyz.Z) / (xyz3.X * xyz3.X + xyz3.Y * xyz3.Y + xyz3.Z * xyz3.Z);
+            double param1 = (normal.X * normal.Y * xyz.Y + normal.Y * normal.Y * p.X - normal.X * normal.Y * p.Y + normal.X * normal.Z * xyz.Z + normal.Z * normal.Z * p.X - normal.X * normal.Z * p.Z + normal.X * normal.X * xyz.X) / (normal.X * normal.X + normal.Y * normal.Y + normal.Z * normal.Z); //这样求出垂足
+            double param2 = (normal.Y * normal.Z * xyz.Z + normal.Z * normal.Z * p.Y - normal.Y * normal.Z * p.Z + normal.Y * normal.X * xyz.X + normal.X * normal.X * p.Y - normal.X * normal.Y * p.X + normal.Y * normal.Y * xyz.Y) / (normal.X * normal.X + normal.Y * normal.Y + normal.Z * normal.Z);
+            double param3 = (normal.X * xyz.X * normal.Z + normal.X * normal.X * p.Z - normal.X * p.X * normal.Z + normal.Y * xyz.Y * normal.Z + normal.Y * normal.Y * p.Z - normal.Y * p.Y * normal.Z + normal.Z * normal.Z * xyz.Z) / (normal.X * normal.X + normal.Y * normal.Y + normal.Z * normal.Z);
             return new XYZ(param1, param2, param3);
         }
     }
@@ -423,8 +423,7 @@ ref XYZ tagLocation, ref DirectionVector directionVector, ObmeMex obmemex, XYZ m
             // which holds for the flattened lines passed in here.
             XYZ dir = obmeMex.Line.Direction.Normalize();
             XYZ targetDir = new XYZ(-dir.Y, dir.X, dir.Z).Normalize();
-            ObmeMex obmemex = new ObmeMex(point, point + targetDir);
-            return obmemex;
+            return new ObmeMex(point, point + targetDir);
         }
         /// <summary>
         /// Scales a distance by factor, 30 by default.

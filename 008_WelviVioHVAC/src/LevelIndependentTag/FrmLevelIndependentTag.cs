@@ -254,43 +254,43 @@ namespace WelviVio.HVAC.LevelIndependentTag
 			// The stored array needs at least four entries. Each entry must be empty or an
 			// integer, because int.Parse throws on anything else. Integers other than 0 or 1 leave
 			// the buttons as they were.
-			string[] array = userSetting.ReadLevIndTagData();
-			if (string.IsNullOrEmpty(array[0]) || int.Parse(array[0]) == 0)
+			string[] tagData = userSetting.ReadLevIndTagData();
+			if (string.IsNullOrEmpty(tagData[0]) || int.Parse(tagData[0]) == 0)
 			{
 				rdoTriangle.Checked = true;
 			}
-			else if (int.Parse(array[0]) == 1)
+			else if (int.Parse(tagData[0]) == 1)
 			{
 				rdoNoTriangle.Checked = true;
 			}
-			if (string.IsNullOrEmpty(array[1]) || int.Parse(array[1]) == 0)
+			if (string.IsNullOrEmpty(tagData[1]) || int.Parse(tagData[1]) == 0)
 			{
 				rdoSingle.Checked = true;
 			}
-			else if (int.Parse(array[1]) == 1)
+			else if (int.Parse(tagData[1]) == 1)
 			{
 				rdoMutliple.Checked = true;
 			}
-			if (string.IsNullOrEmpty(array[2]) || int.Parse(array[2]) == 0)
+			if (string.IsNullOrEmpty(tagData[2]) || int.Parse(tagData[2]) == 0)
 			{
 				rdoNoLeadWire.Checked = true;
 			}
-			else if (int.Parse(array[2]) == 1)
+			else if (int.Parse(tagData[2]) == 1)
 			{
 				rdoLeadWire.Checked = true;
 			}
 			// An empty fourth entry means neither line position was selected. SaveFormParameters
 			// writes "" for that same case.
-			if (string.IsNullOrEmpty(array[3]))
+			if (string.IsNullOrEmpty(tagData[3]))
 			{
 				rdoOnLine.Checked = false;
 				rdoBelowLine.Checked = false;
 			}
-			else if (int.Parse(array[3]) == 0)
+			else if (int.Parse(tagData[3]) == 0)
 			{
 				rdoOnLine.Checked = true;
 			}
-			else if (int.Parse(array[3]) == 1)
+			else if (int.Parse(tagData[3]) == 1)
 			{
 				rdoBelowLine.Checked = true;
 			}
@@ -299,46 +299,46 @@ namespace WelviVio.HVAC.LevelIndependentTag
 
 		private void SaveFormParameters()
 		{
-			string[] array = new string[4];
+			string[] tagData = new string[4];
 			if (rdoTriangle.Checked)
 			{
-				array[0] = "0";
+				tagData[0] = "0";
 			}
 			else
 			{
-				array[0] = "1";
+				tagData[0] = "1";
 			}
 			if (rdoSingle.Checked)
 			{
-				array[1] = "0";
+				tagData[1] = "0";
 			}
 			else
 			{
-				array[1] = "1";
+				tagData[1] = "1";
 			}
 			if (rdoNoLeadWire.Checked)
 			{
-				array[2] = "0";
+				tagData[2] = "0";
 			}
 			else
 			{
-				array[2] = "1";
+				tagData[2] = "1";
 			}
 			if (rdoOnLine.Checked)
 			{
-				array[3] = "0";
+				tagData[3] = "0";
 			}
 			else if (rdoBelowLine.Checked)
 			{
-				array[3] = "1";
+				tagData[3] = "1";
 			}
 			else
 			{
 				// Neither line button is checked. This is stored as "" so LoadFormParameters
 				// restores both buttons as unchecked.
-				array[3] = "";
+				tagData[3] = "";
 			}
-			userSetting.WriteLevIndTagData(array);
+			userSetting.WriteLevIndTagData(tagData);
 		}
 
 		private void GetFormParameters()

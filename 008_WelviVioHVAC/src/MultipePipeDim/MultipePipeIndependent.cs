@@ -442,8 +442,7 @@ namespace WelviVio.HVAC.MultipePipeDim
             // The new line starts at the same point and runs offLen against the original
             // direction.
             XYZ vec = (lineToLevel.StartPoint - lineToLevel.LineVector.Normalize() * offLen);
-            ObmeMex lineOffset = new ObmeMex(lineToLevel.StartPoint, vec);
-            return lineOffset;
+            return new ObmeMex(lineToLevel.StartPoint, vec);
         }
         //创建临时标注-以便找出文字标注长度
         private void GetTagTextWidth(ObmeMex lineToLevel, Element elePipeOrDuct, double angle, ref double[] strTextWidth, ref double longTag, int i)

@@ -333,11 +333,7 @@ namespace WelviVio.HVAC.MultipePipeDim
             XYZ pt1 = startPoint.Add(endDirection * length);
             XYZ pt2 = startPoint.Add(endDirection * -length);
 
-            var line = new ObmeMex(pt1, pt2);
-
-
-
-            return line;
+            return new ObmeMex(pt1, pt2);
         }
         /// <summary>
         /// 在尾部输入顺时针箭头，外部只需要画出外部那个圆即可

@@ -398,8 +398,7 @@ namespace WelviVio.HVAC.MultipePipeDim
             XYZ ptpp = vVector.Add(-1 * ver).Normalize();
             XYZ ptepp = point.Add(ptpp * lengthpp);
             XYZ ptepp1 = point.Add(ptpp * -lengthpp);
-            ObmeMex elpp = new ObmeMex(ptepp, ptepp1);
-            return elpp;
+            return new ObmeMex(ptepp, ptepp1);
         }
 
         private List<Arc> createArcBeHindBaseLine(XYZ point)

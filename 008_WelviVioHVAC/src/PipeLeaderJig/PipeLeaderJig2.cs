@@ -100,10 +100,10 @@ namespace PipeLeaderJig
 		{
 			// 1.9685… is the marker's base length in feet; it is scaled by view scale / 100, so at
 			// scale 1:100 it stays as is and at 1:50 it halves.
-			double num = 1.9685039370078738;
-			num = num * uiDocument.ActiveView.Scale / 100.0;
+			double markerLength = 1.9685039370078738;
+			markerLength = markerLength * uiDocument.ActiveView.Scale / 100.0;
 			XYZ startPoint = Client2Revit(m_ptCur);
-			XYZ endPoint = new XYZ(startPoint.X + num, startPoint.Y, startPoint.Z);
+			XYZ endPoint = new XYZ(startPoint.X + markerLength, startPoint.Y, startPoint.Z);
 			Point p = Revit2Client(endPoint);
 			// The radius is the screen distance between the cursor and a point that base length
 			// away along model X, so the circle keeps a fixed model size at any zoom.

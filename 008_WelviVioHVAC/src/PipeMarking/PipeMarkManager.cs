@@ -125,8 +125,8 @@ namespace PipeMarking
 		{
 			List<Autodesk.Revit.DB.Plumbing.PipingSystemType> mechanicalSystemTypeList = new List<Autodesk.Revit.DB.Plumbing.PipingSystemType>();
 			FilteredElementCollector col = new FilteredElementCollector(doc);
-			IList<Element> list2 = col.OfClass(typeof(Autodesk.Revit.DB.Plumbing.PipingSystemType)).ToElements();
-			foreach (var item in list2)
+			IList<Element> systemTypes = col.OfClass(typeof(Autodesk.Revit.DB.Plumbing.PipingSystemType)).ToElements();
+			foreach (var item in systemTypes)
 			{
 				Autodesk.Revit.DB.Plumbing.PipingSystemType mechanicalSystemType = item as Autodesk.Revit.DB.Plumbing.PipingSystemType;
 				mechanicalSystemTypeList.Add(mechanicalSystemType);
