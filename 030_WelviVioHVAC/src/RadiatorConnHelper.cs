@@ -69,7 +69,7 @@ namespace WelviVio.HVAC
         /// <returns></returns>
         public bool SelectElementSet()
         {
-            bool flag = false;
+            bool success = false;
             string selTitle = "请框选散热器和需要连接的管道（支持批量拾取，请切换视图）！";
             List<Element> elemList = null;
             while (true)
@@ -92,7 +92,7 @@ namespace WelviVio.HVAC
                     }
                     else
                     {
-                        flag = true;
+                        success = true;
                         break;
                     }
                 }
@@ -116,9 +116,9 @@ namespace WelviVio.HVAC
             }
             // The loop exits only after ValidateSelection returns an empty message, so this method
             // returns true whenever it returns.
-            flag = true;
+            success = true;
             AssignSupplyReturnPipes();
-            return flag;
+            return success;
         }
 
         /// <summary>
@@ -429,16 +429,16 @@ namespace WelviVio.HVAC
         /// <returns></returns>
         public bool ConnectRadiatorSet(XYZ basePnt, ref int notConnNum)
         {
-            bool flag = true;
+            bool success = true;
             //双管连接
             if (ConnStyle == 1)
             {
                 // Style 1 needs both a supply and a return pipe.
                 if (SupplyPipe == null || ReturnPipe == null)
                 {
-                    flag = false;
+                    success = false;
                     errorMessage = "双管连接需要选择2根供水管和回水管！";
-                    return flag;
+                    return success;
                 }
                 // The two pipes must both be risers or both be non-risers, and a mix is rejected
                 // below.
@@ -446,15 +446,15 @@ namespace WelviVio.HVAC
                 {
                     // notConnNum is set only on the ConnRadiators path. On the riser path it keeps
                     // the caller's value.
-                    flag = ConnRiserRadiator();
+                    success = ConnRiserRadiator();
                 }
                 else if (!BradaDor.isRiserPipe(SupplyPipe) && !BradaDor.isRiserPipe(ReturnPipe))
                 {
-                    flag = ConnRadiators(basePnt, ref notConnNum);
+                    success = ConnRadiators(basePnt, ref notConnNum);
                 }
                 else
                 {
-                    flag = false;
+                    success = false;
                     errorMessage = "双管连接中，供水管和回水管必须同为立管或者均非立管！";
                 }
             }
@@ -463,21 +463,21 @@ namespace WelviVio.HVAC
                 // Other styles need only the supply pipe.
                 if (SupplyPipe == null)
                 {
-                    flag = false;
+                    success = false;
                     errorMessage = "双管连接需要选择2根供水管和回水管！";
-                    return flag;
+                    return success;
                 }
                 if (BradaDor.isRiserPipe(SupplyPipe))
                 {
-                    flag = ConnRiserRadiator();
+                    success = ConnRiserRadiator();
                 }
                 else if (!BradaDor.isRiserPipe(SupplyPipe))
                 {
-                    flag = ConnRadiators(basePnt, ref notConnNum);
+                    success = ConnRadiators(basePnt, ref notConnNum);
                 }
 
             }
-            return flag;
+            return success;
         }
 
         /// <summary>
@@ -486,7 +486,7 @@ namespace WelviVio.HVAC
         /// <returns></returns>
         public bool ConnRiserRadiator()
         {
-            bool flag = true;
+            bool success = true;
             // On a riser only the first radiator in ListRadiator is connected.
             RadiatorConnParam param1 = CreateConnParam(ListRadiator[0]);
             if (param1.InConnector == null || param1.OutConnector == null)
@@ -501,19 +501,19 @@ namespace WelviVio.HVAC
             //双管连接
             if (ConnStyle == 1)
             {
-                flag = ApplyConnectionPattern(param2);
+                success = ApplyConnectionPattern(param2);
             }
 
             else if (ConnStyle == 2)
             {
-                flag = ReconnectPipesWithDelete(param2);
+                success = ReconnectPipesWithDelete(param2);
             }
             else if (ConnStyle == 3)
             {
-                flag = ReconnectPipes(param2);
+                success = ReconnectPipes(param2);
             }
             // A ConnStyle other than 1, 2 or 3 returns true without connecting anything.
-            return flag;
+            return success;
         }
 
         /// <summary>
@@ -522,7 +522,7 @@ namespace WelviVio.HVAC
         /// <returns></returns>
         public bool ConnRadiators(XYZ basePnt, ref int notConnNum)
         {
-            bool flag = true;
+            bool success = true;
             int j = 0;
             // Radiators missing either connector are dropped here and are only counted at the end.
             List<RadiatorConnParam> oldParamsList = CreateConnParams(ListRadiator);
@@ -550,28 +550,28 @@ namespace WelviVio.HVAC
             List<RadiatorConnParam> paramsList1 = PrepareRadiatorConnectors(beSetParamsList, ref basePnt);
             if (paramsList1 == null || paramsList1.Count < 1)
             {
-                flag = false;
-                return flag;
+                success = false;
+                return success;
             }
             //双管连接
             if (ConnStyle == 1)
             {
-                flag = ConnectRadiatorsToPipes(paramsList1, basePnt, ref j);
+                success = ConnectRadiatorsToPipes(paramsList1, basePnt, ref j);
             }
             else if (ConnStyle == 2)
             {
-                flag = RebuildConnections(paramsList1, basePnt);
+                success = RebuildConnections(paramsList1, basePnt);
             }
             else if (ConnStyle == 3)
             {
-                flag = ReconnectPipes(paramsList1, basePnt);
+                success = ReconnectPipes(paramsList1, basePnt);
             }
 
             int notConnNum1 = oldParamsList.Count - paramsList.Count;
             if (notConnNum1 > 0)
             {
-                // flag becomes false even though the other radiators may already be connected.
-                flag = false;
+                // success becomes false even though the other radiators may already be connected.
+                success = false;
                 BelbeTec.Information("选择的散热器部分无连接口，无法连接，共计：" + notConnNum1 + "个，  程序自动忽略。");
             }
             // The count covers every selected radiator not committed, including those without
@@ -583,7 +583,7 @@ namespace WelviVio.HVAC
             {
                 notConnNum = 0;
             }
-            return flag;
+            return success;
         }
         #endregion
 
@@ -643,7 +643,7 @@ namespace WelviVio.HVAC
         /// <returns></returns>
         private bool ConnectRadiatorsToPipes(List<RadiatorConnParam> paramsList, XYZ basePnt, ref int i)
         {
-            bool flag = true;
+            bool success = true;
             SubTransaction subTran = null;
             try
             {
@@ -932,10 +932,10 @@ namespace WelviVio.HVAC
                     }
                     subTran.Dispose();
                 }
-                flag = false;
+                success = false;
                 Message = e.Message;
             }
-            return flag;
+            return success;
         }
     }
 }

@@ -221,43 +221,43 @@ namespace WelviVio.HVAC
 								{
 									newPiping.EndConnector.Connector.ConnectTo(connector);
 								}
-								List<FamilySymbol> list3 = new List<FamilySymbol>();
+								List<FamilySymbol> valveSymbols = new List<FamilySymbol>();
 								if (connector.PipeSystemType == PipeSystemType.SupplyHydronic)
 								{
 									if (fsList[0] != null)
 									{
-										list3.Add(fsList[0]);
+										valveSymbols.Add(fsList[0]);
 									}
 									if (fsList[1] != null)
 									{
-										list3.Add(fsList[1]);
+										valveSymbols.Add(fsList[1]);
 									}
 								}
 								else if (connector.PipeSystemType == PipeSystemType.ReturnHydronic)
 								{
 									if (fsList[2] != null)
 									{
-										list3.Add(fsList[2]);
+										valveSymbols.Add(fsList[2]);
 									}
 									if (fsList[3] != null)
 									{
-										list3.Add(fsList[3]);
+										valveSymbols.Add(fsList[3]);
 									}
 								}
-								if (list3.Count > 0)
+								if (valveSymbols.Count > 0)
 								{
 									// 100.0 is passed straight to GroupValueManage. A failed group
 									// raises an exception, so the finally block rolls back
 									// everything made in this call.
-									GroupValueManage groupValueManage = new GroupValueManage(doc, newPiping.Piping, connector.Origin, 100.0, list3);
+									GroupValueManage groupValueManage = new GroupValueManage(doc, newPiping.Piping, connector.Origin, 100.0, valveSymbols);
 									if (!groupValueManage.Go())
 									{
 										throw new Exception(MessageCatalog.StringTable.m9JtkDngqg(7420));
 									}
 									HYPiping<Pipe> endPiping = new HYPiping<Pipe>(groupValueManage.GetEndPipe());
-									bool flag2 = false;
-									HYPiping<Pipe> item = this.CheckPipingsAngleOrCanConnect(piping, endPiping, doc, ref flag2);
-									if (!flag2)
+									bool canConnect = false;
+									HYPiping<Pipe> item = this.CheckPipingsAngleOrCanConnect(piping, endPiping, doc, ref canConnect);
+									if (!canConnect)
 									{
 										// Returning false leaves the subtransaction uncommitted,
 										// so the finally block rolls back the branches already
@@ -269,9 +269,9 @@ namespace WelviVio.HVAC
 								}
 								else
 								{
-									bool flag3 = false;
-									HYPiping<Pipe> item2 = this.CheckPipingsAngleOrCanConnect(piping, newPiping, doc, ref flag3);
-									if (!flag3)
+									bool canConnect = false;
+									HYPiping<Pipe> item2 = this.CheckPipingsAngleOrCanConnect(piping, newPiping, doc, ref canConnect);
+									if (!canConnect)
 									{
 										return false;
 									}
@@ -384,39 +384,39 @@ namespace WelviVio.HVAC
 						{
 							HYPiping<Pipe> newPiping = null;
 							this.CreatePipeAndConnect(bFlex, flexLength, connector, hypiping, ref newPiping, doc, connectHelper);
-							List<FamilySymbol> list2 = new List<FamilySymbol>();
+							List<FamilySymbol> valveSymbols = new List<FamilySymbol>();
 							if (connector.PipeSystemType == PipeSystemType.SupplyHydronic)
 							{
 								if (familySymbols[0] != null)
 								{
-									list2.Add(familySymbols[0]);
+									valveSymbols.Add(familySymbols[0]);
 								}
 								if (familySymbols[1] != null)
 								{
-									list2.Add(familySymbols[1]);
+									valveSymbols.Add(familySymbols[1]);
 								}
 							}
 							else if (connector.PipeSystemType == PipeSystemType.ReturnHydronic)
 							{
 								if (familySymbols[2] != null)
 								{
-									list2.Add(familySymbols[2]);
+									valveSymbols.Add(familySymbols[2]);
 								}
 								if (familySymbols[3] != null)
 								{
-									list2.Add(familySymbols[3]);
+									valveSymbols.Add(familySymbols[3]);
 								}
 							}
-							if (list2.Count > 0)
+							if (valveSymbols.Count > 0)
 							{
-								GroupValueManage groupValueManage = new GroupValueManage(doc, newPiping.Piping, connector.Origin, 100.0, list2, false);
+								GroupValueManage groupValueManage = new GroupValueManage(doc, newPiping.Piping, connector.Origin, 100.0, valveSymbols, false);
 								Pipe pipe3 = null;
 								if (!groupValueManage.Go())
 								{
 									// On failure the valve symbols are stored under the main, and
 									// the bare branch is paired in place of the valve group's end
 									// pipe, so connection continues without valves.
-									failedValveGroups[hypiping] = list2;
+									failedValveGroups[hypiping] = valveSymbols;
 									pipe3 = newPiping.Piping;
 								}
 								else
@@ -424,9 +424,9 @@ namespace WelviVio.HVAC
 									pipe3 = groupValueManage.GetEndPipe();
 								}
 								HYPiping<Pipe> endPiping = new HYPiping<Pipe>(pipe3);
-								bool flag = false;
-								HYPiping<Pipe> item = this.CheckPipingsAngleOrCanConnect(hypiping, endPiping, doc, ref flag);
-								if (!flag)
+								bool canConnect = false;
+								HYPiping<Pipe> item = this.CheckPipingsAngleOrCanConnect(hypiping, endPiping, doc, ref canConnect);
+								if (!canConnect)
 								{
 									return false;
 								}
@@ -435,9 +435,9 @@ namespace WelviVio.HVAC
 							}
 							else
 							{
-								bool flag2 = false;
-								HYPiping<Pipe> item2 = this.CheckPipingsAngleOrCanConnect(hypiping, newPiping, doc, ref flag2);
-								if (!flag2)
+								bool canConnect = false;
+								HYPiping<Pipe> item2 = this.CheckPipingsAngleOrCanConnect(hypiping, newPiping, doc, ref canConnect);
+								if (!canConnect)
 								{
 									return false;
 								}
@@ -547,35 +547,35 @@ namespace WelviVio.HVAC
 				}
 				break;
 			}
-			IList<EquipmentCoilDouble> list4 = new List<EquipmentCoilDouble>();
+			IList<EquipmentCoilDouble> coilGroups = new List<EquipmentCoilDouble>();
 			// Each unit i is paired with at most one later unit j. An unpaired last unit is added
 			// only on the final step, and only when it was not already paired; a single unit never
 			// enters the loop.
 			for (int i = 0; i < familyInstances.Count - 1; i++)
 			{
-				bool flag = false;
+				bool isPaired = false;
 				for (int j = i + 1; j < familyInstances.Count; j++)
 				{
-					if (!this.IsInstanceAlreadyCoiled(list4, familyInstances[i]) && !this.IsInstanceAlreadyCoiled(list4, familyInstances[j]) && this.AreEquipmentsFacingAcrossPipe(familyInstances[i], familyInstances[j], hypiping))
+					if (!this.IsInstanceAlreadyCoiled(coilGroups, familyInstances[i]) && !this.IsInstanceAlreadyCoiled(coilGroups, familyInstances[j]) && this.AreEquipmentsFacingAcrossPipe(familyInstances[i], familyInstances[j], hypiping))
 					{
-						list4.Add(new EquipmentCoilDouble(familyInstances[i], familyInstances[j], true, this.GetDistanceToPipe(familyInstances[i], hypiping)));
-						flag = true;
+						coilGroups.Add(new EquipmentCoilDouble(familyInstances[i], familyInstances[j], true, this.GetDistanceToPipe(familyInstances[i], hypiping)));
+						isPaired = true;
 						break;
 					}
 				}
-				if (!flag && !this.IsInstanceAlreadyCoiled(list4, familyInstances[i]))
+				if (!isPaired && !this.IsInstanceAlreadyCoiled(coilGroups, familyInstances[i]))
 				{
-					list4.Add(new EquipmentCoilDouble(familyInstances[i], null, false, this.GetDistanceToPipe(familyInstances[i], hypiping)));
+					coilGroups.Add(new EquipmentCoilDouble(familyInstances[i], null, false, this.GetDistanceToPipe(familyInstances[i], hypiping)));
 				}
-				if (!flag && i == familyInstances.Count - 2 && !this.IsInstanceAlreadyCoiled(list4, familyInstances[i + 1]))
+				if (!isPaired && i == familyInstances.Count - 2 && !this.IsInstanceAlreadyCoiled(coilGroups, familyInstances[i + 1]))
 				{
-					list4.Add(new EquipmentCoilDouble(familyInstances[i + 1], null, false, this.GetDistanceToPipe(familyInstances[i + 1], hypiping)));
+					coilGroups.Add(new EquipmentCoilDouble(familyInstances[i + 1], null, false, this.GetDistanceToPipe(familyInstances[i + 1], hypiping)));
 				}
 			}
 			// Orders the groups by the distance key given to each EquipmentCoilDouble at
 			// construction.
-			list4 = list4.OrderBy(c => c.Position).ToList<EquipmentCoilDouble>();
-			foreach (EquipmentCoilDouble equipmentCoilDouble in list4)
+			coilGroups = coilGroups.OrderBy(c => c.Position).ToList<EquipmentCoilDouble>();
+			foreach (EquipmentCoilDouble equipmentCoilDouble in coilGroups)
 			{
 				if (equipmentCoilDouble.IsDouble)
 				{

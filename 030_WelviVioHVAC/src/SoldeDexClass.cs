@@ -294,13 +294,13 @@ namespace WelviVio.HVAC {
             // Each end-distance sum is at least the segment length and grows as the segment moves
             // away from the point. It works as a cheap nearness measure without projecting onto
             // the line.
-            double num = firstPiping.StartConnector.Origin.DistanceTo(point) + firstPiping.EndConnector.Origin.DistanceTo(point);
-            double num2 = secondPiping.StartConnector.Origin.DistanceTo(point) + secondPiping.EndConnector.Origin.DistanceTo(point);
+            double firstDistanceSum = firstPiping.StartConnector.Origin.DistanceTo(point) + firstPiping.EndConnector.Origin.DistanceTo(point);
+            double secondDistanceSum = secondPiping.StartConnector.Origin.DistanceTo(point) + secondPiping.EndConnector.Origin.DistanceTo(point);
             // The segment whose two ends have the smaller summed distance to the reference point
             // is the one lying nearer to it. The 0.0001 margin sends near-equal sums to the second
             // segment. Example: sums 10 and 14 give 10 - 14 = -4, which is below the margin, so
             // the second segment is returned.
-            if (num - num2 < 0.0001)
+            if (firstDistanceSum - secondDistanceSum < 0.0001)
             {
                 result = secondPiping.Piping;
                 // The reference point is moved to the end of the chosen segment nearest to it. The
@@ -503,9 +503,9 @@ namespace WelviVio.HVAC {
         {
             Pipe result = null;
             HYPiping<Pipe> ypiping = new HYPiping<Pipe>(pipe);
-            List<XYZ> list = new List<XYZ>();
-            List<XYZ> list2 = new List<XYZ>();
-            List<XYZ> list3 = new List<XYZ>();
+            List<XYZ> projectPoints = new List<XYZ>();
+            List<XYZ> linePoints = new List<XYZ>();
+            List<XYZ> outsidePoints = new List<XYZ>();
             // Each terminal is reduced to one point. A pipe uses its midpoint and any other
             // element uses its location point. Both projections of that point onto the main are
             // collected.
@@ -523,34 +523,34 @@ namespace WelviVio.HVAC {
                 }
                 // GetProject is compared with GetLineProject below. A terminal whose bounded and
                 // unbounded projections differ falls beyond the main's ends.
-                list.Add(ypiping.GetProject(center));
-                list2.Add(ypiping.GetLineProject(center));
+                projectPoints.Add(ypiping.GetProject(center));
+                linePoints.Add(ypiping.GetLineProject(center));
             }
-            bool flag = false;
-            foreach (XYZ linePoint in list2)
+            bool isCovered = false;
+            foreach (XYZ linePoint in linePoints)
             {
-                flag = false;
-                foreach (XYZ projectPoint in list)
+                isCovered = false;
+                foreach (XYZ projectPoint in projectPoints)
                 {
                     // The line projection of one terminal is compared against the bounded
                     // projections of all terminals, so a point also counts as covered if it
                     // matches another terminal's projection.
                     if (projectPoint.IsAlmostEqualTo(linePoint))
                     {
-                        flag = true;
+                        isCovered = true;
                     }
                 }
-                if (!flag)
+                if (!isCovered)
                 {
-                    list3.Add(linePoint);
+                    outsidePoints.Add(linePoint);
                 }
             }
-            if (list3.Count > 0)
+            if (outsidePoints.Count > 0)
             {
                 XYZ startPoint = ypiping.StartConnector.Origin;
                 XYZ endPoint = ypiping.EndConnector.Origin;
                 XYZ direction = (endPoint - startPoint).Normalize();
-                foreach (XYZ xyz in list3)
+                foreach (XYZ xyz in outsidePoints)
                 {
                     if (startPoint.DistanceTo(xyz) < endPoint.DistanceTo(xyz))
                     {
@@ -620,21 +620,21 @@ namespace WelviVio.HVAC {
                 // index (IndexOfDuct) and a PositionFlag. The loop below relies on this order so
                 // that each group is a contiguous run.
                 list2 = connectHelper.PositionAssign(connectHelper.OrderByDistanceOfEnd(xyz, xyz2, list), xyz, xyz2);
-                IList<AutoConnectParameter> list4 = new List<AutoConnectParameter>();
-                int num = 1;
+                IList<AutoConnectParameter> groupParameters = new List<AutoConnectParameter>();
+                int groupIndex = 1;
                 int i = 0;
                 int num2 = 0;
-                // Each pass gathers the contiguous run whose IndexOfDuct equals num. The outer
+                // Each pass gathers the contiguous run whose IndexOfDuct equals groupIndex. The outer
                 // index is then moved to the last item taken, so the next pass starts at the next
-                // group. Example: indexes 1,1,2 give the run {0,1} with num 1 and then {2} with
-                // num 2.
+                // group. Example: indexes 1,1,2 give the run {0,1} with groupIndex 1 and then {2} with
+                // groupIndex 2.
                 for (i = 0; i < list2.Count; i++)
                 {
                     for (num2 = i; num2 < list2.Count; num2++)
                     {
-                        if (list2[num2].IndexOfDuct == num)
+                        if (list2[num2].IndexOfDuct == groupIndex)
                         {
-                            list4.Add(list2[num2]);
+                            groupParameters.Add(list2[num2]);
                         }
                         else
                         {
@@ -648,62 +648,62 @@ namespace WelviVio.HVAC {
                     {
                         i = num2 - 1;
                     }
-                    if (list4.Count > 0)
+                    if (groupParameters.Count > 0)
                     {
-                        if (list4.Count > 1)
+                        if (groupParameters.Count > 1)
                         {
-                            if (!connectHelper.IsElementAlign(list4))
+                            if (!connectHelper.IsElementAlign(groupParameters))
                             {
-                                List<Element> list5 = new List<Element>();
-                                foreach (AutoConnectParameter autoConnectParameter in list4)
+                                List<Element> groupElements = new List<Element>();
+                                foreach (AutoConnectParameter autoConnectParameter in groupParameters)
                                 {
-                                    list5.Add(doc.GetElementById(autoConnectParameter.ElementId));
+                                    groupElements.Add(doc.GetElementById(autoConnectParameter.ElementId));
                                 }
-                                connectHelper.AlignElement(xyz, xyz2, list5);
+                                connectHelper.AlignElement(xyz, xyz2, groupElements);
                             }
                         }
-                        else if (list4[0].PositionFlag == 3 && list4[0].VectorToDuct.GetLength() < 0.33)
+                        else if (groupParameters[0].PositionFlag == 3 && groupParameters[0].VectorToDuct.GetLength() < 0.33)
                         {
-                            connectHelper.AlignElement(xyz, xyz2, doc.GetElementById(list4[0].ElementId));
-                            list4[0].PositionFlag = 1;
+                            connectHelper.AlignElement(xyz, xyz2, doc.GetElementById(groupParameters[0].ElementId));
+                            groupParameters[0].PositionFlag = 1;
                         }
-                        else if (list4[0].PositionFlag == 1 && list4[0].VectorToDuct.GetLength() > 0.0001)
+                        else if (groupParameters[0].PositionFlag == 1 && groupParameters[0].VectorToDuct.GetLength() > 0.0001)
                         {
-                            connectHelper.AlignElement(xyz, xyz2, doc.GetElementById(list4[0].ElementId));
+                            connectHelper.AlignElement(xyz, xyz2, doc.GetElementById(groupParameters[0].ElementId));
                         }
-                        else if (list4[0].PositionFlag == 2)
+                        else if (groupParameters[0].PositionFlag == 2)
                         {
-                            connectHelper.AlignElement(xyz, xyz2, doc.GetElementById(list4[0].ElementId));
+                            connectHelper.AlignElement(xyz, xyz2, doc.GetElementById(groupParameters[0].ElementId));
                         }
-                        if (list4[0].PositionFlag == 2)
+                        if (groupParameters[0].PositionFlag == 2)
                         {
                             // An elbow failure stops the whole run with false. Groups already
                             // connected stay in the model.
-                            if (!ConnectElbows(doc, ref pipe, list4))
+                            if (!ConnectElbows(doc, ref pipe, groupParameters))
                             {
                                 return false;
                             }
                         }
-                        else if (list4[0].PositionFlag == 1)
+                        else if (groupParameters[0].PositionFlag == 1)
                         {
                             // xyz moves along as each group is connected, so the next group is
                             // measured from the last connection point rather than from the
                             // original end.
-                            xyz = ConnectTeesAndTakeOffs(doc, ref pipe, list4, xyz);
+                            xyz = ConnectTeesAndTakeOffs(doc, ref pipe, groupParameters, xyz);
                         }
-                        else if (list4[0].PositionFlag == 3)
+                        else if (groupParameters[0].PositionFlag == 3)
                         {
                             // Cross groups are ordered by their offset vectors first so that heads
                             // on opposite sides are paired.
-                            IList<AutoConnectParameter> list6 = connectHelper.OrderByOfVector(list4);
-                            xyz = ConnectCrossSprinklers(doc, ref pipe, list6, xyz);
+                            IList<AutoConnectParameter> orderedGroup = connectHelper.OrderByOfVector(groupParameters);
+                            xyz = ConnectCrossSprinklers(doc, ref pipe, orderedGroup, xyz);
                         }
                     }
                     doc.Regenerate();
-                    list4.Clear();
-                    // num advances even for an empty group, keeping it in step with the group
+                    groupParameters.Clear();
+                    // groupIndex advances even for an empty group, keeping it in step with the group
                     // index assigned above.
-                    num++;
+                    groupIndex++;
                     result = true;
                 }
                 return result;
