@@ -418,8 +418,7 @@ namespace WelviVio.HVAC
         private XYZ GetPointVectory(XYZ p1, XYZ p2, double dis)
         {
             XYZ v = (p2 - p1).Normalize();
-            XYZ pRes = p1 + dis * v;
-            return pRes;
+            return p1 + dis * v;
         }
 
         /// <summary>

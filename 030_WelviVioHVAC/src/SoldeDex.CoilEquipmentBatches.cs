@@ -475,8 +475,7 @@ namespace WelviVio.HVAC {
             // of the unit's location. With the start at (0,0,0) and a unit at (5,3,0) over a pipe
             // along X, the result is 5.
             XYZ point = hyp.GetProject(origin, true);
-            double distance = BradaDor.DistanceTwoXYZ(hyp.StartConnector.Origin, point);
-            return distance;
+            return BradaDor.DistanceTwoXYZ(hyp.StartConnector.Origin, point);
         }
 
         /// <summary>

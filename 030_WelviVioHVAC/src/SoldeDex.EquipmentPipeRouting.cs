@@ -114,14 +114,14 @@ namespace WelviVio.HVAC
                 switch (systemName)
                 {
                     case PipeSystemType.ReturnHydronic:
-                        result = UnitConvert.LengthToStd((double)EquipmentCoilSet.ReturnWater / 1000);
+                        result = UnitConvert.LengthToStd(EquipmentCoilSet.ReturnWater / 1000);
                         break;
                     case PipeSystemType.SupplyHydronic:
-                        result = UnitConvert.LengthToStd((double)EquipmentCoilSet.SupplyWater / 1000);
+                        result = UnitConvert.LengthToStd(EquipmentCoilSet.SupplyWater / 1000);
                         break;
                     // Any system other than hydronic supply or return uses the CoolWater setting.
                     default:
-                        result = UnitConvert.LengthToStd((double)EquipmentCoilSet.CoolWater / 1000);
+                        result = UnitConvert.LengthToStd(EquipmentCoilSet.CoolWater / 1000);
                         break;
                 }
             }
@@ -226,7 +226,7 @@ namespace WelviVio.HVAC
 
                             // Outside that band, the stub length comes from the pump/valve
                             // SupplyWater setting in millimetres.
-                            connectorpt = GetPointAlongConnector(item, UnitConvert.LengthToStd((double)PumpValveSet.SupplyWater/1000));
+                            connectorpt = GetPointAlongConnector(item, UnitConvert.LengthToStd(PumpValveSet.SupplyWater/1000));
                         }
                         #endregion 2024-3-2
 

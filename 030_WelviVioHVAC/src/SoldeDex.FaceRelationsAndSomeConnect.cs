@@ -140,8 +140,7 @@ namespace WelviVio.HVAC
             // Reflecting a point across the plane and averaging it with the original gives its
             // orthogonal foot on the plane. For example, with the plane z=0, point (1,2,4)
             // reflects to (1,2,-4), and the midpoint is (1,2,0).
-            XYZ ptMidPoint = (ptTest + Transform.CreateReflection(planeProj).OfPoint(ptTest)) * 0.5;
-            return ptMidPoint;
+            return (ptTest + Transform.CreateReflection(planeProj).OfPoint(ptTest)) * 0.5;
         }
 
         /// <summary>

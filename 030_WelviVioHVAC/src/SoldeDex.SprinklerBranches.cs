@@ -582,8 +582,7 @@ namespace WelviVio.HVAC
             IList<Pipe> list_z = new List<Pipe>();
             list_z.Add(pipeA);
             list_z.Add(pipeB);
-            var result = NewElbowFitting(list_z, true);
-            return result;
+            return NewElbowFitting(list_z, true);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private XYZ GetOffsetVector(double radius, int num)

@@ -175,8 +175,7 @@ namespace WelviVio.HVAC
         {
             // 304.8 mm is one foot, Revit's internal length unit. For example, 100 mm gives about
             // 0.328 ft.
-            double mmConvert = mm / 304.8;
-            return mmConvert;
+            return mm / 304.8;
         }
 
         /// <summary>

@@ -231,7 +231,7 @@ namespace WelviVio.HVAC
 												// The link is turned away from square by dAngle. For
 												// example, with dAngle at π/4 the rotation is also
 												// π/4.
-												double rotationAngle = 1.5707963267948966 - this.dAngle;
+												double rotationAngle = Math.PI / 2 - this.dAngle;
 												Curve rotatedCurve = (linkPipe.Location as LocationCurve).Curve.CreateTransformed(Transform.CreateRotationAtPoint(rotationAxis, rotationAngle, midPoint));
 												// The rotated copy is made unbound so it can be
 												// tested against both pipe segments without its own
@@ -735,7 +735,7 @@ namespace WelviVio.HVAC
 										// Exact comparison with π/2. Only an angle computed as
 										// exactly square takes the branch with a second attempt on
 										// the elbow pipe.
-										bool isPerpendicular = startAngle == 1.5707963267948966;
+										bool isPerpendicular = startAngle == Math.PI / 2;
 										if (isPerpendicular)
 										{
 											// In this branch a failure on the pipe is retried on
@@ -897,7 +897,7 @@ namespace WelviVio.HVAC
 			{
 				rotationAxis = planarFaceOne.FaceNormal.CrossProduct(projectedNormal);
 			}
-			Transform transform = Transform.CreateRotation(rotationAxis, 1.5707963267948966 - angleOnPlaneTo);
+			Transform transform = Transform.CreateRotation(rotationAxis, Math.PI / 2 - angleOnPlaneTo);
 			Plane viewPlane = RevitVersionFuncs.CreatePlanByNormalAndOrigin(direction, doc.ActiveView.Origin);
 			// Both faces use the same plane and transform, so their outlines can be compared in
 			// one frame.

@@ -678,7 +678,7 @@ namespace WelviVio.HVAC
                 this.txtCustomAngleAt0.Enabled = true;
                 if (this.txtCustomAngleAt0.Text != "")
                 {
-                    this.angle = 0.017453292519943295 * double.Parse(this.txtCustomAngleAt0.Text.ToString());
+                    this.angle = Math.PI / 180 * double.Parse(this.txtCustomAngleAt0.Text.ToString());
                 }
                 else
                 {
@@ -714,7 +714,7 @@ namespace WelviVio.HVAC
             {
                 if (this.txtCustomAngleAt45.Text != "")
                 {
-                    this.angle = 0.017453292519943295 * double.Parse(this.txtCustomAngleAt45.Text.ToString());
+                    this.angle = Math.PI / 180 * double.Parse(this.txtCustomAngleAt45.Text.ToString());
                 }
                 else
                 {
