@@ -28,17 +28,17 @@ namespace VelbeNex.RevitObjectCompareUtility
 			XYZ val = _refPoint - _center;
 			XYZ val2 = pt1 - _center;
 			XYZ val3 = pt2 - _center;
-			double num = val.AngleOnPlaneTo(val2, XYZ.BasisZ);
-			if (Math.Abs(num - 6.283185307179586) < 1E-06)
+			double angle1 = val.AngleOnPlaneTo(val2, XYZ.BasisZ);
+			if (Math.Abs(angle1 - Math.PI * 2) < 1E-06)
 			{
-				num = 0.0;
+				angle1 = 0.0;
 			}
-			double num2 = val.AngleOnPlaneTo(val3, XYZ.BasisZ);
-			if (Math.Abs(num2 - 6.283185307179586) < 1E-06)
+			double angle2 = val.AngleOnPlaneTo(val3, XYZ.BasisZ);
+			if (Math.Abs(angle2 - Math.PI * 2) < 1E-06)
 			{
-				num2 = 0.0;
+				angle2 = 0.0;
 			}
-			return num.CompareTo(num2);
+			return angle1.CompareTo(angle2);
 		}
 	}
 }

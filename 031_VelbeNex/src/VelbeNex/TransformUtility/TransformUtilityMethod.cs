@@ -14,9 +14,8 @@ namespace VelbeNex.TransformUtility
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static XYZ TransformPoint(XYZ point, Transform transform)
 		{
-			bool flag = transform == null;
 			XYZ result;
-			if (flag)
+			if (transform == null)
 			{
 				result = point;
 			}
@@ -41,9 +40,8 @@ namespace VelbeNex.TransformUtility
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static Solid TransformSolid(Solid input, Transform inputTransform)
 		{
-			bool flag = inputTransform == null;
 			Solid result;
-			if (flag)
+			if (inputTransform == null)
 			{
 				result = input;
 			}

@@ -31,9 +31,8 @@ namespace VelbeNex.XYZUtility
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static XYZ SetX(this XYZ inputValue, double inputX)
 		{
-			bool flag = inputValue == null;
 			XYZ result;
-			if (flag)
+			if (inputValue == null)
 			{
 				result = null;
 			}
@@ -46,9 +45,8 @@ namespace VelbeNex.XYZUtility
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static XYZ SetY(this XYZ inputValue, double inputY)
 		{
-			bool flag = inputValue == null;
 			XYZ result;
-			if (flag)
+			if (inputValue == null)
 			{
 				result = null;
 			}
@@ -61,9 +59,8 @@ namespace VelbeNex.XYZUtility
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static XYZ SetZ(this XYZ inputValue, double inputZ)
 		{
-			bool flag = inputValue == null;
 			XYZ result;
-			if (flag)
+			if (inputValue == null)
 			{
 				result = null;
 			}
@@ -105,9 +102,8 @@ namespace VelbeNex.XYZUtility
 		{
 			// Works on a copy so closing the ring does not modify the caller's list.
 			List<XYZ> list = vecPolypt.GetRange(0, vecPolypt.Count);
-			bool flag = list.Count < 3;
 			int result;
-			if (flag)
+			if (list.Count < 3)
 			{
 				result = -1;
 			}
@@ -118,13 +114,12 @@ namespace VelbeNex.XYZUtility
 				// Closes the ring by repeating the first point; the != compares references, so an
 				// already closed list whose ends are separate instances gets one more duplicate
 				// edge of zero length.
-				bool flag2 = xyz != xyz2;
-				if (flag2)
+				if (xyz != xyz2)
 				{
 					list.Add(xyz);
 				}
-				int num = 0;
-				List<XYZ> list2 = new List<XYZ>();
+				int winding = 0;
+				List<XYZ> shiftedPoints = new List<XYZ>();
 				// Shifts every vertex so pt becomes the origin; the winding count below then only
 				// needs each vertex's quadrant.
 				XYZ xyz3 = new XYZ(0.0, 0.0, 0.0) - pt;
@@ -132,20 +127,19 @@ namespace VelbeNex.XYZUtility
 				{
 					XYZ item = list[i];
 					item += xyz3;
-					list2.Add(item);
+					shiftedPoints.Add(item);
 				}
 				XYZ xyz4 = pt;
 				xyz4 += xyz3;
 				// Quadrant of the first vertex: 0 for +X+Y, 1 for -X+Y, 2 for -X-Y, 3 for +X-Y,
 				// with the axes counted as the positive side.
-				int j = MathUtility.Greaterthan_Or_Equal(list2[0].X, 0.0) ? (MathUtility.Greaterthan_Or_Equal(list2[0].Y, 0.0) ? 0 : 3) : (MathUtility.Greaterthan_Or_Equal(list2[0].Y, 0.0) ? 1 : 2);
-				for (int i = 1; i < list2.Count; i++)
+				int j = MathUtility.Greaterthan_Or_Equal(shiftedPoints[0].X, 0.0) ? (MathUtility.Greaterthan_Or_Equal(shiftedPoints[0].Y, 0.0) ? 0 : 3) : (MathUtility.Greaterthan_Or_Equal(shiftedPoints[0].Y, 0.0) ? 1 : 2);
+				for (int i = 1; i < shiftedPoints.Count; i++)
 				{
-					XYZ xyz5 = list2[i - 1];
-					XYZ xyz6 = list2[i];
+					XYZ xyz5 = shiftedPoints[i - 1];
+					XYZ xyz6 = shiftedPoints[i];
 					// A vertex within 0.0001 of pt means pt is on the boundary.
-					bool flag3 = MathUtility.IsEqual(xyz4.DistanceTo(xyz5), 0.0, 0.0001);
-					if (flag3)
+					if (MathUtility.IsEqual(xyz4.DistanceTo(xyz5), 0.0, 0.0001))
 					{
 						return 0;
 					}
@@ -155,60 +149,53 @@ namespace VelbeNex.XYZUtility
 					xyz8 = xyz8.Normalize();
 					// Cross product of the normalized edge end directions; its sign tells which
 					// way the edge turns around pt.
-					double num2 = xyz8.Y * xyz7.X - xyz8.X * xyz7.Y;
+					double cross = xyz8.Y * xyz7.X - xyz8.X * xyz7.Y;
 					// Directions that are antiparallel, with opposite-signed components, mean the
 					// edge passes through pt, so pt is on the boundary.
-					bool flag4 = Math.Abs(num2) < 0.0001 && xyz7.X * xyz8.X <= 0.0001 && xyz7.Y * xyz8.Y <= 0.0001;
-					if (flag4)
+					if (Math.Abs(cross) < 0.0001 && xyz7.X * xyz8.X <= 0.0001 && xyz7.Y * xyz8.Y <= 0.0001)
 					{
 						result = 0;
 						return result;
 					}
-					int num3 = MathUtility.Greaterthan_Or_Equal(xyz6.X, 0.0) ? (MathUtility.Greaterthan_Or_Equal(xyz6.Y, 0.0) ? 0 : 3) : (MathUtility.Greaterthan_Or_Equal(xyz6.Y, 0.0) ? 1 : 2);
+					int quadrant = MathUtility.Greaterthan_Or_Equal(xyz6.X, 0.0) ? (MathUtility.Greaterthan_Or_Equal(xyz6.Y, 0.0) ? 0 : 3) : (MathUtility.Greaterthan_Or_Equal(xyz6.Y, 0.0) ? 1 : 2);
 					// Moving one quadrant counterclockwise adds 1, clockwise subtracts 1, and
 					// jumping two quadrants adds or subtracts 2 depending on the turn sign. A full
 					// loop sums to plus or minus 4.
-					bool flag5 = num3 == (j + 1) % 4;
-					if (flag5)
+					if (quadrant == (j + 1) % 4)
 					{
-						num++;
+						winding++;
 					}
 					else
 					{
-						bool flag6 = num3 == (j + 2) % 4;
-						if (flag6)
+						if (quadrant == (j + 2) % 4)
 						{
-							bool flag7 = num2 > 0.0;
-							if (flag7)
+							if (cross > 0.0)
 							{
-								num += 2;
+								winding += 2;
 							}
 							else
 							{
-								num -= 2;
+								winding -= 2;
 							}
 						}
 						else
 						{
-							bool flag8 = num3 == (j + 3) % 4;
-							if (flag8)
+							if (quadrant == (j + 3) % 4)
 							{
-								num--;
+								winding--;
 							}
 						}
 					}
-					j = num3;
+					j = quadrant;
 				}
-				bool flag9 = num == 0;
-				if (flag9)
+				if (winding == 0)
 				{
 					result = -1;
 				}
 				else
 				{
 					// Any nonzero total other than 4 is reported as on the boundary.
-					bool flag10 = Math.Abs(num) == 4;
-					if (flag10)
+					if (Math.Abs(winding) == 4)
 					{
 						result = 1;
 					}
@@ -227,15 +214,15 @@ namespace VelbeNex.XYZUtility
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool Is_Points_Collinear(XYZ pt1, XYZ pt2, XYZ pt3, double tolerance = 1E-09)
 		{
-			double num = pt2.X - pt1.X;
-			double num2 = pt2.Y - pt1.Y;
-			double num3 = pt2.Z - pt1.Z;
-			double num4 = pt3.X - pt1.X;
-			double num5 = pt3.Y - pt1.Y;
-			double num6 = pt3.Z - pt1.Z;
-			double value = num2 * num6 - num5 * num3;
-			double value2 = num4 * num3 - num * num6;
-			double value3 = num * num5 - num4 * num2;
+			double dx1 = pt2.X - pt1.X;
+			double dy1 = pt2.Y - pt1.Y;
+			double dz1 = pt2.Z - pt1.Z;
+			double dx2 = pt3.X - pt1.X;
+			double dy2 = pt3.Y - pt1.Y;
+			double dz2 = pt3.Z - pt1.Z;
+			double value = dy1 * dz2 - dy2 * dz1;
+			double value2 = dx2 * dz1 - dx1 * dz2;
+			double value3 = dx1 * dy2 - dx2 * dy1;
 			return MathUtility.IsEqual(value * value + value2 * value2 + value3 * value3, 0.0, tolerance);
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -257,8 +244,7 @@ namespace VelbeNex.XYZUtility
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static XYZ CalculatMidPoint(XYZ ptStart, XYZ ptEnd, XYZ ptCenter, XYZ normal)
 		{
-			bool flag = MathUtility.LessThan(normal.Z, 0.0, 1E-09);
-			if (flag)
+			if (MathUtility.LessThan(normal.Z, 0.0, 1E-09))
 			{
 				XYZ xyz = ptStart;
 				ptStart = ptEnd;
@@ -270,9 +256,8 @@ namespace VelbeNex.XYZUtility
 			XYZ xyz3 = XYZ.BasisZ.CrossProduct(xyz2);
 			// When the centre coincides with the chord midpoint (a half circle), the arc midpoint
 			// lies along the left normal of the chord, offset by the radius.
-			bool flag2 = XYZUtilityMethod.IsEqual(ptCenter, p);
 			XYZ result;
-			if (flag2)
+			if (XYZUtilityMethod.IsEqual(ptCenter, p))
 			{
 				result = ptCenter - xyz3 * r;
 			}
@@ -281,8 +266,7 @@ namespace VelbeNex.XYZUtility
 				XYZ normalizeXYZ = (ptCenter - p).Normalize();
 				// When the centre sits on the left of the chord, the arc midpoint is on the
 				// opposite side of the centre from the chord.
-				bool flag3 = XYZUtilityMethod.IsEqual(normalizeXYZ, xyz3);
-				if (flag3)
+				if (XYZUtilityMethod.IsEqual(normalizeXYZ, xyz3))
 				{
 					result = ptCenter - normalizeXYZ * r;
 				}
@@ -308,9 +292,8 @@ namespace VelbeNex.XYZUtility
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static XYZ Abs(XYZ input)
 		{
-			bool flag = input == null;
 			XYZ result;
-			if (flag)
+			if (input == null)
 			{
 				result = null;
 			}
@@ -338,19 +321,19 @@ namespace VelbeNex.XYZUtility
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool IsParallel(XYZ a, XYZ b)
 		{
-			double num = a.AngleTo(b);
-			return num < 1E-09 || MathUtility.IsEqual(num, 3.141592653589793);
+			double angle = a.AngleTo(b);
+			return angle < 1E-09 || MathUtility.IsEqual(angle, Math.PI);
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool IsParallel(XYZ a, XYZ b, double tolerance)
 		{
-			double num = a.AngleTo(b);
-			return num < tolerance || MathUtility.IsEqual(num, 3.141592653589793, tolerance);
+			double angle = a.AngleTo(b);
+			return angle < tolerance || MathUtility.IsEqual(angle, Math.PI, tolerance);
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool IsVertical(XYZ a, XYZ b)
 		{
-			return MathUtility.IsEqual(a.AngleTo(b), 1.5707963267948966);
+			return MathUtility.IsEqual(a.AngleTo(b), Math.PI / 2);
 		}
 		/// <summary>
 		/// Foot of the perpendicular from point onto the infinite line through ptStart and ptEnd;
@@ -360,9 +343,8 @@ namespace VelbeNex.XYZUtility
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static XYZ CalculateFootPoint(XYZ ptStart, XYZ ptEnd, XYZ point)
 		{
-			bool flag = MathUtility.IsEqual(ptStart.DistanceTo(ptEnd), 0.0);
 			XYZ result;
-			if (flag)
+			if (MathUtility.IsEqual(ptStart.DistanceTo(ptEnd), 0.0))
 			{
 				result = ptStart;
 			}
@@ -410,8 +392,7 @@ namespace VelbeNex.XYZUtility
 		public static bool IsPointInCurve(Curve curve, XYZ point, bool ifUnBound = true)
 		{
 			Curve curve2 = curve.Clone();
-			bool flag = ifUnBound && curve2.IsBound;
-			if (flag)
+			if (ifUnBound && curve2.IsBound)
 			{
 				curve2.MakeUnbound();
 			}
@@ -482,8 +463,7 @@ namespace VelbeNex.XYZUtility
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool Is_Point_OnSegment(this XYZ ptSOfArc, XYZ ptEOfArc, XYZ ptCenterOfArc, XYZ normal, XYZ pt, double tolerance = 1E-09)
 		{
-			bool flag = normal.Z < 0.0;
-			if (flag)
+			if (normal.Z < 0.0)
 			{
 				XYZ xyz = ptSOfArc;
 				ptSOfArc = ptEOfArc;
@@ -491,13 +471,11 @@ namespace VelbeNex.XYZUtility
 			}
 			double a = ptSOfArc.DistanceTo(ptCenterOfArc);
 			double b = ptEOfArc.DistanceTo(ptCenterOfArc);
-			bool flag2 = MathUtility.IsEqual(a, b, tolerance);
 			bool result;
-			if (flag2)
+			if (MathUtility.IsEqual(a, b, tolerance))
 			{
 				double a2 = pt.DistanceTo(ptCenterOfArc);
-				bool flag3 = MathUtility.IsEqual(a, a2, tolerance);
-				if (flag3)
+				if (MathUtility.IsEqual(a, a2, tolerance))
 				{
 					double angle = XYZUtilityMethod.GetAngle(ptCenterOfArc, ptSOfArc);
 					double angle2 = XYZUtilityMethod.GetAngle(ptCenterOfArc, pt);
@@ -532,14 +510,11 @@ namespace VelbeNex.XYZUtility
 			double x2 = ptEOfLine.X;
 			double y2 = ptEOfLine.Y;
 			double z2 = ptEOfLine.Z;
-			bool flag = (MathUtility.Lessthan_Or_Equal(x, pt.X, tolerance) && MathUtility.Lessthan_Or_Equal(pt.X, x2, tolerance)) || (MathUtility.Lessthan_Or_Equal(x2, pt.X, tolerance) && MathUtility.Lessthan_Or_Equal(pt.X, x, tolerance));
-			if (flag)
+			if ((MathUtility.Lessthan_Or_Equal(x, pt.X, tolerance) && MathUtility.Lessthan_Or_Equal(pt.X, x2, tolerance)) || (MathUtility.Lessthan_Or_Equal(x2, pt.X, tolerance) && MathUtility.Lessthan_Or_Equal(pt.X, x, tolerance)))
 			{
-				bool flag2 = (MathUtility.Lessthan_Or_Equal(y, pt.Y, tolerance) && MathUtility.Lessthan_Or_Equal(pt.Y, y2, tolerance)) || (MathUtility.Lessthan_Or_Equal(y2, pt.Y, tolerance) && MathUtility.Lessthan_Or_Equal(pt.Y, y, tolerance));
-				if (flag2)
+				if ((MathUtility.Lessthan_Or_Equal(y, pt.Y, tolerance) && MathUtility.Lessthan_Or_Equal(pt.Y, y2, tolerance)) || (MathUtility.Lessthan_Or_Equal(y2, pt.Y, tolerance) && MathUtility.Lessthan_Or_Equal(pt.Y, y, tolerance)))
 				{
-					bool flag3 = (MathUtility.Lessthan_Or_Equal(z, pt.Z, tolerance) && MathUtility.Lessthan_Or_Equal(pt.Z, z2, tolerance)) || (MathUtility.Lessthan_Or_Equal(z2, pt.Z, tolerance) && MathUtility.Lessthan_Or_Equal(pt.Z, z, tolerance));
-					if (flag3)
+					if ((MathUtility.Lessthan_Or_Equal(z, pt.Z, tolerance) && MathUtility.Lessthan_Or_Equal(pt.Z, z2, tolerance)) || (MathUtility.Lessthan_Or_Equal(z2, pt.Z, tolerance) && MathUtility.Lessthan_Or_Equal(pt.Z, z, tolerance)))
 					{
 						return XYZUtilityMethod.Is_Points_Collinear(ptSOfLine, ptEOfLine, pt, tolerance);
 					}
@@ -557,17 +532,15 @@ namespace VelbeNex.XYZUtility
 			List<XYZ> list = new List<XYZ>();
 			foreach (XYZ current in lstPoint)
 			{
-				bool flag = false;
+				bool isDuplicate = false;
 				foreach (XYZ current2 in list)
 				{
-					bool flag2 = XYZUtilityMethod.IsPointEqual(current, current2, XYZUtilityMethod._archPrecision);
-					if (flag2)
+					if (XYZUtilityMethod.IsPointEqual(current, current2, XYZUtilityMethod._archPrecision))
 					{
-						flag = true;
+						isDuplicate = true;
 					}
 				}
-				bool flag3 = !flag;
-				if (flag3)
+				if (!isDuplicate)
 				{
 					list.Add(current);
 				}
@@ -605,38 +578,34 @@ namespace VelbeNex.XYZUtility
 		public static int GetPointQuadrant(XYZ ptStart, XYZ ptEnd, XYZ ptTest)
 		{
 			XYZ normalizeXYZ = (ptEnd - ptStart).Normalize();
-			Transform transform = RevitVersionFuncs.CreateRotationAtPoint(-XYZ.BasisZ, 1.5707963267948966, ptStart);
+			Transform transform = RevitVersionFuncs.CreateRotationAtPoint(-XYZ.BasisZ, Math.PI / 2, ptStart);
 			XYZ line = transform.OfVector(normalizeXYZ);
 			XYZ p = (ptStart + ptEnd) / 2.0;
 			XYZ normalizeXYZ2 = (ptTest - p).Normalize();
-			double num = normalizeXYZ2.DotProduct(line);
-			double num2 = normalizeXYZ2.DotProduct(normalizeXYZ);
+			double dotPerpendicular = normalizeXYZ2.DotProduct(line);
+			double dotDirection = normalizeXYZ2.DotProduct(normalizeXYZ);
 			// The 1E-05 slack puts points lying on an axis into the neighbouring quadrant rather
 			// than returning 0.
-			bool flag = num > -1E-05 && num2 > 0.0;
 			int result;
-			if (flag)
+			if (dotPerpendicular > -1E-05 && dotDirection > 0.0)
 			{
 				result = 1;
 			}
 			else
 			{
-				bool flag2 = num < 0.0 && num2 > -1E-05;
-				if (flag2)
+				if (dotPerpendicular < 0.0 && dotDirection > -1E-05)
 				{
 					result = 2;
 				}
 				else
 				{
-					bool flag3 = num < 1E-05 && num2 < 0.0;
-					if (flag3)
+					if (dotPerpendicular < 1E-05 && dotDirection < 0.0)
 					{
 						result = 3;
 					}
 					else
 					{
-						bool flag4 = num > 0.0 && num2 < 1E-05;
-						if (flag4)
+						if (dotPerpendicular > 0.0 && dotDirection < 1E-05)
 						{
 							result = 4;
 						}
@@ -656,56 +625,50 @@ namespace VelbeNex.XYZUtility
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void GetPolyBoundPts(List<XYZ> lstPoints, ref XYZ ptMin, ref XYZ ptMax)
 		{
-			double num = 0.0;
-			double num2 = 0.0;
-			double num3 = 0.0;
-			double num4 = 0.0;
+			double minX = 0.0;
+			double minY = 0.0;
+			double maxX = 0.0;
+			double maxY = 0.0;
 			for (int i = 0; i < lstPoints.Count; i++)
 			{
 				XYZ xyz = lstPoints.ElementAt(i);
-				bool flag = i == 0;
-				if (flag)
+				if (i == 0)
 				{
-					num = xyz.X;
-					num2 = xyz.Y;
-					num3 = xyz.X;
-					num4 = xyz.Y;
+					minX = xyz.X;
+					minY = xyz.Y;
+					maxX = xyz.X;
+					maxY = xyz.Y;
 				}
 				else
 				{
-					bool flag2 = xyz.X < num;
-					if (flag2)
+					if (xyz.X < minX)
 					{
-						num = xyz.X;
+						minX = xyz.X;
 					}
-					bool flag3 = xyz.Y < num2;
-					if (flag3)
+					if (xyz.Y < minY)
 					{
-						num2 = xyz.Y;
+						minY = xyz.Y;
 					}
-					bool flag4 = xyz.X > num3;
-					if (flag4)
+					if (xyz.X > maxX)
 					{
-						num3 = xyz.X;
+						maxX = xyz.X;
 					}
-					bool flag5 = xyz.Y > num4;
-					if (flag5)
+					if (xyz.Y > maxY)
 					{
-						num4 = xyz.Y;
+						maxY = xyz.Y;
 					}
 				}
 			}
-			ptMin = new XYZ(num, num2, ptMin.Z);
-			ptMax = new XYZ(num3, num4, ptMax.Z);
+			ptMin = new XYZ(minX, minY, ptMin.Z);
+			ptMax = new XYZ(maxX, maxY, ptMax.Z);
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static XYZ RotateTo(this XYZ vt, XYZ origin, double angle, XYZ axis)
 		{
 			// A near-zero vector is returned unchanged, since rotating it about the origin changes
 			// nothing.
-			bool flag = XYZUtilityMethod.IsEqual(vt, XYZ.Zero, XYZUtilityMethod._epsPoint);
 			XYZ result;
-			if (flag)
+			if (XYZUtilityMethod.IsEqual(vt, XYZ.Zero, XYZUtilityMethod._epsPoint))
 			{
 				result = vt;
 			}

@@ -51,8 +51,7 @@ namespace LineProviders
             // left unchanged.
             Transform translation = Transform.CreateTranslation(
                 new XYZ(-direction.Y, direction.X, direction.Z) * distance);
-            Line offsetLine = ((Curve)useLine).CreateTransformed(translation) as Line;
-            return offsetLine;
+            return useLine.CreateTransformed(translation) as Line;
         }
     }
 }

@@ -22,59 +22,59 @@ namespace VelbeNex.RevitTopologySuite.GPCAdapter
 		{
 			GraphicsPath graphicsPath = intPolygon.ToGraphicsPath(ContourType.Shell, GraphicsPathType.Polygons);
 			GraphicsPath graphicsPath2 = intPolygon.ToGraphicsPath(ContourType.Hole, GraphicsPathType.Polygons);
-			PointF[] array = null;
-			bool flag = true;
+			PointF[] shellPoints = null;
+			bool hasShellPoints = true;
 			// PathPoints can throw on an empty path, so a failure is recorded as "no points"
 			// rather than propagated.
 			try
 			{
-				array = graphicsPath.PathPoints;
+				shellPoints = graphicsPath.PathPoints;
 			}
 			catch
 			{
-				flag = false;
+				hasShellPoints = false;
 			}
-			PointF[] array2 = null;
-			bool flag2 = true;
+			PointF[] holePoints = null;
+			bool hasHolePoints = true;
 			try
 			{
-				array2 = graphicsPath2.PathPoints;
+				holePoints = graphicsPath2.PathPoints;
 			}
 			catch
 			{
-				flag2 = false;
+				hasHolePoints = false;
 			}
-			int num = 0;
-			if (flag)
+			int pointCount = 0;
+			if (hasShellPoints)
 			{
-				num += array.Count();
+				pointCount += shellPoints.Count();
 			}
-			if (flag2)
+			if (hasHolePoints)
 			{
-				num += array2.Count();
+				pointCount += holePoints.Count();
 			}
-			PointF[] array3 = new PointF[num];
-			if (flag)
+			PointF[] allPoints = new PointF[pointCount];
+			if (hasShellPoints)
 			{
-				for (int i = 0; i < array.Count(); i++)
+				for (int i = 0; i < shellPoints.Count(); i++)
 				{
-					array3[i] = new PointF(array[i].X, array[i].Y);
+					allPoints[i] = new PointF(shellPoints[i].X, shellPoints[i].Y);
 				}
 			}
-			if (flag2)
+			if (hasHolePoints)
 			{
-				// Hole points are appended after the shell points, so array must be non-null here;
-				// if only the shell read failed, this line still reads array.Count().
-				for (int j = array.Count(); j < num; j++)
+				// Hole points are appended after the shell points, so shellPoints must be non-null here;
+				// if only the shell read failed, this line still reads shellPoints.Count().
+				for (int j = shellPoints.Count(); j < pointCount; j++)
 				{
-					array3[j] = new PointF(array2[j - array.Count()].X, array2[j - array.Count()].Y);
+					allPoints[j] = new PointF(holePoints[j - shellPoints.Count()].X, holePoints[j - shellPoints.Count()].Y);
 				}
 			}
 			List<List<List<Curve>>> result = null;
 			// Without readable shell points the result stays null even when hole points exist.
-			if (flag)
+			if (hasShellPoints)
 			{
-				result = PointsToAreaCurves(array3);
+				result = PointsToAreaCurves(allPoints);
 			}
 			return result;
 		}
@@ -298,8 +298,8 @@ namespace VelbeNex.RevitTopologySuite.GPCAdapter
 		private static List<List<XYZ>> SplitLoops(List<XYZ> pList)
 		{
 			List<List<XYZ>> list = new List<List<XYZ>>();
-			List<int> list2 = new List<int>();
-			List<int> list3 = new List<int>();
+			List<int> startIndices = new List<int>();
+			List<int> endIndices = new List<int>();
 			for (int i = 0; i < pList.Count; i++)
 			{
 				XYZ xYZ = pList[i];
@@ -314,70 +314,70 @@ namespace VelbeNex.RevitTopologySuite.GPCAdapter
 					{
 						// A point already used as an end, or a partner already used as a start, is
 						// skipped so each closure is paired once.
-						if (list3.IndexOf(i) != -1 || list2.IndexOf(j) != -1)
+						if (endIndices.IndexOf(i) != -1 || startIndices.IndexOf(j) != -1)
 						{
 							break;
 						}
-						list2.Add(i);
-						list3.Add(j);
+						startIndices.Add(i);
+						endIndices.Add(j);
 						break;
 					}
 				}
 			}
-			List<RangeIndexPair> list4 = new List<RangeIndexPair>();
-			for (int k = 0; k < list2.Count; k++)
+			List<RangeIndexPair> ranges = new List<RangeIndexPair>();
+			for (int k = 0; k < startIndices.Count; k++)
 			{
 				RangeIndexPair item = new RangeIndexPair
 				{
-					Start = list2[k],
-					End = list3[k]
+					Start = startIndices[k],
+					End = endIndices[k]
 				};
-				list4.Add(item);
+				ranges.Add(item);
 			}
 			List<int> oList = new List<int>();
-			for (int l = 0; l < list4.Count; l++)
+			for (int l = 0; l < ranges.Count; l++)
 			{
-				List<XYZ> list5 = new List<XYZ>();
-				for (int m = list4[l].Start; m <= list4[l].End; m++)
+				List<XYZ> loopPoints = new List<XYZ>();
+				for (int m = ranges[l].Start; m <= ranges[l].End; m++)
 				{
-					list5.Add(pList[m]);
+					loopPoints.Add(pList[m]);
 				}
-				List<RangeIndexPair> list7 = FindInnerRanges(ref oList, list4, list4[l]);
-				foreach (RangeIndexPair item2 in list7)
+				List<RangeIndexPair> innerRanges = FindInnerRanges(ref oList, ranges, ranges[l]);
+				foreach (RangeIndexPair item2 in innerRanges)
 				{
 					for (int n = item2.Start + 1; n <= item2.End; n++)
 					{
 						XYZ xYZ3 = pList[n];
-						for (int num = 0; num < list5.Count; num++)
+						for (int num = 0; num < loopPoints.Count; num++)
 						{
 							// Removing while indexing forward skips the element that slides into
 							// the removed slot.
-							if (list5[num].DistanceTo(xYZ3) < 1E-06)
+							if (loopPoints[num].DistanceTo(xYZ3) < 1E-06)
 							{
-								list5.RemoveAt(num);
+								loopPoints.RemoveAt(num);
 							}
 						}
 					}
 				}
-				list.Add(list5);
+				list.Add(loopPoints);
 			}
-			List<XYZ> list8 = new List<XYZ>();
-			List<List<XYZ>> list9 = new List<List<XYZ>>();
+			List<XYZ> mergedPoints = new List<XYZ>();
+			List<List<XYZ>> loops = new List<List<XYZ>>();
 			// Ranges nested inside another stay separate loops; all other ranges are merged into
 			// one final list, which is always appended even when empty.
 			for (int num2 = 0; num2 < list.Count; num2++)
 			{
 				if (oList.IndexOf(num2) == -1)
 				{
-					list8.AddRange(list[num2]);
+					mergedPoints.AddRange(list[num2]);
 				}
 				else
 				{
-					list9.Add(list[num2]);
+					loops.Add(list[num2]);
 				}
 			}
-			list9.Add(list8);
-			return list9;
+			loops.Add(mergedPoints);
+			return loops;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -487,7 +487,7 @@ namespace VelbeNex.RevitTopologySuite.GPCAdapter
 		private static List<RangeIndexPair> FindInnerRanges(ref List<int> lstIgnoreInds, List<RangeIndexPair> lstAllIndexs, RangeIndexPair searchingLoop)
 		{
 			List<RangeIndexPair> list = new List<RangeIndexPair>();
-			int num = 0;
+			int innerCount = 0;
 			for (int i = 0; i < lstAllIndexs.Count; i++)
 			{
 				RangeIndexPair val = lstAllIndexs[i];
@@ -495,7 +495,7 @@ namespace VelbeNex.RevitTopologySuite.GPCAdapter
 				{
 					lstIgnoreInds.Add(i);
 					bool flag = false;
-					if (num == 0)
+					if (innerCount == 0)
 					{
 						list.Add(lstAllIndexs[i]);
 					}
@@ -519,7 +519,7 @@ namespace VelbeNex.RevitTopologySuite.GPCAdapter
 							list.Add(val);
 						}
 					}
-					num++;
+					innerCount++;
 				}
 			}
 			return list;
