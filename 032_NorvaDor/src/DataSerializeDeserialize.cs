@@ -37,15 +37,15 @@ namespace NorvaDor
 				// Drops the last two characters before splitting on ':', so a string too short or
 				// missing its tag falls into the catch and yields false.
 				lineString = lineString.Substring(0, lineString.Length - 2);
-				string[] array = lineString.Split(':');
+				string[] parts = lineString.Split(':');
 				// Only strings tagged "Line" are accepted; anything else sets line to null and
 				// returns false.
-				if (array[0] == "Line")
+				if (parts[0] == "Line")
 				{
 					XYZ point = null;
 					XYZ point2 = null;
-					StringToPoint(array[1], out point);
-					StringToPoint(array[2], out point2);
+					StringToPoint(parts[1], out point);
+					StringToPoint(parts[2], out point2);
 					// isBound chooses between a bounded segment and an unbounded line through the
 					// same two points.
 					if (isBound)

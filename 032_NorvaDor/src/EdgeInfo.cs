@@ -255,18 +255,18 @@ namespace NorvaDor
 			if (IsArc)
 			{
 				XYZ center = null; Geometry.GetCenterWithBulge(StartPoint, EndPoint, Bulge, ref center);
-				double num = center.DistanceTo(StartPoint);
+				double radius = center.DistanceTo(StartPoint);
 				double angle = Geometry.getAngle(center, StartPoint);
 				double angle2 = Geometry.getAngle(center, EndPoint);
 				// Arc length is the swept angle times the radius; for a negative bulge the angle
 				// is measured in the opposite order. Example: radius 2 and sweep pi/2 give about
 				// 3.14.
-				double num2 = Geometry.BetweenTheAngles(angle, angle2, true);
+				double sweepAngle = Geometry.BetweenTheAngles(angle, angle2, true);
 				if (Geometry.LessThan(Bulge, 0.0))
 				{
-					num2 = Geometry.BetweenTheAngles(angle2, angle, true);
+					sweepAngle = Geometry.BetweenTheAngles(angle2, angle, true);
 				}
-				return num2 * num;
+				return sweepAngle * radius;
 			}
 			return StartPoint.DistanceTo(EndPoint);
 		}
@@ -279,15 +279,15 @@ namespace NorvaDor
 			if (IsArc)
 			{
 				XYZ center = null; Geometry.GetCenterWithBulge(StartPoint, EndPoint, Bulge, ref center);
-				double num = center.DistanceTo(StartPoint);
+				double radius = center.DistanceTo(StartPoint);
 				double angle = Geometry.getAngle(center, StartPoint);
 				double angle2 = Geometry.getAngle(center, pt);
-				double num2 = Geometry.BetweenTheAngles(angle, angle2, true);
+				double sweepAngle = Geometry.BetweenTheAngles(angle, angle2, true);
 				if (Geometry.LessThan(Bulge, 0.0))
 				{
-					num2 = Geometry.BetweenTheAngles(angle2, angle, true);
+					sweepAngle = Geometry.BetweenTheAngles(angle2, angle, true);
 				}
-				return num2 * num;
+				return sweepAngle * radius;
 			}
 			return StartPoint.DistanceTo(pt);
 		}
@@ -308,9 +308,9 @@ namespace NorvaDor
 				// Arcs are offset radially, so a positive offset enlarges the radius; an offset of
 				// minus the radius collapses the edge to its center.
 				XYZ center = edgeInfo.Center;
-				double num = edgeInfo.Radius + offset;
-				XYZ vector = (startPoint - center).Normalize() * num;
-				XYZ vector2 = (endPoint - center).Normalize() * num;
+				double newRadius = edgeInfo.Radius + offset;
+				XYZ vector = (startPoint - center).Normalize() * newRadius;
+				XYZ vector2 = (endPoint - center).Normalize() * newRadius;
 				XYZ startPoint2 = center + vector;
 				XYZ endPoint2 = center + vector2;
 				return new EdgeInfo(startPoint2, endPoint2, edgeInfo.Bulge);
