@@ -201,7 +201,7 @@ namespace WelviVio.Revit.MEP.Opening
             transaction.Commit();
 
             //开始标注
-            double dOffset = (double)textNoteType.GetParameter(BuiltInParameter.TEXT_SIZE).AsDouble() * view.Scale;
+            double dOffset = textNoteType.GetParameter(BuiltInParameter.TEXT_SIZE).AsDouble() * view.Scale;
             foreach (Element element in lstOpening)
             {
                 // Tags that already point at the opening are removed first, so repeating the

@@ -40,8 +40,7 @@ namespace WelviVio.Revit.MEP.Opening
             if (!flag)
             {
                 FilledRegionType elementById = (FilledRegionType)elem.Document.GetElementById(elem.GetTypeId());
-                bool flag2 = elementById != null && elementById.Name == "2D开洞6"; 
-                if (flag2)    
+                if (elementById != null && elementById.Name == "2D开洞6")    
                 {
                     return CmdOpeningDim.IsOpening2DRegionSizeStatify(elem, m_dMinSize);
                 }

@@ -236,8 +236,7 @@ namespace WelviVio.Revit.MEP.Opening
                 name = "Model_RectFloorOpening";
             }
 
-            FamilySymbol fs = DbOpeningBase.LoadOpeningFamily(doc, name);
-            return fs;
+            return DbOpeningBase.LoadOpeningFamily(doc, name);
         }
 
         public override void AddOpeningTag(UIApplication uiApp, TagStyle ts)

@@ -141,54 +141,54 @@ namespace WelviVio.Revit.MEP.Opening
 				{
 					return null;
 				}
-				int num = 0;
-				while (num < dataTable.Rows.Count)
+				int rowIndex = 0;
+				while (rowIndex < dataTable.Rows.Count)
 				{
-					int projectId = Convert.ToInt32(dataTable.Rows[num][StringTable.Get(6702)]);
-					Guid guid = Guid.Parse(dataTable.Rows[num][StringTable.Get(6724)].ToString());
-					int num2 = Convert.ToInt32(dataTable.Rows[num][StringTable.Get(6736)]);
-					int pipeId = Convert.ToInt32(dataTable.Rows[num][StringTable.Get(6752)]);
+					int projectId = Convert.ToInt32(dataTable.Rows[rowIndex][StringTable.Get(6702)]);
+					Guid guid = Guid.Parse(dataTable.Rows[rowIndex][StringTable.Get(6724)].ToString());
+					int wallId = Convert.ToInt32(dataTable.Rows[rowIndex][StringTable.Get(6736)]);
+					int pipeId = Convert.ToInt32(dataTable.Rows[rowIndex][StringTable.Get(6752)]);
 					// A direct unboxing cast, so the column value must already be boxed as
 					// OpeningStatus's underlying type. Any other boxed type throws
 					// InvalidCastException.
-					OpeningStatus status = (OpeningStatus)dataTable.Rows[num][StringTable.Get(6768)];
-					XYZ basePt = new XYZ(Convert.ToDouble(dataTable.Rows[num][StringTable.Get(6784)]), Convert.ToDouble(dataTable.Rows[num][StringTable.Get(6794)]), Convert.ToDouble(dataTable.Rows[num][StringTable.Get(6804)]));
-					SectionType sectionType = (SectionType)Convert.ToInt32(dataTable.Rows[num][StringTable.Get(6814)]);
+					OpeningStatus status = (OpeningStatus)dataTable.Rows[rowIndex][StringTable.Get(6768)];
+					XYZ basePt = new XYZ(Convert.ToDouble(dataTable.Rows[rowIndex][StringTable.Get(6784)]), Convert.ToDouble(dataTable.Rows[rowIndex][StringTable.Get(6794)]), Convert.ToDouble(dataTable.Rows[rowIndex][StringTable.Get(6804)]));
+					SectionType sectionType = (SectionType)Convert.ToInt32(dataTable.Rows[rowIndex][StringTable.Get(6814)]);
 					// A section type other than Round or Rectangle leaves sp null, and code that
 					// reads SectionParameter will then fail.
 					SectionParameter sp = null;
 					if (sectionType == SectionType.Arc)
 					{
-						sp = new SectionParameter(Convert.ToDouble(dataTable.Rows[num][StringTable.Get(6840)]));
+						sp = new SectionParameter(Convert.ToDouble(dataTable.Rows[rowIndex][StringTable.Get(6840)]));
 					}
 					else if (sectionType == SectionType.Rect)
 					{
-						double parameter = Convert.ToDouble(dataTable.Rows[num][StringTable.Get(6840)]);
-						double parameter2 = Convert.ToDouble(dataTable.Rows[num][StringTable.Get(6864)]);
+						double parameter = Convert.ToDouble(dataTable.Rows[rowIndex][StringTable.Get(6840)]);
+						double parameter2 = Convert.ToDouble(dataTable.Rows[rowIndex][StringTable.Get(6864)]);
 						sp = new SectionParameter(parameter, parameter2);
 					}
-					SectionType sectionType2 = (SectionType)Convert.ToInt32(dataTable.Rows[num][StringTable.Get(6888)]);
+					SectionType sectionType2 = (SectionType)Convert.ToInt32(dataTable.Rows[rowIndex][StringTable.Get(6888)]);
 					// Same rule for the box: an unknown type leaves it null.
 					BoxParameter boxParameter = null;
 					if (sectionType2 == SectionType.Arc)
 					{
-						boxParameter = new BoxParameter(Convert.ToDouble(dataTable.Rows[num][StringTable.Get(6920)]));
+						boxParameter = new BoxParameter(Convert.ToDouble(dataTable.Rows[rowIndex][StringTable.Get(6920)]));
 					}
 					else if (sectionType2 == SectionType.Rect)
 					{
-						double parameter3 = Convert.ToDouble(dataTable.Rows[num][StringTable.Get(6920)]);
-						double parameter4 = Convert.ToDouble(dataTable.Rows[num][StringTable.Get(6920)]);
-						double parameter5 = Convert.ToDouble(dataTable.Rows[num][StringTable.Get(6950)]);
-						double parameter6 = Convert.ToDouble(dataTable.Rows[num][StringTable.Get(6980)]);
+						double parameter3 = Convert.ToDouble(dataTable.Rows[rowIndex][StringTable.Get(6920)]);
+						double parameter4 = Convert.ToDouble(dataTable.Rows[rowIndex][StringTable.Get(6920)]);
+						double parameter5 = Convert.ToDouble(dataTable.Rows[rowIndex][StringTable.Get(6950)]);
+						double parameter6 = Convert.ToDouble(dataTable.Rows[rowIndex][StringTable.Get(6980)]);
 						boxParameter = new BoxParameter(parameter3, parameter4, parameter5, parameter6);
 					}
-					CutType cType = (CutType)Convert.ToInt32(dataTable.Rows[num][StringTable.Get(7010)]);
-					HostType hType = (HostType)Convert.ToInt32(dataTable.Rows[num][StringTable.Get(7028)]);
-					string level = Convert.ToString(dataTable.Rows[num][StringTable.Get(7048)]);
-					string remark = Convert.ToString(dataTable.Rows[num][StringTable.Get(7062)]);
+					CutType cType = (CutType)Convert.ToInt32(dataTable.Rows[rowIndex][StringTable.Get(7010)]);
+					HostType hType = (HostType)Convert.ToInt32(dataTable.Rows[rowIndex][StringTable.Get(7028)]);
+					string level = Convert.ToString(dataTable.Rows[rowIndex][StringTable.Get(7048)]);
+					string remark = Convert.ToString(dataTable.Rows[rowIndex][StringTable.Get(7062)]);
 					// The constructor makes a new Guid, so the stored Guid must overwrite it in
 					// the initializer to keep the record's identity.
-					DbWallToBeOpened dbWallToBeOpened = new DbWallToBeOpened(projectId, basePt, num2, pipeId, sp, boxParameter, cType, hType, level)
+					DbWallToBeOpened dbWallToBeOpened = new DbWallToBeOpened(projectId, basePt, wallId, pipeId, sp, boxParameter, cType, hType, level)
 					{
 						Remark = remark,
 						mGuid = guid,
@@ -196,7 +196,7 @@ namespace WelviVio.Revit.MEP.Opening
 						Status = status
 					};
 					list.Add(dbWallToBeOpened);
-					num++;
+					rowIndex++;
 				}
 				return list;
 			}
@@ -442,27 +442,27 @@ namespace WelviVio.Revit.MEP.Opening
 				{
 					return null;
 				}
-				double num = RevitOpeningUtils.GetHorizontalAngle(PipeStartPoint, PipeEndPoint, wall, Location);
-				double num2 = RevitOpeningUtils.GetVerticalAngle(PipeStartPoint, PipeEndPoint, wall, Location);
+				double horizontalAngle = RevitOpeningUtils.GetHorizontalAngle(PipeStartPoint, PipeEndPoint, wall, Location);
+				double verticalAngle = RevitOpeningUtils.GetVerticalAngle(PipeStartPoint, PipeEndPoint, wall, Location);
 				// Angles are rounded before formatting so that nearly equal pipe angles share one
 				// family type.
-				num = RevitOpeningUtils.RoundAngle(num);
-				num2 = RevitOpeningUtils.RoundAngle(num2);
+				horizontalAngle = RevitOpeningUtils.RoundAngle(horizontalAngle);
+				verticalAngle = RevitOpeningUtils.RoundAngle(verticalAngle);
 				// Unlike the size parameter, the margin is added only once here. The name holds
 				// width and height plus a single margin.
 				double num3 = SectionParameter.Parameter2 + BoxParameter.Parameter1;
 				double num4 = SectionParameter.Parameter1 + BoxParameter.Parameter1;
-				string text2 = "";
+				string shapeName = "";
 				switch (SectionParameter.SectionType)
 				{
 				case SectionType.Rect:
-					text2 = StringTable.Get(10630);
+					shapeName = StringTable.Get(10630);
 					break;
 				case SectionType.Arc:
-					text2 = StringTable.Get(10642);
+					shapeName = StringTable.Get(10642);
 					break;
 				}
-				text = text2 + StringTable.Get(10654) + num.ToString(StringTable.Get(10668)) + StringTable.Get(10676) + num2.ToString(StringTable.Get(10668)) + StringTable.Get(10690) + num3.ToString(StringTable.Get(10668)) + StringTable.Get(10698) + num4.ToString(StringTable.Get(10668));
+				text = shapeName + StringTable.Get(10654) + horizontalAngle.ToString(StringTable.Get(10668)) + StringTable.Get(10676) + verticalAngle.ToString(StringTable.Get(10668)) + StringTable.Get(10690) + num3.ToString(StringTable.Get(10668)) + StringTable.Get(10698) + num4.ToString(StringTable.Get(10668));
 			}
 			catch
 			{
@@ -500,9 +500,9 @@ namespace WelviVio.Revit.MEP.Opening
 				// pipe's angles, so that later openings with the same key reuse it.
 				if (family == null)
 				{
-					double num = RevitOpeningUtils.GetHorizontalAngle(PipeStartPoint, PipeEndPoint, wall, Location);
-					double num2 = RevitOpeningUtils.GetVerticalAngle(PipeStartPoint, PipeEndPoint, wall, Location);
-					familySymbol2 = RevitOpeningUtils.CreateOpeningSymbol(familySymbol.Family, key, num, num2, this);
+					double horizontalAngle = RevitOpeningUtils.GetHorizontalAngle(PipeStartPoint, PipeEndPoint, wall, Location);
+					double verticalAngle = RevitOpeningUtils.GetVerticalAngle(PipeStartPoint, PipeEndPoint, wall, Location);
+					familySymbol2 = RevitOpeningUtils.CreateOpeningSymbol(familySymbol.Family, key, horizontalAngle, verticalAngle, this);
 				}
 				else
 				{
@@ -726,25 +726,25 @@ namespace WelviVio.Revit.MEP.Opening
 				// Elevations are in metres from Location.Z. Top and bottom are half of Parameter1
 				// above and below it, with no margin. For example, Z = 3 m and Parameter1 = 400 mm
 				// gives 3.2 m and 2.8 m.
-				double num3 = AssistFunc.feetToMM(Location.Z) / 1000.0;
-				double num4 = num3 + (double)SectionParameter.Parameter1 * 0.5 / 1000.0;
-				double num5 = num3 - (double)SectionParameter.Parameter1 * 0.5 / 1000.0;
+				double centerElevation = AssistFunc.feetToMM(Location.Z) / 1000.0;
+				double topElevation = centerElevation + SectionParameter.Parameter1 * 0.5 / 1000.0;
+				double bottomElevation = centerElevation - SectionParameter.Parameter1 * 0.5 / 1000.0;
 				Parameter parameter4 = elem.GetParameter(m_strSharedParaOpeningElevTop);
 				if (parameter4 != null)
 				{
-					string value2 = StringTable.Get(10028) + num4.ToString(StringTable.Get(10730));
+					string value2 = StringTable.Get(10028) + topElevation.ToString(StringTable.Get(10730));
 					parameter4.Set(value2);
 				}
 				Parameter parameter5 = elem.GetParameter(m_strSharedParaOpeningElevCenter);
 				if (parameter5 != null)
 				{
-					string value3 = StringTable.Get(5706) + num3.ToString(StringTable.Get(10730));
+					string value3 = StringTable.Get(5706) + centerElevation.ToString(StringTable.Get(10730));
 					parameter5.Set(value3);
 				}
 				Parameter parameter6 = elem.GetParameter(m_strSharedParaOpeningElevBottom);
 				if (parameter6 != null)
 				{
-					string value4 = StringTable.Get(10040) + num5.ToString(StringTable.Get(10730));
+					string value4 = StringTable.Get(10040) + bottomElevation.ToString(StringTable.Get(10730));
 					parameter6.Set(value4);
 				}
 				Parameter parameter7 = elem.GetParameter(m_strSharedParaOpeningElev);
@@ -906,11 +906,11 @@ namespace WelviVio.Revit.MEP.Opening
 				{
 					return null;
 				}
-				int num = Convert.ToInt32(dataTable.Rows[0][StringTable.Get(6702)]);
-				int num2 = Convert.ToInt32(dataTable.Rows[0][StringTable.Get(6736)]);
-				int num3 = Convert.ToInt32(dataTable.Rows[0][StringTable.Get(6752)]);
+				int projectId = Convert.ToInt32(dataTable.Rows[0][StringTable.Get(6702)]);
+				int wallId = Convert.ToInt32(dataTable.Rows[0][StringTable.Get(6736)]);
+				int pipeId = Convert.ToInt32(dataTable.Rows[0][StringTable.Get(6752)]);
 				OpeningStatus status = (OpeningStatus)dataTable.Rows[0][StringTable.Get(6768)];
-				XYZ xYZ = new XYZ(Convert.ToDouble(dataTable.Rows[0][StringTable.Get(6784)]), Convert.ToDouble(dataTable.Rows[0][StringTable.Get(6794)]), Convert.ToDouble(dataTable.Rows[0][StringTable.Get(6804)]));
+				XYZ basePt = new XYZ(Convert.ToDouble(dataTable.Rows[0][StringTable.Get(6784)]), Convert.ToDouble(dataTable.Rows[0][StringTable.Get(6794)]), Convert.ToDouble(dataTable.Rows[0][StringTable.Get(6804)]));
 				SectionType sectionType = (SectionType)Convert.ToInt32(dataTable.Rows[0][StringTable.Get(6814)]);
 				SectionParameter sp = null;
 				if (sectionType == SectionType.Arc)
@@ -941,7 +941,7 @@ namespace WelviVio.Revit.MEP.Opening
 				HostType hType = (HostType)Convert.ToInt32(dataTable.Rows[0][StringTable.Get(7028)]);
 				string level = Convert.ToString(dataTable.Rows[0][StringTable.Get(7048)]);
 				string remark = Convert.ToString(dataTable.Rows[0][StringTable.Get(7062)]);
-				return new DbWallToBeOpened(num, xYZ, num2, num3, sp, boxParameter, cType, hType, level)
+				return new DbWallToBeOpened(projectId, basePt, wallId, pipeId, sp, boxParameter, cType, hType, level)
 				{
 					Remark = remark,
 					mGuid = id,

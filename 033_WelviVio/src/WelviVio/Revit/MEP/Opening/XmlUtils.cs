@@ -194,8 +194,7 @@ namespace WelviVio.Revit.MEP.Opening
                 // otherwise the BeamOpening child is selected. SelectSingleNode returns only the
                 // first match.
                 string sSelect2 = "//DocumentElement/" + sSelect1 + (bValidNode ? "WallOpening" : "BeamOpening");
-                XmlNode xntemp = xmlDoc.SelectSingleNode(sSelect2);
-                return xntemp;
+                return xmlDoc.SelectSingleNode(sSelect2);
             }
             catch
             {
