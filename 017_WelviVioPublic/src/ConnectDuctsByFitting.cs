@@ -870,8 +870,7 @@ namespace WelviVio.Public
 
             List<Alignments> hSample = new List<Alignments>() { Alignments.HorizontalMiddle };
 
-            List<Alignments> AlignMentCombined = vSample.Union(hSample).ToList();
-            return AlignMentCombined;
+            return vSample.Union(hSample).ToList();
         }
 
         /// <summary>
@@ -1341,8 +1340,7 @@ namespace WelviVio.Public
             hyRotate.RotateElem(teeFi, tMainConn.Origin, baseOne, angle * 180 / Math.PI);
             // The returned connector is the side connector read before the rotation. It is the
             // same connector object, and the caller reads its origin after the turn.
-            Connector connTeeOut = sideConn;
-            return connTeeOut;
+            return sideConn;
         }
         /// <summary>
         /// Looks the type up in the document first and loads the family file only when it is

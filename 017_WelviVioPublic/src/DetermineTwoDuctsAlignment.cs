@@ -199,15 +199,13 @@ namespace WelviVio.Public
             // A new wrapper is built on every call, so the parallel test is re-evaluated each time
             // a property is read.
             HYPiping<Duct> baseHyDuct = new HYPiping<Duct>(baseDuct);
-            bool result = baseHyDuct.IsParallel(anotherDuct);
-            return result;
+            return baseHyDuct.IsParallel(anotherDuct);
         }
 
         bool IsVertical()
         {
             HYPiping<Duct> baseHyDuct = new HYPiping<Duct>(baseDuct);
-            bool result = baseHyDuct.IsVertical(anotherDuct);
-            return result;
+            return baseHyDuct.IsVertical(anotherDuct);
         }
 
         /// <summary>
