@@ -26,8 +26,7 @@ namespace ValteNia
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static ArcAngleCornerCurveMaker GetSingleChamferCornerCurveMaker()
         {
-            bool flag = ArcAngleCornerCurveMaker._instance == null;
-            if (flag)
+            if (ArcAngleCornerCurveMaker._instance == null)
             {
                 ArcAngleCornerCurveMaker._instance = new ArcAngleCornerCurveMaker();
             }
@@ -55,52 +54,49 @@ namespace ValteNia
             {
                 return this.GetCornerBoundryCurvesForIL(input, out startPoint_Mid, out endPoint_Mind);
             }
-            // num and num2 are each panel direction's angle to the bisector, folded into [0, π/2]
-            // so the tangents below stay positive. For panels at 90° both are π/4.
+            // firstAngle and secondAngle are each panel direction's angle to the bisector, folded into
+            // [0, π/2] so the tangents below stay positive. For panels at 90° both are π/4.
             XYZ normalize = Utiltiy.GetMidPoint(input.GetDriection(0), input.GetDriection(1)).Normalize();
-            double num = input.GetDriection(0).AngleTo(normalize);
-            double num2 = input.GetDriection(1).AngleTo(normalize);
-            bool flag = num > 1.5707963267948966;
-            if (flag)
+            double firstAngle = input.GetDriection(0).AngleTo(normalize);
+            double secondAngle = input.GetDriection(1).AngleTo(normalize);
+            if (firstAngle > Math.PI / 2)
             {
-                num = 3.141592653589793 - num;
+                firstAngle = Math.PI - firstAngle;
             }
-            bool flag2 = num2 > 1.5707963267948966;
-            if (flag2)
+            if (secondAngle > Math.PI / 2)
             {
-                num2 = 3.141592653589793 - num2;
+                secondAngle = Math.PI - secondAngle;
             }
             // The inner arc radius is read only from the first panel's parameters.
-            double num3 = input.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Radius];
+            double innerRadius = input.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Radius];
             XYZ xyz = null;
             XYZ xyz2 = null;
             
             // The tangent length from the corner to each arc tangent point is r·tan(π/2 − half
             // angle). At 90° with r = 100 that is 100·tan(π/4) = 100 along each panel's
             // perpendicular.
-            xyz = p.Add(Utiltiy.GetUnitXYZ(input.GetDriection(0)).Multiply(Math.Tan(1.5707963267948966 - num) * num3));
-            xyz2 = p.Add(Utiltiy.GetUnitXYZ(input.GetDriection(1)).Multiply(Math.Tan(1.5707963267948966 - num2) * num3));
+            xyz = p.Add(Utiltiy.GetUnitXYZ(input.GetDriection(0)).Multiply(Math.Tan(Math.PI / 2 - firstAngle) * innerRadius));
+            xyz2 = p.Add(Utiltiy.GetUnitXYZ(input.GetDriection(1)).Multiply(Math.Tan(Math.PI / 2 - secondAngle) * innerRadius));
             p3 = list2[1].Project(xyz).XYZPoint;
             p4 = list3[1].Project(xyz2).XYZPoint;
-            XYZ arcMidPoint = Utiltiy.GetLShapeToStylePoint(xyz, xyz2, num3, input.GetDriection(0), null, null);
+            XYZ arcMidPoint = Utiltiy.GetLShapeToStylePoint(xyz, xyz2, innerRadius, input.GetDriection(0), null, null);
             // Add, Normalize and the unary minus return new XYZ objects here, so this statement
             // leaves xyz unchanged.
             xyz.Add(-p).Normalize();
-            double num5;
+            double outerRadius;
             XYZ driection3 = input.GetDriection(0);
             XYZ driection4 = input.GetDriection(1);
-            double num4 = p3.DistanceTo(p2);
+            double farSideOffset = p3.DistanceTo(p2);
             // The outer arc radius is the far-side offset times the tangent of the half angle. At
             // 90° with an offset of 50 the radius is 50.
-            num5 = Math.Tan(num) * num4;
-            XYZ arcMidPoint2 = Utiltiy.GetLShapeToStylePoint(p3, p4, num5, driection3, driection4, null);
+            outerRadius = Math.Tan(firstAngle) * farSideOffset;
+            XYZ arcMidPoint2 = Utiltiy.GetLShapeToStylePoint(p3, p4, outerRadius, driection3, driection4, null);
             startPoint_Mid = xyz.Add(p3).Divide(2.0);
             endPoint_Mind = xyz2.Add(p4).Divide(2.0);
             
             // Exact double comparison. Widths that differ only by rounding fall through to the
             // unequal-width branches.
-            bool flag3 = input.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Width] == input.GetTwoInputData(1).GetParameters(1)[UseParameterEnum.Width];
-            if (flag3)
+            if (input.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Width] == input.GetTwoInputData(1).GetParameters(1)[UseParameterEnum.Width])
             {
                 // Equal widths give two concentric-style arcs joined by two straight edges: inner
                 // arc, edge 2, outer arc reversed, edge 1 back to the start.
@@ -108,8 +104,7 @@ namespace ValteNia
                 list.Add(Line.CreateBound(xyz2, p4));
                 list.Add(Arc.Create(p4, p3, arcMidPoint2));
                 list.Add(Line.CreateBound(p3, xyz));
-                bool flag4 = Utiltiy.IfIntersect(list);
-                if (flag4)
+                if (Utiltiy.IfIntersect(list))
                 {
                     throw new CornerMakerException(StaticRescource.StrError_cornerLineIntersection);
                 }
@@ -141,10 +136,10 @@ namespace ValteNia
                 // The outer arc radius is taken as the distance from the wider panel's edge point
                 // to the crossing on line1. The other tangent point is then placed from p2 with
                 // the same r·tan rule.
-                num5 = xyz3.DistanceTo(xyz4);
-                xyz5 = p2.Add(Utiltiy.GetUnitXYZ(input.GetDriection(1)).Multiply(Math.Tan(1.5707963267948966 - num2) * num5));
+                outerRadius = xyz3.DistanceTo(xyz4);
+                xyz5 = p2.Add(Utiltiy.GetUnitXYZ(input.GetDriection(1)).Multiply(Math.Tan(Math.PI / 2 - secondAngle) * outerRadius));
 
-                XYZ arcMidPoint3 = Utiltiy.GetLShapeToStylePoint(xyz3, xyz5, num5, input.GetDriection(0), input.GetDriection(1), null);
+                XYZ arcMidPoint3 = Utiltiy.GetLShapeToStylePoint(xyz3, xyz5, outerRadius, input.GetDriection(0), input.GetDriection(1), null);
                 list.Add(Arc.Create(xyz, xyz2, arcMidPoint));
                 list.Add(Line.CreateBound(xyz2, p4));
                 // The extra straight segment p4→xyz5 takes up the width difference on the narrower
@@ -152,8 +147,7 @@ namespace ValteNia
                 list.Add(Line.CreateBound(p4, xyz5));
                 list.Add(Arc.Create(xyz5, xyz3, arcMidPoint3));
                 list.Add(Line.CreateBound(xyz3, xyz));
-                bool flag5 = Utiltiy.IfIntersect(list);
-                if (flag5)
+                if (Utiltiy.IfIntersect(list))
                 {
                     throw new CornerMakerException(StaticRescource.StrError_cornerLineIntersection);
                 }
@@ -168,9 +162,9 @@ namespace ValteNia
                 throw new CornerMakerException(StaticRescource.StrNonIntersection);
             }
             XYZ xyz6 = intersectionResultArray[0].XYZPoint;
-            num5 = xyz5.DistanceTo(xyz6);
-            xyz3= p2.Add(Utiltiy.GetUnitXYZ(input.GetDriection(0)).Multiply(Math.Tan(1.5707963267948966 - num) * num5));
-            XYZ arcMidPoint4 = Utiltiy.GetLShapeToStylePoint(xyz3, xyz5, num5, input.GetDriection(0), input.GetDriection(1), null);
+            outerRadius = xyz5.DistanceTo(xyz6);
+            xyz3= p2.Add(Utiltiy.GetUnitXYZ(input.GetDriection(0)).Multiply(Math.Tan(Math.PI / 2 - firstAngle) * outerRadius));
+            XYZ arcMidPoint4 = Utiltiy.GetLShapeToStylePoint(xyz3, xyz5, outerRadius, input.GetDriection(0), input.GetDriection(1), null);
             // This branch lists the inner arc reversed (xyz2→xyz), so the outline runs the other
             // way round from the branch above.
             list.Add(Arc.Create(xyz2, xyz, arcMidPoint));
@@ -178,8 +172,7 @@ namespace ValteNia
             list.Add(Line.CreateBound(p3, xyz3));
             list.Add(Arc.Create(xyz3, xyz5, arcMidPoint4));
             list.Add(Line.CreateBound(p4, xyz2));
-            bool flag6 = Utiltiy.IfIntersect(list);
-            if (flag6)
+            if (Utiltiy.IfIntersect(list))
             {
                 throw new CornerMakerException(StaticRescource.StrError_cornerLineIntersection);
             }
@@ -203,24 +196,22 @@ namespace ValteNia
             XYZ p2;
             Utiltiy.GetFourPointWithAssitePoint(m, out startPoint, out endPoint, out p, out p2);
             XYZ normalize = Utiltiy.GetMidPoint(m.GetDriection(0), m.GetDriection(1)).Normalize();
-            double num = m.GetDriection(0).AngleTo(normalize);
-            double num2 = m.GetDriection(1).AngleTo(normalize);
-            bool flag = num > 1.5707963267948966;
-            if (flag)
+            double firstAngle = m.GetDriection(0).AngleTo(normalize);
+            double secondAngle = m.GetDriection(1).AngleTo(normalize);
+            if (firstAngle > Math.PI / 2)
             {
-                num = 3.141592653589793 - num;
+                firstAngle = Math.PI - firstAngle;
             }
-            bool flag2 = num2 > 1.5707963267948966;
-            if (flag2)
+            if (secondAngle > Math.PI / 2)
             {
-                num2 = 3.141592653589793 - num2;
+                secondAngle = Math.PI - secondAngle;
             }
             double num_radius = m.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Radius];
             XYZ xyz = null;
             XYZ xyz2 = null;
 
-            xyz = startPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(0)).Multiply(Math.Tan(1.5707963267948966 - num) * num_radius));
-            xyz2 = startPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(1)).Multiply(Math.Tan(1.5707963267948966 - num2) * num_radius));
+            xyz = startPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(0)).Multiply(Math.Tan(Math.PI / 2 - firstAngle) * num_radius));
+            xyz2 = startPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(1)).Multiply(Math.Tan(Math.PI / 2 - secondAngle) * num_radius));
 
             // The second projection curves are rebuilt as unbounded lines, so projections cannot
             // clamp to a segment end.
@@ -245,14 +236,13 @@ namespace ValteNia
                 // The check tests whether the p→endPoint edge runs perpendicular to the first
                 // panel. That decides which panel's width is added to the radius for the outer arc
                 // about endPoint.
-                bool flag4 = Line.CreateBound(p, endPoint).Direction.Normalize().IsAlmostEqualTo(Utiltiy.GetUnitXYZ(m.GetDriection(0)));
-                if (flag4)
+                if (Line.CreateBound(p, endPoint).Direction.Normalize().IsAlmostEqualTo(Utiltiy.GetUnitXYZ(m.GetDriection(0))))
                 {
                     // The outer radius is the inner radius plus a panel width. With r = 100 and
                     // width 30 the outer arc radius is 130.
                     num_radius += m.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Width];
-                    xyz3 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(0)).Multiply(Math.Tan(1.5707963267948966 - num) * num_radius));
-                    xyz4 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(1)).Multiply(Math.Tan(1.5707963267948966 - num2) * num_radius));
+                    xyz3 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(0)).Multiply(Math.Tan(Math.PI / 2 - firstAngle) * num_radius));
+                    xyz4 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(1)).Multiply(Math.Tan(Math.PI / 2 - secondAngle) * num_radius));
                     
                     xyz5 = Utiltiy.GetLShapeToStylePoint(xyz3, xyz4, num_radius, m.GetDriection(0), m.GetDriection(1), null);
                     XYZ point2 = list_LineExProj1[0].Project(xyz3).XYZPoint;
@@ -266,16 +256,15 @@ namespace ValteNia
                     // point2 instead of from xyz to p.
                     o = point2.Add(xyz3).Divide(2.0);
                     ab = xyz2.Add(p2).Divide(2.0);
-                    bool flag5 = Utiltiy.IfIntersect(list);
-                    if (flag5)
+                    if (Utiltiy.IfIntersect(list))
                     {
                         throw new CornerMakerException(StaticRescource.StrError_cornerLineIntersection);
                     }
                     return list;
                 }
                 num_radius += m.GetTwoInputData(1).GetParameters(1)[UseParameterEnum.Width];
-                xyz3 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(0)).Multiply(Math.Tan(1.5707963267948966 - num) * num_radius));
-                xyz4 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(1)).Multiply(Math.Tan(1.5707963267948966 - num2) * num_radius));
+                xyz3 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(0)).Multiply(Math.Tan(Math.PI / 2 - firstAngle) * num_radius));
+                xyz4 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(1)).Multiply(Math.Tan(Math.PI / 2 - secondAngle) * num_radius));
                 
                 xyz5 = Utiltiy.GetLShapeToStylePoint(xyz3, xyz4, num_radius, m.GetDriection(0), m.GetDriection(1), null);
                 XYZ point3 = list_LineExProj1[0].Project(xyz3).XYZPoint;
@@ -287,8 +276,7 @@ namespace ValteNia
                 list.Add(Line.CreateBound(point3, xyz));
                 o = point3.Add(xyz3).Divide(2.0);
                 ab = xyz2.Add(p2).Divide(2.0);
-                bool flag6 = Utiltiy.IfIntersect(list);
-                if (flag6)
+                if (Utiltiy.IfIntersect(list))
                 {
                     throw new CornerMakerException(StaticRescource.StrError_cornerLineIntersection);
                 }
@@ -302,12 +290,11 @@ namespace ValteNia
             {
                 XYZ xyz6;
                 XYZ xyz7;
-                bool flag7 = Line.CreateBound(p2, endPoint).Direction.Normalize().IsAlmostEqualTo(Utiltiy.GetUnitXYZ(m.GetDriection(1)));
-                if (flag7)
+                if (Line.CreateBound(p2, endPoint).Direction.Normalize().IsAlmostEqualTo(Utiltiy.GetUnitXYZ(m.GetDriection(1))))
                 {
                     num_radius += m.GetTwoInputData(1).GetParameters(1)[UseParameterEnum.Width];
-                    xyz6 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(0)).Multiply(Math.Tan(1.5707963267948966 - num) * num_radius));
-                    xyz7 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(1)).Multiply(Math.Tan(1.5707963267948966 - num2) * num_radius));
+                    xyz6 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(0)).Multiply(Math.Tan(Math.PI / 2 - firstAngle) * num_radius));
+                    xyz7 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(1)).Multiply(Math.Tan(Math.PI / 2 - secondAngle) * num_radius));
                     
                     xyz5 = Utiltiy.GetLShapeToStylePoint(xyz6, xyz7, num_radius, m.GetDriection(0), m.GetDriection(1), null);
                     XYZ point4 = list_LineExProj2[0].Project(xyz7).XYZPoint;
@@ -321,16 +308,15 @@ namespace ValteNia
                     list.Add(Line.CreateBound(point4, xyz2));
                     o = xyz.Add(p).Divide(2.0);
                     ab = point4.Add(xyz7).Divide(2.0);
-                    bool flag8 = Utiltiy.IfIntersect(list);
-                    if (flag8)
+                    if (Utiltiy.IfIntersect(list))
                     {
                         throw new CornerMakerException(StaticRescource.StrError_cornerLineIntersection);
                     }
                     return list;
                 }
                 num_radius += m.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Width];
-                xyz6 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(0)).Multiply(Math.Tan(1.5707963267948966 - num) * num_radius));
-                xyz7 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(1)).Multiply(Math.Tan(1.5707963267948966 - num2) * num_radius));
+                xyz6 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(0)).Multiply(Math.Tan(Math.PI / 2 - firstAngle) * num_radius));
+                xyz7 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(1)).Multiply(Math.Tan(Math.PI / 2 - secondAngle) * num_radius));
                 
                 xyz5 = Utiltiy.GetLShapeToStylePoint(xyz6, xyz7, num_radius, m.GetDriection(0), m.GetDriection(1), null);
                 XYZ point5 = list_LineExProj2[0].Project(xyz7).XYZPoint;
@@ -342,8 +328,7 @@ namespace ValteNia
                 list.Add(Line.CreateBound(point5, xyz2));
                 o = xyz.Add(p).Divide(2.0);
                 ab = point5.Add(xyz7).Divide(2.0);
-                bool flag9 = Utiltiy.IfIntersect(list);
-                if (flag9)
+                if (Utiltiy.IfIntersect(list))
                 {
                     throw new CornerMakerException(StaticRescource.StrError_cornerLineIntersection);
                 }

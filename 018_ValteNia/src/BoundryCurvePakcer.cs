@@ -87,8 +87,7 @@ namespace ValteNia
         [MethodImpl(MethodImplOptions.NoInlining)]
         public XYZ GetPoint(int index)
         {
-            bool flag = index == 0;
-            if (flag)
+            if (index == 0)
             {
                 return this.mStartPoint;
             }

@@ -342,11 +342,11 @@ namespace ValteNia
                                 // nonzero value as checked.
                                 if ((control as CheckBox).Checked)
                                 {
-                                    (item as XmlElement).Attributes[j].Value = ((int)1).ToString();
+                                    (item as XmlElement).Attributes[j].Value = 1.ToString();
                                 }
                                 else
                                 {
-                                    (item as XmlElement).Attributes[j].Value = ((int)0).ToString();
+                                    (item as XmlElement).Attributes[j].Value = 0.ToString();
                                 }
                             }
                         }
