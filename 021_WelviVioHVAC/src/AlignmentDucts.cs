@@ -579,8 +579,7 @@ namespace WelviVio.HVAC
             // The direction runs from the end connector to the start connector. The line is 1 ft
             // long, starts at the given point, and is parallel to the duct.
             XYZ direction = startPoint.Subtract(endPoint).Normalize();
-            ObmeMex line = new ObmeMex(point, point.Add(direction));
-            return line;
+            return new ObmeMex(point, point.Add(direction));
         }
 
         /// <summary>

@@ -79,8 +79,7 @@ namespace WelviVio.HVAC
 
         private List<Mechanical.Duct> CreateEmptyDuctList(ElementNode e, List<Duct> ductList)
         {
-            List<Duct> resDucts = new List<Duct>();
-            return resDucts;
+            return new List<Duct>();
         }
 
         /// <summary>
