@@ -106,8 +106,7 @@ namespace WelviVio.HVAC
 						// The take-off family is loaded from file only when no fitting family of
 						// that name exists in the document. Only its first non-null symbol is
 						// used.
-						bool flag1 = doc.LoadFamily(UnifiedModified.GetTakeOffFittingPath() + @"\HYTee矩形到风口.rfa", out fitting);
-						if (flag1)
+						if (doc.LoadFamily(UnifiedModified.GetTakeOffFittingPath() + @"\HYTee矩形到风口.rfa", out fitting))
 						{
 							foreach (FamilySymbol symbol in fitting.GetSymbols())
 							{
@@ -390,8 +389,7 @@ namespace WelviVio.HVAC
 					if (!isHave)
 					{
 						Family fitting = null;
-						bool flag1 = doc.LoadFamily(UnifiedModified.GetTakeOffFittingPath() + @"\HYTee矩形到风口.rfa", out fitting);
-						if (flag1)
+						if (doc.LoadFamily(UnifiedModified.GetTakeOffFittingPath() + @"\HYTee矩形到风口.rfa", out fitting))
 						{
 							foreach (FamilySymbol symbol in fitting.GetSymbols())
 							{

@@ -338,7 +338,7 @@ namespace WelviVio.HVAC
                 // height swapped.
                 if (!this.AreYAxesAligned(connector, closeConnector))
                 {
-                    hypiping.Rotate(1.5707963267948966);
+                    hypiping.Rotate(Math.PI / 2);
                 }
                 closeConnector.ConnectTo(connector);
             }

@@ -178,14 +178,14 @@ namespace WelviVio.HVAC
                         // Turns the branch by pi minus the main duct's X-axis angle so its
                         // cross-section lines up with the main duct. This is skipped when the main
                         // duct already runs along Y.
-                        item.Rotate((3.1415926535897931 - declination));
+                        item.Rotate((Math.PI - declination));
                     }
                     Connector c = item.GetCloseConnector(validConnector.Origin, false);
                     // If the turn above still leaves the branch's Y axis off the terminal's, a
                     // further quarter turn (pi/2) lines them up before ConnectTo.
                     if (!this.AreYAxesAligned(validConnector, c))
                     {
-                        item.Rotate(1.5707963267948966);
+                        item.Rotate(Math.PI / 2);
                     }
                     c.ConnectTo(validConnector);
                     IList<Duct> listD = oDuct.Separate(intersectPoint);
@@ -265,7 +265,7 @@ namespace WelviVio.HVAC
                     if (!oDuct.IsYAxis())
                     {
                         double declination = oDuct.GetXAxisAngle();
-                        item.Rotate((3.1415926535897931 - declination));
+                        item.Rotate((Math.PI - declination));
                     }
                     this.PlaceElbowFitting(item, piping6, list8[1], doc);
                     // When num is not 1, the connector meets the main duct with an elbow instead
@@ -441,11 +441,11 @@ namespace WelviVio.HVAC
                 }
                 // This is one degree in radians. Connector Z bases closer than this to the
                 // terminal's Z basis count as parallel.
-                double num4 = 0.017453292519943295;
+                double oneDegree = Math.PI / 180;
                 // If either end of the main duct faces the same way as the terminal connector, the
                 // terminal lies in the duct's plane and no branch can be formed, so the method
                 // returns with a message.
-                if (oDuct.StartConnector.Connector.CoordinateSystem.BasisZ.IsAlmostEqualTo(validConnector.CoordinateSystem.BasisZ, num4) || oDuct.EndConnector.Connector.CoordinateSystem.BasisZ.IsAlmostEqualTo(validConnector.CoordinateSystem.BasisZ, num4))
+                if (oDuct.StartConnector.Connector.CoordinateSystem.BasisZ.IsAlmostEqualTo(validConnector.CoordinateSystem.BasisZ, oneDegree) || oDuct.EndConnector.Connector.CoordinateSystem.BasisZ.IsAlmostEqualTo(validConnector.CoordinateSystem.BasisZ, oneDegree))
                 {
                     connMSG = "不可直接连接位于殳管平面的风口!";
                     flag2 = flag;
@@ -463,7 +463,7 @@ namespace WelviVio.HVAC
                         double declination = oDuct.GetXAxisAngle();
                         // Here the branch is turned by pi/2 minus the main duct's X-axis angle.
                         // The fixed-point overload turns by pi minus that angle.
-                        item.Rotate((1.5707963267948966 - declination));
+                        item.Rotate((Math.PI / 2 - declination));
                     }
                     IList<Duct> listD = oDuct.Separate(dLineP);
                     doc.Regenerate();
@@ -500,8 +500,8 @@ namespace WelviVio.HVAC
                 HYPiping<Duct> piping5 = new HYPiping<Duct>(pipe5);
                 if (!oDuct.IsYAxis())
                 {
-                    double num7 = oDuct.GetXAxisAngle();
-                    piping4.Rotate((1.5707963267948966 - num7));
+                    double declination = oDuct.GetXAxisAngle();
+                    piping4.Rotate((Math.PI / 2 - declination));
                 }
                 if (piping5.IsXAxis() && piping5.IsRect())
                 {

@@ -49,8 +49,8 @@ namespace WelviVio.HVAC
 			bool result = false;
 			XYZ basisZ = fittingConn.CoordinateSystem.BasisZ;
 			XYZ basisZ2 = hyConn.CoordinateSystem.BasisZ;
-			double num = basisZ.AngleTo(basisZ2);
-			if (Math.Abs(num - 1.5707963267948966) < 0.001)
+			double angle = basisZ.AngleTo(basisZ2);
+			if (Math.Abs(angle - Math.PI / 2) < 0.001)
 			{
 				XYZ origin = ((fittingConn.Owner as FamilyInstance).Location as LocationPoint).Point;
 				if (fittingConn.Origin.DistanceTo(hyConn.Origin) < hyConn.Origin.DistanceTo(origin))
@@ -58,7 +58,7 @@ namespace WelviVio.HVAC
 					result = true;
 				}
 			}
-			else if (Math.Abs(num - 3.141592653589793) < 0.001)
+			else if (Math.Abs(angle - Math.PI) < 0.001)
 			{
 				result = true;
 			}
