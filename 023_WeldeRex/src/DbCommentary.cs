@@ -92,8 +92,7 @@ namespace WeldeRex
                     DBService.DbUser user = DBService.DbUser.GetUser(dt.Rows[0][SQLDefination.User].ToString().Trim(), db);
                     DateTime d = Convert.ToDateTime(dt.Rows[0][SQLDefination.Time].ToString());
                     DbFamily dbFamily = ((FamilyLibDatabase)db).FamilyTable[new Guid( Convert.ToString (dt.Rows[0][SQLDefination.FamilyId1]))];
-                    DbCommentary commentary = new DbCommentary(id, user, d, dt.Rows[0][SQLDefination.Text].ToString(), dbFamily,db);
-                    return commentary;
+                    return new DbCommentary(id, user, d, dt.Rows[0][SQLDefination.Text].ToString(), dbFamily,db);
                 }
                 else
                 {
