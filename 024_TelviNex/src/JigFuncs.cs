@@ -166,8 +166,7 @@ namespace TelviNex
 			RevitViewExtension.GetRevitWndRectangle(uiView, ref revitupleft_X, ref revitupleft_Y, ref revitbottomright_X, ref revitbottomright_Y);
 			// Model feet per pixel from vertical extents only; 10 ft across 500 pixels gives 0.02.
 			// A zero-height window divides by zero.
-			double result = (xYZ2.Y - xYZ.Y) / (double)(revitbottomright_Y - revitupleft_Y);
-			return result;
+			return (xYZ2.Y - xYZ.Y) / (double)(revitbottomright_Y - revitupleft_Y);
 		}
 
 		/// <summary>

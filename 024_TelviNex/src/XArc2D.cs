@@ -57,8 +57,7 @@ namespace TelviNex
 		{
 			try
 			{
-				XArc2D result = new XArc2D(PointStart, PointEnd, PointOnArc);
-				return result;
+				return new XArc2D(PointStart, PointEnd, PointOnArc);
 			}
 			catch
 			{

@@ -40,8 +40,7 @@ namespace TelviNex
 		{
 			try
 			{
-				XCircle2D result = new XCircle2D(PointCenter, Radius);
-				return result;
+				return new XCircle2D(PointCenter, Radius);
 			}
 			catch
 			{

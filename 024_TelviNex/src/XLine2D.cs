@@ -43,8 +43,7 @@ namespace TelviNex
 		{
 			try
 			{
-				XLine2D result = new XLine2D(PointStart, PointEnd);
-				return result;
+				return new XLine2D(PointStart, PointEnd);
 			}
 			catch
 			{

@@ -175,8 +175,7 @@ namespace TelviNex
             double dp = System.Math.Sqrt(dx * dx + dy * dy);
             // The measured pixel distance is doubled for the font height, because the offset was
             // taken over half the distance.
-            float f = (float)(2.0 * dp);
-            return f;
+            return (float)(2.0 * dp);
         }
 
         /// <summary>
@@ -240,8 +239,7 @@ namespace TelviNex
 
             XYZ ptMin = box.Min;
             XYZ ptMax = box.Max;
-            XYZ ptMid = ptMin + (ptMax - ptMin) / 2.0;
-            return ptMid;
+            return ptMin + (ptMax - ptMin) / 2.0;
         }
     }
 }

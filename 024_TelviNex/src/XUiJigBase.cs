@@ -122,8 +122,7 @@ namespace TelviNex
         {
             int dx = pt1.X - pt2.X;
             int dy = pt1.Y - pt2.Y;
-            int dist = (int)Math.Sqrt(dx * dx + dy * dy);
-            return dist;
+            return (int)Math.Sqrt(dx * dx + dy * dy);
         }
 
         // 取得两点正向夹角. (Y 轴负方向为角度起始轴.) 
@@ -137,7 +136,7 @@ namespace TelviNex
             {
                 // A vertical vector needs no Atan and no division by zero: downward on screen (dy
                 // > 0) gives 3π/2, upward gives π/2.
-                return (dy > 0 ? 4.71238898038469 : 1.5707963267948966);
+                return (dy > 0 ? Math.PI * 3 / 2 : Math.PI / 2);
             }
             // Screen Y grows downward, so the Y component is negated. Atan2 covers all four
             // quadrants, and the result is folded into 0..2π. For example,
@@ -145,7 +144,7 @@ namespace TelviNex
             double angle = Math.Atan2(-(double)dy, (double)dx);
             if (angle < 0.0)
             {
-                angle += 6.283185307179586;
+                angle += Math.PI * 2;
             }
             return angle;
         }
@@ -159,8 +158,7 @@ namespace TelviNex
 
             // Y is subtracted because angles count counter-clockwise while screen Y grows
             // downward.
-            System.Drawing.Point pt = new System.Drawing.Point(ptFrom.X + dx, ptFrom.Y - dy);
-            return pt;
+            return new System.Drawing.Point(ptFrom.X + dx, ptFrom.Y - dy);
         }
 
         // 并排序.
@@ -249,8 +247,7 @@ namespace TelviNex
                 int x = left + (int)((v1.X - v2.X) * fScale);
                 int y = top + (int)((v3.Y - v1.Y) * fScale);
 
-                var pt = new System.Drawing.Point(x, y);
-                return pt;
+                return new System.Drawing.Point(x, y);
             }
             catch
             {
