@@ -93,8 +93,7 @@ namespace WelviVio.MEP
             LogicalOrFilter orFilter = new LogicalOrFilter(new List<ElementFilter>() { eleInstanceFilter, pipeInstanceFilter, pipeFittingInstanceFilter });
 
             // Only instances in the given view are collected, and type elements are excluded.
-            IList<Element> instances = new FilteredElementCollector(doc, view.Id).WherePasses(orFilter).WhereElementIsNotElementType().ToElements();
-            return instances;
+            return new FilteredElementCollector(doc, view.Id).WherePasses(orFilter).WhereElementIsNotElementType().ToElements();
         }
 
         #endregion

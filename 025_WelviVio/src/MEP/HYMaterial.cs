@@ -149,7 +149,7 @@ namespace WelviVio.MEP
                 Annotate = xe.Attribute("Annotate").Value;
                 // The explicit cast parses with XmlConvert, the same format the XAttribute
                 // constructor writes, so the value round-trips whatever the current culture.
-                Roughness = (double)(double)xe.Attribute("Roughness");
+                Roughness = (double)xe.Attribute("Roughness");
                 Segment = xe.Attribute("Segment").Value;
                 Schedule = xe.Attribute("Schedule").Value;
 

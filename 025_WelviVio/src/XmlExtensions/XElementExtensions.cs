@@ -27,7 +27,7 @@ namespace XmlExtensions
             {
                 // XmlConvert parsing is culture-invariant, so "1.5" parses but "1,5" falls back to
                 // the default.
-                return (double)(double)element.Attribute(name);
+                return (double)element.Attribute(name);
             }
             catch
             {
