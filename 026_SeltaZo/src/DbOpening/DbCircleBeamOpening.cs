@@ -241,14 +241,12 @@ namespace SeltaZo.DbOpening
         /// </returns>
         public override bool Equals(object obj)
         {
-            bool result = base.Equals(obj);
-            return result;
+            return base.Equals(obj);
         }
 
         public override int GetHashCode()
         {
-            int result = base.GetHashCode();
-            return result;
+            return base.GetHashCode();
         }
 
         /// <summary>
