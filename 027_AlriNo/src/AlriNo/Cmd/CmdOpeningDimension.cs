@@ -609,8 +609,7 @@ namespace AlriNo.Cmd
         {
             // The active view must have an associated level; its elevation is the height used for
             // all drawing.
-            double dLevel = m_doc.ActiveView.GenLevel.Elevation;
-            return dLevel;
+            return m_doc.ActiveView.GenLevel.Elevation;
         }
         /// <summary>
         /// 获取开洞集合

@@ -42,11 +42,9 @@ namespace AlriNo.ConfigForm
 
         private void button1_Click(object sender, EventArgs e)
         {
-            bool flag = this.radioButton1.Checked;
-            if (flag)
+            if (this.radioButton1.Checked)
             {
-                bool flag2 = this.textBox1.Text == "";
-                if (flag2)
+                if (this.textBox1.Text == "")
                 {
                     WelviVio.Controls.BelbeTec.Show("名字字段为空！");
                     // button1 has DialogResult OK set in the designer, so clicking it would close
@@ -61,8 +59,7 @@ namespace AlriNo.ConfigForm
                         // with the suffix, since the duplicate will be named text plus "_会签单".
                         // Only views gathered in the Shown handler are checked, and those all end
                         // with the suffix.
-                        bool flag3 = viewPlan.Name == this.textBox1.Text + "_会签单" || viewPlan.Name == this.textBox1.Text;
-                        if (flag3)
+                        if (viewPlan.Name == this.textBox1.Text + "_会签单" || viewPlan.Name == this.textBox1.Text)
                         {
                             WelviVio.Controls.BelbeTec.Show("名称重复！");
                             base.DialogResult = DialogResult.None;
@@ -70,8 +67,7 @@ namespace AlriNo.ConfigForm
                         }
                     }
                     Autodesk.Revit.DB.ViewPlan viewPlan2 = null;
-                    bool flag4 = this.DuplicateViewPlan(out viewPlan2);
-                    if (flag4)
+                    if (this.DuplicateViewPlan(out viewPlan2))
                     {
                         this._UIDoc.ActiveView = viewPlan2;
                         base.DialogResult = DialogResult.OK;
@@ -88,11 +84,9 @@ namespace AlriNo.ConfigForm
             }
             else
             {
-                bool flag5 = this.radioButton2.Checked;
-                if (flag5)
+                if (this.radioButton2.Checked)
                 {
-                    bool flag6 = this.comboBox1.Items.Count == 0;
-                    if (flag6)
+                    if (this.comboBox1.Items.Count == 0)
                     {
                         WelviVio.Controls.BelbeTec.Show("当前文档内没有会签单类型平面图！");
                         base.DialogResult = DialogResult.None;
@@ -126,17 +120,15 @@ namespace AlriNo.ConfigForm
         {
             Autodesk.Revit.DB.Document document = this._UIDoc.Document;
             Autodesk.Revit.DB.ViewPlan viewPlan = document.ActiveView as Autodesk.Revit.DB.ViewPlan;
-            bool flag = viewPlan == null;
             bool result;
-            if (flag)
+            if (viewPlan == null)
             {
                 viewPlanDup = null;
                 result = false;
             }
             else
             {
-                bool flag2 = !viewPlan.CanViewBeDuplicated(Autodesk.Revit.DB.ViewDuplicateOption.Duplicate);
-                if (flag2)
+                if (!viewPlan.CanViewBeDuplicated(Autodesk.Revit.DB.ViewDuplicateOption.Duplicate))
                 {
                     viewPlanDup = null;
                     result = false;
@@ -150,8 +142,7 @@ namespace AlriNo.ConfigForm
                         Autodesk.Revit.DB.ElementId elementId = viewPlan.Duplicate(Autodesk.Revit.DB.ViewDuplicateOption.Duplicate);
                         // An id of -1 is treated as a failed duplicate; the transaction is rolled
                         // back so no half-made change stays in the document.
-                        bool flag3 = elementId.IntegerValue == -1;
-                        if (flag3)
+                        if (elementId.IntegerValue == -1)
                         {
                             transaction.RollBack();
                             viewPlanDup = null;
@@ -201,13 +192,11 @@ namespace AlriNo.ConfigForm
                 {
                     Autodesk.Revit.DB.Element element = enumerator.Current;
                     Autodesk.Revit.DB.ViewPlan viewPlan = element as Autodesk.Revit.DB.ViewPlan;
-                    bool flag = viewPlan != null;
-                    if (flag)
+                    if (viewPlan != null)
                     {
                         text = viewPlan.Name;
                         // A plan counts as a sign-off sheet purely by its name ending in "_会签单".
-                        bool flag2 = text.EndsWith("_会签单");
-                        if (flag2)
+                        if (text.EndsWith("_会签单"))
                         {
                             this.comboBox1.Items.Add(text);
                             this.views.Add(viewPlan);
@@ -217,8 +206,7 @@ namespace AlriNo.ConfigForm
             }
             // With no sign-off plans the second option is disabled, so button1 can only take the
             // create path.
-            bool flag3 = this.comboBox1.Items.Count != 0;
-            if (flag3)
+            if (this.comboBox1.Items.Count != 0)
             {
                 this.comboBox1.SelectedIndex = 0;
                 this.comboBox1.Enabled = true;
@@ -285,8 +273,7 @@ namespace AlriNo.ConfigForm
             {
                 // Character 27 is Escape; KeyPreview is on, so the form sees it even while a child
                 // control has focus.
-                bool flag = e.KeyChar == '\u001b';
-                if (flag)
+                if (e.KeyChar == '\u001b')
                 {
                     base.Close();
                 }
@@ -298,8 +285,7 @@ namespace AlriNo.ConfigForm
 
         protected override void Dispose(bool disposing)
         {
-            bool flag = disposing && this.components != null;
-            if (flag)
+            if (disposing && this.components != null)
             {
                 this.components.Dispose();
             }
