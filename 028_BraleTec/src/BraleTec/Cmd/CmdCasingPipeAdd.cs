@@ -141,13 +141,11 @@ namespace BraleTec.Cmd
             // "<D型|I型>:<table>:", for example "I型:DN:150".
             if (twName == "FL")
             {
-                string ssssss = "" + val.Value;
-                return ssssss;
+                return "" + val.Value;
             }
             else
             {
-                string ssssss = GetDrivepipeSymZheti(twName) + ":" + _paramTableName + ":" + val.Value;
-                return ssssss;
+                return GetDrivepipeSymZheti(twName) + ":" + _paramTableName + ":" + val.Value;
 
             }
         }
