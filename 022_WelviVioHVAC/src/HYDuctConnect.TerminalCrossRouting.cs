@@ -44,10 +44,10 @@ namespace WelviVio.HVAC
                 curve2.MakeUnbound();
                 Curve curve3 = list2[0].HYGetBound(list2[1]);
                 curve3.MakeUnbound();
-                IList<Duct> list3 = new List<Duct>();
-                IList<XYZ> list4 = new List<XYZ>();
+                IList<Duct> ducts = new List<Duct>();
+                IList<XYZ> ductMidpoints = new List<XYZ>();
                 string text = "";
-                List<string> list5 = new List<string>();
+                List<string> fittingNames = new List<string>();
                 XYZ crossPoint = this.GetCurveIntersection(curve, curve2);
                 XYZ crossPoint2 = this.GetCurveIntersection(curve3, curve2);
                 HYRotateFamilyInstance hyrotateFamilyInstance = new HYRotateFamilyInstance();
@@ -60,9 +60,9 @@ namespace WelviVio.HVAC
                 {
                     int connectType = 1;
                     int connectType2 = 1;
-                    IList<XYZ> list6 = this.GetIntersectionPoints(list[0], list[1], hyduct, ref connectType);
-                    IList<XYZ> list7 = this.GetIntersectionPoints(list2[0], list2[1], hyduct, ref connectType2);
-                    if (list6 == null || list6.Count < 2 || list7 == null || list7.Count < 2)
+                    IList<XYZ> intersectionPoints = this.GetIntersectionPoints(list[0], list[1], hyduct, ref connectType);
+                    IList<XYZ> intersectionPoints2 = this.GetIntersectionPoints(list2[0], list2[1], hyduct, ref connectType2);
+                    if (intersectionPoints == null || intersectionPoints.Count < 2 || intersectionPoints2 == null || intersectionPoints2.Count < 2)
                     {
                         result = null;
                         return result;
@@ -70,80 +70,80 @@ namespace WelviVio.HVAC
                     // Both outlets must reach the main duct at the same point within 0.0001,
                     // because a single cross or tee is placed there. Outlets that project to
                     // different points give a null result.
-                    if (!list6[0].IsAlmostEqualTo(list7[0], 0.0001))
+                    if (!intersectionPoints[0].IsAlmostEqualTo(intersectionPoints2[0], 0.0001))
                     {
                         result = null;
                         return result;
                     }
                     Duct connectTee_duct_M = null;
                     Duct connectTee_duct_N = null;
-                    this.CreateConnectedDucts(ref connectTee_duct_M, ref connectTee_duct_N, hyduct, validConnector, list6, terminalConnType, alignType);
+                    this.CreateConnectedDucts(ref connectTee_duct_M, ref connectTee_duct_N, hyduct, validConnector, intersectionPoints, terminalConnType, alignType);
                     Duct duct2 = null;
                     Duct duct3 = null;
-                    this.CreateConnectedDucts(ref duct2, ref duct3, hyduct, validConnector2, list7, terminalConnType, alignType);
+                    this.CreateConnectedDucts(ref duct2, ref duct3, hyduct, validConnector2, intersectionPoints2, terminalConnType, alignType);
                     HYPiping<Duct> hypiping = new HYPiping<Duct>(connectTee_duct_M);
                     HYPiping<Duct> hypiping2 = new HYPiping<Duct>(connectTee_duct_N);
                     HYPiping<Duct> hypiping3 = new HYPiping<Duct>(duct2);
                     HYPiping<Duct> hypiping4 = new HYPiping<Duct>(duct3);
                     this.TransRoute(hyduct, hypiping, hypiping3, hypiping2, hypiping4, alignType);
-                    this.PlaceElbowFitting(hypiping, hypiping2, list6[1], document);
-                    this.PlaceElbowFitting(hypiping3, hypiping4, list7[1], document);
+                    this.PlaceElbowFitting(hypiping, hypiping2, intersectionPoints[1], document);
+                    this.PlaceElbowFitting(hypiping3, hypiping4, intersectionPoints2[1], document);
                     // connectType values of 1 on both sides mean the point lies inside the main
                     // duct, so the main duct is split and a four-way fitting joins the two halves
                     // with both branches. Any other combination keeps the main duct whole and
                     // joins its end with a three-way fitting.
                     if (connectType == 1 && connectType2 == 1)
                     {
-                        IList<Duct> list8 = hyduct.Separate(list6[0]);
+                        IList<Duct> splitDucts = hyduct.Separate(intersectionPoints[0]);
                         // Regenerate runs before the split pieces' connectors are read, so their
                         // positions reflect the split.
                         document.Regenerate();
-                        if (list8 == null)
+                        if (splitDucts == null)
                         {
                             result = null;
                             return result;
                         }
                         else
                         {
-                            hyrotateFamilyInstance.MovePiping(list8[0]);
-                            hyrotateFamilyInstance.MovePiping(list8[1]);
-                            HYPiping<Duct> hypiping5 = new HYPiping<Duct>(list8[1]);
-                            List<Connector> list9 = new List<Connector>();
-                            list9.Add(hyduct.GetNearConnectorToPoint(list6[0]));
-                            list9.Add(hypiping5.GetNearConnectorToPoint(list6[0]));
-                            list9.Add(hypiping2.GetNearConnectorToPoint(list6[0]));
-                            list9.Add(hypiping4.GetNearConnectorToPoint(list6[0]));
+                            hyrotateFamilyInstance.MovePiping(splitDucts[0]);
+                            hyrotateFamilyInstance.MovePiping(splitDucts[1]);
+                            HYPiping<Duct> hypiping5 = new HYPiping<Duct>(splitDucts[1]);
+                            List<Connector> crossConnectors = new List<Connector>();
+                            crossConnectors.Add(hyduct.GetNearConnectorToPoint(intersectionPoints[0]));
+                            crossConnectors.Add(hypiping5.GetNearConnectorToPoint(intersectionPoints[0]));
+                            crossConnectors.Add(hypiping2.GetNearConnectorToPoint(intersectionPoints[0]));
+                            crossConnectors.Add(hypiping4.GetNearConnectorToPoint(intersectionPoints[0]));
                             // The four connectors are ordered by their Z basis, optionally
                             // relative to crossDirection, before the cross is fitted.
-                            this.SortConnectorsByBasisZ(list9, crossDirection);
-                            list3 = new List<Duct>();
-                            list4 = new List<XYZ>();
-                            // The half nearer globePnt goes first in list3 and becomes hyduct.
-                            // Each entry in list4 is the midpoint of its duct's curve, matching
-                            // list3 by index, which the fitting calls use to tell the ducts apart.
-                            if (this.IsFirstDuctCloser(list8[0], list8[1], globePnt))
+                            this.SortConnectorsByBasisZ(crossConnectors, crossDirection);
+                            ducts = new List<Duct>();
+                            ductMidpoints = new List<XYZ>();
+                            // The half nearer globePnt goes first in ducts and becomes hyduct.
+                            // Each entry in ductMidpoints is the midpoint of its duct's curve, matching
+                            // ducts by index, which the fitting calls use to tell the ducts apart.
+                            if (this.IsFirstDuctCloser(splitDucts[0], splitDucts[1], globePnt))
                             {
-                                list3.Add(list8[0]);
-                                hyduct = new HYPiping<Duct>(list8[0]);
-                                list4.Add((BradaDor.GetElementCurve(list8[0], 0) + BradaDor.GetElementCurve(list8[0], 1)) / 2.0);
-                                list3.Add(list8[1]);
-                                hypiping5 = new HYPiping<Duct>(list8[1]);
-                                list4.Add((BradaDor.GetElementCurve(list8[1], 0) + BradaDor.GetElementCurve(list8[1], 1)) / 2.0);
+                                ducts.Add(splitDucts[0]);
+                                hyduct = new HYPiping<Duct>(splitDucts[0]);
+                                ductMidpoints.Add((BradaDor.GetElementCurve(splitDucts[0], 0) + BradaDor.GetElementCurve(splitDucts[0], 1)) / 2.0);
+                                ducts.Add(splitDucts[1]);
+                                hypiping5 = new HYPiping<Duct>(splitDucts[1]);
+                                ductMidpoints.Add((BradaDor.GetElementCurve(splitDucts[1], 0) + BradaDor.GetElementCurve(splitDucts[1], 1)) / 2.0);
                             }
                             else
                             {
-                                list3.Add(list8[1]);
-                                hyduct = new HYPiping<Duct>(list8[1]);
-                                list4.Add((BradaDor.GetElementCurve(list8[1], 0) + BradaDor.GetElementCurve(list8[1], 1)) / 2.0);
-                                list3.Add(list8[0]);
-                                hypiping5 = new HYPiping<Duct>(list8[0]);
-                                list4.Add((BradaDor.GetElementCurve(list8[0], 0) + BradaDor.GetElementCurve(list8[0], 1)) / 2.0);
+                                ducts.Add(splitDucts[1]);
+                                hyduct = new HYPiping<Duct>(splitDucts[1]);
+                                ductMidpoints.Add((BradaDor.GetElementCurve(splitDucts[1], 0) + BradaDor.GetElementCurve(splitDucts[1], 1)) / 2.0);
+                                ducts.Add(splitDucts[0]);
+                                hypiping5 = new HYPiping<Duct>(splitDucts[0]);
+                                ductMidpoints.Add((BradaDor.GetElementCurve(splitDucts[0], 0) + BradaDor.GetElementCurve(splitDucts[0], 1)) / 2.0);
                             }
-                            list3.Add(hypiping2.Piping);
-                            list4.Add((BradaDor.GetElementCurve(hypiping2.Piping, 0) + BradaDor.GetElementCurve(hypiping2.Piping, 1)) / 2.0);
-                            list3.Add(hypiping4.Piping);
-                            list4.Add((BradaDor.GetElementCurve(hypiping4.Piping, 0) + BradaDor.GetElementCurve(hypiping4.Piping, 1)) / 2.0);
-                            list5 = new List<string>();
+                            ducts.Add(hypiping2.Piping);
+                            ductMidpoints.Add((BradaDor.GetElementCurve(hypiping2.Piping, 0) + BradaDor.GetElementCurve(hypiping2.Piping, 1)) / 2.0);
+                            ducts.Add(hypiping4.Piping);
+                            ductMidpoints.Add((BradaDor.GetElementCurve(hypiping4.Piping, 0) + BradaDor.GetElementCurve(hypiping4.Piping, 1)) / 2.0);
+                            fittingNames = new List<string>();
                             // The main duct's connector shape picks the fitting family: round uses
                             // the rounded cross or Y-tee names, rectangular uses three fixed
                             // names, and any other shape throws. That throw lands in the catch, so
@@ -152,15 +152,15 @@ namespace WelviVio.HVAC
                             if (connectorSharpName == MessageCatalog.StringTable.GetString(7278))
                             {
                                 ConnectDuctManage connectDuctManage = new ConnectDuctManage();
-                                list5 = connectDuctManage.GetRoundAngleCrossNames();
-                                connectDuctsByFitting.IsConnecteddByCross(list3, list4, list5, ref text);
+                                fittingNames = connectDuctManage.GetRoundAngleCrossNames();
+                                connectDuctsByFitting.IsConnecteddByCross(ducts, ductMidpoints, fittingNames, ref text);
                             }
                             else if (connectorSharpName == MessageCatalog.StringTable.GetString(7286))
                             {
-                                list5.Add(MessageCatalog.StringTable.GetString(7534));
-                                list5.Add(MessageCatalog.StringTable.GetString(7558));
-                                list5.Add(MessageCatalog.StringTable.GetString(7584));
-                                this.NewCrossFitting(list3, list4, list5, ref text);
+                                fittingNames.Add(MessageCatalog.StringTable.GetString(7534));
+                                fittingNames.Add(MessageCatalog.StringTable.GetString(7558));
+                                fittingNames.Add(MessageCatalog.StringTable.GetString(7584));
+                                this.NewCrossFitting(ducts, ductMidpoints, fittingNames, ref text);
                             }
                             else
                             {
@@ -179,35 +179,35 @@ namespace WelviVio.HVAC
                     }
                     else
                     {
-                        list5 = new List<string>();
+                        fittingNames = new List<string>();
                         if (connectorSharpName == MessageCatalog.StringTable.GetString(7278))
                         {
-                            list3 = new List<Duct>();
-                            list4 = new List<XYZ>();
-                            list3.Add(hyduct.Piping);
-                            list4.Add((BradaDor.GetElementCurve(hyduct.Piping, 0) + BradaDor.GetElementCurve(hyduct.Piping, 1)) / 2.0);
-                            list3.Add(hypiping2.Piping);
-                            list4.Add((BradaDor.GetElementCurve(hypiping2.Piping, 0) + BradaDor.GetElementCurve(hypiping2.Piping, 1)) / 2.0);
-                            list3.Add(hypiping4.Piping);
-                            list4.Add((BradaDor.GetElementCurve(hypiping4.Piping, 0) + BradaDor.GetElementCurve(hypiping4.Piping, 1)) / 2.0);
+                            ducts = new List<Duct>();
+                            ductMidpoints = new List<XYZ>();
+                            ducts.Add(hyduct.Piping);
+                            ductMidpoints.Add((BradaDor.GetElementCurve(hyduct.Piping, 0) + BradaDor.GetElementCurve(hyduct.Piping, 1)) / 2.0);
+                            ducts.Add(hypiping2.Piping);
+                            ductMidpoints.Add((BradaDor.GetElementCurve(hypiping2.Piping, 0) + BradaDor.GetElementCurve(hypiping2.Piping, 1)) / 2.0);
+                            ducts.Add(hypiping4.Piping);
+                            ductMidpoints.Add((BradaDor.GetElementCurve(hypiping4.Piping, 0) + BradaDor.GetElementCurve(hypiping4.Piping, 1)) / 2.0);
                             ConnectDuctManage connectDuctManage2 = new ConnectDuctManage();
-                            list5 = connectDuctManage2.GetYShapeTeeNames();
-                            connectDuctsByFitting.IsConnecteddByYShapeTee(list3, list4, list5, ref text);
+                            fittingNames = connectDuctManage2.GetYShapeTeeNames();
+                            connectDuctsByFitting.IsConnecteddByYShapeTee(ducts, ductMidpoints, fittingNames, ref text);
                         }
                         else if (connectorSharpName == MessageCatalog.StringTable.GetString(7286))
                         {
-                            list3 = new List<Duct>();
-                            list4 = new List<XYZ>();
-                            list3.Add(hypiping2.Piping);
-                            list4.Add((BradaDor.GetElementCurve(hypiping2.Piping, 0) + BradaDor.GetElementCurve(hypiping2.Piping, 1)) / 2.0);
-                            list3.Add(hypiping4.Piping);
-                            list4.Add((BradaDor.GetElementCurve(hypiping4.Piping, 0) + BradaDor.GetElementCurve(hypiping4.Piping, 1)) / 2.0);
-                            list3.Add(hyduct.Piping);
-                            list4.Add((BradaDor.GetElementCurve(hyduct.Piping, 0) + BradaDor.GetElementCurve(hyduct.Piping, 1)) / 2.0);
-                            list5.Add(MessageCatalog.StringTable.GetString(5978));
-                            list5.Add(MessageCatalog.StringTable.GetString(6002));
-                            list5.Add(MessageCatalog.StringTable.GetString(6028));
-                            this.NewTeeFittingT(list3, list4, list5, ref text);
+                            ducts = new List<Duct>();
+                            ductMidpoints = new List<XYZ>();
+                            ducts.Add(hypiping2.Piping);
+                            ductMidpoints.Add((BradaDor.GetElementCurve(hypiping2.Piping, 0) + BradaDor.GetElementCurve(hypiping2.Piping, 1)) / 2.0);
+                            ducts.Add(hypiping4.Piping);
+                            ductMidpoints.Add((BradaDor.GetElementCurve(hypiping4.Piping, 0) + BradaDor.GetElementCurve(hypiping4.Piping, 1)) / 2.0);
+                            ducts.Add(hyduct.Piping);
+                            ductMidpoints.Add((BradaDor.GetElementCurve(hyduct.Piping, 0) + BradaDor.GetElementCurve(hyduct.Piping, 1)) / 2.0);
+                            fittingNames.Add(MessageCatalog.StringTable.GetString(5978));
+                            fittingNames.Add(MessageCatalog.StringTable.GetString(6002));
+                            fittingNames.Add(MessageCatalog.StringTable.GetString(6028));
+                            this.NewTeeFittingT(ducts, ductMidpoints, fittingNames, ref text);
                         }
                         else
                         {
@@ -254,31 +254,31 @@ namespace WelviVio.HVAC
         private string ConnectFourWayFitting(HYPiping<Duct> A, HYPiping<Duct> B, HYPiping<Duct> C, HYPiping<Duct> D, string operateInfo)
         {
             string result = "";
-            List<string> list = new List<string>();
-            IList<Duct> list2 = new List<Duct>();
-            IList<XYZ> list3 = new List<XYZ>();
-            list2.Add(A.Piping);
-            list3.Add(this.GetConnectorMidpoint(A));
-            list2.Add(B.Piping);
-            list3.Add(this.GetConnectorMidpoint(B));
-            list2.Add(C.Piping);
-            list3.Add(this.GetConnectorMidpoint(C));
-            list2.Add(D.Piping);
-            list3.Add(this.GetConnectorMidpoint(D));
+            List<string> fittingNames = new List<string>();
+            IList<Duct> ducts = new List<Duct>();
+            IList<XYZ> ductMidpoints = new List<XYZ>();
+            ducts.Add(A.Piping);
+            ductMidpoints.Add(this.GetConnectorMidpoint(A));
+            ducts.Add(B.Piping);
+            ductMidpoints.Add(this.GetConnectorMidpoint(B));
+            ducts.Add(C.Piping);
+            ductMidpoints.Add(this.GetConnectorMidpoint(C));
+            ducts.Add(D.Piping);
+            ductMidpoints.Add(this.GetConnectorMidpoint(D));
             // This follows the same shape rule as the cross in DuctCrossConnTerminal, but an
             // unsupported shape returns the message text rather than throwing.
             if (operateInfo == MessageCatalog.StringTable.GetString(7278))
             {
                 ConnectDuctManage connectDuctManage = new ConnectDuctManage();
-                list = connectDuctManage.GetRoundAngleCrossNames();
-                new ConnectDuctsByFitting().IsConnecteddByCross(list2, list3, list, ref result);
+                fittingNames = connectDuctManage.GetRoundAngleCrossNames();
+                new ConnectDuctsByFitting().IsConnecteddByCross(ducts, ductMidpoints, fittingNames, ref result);
             }
             else if (operateInfo == MessageCatalog.StringTable.GetString(7286))
             {
-                list.Add(MessageCatalog.StringTable.GetString(7534));
-                list.Add(MessageCatalog.StringTable.GetString(7558));
-                list.Add(MessageCatalog.StringTable.GetString(7584));
-                this.NewCrossFitting(list2, list3, list, ref result);
+                fittingNames.Add(MessageCatalog.StringTable.GetString(7534));
+                fittingNames.Add(MessageCatalog.StringTable.GetString(7558));
+                fittingNames.Add(MessageCatalog.StringTable.GetString(7584));
+                this.NewCrossFitting(ducts, ductMidpoints, fittingNames, ref result);
             }
             else
             {

@@ -65,12 +65,12 @@ namespace WelviVio.HVAC
                     }
                     return false;
                 }
-                int num = 1;
-                // num is passed by reference and set by the call. Only num == 1 with two or more
-                // points leads to the elbow-plus-tee route. disPoints[0] lies on the main duct and
-                // disPoints[1] on the terminal's axis.
-                IList<XYZ> disPoints = this.GetIntersectionPoints(list[0], list[1], oDuct, ref num);
-                if ((num == 1) && ((disPoints != null) && (disPoints.Count > 1)))
+                int connectType = 1;
+                // connectType is passed by reference and set by the call. Only connectType == 1 with two
+                // or more points leads to the elbow-plus-tee route. disPoints[0] lies on the main duct
+                // and disPoints[1] on the terminal's axis.
+                IList<XYZ> disPoints = this.GetIntersectionPoints(list[0], list[1], oDuct, ref connectType);
+                if ((connectType == 1) && ((disPoints != null) && (disPoints.Count > 1)))
                 {
                     Duct duct3 = BradaDor.NewDuct(oDuct.Piping, disPoints[1], validConnector.Origin);
                     this.ApplyConnectorSize(validConnector, duct3, false);
@@ -89,11 +89,11 @@ namespace WelviVio.HVAC
                     // The elbow is placed before the main duct is split, so it only depends on the
                     // two new ducts.
                     doc.Create.NewElbowFitting(piping3.GetAppropriateConnector(disPoints[1]), piping4.GetAppropriateConnector(disPoints[1]));
-                    IList<Duct> list3 = oDuct.Separate(disPoints[0]);
+                    IList<Duct> splitDucts = oDuct.Separate(disPoints[0]);
                     doc.Regenerate();
-                    if (list3 != null)
+                    if (splitDucts != null)
                     {
-                        HYPiping<Duct> piping5 = new HYPiping<Duct>(list3[1]);
+                        HYPiping<Duct> piping5 = new HYPiping<Duct>(splitDucts[1]);
                         doc.Create.NewTeeFitting(oDuct.GetAppropriateConnector(disPoints[0]), piping5.GetAppropriateConnector(disPoints[0]), piping4.GetAppropriateConnector(disPoints[0]));
                         flag = true;
                         return flag;
@@ -159,7 +159,7 @@ namespace WelviVio.HVAC
                 curve.MakeUnbound();
                 curve2.MakeUnbound();
                 IList<Duct> sources = new List<Duct>();
-                List<string> list3 = new List<string>();
+                List<string> fittingNames = new List<string>();
                 IList<XYZ> pointList = new List<XYZ>();
                 XYZ intersectPoint = this.GetCurveIntersection(curve, curve2);
                 HYRotateFamilyInstance instance = new HYRotateFamilyInstance();
@@ -203,7 +203,7 @@ namespace WelviVio.HVAC
                         // on this order.
                         sources = this.OrderSplitDucts(listD, globalPoint);
                         sources.Add(pDuct);
-                        list3 = new List<string>();
+                        fittingNames = new List<string>();
                         oDuct = new HYPiping<Duct>(sources[0]);
                         // pointList holds each duct's curve midpoint, in the same order as
                         // sources.
@@ -216,23 +216,23 @@ namespace WelviVio.HVAC
                         if (connectorSharpName == ConnectorName.RoundSharp)
                         {
                             ConnectDuctManage manage = new ConnectDuctManage();
-                            list3 = manage.GetRoundAngleTeeNames();
-                            fitting.IsConnecteddByRoundAngleTee(sources, pointList, list3, ref connMSG);
+                            fittingNames = manage.GetRoundAngleTeeNames();
+                            fitting.IsConnecteddByRoundAngleTee(sources, pointList, fittingNames, ref connMSG);
                         }
                         else if (connectorSharpName == ConnectorName.RectSharp)
                         {
-                            list3.Add(ConnectFittingName.TeeFlat);
-                            list3.Add(ConnectFittingName.TeeTransition);
-                            list3.Add(ConnectFittingName.TeeClimb);
+                            fittingNames.Add(ConnectFittingName.TeeFlat);
+                            fittingNames.Add(ConnectFittingName.TeeTransition);
+                            fittingNames.Add(ConnectFittingName.TeeClimb);
                             // Rectangular riser branches go to the HT builder, and all others go
                             // to the T builder.
                             if (BradaDor.IsRiserDuct(pDuct))
                             {
-                                this.NewTeeFittingHT(sources, pointList, list3, ref connMSG);
+                                this.NewTeeFittingHT(sources, pointList, fittingNames, ref connMSG);
                             }
                             else
                             {
-                                this.NewTeeFittingT(sources, pointList, list3, ref connMSG);
+                                this.NewTeeFittingT(sources, pointList, fittingNames, ref connMSG);
                             }
                         }
                         else
@@ -245,14 +245,14 @@ namespace WelviVio.HVAC
                 }
                 else
                 {
-                    int num = 1;
-                    IList<XYZ> list8 = this.GetIntersectionPoints(list[0], list[1], oDuct, ref num);
+                    int connectType = 1;
+                    IList<XYZ> intersectionPoints = this.GetIntersectionPoints(list[0], list[1], oDuct, ref connectType);
                     Duct firstDuct = null;
                     Duct secondDuct = null;
-                    // This creates the branch (firstDuct) from list8[1] to the terminal and the
-                    // connector (secondDuct) from list8[0] to list8[1]. alignType controls how
-                    // their heights follow the main duct.
-                    this.CreateConnectedDucts(ref firstDuct, ref secondDuct, oDuct, validConnector, list8, 0, alignType);
+                    // This creates the branch (firstDuct) from intersectionPoints[1] to the terminal
+                    // and the connector (secondDuct) from intersectionPoints[0] to intersectionPoints[1].
+                    // alignType controls how their heights follow the main duct.
+                    this.CreateConnectedDucts(ref firstDuct, ref secondDuct, oDuct, validConnector, intersectionPoints, 0, alignType);
                     HYPiping<Duct> item = new HYPiping<Duct>(firstDuct);
                     HYPiping<Duct> piping6 = new HYPiping<Duct>(secondDuct);
                     if (piping6.IsXAxis() && piping6.IsRect())
@@ -267,16 +267,16 @@ namespace WelviVio.HVAC
                         double declination = oDuct.GetXAxisAngle();
                         item.Rotate((Math.PI - declination));
                     }
-                    this.PlaceElbowFitting(item, piping6, list8[1], doc);
-                    // When num is not 1, the connector meets the main duct with an elbow instead
-                    // of splitting it for a tee.
-                    if (num != 1)
+                    this.PlaceElbowFitting(item, piping6, intersectionPoints[1], doc);
+                    // When connectType is not 1, the connector meets the main duct with an elbow
+                    // instead of splitting it for a tee.
+                    if (connectType != 1)
                     {
-                        this.PlaceElbowFitting(oDuct, piping6, list8[0], doc);
+                        this.PlaceElbowFitting(oDuct, piping6, intersectionPoints[0], doc);
                     }
                     else
                     {
-                        IList<Duct> listD = oDuct.Separate(list8[0]);
+                        IList<Duct> listD = oDuct.Separate(intersectionPoints[0]);
                         doc.Regenerate();
                         instance.MovePiping(listD[0]);
                         instance.MovePiping(listD[1]);
@@ -284,7 +284,7 @@ namespace WelviVio.HVAC
                         pointList = new List<XYZ>();
                         sources = this.OrderSplitDucts(listD, globalPoint);
                         sources.Add(secondDuct);
-                        list3 = new List<string>();
+                        fittingNames = new List<string>();
                         oDuct = new HYPiping<Duct>(sources[0]);
                         pointList.Add((BradaDor.GetElementCurve(sources[0], 0) + BradaDor.GetElementCurve(sources[0], 1)) / 2.0);
                         pointList.Add((BradaDor.GetElementCurve(sources[1], 0) + BradaDor.GetElementCurve(sources[1], 1)) / 2.0);
@@ -292,21 +292,21 @@ namespace WelviVio.HVAC
                         if (connectorSharpName == ConnectorName.RoundSharp)
                         {
                             ConnectDuctManage manage2 = new ConnectDuctManage();
-                            list3 = manage2.GetRoundAngleTeeNames();
-                            fitting.IsConnecteddByRoundAngleTee(sources, pointList, list3, ref connMSG);
+                            fittingNames = manage2.GetRoundAngleTeeNames();
+                            fitting.IsConnecteddByRoundAngleTee(sources, pointList, fittingNames, ref connMSG);
                         }
                         else if (connectorSharpName == ConnectorName.RectSharp)
                         {
-                            list3.Add(ConnectFittingName.TeeFlat);
-                            list3.Add(ConnectFittingName.TeeTransition);
-                            list3.Add(ConnectFittingName.TeeClimb);
+                            fittingNames.Add(ConnectFittingName.TeeFlat);
+                            fittingNames.Add(ConnectFittingName.TeeTransition);
+                            fittingNames.Add(ConnectFittingName.TeeClimb);
                             if (BradaDor.IsRiserDuct(secondDuct))
                             {
-                                this.NewTeeFittingHT(sources, pointList, list3, ref connMSG);
+                                this.NewTeeFittingHT(sources, pointList, fittingNames, ref connMSG);
                             }
                             else
                             {
-                                this.NewTeeFittingT(sources, pointList, list3, ref connMSG);
+                                this.NewTeeFittingT(sources, pointList, fittingNames, ref connMSG);
                             }
                         }
                         else
@@ -417,13 +417,13 @@ namespace WelviVio.HVAC
                 XYZ pProject = line.GetProject(validConnector.Origin);
                 // GetDiameter sets the scale for both distance checks: 1.5 diameters for the end
                 // margin and 2 diameters for the elbow gap.
-                double num = oDuct.GetDiameter() * 1.5;
-                double num2 = oDuct.StartConnector.Origin.DistanceTo(pProject);
-                double num3 = oDuct.EndConnector.Origin.DistanceTo(pProject);
+                double minDistance = oDuct.GetDiameter() * 1.5;
+                double startDistance = oDuct.StartConnector.Origin.DistanceTo(pProject);
+                double endDistance = oDuct.EndConnector.Origin.DistanceTo(pProject);
                 // The projection of the terminal onto the main duct must fall inside the duct, and
                 // at least 1.5 diameters from each end. For example, with a 0.5 ft diameter both
                 // ends must be 0.75 ft or more away, so a tee fits on the remaining segments.
-                if ((line.IsPointOnLineExtension(pProject) || (num2 < num)) || (num3 < num))
+                if ((line.IsPointOnLineExtension(pProject) || (startDistance < minDistance)) || (endDistance < minDistance))
                 {
                     connMSG = "计算结果不合理！";
                     flag2 = flag;
@@ -508,11 +508,11 @@ namespace WelviVio.HVAC
                     piping5.Rotate90();
                 }
                 doc.Create.NewElbowFitting(piping4.GetAppropriateConnector(xyz4), piping5.GetAppropriateConnector(xyz4));
-                IList<Duct> list3 = oDuct.Separate(pLine);
+                IList<Duct> splitDucts = oDuct.Separate(pLine);
                 doc.Regenerate();
-                if (list3 != null)
+                if (splitDucts != null)
                 {
-                    HYPiping<Duct> piping6 = new HYPiping<Duct>(list3[1]);
+                    HYPiping<Duct> piping6 = new HYPiping<Duct>(splitDucts[1]);
                     doc.Create.NewTeeFitting(oDuct.GetAppropriateConnector(pLine), piping6.GetAppropriateConnector(pLine), piping5.GetAppropriateConnector(pLine));
                     flag = true;
                 }
@@ -531,11 +531,11 @@ namespace WelviVio.HVAC
         private Duct FindNearerDuct(HYPiping<Duct> newDuct, HYPiping<Duct> oldDuct, ref XYZ gp)
         {
             Duct duct = null;
-            double num = newDuct.StartConnector.Origin.DistanceTo(gp) + newDuct.EndConnector.Origin.DistanceTo(gp);
-            double num2 = oldDuct.StartConnector.Origin.DistanceTo(gp) + oldDuct.EndConnector.Origin.DistanceTo(gp);
+            double newDuctDistance = newDuct.StartConnector.Origin.DistanceTo(gp) + newDuct.EndConnector.Origin.DistanceTo(gp);
+            double oldDuctDistance = oldDuct.StartConnector.Origin.DistanceTo(gp) + oldDuct.EndConnector.Origin.DistanceTo(gp);
             // Ties, or a new duct nearer by less than 0.0001 in summed end distances, favour
             // oldDuct. gp is replaced by the chosen duct's end nearest the original gp.
-            if ((num - num2) < 0.0001)
+            if ((newDuctDistance - oldDuctDistance) < 0.0001)
             {
                 duct = oldDuct.Piping;
                 if (oldDuct.StartConnector.Origin.DistanceTo(gp) > oldDuct.EndConnector.Origin.DistanceTo(gp))
