@@ -51,22 +51,22 @@ namespace SeltaZo.DbOpening
 				// The floor is used as host and its level as reference; both must resolve from the
 				// stored ids, or the null access throws and is caught below.
 				FamilyInstance val13 = val2.Create.NewFamilyInstance(val7.m_position, val6, val8, val9, StructuralType.NonStructural);
-				double num2 = 0.0;
-				double num3 = 0.0;
+				double height = 0.0;
+				double width = 0.0;
 				// The size string is "width X height": part 0 is the width and part 1 is the
 				// height. For example, "600X400" sets width 600 and height 400. A string without
 				// 'X' throws here, and the catch rolls back the started transaction.
-				num2 = double.Parse(val7.m_dPoleSize.Split(new char[1] { 'X' })[1]);
-				num3 = double.Parse(val7.m_dPoleSize.Split(new char[1] { 'X' })[0]);
-				RevitElementExtension.GetParameter(val13, "高度").Set(num2);
-				RevitElementExtension.GetParameter(val13, "宽度").Set(num3);
+				height = double.Parse(val7.m_dPoleSize.Split(new char[1] { 'X' })[1]);
+				width = double.Parse(val7.m_dPoleSize.Split(new char[1] { 'X' })[0]);
+				RevitElementExtension.GetParameter(val13, "高度").Set(height);
+				RevitElementExtension.GetParameter(val13, "宽度").Set(width);
 				// This is a vertical axis through the insertion point, so the rotation by m_angle
 				// turns the opening in plan about its own position.
 				Line val12 = Line.CreateBound(val7.m_position + XYZ.BasisZ, val7.m_position);
 				ElementTransformUtils.RotateElement(val2, val13.Id, val12, val7.m_angle);
 				val3.m_eOpeningProfile = 1;
-				val3.m_dHeight = num2;
-				val3.m_dWidth = num3;
+				val3.m_dHeight = height;
+				val3.m_dWidth = width;
 				val3.m_dAngle = val7.m_angle;
 				// The floor opening has no vertical extent of its own, so both Z bounds take the
 				// insertion height.

@@ -10,17 +10,17 @@ namespace SeltaZo.OpeningProfile
 	{
 		public override string GetCutSize(bool bIsFeet)
 		{
-			double num = m_dCutDiameter;
+			double diameter = m_dCutDiameter;
 			if (!bIsFeet)
 			{
-				num = AssistFunc.feetToMM(m_dCutDiameter);
+				diameter = AssistFunc.feetToMM(m_dCutDiameter);
 			}
-			return num.ToString("F");
+			return diameter.ToString("F");
 		}
 
 		public override string GetOpeningSize(bool bIsFeet)
 		{
-			double num = 0.0;
+			double diameter = 0.0;
 			PageData wallPageData = new PageData();
 			if (PublicPageData.selPage == "Wall")
 			{
@@ -35,7 +35,7 @@ namespace SeltaZo.OpeningProfile
 				_ = FloorPageData;
 			}
 			// Any parse or conversion failure is swallowed here, so the method returns whatever
-			// num held when it failed, which may be 0.00.
+			// diameter held when it failed, which may be 0.00.
 			try
 			{
 				if (m_cutElement != null)
@@ -45,15 +45,15 @@ namespace SeltaZo.OpeningProfile
 					// earlier call is reused.
 					if (m_dExtendDist != 0.0)
 					{
-						num = m_dCutDiameter + m_dExtendDist * 2.0;
+						diameter = m_dCutDiameter + m_dExtendDist * 2.0;
 					}
 					else
 					{
-						num = double.Parse(m_dPoleSize);
+						diameter = double.Parse(m_dPoleSize);
 					}
 					if (!bIsFeet)
 					{
-						num = AssistFunc.feetToMM(num);
+						diameter = AssistFunc.feetToMM(diameter);
 					}
 				}
 				else
@@ -61,25 +61,25 @@ namespace SeltaZo.OpeningProfile
 					// With no cut element the result is already in millimetres: feet times 304.8
 					// plus poleAdd on each side, e.g. 0.5 ft with poleAdd 50 gives 152.4 + 100 =
 					// 252.4.
-					num = m_dCutDiameter * 304.8 + double.Parse(PublicPageData.poleAdd) * 2.0;
+					diameter = m_dCutDiameter * 304.8 + double.Parse(PublicPageData.poleAdd) * 2.0;
 				}
 				if (PublicPageData.checkWarm == 1)
 				{
-					double num2 = CalcInsulationThickness(m_cutElement);
-					num += num2 * 304.8;
+					double insulation = CalcInsulationThickness(m_cutElement);
+					diameter += insulation * 304.8;
 				}
 				if (PublicPageData.checkRound == 1)
 				{
-					num = RoundValue(num);
+					diameter = RoundValue(diameter);
 				}
-				// m_dPoleSize is kept in feet (num / 304.8) so a later call without an extend
+				// m_dPoleSize is kept in feet (diameter / 304.8) so a later call without an extend
 				// distance can parse it back.
-				m_dPoleSize = (num / 304.8).ToString();
+				m_dPoleSize = (diameter / 304.8).ToString();
 			}
 			catch (Exception)
 			{
 			}
-			return num.ToString("F");
+			return diameter.ToString("F");
 		}
 
 		public override bool Export2XmlNode(XmlElement xmlNode)
@@ -138,9 +138,9 @@ namespace SeltaZo.OpeningProfile
 			if (isAddExtend)
 			{
 				// Tolerance and extend distance grow every side by the same amount.
-				double num = m_dTolerance + m_dExtendDist;
-				xyz2 += num * XYZ.BasisY.Negate() + num * XYZ.BasisX.Negate();
-				xyz3 += num * XYZ.BasisY.Negate() + num * XYZ.BasisX;
+				double margin = m_dTolerance + m_dExtendDist;
+				xyz2 += margin * XYZ.BasisY.Negate() + margin * XYZ.BasisX.Negate();
+				xyz3 += margin * XYZ.BasisY.Negate() + margin * XYZ.BasisX;
 			}
 			// The other two corners are the first two reflected through the origin, giving a
 			// square centred on the origin.

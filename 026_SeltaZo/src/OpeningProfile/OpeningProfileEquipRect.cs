@@ -9,17 +9,17 @@ namespace SeltaZo.OpeningProfile
 	{
 		public override string GetCutSize(bool bIsFeet)
 		{
-			double num = m_dWidth;
-			double num2 = m_dHeight;
-			double num3 = m_dThickness;
+			double width = m_dWidth;
+			double height = m_dHeight;
+			double thickness = m_dThickness;
 			if (!bIsFeet)
 			{
-				num = AssistFunc.feetToMM(num);
-				num2 = AssistFunc.feetToMM(num2);
-				num3 = AssistFunc.feetToMM(num3);
+				width = AssistFunc.feetToMM(width);
+				height = AssistFunc.feetToMM(height);
+				thickness = AssistFunc.feetToMM(thickness);
 			}
 			// Cut size reads height X width X thickness, each with two decimals.
-			return num2.ToString("F") + "X" + num.ToString("F") + "X" + num3.ToString("F");
+			return height.ToString("F") + "X" + width.ToString("F") + "X" + thickness.ToString("F");
 		}
 
 		/// <summary>
@@ -28,17 +28,17 @@ namespace SeltaZo.OpeningProfile
 		/// </summary>
 		public override string GetOpeningSize(bool bIsFeet)
 		{
-			double num = m_dWidth + m_dExtendDist * 2.0;
-			double num2 = m_dHeight + m_dExtendDist * 2.0;
-			double num3 = m_dPenetrationThickness;
+			double width = m_dWidth + m_dExtendDist * 2.0;
+			double height = m_dHeight + m_dExtendDist * 2.0;
+			double thickness = m_dPenetrationThickness;
 			if (!bIsFeet)
 			{
-				num = AssistFunc.feetToMM(num);
-				num2 = AssistFunc.feetToMM(num2);
-				num3 = AssistFunc.feetToMM(num3);
+				width = AssistFunc.feetToMM(width);
+				height = AssistFunc.feetToMM(height);
+				thickness = AssistFunc.feetToMM(thickness);
 			}
 			// Same height X width X thickness order as the cut size.
-			return num2.ToString("F") + "X" + num.ToString("F") + "X" + num3.ToString("F");
+			return height.ToString("F") + "X" + width.ToString("F") + "X" + thickness.ToString("F");
 		}
 
 		public override bool Export2XmlNode(XmlElement xmlNode)

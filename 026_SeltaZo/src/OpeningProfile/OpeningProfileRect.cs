@@ -10,21 +10,21 @@ namespace SeltaZo.OpeningProfile
 	{
 		public override string GetCutSize(bool bIsFeet)
 		{
-			double num = m_cutWidth;
-			double num2 = m_cutHeight;
+			double width = m_cutWidth;
+			double height = m_cutHeight;
 			if (!bIsFeet)
 			{
-				num = AssistFunc.feetToMM(num);
-				num2 = AssistFunc.feetToMM(num2);
+				width = AssistFunc.feetToMM(width);
+				height = AssistFunc.feetToMM(height);
 			}
 			// Rect sizes are written width X height, the reverse of the equipment order.
-			return num.ToString("F") + "X" + num2.ToString("F");
+			return width.ToString("F") + "X" + height.ToString("F");
 		}
 
 		public override string GetOpeningSize(bool bIsFeet)
 		{
-			double num = 0.0;
-			double num2 = 0.0;
+			double width = 0.0;
+			double height = 0.0;
 			PageData wallPageData = new PageData();
 			if (PublicPageData.selPage == "Wall")
 			{
@@ -40,39 +40,39 @@ namespace SeltaZo.OpeningProfile
 			}
 			if (m_dExtendDist != 0.0)
 			{
-				num = m_cutWidth + m_dExtendDist * 2.0;
-				num2 = m_cutHeight + m_dExtendDist * 2.0;
+				width = m_cutWidth + m_dExtendDist * 2.0;
+				height = m_cutHeight + m_dExtendDist * 2.0;
 			}
 			else
 			{
 				// m_dPoleSize must hold two numbers joined by 'X', width first; otherwise Split or
 				// Parse throws, as there is no catch here.
-				num = double.Parse(m_dPoleSize.Split('X')[0]);
-				num2 = double.Parse(m_dPoleSize.Split('X')[1]);
+				width = double.Parse(m_dPoleSize.Split('X')[0]);
+				height = double.Parse(m_dPoleSize.Split('X')[1]);
 			}
 			// Insulation is added once to each dimension, before the millimetre conversion, so it
 			// is taken to be in feet here.
 			if (PublicPageData.checkWarm == 1)
 			{
-				double num3 = CalcInsulationThickness(m_cutElement);
-				num += num3;
-				num2 += num3;
+				double insulation = CalcInsulationThickness(m_cutElement);
+				width += insulation;
+				height += insulation;
 			}
 			if (!bIsFeet)
 			{
-				num = AssistFunc.feetToMM(num);
-				num2 = AssistFunc.feetToMM(num2);
+				width = AssistFunc.feetToMM(width);
+				height = AssistFunc.feetToMM(height);
 			}
 			// Rounding runs after the millimetre conversion, so when bIsFeet is true it rounds
 			// feet values.
 			if (PublicPageData.checkRound == 1)
 			{
-				num = RoundValue(num);
-				num2 = RoundValue(num2);
+				width = RoundValue(width);
+				height = RoundValue(height);
 			}
 			// Stored as width X height in feet, whichever unit was passed in.
-			m_dPoleSize = bIsFeet ? (num.ToString() + "X" + num2.ToString()) : ((num / 304.8).ToString() + "X" + (num2 / 304.8).ToString());
-			return num.ToString("F") + "X" + num2.ToString("F");
+			m_dPoleSize = bIsFeet ? (width.ToString() + "X" + height.ToString()) : ((width / 304.8).ToString() + "X" + (height / 304.8).ToString());
+			return width.ToString("F") + "X" + height.ToString("F");
 		}
 
 		public override bool Export2XmlNode(XmlElement xmlNode)
@@ -134,9 +134,9 @@ namespace SeltaZo.OpeningProfile
 			XYZ xyz3 = xyz2 + XYZ.BasisX * m_cutWidth;
 			if (isAddExtend)
 			{
-				double num = m_dTolerance + m_dExtendDist;
-				xyz2 += num * XYZ.BasisY.Negate() + num * XYZ.BasisX.Negate();
-				xyz3 += num * XYZ.BasisY.Negate() + num * XYZ.BasisX;
+				double margin = m_dTolerance + m_dExtendDist;
+				xyz2 += margin * XYZ.BasisY.Negate() + margin * XYZ.BasisX.Negate();
+				xyz3 += margin * XYZ.BasisY.Negate() + margin * XYZ.BasisX;
 			}
 			XYZ xyz4 = 2.0 * xyz - xyz3;
 			XYZ item = 2.0 * xyz - xyz2;
