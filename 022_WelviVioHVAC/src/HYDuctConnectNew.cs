@@ -19,23 +19,23 @@ namespace WelviVio.HVAC
 		/// </summary>
 		private double SumSizeParameters(FamilyInstance fmly)
 		{
-			double num = 0.0;
+			double total = 0.0;
 			Parameter parameter = fmly.GetParameter("Center Line Offset");
 			if (parameter != null)
 			{
-				num += parameter.AsDouble();
+				total += parameter.AsDouble();
 			}
 			Parameter parameter2 = fmly.GetParameter("Spacer Height");
 			if (parameter2 != null)
 			{
-				num += parameter2.AsDouble();
+				total += parameter2.AsDouble();
 			}
 			Parameter parameter3 = fmly.GetParameter("Dimension h");
 			if (parameter3 != null)
 			{
-				num += parameter3.AsDouble();
+				total += parameter3.AsDouble();
 			}
-			return num;
+			return total;
 		}
 
 		/// <summary>
@@ -221,7 +221,7 @@ namespace WelviVio.HVAC
 			ConnectHelper connectHelper = new ConnectHelper();
 			IList<Connector> ductConnectorEnd = connectHelper.GetDuctConnectorEnd(duct);
 			IList<Connector> hyelementConnector = connectHelper.GetHYElementConnector(fmlyInst, Domain.DomainHvac);
-			bool flag = false;
+			bool connected = false;
 			foreach (Connector connector in ductConnectorEnd)
 			{
 				foreach (Connector connector2 in hyelementConnector)
@@ -229,11 +229,11 @@ namespace WelviVio.HVAC
 					if (connector.Origin.IsAlmostEqualTo(connector2.Origin))
 					{
 						connector.ConnectTo(connector2);
-						flag = true;
+						connected = true;
 						break;
 					}
 				}
-				if (flag)
+				if (connected)
 				{
 					break;
 				}
@@ -252,17 +252,17 @@ namespace WelviVio.HVAC
 			IList<Connector> hyelementConnector = connectHelper.GetHYElementConnector(fmlyInst, Domain.DomainHvac);
 			foreach (Connector connector in flexDuctConnectorEnd)
 			{
-				bool flag = false;
+				bool connected = false;
 				foreach (Connector connector2 in hyelementConnector)
 				{
 					if (connector.Origin.IsAlmostEqualTo(connector2.Origin) && !connector.IsConnected && !connector2.IsConnected)
 					{
 						connector.ConnectTo(connector2);
-						flag = true;
+						connected = true;
 						break;
 					}
 				}
-				if (!flag)
+				if (!connected)
 				{
 					result = connector;
 				}
@@ -277,7 +277,7 @@ namespace WelviVio.HVAC
 		{
 			ConnectHelper connectHelper = new ConnectHelper();
 			IList<Connector> flexDuctConnectorEnd = connectHelper.GetFlexDuctConnectorEnd(flexDuct);
-			bool flag = false;
+			bool connected = false;
 			foreach (Connector connector in flexDuctConnectorEnd)
 			{
 				foreach (Connector connector2 in conn1.ConnectorManager.Connectors)
@@ -285,11 +285,11 @@ namespace WelviVio.HVAC
 					if (connector.Origin.IsAlmostEqualTo(connector2.Origin) && !connector.IsConnected && !connector2.IsConnected)
 					{
 						connector.ConnectTo(connector2);
-						flag = true;
+						connected = true;
 						break;
 					}
 				}
-				if (flag)
+				if (connected)
 				{
 					break;
 				}
