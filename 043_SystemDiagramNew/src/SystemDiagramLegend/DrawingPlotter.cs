@@ -74,8 +74,8 @@ namespace SystemDiagramNew.SystemDiagramLegend
             var size = m_drawControl.Size;
             // The drawing area is 90% of the control so the fitted content keeps a margin; a
             // 400x300 control gives 360x270.
-            var size2 = new Size((int) (0.9 * size.Width), (int) (0.9 * size.Height));
-            var a = Transform(size2);
+            var drawSize = new Size((int) (0.9 * size.Width), (int) (0.9 * size.Height));
+            var a = Transform(drawSize);
 
             var list = new List<CurveInfo>();
             list.AddRange(m_curves);
@@ -167,16 +167,16 @@ namespace SystemDiagramNew.SystemDiagramLegend
                 m_solids.Clear();
                 // The box is a square of side m_referenceBoxSize centred on the content bounds;
                 // with bounds centred at (10, 4) its corners span (7, 1) to (13, 7).
-                var num = boundingBoxUV.Min.U + (boundingBoxUV.Max.U - boundingBoxUV.Min.U) / 2.0;
-                var num2 = boundingBoxUV.Min.V + (boundingBoxUV.Max.V - boundingBoxUV.Min.V) / 2.0;
-                var num3 = num - m_referenceBoxSize / 2.0;
-                var num4 = num + m_referenceBoxSize / 2.0;
-                var num5 = num2 + m_referenceBoxSize / 2.0;
-                var num6 = num2 - m_referenceBoxSize / 2.0;
-                var xyz = new XYZ(num3, num6, 0.0);
-                var xyz2 = new XYZ(num3, num5, 0.0);
-                var xyz3 = new XYZ(num4, num5, 0.0);
-                var xyz4 = new XYZ(num4, num6, 0.0);
+                var centerU = boundingBoxUV.Min.U + (boundingBoxUV.Max.U - boundingBoxUV.Min.U) / 2.0;
+                var centerV = boundingBoxUV.Min.V + (boundingBoxUV.Max.V - boundingBoxUV.Min.V) / 2.0;
+                var left = centerU - m_referenceBoxSize / 2.0;
+                var right = centerU + m_referenceBoxSize / 2.0;
+                var top = centerV + m_referenceBoxSize / 2.0;
+                var bottom = centerV - m_referenceBoxSize / 2.0;
+                var bottomLeft = new XYZ(left, bottom, 0.0);
+                var topLeft = new XYZ(left, top, 0.0);
+                var topRight = new XYZ(right, top, 0.0);
+                var bottomRight = new XYZ(right, bottom, 0.0);
                 var lineWidth = 1f;
                 if (m_curves.Count > 0)
                 {
@@ -185,23 +185,23 @@ namespace SystemDiagramNew.SystemDiagramLegend
                     lineWidth = m_curves[0].LineWidth;
                 }
 
-                EdgeInfo edge = new EdgeInfo(xyz, xyz4, 0.0);
+                EdgeInfo edge = new EdgeInfo(bottomLeft, bottomRight, 0.0);
                 var item = new CurveInfo(edge, PenColor.PC_Gray, DashStyle.Dash, lineWidth);
                 m_solids.Add(item);
-                EdgeInfo edge2 = new EdgeInfo(xyz4, xyz3, 0.0);
+                EdgeInfo edge2 = new EdgeInfo(bottomRight, topRight, 0.0);
                 var item2 = new CurveInfo(edge2, PenColor.PC_Gray, DashStyle.Dash, lineWidth);
                 m_solids.Add(item2);
-                EdgeInfo edge3 = new EdgeInfo(xyz3, xyz2, 0.0);
+                EdgeInfo edge3 = new EdgeInfo(topRight, topLeft, 0.0);
                 var item3 = new CurveInfo(edge3, PenColor.PC_Gray, DashStyle.Dash, lineWidth);
                 m_solids.Add(item3);
-                EdgeInfo edge4 = new EdgeInfo(xyz2, xyz, 0.0);
+                EdgeInfo edge4 = new EdgeInfo(topLeft, bottomLeft, 0.0);
                 var item4 = new CurveInfo(edge4, PenColor.PC_Gray, DashStyle.Dash, lineWidth);
                 m_solids.Add(item4);
                 // The bounds are merged with the box so a box bigger than the content still fits
                 // inside the window.
-                var boundingBoxUV2 = Geometry.CalculateBoundingBox2D(xyz, xyz4);
+                var boundingBoxUV2 = Geometry.CalculateBoundingBox2D(bottomLeft, bottomRight);
                 boundingBoxUV = Geometry.BoundingBoxesMerge(boundingBoxUV, boundingBoxUV2);
-                boundingBoxUV2 = Geometry.CalculateBoundingBox2D(xyz3, xyz2);
+                boundingBoxUV2 = Geometry.CalculateBoundingBox2D(topRight, topLeft);
                 boundingBoxUV = Geometry.BoundingBoxesMerge(boundingBoxUV, boundingBoxUV2);
             }
 
@@ -215,13 +215,13 @@ namespace SystemDiagramNew.SystemDiagramLegend
             // its aspect ratio; for a 360x270 area and 20x10 bounds, a=18, b=27, and the scale is
             // 18.
             var scale = a <= b ? a : b;
-            var identity3 = Autodesk.Revit.DB.Transform.Identity;
-            identity3 = identity3.ScaleBasis(scale);
-            var identity5 =
+            var scaling = Autodesk.Revit.DB.Transform.Identity;
+            scaling = scaling.ScaleBasis(scale);
+            var translation =
                 RevitVersionFuncs.CreateTranslation(new XYZ((min.U + max.U) / 2.0, (min.V + max.V) / 2.0, 0.0));
             // The steps run in order: move the content centre to the origin, scale it, then flip
             // Y.
-            return Autodesk.Revit.DB.Transform.Identity.Multiply(identity.Inverse).Multiply(identity3).Multiply(identity5.Inverse);
+            return Autodesk.Revit.DB.Transform.Identity.Multiply(identity.Inverse).Multiply(scaling).Multiply(translation.Inverse);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -310,30 +310,30 @@ namespace SystemDiagramNew.SystemDiagramLegend
             double endAngle = 0;
             Geometry.GetArcInfoWithBulge(start, end, bulge, ref arcCenter, ref radius, ref startAngle, ref endAngle);
             // The radius is scaled by the transform's uniform scale so it is in pixels.
-            var num = (float) (radius * tf.Scale);
+            var scaledRadius = (float) (radius * tf.Scale);
 
             // Angles are mirrored (2π minus the angle) because of the Y flip; the mirrored end
             // angle becomes the GDI start angle.
-            var num2 = 6.2831855f - (float) endAngle;
-            var num3 = 6.2831855f - (float) startAngle;
+            var arcStart = (float) (Math.PI * 2) - (float) endAngle;
+            var arcEnd = (float) (Math.PI * 2) - (float) startAngle;
             // This wraps the sweep across zero so it stays positive; for instance a start of 5.5
             // and an end of 0.5 become 5.5 and 6.78.
-            if (num2 > num3)
+            if (arcStart > arcEnd)
             {
-                num3 += 6.2831855f;
+                arcEnd += (float) (Math.PI * 2);
             }
 
-            var num4 = num3 - num2;
+            var sweep = arcEnd - arcStart;
             // Graphics.DrawArc takes degrees, measured clockwise from the X axis.
-            num2 = num2 * 180f / 3.1415927f;
-            num4 = num4 * 180f / 3.1415927f;
+            arcStart = arcStart * 180f / (float) Math.PI;
+            sweep = sweep * 180f / (float) Math.PI;
             arcCenter = Geometry.TransformPoint(arcCenter, tf);
             // GDI arcs are defined by a bounding square, so its top-left corner is the centre
             // minus the radius.
-            var x = (float) (arcCenter.X - num);
-            var y = (float) (arcCenter.Y - num);
-            var num5 = num * 2f;
-            m_graphics.DrawArc(pen, x, y, num5, num5, num2, num4);
+            var x = (float) (arcCenter.X - scaledRadius);
+            var y = (float) (arcCenter.Y - scaledRadius);
+            var diameter = scaledRadius * 2f;
+            m_graphics.DrawArc(pen, x, y, diameter, diameter, arcStart, sweep);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -345,17 +345,17 @@ namespace SystemDiagramNew.SystemDiagramLegend
             }
 
             // The font size is the scaled text height multiplied by 0.3528 and halved.
-            var num = (float) (text.m_Height * tf.Scale * 0.3528 * 0.5);
-            var font = new Font("宋体", num);
+            var fontSize = (float) (text.m_Height * tf.Scale * 0.3528 * 0.5);
+            var font = new Font("宋体", fontSize);
             var brush = new SolidBrush(GetColor(text.m_Color));
-            var xyz = Geometry.TransformPoint(text.m_Center, tf);
+            var center = Geometry.TransformPoint(text.m_Center, tf);
             // The text box is given in millimetres and is converted to feet before the scale is
             // applied, to match the model units of the points.
-            var num2 = RevitUtils.MMtoFeet(text.m_BoundingBoxWidth) * tf.Scale;
-            var num3 = RevitUtils.MMtoFeet(text.m_BoundingBoxHeight) * tf.Scale;
-            var num4 = xyz.X - num2 / 2.0;
-            var num5 = xyz.Y - num3 / 2.0;
-            var rect = new System.Drawing.Rectangle((int) num4, (int) num5, (int) num2, (int) num3);
+            var boxWidth = RevitUtils.MMtoFeet(text.m_BoundingBoxWidth) * tf.Scale;
+            var boxHeight = RevitUtils.MMtoFeet(text.m_BoundingBoxHeight) * tf.Scale;
+            var left = center.X - boxWidth / 2.0;
+            var top = center.Y - boxHeight / 2.0;
+            var rect = new System.Drawing.Rectangle((int) left, (int) top, (int) boxWidth, (int) boxHeight);
             var stringFormat = new StringFormat();
             stringFormat.LineAlignment = StringAlignment.Center;
             stringFormat.Alignment = StringAlignment.Center;
@@ -372,42 +372,42 @@ namespace SystemDiagramNew.SystemDiagramLegend
             {
                 var edgeLoop = filledRegion.EdgeLoop;
                 var pts = new List<XYZ>();
-                var list2 = new List<double>();
-                var num = 0.0;
+                var bulges = new List<double>();
+                var perimeter = 0.0;
                 for (var i = 0; i < edgeLoop.Count; i++)
                 {
                     var edge = edgeLoop[i];
-                    num += edge.Length();
+                    perimeter += edge.Length();
                     pts.Add(edge.StartPoint);
-                    list2.Add(edge.Bulge);
+                    bulges.Add(edge.Bulge);
                 }
 
                 // The fitting tolerance is one tenth of the average edge length; for 4 edges
                 // totalling 40, it is 1.0.
-                var tol = num / edgeLoop.Count / 10.0;
-                var list3 = new List<XYZ>();
-                Geometry.GetFittingPolyline(pts, list2, ref list3, tol);
-                for (var i = 0; i < list3.Count; i++)
+                var tol = perimeter / edgeLoop.Count / 10.0;
+                var fittedPoints = new List<XYZ>();
+                Geometry.GetFittingPolyline(pts, bulges, ref fittedPoints, tol);
+                for (var i = 0; i < fittedPoints.Count; i++)
                 {
-                    list3[i] = Geometry.TransformPoint(list3[i], tf);
+                    fittedPoints[i] = Geometry.TransformPoint(fittedPoints[i], tf);
                 }
 
                 var graphicsPath = new GraphicsPath();
-                for (var i = 0; i < list3.Count; i++)
+                for (var i = 0; i < fittedPoints.Count; i++)
                 {
-                    var xyz = list3[i];
-                    XYZ xyz2 = null;
+                    var point = fittedPoints[i];
+                    XYZ nextPoint = null;
                     // The last point is joined back to the first to close the outline.
-                    if (i == list3.Count - 1)
+                    if (i == fittedPoints.Count - 1)
                     {
-                        xyz2 = list3[0];
+                        nextPoint = fittedPoints[0];
                     }
                     else
                     {
-                        xyz2 = list3[i + 1];
+                        nextPoint = fittedPoints[i + 1];
                     }
 
-                    graphicsPath.AddLine((float) xyz.X, (float) xyz.Y, (float) xyz2.X, (float) xyz2.Y);
+                    graphicsPath.AddLine((float) point.X, (float) point.Y, (float) nextPoint.X, (float) nextPoint.Y);
                 }
 
                 m_graphics.FillRegion(Brushes.Black, new Region(graphicsPath));

@@ -58,7 +58,7 @@ namespace SystemDiagramNew.SystemDiagramLegend
         [MethodImpl(MethodImplOptions.NoInlining)]
         private List<CurveInfo> GetCurveInfoList(Curve curve)
         {
-            var list = new List<CurveInfo>();
+            var curveInfos = new List<CurveInfo>();
             var circle = curve as Arc;
 
             // A full circle has no end points, so it is stored as two half-circle edges with bulge
@@ -66,20 +66,20 @@ namespace SystemDiagramNew.SystemDiagramLegend
             if (!circle.IsBound)
             {
                 var center = circle.Center;
-                var right = XYZ.BasisX * circle.Radius;
-                var right2 = center + right;
-                var right3 = center - right;
-                EdgeInfo edge = new EdgeInfo(right2, right3, 1.0);
+                var radiusVector = XYZ.BasisX * circle.Radius;
+                var rightEnd = center + radiusVector;
+                var leftEnd = center - radiusVector;
+                EdgeInfo edge = new EdgeInfo(rightEnd, leftEnd, 1.0);
                 var item = new CurveInfo(edge, PenColor.PC_Black, 1f);
-                list.Add(item);
-                EdgeInfo edge2 = new EdgeInfo(right3, right2, 1.0);
+                curveInfos.Add(item);
+                EdgeInfo edge2 = new EdgeInfo(leftEnd, rightEnd, 1.0);
                 var item2 = new CurveInfo(edge2, PenColor.PC_Black, 1f);
-                list.Add(item2);
-                return list;
+                curveInfos.Add(item2);
+                return curveInfos;
             }
 
-            var hYEndPoint = circle.GetHYEndPoint(0);
-            var hYEndPoint2 = circle.GetHYEndPoint(1);
+            var startPoint = circle.GetHYEndPoint(0);
+            var endPoint = circle.GetHYEndPoint(1);
             var normalSign = false;
             // Arc direction follows the normal: +Z means counterclockwise, and any other normal is
             // treated as clockwise.
@@ -88,36 +88,36 @@ namespace SystemDiagramNew.SystemDiagramLegend
                 normalSign = true;
             }
 
-            var bulge = Geometry.GetBulge(hYEndPoint, hYEndPoint2, circle.Center, normalSign);
-            EdgeInfo edge3 = new EdgeInfo(hYEndPoint, hYEndPoint2, bulge);
+            var bulge = Geometry.GetBulge(startPoint, endPoint, circle.Center, normalSign);
+            EdgeInfo edge3 = new EdgeInfo(startPoint, endPoint, bulge);
             var item3 = new CurveInfo(edge3, PenColor.PC_Black, 1f);
-            list.Add(item3);
-            return list;
+            curveInfos.Add(item3);
+            return curveInfos;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private TextNoteInfo GetTextNoteInfo(TextNote text)
         {
        
-            var str = text.Text;
+            var noteText = text.Text;
             var textElementType = text.Symbol;
-            var num = RevitUtils.FeettoMM(textElementType.get_Parameter(BuiltInParameter.TEXT_SIZE).AsDouble());
+            var textSize = RevitUtils.FeettoMM(textElementType.get_Parameter(BuiltInParameter.TEXT_SIZE).AsDouble());
             var widthFactor = textElementType.get_Parameter(BuiltInParameter.TEXT_WIDTH_SCALE).AsDouble();
             // The text size is in millimetres; the box width is estimated as the character count
             // times size times width factor, so a size of 3.5, a factor of 0.7 and 4 characters
             // give 9.8.
-            var num2 = num * widthFactor;
+            var charWidth = textSize * widthFactor;
             var boundingBoxXYZ = text.get_BoundingBox( m_cmdData.Application.ActiveUIDocument.ActiveView);
             // The centre comes from the element's bounding box in the active view, so it depends
             // on that view.
-            var xyz = boundingBoxXYZ.Min + (boundingBoxXYZ.Max - boundingBoxXYZ.Min) / 2.0;
-            return new TextNoteInfo(str, PenColor.PC_Black, num, xyz, num2 * str.Length, num);
+            var center = boundingBoxXYZ.Min + (boundingBoxXYZ.Max - boundingBoxXYZ.Min) / 2.0;
+            return new TextNoteInfo(noteText, PenColor.PC_Black, textSize, center, charWidth * noteText.Length, textSize);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private FillRegion GetFillRegionInfo(FilledRegion filledRegion)
         {
-            var list = new List<EdgeInfo>();
+            var edges = new List<EdgeInfo>();
             // Only the first boundary loop is used; inner loops are ignored.
             var enumerator = filledRegion.GetBoundaries()[0].GetEnumerator();
             while (true)
@@ -129,10 +129,10 @@ namespace SystemDiagramNew.SystemDiagramLegend
 
                 var curve = (Curve) enumerator.Current;
                 EdgeInfo edge = new EdgeInfo(curve);
-                list.Add(edge);
+                edges.Add(edge);
             }
 
-            return new FillRegion(list, PenColor.PC_Black);
+            return new FillRegion(edges, PenColor.PC_Black);
         }
 
         /// <summary>
