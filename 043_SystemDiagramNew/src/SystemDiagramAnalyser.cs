@@ -410,12 +410,12 @@ namespace SystemDiagramNew
         /// </summary>
         private bool GetConnectCount(FamilyInstance element, ref XYZ curStart, ref XYZ curEnd)
         {
-            var list = element.MEPModel.ConnectorManager.Connectors.AsEnumerable();
+            var connectors = element.MEPModel.ConnectorManager.Connectors.AsEnumerable();
             // Only pieces with exactly two connectors can stand for a straight pipe.
-            if (list.Count() != 2)
+            if (connectors.Count() != 2)
                 return false;
-            curStart = list.First().Origin;
-            curEnd = list.ElementAt(1).Origin;
+            curStart = connectors.First().Origin;
+            curEnd = connectors.ElementAt(1).Origin;
             return true;
         }
 

@@ -185,14 +185,14 @@ namespace SystemDiagramNew.TypeDefinition{
 		/// </summary>
 		public bool GetAngle(XYZ ptCurNodePos, ref double curAngle)
 		{
-			var flag = xyzTol(ptCurNodePos);
-			if (flag == NodeSide.FRONT)
+			var nearSide = xyzTol(ptCurNodePos);
+			if (nearSide == NodeSide.FRONT)
 			{
 				curAngle = Geometry.getAngle(new XYZ(StartPoint.X, StartPoint.Y, 0),
 					new XYZ(EndPoint.X, EndPoint.Y, 0));
 				return true;
 			}
-			else if (flag == NodeSide.BACK)
+			else if (nearSide == NodeSide.BACK)
 			{
 				curAngle = Geometry.getAngle(new XYZ(EndPoint.X, EndPoint.Y, 0),
 					new XYZ(StartPoint.X, StartPoint.Y, 0));
@@ -203,32 +203,32 @@ namespace SystemDiagramNew.TypeDefinition{
 
 		public XYZ CurStartPoint(XYZ ptCurNodePos)
 		{
-			var flag = xyzTol(ptCurNodePos);
-			if (flag == NodeSide.FRONT) return StartPoint;
-			else if (flag == NodeSide.BACK) return EndPoint;
+			var nearSide = xyzTol(ptCurNodePos);
+			if (nearSide == NodeSide.FRONT) return StartPoint;
+			else if (nearSide == NodeSide.BACK) return EndPoint;
 			return null;
 		}
 
 		public void SetCurStartPoint(XYZ ptCurNodePos, XYZ newStart)
 		{
-			var flag = xyzTol(ptCurNodePos);
-			if (flag == NodeSide.FRONT) StartPoint = newStart;
-			else if (flag == NodeSide.BACK) EndPoint = newStart;
+			var nearSide = xyzTol(ptCurNodePos);
+			if (nearSide == NodeSide.FRONT) StartPoint = newStart;
+			else if (nearSide == NodeSide.BACK) EndPoint = newStart;
 		}
 
 		public XYZ CurEndPoint(XYZ ptCurNodePos)
 		{
-			var flag = xyzTol(ptCurNodePos);
-			if (flag == NodeSide.FRONT) return EndPoint;
-			else if (flag == NodeSide.BACK) return StartPoint;
+			var nearSide = xyzTol(ptCurNodePos);
+			if (nearSide == NodeSide.FRONT) return EndPoint;
+			else if (nearSide == NodeSide.BACK) return StartPoint;
 			return null;
 		}
 
 		public void SetCurEndPoint(XYZ ptCurNodePos, XYZ newEnd)
 		{
-			var flag = xyzTol(ptCurNodePos);
-			if (flag == NodeSide.FRONT) EndPoint = newEnd;
-			else if (flag == NodeSide.BACK) StartPoint = newEnd;
+			var nearSide = xyzTol(ptCurNodePos);
+			if (nearSide == NodeSide.FRONT) EndPoint = newEnd;
+			else if (nearSide == NodeSide.BACK) StartPoint = newEnd;
 		}
 
 		public void Transform(Transform transform)

@@ -99,19 +99,19 @@ namespace SystemDiagramNew.TypeDefinition
         {
             // A pipe shared by several nodes appears once, in first-seen node order. Duplicates
             // are checked with IsEqual, a linear search for each pipe.
-            List<PipeInfo> list = new List<PipeInfo>();
+            List<PipeInfo> uniquePipes = new List<PipeInfo>();
             foreach (var item in this.nodeList)
             {
                 List<PipeInfo> pipeInfoList = item.PipeList;
                 for (int i = 0; i < pipeInfoList.Count; i++)
                 {
-                    if (!list.Exists(a => a.IsEqual(pipeInfoList[i])))
+                    if (!uniquePipes.Exists(a => a.IsEqual(pipeInfoList[i])))
                     {
-                        list.Add(pipeInfoList[i]);
+                        uniquePipes.Add(pipeInfoList[i]);
                     }
                 }
             }
-            return list;
+            return uniquePipes;
         }
         /// <summary>
         /// 移除一个节点

@@ -719,12 +719,12 @@ namespace SystemDiagramNew.Utils
 
             ASCIIEncoding asciiEncoding = new ASCIIEncoding();
             int length = 0;
-            byte[] array = asciiEncoding.GetBytes(text);
+            byte[] asciiBytes = asciiEncoding.GetBytes(text);
             // ASCIIEncoding turns every non-ASCII character into '?' (byte 63), so each such
             // character, for example a Chinese one, counts as two width units and every ASCII
             // character as one. "DN100" gives 5 and "管径" gives 4. A literal '?' in the text also
             // counts as two.
-            foreach (byte code in array)
+            foreach (byte code in asciiBytes)
             {
                 if (code == 63)
                 {
