@@ -98,21 +98,21 @@ namespace SystemDiagramNew
             if (entity.Schema == null)
                 return false;
 
-            double doubleDiameter = (double)entity.Get<double>(schema.GetField("diameter"), DisplayUnitType.DUT_DECIMAL_INCHES);
+            double doubleDiameter = entity.Get<double>(schema.GetField("diameter"), DisplayUnitType.DUT_DECIMAL_INCHES);
             // Truncation keeps the integer contract of the out parameter; any fractional part
             // stored by another writer is dropped.
             diameter = (int)doubleDiameter;
 
-            startElevation = (double)entity.Get<double>(schema.GetField("startElevation"), DisplayUnitType.DUT_DECIMAL_INCHES);
+            startElevation = entity.Get<double>(schema.GetField("startElevation"), DisplayUnitType.DUT_DECIMAL_INCHES);
             // The elevations were written from internal feet values with the inch unit, so the raw
             // read is passed through LengthToInternal before being returned; startElevation and
             // endElevation get this step, diameter and legendScale do not.
             startElevation = UnitConvert.LengthToInternal(startElevation);
 
-            endElevation = (double)entity.Get<double>(schema.GetField("endElevation"), DisplayUnitType.DUT_DECIMAL_INCHES);
+            endElevation = entity.Get<double>(schema.GetField("endElevation"), DisplayUnitType.DUT_DECIMAL_INCHES);
             endElevation = UnitConvert.LengthToInternal(endElevation);
 
-            legendScale = (double)entity.Get<double>(schema.GetField("legendScale"), DisplayUnitType.DUT_DECIMAL_INCHES);
+            legendScale = entity.Get<double>(schema.GetField("legendScale"), DisplayUnitType.DUT_DECIMAL_INCHES);
             return true;
         }
         #endregion

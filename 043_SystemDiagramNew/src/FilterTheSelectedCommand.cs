@@ -60,8 +60,7 @@ namespace SystemDiagramNew
             HYSystemElementFilter ysef = new HYSystemElementFilter(doc);
             // Matched on the system-name parameter, the one systemName was read from (GetSystemName);
             // the filter object created above is not used.
-            List<Element> listPetc = ElementSetToList(GetElemSetByParamValue(BuiltInParameter.RBS_SYSTEM_NAME_PARAM, systemName));
-            return listPetc;
+            return ElementSetToList(GetElemSetByParamValue(BuiltInParameter.RBS_SYSTEM_NAME_PARAM, systemName));
         }
 
         #region  [查询图元]

@@ -94,8 +94,7 @@ namespace SystemDiagramNew.SystemDiagramLegend
         {
             get
             {
-                double result = Convert.ToDouble(m_LegendScaleTBtn.Text);
-                return result;
+                return Convert.ToDouble(m_LegendScaleTBtn.Text);
             }
         }
         /// <summary>
@@ -600,8 +599,7 @@ namespace SystemDiagramNew.SystemDiagramLegend
             var nodeName = m_LegendTreeView.SelectedNode.Text;
             // Legends are found by display name. Add and rename pass every existing name to
             // AddLegendNameForm, which keeps names distinct.
-            var idx = LegendGroupDatas.FindIndex(_ => _.TheName.CompareTo(nodeName) == 0);
-            return idx;
+            return LegendGroupDatas.FindIndex(_ => _.TheName.CompareTo(nodeName) == 0);
         }
 
         TreeNode FindNode(string text)
