@@ -1303,9 +1303,8 @@ namespace SystemDiagramNew.TypeDefinition
             {
                 // Regions go into the active view, not the view passed to DrawLegend. A failed
                 // create returns null and the caller still stores it in its list.
-                var region = Autodesk.Revit.DB.FilledRegion.Create(revit.Application.ActiveUIDocument.Document,
+                return Autodesk.Revit.DB.FilledRegion.Create(revit.Application.ActiveUIDocument.Document,
                    fillRegionID, revit.Application.ActiveUIDocument.ActiveView.Id, loop);
-                return region;
             }
             catch (Exception)
             {

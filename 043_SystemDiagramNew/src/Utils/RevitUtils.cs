@@ -549,10 +549,9 @@ namespace SystemDiagramNew.Utils
 
             // The linked document and system are carried along but dropped here. Only elements are
             // returned, and these belong to the linked documents, not the host.
-            var resopns = from pipeSystem in pipeSystems
-                          where pipeSystem.Element != null
-                          select pipeSystem.Element;
-            return resopns;
+            return from pipeSystem in pipeSystems
+                   where pipeSystem.Element != null
+                   select pipeSystem.Element;
 
         }
 
@@ -597,10 +596,9 @@ namespace SystemDiagramNew.Utils
                                   Element = element
                               };
 
-            var resopns = from pipeSystem in pipeSystems
-                          where pipeSystem.Element != null
-                          select pipeSystem.Element;
-            return resopns;
+            return from pipeSystem in pipeSystems
+                   where pipeSystem.Element != null
+                   select pipeSystem.Element;
 
         }
 
