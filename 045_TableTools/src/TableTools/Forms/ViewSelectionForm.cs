@@ -84,12 +84,10 @@ namespace TableTools.Forms
 		{
 			// Validation runs only on OK; Cancel and the hidden Esc button close without checks
 			// and without saving the choice.
-			bool flag = base.DialogResult == DialogResult.OK;
-			if (flag)
+			if (base.DialogResult == DialogResult.OK)
 			{
 				string viewIndex = this.txeBoxIndex.Text;
-				bool flag2 = viewIndex.CompareTo("") == 0;
-				if (flag2)
+				if (viewIndex.CompareTo("") == 0)
 				{
 					MessageBox.Show(global::StringResources.StringResources.DIS4yb8Uth(8314), global::StringResources.StringResources.DIS4yb8Uth(150));
 					e.Cancel = true;
@@ -97,8 +95,7 @@ namespace TableTools.Forms
 				else
 				{
 					// The name must contain the prefix somewhere, not only at its start.
-					bool flag3 = viewIndex.IndexOf(this.mark) == -1;
-					if (flag3)
+					if (viewIndex.IndexOf(this.mark) == -1)
 					{
 						MessageBox.Show(global::StringResources.StringResources.DIS4yb8Uth(8336) + this.mark + global::StringResources.StringResources.DIS4yb8Uth(8358), global::StringResources.StringResources.DIS4yb8Uth(150));
 						e.Cancel = true;
@@ -107,8 +104,7 @@ namespace TableTools.Forms
 					{
 						// Ordinal, case-sensitive duplicate check; a name differing only in case
 						// passes.
-						bool flag4 = this.viewNameList.FindIndex((string p) => p.CompareTo(viewIndex) == 0) != -1;
-						if (flag4)
+						if (this.viewNameList.FindIndex((string p) => p.CompareTo(viewIndex) == 0) != -1)
 						{
 							MessageBox.Show(global::StringResources.StringResources.DIS4yb8Uth(8366), global::StringResources.StringResources.DIS4yb8Uth(150));
 							e.Cancel = true;
@@ -137,8 +133,7 @@ namespace TableTools.Forms
 		private void LoadInTemp()
 		{
 			string path = Path.GetTempPath() + global::StringResources.StringResources.DIS4yb8Uth(8402);
-			bool flag = !File.Exists(path);
-			if (flag)
+			if (!File.Exists(path))
 			{
 				this.rdoNew.Checked = true;
 				this.rdoOld.Checked = false;
@@ -156,8 +151,7 @@ namespace TableTools.Forms
 					int index = Convert.ToInt32(sr.ReadLine());
 					// The saved index may point past a shorter list than the one it was saved
 					// with.
-					bool flag2 = index == -1 || index >= this.viewNameList.Count;
-					if (flag2)
+					if (index == -1 || index >= this.viewNameList.Count)
 					{
 						this.rdoNew.Checked = true;
 						this.rdoOld.Checked = false;
@@ -206,8 +200,7 @@ namespace TableTools.Forms
 
 		private void ChangeCheck()
 		{
-			bool @checked = this.rdoNew.Checked;
-			if (@checked)
+			if (this.rdoNew.Checked)
 			{
 				this.txeBoxIndex.Enabled = true;
 				this.cmbViews.Enabled = false;
@@ -225,8 +218,7 @@ namespace TableTools.Forms
 			int WM_SYSKEYDOWN = 260;
 			// Esc closes the form from any focused control; returning false still lets normal key
 			// handling run.
-			bool flag = (msg.Msg == WM_KEYDOWN || msg.Msg == WM_SYSKEYDOWN) && keyData == Keys.Escape;
-			if (flag)
+			if ((msg.Msg == WM_KEYDOWN || msg.Msg == WM_SYSKEYDOWN) && keyData == Keys.Escape)
 			{
 				this.Close();
 			}
@@ -237,8 +229,7 @@ namespace TableTools.Forms
 		{
 			// Inside a 3D view only a message is shown and the dialog stays open; otherwise it
 			// closes with Abort, which FormClosing does not validate.
-			bool flag = this.thDocument != null && this.thDocument.ActiveView is Autodesk.Revit.DB.View3D;
-			if (flag)
+			if (this.thDocument != null && this.thDocument.ActiveView is Autodesk.Revit.DB.View3D)
 			{
 				BelbeTec.Show(global::StringResources.StringResources.DIS4yb8Uth(8448));
 			}
@@ -250,8 +241,7 @@ namespace TableTools.Forms
 
 		protected override void Dispose(bool disposing)
 		{
-			bool flag = disposing && this.components != null;
-			if (flag)
+			if (disposing && this.components != null)
 			{
 				this.components.Dispose();
 			}
