@@ -236,8 +236,7 @@ namespace TableTools.Creator
             }
             catch (Exception)
             {
-                TableInfos tableInfos1 = new TableInfos();
-                return tableInfos1;
+                return new TableInfos();
             }
 
             XmlNode xmlRoot = xmlDoc.SelectSingleNode("ProgramSetting");
@@ -251,8 +250,7 @@ namespace TableTools.Creator
             }
             catch (Exception)
             {
-                TableInfos tableInfos = new TableInfos();
-                return tableInfos;
+                return new TableInfos();
             }
 
             // Any Type other than "ProArt" also yields a default TableInfos. Only the load and
@@ -301,14 +299,12 @@ namespace TableTools.Creator
                 // count. The order of these arguments follows the TableHead constructor.
                 TableHead tableHead = new TableHead(tableHeadType, sourceInfo, tableHeadInfos, numberOfCellHeight, numberOfCellWidth,
                                                     tableCellHeightInfos,tableCellWidthInfos);
-                TableInfos tableInfos = new TableInfos(tableHead, null,
+                return new TableInfos(tableHead, null,
                                     textNoteType, hmargin, vmargin, isAutoCellsSize);
-                return tableInfos;
             }
             else
             {
-                TableInfos tableInfos = new TableInfos();
-                return tableInfos;
+                return new TableInfos();
             }
         }
 
