@@ -110,12 +110,12 @@ namespace TableTools.Utilities
 				double result = 0.0;
 				if (this.IsArcEdge)
 				{
-					XYZ xyz = null;
-					Geometry.GetCenterWithBulge(this.startPoint, this.endPoint, this.bulge, ref xyz);
+					XYZ center = null;
+					Geometry.GetCenterWithBulge(this.startPoint, this.endPoint, this.bulge, ref center);
 					// On an arc the positive outline lies outside the centreline, so its half
 					// width is its distance to the centre minus the radius. For example, radius 5
 					// and positive start 5.3 from the centre give 0.3.
-					result = this.positiveStartPoint.DistanceTo(xyz) - this.Radius;
+					result = this.positiveStartPoint.DistanceTo(center) - this.Radius;
 				}
 				else
 				{
@@ -135,11 +135,11 @@ namespace TableTools.Utilities
 				double result = 0.0;
 				if (this.IsArcEdge)
 				{
-					XYZ xyz = null;
-					Geometry.GetCenterWithBulge(this.startPoint, this.endPoint, this.bulge, ref xyz);
+					XYZ center = null;
+					Geometry.GetCenterWithBulge(this.startPoint, this.endPoint, this.bulge, ref center);
 					// The negative outline lies inside the arc, so the subtraction is reversed.
 					// For example, radius 5 and negative start 4.7 from the centre give 0.3.
-					result = this.Radius - this.negativeStartPoint.DistanceTo(xyz);
+					result = this.Radius - this.negativeStartPoint.DistanceTo(center);
 				}
 				else
 				{
@@ -203,13 +203,13 @@ namespace TableTools.Utilities
 		{
 			// The node is taken to sit at whichever end is nearer. Equal distances give _Overlap,
 			// and then every Cur and Set method returns null, 0 or false.
-			double num = this.startPoint.DistanceTo(a);
-			double num2 = this.endPoint.DistanceTo(a);
-			if (Geometry.LessThan(num, num2))
+			double startDistance = this.startPoint.DistanceTo(a);
+			double endDistance = this.endPoint.DistanceTo(a);
+			if (Geometry.LessThan(startDistance, endDistance))
 			{
 				return MapEdge.NodeLocation._Start;
 			}
-			if (Geometry.GreaterThan(num, num2))
+			if (Geometry.GreaterThan(startDistance, endDistance))
 			{
 				return MapEdge.NodeLocation._End;
 			}
@@ -229,20 +229,20 @@ namespace TableTools.Utilities
 				}
 				else if (Geometry.LessThan(this.bulge, 0.0))
 				{
-					XYZ p = new XYZ(0.0, 0.0, 0.0);
-					Geometry.GetCenterWithBulge(this.startPoint, this.endPoint, this.bulge, ref p);
+					XYZ center = new XYZ(0.0, 0.0, 0.0);
+					Geometry.GetCenterWithBulge(this.startPoint, this.endPoint, this.bulge, ref center);
 					// For an arc, the leaving direction is the tangent: the centre-to-start
 					// direction turned a quarter turn. A negative bulge turns it by -90 degrees, a
 					// positive bulge by +90.
-					curAngle = Geometry.getAngle(p, this.startPoint);
-					curAngle = Geometry.formatAngle(curAngle - 1.5707963267948966);
+					curAngle = Geometry.getAngle(center, this.startPoint);
+					curAngle = Geometry.formatAngle(curAngle - Math.PI / 2);
 				}
 				else
 				{
-					XYZ p2 = new XYZ(0.0, 0.0, 0.0);
-					Geometry.GetCenterWithBulge(this.startPoint, this.endPoint, this.bulge, ref p2);
-					curAngle = Geometry.getAngle(p2, this.startPoint);
-					curAngle = Geometry.formatAngle(curAngle + 1.5707963267948966);
+					XYZ center = new XYZ(0.0, 0.0, 0.0);
+					Geometry.GetCenterWithBulge(this.startPoint, this.endPoint, this.bulge, ref center);
+					curAngle = Geometry.getAngle(center, this.startPoint);
+					curAngle = Geometry.formatAngle(curAngle + Math.PI / 2);
 				}
 				return true;
 			}
@@ -254,19 +254,19 @@ namespace TableTools.Utilities
 				}
 				else if (Geometry.LessThan(this.bulge, 0.0))
 				{
-					XYZ p3 = new XYZ(0.0, 0.0, 0.0);
-					Geometry.GetCenterWithBulge(this.startPoint, this.endPoint, this.bulge, ref p3);
-					curAngle = Geometry.getAngle(p3, this.endPoint);
+					XYZ center = new XYZ(0.0, 0.0, 0.0);
+					Geometry.GetCenterWithBulge(this.startPoint, this.endPoint, this.bulge, ref center);
+					curAngle = Geometry.getAngle(center, this.endPoint);
 					// Leaving from the end means travelling the arc backwards, so the quarter turn
 					// has the opposite sign from the start case.
-					curAngle = Geometry.formatAngle(curAngle + 1.5707963267948966);
+					curAngle = Geometry.formatAngle(curAngle + Math.PI / 2);
 				}
 				else
 				{
-					XYZ p4 = new XYZ(0.0, 0.0, 0.0);
-					Geometry.GetCenterWithBulge(this.startPoint, this.endPoint, this.bulge, ref p4);
-					curAngle = Geometry.getAngle(p4, this.endPoint);
-					curAngle = Geometry.formatAngle(curAngle - 1.5707963267948966);
+					XYZ center = new XYZ(0.0, 0.0, 0.0);
+					Geometry.GetCenterWithBulge(this.startPoint, this.endPoint, this.bulge, ref center);
+					curAngle = Geometry.getAngle(center, this.endPoint);
+					curAngle = Geometry.formatAngle(curAngle - Math.PI / 2);
 				}
 				return true;
 			}
@@ -542,17 +542,17 @@ namespace TableTools.Utilities
 		public static MapEdge NewEdge(ElementId id, XYZ ptStart, XYZ ptEnd, double posiHalfWidth, double negaHalfWidth)
 		{
 			// Start and end must differ, or the direction cannot be normalized.
-			XYZ xyz = (ptEnd - ptStart).Normalize();
+			XYZ direction = (ptEnd - ptStart).Normalize();
 			// The positive side is the direction turned by -90 degrees about Z. The negative side
 			// is the exact opposite.
-			XYZ xyz2 = Geometry.RotateTo(xyz, -1.5707963267948966, XYZ.BasisZ);
-			XYZ xyz3 = xyz2.Negate();
-			xyz2 *= posiHalfWidth;
-			xyz3 *= negaHalfWidth;
-			XYZ ptPositiveStart = ptStart + xyz2;
-			XYZ ptPositiveEnd = ptEnd + xyz2;
-			XYZ ptNegativeStart = ptStart + xyz3;
-			XYZ ptNegativeEnd = ptEnd + xyz3;
+			XYZ positiveOffset = Geometry.RotateTo(direction, -Math.PI / 2, XYZ.BasisZ);
+			XYZ negativeOffset = positiveOffset.Negate();
+			positiveOffset *= posiHalfWidth;
+			negativeOffset *= negaHalfWidth;
+			XYZ ptPositiveStart = ptStart + positiveOffset;
+			XYZ ptPositiveEnd = ptEnd + positiveOffset;
+			XYZ ptNegativeStart = ptStart + negativeOffset;
+			XYZ ptNegativeEnd = ptEnd + negativeOffset;
 			return new MapEdge(id, ptStart, ptEnd, 0.0, ptPositiveStart, ptPositiveEnd, ptNegativeStart, ptNegativeEnd, true);
 		}
 
@@ -568,18 +568,18 @@ namespace TableTools.Utilities
 				ptEnd = xyz;
 			}
 			double bulge = Geometry.GetBulge(ptStart, ptEnd, ptCenter, true);
-			double num = ptCenter.DistanceTo(ptStart);
+			double radius = ptCenter.DistanceTo(ptStart);
 			// The positive outline is the radius plus its half width, and the negative outline is
 			// the radius minus its half width. For example, radius 5 with widths 0.2 and 0.3 gives
 			// 5.2 and 4.7.
-			XYZ xyz2 = (ptStart - ptCenter).Normalize() * (num + posiHalfWidth);
-			XYZ xyz3 = (ptEnd - ptCenter).Normalize() * (num + posiHalfWidth);
-			XYZ xyz4 = (ptStart - ptCenter).Normalize() * (num - negaHalfWidth);
-			XYZ xyz5 = (ptEnd - ptCenter).Normalize() * (num - negaHalfWidth);
-			XYZ ptPositiveStart = ptCenter + xyz2;
-			XYZ ptPositiveEnd = ptCenter + xyz3;
-			XYZ ptNegativeStart = ptCenter + xyz4;
-			XYZ ptNegativeEnd = ptCenter + xyz5;
+			XYZ positiveStartOffset = (ptStart - ptCenter).Normalize() * (radius + posiHalfWidth);
+			XYZ positiveEndOffset = (ptEnd - ptCenter).Normalize() * (radius + posiHalfWidth);
+			XYZ negativeStartOffset = (ptStart - ptCenter).Normalize() * (radius - negaHalfWidth);
+			XYZ negativeEndOffset = (ptEnd - ptCenter).Normalize() * (radius - negaHalfWidth);
+			XYZ ptPositiveStart = ptCenter + positiveStartOffset;
+			XYZ ptPositiveEnd = ptCenter + positiveEndOffset;
+			XYZ ptNegativeStart = ptCenter + negativeStartOffset;
+			XYZ ptNegativeEnd = ptCenter + negativeEndOffset;
 			return new MapEdge(id, ptStart, ptEnd, bulge, ptPositiveStart, ptPositiveEnd, ptNegativeStart, ptNegativeEnd, true);
 		}
 
