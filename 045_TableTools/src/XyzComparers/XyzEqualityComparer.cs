@@ -21,14 +21,14 @@ namespace XyzComparers
 		{
 			// The hash is taken from the three coordinates formatted as text and joined into a
 			// single string.
-			string text = a.X.ToString(StringResources.StringResources.DIS4yb8Uth(326));
-			string text2 = a.Y.ToString(StringResources.StringResources.DIS4yb8Uth(326));
-			string text3 = a.Z.ToString(StringResources.StringResources.DIS4yb8Uth(326));
-			string text4 = StringResources.StringResources.DIS4yb8Uth(344) + text;
+			string xText = a.X.ToString(StringResources.StringResources.DIS4yb8Uth(326));
+			string yText = a.Y.ToString(StringResources.StringResources.DIS4yb8Uth(326));
+			string zText = a.Z.ToString(StringResources.StringResources.DIS4yb8Uth(326));
+			string text4 = StringResources.StringResources.DIS4yb8Uth(344) + xText;
 			string str = text4 + StringResources.StringResources.DIS4yb8Uth(350);
-			string text5 = str + text2;
+			string text5 = str + yText;
 			string str2 = text5 + StringResources.StringResources.DIS4yb8Uth(350);
-			string text6 = str2 + text3;
+			string text6 = str2 + zText;
 			return (text6 + StringResources.StringResources.DIS4yb8Uth(356)).GetHashCode();
 		}
 

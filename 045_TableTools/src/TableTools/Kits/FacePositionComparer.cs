@@ -18,57 +18,57 @@ namespace TableTools.Kits
         {
             // Only the start point of each edge is collected; for a closed loop every vertex still
             // appears once as some edge's start.
-            List<XYZ> list = new List<XYZ>();
+            List<XYZ> startPoints = new List<XYZ>();
             foreach (EdgeArray edgeArray in face.EdgeLoops)
             {
                 foreach (Edge edge in edgeArray)
                 {
                     Curve curve = edge.AsCurve();
-                    list.Add(curve.GetHYEndPoint(0));
+                    startPoints.Add(curve.GetHYEndPoint(0));
                 }
             }
 
             // Each point is mapped to a signed key so that ascending order always puts the wanted
             // extreme first: Top negates Z, so the highest point sorts first, and Bottom keeps Z,
             // so the lowest comes first.
-            list.Sort((first, second) =>
+            startPoints.Sort((first, second) =>
             {
-                double num = 0.0;
-                double num2 = 0.0;
+                double firstKey = 0.0;
+                double secondKey = 0.0;
                 switch (sectionType)
                 {
                     case DrawLegendKit.ViewSectionType.VST_Top:
-                        num = -first.Z;
-                        num2 = -second.Z;
+                        firstKey = -first.Z;
+                        secondKey = -second.Z;
                         break;
                     case DrawLegendKit.ViewSectionType.VST_Bottom:
-                        num = first.Z;
-                        num2 = second.Z;
+                        firstKey = first.Z;
+                        secondKey = second.Z;
                         break;
                     case DrawLegendKit.ViewSectionType.VST_Front:
-                        num = first.Y;
-                        num2 = second.Y;
+                        firstKey = first.Y;
+                        secondKey = second.Y;
                         break;
                     case DrawLegendKit.ViewSectionType.VST_Back:
-                        num = -first.Y;
-                        num2 = -second.Y;
+                        firstKey = -first.Y;
+                        secondKey = -second.Y;
                         break;
                     case DrawLegendKit.ViewSectionType.VST_Left:
-                        num = first.X;
-                        num2 = second.X;
+                        firstKey = first.X;
+                        secondKey = second.X;
                         break;
                     case DrawLegendKit.ViewSectionType.VST_Right:
-                        num = -first.X;
-                        num2 = -second.X;
+                        firstKey = -first.X;
+                        secondKey = -second.X;
                         break;
                 }
 
                 // If the view type matches no case, both keys stay 0 and every pair compares
-                // equal, so list[0] is just the first collected point.
-                return num.CompareTo(num2);
+                // equal, so startPoints[0] is just the first collected point.
+                return firstKey.CompareTo(secondKey);
             });
             // Throws if the face has no edges, because the list is then empty.
-            return list[0];
+            return startPoints[0];
         }
 
         /// <summary>
@@ -78,57 +78,57 @@ namespace TableTools.Kits
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static int Compare(Face lhv, Face rhv, DrawLegendKit.ViewSectionType vsType)
         {
-            XYZ xyz = GetExtremePoint(lhv, vsType);
-            XYZ xyz2 = GetExtremePoint(rhv, vsType);
-            double num = 0.0;
-            double num2 = 0.0;
+            XYZ lhvPoint = GetExtremePoint(lhv, vsType);
+            XYZ rhvPoint = GetExtremePoint(rhv, vsType);
+            double lhvKey = 0.0;
+            double rhvKey = 0.0;
             // The same key mapping as in GetExtremePoint is used, so a smaller key means the face
             // lies further toward the view's extreme side.
             switch (vsType)
             {
                 case DrawLegendKit.ViewSectionType.VST_Top:
-                    num = -xyz.Z;
-                    num2 = -xyz2.Z;
+                    lhvKey = -lhvPoint.Z;
+                    rhvKey = -rhvPoint.Z;
                     break;
                 case DrawLegendKit.ViewSectionType.VST_Bottom:
-                    num = xyz.Z;
-                    num2 = xyz2.Z;
+                    lhvKey = lhvPoint.Z;
+                    rhvKey = rhvPoint.Z;
                     break;
                 case DrawLegendKit.ViewSectionType.VST_Front:
-                    num = xyz.Y;
-                    num2 = xyz2.Y;
+                    lhvKey = lhvPoint.Y;
+                    rhvKey = rhvPoint.Y;
                     break;
                 case DrawLegendKit.ViewSectionType.VST_Back:
-                    num = -xyz.Y;
-                    num2 = -xyz2.Y;
+                    lhvKey = -lhvPoint.Y;
+                    rhvKey = -rhvPoint.Y;
                     break;
                 case DrawLegendKit.ViewSectionType.VST_Left:
-                    num = xyz.X;
-                    num2 = xyz2.X;
+                    lhvKey = lhvPoint.X;
+                    rhvKey = rhvPoint.X;
                     break;
                 case DrawLegendKit.ViewSectionType.VST_Right:
-                    num = -xyz.X;
-                    num2 = -xyz2.X;
+                    lhvKey = -lhvPoint.X;
+                    rhvKey = -rhvPoint.X;
                     break;
             }
 
             // When the keys are equal within tolerance, the smaller area sorts first; when the
             // areas are also equal the result is 0.
-            if (Geometry.IsEqual(num, num2))
+            if (Geometry.IsEqual(lhvKey, rhvKey))
             {
-                double area = lhv.Area;
-                double area2 = rhv.Area;
-                if (Geometry.IsEqual(area, area2))
+                double lhvArea = lhv.Area;
+                double rhvArea = rhv.Area;
+                if (Geometry.IsEqual(lhvArea, rhvArea))
                 {
                     return 0;
                 }
 
-                if (Geometry.LessThan(area, area2))
+                if (Geometry.LessThan(lhvArea, rhvArea))
                 {
                     return -1;
                 }
             }
-            else if (Geometry.LessThan(num, num2))
+            else if (Geometry.LessThan(lhvKey, rhvKey))
             {
                 return -1;
             }

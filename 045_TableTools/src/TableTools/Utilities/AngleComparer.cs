@@ -17,24 +17,24 @@ namespace TableTools.Utilities
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public int Compare(MapEdge lhv, MapEdge rhv)
 		{
-			double num = 0.0;
-			double num2 = 0.0;
-			lhv.GetAngle(this.ptCurNode, ref num);
+			double lhvAngle = 0.0;
+			double rhvAngle = 0.0;
+			lhv.GetAngle(this.ptCurNode, ref lhvAngle);
 			// Angles are measured from the reference start angle, so the sort begins there.
-			num = Geometry.BetweenTheAngles(this.referenceStartAngle, num, true);
-			rhv.GetAngle(this.ptCurNode, ref num2);
-			num2 = Geometry.BetweenTheAngles(this.referenceStartAngle, num2, true);
+			lhvAngle = Geometry.BetweenTheAngles(this.referenceStartAngle, lhvAngle, true);
+			rhv.GetAngle(this.ptCurNode, ref rhvAngle);
+			rhvAngle = Geometry.BetweenTheAngles(this.referenceStartAngle, rhvAngle, true);
 			// When angles tie, the lower winding comes first. When windings also tie, winding -1
 			// puts the larger radius first and otherwise the smaller radius comes first.
-			if (Geometry.IsEqual(num, num2))
+			if (Geometry.IsEqual(lhvAngle, rhvAngle))
 			{
-				int num3 = 0;
-				int num4 = 0;
-				lhv.GetWinding(this.ptCurNode, ref num3);
-				rhv.GetWinding(this.ptCurNode, ref num4);
-				if (num3 == num4)
+				int lhvWinding = 0;
+				int rhvWinding = 0;
+				lhv.GetWinding(this.ptCurNode, ref lhvWinding);
+				rhv.GetWinding(this.ptCurNode, ref rhvWinding);
+				if (lhvWinding == rhvWinding)
 				{
-					if (num3 == -1)
+					if (lhvWinding == -1)
 					{
 						if (lhv.Radius > rhv.Radius)
 						{
@@ -46,12 +46,12 @@ namespace TableTools.Utilities
 						return -1;
 					}
 				}
-				else if (num3 < num4)
+				else if (lhvWinding < rhvWinding)
 				{
 					return -1;
 				}
 			}
-			else if (num < num2)
+			else if (lhvAngle < rhvAngle)
 			{
 				return -1;
 			}
