@@ -43,8 +43,8 @@ namespace MaterialTableAddIn
         /// </summary>
         public Result Setting(ref string message, SubjectType subjectType, MaterialProgramInfos._Tag_TemplateType templateType, string programId)
         {
-            string text = GetProgramFilePath(subjectType);
-            using (MaterialTableForm materialTableForm = new MaterialTableForm(m_CommandData, text, templateType, subjectType, programId))
+            string programFilePath = GetProgramFilePath(subjectType);
+            using (MaterialTableForm materialTableForm = new MaterialTableForm(m_CommandData, programFilePath, templateType, subjectType, programId))
             {
                 if (materialTableForm.ShowDialog() != DialogResult.OK)
                 {
@@ -97,16 +97,16 @@ namespace MaterialTableAddIn
                 return Result.Cancelled;
             }
             TableInfos tableInfos = CreateTableInfos(m_ImportInfos.ImportSubjectType, sNewName);
-            string text = tableInfos.Head.TableSourceInfo.Name;
+            string sourcePath = tableInfos.Head.TableSourceInfo.Name;
             // When the saved source path no longer exists, only its file name is kept and looked
             // up again under the working location.
-            if (!File.Exists(text))
+            if (!File.Exists(sourcePath))
             {
                 // If the separator is absent, LastIndexOf returns -1 and the whole path is used as
                 // the file name.
-                int num = text.LastIndexOf(StringResources.StringResources.DIS4yb8Uth(3934));
-                string text2 = text.Substring(num + 1, text.Length - (num + 1));
-                tableInfos.Head.TableSourceInfo.Name = this.GetTemplateFilePath(text2);
+                int separatorIndex = sourcePath.LastIndexOf(StringResources.StringResources.DIS4yb8Uth(3934));
+                string fileName = sourcePath.Substring(separatorIndex + 1, sourcePath.Length - (separatorIndex + 1));
+                tableInfos.Head.TableSourceInfo.Name = this.GetTemplateFilePath(fileName);
             }
             TableExportKit tableExportKit = new TableExportKit(tableInfos, true, default(TableExportKit.FontSetting));
             // The Excel export runs inside a document transaction that is rolled back on any
@@ -133,52 +133,52 @@ namespace MaterialTableAddIn
         /// Returns the working-location path for the template even when seeding it from the
         /// application folder fails, so the caller may get a path that does not exist.
         /// </summary>
-        private string GetTemplateFilePath(string text)
+        private string GetTemplateFilePath(string fileName)
         {
-            string text2 = "";
+            string templatePath = "";
             string path;
             if (m_ImportInfos.ImportSubjectType == SubjectType.DoorWindowDetailedStatement)
             {
-                text2 = WelviVio.LIB.Product.WorkingLocation + StringResources.StringResources.DIS4yb8Uth(9632) + text;
+                templatePath = WelviVio.LIB.Product.WorkingLocation + StringResources.StringResources.DIS4yb8Uth(9632) + fileName;
             }
             else if (m_ImportInfos.ImportSubjectType == SubjectType.RoomDetailedStatement)
             {
-                text2 = WelviVio.LIB.Product.WorkingLocation + StringResources.StringResources.DIS4yb8Uth(9658) + text;
+                templatePath = WelviVio.LIB.Product.WorkingLocation + StringResources.StringResources.DIS4yb8Uth(9658) + fileName;
             }
             else
             {
-                text2 = WelviVio.LIB.Product.WorkingLocation + StringResources.StringResources.DIS4yb8Uth(9672) + text;
+                templatePath = WelviVio.LIB.Product.WorkingLocation + StringResources.StringResources.DIS4yb8Uth(9672) + fileName;
             }
             // Seeds the working copy from the application install folder only on first use, and
             // never overwrites an existing one.
-            if (!File.Exists(text2))
+            if (!File.Exists(templatePath))
             {
                 if (m_ImportInfos.ImportSubjectType == SubjectType.DoorWindowDetailedStatement)
                 {
-                    path = AssistFunc.GetAppRootPath() + StringResources.StringResources.DIS4yb8Uth(4784) + text;
+                    path = AssistFunc.GetAppRootPath() + StringResources.StringResources.DIS4yb8Uth(4784) + fileName;
                 }
                 else if (m_ImportInfos.ImportSubjectType == SubjectType.RoomDetailedStatement)
                 {
-                    path = AssistFunc.GetAppRootPath() + StringResources.StringResources.DIS4yb8Uth(4830) + text;
+                    path = AssistFunc.GetAppRootPath() + StringResources.StringResources.DIS4yb8Uth(4830) + fileName;
                 }
                 else
                 {
-                    path = AssistFunc.GetAppRootPath() + StringResources.StringResources.DIS4yb8Uth(4864) + text;
+                    path = AssistFunc.GetAppRootPath() + StringResources.StringResources.DIS4yb8Uth(4864) + fileName;
                 }
-                this.CopyFile(path, text2);
+                this.CopyFile(path, templatePath);
             }
-            return text2;
+            return templatePath;
         }
 
         /// <summary>
         /// File.Copy without the overwrite flag throws if the target exists, and every exception is
         /// swallowed, so the caller must check afterwards that the target exists.
         /// </summary>
-        private void CopyFile(string text, string text2)
+        private void CopyFile(string sourcePath, string targetPath)
         {
             try
             {
-                File.Copy(text, text2);
+                File.Copy(sourcePath, targetPath);
             }
             catch (Exception)
             {
@@ -187,31 +187,31 @@ namespace MaterialTableAddIn
 
         public bool LoadFilterOptions(SubjectType subjectType, ExternalCommandData commandData, string templateId, ref List<string> LstFilterDefine, ref List<CombinationOfAttributes> LstSortDefine, ref List<MaterialProgramInfos.FilterType> LstFilterType, ref string strFileName)
         {
-            string text = GetProgramFilePath(subjectType);
+            string programFilePath = GetProgramFilePath(subjectType);
             MaterialTableImporter materialTableImporter = new MaterialTableImporter(commandData);
-            return materialTableImporter.ReadCategoriesAndFilters(text, templateId, ref LstFilterDefine, ref LstSortDefine, ref LstFilterType, ref strFileName);
+            return materialTableImporter.ReadCategoriesAndFilters(programFilePath, templateId, ref LstFilterDefine, ref LstSortDefine, ref LstFilterType, ref strFileName);
         }
 
         public List<MaterialProgramInfos.BasicInfo> GetProgramInfos(SubjectType subjectType, bool option)
         {
-            string text = GetProgramFilePath(subjectType);
+            string programFilePath = GetProgramFilePath(subjectType);
             TableCreator tableCreator = new TableCreator();
-            return tableCreator.GetProgramInfoList(text, option);
+            return tableCreator.GetProgramInfoList(programFilePath, option);
         }
 
         public void RemoveProgram(SubjectType subjectType, string programId)
         {
-            string text = GetProgramFilePath(subjectType);
+            string programFilePath = GetProgramFilePath(subjectType);
             TableCreator tableCreator = new TableCreator();
-            tableCreator.RemoveProgram(text, programId);
+            tableCreator.RemoveProgram(programFilePath, programId);
         }
 
         private TableInfos CreateTableInfos(SubjectType subjectType, string programName)
         {
-            string text = GetProgramFilePath(subjectType);
+            string programFilePath = GetProgramFilePath(subjectType);
             MaterialTableImporter materialTableImporter = new MaterialTableImporter(m_CommandData);
             MaterialProgramInfos materialProgramInfos = new MaterialProgramInfos();
-            materialTableImporter.LoadMaterialProgram(text, programName, ref materialProgramInfos);
+            materialTableImporter.LoadMaterialProgram(programFilePath, programName, ref materialProgramInfos);
             TableInfos tableInfos = materialProgramInfos.TableInfos;
             tableInfos.Body = materialTableImporter.BuildTableBody(tableInfos.EffectiveColumnParameterList(), m_ImportInfos);
             return tableInfos;
@@ -244,66 +244,66 @@ namespace MaterialTableAddIn
         /// </summary>
         private string GetProgramFilePath(SubjectType subjectType)
         {
-            string text = "";
+            string programFilePath = "";
             if (subjectType == SubjectType.DoorWindowDetailedStatement)
             {
-                text = WelviVio.LIB.Product.WorkingLocation + StringResources.StringResources.DIS4yb8Uth(9726);
+                programFilePath = WelviVio.LIB.Product.WorkingLocation + StringResources.StringResources.DIS4yb8Uth(9726);
             }
             else if (subjectType == SubjectType.RoomDetailedStatement)
             {
-                text = WelviVio.LIB.Product.WorkingLocation + StringResources.StringResources.DIS4yb8Uth(9794);
+                programFilePath = WelviVio.LIB.Product.WorkingLocation + StringResources.StringResources.DIS4yb8Uth(9794);
             }
             else
             {
-                text = WelviVio.LIB.Product.WorkingLocation + StringResources.StringResources.DIS4yb8Uth(9854);
+                programFilePath = WelviVio.LIB.Product.WorkingLocation + StringResources.StringResources.DIS4yb8Uth(9854);
             }
             // Same seeding rule as the template lookup: copy from the install folder only when the
             // working file is missing.
-            if (!File.Exists(text))
+            if (!File.Exists(programFilePath))
             {
-                string text2 = "";
+                string installedPath = "";
                 if (subjectType == SubjectType.DoorWindowDetailedStatement)
                 {
-                    text2 = AssistFunc.GetAppRootPath() + StringResources.StringResources.DIS4yb8Uth(9922);
+                    installedPath = AssistFunc.GetAppRootPath() + StringResources.StringResources.DIS4yb8Uth(9922);
                 }
                 else if (subjectType == SubjectType.RoomDetailedStatement)
                 {
-                    text2 = AssistFunc.GetAppRootPath() + StringResources.StringResources.DIS4yb8Uth(10032);
+                    installedPath = AssistFunc.GetAppRootPath() + StringResources.StringResources.DIS4yb8Uth(10032);
                 }
                 else
                 {
-                    text2 = AssistFunc.GetAppRootPath() + StringResources.StringResources.DIS4yb8Uth(10122);
+                    installedPath = AssistFunc.GetAppRootPath() + StringResources.StringResources.DIS4yb8Uth(10122);
                 }
-                this.CopyFile(text2, text);
+                this.CopyFile(installedPath, programFilePath);
             }
-            return text;
+            return programFilePath;
         }
 
         private string GetSubjectName(SubjectType subjectType)
         {
-            string text = "";
+            string subjectName = "";
             if (subjectType == SubjectType.DoorWindowDetailedStatement)
             {
-                text = StringResources.StringResources.DIS4yb8Uth(4906);
+                subjectName = StringResources.StringResources.DIS4yb8Uth(4906);
             }
             else if (subjectType == SubjectType.RoomDetailedStatement)
             {
-                text = StringResources.StringResources.DIS4yb8Uth(4914);
+                subjectName = StringResources.StringResources.DIS4yb8Uth(4914);
             }
             else
             {
-                text = StringResources.StringResources.DIS4yb8Uth(4922);
+                subjectName = StringResources.StringResources.DIS4yb8Uth(4922);
             }
-            return text;
+            return subjectName;
         }
 
         private bool CheckProgramFile(SubjectType subjectType, ref string errorText)
         {
-            string text = GetProgramFilePath(subjectType);
-            string text2 = GetSubjectName(subjectType);
-            if (!CheckFileWritable(text, ref errorText))
+            string programFilePath = GetProgramFilePath(subjectType);
+            string subjectName = GetSubjectName(subjectType);
+            if (!CheckFileWritable(programFilePath, ref errorText))
             {
-                errorText = text2 + StringResources.StringResources.DIS4yb8Uth(10228);
+                errorText = subjectName + StringResources.StringResources.DIS4yb8Uth(10228);
                 return false;
             }
             return true;
