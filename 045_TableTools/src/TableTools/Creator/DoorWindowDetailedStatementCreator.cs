@@ -22,25 +22,25 @@ namespace TableTools.Creator
         /// </summary>
         public TableBody CreateTableBody(List<TableHeadCellKey> headerParameters)
         {
-            List<TableBodyRow> list = new List<TableBodyRow>();
-            List<TypeGroup> list2 = this.CollectTypeGroups(BuiltInCategory.OST_Doors);
+            List<TableBodyRow> rows = new List<TableBodyRow>();
+            List<TypeGroup> doorGroups = this.CollectTypeGroups(BuiltInCategory.OST_Doors);
             // The number goes up once per type group, not per row, so all rows of one type for
             // different levels receive the same value.
-            int num = 1;
-            foreach (TypeGroup typeGroup in list2)
+            int number = 1;
+            foreach (TypeGroup doorGroup in doorGroups)
             {
-                List<TableBodyRow> list3 = this.CreateRows(num, typeGroup, headerParameters);
-                list.AddRange(list3);
-                num++;
+                List<TableBodyRow> doorRows = this.CreateRows(number, doorGroup, headerParameters);
+                rows.AddRange(doorRows);
+                number++;
             }
-            List<TypeGroup> list4 = this.CollectTypeGroups(BuiltInCategory.OST_Windows);
-            foreach (TypeGroup typeGroup2 in list4)
+            List<TypeGroup> windowGroups = this.CollectTypeGroups(BuiltInCategory.OST_Windows);
+            foreach (TypeGroup windowGroup in windowGroups)
             {
-                List<TableBodyRow> list5 = this.CreateRows(num, typeGroup2, headerParameters);
-                list.AddRange(list5);
-                num++;
+                List<TableBodyRow> windowRows = this.CreateRows(number, windowGroup, headerParameters);
+                rows.AddRange(windowRows);
+                number++;
             }
-            return new TableBody(list);
+            return new TableBody(rows);
         }
 
         /// <summary>
@@ -49,7 +49,7 @@ namespace TableTools.Creator
         /// </summary>
         private List<TypeGroup> CollectTypeGroups(BuiltInCategory category)
         {
-            List<TypeGroup> list = new List<TypeGroup>();
+            List<TypeGroup> typeGroups = new List<TypeGroup>();
             Document document = this.m_Revit.Application.ActiveUIDocument.Document;
             FilteredElementCollector filteredElementCollector = new FilteredElementCollector(document);
             FilteredElementCollector filteredElementCollector2 = filteredElementCollector.OfCategory(category);
@@ -68,10 +68,10 @@ namespace TableTools.Creator
                     double elevation = familyInstance.GetHYLevel().Elevation;
                     // Type ids are compared by IntegerValue, which is linear per element, so
                     // grouping is quadratic in the number of distinct types.
-                    int num = list.FindIndex(typeIdFilter.MatchesTypeId);
-                    if (num >= 0)
+                    int groupIndex = typeGroups.FindIndex(typeIdFilter.MatchesTypeId);
+                    if (groupIndex >= 0)
                     {
-                        list[num].AddLevel(name, elevation);
+                        typeGroups[groupIndex].AddLevel(name, elevation);
                     }
                     else
                     {
@@ -81,11 +81,11 @@ namespace TableTools.Creator
                             Levels = new List<LevelEntry>()
                         };
                         item.AddLevel(name, elevation);
-                        list.Add(item);
+                        typeGroups.Add(item);
                     }
                 }
             }
-            return list;
+            return typeGroups;
         }
 
         /// <summary>
@@ -94,7 +94,7 @@ namespace TableTools.Creator
         private List<TableBodyRow> CreateRows(int index, TypeGroup typeGroup, List<TableHeadCellKey> headerParameters)
         {
             Document document = this.m_Revit.Application.ActiveUIDocument.Document;
-            List<TableBodyRow> list = new List<TableBodyRow>();
+            List<TableBodyRow> rows = new List<TableBodyRow>();
             // Gives one row per level that the type appears on, for example 3 doors of one type on
             // two levels make 2 rows.
             for (int i = 0; i < typeGroup.Levels.Count; i++)
@@ -104,37 +104,37 @@ namespace TableTools.Creator
                 FamilySymbol familySymbol = RevitVersionFuncs.GetElement(document, typeGroup.TypeId) as FamilySymbol;
                 if (familySymbol != null)
                 {
-                    List<TableBodyCell> list2 = new List<TableBodyCell>();
+                    List<TableBodyCell> cells = new List<TableBodyCell>();
                     foreach (TableHeadCellKey tableHeadCellKey in headerParameters)
                     {
                         string s = tableHeadCellKey.KeyName;
-                        TableBodyCell tableBodyCell2 = null;
+                        TableBodyCell cell = null;
                         if (s.CompareTo(StringResources.StringResources.DIS4yb8Uth(1828)) == 0)
                         {
                             string name = familySymbol.Family.Name;
-                            tableBodyCell2 = new TableBodyCell(TableBodyCell._tagDataType._DT_TEXT, name);
-                            list2.Add(tableBodyCell2);
+                            cell = new TableBodyCell(TableBodyCell._tagDataType._DT_TEXT, name);
+                            cells.Add(cell);
                         }
                         else if (s.CompareTo(StringResources.StringResources.DIS4yb8Uth(1844)) == 0)
                         {
-                            string name2 = familySymbol.Name;
-                            tableBodyCell2 = new TableBodyCell(TableBodyCell._tagDataType._DT_TEXT, name2);
-                            list2.Add(tableBodyCell2);
+                            string typeName = familySymbol.Name;
+                            cell = new TableBodyCell(TableBodyCell._tagDataType._DT_TEXT, typeName);
+                            cells.Add(cell);
                         }
                         else if (s.CompareTo(StringResources.StringResources.DIS4yb8Uth(1876)) == 0)
                         {
-                            tableBodyCell2 = new TableBodyCell(TableBodyCell._tagDataType._DT_TEXT, typeGroup.Levels[i].Count.ToString());
-                            list2.Add(tableBodyCell2);
+                            cell = new TableBodyCell(TableBodyCell._tagDataType._DT_TEXT, typeGroup.Levels[i].Count.ToString());
+                            cells.Add(cell);
                         }
                         else if (s.CompareTo(StringResources.StringResources.DIS4yb8Uth(1884)) == 0)
                         {
-                            tableBodyCell2 = new TableBodyCell(TableBodyCell._tagDataType._DT_TEXT, StringResources.StringResources.DIS4yb8Uth(10276));
-                            list2.Add(tableBodyCell2);
+                            cell = new TableBodyCell(TableBodyCell._tagDataType._DT_TEXT, StringResources.StringResources.DIS4yb8Uth(10276));
+                            cells.Add(cell);
                         }
                         else if (s.CompareTo(StringResources.StringResources.DIS4yb8Uth(1868)) == 0)
                         {
-                            tableBodyCell2 = new TableBodyCell(TableBodyCell._tagDataType._DT_TEXT, typeGroup.Levels[i].LevelName);
-                            list2.Add(tableBodyCell2);
+                            cell = new TableBodyCell(TableBodyCell._tagDataType._DT_TEXT, typeGroup.Levels[i].LevelName);
+                            cells.Add(cell);
                         }
                         else
                         {
@@ -149,8 +149,8 @@ namespace TableTools.Creator
                             // row keeps one cell per header column.
                             if (parameter == null || !parameter.HasValue)
                             {
-                                tableBodyCell2 = new TableBodyCell(TableBodyCell._tagDataType._DT_TEXT, "");
-                                list2.Add(tableBodyCell2);
+                                cell = new TableBodyCell(TableBodyCell._tagDataType._DT_TEXT, "");
+                                cells.Add(cell);
                             }
                             else
                             {
@@ -188,21 +188,21 @@ namespace TableTools.Creator
                                 }
                                 if (text != null)
                                 {
-                                    tableBodyCell2 = new TableBodyCell(TableBodyCell._tagDataType._DT_TEXT, text);
+                                    cell = new TableBodyCell(TableBodyCell._tagDataType._DT_TEXT, text);
                                 }
                                 else
                                 {
-                                    tableBodyCell2 = new TableBodyCell(TableBodyCell._tagDataType._DT_TEXT, "");
+                                    cell = new TableBodyCell(TableBodyCell._tagDataType._DT_TEXT, "");
                                 }
-                                list2.Add(tableBodyCell2);
+                                cells.Add(cell);
                             }
                         }
                     }
-                    TableBodyRow item = new TableBodyRow(list2);
-                    list.Add(item);
+                    TableBodyRow item = new TableBodyRow(cells);
+                    rows.Add(item);
                 }
             }
-            return list;
+            return rows;
         }
 
         private class LevelEntry
@@ -247,10 +247,10 @@ namespace TableTools.Creator
                 }
                 // Matching is by name, so two levels with the same name but different elevations
                 // are merged into one entry.
-                int num = this.FindLevelIndex(levelName);
-                if (num >= 0)
+                int levelIndex = this.FindLevelIndex(levelName);
+                if (levelIndex >= 0)
                 {
-                    this.Levels[num].Increment();
+                    this.Levels[levelIndex].Increment();
                     return;
                 }
                 for (int i = 0; i < this.Levels.Count; i++)
