@@ -139,14 +139,14 @@ namespace TableTools.Kits
 
             // Scale is limited to the range 1/5 to 5. A step that starts inside that range can
             // still overshoot it slightly.
-            float num = 5f;
-            float num2 = GetScale();
-            if (Geometry.Lessthan_Or_Equal(num2, 1f / num) && e.Delta < 0)
+            float maxScale = 5f;
+            float oldScale = GetScale();
+            if (Geometry.Lessthan_Or_Equal(oldScale, 1f / maxScale) && e.Delta < 0)
             {
                 return;
             }
 
-            if (Geometry.Greaterthan_Or_Equal(num2, num) && e.Delta > 0)
+            if (Geometry.Greaterthan_Or_Equal(oldScale, maxScale) && e.Delta > 0)
             {
                 return;
             }
@@ -156,12 +156,12 @@ namespace TableTools.Kits
             // that fraction keeps the point under the cursor fixed. For example, a scale going
             // from 1.0 to 1.2 with an origin 100 px left of the cursor moves the origin 20 px
             // further left.
-            float num3 = (GetScale() - num2) / num2;
+            float scaleChange = (GetScale() - oldScale) / oldScale;
             Point point = new Point(e.X - pictureBox.Left, e.Y - pictureBox.Top);
-            float num4 = offsetX - point.X;
-            float num5 = offsetY - point.Y;
-            offsetX += num4 * num3;
-            offsetY += num5 * num3;
+            float deltaX = offsetX - point.X;
+            float deltaY = offsetY - point.Y;
+            offsetX += deltaX * scaleChange;
+            offsetY += deltaY * scaleChange;
             ownerForm.Refresh();
         }
 
@@ -184,15 +184,15 @@ namespace TableTools.Kits
             System.Drawing.Size size = pictureBox.Size;
             // Scale is 1 + wheelDelta / width / 5. On a 600 px wide box, 3000 accumulated delta
             // units give scale 2.
-            float num = wheelDelta / (float)size.Width / 5f;
-            return 1f + num;
+            float zoomValue = wheelDelta / (float)size.Width / 5f;
+            return 1f + zoomValue;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void PictureBox_Paint(object sender, PaintEventArgs e)
         {
-            float num = GetScale();
-            e.Graphics.Transform = new Matrix(num, 0f, 0f, num, offsetX, offsetY);
+            float scale = GetScale();
+            e.Graphics.Transform = new Matrix(scale, 0f, 0f, scale, offsetX, offsetY);
             // SendMessage is synchronous, so the owner handles WM_FICBOX_PAINT before any curves
             // are drawn.
             SendMessage(ownerForm.Handle, WM_FICBOX_PAINT, new IntPtr(unchecked((long)messageFlag)), IntPtr.Zero);
@@ -202,7 +202,7 @@ namespace TableTools.Kits
                 // Line width is divided by scale so strokes keep their on-screen thickness under
                 // the transform. The stored value is overwritten, so each paint divides the
                 // previous result again.
-                curves[i] = new CurveInfo(curveInfo.CurveObj, curveInfo.Color, curveInfo.LineWidth / num);
+                curves[i] = new CurveInfo(curveInfo.CurveObj, curveInfo.Color, curveInfo.LineWidth / scale);
             }
 
             DrawingPlotter drawingPlotter = new DrawingPlotter(pictureBox, e.Graphics, curves, textNotes, fontName, fontHeight);
@@ -282,32 +282,32 @@ namespace TableTools.Kits
         {
             // The drag end is clipped to a rectangle inset by 2 px, so the guide line never
             // reaches past the box border.
-            int num = 2;
-            int num2 = pictureBox.Width - 2 * num;
-            int num3 = pictureBox.Height - 2 * num;
-            Point point = new Point(-num, -num);
-            Point point2 = new Point(num2, -num);
-            Point point3 = new Point(num2, num3);
-            Point point4 = new Point(-num, num3);
+            int inset = 2;
+            int right = pictureBox.Width - 2 * inset;
+            int bottom = pictureBox.Height - 2 * inset;
+            Point topLeft = new Point(-inset, -inset);
+            Point topRight = new Point(right, -inset);
+            Point bottomRight = new Point(right, bottom);
+            Point bottomLeft = new Point(-inset, bottom);
             Point result = Point.Empty;
             // The edges are tried top, right, bottom, left, and the first one crossed wins. A
             // target inside the box is returned unchanged.
-            if (TryIntersect(dragStart, target, point, point2, ref result))
+            if (TryIntersect(dragStart, target, topLeft, topRight, ref result))
             {
                 return result;
             }
 
-            if (TryIntersect(dragStart, target, point2, point3, ref result))
+            if (TryIntersect(dragStart, target, topRight, bottomRight, ref result))
             {
                 return result;
             }
 
-            if (TryIntersect(dragStart, target, point3, point4, ref result))
+            if (TryIntersect(dragStart, target, bottomRight, bottomLeft, ref result))
             {
                 return result;
             }
 
-            if (TryIntersect(dragStart, target, point4, point, ref result))
+            if (TryIntersect(dragStart, target, bottomLeft, topLeft, ref result))
             {
                 return result;
             }

@@ -80,25 +80,24 @@ namespace TableTools.Kits
                 double y = 0.0;
                 tableHead.CellPosition(tableHeadInfo, ref x, ref y);
                 // Y is negated so that rows grow downward from the origin.
-                XYZ xYZ = new XYZ(x, 0.0 - y, 0.0);
-                double num = tableHead.CellWidth(tableHeadInfo);
-                double num2 = tableHead.CellHeight(tableHeadInfo);
+                XYZ topLeft = new XYZ(x, 0.0 - y, 0.0);
+                double width = tableHead.CellWidth(tableHeadInfo);
+                double height = tableHead.CellHeight(tableHeadInfo);
                 // Zero-size cells are skipped and get neither outline nor text.
-                if (Geometry.IsEqual(num, 0.0) || Geometry.IsEqual(num2, 0.0))
+                if (Geometry.IsEqual(width, 0.0) || Geometry.IsEqual(height, 0.0))
                 {
                     continue;
                 }
 
-                // The corners are built from top-left: xYZ2 is top-right, xYZ3 is bottom-left and
-                // xYZ4 is bottom-right. The four lines go round the cell clockwise.
-                XYZ xYZ2 = xYZ + XYZ.BasisX * num;
-                XYZ xYZ3 = xYZ - XYZ.BasisY * num2;
-                XYZ xYZ4 = xYZ3 + XYZ.BasisX * num;
-                AddLine(xYZ, xYZ2);
-                AddLine(xYZ2, xYZ4);
-                AddLine(xYZ4, xYZ3);
-                AddLine(xYZ3, xYZ);
-                AddText(xYZ, num, num2, tableHeadInfo.Value);
+                // The corners are built from top-left. The four lines go round the cell clockwise.
+                XYZ topRight = topLeft + XYZ.BasisX * width;
+                XYZ bottomLeft = topLeft - XYZ.BasisY * height;
+                XYZ bottomRight = bottomLeft + XYZ.BasisX * width;
+                AddLine(topLeft, topRight);
+                AddLine(topRight, bottomRight);
+                AddLine(bottomRight, bottomLeft);
+                AddLine(bottomLeft, topLeft);
+                AddText(topLeft, width, height, tableHeadInfo.Value);
             }
         }
 

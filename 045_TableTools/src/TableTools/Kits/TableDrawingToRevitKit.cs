@@ -856,9 +856,9 @@ namespace TableTools.Kits
 
             int resu = 0;
 
-            byte[] array = asciiEncoding.GetBytes(kits);
+            byte[] asciiBytes = asciiEncoding.GetBytes(kits);
 
-            foreach (byte item in array)
+            foreach (byte item in asciiBytes)
             {
                 if (item == 63)
                 {
