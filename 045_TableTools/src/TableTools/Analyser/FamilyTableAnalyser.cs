@@ -378,45 +378,45 @@ namespace TableTools.Analyser {
       double ptTableLeftBottomX = ptCellRigthBottom.X;
       double ptCellLeftTopY = ptCellLeftTop.Y;
 
-      bool flag1 = false;
+      bool topEdgeFound = false;
       bool rowFlag = false;
       double tableRowY = tableStartPt.Y;
       if (Geometry.IsEqual(ptCellLeftTopY, tableRowY)) {
-        flag1 = true;
+        topEdgeFound = true;
       }
       // tableRowY walks down one row boundary at a time. Once the top edge has matched, every row
       // whose lower boundary is at or above the cell bottom is included.
       for (int i = 0; i < head.GetCellHeightList().Count; i++) {
         tableRowY -= head.GetCellHeightList()[i];
-        if (!flag1 && Geometry.IsEqual(ptCellLeftTopY, tableRowY)) {
-          flag1 = true;
-        } else if (flag1 && Geometry.Lessthan_Or_Equal(ptCellRigthBottomY, tableRowY)) {
+        if (!topEdgeFound && Geometry.IsEqual(ptCellLeftTopY, tableRowY)) {
+          topEdgeFound = true;
+        } else if (topEdgeFound && Geometry.Lessthan_Or_Equal(ptCellRigthBottomY, tableRowY)) {
           rowIndexList.Add(i);
           rowFlag = true;
         }
       }
-      if (!flag1 || !rowFlag) {
+      if (!topEdgeFound || !rowFlag) {
         return false;
       }
 
-      bool flag2 = false;
+      bool leftEdgeFound = false;
       bool colFlag = false;
       double tableColumnX = tableStartPt.X;
       if (Geometry.IsEqual(ptCellLeftTopX, tableColumnX)) {
-        flag2 = true;
+        leftEdgeFound = true;
       }
       // The same walk is done rightward for columns, using ptTableLeftBottomX as the cell's right
       // X.
       for (int i = 0; i < head.GetCellWidthList().Count; i++) {
         tableColumnX += head.GetCellWidthList()[i];
-        if (!flag2 && Geometry.IsEqual(ptCellLeftTopX, tableColumnX)) {
-          flag2 = true;
-        } else if (flag2 && Geometry.Lessthan_Or_Equal(tableColumnX, ptTableLeftBottomX)) {
+        if (!leftEdgeFound && Geometry.IsEqual(ptCellLeftTopX, tableColumnX)) {
+          leftEdgeFound = true;
+        } else if (leftEdgeFound && Geometry.Lessthan_Or_Equal(tableColumnX, ptTableLeftBottomX)) {
           colIndexList.Add(i);
           colFlag = true;
         }
       }
-      if (!flag2 || !colFlag) {
+      if (!leftEdgeFound || !colFlag) {
         return false;
       }
       return true;

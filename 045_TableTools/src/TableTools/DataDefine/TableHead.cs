@@ -336,9 +336,9 @@ namespace TableTools.DataDefine
             foreach (var item in this.m_tableHead)
             {
                 bool isIn = false;
-                foreach (var item2 in item.RowIndex)
+                foreach (var rowIndex in item.RowIndex)
                 {
-                    if (item2 == this.RowSize - 1)
+                    if (rowIndex == this.RowSize - 1)
                     {
                         isIn = true;
                         break;

@@ -234,8 +234,8 @@ namespace TableTools.Forms
             bool bIsCustomFlag = false;
             if( m_nTemplateType == MaterialProgramInfos._Tag_TemplateType.TT_EXCEL )
                 bIsCustomFlag = true;
-            List< MaterialProgramInfos.BasicInfo > list = TableInterface.GetProgramInfoList( SubjectType.SJ_MATERIAL, bIsCustomFlag, m_cmdData );
-            foreach( var item in list )
+            List< MaterialProgramInfos.BasicInfo > programInfos = TableInterface.GetProgramInfoList( SubjectType.SJ_MATERIAL, bIsCustomFlag, m_cmdData );
+            foreach( var item in programInfos )
             {
                 ProgramNameList.Items.Add( item.m_Name );
                 ProgramIdList.Add( item.m_Id );

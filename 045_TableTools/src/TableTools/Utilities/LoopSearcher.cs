@@ -1094,7 +1094,7 @@ namespace TableTools.Utilities
 
                     for (int j = 0; j < jCount; j++)
                     {
-                        int https = j;
+                        int prev = j;
                         int cur = j + 1;
 
                         // The last edge is paired with the first, so each consecutive pair around
@@ -1105,19 +1105,19 @@ namespace TableTools.Utilities
                             cur = 0;
                         }
 
-                        MapEdge edge1 = edgeList[https];
+                        MapEdge edge1 = edgeList[prev];
                         MapEdge edge2 = edgeList[cur];
 
-                        double loop1 = 0.0;
-                        double loop2 = 0.0;
+                        double angle1 = 0.0;
+                        double angle2 = 0.0;
 
-                        edge1.GetAngle(item.Position, ref loop1);
-                        edge2.GetAngle(item.Position, ref loop2);
+                        edge1.GetAngle(item.Position, ref angle1);
+                        edge2.GetAngle(item.Position, ref angle2);
 
                         // Two edges meeting at a straight angle (PI apart) already continue each
                         // other, so their offset sides are left as they are and only bends are
                         // joined.
-                        if (Geometry.IsEqual(Geometry.BetweenTheAngles(loop1, loop2, true), Math.PI))
+                        if (Geometry.IsEqual(Geometry.BetweenTheAngles(angle1, angle2, true), Math.PI))
                         {
                             continue;
                         }
@@ -1135,11 +1135,11 @@ namespace TableTools.Utilities
         {
             curveLoopList = new List<List<Curve>>();
 
-            foreach (List<MapEdge> item1 in groupEdgeList)
+            foreach (List<MapEdge> edgeGroup in groupEdgeList)
             {
                 List<Curve> curveLoop = new List<Curve>();
 
-                foreach (MapEdge item2 in item1)
+                foreach (MapEdge edge in edgeGroup)
                 {
                     XYZ startPoint = null;
                     XYZ endPoint = null;
@@ -1151,28 +1151,28 @@ namespace TableTools.Utilities
                     // side.
                     if (isAnticlockwise)
                     {
-                        startPoint = item2.StartPoint;
-                        endPoint = item2.EndPoint;
+                        startPoint = edge.StartPoint;
+                        endPoint = edge.EndPoint;
                     }
                     else
                     {
-                        if (item2.IsPositiveDirection)
+                        if (edge.IsPositiveDirection)
                         {
-                            startPoint = item2.PositiveStartPoint;
-                            endPoint = item2.PositiveEndPoint;
+                            startPoint = edge.PositiveStartPoint;
+                            endPoint = edge.PositiveEndPoint;
                         }
                         else
                         {
-                            startPoint = item2.NegativeEndPoint;
-                            endPoint = item2.NegativeStartPoint;
+                            startPoint = edge.NegativeEndPoint;
+                            endPoint = edge.NegativeStartPoint;
                             direction = -direction;
                         }
                     }
 
                     Curve curve = null;
-                    if (item2.IsArcEdge)
+                    if (edge.IsArcEdge)
                     {
-                        XYZ center = item2.Center;
+                        XYZ center = edge.Center;
                         XYZ midPoint = Geometry.CalculatMidPoint(startPoint, endPoint, center, direction);
                         curve = _commandData.Application.ActiveUIDocument.Document.CreatHYArc(startPoint, endPoint, midPoint);
                     }
@@ -1197,11 +1197,11 @@ namespace TableTools.Utilities
         {
             for (int i = 0; i < nodes.Count; i++)
             {
-                MapNode item1 = nodes[i];
+                MapNode node = nodes[i];
 
-                for (int j = 0; j < item1.EdgeList.Count; j++)
+                for (int j = 0; j < node.EdgeList.Count; j++)
                 {
-                    MapEdge edge = item1.EdgeList[j];
+                    MapEdge edge = node.EdgeList[j];
 
                     XYZ start = edge.StartPoint;
                     XYZ end = edge.EndPoint;
