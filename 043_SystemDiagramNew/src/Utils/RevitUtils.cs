@@ -549,10 +549,9 @@ namespace SystemDiagramNew.Utils
 
             // The linked document and system are carried along but dropped here. Only elements are
             // returned, and these belong to the linked documents, not the host.
-            var resopns = from pipeSystem in pipeSystems
-                          where pipeSystem.Element != null
-                          select pipeSystem.Element;
-            return resopns;
+            return from pipeSystem in pipeSystems
+                   where pipeSystem.Element != null
+                   select pipeSystem.Element;
 
         }
 
@@ -597,10 +596,9 @@ namespace SystemDiagramNew.Utils
                                   Element = element
                               };
 
-            var resopns = from pipeSystem in pipeSystems
-                          where pipeSystem.Element != null
-                          select pipeSystem.Element;
-            return resopns;
+            return from pipeSystem in pipeSystems
+                   where pipeSystem.Element != null
+                   select pipeSystem.Element;
 
         }
 
@@ -719,12 +717,12 @@ namespace SystemDiagramNew.Utils
 
             ASCIIEncoding asciiEncoding = new ASCIIEncoding();
             int length = 0;
-            byte[] array = asciiEncoding.GetBytes(text);
+            byte[] asciiBytes = asciiEncoding.GetBytes(text);
             // ASCIIEncoding turns every non-ASCII character into '?' (byte 63), so each such
             // character, for example a Chinese one, counts as two width units and every ASCII
             // character as one. "DN100" gives 5 and "管径" gives 4. A literal '?' in the text also
             // counts as two.
-            foreach (byte code in array)
+            foreach (byte code in asciiBytes)
             {
                 if (code == 63)
                 {
