@@ -50,10 +50,10 @@ namespace MelsaNor
             // The settings file sits in the user's temp folder and holds six lines in the order
             // FormClosing writes them: source path, target path, then the rvt, rfa, rfp and rte
             // checkbox states.
-            string text = Path.GetTempPath() + "WelneRia_UpgradeFileForm.txt";
-            if (File.Exists(text))
+            string settingsPath = Path.GetTempPath() + "WelneRia_UpgradeFileForm.txt";
+            if (File.Exists(settingsPath))
             {
-                FileStream fileStream = new FileStream(text, FileMode.Open);
+                FileStream fileStream = new FileStream(settingsPath, FileMode.Open);
                 StreamReader streamReader = new StreamReader(fileStream);
                 streamReader.BaseStream.Seek(0L, SeekOrigin.Begin);
                 tBoxOldPath.Text = streamReader.ReadLine();
@@ -121,8 +121,8 @@ namespace MelsaNor
                 return;
             }
             tBoxReport.Text = "";
-            List<Document> list = new List<Document>();
-            List<string> list2 = new List<string>();
+            List<Document> openedDocs = new List<Document>();
+            List<string> targetPaths = new List<string>();
             string pathString = this.FormatOldPath();
             if (!Directory.Exists(pathString))
             {
@@ -130,33 +130,33 @@ namespace MelsaNor
                 this.ResetPathInfo();
                 return;
             }
-            List<string> list3 = this.FindFile(pathString);
-            if (list3.Count == 0)
+            List<string> sourceFiles = this.FindFile(pathString);
+            if (sourceFiles.Count == 0)
             {
                 tBoxReport.Text = "所选目录下没有可升级格式的文件";
                 return;
             }
-            progBar.Maximum = list3.Count;
+            progBar.Maximum = sourceFiles.Count;
             progBar.Value = 0;
             string str = "";
             int i = 0;
             // An exception thrown for one file still advances the progress bar and the loop, so
             // one bad file does not stop the batch.
-            while (i < list3.Count)
+            while (i < sourceFiles.Count)
             {
                 try
                 {
-                    string text = "";
-                    int docCount = list.Count;
+                    string targetPath = "";
+                    int docCount = openedDocs.Count;
                     // The report line for each file is written when it is opened, so "升级成功" means
                     // the file opened, not that it was saved.
-                    this.DealFile(i + 1, list3[i], out text, ref list, ref str);
-                    // A document is added to list only when DealFile opened one. Adding the target
-                    // name under that same condition keeps list and list2 index-aligned for the
+                    this.DealFile(i + 1, sourceFiles[i], out targetPath, ref openedDocs, ref str);
+                    // A document is added to openedDocs only when DealFile opened one. Adding the target
+                    // name under that same condition keeps openedDocs and targetPaths index-aligned for the
                     // save loop below.
-                    if (list.Count > docCount)
+                    if (openedDocs.Count > docCount)
                     {
-                        list2.Add(text);
+                        targetPaths.Add(targetPath);
                     }
                     progBar.Value++;
                     Refresh();
@@ -176,17 +176,17 @@ namespace MelsaNor
             // Saving is deferred until every file has been opened, so all upgraded documents stay
             // open at once until this loop. A failed save skips that document's Close call and
             // adds a failure line to the report.
-            for (i = 0; i < list.Count; i++)
+            for (i = 0; i < openedDocs.Count; i++)
             {
                 try
                 {
-                   Assist.RevitVersionFuncs.SaveAs(list[i], list2[i], saveAsOptions);
-                    list[i].Close();
+                   Assist.RevitVersionFuncs.SaveAs(openedDocs[i], targetPaths[i], saveAsOptions);
+                    openedDocs[i].Close();
                 }
                 catch (Exception ex2)
                 {
                     string message = ex2.Message;
-                    str = str + Environment.NewLine + GetNameFromFullPath(list2[i]) + "      保存失败：" + message;
+                    str = str + Environment.NewLine + GetNameFromFullPath(targetPaths[i]) + "      保存失败：" + message;
                 }
             }
             tBoxReport.Text = str;
@@ -319,16 +319,16 @@ namespace MelsaNor
         {
             label3.Text = "处理状态：                    " + fullFileName;
             Refresh();
-            string text = FormatOldPath();
+            string oldRoot = FormatOldPath();
             // Relies on fullFileName starting with the slash-terminated source root from
             // FormatOldPath, which holds because FindFile was seeded with that same string. For
             // root "C:\old\" and file "C:\old\a\b.rvt" this yields "a\b.rvt", so the subfolder
             // layout is mirrored under the target root.
-            string text2 = fullFileName.Substring(text.Length, fullFileName.Length - text.Length);
-            newFileName = FormatNewPath() + text2;
+            string relativePath = fullFileName.Substring(oldRoot.Length, fullFileName.Length - oldRoot.Length);
+            newFileName = FormatNewPath() + relativePath;
             // Takes the last four characters as the extension, such as ".rvt". It only works
             // because every pattern searched in FindFile has a three-letter extension.
-            string text3 = text2.Substring(text2.Length - 4, 4);
+            string extension = relativePath.Substring(relativePath.Length - 4, 4);
             string pathFromFullPath = GetPathFromFullPath(newFileName);
             if (!Directory.Exists(pathFromFullPath))
             {
@@ -337,9 +337,9 @@ namespace MelsaNor
             // The index keeps each temp copy name distinct within one run, e.g.
             // "TempRevitFile3.rfa". Copying with overwrite set replaces any leftover file of the
             // same name from an earlier run.
-            string text4 = "TempRevitFile" + i + text3;
+            string tempFileName = "TempRevitFile" + i + extension;
             string tempPath = Path.GetTempPath();
-            string destFileName = tempPath + text4;
+            string destFileName = tempPath + tempFileName;
             try
             {
                 File.Copy(fullFileName, destFileName, true);
@@ -352,7 +352,7 @@ namespace MelsaNor
             }
             // The temporary copy is what gets opened, so the source file is never the document
             // that is later saved as.
-            Document document = m_cmdData.Application.Application.OpenDocumentFile(tempPath +  text4);
+            Document document = m_cmdData.Application.Application.OpenDocumentFile(tempPath +  tempFileName);
             if (document == null)
             {
                 outputInfo = outputInfo + GetNameFromFullPath(fullFileName) + "      打开失败" + Environment.NewLine;
@@ -368,37 +368,37 @@ namespace MelsaNor
         /// </summary>
         private string FormatOldPath()
         {
-            string text = tBoxOldPath.Text;
-            int num = text.Length - 1;
-            if (text.LastIndexOf("\\") != num && text.LastIndexOf("/") != num)
+            string path = tBoxOldPath.Text;
+            int lastIndex = path.Length - 1;
+            if (path.LastIndexOf("\\") != lastIndex && path.LastIndexOf("/") != lastIndex)
             {
-                text += "\\";
+                path += "\\";
             }
-            return text;
+            return path;
         }
 
         private string FormatNewPath()
         {
-            string text = tBoxNewPath.Text;
-            int num = text.Length - 1;
-            if (text.LastIndexOf("\\") != num && text.LastIndexOf("/") != num)
+            string path = tBoxNewPath.Text;
+            int lastIndex = path.Length - 1;
+            if (path.LastIndexOf("\\") != lastIndex && path.LastIndexOf("/") != lastIndex)
             {
-                text += "\\";
+                path += "\\";
             }
-            return text;
+            return path;
         }
 
         private string GetPathFromFullPath(string fullPath)
         {
             // The result keeps the trailing separator, e.g. "C:\new\a\" from "C:\new\a\b.rvt".
-            int num = fullPath.LastIndexOfAny(new[] { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar });
-            return fullPath.Substring(0, num + 1);
+            int separatorIndex = fullPath.LastIndexOfAny(new[] { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar });
+            return fullPath.Substring(0, separatorIndex + 1);
         }
 
         private string GetNameFromFullPath(string fullPath)
         {
-            int num = fullPath.LastIndexOfAny(new[] { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar });
-            return fullPath.Substring(num + 1, fullPath.Length - num - 1);
+            int separatorIndex = fullPath.LastIndexOfAny(new[] { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar });
+            return fullPath.Substring(separatorIndex + 1, fullPath.Length - separatorIndex - 1);
         }
 
         private void ResetPathInfo()
