@@ -212,13 +212,13 @@ namespace BraleZa
 					MakeRequest(RequestId.SetVisible);
 					return;
 				}
-				bool flag = false;
+				bool hasElementChild = false;
 				foreach (TreeNode node in tn.Nodes)
 				{
 					if (node.Tag is Element)
 					{
 						es.Add(((Element)node.Tag).Id);
-						flag = true;
+						hasElementChild = true;
 					}
 					else
 					{
@@ -227,7 +227,7 @@ namespace BraleZa
 				}
 				// Only non-element children were found, so the recursive calls already made any
 				// requests.
-				if (!flag)
+				if (!hasElementChild)
 				{
 					return;
 				}
@@ -243,20 +243,20 @@ namespace BraleZa
 					MakeRequest(RequestId.SetVisible);
 					return;
 				}
-				bool flag2 = false;
-				foreach (TreeNode node2 in tn.Nodes)
+				bool hasElementChild = false;
+				foreach (TreeNode node in tn.Nodes)
 				{
-					if (node2.Tag is Element)
+					if (node.Tag is Element)
 					{
-						flag2 = true;
-						es.Add(((Element)node2.Tag).Id);
+						hasElementChild = true;
+						es.Add(((Element)node.Tag).Id);
 					}
 					else
 					{
-						setNodeElementVisible(node2);
+						setNodeElementVisible(node);
 					}
 				}
-				if (flag2)
+				if (hasElementChild)
 				{
 					vis = true;
 					MakeRequest(RequestId.SetVisible);
@@ -328,18 +328,18 @@ namespace BraleZa
 					treeNode3.Tag = key2;
 					treeNode3.Checked = true;
 					treeNode2.Nodes.Add(treeNode3);
-					foreach (Element item2 in keyValuePair.Value)
+					foreach (Element element in keyValuePair.Value)
 					{
 						System.Windows.Forms.TreeNode treeNode4 = new System.Windows.Forms.TreeNode();
-						treeNode4.Text = $"名称: {item2.Name} ID: {item2.Id}";
-						treeNode4.Tag = item2;
+						treeNode4.Text = $"名称: {element.Name} ID: {element.Id}";
+						treeNode4.Tag = element;
 						View activeView = this.m_uiApp.ActiveUIDocument.Document.ActiveView;
 						// A leaf is checked when its element is visible in the active view. One
 						// hidden leaf unchecks its level node, its category node and the root, so
 						// a checked group means every element under it is visible. For example,
 						// with three walls and one of them hidden, the wall category node shows
 						// unchecked.
-						treeNode4.Checked = !item2.IsHidden(activeView);
+						treeNode4.Checked = !element.IsHidden(activeView);
 						if (!treeNode4.Checked)
 						{
 							treeNode2.Checked = false;
@@ -411,13 +411,13 @@ namespace BraleZa
 					treeNode3.Tag = key2;
 					treeNode3.Checked = true;
 					treeNode2.Nodes.Add(treeNode3);
-					foreach (Element item2 in keyValuePair.Value)
+					foreach (Element element in keyValuePair.Value)
 					{
 						System.Windows.Forms.TreeNode treeNode4 = new System.Windows.Forms.TreeNode();
-						treeNode4.Text = $"名称: {item2.Name} ID: {item2.Id}";
-						treeNode4.Tag = item2;
+						treeNode4.Text = $"名称: {element.Name} ID: {element.Id}";
+						treeNode4.Tag = element;
 						View activeView = this.m_uiApp.ActiveUIDocument.Document.ActiveView;
-						treeNode4.Checked = !item2.IsHidden(activeView);
+						treeNode4.Checked = !element.IsHidden(activeView);
 						if (!treeNode4.Checked)
 						{
 							treeNode3.Checked = false;
@@ -482,30 +482,30 @@ namespace BraleZa
 				{
 					continue;
 				}
-				string text = fec.Category.Name;
+				string categoryName = fec.Category.Name;
 				// Imports and links are grouped under fixed labels instead of their category
 				// names.
 				if (fec is ImportInstance)
 				{
-					text = "CAD图纸";
+					categoryName = "CAD图纸";
 				}
 				else if (fec is RevitLinkInstance)
 				{
-					text = "Revit模型";
+					categoryName = "Revit模型";
 				}
 				else
 				{
-					text = fec.Category.Name;
+					categoryName = fec.Category.Name;
 				}
 				// Default label, kept when no level source below yields a name.
-				string text2 = "无标高";
+				string levelName = "无标高";
 				// GetHYLevel wins when it returns a level. Only otherwise do the fallbacks run, in
 				// order, and a later one overwrites an earlier one: a present ScheduleLevelParam
 				// replaces the host-level result. Any exception leaves the last name assigned, or
 				// the default label.
 				if (fec.GetHYLevel() != null)
 				{
-					text2 = ((Element)fec.GetHYLevel()).Name;
+					levelName = ((Element)fec.GetHYLevel()).Name;
 				}
 				else
 				{
@@ -514,7 +514,7 @@ namespace BraleZa
 						// Elements of category id -2000120 take their level from GetHostLevel.
 						if (fec.Category.Id.IntegerValue == -2000120)
 						{
-							text2 = GetHostLevel(fec);
+							levelName = GetHostLevel(fec);
 						}
 						if (fec.Category.Id.IntegerValue == -2001320)
 						{
@@ -524,7 +524,7 @@ namespace BraleZa
 								// If the id does not resolve to a Level, the `as` cast gives null
 								// and `.Name` throws. The inner catch keeps the previous name and
 								// still lets the ScheduleLevelParam check run.
-								text2 = ((Element)(fec.Document.GetElement(asElementId) as global::Autodesk.Revit.DB.Level)).Name;
+								levelName = ((Element)(fec.Document.GetElement(asElementId) as global::Autodesk.Revit.DB.Level)).Name;
 							}
 							catch
 							{
@@ -535,7 +535,7 @@ namespace BraleZa
 						{
 							// A parameter that exists but does not point to a Level throws here.
 							// The outer catch then keeps whatever name was set before.
-							text2 = ((Element)((global::Autodesk.Revit.DB.Level)this.m_uiApp.ActiveUIDocument.Document.GetElement(parameter.AsElementId()))).Name;
+							levelName = ((Element)((global::Autodesk.Revit.DB.Level)this.m_uiApp.ActiveUIDocument.Document.GetElement(parameter.AsElementId()))).Name;
 						}
 					}
 					catch
@@ -544,20 +544,20 @@ namespace BraleZa
 				}
 				// Nesting is level, then category. The first element of a pair creates its
 				// entries.
-				if (mapCatToFam.ContainsKey(text2))
+				if (mapCatToFam.ContainsKey(levelName))
 				{
-					if (mapCatToFam[text2].ContainsKey(text))
+					if (mapCatToFam[levelName].ContainsKey(categoryName))
 					{
-						mapCatToFam[text2][text].Add(fec);
+						mapCatToFam[levelName][categoryName].Add(fec);
 						continue;
 					}
-					mapCatToFam[text2].Add(text, new System.Collections.Generic.List<Element> { fec });
+					mapCatToFam[levelName].Add(categoryName, new System.Collections.Generic.List<Element> { fec });
 				}
 				else
 				{
 					System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<Element>> dictionary = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<Element>>();
-					dictionary.Add(text, new System.Collections.Generic.List<Element> { fec });
-					mapCatToFam.Add(text2, dictionary);
+					dictionary.Add(categoryName, new System.Collections.Generic.List<Element> { fec });
+					mapCatToFam.Add(levelName, dictionary);
 				}
 			}
 		}
@@ -571,23 +571,23 @@ namespace BraleZa
 				{
 					continue;
 				}
-				string text = fec.Category.Name;
+				string categoryName = fec.Category.Name;
 				if (fec is ImportInstance)
 				{
-					text = "CAD图纸";
+					categoryName = "CAD图纸";
 				}
 				else if (fec is RevitLinkInstance)
 				{
-					text = "Revit模型";
+					categoryName = "Revit模型";
 				}
 				else
 				{
-					text = fec.Category.Name;
+					categoryName = fec.Category.Name;
 				}
-				string text2 = "无标高";
+				string levelName = "无标高";
 				if (fec.GetHYLevel() != null)
 				{
-					text2 = ((Element)fec.GetHYLevel()).Name;
+					levelName = ((Element)fec.GetHYLevel()).Name;
 				}
 				else
 				{
@@ -595,14 +595,14 @@ namespace BraleZa
 					{
 						if (fec.Category.Id.IntegerValue == -2000120)
 						{
-							text2 = GetHostLevel(fec);
+							levelName = GetHostLevel(fec);
 						}
 						if (fec.Category.Id.IntegerValue == -2001320)
 						{
 							try
 							{
 								ElementId asElementId = fec.GetParameter(ScheduleOnlyLevelParam).AsElementId();
-								text2 = ((Element)(fec.Document.GetElement(asElementId) as global::Autodesk.Revit.DB.Level)).Name;
+								levelName = ((Element)(fec.Document.GetElement(asElementId) as global::Autodesk.Revit.DB.Level)).Name;
 							}
 							catch
 							{
@@ -611,7 +611,7 @@ namespace BraleZa
 						global::Autodesk.Revit.DB.Parameter parameter = fec.get_Parameter(ScheduleLevelParam);
 						if (parameter != null)
 						{
-							text2 = ((Element)((global::Autodesk.Revit.DB.Level)this.m_uiApp.ActiveUIDocument.Document.GetElement(parameter.AsElementId()))).Name;
+							levelName = ((Element)((global::Autodesk.Revit.DB.Level)this.m_uiApp.ActiveUIDocument.Document.GetElement(parameter.AsElementId()))).Name;
 						}
 					}
 					catch
@@ -619,20 +619,20 @@ namespace BraleZa
 					}
 				}
 				// Nesting is category, then level, the reverse of GroupByLevel.
-				if (mapCatToFam.ContainsKey(text))
+				if (mapCatToFam.ContainsKey(categoryName))
 				{
-					if (mapCatToFam[text].ContainsKey(text2))
+					if (mapCatToFam[categoryName].ContainsKey(levelName))
 					{
-						mapCatToFam[text][text2].Add(fec);
+						mapCatToFam[categoryName][levelName].Add(fec);
 						continue;
 					}
-					mapCatToFam[text].Add(text2, new System.Collections.Generic.List<Element> { fec });
+					mapCatToFam[categoryName].Add(levelName, new System.Collections.Generic.List<Element> { fec });
 				}
 				else
 				{
 					System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<Element>> dictionary = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<Element>>();
-					dictionary.Add(text2, new System.Collections.Generic.List<Element> { fec });
-					mapCatToFam.Add(text, dictionary);
+					dictionary.Add(levelName, new System.Collections.Generic.List<Element> { fec });
+					mapCatToFam.Add(categoryName, dictionary);
 				}
 			}
 		}
