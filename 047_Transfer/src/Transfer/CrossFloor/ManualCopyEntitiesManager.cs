@@ -25,7 +25,7 @@ namespace Transfer.CrossFloor
 			double angleVyByVzX = Geometry.getAngle(Autodesk.Revit.DB.XYZ.Zero, newVectorY);
 			// Rotation is off only when the transformed X and Y axes stay 90 degrees apart. A pure
 			// vertical translation always keeps them at 90 degrees.
-			if (Geometry.IsEqual(Geometry.BetweenTheAngles(angleVxByVyZ, angleVyByVzX, true), 1.5707963267948966))
+			if (Geometry.IsEqual(Geometry.BetweenTheAngles(angleVxByVyZ, angleVyByVzX, true), Math.PI / 2))
 			{
 				this.elementRotation = false;
 			}

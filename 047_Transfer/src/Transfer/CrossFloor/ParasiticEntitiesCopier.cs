@@ -94,9 +94,9 @@ namespace Transfer.CrossFloor
 					// The hand and facing cross product gives the host face normal; it is carried
 					// through the transform so that a face on the destination host with the same
 					// normal, in either sense, can be picked.
-					XYZ xyz2 = parEnt.HandOrientation.CrossProduct(parEnt.FacingOrientation);
-					xyz2 = Locator.GetNewDirection(xyz2, transform);
-					Reference reference = this.FindParEntHostReference_ByNormal(copyHostElement, xyz, xyz2);
+					XYZ hostNormal = parEnt.HandOrientation.CrossProduct(parEnt.FacingOrientation);
+					hostNormal = Locator.GetNewDirection(hostNormal, transform);
+					Reference reference = this.FindParEntHostReference_ByNormal(copyHostElement, xyz, hostNormal);
 					XYZ newDirection = Locator.GetNewDirection(parEnt.HandOrientation, transform);
 					symbol.ActivateFamilySymbol();
 					familyInstance = this._cmdData.Application.ActiveUIDocument.Document.Create.NewFamilyInstance(reference, entXY, newDirection, symbol);
@@ -139,7 +139,7 @@ namespace Transfer.CrossFloor
 			{
 				list.Add(enumerator.Current);
 			}
-			double num = this._tolerance;
+			double nearestDistance = this._tolerance;
 			Reference result = null;
 			foreach (GeometryObject geometryObject in list)
 			{
@@ -160,9 +160,9 @@ namespace Transfer.CrossFloor
 								}
 								// Ties keep the later face because the comparison is less than or
 								// equal.
-								if (Geometry.Lessthan_Or_Equal(intersectionResult.Distance, num))
+								if (Geometry.Lessthan_Or_Equal(intersectionResult.Distance, nearestDistance))
 								{
-									num = intersectionResult.Distance;
+									nearestDistance = intersectionResult.Distance;
 									result = planarFace.Reference;
 								}
 							}
@@ -183,58 +183,58 @@ namespace Transfer.CrossFloor
 			LocationPoint location = parEntNew.Location as LocationPoint;
 			LocationPoint location2 = originalEnt.Location as LocationPoint;
 			XYZ start = Locator.GetNewDirection(originalEnt.FacingOrientation, this._transform).Normalize();
-			double num = location.Rotation;
-			double num2 = location2.Rotation;
-			bool flag = false;
-			bool flag2 = false;
+			double newRotation = location.Rotation;
+			double expectedRotation = location2.Rotation;
+			bool flipFacingPlane = false;
+			bool flipHandPlane = false;
 			if (this._mirror)
 			{
 				// Under a mirrored transfer the facing is expected to point the opposite way, so
 				// the target angle is taken half a turn round.
-				XYZ xyz = Geometry.RotateTo(start, 3.141592653589793, XYZ.BasisZ);
+				XYZ xyz = Geometry.RotateTo(start, Math.PI, XYZ.BasisZ);
 				double angle = Geometry.getAngle(XYZ.Zero, xyz);
-				double num3 = Geometry.BetweenTheAngles(Geometry.getAngle(XYZ.Zero, originalEnt.FacingOrientation), angle, true);
-				num2 = Geometry.formatAngle(num2 + num3);
-				flag = !flag;
+				double facingTurn = Geometry.BetweenTheAngles(Geometry.getAngle(XYZ.Zero, originalEnt.FacingOrientation), angle, true);
+				expectedRotation = Geometry.formatAngle(expectedRotation + facingTurn);
+				flipFacingPlane = !flipFacingPlane;
 			}
 			else
 			{
 				double angle2 = Geometry.getAngle(XYZ.Zero, start);
-				double num4 = Geometry.BetweenTheAngles(Geometry.getAngle(XYZ.Zero, originalEnt.FacingOrientation), angle2, true);
-				num2 = Geometry.formatAngle(num2 + num4);
+				double facingTurn = Geometry.BetweenTheAngles(Geometry.getAngle(XYZ.Zero, originalEnt.FacingOrientation), angle2, true);
+				expectedRotation = Geometry.formatAngle(expectedRotation + facingTurn);
 			}
 			// Rotations matching within 0.0001 radians leave only the original Mirrored flag to
 			// copy; otherwise the facing is wrong and is fixed by a flip across the facing plane,
 			// the hand plane, or both.
-			if (Geometry.Lessthan_Or_Equal(Math.Abs(num - num2), 0.0001))
+			if (Geometry.Lessthan_Or_Equal(Math.Abs(newRotation - expectedRotation), 0.0001))
 			{
 				if (originalEnt.Mirrored)
 				{
-					flag = !flag;
+					flipFacingPlane = !flipFacingPlane;
 				}
 			}
 			else if (originalEnt.Mirrored)
 			{
-				flag2 = !flag2;
+				flipHandPlane = !flipHandPlane;
 			}
 			else
 			{
-				flag = !flag;
-				flag2 = !flag2;
+				flipFacingPlane = !flipFacingPlane;
+				flipHandPlane = !flipHandPlane;
 			}
 			FamilyInstance result = parEntNew;
 			// When both flips apply, the second one works on the instance returned by the first,
 			// since mirroring yields a new instance.
-			if (flag && flag2)
+			if (flipFacingPlane && flipHandPlane)
 			{
 				FamilyInstance familyInstance = this.MirrorParEnt(parEntNew, true);
 				result = this.MirrorParEnt(familyInstance, false);
 			}
-			else if (flag)
+			else if (flipFacingPlane)
 			{
 				result = this.MirrorParEnt(parEntNew, true);
 			}
-			else if (flag2)
+			else if (flipHandPlane)
 			{
 				result = this.MirrorParEnt(parEntNew, false);
 			}
@@ -254,7 +254,7 @@ namespace Transfer.CrossFloor
 			}
 			else
 			{
-				mirror_Plane = this.GetMirrorPlaneOfParasiticEntity(geom, 1.5707963267948966);
+				mirror_Plane = this.GetMirrorPlaneOfParasiticEntity(geom, Math.PI / 2);
 			}
 			return MirrorOperater.MirrorParasiticElement(this._doc, geom, mirror_Plane, false, true);
 		}
@@ -347,17 +347,17 @@ namespace Transfer.CrossFloor
 			// Candidates are limited to elements of the same runtime class as the original host
 			// that are visible in the destination view.
 			IList<Element> list = new FilteredElementCollector(doc, this._destView.Id).OfClass(type).ToElements();
-			List<Element> list2 = new List<Element>();
-			this.FilterBottomZRange_WARN(list, ref list2);
-			return this.GetElement_ByCurveDistance(list2, ciInfo, ref entLoc);
+			List<Element> hostsInRange = new List<Element>();
+			this.FilterBottomZRange_WARN(list, ref hostsInRange);
+			return this.GetElement_ByCurveDistance(hostsInRange, ciInfo, ref entLoc);
 		}
 
 		private Element GetCopyHostElement(Document doc, Type type, XYZ ptInfo, ref XYZ entLoc)
 		{
 			IList<Element> list = new FilteredElementCollector(doc, this._destView.Id).OfClass(type).ToElements();
-			List<Element> list2 = new List<Element>();
-			this.FilterBottomZRange_WARN(list, ref list2);
-			return this.GetElement_ByPointDistance(list2, ptInfo, ref entLoc);
+			List<Element> hostsInRange = new List<Element>();
+			this.FilterBottomZRange_WARN(list, ref hostsInRange);
+			return this.GetElement_ByPointDistance(hostsInRange, ptInfo, ref entLoc);
 		}
 
 		/// <summary>
@@ -427,7 +427,7 @@ namespace Transfer.CrossFloor
 		/// </summary>
 		private Element GetElement_ByCurveDistance(IList<Element> eles, FindCurveInfo ciInfo, ref XYZ entLoc)
 		{
-			double num = this._tolerance;
+			double nearestDistance = this._tolerance;
 			Element result = null;
 			FindCurveInfo findCurveInfo = null;
 			foreach (Element element in eles)
@@ -440,10 +440,10 @@ namespace Transfer.CrossFloor
 					{
 						return element;
 					}
-					double num2 = 0.0;
-					if (findCurveInfo2.IsParallel2ndOverlap(ciInfo, entLoc, ref num2) && Geometry.Lessthan_Or_Equal(num2, num))
+					double distance = 0.0;
+					if (findCurveInfo2.IsParallel2ndOverlap(ciInfo, entLoc, ref distance) && Geometry.Lessthan_Or_Equal(distance, nearestDistance))
 					{
-						num = num2;
+						nearestDistance = distance;
 						findCurveInfo = findCurveInfo2;
 						result = element;
 					}
@@ -463,30 +463,30 @@ namespace Transfer.CrossFloor
 		/// </summary>
 		private Element GetElement_ByPointDistance(IList<Element> eles, XYZ ptInfo, ref XYZ entLoc)
 		{
-			double num = this._tolerance;
+			double nearestDistance = this._tolerance;
 			Element result = null;
-			XYZ xyz = null;
+			XYZ nearestPoint = null;
 			foreach (Element element in eles)
 			{
 				LocationPoint locationPoint = element.Location as LocationPoint;
 				if (locationPoint != null)
 				{
-					double num2 = locationPoint.Point.DistanceTo(ptInfo);
+					double distance = locationPoint.Point.DistanceTo(ptInfo);
 					if (locationPoint.Point.IsAlmostEqualTo(ptInfo))
 					{
 						return element;
 					}
-					if (Geometry.Lessthan_Or_Equal(num2, num))
+					if (Geometry.Lessthan_Or_Equal(distance, nearestDistance))
 					{
-						num = num2;
-						xyz = locationPoint.Point;
+						nearestDistance = distance;
+						nearestPoint = locationPoint.Point;
 						result = element;
 					}
 				}
 			}
 			if (result != null)
 			{
-				entLoc += xyz - ptInfo;
+				entLoc += nearestPoint - ptInfo;
 			}
 			return result;
 		}
