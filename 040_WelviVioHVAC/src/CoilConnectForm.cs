@@ -220,11 +220,11 @@ namespace WelviVio.HVAC
             if (LayoutFamilySymbol != null && LayoutFamilySymbol.Count > 0)
             {
                 connectionType = 1;
-                int num = 0;
+                int slot = 0;
                 foreach (FamilySymbol item in LayoutFamilySymbol)
                 {
-                    this.accessory[num] = item;
-                    num++;
+                    this.accessory[slot] = item;
+                    slot++;
                 }
             }
             // Runs after the layout block, so connectionType ends as 2 whenever yard symbols
@@ -232,11 +232,11 @@ namespace WelviVio.HVAC
             if (YardFamilySymbol != null && YardFamilySymbol.Count > 0)
             {
                 connectionType = 2;
-                int num2 = 2;
-                foreach (FamilySymbol item2 in YardFamilySymbol)
+                int slot = 2;
+                foreach (FamilySymbol item in YardFamilySymbol)
                 {
-                    this.accessory[num2] = item2;
-                    num2++;
+                    this.accessory[slot] = item;
+                    slot++;
                 }
             }
             // Saves settings before closing, so the next opening restores these values.
@@ -253,15 +253,15 @@ namespace WelviVio.HVAC
             int result = 600;
             try
             {
-                int num = int.Parse(this.textbox_runningWater.Text);
-                int num2 = int.Parse(this.textbox_WaterTank.Text);
-                int num3 = int.Parse(this.textbox_ChilledWater.Text);
+                int runningWater = int.Parse(this.textbox_runningWater.Text);
+                int waterTank = int.Parse(this.textbox_WaterTank.Text);
+                int chilledWater = int.Parse(this.textbox_ChilledWater.Text);
                 // Keeps the larger of the first two, then compares it with the chilled-water
                 // value.
-                result = ((num >= num2) ? num : num2);
-                if (result < num3)
+                result = ((runningWater >= waterTank) ? runningWater : waterTank);
+                if (result < chilledWater)
                 {
-                    result = num3;
+                    result = chilledWater;
                 }
             }
             catch (Exception)
@@ -281,21 +281,21 @@ namespace WelviVio.HVAC
             {
                 // Built from the displayed list text, not the symbols, so prefix-stripped names
                 // are what get saved.
-                string text = "";
-                foreach (object item2 in list_Layout.Items)
+                string defaultValve = "";
+                foreach (object item in list_Layout.Items)
                 {
-                    text = text + item2.ToString() + PU6ef3QPUnPwE1C0FA4.KT2qFEQKtZXZ0FfxgoW.uP5HJJSYA9(230);
+                    defaultValve = defaultValve + item.ToString() + PU6ef3QPUnPwE1C0FA4.KT2qFEQKtZXZ0FfxgoW.uP5HJJSYA9(230);
                 }
-                text += PU6ef3QPUnPwE1C0FA4.KT2qFEQKtZXZ0FfxgoW.uP5HJJSYA9(236);
-                foreach (object item3 in list_Yard.Items)
+                defaultValve += PU6ef3QPUnPwE1C0FA4.KT2qFEQKtZXZ0FfxgoW.uP5HJJSYA9(236);
+                foreach (object item in list_Yard.Items)
                 {
-                    text = text + item3.ToString() + PU6ef3QPUnPwE1C0FA4.KT2qFEQKtZXZ0FfxgoW.uP5HJJSYA9(230);
+                    defaultValve = defaultValve + item.ToString() + PU6ef3QPUnPwE1C0FA4.KT2qFEQKtZXZ0FfxgoW.uP5HJJSYA9(230);
                 }
                 WelviVio.LIB.EquipmentCoilSetParam equipmentCoilSetParam = new WelviVio.LIB.EquipmentCoilSetParam();
                 equipmentCoilSetParam.SupplyWater = double.Parse(this.textbox_runningWater.Text.Trim());
                 equipmentCoilSetParam.ReturnWater = double.Parse(this.textbox_WaterTank.Text.Trim());
                 equipmentCoilSetParam.CoolWater = double.Parse(this.textbox_ChilledWater.Text.Trim());
-                equipmentCoilSetParam.DefaultValve = text;
+                equipmentCoilSetParam.DefaultValve = defaultValve;
                 this.hvac_setting.WriteEquipmentCoilSetText(equipmentCoilSetParam);
                 this.hvac_setting.WriteValue(PU6ef3QPUnPwE1C0FA4.KT2qFEQKtZXZ0FfxgoW.uP5HJJSYA9(242), PU6ef3QPUnPwE1C0FA4.KT2qFEQKtZXZ0FfxgoW.uP5HJJSYA9(286), this.ckb_Flex.Checked.ToString());
                 this.hvac_setting.WriteValue(PU6ef3QPUnPwE1C0FA4.KT2qFEQKtZXZ0FfxgoW.uP5HJJSYA9(242), PU6ef3QPUnPwE1C0FA4.KT2qFEQKtZXZ0FfxgoW.uP5HJJSYA9(302), this.txt_FlexRubber.Text.ToString());
@@ -326,44 +326,44 @@ namespace WelviVio.HVAC
                 // must accept that default.
                 this.ckb_Flex.Checked = Convert.ToBoolean(this.hvac_setting.ReadValue(PU6ef3QPUnPwE1C0FA4.KT2qFEQKtZXZ0FfxgoW.uP5HJJSYA9(242), PU6ef3QPUnPwE1C0FA4.KT2qFEQKtZXZ0FfxgoW.uP5HJJSYA9(286)) == "" ? PU6ef3QPUnPwE1C0FA4.KT2qFEQKtZXZ0FfxgoW.uP5HJJSYA9(334) : this.hvac_setting.ReadValue(PU6ef3QPUnPwE1C0FA4.KT2qFEQKtZXZ0FfxgoW.uP5HJJSYA9(242), PU6ef3QPUnPwE1C0FA4.KT2qFEQKtZXZ0FfxgoW.uP5HJJSYA9(286)));
                 this.txt_FlexRubber.Text = ((this.hvac_setting.ReadValue(PU6ef3QPUnPwE1C0FA4.KT2qFEQKtZXZ0FfxgoW.uP5HJJSYA9(242), PU6ef3QPUnPwE1C0FA4.KT2qFEQKtZXZ0FfxgoW.uP5HJJSYA9(302)) == "") ? PU6ef3QPUnPwE1C0FA4.KT2qFEQKtZXZ0FfxgoW.uP5HJJSYA9(346) : this.hvac_setting.ReadValue(PU6ef3QPUnPwE1C0FA4.KT2qFEQKtZXZ0FfxgoW.uP5HJJSYA9(242), PU6ef3QPUnPwE1C0FA4.KT2qFEQKtZXZ0FfxgoW.uP5HJJSYA9(302)));
-                string[] array = defaultValve.Split(new char[1]
+                string[] valveLists = defaultValve.Split(new char[1]
                 {
                     '|'
                 });
                 // Only a string containing the divider is treated as holding valve names.
                 // Otherwise both lists stay as designed.
-                if (array.Length > 1)
+                if (valveLists.Length > 1)
                 {
-                    if (!string.IsNullOrEmpty(array[0]))
+                    if (!string.IsNullOrEmpty(valveLists[0]))
                     {
                         // Drops the last character, which is the separator written after every
                         // name, before splitting on ','.
-                        foreach (string obj in array[0].Substring(0, array[0].Length - 1).Split(new char[1]
+                        foreach (string name in valveLists[0].Substring(0, valveLists[0].Length - 1).Split(new char[1]
                         {
                             ','
                         }))
                         {
-                            this.list_Layout.Items.Add(obj);
+                            this.list_Layout.Items.Add(name);
                         }
                     }
-                    if (!string.IsNullOrEmpty(array[1]))
+                    if (!string.IsNullOrEmpty(valveLists[1]))
                     {
-                        foreach (string obj2 in array[1].Substring(0, array[1].Length - 1).Split(new char[1]
+                        foreach (string name in valveLists[1].Substring(0, valveLists[1].Length - 1).Split(new char[1]
                         {
                             ','
                         }))
                         {
-                            this.list_Yard.Items.Add(obj2);
+                            this.list_Yard.Items.Add(name);
                         }
                     }
                 }
                 WelviVio.DataModel.SpaceFamilyDataReader spaceFamilyDataReader = new WelviVio.DataModel.SpaceFamilyDataReader();
                 // Names that no longer resolve in this document stay in the box but add no symbol.
-                foreach (object item6 in this.list_Layout.Items)
+                foreach (object item in this.list_Layout.Items)
                 {
-                    if (!string.IsNullOrEmpty(item6.ToString()))
+                    if (!string.IsNullOrEmpty(item.ToString()))
                     {
-                        Autodesk.Revit.DB.FamilySymbol familySymbolByNameSubTran = spaceFamilyDataReader.GetFamilySymbolByNameSubTran(item6.ToString(), PU6ef3QPUnPwE1C0FA4.KT2qFEQKtZXZ0FfxgoW.uP5HJJSYA9(356), this.revitDoc, BuiltInCategory.OST_PipeAccessory);
+                        Autodesk.Revit.DB.FamilySymbol familySymbolByNameSubTran = spaceFamilyDataReader.GetFamilySymbolByNameSubTran(item.ToString(), PU6ef3QPUnPwE1C0FA4.KT2qFEQKtZXZ0FfxgoW.uP5HJJSYA9(356), this.revitDoc, BuiltInCategory.OST_PipeAccessory);
                         if (familySymbolByNameSubTran != null)
                         {
                             // The list is created lazily, so it remains null when nothing
@@ -376,11 +376,11 @@ namespace WelviVio.HVAC
                         }
                     }
                 }
-                foreach (object item7 in this.list_Yard.Items)
+                foreach (object item in this.list_Yard.Items)
                 {
-                    if (!string.IsNullOrEmpty(item7.ToString()))
+                    if (!string.IsNullOrEmpty(item.ToString()))
                     {
-                        Autodesk.Revit.DB.FamilySymbol familySymbolByNameSubTran2 = spaceFamilyDataReader.GetFamilySymbolByNameSubTran(item7.ToString(), PU6ef3QPUnPwE1C0FA4.KT2qFEQKtZXZ0FfxgoW.uP5HJJSYA9(356), this.revitDoc, BuiltInCategory.OST_PipeAccessory);
+                        Autodesk.Revit.DB.FamilySymbol familySymbolByNameSubTran2 = spaceFamilyDataReader.GetFamilySymbolByNameSubTran(item.ToString(), PU6ef3QPUnPwE1C0FA4.KT2qFEQKtZXZ0FfxgoW.uP5HJJSYA9(356), this.revitDoc, BuiltInCategory.OST_PipeAccessory);
                         if (familySymbolByNameSubTran2 != null)
                         {
                             if (YardFamilySymbol == null)
@@ -514,21 +514,21 @@ namespace WelviVio.HVAC
             if (LayoutFamilySymbol != null && LayoutFamilySymbol.Count > 0)
             {
                 connectionType = 1;
-                int num = 0;
+                int slot = 0;
                 foreach (FamilySymbol item in LayoutFamilySymbol)
                 {
-                    this.accessory[num] = item;
-                    num++;
+                    this.accessory[slot] = item;
+                    slot++;
                 }
             }
             if (YardFamilySymbol != null && YardFamilySymbol.Count > 0)
             {
                 connectionType = 2;
-                int num2 = 2;
-                foreach (FamilySymbol item2 in YardFamilySymbol)
+                int slot = 2;
+                foreach (FamilySymbol item in YardFamilySymbol)
                 {
-                    this.accessory[num2] = item2;
-                    num2++;
+                    this.accessory[slot] = item;
+                    slot++;
                 }
             }
             WriteUserSetting();
