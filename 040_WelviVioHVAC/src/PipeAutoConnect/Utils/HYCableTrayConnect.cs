@@ -29,7 +29,7 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
         {
             // dAngle is π/2 radians, i.e. 90°. It is the angle passed to the riser connection
             // helpers for the elbow and tee methods that handle level changes.
-            dAngle = 1.5707963267948966;
+            dAngle = Math.PI / 2;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

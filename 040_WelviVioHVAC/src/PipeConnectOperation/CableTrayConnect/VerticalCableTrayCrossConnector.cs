@@ -266,7 +266,7 @@ namespace PipeConnectOperation.CableTrayConnect
             double angle = direction.AngleOnPlaneTo(-coordinateSystem.BasisY, XYZ.BasisZ);
             if (Math.Abs(4.71238898038469 - angle) < 0.001)
                 result = isDown ? VerticalCableTrayFittingType.VerticalDownCrossB : VerticalCableTrayFittingType.VerticalUpCrossB;
-            else if (Math.Abs(1.5707963267948966 - angle) < 0.001)
+            else if (Math.Abs(Math.PI / 2 - angle) < 0.001)
                 result = isDown ? VerticalCableTrayFittingType.VerticalDownCrossC : VerticalCableTrayFittingType.VerticalUpCrossC;
             return result;
         }
@@ -433,7 +433,7 @@ namespace PipeConnectOperation.CableTrayConnect
                 XYZ direction3 = (farConnector3.Origin - nearConnector3.Origin).Normalize();
                 XYZ direction4 = (farConnector4.Origin - nearConnector4.Origin).Normalize();
                 double angle = direction3.AngleOnPlaneTo(direction4, XYZ.BasisZ);
-                if (Math.Abs(1.5707963267948966 - angle) < 0.001)
+                if (Math.Abs(Math.PI / 2 - angle) < 0.001)
                     result = VerticalCableTrayFittingType.VerticalLeftCross;
                 else if (Math.Abs(4.71238898038469 - angle) < 0.001)
                     result = VerticalCableTrayFittingType.VerticalRightCross;
