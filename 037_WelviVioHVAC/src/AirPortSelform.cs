@@ -96,7 +96,7 @@ namespace WelviVio.HVAC
             // The per-terminal volume is computed from the count box whichever box is enabled, so
             // it depends on the count text being current. A count of zero gives an infinite or NaN
             // target, and the range test then matches nothing.
-            double num = this.totalAirVolume / ((double) this.airPortCount);
+            double volumePerTerminal = this.totalAirVolume / ((double) this.airPortCount);
             this.families = this.dataReader.GetFamilyAllInfoList(this.comboAirPortType.SelectedItem.ToString());
             if (this.families != null)
             {
@@ -106,24 +106,24 @@ namespace WelviVio.HVAC
                     // The symbol list is sorted in place on the DbFamily object that
                     // GetFamilyAllInfoList returned.
                     symbols.Sort(new ListSortByNumber());
-                    foreach (string str2 in symbols)
+                    foreach (string symbolName in symbols)
                     {
-                        foreach (DbParameter parameter in this.dataReader.GetSymbolParameter(family, str2))
+                        foreach (DbParameter parameter in this.dataReader.GetSymbolParameter(family, symbolName))
                         {
                             if (((parameter.ParamDefinition != null) && (parameter.Value != null)) && ("" != parameter.Value.ToString().Trim()))
                             {
                                 if (parameter.ParamDefinition.Name == I3hiH3NftLvRbuRMnN.srfs1kLgZKvmb3n7Eu.qBbXoieyhM(950))
                                 {
-                                    double num2 = Convert.ToDouble(parameter.Value);
+                                    double symbolVolume = Convert.ToDouble(parameter.Value);
                                     // Keep a symbol only if its volume is strictly inside
                                     // 80%..120% of the per-terminal volume. With 1000 total and 4
                                     // terminals (250 each) the window is 200..300, so a symbol
                                     // rated exactly 200 or exactly 300 is left out.
-                                    if ((num * 0.8) < num2)
+                                    if ((volumePerTerminal * 0.8) < symbolVolume)
                                     {
-                                        if (num2 < (num * 1.2))
+                                        if (symbolVolume < (volumePerTerminal * 1.2))
                                         {
-                                            this.listFamilies.Items.Add(family.Name + I3hiH3NftLvRbuRMnN.srfs1kLgZKvmb3n7Eu.qBbXoieyhM(958) + str2);
+                                            this.listFamilies.Items.Add(family.Name + I3hiH3NftLvRbuRMnN.srfs1kLgZKvmb3n7Eu.qBbXoieyhM(958) + symbolName);
                                         }
                                     }
                                 }

@@ -94,50 +94,50 @@ namespace WelviVio.HVAC
         {
             // The checks stop at the first failing box, so the user sees one message at a time.
             // Every box is tested for emptiness before any box is tested for value.
-            bool flag = true;
+            bool isValid = true;
 
             if (this.text_null(this.tf_RCol))
             {
-                flag = false;
+                isValid = false;
             }
             else if (this.text_null(this.tf_RRow))
             {
-                flag = false;
+                isValid = false;
             }
             else if (this.text_null(this.tf_PDrow))
             {
-                flag = false;
+                isValid = false;
             }
             else if (this.text_null(this.tf_PDCol))
             {
-                flag = false;
+                isValid = false;
             }
             else if (this.text_null(this.tf_Less))
             {
-                flag = false;
+                isValid = false;
             }
 
             else if (!this.TextBoxCheck(this.tf_RCol))
             {
-                flag = false;
+                isValid = false;
             }
             else if (!this.TextBoxCheck(this.tf_RRow))
             {
-                flag = false;
+                isValid = false;
             }
             else if (!this.TextBoxCheck(this.tf_PDrow))
             {
-                flag = false;
+                isValid = false;
             }
             else if (!this.TextBoxCheck(this.tf_PDCol))
             {
-                flag = false;
+                isValid = false;
             }
             else if (!this.TextBoxCheck(this.tf_Less))
             {
-                flag = false;
+                isValid = false;
             }
-            return flag;
+            return isValid;
         }
 
         /// <summary>
@@ -147,15 +147,15 @@ namespace WelviVio.HVAC
         /// <returns></returns>
         private bool text_null(System.Windows.Forms.TextBox textBox)
         {
-            bool flag = false;
+            bool isEmpty = false;
 
             if (textBox.Text.Trim() == "")
             {
-                flag = true;
+                isEmpty = true;
                 WelviVio.Controls.BelbeTec.Information("prompt_PleaseInputValue");
                 textBox.Focus();
             }
-            return flag;
+            return isEmpty;
         }
 
         /// <summary>
@@ -168,28 +168,28 @@ namespace WelviVio.HVAC
             // The value must parse and be strictly greater than zero. For example, "0" and "-5"
             // fail with one message, and "abc" fails with the other. On failure the box is emptied
             // and refocused.
-            bool flag = true;
+            bool isValid = true;
 
             try
             {
                 if (Convert.ToDouble(tf.Text.Trim()) <= 0)
                 {
                     WelviVio.Controls.BelbeTec.Information("Error_Sprinkman_Error");
-                    flag = false;
+                    isValid = false;
                 }
             }
             catch (Exception)
             {
                 WelviVio.Controls.BelbeTec.Information("Error_SelectIsDigital");
-                flag = false;
+                isValid = false;
             }
 
-            if (!flag)
+            if (!isValid)
             {
                 tf.Text = "";
                 tf.Focus();
             }
-            return flag;
+            return isValid;
         }
 
 

@@ -112,26 +112,26 @@ namespace WelviVio.HVAC
 			}
 			ElementId genLevel = doc.ActiveView.GenLevel.Id;
 			IList<Element> elementByCategory = WelviVio.Revit.HYElementFilter.GetElementByCategory(doc, BuiltInCategory.OST_CLines);
-			double num = levelElevation;
+			double upperElevation = levelElevation;
 			if (genLevel != null)
 			{
 				levelElevation = (WelviVio.Revit.RevitDocumentExtension.GetElementById(doc, genLevel) as Level).Elevation;
-				num = levelElevation;
+				upperElevation = levelElevation;
 			}
 			List<Element> elementByCategory2 = WelviVio.Revit.HYElementFilter.GetElementByCategory(doc, BuiltInCategory.OST_Levels);
-			double num2 = levelElevation;
+			double elevation = levelElevation;
 			// Search window in Revit internal units (feet). Only a level higher by more than
 			// 0.0001 and less than 100 can become the upper bound, and the nearest one wins.
-			double num3 = 100.0;
+			double nearestGap = 100.0;
 			foreach (Element item in elementByCategory2)
 			{
 				if (item is Level)
 				{
-					num2 = (item as Level).Elevation;
-					if (num2 - levelElevation > 0.0001 && num2 - levelElevation < num3)
+					elevation = (item as Level).Elevation;
+					if (elevation - levelElevation > 0.0001 && elevation - levelElevation < nearestGap)
 					{
-						num3 = num2 - levelElevation;
-						num = num2;
+						nearestGap = elevation - levelElevation;
+						upperElevation = elevation;
 					}
 				}
 			}
@@ -144,36 +144,36 @@ namespace WelviVio.HVAC
 			lbPlanes.Items.Add(currentLevelItem);
 			// The upper level is listed only when a distinct one was found, so the list never
 			// shows two entries at the same height.
-			if (Math.Abs(num - levelElevation) > 0.0001)
+			if (Math.Abs(upperElevation - levelElevation) > 0.0001)
 			{
 				WelviVio.LIB.ListItemPlane upperLevelItem = new WelviVio.LIB.ListItemPlane(0, I3hiH3NftLvRbuRMnN.srfs1kLgZKvmb3n7Eu.qBbXoieyhM(19478), 1);
-				upperLevelItem.OffSet = num;
+				upperLevelItem.OffSet = upperElevation;
 				lbPlanes.Items.Add(upperLevelItem);
 			}
-			foreach (Element item2 in elementByCategory)
+			foreach (Element element in elementByCategory)
 			{
-				if (!(item2 is ReferencePlane))
+				if (!(element is ReferencePlane))
 				{
 					continue;
 				}
 				// Only horizontal planes, with a normal of +Z or -Z, can serve as a work plane
 				// here.
-				if ((item2 as ReferencePlane).Normal.IsAlmostEqualTo(new XYZ(0.0, 0.0, 1.0)) || (item2 as ReferencePlane).Normal.IsAlmostEqualTo(new XYZ(0.0, 0.0, -1.0)))
+				if ((element as ReferencePlane).Normal.IsAlmostEqualTo(new XYZ(0.0, 0.0, 1.0)) || (element as ReferencePlane).Normal.IsAlmostEqualTo(new XYZ(0.0, 0.0, -1.0)))
 				{
-					double z = (item2 as ReferencePlane).GetPlane().Origin.Z;
+					double z = (element as ReferencePlane).GetPlane().Origin.Z;
 					// Planes from the current level up to the next level are accepted, with a
 					// 0.0001 tolerance at both ends.
-					if (z > levelElevation - 0.0001 && z < num + 0.0001)
+					if (z > levelElevation - 0.0001 && z < upperElevation + 0.0001)
 					{
-						WelviVio.LIB.ListItemPlane planeItem = new WelviVio.LIB.ListItemPlane(item2.Id.IntegerValue, item2.Name.Trim(), 2);
+						WelviVio.LIB.ListItemPlane planeItem = new WelviVio.LIB.ListItemPlane(element.Id.IntegerValue, element.Name.Trim(), 2);
 						// Unlike the level items, a reference plane stores its height relative to
 						// the current level.
 						planeItem.OffSet = z - levelElevation;
 						lbPlanes.Items.Add(planeItem);
 					}
-					else if (Math.Abs(levelElevation - num) < 0.0001 && z > levelElevation - 0.0001)
+					else if (Math.Abs(levelElevation - upperElevation) < 0.0001 && z > levelElevation - 0.0001)
 					{
-						WelviVio.LIB.ListItemPlane planeItem = new WelviVio.LIB.ListItemPlane(item2.Id.IntegerValue, item2.Name.Trim(), 2);
+						WelviVio.LIB.ListItemPlane planeItem = new WelviVio.LIB.ListItemPlane(element.Id.IntegerValue, element.Name.Trim(), 2);
 						planeItem.OffSet = z - levelElevation;
 						lbPlanes.Items.Add(planeItem);
 					}
