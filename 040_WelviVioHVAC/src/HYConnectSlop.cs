@@ -42,8 +42,8 @@ namespace WelviVio.HVAC
                 IList<Element> elements2 = new List<Element>();
                 // Only view types allowed by ListViewNeed(2) can run the command; otherwise it
                 // returns Cancelled before touching the document.
-                List<ViewType> list = BradaDor.ListViewNeed(2);
-                if (!BradaDor.ViewCheck(uiDoc, list, false, ""))
+                List<ViewType> viewTypes = BradaDor.ListViewNeed(2);
+                if (!BradaDor.ViewCheck(uiDoc, viewTypes, false, ""))
                 {
                     return Result.Cancelled;
                 }
@@ -56,7 +56,7 @@ namespace WelviVio.HVAC
                     SubTransaction strans = new SubTransaction(doc);
                     // A fresh list each round, so ducts from an earlier round are never carried
                     // over.
-                    IList<Pipe> list2 = new List<Pipe>();
+                    IList<Pipe> selectedPipes = new List<Pipe>();
                     try
                     {
                         if (i != 0)
@@ -75,7 +75,7 @@ namespace WelviVio.HVAC
                                 Pipe preselected = doc.GetElementById(id) as Pipe;
                                 if (preselected != null)
                                 {
-                                    list2.Add(preselected);
+                                    selectedPipes.Add(preselected);
                                 }
                             }
                         }
@@ -87,18 +87,18 @@ namespace WelviVio.HVAC
                         {
                             if (element is Pipe)
                             {
-                                list2.Add(element as Pipe);
+                                selectedPipes.Add(element as Pipe);
                             }
                         }
-                        bool flag = false;
+                        bool succeeded = false;
                         // Any pick other than exactly two ducts restarts the loop silently, with
                         // no message.
-                        if (list2.Count != 2)
+                        if (selectedPipes.Count != 2)
                         {
                             continue;
                         }
                         XYZ intersectionPoint = null;
-                        string slopConnStyle = soldeDex.GetSlopConnStyle(list2, ref intersectionPoint);
+                        string slopConnStyle = soldeDex.GetSlopConnStyle(selectedPipes, ref intersectionPoint);
                         // These two return texts from GetSlopConnStyle mean a duct end is too
                         // close to the junction, and the round is abandoned before any change is
                         // made.
@@ -109,39 +109,39 @@ namespace WelviVio.HVAC
                         }
                         // A duct whose every connector is already in use cannot receive a fitting,
                         // so the pair is refused.
-                        if (CheckIfPipeConnected(list2[0]) || CheckIfPipeConnected(list2[1]))
+                        if (CheckIfPipeConnected(selectedPipes[0]) || CheckIfPipeConnected(selectedPipes[1]))
                         {
                             BelbeTec.Show("存在一定数量的相连风管，无法进行风管连接操作！请尝试使用修改工具进行斜接点移动等操作。");
                             continue;
                         }
-                        XYZ oldPoint = soldeDex.OnPipeIntersectionPoint(list2[0], intersectionPoint);
-                        XYZ newPoint = soldeDex.OnPipeIntersectionPoint(list2[1], intersectionPoint);
+                        XYZ oldPoint = soldeDex.OnPipeIntersectionPoint(selectedPipes[0], intersectionPoint);
+                        XYZ newPoint = soldeDex.OnPipeIntersectionPoint(selectedPipes[1], intersectionPoint);
                         // The height tolerance is twice the larger duct size; for example, a
                         // largest duct of 0.5 gives a margin of 1.0 in model units.
-                        double margin = 2.0 * soldeDex.GetMaxDiameter(list2);
+                        double margin = 2.0 * soldeDex.GetMaxDiameter(selectedPipes);
                         strans.Start();
-                        IList<Connector> list3 = new List<Connector>();
+                        IList<Connector> slopConnectors = new List<Connector>();
                         // When the two junction points differ in height by more than the margin,
                         // they are joined through a vertical duct with a fitting at each end
                         // instead of a single fitting.
                         if (Math.Abs(newPoint.Z - oldPoint.Z) > margin)
                         {
-                            list3 = soldeDex.CreatSlopPipe(list2);
-                            Pipe pipe = soldeDex.CreatVertailPipe(list2, intersectionPoint);
-                            IList<Pipe> list4 = new List<Pipe>();
-                            list4.Add(pipe);
-                            list4.Add(soldeDex.GetNewPipe(list2[0], oldPoint));
-                            IList<Pipe> list5 = new List<Pipe>();
-                            list5.Add(pipe);
-                            list5.Add(soldeDex.GetNewPipe(list2[1], newPoint));
-                            flag = soldeDex.NewBeatchFitting(ref list4);
-                            soldeDex.CreatConnPipe(list3, list4);
+                            slopConnectors = soldeDex.CreatSlopPipe(selectedPipes);
+                            Pipe pipe = soldeDex.CreatVertailPipe(selectedPipes, intersectionPoint);
+                            IList<Pipe> firstPair = new List<Pipe>();
+                            firstPair.Add(pipe);
+                            firstPair.Add(soldeDex.GetNewPipe(selectedPipes[0], oldPoint));
+                            IList<Pipe> secondPair = new List<Pipe>();
+                            secondPair.Add(pipe);
+                            secondPair.Add(soldeDex.GetNewPipe(selectedPipes[1], newPoint));
+                            succeeded = soldeDex.NewBeatchFitting(ref firstPair);
+                            soldeDex.CreatConnPipe(slopConnectors, firstPair);
                             // The second vertical fitting is tried only if the first succeeded, so
-                            // flag reports the first failure.
-                            if (flag)
+                            // succeeded reports the first failure.
+                            if (succeeded)
                             {
-                                flag = soldeDex.NewBeatchFitting(ref list5);
-                                soldeDex.CreatConnPipe(list3, list5);
+                                succeeded = soldeDex.NewBeatchFitting(ref secondPair);
+                                soldeDex.CreatConnPipe(slopConnectors, secondPair);
                             }
                         }
                         else
@@ -153,43 +153,43 @@ namespace WelviVio.HVAC
                             string text = slopConnStyle;
                             // The style text from GetSlopConnStyle picks the fitting: elbow for
                             // equal size, tee for a size change, cross for a size change at a
-                            // crossing. Any other text leaves flag false and the round is reported
+                            // crossing. Any other text leaves succeeded false and the round is reported
                             // as failed.
                             if (!(text == "等径斜接"))
                             {
                                 if (text == "变径斜接")
                                 {
-                                    pipes = soldeDex.GetSlopTeePipe(list2);
-                                    list3 = soldeDex.CreatSlopPipe(pipes);
-                                    flag = soldeDex.NewTeeFitting(ref pipes, true);
-                                    soldeDex.CreatConnPipe(list3, pipes);
+                                    pipes = soldeDex.GetSlopTeePipe(selectedPipes);
+                                    slopConnectors = soldeDex.CreatSlopPipe(pipes);
+                                    succeeded = soldeDex.NewTeeFitting(ref pipes, true);
+                                    soldeDex.CreatConnPipe(slopConnectors, pipes);
                                 }
                                 else if (text == "变径交叉")
                                 {
-                                    pipes = soldeDex.GetSlopFourPipe(list2, benchPipeIndex);
-                                    list3 = soldeDex.CreatSlopPipe(pipes);
-                                    flag = soldeDex.NewCrossFitting(ref pipes, true);
-                                    soldeDex.CreatConnPipe(list3, pipes);
+                                    pipes = soldeDex.GetSlopFourPipe(selectedPipes, benchPipeIndex);
+                                    slopConnectors = soldeDex.CreatSlopPipe(pipes);
+                                    succeeded = soldeDex.NewCrossFitting(ref pipes, true);
+                                    soldeDex.CreatConnPipe(slopConnectors, pipes);
                                 }
                             }
                             else
                             {
-                                pipes = soldeDex.GetSlopElbowPipe(list2, benchPipeIndex);
-                                list3 = soldeDex.CreatSlopPipe(pipes);
+                                pipes = soldeDex.GetSlopElbowPipe(selectedPipes, benchPipeIndex);
+                                slopConnectors = soldeDex.CreatSlopPipe(pipes);
                                 if (soldeDex.NewElbowFitting(pipes, GetCenterPointList(pipes), ref errorMessage) != null)
                                 {
-                                    flag = true;
+                                    succeeded = true;
                                 }
                                 else
                                 {
-                                    flag = false;
+                                    succeeded = false;
                                 }
-                                soldeDex.CreatConnPipe(list3, pipes);
+                                soldeDex.CreatConnPipe(slopConnectors, pipes);
                             }
                         }
                         // On failure the round is rolled back, so the ducts created for it are
                         // discarded while earlier rounds stay.
-                        if (!flag)
+                        if (!succeeded)
                         {
                             if (string.IsNullOrEmpty(errorMessage))
                             {
@@ -285,13 +285,13 @@ namespace WelviVio.HVAC
         [MethodImpl(MethodImplOptions.NoInlining)]
         private IList<XYZ> GetCenterPointList(IList<Pipe> pipes)
         {
-            IList<XYZ> list = new List<XYZ>();
+            IList<XYZ> centerPoints = new List<XYZ>();
             foreach (Pipe pipe in pipes)
             {
                 HYPiping<Pipe> hYPipe = new HYPiping<Pipe>(pipe);
-                list.Add(hYPipe.StartConnector.Origin.Add(hYPipe.EndConnector.Origin) / 2.0);
+                centerPoints.Add(hYPipe.StartConnector.Origin.Add(hYPipe.EndConnector.Origin) / 2.0);
             }
-            return list;
+            return centerPoints;
         }
 
         /// <summary>
@@ -303,15 +303,15 @@ namespace WelviVio.HVAC
         {
             bool result = false;
             int size = pipe.ConnectorManager.Connectors.Size;
-            int num = 0;
+            int connectedCount = 0;
             foreach (Connector connector in pipe.ConnectorManager.Connectors)
             {
                 if (connector.IsConnected)
                 {
-                    num++;
+                    connectedCount++;
                 }
             }
-            if (num == size)
+            if (connectedCount == size)
             {
                 result = true;
             }
