@@ -320,8 +320,7 @@ namespace WelviVio.HVAC
                                 // Automatic riser creation is tried first. The plain multi-pipe
                                 // connection is used only when it made no changes.
                                 RiserAutoConnectUtil riserAutoConnectUtil = new RiserAutoConnectUtil(pipes.Cast<MEPCurve>().ToList());
-                                bool res = riserAutoConnectUtil.AutoConnectRiser();
-                                if (!res)
+                                if (!riserAutoConnectUtil.AutoConnectRiser())
                                 {
                                     //自动连接结果
                                     if (riserAutoConnectUtil.HasAction)

@@ -1102,8 +1102,7 @@ namespace WelviVio.HVAC
             foreach (int key in pipeLSPoint.Keys.ToList())
             {
                 List<MEPCurve> lpipes = new List<MEPCurve>();
-                var b = pipeLSPoint.TryGetValue(key, out lpipes);
-                if (b)
+                if (pipeLSPoint.TryGetValue(key, out lpipes))
                 {
                     List<MEPCurve> ma = new List<MEPCurve>();
                     List<MEPCurve> listMEPCurve = getListByNoFitting(lpipes.ToList());
@@ -2093,12 +2092,12 @@ namespace WelviVio.HVAC
             // runs return an empty list, and the caller then keeps the curve whole.
             if ((s - m) > 0.001)
             {
-                int num = (int)(s / m);
+                int cutCount = (int)(s / m);
                 // Leftover longer than the minimum: cut at every whole spacing. Example: length
-                // 20, spacing 6, minimum 1 gives num 3, remainder 2, cuts at 6, 12 and 18.
+                // 20, spacing 6, minimum 1 gives cutCount 3, remainder 2, cuts at 6, 12 and 18.
                 if (s % m > n)
                 {
-                    for (int i = 1; i <= num; i++)
+                    for (int i = 1; i <= cutCount; i++)
                     {
                         lst.Add(start + i * vec * m);
                     }
@@ -2107,13 +2106,13 @@ namespace WelviVio.HVAC
                 {
                     // A remainder of 0.01 ft or less (an exact multiple of the spacing) adds no
                     // cut at all, so no zero-length piece is made at the end point.
-                    for (int i = 1; i <= num; i++)
+                    for (int i = 1; i <= cutCount; i++)
                     {
-                        if (i == num)
+                        if (i == cutCount)
                         {
-                            // The midpoint of the span from the second-to-last cut, at (num-1)*m,
-                            // to the end at s is start + (s + (num-1)*m)/2 along the direction.
-                            lst.Add(start + (s + (num - 1) * m) / 2 * vec);
+                            // The midpoint of the span from the second-to-last cut, at (cutCount-1)*m,
+                            // to the end at s is start + (s + (cutCount-1)*m)/2 along the direction.
+                            lst.Add(start + (s + (cutCount - 1) * m) / 2 * vec);
                         }
                         else
                         {
