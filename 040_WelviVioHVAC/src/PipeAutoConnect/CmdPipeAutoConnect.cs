@@ -1899,31 +1899,31 @@ namespace WelviVio.HVAC.PipeAutoConnect
             List<double> lstDis = new List<double>() { dP1Q1, dP1Q2, dP2Q1, dP2Q2 };
             //此处采用求最大值
             int nIndex = lstDis.IndexOf(lstDis.Max());
-            XYZ xyz = new XYZ();
+            XYZ midpoint = new XYZ();
             switch (nIndex)
             {
                 case 0:
                     {
-                        xyz = new XYZ((p1.X + q1.X) * 0.5, (p1.Y + q1.Y) * 0.5, (p1.Z + q1.Z) * 0.5);
+                        midpoint = new XYZ((p1.X + q1.X) * 0.5, (p1.Y + q1.Y) * 0.5, (p1.Z + q1.Z) * 0.5);
                         break;
                     }
                 case 1:
                     {
-                        xyz = new XYZ((p1.X + q2.X) * 0.5, (p1.Y + q2.Y) * 0.5, (p1.Z + q2.Z) * 0.5);
+                        midpoint = new XYZ((p1.X + q2.X) * 0.5, (p1.Y + q2.Y) * 0.5, (p1.Z + q2.Z) * 0.5);
                         break;
                     }
                 case 2:
                     {
-                        xyz = new XYZ((p2.X + q1.X) * 0.5, (p2.Y + q1.Y) * 0.5, (p2.Z + q1.Z) * 0.5);
+                        midpoint = new XYZ((p2.X + q1.X) * 0.5, (p2.Y + q1.Y) * 0.5, (p2.Z + q1.Z) * 0.5);
                         break;
                     }
                 case 3:
                     {
-                        xyz = new XYZ((p2.X + q2.X) * 0.5, (p2.Y + q2.Y) * 0.5, (p2.Z + q2.Z) * 0.5);
+                        midpoint = new XYZ((p2.X + q2.X) * 0.5, (p2.Y + q2.Y) * 0.5, (p2.Z + q2.Z) * 0.5);
                         break;
                     }
             }
-            return xyz;
+            return midpoint;
         }
 
         /// <summary>
@@ -1985,12 +1985,11 @@ namespace WelviVio.HVAC.PipeAutoConnect
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static double TwoLinesAngle(Line line1, Line line2)
         {
-            XYZ xyz1 = line1.Direction;
-            XYZ xyz2 = line2.Direction;
+            XYZ direction1 = line1.Direction;
+            XYZ direction2 = line2.Direction;
             // AngleTo gives 0..pi radians; converting to degrees keeps it comparable with
             // dAngleState, which is in degrees.
-            double dAngle = xyz1.AngleTo(xyz2) * 180 / Math.PI;
-            return dAngle;
+            return direction1.AngleTo(direction2) * 180 / Math.PI;
         }
 
         /// <summary>

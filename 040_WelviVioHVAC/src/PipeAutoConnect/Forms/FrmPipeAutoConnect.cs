@@ -340,8 +340,7 @@ namespace WelviVio.HVAC.PipeAutoConnect.Forms
             try
             {
                 // Converts degrees to radians. For example, "45" gives 45 × π / 180 ≈ 0.785.
-                double tAngle = Convert.ToDouble(GetStrAngle()) * Math.PI / 180;
-                return tAngle;
+                return Convert.ToDouble(GetStrAngle()) * Math.PI / 180;
             }
             catch (Exception)
             {

@@ -339,8 +339,7 @@ namespace WelviVio.HVAC.Prefab.MachiningCount
             }
             // Rounding goes through decimal so the three-place result rounds halves away from zero
             // on the exact decimal value. For example, 1.2345 becomes 1.235.
-            double realValue = (double)(Math.Round((decimal)area, 3, MidpointRounding.AwayFromZero));
-            return realValue;
+            return (double)(Math.Round((decimal)area, 3, MidpointRounding.AwayFromZero));
         }
 
         private static List<IndependentTag> GetAllTags(Document doc)

@@ -68,8 +68,7 @@ namespace WelviVio.HVAC.Prefab.MachiningDrawing
             {
                 return null;
             }
-            XYZ xyz = (p0 + p1) / 2;
-            return xyz;
+            return (p0 + p1) / 2;
     }
     /// <summary>
     /// Averaging a point with its mirror across the plane gives its orthogonal projection onto that
@@ -105,8 +104,7 @@ namespace WelviVio.HVAC.Prefab.MachiningDrawing
     private XYZ GetTextCenter(TextNote text)
     {
       BoundingBoxXYZ box = text.get_BoundingBox(view);
-      XYZ center = (box.Max + box.Min)/2;
-      return center;
+      return (box.Max + box.Min)/2;
     }
     /// <summary>
     /// Returns the angle from p0 to p1 in the XY plane, in 0 to 2π; zero-length inputs give NaN.

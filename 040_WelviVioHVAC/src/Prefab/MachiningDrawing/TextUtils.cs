@@ -9,8 +9,7 @@ namespace WelviVio.HVAC.Prefab.MachiningDrawing
     static public XYZ GetTextCenter(TextNote text, View view)
     {
       BoundingBoxXYZ box = text.get_BoundingBox(view);
-      XYZ center = (box.Max + box.Min)/2;
-      return center;
+      return (box.Max + box.Min)/2;
     }
     static public double GetTextHeight(TextNote text, View view)
     {
