@@ -221,8 +221,7 @@ namespace MelsaNor.PublicPreViewer
 			float n = m_MouseDeltaSum / (float)size.Width;
 			float n2 = n / 5;
 
-			float scale = 1 + n2;
-			return scale;
+			return 1 + n2;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
