@@ -232,8 +232,7 @@ namespace BraleZa
         {
             WorksetTable worksetTable = doc.GetWorksetTable();
             WorksetId id = worksetTable.GetActiveWorksetId();
-            Workset workset = worksetTable.GetWorkset(id);
-            return workset;
+            return worksetTable.GetWorkset(id);
         }
 
         /// <summary>

@@ -265,8 +265,7 @@ namespace BraleZa
         {
             WorksetTable workSets = doc.GetWorksetTable();
             WorksetId id = workSets.GetActiveWorksetId();
-            Workset activeWorkset = workSets.GetWorkset(id);
-            return activeWorkset;
+            return workSets.GetWorkset(id);
         }
         /// <summary>
         /// Strips every invalid file-name and path character, so the workset name can be put inside
