@@ -18,8 +18,7 @@ namespace LevelDatabase
 			get
 			{
 				// The library's name is the database (Initial Catalog).
-				string connStr = String.Format("Data Source={0};Persist Security Info=yes;Initial Catalog={1};User ID={2};PWD={3}", this.connectData.IP, this.mName, this.connectData.UserName, this.connectData.Password);
-				return connStr;
+				return String.Format("Data Source={0};Persist Security Info=yes;Initial Catalog={1};User ID={2};PWD={3}", this.connectData.IP, this.mName, this.connectData.UserName, this.connectData.Password);
 			}
 		}
 		public MySqlDatabase(string name, ConnectData cd)
