@@ -120,8 +120,7 @@ namespace WelviVio.Public
             {
                 // Int32Rect.Empty takes the whole bitmap, and FromEmptyOptions keeps its original
                 // pixel size.
-                BitmapSource bitmapSource = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(bitmap.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
-                return bitmapSource;
+                return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(bitmap.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
             }
             catch
             {
