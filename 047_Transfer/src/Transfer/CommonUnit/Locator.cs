@@ -374,8 +374,7 @@ namespace Transfer.CommonUnit
         public static XYZ GetNewPosition(XYZ ptLocation, Transform transform)
         {
             XYZ pt = ptLocation.TransformPoint(transform);
-            XYZ ptNew = new XYZ(pt.X, pt.Y, 0);
-            return ptNew;
+            return new XYZ(pt.X, pt.Y, 0);
         }
 
         /// <summary>

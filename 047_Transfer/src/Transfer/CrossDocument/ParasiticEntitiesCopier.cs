@@ -598,8 +598,7 @@ namespace Transfer.CrossDocument
             List<Element> tarList = new List<Element>();
             FilterInViewRange(list, ref tarList);
 
-            Element retElem = FindOverlap(tarList, FCInfo, ref newSearchPoint);
-            return retElem;
+            return FindOverlap(tarList, FCInfo, ref newSearchPoint);
         }
 
         //!! 穿孔
@@ -609,8 +608,7 @@ namespace Transfer.CrossDocument
             List<Element> tarList = new List<Element>();
             FilterInViewRange(list, ref tarList);
 
-            Element retElem = FindOverlap(tarList, ptr, ref newSearchPoint);
-            return retElem;
+            return FindOverlap(tarList, ptr, ref newSearchPoint);
         }
 
         /// <summary>
@@ -639,8 +637,7 @@ namespace Transfer.CrossDocument
         Element doGetFromLine(Document doc, Type t, Line l)
         {
             IList<Element> list = new FilteredElementCollector(doc, m_cmdData.Application.ActiveUIDocument.ActiveView.Id).OfClass(t).ToElements();
-            Element retElem = FindIntersect(list, l);
-            return retElem;
+            return FindIntersect(list, l);
         }
 
         Element FindIntersect(IList<Element> originalList, Line ray)
