@@ -88,8 +88,7 @@ namespace WelviVio.Revit
 		protected SelectedElement PickFirstElement(string prompt)
 		{
 			string tele = string.IsNullOrEmpty(prompt) ? "单击要追踪的元件" : prompt;
-			SelectedElement qqq = RevitUtility.PickMEPCurve(this.UIDocument, tele);
-			return qqq;
+			return RevitUtility.PickMEPCurve(this.UIDocument, tele);
 
 		}
 
