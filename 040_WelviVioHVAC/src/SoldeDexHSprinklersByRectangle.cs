@@ -173,7 +173,7 @@ namespace WelviVio.HVAC
                             WelviVio.Revit.ConnectHelper connHelp = new WelviVio.Revit.ConnectHelper();
                             // Only the first end connector of the pipe is used as the reference
                             // for every sprinkler's position.
-                            Connector connectF = (connHelp.GetPipeConnectorEnd((Pipe)(pipe1)))[0];
+                            Connector connectF = (connHelp.GetPipeConnectorEnd(pipe1))[0];
                             bool bConnection = true;
                             //判断管路和喷头的位置关系
                             int iPosition = 0;
