@@ -38,7 +38,7 @@ namespace WelviVio.Revit
         /// </summary>
         protected virtual bool Update(string docTitle)
         {
-            bool flag =true;
+            bool succeeded =true;
           
 
             // 处理管网数据
@@ -64,13 +64,13 @@ namespace WelviVio.Revit
 
                         if (CheckCategory(ele, BuiltInCategory.OST_PipeCurves))
                         {
-                            flag &= UpdatePipe(ele, info);
+                            succeeded &= UpdatePipe(ele, info);
                         }
                     }
                     else
                     {
                         FailedString = "文档标题不匹配";
-                        flag = false;
+                        succeeded = false;
                         return false;
                     }
                 }
@@ -78,12 +78,12 @@ namespace WelviVio.Revit
                 document.Regenerate();
                 // The commit status decides the result, overwriting the flags collected from
                 // UpdatePipe above.
-                flag = transaction.Commit() == TransactionStatus.Committed;
+                succeeded = transaction.Commit() == TransactionStatus.Committed;
             }
             catch (Exception e)
             {
                 FailedString = e.ToString();
-                flag = false;
+                succeeded = false;
             }
             finally
             {
@@ -96,12 +96,12 @@ namespace WelviVio.Revit
                         if (transaction.GetStatus() != TransactionStatus.Committed)
                         {
                             transaction.RollBack();
-                            flag = false;
+                            succeeded = false;
                         }
                     }
                 }
             }
-            return flag;
+            return succeeded;
         }
         /// <summary>
         /// Strips the linked-document suffix so the title matches the titles stored in the import,
@@ -109,7 +109,7 @@ namespace WelviVio.Revit
         /// </summary>
         public bool UpdateElementInfo()
         {
-            bool flag=false;
+            bool succeeded=false;
 
             string docTitle = document.Title;
             // The suffix must sit past position zero; a title that starts with it is left whole.
@@ -122,14 +122,14 @@ namespace WelviVio.Revit
 
             if (document != null && nodesToUpdate != null && nodesToUpdate.Count > 0)
             {
-                flag = Update(docTitle);
+                succeeded = Update(docTitle);
             }
             else
             {
                 FailedString = "提交数据不完整";
-                flag = false;
+                succeeded = false;
             }
-            return flag;
+            return succeeded;
         }
         /// <summary>
         /// Returns the first connector of a different element joined to this one, or null when
@@ -206,7 +206,7 @@ namespace WelviVio.Revit
         /// </summary>
         protected bool UpdatePipe(Element ele, HYUpdateElementInfo eleInfo)
         {
-            bool flag = true;
+            bool succeeded = true;
             //属性上的DN
 
             if (eleInfo.PipeDN > 0)
@@ -241,7 +241,7 @@ namespace WelviVio.Revit
             }
 
 
-            return flag;
+            return succeeded;
         }
         #region project global value
 

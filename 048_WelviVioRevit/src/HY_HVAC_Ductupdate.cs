@@ -21,7 +21,7 @@ namespace WelviVio.Revit
         /// </summary>
         protected override bool Update(string docTitle)
         {
-            bool flag = true;
+            bool succeeded = true;
             // New duct element list
             List<Element> listElements = new List<Element>();
             // Start transaction
@@ -46,22 +46,22 @@ namespace WelviVio.Revit
                                 // Only ducts are collected, because only ducts are repositioned
                                 // after the commit.
                                 listElements.Add(ele);
-                                flag &= UpdateDuct(ele, singleEle);
+                                succeeded &= UpdateDuct(ele, singleEle);
                             }
                             else if (CheckCategory(ele, BuiltInCategory.OST_DuctAccessory))
                             {
-                                flag &= UpdateDuctAccessory(ele, singleEle);
+                                succeeded &= UpdateDuctAccessory(ele, singleEle);
                             }
                             else if (CheckCategory(ele, BuiltInCategory.OST_DuctFitting))
                             {
-                                flag &= UpdateDuctFitting(ele, singleEle);
+                                succeeded &= UpdateDuctFitting(ele, singleEle);
                             }
                         }
                     }
                     else
                     {
                         FailedString = StringLookup.StringLookup.GetString(12);
-                        flag = false;
+                        succeeded = false;
                         break;
                     }
                 }
@@ -71,7 +71,7 @@ namespace WelviVio.Revit
                 document.Regenerate();
                 // The result of the first commit is combined with the accumulated flag, so a
                 // per-element failure is still reported when the transaction itself commits.
-                flag &= ts.Commit() == TransactionStatus.Committed;
+                succeeded &= ts.Commit() == TransactionStatus.Committed;
                 
                 // The same Transaction object is reused for a second transaction; ducts are moved
                 // only after the resized geometry has been committed.
@@ -90,7 +90,7 @@ namespace WelviVio.Revit
             catch (Exception ex)
             {
                 FailedString = ex.ToString();
-                flag = false;
+                succeeded = false;
             }
             finally
             {
@@ -101,11 +101,11 @@ namespace WelviVio.Revit
                 if (ts != null && ts.GetStatus() != TransactionStatus.Committed)
                 {
                     ts.RollBack();
-                    flag = false;
+                    succeeded = false;
                 }
             }
 
-            return flag;
+            return succeeded;
         }
 
         /// <summary>

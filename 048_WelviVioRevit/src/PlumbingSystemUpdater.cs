@@ -23,7 +23,7 @@ namespace WelviVio.Revit
         {
             // Starts true; each pipe update, a title mismatch and the commit result below can
             // only clear it.
-            bool flag = true;
+            bool succeeded = true;
 
             // 处理喷头数据
             List<HYUpdateElementInfo> sprinklerList = new List<HYUpdateElementInfo>();
@@ -46,7 +46,7 @@ namespace WelviVio.Revit
 
                         if (CheckCategory(ele, BuiltInCategory.OST_PipeCurves))
                         {
-                            flag &= UpdatePipe(ele, info);
+                            succeeded &= UpdatePipe(ele, info);
                         }
                         // 拿到所有的喷头数据
                         else if (CheckCategory(ele, BuiltInCategory.OST_Sprinklers))
@@ -62,13 +62,13 @@ namespace WelviVio.Revit
                     else
                     {
                         FailedString = "文档标题不匹配";
-                        flag = false;
+                        succeeded = false;
                         break;
                     }
                 }
 
                 document.Regenerate();
-                flag &= transaction.Commit() == TransactionStatus.Committed;
+                succeeded &= transaction.Commit() == TransactionStatus.Committed;
 
                 // 写喷头数据
                 foreach (HYUpdateElementInfo info in sprinklerList)
@@ -81,13 +81,13 @@ namespace WelviVio.Revit
                         continue;
                     }
 
-                    flag &= WriteFlowToSprinkler(ele, info.FLow);
+                    succeeded &= WriteFlowToSprinkler(ele, info.FLow);
                 }
             }
             catch (Exception e)
             {
                 FailedString = e.ToString();
-                flag = false;
+                succeeded = false;
             }
             finally
             {
@@ -98,12 +98,12 @@ namespace WelviVio.Revit
                         if (transaction.GetStatus() != TransactionStatus.Committed)
                         {
                             transaction.RollBack();
-                            flag = false;
+                            succeeded = false;
                         }
                     }
                 }
             }
-            return flag;
+            return succeeded;
         }
 
         /// <summary>
@@ -158,7 +158,7 @@ namespace WelviVio.Revit
         /// </summary>
         public static bool WriteFlowToSprinkler(Element elem, double flow)
         {
-            bool flag = false;
+            bool succeeded = false;
             var doc = elem.Document;
             Transaction transaction = new Transaction(doc, "Save Flow of sprinkler");
             // The flow sample is not used in building the schema.
@@ -181,12 +181,12 @@ namespace WelviVio.Revit
                     elem.SetEntity(ent);
 
                     transaction.Commit();
-                    flag = true;
+                    succeeded = true;
                 }
                 catch { transaction.RollBack(); }
 
             }
-            return flag;
+            return succeeded;
         }
 
         /// <summary>
