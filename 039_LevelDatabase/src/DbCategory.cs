@@ -92,20 +92,20 @@ namespace LevelDatabase
 			{
 				throw new Exception(qAjWyAy0ZDyAkXXVMk.xc1BVZRu0Y(44));
 			}
-			List<DbObject> list = Database.ObjectTable[this];
-			List<DbCategory> list2 = Database.CategoryTable[this];
-			if (list.Count > 0)
+			List<DbObject> objects = Database.ObjectTable[this];
+			List<DbCategory> subCategories = Database.CategoryTable[this];
+			if (objects.Count > 0)
 			{
-				foreach (DbObject item in list)
+				foreach (DbObject item in objects)
 				{
 					item.Remove();
 				}
 			}
-			if (list2.Count > 0)
+			if (subCategories.Count > 0)
 			{
-				foreach (DbCategory item2 in list2)
+				foreach (DbCategory subCategory in subCategories)
 				{
-					item2.Remove();
+					subCategory.Remove();
 				}
 			}
 			Database.CategoryTable.Remove(this);
@@ -238,13 +238,13 @@ namespace LevelDatabase
 		public DbCategory MainCategory()
 		{
 			DbCategory dbCategory = this;
-			bool flag = HasParentCategory(dbCategory);
+			bool hasParent = HasParentCategory(dbCategory);
 			// Climbs parent links until no parent category is found; a cycle in the parent ids
 			// would never end.
-			while (flag)
+			while (hasParent)
 			{
 				dbCategory = dbCategory.Database.CategoryTable[dbCategory.mParentId];
-				flag = HasParentCategory(dbCategory);
+				hasParent = HasParentCategory(dbCategory);
 			}
 			return dbCategory;
 		}

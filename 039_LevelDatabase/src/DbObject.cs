@@ -226,9 +226,9 @@ namespace LevelDatabase
 		{
 			// Returns the text between the last of one marker and the last of another; if the
 			// second comes first, the length is negative and Substring throws.
-			int num = o.LastIndexOf(qAjWyAy0ZDyAkXXVMk.xc1BVZRu0Y(146));
-			int num2 = o.LastIndexOf(qAjWyAy0ZDyAkXXVMk.xc1BVZRu0Y(152));
-			return o.Substring(num + 1, num2 - num - 1);
+			int startIndex = o.LastIndexOf(qAjWyAy0ZDyAkXXVMk.xc1BVZRu0Y(146));
+			int endIndex = o.LastIndexOf(qAjWyAy0ZDyAkXXVMk.xc1BVZRu0Y(152));
+			return o.Substring(startIndex + 1, endIndex - startIndex - 1);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

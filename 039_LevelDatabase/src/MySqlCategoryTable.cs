@@ -46,18 +46,18 @@ namespace LevelDatabase
 				using (MySqlCommand cmd = connection.CreateCommand())
 				{
 					// The AddNew column holds Limit as 1 or 0.
-					int num = 0;
+					int addNew = 0;
 					if (category.Limit)
 					{
-						num = 1;
+						addNew = 1;
 					}
 					else
 					{
-						num = 0;
+						addNew = 0;
 					}
 					// Name and Image go in as parameters; ParentId and Id are Guid strings, so
 					// their formatted text holds only hex digits and dashes.
-					cmd.CommandText = String.Format("INSERT INTO FamilyCategory (Name,ParentId,AddNew,Id,Image) values(?{0},'{1}',{2},'{3}',?{4})", "Name", category.ParentId.ToString(), num, category.Guid.ToString(), "Image");
+					cmd.CommandText = String.Format("INSERT INTO FamilyCategory (Name,ParentId,AddNew,Id,Image) values(?{0},'{1}',{2},'{3}',?{4})", "Name", category.ParentId.ToString(), addNew, category.Guid.ToString(), "Image");
 					cmd.Parameters.AddWithValue("Name", category.Name ?? String.Empty);
 					MySqlParameter par = new MySqlParameter("Image", DbType.Binary);
 					par.Value = image;
@@ -100,18 +100,18 @@ namespace LevelDatabase
 				}
 				using (MySqlCommand cmd = connection.CreateCommand())
 				{
-					int num = 0;
+					int addNew = 0;
 					if (category.Limit)
 					{
-						num = 1;
+						addNew = 1;
 					}
 					else
 					{
-						num = 0;
+						addNew = 0;
 					}
 					// The parent's Guid, not category.ParentId, is written, and
 					// category.SetParentId then copies it onto the object.
-					cmd.CommandText = String.Format("INSERT INTO FamilyCategory (Name,ParentId,AddNew,Id,Image) values(?{0},'{1}',{2},'{3}',?{4})", "Name", parent.Guid.ToString(), num, category.Guid.ToString(), "Image");
+					cmd.CommandText = String.Format("INSERT INTO FamilyCategory (Name,ParentId,AddNew,Id,Image) values(?{0},'{1}',{2},'{3}',?{4})", "Name", parent.Guid.ToString(), addNew, category.Guid.ToString(), "Image");
 					cmd.Parameters.AddWithValue("Name", category.Name ?? String.Empty);
 					MySqlParameter par = new MySqlParameter("Image", MySqlDbType.Blob);
 					byte[] image = null;
@@ -178,14 +178,14 @@ namespace LevelDatabase
 			MySqlConnection connection = this.DataBase.dbCon as MySqlConnection;
 			try
 			{
-				int num = 0;
+				int addNew = 0;
 				if (category.Limit)
 				{
-					num = 1;
+					addNew = 1;
 				}
 				else
 				{
-					num = 0;
+					addNew = 0;
 				}
 				if (connection.State == ConnectionState.Closed)
 				{
@@ -195,7 +195,7 @@ namespace LevelDatabase
 				{
 					// Every column except Id is rewritten, so empty Version or Description values
 					// replace what was stored before.
-					cmd.CommandText = String.Format("UPDATE FamilyCategory SET Name=?{0},ParentId='{1}',AddNew={2},Version=?{3},Description=?{4}, Image=?{5} WHERE Id='{6}'", "Name", category.ParentId.ToString(), num, "Version", "Description", "Image", category.Guid.ToString());
+					cmd.CommandText = String.Format("UPDATE FamilyCategory SET Name=?{0},ParentId='{1}',AddNew={2},Version=?{3},Description=?{4}, Image=?{5} WHERE Id='{6}'", "Name", category.ParentId.ToString(), addNew, "Version", "Description", "Image", category.Guid.ToString());
 					cmd.Parameters.AddWithValue("Name", category.Name ?? String.Empty);
 					cmd.Parameters.AddWithValue("Version", category.Version ?? String.Empty);
 					cmd.Parameters.AddWithValue("Description", category.Description ?? String.Empty);

@@ -90,8 +90,8 @@ namespace LevelDatabase
 				// The file is written next to the running assembly, using the directory part of
 				// its path up to the last backslash.
 				string filePath = System.Reflection.Assembly.GetExecutingAssembly().Location;
-				int num = filePath.LastIndexOf("\\");
-				filePath = filePath.Substring(0, num + 1);
+				int lastSlash = filePath.LastIndexOf("\\");
+				filePath = filePath.Substring(0, lastSlash + 1);
 				byte[] bytes = null;
 				FileInfo fileInfo = null;
 				if (this.database.dbCon.State == ConnectionState.Closed)

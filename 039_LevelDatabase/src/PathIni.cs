@@ -38,7 +38,7 @@ namespace LevelDatabase
             {
                 return "";
             }
-            bool flag = false;
+            bool hasDatabase = false;
             // The folder counts as a library only if it holds a file whose name contains ".db".
             // This is a substring match, so a name such as "a.db-journal" also qualifies.
             string temp = Path.Combine(rtv, @"FamilyLib");
@@ -51,12 +51,12 @@ namespace LevelDatabase
             {
                 if (name.Name.Contains(".db"))
                 {
-                    flag = true;
+                    hasDatabase = true;
                     break;
                 }
             }
 
-            if (flag)
+            if (hasDatabase)
             {
                 return Path.Combine(rtv, @"FamilyLib");
             }
