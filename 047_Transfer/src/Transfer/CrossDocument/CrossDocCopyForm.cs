@@ -113,11 +113,11 @@ namespace Transfer.CrossDocument
             
             if (radioButton_room.Checked)
             {
-                int num = GetNumber();
+                int roomIndex = GetNumber();
                 // NameList runs parallel to the leaf order built in ExpanTreeNode. It holds the
                 // room name until that room's document is opened, and after that it holds the
                 // document's path.
-                strFileName = NameList[num];
+                strFileName = NameList[roomIndex];
             }
             else {
                 // DocumentPathNameList lines up index for index with the combo box items. The
@@ -218,24 +218,24 @@ namespace Transfer.CrossDocument
             if (radioButton_room.Checked)
             {
                 // This is -1 when the selected tree node is not a leaf room node.
-                int num = GetNumber();
-                if (-1 == num)
+                int roomIndex = GetNumber();
+                if (-1 == roomIndex)
                 {
                     return null;
                 }
                 // Entries here are null until first used. The room is opened only when it is first
                 // shown, and then cached at the same index.
-                doc = DocumentList2[num];
+                doc = DocumentList2[roomIndex];
                 if (doc == null)
                 {
                     try
                     {
-                        DbStandardRoom root = RoomList[num];
+                        DbStandardRoom root = RoomList[roomIndex];
                         doc = root.Open(mUiApp.Application);
-                        DocumentList2[num] = doc;
+                        DocumentList2[roomIndex] = doc;
                         // Once the room is open, its slot in NameList changes from the room name
                         // to the document path.
-                        NameList[num] = doc.PathName;
+                        NameList[roomIndex] = doc.PathName;
                     }
                     catch (Exception e1) {
                         return null;
