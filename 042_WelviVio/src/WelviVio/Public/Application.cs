@@ -659,9 +659,9 @@ namespace WelviVio.Public
                 RibbonRowPanel i2 = item as RibbonRowPanel;
                 if (i2 != null && i2.Items != null)
                 {
-                    foreach (var item3 in i2.Items)
+                    foreach (var child in i2.Items)
                     {
-                        SetupRibbonToolTip(tabname, panelname, item3);
+                        SetupRibbonToolTip(tabname, panelname, child);
                     }
                 }
                 return;
@@ -671,9 +671,9 @@ namespace WelviVio.Public
                 var i4 = item as RibbonListButton;
                 if (i4.Items == null)
                     return;
-                foreach (var item5 in i4.Items)
+                foreach (var child in i4.Items)
                 {
-                    SetupRibbonToolTip(tabname, panelname, item5);
+                    SetupRibbonToolTip(tabname, panelname, child);
                 }
                 return;
             }
