@@ -27,8 +27,8 @@ namespace MelsaNor.ExportNavisworks
             {
                 // VersionNumber is a year string such as "2014". A non-numeric value throws and is
                 // caught below.
-                int num = Convert.ToInt32(cmdData.Application.Application.VersionNumber);
-                if (num < 2014)
+                int revitVersion = Convert.ToInt32(cmdData.Application.Application.VersionNumber);
+                if (revitVersion < 2014)
                 {
                     msg = "导出NWC只支持2014以上的Revit版本";
                     return Result.Cancelled;
@@ -36,7 +36,7 @@ namespace MelsaNor.ExportNavisworks
                 //判断是否存在NWC插件
                 if (!OptionalFunctionalityUtils.IsNavisworksExporterAvailable())
                 {
-                    string message = string.Format("当前Revit版本是Revit {0} ,但没有找到相应的Navisworks导出插件!", num);
+                    string message = string.Format("当前Revit版本是Revit {0} ,但没有找到相应的Navisworks导出插件!", revitVersion);
                     TaskDialog.Show("错误", message);
                     return Result.Cancelled;
                 }
