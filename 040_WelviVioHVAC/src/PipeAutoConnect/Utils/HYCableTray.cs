@@ -252,15 +252,15 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
         /// <returns></returns>
         public bool IsPointOnDuctCurve(XYZ xyz)
         {
-            bool flag = false;
+            bool isOnCurve = false;
 
             // Triangle test: the two distances add up to the segment length only for points on the
             // segment.
             if (Math.Abs(xyz.DistanceTo(m_ConnectorStart.XYZ) + xyz.DistanceTo(m_ConnectorEnd.XYZ) - m_ConnectorStart.XYZ.DistanceTo(m_ConnectorEnd.XYZ)) < 0.0001)
             {
-                flag = true;
+                isOnCurve = true;
             }
-            return flag;
+            return isOnCurve;
         }
         /// <summary>
         /// 判断另一段桥架是否在同一直线上
@@ -269,15 +269,15 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
         /// <returns></returns>
         public bool IsCableTrayOnLine(T otherCableTray)
         {
-            bool flag = false;
+            bool isOnLine = false;
             HYCableTray<T> hYCableTray = new HYCableTray<T>(otherCableTray);
             // True only when both ends of the other run lie on this run's infinite line, so
             // collinear runs that do not overlap also count.
             if (IsPointOnCableTrayLine(hYCableTray.CustomConnectorStart.XYZ) && IsPointOnCableTrayLine(hYCableTray.CustomConnectorEnd.XYZ))
             {
-                flag = true;
+                isOnLine = true;
             }
-            return flag;
+            return isOnLine;
         }
         /// <summary>
         /// 判断点是否在桥架所在直线上
@@ -286,12 +286,12 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
         /// <returns></returns>
         public bool IsPointOnCableTrayLine(XYZ xyz)
         {
-            bool flag = false;
+            bool isOnLine = false;
             if (IsPointOnCableTrayCurve(xyz) || IsPointOnCableTrayCurveExtension(xyz))
             {
-                flag = true;
+                isOnLine = true;
             }
-            return flag;
+            return isOnLine;
 
         }
         /// <summary>
@@ -301,15 +301,15 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
         /// <returns></returns>
         public bool IsPointOnCableTrayCurveExtension(XYZ xyz)
         {
-            bool flag = false;
+            bool isOnExtension = false;
             // A point on the extension beyond either end makes |d1 - d2| equal the length. Example
             // with ends at 0 and 10: a point at 15 gives |15 - 5| = 10. Points strictly between
             // the ends give less than the length.
             if (Math.Abs(Math.Abs(xyz.DistanceTo(m_ConnectorStart.XYZ) - xyz.DistanceTo(m_ConnectorEnd.XYZ)) - m_ConnectorStart.XYZ.DistanceTo(m_ConnectorEnd.XYZ)) < 0.0001)
             {
-                flag = true;
+                isOnExtension = true;
             }
-            return flag;
+            return isOnExtension;
         }
         /// <summary>
         /// 判断点是否在CableTray上
@@ -318,14 +318,14 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
         /// <returns></returns>
         public bool IsPointOnCableTrayCurve(XYZ xyz)
         {
-            bool flag = false;
+            bool isOnCurve = false;
             // Example with ends at 0 and 10: a point at 4 gives 4 + 6 - 10 = 0, so it passes. A
             // point off the line makes the sum longer than the length.
             if (Math.Abs(xyz.DistanceTo(m_ConnectorStart.XYZ) + xyz.DistanceTo(m_ConnectorEnd.XYZ) - m_ConnectorStart.XYZ.DistanceTo(m_ConnectorEnd.XYZ)) < 0.0001)
             {
-                flag = true;
+                isOnCurve = true;
             }
-            return flag;
+            return isOnCurve;
         }
         /// <summary>
         /// 判断点是否在线上并且与Connector的距离超过一定的限定值
@@ -335,14 +335,14 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
         /// <returns></returns>
         public bool IsPointOnCableTrayCurve(XYZ xyz,double deviation)
         {
-            bool flag = false;
+            bool isOnCurve = false;
             // Also rejects points within deviation of either end. An intersection this close to an
             // end is treated as not on the run.
             if (Math.Abs(xyz.DistanceTo(m_ConnectorStart.XYZ) + xyz.DistanceTo(m_ConnectorEnd.XYZ) - m_ConnectorStart.XYZ.DistanceTo(m_ConnectorEnd.XYZ)) < 0.0001&&xyz.DistanceTo(m_ConnectorStart.XYZ)>deviation&&xyz.DistanceTo(m_ConnectorEnd.XYZ)>deviation)
             {
-                flag = true;
+                isOnCurve = true;
             }
-            return flag;
+            return isOnCurve;
         }
         /// <summary>
         /// 是否相交
@@ -351,12 +351,12 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
         /// <returns></returns>
         public bool IsIntersection(T cableTrayOther)
         {
-            bool flag = false;
+            bool intersects = false;
             if(IntersectionPoint(cableTrayOther)!=null)
             {
-                flag = true;
+                intersects = true;
             }
-            return flag;
+            return intersects;
         }
         /// <summary>
         /// 相交点
@@ -499,14 +499,14 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
         /// <returns></returns>
         public bool IsPipingOnLine(T otherPiping)
         {
-            bool flag = false;
+            bool isOnLine = false;
             HYCableTray<T> hyCableTray = new HYCableTray<T>(otherPiping);
             // Same test as IsCableTrayOnLine, but it reads the connector origins directly.
             if (IsPointOnCableTrayLine(hyCableTray.CustomConnectorStart.Connector.Origin) && IsPointOnCableTrayLine(hyCableTray.CustomConnectorEnd.Connector.Origin))
             {
-                flag = true;
+                isOnLine = true;
             }
-            return flag;
+            return isOnLine;
         }
 
         /// <summary>
@@ -952,7 +952,7 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
         /// <returns></returns>
         public bool IsParallel(T otherCableTray)
         {
-            bool flag = false;
+            bool isParallel = false;
             HYCableTray<T> hyCableTray = new HYCableTray<T>(otherCableTray);
             XYZ vector1 = m_ConnectorEnd.XYZ - m_ConnectorStart.XYZ;
             XYZ vector2 = hyCableTray.CustomConnectorEnd.XYZ - hyCableTray.CustomConnectorStart.XYZ;
@@ -963,10 +963,10 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
             //只有这两种情况是平行的，具有一定的误差范围
             if (Math.Abs(angle - Math.PI) < 0.0001 || angle < 0.0001)
             {
-                flag = true;
+                isParallel = true;
             }
 
-            return flag;
+            return isParallel;
         }
 
         /// <summary>
@@ -976,7 +976,7 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
         /// <returns></returns>
         public bool IsXYParallel(T otherCableTray)
         {
-            bool flag = false;
+            bool isParallel = false;
             HYCableTray<CableTray> cableTray = new HYCableTray<CableTray>(otherCableTray as CableTray);
             XYZ vector1 = new XYZ(m_ConnectorEnd.XYZ.X, m_ConnectorEnd.XYZ.Y, 0) - new XYZ(m_ConnectorStart.XYZ.X, m_ConnectorStart.XYZ.Y, 0);
             XYZ vector2 = new XYZ(cableTray.CustomConnectorEnd.XYZ.X, cableTray.CustomConnectorEnd.XYZ.Y, 0) - new XYZ(cableTray.CustomConnectorStart.XYZ.X, cableTray.CustomConnectorStart.XYZ.Y, 0);
@@ -987,10 +987,10 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
             //只有这两种情况是平行的，具有一定的误差范围
             if (Math.Abs(angle - Math.PI) < 0.0001 || angle < 0.0001)
             {
-                flag = true;
+                isParallel = true;
             }
 
-            return flag;
+            return isParallel;
         }
         /// <summary>
         /// 两条线之间的距离
