@@ -1818,16 +1818,16 @@ namespace WelviVio.HVAC
                 // 调整构件
                 bool rotate = true;
                 // 构件在墙面
-                foreach (var item1 in geometryElement)
+                foreach (var geometryObject in geometryElement)
                 {
-                    if (item1 is Solid)
+                    if (geometryObject is Solid)
                     {
-                        Solid solid = item1 as Solid;
-                        foreach (var item2 in solid.Faces)
+                        Solid solid = geometryObject as Solid;
+                        foreach (var face in solid.Faces)
                         {
-                            if (item2 is PlanarFace)
+                            if (face is PlanarFace)
                             {
-                                PlanarFace planarFace = item2 as PlanarFace;
+                                PlanarFace planarFace = face as PlanarFace;
                                 IntersectionResult intersectionResult = planarFace.Project(((LocationPoint)familyInstance.Location).Point);
                                 if (intersectionResult != null)
                                 {
@@ -1857,11 +1857,11 @@ namespace WelviVio.HVAC
 
                     if (element != null)
                     {
-                        foreach (var item1 in element.Faces)
+                        foreach (var face in element.Faces)
                         {
-                            if (item1 is PlanarFace)
+                            if (face is PlanarFace)
                             {
-                                PlanarFace tem = (PlanarFace)item1;
+                                PlanarFace tem = (PlanarFace)face;
 
                                 // The wall face whose normal equals the fixture facing is where
                                 // the mirror plane is anchored.

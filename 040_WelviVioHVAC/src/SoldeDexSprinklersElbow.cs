@@ -43,7 +43,7 @@ namespace WelviVio.HVAC
 
                 List<Element> unConnectSprinklers = new List<Element>();
 
-                int num = 0;
+                int unconnectedCount = 0;
 
                 //获取当前视图中所有的喷淋头
                 ElementCategoryFilter categoryFilter = new ElementCategoryFilter(BuiltInCategory.OST_Sprinklers);
@@ -55,19 +55,19 @@ namespace WelviVio.HVAC
                 {
                     if (!IsSprinkerConnected(spr))
                     {
-                        num = num + 1;
+                        unconnectedCount = unconnectedCount + 1;
                         unConnectSprinklers.Add(spr);
                     }
                 }
 
-                // unConnectSprinklers is filled in step with num, which is reported here.
-                if (num == 0)
+                // unConnectSprinklers is filled in step with unconnectedCount, which is reported here.
+                if (unconnectedCount == 0)
                 {
                     BelbeTec.Information("检查结果：所有喷淋头连接齐全");
                 }
                 else
                 {
-                    BelbeTec.Information("检查结果：共选中" + num + "个喷淋头需要处理");
+                    BelbeTec.Information("检查结果：共选中" + unconnectedCount + "个喷淋头需要处理");
                 }
 
 #endregion

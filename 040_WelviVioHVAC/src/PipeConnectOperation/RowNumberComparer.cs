@@ -15,13 +15,13 @@ namespace PipeConnectOperation
 		{
 			DataGridViewRow dataGridViewRow = (DataGridViewRow)o;
 			DataGridViewRow dataGridViewRow2 = (DataGridViewRow)s;
-			int num = 0;
+			int firstNumber = 0;
 			// TryParse writes zero on failure, so null or "abc" compares equal to "0".
-			int.TryParse(Convert.ToString(dataGridViewRow.Cells[0].Value), out num);
-			int num2 = 0;
-			int.TryParse(Convert.ToString(dataGridViewRow2.Cells[0].Value), out num2);
-			// CompareTo avoids the overflow that subtracting num2 from num could cause.
-			return num.CompareTo(num2);
+			int.TryParse(Convert.ToString(dataGridViewRow.Cells[0].Value), out firstNumber);
+			int secondNumber = 0;
+			int.TryParse(Convert.ToString(dataGridViewRow2.Cells[0].Value), out secondNumber);
+			// CompareTo avoids the overflow that subtracting secondNumber from firstNumber could cause.
+			return firstNumber.CompareTo(secondNumber);
 		}
 	}
 }

@@ -118,7 +118,7 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool NewElbowFitting(IList<CableTray> cableTrays)
         {
-            bool flag = false;
+            bool connected = false;
             Autodesk.Revit.DB.Document doc = null;
             if (cableTrays.Count < 2)
             {
@@ -146,14 +146,14 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
                     )
                 {
                     VerticalCableTrayConnector elbowTools = new VerticalCableTrayConnector(doc, tray1, tray2);
-                    flag = elbowTools.ConnectVerticalCableTray();
+                    connected = elbowTools.ConnectVerticalCableTray();
                 }
                 else if (trans2.BasisY.IsAlmostEqualTo(-XYZ.BasisZ, 0.01)
                     && (trans1.BasisZ.IsAlmostEqualTo(XYZ.BasisZ, 0.01) || trans1.BasisZ.IsAlmostEqualTo(-XYZ.BasisZ, 0.01))
                     && (trans2.BasisX.IsAlmostEqualTo(trans1.BasisY, 0.01) || trans2.BasisX.IsAlmostEqualTo(-trans1.BasisY, 0.01)))
                 {
                     VerticalCableTrayConnector reversedElbowTools = new VerticalCableTrayConnector(doc, tray2, tray1);
-                    flag = reversedElbowTools.ConnectVerticalCableTray();
+                    connected = reversedElbowTools.ConnectVerticalCableTray();
                 }
                 else if (point != null)
                 {
@@ -168,13 +168,13 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
                     if (trans1.BasisY.IsAlmostEqualTo(-XYZ.BasisZ, 0.01) && trans2.BasisY.IsAlmostEqualTo(-XYZ.BasisZ, 0.01) &&
                         tray1.IsSamePlan(tray2.CableTray))
                     {
-                        flag = Common.NewElbowFittingByRevitCommand(doc, tray1, connector1, connector2);
+                        connected = Common.NewElbowFittingByRevitCommand(doc, tray1, connector1, connector2);
                     }
                     else if (trans1.BasisX.IsAlmostEqualTo(trans2.BasisX, 0.01) ||
                         trans1.BasisX.IsAlmostEqualTo(-trans2.BasisX, 0.01)
                         )
                     {
-                        flag = Common.NewElbowFittingByRevitCommand(doc, tray1, connector1, connector2);
+                        connected = Common.NewElbowFittingByRevitCommand(doc, tray1, connector1, connector2);
                     }
                 }
                 tran.Commit();
@@ -194,7 +194,7 @@ namespace WelviVio.HVAC.PipeAutoConnect.Utils
                     }
                 }
             }
-            return flag;
+            return connected;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

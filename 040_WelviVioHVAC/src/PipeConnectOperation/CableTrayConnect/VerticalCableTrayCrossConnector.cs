@@ -511,21 +511,21 @@ namespace PipeConnectOperation.CableTrayConnect
                 }
             }
             Connector connector = null;
-            foreach (Connector item2 in conduitFittingConnectors)
+            foreach (Connector fittingConnector in conduitFittingConnectors)
             {
                 if (VerticalCableTrayFittingType.VerticalDownCrossA == type || VerticalCableTrayFittingType.VerticalUpCrossA == type)
                 {
                     // For variant A, connectors off the Y axis are skipped, so the X axis test
                     // below is never reached for A.
-                    if (!item2.CoordinateSystem.BasisZ.IsAlmostEqualTo(verticalConnector.CoordinateSystem.BasisY, 0.01) &&
-                       !item2.CoordinateSystem.BasisZ.IsAlmostEqualTo(-verticalConnector.CoordinateSystem.BasisY, 0.01))
+                    if (!fittingConnector.CoordinateSystem.BasisZ.IsAlmostEqualTo(verticalConnector.CoordinateSystem.BasisY, 0.01) &&
+                       !fittingConnector.CoordinateSystem.BasisZ.IsAlmostEqualTo(-verticalConnector.CoordinateSystem.BasisY, 0.01))
                         continue;
-                    connector = item2;
+                    connector = fittingConnector;
                     break;
                 }
-                if (item2.CoordinateSystem.BasisZ.IsAlmostEqualTo(verticalConnector.CoordinateSystem.BasisX, 0.01) || item2.CoordinateSystem.BasisZ.IsAlmostEqualTo(-verticalConnector.CoordinateSystem.BasisX, 0.01))
+                if (fittingConnector.CoordinateSystem.BasisZ.IsAlmostEqualTo(verticalConnector.CoordinateSystem.BasisX, 0.01) || fittingConnector.CoordinateSystem.BasisZ.IsAlmostEqualTo(-verticalConnector.CoordinateSystem.BasisX, 0.01))
                 {
-                    connector = item2;
+                    connector = fittingConnector;
                     break;
                 }
             }
