@@ -266,7 +266,7 @@ namespace PipeConnectOperation.CableTrayConnect
             double angle = direction.AngleOnPlaneTo(-coordinateSystem.BasisY, XYZ.BasisZ);
             if (Math.Abs(4.71238898038469 - angle) < 0.001)
                 result = isDown ? VerticalCableTrayFittingType.VerticalDownCrossB : VerticalCableTrayFittingType.VerticalUpCrossB;
-            else if (Math.Abs(1.5707963267948966 - angle) < 0.001)
+            else if (Math.Abs(Math.PI / 2 - angle) < 0.001)
                 result = isDown ? VerticalCableTrayFittingType.VerticalDownCrossC : VerticalCableTrayFittingType.VerticalUpCrossC;
             return result;
         }
@@ -433,7 +433,7 @@ namespace PipeConnectOperation.CableTrayConnect
                 XYZ direction3 = (farConnector3.Origin - nearConnector3.Origin).Normalize();
                 XYZ direction4 = (farConnector4.Origin - nearConnector4.Origin).Normalize();
                 double angle = direction3.AngleOnPlaneTo(direction4, XYZ.BasisZ);
-                if (Math.Abs(1.5707963267948966 - angle) < 0.001)
+                if (Math.Abs(Math.PI / 2 - angle) < 0.001)
                     result = VerticalCableTrayFittingType.VerticalLeftCross;
                 else if (Math.Abs(4.71238898038469 - angle) < 0.001)
                     result = VerticalCableTrayFittingType.VerticalRightCross;
@@ -511,21 +511,21 @@ namespace PipeConnectOperation.CableTrayConnect
                 }
             }
             Connector connector = null;
-            foreach (Connector item2 in conduitFittingConnectors)
+            foreach (Connector fittingConnector in conduitFittingConnectors)
             {
                 if (VerticalCableTrayFittingType.VerticalDownCrossA == type || VerticalCableTrayFittingType.VerticalUpCrossA == type)
                 {
                     // For variant A, connectors off the Y axis are skipped, so the X axis test
                     // below is never reached for A.
-                    if (!item2.CoordinateSystem.BasisZ.IsAlmostEqualTo(verticalConnector.CoordinateSystem.BasisY, 0.01) &&
-                       !item2.CoordinateSystem.BasisZ.IsAlmostEqualTo(-verticalConnector.CoordinateSystem.BasisY, 0.01))
+                    if (!fittingConnector.CoordinateSystem.BasisZ.IsAlmostEqualTo(verticalConnector.CoordinateSystem.BasisY, 0.01) &&
+                       !fittingConnector.CoordinateSystem.BasisZ.IsAlmostEqualTo(-verticalConnector.CoordinateSystem.BasisY, 0.01))
                         continue;
-                    connector = item2;
+                    connector = fittingConnector;
                     break;
                 }
-                if (item2.CoordinateSystem.BasisZ.IsAlmostEqualTo(verticalConnector.CoordinateSystem.BasisX, 0.01) || item2.CoordinateSystem.BasisZ.IsAlmostEqualTo(-verticalConnector.CoordinateSystem.BasisX, 0.01))
+                if (fittingConnector.CoordinateSystem.BasisZ.IsAlmostEqualTo(verticalConnector.CoordinateSystem.BasisX, 0.01) || fittingConnector.CoordinateSystem.BasisZ.IsAlmostEqualTo(-verticalConnector.CoordinateSystem.BasisX, 0.01))
                 {
-                    connector = item2;
+                    connector = fittingConnector;
                     break;
                 }
             }
