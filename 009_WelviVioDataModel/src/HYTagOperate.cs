@@ -2389,11 +2389,11 @@ namespace WelviVio.DataModel
                         // These offsets are 185 mm and 175 mm at 1:100 (0.60695… × 304.8 = 185,
                         // 0.57414… × 304.8 = 175). They move the underline just below or above the
                         // text, depending on side and mode.
-                        oldmarkPoint += (double)0.6069553805774278 * (viewScale / 100d) * vVector;
+                        oldmarkPoint += 0.6069553805774278 * (viewScale / 100d) * vVector;
                     }
                     else
                     {
-                        oldmarkPoint -= (double)0.5741469816272966 * (viewScale / 100d) * vVector;
+                        oldmarkPoint -= 0.5741469816272966 * (viewScale / 100d) * vVector;
                     }
 
                 }
@@ -2401,11 +2401,11 @@ namespace WelviVio.DataModel
                 {
                     if (upMiddleDown == "1")
                     {
-                        oldmarkPoint -= (double)0.5741469816272966 * (viewScale / 100d) * vVector;
+                        oldmarkPoint -= 0.5741469816272966 * (viewScale / 100d) * vVector;
                     }
                     else
                     {
-                        oldmarkPoint += (double)0.6069553805774278 * (viewScale / 100d) * vVector;
+                        oldmarkPoint += 0.6069553805774278 * (viewScale / 100d) * vVector;
                     }
                 }
                 Autodesk.Revit.DB.XYZ leftmarkPipePoint = oldmarkPoint - tagLength * 70 / 304.8 * (viewScale / 100d) * hVector;
@@ -2509,22 +2509,22 @@ namespace WelviVio.DataModel
                 {
                     // The underline offsets are 179 mm ("1" mode) and 165 mm (other modes) at
                     // 1:100 (0.58727… × 304.8 = 179, 0.54133… × 304.8 = 165).
-                    linePoint = markPoint + (double)0.5872703412073491 * (viewScale / 100d) * vVector;
+                    linePoint = markPoint + 0.5872703412073491 * (viewScale / 100d) * vVector;
                 }
                 else
                 {
-                    linePoint = markPoint - (double)0.5872703412073491 * (viewScale / 100d) * vVector;
+                    linePoint = markPoint - 0.5872703412073491 * (viewScale / 100d) * vVector;
                 }
             }
             else
             {
                 if (isLeft)
                 {
-                    linePoint = markPoint - (double)0.5413385826771653 * (viewScale / 100d) * vVector;
+                    linePoint = markPoint - 0.5413385826771653 * (viewScale / 100d) * vVector;
                 }
                 else
                 {
-                    linePoint = markPoint + (double)0.5413385826771653 * (viewScale / 100d) * vVector;
+                    linePoint = markPoint + 0.5413385826771653 * (viewScale / 100d) * vVector;
                 }
             }
             Autodesk.Revit.DB.XYZ rightPoint = linePoint + tagLength * 70d / 304.8 * (viewScale / 100d) * hVector;
@@ -2578,22 +2578,22 @@ namespace WelviVio.DataModel
             {
                 if (isLeft)
                 {
-                    linePoint = markPoint + (double)0.5872703412073491 * (viewScale / 100d) * vVector;
+                    linePoint = markPoint + 0.5872703412073491 * (viewScale / 100d) * vVector;
                 }
                 else
                 {
-                    linePoint = markPoint - (double)0.5872703412073491 * (viewScale / 100d) * vVector;
+                    linePoint = markPoint - 0.5872703412073491 * (viewScale / 100d) * vVector;
                 }
             }
             else
             {
                 if (isLeft)
                 {
-                    linePoint = markPoint - (double)0.5413385826771653 * (viewScale / 100d) * vVector;
+                    linePoint = markPoint - 0.5413385826771653 * (viewScale / 100d) * vVector;
                 }
                 else
                 {
-                    linePoint = markPoint + (double)0.5413385826771653 * (viewScale / 100d) * vVector;
+                    linePoint = markPoint + 0.5413385826771653 * (viewScale / 100d) * vVector;
                 }
             }
             Autodesk.Revit.DB.XYZ rightPoint = linePoint + tagLength * 70d / 304.8 * (viewScale / 100d) * hVector;
