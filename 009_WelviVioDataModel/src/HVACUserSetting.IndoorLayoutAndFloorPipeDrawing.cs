@@ -78,12 +78,12 @@ namespace WelviVio.DataModel {
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string[] GetIndoorAutomaticLayoutText() {
-            string[] array = new string[]
+            string[] texts = new string[]
             {
                 ""
             };
-            array[0] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19074), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19120));
-            return array;
+            texts[0] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19074), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19120));
+            return texts;
         }
         /// <summary>
         /// The array must hold at least one element. Elements beyond the first are ignored.
@@ -97,12 +97,12 @@ namespace WelviVio.DataModel {
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string[] GetIndoorAutomaticLayoutSettingText() {
-            string[] array = new string[]
+            string[] texts = new string[]
             {
                 ""
             };
-            array[0] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19154), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19214));
-            return array;
+            texts[0] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19154), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19214));
+            return texts;
         }
         /// <summary>
         /// The array must hold at least one element, and only texts[0] is stored.
@@ -120,7 +120,7 @@ namespace WelviVio.DataModel {
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string[] GetMultilineSettingText() {
-            string[] array = new string[]
+            string[] texts = new string[]
             {
                 "",
                 "",
@@ -131,15 +131,15 @@ namespace WelviVio.DataModel {
                 "",
                 ""
             };
-            array[0] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19280));
-            array[1] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19322));
-            array[2] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19364));
-            array[3] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19410));
-            array[4] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19470));
-            array[5] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19526));
-            array[6] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19578));
-            array[7] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19630));
-            return array;
+            texts[0] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19280));
+            texts[1] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19322));
+            texts[2] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19364));
+            texts[3] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19410));
+            texts[4] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19470));
+            texts[5] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19526));
+            texts[6] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19578));
+            texts[7] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19244), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19630));
+            return texts;
         }
         /// <summary>
         /// Reads the same node as slot 5 of GetMultilineSettingText.
@@ -202,14 +202,14 @@ namespace WelviVio.DataModel {
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string[] GetFactorImportSettingText() {
-            string[] array = new string[]
+            string[] texts = new string[]
             {
                 "",
                 ""
             };
-            array[0] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19676), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19718));
-            array[1] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19676), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19734));
-            return array;
+            texts[0] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19676), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19718));
+            texts[1] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19676), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19734));
+            return texts;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void WriteFactorImportSettingText(string[] texts) {
@@ -224,14 +224,14 @@ namespace WelviVio.DataModel {
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string[] GetDuctConnectEquimentBatchText() {
-            string[] array = new string[]
+            string[] texts = new string[]
             {
                 "",
                 ""
             };
-            array[0] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19748), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19778));
-            array[1] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19748), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19796));
-            return array;
+            texts[0] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19748), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19778));
+            texts[1] = WelviVio.LIB.XMLOperating.GetNodeText(doc, l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19748), l4TfpJ7IU9ZGkdnypT.pMC5b3VvSM(19796));
+            return texts;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void WriteDuctConnectEquimentBatchText(string[] texts) {

@@ -102,9 +102,9 @@ namespace WelviVio.DataModel
             try
             {
                 xmlNode = this.document.SelectSingleNode("BIM数据统计/元素名称集合");
-                foreach (object obj in xmlNode.ChildNodes)
+                foreach (object childNode in xmlNode.ChildNodes)
                 {
-                    XmlElement xmlElement = obj as XmlElement;
+                    XmlElement xmlElement = childNode as XmlElement;
                     string attribute = xmlElement.GetAttribute("所属系统名称");
                     if (sysName.Equals(attribute))
                     {
@@ -344,16 +344,16 @@ namespace WelviVio.DataModel
 				};
 				try
 				{
-					double num = Convert.ToDouble(node.Attributes["最大"].Value);
+					double maxValue = Convert.ToDouble(node.Attributes["最大"].Value);
 					// A zero or negative maximum means the range has no upper bound. For example,
 					// "0" becomes "∞" and "12.5" stays "12.5".
-					if (num <= 0)
+					if (maxValue <= 0)
 					{
 						GLS.Max = "∞";
 					}
 					else
 					{
-						GLS.Max = num.ToString();
+						GLS.Max = maxValue.ToString();
 					}
 				}
 				catch (Exception)
@@ -362,8 +362,8 @@ namespace WelviVio.DataModel
 					GLS.Max = "∞";
 				}
 				// A missing or non-integer 灯的个数 throws here; it is not caught like 最大.
-				int num1 = Convert.ToInt32(node.Attributes["灯的个数"].Value);
-				GLS.LightCount = num1;
+				int lightCount = Convert.ToInt32(node.Attributes["灯的个数"].Value);
+				GLS.LightCount = lightCount;
 				GarageLineSettings.Add(GLS);
 			}
 			return GarageLineSettings;
@@ -387,18 +387,18 @@ namespace WelviVio.DataModel
 				GLS.Min = node.Attributes["最小"].Value;
 				try
 				{
-					double num = Convert.ToDouble(node.Attributes["最大"].Value);
-					if (num > 0)
+					double maxValue = Convert.ToDouble(node.Attributes["最大"].Value);
+					if (maxValue > 0)
 					{
-						GLS.Max = num.ToString();
+						GLS.Max = maxValue.ToString();
 					}
 				}
 				catch (Exception)
 				{
 					GLS.Max = "∞";
 				}
-				int num1 = Convert.ToInt32(node.Attributes["灯的个数"].Value);
-				GLS.LightCount = num1;
+				int lightCount = Convert.ToInt32(node.Attributes["灯的个数"].Value);
+				GLS.LightCount = lightCount;
 				GarageLineSettings.Add(GLS);
 			}
 			return GarageLineSettings;

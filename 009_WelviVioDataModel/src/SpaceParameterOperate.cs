@@ -561,25 +561,25 @@ namespace WelviVio.DataModel
                 Autodesk.Revit.DB.Parameter element = space.GetParameter(item);
                 if (element != null)
                 {
-                    foreach (var item1 in spi.Param)
+                    foreach (var para in spi.Param)
                     {
-                        if (item1.Key == item)
+                        if (para.Key == item)
                         {
                             // Key matching in this branch uses Contains, while the outer loop
                             // needs an exact match. 人员指数 is written as text. 噪音 is divided by 100
                             // before being stored, so 45 becomes 0.45.
-                            if (item1.Key.Contains("人员指数"))
-                                element.Set(item1.Value);
-                            else if (item1.Key.Contains("噪音"))
-                                element.Set(Convert.ToDouble(item1.Value) / 100);
-                            else if (item1.Key.Contains("冬季动机风量"))
-                                element.Set(UnitConvert.CovertToAPI(Convert.ToDouble(item1.Value), Autodesk.Revit.DB.DisplayUnitType.DUT_CELSIUS));
-                            else if (item1.Key.Equals("房间类型"))
+                            if (para.Key.Contains("人员指数"))
+                                element.Set(para.Value);
+                            else if (para.Key.Contains("噪音"))
+                                element.Set(Convert.ToDouble(para.Value) / 100);
+                            else if (para.Key.Contains("冬季动机风量"))
+                                element.Set(UnitConvert.CovertToAPI(Convert.ToDouble(para.Value), Autodesk.Revit.DB.DisplayUnitType.DUT_CELSIUS));
+                            else if (para.Key.Equals("房间类型"))
                             {
                                 // Room type codes 0–4 map to the five labels below. Any other code
                                 // writes an empty string to the parameter. A non-numeric value
                                 // throws.
-                                int type = Convert.ToInt32(item1.Value);
+                                int type = Convert.ToInt32(para.Value);
                                 string typeStr = "";
                                 switch (type)
                                 {
@@ -604,7 +604,7 @@ namespace WelviVio.DataModel
                                 element.Set(typeStr);
                             }
                             else
-                                element.Set(Convert.ToDouble(item1.Value));
+                                element.Set(Convert.ToDouble(para.Value));
                         }
                     }
                 }
@@ -754,22 +754,22 @@ namespace WelviVio.DataModel
                             el.Add(new XElement(xn + "ViewSpaceParam"));
 
                             var child = el.Element(xn + "ViewSpaceParam");
-                            foreach (var item1 in item.Param)
+                            foreach (var para in item.Param)
                             {
                                 // Unit suffixes are cut so the key is a valid XML attribute name,
                                 // e.g. "人员密度(人/㎡)" becomes "人员密度". This changes the Key on the
                                 // caller's SpacePara objects. The same key appearing twice on one
                                 // space throws when the attribute is added.
-                                if (item1.Key.Contains("("))
-                                    item1.Key = item1.Key.Substring(0, item1.Key.IndexOf("("));
-                                XAttribute att = new XAttribute(item1.Key, item1.Value);
+                                if (para.Key.Contains("("))
+                                    para.Key = para.Key.Substring(0, para.Key.IndexOf("("));
+                                XAttribute att = new XAttribute(para.Key, para.Value);
                                 child.Add(att);
                                 // Values of these parameters are gathered as schedule names. Only
                                 // TimeAssign entries whose TsName is in this list are written out.
-                                if (paramList.Contains(item1.Key))
+                                if (paramList.Contains(para.Key))
                                 {
-                                    if (!sList.Contains(item1.Value))
-                                        sList.Add(item1.Value);
+                                    if (!sList.Contains(para.Value))
+                                        sList.Add(para.Value);
                                 }
                             }
                             break;
@@ -792,22 +792,22 @@ namespace WelviVio.DataModel
         static void AddZoneInfo(XDocument xd, IList<Element> listZone)
         {
             XNamespace xn = "http://www.secoo.com";
-            foreach (var item0 in xd.Element(xn + "ExechangeFile").Elements(xn + "GreenBuildingData"))
+            foreach (var buildingData in xd.Element(xn + "ExechangeFile").Elements(xn + "GreenBuildingData"))
             {
-                if (item0 == null)
+                if (buildingData == null)
                 {
                     continue;
                 }
-                var elel = item0.Element(xn + "ViewSpaceId");
+                var elel = buildingData.Element(xn + "ViewSpaceId");
                 if (elel != null)
                 {
-                    foreach (var item1 in listZone)
+                    foreach (var zoneElement in listZone)
                     {
-                        var zone = item1 as Autodesk.Revit.DB.Mechanical.Zone;
+                        var zone = zoneElement as Autodesk.Revit.DB.Mechanical.Zone;
                         if (zone.Id.ToString() == elel.Value)
                         {
 
-                            System.Xml.Linq.XElement zinfo = item0.Element(xn + "ZoneInfo");
+                            System.Xml.Linq.XElement zinfo = buildingData.Element(xn + "ZoneInfo");
                             // ZoneInfo is written only once per element. Humidity elements below
                             // are appended again on every matching zone.
                             if (zinfo == null)
@@ -816,7 +816,7 @@ namespace WelviVio.DataModel
                                 zinfo.Value = UnitConvert.CovertFromAPI(Autodesk.Revit.DB.DisplayUnitType.DUT_LITERS_PER_SECOND, zone.GetHYOutDoorAirPerPerson()).ToString();
                                 XAttribute att0 = new XAttribute("DUT", "DUT_CUBIC_METERS_PER_SECOND_PER_PERSON");
                                 zinfo.Add(att0);
-                                item0.Add(zinfo);
+                                buildingData.Add(zinfo);
                             }
                             // Set points are converted from API units to percent and rounded to 0
                             // decimals.
@@ -829,7 +829,7 @@ namespace WelviVio.DataModel
                             XAttribute att = new XAttribute("DUT", "DUT_PERCENTAGE");
                             element1.Add(att);
                             element.Add(att);
-                            item0.Add(element, element1);
+                            buildingData.Add(element, element1);
                         }
                     }
                 }
@@ -858,13 +858,13 @@ namespace WelviVio.DataModel
                     System.Collections.Generic.IEnumerator<XElement> enumerator = root.Elements(xn + "TimeAssignInfo").GetEnumerator();
                     while (enumerator.MoveNext())
                     {
-                        XElement item1 = enumerator.Current;
-                        if (!item1.HasAttributes)
+                        XElement timeAssignInfo = enumerator.Current;
+                        if (!timeAssignInfo.HasAttributes)
                         {
                             XAttribute att = new XAttribute("ProfileId", item.TsName);
-                            item1.Add(att);
+                            timeAssignInfo.Add(att);
                             XElement child1 = new XElement(xn + "Value");
-                            item1.Add(new XElement(xn + "Value", item.Period0), new XElement(xn + "Value", item.Period1), new XElement(xn + "Value", item.Period2), new XElement(xn + "Value", item.Period3), new XElement(xn + "Value", item.Period4), new XElement(xn + "Value", item.Period5), new XElement(xn + "Value", item.Period6), new XElement(xn + "Value", item.Period7), new XElement(xn + "Value", item.Period8), new XElement(xn + "Value", item.Period9), new XElement(xn + "Value", item.Period10), new XElement(xn + "Value", item.Period11), new XElement(xn + "Value", item.Period12), new XElement(xn + "Value", item.Period13), new XElement(xn + "Value", item.Period14), new XElement(xn + "Value", item.Period15), new XElement(xn + "Value", item.Period16), new XElement(xn + "Value", item.Period17), new XElement(xn + "Value", item.Period18), new XElement(xn + "Value", item.Period19), new XElement(xn + "Value", item.Period20), new XElement(xn + "Value", item.Period21), new XElement(xn + "Value", item.Period22), new XElement(xn + "Value", item.Period23));
+                            timeAssignInfo.Add(new XElement(xn + "Value", item.Period0), new XElement(xn + "Value", item.Period1), new XElement(xn + "Value", item.Period2), new XElement(xn + "Value", item.Period3), new XElement(xn + "Value", item.Period4), new XElement(xn + "Value", item.Period5), new XElement(xn + "Value", item.Period6), new XElement(xn + "Value", item.Period7), new XElement(xn + "Value", item.Period8), new XElement(xn + "Value", item.Period9), new XElement(xn + "Value", item.Period10), new XElement(xn + "Value", item.Period11), new XElement(xn + "Value", item.Period12), new XElement(xn + "Value", item.Period13), new XElement(xn + "Value", item.Period14), new XElement(xn + "Value", item.Period15), new XElement(xn + "Value", item.Period16), new XElement(xn + "Value", item.Period17), new XElement(xn + "Value", item.Period18), new XElement(xn + "Value", item.Period19), new XElement(xn + "Value", item.Period20), new XElement(xn + "Value", item.Period21), new XElement(xn + "Value", item.Period22), new XElement(xn + "Value", item.Period23));
 
                         }
                     }
@@ -990,18 +990,18 @@ namespace WelviVio.DataModel
                 hysi.Name = item.Name;
                 hysi.Param = new List<SpacePara>();
 
-                foreach (var item1 in listPN)
+                foreach (var paramName in listPN)
                 {
-                    if (BradaDor.ShareParaBeExist(item, item1))
+                    if (BradaDor.ShareParaBeExist(item, paramName))
 
                     {
                         SpacePara sp = new SpacePara();
-                        Autodesk.Revit.DB.Parameter param = item.GetParameter(item1);
+                        Autodesk.Revit.DB.Parameter param = item.GetParameter(paramName);
                         if (param.HasValue)
                         {
                             // These two are stored as text. All others are read as doubles in
                             // internal API units, with no unit conversion applied.
-                            if (item1 == "劳动强度等级" || item1.Contains("人员指数"))
+                            if (paramName == "劳动强度等级" || paramName.Contains("人员指数"))
                             {
                                 sp.Value = param.AsString();
                             }
@@ -1010,7 +1010,7 @@ namespace WelviVio.DataModel
                                 sp.Value = param.AsDouble().ToString();
                             }
 
-                            sp.Key = item1;
+                            sp.Key = paramName;
                             hysi.Param.Add(sp);
                         }
                     }
