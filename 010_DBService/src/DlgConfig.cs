@@ -91,8 +91,7 @@ namespace DBService
         private void DlgConfig_Load(object sender, EventArgs e)
         {
             // Creates an empty settings file first, so the reads below always have a file to read.
-            bool flag = !new System.IO.FileInfo(this.xmlPath).Exists;
-            if (flag)
+            if (!new System.IO.FileInfo(this.xmlPath).Exists)
             {
                 XmlUtils.CreateConfigFile(this.xmlPath);
             }
@@ -137,8 +136,7 @@ namespace DBService
         {
             // Only an empty string disables Test. Text made only of spaces keeps the button
             // enabled.
-            bool flag = this.serverBox.Text == "";
-            if (flag)
+            if (this.serverBox.Text == "")
             {
                 this.myTest.Enabled = false;
             }
@@ -153,8 +151,7 @@ namespace DBService
         {
             // The designer container is disposed only on explicit disposal, not during
             // finalization.
-            bool flag = disposing && this.components != null;
-            if (flag)
+            if (disposing && this.components != null)
             {
                 this.components.Dispose();
             }

@@ -126,8 +126,7 @@ namespace DBService
         protected override void Dispose(bool disposing)
         {
             // The designer container is disposed only on explicit disposal.
-            bool flag = disposing && this.components != null;
-            if (flag)
+            if (disposing && this.components != null)
             {
                 this.components.Dispose();
             }
