@@ -30,7 +30,7 @@ namespace WelviVio.HVAC
 		public Boolean NewPipePIANYI(CableTray pipe, XYZ xyz1, XYZ xyz2, double distance, double angle, XYZ vecDir, string model, ref double dPyDis, ref XYZ vecPyMove, ref bool bIsGroupReCmdValue, bool isDirect = false, bool bIsNotXHPYJig = true) //新前夹直管
         {
             ElementId pipeId = pipe.Id;
-            Boolean flag = false;
+            Boolean succeeded = false;
 
             var document = pipe.Document;
 
@@ -198,9 +198,9 @@ namespace WelviVio.HVAC
                     CreateElbowBetweenMep(pipenew, oldPipe1, projX, projectXYZ1);
                     CreateElbowBetweenMep(oldPipe1, pipenew2, projectXYZ2, projY);
                     hyCableTrayConnect3.NewElbowFitting(new List<CableTray>() { pipenew2, newPipe2 });
-                    flag = true;
+                    succeeded = true;
                     document.Regenerate();
-                    return flag;
+                    return succeeded;
                 }
                 else
                 {
@@ -209,14 +209,14 @@ namespace WelviVio.HVAC
                     CreateElbowBetweenMep(pipenew, oldPipe1, projX, projectXYZ1);
                     CreateElbowBetweenMep(oldPipe1, pipenew2, projectXYZ2, projY);
                     hyCableTrayConnect3.NewElbowFitting(new List<CableTray>() { pipenew2, newPipe2 });
-                    flag = true;
+                    succeeded = true;
                 }
                
             }
             catch (Exception)
             {
                 // On any exception the sub-transaction is rolled back here, so the split, move and
-                // new trays are all undone, and flag stays false.
+                // new trays are all undone, and succeeded stays false.
                 this.SubTransactionSubCommit(subT, false);              
             }
             finally
@@ -228,7 +228,7 @@ namespace WelviVio.HVAC
                 this.SubTransactionSubCommit(subT);
             }
             
-            return flag;
+            return succeeded;
         }
 
         #endregion
@@ -405,7 +405,7 @@ namespace WelviVio.HVAC
         public Boolean NewPipePIANYI(CableTray pipe, XYZ xyz1, double distance, double angle, string model,XYZ xyzDirection, ref double dPyDis, ref XYZ vecPyMove, ref bool bIsGroupReCmdValue, Boolean bIsNotXHPYJig = true) //新前夹直管
         {
             ElementId pipeId = pipe.Id;
-            Boolean flag = false;
+            Boolean succeeded = false;
 
             var document = pipe.Document;
 
@@ -575,9 +575,9 @@ namespace WelviVio.HVAC
                     hyCableTrayConnect3.NewElbowFitting(new List<CableTray>() { oldPipe, pipenew });
                     CreateElbowBetweenMep(pipenew, oldPipe1, projX, projectXYZ1);
 
-                    flag = true;
+                    succeeded = true;
                     document.Regenerate();
-                    return flag;
+                    return succeeded;
                 }
                 else
                 {
@@ -585,7 +585,7 @@ namespace WelviVio.HVAC
                     hyCableTrayConnect3.NewElbowFitting(new List<CableTray>() { oldPipe, pipenew });
                     CreateElbowBetweenMep(pipenew, oldPipe1, projX, projectXYZ1);
 
-                    flag = true;
+                    succeeded = true;
                 }
 
             }
@@ -599,7 +599,7 @@ namespace WelviVio.HVAC
                 this.SubTransactionSubCommit(subT);
             }
            
-            return flag;
+            return succeeded;
         }
         #endregion
 

@@ -173,15 +173,15 @@ namespace WelviVio.HVAC
                 }
                 if (add1.IsZAxis())
                 {
-                    IList<Connector> list1 = add1.GetAppropriateConnector(move2.CableTray);
+                    IList<Connector> add1Connectors = add1.GetAppropriateConnector(move2.CableTray);
                     // When the first connector's Y basis equals the second's Z basis, the link is
                     // rotated half a turn so the connectors line up for the elbow.
-                    if (list1 != null && list1.Count > 1 && list1[0].CoordinateSystem.BasisY.IsAlmostEqualTo(list1[1].CoordinateSystem.BasisZ))
+                    if (add1Connectors != null && add1Connectors.Count > 1 && add1Connectors[0].CoordinateSystem.BasisY.IsAlmostEqualTo(add1Connectors[1].CoordinateSystem.BasisZ))
                     {
                         add1.Rotate(Math.PI);
                     }
-                    IList<Connector> list2 = add2.GetAppropriateConnector(move2.CableTray);
-                    if (list2 != null && list2.Count > 1 && list2[0].CoordinateSystem.BasisY.IsAlmostEqualTo(list2[1].CoordinateSystem.BasisZ))
+                    IList<Connector> add2Connectors = add2.GetAppropriateConnector(move2.CableTray);
+                    if (add2Connectors != null && add2Connectors.Count > 1 && add2Connectors[0].CoordinateSystem.BasisY.IsAlmostEqualTo(add2Connectors[1].CoordinateSystem.BasisZ))
                     {
                         add2.Rotate(Math.PI);
                     }

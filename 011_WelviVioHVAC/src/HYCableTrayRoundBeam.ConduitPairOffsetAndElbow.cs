@@ -207,8 +207,8 @@ namespace WelviVio.HVAC
                     // the pick.
                     if (angle != Math.PI / 2)
                     {
-                        newPick2 = line1Pro + finalDistance * Math.Abs(distance) + (double)(Math.Abs(distance) / Math.Tan(angle)) * BradaDor.getLocationCurveDirectionfarAwayfromXYZ(c2, line1Pro).Normalize();
-                        newPick4 = line2Pro + finalDistance * Math.Abs(distance) + (double)(Math.Abs(distance) / Math.Tan(angle)) * BradaDor.getLocationCurveDirectionfarAwayfromXYZ(c4, line2Pro).Normalize();
+                        newPick2 = line1Pro + finalDistance * Math.Abs(distance) + (Math.Abs(distance) / Math.Tan(angle)) * BradaDor.getLocationCurveDirectionfarAwayfromXYZ(c2, line1Pro).Normalize();
+                        newPick4 = line2Pro + finalDistance * Math.Abs(distance) + (Math.Abs(distance) / Math.Tan(angle)) * BradaDor.getLocationCurveDirectionfarAwayfromXYZ(c4, line2Pro).Normalize();
                         makePipe2 = WelviVio.Revit.BradaDor.NewMepCurve(c1, line1Pro, newPick2) as Conduit;
                         makePipe4 = WelviVio.Revit.BradaDor.NewMepCurve(c3, line2Pro, newPick4) as Conduit;
                     }

@@ -18,7 +18,7 @@ namespace WelviVio.HVAC
         public bool NewPipePIANYI(Conduit pipe, XYZ xyz1, XYZ xyz2, double distance, double angle, string model, ref double dPyDis, ref XYZ vecPyMove, ref bool bIsGroupReCmdValue, bool isDirect = false, bool bIsNotXHPYJig = true)
         {
             ElementId id = pipe.Id;
-            bool flag = false;
+            bool succeeded = false;
             Document document = pipe.Document;
             LocationCurve locationCurve = pipe.Location as LocationCurve;
             Curve curve = locationCurve.Curve.Clone();
@@ -150,7 +150,7 @@ namespace WelviVio.HVAC
                 // Exact compare with π/2 is needed here because the retries pass this literal. At
                 // a right angle tan(angle) is about 1.6e16 rather than infinite, so the general
                 // formula would still add a tiny skew.
-                if (angle == 1.5707963267948966)
+                if (angle == Math.PI / 2)
                 {
                     xyz5 = pnt + xyzDir * Math.Abs(distance);
                     xyz6 = pnt2 + xyzDir * Math.Abs(distance);
@@ -195,7 +195,7 @@ namespace WelviVio.HVAC
                             // already-resolved distance and direction, a right angle and
                             // bIsNotXHPYJig = false, so the retry takes vecPyMove as its direction
                             // and never opens the direction jig again.
-                            bool result = this.NewPipePIANYI(document.GetElementById(id) as Conduit, xyz1, xyz2, signedDistance, 1.5707963267948966, model, ref dPyDis, ref vecPyMove, ref bIsGroupReCmdValue, isDirect, false);
+                            bool result = this.NewPipePIANYI(document.GetElementById(id) as Conduit, xyz1, xyz2, signedDistance, Math.PI / 2, model, ref dPyDis, ref vecPyMove, ref bIsGroupReCmdValue, isDirect, false);
                             document.Regenerate();
                             return result;
                         }
@@ -210,7 +210,7 @@ namespace WelviVio.HVAC
                 this.ConnectWithElbow(p7, p2, xyz5, pnt);
                 this.ConnectWithElbow(p2, p8, pnt2, xyz6);
                 this.ConnectWithElbow(p8, p3, pnt2, pnt2);
-                flag = true;
+                succeeded = true;
                 if (bIsGroupReCmdValue)
                 {
                     document.Regenerate();
@@ -227,7 +227,7 @@ namespace WelviVio.HVAC
             {
                 this.SubTransactionSubCommit(subTransaction, true);
             }
-            return flag;
+            return succeeded;
         }
         /// <summary>
         /// Same reroute as the overload above, except that the caller passes in the offset
@@ -237,7 +237,7 @@ namespace WelviVio.HVAC
         public bool NewPipePIANYI(Conduit pipe, XYZ xyz1, XYZ xyz2, double distance, double angle, XYZ vecDir, string model, ref double dPyDis, ref XYZ vecPyMove, ref bool bIsGroupReCmdValue, bool isDirect = false, bool bIsNotXHPYJig = true)
         {
             ElementId id = pipe.Id;
-            bool flag = false;
+            bool succeeded = false;
             Document document = pipe.Document;
             LocationCurve locationCurve = pipe.Location as LocationCurve;
             Curve curve = locationCurve.Curve.Clone();
@@ -297,7 +297,7 @@ namespace WelviVio.HVAC
                 XYZ xyz6 = null;
                 distance = Math.Abs(distance);
                 ElementTransformUtils.MoveElement(document, p2.Id, xyzDir * Math.Abs(distance));
-                if (angle == 1.5707963267948966)
+                if (angle == Math.PI / 2)
                 {
                     xyz5 = pnt + xyzDir * Math.Abs(distance);
                     xyz6 = pnt2 + xyzDir * Math.Abs(distance);
@@ -324,7 +324,7 @@ namespace WelviVio.HVAC
                         {
                             bIsGroupReCmdValue = true;
                             subTransaction.RollBack();
-                            bool result = this.NewPipePIANYI(document.GetElementById(id) as Conduit, xyz1, xyz2, distance, 1.5707963267948966, vecDir, model, ref dPyDis, ref vecPyMove, ref bIsGroupReCmdValue, isDirect, false);
+                            bool result = this.NewPipePIANYI(document.GetElementById(id) as Conduit, xyz1, xyz2, distance, Math.PI / 2, vecDir, model, ref dPyDis, ref vecPyMove, ref bIsGroupReCmdValue, isDirect, false);
                             document.Regenerate();
                             return result;
                         }
@@ -337,7 +337,7 @@ namespace WelviVio.HVAC
                 this.ConnectWithElbow(p7, p2, xyz5, pnt);
                 this.ConnectWithElbow(p2, p8, pnt2, xyz6);
                 this.ConnectWithElbow(p8, p3, pnt2, pnt2);
-                flag = true;
+                succeeded = true;
                 if (bIsGroupReCmdValue)
                 {
                     document.Regenerate();
@@ -351,7 +351,7 @@ namespace WelviVio.HVAC
             {
                 this.SubTransactionSubCommit(subTransaction, true);
             }
-            return flag;
+            return succeeded;
         }
         /// <summary>
         /// Joins the end of pipe1 nearest xyz1 to the end of pipe2 nearest xyz2 with an elbow. When
@@ -375,7 +375,7 @@ namespace WelviVio.HVAC
         public bool NewPipePIANYI(Conduit pipe, XYZ xyz1, double distance, double angle, string model,XYZ xyzDirection, ref double dPyDis, ref XYZ vecPyMove, ref bool bIsGroupReCmdValue, bool bIsNotXHPYJig = true)
         {
             ElementId id = pipe.Id;
-            bool flag = false;
+            bool succeeded = false;
             Document document = pipe.Document;
             XYZ dirction = XYZ.Zero;
             if (!bIsNotXHPYJig)
@@ -474,7 +474,7 @@ namespace WelviVio.HVAC
                 double signedDistance = distance;
                 distance = Math.Abs(distance);
                 ElementTransformUtils.MoveElement(document, p3.Id, xyzDir2 * Math.Abs(distance));
-                if (angle == 1.5707963267948966)
+                if (angle == Math.PI / 2)
                 {
                     xyz3 = pnt + xyzDir2 * Math.Abs(distance);
                     p7 = NewPipe(p, pnt, xyz3);
@@ -501,7 +501,7 @@ namespace WelviVio.HVAC
                             subTransaction.RollBack();
                             // The retry passes bIsNotXHPYJig = false, so it reuses vecPyMove and
                             // does not show the jig again.
-                            bool result = this.NewPipePIANYI(document.GetElementById(id) as Conduit, xyz1, signedDistance, 1.5707963267948966, model, xyzDirection, ref dPyDis, ref vecPyMove, ref bIsGroupReCmdValue, false);
+                            bool result = this.NewPipePIANYI(document.GetElementById(id) as Conduit, xyz1, signedDistance, Math.PI / 2, model, xyzDirection, ref dPyDis, ref vecPyMove, ref bIsGroupReCmdValue, false);
                             document.Regenerate();
                             return result;
                         }
@@ -512,7 +512,7 @@ namespace WelviVio.HVAC
                 this.ConnectWithElbow(p, p7, pnt, pnt);
                 this.ConnectWithElbow(p7, p3, xyz3, pnt);
                 
-                flag = true;
+                succeeded = true;
                 if (bIsGroupReCmdValue)
                 {
                     document.Regenerate();
@@ -526,7 +526,7 @@ namespace WelviVio.HVAC
             {
                 this.SubTransactionSubCommit(subTransaction, true);
             }
-            return flag;
+            return succeeded;
         }
 
         
