@@ -807,7 +807,7 @@ namespace WelviVio.HVAC
 					ICollection<ElementId> source2 = ElementTransformUtils.CopyElement(Doc, SelectElem.Id, center);
 					Element selectCopy = Doc.GetElement(source2.First<ElementId>());
 					double angle = Math.Atan2(direction.Y, direction.X);
-					angle = 1.5707963267948966 - angle;
+					angle = Math.PI / 2 - angle;
 					Line axis_Line = Line.CreateUnbound(center, XYZ.BasisZ);
 					ElementTransformUtils.RotateElement(Doc, elemCopy.Id, axis_Line, angle);
 					ElementTransformUtils.RotateElement(Doc, selectCopy.Id, axis_Line, angle);
@@ -861,7 +861,7 @@ namespace WelviVio.HVAC
 						ICollection<ElementId> source4 = ElementTransformUtils.CopyElement(Doc, SelectElem.Id, center);
 						Element selectCopy = Doc.GetElement(source4.First<ElementId>());
 						double angle = Math.Atan2(direction.Y, direction.X);
-						angle = 1.5707963267948966 - angle;
+						angle = Math.PI / 2 - angle;
 						Line axis_Line2 = Line.CreateUnbound(center, XYZ.BasisZ);
 						ElementTransformUtils.RotateElement(Doc, elemCopy.Id, axis_Line2, angle);
 						ElementTransformUtils.RotateElement(Doc, selectCopy.Id, axis_Line2, angle);

@@ -688,7 +688,7 @@ namespace WelviVio.HVAC.SystemBranchUpDown
                             ductconn.Add(dc1.Piping);
                             ductconn.Add(dc2.Piping);
                             // The angle is converted from degrees to radians, using pi / 180.
-                            RiserAutoConnectUtil.ConnectMepEblowFittingForAngle(ductconn.Cast<MEPCurve>().ToList(), form.cmbBendAngle.Text.TrimEnd('°').ToDouble() * 0.017453292519943295, doc);
+                            RiserAutoConnectUtil.ConnectMepEblowFittingForAngle(ductconn.Cast<MEPCurve>().ToList(), form.cmbBendAngle.Text.TrimEnd('°').ToDouble() * (Math.PI / 180), doc);
                             return;
                         }
                         var dc3 = new HYPiping<Duct>(joinMepConns[0].Owner as Duct);
@@ -703,7 +703,7 @@ namespace WelviVio.HVAC.SystemBranchUpDown
                         List<MEPCurve> ductconn1 = new List<MEPCurve>();
                         ductconn1.Add(dc3.Piping);
                         ductconn1.Add(this.mepelem as Duct);
-                        RiserAutoConnectUtil.ConnectMepTeeFittingForAngle(ductconn1.Cast<MEPCurve>().ToList(), form.cmbBendAngle.Text.TrimEnd('°').ToDouble() * 0.017453292519943295, doc, true);
+                        RiserAutoConnectUtil.ConnectMepTeeFittingForAngle(ductconn1.Cast<MEPCurve>().ToList(), form.cmbBendAngle.Text.TrimEnd('°').ToDouble() * (Math.PI / 180), doc, true);
                         return;
                     }
                     else if (joinMepConns.Count == 3)
@@ -904,7 +904,7 @@ namespace WelviVio.HVAC.SystemBranchUpDown
             // * cos(angle), i.e. rise / tan(angle). For a rise of 1 ft at 45 degrees this gives 1
             // ft; at 30 degrees it gives about 1.732 ft. At 90 degrees the cosine makes the run
             // near zero.
-            var distanceDirect = Math.Abs((resultXyz.Z - joinSlopePt.Z) / Math.Sin(p.cmbBendAngle.Text.TrimEnd('°').ToDouble() * 0.017453292519943295)) * Math.Cos(p.cmbBendAngle.Text.TrimEnd('°').ToDouble() * 0.017453292519943295);
+            var distanceDirect = Math.Abs((resultXyz.Z - joinSlopePt.Z) / Math.Sin(p.cmbBendAngle.Text.TrimEnd('°').ToDouble() * (Math.PI / 180))) * Math.Cos(p.cmbBendAngle.Text.TrimEnd('°').ToDouble() * (Math.PI / 180));
             // The sloped end is pushed along the run by the computed distance and then put back at
             // the moved connector's height. The copy therefore rises at the chosen angle rather
             // than straight up.
