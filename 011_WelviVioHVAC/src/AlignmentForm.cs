@@ -54,15 +54,15 @@ namespace WelviVio.HVAC
         private void setUI()
         {
             tbHeight.Enabled = false;
-            var array = userSet.GetDuctAlignTypeText(true);
-            var alignType = array[0];
+            var alignTypeText = userSet.GetDuctAlignTypeText(true);
+            var alignType = alignTypeText[0];
             // The stored alignment names are swapped against the radio names: "Top" checks
             // rbBottom and "Bottom" checks rbTop. OnClicked_Confirm swaps them back in the same
             // way, so the saved value round-trips.
             if ("Middle" == alignType)
             {
                 rbMid.Checked = true;
-                if (array[1] == "True")
+                if (alignTypeText[1] == "True")
                 {
                     chbUserData.Enabled = true;
                     chbUserData.Checked = true;
@@ -79,7 +79,7 @@ namespace WelviVio.HVAC
             else if ("Top" == alignType)
             {
                 rbBottom.Checked = true;
-                if (array[1] == "True")
+                if (alignTypeText[1] == "True")
                 {
                     chbUserData.Enabled = true;
                     chbUserData.Checked = true;
@@ -96,7 +96,7 @@ namespace WelviVio.HVAC
             else if ("Bottom" == alignType)
             {
                 rbTop.Checked = true;
-                if (array[1] == "True")
+                if (alignTypeText[1] == "True")
                 {
                     chbUserData.Enabled = true;
                     chbUserData.Checked = true;
@@ -118,9 +118,9 @@ namespace WelviVio.HVAC
             }
 
             // A blank saved height keeps the designer text in the box.
-            if (array[2] != "")
+            if (alignTypeText[2] != "")
             {
-                tbHeight.Text = array[2];
+                tbHeight.Text = alignTypeText[2];
             }
         }
 

@@ -327,17 +327,17 @@ namespace WelviVio.HVAC
 			var workPlane = CreateWorkPlane(m_rvtDoc, m_rvtDoc.ActiveView.ViewDirection, m_rvtDoc.ActiveView.Origin).GetPlane();
 			List<Element> elemList = GetAllPipeInDoc(m_rvtDoc);
 			List<Element> verticalElems = ClassifyElementByOrientation(m_rvtDoc, ref elemList);
-			var list1 = GetElementByTwoPoint(m_rvtDoc, false, elemList, pStartPoint, pEndPoint, workPlane);
-			var list2 = GetElementByTwoPoint(m_rvtDoc, true, verticalElems, pStartPoint, pEndPoint, workPlane);
+			var alongViewRuns = GetElementByTwoPoint(m_rvtDoc, false, elemList, pStartPoint, pEndPoint, workPlane);
+			var intoViewRuns = GetElementByTwoPoint(m_rvtDoc, true, verticalElems, pStartPoint, pEndPoint, workPlane);
 			// Runs along the view and runs pointing into the view are searched separately, and
 			// only the larger group is broken, so one line never mixes the two kinds.
-			if (list1.Count > list2.Count)
+			if (alongViewRuns.Count > intoViewRuns.Count)
 			{
-				rstDataList.AddRange(list1);
+				rstDataList.AddRange(alongViewRuns);
 			}
 			else
 			{
-				rstDataList.AddRange(list2);
+				rstDataList.AddRange(intoViewRuns);
 			}
 			if (rstDataList.Count < 1)
 			{

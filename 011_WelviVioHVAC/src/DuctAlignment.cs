@@ -43,11 +43,11 @@ namespace WelviVio.HVAC
                         // Top of the reference duct: half its height or diameter above its level
                         // offset, e.g. offset 3.0 and height 0.8 give 3.4. Mode code 1 marks this
                         // as a top elevation.
-                        double num = hYPiping.GetHeightOrDiameter() / 2.0 + duct.LevelOffset;
+                        double topElevation = hYPiping.GetHeightOrDiameter() / 2.0 + duct.LevelOffset;
                         Duct pipe = null;
                         reference = sel.PickObject(ObjectType.Element, selFilter, "选择要对齐的管线;");
                         pipe = doc.GetElement(reference) as Duct;
-                        hy.DuctBranchAlignment(pipe, 1, num);
+                        hy.DuctBranchAlignment(pipe, 1, topElevation);
                     }
                     if (alignmentType == "拔立齐")
                     {
@@ -57,10 +57,10 @@ namespace WelviVio.HVAC
                         new HYPiping<Duct>(duct2);
                         // Middle mode uses the level offset as it is, with mode code 2; the
                         // HYPiping built on the line above is not used.
-                        double num2 = duct2.LevelOffset;
+                        double middleElevation = duct2.LevelOffset;
                         reference = sel.PickObject(ObjectType.Element, selFilter2, "选择要对齐的管线;");
                         Duct pipe2 = doc.GetElement(reference) as Duct;
-                        hy.DuctBranchAlignment(pipe2, 2, num2);
+                        hy.DuctBranchAlignment(pipe2, 2, middleElevation);
                     }
                     if (alignmentType == "底标齐")
                     {
@@ -70,11 +70,11 @@ namespace WelviVio.HVAC
                         HYPiping<Duct> hYPiping2 = new HYPiping<Duct>(duct3);
                         // Bottom of the reference duct: offset 3.0 and height 0.8 give 2.6, with
                         // mode code 3.
-                        double num3 = duct3.LevelOffset - hYPiping2.GetHeightOrDiameter() / 2.0;
+                        double bottomElevation = duct3.LevelOffset - hYPiping2.GetHeightOrDiameter() / 2.0;
                         Duct pipe3 = null;
                         reference = sel.PickObject(ObjectType.Element, selFilter3, "选择要对齐的管线;");
                         pipe3 = doc.GetElement(reference) as Duct;
-                        hy.DuctBranchAlignment(pipe3, 3, num3);
+                        hy.DuctBranchAlignment(pipe3, 3, bottomElevation);
                     }
                 }
                 // Here height is passed through unchanged and the mode code alone says whether it

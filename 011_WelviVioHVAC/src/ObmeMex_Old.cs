@@ -80,7 +80,7 @@ namespace WelviVio.HVAC
         /// <returns></returns>
         public bool IsParallel(Line otherLine)
         {
-            bool flag = false;
+            bool isParallel = false;
             WelviVio.Revit.ObmeMex kLine = new WelviVio.Revit.ObmeMex(otherLine.GetHYEndPoint(0), otherLine.GetHYEndPoint(1));
             XYZ thisLine = StartPoint - EndPoint;
             XYZ thatLine = kLine.StartPoint - kLine.EndPoint;
@@ -89,15 +89,15 @@ namespace WelviVio.HVAC
             // as parallel, with a tolerance of 1e-4 radians.
             if (Math.Abs(anle - Math.PI) < 0.0001 || anle < 0.0001)//平行
             {
-                flag = true;
+                isParallel = true;
             }
-            return flag;
+            return isParallel;
         }
 
         //两线在平面上平行
         public bool IsXYParallel(Line otherLine)
         {
-            bool flag = false;
+            bool isParallel = false;
             WelviVio.Revit.ObmeMex kLine = new WelviVio.Revit.ObmeMex(otherLine.GetHYEndPoint(0), otherLine.GetHYEndPoint(1));
             // Z is dropped from both lines so only plan direction is compared; a vertical line
             // becomes a zero vector here.
@@ -106,9 +106,9 @@ namespace WelviVio.HVAC
             double anle = thisLine.AngleTo(thatLine);
             if (Math.Abs(anle - Math.PI) < 0.0001 || anle < 0.0001)//平行
             {
-                flag = true;
+                isParallel = true;
             }
-            return flag;
+            return isParallel;
         }
 
         //this to otherline
@@ -269,14 +269,14 @@ namespace WelviVio.HVAC
         /// <returns></returns>
         public bool IsPointOnLine(XYZ xyz)
         {
-            bool flag = false;
+            bool isOnLine = false;
             // A point is on the segment when its distances to both ends add up to the length, e.g.
             // length 10 with 4 and 6.
             if (Math.Abs(xyz.DistanceTo(StartPoint) + xyz.DistanceTo(EndPoint) - StartPoint.DistanceTo(EndPoint)) < 0.0001)
             {
-                flag = true;
+                isOnLine = true;
             }
-            return flag;
+            return isOnLine;
         }
 
         /// <summary>
@@ -286,38 +286,38 @@ namespace WelviVio.HVAC
         /// <returns></returns>
         public bool IsPointOnLineExtension(XYZ xyz)
         {
-            bool flag = false;
+            bool isOnExtension = false;
             // A point beyond either end has distances to the ends that differ by exactly the
             // length, e.g. 13 and 3 for length 10; points between the ends also pass when
             // equidistant only at zero length.
             if (Math.Abs(Math.Abs(xyz.DistanceTo(StartPoint) - xyz.DistanceTo(EndPoint)) - StartPoint.DistanceTo(EndPoint)) < 0.0001)
             {
-                flag = true;
+                isOnExtension = true;
             }
-            return flag;
+            return isOnExtension;
         }
 
         public bool IsPointOnCurveLine(XYZ xyz)
         {
-            bool flag = false;
+            bool isOnCurveLine = false;
             if (IsPointOnLine(xyz) || IsPointOnLineExtension(xyz))
             {
-                flag = true;
+                isOnCurveLine = true;
             }
-            return flag;
+            return isOnCurveLine;
         }
 
         //other 在this范围内
         public bool IsLineOnLine(Line otherLine)
         {
-            bool flag = false;
+            bool isOnLine = false;
             // Both ends of the other line must lie on this line or its extension, so the test is
             // collinearity, not containment.
             if (IsPointOnCurveLine(otherLine.GetHYEndPoint(0)) && IsPointOnCurveLine(otherLine.GetHYEndPoint(1)))
             {
-                flag = true;
+                isOnLine = true;
             }
-            return flag;
+            return isOnLine;
         }
 
         public XYZ GetProject(XYZ point)

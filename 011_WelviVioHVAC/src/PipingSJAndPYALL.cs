@@ -115,7 +115,7 @@ namespace WelviVio.HVAC
                 {
                     Reference reference = null;
                     Element element = null;
-                    bool flag = false;
+                    bool isAwayFromEnds = false;
                     // This loop ends only on a valid pick; Esc throws out of it and is handled by
                     // the outer catch.
                     while (true)
@@ -124,12 +124,12 @@ namespace WelviVio.HVAC
                         element = document.GetElement(reference);
                         // The pick is repeated until the point lies far enough from both connector
                         // ends for an elbow to fit there.
-                        flag = IsAwayFromEnds(element, reference.GlobalPoint);
-                        if (!flag)
+                        isAwayFromEnds = IsAwayFromEnds(element, reference.GlobalPoint);
+                        if (!isAwayFromEnds)
                         {
                             BelbeTec.Information("您选择的电气桥架、电线管、风管或管道距两端连接件太近，请重新选择！");
                         }
-                        if (flag)
+                        if (isAwayFromEnds)
                         {
                             break;
                         }
@@ -202,11 +202,11 @@ namespace WelviVio.HVAC
             Curve curve = locationCurve.Curve;
             // A size of -1 for an unlisted category makes this threshold negative, so every point
             // passes for such an element.
-            double num = GetElementSize(element) * 1.5;
+            double minDistance = GetElementSize(element) * 1.5;
             ObmeMex obmeMex = new ObmeMex(curve.GetHYEndPoint(0), curve.GetHYEndPoint(1));
             XYZ project = obmeMex.GetProject(point);
-            double num2 = obmeMex.StartPoint.DistanceTo(project);
-            if (obmeMex.EndPoint.DistanceTo(project) >= num && num2 >= num)
+            double startDistance = obmeMex.StartPoint.DistanceTo(project);
+            if (obmeMex.EndPoint.DistanceTo(project) >= minDistance && startDistance >= minDistance)
             {
                 result = true;
             }
@@ -516,7 +516,7 @@ namespace WelviVio.HVAC
                     {
                         HYCreatePipeHelper helper = new HYCreatePipeHelper();
                         form.distance = distance;
-                        double num = baseLine.Line.Distance(firstPoint);
+                        double baseLineDistance = baseLine.Line.Distance(firstPoint);
                         if (distance > 0.0)
                         {
                             if (helper.judgePointIsAnotherLine(baseLine.Line, hYConduit.CustomConnectorStart.XYZ))
@@ -524,24 +524,24 @@ namespace WelviVio.HVAC
                                 // The second point is moved away from the first point after the
                                 // first point has already moved, so both ends of the bend span
                                 // move outward by the same offset along the run.
-                                firstPoint += (firstPoint - secondPoint).Normalize() * num;
-                                secondPoint += (secondPoint - firstPoint).Normalize() * num;
+                                firstPoint += (firstPoint - secondPoint).Normalize() * baseLineDistance;
+                                secondPoint += (secondPoint - firstPoint).Normalize() * baseLineDistance;
                             }
                             else
                             {
-                                firstPoint -= (firstPoint - secondPoint).Normalize() * num;
-                                secondPoint -= (secondPoint - firstPoint).Normalize() * num;
+                                firstPoint -= (firstPoint - secondPoint).Normalize() * baseLineDistance;
+                                secondPoint -= (secondPoint - firstPoint).Normalize() * baseLineDistance;
                             }
                         }
                         else if (helper.judgePointIsAnotherLine(baseLine.Line, hYConduit.CustomConnectorStart.XYZ))
                         {
-                            firstPoint -= (firstPoint - secondPoint).Normalize() * num;
-                            secondPoint -= (secondPoint - firstPoint).Normalize() * num;
+                            firstPoint -= (firstPoint - secondPoint).Normalize() * baseLineDistance;
+                            secondPoint -= (secondPoint - firstPoint).Normalize() * baseLineDistance;
                         }
                         else
                         {
-                            firstPoint += (firstPoint - secondPoint).Normalize() * num;
-                            secondPoint += (secondPoint - firstPoint).Normalize() * num;
+                            firstPoint += (firstPoint - secondPoint).Normalize() * baseLineDistance;
+                            secondPoint += (secondPoint - firstPoint).Normalize() * baseLineDistance;
                         }
                     }
                     if (hYConduit.IsPointOnDuctCurve(firstPoint) && hYConduit.IsPointOnDuctCurve(secondPoint))
@@ -572,29 +572,29 @@ namespace WelviVio.HVAC
                     {
                         HYCreatePipeHelper helper2 = new HYCreatePipeHelper();
                         form.distance = distance;
-                        double num2 = baseLine.Line.Distance(firstPoint2);
+                        double baseLineDistance = baseLine.Line.Distance(firstPoint2);
                         if (distance > 0.0)
                         {
                             if (helper2.judgePointIsAnotherLine(baseLine.Line, hYCableTray.CustomConnectorStart.XYZ))
                             {
-                                firstPoint2 += (firstPoint2 - secondPoint2).Normalize() * num2;
-                                secondPoint2 += (secondPoint2 - firstPoint2).Normalize() * num2;
+                                firstPoint2 += (firstPoint2 - secondPoint2).Normalize() * baseLineDistance;
+                                secondPoint2 += (secondPoint2 - firstPoint2).Normalize() * baseLineDistance;
                             }
                             else
                             {
-                                firstPoint2 -= (firstPoint2 - secondPoint2).Normalize() * num2;
-                                secondPoint2 -= (secondPoint2 - firstPoint2).Normalize() * num2;
+                                firstPoint2 -= (firstPoint2 - secondPoint2).Normalize() * baseLineDistance;
+                                secondPoint2 -= (secondPoint2 - firstPoint2).Normalize() * baseLineDistance;
                             }
                         }
                         else if (helper2.judgePointIsAnotherLine(baseLine.Line, hYCableTray.CustomConnectorStart.XYZ))
                         {
-                            firstPoint2 -= (firstPoint2 - secondPoint2).Normalize() * num2;
-                            secondPoint2 -= (secondPoint2 - firstPoint2).Normalize() * num2;
+                            firstPoint2 -= (firstPoint2 - secondPoint2).Normalize() * baseLineDistance;
+                            secondPoint2 -= (secondPoint2 - firstPoint2).Normalize() * baseLineDistance;
                         }
                         else
                         {
-                            firstPoint2 += (firstPoint2 - secondPoint2).Normalize() * num2;
-                            secondPoint2 += (secondPoint2 - firstPoint2).Normalize() * num2;
+                            firstPoint2 += (firstPoint2 - secondPoint2).Normalize() * baseLineDistance;
+                            secondPoint2 += (secondPoint2 - firstPoint2).Normalize() * baseLineDistance;
                         }
                     }
                     if (hYCableTray.IsPointOnDuctCurve(firstPoint2) && hYCableTray.IsPointOnDuctCurve(secondPoint2))
@@ -625,29 +625,29 @@ namespace WelviVio.HVAC
                     {
                         HYCreatePipeHelper helper3 = new HYCreatePipeHelper();
                         form.distance = distance;
-                        double num3 = baseLine.Line.Distance(firstPoint3);
+                        double baseLineDistance = baseLine.Line.Distance(firstPoint3);
                         if (distance > 0.0)
                         {
                             if (helper3.judgePointIsAnotherLine(baseLine.Line, hYPiping.StartConnector.Origin))
                             {
-                                firstPoint3 += (firstPoint3 - secondPoint3).Normalize() * num3;
-                                secondPoint3 += (secondPoint3 - firstPoint3).Normalize() * num3;
+                                firstPoint3 += (firstPoint3 - secondPoint3).Normalize() * baseLineDistance;
+                                secondPoint3 += (secondPoint3 - firstPoint3).Normalize() * baseLineDistance;
                             }
                             else
                             {
-                                firstPoint3 -= (firstPoint3 - secondPoint3).Normalize() * num3;
-                                secondPoint3 -= (secondPoint3 - firstPoint3).Normalize() * num3;
+                                firstPoint3 -= (firstPoint3 - secondPoint3).Normalize() * baseLineDistance;
+                                secondPoint3 -= (secondPoint3 - firstPoint3).Normalize() * baseLineDistance;
                             }
                         }
                         else if (helper3.judgePointIsAnotherLine(baseLine.Line, hYPiping.StartConnector.Origin))
                         {
-                            firstPoint3 -= (firstPoint3 - secondPoint3).Normalize() * num3;
-                            secondPoint3 -= (secondPoint3 - firstPoint3).Normalize() * num3;
+                            firstPoint3 -= (firstPoint3 - secondPoint3).Normalize() * baseLineDistance;
+                            secondPoint3 -= (secondPoint3 - firstPoint3).Normalize() * baseLineDistance;
                         }
                         else
                         {
-                            firstPoint3 += (firstPoint3 - secondPoint3).Normalize() * num3;
-                            secondPoint3 += (secondPoint3 - firstPoint3).Normalize() * num3;
+                            firstPoint3 += (firstPoint3 - secondPoint3).Normalize() * baseLineDistance;
+                            secondPoint3 += (secondPoint3 - firstPoint3).Normalize() * baseLineDistance;
                         }
                     }
                     if (hYPiping.IsPointOnPipingCurve(firstPoint3) && hYPiping.IsPointOnPipingCurve(secondPoint3))
@@ -682,29 +682,29 @@ namespace WelviVio.HVAC
                     {
                         HYCreatePipeHelper helper4 = new HYCreatePipeHelper();
                         form.distance = distance;
-                        double num4 = baseLine.Line.Distance(firstPoint4);
+                        double baseLineDistance = baseLine.Line.Distance(firstPoint4);
                         if (distance > 0.0)
                         {
                             if (helper4.judgePointIsAnotherLine(baseLine.Line, hYPiping2.StartConnector.Origin))
                             {
-                                firstPoint4 += (firstPoint4 - secondPoint4).Normalize() * num4;
-                                secondPoint4 += (secondPoint4 - firstPoint4).Normalize() * num4;
+                                firstPoint4 += (firstPoint4 - secondPoint4).Normalize() * baseLineDistance;
+                                secondPoint4 += (secondPoint4 - firstPoint4).Normalize() * baseLineDistance;
                             }
                             else
                             {
-                                firstPoint4 -= (firstPoint4 - secondPoint4).Normalize() * num4;
-                                secondPoint4 -= (secondPoint4 - firstPoint4).Normalize() * num4;
+                                firstPoint4 -= (firstPoint4 - secondPoint4).Normalize() * baseLineDistance;
+                                secondPoint4 -= (secondPoint4 - firstPoint4).Normalize() * baseLineDistance;
                             }
                         }
                         else if (helper4.judgePointIsAnotherLine(baseLine.Line, hYPiping2.StartConnector.Origin))
                         {
-                            firstPoint4 -= (firstPoint4 - secondPoint4).Normalize() * num4;
-                            secondPoint4 -= (secondPoint4 - firstPoint4).Normalize() * num4;
+                            firstPoint4 -= (firstPoint4 - secondPoint4).Normalize() * baseLineDistance;
+                            secondPoint4 -= (secondPoint4 - firstPoint4).Normalize() * baseLineDistance;
                         }
                         else
                         {
-                            firstPoint4 += (firstPoint4 - secondPoint4).Normalize() * num4;
-                            secondPoint4 += (secondPoint4 - firstPoint4).Normalize() * num4;
+                            firstPoint4 += (firstPoint4 - secondPoint4).Normalize() * baseLineDistance;
+                            secondPoint4 += (secondPoint4 - firstPoint4).Normalize() * baseLineDistance;
                         }
                     }
                     if (hYPiping2.IsPointOnPipingCurve(firstPoint4) && hYPiping2.IsPointOnPipingCurve(secondPoint4))
@@ -789,10 +789,10 @@ namespace WelviVio.HVAC
                         BelbeTec.Information("您选择的电气桥架、电线管、风管或管道距两端连接件太近，请重新选择！");
                         continue;
                     }
-                    double num = GetElementSize(document.GetElementByRef(endReference));
+                    double runSize = GetElementSize(document.GetElementByRef(endReference));
                     // The two picks must be at least 1.2 times the run size apart. For example, a
                     // size of 0.5 ft needs the picks to be 0.6 ft apart.
-                    if (!(endPoint.DistanceTo(globalPoint) < num * 1.2))
+                    if (!(endPoint.DistanceTo(globalPoint) < runSize * 1.2))
                     {
                         break;
                     }
@@ -881,8 +881,8 @@ namespace WelviVio.HVAC
                         BelbeTec.Information("您选择的电气桥架、电线管、风管或管道距两端连接件太近，请重新选择！");
                         continue;
                     }
-                    double num = GetElementSize(document.GetElementByRef(endReference));
-                    if (!(endPoint.DistanceTo(globalPoint) < num * 1.2))
+                    double runSize = GetElementSize(document.GetElementByRef(endReference));
+                    if (!(endPoint.DistanceTo(globalPoint) < runSize * 1.2))
                     {
                         break;
                     }
@@ -968,8 +968,8 @@ namespace WelviVio.HVAC
                         BelbeTec.Information("您选择的电气桥架、电线管、风管或管道距两端连接件太近，请重新选择！");
                         continue;
                     }
-                    double num = GetElementSize(document.GetElementByRef(endReference));
-                    if (!(endPoint.DistanceTo(globalPoint) < num * 1.2))
+                    double runSize = GetElementSize(document.GetElementByRef(endReference));
+                    if (!(endPoint.DistanceTo(globalPoint) < runSize * 1.2))
                     {
                         break;
                     }
@@ -1060,9 +1060,9 @@ namespace WelviVio.HVAC
                         BelbeTec.Information("您选择的电气桥架、电线管、风管或管道距两端连接件太近，请重新选择！");
                         continue;
                     }
-                    double num = GetElementSize(document.GetElementByRef(endReference));
+                    double runSize = GetElementSize(document.GetElementByRef(endReference));
                     endPoint = endReference.GlobalPoint;
-                    if (!(endPoint.DistanceTo(globalPoint) < num * 1.2))
+                    if (!(endPoint.DistanceTo(globalPoint) < runSize * 1.2))
                     {
                         break;
                     }
