@@ -475,8 +475,7 @@ namespace WelviVio.HVAC
         {
             //选择实际构件
             Reference r = sel.PickObject(ObjectType.Element, new DuctSideAirVent.ElemSJPYSelectionFilter(false), "请框选实际管线");
-            Element ele = doc.GetElement(r);
-            return ele;
+            return doc.GetElement(r);
         }
         #endregion
 

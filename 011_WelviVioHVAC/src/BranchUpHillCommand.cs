@@ -352,8 +352,7 @@ namespace WelviVio.HVAC
             // mirror gives the foot of the perpendicular on the plane.
             Transform trf = Transform.CreateReflection(pl);
             XYZ ptMirrored = trf.OfPoint(ptTest);
-            XYZ ptAverage = (ptTest + ptMirrored) * 0.5;
-            return ptAverage;
+            return (ptTest + ptMirrored) * 0.5;
 
         }
 

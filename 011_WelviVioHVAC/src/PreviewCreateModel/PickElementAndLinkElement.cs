@@ -112,8 +112,7 @@ namespace  WelviVio.HVAC.PreviewCreateModel
                 {
                     // When risers are disallowed, elements the helper reports as risers are
                     // rejected.
-                    bool bFlag = !BradaDor.isRiserPiping(elem);
-                    if (bFlag)
+                    if (!BradaDor.isRiserPiping(elem))
                         return true;
                 }
             }
