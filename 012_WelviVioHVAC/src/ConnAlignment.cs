@@ -73,16 +73,16 @@ namespace WelviVio.HVAC
             HYPiping<Duct> d2 = new HYPiping<Duct>(ducts[1]);
             Connector dMatch = d1.GetCloseConnector(d2.StartConnector.Origin);
             DetermineTwoDuctsAlignment dc = new DetermineTwoDuctsAlignment(dMatch.CoordinateSystem.BasisZ, ducts[0], ducts[1]);
-            List<Alignments> list1 = dc.GetVerticalAlignmentsByTwoDucts();
-            if (list1.Count <= 0)
+            List<Alignments> firstVertical = dc.GetVerticalAlignmentsByTwoDucts();
+            if (firstVertical.Count <= 0)
             {
                 ErrorString = "d1连d2的算法出错";
                 return null;
             }
 
             DetermineTwoDuctsAlignment dc2 = new DetermineTwoDuctsAlignment(-dMatch.CoordinateSystem.BasisX, ducts[1], ducts[2]);
-            List<Alignments> list2 = dc2.GetVerticalAlignmentsByTwoDucts();
-            if (list2.Count <= 0)
+            List<Alignments> secondVertical = dc2.GetVerticalAlignmentsByTwoDucts();
+            if (secondVertical.Count <= 0)
             {
                 ErrorString = "d2连d3的算法出错";
                 return null;
@@ -90,7 +90,7 @@ namespace WelviVio.HVAC
 
             // Only vertical alignments that hold for both duct pairs are kept. If more than one
             // survives, the case counts as plain Verticle.
-            List<Alignments> list = list1.Intersect(list2).ToList();
+            List<Alignments> list = firstVertical.Intersect(secondVertical).ToList();
             if (list.Count <= 0)
             {
                 ErrorString = "上面两个算法没有公共的东西";
@@ -104,21 +104,21 @@ namespace WelviVio.HVAC
 
             // The horizontal alignment comes only from the ducts[1]-ducts[2] pair. Several
             // candidates are collapsed to Horizontal, just as with the vertical step.
-            List<Alignments> list3 = dc2.GetHorizontalAlignmentsByTwoDucts();
-            if (list3.Count <= 0)
+            List<Alignments> horizontal = dc2.GetHorizontalAlignmentsByTwoDucts();
+            if (horizontal.Count <= 0)
             {
                 ErrorString = "d2连d3的算法出错";
                 return null;
             }
-            else if (list3.Count > 1)
+            else if (horizontal.Count > 1)
             {
-                list3.Clear();
-                list3.Add(Alignments.Horizontal);
+                horizontal.Clear();
+                horizontal.Add(Alignments.Horizontal);
             }
 
             // The result is the vertical entry followed by the horizontal one, which is the
             // two-item shape GetOneAlignInNineAlignments expects.
-            list = list.Union(list3).ToList();
+            list = list.Union(horizontal).ToList();
 
             return list;
 
@@ -131,22 +131,22 @@ namespace WelviVio.HVAC
             HYPiping<Duct> d2 = new HYPiping<Duct>(ducts[1]);
             Connector dMatch = d1.GetCloseConnector(d2.StartConnector.Origin);
             DetermineTwoDuctsAlignment dc = new DetermineTwoDuctsAlignment(dMatch.CoordinateSystem.BasisZ, ducts[0], ducts[1]);
-            List<Alignments> list1 = dc.GetVerticalAlignmentsByTwoDucts();
-            if (list1.Count <= 0)
+            List<Alignments> firstVertical = dc.GetVerticalAlignmentsByTwoDucts();
+            if (firstVertical.Count <= 0)
             {
                 ErrorString = "d1连d2的算法出错";
                 return null;
             }
 
             DetermineTwoDuctsAlignment dc2 = new DetermineTwoDuctsAlignment(dMatch.CoordinateSystem.BasisZ, ducts[0], ducts[2]);
-            List<Alignments> list2 = dc2.GetVerticalAlignmentsByTwoDucts();
-            if (list2.Count <= 0)
+            List<Alignments> secondVertical = dc2.GetVerticalAlignmentsByTwoDucts();
+            if (secondVertical.Count <= 0)
             {
                 ErrorString = "d1连d3的算法出错";
                 return null;
             }
 
-            List<Alignments> list = list1.Intersect(list2).ToList();
+            List<Alignments> list = firstVertical.Intersect(secondVertical).ToList();
             if (list.Count <= 0)
             {
                 ErrorString = "上面两个算法没有公共的东西";
@@ -158,19 +158,19 @@ namespace WelviVio.HVAC
                 list.Add(Alignments.Verticle);
             }
 
-            List<Alignments> list3 = dc.GetHorizontalAlignmentsByTwoDucts();
+            List<Alignments> horizontal = dc.GetHorizontalAlignmentsByTwoDucts();
             // Unlike the Y-shape case, an empty horizontal result is not treated as an error, so
             // the union can return only the vertical entry.
-            if (list3 != null)
+            if (horizontal != null)
             {
-                if (list3.Count > 1)
+                if (horizontal.Count > 1)
                 {
-                    list3.Clear();
-                    list3.Add(Alignments.Horizontal);
+                    horizontal.Clear();
+                    horizontal.Add(Alignments.Horizontal);
                 }
             }
 
-            list = list.Union(list3).ToList();
+            list = list.Union(horizontal).ToList();
 
             return list;
         }
@@ -185,20 +185,20 @@ namespace WelviVio.HVAC
             HYPiping<Duct> d3 = new HYPiping<Duct>(ducts[2]);
             Connector dMatch = d1.GetCloseConnector(d3.StartConnector.Origin);
             DetermineTwoDuctsAlignment dc2 = new DetermineTwoDuctsAlignment(dMatch.CoordinateSystem.BasisZ, ducts[0], ducts[2]);
-            List<Alignments> list2 = dc2.GetVerticalAlignmentsByTwoDucts();
-            if (list2.Count <= 0)
+            List<Alignments> vertical = dc2.GetVerticalAlignmentsByTwoDucts();
+            if (vertical.Count <= 0)
             {
                 ErrorString = "d1连d3的算法出错";
                 return null;
             }
-            else if (list2.Count > 1)
+            else if (vertical.Count > 1)
             {
-                list2.Clear();
-                list2.Add(Alignments.Verticle);
+                vertical.Clear();
+                vertical.Add(Alignments.Verticle);
             }
 
-            List<Alignments> list3 = new List<Alignments>() { Alignments.Horizontal };
-            List<Alignments> list = list2.Union(list3).ToList();
+            List<Alignments> horizontal = new List<Alignments>() { Alignments.Horizontal };
+            List<Alignments> list = vertical.Union(horizontal).ToList();
 
             return list;
         }

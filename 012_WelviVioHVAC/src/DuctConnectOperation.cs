@@ -84,7 +84,7 @@ namespace WelviVio.HVAC
         /// <returns></returns>
         public virtual bool Execute()
         {
-            bool flag = false;
+            bool connected = false;
 
             // The style is read from the form on each run, so SelectDucts and Connect see the
             // user's current choice.
@@ -95,15 +95,15 @@ namespace WelviVio.HVAC
             if (this.SelectDucts())
             {
                 this.GetRuleList();
-                flag = this.Connect();
+                connected = this.Connect();
             }
 
-            if (flag)
+            if (connected)
             {
                 this.SetRuleList();
             }
 
-            return flag;
+            return connected;
         }
 
         /// <summary>
@@ -381,13 +381,13 @@ namespace WelviVio.HVAC
         /// <returns>true || false.</returns>
         public override bool Connect()
         {
-            bool flag = false;
+            bool connected = false;
 
             // Fewer than two ducts is refused; counts of two or three still pass this check.
             if (this.SelectedDucts.Count < 2)
             {
                 this.ErrorString = "选中风管数目不对，请重新选择！";
-                return flag;
+                return connected;
             }
 
             HYDuctConnect newfitting = new HYDuctConnect();
@@ -395,7 +395,7 @@ namespace WelviVio.HVAC
             if (!ductManage.BeSameShapeDucts(this.SelectedDucts))
             {
                 this.ErrorString = "选中风管的形状不是一致！";
-                return flag;
+                return connected;
             }
 
             int ductShape = ductManage.GetDuctShape(this.SelectedDucts[0]);
@@ -419,7 +419,7 @@ namespace WelviVio.HVAC
                 if (fitting == null)
                 {
                     this.ErrorString = "当前风管的弯头族不能获取！";
-                    return flag;
+                    return connected;
                 }
                 newfitting.NewCrossFitting(this.SelectedDucts, this.SelectedPoints, fitting);
                 // A null name list marks the routing-preference path, so the check below counts it
@@ -438,7 +438,7 @@ namespace WelviVio.HVAC
                     if (ductShape != 1)
                     {
                         this.ErrorString = "当前风管不符合此种方式连接！";
-                        return flag;
+                        return connected;
                     }
                 }
 
@@ -450,7 +450,7 @@ namespace WelviVio.HVAC
                     if (ductShape != 0)
                     {
                         this.ErrorString = "当前风管不符合此种方式连接！";
-                        return flag;
+                        return connected;
                     }
                 }
 
@@ -461,12 +461,12 @@ namespace WelviVio.HVAC
                     case ConnectDuctStyle.RectRtOpenCross:
                     case ConnectDuctStyle.RectRtCornerCross:
                     case ConnectDuctStyle.RectConeCross:
-                        // The alignment path sets flag directly and leaves instance null, so its
+                        // The alignment path sets connected directly and leaves instance null, so its
                         // result stands unless the check below overrides it.
                         ConnAlignment conn = ConnAlignmentFactory.GetConnAlignment(this.fittingStyle, this.UIDoc.Document);
                         if (conn != null)
                         {
-                            flag = conn.connectAlignment(this.SelectedDucts, this.SelectedPoints);
+                            connected = conn.connectAlignment(this.SelectedDucts, this.SelectedPoints);
                             this.ErrorString = conn.ErrorString;
                         }
                         break;
@@ -488,12 +488,12 @@ namespace WelviVio.HVAC
             // path success is assumed.
             if ((instance != null && fittingNames != null) || fittingNames == null)
             {
-                flag = true;
+                connected = true;
 
                 this.UIDoc.Document.Regenerate();
             }
 
-            return flag;
+            return connected;
         }
     }
 }

@@ -643,8 +643,8 @@ namespace WelviVio.HVAC
 				}
 				// Regeneration runs only if at least one fitting was returned. An empty or null
 				// list leaves the document as it is.
-				IList<FamilyInstance> list2 = hYDuctConnect.NewLHWFitting(oDucts, true, val3, ref ok);
-				if (list2 != null && list2.Count > 0)
+				IList<FamilyInstance> fittings = hYDuctConnect.NewLHWFitting(oDucts, true, val3, ref ok);
+				if (fittings != null && fittings.Count > 0)
 				{
 					doc.Regenerate();
 				}

@@ -71,7 +71,7 @@ namespace WelviVio.HVAC
         public int BatchConnCloseTerminal(Duct duct, IList<FamilyInstance> listTerminal)
         {
             string error = "";
-            int num = 0;
+            int connectedCount = 0;
             HYDuctConnect hcdc = new HYDuctConnect();
             foreach (FamilyInstance oneEqu in listTerminal)
             {
@@ -80,7 +80,7 @@ namespace WelviVio.HVAC
                 {
                     // Outlets without an HVAC connector, or already connected, are counted with
                     // the successes, so they are never reported as failures.
-                    num++;
+                    connectedCount++;
                     continue;
                 }
 
@@ -95,27 +95,27 @@ namespace WelviVio.HVAC
                     // still leave the outlet moved.
                     if (hcdc.DuctConnSideTerminalTakeOff(duct, oneEqu, ref error, indexInt))
                     {
-                        num++;
+                        connectedCount++;
                     }
                 }
             }
 
             // The result is the number of outlets left unconnected, and it never goes below zero.
             // For example, 5 outlets with 3 counted gives 2.
-            if (listTerminal.Count <= num)
+            if (listTerminal.Count <= connectedCount)
             {
                 return 0;
             }
             else
             {
-                return listTerminal.Count - num;
+                return listTerminal.Count - connectedCount;
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool CheckConnShape(Duct duct, IList<Element> listTerminal)
         {
-            bool flag = true;
+            bool shapesMatch = true;
             HYPiping<Duct> ductInner = new HYPiping<Duct>(duct);
             foreach (Element oneTerminal in listTerminal)
             {
@@ -124,12 +124,12 @@ namespace WelviVio.HVAC
                 // fails the whole list.
                 if (terminalConn.Shape != ductInner.Shape)
                 {
-                    flag = false;
+                    shapesMatch = false;
                     break;
                 }
             }
 
-            return flag;
+            return shapesMatch;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -583,7 +583,7 @@ namespace WelviVio.HVAC
             ConnectHelper connChecker = new ConnectHelper();
             Connector ductConn = connChecker.GetDuctConnector(duct)[0];
 
-            int num = 0;
+            int positionCode = 0;
             foreach (Element terminal in terminals)
             {
                 Connector eleConn = connChecker.GetHYElementConnector(terminal);
@@ -597,12 +597,12 @@ namespace WelviVio.HVAC
 
                 // Checking stops at the first outlet with a nonzero position code. An empty list,
                 // or all outlets skipped, gives 0, which maps to an empty string.
-                num = ConnectHelper.CheckPositionBetweenElement(eleConn, ductConn);
-                if (num != 0)
+                positionCode = ConnectHelper.CheckPositionBetweenElement(eleConn, ductConn);
+                if (positionCode != 0)
                     break;
             }
 
-            return GetCheck(num);
+            return GetCheck(positionCode);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
