@@ -51,15 +51,15 @@ public class DrawLineAndWriteLength : IExternalCommand
 		UserSetting userSetting = new UserSetting();
 		// Stored setting that decides whether the drawn lines are deleted at the end (see
 		// DeleteDetailLine).
-		bool num = Convert.ToBoolean(userSetting.GetValue("线长度", "周长是否添加尺寸"));
+		bool deleteLinesSetting = Convert.ToBoolean(userSetting.GetValue("线长度", "周长是否添加尺寸"));
 		if (hWndRevit.Handle != IntPtr.Zero) formAllLineLength.Show(hWndRevit); else formAllLineLength.Show();
-		int num2 = 7;
+		int wmSetFocus = 7;
 		// Window message 7 is WM_SETFOCUS. It hands focus back to the main window so the picks can
 		// start right after the modeless form opens.
-		SendMessage(hWndRevit.Handle, num2, IntPtr.Zero, IntPtr.Zero);
+		SendMessage(hWndRevit.Handle, wmSetFocus, IntPtr.Zero, IntPtr.Zero);
 		formAllLineLength.textBox1.Text = "0";
 		formAllLineLength.textBox2.Text = "0";
-		formAllLineLength.checkBox1.Checked = num;
+		formAllLineLength.checkBox1.Checked = deleteLinesSetting;
 		transaction = new Transaction(document, "HY画线标注长度");
 		transaction.Start();
 		Autodesk.Revit.UI.Selection.Selection selection = activeUIDocument.Selection;
@@ -67,13 +67,13 @@ public class DrawLineAndWriteLength : IExternalCommand
 		{
 			XYZ xYZ = selection.PickPoint("请选择起点");
 			XYZ oldPoint = new XYZ(xYZ.X, xYZ.Y, xYZ.Z);
-			double num3 = 0.0;
-			double num4 = 0.0;
-			int num5 = 0;
+			double totalLength = 0.0;
+			double area = 0.0;
+			int segmentCount = 0;
 			Line line = null;
 			Line line2 = null;
-			List<XYZ> list2 = new List<XYZ>();
-			list2.Add(xYZ);
+			List<XYZ> points = new List<XYZ>();
+			points.Add(xYZ);
 			using TelviNex.XLineJig xLineJig = new TelviNex.XLineJig(activeUIDocument);
 			// The loop goes round again only through the continue below. Any other path, including
 			// an exception swallowed by the empty catch, leaves the loop.
@@ -94,35 +94,35 @@ public class DrawLineAndWriteLength : IExternalCommand
 						MessageBox.Show("Please pick a different point.", "程序提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 						break;
 					}
-					list2.Add(xYZ2);
+					points.Add(xYZ2);
 					DetailLine detailLine = BradaDor.DrawDetailLine(document, xYZ, xYZ2);
 					elementSet.Insert(detailLine);
-					num5++;
+					segmentCount++;
 					// Revit lengths are in feet, and 0.3048 converts them to metres. Each segment
 					// is rounded to 3 places before it is added, e.g. 10 ft gives 3.048 m.
-					num3 += Math.Round((detailLine.Location as LocationCurve).Curve.Length * 0.3048, 3);
+					totalLength += Math.Round((detailLine.Location as LocationCurve).Curve.Length * 0.3048, 3);
 					// Odd and even segments fill line and line2 in turn, so after the second
 					// segment both are set and the area can be shown.
-					if (num5 % 2 == 0)
+					if (segmentCount % 2 == 0)
 					{
 						line2 = ((detailLine.Location as LocationCurve).Curve as Line);
 					}
-					else if (num5 % 2 == 1)
+					else if (segmentCount % 2 == 1)
 					{
 						line = ((detailLine.Location as LocationCurve).Curve as Line);
 					}
-					if (num5 >= 2 && line2 != null && line != null)
+					if (segmentCount >= 2 && line2 != null && line != null)
 					{
 						_ = Math.Round(line.Length * 0.3048, 3);
 						_ = Math.Round(line2.Length * 0.3048, 3);
 						line.Direction.AngleTo(line2.Direction);
 						// Square feet times 0.3048² gives square metres, e.g. 100 sq ft gives 9.29
 						// m².
-						num4 = Math.Round(BradaDor.CalArea(list2) * 0.3048 * 0.3048, 3);
-						formAllLineLength.textBox2.Text = num4.ToString();
+						area = Math.Round(BradaDor.CalArea(points) * 0.3048 * 0.3048, 3);
+						formAllLineLength.textBox2.Text = area.ToString();
 					}
 					xYZ = xYZ2;
-					formAllLineLength.textBox1.Text = num3.ToString();
+					formAllLineLength.textBox1.Text = totalLength.ToString();
 					// Drawing goes on until the end point returns to the first start point. Only
 					// then is a text note placed.
 					if (!oldPoint.IsAlmostEqualTo(xYZ2))
@@ -131,18 +131,18 @@ public class DrawLineAndWriteLength : IExternalCommand
 					}
 					XYZ xYZ3 = selection.PickPoint("请选择文字标注位置");
 					// The text size is 0.24384 ft, which is 0.8 mm times 304.8.
-					document.GetTextNode(document.ActiveView, xYZ3, XYZ.BasisX, XYZ.BasisY, 0.24384000000000003, TextAlignFlags.TEF_ALIGN_LEFT, "总长度=" + num3 + "m       总面积=" + num4 + "m²");
+					document.GetTextNode(document.ActiveView, xYZ3, XYZ.BasisX, XYZ.BasisY, 0.24384000000000003, TextAlignFlags.TEF_ALIGN_LEFT, "总长度=" + totalLength + "m       总面积=" + area + "m²");
 				}
 				catch
 				{
 				}
 				break;
 			}
-			bool num6 = formAllLineLength.checkBox1.Checked;
-			userSetting.WriteValue("线长度", "周长是否添加尺寸", num6.ToString());
+			bool deleteLines = formAllLineLength.checkBox1.Checked;
+			userSetting.WriteValue("线长度", "周长是否添加尺寸", deleteLines.ToString());
 			// When the box is checked, the helper lines are removed and only the text note is
 			// kept.
-			DeleteDetailLine(num6, elementSet, app);
+			DeleteDetailLine(deleteLines, elementSet, app);
 			formAllLineLength.Close();
 			document.Regenerate();
 			transaction.Commit();
@@ -150,11 +150,11 @@ public class DrawLineAndWriteLength : IExternalCommand
 		}
 		catch (OperationCanceledException)
 		{
-			bool num7 = formAllLineLength.checkBox1.Checked;
+			bool deleteLines = formAllLineLength.checkBox1.Checked;
 			formAllLineLength.Close();
 			// On cancel the lines are deleted, but the finally block rolls back the whole
 			// transaction anyway.
-			DeleteDetailLine(num7, elementSet, app);
+			DeleteDetailLine(deleteLines, elementSet, app);
 			return Result.Succeeded;
 		}
 		catch (Exception)
@@ -187,12 +187,12 @@ public class DrawLineAndWriteLength : IExternalCommand
 			return false;
 		}
 		IEnumerator enumerator = elementSet.GetEnumerator();
-		bool flag = enumerator.MoveNext();
-		while (flag)
+		bool hasNext = enumerator.MoveNext();
+		while (hasNext)
 		{
 			Element element = enumerator.Current as Element;
 			app.ActiveUIDocument.Document.Delete(element.Id);
-			flag = enumerator.MoveNext();
+			hasNext = enumerator.MoveNext();
 		}
 		return true;
 	}

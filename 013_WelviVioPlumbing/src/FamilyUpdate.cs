@@ -32,9 +32,8 @@ public class FamilyUpdate : IExternalCommand
 		Autodesk.Revit.ApplicationServices.Application application = app.Application;
 		Document document = app.ActiveUIDocument.Document;
 		UIDocument activeUIDocument = commandData.Application.ActiveUIDocument;
-		ViewType item5 = ViewType.EngineeringPlan;
 		List<ViewType> list = BradaDor.ListViewNeed(2);
-		list.Add(item5);
+		list.Add(ViewType.EngineeringPlan);
 		if (!BradaDor.ViewCheck(activeUIDocument, list, false, ""))
 		{
 			return Result.Cancelled;
@@ -99,15 +98,15 @@ public class FamilyUpdate : IExternalCommand
 				}
 				// Matches go by symbol and family name, so the replacement instance is included
 				// too if it has the same type.
-				foreach (FamilyInstance item6 in GetFamilyInstanceAccordFi(document, familyInstance3))
+				foreach (FamilyInstance matchingInstance in GetFamilyInstanceAccordFi(document, familyInstance3))
 				{
 					if (!formFamilyUpdate.istrue)
 					{
-						BradaDor.FamilyInstanceReplace(document, item6, familyInstance);
+						BradaDor.FamilyInstanceReplace(document, matchingInstance, familyInstance);
 					}
 					else if (formFamilyUpdate.istrue)
 					{
-						BradaDor.FamilyInstanceReplaces(document, item6, familyInstance, istrue: true);
+						BradaDor.FamilyInstanceReplaces(document, matchingInstance, familyInstance, istrue: true);
 					}
 				}
 				break;
