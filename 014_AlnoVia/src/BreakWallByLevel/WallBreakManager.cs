@@ -48,7 +48,7 @@ namespace AlnoVia.BreakWallByLevel
                 }
                 //声明进度条上的项目
                 List<KeyValuePair<int, string>> items = new List<KeyValuePair<int, string>>();
-                int num = 1;
+                int wallNumber = 1;
                 int percent = 0;
                 foreach (var wall in levelWalls)
                 {
@@ -56,7 +56,7 @@ namespace AlnoVia.BreakWallByLevel
                     int startIndex = -1; int endIndex = -1;
                     if (HasOffsetLevel(wall, levels, out startIndex, out endIndex))
                     {
-                        string itemStr = "墙" + num + "   " + wall.Id + "拆墙中，请耐心等待...";
+                        string itemStr = "墙" + wallNumber + "   " + wall.Id + "拆墙中，请耐心等待...";
                         // One step per level between startIndex and endIndex, plus one for the
                         // final adjustment of the original wall. This matches the ProgressStep
                         // calls in HandleWallByBreakLevel. For example, indices 2..4 give 3 + 1 =
@@ -64,7 +64,7 @@ namespace AlnoVia.BreakWallByLevel
                         int alarmCount = endIndex - startIndex + 2;
                         KeyValuePair<int, string> info = new KeyValuePair<int, string>(alarmCount, itemStr);
                         items.Add(info);
-                        num++;
+                        wallNumber++;
                     }
 
                 }
@@ -428,8 +428,7 @@ namespace AlnoVia.BreakWallByLevel
             // Returns the absolute elevation of the wall bottom in internal units.
             ElementId baseId = wall.get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT).AsElementId();
             double baseOffset = wall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).AsDouble();
-            double topNum = (_doc.GetElement(baseId) as Level).Elevation + baseOffset;
-            return topNum;
+            return (_doc.GetElement(baseId) as Level).Elevation + baseOffset;
         }
     }
 }

@@ -74,11 +74,11 @@ namespace AlnoVia.ColumnProfileAnalyze
             {
                 return geoObjList;
             }
-            foreach (GeometryObject obj in geoElment)
+            foreach (GeometryObject geometryObject in geoElment)
             {
-                if (obj.GetType() == typeof(Solid))
+                if (geometryObject.GetType() == typeof(Solid))
                 {
-                    var solid = obj as Solid;
+                    var solid = geometryObject as Solid;
                     // Solids of volume 1 cubic foot or less are skipped, which drops empty and
                     // near-empty pieces.
                     if (null != solid && Geometry.GreaterThan(solid.Volume, 1))

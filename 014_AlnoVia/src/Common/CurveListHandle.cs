@@ -346,8 +346,7 @@ namespace AlnoVia.Common
                 paras.Add(pole);
             }
             StructureLoopSearcher search = new StructureLoopSearcher(cmdData);
-            var loops = search.GetFullFloorEdgeLoops(paras, StructureLoopSearcher.SearchEdgeLocation.SEL_Inside);
-            return loops;
+            return search.GetFullFloorEdgeLoops(paras, StructureLoopSearcher.SearchEdgeLocation.SEL_Inside);
         }
 
     }

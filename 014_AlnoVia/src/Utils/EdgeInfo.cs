@@ -226,8 +226,7 @@ namespace AlnoVia.Utils
         {
             // Swapping the ends alone would flip the arc to the other side of its chord; negating
             // the bulge keeps the same geometry.
-            var cloneObject = new EdgeInfo(EndPoint, StartPoint, -Bulge);
-            return cloneObject;
+            return new EdgeInfo(EndPoint, StartPoint, -Bulge);
         }
 
         /// <summary>

@@ -245,15 +245,15 @@ namespace ZallaNo.OutWallSearch
             orientations = OutWallOrientations.OWO_None;
             var centerLine = new EdgeInfo(wallCenterLineSegment);
 
-            bool flag = IntersectOutwallSegments(centerLine, positiveFindedInfoList);
-            if (!flag)
+            bool overlaps = IntersectOutwallSegments(centerLine, positiveFindedInfoList);
+            if (!overlaps)
             {
                 orientations = OutWallOrientations.OWO_Positive;
                 return true;
             }
 
-            flag = IntersectOutwallSegments(centerLine, negativeFindedInfoList);
-            if (!flag)
+            overlaps = IntersectOutwallSegments(centerLine, negativeFindedInfoList);
+            if (!overlaps)
             {
                 orientations = OutWallOrientations.OWO_Negative;
                 return true;
@@ -307,16 +307,14 @@ namespace ZallaNo.OutWallSearch
             var result = new List<EdgeInfo>();
             foreach (var negativeSegment in negativeFindedInfoList)
             {
-                bool flag = IntersectOutwallSegments(negativeSegment, positiveFindedInfoList);
-                if (!flag)
+                if (!IntersectOutwallSegments(negativeSegment, positiveFindedInfoList))
                 {
                     result.Add(negativeSegment);
                 }
             }
             foreach (var positiveSegment in positiveFindedInfoList)
             {
-                bool flag = IntersectOutwallSegments(positiveSegment, negativeFindedInfoList);
-                if (!flag)
+                if (!IntersectOutwallSegments(positiveSegment, negativeFindedInfoList))
                 {
                     result.Add(positiveSegment);
                 }

@@ -168,13 +168,13 @@ namespace HYElementFinish.ColumnSurface.Forms
 			System.IO.FileStream stream = new System.IO.FileStream(text, System.IO.FileMode.Open);
 			System.IO.StreamReader streamReader = new System.IO.StreamReader(stream);
 			streamReader.BaseStream.Seek(0L, System.IO.SeekOrigin.Begin);
-			int num = Convert.ToInt32(streamReader.ReadLine());
-			int num2 = Convert.ToInt32(streamReader.ReadLine());
+			int savedX = Convert.ToInt32(streamReader.ReadLine());
+			int savedY = Convert.ToInt32(streamReader.ReadLine());
 			// The fire toolbar keeps its designer start spot and drops its control box instead of
 			// moving to the saved point.
 			if (m_formOperateStyle != FormOperateStyle.FOS_FIRE)
 			{
-				base.Location = new System.Drawing.Point(num, num2);
+				base.Location = new System.Drawing.Point(savedX, savedY);
 			}
 			else
 			{
