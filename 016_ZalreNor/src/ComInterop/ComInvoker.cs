@@ -104,7 +104,7 @@ namespace ComInterop
         {
             //A--> 65
             string str = strColNum.ToUpper();
-            int num = 0;
+            int columnNumber = 0;
             int length = strColNum.Length;
             char baseChar = 'A';
             //AB-->1*26^1+2*26^0
@@ -116,9 +116,9 @@ namespace ComInterop
                 // uppercased first, and each character counts as its distance from 'A' plus one.
                 n *= (int)Math.Pow(26, length - i - 1);
                 //计算值的总和
-                num += n;
+                columnNumber += n;
             }
-            return num;
+            return columnNumber;
         }
         /// <summary>
         /// 列号转列编号
@@ -129,24 +129,24 @@ namespace ComInterop
         public static string NumberToColumnLetters(int intColNum)
         {
             List<int> lstacc = new List<int>();
-            int num1 = intColNum;
+            int remaining = intColNum;
             // Example: 28 leaves remainder 2, then 1 remains, giving "AB". A multiple of 26 has no
             // remainder letter, so 26 (Z) is taken and the quotient drops by one: 52 gives "AZ".
-            while (num1 > 26)
+            while (remaining > 26)
             {
-                if (num1 % 26 == 0)
+                if (remaining % 26 == 0)
                 {
                     lstacc.Add(26);
-                    num1 -= 26;
+                    remaining -= 26;
                 }
                 else
                 {
-                    lstacc.Add(num1 % 26);
-                    num1 -= num1 % 26;
+                    lstacc.Add(remaining % 26);
+                    remaining -= remaining % 26;
                 }
-                num1 /= 26;
+                remaining /= 26;
             }
-            lstacc.Add(num1);
+            lstacc.Add(remaining);
             // Digits are collected least significant first, so the list is reversed before 1..26
             // is mapped to 'A'..'Z'.
             lstacc.Reverse();

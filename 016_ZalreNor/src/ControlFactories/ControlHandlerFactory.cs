@@ -15,10 +15,10 @@ namespace ControlFactories
         /// 打包控件
         /// </summary>
         /// <param name="packer"></param>
-        /// <param name="flag"></param>
+        /// <param name="change"></param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public RemindRuleBase Pack(ControlPacker packer, bool flag)
+        public RemindRuleBase Pack(ControlPacker packer, bool change)
         {
             // The order of checks matters: a custom formatter overrides any control type, and
             // CheckedListBox must be tested before ListBox, which it derives from.
@@ -26,35 +26,35 @@ namespace ControlFactories
 
             if (packer.UseCustomFormatter != null)
             {
-                rule = new RemindRuleSetA.FirstRemindRule(packer, flag);
+                rule = new RemindRuleSetA.FirstRemindRule(packer, change);
             }
             else if (packer.UseControl is Form)
             {
-                rule = new MultiTextRemindRules.MultiRemindRule(packer, flag);
+                rule = new MultiTextRemindRules.MultiRemindRule(packer, change);
             }
             else if (packer.UseControl is CheckBox || packer.UseControl is RadioButton)
             {
-                rule = new RemindRuleSetC.ThirdRemindRule(packer, flag);
+                rule = new RemindRuleSetC.ThirdRemindRule(packer, change);
             }
             else if (packer.UseControl is TreeView)
             {
-                rule = new RemindRuleSetE.FifthRemindRule(packer, flag);
+                rule = new RemindRuleSetE.FifthRemindRule(packer, change);
             }
             else if (packer.UseControl is ListView || packer.UseControl is CheckedListBox || packer.UseControl is ListBox)
             {
-                rule = new RemindRuleSetD.FourthRemindRule(packer, flag);
+                rule = new RemindRuleSetD.FourthRemindRule(packer, change);
             }
             else if (packer.UseControl is NumericUpDown)
             {
-                rule = new NumericControls.NumericControlHandler(packer, flag);
+                rule = new NumericControls.NumericControlHandler(packer, change);
             }
             else if (packer.UseControl is TextBox || packer.UseControl is ComboBox || packer.UseControl is UserControl || packer.UseControl is Button)
             {
-                rule = new TextControls.TextControlHandler(packer, flag);
+                rule = new TextControls.TextControlHandler(packer, change);
             }
             else if (packer.UseControl is PictureBox)
             {
-                rule = new RemindRuleSetB.SecondRemindRule(packer, flag);
+                rule = new RemindRuleSetB.SecondRemindRule(packer, change);
             }
 
             // Unlisted control types get null, so callers must skip them.

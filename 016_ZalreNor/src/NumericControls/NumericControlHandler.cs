@@ -19,9 +19,9 @@ namespace NumericControls
         /// 构造方法
         /// </summary>
         /// <param name="packer"></param>
-        /// <param name="flag"></param>
+        /// <param name="change"></param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal NumericControlHandler(ControlPacker packer, bool flag) : base(packer, flag)
+        internal NumericControlHandler(ControlPacker packer, bool change) : base(packer, change)
         {
             // Same pattern as the text rule, with a different recorded property name.
             valuePropertyName = MessageTable.MessageLookup.YmmZ9lwmf4(176);

@@ -19,9 +19,9 @@ namespace TextControls
         /// 构造方法
         /// </summary>
         /// <param name="packer"></param>
-        /// <param name="flag"></param>
+        /// <param name="change"></param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal TextControlHandler(ControlPacker packer, bool flag) : base(packer, flag)
+        internal TextControlHandler(ControlPacker packer, bool change) : base(packer, change)
         {
             // The property name is read at construction and becomes the single value this rule
             // records.

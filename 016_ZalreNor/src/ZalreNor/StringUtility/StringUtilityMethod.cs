@@ -238,16 +238,16 @@ namespace ZalreNor.StringUtility
         {
             // True for all but digits, '+', '-', '.', backspace (8) and enter (13), so spaces
             // count too.
-            bool flag = true;
+            bool isAlphabet = true;
             if (Char.IsDigit(key))//如果是数字
             {
-                flag = false;
+                isAlphabet = false;
             }
             else if (('+' == key) || ('-' == key) || ('.' == key) || (Keys.Back == (Keys)key) || (Keys.Enter == (Keys)key))
             {
-                flag = false;
+                isAlphabet = false;
             }
-            return flag;
+            return isAlphabet;
         }
 
         /// <summary>
@@ -258,16 +258,16 @@ namespace ZalreNor.StringUtility
         public static bool IsNumber(char key)
         {
             // Accepts digits, '.' and backspace (8) only; minus and enter are rejected.
-            bool flag = false;
+            bool isNumber = false;
             if (Char.IsDigit(key))//如果是数字
             {
-                flag = true;
+                isNumber = true;
             }
             else if (('.' == key) || (Keys.Back == (Keys)key))
             {
-                flag = true;
+                isNumber = true;
             }
-            return flag;
+            return isNumber;
         }
 
         /// <summary>
