@@ -13,20 +13,20 @@ namespace VelbeNex.CurveUtility.IntersectionUtility
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static List<CurveIntersectionResult> FastCurveIntersection(List<Curve> input)
 		{
-			List<CurveIntersectionResult> list = new List<CurveIntersectionResult>();
-			HashSet<CurveIntersectionResult> hashSet = new HashSet<CurveIntersectionResult>();
-			List<CurveBoundsItem> list2 = new List<CurveBoundsItem>();
+			List<CurveIntersectionResult> results = new List<CurveIntersectionResult>();
+			HashSet<CurveIntersectionResult> testedPairs = new HashSet<CurveIntersectionResult>();
+			List<CurveBoundsItem> boundsItems = new List<CurveBoundsItem>();
 			using (List<Curve>.Enumerator enumerator = input.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
 					Curve curve = enumerator.Current;
-					list2.Add(new CurveBoundsItem(curve));
+					boundsItems.Add(new CurveBoundsItem(curve));
 				}
 			}
 			// Candidate pairs come from bounding-box proximity; only the Revit Intersect call
 			// decides whether a pair really crosses.
-			foreach (KeyValuePair<CurveBoundsItem, List<CurveBoundsItem>> keyValuePair in TreeSearchUtility.NearSearch<CurveBoundsItem>(list2))
+			foreach (KeyValuePair<CurveBoundsItem, List<CurveBoundsItem>> keyValuePair in TreeSearchUtility.NearSearch<CurveBoundsItem>(boundsItems))
 			{
 				using (List<CurveBoundsItem>.Enumerator enumerator2 = keyValuePair.Value.GetEnumerator())
 				{
@@ -36,22 +36,22 @@ namespace VelbeNex.CurveUtility.IntersectionUtility
 						CurveIntersectionResult curveIntersectionResult = new CurveIntersectionResult(keyValuePair.Key.GetCurve(), curveBoundsItem.GetCurve());
 						// The set skips pairs already tested, so a pair proposed from both sides
 						// is intersected and returned once, assuming pair equality ignores order.
-						if (!hashSet.Contains(curveIntersectionResult))
+						if (!testedPairs.Contains(curveIntersectionResult))
 						{
-							hashSet.Add(curveIntersectionResult);
+							testedPairs.Add(curveIntersectionResult);
 							IntersectionResultArray intersectionResultArray;
 							// Only Overlap counts; disjoint, subset or equal results are dropped,
 							// so coincident curves may not be reported.
 							if (keyValuePair.Key.GetCurve().Intersect(curveBoundsItem.GetCurve(), out intersectionResultArray) == SetComparisonResult.Overlap)
 							{
 								curveIntersectionResult.IntersectionResultArray = intersectionResultArray;
-								list.Add(curveIntersectionResult);
+								results.Add(curveIntersectionResult);
 							}
 						}
 					}
 				}
 			}
-			return list;
+			return results;
 		}
 	}
 }

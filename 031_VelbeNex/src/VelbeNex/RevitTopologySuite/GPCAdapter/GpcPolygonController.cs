@@ -20,15 +20,15 @@ namespace VelbeNex.RevitTopologySuite.GPCAdapter
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static List<List<List<Curve>>> PolygonToArarCurve(IPolygon intPolygon)
 		{
-			GraphicsPath graphicsPath = intPolygon.ToGraphicsPath(ContourType.Shell, GraphicsPathType.Polygons);
-			GraphicsPath graphicsPath2 = intPolygon.ToGraphicsPath(ContourType.Hole, GraphicsPathType.Polygons);
+			GraphicsPath shellPath = intPolygon.ToGraphicsPath(ContourType.Shell, GraphicsPathType.Polygons);
+			GraphicsPath holePath = intPolygon.ToGraphicsPath(ContourType.Hole, GraphicsPathType.Polygons);
 			PointF[] shellPoints = null;
 			bool hasShellPoints = true;
 			// PathPoints can throw on an empty path, so a failure is recorded as "no points"
 			// rather than propagated.
 			try
 			{
-				shellPoints = graphicsPath.PathPoints;
+				shellPoints = shellPath.PathPoints;
 			}
 			catch
 			{
@@ -38,7 +38,7 @@ namespace VelbeNex.RevitTopologySuite.GPCAdapter
 			bool hasHolePoints = true;
 			try
 			{
-				holePoints = graphicsPath2.PathPoints;
+				holePoints = holePath.PathPoints;
 			}
 			catch
 			{
@@ -84,54 +84,54 @@ namespace VelbeNex.RevitTopologySuite.GPCAdapter
 		{
 			// Consecutive near-duplicates are dropped first so that SplitLoops only matches real
 			// loop closures.
-			List<List<XYZ>> list = SplitLoops(CompressPathPoints(pts));
-			List<List<List<XYZ>>> list2 = new List<List<List<XYZ>>>();
-			foreach (List<XYZ> item in list)
+			List<List<XYZ>> splitLoops = SplitLoops(CompressPathPoints(pts));
+			List<List<List<XYZ>>> pointGroups = new List<List<List<XYZ>>>();
+			foreach (List<XYZ> splitLoop in splitLoops)
 			{
 				List<XYZ> lstCurPoint = new List<XYZ>();
-				List<List<XYZ>> list3 = new List<List<XYZ>>();
-				foreach (XYZ item2 in item)
+				List<List<XYZ>> pointLoops = new List<List<XYZ>>();
+				foreach (XYZ point in splitLoop)
 				{
 					// A repeated point closes the current loop; the closing point itself is not
 					// kept, and fragments of two or fewer points after cleaning are discarded.
-					if (ContainsPoint(lstCurPoint, item2))
+					if (ContainsPoint(lstCurPoint, point))
 					{
-						List<XYZ> list4 = CleanLoopPoints(lstCurPoint);
-						if (list4.Count > 2)
+						List<XYZ> cleanedLoop = CleanLoopPoints(lstCurPoint);
+						if (cleanedLoop.Count > 2)
 						{
-							list3.Add(list4);
+							pointLoops.Add(cleanedLoop);
 						}
 						lstCurPoint = new List<XYZ>();
 					}
 					else
 					{
-						lstCurPoint.Add(item2);
+						lstCurPoint.Add(point);
 					}
 				}
-				list2.Add(list3);
+				pointGroups.Add(pointLoops);
 			}
-			List<List<List<Curve>>> list5 = new List<List<List<Curve>>>();
-			foreach (List<List<XYZ>> item3 in list2)
+			List<List<List<Curve>>> areaCurves = new List<List<List<Curve>>>();
+			foreach (List<List<XYZ>> pointGroup in pointGroups)
 			{
-				List<List<Curve>> list6 = new List<List<Curve>>();
-				foreach (List<XYZ> item4 in item3)
+				List<List<Curve>> curveLoops = new List<List<Curve>>();
+				foreach (List<XYZ> loopPoints in pointGroup)
 				{
-					List<Curve> list7 = new List<Curve>();
-					for (int j = 0; j < item4.Count; j++)
+					List<Curve> curveLoop = new List<Curve>();
+					for (int j = 0; j < loopPoints.Count; j++)
 					{
 						// Wrapping to index 0 adds the closing edge, so a loop of n points yields
 						// n lines.
-						int index = (j + 1) % item4.Count;
-						XYZ pt = new XYZ(item4[j].X, item4[j].Y, 0.0);
-						XYZ pt2 = new XYZ(item4[index].X, item4[index].Y, 0.0);
-						Curve item = Line.CreateBound(pt, pt2);
-						list7.Add(item);
+						int index = (j + 1) % loopPoints.Count;
+						XYZ startPoint = new XYZ(loopPoints[j].X, loopPoints[j].Y, 0.0);
+						XYZ endPoint = new XYZ(loopPoints[index].X, loopPoints[index].Y, 0.0);
+						Curve edge = Line.CreateBound(startPoint, endPoint);
+						curveLoop.Add(edge);
 					}
-					list6.Add(list7);
+					curveLoops.Add(curveLoop);
 				}
-				list5.Add(list6);
+				areaCurves.Add(curveLoops);
 			}
-			return list5;
+			return areaCurves;
 		}
 
 		/// <summary>
@@ -148,10 +148,10 @@ namespace VelbeNex.RevitTopologySuite.GPCAdapter
 				for (int i = 1; i < pts.Length; i++)
 				{
 					XYZ other = list[list.Count - 1];
-					XYZ val = new XYZ(pts[i].X, pts[i].Y, 0.0);
-					if (!(val.DistanceTo(other) < 1E-10))
+					XYZ point = new XYZ(pts[i].X, pts[i].Y, 0.0);
+					if (!(point.DistanceTo(other) < 1E-10))
 					{
-						list.Add(val);
+						list.Add(point);
 					}
 				}
 			}
@@ -232,42 +232,42 @@ namespace VelbeNex.RevitTopologySuite.GPCAdapter
 			{
 				pts.Add(pts[0]);
 			}
-			List<XYZ> list = CompressPoints(pts);
-			List<XYZ> list2 = new List<XYZ>();
-			List<List<XYZ>> list3 = new List<List<XYZ>>();
-			for (int i = 0; i < list.Count; i++)
+			List<XYZ> points = CompressPoints(pts);
+			List<XYZ> currentLoop = new List<XYZ>();
+			List<List<XYZ>> pointLoops = new List<List<XYZ>>();
+			for (int i = 0; i < points.Count; i++)
 			{
 				// Only the repeat at the last index ends a loop, so this produces at most one
 				// loop; points seen earlier are kept as part of it.
-				if (ContainsPoint(list2, list[i]) && i == list.Count - 1)
+				if (ContainsPoint(currentLoop, points[i]) && i == points.Count - 1)
 				{
-					List<XYZ> list4 = CleanLoopPoints(list2);
-					if (list4.Count > 2)
+					List<XYZ> cleanedLoop = CleanLoopPoints(currentLoop);
+					if (cleanedLoop.Count > 2)
 					{
-						list3.Add(list4);
+						pointLoops.Add(cleanedLoop);
 					}
-					list2 = new List<XYZ>();
+					currentLoop = new List<XYZ>();
 				}
 				else
 				{
-					list2.Add(list[i]);
+					currentLoop.Add(points[i]);
 				}
 			}
-			List<List<Curve>> list5 = new List<List<Curve>>();
-			foreach (List<XYZ> item in list3)
+			List<List<Curve>> areaCurves = new List<List<Curve>>();
+			foreach (List<XYZ> loopPoints in pointLoops)
 			{
-				List<Curve> list6 = new List<Curve>();
-				for (int j = 0; j < item.Count; j++)
+				List<Curve> curveLoop = new List<Curve>();
+				for (int j = 0; j < loopPoints.Count; j++)
 				{
-					int index = (j + 1) % item.Count;
-					XYZ pt = new XYZ(item[j].X, item[j].Y, 0.0);
-					XYZ pt2 = new XYZ(item[index].X, item[index].Y, 0.0);
-					Curve item2 = Line.CreateBound(pt, pt2);
-					list6.Add(item2);
+					int index = (j + 1) % loopPoints.Count;
+					XYZ startPoint = new XYZ(loopPoints[j].X, loopPoints[j].Y, 0.0);
+					XYZ endPoint = new XYZ(loopPoints[index].X, loopPoints[index].Y, 0.0);
+					Curve edge = Line.CreateBound(startPoint, endPoint);
+					curveLoop.Add(edge);
 				}
-				list5.Add(list6);
+				areaCurves.Add(curveLoop);
 			}
-			return list5;
+			return areaCurves;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -280,10 +280,10 @@ namespace VelbeNex.RevitTopologySuite.GPCAdapter
 				for (int i = 1; i < pts.Count; i++)
 				{
 					XYZ other = list[list.Count - 1];
-					XYZ val = new XYZ(pts[i].X, pts[i].Y, 0.0);
-					if (!(val.DistanceTo(other) < 1E-10))
+					XYZ point = new XYZ(pts[i].X, pts[i].Y, 0.0);
+					if (!(point.DistanceTo(other) < 1E-10))
 					{
-						list.Add(val);
+						list.Add(point);
 					}
 				}
 			}
@@ -297,20 +297,20 @@ namespace VelbeNex.RevitTopologySuite.GPCAdapter
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static List<List<XYZ>> SplitLoops(List<XYZ> pList)
 		{
-			List<List<XYZ>> list = new List<List<XYZ>>();
+			List<List<XYZ>> rangeLoops = new List<List<XYZ>>();
 			List<int> startIndices = new List<int>();
 			List<int> endIndices = new List<int>();
 			for (int i = 0; i < pList.Count; i++)
 			{
-				XYZ xYZ = pList[i];
+				XYZ point = pList[i];
 				for (int j = 0; j < pList.Count; j++)
 				{
 					if (i == j)
 					{
 						continue;
 					}
-					XYZ xYZ2 = pList[j];
-					if (xYZ.DistanceTo(xYZ2) < 1E-06)
+					XYZ otherPoint = pList[j];
+					if (point.DistanceTo(otherPoint) < 1E-06)
 					{
 						// A point already used as an end, or a partner already used as a start, is
 						// skipped so each closure is paired once.
@@ -327,12 +327,12 @@ namespace VelbeNex.RevitTopologySuite.GPCAdapter
 			List<RangeIndexPair> ranges = new List<RangeIndexPair>();
 			for (int k = 0; k < startIndices.Count; k++)
 			{
-				RangeIndexPair item = new RangeIndexPair
+				RangeIndexPair range = new RangeIndexPair
 				{
 					Start = startIndices[k],
 					End = endIndices[k]
 				};
-				ranges.Add(item);
+				ranges.Add(range);
 			}
 			List<int> oList = new List<int>();
 			for (int l = 0; l < ranges.Count; l++)
@@ -343,37 +343,37 @@ namespace VelbeNex.RevitTopologySuite.GPCAdapter
 					loopPoints.Add(pList[m]);
 				}
 				List<RangeIndexPair> innerRanges = FindInnerRanges(ref oList, ranges, ranges[l]);
-				foreach (RangeIndexPair item2 in innerRanges)
+				foreach (RangeIndexPair innerRange in innerRanges)
 				{
-					for (int n = item2.Start + 1; n <= item2.End; n++)
+					for (int n = innerRange.Start + 1; n <= innerRange.End; n++)
 					{
-						XYZ xYZ3 = pList[n];
-						for (int num = 0; num < loopPoints.Count; num++)
+						XYZ innerPoint = pList[n];
+						for (int pointIndex = 0; pointIndex < loopPoints.Count; pointIndex++)
 						{
 							// Removing while indexing forward skips the element that slides into
 							// the removed slot.
-							if (loopPoints[num].DistanceTo(xYZ3) < 1E-06)
+							if (loopPoints[pointIndex].DistanceTo(innerPoint) < 1E-06)
 							{
-								loopPoints.RemoveAt(num);
+								loopPoints.RemoveAt(pointIndex);
 							}
 						}
 					}
 				}
-				list.Add(loopPoints);
+				rangeLoops.Add(loopPoints);
 			}
 			List<XYZ> mergedPoints = new List<XYZ>();
 			List<List<XYZ>> loops = new List<List<XYZ>>();
 			// Ranges nested inside another stay separate loops; all other ranges are merged into
 			// one final list, which is always appended even when empty.
-			for (int num2 = 0; num2 < list.Count; num2++)
+			for (int loopIndex = 0; loopIndex < rangeLoops.Count; loopIndex++)
 			{
-				if (oList.IndexOf(num2) == -1)
+				if (oList.IndexOf(loopIndex) == -1)
 				{
-					mergedPoints.AddRange(list[num2]);
+					mergedPoints.AddRange(rangeLoops[loopIndex]);
 				}
 				else
 				{
-					loops.Add(list[num2]);
+					loops.Add(rangeLoops[loopIndex]);
 				}
 			}
 			loops.Add(mergedPoints);
@@ -396,50 +396,50 @@ namespace VelbeNex.RevitTopologySuite.GPCAdapter
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static List<List<List<Curve>>> PointsToLoopCurves(List<XPoint2D> pts)
 		{
-			List<List<XYZ>> list2 = SplitLoops(CompressPoints(pts));
-			List<List<List<XYZ>>> list3 = new List<List<List<XYZ>>>();
-			foreach (List<XYZ> item in list2)
+			List<List<XYZ>> splitLoops = SplitLoops(CompressPoints(pts));
+			List<List<List<XYZ>>> pointGroups = new List<List<List<XYZ>>>();
+			foreach (List<XYZ> splitLoop in splitLoops)
 			{
 				List<XYZ> lstCurPoint = new List<XYZ>();
-				List<List<XYZ>> list4 = new List<List<XYZ>>();
-				foreach (XYZ item2 in item)
+				List<List<XYZ>> pointLoops = new List<List<XYZ>>();
+				foreach (XYZ point in splitLoop)
 				{
-					if (ContainsPoint(lstCurPoint, item2))
+					if (ContainsPoint(lstCurPoint, point))
 					{
-						List<XYZ> list5 = CleanLoopPoints(lstCurPoint);
-						if (list5.Count > 2)
+						List<XYZ> cleanedLoop = CleanLoopPoints(lstCurPoint);
+						if (cleanedLoop.Count > 2)
 						{
-							list4.Add(list5);
+							pointLoops.Add(cleanedLoop);
 						}
 						lstCurPoint = new List<XYZ>();
 					}
 					else
 					{
-						lstCurPoint.Add(item2);
+						lstCurPoint.Add(point);
 					}
 				}
-				list3.Add(list4);
+				pointGroups.Add(pointLoops);
 			}
-			List<List<List<Curve>>> list6 = new List<List<List<Curve>>>();
-			foreach (List<List<XYZ>> item3 in list3)
+			List<List<List<Curve>>> areaCurves = new List<List<List<Curve>>>();
+			foreach (List<List<XYZ>> pointGroup in pointGroups)
 			{
-				List<List<Curve>> list7 = new List<List<Curve>>();
-				foreach (List<XYZ> item4 in item3)
+				List<List<Curve>> curveLoops = new List<List<Curve>>();
+				foreach (List<XYZ> loopPoints in pointGroup)
 				{
-					List<Curve> list8 = new List<Curve>();
-					for (int j = 0; j < item4.Count; j++)
+					List<Curve> curveLoop = new List<Curve>();
+					for (int j = 0; j < loopPoints.Count; j++)
 					{
-						int index = (j + 1) % item4.Count;
-						XYZ pt = new XYZ(item4[j].X, item4[j].Y, 0.0);
-						XYZ pt2 = new XYZ(item4[index].X, item4[index].Y, 0.0);
-						Curve item = Line.CreateBound(pt, pt2);
-						list8.Add(item);
+						int index = (j + 1) % loopPoints.Count;
+						XYZ startPoint = new XYZ(loopPoints[j].X, loopPoints[j].Y, 0.0);
+						XYZ endPoint = new XYZ(loopPoints[index].X, loopPoints[index].Y, 0.0);
+						Curve edge = Line.CreateBound(startPoint, endPoint);
+						curveLoop.Add(edge);
 					}
-					list7.Add(list8);
+					curveLoops.Add(curveLoop);
 				}
-				list6.Add(list7);
+				areaCurves.Add(curveLoops);
 			}
-			return list6;
+			return areaCurves;
 		}
 
 		/// <summary>
@@ -453,30 +453,30 @@ namespace VelbeNex.RevitTopologySuite.GPCAdapter
 			{
 				return lstCurPoint;
 			}
-			List<XYZ> list = new List<XYZ>();
+			List<XYZ> spacedPoints = new List<XYZ>();
 			for (int i = 0; i < lstCurPoint.Count; i++)
 			{
 				int index = (i + 1) % lstCurPoint.Count;
-				XYZ val = new XYZ(lstCurPoint[i].X, lstCurPoint[i].Y, 0.0);
-				XYZ val2 = new XYZ(lstCurPoint[index].X, lstCurPoint[index].Y, 0.0);
-				if (!(val.DistanceTo(val2) < UnitUtility.MMToFeet(0.8)))
+				XYZ point = new XYZ(lstCurPoint[i].X, lstCurPoint[i].Y, 0.0);
+				XYZ nextPoint = new XYZ(lstCurPoint[index].X, lstCurPoint[index].Y, 0.0);
+				if (!(point.DistanceTo(nextPoint) < UnitUtility.MMToFeet(0.8)))
 				{
-					list.Add(val);
+					spacedPoints.Add(point);
 				}
 			}
-			List<XYZ> list2 = new List<XYZ>();
-			int count = list.Count;
+			List<XYZ> cornerPoints = new List<XYZ>();
+			int count = spacedPoints.Count;
 			for (int j = 0; j < count; j++)
 			{
-				XYZ val3 = list[(j + 1) % count] - list[j];
-				XYZ val4 = list[j] - list[(j - 1 + count) % count];
+				XYZ toNext = spacedPoints[(j + 1) % count] - spacedPoints[j];
+				XYZ fromPrevious = spacedPoints[j] - spacedPoints[(j - 1 + count) % count];
 				// Normalized directions equal within 1E-05 mean the point lies on a straight run.
-				if (!val4.Normalize().IsAlmostEqualTo(val3.Normalize(), 1E-05))
+				if (!fromPrevious.Normalize().IsAlmostEqualTo(toNext.Normalize(), 1E-05))
 				{
-					list2.Add(list[j]);
+					cornerPoints.Add(spacedPoints[j]);
 				}
 			}
-			return list2;
+			return cornerPoints;
 		}
 
 		/// <summary>
@@ -486,43 +486,43 @@ namespace VelbeNex.RevitTopologySuite.GPCAdapter
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static List<RangeIndexPair> FindInnerRanges(ref List<int> lstIgnoreInds, List<RangeIndexPair> lstAllIndexs, RangeIndexPair searchingLoop)
 		{
-			List<RangeIndexPair> list = new List<RangeIndexPair>();
+			List<RangeIndexPair> innerRanges = new List<RangeIndexPair>();
 			int innerCount = 0;
 			for (int i = 0; i < lstAllIndexs.Count; i++)
 			{
-				RangeIndexPair val = lstAllIndexs[i];
-				if (val.Start > searchingLoop.Start && val.End < searchingLoop.End)
+				RangeIndexPair range = lstAllIndexs[i];
+				if (range.Start > searchingLoop.Start && range.End < searchingLoop.End)
 				{
 					lstIgnoreInds.Add(i);
-					bool flag = false;
+					bool addRange = false;
 					if (innerCount == 0)
 					{
-						list.Add(lstAllIndexs[i]);
+						innerRanges.Add(lstAllIndexs[i]);
 					}
 					else
 					{
-						for (int j = 0; j < list.Count; j++)
+						for (int j = 0; j < innerRanges.Count; j++)
 						{
-							RangeIndexPair val2 = list[j];
-							if (val2.Start > val.Start && val2.End < val.End)
+							RangeIndexPair keptRange = innerRanges[j];
+							if (keptRange.Start > range.Start && keptRange.End < range.End)
 							{
-								list[j] = val;
+								innerRanges[j] = range;
 								continue;
 							}
-							if (val2.Start >= val.Start || val2.End <= val.End)
+							if (keptRange.Start >= range.Start || keptRange.End <= range.End)
 							{
-								flag = true;
+								addRange = true;
 							}
 						}
-						if (flag)
+						if (addRange)
 						{
-							list.Add(val);
+							innerRanges.Add(range);
 						}
 					}
 					innerCount++;
 				}
 			}
-			return list;
+			return innerRanges;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
