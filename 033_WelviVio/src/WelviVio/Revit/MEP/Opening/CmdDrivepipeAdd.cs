@@ -64,8 +64,8 @@ public class CmdDrivepipeAdd : IExternalCommand
 			{
 				return Result.Failed;
 			}
-			string text = ConfigDataOperate.InitConfigDataFile();
-			m_offerData = new ConfigDataOperate.OfferConfigData(text);
+			string configFilePath = ConfigDataOperate.InitConfigDataFile();
+			m_offerData = new ConfigDataOperate.OfferConfigData(configFilePath);
 			m_xmlDoc = new XmlDocument();
 			m_xmlDoc.Load(Product.DataLocation + ContentTextLib.DrivepipeTypePath);
 			WindowHandle owner = new WindowHandle(Process.GetCurrentProcess().MainWindowHandle);
@@ -155,13 +155,13 @@ public class CmdDrivepipeAdd : IExternalCommand
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	private void DealSelectedPipes(UIApplication uiApp, int nTypeIndex, List<Pipe> allPipe)
 	{
-		string text = Drivepipename(nTypeIndex);
-		m_familySymbol = LoadFamily(uiApp, text);
+		string familyName = Drivepipename(nTypeIndex);
+		m_familySymbol = LoadFamily(uiApp, familyName);
 		if (m_familySymbol == null)
 		{
 			return;
 		}
-		int num = 0;
+		int missingCount = 0;
 		List<LinkFile> linkFiles = LinkFile.GetLinkFiles(uiApp.ActiveUIDocument.Document);
 		foreach (Pipe item in allPipe)
 		{
@@ -170,30 +170,30 @@ public class CmdDrivepipeAdd : IExternalCommand
 			RevitDocumentExtension.GetHYEndPoint(l, 1);
 			// Diameter is truncated to whole millimetres, so the DN key must match the table
 			// exactly, e.g. 100 mm gives "DN100".
-			int num2 = (int)AssistFunc.feetToMM(item.Diameter);
-			string text2 = QueryDncl(text, num2);
-			if (text2 == null)
+			int diameterMm = (int)AssistFunc.feetToMM(item.Diameter);
+			string dncl = QueryDncl(familyName, diameterMm);
+			if (dncl == null)
 			{
 				// A single pipe gets an immediate message naming the missing size; with several
 				// pipes misses are only counted and summarised once.
 				if (allPipe.Count == 1)
 				{
-					string text3 = $"DN{num2}";
-					BelbeTec.Show(text + " 尺寸号\n" + text3 + "\n缺少配置");
+					string sizeName = $"DN{diameterMm}";
+					BelbeTec.Show(familyName + " 尺寸号\n" + sizeName + "\n缺少配置");
 				}
 				else
 				{
-					num++;
+					missingCount++;
 				}
 			}
 			else
 			{
-				AddDrivepipe(uiApp, item, linkFiles, text2);
+				AddDrivepipe(uiApp, item, linkFiles, dncl);
 			}
 		}
-		if (num > 0)
+		if (missingCount > 0)
 		{
-			BelbeTec.Show($"共{num}个水管未添加穿引管。\n未添加原因：未找到对应尺寸的配置文件。");
+			BelbeTec.Show($"共{missingCount}个水管未添加穿引管。\n未添加原因：未找到对应尺寸的配置文件。");
 		}
 	}
 
@@ -203,33 +203,33 @@ public class CmdDrivepipeAdd : IExternalCommand
 		Document document = uiApp.ActiveUIDocument.Document;
 		// Removes sleeves already placed for this pipe so rerunning does not duplicate them.
 		DeleteExistDrivepipeOfPipe(document, pipe.Id);
-		List<Wall> list = RevitOpeningUtils.GetWallIntersectPipeInCurrentDoc(pipe, document);
-		foreach (LinkFile arrLinkFile2 in arrLinkFile)
+		List<Wall> walls = RevitOpeningUtils.GetWallIntersectPipeInCurrentDoc(pipe, document);
+		foreach (LinkFile linkFile in arrLinkFile)
 		{
 			// Walls in linked files are searched as well as walls in the host document.
-			Document document2 = uiApp.Application.OpenDocumentFile(arrLinkFile2.FileName);
-			if (document2 != null)
+			Document linkDocument = uiApp.Application.OpenDocumentFile(linkFile.FileName);
+			if (linkDocument != null)
 			{
-				list.AddRange(RevitOpeningUtils.GetWallIntersectPipeInCurrentDoc(pipe, document2));
+				walls.AddRange(RevitOpeningUtils.GetWallIntersectPipeInCurrentDoc(pipe, linkDocument));
 			}
 		}
 		Line lineByMEPCurve = RevitOpeningUtils.GetLineByMEPCurve(pipe);
 		XYZ direction = lineByMEPCurve.Direction;
 		// Pipe heading in plan, measured from X about Z; each sleeve is rotated by this angle.
 		double angle = XYZ.BasisX.AngleOnPlaneTo(direction, XYZ.BasisZ);
-		foreach (Wall item in list)
+		foreach (Wall wall in walls)
 		{
 			// Only basic, straight walls are used, and only when the wall direction is within
 			// 0.0001 rad of perpendicular to the pipe.
-			if (item.WallType.Kind != WallKind.Curtain && item.WallType.Kind != WallKind.Stacked && (item.Location as LocationCurve).Curve.GetType() != typeof(Arc) && !(Math.Abs(RevitOpeningUtils.GetWallDirection(item).AngleTo(direction) - Math.PI / 2.0) > 0.0001))
+			if (wall.WallType.Kind != WallKind.Curtain && wall.WallType.Kind != WallKind.Stacked && (wall.Location as LocationCurve).Curve.GetType() != typeof(Arc) && !(Math.Abs(RevitOpeningUtils.GetWallDirection(wall).AngleTo(direction) - Math.PI / 2.0) > 0.0001))
 			{
 				// Fixed 100 mm, passed as the sleeve's "宽度1" and, plus 0.5 ft, as its Height.
-				double num = AssistFunc.mmToFeet(100.0);
-				double width = item.WallType.Width;
-				List<XYZ> list2 = RevitOpeningUtils.CalculateWallPoints(lineByMEPCurve, item);
-				foreach (XYZ item2 in list2)
+				double height = AssistFunc.mmToFeet(100.0);
+				double width = wall.WallType.Width;
+				List<XYZ> wallPoints = RevitOpeningUtils.CalculateWallPoints(lineByMEPCurve, wall);
+				foreach (XYZ point in wallPoints)
 				{
-					ElementId elementId = PlaceDrivepipe(document, item2, num, width, angle, sDncl);
+					ElementId elementId = PlaceDrivepipe(document, point, height, width, angle, sDncl);
 					if (elementId != null)
 					{
 						Element elem = document.GetElement(elementId);
@@ -251,29 +251,29 @@ public class CmdDrivepipeAdd : IExternalCommand
 	private ElementId PlaceDrivepipe(Document doc, XYZ loc, double height, double width, double angle, string sDncl)
 	{
 		Document document = doc;
-		Transaction val = new Transaction(document, "放置穿引管");
-		val.Start();
+		Transaction transaction = new Transaction(document, "放置穿引管");
+		transaction.Start();
 		try
 		{
 			UnifiedModified.ActivateFamilySymbol(m_familySymbol);
-			FamilyInstance val2 = document.Create.NewFamilyInstance(loc, m_familySymbol, document.ActiveView);
+			FamilyInstance drivepipe = document.Create.NewFamilyInstance(loc, m_familySymbol, document.ActiveView);
 			// Regenerate before setting parameters so they exist on the new instance.
 			document.Regenerate();
-			val2.GetParameter("宽度").Set(width);
-			val2.GetParameter("宽度1").Set(height);
-			val2.GetParameter("Height").Set(height + 0.5);
+			drivepipe.GetParameter("宽度").Set(width);
+			drivepipe.GetParameter("宽度1").Set(height);
+			drivepipe.GetParameter("Height").Set(height + 0.5);
 			Line line = ObmeMexEx.HYGetUnBound(loc, XYZ.BasisZ);
-			ElementTransformUtils.RotateElement(document, val2.Id, line, angle);
+			ElementTransformUtils.RotateElement(document, drivepipe.Id, line, angle);
 			// Elevation is stored in metres as text, e.g. Z of 3.2808 ft gives 1000 mm, stored as
 			// "1.0000".
-			AddDrivepipeFamilyShareParameter(document, val2, AssistFunc.feetToMM(loc.Z) / 1000.0, sDncl);
-			m_drivepipeList.Add(val2);
-			val.Commit();
-			return val2.Id;
+			AddDrivepipeFamilyShareParameter(document, drivepipe, AssistFunc.feetToMM(loc.Z) / 1000.0, sDncl);
+			m_drivepipeList.Add(drivepipe);
+			transaction.Commit();
+			return drivepipe.Id;
 		}
 		catch
 		{
-			val.RollBack();
+			transaction.RollBack();
 		}
 		return null;
 	}
@@ -282,21 +282,21 @@ public class CmdDrivepipeAdd : IExternalCommand
 	private void DeleteExistDrivepipeOfPipe(Document doc, ElementId pipeId)
 	{
 		// One transaction deletes all of this pipe's sleeves together.
-		Transaction val = new Transaction(doc, "删除穿引管");
-		val.Start();
+		Transaction transaction = new Transaction(doc, "删除穿引管");
+		transaction.Start();
 		for (int i = 0; i < m_drivepipeList.Count; i++)
 		{
-			FamilyInstance val2 = m_drivepipeList[i];
-			if (ReadPipeIdFromXData(val2) == pipeId)
+			FamilyInstance drivepipe = m_drivepipeList[i];
+			if (ReadPipeIdFromXData(drivepipe) == pipeId)
 			{
-				doc.Delete(val2.Id);
+				doc.Delete(drivepipe.Id);
 				// Index is stepped back after removal so the next item, shifted into this slot, is
 				// not skipped.
-				m_drivepipeList.Remove(val2);
+				m_drivepipeList.Remove(drivepipe);
 				i--;
 			}
 		}
-		val.Commit();
+		transaction.Commit();
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -370,26 +370,26 @@ public class CmdDrivepipeAdd : IExternalCommand
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	private string QueryDncl(string sDrivepipeName, int nSize)
 	{
-		string text = "Standard";
+		string dnclType = "Standard";
 		// The first test also matches "2DFS穿引管", so that branch is only reached by names without
 		// that substring; "Flex" column number is the settings enum plus one.
 		if (sDrivepipeName.Contains("DFS穿引管"))
 		{
-			text = $"Flex{(int)m_offerData.FlexWPDrivePipeDimType + 1}";
+			dnclType = $"Flex{(int)m_offerData.FlexWPDrivePipeDimType + 1}";
 		}
 		else if (sDrivepipeName.Contains("2DFS穿引管"))
 		{
-			text = $"Flex{(int)m_offerData.InFlexWPDrivePipeDimType + 1}";
+			dnclType = $"Flex{(int)m_offerData.InFlexWPDrivePipeDimType + 1}";
 		}
 		else if (sDrivepipeName.Contains("GLF穿引管"))
 		{
-			text = $"Flex{(int)m_offerData.FlexSealDrivePipeDimType + 1}";
+			dnclType = $"Flex{(int)m_offerData.FlexSealDrivePipeDimType + 1}";
 		}
 		else if (sDrivepipeName.Contains("3穿引管"))
 		{
-			text = $"Flex{(int)m_offerData.InFlexSealDrivePipeDimType + 1}";
+			dnclType = $"Flex{(int)m_offerData.InFlexSealDrivePipeDimType + 1}";
 		}
-		string result = QueryDnclFromConfig(sDrivepipeName, nSize, text);
+		string result = QueryDnclFromConfig(sDrivepipeName, nSize, dnclType);
 		if (result == null)
 		{
 			return null;
@@ -400,8 +400,8 @@ public class CmdDrivepipeAdd : IExternalCommand
 		{
 			return "DFS非柔性防水穿墙管" + result;
 		}
-		string text2 = BordTypeFromConfig(sDrivepipeName);
-		return text2 + "__" + text + "__" + result;
+		string bordType = BordTypeFromConfig(sDrivepipeName);
+		return bordType + "__" + dnclType + "__" + result;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -409,8 +409,8 @@ public class CmdDrivepipeAdd : IExternalCommand
 	{
 		try
 		{
-			string text = $"DN{ndn}";
-			return m_xmlDoc.SelectSingleNode("//" + sDrivepipeName + "//Item[@型号='" + text + "']").Attributes[sDnclType].Value;
+			string sizeName = $"DN{ndn}";
+			return m_xmlDoc.SelectSingleNode("//" + sDrivepipeName + "//Item[@型号='" + sizeName + "']").Attributes[sDnclType].Value;
 		}
 		catch
 		{
@@ -423,15 +423,15 @@ public class CmdDrivepipeAdd : IExternalCommand
 	{
 		ElementId result = null;
 		Guid schemaGuid = new Guid(s_key);
-		Schema val = Schema.Lookup(schemaGuid);
-		if (val != null)
+		Schema schema = Schema.Lookup(schemaGuid);
+		if (schema != null)
 		{
-			Entity entity = elem.GetEntity(val);
+			Entity entity = elem.GetEntity(schema);
 			// Entity is returned even when unset, so the schema GUID check filters out empty
 			// entities.
 			if (entity != null && entity.SchemaGUID == schemaGuid)
 			{
-				Field field = val.GetField("PipeId");
+				Field field = schema.GetField("PipeId");
 				result = new ElementId(entity.Get<int>(field));
 			}
 		}
@@ -441,23 +441,23 @@ public class CmdDrivepipeAdd : IExternalCommand
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void WritePipeIdToXData(Element elem, ElementId pipeId)
 	{
-		Transaction val = new Transaction(elem.Document);
-		val.Start("记录水管ID");
+		Transaction transaction = new Transaction(elem.Document);
+		transaction.Start("记录水管ID");
 		Guid guid = new Guid(s_key);
-		Schema val2 = Schema.Lookup(guid);
+		Schema schema = Schema.Lookup(guid);
 		// Schema is created on first use in a session and reused afterwards.
-		if (val2 == null)
+		if (schema == null)
 		{
-			SchemaBuilder val3 = new SchemaBuilder(guid);
-			val3.SetSchemaName("PipeDrip");
-			val3.AddSimpleField("PipeId", typeof(int));
-			val2 = val3.Finish();
+			SchemaBuilder schemaBuilder = new SchemaBuilder(guid);
+			schemaBuilder.SetSchemaName("PipeDrip");
+			schemaBuilder.AddSimpleField("PipeId", typeof(int));
+			schema = schemaBuilder.Finish();
 		}
-		Entity val4 = new Entity(val2);
-		Field field = val2.GetField("PipeId");
-		val4.Set<int>(field, pipeId.IntegerValue);
-		elem.SetEntity(val4);
-		val.Commit();
+		Entity entity = new Entity(schema);
+		Field field = schema.GetField("PipeId");
+		entity.Set<int>(field, pipeId.IntegerValue);
+		elem.SetEntity(entity);
+		transaction.Commit();
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

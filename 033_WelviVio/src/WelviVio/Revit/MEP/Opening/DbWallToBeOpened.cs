@@ -130,9 +130,9 @@ namespace WelviVio.Revit.MEP.Opening
 				{
 					project.Database.Connection.Open();
 				}
-				List<DbWallToBeOpened> list = new List<DbWallToBeOpened>();
-				string text = string.Format(StringTable.Get(10052), project.Id);
-				DataTable dataTable = project.Database.ExecQuery(text);
+				List<DbWallToBeOpened> openings = new List<DbWallToBeOpened>();
+				string query = string.Format(StringTable.Get(10052), project.Id);
+				DataTable dataTable = project.Database.ExecQuery(query);
 				if (project.Database.Connection.State == ConnectionState.Open)
 				{
 					project.Database.Connection.Close();
@@ -167,14 +167,14 @@ namespace WelviVio.Revit.MEP.Opening
 						double parameter2 = Convert.ToDouble(dataTable.Rows[rowIndex][StringTable.Get(6864)]);
 						sp = new SectionParameter(parameter, parameter2);
 					}
-					SectionType sectionType2 = (SectionType)Convert.ToInt32(dataTable.Rows[rowIndex][StringTable.Get(6888)]);
+					SectionType boxSectionType = (SectionType)Convert.ToInt32(dataTable.Rows[rowIndex][StringTable.Get(6888)]);
 					// Same rule for the box: an unknown type leaves it null.
 					BoxParameter boxParameter = null;
-					if (sectionType2 == SectionType.Arc)
+					if (boxSectionType == SectionType.Arc)
 					{
 						boxParameter = new BoxParameter(Convert.ToDouble(dataTable.Rows[rowIndex][StringTable.Get(6920)]));
 					}
-					else if (sectionType2 == SectionType.Rect)
+					else if (boxSectionType == SectionType.Rect)
 					{
 						double parameter3 = Convert.ToDouble(dataTable.Rows[rowIndex][StringTable.Get(6920)]);
 						double parameter4 = Convert.ToDouble(dataTable.Rows[rowIndex][StringTable.Get(6920)]);
@@ -195,10 +195,10 @@ namespace WelviVio.Revit.MEP.Opening
 						mDatabase = project.Database,
 						Status = status
 					};
-					list.Add(dbWallToBeOpened);
+					openings.Add(dbWallToBeOpened);
 					rowIndex++;
 				}
-				return list;
+				return openings;
 			}
 			catch (Exception arg)
 			{
@@ -245,36 +245,36 @@ namespace WelviVio.Revit.MEP.Opening
 			XYZ basisZ = XYZ.BasisZ;
 			// Horizontal vector along the wall face. It is the plane's in-plane X axis, with Z as
 			// Y, so both planes are vertical and parallel to the wall.
-			XYZ xYZ = basisZ.CrossProduct(vtWallOrient);
+			XYZ alongWall = basisZ.CrossProduct(vtWallOrient);
 			// The marker planes stand 50 mm clear of each face. For example, a 200 mm wall puts
 			// each plane 100 + 50 = 150 mm from the centre point.
-			double num = AssistFunc.mmToFeet(50.0);
-			XYZ xYZ2 = Location + vtWallOrient * (dWallWidth * 0.5 + num);
-			XYZ xYZ3 = vtWallOrient.Negate().Normalize();
-			xYZ3 *= dWallWidth * 0.5 + num;
-			XYZ xYZ4 = Location + xYZ3;
-			Plane plane = RevitVersionFuncs.CreatePlanByOriginAndBasis(xYZ2, xYZ, basisZ);
-			Plane plane2 = RevitVersionFuncs.CreatePlanByOriginAndBasis(xYZ4, xYZ, basisZ);
-			List<ModelCurve> list = new List<ModelCurve>();
+			double faceClearance = AssistFunc.mmToFeet(50.0);
+			XYZ frontOrigin = Location + vtWallOrient * (dWallWidth * 0.5 + faceClearance);
+			XYZ backOffset = vtWallOrient.Negate().Normalize();
+			backOffset *= dWallWidth * 0.5 + faceClearance;
+			XYZ backOrigin = Location + backOffset;
+			Plane frontPlane = RevitVersionFuncs.CreatePlanByOriginAndBasis(frontOrigin, alongWall, basisZ);
+			Plane backPlane = RevitVersionFuncs.CreatePlanByOriginAndBasis(backOrigin, alongWall, basisZ);
+			List<ModelCurve> markerCurves = new List<ModelCurve>();
 			if (SectionParameter.SectionType == SectionType.Rect)
 			{
 				// Half extents plus the box margin. Section sizes are in mm and converted to feet
 				// only after adding. For example, a 400×300 section with a 50 mm margin gives
 				// half-width 250 mm and half-height 200 mm.
-				double parameter = AssistFunc.mmToFeet(SectionParameter.Parameter2 * 0.5 + (BoxParameter.SectionType == SectionType.Arc ? BoxParameter.Parameter1 : BoxParameter.Parameter3));
-				double parameter2 = AssistFunc.mmToFeet(SectionParameter.Parameter1 * 0.5 + BoxParameter.Parameter1);
+				double halfWidth = AssistFunc.mmToFeet(SectionParameter.Parameter2 * 0.5 + (BoxParameter.SectionType == SectionType.Arc ? BoxParameter.Parameter1 : BoxParameter.Parameter3));
+				double halfHeight = AssistFunc.mmToFeet(SectionParameter.Parameter1 * 0.5 + BoxParameter.Parameter1);
 				Transaction transaction = new Transaction(document, StringTable.Get(7114));
 				transaction.Start();
 				try
 				{
-					SketchPlane sketchPlane = RevitVersionFuncs.NewSketchPlane(document, plane);
-					SketchPlane sketchPlane2 = RevitVersionFuncs.NewSketchPlane(document, plane2);
+					SketchPlane frontSketchPlane = RevitVersionFuncs.NewSketchPlane(document, frontPlane);
+					SketchPlane backSketchPlane = RevitVersionFuncs.NewSketchPlane(document, backPlane);
 					// The sketch-plane transaction is committed before the curves are made.
 					// CreateRectOpeningCvs and CreateCircleOpeningCvs are called outside it, so
 					// they must open their own transaction.
 					transaction.Commit();
-					list.AddRange(CreateRectOpeningCvs(document, Guid.ToString(), parameter, parameter2, sketchPlane));
-					list.AddRange(CreateRectOpeningCvs(document, Guid.ToString(), parameter, parameter2, sketchPlane2));
+					markerCurves.AddRange(CreateRectOpeningCvs(document, Guid.ToString(), halfWidth, halfHeight, frontSketchPlane));
+					markerCurves.AddRange(CreateRectOpeningCvs(document, Guid.ToString(), halfWidth, halfHeight, backSketchPlane));
 				}
 				catch
 				{
@@ -283,16 +283,16 @@ namespace WelviVio.Revit.MEP.Opening
 			}
 			else
 			{
-				double parameter3 = AssistFunc.mmToFeet(SectionParameter.Parameter1 * 0.5 + BoxParameter.Parameter1);
+				double radius = AssistFunc.mmToFeet(SectionParameter.Parameter1 * 0.5 + BoxParameter.Parameter1);
 				Transaction transaction2 = new Transaction(document, StringTable.Get(7114));
 				transaction2.Start();
 				try
 				{
-					SketchPlane sketchPlane3 = RevitVersionFuncs.NewSketchPlane(document, plane);
-					SketchPlane sketchPlane4 = RevitVersionFuncs.NewSketchPlane(document, plane2);
+					SketchPlane frontSketchPlane = RevitVersionFuncs.NewSketchPlane(document, frontPlane);
+					SketchPlane backSketchPlane = RevitVersionFuncs.NewSketchPlane(document, backPlane);
 					transaction2.Commit();
-					list.AddRange(CreateCircleOpeningCvs(document, Guid.ToString(), parameter3, sketchPlane3));
-					list.AddRange(CreateCircleOpeningCvs(document, Guid.ToString(), parameter3, sketchPlane4));
+					markerCurves.AddRange(CreateCircleOpeningCvs(document, Guid.ToString(), radius, frontSketchPlane));
+					markerCurves.AddRange(CreateCircleOpeningCvs(document, Guid.ToString(), radius, backSketchPlane));
 				}
 				catch
 				{
@@ -300,7 +300,7 @@ namespace WelviVio.Revit.MEP.Opening
 				}
 			}
 			ElementSet elementSet = new ElementSet();
-			foreach (ModelCurve item in list)
+			foreach (ModelCurve item in markerCurves)
 			{
 				elementSet.Insert(item);
 			}
@@ -309,19 +309,19 @@ namespace WelviVio.Revit.MEP.Opening
 			{
 				return;
 			}
-			Transaction transaction3 = new Transaction(document, StringTable.Get(7152));
-			transaction3.Start();
+			Transaction groupTransaction = new Transaction(document, StringTable.Get(7152));
+			groupTransaction.Start();
 			try
 			{
-				Group obj = RevitVersionFuncs.NewGroup(document, elementSet);
+				Group group = RevitVersionFuncs.NewGroup(document, elementSet);
 				// The group type name ends with this opening's Guid, which ties the marker group
 				// to the opening.
-				obj.GroupType.Name = StringTable.Get(7178) + Guid.ToString();
-				transaction3.Commit();
+				group.GroupType.Name = StringTable.Get(7178) + Guid.ToString();
+				groupTransaction.Commit();
 			}
 			catch
 			{
-				transaction3.RollBack();
+				groupTransaction.RollBack();
 			}
 		}
 
@@ -334,58 +334,58 @@ namespace WelviVio.Revit.MEP.Opening
 		public void AddEquipOpeningTag(UIApplication uiApp, TagStyle ts)
 		{
 			Document document = uiApp.ActiveUIDocument.Document;
-			XYZ xYZ = XYZ.BasisZ;
-			XYZ xYZ2 = vtWallOrient.CrossProduct(xYZ).Normalize();
-			double num = AssistFunc.mmToFeet(50.0);
-			XYZ xYZ3 = Location;
+			XYZ up = XYZ.BasisZ;
+			XYZ alongWall = vtWallOrient.CrossProduct(up).Normalize();
+			double clearance = AssistFunc.mmToFeet(50.0);
+			XYZ frontOrigin = Location;
 			// The first plane sits 50 mm behind Location. The second sits 100 mm plus the opening
 			// thickness further on. For example, a 300 mm thickness gives 400 mm between the
 			// planes.
-			xYZ3 -= vtWallOrient * num;
-			XYZ xYZ4 = vtWallOrient * (2.0 * num + AssistFunc.mmToFeet(dOpeningThickness));
-			XYZ xYZ5 = xYZ3 + xYZ4;
-			Plane plane = RevitVersionFuncs.CreatePlanByOriginAndBasis(xYZ3, xYZ2, xYZ);
-			Plane plane2 = RevitVersionFuncs.CreatePlanByOriginAndBasis(xYZ5, xYZ2, xYZ);
-			List<ModelCurve> list = new List<ModelCurve>();
-			double num3 = AssistFunc.mmToFeet(SectionParameter.Parameter2);
-			double num4 = AssistFunc.mmToFeet(SectionParameter.Parameter1);
-			double num2 = AssistFunc.mmToFeet(BoxParameter.Parameter1);
+			frontOrigin -= vtWallOrient * clearance;
+			XYZ depthOffset = vtWallOrient * (2.0 * clearance + AssistFunc.mmToFeet(dOpeningThickness));
+			XYZ backOrigin = frontOrigin + depthOffset;
+			Plane frontPlane = RevitVersionFuncs.CreatePlanByOriginAndBasis(frontOrigin, alongWall, up);
+			Plane backPlane = RevitVersionFuncs.CreatePlanByOriginAndBasis(backOrigin, alongWall, up);
+			List<ModelCurve> markerCurves = new List<ModelCurve>();
+			double width = AssistFunc.mmToFeet(SectionParameter.Parameter2);
+			double height = AssistFunc.mmToFeet(SectionParameter.Parameter1);
+			double margin = AssistFunc.mmToFeet(BoxParameter.Parameter1);
 			Transaction transaction = new Transaction(document, StringTable.Get(7114));
 			transaction.Start();
 			try
 			{
-				SketchPlane sketchPlane = RevitVersionFuncs.NewSketchPlane(document, plane);
+				SketchPlane frontSketchPlane = RevitVersionFuncs.NewSketchPlane(document, frontPlane);
 				// Lower-left corner: half the width plus the margin to one side, and one margin
 				// below Location. Location is treated as the bottom-centre of the equipment
 				// section.
-				XYZ xYZ6 = xYZ3 - xYZ2 * (num3 * 0.5 + num2);
-				xYZ6 -= xYZ * num2;
-				XYZ xYZ7 = xYZ6 + xYZ * (num4 + num2 * 2.0);
-				XYZ xYZ8 = xYZ7 + xYZ2 * (num3 + num2 * 2.0);
-				XYZ xYZ9 = xYZ6 + xYZ2 * (num3 + num2 * 2.0);
-				CurveArray curveArray = new CurveArray();
-				curveArray.Append(Line.CreateBound(xYZ6, xYZ9));
-				curveArray.Append(Line.CreateBound(xYZ9, xYZ8));
-				curveArray.Append(Line.CreateBound(xYZ8, xYZ7));
-				curveArray.Append(Line.CreateBound(xYZ7, xYZ6));
-				foreach (ModelCurve item in document.Create.NewModelCurveArray(curveArray, sketchPlane))
+				XYZ frontLowerLeft = frontOrigin - alongWall * (width * 0.5 + margin);
+				frontLowerLeft -= up * margin;
+				XYZ frontUpperLeft = frontLowerLeft + up * (height + margin * 2.0);
+				XYZ frontUpperRight = frontUpperLeft + alongWall * (width + margin * 2.0);
+				XYZ frontLowerRight = frontLowerLeft + alongWall * (width + margin * 2.0);
+				CurveArray frontCurveArray = new CurveArray();
+				frontCurveArray.Append(Line.CreateBound(frontLowerLeft, frontLowerRight));
+				frontCurveArray.Append(Line.CreateBound(frontLowerRight, frontUpperRight));
+				frontCurveArray.Append(Line.CreateBound(frontUpperRight, frontUpperLeft));
+				frontCurveArray.Append(Line.CreateBound(frontUpperLeft, frontLowerLeft));
+				foreach (ModelCurve curve in document.Create.NewModelCurveArray(frontCurveArray, frontSketchPlane))
 				{
-					list.Add(item);
+					markerCurves.Add(curve);
 				}
-				SketchPlane sketchPlane2 = RevitVersionFuncs.NewSketchPlane(document, plane2);
-				XYZ xYZ10 = xYZ5 - xYZ2 * (num3 * 0.5 + num2);
-				xYZ10 -= xYZ * num2;
-				XYZ xYZ11 = xYZ10 + xYZ * (num4 + num2 * 2.0);
-				XYZ xYZ12 = xYZ11 + xYZ2 * (num3 + num2 * 2.0);
-				XYZ xYZ13 = xYZ10 + xYZ2 * (num3 + num2 * 2.0);
-				CurveArray curveArray2 = new CurveArray();
-				curveArray2.Append(Line.CreateBound(xYZ10, xYZ13));
-				curveArray2.Append(Line.CreateBound(xYZ13, xYZ12));
-				curveArray2.Append(Line.CreateBound(xYZ12, xYZ11));
-				curveArray2.Append(Line.CreateBound(xYZ11, xYZ10));
-				foreach (ModelCurve item2 in document.Create.NewModelCurveArray(curveArray2, sketchPlane2))
+				SketchPlane backSketchPlane = RevitVersionFuncs.NewSketchPlane(document, backPlane);
+				XYZ backLowerLeft = backOrigin - alongWall * (width * 0.5 + margin);
+				backLowerLeft -= up * margin;
+				XYZ backUpperLeft = backLowerLeft + up * (height + margin * 2.0);
+				XYZ backUpperRight = backUpperLeft + alongWall * (width + margin * 2.0);
+				XYZ backLowerRight = backLowerLeft + alongWall * (width + margin * 2.0);
+				CurveArray backCurveArray = new CurveArray();
+				backCurveArray.Append(Line.CreateBound(backLowerLeft, backLowerRight));
+				backCurveArray.Append(Line.CreateBound(backLowerRight, backUpperRight));
+				backCurveArray.Append(Line.CreateBound(backUpperRight, backUpperLeft));
+				backCurveArray.Append(Line.CreateBound(backUpperLeft, backLowerLeft));
+				foreach (ModelCurve curve in document.Create.NewModelCurveArray(backCurveArray, backSketchPlane))
 				{
-					list.Add(item2);
+					markerCurves.Add(curve);
 				}
 				transaction.Commit();
 			}
@@ -396,25 +396,25 @@ namespace WelviVio.Revit.MEP.Opening
 			// Curves are grouped only if the drawing transaction committed. If it rolled back, the
 			// curves in the list no longer exist.
 			ElementSet elementSet = new ElementSet();
-			foreach (ModelCurve item3 in list)
+			foreach (ModelCurve curve in markerCurves)
 			{
-				elementSet.Insert(item3);
+				elementSet.Insert(curve);
 			}
 			if (elementSet.Size <= 0)
 			{
 				return;
 			}
-			Transaction transaction2 = new Transaction(document, StringTable.Get(7152));
-			transaction2.Start();
+			Transaction groupTransaction = new Transaction(document, StringTable.Get(7152));
+			groupTransaction.Start();
 			try
 			{
-				Group obj = RevitVersionFuncs.NewGroup(document, elementSet);
-				obj.GroupType.Name = StringTable.Get(7178) + Guid.ToString();
-				transaction2.Commit();
+				Group group = RevitVersionFuncs.NewGroup(document, elementSet);
+				group.GroupType.Name = StringTable.Get(7178) + Guid.ToString();
+				groupTransaction.Commit();
 			}
 			catch
 			{
-				transaction2.RollBack();
+				groupTransaction.RollBack();
 			}
 		}
 
@@ -425,15 +425,15 @@ namespace WelviVio.Revit.MEP.Opening
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private string GetOpeningTypeName(UIApplication uiapp)
 		{
-			string text = null;
+			string typeName = null;
 			try
 			{
 				// Null is returned when the host is not a wall or any step throws. FindFamily then
 				// gets a null key.
 				if (bEquipOpening)
 				{
-					text = StringTable.Get(10614);
-					return text;
+					typeName = StringTable.Get(10614);
+					return typeName;
 				}
 				Document document = uiapp.ActiveUIDocument.Document;
 				ElementId elementId = new ElementId(HostId);
@@ -450,8 +450,8 @@ namespace WelviVio.Revit.MEP.Opening
 				verticalAngle = RevitOpeningUtils.RoundAngle(verticalAngle);
 				// Unlike the size parameter, the margin is added only once here. The name holds
 				// width and height plus a single margin.
-				double num3 = SectionParameter.Parameter2 + BoxParameter.Parameter1;
-				double num4 = SectionParameter.Parameter1 + BoxParameter.Parameter1;
+				double width = SectionParameter.Parameter2 + BoxParameter.Parameter1;
+				double height = SectionParameter.Parameter1 + BoxParameter.Parameter1;
 				string shapeName = "";
 				switch (SectionParameter.SectionType)
 				{
@@ -462,12 +462,12 @@ namespace WelviVio.Revit.MEP.Opening
 					shapeName = StringTable.Get(10642);
 					break;
 				}
-				text = shapeName + StringTable.Get(10654) + horizontalAngle.ToString(StringTable.Get(10668)) + StringTable.Get(10676) + verticalAngle.ToString(StringTable.Get(10668)) + StringTable.Get(10690) + num3.ToString(StringTable.Get(10668)) + StringTable.Get(10698) + num4.ToString(StringTable.Get(10668));
+				typeName = shapeName + StringTable.Get(10654) + horizontalAngle.ToString(StringTable.Get(10668)) + StringTable.Get(10676) + verticalAngle.ToString(StringTable.Get(10668)) + StringTable.Get(10690) + width.ToString(StringTable.Get(10668)) + StringTable.Get(10698) + height.ToString(StringTable.Get(10668));
 			}
 			catch
 			{
 			}
-			return text;
+			return typeName;
 		}
 
 		/// <summary>
@@ -495,29 +495,29 @@ namespace WelviVio.Revit.MEP.Opening
 				}
 				string key = GetOpeningTypeName(uiApp);
 				Family family = ElementFiltering.FindFamily(document, key);
-				FamilySymbol familySymbol2 = null;
+				FamilySymbol typeSymbol = null;
 				// A missing family of this name is created from the base opening family, using the
 				// pipe's angles, so that later openings with the same key reuse it.
 				if (family == null)
 				{
 					double horizontalAngle = RevitOpeningUtils.GetHorizontalAngle(PipeStartPoint, PipeEndPoint, wall, Location);
 					double verticalAngle = RevitOpeningUtils.GetVerticalAngle(PipeStartPoint, PipeEndPoint, wall, Location);
-					familySymbol2 = RevitOpeningUtils.CreateOpeningSymbol(familySymbol.Family, key, horizontalAngle, verticalAngle, this);
+					typeSymbol = RevitOpeningUtils.CreateOpeningSymbol(familySymbol.Family, key, horizontalAngle, verticalAngle, this);
 				}
 				else
 				{
-					familySymbol2 = family.GetSymbols().FirstOrDefault();
+					typeSymbol = family.GetSymbols().FirstOrDefault();
 				}
 				FamilyInstance result = null;
-				if (familySymbol2 != null)
+				if (typeSymbol != null)
 				{
 					Transaction transaction = new Transaction(document, StringTable.Get(5036));
 					transaction.Start();
 					try
 					{
-						UnifiedModified.ActivateFamilySymbol(familySymbol2);
+						UnifiedModified.ActivateFamilySymbol(typeSymbol);
 						Level level = document.GetElement(wall.LevelId) as Level;
-						result = document.Create.NewFamilyInstance(mPt, familySymbol2, wall, level, StructuralType.NonStructural);
+						result = document.Create.NewFamilyInstance(mPt, typeSymbol, wall, level, StructuralType.NonStructural);
 						// The commit comes before the status and parameter updates.
 						// AddSharedParameter starts its own transaction, and a nested start would
 						// fail.
@@ -560,26 +560,26 @@ namespace WelviVio.Revit.MEP.Opening
 				// method return null.
 				_ = (wall.Location as LocationCurve).Curve;
 				XYZ basisZ = XYZ.BasisZ;
-				XYZ xYZ = vtWallOrient.Normalize().Negate();
-				XYZ xYZ2 = xYZ.CrossProduct(basisZ).Normalize();
-				double num = AssistFunc.mmToFeet(SectionParameter.Parameter2);
-				double num2 = AssistFunc.mmToFeet(SectionParameter.Parameter1);
-				double parameter = AssistFunc.mmToFeet(BoxParameter.Parameter1);
-				double num3 = AssistFunc.mmToFeet(dOpeningThickness);
+				XYZ inward = vtWallOrient.Normalize().Negate();
+				XYZ alongWall = inward.CrossProduct(basisZ).Normalize();
+				double width = AssistFunc.mmToFeet(SectionParameter.Parameter2);
+				double height = AssistFunc.mmToFeet(SectionParameter.Parameter1);
+				double margin = AssistFunc.mmToFeet(BoxParameter.Parameter1);
+				double thickness = AssistFunc.mmToFeet(dOpeningThickness);
 				XYZ location = Location;
 				// The two ends of the opening's plan footprint, each at half the width plus the
 				// margin from Location along the wall.
-				XYZ xYZ3 = location - xYZ2 * (num * 0.5 + parameter);
-				XYZ xYZ4 = location + xYZ2 * (num * 0.5 + parameter);
-				XYZ xYZ5 = xYZ3 + xYZ * num3;
-				XYZ xYZ6 = xYZ4 + xYZ * num3;
-				List<CurveLoop> list = new List<CurveLoop>();
+				XYZ footStart = location - alongWall * (width * 0.5 + margin);
+				XYZ footEnd = location + alongWall * (width * 0.5 + margin);
+				XYZ backStart = footStart + inward * thickness;
+				XYZ backEnd = footEnd + inward * thickness;
+				List<CurveLoop> loops = new List<CurveLoop>();
 				CurveLoop curveLoop = new CurveLoop();
-				curveLoop.Append(Line.CreateBound(xYZ5, xYZ3));
-				curveLoop.Append(Line.CreateBound(xYZ3, xYZ4));
-				curveLoop.Append(Line.CreateBound(xYZ4, xYZ6));
-				curveLoop.Append(Line.CreateBound(xYZ6, xYZ5));
-				list.Add(curveLoop);
+				curveLoop.Append(Line.CreateBound(backStart, footStart));
+				curveLoop.Append(Line.CreateBound(footStart, footEnd));
+				curveLoop.Append(Line.CreateBound(footEnd, backEnd));
+				curveLoop.Append(Line.CreateBound(backEnd, backStart));
+				loops.Add(curveLoop);
 				FilledRegion filledRegion = null;
 				Transaction transaction = new Transaction(document, StringTable.Get(7228));
 				transaction.Start();
@@ -588,11 +588,11 @@ namespace WelviVio.Revit.MEP.Opening
 					ViewPlan viewPlanByName = GetViewPlanByName(document);
 					if (viewPlanByName != null)
 					{
-						filledRegion = FilledRegion.Create(document, CmdCreateOpening.m_filledRegionType.Id, viewPlanByName.Id, list);
+						filledRegion = FilledRegion.Create(document, CmdCreateOpening.m_filledRegionType.Id, viewPlanByName.Id, loops);
 						filledRegion.SetLineStyleId(CmdCreateOpening.m_lineStyleOpening2D.Id);
-						List<ElementId> list2 = new List<ElementId>();
-						list2.Add(filledRegion.Id);
-						viewPlanByName.SetHYProjLinePatternOverrideByElement(list2, CmdCreateOpening.m_linePattern);
+						List<ElementId> regionIds = new List<ElementId>();
+						regionIds.Add(filledRegion.Id);
+						viewPlanByName.SetHYProjLinePatternOverrideByElement(regionIds, CmdCreateOpening.m_linePattern);
 					}
 					transaction.Commit();
 				}
@@ -616,8 +616,8 @@ namespace WelviVio.Revit.MEP.Opening
 					FamilyInstance familyInstance = null;
 					if (familySymbol != null)
 					{
-						Transaction transaction2 = new Transaction(document, StringTable.Get(5036));
-						transaction2.Start();
+						Transaction placeTransaction = new Transaction(document, StringTable.Get(5036));
+						placeTransaction.Start();
 						try
 						{
 						UnifiedModified.ActivateFamilySymbol(familySymbol);
@@ -625,12 +625,12 @@ namespace WelviVio.Revit.MEP.Opening
 						Level level = document.GetElement(wall.LevelId) as Level;
 						// The instance is lowered by one margin so that the margin shows below the
 						// section as well as above it.
-						familyInstance = document.Create.NewFamilyInstance(mPt - XYZ.BasisZ * parameter, familySymbol, wall, level, StructuralType.NonStructural);
+						familyInstance = document.Create.NewFamilyInstance(mPt - XYZ.BasisZ * margin, familySymbol, wall, level, StructuralType.NonStructural);
 						// Width and height include the margin on both sides. For example, a 600 mm
 						// section with a 50 mm margin gives 700 mm.
-						familyInstance.GetParameter(StringTable.Get(10706)).Set(num + parameter * 2.0);
-						familyInstance.GetParameter(StringTable.Get(10714)).Set(num2 + parameter * 2.0);
-						familyInstance.GetParameter(StringTable.Get(10722)).Set(num3);
+						familyInstance.GetParameter(StringTable.Get(10706)).Set(width + margin * 2.0);
+						familyInstance.GetParameter(StringTable.Get(10714)).Set(height + margin * 2.0);
+						familyInstance.GetParameter(StringTable.Get(10722)).Set(thickness);
 						// Regenerate first, so that FacingOrientation reflects the new instance
 						// before it is compared with the wall direction.
 						document.Regenerate();
@@ -641,11 +641,11 @@ namespace WelviVio.Revit.MEP.Opening
 							Plane plane = RevitVersionFuncs.CreatePlanByNormalAndOrigin(wall.Orientation, (wall.Location as LocationCurve).Curve.GetHYEndPoint(0));
 							familyInstance = MirrorOperater.MirrorParasiticElement(document, familyInstance, plane, false, true);
 						}
-						transaction2.Commit();
+						placeTransaction.Commit();
 						}
 						catch
 						{
-							transaction2.RollBack();
+							placeTransaction.RollBack();
 							throw;
 						}
 					}
@@ -677,16 +677,16 @@ namespace WelviVio.Revit.MEP.Opening
 			try
 			{
 				transaction.Start();
-				List<string> list = new List<string>();
-				list.Add(m_strSharedParaOpeningMajor);
-				list.Add(m_strSharedParaOpeningSize);
-				list.Add(m_strSharedParaOpeningElevTop);
-				list.Add(m_strSharedParaOpeningElevCenter);
-				list.Add(m_strSharedParaOpeningElevBottom);
-				list.Add(m_strSharedParaOpeningElev);
+				List<string> parameterNames = new List<string>();
+				parameterNames.Add(m_strSharedParaOpeningMajor);
+				parameterNames.Add(m_strSharedParaOpeningSize);
+				parameterNames.Add(m_strSharedParaOpeningElevTop);
+				parameterNames.Add(m_strSharedParaOpeningElevCenter);
+				parameterNames.Add(m_strSharedParaOpeningElevBottom);
+				parameterNames.Add(m_strSharedParaOpeningElev);
 				BuiltInCategory category = (BuiltInCategory)elem.Category.Id.IntegerValue;
 				Dictionary<string, ParameterType> dictionary = new Dictionary<string, ParameterType>();
-				foreach (string item in list)
+				foreach (string item in parameterNames)
 				{
 					Parameter parameter = elem.GetParameter(item);
 					// Only parameters missing from the element are bound. An empty dictionary
@@ -700,28 +700,28 @@ namespace WelviVio.Revit.MEP.Opening
 				{
 					SharedParameter.InsertSharedParameter(document, category, StringTable.Get(7308), dictionary, false, true);
 				}
-				Parameter parameter2 = elem.GetParameter(m_strSharedParaOpeningMajor);
-				if (parameter2 != null)
+				Parameter majorParameter = elem.GetParameter(m_strSharedParaOpeningMajor);
+				if (majorParameter != null)
 				{
-					parameter2.Set(MajorString);
+					majorParameter.Set(MajorString);
 				}
-				Parameter parameter3 = elem.GetParameter(m_strSharedParaOpeningSize);
-				if (parameter3 != null)
+				Parameter sizeParameter = elem.GetParameter(m_strSharedParaOpeningSize);
+				if (sizeParameter != null)
 				{
-					string value = "";
+					string sizeText = "";
 					if (SectionParameter.SectionType == SectionType.Arc)
 					{
 						// Size text includes the margin on both sides. For example, a 100 mm round
 						// section with a 25 mm margin gives 150.
-						double num = SectionParameter.Parameter1 + BoxParameter.Parameter1 * 2.0;
-						value = StringTable.Get(3674) + num.ToString(StringTable.Get(172));
+						double diameter = SectionParameter.Parameter1 + BoxParameter.Parameter1 * 2.0;
+						sizeText = StringTable.Get(3674) + diameter.ToString(StringTable.Get(172));
 					}
 					else
 					{
-						double num2 = SectionParameter.Parameter2 + BoxParameter.Parameter1 * 2.0;
-						value = (SectionParameter.Parameter1 + BoxParameter.Parameter1 * 2.0).ToString(StringTable.Get(172)) + StringTable.Get(7320) + num2.ToString(StringTable.Get(172));
+						double width = SectionParameter.Parameter2 + BoxParameter.Parameter1 * 2.0;
+						sizeText = (SectionParameter.Parameter1 + BoxParameter.Parameter1 * 2.0).ToString(StringTable.Get(172)) + StringTable.Get(7320) + width.ToString(StringTable.Get(172));
 					}
-					parameter3.Set(value);
+					sizeParameter.Set(sizeText);
 				}
 				// Elevations are in metres from Location.Z. Top and bottom are half of Parameter1
 				// above and below it, with no margin. For example, Z = 3 m and Parameter1 = 400 mm
@@ -729,29 +729,29 @@ namespace WelviVio.Revit.MEP.Opening
 				double centerElevation = AssistFunc.feetToMM(Location.Z) / 1000.0;
 				double topElevation = centerElevation + SectionParameter.Parameter1 * 0.5 / 1000.0;
 				double bottomElevation = centerElevation - SectionParameter.Parameter1 * 0.5 / 1000.0;
-				Parameter parameter4 = elem.GetParameter(m_strSharedParaOpeningElevTop);
-				if (parameter4 != null)
+				Parameter topParameter = elem.GetParameter(m_strSharedParaOpeningElevTop);
+				if (topParameter != null)
 				{
-					string value2 = StringTable.Get(10028) + topElevation.ToString(StringTable.Get(10730));
-					parameter4.Set(value2);
+					string topText = StringTable.Get(10028) + topElevation.ToString(StringTable.Get(10730));
+					topParameter.Set(topText);
 				}
-				Parameter parameter5 = elem.GetParameter(m_strSharedParaOpeningElevCenter);
-				if (parameter5 != null)
+				Parameter centerParameter = elem.GetParameter(m_strSharedParaOpeningElevCenter);
+				if (centerParameter != null)
 				{
-					string value3 = StringTable.Get(5706) + centerElevation.ToString(StringTable.Get(10730));
-					parameter5.Set(value3);
+					string centerText = StringTable.Get(5706) + centerElevation.ToString(StringTable.Get(10730));
+					centerParameter.Set(centerText);
 				}
-				Parameter parameter6 = elem.GetParameter(m_strSharedParaOpeningElevBottom);
-				if (parameter6 != null)
+				Parameter bottomParameter = elem.GetParameter(m_strSharedParaOpeningElevBottom);
+				if (bottomParameter != null)
 				{
-					string value4 = StringTable.Get(10040) + bottomElevation.ToString(StringTable.Get(10730));
-					parameter6.Set(value4);
+					string bottomText = StringTable.Get(10040) + bottomElevation.ToString(StringTable.Get(10730));
+					bottomParameter.Set(bottomText);
 				}
-				Parameter parameter7 = elem.GetParameter(m_strSharedParaOpeningElev);
-				if (parameter7 != null)
+				Parameter elevParameter = elem.GetParameter(m_strSharedParaOpeningElev);
+				if (elevParameter != null)
 				{
 					// The general elevation parameter is always cleared to an empty string.
-					parameter7.Set("");
+					elevParameter.Set("");
 				}
 				transaction.Commit();
 			}
@@ -774,9 +774,9 @@ namespace WelviVio.Revit.MEP.Opening
 				ElementId elementId = new ElementId(HostId);
 				Wall wall = doc.GetElement(elementId) as Wall;
 				Curve curve = (wall.Location as LocationCurve).Curve;
-				double d = wall.WallType.Width;
-				XYZ value = (PipeEndPoint - PipeStartPoint).Normalize();
-				XYZ d2 = wall.Orientation;
+				double wallWidth = wall.WallType.Width;
+				XYZ pipeDirection = (PipeEndPoint - PipeStartPoint).Normalize();
+				XYZ wallOrientation = wall.Orientation;
 				Curve curve2 = null;
 				Curve curve3 = null;
 				// For an arc wall, the midpoint of the chord is projected along its normal onto
@@ -787,58 +787,58 @@ namespace WelviVio.Revit.MEP.Opening
 					Arc arc = curve as Arc;
 					_ = arc.Radius;
 					XYZ center = arc.Center;
-					XYZ hYEndPoint = arc.GetHYEndPoint(0);
-					XYZ hYEndPoint2 = arc.GetHYEndPoint(1);
-					XYZ a = (hYEndPoint + hYEndPoint2) * 0.5;
-					XYZ xYZ = XYZ.BasisZ.CrossProduct(hYEndPoint2 - hYEndPoint).Normalize();
-					Line p2 = Line.CreateUnbound(a, xYZ);
+					XYZ arcStart = arc.GetHYEndPoint(0);
+					XYZ arcEnd = arc.GetHYEndPoint(1);
+					XYZ midPoint = (arcStart + arcEnd) * 0.5;
+					XYZ chordNormal = XYZ.BasisZ.CrossProduct(arcEnd - arcStart).Normalize();
+					Line chordNormalLine = Line.CreateUnbound(midPoint, chordNormal);
 					IntersectionResultArray resultArray = null;
-					if (p2.Intersect(curve, out resultArray) == SetComparisonResult.Overlap)
+					if (chordNormalLine.Intersect(curve, out resultArray) == SetComparisonResult.Overlap)
 					{
-						a = resultArray[0].XYZPoint;
-						XYZ value2 = (hYEndPoint - center).Normalize() * d * 0.5;
-						XYZ value3 = (hYEndPoint2 - center).Normalize() * d * 0.5;
-						XYZ value4 = (a - center).Normalize() * d * 0.5;
-						curve2 = Arc.Create(hYEndPoint + value2, hYEndPoint2 + value3, a + value4);
-						curve3 = Arc.Create(hYEndPoint - value2, hYEndPoint2 - value3, a - value4);
+						midPoint = resultArray[0].XYZPoint;
+						XYZ startOffset = (arcStart - center).Normalize() * wallWidth * 0.5;
+						XYZ endOffset = (arcEnd - center).Normalize() * wallWidth * 0.5;
+						XYZ midOffset = (midPoint - center).Normalize() * wallWidth * 0.5;
+						curve2 = Arc.Create(arcStart + startOffset, arcEnd + endOffset, midPoint + midOffset);
+						curve3 = Arc.Create(arcStart - startOffset, arcEnd - endOffset, midPoint - midOffset);
 					}
 				}
 				else
 				{
 					// For a straight wall, the faces are the location line shifted by plus and
 					// minus half the width along the wall orientation.
-					Transform transform = Transform.CreateTranslation(d2 * d * 0.5);
+					Transform transform = Transform.CreateTranslation(wallOrientation * wallWidth * 0.5);
 					curve2 = curve.CreateTransformed(transform);
 					curve3 = curve.CreateTransformed(transform.Inverse);
 				}
-				XYZ product = value.CrossProduct(XYZ.BasisZ).Normalize();
+				XYZ sideDirection = pipeDirection.CrossProduct(XYZ.BasisZ).Normalize();
 				// The footprint width is the rectangle's Parameter2, or the diameter for a round
 				// section, plus the margin on each side.
-				double num = SectionParameter.Parameter2;
+				double sectionWidth = SectionParameter.Parameter2;
 				if (SectionParameter.SectionType == SectionType.Arc)
 				{
-					num = SectionParameter.Parameter1;
+					sectionWidth = SectionParameter.Parameter1;
 				}
-				num = AssistFunc.mmToFeet(num);
-				double x = num * 0.5 + AssistFunc.mmToFeet(BoxParameter.SectionType == SectionType.Arc ? BoxParameter.Parameter1 : BoxParameter.Parameter3);
-				Transform transform2 = Transform.CreateTranslation(product * x);
-				Plane arg = RevitVersionFuncs.CreatePlanByNormalAndOrigin(XYZ.BasisZ, XYZ.Zero);
-				XYZ value5 = RevitOpeningUtils.ProjectOntoPlane(value, arg);
+				sectionWidth = AssistFunc.mmToFeet(sectionWidth);
+				double x = sectionWidth * 0.5 + AssistFunc.mmToFeet(BoxParameter.SectionType == SectionType.Arc ? BoxParameter.Parameter1 : BoxParameter.Parameter3);
+				Transform sideShift = Transform.CreateTranslation(sideDirection * x);
+				Plane horizontalPlane = RevitVersionFuncs.CreatePlanByNormalAndOrigin(XYZ.BasisZ, XYZ.Zero);
+				XYZ flatPipeDirection = RevitOpeningUtils.ProjectOntoPlane(pipeDirection, horizontalPlane);
 				XYZ origin = new XYZ(0.0, 0.0, wall.GetHYLevel().Elevation);
-				Plane arg2 = RevitVersionFuncs.CreatePlanByNormalAndOrigin(XYZ.BasisZ, origin);
-				XYZ xYZ2 = RevitOpeningUtils.ProjectOntoPlane(Location, arg2);
+				Plane levelPlane = RevitVersionFuncs.CreatePlanByNormalAndOrigin(XYZ.BasisZ, origin);
+				XYZ levelCenter = RevitOpeningUtils.ProjectOntoPlane(Location, levelPlane);
 				// The pipe axis is projected to level elevation and extended three wall widths
 				// each way, so that it surely crosses both faces, even at a slant.
-				XYZ value6 = xYZ2 + value5 * d * 3.0;
-				XYZ value7 = xYZ2 - value5 * d * 3.0;
-				Line p3 = Line.CreateBound(value6, value7);
-				Curve curve4 = p3.CreateTransformed(transform2);
-				Curve curve5 = p3.CreateTransformed(transform2.Inverse);
+				XYZ axisStart = levelCenter + flatPipeDirection * wallWidth * 3.0;
+				XYZ axisEnd = levelCenter - flatPipeDirection * wallWidth * 3.0;
+				Line pipeAxis = Line.CreateBound(axisStart, axisEnd);
+				Curve curve4 = pipeAxis.CreateTransformed(sideShift);
+				Curve curve5 = pipeAxis.CreateTransformed(sideShift.Inverse);
 				XYZ curveInterPoint = GetCurveInterPoint(curve2, curve5);
 				XYZ curveInterPoint2 = GetCurveInterPoint(curve2, curve4);
 				XYZ curveInterPoint3 = GetCurveInterPoint(curve3, curve5);
 				XYZ curveInterPoint4 = GetCurveInterPoint(curve3, curve4);
-				List<CurveLoop> list = new List<CurveLoop>();
+				List<CurveLoop> loops = new List<CurveLoop>();
 				CurveLoop curveLoop = new CurveLoop();
 				// The corner order walks around the quad, so the loop is closed and does not cross
 				// itself, as FilledRegion.Create requires.
@@ -846,7 +846,7 @@ namespace WelviVio.Revit.MEP.Opening
 				curveLoop.Append(Line.CreateBound(curveInterPoint3, curveInterPoint4));
 				curveLoop.Append(Line.CreateBound(curveInterPoint4, curveInterPoint2));
 				curveLoop.Append(Line.CreateBound(curveInterPoint2, curveInterPoint));
-				list.Add(curveLoop);
+				loops.Add(curveLoop);
 				Transaction transaction = new Transaction(doc, StringTable.Get(7228));
 				transaction.Start();
 				try
@@ -855,11 +855,11 @@ namespace WelviVio.Revit.MEP.Opening
 					ViewPlan viewPlanByName = GetViewPlanByName(doc);
 					if (viewPlanByName != null)
 					{
-						filledRegion = FilledRegion.Create(doc, CmdCreateOpening.m_filledRegionType.Id, viewPlanByName.Id, list);
+						filledRegion = FilledRegion.Create(doc, CmdCreateOpening.m_filledRegionType.Id, viewPlanByName.Id, loops);
 						filledRegion.SetLineStyleId(CmdCreateOpening.m_lineStyleOpening2D.Id);
-						List<ElementId> list2 = new List<ElementId>();
-						list2.Add(filledRegion.Id);
-						viewPlanByName.SetHYProjLinePatternOverrideByElement(list2, CmdCreateOpening.m_linePattern);
+						List<ElementId> regionIds = new List<ElementId>();
+						regionIds.Add(filledRegion.Id);
+						viewPlanByName.SetHYProjLinePatternOverrideByElement(regionIds, CmdCreateOpening.m_linePattern);
 					}
 					transaction.Commit();
 					return filledRegion;
@@ -923,13 +923,13 @@ namespace WelviVio.Revit.MEP.Opening
 					double parameter2 = Convert.ToDouble(dataTable.Rows[0][StringTable.Get(6864)]);
 					sp = new SectionParameter(parameter, parameter2);
 				}
-				SectionType sectionType2 = (SectionType)Convert.ToInt32(dataTable.Rows[0][StringTable.Get(6888)]);
+				SectionType boxSectionType = (SectionType)Convert.ToInt32(dataTable.Rows[0][StringTable.Get(6888)]);
 				BoxParameter boxParameter = null;
-				if (sectionType2 == SectionType.Arc)
+				if (boxSectionType == SectionType.Arc)
 				{
 					boxParameter = new BoxParameter(Convert.ToDouble(dataTable.Rows[0][StringTable.Get(6920)]));
 				}
-				else if (sectionType2 == SectionType.Rect)
+				else if (boxSectionType == SectionType.Rect)
 				{
 					double parameter3 = Convert.ToDouble(dataTable.Rows[0][StringTable.Get(6920)]);
 					double parameter4 = Convert.ToDouble(dataTable.Rows[0][StringTable.Get(6920)]);

@@ -250,9 +250,9 @@ namespace WelviVio.Revit.MEP.Opening
             // are sent, so Revit sees one full press.
             int bvk = 0x1b;
             int dwFlags = 0;
-            int num3 = 2;
+            int keyUpFlags = 2;
             keybd_event((byte)bvk, 0, dwFlags, 0);
-            keybd_event((byte)bvk, 0, num3, 0);
+            keybd_event((byte)bvk, 0, keyUpFlags, 0);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SetFocusToRevit()

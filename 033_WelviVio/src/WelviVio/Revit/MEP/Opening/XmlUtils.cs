@@ -251,7 +251,7 @@ namespace WelviVio.Revit.MEP.Opening
         {
             // Reads from the given data file's root rather than from ConfigData.xml. The result is
             // false when no CasingSetting child exists or when loading fails.
-            bool flag = false;
+            bool autoCreateCasing = false;
             try
             {
                 XmlDocument xd = new XmlDocument();
@@ -263,7 +263,7 @@ namespace WelviVio.Revit.MEP.Opening
                     // CasingSetting found is used.
                     if (xn0.Name == "CasingSetting")
                     {
-                        flag = Convert.ToBoolean(xn0.Attributes["AutoCreateCasing"].Value);
+                        autoCreateCasing = Convert.ToBoolean(xn0.Attributes["AutoCreateCasing"].Value);
                         break;
                     }
                 }
@@ -275,7 +275,7 @@ namespace WelviVio.Revit.MEP.Opening
                 // false.
                 MessageBox.Show(ex.Message);
             }
-            return flag;
+            return autoCreateCasing;
         }
 
         /// <summary>
@@ -559,39 +559,39 @@ namespace WelviVio.Revit.MEP.Opening
             int sectionType = (int)Convert.ToDouble(xn0.Attributes["SectionType"].Value);
             OpeningStatus status = (OpeningStatus)Convert.ToInt32(xn0.Attributes["Status"].Value);
             string strRemarks = Convert.ToString(xn0.Attributes["OpeningRemarks"].Value);
-            SectionParameter parameter;
+            SectionParameter sectionParameter;
             // Section type 1 uses the one-value constructor. Any other value uses both values, so
             // Parameter2 must still be present and numeric for type 1.
             if (sectionType == 1)
             {
-                parameter = new SectionParameter(p1);
+                sectionParameter = new SectionParameter(p1);
             }
             else
             {
-                parameter = new SectionParameter(p1, p2);
+                sectionParameter = new SectionParameter(p1, p2);
             }
 
             double p11 = Convert.ToDouble(xn0.Attributes["Parameter11"].Value);
             double p12 = Convert.ToDouble(xn0.Attributes["Parameter12"].Value);
             double p13 = Convert.ToDouble(xn0.Attributes["Parameter13"].Value);
             double p14 = Convert.ToDouble(xn0.Attributes["Parameter14"].Value);
-            BoxParameter parameter2;
+            BoxParameter boxParameter;
             // The same 1-versus-other rule applies to the box: type 1 uses only Parameter11, and
             // any other type uses all four values.
             if (((int)Convert.ToDouble(xn0.Attributes["BoxParameterType"].Value)) == 1)
             {
-                parameter2 = new BoxParameter(p11);
+                boxParameter = new BoxParameter(p11);
             }
             else
             {
-                parameter2 = new BoxParameter(p11, p12, p13, p14);
+                boxParameter = new BoxParameter(p11, p12, p13, p14);
             }
             CutType cutType = (CutType)Convert.ToInt32(xn0.Attributes["CutType"].Value);
             HostType ht = (HostType)Convert.ToInt32(xn0.Attributes["HostType"].Value);
-            string str2 = Convert.ToString(xn0.Attributes["Level"].Value);
+            string level = Convert.ToString(xn0.Attributes["Level"].Value);
             // The leading 0 is passed as-is. The record's identity comes from Guid, which is set
             // from the element name below.
-            DbWallToBeOpened item = new DbWallToBeOpened(0, new Autodesk.Revit.DB.XYZ(ptx, pty, ptz), hostid, pipeId, parameter, parameter2, cutType, ht, str2);
+            DbWallToBeOpened item = new DbWallToBeOpened(0, new Autodesk.Revit.DB.XYZ(ptx, pty, ptz), hostid, pipeId, sectionParameter, boxParameter, cutType, ht, level);
             item.Remark = strRemarks;
             item.Status = status;
             // The Guid is the text after "item" in the element name.
@@ -651,35 +651,35 @@ namespace WelviVio.Revit.MEP.Opening
             // Status is parsed through double here, so "2.0" is accepted for floors, while walls
             // and beams require an integer string.
             OpeningStatus status = (OpeningStatus)((int)Convert.ToDouble(xn0.Attributes["Status"].Value));
-            SectionParameter parameter;
+            SectionParameter sectionParameter;
             if (sectionType == 1)
             {
-                parameter = new SectionParameter(p1);
+                sectionParameter = new SectionParameter(p1);
             }
             else
             {
-                parameter = new SectionParameter(p1, p2);
+                sectionParameter = new SectionParameter(p1, p2);
             }
             double p11 = Convert.ToDouble(xn0.Attributes["Parameter11"].Value);
             double p12 = Convert.ToDouble(xn0.Attributes["Parameter12"].Value);
             double p13 = Convert.ToDouble(xn0.Attributes["Parameter13"].Value);
             double p14 = Convert.ToDouble(xn0.Attributes["Parameter14"].Value);
             string strRemarks = Convert.ToString(xn0.Attributes["OpeningRemarks"].Value);
-            BoxParameter parameter2;
+            BoxParameter boxParameter;
             // Unlike walls, BoxParameterType must be an integer string here. A value such as "1.0"
             // makes Convert.ToInt32 throw.
             if (Convert.ToInt32(xn0.Attributes["BoxParameterType"].Value) == 1)
             {
-                parameter2 = new BoxParameter(p11);
+                boxParameter = new BoxParameter(p11);
             }
             else
             {
-                parameter2 = new BoxParameter(p11, p12, p13, p14);
+                boxParameter = new BoxParameter(p11, p12, p13, p14);
             }
             CutType cutType = (CutType)Convert.ToInt32(xn0.Attributes["CutType"].Value);
             HostType ht = (HostType)Convert.ToInt32(xn0.Attributes["HostType"].Value);
-            string str2 = Convert.ToString(xn0.Attributes["Level"].Value);
-            DbFloorToBeOpened item = new DbFloorToBeOpened(0, new XYZ(ptx, pty, ptz), hostid, pipeId, parameter, parameter2, cutType, ht, str2);
+            string level = Convert.ToString(xn0.Attributes["Level"].Value);
+            DbFloorToBeOpened item = new DbFloorToBeOpened(0, new XYZ(ptx, pty, ptz), hostid, pipeId, sectionParameter, boxParameter, cutType, ht, level);
             item.Status = status;
             item.Remark = strRemarks;
             item.Guid = Guid.Parse(CalcFileName(xn0.Name));
@@ -718,14 +718,14 @@ namespace WelviVio.Revit.MEP.Opening
             double p2 = Convert.ToDouble(xn0.Attributes["Parameter2"].Value);
             int sectionType = (int)Convert.ToDouble(xn0.Attributes["SectionType"].Value);
             OpeningStatus status = (OpeningStatus)Convert.ToInt32(xn0.Attributes["Status"].Value);
-            SectionParameter parameter;
+            SectionParameter sectionParameter;
             if (sectionType == 1)
             {
-                parameter = new SectionParameter(p1);
+                sectionParameter = new SectionParameter(p1);
             }
             else
             {
-                parameter = new SectionParameter(p1, p2);
+                sectionParameter = new SectionParameter(p1, p2);
             }
             double p11 = Convert.ToDouble(xn0.Attributes["Parameter11"].Value);
             double p12 = Convert.ToDouble(xn0.Attributes["Parameter12"].Value);
@@ -733,20 +733,20 @@ namespace WelviVio.Revit.MEP.Opening
             double p14 = Convert.ToDouble(xn0.Attributes["Parameter14"].Value);
 
             string strRemarks = Convert.ToString(xn0.Attributes["OpeningRemarks"].Value);
-            BoxParameter parameter2;
+            BoxParameter boxParameter;
             // BoxParameterType must be an integer string; type 1 means a single-value box.
             if (Convert.ToInt32(xn0.Attributes["BoxParameterType"].Value) == 1)
             {
-                parameter2 = new BoxParameter(p11);
+                boxParameter = new BoxParameter(p11);
             }
             else
             {
-                parameter2 = new BoxParameter(p11, p12, p13, p14);
+                boxParameter = new BoxParameter(p11, p12, p13, p14);
             }
             CutType cutType = (CutType)Convert.ToInt32(xn0.Attributes["CutType"].Value);
             HostType ht = (HostType)Convert.ToInt32(xn0.Attributes["HostType"].Value);
-            string str2 = Convert.ToString(xn0.Attributes["Level"].Value);
-            DbBeamToBeOpened item = new DbBeamToBeOpened(0, new XYZ(ptx, pty, ptz), hostid, pipeId, parameter, parameter2, cutType, ht, str2);
+            string level = Convert.ToString(xn0.Attributes["Level"].Value);
+            DbBeamToBeOpened item = new DbBeamToBeOpened(0, new XYZ(ptx, pty, ptz), hostid, pipeId, sectionParameter, boxParameter, cutType, ht, level);
             item.Remark = strRemarks;
             item.Status = status;
             item.Guid = Guid.Parse(CalcFileName(xn0.Name));
@@ -1225,8 +1225,8 @@ namespace WelviVio.Revit.MEP.Opening
         {
             try
             {
-                int num = e.StartsWith("item") ? 3 : e.IndexOf('_');
-                return e.Substring(num + 1, (e.Length - num) - 1);
+                int separatorIndex = e.StartsWith("item") ? 3 : e.IndexOf('_');
+                return e.Substring(separatorIndex + 1, (e.Length - separatorIndex) - 1);
             }
             catch (Exception exception)
             {
