@@ -94,11 +94,11 @@ namespace OpeningCollection
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void CollectHostedModels(Document doc, ViewPlan view, ref Dictionary<FamilyInstance, HostElementLink> models, string familyName)
 		{
-			List<FamilyInstance> list = new List<FamilyInstance>();
-			CollectFamilyInstances(doc, view, BuiltInCategory.OST_MechanicalEquipment, ref list, familyName);
-			foreach (FamilyInstance item in list)
+			List<FamilyInstance> instances = new List<FamilyInstance>();
+			CollectFamilyInstances(doc, view, BuiltInCategory.OST_MechanicalEquipment, ref instances, familyName);
+			foreach (FamilyInstance equipment in instances)
 			{
-				BoundingBoxXYZ box = item.get_BoundingBox(view);
+				BoundingBoxXYZ box = equipment.get_BoundingBox(view);
 				if (box == null)
 				{
 					continue;
@@ -108,22 +108,22 @@ namespace OpeningCollection
 				BoundingBoxIntersectsFilter boxFilter = new BoundingBoxIntersectsFilter(new Outline(box.Min - new XYZ(0.0, 0.0, NumbericTools.mmToFeet(100.0)), box.Max));
 				FilteredElementCollectorLinkDocument elementCollectorLinkDocument = new FilteredElementCollectorLinkDocument(doc);
 				elementCollectorLinkDocument.OfCategory(BuiltInCategory.OST_SpecialityEquipment).WherePass(boxFilter).WhereElementIsNotElementType();
-				List<BaseLinkDocumentResultBean> list2 = elementCollectorLinkDocument.ToBeans();
-				foreach (BaseLinkDocumentResultBean item2 in list2)
+				List<BaseLinkDocumentResultBean> linkedBeans = elementCollectorLinkDocument.ToBeans();
+				foreach (BaseLinkDocumentResultBean bean in linkedBeans)
 				{
-					if (item2.UseElement is FamilyInstance familyInstance)
+					if (bean.UseElement is FamilyInstance familyInstance)
 					{
-						RevitLinkInstance useLinkeInstance = item2.UseLinkeInstance;
-						HostElementLink value = new HostElementLink();
+						RevitLinkInstance useLinkeInstance = bean.UseLinkeInstance;
+						HostElementLink link = new HostElementLink();
 						if (familyInstance.Symbol.Family.Name.Contains(ResourceStrings.StringLookup.GetString(560)) || familyInstance.Symbol.Family.Name.Contains(ResourceStrings.StringLookup.GetString(568)))
 						{
-							value.HostElement = familyInstance;
-							value.LinkInstance = useLinkeInstance;
+							link.HostElement = familyInstance;
+							link.LinkInstance = useLinkeInstance;
 							// The first match is kept if the same equipment instance matches
 							// twice.
-							if (!models.ContainsKey(item))
+							if (!models.ContainsKey(equipment))
 							{
-								models.Add(item, value);
+								models.Add(equipment, link);
 							}
 						}
 					}
@@ -139,7 +139,7 @@ namespace OpeningCollection
 			BoundingBoxIntersectsFilter rangeFilter = null;
 			GeometryHelper.SetViewRangeFilter(view, viewRange, ref rangeFilter, true);
 			Outline boundingBox = rangeFilter.GetBoundingBox();
-			List<BaseLinkDocumentResultBean> list = null;
+			List<BaseLinkDocumentResultBean> beans = null;
 			FilteredElementCollectorLinkDocument filteredElementCollectorLinkDocument = new FilteredElementCollectorLinkDocument(doc);
 			try
 			{
@@ -147,29 +147,29 @@ namespace OpeningCollection
 				// instead of the bounding-box filter; this goes through GetElementPoint.
 				if (familyNames == null || familyNames.Contains(ResourceStrings.StringLookup.GetString(552)))
 				{
-					List<BaseLinkDocumentResultBean> list2 = new List<BaseLinkDocumentResultBean>();
-					list = ((familyNames == null) ? filteredElementCollectorLinkDocument.OfCategory(category).OfCalss(typeof(Group)).WhereElementIsNotElementType()
+					List<BaseLinkDocumentResultBean> inRangeBeans = new List<BaseLinkDocumentResultBean>();
+					beans = ((familyNames == null) ? filteredElementCollectorLinkDocument.OfCategory(category).OfCalss(typeof(Group)).WhereElementIsNotElementType()
 						.ToBeans() : filteredElementCollectorLinkDocument.OfCategory(category).WhereElementIsNotElementType().ToBeans());
-					if (list.Count < 0)
+					if (beans.Count < 0)
 					{
 						return false;
 					}
-					foreach (BaseLinkDocumentResultBean item in list)
+					foreach (BaseLinkDocumentResultBean bean in beans)
 					{
-						if (item.UseLinkeInstance == null)
+						if (bean.UseLinkeInstance == null)
 						{
-							XYZ point = GetElementPoint(item.UseElement);
+							XYZ point = GetElementPoint(bean.UseElement);
 							// The Z test is half-open: it includes the bottom of the range and
 							// excludes the top.
 							if (point != null && point.Z.LessThan(boundingBox.MaximumPoint.Z) && point.Z.Greaterthan_Or_Equal(boundingBox.MinimumPoint.Z))
 							{
-								list2.Add(item);
+								inRangeBeans.Add(bean);
 							}
 						}
 						else
 						{
-							Transform transform = item.UseLinkeInstance.GetTransform();
-							XYZ linkedPoint = GetElementPoint(item.UseElement);
+							Transform transform = bean.UseLinkeInstance.GetTransform();
+							XYZ linkedPoint = GetElementPoint(bean.UseElement);
 							if (linkedPoint != null)
 							{
 								// Linked points are moved into host coordinates before being
@@ -177,22 +177,22 @@ namespace OpeningCollection
 								linkedPoint = transform.OfPoint(linkedPoint);
 								if (linkedPoint.Z.LessThan(boundingBox.MaximumPoint.Z) && linkedPoint.Z.Greaterthan_Or_Equal(boundingBox.MinimumPoint.Z))
 								{
-									list2.Add(item);
+									inRangeBeans.Add(bean);
 								}
 							}
 						}
 					}
-					list = list2;
+					beans = inRangeBeans;
 				}
 				else
 				{
 					filteredElementCollectorLinkDocument.AddViewLimit(rangeFilter);
-					list = filteredElementCollectorLinkDocument.OfCategory(category).WhereElementIsNotElementType().ToBeans();
+					beans = filteredElementCollectorLinkDocument.OfCategory(category).WhereElementIsNotElementType().ToBeans();
 				}
-				foreach (BaseLinkDocumentResultBean item2 in list)
+				foreach (BaseLinkDocumentResultBean bean in beans)
 				{
-					RevitLinkInstance useLinkeInstance = item2.UseLinkeInstance;
-					Element useElement = item2.UseElement;
+					RevitLinkInstance useLinkeInstance = bean.UseLinkeInstance;
+					Element useElement = bean.UseElement;
 					HostElementLink key = new HostElementLink();
 					key.HostElement = useElement;
 					key.LinkInstance = useLinkeInstance;
@@ -245,18 +245,18 @@ namespace OpeningCollection
 			GeometryHelper.SetViewRangeFilter(view, viewRange, ref rangeFilter, true);
 			FilteredElementCollectorLinkDocument filteredElementCollectorLinkDocument = new FilteredElementCollectorLinkDocument(doc);
 			filteredElementCollectorLinkDocument.AddViewLimit(rangeFilter);
-			List<BaseLinkDocumentResultBean> list = filteredElementCollectorLinkDocument.OfCategory(category).WhereElementIsNotElementType().ToBeans();
-			foreach (BaseLinkDocumentResultBean item in list)
+			List<BaseLinkDocumentResultBean> beans = filteredElementCollectorLinkDocument.OfCategory(category).WhereElementIsNotElementType().ToBeans();
+			foreach (BaseLinkDocumentResultBean bean in beans)
 			{
-				Element useElement = item.UseElement;
-				RevitLinkInstance useLinkeInstance = item.UseLinkeInstance;
-				HostElementLink item2 = new HostElementLink();
+				Element useElement = bean.UseElement;
+				RevitLinkInstance useLinkeInstance = bean.UseLinkeInstance;
+				HostElementLink link = new HostElementLink();
 				// Empty results are skipped so that every stored link has an element.
 				if (useElement != null)
 				{
-					item2.HostElement = useElement;
-					item2.LinkInstance = useLinkeInstance;
-					results.Add(item2);
+					link.HostElement = useElement;
+					link.LinkInstance = useLinkeInstance;
+					results.Add(link);
 				}
 			}
 		}
@@ -268,11 +268,11 @@ namespace OpeningCollection
 			GeometryHelper.SetViewRangeFilter(view, viewRange, ref rangeFilter, true);
 			FilteredElementCollectorLinkDocument filteredElementCollectorLinkDocument = new FilteredElementCollectorLinkDocument(doc);
 			filteredElementCollectorLinkDocument.AddViewLimit(rangeFilter);
-			List<BaseLinkDocumentResultBean> list = filteredElementCollectorLinkDocument.OfCategory(category).WhereElementIsNotElementType().ToBeans();
-			foreach (BaseLinkDocumentResultBean item in list)
+			List<BaseLinkDocumentResultBean> beans = filteredElementCollectorLinkDocument.OfCategory(category).WhereElementIsNotElementType().ToBeans();
+			foreach (BaseLinkDocumentResultBean bean in beans)
 			{
 				// Family-name matching is a substring test, not an exact match.
-				if (item.UseElement is FamilyInstance familyInstance && familyInstance.Symbol.Family.Name.Contains(familyName))
+				if (bean.UseElement is FamilyInstance familyInstance && familyInstance.Symbol.Family.Name.Contains(familyName))
 				{
 					results.Add(familyInstance);
 				}
