@@ -24,12 +24,7 @@ namespace XyzComparers
 			string xText = a.X.ToString(StringResources.StringResources.DIS4yb8Uth(326));
 			string yText = a.Y.ToString(StringResources.StringResources.DIS4yb8Uth(326));
 			string zText = a.Z.ToString(StringResources.StringResources.DIS4yb8Uth(326));
-			string text4 = StringResources.StringResources.DIS4yb8Uth(344) + xText;
-			string str = text4 + StringResources.StringResources.DIS4yb8Uth(350);
-			string text5 = str + yText;
-			string str2 = text5 + StringResources.StringResources.DIS4yb8Uth(350);
-			string text6 = str2 + zText;
-			return (text6 + StringResources.StringResources.DIS4yb8Uth(356)).GetHashCode();
+			return (StringResources.StringResources.DIS4yb8Uth(344) + xText + StringResources.StringResources.DIS4yb8Uth(350) + yText + StringResources.StringResources.DIS4yb8Uth(350) + zText + StringResources.StringResources.DIS4yb8Uth(356)).GetHashCode();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
