@@ -40,7 +40,7 @@ namespace WeldeRex
         /// </summary>
         public bool Add( DbCategory category, DbFamily family, DbTransaction tr )
         {
-            bool flag = false;
+            bool added = false;
             byte[] imgSource = null;
             if (family.Image != null)
             {
@@ -85,14 +85,14 @@ namespace WeldeRex
                     family.KeyName = category.KeyName;
                     family.SetDatabase( _db );
                 }
-                flag = true;
+                added = true;
             }
             catch (Exception ex)
             {
-                // Any failure propagates to the caller, so flag is returned only as true.
+                // Any failure propagates to the caller, so added is returned only as true.
                 throw ex;
             }
-            return flag;
+            return added;
         }
 
         #endregion
@@ -549,9 +549,9 @@ namespace WeldeRex
             if (null != myDataTable && myDataTable.Rows.Count > 0)
             {
                 byte[] imgSource = (byte[])myDataTable.Rows[0][1];
-                string str = assemblyname + @"HYTemporaryFamilySaveDirectory\" + myDataTable.Rows[0][0].ToString() + @".rfa";
-                Assist.FileUtil.WriteFile( imgSource, str );
-                file = new FileInfo( str );
+                string familyFilePath = assemblyname + @"HYTemporaryFamilySaveDirectory\" + myDataTable.Rows[0][0].ToString() + @".rfa";
+                Assist.FileUtil.WriteFile( imgSource, familyFilePath );
+                file = new FileInfo( familyFilePath );
             }
 
             return file;

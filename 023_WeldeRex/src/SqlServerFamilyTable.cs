@@ -53,7 +53,7 @@ namespace WeldeRex
         /// <returns></returns>
         public bool Add(DbCategory category, DbFamily family, DbTransaction tr)
         {
-            bool flag = false;
+            bool added = false;
             byte[] imgByte = null;
             // With no image, imgByte stays null and the @image parameter is sent as a database
             // null.
@@ -91,14 +91,14 @@ namespace WeldeRex
                 }  
                 // The result is true only when no exception occurred; any failure is rethrown
                 // rather than returned as false.
-                flag = true;
+                added = true;
             }
             catch (Exception ex)
             {
                 throw ex;
 
             }
-            return flag;
+            return added;
         }
         /// <summary>
         /// 统计族的数量

@@ -35,9 +35,9 @@ namespace WeldeRex
             // The SQLite provider is loaded by reflection from SqliteDatabase.SqlitePath, so this
             // class needs no compile-time reference to it; the connection is created with ConnStr
             // and opened here, so the instance is usable right after construction.
-            Object obj1 = Assembly.LoadFrom(SqliteDatabase.SqlitePath).CreateInstance(SqliteDatabase.SQLiteConnection, true, BindingFlags.CreateInstance, null, new object[] { this.ConnStr }, null, new object[] { });
-            Object obj2 = obj1.GetType().GetMethod("Open").Invoke(obj1, new object[] { });
-            this.Connection = obj1 as System.Data.Common.DbConnection;
+            Object connection = Assembly.LoadFrom(SqliteDatabase.SqlitePath).CreateInstance(SqliteDatabase.SQLiteConnection, true, BindingFlags.CreateInstance, null, new object[] { this.ConnStr }, null, new object[] { });
+            connection.GetType().GetMethod("Open").Invoke(connection, new object[] { });
+            this.Connection = connection as System.Data.Common.DbConnection;
         }
         public DataTable GetAllLampType()
         {

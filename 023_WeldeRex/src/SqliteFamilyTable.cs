@@ -41,7 +41,7 @@ namespace WeldeRex
             {
                 keyname = category.KeyName;
             }
-            bool flag = false;
+            bool added = false;
             byte[] up = null;
             // The image is stored as JPEG bytes. With no image the bound parameter carries null.
             if (family.Image != null)
@@ -78,7 +78,7 @@ namespace WeldeRex
                     family.KeyName = keyname;
                     family.SetDatabase(_db);
                 }
-                flag = true;
+                added = true;
             }
             catch (Exception e)
             {
@@ -86,7 +86,7 @@ namespace WeldeRex
                 // returns false, because failure always surfaces as an exception.
                 throw e;
             }
-            return flag;
+            return added;
         }
 
         /// <summary>
