@@ -74,7 +74,7 @@ namespace AlriNo.Cmd
 		private List<OpeningData> GetAllOpenings()
 		{
 			this.InitActiveWorksetId();
-			List<OpeningData> list = new List<OpeningData>
+			List<OpeningData> openings = new List<OpeningData>
 			{
 
 			};
@@ -82,17 +82,17 @@ namespace AlriNo.Cmd
 			{
 				// Openings are gathered from two sources, generic model instances and native
 				// Opening elements, into one list.
-				FilteredElementCollector e = new FilteredElementCollector(this.m_Doc);
-				e.OfCategory(BuiltInCategory.OST_GenericModel).WhereElementIsNotElementType();
-				this.CollectOpenings(e, ref list);
-				FilteredElementCollector e2 = new FilteredElementCollector(this.m_Doc);
-				e2.OfClass(typeof(Opening)).WhereElementIsNotElementType();
-				this.CollectOpenings(e2, ref list);
+				FilteredElementCollector genericModelCollector = new FilteredElementCollector(this.m_Doc);
+				genericModelCollector.OfCategory(BuiltInCategory.OST_GenericModel).WhereElementIsNotElementType();
+				this.CollectOpenings(genericModelCollector, ref openings);
+				FilteredElementCollector openingCollector = new FilteredElementCollector(this.m_Doc);
+				openingCollector.OfClass(typeof(Opening)).WhereElementIsNotElementType();
+				this.CollectOpenings(openingCollector, ref openings);
 			}
 			catch (Exception)
 			{
 			}
-			return list;
+			return openings;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -108,7 +108,7 @@ namespace AlriNo.Cmd
 					// worksets never reach the removal dialog.
 					if (element.WorksetId == this.m_ActiveWorksetId && OpeningXData.IsIncludeSchema(element))
 					{
-						bool flag = false;
+						bool grouped = false;
 						// Elements for which an existing entry's Equals returns true are grouped
 						// into that entry's 3D list instead of creating a new entry, so one
 						// OpeningData can hold several elements.
@@ -117,15 +117,15 @@ namespace AlriNo.Cmd
 							if (openingData.Equals(element))
 							{
 								openingData.m_ListOpening3D.Add(element);
-								flag = true;
+								grouped = true;
 								break;
 							}
 						}
-						if (!flag)
+						if (!grouped)
 						{
-							OpeningData openingData2 = new OpeningData();
-							openingData2.OpeningDataIni(element);
-							listOpeningData.Add(openingData2);
+							OpeningData newOpeningData = new OpeningData();
+							newOpeningData.OpeningDataIni(element);
+							listOpeningData.Add(newOpeningData);
 						}
 					}
 				}
