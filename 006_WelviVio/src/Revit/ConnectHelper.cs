@@ -2442,9 +2442,8 @@ namespace WelviVio.Revit
         public Connector GetMatchedConnector(Connector pipeConn, FamilyInstance fi)
         {
             Connector connector = null;
-            IList<Connector> list = null;
-            list = GetHYElementConnector(fi, Domain.DomainPiping);
-            foreach (Connector conn in list)
+            IList<Connector> connectors = GetHYElementConnector(fi, Domain.DomainPiping);
+            foreach (Connector conn in connectors)
             {
                 // A connector matches when its system type equals the pipe's. A connector of the
                 // other-pipe type also matches, but only when the pipe is not hydronic supply or
@@ -2467,7 +2466,7 @@ namespace WelviVio.Revit
         [MethodImpl(MethodImplOptions.NoInlining)]
         private int CanBeCover(Pipe pipe, Connector connNear)
         {
-            int flag = 0;
+            int relation = 0;
             HYPiping<Pipe> pipePing = new HYPiping<Pipe>(pipe);
             // The pipe direction is flattened to the start connector height, so slope is ignored
             // when comparing it with the connector direction.
@@ -2480,17 +2479,17 @@ namespace WelviVio.Revit
             //与风管方向一样
             if (angle <= 0.0001 || Math.Abs(angle - Math.PI) <= 0.0001)
             {
-                flag = 0;
+                relation = 0;
             }
             else if (Math.Abs(angle - Math.PI / 2) <= 0.0001 || Math.Abs(angle - Math.PI * 3 / 2) <= 0.0001)
             {
-                flag = 1;
+                relation = 1;
             }
             else
             {
-                flag = 2;
+                relation = 2;
             }
-            return flag;
+            return relation;
         }
 
         /// <summary>
@@ -2824,7 +2823,7 @@ namespace WelviVio.Revit
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool AlignElement(XYZ point, XYZ endPoint, Element elem)
         {
-            bool flag = false;
+            bool moved = false;
             ObmeMex line = new ObmeMex(point, endPoint);
             Location location = elem.Location;
             XYZ pointBegin = (location as LocationPoint).Point;
@@ -2840,9 +2839,9 @@ namespace WelviVio.Revit
             {
                 XYZ vec = disTance * (pt - newPoiinBegin).Normalize();
                 location.Move(vec);
-                flag = true;
+                moved = true;
             }
-            return flag;
+            return moved;
         }
 
         /// <summary>
@@ -2855,7 +2854,7 @@ namespace WelviVio.Revit
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool AlignElement(XYZ point, XYZ endPoint, FanCoilParameter fcParam, Document doc)
         {
-            bool flag = false;
+            bool moved = false;
             ObmeMex line = new ObmeMex(point, endPoint);
             Location location = doc.GetElementById(fcParam.ElementId).Location;
             XYZ pointBegin = fcParam.ExtendPoint;
@@ -2867,9 +2866,9 @@ namespace WelviVio.Revit
             {
                 XYZ vec = disTance * (pt - newPointBegin).Normalize();
                 location.Move(vec);
-                flag = true;
+                moved = true;
             }
-            return flag;
+            return moved;
         }
 
         /// <summary>
@@ -2908,10 +2907,10 @@ namespace WelviVio.Revit
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool AlignElement(XYZ point, XYZ endPoint, List<Element> elems)
         {
-            bool flag = false;
+            bool aligned = false;
             if (elems == null || elems.Count < 2)
             {
-                return flag;
+                return aligned;
             }
             ObmeMex line = new ObmeMex(point, endPoint);
             line.MakeUnBound();
@@ -2947,8 +2946,8 @@ namespace WelviVio.Revit
                 XYZ vector = (pt1.DistanceTo(pt2) * (pt1 - pt2).Normalize());
                 location2.Move(vector);
             }
-            flag = true;
-            return flag;
+            aligned = true;
+            return aligned;
         }
 
         /// <summary>
@@ -2962,10 +2961,10 @@ namespace WelviVio.Revit
         public bool AlignElement(XYZ point,
             XYZ endPoint, List<FanCoilParameter> fcParams, Document doc)
         {
-            bool flag = false;
+            bool aligned = false;
             if (fcParams == null || fcParams.Count < 2)
             {
-                return flag;
+                return aligned;
             }
             ObmeMex line = new ObmeMex(point, endPoint);
             line.MakeUnBound();
@@ -2982,8 +2981,8 @@ namespace WelviVio.Revit
                 XYZ vector = (pt1.DistanceTo(pt2) * (pt1 - pt2).Normalize());
                 location2.Move(vector);
             }
-            flag = true;
-            return flag;
+            aligned = true;
+            return aligned;
         }
 
         /// <summary>
@@ -2993,17 +2992,17 @@ namespace WelviVio.Revit
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IList<Connector> GetDuctConnector(Duct duct)
         {
-            IList<Connector> list = new List<Connector>();
+            IList<Connector> connectors = new List<Connector>();
             ConnectorSetIterator connIt = duct.ConnectorManager.Connectors.ForwardIterator();
             while (connIt.MoveNext())
             {
                 Connector conn = connIt.Current as Connector;
                 if (conn != null)
                 {
-                    list.Add(conn);
+                    connectors.Add(conn);
                 }
             }
-            return list;
+            return connectors;
         }
 
         /// <summary>
@@ -3013,7 +3012,7 @@ namespace WelviVio.Revit
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IList<Connector> GetDuctConnectorEnd(Duct duct)
         {
-            IList<Connector> list = new List<Connector>();
+            IList<Connector> connectors = new List<Connector>();
             ConnectorSetIterator connIt = duct.ConnectorManager.Connectors.ForwardIterator();
             while (connIt.MoveNext())
             {
@@ -3024,11 +3023,11 @@ namespace WelviVio.Revit
                     // excluded.
                     if (conn.ConnectorType == ConnectorType.End)
                     {
-                        list.Add(conn);
+                        connectors.Add(conn);
                     }
                 }
             }
-            return list;
+            return connectors;
         }
 
         /// <summary>
@@ -3038,7 +3037,7 @@ namespace WelviVio.Revit
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IList<Connector> GetFlexDuctConnectorEnd(FlexDuct flexDuct)
         {
-            IList<Connector> list = new List<Connector>();
+            IList<Connector> connectors = new List<Connector>();
             ConnectorSetIterator connIt = flexDuct.ConnectorManager.Connectors.ForwardIterator();
             while (connIt.MoveNext())
             {
@@ -3047,11 +3046,11 @@ namespace WelviVio.Revit
                 {
                     if (conn.ConnectorType == ConnectorType.End)
                     {
-                        list.Add(conn);
+                        connectors.Add(conn);
                     }
                 }
             }
-            return list;
+            return connectors;
         }
 
         /// <summary>
@@ -3061,7 +3060,7 @@ namespace WelviVio.Revit
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IList<Connector> GetPipeConnectorEnd(Pipe pipe)
         {
-            IList<Connector> list = new List<Connector>();
+            IList<Connector> connectors = new List<Connector>();
             ConnectorSetIterator connIt = pipe.ConnectorManager.Connectors.ForwardIterator();
             while (connIt.MoveNext())
             {
@@ -3070,11 +3069,11 @@ namespace WelviVio.Revit
                 {
                     if (conn.ConnectorType == ConnectorType.End)
                     {
-                        list.Add(conn);
+                        connectors.Add(conn);
                     }
                 }
             }
-            return list;
+            return connectors;
         }
 
         /// <summary>
@@ -3092,13 +3091,13 @@ namespace WelviVio.Revit
             {
                 if (param.VectorToDuct != null)
                 {
-                    bool flag = false;
+                    bool inserted = false;
                     vector = param.VectorToDuct.Normalize();
                     length = param.VectorToDuct.GetLength();
                     if (newList.Count < 1)
                     {
                         newList.Add(param);
-                        flag = true;
+                        inserted = true;
                     }
                     else
                     {
@@ -3113,7 +3112,7 @@ namespace WelviVio.Revit
                                 if (item.VectorToDuct.GetLength() < length)
                                 {
                                     newList.Insert(newList.IndexOf(item), param);
-                                    flag = true;
+                                    inserted = true;
                                     break;
                                 }
                                 else
@@ -3122,7 +3121,7 @@ namespace WelviVio.Revit
                                 }
                             }
                         }
-                        if (!flag)
+                        if (!inserted)
                         {
                             if (preparam == null)
                             {
@@ -3178,13 +3177,13 @@ namespace WelviVio.Revit
             {
                 if (param.HorizontalVector != null)
                 {
-                    bool flag = false;
+                    bool inserted = false;
                     vector = param.HorizontalVector.Normalize();
                     length = param.HorizontalVector.GetLength();
                     if (newList.Count < 1)
                     {
                         newList.Add(param);
-                        flag = true;
+                        inserted = true;
                     }
                     else
                     {
@@ -3196,7 +3195,7 @@ namespace WelviVio.Revit
                                 if (item.HorizontalVector.GetLength() < length)
                                 {
                                     newList.Insert(newList.IndexOf(item), param);
-                                    flag = true;
+                                    inserted = true;
                                     break;
                                 }
                                 else
@@ -3206,7 +3205,7 @@ namespace WelviVio.Revit
                             }
                         }
 
-                        if (!flag)
+                        if (!inserted)
                         {
                             if (preparam == null)
                             {
@@ -3260,7 +3259,7 @@ namespace WelviVio.Revit
             List<FanCoilParameter> newList1 = new List<FanCoilParameter>();
             foreach (FanCoilParameter param in listParam)
             {
-                bool flag = false;
+                bool inserted = false;
                 if (param.HorizontalVector != null)
                 {
                     if (vector == null)
@@ -3282,11 +3281,11 @@ namespace WelviVio.Revit
                             if (item.HorizontalVector.GetLength() < length)
                             {
                                 newList.Insert(newList.IndexOf(item), param);
-                                flag = true;
+                                inserted = true;
                                 break;
                             }
                         }
-                        if (!flag)
+                        if (!inserted)
                         {
                             newList.Add(param);
                         }
@@ -3304,11 +3303,11 @@ namespace WelviVio.Revit
                                 if (item.HorizontalVector.GetLength() < length)
                                 {
                                     newList1.Insert(newList1.IndexOf(item), param);
-                                    flag = true;
+                                    inserted = true;
                                     break;
                                 }
                             }
-                            if (!flag)
+                            if (!inserted)
                             {
                                 newList1.Add(param);
                             }
@@ -3421,7 +3420,7 @@ namespace WelviVio.Revit
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool IsElementAlign(IList<AutoConnectParameter> listParam)
         {
-            bool flag = true;
+            bool aligned = true;
             //判断在WCS中的距离值是否一致
             double areaLength = 0;
             for (int i = 0; i < listParam.Count; i++)
@@ -3444,9 +3443,9 @@ namespace WelviVio.Revit
             }
             if (areaLength > 0.0001)
             {
-                flag = false;
+                aligned = false;
             }
-            return flag;
+            return aligned;
         }
 
         /// <summary>
@@ -3457,7 +3456,7 @@ namespace WelviVio.Revit
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool IsElementAlign(IList<FanCoilParameter> listParam)
         {
-            bool flag = true;
+            bool aligned = true;
             //判断在WCS中的距离值是否一致
             double areaLength = 0;
             for (int i = 0; i < listParam.Count; i++)
@@ -3476,9 +3475,9 @@ namespace WelviVio.Revit
             }
             if (areaLength > 0.0001)
             {
-                flag = false;
+                aligned = false;
             }
-            return flag;
+            return aligned;
         }
 
         /// <summary>
