@@ -160,22 +160,22 @@ namespace WelviVio.Revit
 
             Line line = (pipe.Location as LocationCurve).Curve as Line;
 
-            XYZ xYZ1 = line.GetHYEndPoint(0);
+            XYZ startPoint = line.GetHYEndPoint(0);
 
-            XYZ xYZ2 = line.GetHYEndPoint(1);
+            XYZ endPoint = line.GetHYEndPoint(1);
 
             // The end nearer to xyz is the one replaced, so the far end stays fixed. With points
             // (0,0,0)-(10,0,0) and xyz (12,0,0), the line becomes (0,0,0)-(12,0,0). When both ends
             // are equally far, the pipe is left unchanged.
-            if (xYZ1.DistanceTo(xyz) < xYZ2.DistanceTo(xyz))
+            if (startPoint.DistanceTo(xyz) < endPoint.DistanceTo(xyz))
             {
-                Line l = doc.CreatObmeMex(xYZ2, xyz);
+                Line l = doc.CreatObmeMex(endPoint, xyz);
 
                 lc.Curve = l;
             }
-            else if (xYZ1.DistanceTo(xyz) > xYZ2.DistanceTo(xyz))
+            else if (startPoint.DistanceTo(xyz) > endPoint.DistanceTo(xyz))
             {
-                Line l = doc.CreatObmeMex(xYZ1, xyz);
+                Line l = doc.CreatObmeMex(startPoint, xyz);
 
                 lc.Curve = l;
             }
@@ -235,21 +235,21 @@ namespace WelviVio.Revit
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool isRiserPiping(Element pipe1)
         {
-            bool flag = false;
+            bool isRiser = false;
             //如果是立管
             if (pipe1.Location is LocationCurve)
             {
-                XYZ xyz11 = (pipe1.Location as LocationCurve).Curve.GetHYEndPoint(0);
-                XYZ xyz12 = (pipe1.Location as LocationCurve).Curve.GetHYEndPoint(1);
+                XYZ startPoint = (pipe1.Location as LocationCurve).Curve.GetHYEndPoint(0);
+                XYZ endPoint = (pipe1.Location as LocationCurve).Curve.GetHYEndPoint(1);
                 // A riser has both ends within 0.001 in X and Y and more than 0.015 of rise in Z,
                 // in Revit internal feet. This overload uses a tenfold looser plan tolerance than
                 // the typed checks below and returns false for elements without a location curve.
-                if (Math.Abs(xyz11.X - xyz12.X) < 0.001 && Math.Abs(xyz11.Y - xyz12.Y) < 0.001 && Math.Abs(xyz11.Z - xyz12.Z) > 0.015)
+                if (Math.Abs(startPoint.X - endPoint.X) < 0.001 && Math.Abs(startPoint.Y - endPoint.Y) < 0.001 && Math.Abs(startPoint.Z - endPoint.Z) > 0.015)
                 {
-                    flag = true;
+                    isRiser = true;
                 }
             }
-            return flag;
+            return isRiser;
         }
 
         /// <summary>
@@ -258,19 +258,19 @@ namespace WelviVio.Revit
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool isRiserPipe(Pipe pipe1)
         {
-            bool flag = false;
+            bool isRiser = false;
             //如果是立管
-            XYZ xyz11 = (pipe1.Location as LocationCurve).Curve.GetHYEndPoint(0);
-            XYZ xyz12 = (pipe1.Location as LocationCurve).Curve.GetHYEndPoint(1);
+            XYZ startPoint = (pipe1.Location as LocationCurve).Curve.GetHYEndPoint(0);
+            XYZ endPoint = (pipe1.Location as LocationCurve).Curve.GetHYEndPoint(1);
             // The plan tolerance is 0.0001 and the minimum rise is 0.015 feet, so a very short
             // vertical stub is not counted as a riser. A sloped pipe whose plan offset reaches the
             // tolerance counts as horizontal.
-            if (Math.Abs(xyz11.X - xyz12.X) < 0.0001 && Math.Abs(xyz11.Y - xyz12.Y) < 0.0001 && Math.Abs(xyz11.Z - xyz12.Z) > 0.015)
+            if (Math.Abs(startPoint.X - endPoint.X) < 0.0001 && Math.Abs(startPoint.Y - endPoint.Y) < 0.0001 && Math.Abs(startPoint.Z - endPoint.Z) > 0.015)
             {
-                flag = true;
+                isRiser = true;
             }
 
-            return flag;
+            return isRiser;
         }
         #endregion
 
@@ -281,16 +281,16 @@ namespace WelviVio.Revit
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool isRiserCableTray(CableTray cableTray)
         {
-            bool flag = false;
+            bool isRiser = false;
             //如果是立管
-            XYZ xyz11 = (cableTray.Location as LocationCurve).Curve.GetHYEndPoint(0);
-            XYZ xyz12 = (cableTray.Location as LocationCurve).Curve.GetHYEndPoint(1);
-            if (Math.Abs(xyz11.X - xyz12.X) < 0.0001 && Math.Abs(xyz11.Y - xyz12.Y) < 0.0001 && Math.Abs(xyz11.Z - xyz12.Z) > 0.015)
+            XYZ startPoint = (cableTray.Location as LocationCurve).Curve.GetHYEndPoint(0);
+            XYZ endPoint = (cableTray.Location as LocationCurve).Curve.GetHYEndPoint(1);
+            if (Math.Abs(startPoint.X - endPoint.X) < 0.0001 && Math.Abs(startPoint.Y - endPoint.Y) < 0.0001 && Math.Abs(startPoint.Z - endPoint.Z) > 0.015)
             {
-                flag = true;
+                isRiser = true;
             }
 
-            return flag;
+            return isRiser;
         }
 
         /// <summary>
@@ -299,16 +299,16 @@ namespace WelviVio.Revit
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool isRiserConduit(Conduit conduit)
         {
-            bool flag = false;
+            bool isRiser = false;
             //如果是立管
-            XYZ xyz11 = (conduit.Location as LocationCurve).Curve.GetHYEndPoint(0);
-            XYZ xyz12 = (conduit.Location as LocationCurve).Curve.GetHYEndPoint(1);
-            if (Math.Abs(xyz11.X - xyz12.X) < 0.0001 && Math.Abs(xyz11.Y - xyz12.Y) < 0.0001 && Math.Abs(xyz11.Z - xyz12.Z) > 0.015)
+            XYZ startPoint = (conduit.Location as LocationCurve).Curve.GetHYEndPoint(0);
+            XYZ endPoint = (conduit.Location as LocationCurve).Curve.GetHYEndPoint(1);
+            if (Math.Abs(startPoint.X - endPoint.X) < 0.0001 && Math.Abs(startPoint.Y - endPoint.Y) < 0.0001 && Math.Abs(startPoint.Z - endPoint.Z) > 0.015)
             {
-                flag = true;
+                isRiser = true;
             }
 
-            return flag;
+            return isRiser;
         }
         #endregion
 
@@ -319,16 +319,16 @@ namespace WelviVio.Revit
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool IsRiserDuct(Duct duct)
         {
-            bool flag = false;
+            bool isRiser = false;
             //如果是立管
-            XYZ xyz11 = (duct.Location as LocationCurve).Curve.GetHYEndPoint(0);
-            XYZ xyz12 = (duct.Location as LocationCurve).Curve.GetHYEndPoint(1);
-            if (Math.Abs(xyz11.X - xyz12.X) < 0.0001 && Math.Abs(xyz11.Y - xyz12.Y) < 0.0001 && Math.Abs(xyz11.Z - xyz12.Z) > 0.015)
+            XYZ startPoint = (duct.Location as LocationCurve).Curve.GetHYEndPoint(0);
+            XYZ endPoint = (duct.Location as LocationCurve).Curve.GetHYEndPoint(1);
+            if (Math.Abs(startPoint.X - endPoint.X) < 0.0001 && Math.Abs(startPoint.Y - endPoint.Y) < 0.0001 && Math.Abs(startPoint.Z - endPoint.Z) > 0.015)
             {
-                flag = true;
+                isRiser = true;
             }
 
-            return flag;
+            return isRiser;
         }
 
         /// <summary>
@@ -337,15 +337,15 @@ namespace WelviVio.Revit
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool IsRiserCableTray(CableTray cableTray)
         {
-            bool flag = false;
+            bool isRiser = false;
             //如果是立管
-            XYZ xyz11 = (cableTray.Location as LocationCurve).Curve.GetHYEndPoint(0);
-            XYZ xyz12 = (cableTray.Location as LocationCurve).Curve.GetHYEndPoint(1);
-            if (Math.Abs(xyz11.X - xyz12.X) < 0.0001 && Math.Abs(xyz11.Y - xyz12.Y) < 0.0001 && Math.Abs(xyz11.Z - xyz12.Z) > 0.015)
+            XYZ startPoint = (cableTray.Location as LocationCurve).Curve.GetHYEndPoint(0);
+            XYZ endPoint = (cableTray.Location as LocationCurve).Curve.GetHYEndPoint(1);
+            if (Math.Abs(startPoint.X - endPoint.X) < 0.0001 && Math.Abs(startPoint.Y - endPoint.Y) < 0.0001 && Math.Abs(startPoint.Z - endPoint.Z) > 0.015)
             {
-                flag = true;
+                isRiser = true;
             }
-            return flag;
+            return isRiser;
         }
         #endregion
 
@@ -386,7 +386,7 @@ namespace WelviVio.Revit
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool PipeAlignment(Pipe pipe1, Pipe pipe2, double distanceRange)
         {
-            bool flag = false;
+            bool aligned = false;
             try
             {
                 Document doc = pipe1.Document;
@@ -402,15 +402,15 @@ namespace WelviVio.Revit
                 if (isRiserPipe(pipe1) == false && isRiserPipe(pipe2) == false)
                 {
                     //水平管线
-                    flag = HorizontalPipeline(pipe1, pipe2, doc);
+                    aligned = HorizontalPipeline(pipe1, pipe2, doc);
                 }
                 else
                 {
                     //垂直管线
-                    flag = VerticalPipeline(pipe1, pipe2, distanceRange);
+                    aligned = VerticalPipeline(pipe1, pipe2, distanceRange);
                 }
 
-                return flag;
+                return aligned;
             }
             catch (Exception)
             {
@@ -438,7 +438,7 @@ namespace WelviVio.Revit
             XYZ prootStartPoint = proofLine.GetHYEndPoint(0);
             XYZ prootEndPoint = proofLine.GetHYEndPoint(1);
 
-            bool flag = false;
+            bool moved = false;
             if (isRiserPipe(pipe1) == true)
             {
                 // The base pipe is the riser in this branch. The move carries pipe2 so that its
@@ -456,7 +456,7 @@ namespace WelviVio.Revit
                     // d times the normalized translation is the translation itself. For example, a
                     // gap of (0.3,0.4,0) gives d 0.5 and moves by (0.3,0.4,0).
                     locationCurve.Move(d * translation.Normalize());
-                    flag = true;
+                    moved = true;
                 }
             }
             else
@@ -473,10 +473,10 @@ namespace WelviVio.Revit
 
                     XYZ translation = baseXYZ - new XYZ(prootStartPoint.X, prootStartPoint.Y, baseXYZ.Z);
                     locationCurve.Move(d * translation.Normalize());
-                    flag = true;
+                    moved = true;
                 }
             }
-            return flag;
+            return moved;
         }
 
         /// <summary>
@@ -485,7 +485,7 @@ namespace WelviVio.Revit
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static bool HorizontalPipeline(Pipe pipe1, Pipe pipe2, Document doc)
         {
-            bool flag = false;
+            bool aligned = false;
 
             try
             {
@@ -526,10 +526,10 @@ namespace WelviVio.Revit
 
                     double z2 = (endXYZ.Z - endBaseXYZ.Z) * endBaseXYZ.DistanceTo(startBaseXYZ) / endXYZ.DistanceTo(endBaseXYZ) + endBaseXYZ.Z;
 
-                    XYZ xyz1 = new XYZ(startXYZ.X, startXYZ.Y, z1);
-                    XYZ xyz2 = new XYZ(startBaseXYZ.X, startBaseXYZ.Y, z2);
+                    XYZ newStart = new XYZ(startXYZ.X, startXYZ.Y, z1);
+                    XYZ newEnd = new XYZ(startBaseXYZ.X, startBaseXYZ.Y, z2);
 
-                    Line l = Line.CreateBound(xyz1, xyz2);
+                    Line l = Line.CreateBound(newStart, newEnd);
                     lc.Curve = l;
                 }
 
@@ -539,13 +539,13 @@ namespace WelviVio.Revit
 
                 ElementTransformUtils.MoveElement(doc, prootHys.Piping.Id, (-1 * new XYZ(0.00001d, 0.00001d, 0.00001d)));
 
-                flag = true;
+                aligned = true;
             }
             catch (Exception)
             {
                 return false;
             }
-            return flag;
+            return aligned;
         }
         #endregion
 
@@ -569,16 +569,16 @@ namespace WelviVio.Revit
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static XYZ GetVectorByHorizontal(XYZ hVector)
         {
-            XYZ vector1 = new XYZ(0, 0, 1);
+            XYZ upVector = new XYZ(0, 0, 1);
 
-            XYZ vector2 = new XYZ();
+            XYZ perpendicular = new XYZ();
 
             // The result is Z cross hVector, which is horizontal and perpendicular to hVector's
             // plan direction. For example, (1,0,0) gives (0,1,0). A vertical input gives the zero
             // vector.
-            vector2 = vector1.CrossProduct(hVector);
+            perpendicular = upVector.CrossProduct(hVector);
 
-            return vector2;
+            return perpendicular;
         }
 
         #endregion
