@@ -31,7 +31,7 @@ namespace WelviVio.HVAC
 		/// <returns>连接是否成功</returns>
 		public bool DuctConnectAirTerminalTakeOff(Duct duct, FamilyInstance airTerminal, ref string connMSG,int alignType)
 		{
-			bool flag = false;
+			bool connected = false;
 			try
 			{
 				// Both overloads follow the same order: reject an outlet that is already
@@ -141,7 +141,7 @@ namespace WelviVio.HVAC
 					tkf.Symbol = takeOffFittingFamilySymbol;
 					doc.Regenerate();
 					AlignDuctHeight(hyDuct.Piping, lastDuct,alignType);
-					flag = true;
+					connected = true;
 				}
 				else
 				{
@@ -162,7 +162,7 @@ namespace WelviVio.HVAC
 						doc.Regenerate();
 						AlignDuctHeight(hyDuct.Piping, lastDuct,alignType);
 
-						flag = true;
+						connected = true;
 					}
 					else
 					{
@@ -177,7 +177,7 @@ namespace WelviVio.HVAC
                             //创建弯头
                             Duct startDuct = null, endDuct = null;
                             HYPiping<Duct> startHYDuctPiping, endHYDuctPiping;
-                            IList<RoutingPreferenceRule> list;
+                            IList<RoutingPreferenceRule> savedRules;
                             if (connAirCon.Shape == ConnectorProfileType.Round)
                             {
 
@@ -236,7 +236,7 @@ namespace WelviVio.HVAC
                             // Routing preference group 6 of the main duct type is saved here and
                             // restored after the take-off is created. Any change made by fitting
                             // creation in between is undone.
-                            list = UnifiedModified.GetSegmentRuleFitting(
+                            savedRules = UnifiedModified.GetSegmentRuleFitting(
                                hyDuct.Piping.DuctType, 6
                               );
 
@@ -261,12 +261,12 @@ namespace WelviVio.HVAC
                             }
 							doc.Regenerate();
                             UnifiedModified.SetSegmentRuleFitting(
-                              hyDuct.Piping.DuctType, 6, list
+                              hyDuct.Piping.DuctType, 6, savedRules
                               );
 							// The height of the new horizontal leg is aligned to the main duct
 							// according to alignType.
 							AlignDuctHeight(hyDuct.Piping, endDuct,alignType);
-							flag = true;
+							connected = true;
 						}
 						else
 						{
@@ -278,10 +278,10 @@ namespace WelviVio.HVAC
 			}
 			catch (Exception e)
 			{
-				flag = false;
+				connected = false;
 				throw e;
 			}
-			return flag;
+			return connected;
 		}
 		/// <summary>
 		/// 根据族的名字找到一个垓族的族类型
@@ -291,19 +291,19 @@ namespace WelviVio.HVAC
 		/// <returns></returns>
 		private FamilySymbol GetOrLoadFamilySymbol(Document doc,string str)
 		{
-			bool flag = false;
+			bool found = false;
 			IList<Element> es = HYElementFilter.GetElementByCategory(doc, typeof(FamilySymbol), BuiltInCategory.OST_DuctFitting);
 			FamilySymbol familySymbol = null;
 			foreach (Element e in es)
 			{
 				if ((e as FamilySymbol).Family.Name == str)
 				{
-					flag = true;
+					found = true;
 					familySymbol = e as FamilySymbol;
 					break;
 				}
 			}
-			if (!flag)
+			if (!found)
 			{
 				Family f = null;
 				// The family file is looked up under the product family folder, then the Revit
@@ -334,7 +334,7 @@ namespace WelviVio.HVAC
 		/// <returns>连接是否成功</returns>
 		public bool DuctConnectAirTerminalTakeOff(Duct duct, FamilyInstance airTerminal, ref string connMSG)
 		{
-			bool flag = false;
+			bool connected = false;
 			try
 			{
 				Document doc = duct.Document;
@@ -421,7 +421,7 @@ namespace WelviVio.HVAC
 
 					BradaDor.GetElementUnConnector(tkf).ConnectTo(connAirCon);
 					tkf.Symbol = takeOffFittingFamilySymbol;
-					flag = true;
+					connected = true;
 				}
 				else
 				{
@@ -449,7 +449,7 @@ namespace WelviVio.HVAC
 						FamilyInstance tkf =
 							doc.Create.NewTakeoffFitting(a,
 							hyDuct.Piping);
-						flag = true;
+						connected = true;
 					}
 					else
 					{
@@ -490,7 +490,7 @@ namespace WelviVio.HVAC
 								endHYDuctPiping.GetAppropriateConnector(points[1]));
 							
 							doc.Create.NewTakeoffFitting(endHYDuctPiping.GetAppropriateConnector(points[0]), hyDuct.Piping);
-							flag = true;
+							connected = true;
 						}
 						else
 						{
@@ -502,10 +502,10 @@ namespace WelviVio.HVAC
 			}
 			catch (Exception e)
 			{
-				flag = false;
+				connected = false;
 				throw e;
 			}
-			return flag;
+			return connected;
 		}
 		#region 风管与侧送风口的连接
 		/// <summary>
@@ -520,8 +520,8 @@ namespace WelviVio.HVAC
 		public bool DuctConnSideTerminalTakeOff(Duct duct, FamilyInstance sideTerminal, ref string connMSG, int connType, bool isNozzle = false)
 		{
 			// The result is true only for the handled connection types. Any exception is rethrown
-			// to the caller, and flag = false before the throw has no effect on the return value.
-			bool flag = false;
+			// to the caller, and connected = false before the throw has no effect on the return value.
+			bool connected = false;
 
 			try
 			{
@@ -540,22 +540,22 @@ namespace WelviVio.HVAC
 				{
 					case 11:
 						AlignSideTerminalToDuct(sideTerminal, hyDuct);
-						flag = true;
+						connected = true;
 						break;
 
 					case 22:
 					case 33:
 						ConnectDuctToFitting(sideTerminal, hyDuct, connType, isNozzle);
-						flag = true;
+						connected = true;
 						break;
 				}
 			}
 			catch (Exception e)
 			{
-				flag = false;
+				connected = false;
 				throw e;
 			}
-			return flag;
+			return connected;
 		}
 		/// <summary>
 		/// 风管和侧送风口的连接
@@ -568,7 +568,7 @@ namespace WelviVio.HVAC
 		/// <returns></returns>
 		public bool DuctConnSideTerminalTakeOff(Duct duct, FamilyInstance sideTerminal, ref string connMSG, int connType, int nozzleType)
 		{
-			bool flag = false;
+			bool connected = false;
 
 			try
 			{
@@ -585,22 +585,22 @@ namespace WelviVio.HVAC
 				{
 					case 11:
 						AlignSideTerminalToDuct(sideTerminal, hyDuct);
-						flag = true;
+						connected = true;
 						break;
 
 					case 22:
 					case 33:
 						ConnectDuctToFittingDirect(sideTerminal, hyDuct, nozzleType);
-						flag = true;
+						connected = true;
 						break;
 				}
 			}
 			catch (Exception e)
 			{
-				flag = false;
+				connected = false;
 				throw e;
 			}
-			return flag;
+			return connected;
 		}
 
 		/// <summary>
@@ -613,9 +613,9 @@ namespace WelviVio.HVAC
 			Document document = hyDuct.Piping.Document;
 			Connector elementConnector = BradaDor.GetElementConnector(Domain.DomainHvac, sideTerminal);
 			Connector connector = hyDuct.GetCloseConnector(elementConnector.Origin, false);
-			bool flag = IsSameConnectorProfile(connector, elementConnector);
+			bool sameProfile = IsSameConnectorProfile(connector, elementConnector);
 			WelviVio.Revit.HYRotateFamilyInstance hyrotateFamilyInstance = new WelviVio.Revit.HYRotateFamilyInstance();
-			if (flag)
+			if (sameProfile)
 			{
 				// When both connectors have the same profile, the terminal is moved so its
 				// connector lands on the duct connector, and the two are connected directly.
@@ -658,10 +658,10 @@ namespace WelviVio.HVAC
 				Connector conn = BradaDor.GetConnectConnector(lastHYDuct.StartConnector.Connector.IsConnected ? lastHYDuct.StartConnector.Connector : lastHYDuct.EndConnector.Connector);
 
 				document.DeleteElement(lastDuct);
-				XYZ vec2 = conn.Origin.Subtract(elementConnector.Origin);
+				XYZ toFreeConnector = conn.Origin.Subtract(elementConnector.Origin);
 				// After the temporary duct is removed, the terminal is moved onto the transition's
 				// free connector and connected there.
-				hyrotateFamilyInstance.MoveElem(vec2, sideTerminal);
+				hyrotateFamilyInstance.MoveElem(toFreeConnector, sideTerminal);
 
 				conn.ConnectTo(elementConnector);
 			}
