@@ -31,20 +31,20 @@ namespace WelviVio.HVAC
         {
             // All points are flattened to z = 0, so the whole choice is made in plan view and duct
             // elevation is ignored.
-            XYZ xyz1 = t.StartConnector.Origin.SetZ(0);
-            XYZ xyz2 = t.EndConnector.Origin.SetZ(0);
-            XYZ xyz3 = intersectionPoint.SetZ(0);
-            WelviVio.Revit.ObmeMex line = new WelviVio.Revit.ObmeMex(Line.CreateBound(xyz1, xyz2));
+            XYZ startPlan = t.StartConnector.Origin.SetZ(0);
+            XYZ endPlan = t.EndConnector.Origin.SetZ(0);
+            XYZ intersectionPlan = intersectionPoint.SetZ(0);
+            WelviVio.Revit.ObmeMex line = new WelviVio.Revit.ObmeMex(Line.CreateBound(startPlan, endPlan));
             XYZ point = line.GetProject(s);
             // This is the plan direction from the intersection point toward the projection of the
             // pick point onto the duct axis. It shows which side of the intersection the user
             // picked.
-            XYZ xyz5 = (point.SetZ(0) - intersectionPoint.SetZ(0)).Normalize();
+            XYZ pickDirection = (point.SetZ(0) - intersectionPoint.SetZ(0)).Normalize();
             bool onLine = line.IsPointOnLine(intersectionPoint.SetZ(0));
-            XYZ xyz6 = (xyz1 - xyz3).Normalize();
-            XYZ xyz7 = (xyz2 - xyz3).Normalize();
-            Connector item = t.StartConnector.Connector;
-            Connector connector2 = t.EndConnector.Connector;
+            XYZ toStart = (startPlan - intersectionPlan).Normalize();
+            XYZ toEnd = (endPlan - intersectionPlan).Normalize();
+            Connector startConnector = t.StartConnector.Connector;
+            Connector endConnector = t.EndConnector.Connector;
             // If the intersection does not lie on the duct's own axis, the choice falls back to
             // the connector closest to the intersection.
             if (!onLine)
@@ -54,7 +54,7 @@ namespace WelviVio.HVAC
             // If the pick lies on the start side of the intersection, the end connector is
             // returned, and otherwise the start connector. In other words, the end away from the
             // picked part is chosen. The 1e-3 tolerance compares unit vectors, not lengths.
-            if (xyz6.DistanceTo(xyz5) < 1E-3)
+            if (toStart.DistanceTo(pickDirection) < 1E-3)
             {
                 return t.EndConnector.Connector;
             }
@@ -76,11 +76,11 @@ namespace WelviVio.HVAC
             {
                 return true;
             }
-            double num = ductSetting.StartConnector.Origin.DistanceTo(globalPoint);
-            double num2 = ductSetting.EndConnector.Origin.DistanceTo(globalPoint);
+            double startDistance = ductSetting.StartConnector.Origin.DistanceTo(globalPoint);
+            double endDistance = ductSetting.EndConnector.Origin.DistanceTo(globalPoint);
             // The two distances count as equal when they differ by less than this tolerance,
             // measured in Revit internal length units.
-            if (Math.Abs(num - num2) < 0.00984251968503937)
+            if (Math.Abs(startDistance - endDistance) < 0.00984251968503937)
             {
                 return true;
             }
@@ -116,16 +116,16 @@ namespace WelviVio.HVAC
                     // This assumes every id resolves to a FamilyInstance that has an MEP model.
                     // Any other element fails here.
                     connectors = elementById.MEPModel.ConnectorManager.Connectors.ForwardIterator();
-                    int num = 0;
+                    int connectorsSeen = 0;
                     while (connectors.MoveNext())
                     {
-                        num++;
-                        Connector connector3 = connectors.Current as Connector;
-                        if (connector3 != null && !connector3.IsConnected && !list_connectors.Contains(connector3) && connector3.Domain == Domain.DomainHvac)
+                        connectorsSeen++;
+                        Connector candidate = connectors.Current as Connector;
+                        if (candidate != null && !candidate.IsConnected && !list_connectors.Contains(candidate) && candidate.Domain == Domain.DomainHvac)
                         {
-                            list_connectors.Add(connector3);
+                            list_connectors.Add(candidate);
                         }
-                        if (num > 10)
+                        if (connectorsSeen > 10)
                         {
                             break;
                         }
@@ -134,8 +134,8 @@ namespace WelviVio.HVAC
             }
             // Each duct end is paired with the free fitting connector nearest to it. If nothing
             // was collected, the nearest-connector lookup below fails because the list is empty.
-            Connector item2 = getthenearstConnector(closeConnector, list_connectors);
-            Connector connector5 = getthenearstConnector(closeConnector2, list_connectors);
+            Connector nearestToFirst = getthenearstConnector(closeConnector, list_connectors);
+            Connector nearestToSecond = getthenearstConnector(closeConnector2, list_connectors);
             XYZ newVector = null;
             // This is the unit direction from the second duct's near end to the first duct's near
             // end. It is used only for the nudge below. If the two near ends coincide, the
@@ -143,9 +143,9 @@ namespace WelviVio.HVAC
             newVector = (closeConnector.Origin - closeConnector2.Origin).Normalize();
             // The first duct is connected and regenerated before the second one. This way the
             // second connection is made against the updated model.
-            closeConnector.ConnectTo(item2);
+            closeConnector.ConnectTo(nearestToFirst);
             doc.Regenerate();
-            closeConnector2.ConnectTo(connector5);
+            closeConnector2.ConnectTo(nearestToSecond);
             doc.Regenerate();
             // Nudging each duct by a tiny step along the line between the two joined connectors
             // and straight back leaves the ducts where they were but makes Revit re-evaluate them
@@ -167,15 +167,15 @@ namespace WelviVio.HVAC
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public Connector getthenearstConnector(Connector conn, IList<Connector> list)
         {
-            List<double> list2 = new List<double>();
+            List<double> distances = new List<double>();
             foreach (Connector item in list)
             {
-                list2.Add(conn.Origin.DistanceTo(item.Origin));
+                distances.Add(conn.Origin.DistanceTo(item.Origin));
             }
             // This returns the first connector at the minimum distance, so ties go to the earlier
             // entry in the list. An empty list throws, because Min has nothing to work on. Min is
             // recomputed for each element the search checks.
-            return list.ElementAt(list2.FindIndex((double j) => j == list2.Min()));
+            return list.ElementAt(distances.FindIndex((double j) => j == distances.Min()));
         }
 
     #endregion
@@ -319,19 +319,19 @@ namespace WelviVio.HVAC
                     NewSomeConnect(ducts);
                     return null;
                 }
-                bool flag = false;
-                bool flag2 = false;
+                bool firstChanged = false;
+                bool secondChanged = false;
                 if (ductSetting.Shape == ductSetting2.Shape)
                 {
-                    flag = ductSetting.ChangeFirstTransition(fs);
-                    flag2 = ductSetting2.ChangeFirstTransition(fs);
+                    firstChanged = ductSetting.ChangeFirstTransition(fs);
+                    secondChanged = ductSetting2.ChangeFirstTransition(fs);
                 }
                 else
                 {
-                    flag = ductSetting.ChangeFirstTYDF(fs);
-                    flag2 = ductSetting2.ChangeFirstTYDF(fs);
+                    firstChanged = ductSetting.ChangeFirstTYDF(fs);
+                    secondChanged = ductSetting2.ChangeFirstTYDF(fs);
                 }
-                if (!flag || !flag2)
+                if (!firstChanged || !secondChanged)
                 {
                     connMSG = "变径修改失败,请检查变径视图库中是否有构件,以及该构件是否满足当前转换项.";
                     return result;
@@ -404,28 +404,28 @@ namespace WelviVio.HVAC
                     // axis. The new connecting duct runs between those two projections. For
                     // example, facing ends at (0,0,0) and (4,2,0) give the midpoint (2,1,0).
                     var pointxyz = (ductAppropriateConnector[0].Origin + ductAppropriateConnector[1].Origin) / 2;
-                    var xyz1 = ductSetting.GetLineProject(pointxyz);
-                    var xyz2 = ductSetting2.GetLineProject(pointxyz);
+                    var firstProjection = ductSetting.GetLineProject(pointxyz);
+                    var secondProjection = ductSetting2.GetLineProject(pointxyz);
 
                     // The connecting duct copies the type and size of the first duct.
                     ductSetting3 = new WelviVio.Revit.HYPiping<Duct>(
-                        WelviVio.Revit.BradaDor.NewDuct(ductSetting.Piping, xyz1, xyz2));
+                        WelviVio.Revit.BradaDor.NewDuct(ductSetting.Piping, firstProjection, secondProjection));
                 }
                 else
                 {
                     throw new Exception("连接失败,请检查风管连接情况,出现交叉或其他状况不能连接.");
                 }
                 
-                IList<Duct> ducts1 = new List<Duct>();
-                ducts1.Add(ductSetting.Piping);
-                ducts1.Add(ductSetting3.Piping);
+                IList<Duct> elbowPair = new List<Duct>();
+                elbowPair.Add(ductSetting.Piping);
+                elbowPair.Add(ductSetting3.Piping);
                 // Each original duct is joined to the connecting duct with its own elbow, first
                 // duct first. The return value stays false even on success.
-                NewElbowFitting(ducts1);
-                ducts1.Clear();
-                ducts1.Add(ductSetting2.Piping);
-                ducts1.Add(ductSetting3.Piping);
-                NewElbowFitting(ducts1);
+                NewElbowFitting(elbowPair);
+                elbowPair.Clear();
+                elbowPair.Add(ductSetting2.Piping);
+                elbowPair.Add(ductSetting3.Piping);
+                NewElbowFitting(elbowPair);
                 documnet.Regenerate();
                 t.Commit();
                 return flag;
@@ -499,11 +499,11 @@ namespace WelviVio.HVAC
                 if (ductAppropriateConnector != null && ductAppropriateConnector.Count > 1)
                 {
                     var pointxyz = (ductAppropriateConnector[0].Origin + ductAppropriateConnector[1].Origin) / 2;
-                    var xyz1 = ductSetting.GetLineProject(pointxyz);
-                    var xyz2 = ductSetting2.GetLineProject(pointxyz);
+                    var firstProjection = ductSetting.GetLineProject(pointxyz);
+                    var secondProjection = ductSetting2.GetLineProject(pointxyz);
 
                     ductSetting3 = new WelviVio.Revit.HYPiping<Duct>(
-                        WelviVio.Revit.BradaDor.NewDuct(ductSetting.Piping, xyz1, xyz2));
+                        WelviVio.Revit.BradaDor.NewDuct(ductSetting.Piping, firstProjection, secondProjection));
                     // The new connecting duct has its own routing preferences. They are set too,
                     // so that both elbows use the chosen symbol.
                     ductSetting3.ChangeFirstElbow(fs);
@@ -512,14 +512,14 @@ namespace WelviVio.HVAC
                 {
                     throw new Exception("连接失败,请检查风管连接情况,出现交叉或其他状况不能连接.");
                 }
-                IList<Duct> ducts2 = new List<Duct>();
-                ducts2.Add(ductSetting.Piping);
-                ducts2.Add(ductSetting3.Piping);
-                NewElbowFitting(ducts2);
-                ducts2.Clear();
-                ducts2.Add(ductSetting2.Piping);
-                ducts2.Add(ductSetting3.Piping);
-                NewElbowFitting(ducts2);
+                IList<Duct> elbowPair = new List<Duct>();
+                elbowPair.Add(ductSetting.Piping);
+                elbowPair.Add(ductSetting3.Piping);
+                NewElbowFitting(elbowPair);
+                elbowPair.Clear();
+                elbowPair.Add(ductSetting2.Piping);
+                elbowPair.Add(ductSetting3.Piping);
+                NewElbowFitting(elbowPair);
                 documnet.Regenerate();
                 t.Commit();
                 // The result list is never filled here, so callers receive an empty list on
@@ -616,9 +616,9 @@ namespace WelviVio.HVAC
                     documnet.DeleteElement(instance);
                 }
                 #region 修改弯头
-                bool flag = ductSetting.ChangeFirstElbow(fs);
-                bool flag2 = ductSetting2.ChangeFirstElbow(fs);
-                if (!flag || !flag2)
+                bool firstChanged = ductSetting.ChangeFirstElbow(fs);
+                bool secondChanged = ductSetting2.ChangeFirstElbow(fs);
+                if (!firstChanged || !secondChanged)
                 {
                     connMSG = "弯头修改失败,请检查变径视图库中是否有构件,以及该构件是否满足当前转换项.";
                     return null;
@@ -696,8 +696,8 @@ namespace WelviVio.HVAC
                 double distance3 = ductSetting.GetDistance(ductSetting2.Piping);
                 double diameter3 = ductSetting.GetDiameter();
                 double diameter4 = ductSetting2.GetDiameter();
-                double num3 = ((diameter3 > diameter4) ? diameter3 : diameter4);
-                if (distance3 <= 1.5 * num3)
+                double largerDiameter = ((diameter3 > diameter4) ? diameter3 : diameter4);
+                if (distance3 <= 1.5 * largerDiameter)
                 {
                     //直接连接变径
                     if (conn1 != null && !conn1.IsConnected && conn3 != null && !conn3.IsConnected)
