@@ -17,7 +17,7 @@ namespace WelviVio.HVAC
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool DuctConnectAirTerminalTee(Duct duct, FamilyInstance airTerminal, ref string connMSG)
         {
-            bool flag = false;
+            bool connected = false;
             try
             {
                 Document doc = duct.Document;
@@ -29,11 +29,11 @@ namespace WelviVio.HVAC
                     connMSG = "风口末端的有用连接器已连接，不可继续连接！";
                     return false;
                 }
-                IList<XYZ> list = new List<XYZ>();
-                list.Add(validConnector.Origin);
-                list.Add(this.GetConnectorOffsetPoint(validConnector));
+                IList<XYZ> axisPoints = new List<XYZ>();
+                axisPoints.Add(validConnector.Origin);
+                axisPoints.Add(this.GetConnectorOffsetPoint(validConnector));
                 HYPiping<Duct> oDuct = new HYPiping<Duct>(duct);
-                Curve curve = Revit.RevitExtension.ObmeMexEx.HYGetBound(list[0], list[1]);
+                Curve curve = Revit.RevitExtension.ObmeMexEx.HYGetBound(axisPoints[0], axisPoints[1]);
                 Curve curve2 = Revit.RevitExtension.ObmeMexEx.HYGetBound(oDuct.StartConnector.Origin, oDuct.EndConnector.Origin);
                 // Both lines are made unbound so an intersection counts even when it lies beyond
                 // either segment's ends.
@@ -60,8 +60,8 @@ namespace WelviVio.HVAC
                     {
                         HYPiping<Duct> piping2 = new HYPiping<Duct>(sources[1]);
                         doc.Create.NewTeeFitting(oDuct.GetAppropriateConnector(intersactPoint), piping2.GetAppropriateConnector(intersactPoint), item.GetAppropriateConnector(intersactPoint));
-                        flag = true;
-                        return flag;
+                        connected = true;
+                        return connected;
                     }
                     return false;
                 }
@@ -69,7 +69,7 @@ namespace WelviVio.HVAC
                 // connectType is passed by reference and set by the call. Only connectType == 1 with two
                 // or more points leads to the elbow-plus-tee route. disPoints[0] lies on the main duct
                 // and disPoints[1] on the terminal's axis.
-                IList<XYZ> disPoints = this.GetIntersectionPoints(list[0], list[1], oDuct, ref connectType);
+                IList<XYZ> disPoints = this.GetIntersectionPoints(axisPoints[0], axisPoints[1], oDuct, ref connectType);
                 if ((connectType == 1) && ((disPoints != null) && (disPoints.Count > 1)))
                 {
                     Duct duct3 = BradaDor.NewDuct(oDuct.Piping, disPoints[1], validConnector.Origin);
@@ -95,8 +95,8 @@ namespace WelviVio.HVAC
                     {
                         HYPiping<Duct> piping5 = new HYPiping<Duct>(splitDucts[1]);
                         doc.Create.NewTeeFitting(oDuct.GetAppropriateConnector(disPoints[0]), piping5.GetAppropriateConnector(disPoints[0]), piping4.GetAppropriateConnector(disPoints[0]));
-                        flag = true;
-                        return flag;
+                        connected = true;
+                        return connected;
                     }
                     return false;
                 }
@@ -106,7 +106,7 @@ namespace WelviVio.HVAC
             }
             catch (Exception exception)
             {
-                flag = false;
+                connected = false;
                 throw exception;
             }
         }
@@ -121,11 +121,11 @@ namespace WelviVio.HVAC
             {
                 return connector;
             }
-            foreach (Connector connector2 in BradaDor.GetElementConnector(airTerminal, Domain.DomainHvac))
+            foreach (Connector candidate in BradaDor.GetElementConnector(airTerminal, Domain.DomainHvac))
             {
-                if (connector2.Shape != ConnectorProfileType.Invalid)
+                if (candidate.Shape != ConnectorProfileType.Invalid)
                 {
-                    connector = connector2;
+                    connector = candidate;
                 }
             }
             return connector;
@@ -138,7 +138,7 @@ namespace WelviVio.HVAC
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool ConnectAirTerminalByTee(Duct duct, FamilyInstance airTerminal, XYZ globalPoint, ref string connMSG, int alignType)
         {
-            bool flag = false;
+            bool connected = false;
             connMSG = string.Empty;
             Duct tDuct = null;
             SubTransaction transaction = null;
@@ -150,11 +150,11 @@ namespace WelviVio.HVAC
                 // roll back.
                 transaction = new SubTransaction(doc);
                 transaction.Start();
-                IList<XYZ> list = new List<XYZ>();
-                list.Add(validConnector.Origin);
-                list.Add(this.GetConnectorOffsetPoint(validConnector));
+                IList<XYZ> axisPoints = new List<XYZ>();
+                axisPoints.Add(validConnector.Origin);
+                axisPoints.Add(this.GetConnectorOffsetPoint(validConnector));
                 HYPiping<Duct> oDuct = new HYPiping<Duct>(duct);
-                Curve curve = Revit.RevitExtension.ObmeMexEx.HYGetBound(list[0], list[1]);
+                Curve curve = Revit.RevitExtension.ObmeMexEx.HYGetBound(axisPoints[0], axisPoints[1]);
                 Curve curve2 = Revit.RevitExtension.ObmeMexEx.HYGetBound(oDuct.StartConnector.Origin, oDuct.EndConnector.Origin);
                 curve.MakeUnbound();
                 curve2.MakeUnbound();
@@ -246,7 +246,7 @@ namespace WelviVio.HVAC
                 else
                 {
                     int connectType = 1;
-                    IList<XYZ> intersectionPoints = this.GetIntersectionPoints(list[0], list[1], oDuct, ref connectType);
+                    IList<XYZ> intersectionPoints = this.GetIntersectionPoints(axisPoints[0], axisPoints[1], oDuct, ref connectType);
                     Duct firstDuct = null;
                     Duct secondDuct = null;
                     // This creates the branch (firstDuct) from intersectionPoints[1] to the terminal
@@ -322,12 +322,12 @@ namespace WelviVio.HVAC
                 }
                 doc.Regenerate();
                 transaction.Commit();
-                flag = true;
+                connected = true;
             }
             catch (Exception)
             {
-                flag = false;
-                return flag;
+                connected = false;
+                return connected;
             }
             finally
             {
@@ -336,7 +336,7 @@ namespace WelviVio.HVAC
                     transaction.RollBack();
                 }
             }
-            return flag;
+            return connected;
         }
 
         /// <summary>
@@ -347,10 +347,10 @@ namespace WelviVio.HVAC
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IList<Duct> OrderSplitDucts(IList<Duct> mainDucts, XYZ globalPoint)
         {
-            IList<Duct> list = new List<Duct>();
+            IList<Duct> ordered = new List<Duct>();
             if ((mainDucts == null) || (mainDucts.Count < 2))
             {
-                return list;
+                return ordered;
             }
             HYPiping<Duct> piping = new HYPiping<Duct>(mainDucts[0]);
             HYPiping<Duct> piping2 = new HYPiping<Duct>(mainDucts[1]);
@@ -359,32 +359,32 @@ namespace WelviVio.HVAC
             ObmeMex line2 = new ObmeMex(piping2.StartConnector.Origin, piping2.EndConnector.Origin);
             line2.MakeUnBound();
             XYZ pProject = line.GetProject(globalPoint);
-            XYZ xyz3 = line2.GetProject(globalPoint);
+            XYZ secondProject = line2.GetProject(globalPoint);
             if (line.IsPointOnLine(pProject))
             {
-                list.Add(mainDucts[0]);
-                list.Add(mainDucts[1]);
-                return list;
+                ordered.Add(mainDucts[0]);
+                ordered.Add(mainDucts[1]);
+                return ordered;
             }
-            if (line2.IsPointOnLine(xyz3))
+            if (line2.IsPointOnLine(secondProject))
             {
-                list.Add(mainDucts[1]);
-                list.Add(mainDucts[0]);
-                return list;
+                ordered.Add(mainDucts[1]);
+                ordered.Add(mainDucts[0]);
+                return ordered;
             }
             XYZ curveUseConnectors = (BradaDor.GetElementCurve(mainDucts[0], 0) + BradaDor.GetElementCurve(mainDucts[0], 1)) / 2.0;
             XYZ y = (BradaDor.GetElementCurve(mainDucts[1], 0) + BradaDor.GetElementCurve(mainDucts[1], 1)) / 2.0;
             if (curveUseConnectors.DistanceTo(globalPoint) <= y.DistanceTo(globalPoint))
             {
-                list.Add(mainDucts[0]);
-                list.Add(mainDucts[1]);
+                ordered.Add(mainDucts[0]);
+                ordered.Add(mainDucts[1]);
             }
             else
             {
-                list.Add(mainDucts[1]);
-                list.Add(mainDucts[0]);
+                ordered.Add(mainDucts[1]);
+                ordered.Add(mainDucts[0]);
             }
-            return list;
+            return ordered;
         }
 
         /// <summary>
@@ -394,8 +394,7 @@ namespace WelviVio.HVAC
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool ConnectAirTerminalByTee(Duct duct, FamilyInstance airTerminal, ref string connMSG)
         {
-            bool flag = false;
-            bool flag2;
+            bool connected = false;
             try
             {
                 Document doc = duct.Document;
@@ -403,8 +402,7 @@ namespace WelviVio.HVAC
                 if ((validConnector != null) && validConnector.IsConnected)
                 {
                     connMSG = "风口末端的有用连接器已连接，不可继续连接！";
-                    flag2 = flag;
-                    return flag2;
+                    return connected;
                 }
                 HYPiping<Duct> oDuct = new HYPiping<Duct>(duct);
                 IList<XYZ> source = new List<XYZ>();
@@ -426,8 +424,7 @@ namespace WelviVio.HVAC
                 if ((line.IsPointOnLineExtension(pProject) || (startDistance < minDistance)) || (endDistance < minDistance))
                 {
                     connMSG = "计算结果不合理！";
-                    flag2 = flag;
-                    return flag2;
+                    return connected;
                 }
                 // 0.00984251968503937 is 3 mm in Revit's internal feet (3 / 304.8). The two
                 // bounded lines must meet within that distance to count as intersecting; otherwise
@@ -436,8 +433,7 @@ namespace WelviVio.HVAC
                 if (validConnector.IsConnected)
                 {
                     connMSG = "风口有用连接器已连接，不可继续连接！";
-                    flag2 = flag;
-                    return flag2;
+                    return connected;
                 }
                 // This is one degree in radians. Connector Z bases closer than this to the
                 // terminal's Z basis count as parallel.
@@ -448,8 +444,7 @@ namespace WelviVio.HVAC
                 if (oDuct.StartConnector.Connector.CoordinateSystem.BasisZ.IsAlmostEqualTo(validConnector.CoordinateSystem.BasisZ, oneDegree) || oDuct.EndConnector.Connector.CoordinateSystem.BasisZ.IsAlmostEqualTo(validConnector.CoordinateSystem.BasisZ, oneDegree))
                 {
                     connMSG = "不可直接连接位于殳管平面的风口!";
-                    flag2 = flag;
-                    return flag2;
+                    return connected;
                 }
                 if (dLineP != null)
                 {
@@ -471,28 +466,27 @@ namespace WelviVio.HVAC
                     {
                         HYPiping<Duct> piping3 = new HYPiping<Duct>(listD[1]);
                         doc.Create.NewTeeFitting(oDuct.GetAppropriateConnector(dLineP), piping3.GetAppropriateConnector(dLineP), item.GetAppropriateConnector(dLineP));
-                        flag = true;
+                        connected = true;
                         return true;
                     }
                     // The split failed after the branch duct was already created, and that duct is
                     // left in place.
                     connMSG = "按照此方法连接管道出错，请换其他方式连接！";
-                    return flag;
+                    return connected;
                 }
                 XYZ pLine = BradaDor.GetDLineP(source[0], source[1], oDuct.StartConnector.Origin, oDuct.EndConnector.Origin);
-                XYZ xyz4 = BradaDor.GetDLineP(oDuct.StartConnector.Origin, oDuct.EndConnector.Origin, source[0], source[1]);
-                // pLine is the point on the main duct and xyz4 is the point on the terminal's
+                XYZ elbowPoint = BradaDor.GetDLineP(oDuct.StartConnector.Origin, oDuct.EndConnector.Origin, source[0], source[1]);
+                // pLine is the point on the main duct and elbowPoint is the point on the terminal's
                 // axis. If they are closer than two diameters, the elbow and tee would overlap, so
                 // the connection is refused.
-                if (xyz4.DistanceTo(pLine) < (oDuct.GetDiameter() * 2.0))
+                if (elbowPoint.DistanceTo(pLine) < (oDuct.GetDiameter() * 2.0))
                 {
                     connMSG = "按照此方法连接管道出错，请换其他方式连接！";
-                    flag2 = flag;
-                    return flag2;
+                    return connected;
                 }
-                Duct pipe4 = BradaDor.NewDuct(oDuct.Piping, xyz4, validConnector.Origin);
+                Duct pipe4 = BradaDor.NewDuct(oDuct.Piping, elbowPoint, validConnector.Origin);
                 this.ApplyConnectorSize(validConnector, pipe4, false);
-                Duct pipe5 = BradaDor.NewDuct(oDuct.Piping, pLine, xyz4);
+                Duct pipe5 = BradaDor.NewDuct(oDuct.Piping, pLine, elbowPoint);
                 this.ApplyConnectorSize(validConnector, pipe5, false);
                 doc.Regenerate();
                 this.ConnectDuctToNearConnector(validConnector, pipe4);
@@ -507,24 +501,23 @@ namespace WelviVio.HVAC
                 {
                     piping5.Rotate90();
                 }
-                doc.Create.NewElbowFitting(piping4.GetAppropriateConnector(xyz4), piping5.GetAppropriateConnector(xyz4));
+                doc.Create.NewElbowFitting(piping4.GetAppropriateConnector(elbowPoint), piping5.GetAppropriateConnector(elbowPoint));
                 IList<Duct> splitDucts = oDuct.Separate(pLine);
                 doc.Regenerate();
                 if (splitDucts != null)
                 {
                     HYPiping<Duct> piping6 = new HYPiping<Duct>(splitDucts[1]);
                     doc.Create.NewTeeFitting(oDuct.GetAppropriateConnector(pLine), piping6.GetAppropriateConnector(pLine), piping5.GetAppropriateConnector(pLine));
-                    flag = true;
+                    connected = true;
                 }
             }
             catch (Exception exception)
             {
                 connMSG = exception.Message;
-                flag = false;
-                flag2 = flag;
-                return flag2;
+                connected = false;
+                return connected;
             }
-            return flag;
+            return connected;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
