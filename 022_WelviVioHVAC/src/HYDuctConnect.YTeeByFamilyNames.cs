@@ -257,15 +257,15 @@ namespace WelviVio.HVAC
                 // Results 0 and 1 are both accepted as success from the size copy. Any other value
                 // aborts. Each size copy must come before its rotation, because the rotation works
                 // on the resized fitting.
-                int flag = CopyDuctSizeToFitting(teeFitting, duct1.Piping, 1, false);
-                if (flag != 0 && flag != 1)
+                int status = CopyDuctSizeToFitting(teeFitting, duct1.Piping, 1, false);
+                if (status != 0 && status != 1)
                 {
                     connMSG = StringResource.Load("ductConnect_cantFindDefaultFitting");
                     return tee;
                 }
 
-                flag = CopyDuctSizeToFitting(teeFitting, duct11.Piping, 2, false);
-                if (flag != 0 && flag != 1)
+                status = CopyDuctSizeToFitting(teeFitting, duct11.Piping, 2, false);
+                if (status != 0 && status != 1)
                 {
                     connMSG = StringResource.Load("ductConnect_cantFindDefaultFitting");
                     return tee;
@@ -274,21 +274,21 @@ namespace WelviVio.HVAC
                 // The tee is turned by the supplement of the measured angle, converted to radians.
                 // For example, angle12 = 130° gives a turn of 50°, or about 0.873 rad. Any
                 // non-zero result aborts the whole operation.
-                flag = SetAngle(teeFitting, (180 - angle12) * Math.PI / 180, 5);
-                if (flag != 0)
+                status = SetAngle(teeFitting, (180 - angle12) * Math.PI / 180, 5);
+                if (status != 0)
                 {
                     connMSG = StringResource.Load("ductConnect_cantFindDefaultFitting");
                     return tee;
                 }
 
-                flag = CopyDuctSizeToFitting(teeFitting, duct3.Piping, 3, false);
-                if (flag != 0 && flag != 1)
+                status = CopyDuctSizeToFitting(teeFitting, duct3.Piping, 3, false);
+                if (status != 0 && status != 1)
                 {
                     connMSG = StringResource.Load("ductConnect_cantFindDefaultFitting");
                     return tee;
                 }
-                flag = SetAngle(teeFitting, (180 - angle13) * Math.PI / 180, 6);
-                if (flag != 0)
+                status = SetAngle(teeFitting, (180 - angle13) * Math.PI / 180, 6);
+                if (status != 0)
                 {
                     connMSG = StringResource.Load("ductConnect_cantFindDefaultFitting");
                     return tee;
@@ -333,8 +333,8 @@ namespace WelviVio.HVAC
                 // If out2 does not land on the same side as the third duct, the tee is mirrored
                 // about the main connector's plane, and all three fitting connectors are replaced
                 // by the mirrored ones.
-                int flag1 = duct1.CheckConnLocation(out2, connector3);
-                if (flag1 != 1 && flag1 != 0)
+                int location = duct1.CheckConnLocation(out2, connector3);
+                if (location != 1 && location != 0)
                 {
                     IList<Connector> mirrorConns = MirrorFittingAndGetConnectors(teeMainConnect, connector2, connector3, ref teeFitting);
                     if (mirrorConns.Count <= 0)
@@ -348,13 +348,13 @@ namespace WelviVio.HVAC
                 }
                 // The location is checked again after any mirror. -1 and -2 mean the branch cannot
                 // be reached from either side.
-                flag1 = duct1.CheckConnLocation(out2, connector3);
-                if (-1 == flag1)
+                location = duct1.CheckConnLocation(out2, connector3);
+                if (-1 == location)
                 {
                     connMSG = StringResource.Load("ductConnect_pickBConnectNotSupported");
                     return tee;
                 }
-                else if (-2 == flag1)
+                else if (-2 == location)
                 {
                     connMSG = StringResource.Load("ductConnect_pickCConnectNotSupported");
                     return tee;
@@ -377,7 +377,7 @@ namespace WelviVio.HVAC
 
                 // A direct connection is made only when the connector is on the right side and the
                 // sizes are the same. Otherwise a transition is always inserted.
-                if (flag1 == 1 && AreConnectorSizesEqual(out2, connector3))
+                if (location == 1 && AreConnectorSizesEqual(out2, connector3))
                 {
                     connector3.ConnectTo(out2);
                 }
@@ -397,8 +397,8 @@ namespace WelviVio.HVAC
                         TransFitting2Duct.ConnectTo(Transit2TransT);
                     }
                 }
-                flag1 = duct1.CheckConnLocation(connector2, out1);
-                if (1 == flag1)
+                location = duct1.CheckConnLocation(connector2, out1);
+                if (1 == location)
                 {
                     if (AreConnectorSizesEqual(connector2, out1))
                     {
@@ -418,7 +418,7 @@ namespace WelviVio.HVAC
                         }
                     }
                 }
-                else if (flag1 == 0)
+                else if (location == 0)
                 {
                     Tee2MainTeeMain2 = ExtendDuctToConnector(duct11.Piping, out1, ref ductTransit);
                     transitFitting = doc.Create.NewTransitionFitting(Tee2MainTeeMain2, connector2);
