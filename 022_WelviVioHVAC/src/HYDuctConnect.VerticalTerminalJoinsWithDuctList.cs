@@ -12,13 +12,13 @@ namespace WelviVio.HVAC
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public bool ConnectVerticalTerminal(FamilyInstance terminal1, FamilyInstance terminal2, Duct duct, ref string connMSG, ref List<Duct> connDucts)
 		{
-			bool flag = true;
+			bool connected = true;
 			Document document = duct.Document;
 			ConnVerticalTerminal connVerticalTerminal = new ConnVerticalTerminal();
 			ConnVerticalTerminal connVerticalTerminal2 = new ConnVerticalTerminal();
-			Connector connector = null;
-			Connector connector2 = null;
-			Duct duct2 = null;
+			Connector terminal1Connector = null;
+			Connector terminal2Connector = null;
+			Duct dropDuct = null;
 			HYPiping<Duct> hypiping = null;
 			HYRotateFamilyInstance hyrotateFamilyInstance = new HYRotateFamilyInstance();
 			SubTransaction subTransaction = new SubTransaction(document);
@@ -32,18 +32,18 @@ namespace WelviVio.HVAC
 				subTransaction.Start();
 				if (terminal1 != null)
 				{
-					connector = BradaDor.GetElementConnector(Domain.DomainHvac, terminal1);
+					terminal1Connector = BradaDor.GetElementConnector(Domain.DomainHvac, terminal1);
 				}
 				if (terminal2 != null)
 				{
-					connector2 = BradaDor.GetElementConnector(Domain.DomainHvac, terminal2);
+					terminal2Connector = BradaDor.GetElementConnector(Domain.DomainHvac, terminal2);
 				}
 				// connDucts is replaced before any check, so a caller's list never carries over
 				// into the result, even on failure.
 				connDucts = new List<Duct>();
 				// Both outlets need an HVAC connector. This return sets no message, and the
 				// reassigned empty connDucts is what the caller gets back.
-				if (connector == null || connector2 == null)
+				if (terminal1Connector == null || terminal2Connector == null)
 				{
 					return false;
 				}
@@ -80,7 +80,7 @@ namespace WelviVio.HVAC
 							// gets its own takeoff.
 							document.Create.NewTakeoffFitting(connVerticalTerminal2.Connector, hypiping2.Piping);
 							document.Create.NewTakeoffFitting(connVerticalTerminal.Connector, hypiping2.Piping);
-							flag = true;
+							connected = true;
 							document.Regenerate();
 							connDucts.Add(duct3);
 						}
@@ -90,7 +90,7 @@ namespace WelviVio.HVAC
 							this.NewTeeFittingF(connectedDucts, pointList, joinStyleList, ref connMSG);
 							if (string.IsNullOrEmpty(connMSG))
 							{
-								flag = true;
+								connected = true;
 								document.Regenerate();
 								connDucts.Add(duct3);
 							}
@@ -112,7 +112,7 @@ namespace WelviVio.HVAC
 							{
 								return false;
 							}
-							flag = true;
+							connected = true;
 							document.Regenerate();
 							connDucts.Add(duct3);
 						}
@@ -122,7 +122,7 @@ namespace WelviVio.HVAC
 							this.NewTeeFittingF(connectedDucts, pointList, joinStyleList, ref connMSG);
 							if (string.IsNullOrEmpty(connMSG))
 							{
-								flag = true;
+								connected = true;
 								document.Regenerate();
 								connDucts.Add(duct3);
 							}
@@ -138,11 +138,11 @@ namespace WelviVio.HVAC
 						// It is sized from the first outlet's connector and realigned by
 						// MovePiping. The model is regenerated before the drop's connectors are
 						// read.
-						duct2 = BradaDor.NewDuct(duct, connVerticalTerminal.PointOnFace, connVerticalTerminal.PointOnDuct);
-						this.CopySizeFromConnector(duct2, connVerticalTerminal.Connector);
-						hyrotateFamilyInstance.MovePiping(duct2);
+						dropDuct = BradaDor.NewDuct(duct, connVerticalTerminal.PointOnFace, connVerticalTerminal.PointOnDuct);
+						this.CopySizeFromConnector(dropDuct, connVerticalTerminal.Connector);
+						hyrotateFamilyInstance.MovePiping(dropDuct);
 						document.Regenerate();
-						hypiping = new HYPiping<Duct>(duct2);
+						hypiping = new HYPiping<Duct>(dropDuct);
 						// The tee input order depends on the drop's shape. For round drops the
 						// drop is the last input; for rectangular drops it is the first. The final
 						// argument differs to match.
@@ -185,11 +185,11 @@ namespace WelviVio.HVAC
 					}
 					else if (connVerticalTerminal.PositionType == 216 && connVerticalTerminal2.PositionType == 216)
 					{
-						duct2 = BradaDor.NewDuct(duct, connVerticalTerminal.PointOnFace, connVerticalTerminal.PointOnDuct);
-						this.CopySizeFromConnector(duct2, connVerticalTerminal.Connector);
-						hyrotateFamilyInstance.MovePiping(duct2);
+						dropDuct = BradaDor.NewDuct(duct, connVerticalTerminal.PointOnFace, connVerticalTerminal.PointOnDuct);
+						this.CopySizeFromConnector(dropDuct, connVerticalTerminal.Connector);
+						hyrotateFamilyInstance.MovePiping(dropDuct);
 						document.Regenerate();
-						hypiping = new HYPiping<Duct>(duct2);
+						hypiping = new HYPiping<Duct>(dropDuct);
 						if (hypiping.Shape == ConnectorSharp.Round)
 						{
 							this.GetTeeFittingInputs(connVerticalTerminal.ConnDuct, connVerticalTerminal2.ConnDuct, hypiping.Piping, ref connectedDucts, ref pointList, ref joinStyleList, 0);
@@ -241,14 +241,14 @@ namespace WelviVio.HVAC
 					// connDucts with the duct pieces it produced. Its return value is not checked
 					// here; only connDucts decides whether the second outlet can go on.
 					this.ConnectVerticalTerminal(terminal1, duct, ref connMSG, ref connDucts);
-					Duct duct4 = null;
+					Duct ductForSecondOutlet = null;
 					if (connDucts != null && connDucts.Count > 0)
 					{
 						// With one piece, the original duct was not split. With two pieces, the
 						// duct was split at the first outlet.
 						if (connDucts.Count == 1)
 						{
-							duct4 = connDucts[0];
+							ductForSecondOutlet = connDucts[0];
 						}
 						else if (connDucts.Count == 2)
 						{
@@ -258,16 +258,16 @@ namespace WelviVio.HVAC
 							// goes to the half whose midpoint is nearer its connector. For
 							// example, for a duct from x=0 to x=10 split at x=4, the midpoints are
 							// 2 and 7, so an outlet at x=8 gets the second piece.
-							XYZ xyz = (hypiping3.StartConnector.Origin + hypiping3.EndConnector.Origin) / 2.0;
-							XYZ xyz2 = (hypiping4.StartConnector.Origin + hypiping4.EndConnector.Origin) / 2.0;
-							duct4 = (xyz.DistanceTo(BradaDor.GetElementConnector(Domain.DomainHvac, terminal2).Origin) > xyz2.DistanceTo(BradaDor.GetElementConnector(Domain.DomainHvac, terminal2).Origin)) ? connDucts[1] : connDucts[0];
+							XYZ firstMidpoint = (hypiping3.StartConnector.Origin + hypiping3.EndConnector.Origin) / 2.0;
+							XYZ secondMidpoint = (hypiping4.StartConnector.Origin + hypiping4.EndConnector.Origin) / 2.0;
+							ductForSecondOutlet = (firstMidpoint.DistanceTo(BradaDor.GetElementConnector(Domain.DomainHvac, terminal2).Origin) > secondMidpoint.DistanceTo(BradaDor.GetElementConnector(Domain.DomainHvac, terminal2).Origin)) ? connDucts[1] : connDucts[0];
 						}
 					}
-					if (duct4 != null)
+					if (ductForSecondOutlet != null)
 					{
 						// This call also reassigns connDucts, so the caller sees only the ducts
 						// from connecting the second outlet.
-						if (!this.ConnectVerticalTerminal(terminal2, duct4, ref connMSG, ref connDucts))
+						if (!this.ConnectVerticalTerminal(terminal2, ductForSecondOutlet, ref connMSG, ref connDucts))
 						{
 							return false;
 						}
@@ -283,8 +283,8 @@ namespace WelviVio.HVAC
 			catch (Exception)
 			{
 				connMSG = MessageCatalog.StringTable.GString(5288);
-				flag = false;
-				return flag;
+				connected = false;
+				return connected;
 			}
 			finally
 			{
@@ -298,13 +298,13 @@ namespace WelviVio.HVAC
 					subTransaction.RollBack();
 				}
 			}
-			return flag;
+			return connected;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public bool ConnectVerticalTerminal(FamilyInstance terminal1, Duct duct, ref string connMSG, ref List<Duct> connDucts)
 		{
-			bool flag = true;
+			bool connected = true;
 			Document document = duct.Document;
 			ConnVerticalTerminal connVerticalTerminal = new ConnVerticalTerminal();
 			Connector connector = null;
@@ -333,17 +333,17 @@ namespace WelviVio.HVAC
 				}
 				connVerticalTerminal = this.CheckRelatePosition(terminal1, duct);
 				// -1 and 0 are rejected before the switch. Any code not listed in the switch falls
-				// to default: it leaves flag true and commits with no change.
+				// to default: it leaves connected true and commits with no change.
 				int positionType = connVerticalTerminal.PositionType;
 				if (positionType == -1)
 				{
 					connMSG = MessageCatalog.StringTable.GString(5380);
-					flag = false;
+					connected = false;
 				}
 				else if (positionType == 0)
 				{
 					connMSG = MessageCatalog.StringTable.GString(5442);
-					flag = false;
+					connected = false;
 				}
 				else
 				{
@@ -351,7 +351,7 @@ namespace WelviVio.HVAC
 					{
 					case 100:
 						connMSG = MessageCatalog.StringTable.GString(5480);
-						flag = false;
+						connected = false;
 						break;
 					case 111:
 						// ChangeDuctLine may replace duct4 (it is passed by ref). hypiping3 is
@@ -361,7 +361,7 @@ namespace WelviVio.HVAC
 						hypiping3.GetCloseConnector(connVerticalTerminal.PointOnDuct, false).ConnectTo(connVerticalTerminal.Connector);
 						connDucts.Add(duct4);
 						document.Regenerate();
-						flag = true;
+						connected = true;
 						break;
 					case 112:
 					case 115:
@@ -373,14 +373,14 @@ namespace WelviVio.HVAC
 						// connector. A transition then joins that end directly to the outlet.
 						document.Create.NewTransitionFitting(connVerticalTerminal.Connector, hypiping3.GetCloseConnector(connVerticalTerminal.Connector.Origin, false));
 						connDucts.Add(duct4);
-						flag = true;
+						connected = true;
 						break;
 					case 113:
 					case 117:
 					case 119:
 					case 120:
 						connMSG = MessageCatalog.StringTable.GString(5542);
-						flag = false;
+						connected = false;
 						break;
 					case 114:
 						// Two elbows form a dog-leg: main duct to the new piece, then the new
@@ -394,7 +394,7 @@ namespace WelviVio.HVAC
 						document.Create.NewElbowFitting(hypiping.GetCloseConnector(connVerticalTerminal.Connector.Origin, false), connVerticalTerminal.Connector);
 						connDucts.Add(duct4);
 						document.Regenerate();
-						flag = true;
+						connected = true;
 						break;
 					case 121:
 						// Two new pieces run through the face point, giving three elbows from the
@@ -414,7 +414,7 @@ namespace WelviVio.HVAC
 						document.Create.NewElbowFitting(hypiping2.GetCloseConnector(connVerticalTerminal.Connector.Origin, false), connVerticalTerminal.Connector);
 						document.Regenerate();
 						connDucts.Add(duct4);
-						flag = true;
+						connected = true;
 						break;
 					case 122:
 						connectedDucts = new List<Duct>();
@@ -426,23 +426,23 @@ namespace WelviVio.HVAC
 						this.NewLHWFitting(connectedDucts, true, this.GetDuctFamilySymbol(duct4), ref connMSG);
 						document.Regenerate();
 						connDucts.Add(duct4);
-						flag = true;
+						connected = true;
 						break;
 					case 200:
 						connMSG = MessageCatalog.StringTable.GString(5634);
-						flag = false;
+						connected = false;
 						break;
 					case 211:
 						if (hypiping3.IsPointOnPipingCurve(connVerticalTerminal.PointOnDuct, hypiping3.GetDuctWidthOrHeight(0) / 3.0))
 						{
 							document.Create.NewTakeoffFitting(connVerticalTerminal.Connector, hypiping3.Piping);
-							flag = true;
+							connected = true;
 							document.Regenerate();
 							connDucts.Add(duct4);
 							break;
 						}
 						connMSG = MessageCatalog.StringTable.GString(5678);
-						flag = false;
+						connected = false;
 						break;
 					case 212:
 						if (hypiping3.IsPointOnPipingCurve(connVerticalTerminal.PointOnDuct, hypiping3.GetDuctWidthOrHeight(0) / 3.0))
@@ -451,12 +451,12 @@ namespace WelviVio.HVAC
 							this.NewTeeFittingT(connectedDucts, pointList, joinStyleList, ref connMSG);
 							if (string.IsNullOrEmpty(connMSG))
 							{
-								flag = true;
+								connected = true;
 								document.Regenerate();
 							}
 							else
 							{
-								flag = false;
+								connected = false;
 							}
 							// These read the first two tee inputs even when the tee failed.
 							// GetTeeFittingInputs is expected to fill at least two entries.
@@ -465,7 +465,7 @@ namespace WelviVio.HVAC
 							break;
 						}
 						document.Create.NewElbowFitting(connVerticalTerminal.Connector, hypiping3.GetCloseConnector(connVerticalTerminal.PointOnDuct, false));
-						flag = true;
+						connected = true;
 						document.Regenerate();
 						connDucts.Add(duct4);
 						break;
@@ -475,7 +475,7 @@ namespace WelviVio.HVAC
 						if (!hypiping3.IsPointOnPipingCurve(connVerticalTerminal.PointOnDuct, hypiping3.GetDuctWidthOrHeight(0) / 3.0))
 						{
 							connMSG = MessageCatalog.StringTable.GString(5678);
-							flag = false;
+							connected = false;
 							break;
 						}
 						// The start point takes the outlet's X and Y and the duct's height. The
@@ -491,7 +491,7 @@ namespace WelviVio.HVAC
 						// A takeoff joins the piece to the main duct at the branch point. A
 						// transition then joins its far end to the outlet.
 						document.Create.NewTransitionFitting(hypiping.GetCloseConnector(xyz, false), connVerticalTerminal.Connector);
-						flag = true;
+						connected = true;
 						document.Regenerate();
 						connDucts.Add(duct4);
 						break;
@@ -507,7 +507,7 @@ namespace WelviVio.HVAC
 							hypiping = new HYPiping<Duct>(duct2);
 							document.Create.NewTakeoffFitting(hypiping.GetCloseConnector(connVerticalTerminal.PointOnDuct, false), hypiping3.Piping);
 							document.Create.NewElbowFitting(hypiping.GetCloseConnector(connVerticalTerminal.PointOnFace, false), connVerticalTerminal.Connector);
-							flag = true;
+							connected = true;
 							document.Regenerate();
 							connDucts.Add(duct4);
 							break;
@@ -523,13 +523,13 @@ namespace WelviVio.HVAC
 							hypiping = new HYPiping<Duct>(duct2);
 							document.Create.NewElbowFitting(hypiping.GetCloseConnector(connVerticalTerminal.PointOnDuct, false), hypiping3.GetCloseConnector(connVerticalTerminal.PointOnFace, false));
 							document.Create.NewElbowFitting(hypiping.GetCloseConnector(connVerticalTerminal.PointOnFace, false), connVerticalTerminal.Connector);
-							flag = true;
+							connected = true;
 							document.Regenerate();
 							connDucts.Add(duct4);
 							break;
 						}
 						connMSG = MessageCatalog.StringTable.GString(5678);
-						flag = false;
+						connected = false;
 						break;
 					case 216:
 						if (!hypiping3.IsPointOnPipingCurve(connVerticalTerminal.PointOnDuct, hypiping3.GetDuctWidthOrHeight(0) / 3.0))
@@ -541,7 +541,7 @@ namespace WelviVio.HVAC
 							hypiping = new HYPiping<Duct>(duct2);
 							document.Create.NewElbowFitting(hypiping.GetCloseConnector(connVerticalTerminal.PointOnDuct, false), hypiping3.GetCloseConnector(connVerticalTerminal.PointOnFace, false));
 							document.Create.NewElbowFitting(hypiping.GetCloseConnector(connVerticalTerminal.PointOnFace, false), connVerticalTerminal.Connector);
-							flag = true;
+							connected = true;
 							document.Regenerate();
 							connDucts.Add(duct4);
 							break;
@@ -555,20 +555,20 @@ namespace WelviVio.HVAC
 						// method returns early and the elbow and the new piece are rolled back
 						// with this sub-transaction.
 						document.Create.NewElbowFitting(hypiping.GetCloseConnector(connVerticalTerminal.PointOnFace, false), connVerticalTerminal.Connector);
-						flag = true;
+						connected = true;
 						this.GetTeeFittingInputs(hypiping3.Piping, hypiping3.Piping, duct2, ref connectedDucts, ref pointList, ref joinStyleList, 0);
 						this.NewTeeFittingHT(connectedDucts, pointList, joinStyleList, ref connMSG);
 						if (string.IsNullOrEmpty(connMSG))
 						{
-							flag = true;
+							connected = true;
 							document.Regenerate();
 							connDucts.Add(connectedDucts[0]);
 							connDucts.Add(connectedDucts[1]);
 						}
 						else
 						{
-							flag = false;
-							return flag;
+							connected = false;
+							return connected;
 						}
 						document.Regenerate();
 						break;
@@ -586,7 +586,7 @@ namespace WelviVio.HVAC
 						break;
 					case 219:
 						connMSG = MessageCatalog.StringTable.GString(5590);
-						flag = false;
+						connected = false;
 						break;
 					default:
 						break;
@@ -597,8 +597,8 @@ namespace WelviVio.HVAC
 			catch (Exception)
 			{
 				connMSG = MessageCatalog.StringTable.GString(5720);
-				flag = false;
-				return flag;
+				connected = false;
+				return connected;
 			}
 			finally
 			{
@@ -611,7 +611,7 @@ namespace WelviVio.HVAC
 					subTransaction.RollBack();
 				}
 			}
-			return flag;
+			return connected;
 		}
 	}
 }
