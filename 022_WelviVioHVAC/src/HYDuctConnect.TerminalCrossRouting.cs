@@ -31,25 +31,25 @@ namespace WelviVio.HVAC
                 Connector validConnector2 = this.GetValidConnector(airTerminal2);
                 subTransaction = new SubTransaction(document);
                 subTransaction.Start();
-                IList<XYZ> list = new List<XYZ>();
-                IList<XYZ> list2 = new List<XYZ>();
-                list.Add(validConnector.Origin);
-                list.Add(this.GetConnectorOffsetPoint(validConnector));
-                list2.Add(validConnector2.Origin);
-                list2.Add(this.GetConnectorOffsetPoint(validConnector2));
+                IList<XYZ> firstAxisPoints = new List<XYZ>();
+                IList<XYZ> secondAxisPoints = new List<XYZ>();
+                firstAxisPoints.Add(validConnector.Origin);
+                firstAxisPoints.Add(this.GetConnectorOffsetPoint(validConnector));
+                secondAxisPoints.Add(validConnector2.Origin);
+                secondAxisPoints.Add(this.GetConnectorOffsetPoint(validConnector2));
                 HYPiping<Duct> hyduct = new HYPiping<Duct>(duct);
-                Curve curve = list[0].HYGetBound(list[1]);
-                curve.MakeUnbound();
-                Curve curve2 = hyduct.StartConnector.Origin.HYGetBound(hyduct.EndConnector.Origin);
-                curve2.MakeUnbound();
-                Curve curve3 = list2[0].HYGetBound(list2[1]);
-                curve3.MakeUnbound();
+                Curve firstAxisLine = firstAxisPoints[0].HYGetBound(firstAxisPoints[1]);
+                firstAxisLine.MakeUnbound();
+                Curve ductLine = hyduct.StartConnector.Origin.HYGetBound(hyduct.EndConnector.Origin);
+                ductLine.MakeUnbound();
+                Curve secondAxisLine = secondAxisPoints[0].HYGetBound(secondAxisPoints[1]);
+                secondAxisLine.MakeUnbound();
                 IList<Duct> ducts = new List<Duct>();
                 IList<XYZ> ductMidpoints = new List<XYZ>();
-                string text = "";
+                string fittingMsg = "";
                 List<string> fittingNames = new List<string>();
-                XYZ crossPoint = this.GetCurveIntersection(curve, curve2);
-                XYZ crossPoint2 = this.GetCurveIntersection(curve3, curve2);
+                XYZ crossPoint = this.GetCurveIntersection(firstAxisLine, ductLine);
+                XYZ crossPoint2 = this.GetCurveIntersection(secondAxisLine, ductLine);
                 HYRotateFamilyInstance hyrotateFamilyInstance = new HYRotateFamilyInstance();
                 ConnectDuctsByFitting connectDuctsByFitting = new ConnectDuctsByFitting();
                 string connectorSharpName = BradaDor.GetConnectorSharpName(hyduct.StartConnector.Connector);
@@ -60,8 +60,8 @@ namespace WelviVio.HVAC
                 {
                     int connectType = 1;
                     int connectType2 = 1;
-                    IList<XYZ> intersectionPoints = this.GetIntersectionPoints(list[0], list[1], hyduct, ref connectType);
-                    IList<XYZ> intersectionPoints2 = this.GetIntersectionPoints(list2[0], list2[1], hyduct, ref connectType2);
+                    IList<XYZ> intersectionPoints = this.GetIntersectionPoints(firstAxisPoints[0], firstAxisPoints[1], hyduct, ref connectType);
+                    IList<XYZ> intersectionPoints2 = this.GetIntersectionPoints(secondAxisPoints[0], secondAxisPoints[1], hyduct, ref connectType2);
                     if (intersectionPoints == null || intersectionPoints.Count < 2 || intersectionPoints2 == null || intersectionPoints2.Count < 2)
                     {
                         result = null;
@@ -153,14 +153,14 @@ namespace WelviVio.HVAC
                             {
                                 ConnectDuctManage connectDuctManage = new ConnectDuctManage();
                                 fittingNames = connectDuctManage.GetRoundAngleCrossNames();
-                                connectDuctsByFitting.IsConnecteddByCross(ducts, ductMidpoints, fittingNames, ref text);
+                                connectDuctsByFitting.IsConnecteddByCross(ducts, ductMidpoints, fittingNames, ref fittingMsg);
                             }
                             else if (connectorSharpName == MessageCatalog.StringTable.GetString(7286))
                             {
                                 fittingNames.Add(MessageCatalog.StringTable.GetString(7534));
                                 fittingNames.Add(MessageCatalog.StringTable.GetString(7558));
                                 fittingNames.Add(MessageCatalog.StringTable.GetString(7584));
-                                this.NewCrossFitting(ducts, ductMidpoints, fittingNames, ref text);
+                                this.NewCrossFitting(ducts, ductMidpoints, fittingNames, ref fittingMsg);
                             }
                             else
                             {
@@ -192,7 +192,7 @@ namespace WelviVio.HVAC
                             ductMidpoints.Add((BradaDor.GetElementCurve(hypiping4.Piping, 0) + BradaDor.GetElementCurve(hypiping4.Piping, 1)) / 2.0);
                             ConnectDuctManage connectDuctManage2 = new ConnectDuctManage();
                             fittingNames = connectDuctManage2.GetYShapeTeeNames();
-                            connectDuctsByFitting.IsConnecteddByYShapeTee(ducts, ductMidpoints, fittingNames, ref text);
+                            connectDuctsByFitting.IsConnecteddByYShapeTee(ducts, ductMidpoints, fittingNames, ref fittingMsg);
                         }
                         else if (connectorSharpName == MessageCatalog.StringTable.GetString(7286))
                         {
@@ -207,7 +207,7 @@ namespace WelviVio.HVAC
                             fittingNames.Add(MessageCatalog.StringTable.GetString(5978));
                             fittingNames.Add(MessageCatalog.StringTable.GetString(6002));
                             fittingNames.Add(MessageCatalog.StringTable.GetString(6028));
-                            this.NewTeeFittingT(ducts, ductMidpoints, fittingNames, ref text);
+                            this.NewTeeFittingT(ducts, ductMidpoints, fittingNames, ref fittingMsg);
                         }
                         else
                         {
