@@ -698,7 +698,7 @@ namespace WelviVio.HVAC
             fc = fc.OfClass(typeof(FamilySymbol)).OfCategory(BuiltInCategory.OST_DuctFitting);
             myFamilySymbol = null;
             FamilySymbol mySymbol = null;
-            bool flag = false;
+            bool found = false;
             foreach (Element e in fc)
             {
                 mySymbol = e as FamilySymbol;
@@ -706,11 +706,11 @@ namespace WelviVio.HVAC
                 if (mySymbol != null && mySymbol.Family.Name.Contains("圆形 弯头_圆形_三折弯_咚咚连接插件"))
                 {
                     myFamilySymbol = mySymbol;
-                    flag = true;
+                    found = true;
                     break;
                 }
             }
-            return flag;
+            return found;
         }
 
         /// <summary>
