@@ -161,9 +161,9 @@ namespace WelviVio.HVAC
                 }
                 else if (pipeMoveDown.IsZAxis() && pipeMoveDown.IsRect() && !pipeRightHY.IsYAxis())
                 {
-                    double angle1 = pipeRightHY.GetXAxisAngle();
-                    pipeMoveDown.Rotate(Math.PI / 2 - angle1);
-                    pipeMoveUpper.Rotate(Math.PI / 2 - angle1);
+                    double xAxisAngle = pipeRightHY.GetXAxisAngle();
+                    pipeMoveDown.Rotate(Math.PI / 2 - xAxisAngle);
+                    pipeMoveUpper.Rotate(Math.PI / 2 - xAxisAngle);
                 }
 
                 doc.Regenerate();               
@@ -246,15 +246,15 @@ namespace WelviVio.HVAC
                     ConnectDuctsWithElbow(pipeRightEndpt, pipeMovePipUpper, pt1OutPipToFootPt, pipeMovePipDownPt2);
                     ConnectDuctsWithElbow(pipeMovePipUpper, pipeleftEndpt, pt1OutPipToFootPt, pt1OutPipToFootPt);
 
-                    List<Duct> list1 = new List<Duct>();
-                    list1.Add(pipeShorOut);
-                    list1.Add(pipeMovePipDown);
-                    list1.Add(pipeRightEndpt);
-                    list1.Add(pipeMovePipUpper);
-                    list1.Add(pipeleftEndpt);
+                    List<Duct> routeDucts = new List<Duct>();
+                    routeDucts.Add(pipeShorOut);
+                    routeDucts.Add(pipeMovePipDown);
+                    routeDucts.Add(pipeRightEndpt);
+                    routeDucts.Add(pipeMovePipUpper);
+                    routeDucts.Add(pipeleftEndpt);
 
                     doc.Regenerate();
-                    ModifySideAirVentManager.ModifyDuctSideAirVents(pipSideAirVents, list1);
+                    ModifySideAirVentManager.ModifyDuctSideAirVents(pipSideAirVents, routeDucts);
                     bIsPipYui = true;
                     return bIsPipYui;
                 }
@@ -285,12 +285,12 @@ namespace WelviVio.HVAC
         { 
             pipeShor = null;
             pipeLong = null;
-            XYZ xyz3 = (ptEndNotPro - ptStartNotPro).Normalize();
+            XYZ runDirection = (ptEndNotPro - ptStartNotPro).Normalize();
             HYPiping<MEPCurve> hypMepCurve = new HYPiping<MEPCurve>(spiltOutPip[0]);
             // GetDistancePoint is taken from spiltOutPip[0] only. Its direction from the start
             // point decides which of the two pieces is long.
             XYZ xyzRet = (hypMepCurve.GetDistancePoint(ptStartNotPro) - ptStartNotPro).Normalize();
-            if (xyzRet.AngleTo(xyz3) < Math.PI / 2)
+            if (xyzRet.AngleTo(runDirection) < Math.PI / 2)
             {
                 pipeShor = spiltOutPip[1];
                 pipeLong = spiltOutPip[0];
@@ -466,8 +466,8 @@ namespace WelviVio.HVAC
                 else if (pipeMoveDown.IsZAxis() && pipeMoveDown.IsRect()
                     && !pipeMovePipEndHY.IsYAxis())
                 {
-                    double angle1 = pipeMovePipEndHY.GetXAxisAngle();
-                    pipeMoveDown.Rotate(Math.PI / 2 - angle1);
+                    double xAxisAngle = pipeMovePipEndHY.GetXAxisAngle();
+                    pipeMoveDown.Rotate(Math.PI / 2 - xAxisAngle);
                 }
                 doc.Regenerate();
                 /* 画管及连接件 */
