@@ -17,18 +17,18 @@ namespace WelviVio.HVAC
 		private IList<HYPiping<Pipe>> ConnectPipesToConnectors(IList<Connector> connectors, IList<Pipe> pipes, Document doc, bool bFlex, double flexLength, int mode = 0)
 		{
 			IList<HYPiping<Pipe>> result = new List<HYPiping<Pipe>>();
-			bool flag;
+			bool noConnectors;
 			if (connectors != null)
 			{
-				flag = connectors.Count < 1;
+				noConnectors = connectors.Count < 1;
 			}
 			else
 			{
-				flag = true;
+				noConnectors = true;
 			}
-			// flag is true when connectors is null or empty; together with the pipe check this
+			// noConnectors is true when connectors is null or empty; together with the pipe check this
 			// takes the null return for empty input.
-			if (!(flag ? true : (pipes == null ? true : pipes.Count < 1)))
+			if (!(noConnectors ? true : (pipes == null ? true : pipes.Count < 1)))
 			{
 				// Copy of the mains so a main used by one connector is not offered to the next;
 				// removing from the copy keeps the caller's list intact.
@@ -173,16 +173,16 @@ namespace WelviVio.HVAC
 			XYZ point = null;
 			try
 			{
-				bool flag;
+				bool noPipes;
 				if (pipes != null)
 				{
-					flag = pipes.Count < 1;
+					noPipes = pipes.Count < 1;
 				}
 				else
 				{
-					flag = true;
+					noPipes = true;
 				}
-				if (flag || fi == null)
+				if (noPipes || fi == null)
 				{
 					throw new ArgumentNullException(MessageCatalog.StringTable.m9JtkDngqg(7840), MessageCatalog.StringTable.m9JtkDngqg(4410));
 				}
@@ -205,8 +205,8 @@ namespace WelviVio.HVAC
 						{
 							if (!connector.IsConnected)
 							{
-								double num = this.GetDistanceSystemTypeSet(connector.PipeSystemType);
-								point = GetPointAlongConnector(connector, num);
+								double pipeDistance = this.GetDistanceSystemTypeSet(connector.PipeSystemType);
+								point = GetPointAlongConnector(connector, pipeDistance);
 								Pipe branchPipe = BradaDor.NewPipe(piping.Piping, connector, point);
 								ApplyConnectorSizeToPipe(connector, branchPipe);
 								doc.Regenerate();
@@ -309,29 +309,29 @@ namespace WelviVio.HVAC
 			SubTransaction subTransaction = null;
 			try
 			{
-				bool flag;
+				bool noPipes;
 				if (pipes != null)
 				{
-					flag = pipes.Count < 1;
+					noPipes = pipes.Count < 1;
 				}
 				else
 				{
-					flag = true;
+					noPipes = true;
 				}
-				if (flag || fi == null)
+				if (noPipes || fi == null)
 				{
 					throw new ArgumentNullException(MessageCatalog.StringTable.m9JtkDngqg(7840), MessageCatalog.StringTable.m9JtkDngqg(4410));
 				}
 				subTransaction = new SubTransaction(doc);
 				subTransaction.Start();
 				ConnectHelper connectHelper = new ConnectHelper();
-				IList<Connector> list = connectHelper.GetHYElementConnector(fi, Domain.DomainPiping);
-				list = this.GetUnconnectedConnectors(list);
-				IList<HYPiping<Pipe>> list2 = new List<HYPiping<Pipe>>();
+				IList<Connector> connectors = connectHelper.GetHYElementConnector(fi, Domain.DomainPiping);
+				connectors = this.GetUnconnectedConnectors(connectors);
+				IList<HYPiping<Pipe>> pipingPairs = new List<HYPiping<Pipe>>();
 				Dictionary<HYPiping<Pipe>, List<FamilySymbol>> dictionary = new Dictionary<HYPiping<Pipe>, List<FamilySymbol>>();
-				if (this.TryConnectPipes(list, pipes, doc, bFlex, flexLength, fsList, ref list2, connectHelper, ref dictionary, 0))
+				if (this.TryConnectPipes(connectors, pipes, doc, bFlex, flexLength, fsList, ref pipingPairs, connectHelper, ref dictionary, 0))
 				{
-					bool result = this.ConnectPipingPairs(list2, doc, ref pipes, bFlex, flexLength, dictionary);
+					bool result = this.ConnectPipingPairs(pipingPairs, doc, ref pipes, bFlex, flexLength, dictionary);
 					subTransaction.Commit();
 					return result;
 				}
@@ -355,7 +355,7 @@ namespace WelviVio.HVAC
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private bool TryConnectPipes(IList<Connector> connectors, IList<Pipe> pipes, Document doc, bool bFlex, double flexLength, List<FamilySymbol> familySymbols, ref IList<HYPiping<Pipe>> pipingPairs, ConnectHelper connectHelper, ref Dictionary<HYPiping<Pipe>, List<FamilySymbol>> failedValveGroups, int mode = 0)
 		{
-			IList<Pipe> list = new List<Pipe>();
+			IList<Pipe> remainingPipes = new List<Pipe>();
 			bool result;
 			if (connectors != null)
 			{
@@ -371,11 +371,11 @@ namespace WelviVio.HVAC
 			}
 			foreach (Pipe pipe in pipes)
 			{
-				list.Add(pipe);
+				remainingPipes.Add(pipe);
 			}
 			foreach (Connector connector in connectors)
 			{
-				foreach (Pipe pipe2 in list)
+				foreach (Pipe pipe2 in remainingPipes)
 				{
 					HYPiping<Pipe> hypiping = new HYPiping<Pipe>(pipe2);
 					if (connector.PipeSystemType == hypiping.GetConnectorPipingSystemType().pipeSystemType || (connector.PipeSystemType == PipeSystemType.OtherPipe && hypiping.GetConnectorPipingSystemType().pipeSystemType != PipeSystemType.SupplyHydronic && hypiping.GetConnectorPipingSystemType().pipeSystemType != PipeSystemType.ReturnHydronic))
@@ -410,20 +410,20 @@ namespace WelviVio.HVAC
 							if (valveSymbols.Count > 0)
 							{
 								GroupValueManage groupValueManage = new GroupValueManage(doc, newPiping.Piping, connector.Origin, 100.0, valveSymbols, false);
-								Pipe pipe3 = null;
+								Pipe endPipe = null;
 								if (!groupValueManage.Go())
 								{
 									// On failure the valve symbols are stored under the main, and
 									// the bare branch is paired in place of the valve group's end
 									// pipe, so connection continues without valves.
 									failedValveGroups[hypiping] = valveSymbols;
-									pipe3 = newPiping.Piping;
+									endPipe = newPiping.Piping;
 								}
 								else
 								{
-									pipe3 = groupValueManage.GetEndPipe();
+									endPipe = groupValueManage.GetEndPipe();
 								}
-								HYPiping<Pipe> endPiping = new HYPiping<Pipe>(pipe3);
+								HYPiping<Pipe> endPiping = new HYPiping<Pipe>(endPipe);
 								bool canConnect = false;
 								HYPiping<Pipe> item = this.CheckPipingsAngleOrCanConnect(hypiping, endPiping, doc, ref canConnect);
 								if (!canConnect)
@@ -444,7 +444,7 @@ namespace WelviVio.HVAC
 								pipingPairs.Add(hypiping);
 								pipingPairs.Add(item2);
 							}
-							list.Remove(pipe2);
+							remainingPipes.Remove(pipe2);
 							break;
 						}
 					}
@@ -456,10 +456,10 @@ namespace WelviVio.HVAC
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void CreatePipeAndConnect(bool bFlex, double flexLength, Connector connector, HYPiping<Pipe> mainPiping, ref HYPiping<Pipe> newPiping, Document doc, ConnectHelper connectHelper)
 		{
-			double result = GetDistanceSystemTypeSet(connector.PipeSystemType);
+			double pipeDistance = GetDistanceSystemTypeSet(connector.PipeSystemType);
 			if (bFlex && (connector.PipeSystemType == PipeSystemType.SupplyHydronic || connector.PipeSystemType == PipeSystemType.ReturnHydronic))
 			{
-				Pipe pipe = BradaDor.NewPipe(mainPiping.Piping, GetConnectorPoint(connector, bFlex, flexLength), GetOffsetPointFromConnector(connector, result, bFlex, flexLength));
+				Pipe pipe = BradaDor.NewPipe(mainPiping.Piping, GetConnectorPoint(connector, bFlex, flexLength), GetOffsetPointFromConnector(connector, pipeDistance, bFlex, flexLength));
 				ApplyConnectorSizeToPipe(connector, pipe);
 				doc.Regenerate();
 				newPiping = new HYPiping<Pipe>(pipe);
@@ -467,7 +467,7 @@ namespace WelviVio.HVAC
 				FamilyInstance familyInstance = null;
 				FamilySymbol symbol = this.FindOrLoadFamilySymbol(MessageCatalog.StringTable.m9JtkDngqg(8504), MessageCatalog.StringTable.m9JtkDngqg(8514), doc);
 				UnifiedModified.ActivateFamilySymbol(symbol);
-				List<XYZ> list = new List<XYZ>();
+				List<XYZ> hosePoints = new List<XYZ>();
 				// Picks the pipe end that lies flexLength from the equipment connector, within
 				// 0.001 internal units, as the end the hose joins.
 				if (Math.Abs(newPiping.StartConnector.Origin.DistanceTo(connector.Origin) - UnitConvert.LengthToStd(flexLength / 1000.0)) < 0.001)
@@ -480,21 +480,21 @@ namespace WelviVio.HVAC
 				}
 				// The hose is placed at the midpoint between that pipe end and the equipment
 				// connector.
-				list.Add((pipeConnector.Origin - connector.Origin) / 2.0 + connector.Origin);
-				foreach (object obj in connectHelper.LayFamilyInstance(list, symbol, StructuralType.NonStructural, doc))
+				hosePoints.Add((pipeConnector.Origin - connector.Origin) / 2.0 + connector.Origin);
+				foreach (object placed in connectHelper.LayFamilyInstance(hosePoints, symbol, StructuralType.NonStructural, doc))
 				{
-					familyInstance = (obj as FamilyInstance);
+					familyInstance = (placed as FamilyInstance);
 					familyInstance.GetParameter(MessageCatalog.StringTable.m9JtkDngqg(8522)).Set(UnitConvert.LengthToStd(flexLength / 1000.0));
 				}
 				// The hose must be oriented along the gap before Regenerate, so its connectors lie
 				// near both ends and nearest-connector matching joins the correct pair.
-				this.RotateFamilyToOrientation((pipeConnector.Origin - connector.Origin).Normalize(), doc, familyInstance, connectHelper, list.FirstOrDefault<XYZ>());
+				this.RotateFamilyToOrientation((pipeConnector.Origin - connector.Origin).Normalize(), doc, familyInstance, connectHelper, hosePoints.FirstOrDefault<XYZ>());
 				doc.Regenerate();
 				connectHelper.GetHYElementConnector(familyInstance, Domain.DomainPiping).GetNearestConnector(pipeConnector.Origin).ConnectTo(pipeConnector);
 				connectHelper.GetHYElementConnector(familyInstance, Domain.DomainPiping).GetNearestConnector(connector.Origin).ConnectTo(connector);
 				return;
 			}
-			Pipe pipe2 = BradaDor.NewPipe(mainPiping.Piping, connector, GetOffsetPointFromConnector(connector, result, bFlex, flexLength));
+			Pipe pipe2 = BradaDor.NewPipe(mainPiping.Piping, connector, GetOffsetPointFromConnector(connector, pipeDistance, bFlex, flexLength));
 			ApplyConnectorSizeToPipe(connector, pipe2);
 			doc.Regenerate();
 			newPiping = new HYPiping<Pipe>(pipe2);
@@ -510,39 +510,39 @@ namespace WelviVio.HVAC
 		public bool ValveEquipmentConn(IList<FamilyInstance> familyInstances, Document doc, IList<Pipe> pipes, double distance, List<FamilySymbol> fsList)
 		{
 			bool result = false;
-			IList<HYPiping<Pipe>> list = new List<HYPiping<Pipe>>();
-			List<ObmeMex> list2 = new List<ObmeMex>();
-			List<XYZ> list3 = new List<XYZ>();
+			IList<HYPiping<Pipe>> mainPipings = new List<HYPiping<Pipe>>();
+			List<ObmeMex> mainLines = new List<ObmeMex>();
+			List<XYZ> mainEndPoints = new List<XYZ>();
 			foreach (Pipe piping in pipes)
 			{
 				HYPiping<Pipe> item = new HYPiping<Pipe>(piping);
-				list.Add(item);
+				mainPipings.Add(item);
 			}
 			HYPiping<Pipe> hypiping = null;
 			// Only the first main is used as the reference: the inner loop checks that every main
 			// is parallel to it, then break stops the outer loop. An empty pipes list leaves
 			// hypiping null.
-			foreach (HYPiping<Pipe> hypiping2 in list)
+			foreach (HYPiping<Pipe> hypiping2 in mainPipings)
 			{
 				hypiping = hypiping2;
-				foreach (HYPiping<Pipe> hypiping3 in list)
+				foreach (HYPiping<Pipe> hypiping3 in mainPipings)
 				{
 					if (!hypiping2.IsParallel(hypiping3.Piping))
 					{
 						throw new Exception(MessageCatalog.StringTable.m9JtkDngqg(8288));
 					}
-					ObmeMex item2 = new ObmeMex(hypiping3.StartConnector.Origin, hypiping3.EndConnector.Origin);
-					list2.Add(item2);
+					ObmeMex mainLine = new ObmeMex(hypiping3.StartConnector.Origin, hypiping3.EndConnector.Origin);
+					mainLines.Add(mainLine);
 					// For each main, records the end whose direction differs from the reference
 					// main's start. Mains are later found again by this point, because connecting
 					// splits them.
 					if (!hypiping3.StartConnector.Connector.CoordinateSystem.BasisZ.IsAlmostEqualTo(hypiping2.StartConnector.Connector.CoordinateSystem.BasisZ))
 					{
-						list3.Add(hypiping3.StartConnector.Origin);
+						mainEndPoints.Add(hypiping3.StartConnector.Origin);
 					}
 					else
 					{
-						list3.Add(hypiping3.EndConnector.Origin);
+						mainEndPoints.Add(hypiping3.EndConnector.Origin);
 					}
 				}
 				break;
@@ -579,12 +579,12 @@ namespace WelviVio.HVAC
 			{
 				if (equipmentCoilDouble.IsDouble)
 				{
-					list.Clear();
+					mainPipings.Clear();
 					foreach (Pipe pipe2 in pipes)
 					{
-						list.Add(new HYPiping<Pipe>(pipe2));
+						mainPipings.Add(new HYPiping<Pipe>(pipe2));
 					}
-					IList<HYPiping<Pipe>> pipingPairs = this.CreatePipeConnections(equipmentCoilDouble, list, fsList);
+					IList<HYPiping<Pipe>> pipingPairs = this.CreatePipeConnections(equipmentCoilDouble, mainPipings, fsList);
 					Document document = (equipmentCoilDouble.ElemFirst as Element).Document;
 					this.ConnectPipingPairs(pipingPairs, document, ref pipes, false, 0.0, null);
 				}
@@ -595,34 +595,34 @@ namespace WelviVio.HVAC
 				// After each group the mains have been split, so the pieces that still lie on the
 				// original lines and hold a recorded end point are found again. pipes is replaced
 				// only when every line is found.
-				IList<Pipe> list5 = new List<Pipe>();
-				foreach (ObmeMex obmemex in list2)
+				IList<Pipe> foundPipes = new List<Pipe>();
+				foreach (ObmeMex obmemex in mainLines)
 				{
 					foreach (Pipe pipe3 in pipes)
 					{
-						bool flag2 = false;
+						bool found = false;
 						HYPiping<Pipe> hypiping4 = new HYPiping<Pipe>(pipe3);
 						if (obmemex.IsLineOnLine(hypiping4.GetLocationCurve() as Line))
 						{
-							foreach (XYZ xyz2 in list3)
+							foreach (XYZ endPoint in mainEndPoints)
 							{
-								if (xyz2.IsAlmostEqualTo(hypiping4.StartConnector.Origin) || xyz2.IsAlmostEqualTo(hypiping4.EndConnector.Origin))
+								if (endPoint.IsAlmostEqualTo(hypiping4.StartConnector.Origin) || endPoint.IsAlmostEqualTo(hypiping4.EndConnector.Origin))
 								{
-									list5.Add(pipe3);
-									flag2 = true;
+									foundPipes.Add(pipe3);
+									found = true;
 									break;
 								}
 							}
-							if (flag2)
+							if (found)
 							{
 								break;
 							}
 						}
 					}
 				}
-				if (list5.Count == list2.Count)
+				if (foundPipes.Count == mainLines.Count)
 				{
-					pipes = list5;
+					pipes = foundPipes;
 				}
 				result = true;
 			}
