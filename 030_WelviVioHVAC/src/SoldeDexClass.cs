@@ -49,15 +49,15 @@ namespace WelviVio.HVAC {
                     BradaDor.ConnectTwoElement(connector, toOne);
 
                     HYPiping<Pipe> hYPiping3 = new HYPiping<Pipe>(toOne);
-                    // Separate splits the main at the point. hYPiping keeps one part and list[1]
+                    // Separate splits the main at the point. hYPiping keeps one part and splitPipes[1]
                     // is the new part, so the tee gets one connector from each part plus the
                     // branch. Regenerate must run before the connectors are read, or the new
                     // geometry is not yet in place.
-                    IList<Pipe> list = hYPiping.Separate(iPoint);
+                    IList<Pipe> splitPipes = hYPiping.Separate(iPoint);
                     doc.Regenerate();
-                    if (list != null)
+                    if (splitPipes != null)
                     {
-                        HYPiping<Pipe> hYPiping2 = new HYPiping<Pipe>(list[1]);
+                        HYPiping<Pipe> hYPiping2 = new HYPiping<Pipe>(splitPipes[1]);
                         // All three connectors are picked by the same point, so the split point
                         // and the pipe end at iPoint must coincide. Otherwise
                         // GetAppropriateConnector may return a far end.
@@ -95,11 +95,11 @@ namespace WelviVio.HVAC {
                         doc.Create.NewElbowFitting(hYPiping3.GetAppropriateConnector(nPoint[1]), hYPiping2.GetAppropriateConnector(nPoint[1]));
                         if (distinguish == 1)
                         {
-                            IList<Pipe> list = hYPiping.Separate(nPoint[0]);
+                            IList<Pipe> splitPipes = hYPiping.Separate(nPoint[0]);
                             doc.Regenerate();
-                            if (list != null)
+                            if (splitPipes != null)
                             {
-                                HYPiping<Pipe> hYPiping4 = new HYPiping<Pipe>(list[1]);
+                                HYPiping<Pipe> hYPiping4 = new HYPiping<Pipe>(splitPipes[1]);
                                 doc.Create.NewTeeFitting(hYPiping.GetAppropriateConnector(nPoint[0]), hYPiping4.GetAppropriateConnector(nPoint[0]), hYPiping2.GetAppropriateConnector(nPoint[0]));
                                 pipe2 = hYPiping2.Piping;
                                 pipe = PickPipeNearPoint(hYPiping, hYPiping4, ref endPoint);
@@ -151,7 +151,7 @@ namespace WelviVio.HVAC {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool PipeConnectHSprinklersCross(Pipe pipe, FamilyInstance hSprinklers, FamilyInstance hSprinklers2)
         {
-            bool flag = false;
+            bool isConnected = false;
             SubTransaction subTransaction = null;
             try
             {
@@ -201,17 +201,17 @@ namespace WelviVio.HVAC {
 
                     HYPiping<Pipe> hYPiping = new HYPiping<Pipe>(toOne);
                     HYPiping<Pipe> hYPiping2 = new HYPiping<Pipe>(toOne2);
-                    IList<Pipe> list = hypipe.Separate(intersectionPoint);
+                    IList<Pipe> splitPipes = hypipe.Separate(intersectionPoint);
                     doc.Regenerate();
-                    if (list != null)
+                    if (splitPipes != null)
                     {
-                        HYPiping<Pipe> hYPiping3 = new HYPiping<Pipe>(list[1]);
+                        HYPiping<Pipe> hYPiping3 = new HYPiping<Pipe>(splitPipes[1]);
                         doc.Create.NewCrossFitting(hypipe.GetAppropriateConnector(intersectionPoint), hYPiping3.GetAppropriateConnector(intersectionPoint), hYPiping.GetAppropriateConnector(intersectionPoint), hYPiping2.GetAppropriateConnector(intersectionPoint));
-                        flag = true;
+                        isConnected = true;
                     }
                     else
                     {
-                        flag = false;
+                        isConnected = false;
                     }
                 }
                 else if (intersectionPoint == null && intersectionPoint2 == null)
@@ -247,30 +247,30 @@ namespace WelviVio.HVAC {
                         doc.Create.NewElbowFitting(hYPiping.GetAppropriateConnector(nPoint[1]), hYPiping2.GetAppropriateConnector(nPoint[1]));
                         doc.Create.NewElbowFitting(hYPiping3.GetAppropriateConnector(nPoint2[1]), hYPiping4.GetAppropriateConnector(nPoint2[1]));
 
-                        IList<Pipe> list = hypipe.Separate(nPoint[0]);
+                        IList<Pipe> splitPipes = hypipe.Separate(nPoint[0]);
                         doc.Regenerate();
-                        if (list != null)
+                        if (splitPipes != null)
                         {
-                            HYPiping<Pipe> hYPiping5 = new HYPiping<Pipe>(list[1]);
+                            HYPiping<Pipe> hYPiping5 = new HYPiping<Pipe>(splitPipes[1]);
                             // The cross takes the two main parts plus the two risers. The heads
                             // connect through the elbows, not directly at the main.
                             doc.Create.NewCrossFitting(hypipe.GetAppropriateConnector(nPoint[0]), hYPiping5.GetAppropriateConnector(nPoint[0]), hYPiping2.GetAppropriateConnector(nPoint[0]), hYPiping4.GetAppropriateConnector(nPoint[0]));
-                            flag = true;
+                            isConnected = true;
                         }
                         else
                         {
-                            flag = false;
+                            isConnected = false;
                         }
                     }
                 }
                 subTransaction.Commit();
-                return flag;
+                return isConnected;
             }
             catch (Exception ex)
             {
                 // Unlike the other overloads, this one rethrows after the finally block has rolled
                 // back, so the caller sees the error.
-                flag = false;
+                isConnected = false;
                 throw ex;
             }
             finally
@@ -358,7 +358,7 @@ namespace WelviVio.HVAC {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IList<Pipe> PipeConnectHSprinklersCross(ref Pipe pipe, FamilyInstance hSprinklers, FamilyInstance hSprinklers2, ref XYZ endPoint)
         {
-            IList<Pipe> list = new List<Pipe>();
+            IList<Pipe> branchPipes = new List<Pipe>();
             SubTransaction subTransaction = null;
             try
             {
@@ -397,22 +397,22 @@ namespace WelviVio.HVAC {
 
                     HYPiping<Pipe> hYPiping = new HYPiping<Pipe>(toOne);
                     HYPiping<Pipe> hYPiping2 = new HYPiping<Pipe>(toOne2);
-                    IList<Pipe> list2 = hypipe.Separate(intersectionPoint);
+                    IList<Pipe> splitPipes = hypipe.Separate(intersectionPoint);
                     doc.Regenerate();
-                    if (list2 != null)
+                    if (splitPipes != null)
                     {
-                        HYPiping<Pipe> hYPiping3 = new HYPiping<Pipe>(list2[1]);
+                        HYPiping<Pipe> hYPiping3 = new HYPiping<Pipe>(splitPipes[1]);
                         doc.Create.NewCrossFitting(hypipe.GetAppropriateConnector(intersectionPoint), hYPiping3.GetAppropriateConnector(intersectionPoint), hYPiping.GetAppropriateConnector(intersectionPoint), hYPiping2.GetAppropriateConnector(intersectionPoint));
                         // The returned list holds the pipes that reach the heads. It is null when
                         // the split fails or an error occurs, and empty when no geometry case
                         // matched.
-                        list.Add(hYPiping.Piping);
-                        list.Add(hYPiping2.Piping);
+                        branchPipes.Add(hYPiping.Piping);
+                        branchPipes.Add(hYPiping2.Piping);
                         pipe = PickPipeNearPoint(hypipe, hYPiping3, ref endPoint);
                     }
                     else
                     {
-                        list = null;
+                        branchPipes = null;
                     }
                 }
                 else if (intersectionPoint == null && intersectionPoint2 == null)
@@ -450,19 +450,19 @@ namespace WelviVio.HVAC {
                         // instead.
                         if (distinguish == 1 && distinguish2 == 1)
                         {
-                            IList<Pipe> list2 = hypipe.Separate(nPoint[0]);
+                            IList<Pipe> splitPipes = hypipe.Separate(nPoint[0]);
                             doc.Regenerate();
-                            if (list2 != null)
+                            if (splitPipes != null)
                             {
-                                HYPiping<Pipe> hYPiping5 = new HYPiping<Pipe>(list2[1]);
+                                HYPiping<Pipe> hYPiping5 = new HYPiping<Pipe>(splitPipes[1]);
                                 doc.Create.NewCrossFitting(hypipe.GetAppropriateConnector(nPoint[0]), hYPiping5.GetAppropriateConnector(nPoint[0]), hYPiping2.GetAppropriateConnector(nPoint[0]), hYPiping4.GetAppropriateConnector(nPoint[0]));
-                                list.Add(hYPiping2.Piping);
-                                list.Add(hYPiping4.Piping);
+                                branchPipes.Add(hYPiping2.Piping);
+                                branchPipes.Add(hYPiping4.Piping);
                                 pipe = PickPipeNearPoint(hypipe, hYPiping5, ref endPoint);
                             }
                             else
                             {
-                                list = null;
+                                branchPipes = null;
                             }
                         }
                         else
@@ -470,19 +470,19 @@ namespace WelviVio.HVAC {
                             // Argument order matters here: the two risers are passed first as the
                             // run and the main end as the branch.
                             doc.Create.NewTeeFitting(hYPiping2.GetAppropriateConnector(nPoint[0]), hYPiping4.GetAppropriateConnector(nPoint[0]), hypipe.GetAppropriateConnector(nPoint[0]));
-                            list.Add(hYPiping2.Piping);
-                            list.Add(hYPiping4.Piping);
+                            branchPipes.Add(hYPiping2.Piping);
+                            branchPipes.Add(hYPiping4.Piping);
                             pipe = PickPipeNearestEnd(hypipe, ref endPoint);
                         }
                     }
                 }
                 subTransaction.Commit();
-                return list;
+                return branchPipes;
             }
             catch (Exception)
             {
-                list = null;
-                return list;
+                branchPipes = null;
+                return branchPipes;
             }
             finally
             {
@@ -550,26 +550,26 @@ namespace WelviVio.HVAC {
                 XYZ startPoint = ypiping.StartConnector.Origin;
                 XYZ endPoint = ypiping.EndConnector.Origin;
                 XYZ direction = (endPoint - startPoint).Normalize();
-                foreach (XYZ xyz in outsidePoints)
+                foreach (XYZ outsidePoint in outsidePoints)
                 {
-                    if (startPoint.DistanceTo(xyz) < endPoint.DistanceTo(xyz))
+                    if (startPoint.DistanceTo(outsidePoint) < endPoint.DistanceTo(outsidePoint))
                     {
                         // The main is only lengthened outward. Example: with start (0,0,0), end
                         // (10,0,0) and an outside point (-3,0,0), (start - point) points along +X,
                         // which matches the direction, so start moves to -3. A point between the
                         // ends fails the direction test and is left alone.
-                        XYZ offsetDirection = (startPoint - xyz).Normalize();
+                        XYZ offsetDirection = (startPoint - outsidePoint).Normalize();
                         if (offsetDirection.IsAlmostEqualTo(direction))
                         {
-                            startPoint = xyz;
+                            startPoint = outsidePoint;
                         }
                     }
                     else
                     {
-                        XYZ offsetDirection = (xyz - endPoint).Normalize();
+                        XYZ offsetDirection = (outsidePoint - endPoint).Normalize();
                         if (offsetDirection.IsAlmostEqualTo(direction))
                         {
-                            endPoint = xyz;
+                            endPoint = outsidePoint;
                         }
                     }
                 }
@@ -603,8 +603,8 @@ namespace WelviVio.HVAC {
             // choose fittings.
             connectionMode = connectType;
             bool result = false;
-            IList<AutoConnectParameter> list = null;
-            IList<AutoConnectParameter> list2 = null;
+            IList<AutoConnectParameter> connectParameters = null;
+            IList<AutoConnectParameter> orderedParameters = null;
             try
             {
                 Document doc = pipe.Document;
@@ -612,41 +612,41 @@ namespace WelviVio.HVAC {
                 // projects inside it and the end points read below are the new ends.
                 pipe = CheckPipeLength(pipe, listSprinklers);
                 ConnectHelper connectHelper = new ConnectHelper();
-                list = connectHelper.InitHYElement(pipe, listSprinklers);
+                connectParameters = connectHelper.InitHYElement(pipe, listSprinklers);
                 IList<Connector> pipeConnectorEnd = connectHelper.GetPipeConnectorEnd(pipe);
-                XYZ xyz = pipeConnectorEnd[0].Origin;
-                XYZ xyz2 = pipeConnectorEnd[1].Origin;
+                XYZ startPoint = pipeConnectorEnd[0].Origin;
+                XYZ endPoint = pipeConnectorEnd[1].Origin;
                 // Terminals are ordered by distance from the first end and then given a group
                 // index (IndexOfDuct) and a PositionFlag. The loop below relies on this order so
                 // that each group is a contiguous run.
-                list2 = connectHelper.PositionAssign(connectHelper.OrderByDistanceOfEnd(xyz, xyz2, list), xyz, xyz2);
+                orderedParameters = connectHelper.PositionAssign(connectHelper.OrderByDistanceOfEnd(startPoint, endPoint, connectParameters), startPoint, endPoint);
                 IList<AutoConnectParameter> groupParameters = new List<AutoConnectParameter>();
                 int groupIndex = 1;
                 int i = 0;
-                int num2 = 0;
+                int j = 0;
                 // Each pass gathers the contiguous run whose IndexOfDuct equals groupIndex. The outer
                 // index is then moved to the last item taken, so the next pass starts at the next
                 // group. Example: indexes 1,1,2 give the run {0,1} with groupIndex 1 and then {2} with
                 // groupIndex 2.
-                for (i = 0; i < list2.Count; i++)
+                for (i = 0; i < orderedParameters.Count; i++)
                 {
-                    for (num2 = i; num2 < list2.Count; num2++)
+                    for (j = i; j < orderedParameters.Count; j++)
                     {
-                        if (list2[num2].IndexOfDuct == groupIndex)
+                        if (orderedParameters[j].IndexOfDuct == groupIndex)
                         {
-                            groupParameters.Add(list2[num2]);
+                            groupParameters.Add(orderedParameters[j]);
                         }
                         else
                         {
-                            i = num2 - 1;
+                            i = j - 1;
                             break;
                         }
                     }
                     // When the inner loop runs to the end of the list without a break, this sets i
                     // to the last index so the outer loop ends.
-                    if (i != num2 - 1)
+                    if (i != j - 1)
                     {
-                        i = num2 - 1;
+                        i = j - 1;
                     }
                     if (groupParameters.Count > 0)
                     {
@@ -659,21 +659,21 @@ namespace WelviVio.HVAC {
                                 {
                                     groupElements.Add(doc.GetElementById(autoConnectParameter.ElementId));
                                 }
-                                connectHelper.AlignElement(xyz, xyz2, groupElements);
+                                connectHelper.AlignElement(startPoint, endPoint, groupElements);
                             }
                         }
                         else if (groupParameters[0].PositionFlag == 3 && groupParameters[0].VectorToDuct.GetLength() < 0.33)
                         {
-                            connectHelper.AlignElement(xyz, xyz2, doc.GetElementById(groupParameters[0].ElementId));
+                            connectHelper.AlignElement(startPoint, endPoint, doc.GetElementById(groupParameters[0].ElementId));
                             groupParameters[0].PositionFlag = 1;
                         }
                         else if (groupParameters[0].PositionFlag == 1 && groupParameters[0].VectorToDuct.GetLength() > 0.0001)
                         {
-                            connectHelper.AlignElement(xyz, xyz2, doc.GetElementById(groupParameters[0].ElementId));
+                            connectHelper.AlignElement(startPoint, endPoint, doc.GetElementById(groupParameters[0].ElementId));
                         }
                         else if (groupParameters[0].PositionFlag == 2)
                         {
-                            connectHelper.AlignElement(xyz, xyz2, doc.GetElementById(groupParameters[0].ElementId));
+                            connectHelper.AlignElement(startPoint, endPoint, doc.GetElementById(groupParameters[0].ElementId));
                         }
                         if (groupParameters[0].PositionFlag == 2)
                         {
@@ -686,17 +686,17 @@ namespace WelviVio.HVAC {
                         }
                         else if (groupParameters[0].PositionFlag == 1)
                         {
-                            // xyz moves along as each group is connected, so the next group is
+                            // startPoint moves along as each group is connected, so the next group is
                             // measured from the last connection point rather than from the
                             // original end.
-                            xyz = ConnectTeesAndTakeOffs(doc, ref pipe, groupParameters, xyz);
+                            startPoint = ConnectTeesAndTakeOffs(doc, ref pipe, groupParameters, startPoint);
                         }
                         else if (groupParameters[0].PositionFlag == 3)
                         {
                             // Cross groups are ordered by their offset vectors first so that heads
                             // on opposite sides are paired.
                             IList<AutoConnectParameter> orderedGroup = connectHelper.OrderByOfVector(groupParameters);
-                            xyz = ConnectCrossSprinklers(doc, ref pipe, orderedGroup, xyz);
+                            startPoint = ConnectCrossSprinklers(doc, ref pipe, orderedGroup, startPoint);
                         }
                     }
                     doc.Regenerate();
