@@ -114,15 +114,15 @@ namespace WelviVio.HVAC
                 ConnectHelper connectHelper = new ConnectHelper();
                 subTransaction = new SubTransaction(doc);
                 subTransaction.Start();
-                XYZ xyz = hypiping.IntersectionPoint(hypiping3.Piping, 1);
-                if (null != xyz)
+                XYZ crossPoint = hypiping.IntersectionPoint(hypiping3.Piping, 1);
+                if (null != crossPoint)
                 {
                     // Pipes 1 and 2 are the same element, so one straight run passes through the
                     // crossing. It is split there, and the second piece serves as the opposite
                     // side of the tee.
                     if (hypiping.Piping.UniqueId == hypiping2.Piping.UniqueId)
                     {
-                        hypiping4 = new HYPiping<Pipe>(hypiping.Separate(xyz)[1], hypiping2.GlobalPoint);
+                        hypiping4 = new HYPiping<Pipe>(hypiping.Separate(crossPoint)[1], hypiping2.GlobalPoint);
                         doc.Regenerate();
                     }
                     else
@@ -130,7 +130,7 @@ namespace WelviVio.HVAC
                         hypiping4 = new HYPiping<Pipe>(hypiping2.Piping, hypiping2.GlobalPoint);
                     }
                     UnifiedModified.ActivateFamilySymbol(fs);
-                    FamilyInstance familyInstance2 = doc.Create.NewFamilyInstance(xyz, fs, StructuralType.NonStructural);
+                    FamilyInstance familyInstance2 = doc.Create.NewFamilyInstance(crossPoint, fs, StructuralType.NonStructural);
                     doc.Regenerate();
                     // This family has no main-diameter parameter, so undo the placed instance and
                     // fall back to NewTeeFitting. Setting subTransaction to null stops the finally
@@ -159,28 +159,28 @@ namespace WelviVio.HVAC
                     XYZ globalPoint = ((familyInstance2.Location as LocationPoint).Point);
                     Connector closeConnector = hypiping.GetCloseConnector(globalPoint, false);
                     Connector teeSideConnector1 = connectHelper.GetTeeMainConnector(familyInstance2);
-                    double num = 0.0;
+                    double angle = 0.0;
                     // A vertical unbounded axis through the fitting, so this rotation only turns
                     // the tee in plan.
                     Autodesk.Revit.DB.Line line = Autodesk.Revit.DB.Line.CreateBound(globalPoint, globalPoint + new XYZ(0, 0, 1));
                     line.MakeUnbound();
                     // Connectors face each other when their BasisZ vectors are opposite, so the
                     // angle is measured against the tee connector's reversed direction. If they
-                    // are already opposite, num stays 0 and no rotation happens.
+                    // are already opposite, angle stays 0 and no rotation happens.
                     if (null != teeSideConnector1 && null != closeConnector && !teeSideConnector1.CoordinateSystem.BasisZ.IsAlmostEqualTo(-closeConnector.CoordinateSystem.BasisZ))
                     {
-                        num = closeConnector.CoordinateSystem.BasisZ.AngleTo(-teeSideConnector1.CoordinateSystem.BasisZ);
+                        angle = closeConnector.CoordinateSystem.BasisZ.AngleTo(-teeSideConnector1.CoordinateSystem.BasisZ);
                     }
-                    // AngleTo gives an unsigned angle in 0..π, so rotating by +num may turn the
-                    // wrong way. If it does, a further 2π − 2·num makes the total 2π − num, which
-                    // is the same as −num. For num = 0.5 that is 5.783 more radians.
-                    if (num > 1e-4)
+                    // AngleTo gives an unsigned angle in 0..π, so rotating by +angle may turn the
+                    // wrong way. If it does, a further 2π − 2·angle makes the total 2π − angle, which
+                    // is the same as −angle. For angle = 0.5 that is 5.783 more radians.
+                    if (angle > 1e-4)
                     {
-                        ElementTransformUtils.RotateElement(doc, familyInstance2.Id, line, num);
+                        ElementTransformUtils.RotateElement(doc, familyInstance2.Id, line, angle);
                         doc.Regenerate();
                         if (!closeConnector.CoordinateSystem.BasisZ.IsAlmostEqualTo(-teeSideConnector1.CoordinateSystem.BasisZ))
                         {
-                            ElementTransformUtils.RotateElement(doc, familyInstance2.Id, line, Math.PI * 2 - 2 * num);
+                            ElementTransformUtils.RotateElement(doc, familyInstance2.Id, line, Math.PI * 2 - 2 * angle);
                             doc.Regenerate();
                         }
                     }
@@ -281,25 +281,25 @@ namespace WelviVio.HVAC
                     return null;
                 }
                 doc = pipes[0].Document;
-                // Returns null with the reason in the out string. Afterwards list[0] and list[2]
-                // are intersected as lines, and list[1] is checked against list[0] for being the
-                // same run.
-                IList<Pipe> list = OrderCollinearPipes(pipes, out empty);
-                if (null == list)
+                // Returns null with the reason in the out string. Afterwards orderedPipes[0] and
+                // orderedPipes[2] are intersected as lines, and orderedPipes[1] is checked against
+                // orderedPipes[0] for being the same run.
+                IList<Pipe> orderedPipes = OrderCollinearPipes(pipes, out empty);
+                if (null == orderedPipes)
                 {
                     throw new Exception(empty);
                 }
-                HYPiping<Pipe> hypiping = new HYPiping<Pipe>(list[0]);
-                HYPiping<Pipe> hypiping2 = new HYPiping<Pipe>(list[1]);
-                HYPiping<Pipe> hypiping3 = new HYPiping<Pipe>(list[2]);
+                HYPiping<Pipe> hypiping = new HYPiping<Pipe>(orderedPipes[0]);
+                HYPiping<Pipe> hypiping2 = new HYPiping<Pipe>(orderedPipes[1]);
+                HYPiping<Pipe> hypiping3 = new HYPiping<Pipe>(orderedPipes[2]);
                 HYPiping<Pipe> hypiping4 = null;
-                ObmeMex obmemex = new ObmeMex(((list[0].Location as LocationCurve).Curve as Autodesk.Revit.DB.Line));
-                ObmeMex obmemex2 = new ObmeMex(((list[2].Location as LocationCurve).Curve as Autodesk.Revit.DB.Line));
+                ObmeMex obmemex = new ObmeMex(((orderedPipes[0].Location as LocationCurve).Curve as Autodesk.Revit.DB.Line));
+                ObmeMex obmemex2 = new ObmeMex(((orderedPipes[2].Location as LocationCurve).Curve as Autodesk.Revit.DB.Line));
                 ConnectHelper connectHelper = new ConnectHelper();
                 // 0.016404199475065617 ft is 5 mm (5 / 304.8), so the two pipe lines may miss each
                 // other by up to that gap and still count as crossing.
-                XYZ xyz = obmemex.IntersectionPoint(obmemex2.Line, 0.016404199475065617);
-                if (null == xyz)
+                XYZ crossPoint = obmemex.IntersectionPoint(obmemex2.Line, 0.016404199475065617);
+                if (null == crossPoint)
                 {
                     // Returns before the subtransaction starts, so nothing has been changed yet.
                     empty = "需要交叉点在线段上";
@@ -312,9 +312,9 @@ namespace WelviVio.HVAC
                 // the tee: piece 0 becomes the main side and piece 1 the opposite side.
                 if (hypiping.Piping.UniqueId == hypiping2.Piping.UniqueId)
                 {
-                    List<Pipe> list2 = hypiping2.Separate(xyz);
-                    hypiping = new HYPiping<Pipe>(list2[0]);
-                    hypiping4 = new HYPiping<Pipe>(list2[1]);
+                    List<Pipe> splitPipes = hypiping2.Separate(crossPoint);
+                    hypiping = new HYPiping<Pipe>(splitPipes[0]);
+                    hypiping4 = new HYPiping<Pipe>(splitPipes[1]);
                 }
                 else
                 {
@@ -322,15 +322,15 @@ namespace WelviVio.HVAC
                 }
                 // The order matters: index 0 is the main pipe, 1 the opposite run and 2 the
                 // branch. CreateFlatTeeFitting relies on this.
-                List<HYPiping<Pipe>> list3 = new List<HYPiping<Pipe>>();
-                list3.Add(hypiping);
-                list3.Add(hypiping4);
-                list3.Add(hypiping3);
+                List<HYPiping<Pipe>> teePipings = new List<HYPiping<Pipe>>();
+                teePipings.Add(hypiping);
+                teePipings.Add(hypiping4);
+                teePipings.Add(hypiping3);
                 // If any of the three pipes is sloped, the sloped-tee path is used; otherwise the
                 // flat one.
                 if (BradaDor.BeSlopePipe(hypiping.Piping) || BradaDor.BeSlopePipe(hypiping3.Piping) || BradaDor.BeSlopePipe(hypiping4.Piping))
                 {
-                    Result = CreateTeeFromPipes(list3, fs, xyz, ref connMSG);
+                    Result = CreateTeeFromPipes(teePipings, fs, crossPoint, ref connMSG);
                     if (null == Result)
                     {
                         // Returning without committing leaves the subtransaction open, so the
@@ -340,7 +340,7 @@ namespace WelviVio.HVAC
                 }
                 else
                 {
-                    Result = CreateFlatTeeFitting(list3, fs, xyz, ref connMSG);
+                    Result = CreateFlatTeeFitting(teePipings, fs, crossPoint, ref connMSG);
                     if (null == Result)
                     {
                         return null;
