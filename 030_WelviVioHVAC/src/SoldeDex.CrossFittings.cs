@@ -40,7 +40,7 @@ namespace WelviVio.HVAC
         [MethodImpl(MethodImplOptions.NoInlining)]
         private int SetParameterValue(FamilyInstance fitting, double value)
         {
-            bool flag = false;
+            bool isSet = false;
             Parameter parameter = fitting.GetParameter("与水平面夹角");
             if (parameter == null)
             {
@@ -55,9 +55,9 @@ namespace WelviVio.HVAC
             // was skipped or the write was refused.
             if (value != 0.0)
             {
-                flag = parameter.Set(value);
+                isSet = parameter.Set(value);
             }
-            if (flag)
+            if (isSet)
             {
                 return 1;
             }
@@ -67,7 +67,7 @@ namespace WelviVio.HVAC
         [MethodImpl(MethodImplOptions.NoInlining)]
         private IList<Pipe> OrderCollinearPipes(IList<Pipe> pipes, out string message)
         {
-            IList<Pipe> list = new List<Pipe>();
+            IList<Pipe> orderedPipes = new List<Pipe>();
             message = "";
             // Exactly three pipes are required; any other count returns null with a message.
             if (pipes.Count != 3)
@@ -83,21 +83,21 @@ namespace WelviVio.HVAC
             // so when several match, the earliest pair wins.
             if (hYPiping.IsPipingOnLine(hYPiping2.Piping) || hYPiping.IsXYParallel(hYPiping2.Piping))
             {
-                list.Add(hYPiping.Piping);
-                list.Add(hYPiping2.Piping);
-                list.Add(hYPiping3.Piping);
+                orderedPipes.Add(hYPiping.Piping);
+                orderedPipes.Add(hYPiping2.Piping);
+                orderedPipes.Add(hYPiping3.Piping);
             }
             else if (hYPiping.IsPipingOnLine(hYPiping3.Piping) || hYPiping.IsXYParallel(hYPiping3.Piping))
             {
-                list.Add(hYPiping.Piping);
-                list.Add(hYPiping3.Piping);
-                list.Add(hYPiping2.Piping);
+                orderedPipes.Add(hYPiping.Piping);
+                orderedPipes.Add(hYPiping3.Piping);
+                orderedPipes.Add(hYPiping2.Piping);
             }
             else if (hYPiping2.IsPipingOnLine(hYPiping3.Piping) || hYPiping2.IsXYParallel(hYPiping3.Piping))
             {
-                list.Add(hYPiping2.Piping);
-                list.Add(hYPiping3.Piping);
-                list.Add(hYPiping.Piping);
+                orderedPipes.Add(hYPiping2.Piping);
+                orderedPipes.Add(hYPiping3.Piping);
+                orderedPipes.Add(hYPiping.Piping);
             }
             else
             {
@@ -105,7 +105,7 @@ namespace WelviVio.HVAC
                 message = "主管不存在";
                 return null;
             }
-            return list;
+            return orderedPipes;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -120,8 +120,8 @@ namespace WelviVio.HVAC
             // Connectors line up when their Z axes point opposite ways, that is, when they face
             // each other. Both the near-equality check and an angle limit of 0.005 radians must
             // pass.
-            double num = first.CoordinateSystem.BasisZ.AngleTo(-second.CoordinateSystem.BasisZ);
-            if (!first.CoordinateSystem.BasisZ.IsAlmostEqualTo(-second.CoordinateSystem.BasisZ) || num > 0.005)
+            double angle = first.CoordinateSystem.BasisZ.AngleTo(-second.CoordinateSystem.BasisZ);
+            if (!first.CoordinateSystem.BasisZ.IsAlmostEqualTo(-second.CoordinateSystem.BasisZ) || angle > 0.005)
             {
                 result = false;
             }
@@ -142,8 +142,8 @@ namespace WelviVio.HVAC
             }
             // This is the same facing test as above with a caller-supplied angle limit in radians,
             // and it has no radius check.
-            double num = first.CoordinateSystem.BasisZ.AngleTo(-second.CoordinateSystem.BasisZ);
-            if (!first.CoordinateSystem.BasisZ.IsAlmostEqualTo(-second.CoordinateSystem.BasisZ) || num > tolerance)
+            double angle = first.CoordinateSystem.BasisZ.AngleTo(-second.CoordinateSystem.BasisZ);
+            if (!first.CoordinateSystem.BasisZ.IsAlmostEqualTo(-second.CoordinateSystem.BasisZ) || angle > tolerance)
             {
                 result = false;
             }
@@ -154,18 +154,18 @@ namespace WelviVio.HVAC
         private void ApplyFittingAngles(FamilyInstance fitting, HYPiping<Pipe> mainPiping, HYPiping<Pipe> branchPiping, int side)
         {
             IList<Connector> appropriateConnector = mainPiping.GetAppropriateConnector(branchPiping.Piping);
-            double num = 0.0;
+            double angle = 0.0;
             // The angle stays 0 when fewer than two connectors come back or when they face each
             // other directly. For example, connectors meeting at a right angle give π/2.
             if (appropriateConnector != null && appropriateConnector.Count > 1)
             {
                 if (appropriateConnector[0].CoordinateSystem.BasisZ.IsAlmostEqualTo(-appropriateConnector[1].CoordinateSystem.BasisZ))
                 {
-                    num = 0.0;
+                    angle = 0.0;
                 }
                 else
                 {
-                    num = appropriateConnector[0].CoordinateSystem.BasisZ.AngleTo(-appropriateConnector[1].CoordinateSystem.BasisZ);
+                    angle = appropriateConnector[0].CoordinateSystem.BasisZ.AngleTo(-appropriateConnector[1].CoordinateSystem.BasisZ);
                 }
             }
             Parameter parameter = branchPiping.Piping.GetParameter(BuiltInParameter.RBS_PIPE_SLOPE);
@@ -183,14 +183,14 @@ namespace WelviVio.HVAC
                     }
                 }
                 // Angles of 0.0001 radians or less count as straight and are not written.
-                if (num > 0.0001)
+                if (angle > 0.0001)
                 {
                     Parameter parameter3 = fitting.GetParameter("三通角度(右)");
                     if (parameter3 != null && !parameter3.IsReadOnly)
                     {
-                        parameter3.Set(num);
+                        parameter3.Set(angle);
                     }
-                    else if (Math.Abs(num - 90.0.ToRad()) > 0.0001)
+                    else if (Math.Abs(angle - 90.0.ToRad()) > 0.0001)
                     {
                         throw new Exception("非常规夹角，需参数支持");
                     }
@@ -207,7 +207,7 @@ namespace WelviVio.HVAC
                         parameter4.Set(parameter.AsDouble());
                     }
                 }
-                if (num > 0.0001)
+                if (angle > 0.0001)
                 {
                     Parameter parameter5 = fitting.GetParameter("三通角度(左)");
                     // When the left tee-angle parameter is missing, the horizontal-angle parameter
@@ -218,9 +218,9 @@ namespace WelviVio.HVAC
                     }
                     if (parameter5 != null && !parameter5.IsReadOnly)
                     {
-                        parameter5.Set(num);
+                        parameter5.Set(angle);
                     }
-                    else if (Math.Abs(num - 90.0.ToRad()) > 0.0001)
+                    else if (Math.Abs(angle - 90.0.ToRad()) > 0.0001)
                     {
                         throw new Exception("非常规夹角，需参数支持");
                     }
@@ -241,11 +241,11 @@ namespace WelviVio.HVAC
                     throw new ArgumentNullException("pipes","pipes 长度必须等于4");
                 }
                 Document document = pipes[0].Document;
-                IList<Pipe> list = SortPipesForTee(pipes);
-                HYPiping<Pipe> hYPiping = new HYPiping<Pipe>(list[0]);
-                HYPiping<Pipe> hYPiping2 = new HYPiping<Pipe>(list[1]);
-                HYPiping<Pipe> hYPiping3 = new HYPiping<Pipe>(list[2]);
-                HYPiping<Pipe> hYPiping4 = new HYPiping<Pipe>(list[3]);
+                IList<Pipe> sortedPipes = SortPipesForTee(pipes);
+                HYPiping<Pipe> hYPiping = new HYPiping<Pipe>(sortedPipes[0]);
+                HYPiping<Pipe> hYPiping2 = new HYPiping<Pipe>(sortedPipes[1]);
+                HYPiping<Pipe> hYPiping3 = new HYPiping<Pipe>(sortedPipes[2]);
+                HYPiping<Pipe> hYPiping4 = new HYPiping<Pipe>(sortedPipes[3]);
                 HYPiping<Pipe> hYPiping5 = null;
                 HYPiping<Pipe> hYPiping6 = null;
                 // Passing false skips the sub-transaction and the regenerate. The caller then owns
@@ -258,15 +258,15 @@ namespace WelviVio.HVAC
                 // A tolerance of 0.03 is used here, wider than the 0.001 used by the overloads
                 // that take explicit points. A null result means the runs do not meet, and then
                 // nothing is split or connected.
-                XYZ xYZ = hYPiping.IntersectionPoint(hYPiping3.Piping, 0.03);
-                if (xYZ != null)
+                XYZ crossPoint = hYPiping.IntersectionPoint(hYPiping3.Piping, 0.03);
+                if (crossPoint != null)
                 {
                     // The same pipe passed twice means one straight pipe runs through the
                     // crossing. It is split at the crossing point, and element [1] of the split
                     // result becomes the second leg.
                     if (hYPiping.Piping.UniqueId == hYPiping2.Piping.UniqueId)
                     {
-                        hYPiping5 = new HYPiping<Pipe>(hYPiping.Separate(xYZ)[1]);
+                        hYPiping5 = new HYPiping<Pipe>(hYPiping.Separate(crossPoint)[1]);
                     }
                     else if (hYPiping.IsPipingOnLine(hYPiping2.Piping))
                     {
@@ -274,7 +274,7 @@ namespace WelviVio.HVAC
                     }
                     if (hYPiping3.Piping.UniqueId == hYPiping4.Piping.UniqueId)
                     {
-                        hYPiping6 = new HYPiping<Pipe>(hYPiping3.Separate(xYZ)[1]);
+                        hYPiping6 = new HYPiping<Pipe>(hYPiping3.Separate(crossPoint)[1]);
                     }
                     else if (hYPiping3.IsPipingOnLine(hYPiping4.Piping))
                     {
@@ -286,14 +286,14 @@ namespace WelviVio.HVAC
                         Connector mainConnector2 = null;
                         Connector branchConnector = null;
                         Connector branchConnector2 = null;
-                        GetConnectorsByDiameter(hYPiping, hYPiping5, xYZ, ref mainConnector, ref mainConnector2);
-                        GetConnectorsByDiameter(hYPiping3, hYPiping6, xYZ, ref branchConnector, ref branchConnector2);
+                        GetConnectorsByDiameter(hYPiping, hYPiping5, crossPoint, ref mainConnector, ref mainConnector2);
+                        GetConnectorsByDiameter(hYPiping3, hYPiping6, crossPoint, ref branchConnector, ref branchConnector2);
                         // When the second run is wider than the first, the roles swap so the wider
                         // run always becomes the main through-run of the cross.
                         if (GetLargerDiameter(hYPiping, hYPiping5) < GetLargerDiameter(hYPiping3, hYPiping6))
                         {
-                            GetConnectorsByDiameter(hYPiping3, hYPiping6, xYZ, ref mainConnector, ref mainConnector2);
-                            GetConnectorsByDiameter(hYPiping, hYPiping5, xYZ, ref branchConnector, ref branchConnector2);
+                            GetConnectorsByDiameter(hYPiping3, hYPiping6, crossPoint, ref mainConnector, ref mainConnector2);
+                            GetConnectorsByDiameter(hYPiping, hYPiping5, crossPoint, ref branchConnector, ref branchConnector2);
                         }
                         // The fitting is created only when all four connectors exist and are free.
                         // A connector that is already joined leaves the result false without
@@ -402,12 +402,12 @@ namespace WelviVio.HVAC
                 // The xyzs entries go with pipes by index, so xyzs needs at least four points in
                 // the same order. Index 1 and index 3 are reused for the pipes produced by
                 // splitting.
-                XYZ xYZ = hYPiping.IntersectionPoint(hYPiping3.Piping, 0.001);
-                if (xYZ != null)
+                XYZ crossPoint = hYPiping.IntersectionPoint(hYPiping3.Piping, 0.001);
+                if (crossPoint != null)
                 {
                     if (hYPiping.Piping.UniqueId == hYPiping2.Piping.UniqueId)
                     {
-                        hYPiping5 = new HYPiping<Pipe>(hYPiping.Separate(xYZ)[1], xyzs[1]);
+                        hYPiping5 = new HYPiping<Pipe>(hYPiping.Separate(crossPoint)[1], xyzs[1]);
                     }
                     else if (hYPiping.IsPipingOnLine(hYPiping2.Piping))
                     {
@@ -415,7 +415,7 @@ namespace WelviVio.HVAC
                     }
                     if (hYPiping3.Piping.UniqueId == hYPiping4.Piping.UniqueId)
                     {
-                        hYPiping6 = new HYPiping<Pipe>(hYPiping3.Separate(xYZ)[1], xyzs[3]);
+                        hYPiping6 = new HYPiping<Pipe>(hYPiping3.Separate(crossPoint)[1], xyzs[3]);
                     }
                     else if (hYPiping3.IsPipingOnLine(hYPiping4.Piping))
                     {
@@ -423,10 +423,10 @@ namespace WelviVio.HVAC
                     }
                     if (hYPiping5 != null && hYPiping6 != null)
                     {
-                        Connector appropriateConnector = hYPiping.GetAppropriateConnector(xYZ);
-                        Connector appropriateConnector2 = hYPiping5.GetAppropriateConnector(xYZ);
-                        Connector appropriateConnector3 = hYPiping3.GetAppropriateConnector(xYZ);
-                        Connector appropriateConnector4 = hYPiping6.GetAppropriateConnector(xYZ);
+                        Connector appropriateConnector = hYPiping.GetAppropriateConnector(crossPoint);
+                        Connector appropriateConnector2 = hYPiping5.GetAppropriateConnector(crossPoint);
+                        Connector appropriateConnector3 = hYPiping3.GetAppropriateConnector(crossPoint);
+                        Connector appropriateConnector4 = hYPiping6.GetAppropriateConnector(crossPoint);
                         if (appropriateConnector != null && !appropriateConnector.IsConnected && appropriateConnector2 != null && !appropriateConnector2.IsConnected && appropriateConnector3 != null && !appropriateConnector3.IsConnected && appropriateConnector4 != null && !appropriateConnector4.IsConnected)
                         {
                             result = document.Create.NewCrossFitting(appropriateConnector, appropriateConnector2, appropriateConnector3, appropriateConnector4);
@@ -479,7 +479,7 @@ namespace WelviVio.HVAC
                     throw new ArgumentNullException("pipes", "pipes 长度必须等于4");
                 }
                 Document document = pipes[0].Document;
-                List<Pipe> list = new List<Pipe>();
+                List<Pipe> crossPipes = new List<Pipe>();
                 HYPiping<Pipe> hYPiping = new HYPiping<Pipe>(pipes[0], xyzs[0]);
                 HYPiping<Pipe> hYPiping2 = new HYPiping<Pipe>(pipes[1], xyzs[1]);
                 HYPiping<Pipe> hYPiping3 = new HYPiping<Pipe>(pipes[2], xyzs[2]);
@@ -488,12 +488,12 @@ namespace WelviVio.HVAC
                 HYPiping<Pipe> hYPiping6 = null;
                 subTransaction = new SubTransaction(document);
                 subTransaction.Start();
-                XYZ xYZ = hYPiping.IntersectionPoint(hYPiping3.Piping, 0.001);
-                if (xYZ != null)
+                XYZ crossPoint = hYPiping.IntersectionPoint(hYPiping3.Piping, 0.001);
+                if (crossPoint != null)
                 {
                     if (hYPiping.Piping.UniqueId == hYPiping2.Piping.UniqueId)
                     {
-                        hYPiping5 = new HYPiping<Pipe>(hYPiping.Separate(xYZ)[1], xyzs[1]);
+                        hYPiping5 = new HYPiping<Pipe>(hYPiping.Separate(crossPoint)[1], xyzs[1]);
                     }
                     else if (hYPiping.IsPipingOnLine(hYPiping2.Piping))
                     {
@@ -501,7 +501,7 @@ namespace WelviVio.HVAC
                     }
                     if (hYPiping3.Piping.UniqueId == hYPiping4.Piping.UniqueId)
                     {
-                        hYPiping6 = new HYPiping<Pipe>(hYPiping3.Separate(xYZ)[1], xyzs[3]);
+                        hYPiping6 = new HYPiping<Pipe>(hYPiping3.Separate(crossPoint)[1], xyzs[3]);
                     }
                     else if (hYPiping3.IsPipingOnLine(hYPiping4.Piping))
                     {
@@ -509,21 +509,21 @@ namespace WelviVio.HVAC
                     }
                     if (hYPiping5 != null && hYPiping6 != null)
                     {
-                        Connector appropriateConnector = hYPiping.GetAppropriateConnector(xYZ);
-                        Connector appropriateConnector2 = hYPiping5.GetAppropriateConnector(xYZ);
-                        Connector appropriateConnector3 = hYPiping3.GetAppropriateConnector(xYZ);
-                        Connector appropriateConnector4 = hYPiping6.GetAppropriateConnector(xYZ);
+                        Connector appropriateConnector = hYPiping.GetAppropriateConnector(crossPoint);
+                        Connector appropriateConnector2 = hYPiping5.GetAppropriateConnector(crossPoint);
+                        Connector appropriateConnector3 = hYPiping3.GetAppropriateConnector(crossPoint);
+                        Connector appropriateConnector4 = hYPiping6.GetAppropriateConnector(crossPoint);
                         if (appropriateConnector != null && !appropriateConnector.IsConnected && appropriateConnector2 != null && !appropriateConnector2.IsConnected && appropriateConnector3 != null && !appropriateConnector3.IsConnected && appropriateConnector4 != null && !appropriateConnector4.IsConnected)
                         {
                             result = document.Create.NewCrossFitting(appropriateConnector, appropriateConnector2, appropriateConnector3, appropriateConnector4);
-                            list.Add(hYPiping.Piping);
-                            list.Add(hYPiping5.Piping);
-                            list.Add(hYPiping3.Piping);
-                            list.Add(hYPiping6.Piping);
+                            crossPipes.Add(hYPiping.Piping);
+                            crossPipes.Add(hYPiping5.Piping);
+                            crossPipes.Add(hYPiping3.Piping);
+                            crossPipes.Add(hYPiping6.Piping);
                             // The caller's reference is swapped for a new list only after the
                             // fitting has been created. On any failure the original list is left
                             // untouched.
-                            pipes = list;
+                            pipes = crossPipes;
                         }
                         else
                         {
