@@ -20,7 +20,7 @@ namespace WelviVio.HVAC {
         /// <returns></returns>
         public bool NewBeatchPipeEquipment(IList<FamilyInstance> familyInstances, IList<Pipe> pipes)
         {
-            bool flag = false;
+            bool anyHandled = false;
             //平行管道Group
             IList<HYPiping<Pipe>> pipings = new List<HYPiping<Pipe>>();
             //源管道XYZ集合    与之平行的管道XYZ集合
@@ -155,9 +155,9 @@ namespace WelviVio.HVAC {
                     //判断连接完成后管道是否与准备连接的管道都在一直线上
                     pipes = tempPipes;
                 }
-                flag = true;
+                anyHandled = true;
             }            
-            return flag;
+            return anyHandled;
         }
 
         /// <summary>
@@ -172,7 +172,7 @@ namespace WelviVio.HVAC {
             // Connections already made before the failure stay in the document.
             try
             {
-                bool flag = false;
+                bool anyHandled = false;
                 //平行管道GroupList
                 IList<HYPiping<Pipe>> pipings = new List<HYPiping<Pipe>>();
                 //源管道线段 与之平行的管道线段
@@ -279,9 +279,9 @@ namespace WelviVio.HVAC {
                         //判断连接完成后管道是否与准备连接的管道都在一直线上
                         pipes = tempPipes;
                     }
-                    flag = true;
+                    anyHandled = true;
                 }
-                return flag;
+                return anyHandled;
             }
             catch (Exception ex)
             {
@@ -486,7 +486,7 @@ namespace WelviVio.HVAC {
         /// <returns></returns>
         private bool AreEquipmentsFacingAcrossPipe(FamilyInstance fi1, FamilyInstance fi2,HYPiping<Pipe> hyp)
         {
-            bool flag = false;
+            bool isFacing = false;
             // The pipe direction is taken from the connector origins, so the perpendicular test
             // below does not depend on which end is the start.
             XYZ line1 = hyp.StartConnector.Origin - hyp.EndConnector.Origin;
@@ -528,12 +528,12 @@ namespace WelviVio.HVAC {
                     WelviVio.Revit.ObmeMex unit1 = new WelviVio.Revit.ObmeMex(interest1, interest2);
                     WelviVio.Revit.ObmeMex unit2 = new WelviVio.Revit.ObmeMex(hyp.StartConnector.Origin, hyp.EndConnector.Origin);
                     if (unit1.IntersectionPoint(unit2.Line) != null)
-                        flag = true;
+                        isFacing = true;
                     else
-                        flag = false;
+                        isFacing = false;
                 }
             }
-            return flag;
+            return isFacing;
         }
 
         /// <summary>
@@ -563,9 +563,9 @@ namespace WelviVio.HVAC {
                 // rolls back the started sub-transaction.
                 pipings = ConnectPipesAtOrigins(ceList, pipes, doc, equipmentType);
                 if (pipings == null) return false;
-                bool flag = ConnectPipingPairs(pipings, doc, ref pipes, false, 0, null);
+                bool result = ConnectPipingPairs(pipings, doc, ref pipes, false, 0, null);
                 subTransaction.Commit();
-                return flag;
+                return result;
             }
             catch (Exception ex)
             {
@@ -612,9 +612,9 @@ namespace WelviVio.HVAC {
                 subTransaction.Start();
                 pipings = ConnectPipesToConnectors(ceList, pipes, doc, bFlex,flexLength, equipmentType);
                 if (pipings == null) return false;
-                bool flag = ConnectPipingPairs(pipings, doc, ref pipes, false, 0, null);
+                bool result = ConnectPipingPairs(pipings, doc, ref pipes, false, 0, null);
                 subTransaction.Commit();
-                return flag;
+                return result;
             }
             catch (Exception ex)
             {

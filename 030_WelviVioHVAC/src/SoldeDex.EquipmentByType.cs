@@ -22,7 +22,7 @@ namespace WelviVio.HVAC
         public bool NewBeatchPipeEquipment(IList<FamilyInstance> familyInstances, ref IList<Pipe> pipes, string equipmentType, FamilySymbol familySymbol)
         {
             //初始化
-            bool flag = false;
+            bool anyHandled = false;
 
             // Wrappers for every selected pipe; the outer check below only ever uses the first one
             // as h0, so each pipe is compared with the first for parallelism.
@@ -86,7 +86,7 @@ namespace WelviVio.HVAC
                 else if (i >= familyInstances.Count - 1)
                     break;
 
-                bool flag1 = false;
+                bool isPaired = false;
 
                 // Pairs instance i with the first later instance that faces it across the
                 // reference pipe; instances already in a pair are not paired again, so pairing
@@ -96,13 +96,13 @@ namespace WelviVio.HVAC
                     if (!IsInstanceAlreadyCoiled(equipmentCoils, familyInstances[i]) && !IsInstanceAlreadyCoiled(equipmentCoils, familyInstances[j]) && AreEquipmentsFacingAcrossPipe(familyInstances[i], familyInstances[j], selectedHYPipe))
                     {
                         equipmentCoils.Add(new EquipmentCoilDouble(familyInstances[i], familyInstances[j], true, GetDistanceToPipe(familyInstances[i], selectedHYPipe)));
-                        flag1 = true;
+                        isPaired = true;
                         break;
                     }
                 }
                 // An instance with no partner is added alone, unless an earlier pair already
                 // includes it as the second member.
-                if (!flag1 && !IsInstanceAlreadyCoiled(equipmentCoils, familyInstances[i]))
+                if (!isPaired && !IsInstanceAlreadyCoiled(equipmentCoils, familyInstances[i]))
                 {
                     equipmentCoils.Add(new EquipmentCoilDouble(familyInstances[i], null, false, GetDistanceToPipe(familyInstances[i], selectedHYPipe)));
                 }
@@ -110,7 +110,7 @@ namespace WelviVio.HVAC
                 // The last instance is never visited as i (the loop breaks at the last index), so
                 // when the second-to-last finds no partner the last one is added alone here if
                 // still unclaimed.
-                if (!flag1 && i == familyInstances.Count - 2)
+                if (!isPaired && i == familyInstances.Count - 2)
                 {
                     if (!IsInstanceAlreadyCoiled(equipmentCoils, familyInstances[i + 1]))
                     {
@@ -185,10 +185,10 @@ namespace WelviVio.HVAC
                     }
                     // Set after every unit whatever the single-unit call returned, so the result
                     // is true whenever at least one unit was processed.
-                    flag = true;
+                    anyHandled = true;
                 }
             }
-            return flag;
+            return anyHandled;
         }
 
         /// <summary>
@@ -274,7 +274,7 @@ namespace WelviVio.HVAC
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool NewBeatchPipeEquipment(FamilyInstance familyInstance, ref IList<Pipe> pipes, string equipmentType, string connectorType = "1")
         {
-            bool flag = false;
+            bool isConnected = false;
             SubTransaction subTransaction = null;
             try
             {
@@ -389,16 +389,16 @@ namespace WelviVio.HVAC
                                 hpc.TPipeConnectRPipe(selectPipe, r1, doc, FamilySymbol, otConnect, ref tips0);
                                 if (tips0 != "")
                                 {
-                                    flag = false;
+                                    isConnected = false;
                                 }
                                 else
                                 {
-                                    flag = true;
+                                    isConnected = true;
                                 }
                             }
                             else
                             {
-                                flag = true;
+                                isConnected = true;
                             }
                         }
                         else
@@ -444,7 +444,7 @@ namespace WelviVio.HVAC
                                 }
                                 else
                                 {
-                                    flag = true;
+                                    isConnected = true;
                                 }
                             }
                             else
@@ -471,7 +471,7 @@ namespace WelviVio.HVAC
                                 }
                                 else
                                 {
-                                    flag = true;
+                                    isConnected = true;
                                 }
                             }
                         }
@@ -543,7 +543,7 @@ namespace WelviVio.HVAC
                             }
                             else
                             {
-                                flag = true;
+                                isConnected = true;
                             }
 
                             tips0 = "";
@@ -552,13 +552,13 @@ namespace WelviVio.HVAC
                             if (tips0 != "")
                             {
                                 tips0 = "";
-                                // The retry result is ignored, so a failing retry leaves the flag
+                                // The retry result is ignored, so a failing retry leaves isConnected
                                 // as the earlier fitting set it.
                                 hpc.TPipeConnectRPipe(selectPipe, r1, doc, FamilySymbol, otConnect, ref tips0, false, 0);
                             }
                             else
                             {
-                                flag = true;
+                                isConnected = true;
                             }
                         }
                         else
@@ -604,7 +604,7 @@ namespace WelviVio.HVAC
                                 }
                                 else
                                 {
-                                    flag = true;
+                                    isConnected = true;
                                 }
                             }
                             else
@@ -645,7 +645,7 @@ namespace WelviVio.HVAC
                                 }
                                 else
                                 {
-                                    flag = true;
+                                    isConnected = true;
                                 }
                             }
                         }
@@ -653,13 +653,13 @@ namespace WelviVio.HVAC
                 }
                 //完成接管路
                 subTransaction.Commit();
-                return flag;
+                return isConnected;
             }
             catch (Exception ex)
             {
 
 
-                flag = false;
+                isConnected = false;
                 // Rethrowing with "throw ex" resets the stack trace; the finally block still rolls
                 // back the uncommitted sub-transaction.
                 throw ex;
