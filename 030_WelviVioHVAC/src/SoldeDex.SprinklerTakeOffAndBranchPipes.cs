@@ -187,7 +187,7 @@ namespace WelviVio.HVAC
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool PipeConnectHSprinklersTakeOff(Pipe pipe, FamilyInstance sprinklers)
         {
-            bool flag = false;
+            bool isConnected = false;
             try
             {
                 Document doc = pipe.Document;
@@ -219,7 +219,7 @@ namespace WelviVio.HVAC
                     //唯一一根支管状连接管道连接主管TakeOff
                     HYPiping<Pipe> pipe1 = new HYPiping<Pipe>(connPipe);
                     doc.Create.NewTakeoffFitting(pipe1.GetAppropriateConnector(point), pipping.Piping);
-                    flag = true;
+                    isConnected = true;
                 }
                 else
                 {
@@ -250,15 +250,15 @@ namespace WelviVio.HVAC
                         // then ties the second segment to the main pipe.
                         doc.Create.NewElbowFitting(pSH.GetAppropriateConnector(dpSpoint[1]), vPpipping.GetAppropriateConnector(dpSpoint[1]));
                         doc.Create.NewTakeoffFitting(vPpipping.GetAppropriateConnector(dpSpoint[0]), pipping.Piping);
-                        flag = true;
+                        isConnected = true;
                     }
                 }
-                return flag;
+                return isConnected;
             }
             catch (Exception)
             {
-                flag = false;
-                return flag;
+                isConnected = false;
+                return isConnected;
             }
         }
 

@@ -23,7 +23,7 @@ namespace WelviVio.HVAC
                 return true;
             }
 
-            bool flag = false;
+            bool succeeded = false;
             IList<AutoConnectParameter> autoConnect = null;
             IList<AutoConnectParameter> autoConnectOrder = null;
             try
@@ -299,18 +299,18 @@ namespace WelviVio.HVAC
                     doc.Regenerate();
                     index++;
 
-                    // flag reflects only the last group's message state; message is shared and
-                    // never reset, so once any call writes to it flag stays false for all later
+                    // succeeded reflects only the last group's message state; message is shared and
+                    // never reset, so once any call writes to it succeeded stays false for all later
                     // groups.
-                    flag = message == "";
+                    succeeded = message == "";
                 }
 
-                return flag;
+                return succeeded;
             }
             catch (Exception)
             {
-                flag = false;
-                return flag;
+                succeeded = false;
+                return succeeded;
             }
         }
 
@@ -476,14 +476,14 @@ namespace WelviVio.HVAC
         private bool ConnectElbows(Document doc,
             ref Pipe pipe, IList<AutoConnectParameter> indexArr)
         {
-            var flag = false;
+            var isConnected = false;
             // Only the last head's result is returned; earlier failures are overwritten.
             foreach (var item in indexArr)
             {
-                flag = PipeConnectHSprinklersElbow(ref pipe, doc.GetElementById(item.ElementId) as FamilyInstance);
+                isConnected = PipeConnectHSprinklersElbow(ref pipe, doc.GetElementById(item.ElementId) as FamilyInstance);
             }
 
-            return flag;
+            return isConnected;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -53,8 +53,8 @@ namespace WelviVio.HVAC
 
                 //遍历管道旁边的族实例点标识数
                 int positionFlag = 1;
-                int num = 0;
-                int num2 = 0;
+                int groupStart = 0;
+                int index = 0;
                 int Count = autoParaList.Count();
 
                 FamilySymbol retuelTee = WelviVio.Revit.BradaDor.GetFamilySymbolByName(BuiltInCategory.OST_PipeFitting, "HY_Plumbing_RETU Tee", document, ref errMsg);
@@ -62,28 +62,28 @@ namespace WelviVio.HVAC
                 // Groups consecutive entries whose IndexOfDuct equals positionFlag. This relies on
                 // autoParaList being ordered so that each group is contiguous and the groups are
                 // numbered 1, 2, 3 in list order.
-                for (num = 0; num < Count; num++)
+                for (groupStart = 0; groupStart < Count; groupStart++)
                 {
-                    for (num2 = num; num2 < Count; num2++)
+                    for (index = groupStart; index < Count; index++)
                     {
-                        if (autoParaList[num2].IndexOfDuct == positionFlag)
+                        if (autoParaList[index].IndexOfDuct == positionFlag)
                         {
-                            isAlignList.Add(autoParaList[num2]);
+                            isAlignList.Add(autoParaList[index]);
                         }
                         else
                         {
-                            // The entry at num2 starts the next group. Setting num to num2 - 1
+                            // The entry at index starts the next group. Setting groupStart to index - 1
                             // makes the outer loop's increment land exactly on it.
-                            num = num2 - 1;
+                            groupStart = index - 1;
                             break;
                         }
                     }
 
-                    // If the inner loop ran to the end, num2 equals Count. Setting num to Count -
+                    // If the inner loop ran to the end, index equals Count. Setting groupStart to Count -
                     // 1 then ends the outer loop after this group.
-                    if (num != num2 - 1)
+                    if (groupStart != index - 1)
                     {
-                        num = num2 - 1;
+                        groupStart = index - 1;
                     }
 
                     // Several heads share one position: they are aligned, joined by one collector

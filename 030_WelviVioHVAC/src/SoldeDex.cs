@@ -95,7 +95,7 @@ namespace WelviVio.HVAC
         /// <returns></returns>
         public bool NewTakeOffFitting(IList<Pipe> pipes)
         {
-            bool flag = false;
+            bool isConnected = false;
 
             try
             {
@@ -124,21 +124,21 @@ namespace WelviVio.HVAC
                     if (Piping1.IsPointOnPipingCurve(InstersectionPoint))
                     {
                         doc.Create.NewTakeoffFitting(Piping2.GetAppropriateConnector(InstersectionPoint), Piping1.Piping);
-                        flag = true;
+                        isConnected = true;
                     }
                     // 管道2包含连接点
                     else if (Piping2.IsPointOnPipingCurve(InstersectionPoint))
                     {
                         doc.Create.NewTakeoffFitting(Piping1.GetAppropriateConnector(InstersectionPoint), Piping2.Piping);
-                        flag = true;
+                        isConnected = true;
                     }
                 }
 
-                return flag;
+                return isConnected;
             }
             catch (Exception) // 连接失败
             {
-                flag = false;
+                isConnected = false;
                 throw new Exception("Faild to connect");
             }
         }
