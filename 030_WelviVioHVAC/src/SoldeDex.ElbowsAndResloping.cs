@@ -113,10 +113,10 @@ namespace WelviVio.HVAC
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public Connector getthenearstConnector(Connector conn, IList<Connector> list)
+        public Connector getthenearstConnector(Connector conn, IList<Connector> connectors)
 		{
 			List<double> dis = new List<double>();
-			foreach (Connector temp in list)
+			foreach (Connector temp in connectors)
 			{
 				dis.Add(conn.Origin.DistanceTo(temp.Origin));
 			}
@@ -126,7 +126,7 @@ namespace WelviVio.HVAC
 			{
 				return distance == dis.Min();
 			});
-			return list.ElementAt(v);
+			return connectors.ElementAt(v);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -349,11 +349,11 @@ namespace WelviVio.HVAC
 			Pipe pipe = pipes[0];
 			Pipe pipe2 = pipes[1];
 			Document doc = pipe.Document;
-			IList<XYZ> xyz1 = WelviVio.Revit.BradaDor.GetElementEndPoint(pipe);
-			WelviVio.Revit.ObmeMex line1 = new WelviVio.Revit.ObmeMex(xyz1[0], xyz1[1]);
-			IList<XYZ> xyz2 = WelviVio.Revit.BradaDor.GetElementEndPoint(pipe2);
-			WelviVio.Revit.ObmeMex line2 = new WelviVio.Revit.ObmeMex(xyz2[0], xyz2[1]);
-			Line hLine1 = doc.CreatObmeMex(xyz2[0], xyz2[1], true);
+			IList<XYZ> pipeEnds = WelviVio.Revit.BradaDor.GetElementEndPoint(pipe);
+			WelviVio.Revit.ObmeMex line1 = new WelviVio.Revit.ObmeMex(pipeEnds[0], pipeEnds[1]);
+			IList<XYZ> pipe2Ends = WelviVio.Revit.BradaDor.GetElementEndPoint(pipe2);
+			WelviVio.Revit.ObmeMex line2 = new WelviVio.Revit.ObmeMex(pipe2Ends[0], pipe2Ends[1]);
+			Line hLine1 = doc.CreatObmeMex(pipe2Ends[0], pipe2Ends[1], true);
 			XYZ pnt = line1.IntersectionPoint(hLine1, true);
 			bool beonendline1 = line1.IsPointOnLine(pnt);
 			bool beonendline2 = line2.IsPointOnLine(pnt);
@@ -436,10 +436,10 @@ namespace WelviVio.HVAC
 			Pipe pipe1 = pipes[index];
 			Pipe pipe2 = pipes[index2];
 			Document doc = pipe1.Document;
-			IList<XYZ> xyz1 = WelviVio.Revit.BradaDor.GetElementEndPoint(pipe1);
-			WelviVio.Revit.ObmeMex line1 = new WelviVio.Revit.ObmeMex(xyz1[0], xyz1[1]);
-			IList<XYZ> xyz2 = WelviVio.Revit.BradaDor.GetElementEndPoint(pipe2);
-			Line hLine1 = doc.CreatObmeMex(xyz2[0], xyz2[1], true);
+			IList<XYZ> pipe1Ends = WelviVio.Revit.BradaDor.GetElementEndPoint(pipe1);
+			WelviVio.Revit.ObmeMex line1 = new WelviVio.Revit.ObmeMex(pipe1Ends[0], pipe1Ends[1]);
+			IList<XYZ> pipe2Ends = WelviVio.Revit.BradaDor.GetElementEndPoint(pipe2);
+			Line hLine1 = doc.CreatObmeMex(pipe2Ends[0], pipe2Ends[1], true);
 			XYZ int1 = line1.IntersectionPoint(hLine1);
 			// Without an intersection nothing is changed and null is returned.
 			if (int1 == null)
@@ -559,10 +559,10 @@ namespace WelviVio.HVAC
 				}
 				return elbow;
 			}
-			catch (Exception item)
+			catch (Exception ex)
 			{
 				elbow = null;
-				throw item;
+				throw ex;
 			}
 		}
     }

@@ -384,18 +384,18 @@ namespace WelviVio.HVAC
 			}
 
 			//获得需要延长的新端点新端点
-			bool flag = false;
+			bool isExistingEnd = false;
 			foreach (var projectPoint in projectPoints)
 			{
-				flag = false;
+				isExistingEnd = false;
 				foreach (var exstPoint in endExstPoints)
 				{
 					if (exstPoint.IsAlmostEqualTo(projectPoint))
 					{
-						flag = true;
+						isExistingEnd = true;
 					}
 				}
-				if (!flag)
+				if (!isExistingEnd)
 				{
 					nPoints.Add(projectPoint);
 				}
@@ -463,18 +463,18 @@ namespace WelviVio.HVAC
 			}
 
 			//获得需要延长的新端点新端点
-			bool flag = false;
+			bool isExistingEnd = false;
 			foreach (var projectPoint in projectPoints)
 			{
-				flag = false;
+				isExistingEnd = false;
 				foreach (var exstPoint in endExstPoints)
 				{
 					if (exstPoint.IsAlmostEqualTo(projectPoint))
 					{
-						flag = true;
+						isExistingEnd = true;
 					}
 				}
-				if (!flag)
+				if (!isExistingEnd)
 				{
 					nPoints.Add(projectPoint);
 				}
