@@ -41,10 +41,10 @@ namespace ValteNia
         [MethodImpl(MethodImplOptions.NoInlining)]
         public List<Curve> GetCornerBoundryCurves(ThreeInputDataPacker input, out XYZ startPoint_Mid, out XYZ endPoint_Mind)
         {
-            List<Curve> list = new List<Curve>();
-            List<Curve> list2;
-            List<Curve> list3;
-            Utiltiy.GetCornerPoint(input.GetTwoInputData(0), input.GetTwoInputData(1), out list2, out list3);
+            List<Curve> curves = new List<Curve>();
+            List<Curve> firstPanelCurves;
+            List<Curve> secondPanelCurves;
+            Utiltiy.GetCornerPoint(input.GetTwoInputData(0), input.GetTwoInputData(1), out firstPanelCurves, out secondPanelCurves);
             XYZ p;
             XYZ p2;
             XYZ p3;
@@ -69,20 +69,20 @@ namespace ValteNia
             }
             // The inner arc radius is read only from the first panel's parameters.
             double innerRadius = input.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Radius];
-            XYZ xyz = null;
-            XYZ xyz2 = null;
+            XYZ innerTangent1 = null;
+            XYZ innerTangent2 = null;
             
             // The tangent length from the corner to each arc tangent point is r·tan(π/2 − half
             // angle). At 90° with r = 100 that is 100·tan(π/4) = 100 along each panel's
             // perpendicular.
-            xyz = p.Add(Utiltiy.GetUnitXYZ(input.GetDriection(0)).Multiply(Math.Tan(Math.PI / 2 - firstAngle) * innerRadius));
-            xyz2 = p.Add(Utiltiy.GetUnitXYZ(input.GetDriection(1)).Multiply(Math.Tan(Math.PI / 2 - secondAngle) * innerRadius));
-            p3 = list2[1].Project(xyz).XYZPoint;
-            p4 = list3[1].Project(xyz2).XYZPoint;
-            XYZ arcMidPoint = Utiltiy.GetLShapeToStylePoint(xyz, xyz2, innerRadius, input.GetDriection(0), null, null);
+            innerTangent1 = p.Add(Utiltiy.GetUnitXYZ(input.GetDriection(0)).Multiply(Math.Tan(Math.PI / 2 - firstAngle) * innerRadius));
+            innerTangent2 = p.Add(Utiltiy.GetUnitXYZ(input.GetDriection(1)).Multiply(Math.Tan(Math.PI / 2 - secondAngle) * innerRadius));
+            p3 = firstPanelCurves[1].Project(innerTangent1).XYZPoint;
+            p4 = secondPanelCurves[1].Project(innerTangent2).XYZPoint;
+            XYZ arcMidPoint = Utiltiy.GetLShapeToStylePoint(innerTangent1, innerTangent2, innerRadius, input.GetDriection(0), null, null);
             // Add, Normalize and the unary minus return new XYZ objects here, so this statement
-            // leaves xyz unchanged.
-            xyz.Add(-p).Normalize();
+            // leaves innerTangent1 unchanged.
+            innerTangent1.Add(-p).Normalize();
             double outerRadius;
             XYZ driection3 = input.GetDriection(0);
             XYZ driection4 = input.GetDriection(1);
@@ -91,8 +91,8 @@ namespace ValteNia
             // 90° with an offset of 50 the radius is 50.
             outerRadius = Math.Tan(firstAngle) * farSideOffset;
             XYZ arcMidPoint2 = Utiltiy.GetLShapeToStylePoint(p3, p4, outerRadius, driection3, driection4, null);
-            startPoint_Mid = xyz.Add(p3).Divide(2.0);
-            endPoint_Mind = xyz2.Add(p4).Divide(2.0);
+            startPoint_Mid = innerTangent1.Add(p3).Divide(2.0);
+            endPoint_Mind = innerTangent2.Add(p4).Divide(2.0);
             
             // Exact double comparison. Widths that differ only by rounding fall through to the
             // unequal-width branches.
@@ -100,19 +100,19 @@ namespace ValteNia
             {
                 // Equal widths give two concentric-style arcs joined by two straight edges: inner
                 // arc, edge 2, outer arc reversed, edge 1 back to the start.
-                list.Add(Arc.Create(xyz, xyz2, arcMidPoint));
-                list.Add(Line.CreateBound(xyz2, p4));
-                list.Add(Arc.Create(p4, p3, arcMidPoint2));
-                list.Add(Line.CreateBound(p3, xyz));
-                if (Utiltiy.IfIntersect(list))
+                curves.Add(Arc.Create(innerTangent1, innerTangent2, arcMidPoint));
+                curves.Add(Line.CreateBound(innerTangent2, p4));
+                curves.Add(Arc.Create(p4, p3, arcMidPoint2));
+                curves.Add(Line.CreateBound(p3, innerTangent1));
+                if (Utiltiy.IfIntersect(curves))
                 {
                     throw new CornerMakerException(StaticRescource.StrError_cornerLineIntersection);
                 }
-                return list;
+                return curves;
             }
 
-            XYZ xyz3;
-            XYZ xyz5;
+            XYZ outerTangent1;
+            XYZ outerTangent2;
             // line1 runs through p2 perpendicular to the bisector. The unbounded side edge is
             // intersected with it to size the outer arc for unequal widths.
             var dir = Utiltiy.GetUnitXYZ(Utiltiy.GetMidPoint(input.GetDriection(0), input.GetDriection(1)).Normalize());
@@ -121,8 +121,8 @@ namespace ValteNia
 
             if(input.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Width] > input.GetTwoInputData(1).GetParameters(1)[UseParameterEnum.Width])
             {
-                Line line2 = Line.CreateBound(xyz, p3);
-                xyz3 = p3;
+                Line line2 = Line.CreateBound(innerTangent1, p3);
+                outerTangent1 = p3;
 
                 // The edge is made unbounded so the intersection can fall beyond its end points. A
                 // miss, or any result other than Overlap, throws StrNonIntersection.
@@ -132,51 +132,51 @@ namespace ValteNia
                 {
                     throw new CornerMakerException(StaticRescource.StrNonIntersection);
                 }
-                XYZ xyz4 = intersectionResultArray[0].XYZPoint;
+                XYZ firstEdgeCrossing = intersectionResultArray[0].XYZPoint;
                 // The outer arc radius is taken as the distance from the wider panel's edge point
                 // to the crossing on line1. The other tangent point is then placed from p2 with
                 // the same r·tan rule.
-                outerRadius = xyz3.DistanceTo(xyz4);
-                xyz5 = p2.Add(Utiltiy.GetUnitXYZ(input.GetDriection(1)).Multiply(Math.Tan(Math.PI / 2 - secondAngle) * outerRadius));
+                outerRadius = outerTangent1.DistanceTo(firstEdgeCrossing);
+                outerTangent2 = p2.Add(Utiltiy.GetUnitXYZ(input.GetDriection(1)).Multiply(Math.Tan(Math.PI / 2 - secondAngle) * outerRadius));
 
-                XYZ arcMidPoint3 = Utiltiy.GetLShapeToStylePoint(xyz3, xyz5, outerRadius, input.GetDriection(0), input.GetDriection(1), null);
-                list.Add(Arc.Create(xyz, xyz2, arcMidPoint));
-                list.Add(Line.CreateBound(xyz2, p4));
-                // The extra straight segment p4→xyz5 takes up the width difference on the narrower
-                // panel's side.
-                list.Add(Line.CreateBound(p4, xyz5));
-                list.Add(Arc.Create(xyz5, xyz3, arcMidPoint3));
-                list.Add(Line.CreateBound(xyz3, xyz));
-                if (Utiltiy.IfIntersect(list))
+                XYZ arcMidPoint3 = Utiltiy.GetLShapeToStylePoint(outerTangent1, outerTangent2, outerRadius, input.GetDriection(0), input.GetDriection(1), null);
+                curves.Add(Arc.Create(innerTangent1, innerTangent2, arcMidPoint));
+                curves.Add(Line.CreateBound(innerTangent2, p4));
+                // The extra straight segment p4→outerTangent2 takes up the width difference on the
+                // narrower panel's side.
+                curves.Add(Line.CreateBound(p4, outerTangent2));
+                curves.Add(Arc.Create(outerTangent2, outerTangent1, arcMidPoint3));
+                curves.Add(Line.CreateBound(outerTangent1, innerTangent1));
+                if (Utiltiy.IfIntersect(curves))
                 {
                     throw new CornerMakerException(StaticRescource.StrError_cornerLineIntersection);
                 }
-                return list;
+                return curves;
             }
-            Line line3 = Line.CreateBound(xyz2, p4);
-            xyz5= p4;
+            Line line3 = Line.CreateBound(innerTangent2, p4);
+            outerTangent2= p4;
             line3.MakeUnbound();
             SetComparisonResult setComparisonResult = line1.Intersect(line3, out intersectionResultArray);
             if (SetComparisonResult.Overlap != setComparisonResult)
             {
                 throw new CornerMakerException(StaticRescource.StrNonIntersection);
             }
-            XYZ xyz6 = intersectionResultArray[0].XYZPoint;
-            outerRadius = xyz5.DistanceTo(xyz6);
-            xyz3= p2.Add(Utiltiy.GetUnitXYZ(input.GetDriection(0)).Multiply(Math.Tan(Math.PI / 2 - firstAngle) * outerRadius));
-            XYZ arcMidPoint4 = Utiltiy.GetLShapeToStylePoint(xyz3, xyz5, outerRadius, input.GetDriection(0), input.GetDriection(1), null);
-            // This branch lists the inner arc reversed (xyz2→xyz), so the outline runs the other
-            // way round from the branch above.
-            list.Add(Arc.Create(xyz2, xyz, arcMidPoint));
-            list.Add(Line.CreateBound(xyz, p3));
-            list.Add(Line.CreateBound(p3, xyz3));
-            list.Add(Arc.Create(xyz3, xyz5, arcMidPoint4));
-            list.Add(Line.CreateBound(p4, xyz2));
-            if (Utiltiy.IfIntersect(list))
+            XYZ secondEdgeCrossing = intersectionResultArray[0].XYZPoint;
+            outerRadius = outerTangent2.DistanceTo(secondEdgeCrossing);
+            outerTangent1= p2.Add(Utiltiy.GetUnitXYZ(input.GetDriection(0)).Multiply(Math.Tan(Math.PI / 2 - firstAngle) * outerRadius));
+            XYZ arcMidPoint4 = Utiltiy.GetLShapeToStylePoint(outerTangent1, outerTangent2, outerRadius, input.GetDriection(0), input.GetDriection(1), null);
+            // This branch lists the inner arc reversed (innerTangent2→innerTangent1), so the
+            // outline runs the other way round from the branch above.
+            curves.Add(Arc.Create(innerTangent2, innerTangent1, arcMidPoint));
+            curves.Add(Line.CreateBound(innerTangent1, p3));
+            curves.Add(Line.CreateBound(p3, outerTangent1));
+            curves.Add(Arc.Create(outerTangent1, outerTangent2, arcMidPoint4));
+            curves.Add(Line.CreateBound(p4, innerTangent2));
+            if (Utiltiy.IfIntersect(curves))
             {
                 throw new CornerMakerException(StaticRescource.StrError_cornerLineIntersection);
             }
-            return list;
+            return curves;
         }
         /// <summary>
         /// The L-shaped case. startPoint is the inner corner and endPoint the outer one, both
@@ -186,7 +186,7 @@ namespace ValteNia
         [MethodImpl(MethodImplOptions.NoInlining)]
         private List<Curve> GetCornerBoundryCurvesForIL(ThreeInputDataPacker m, out XYZ o, out XYZ ab)
         {
-            var list = new List<Curve>();
+            var curves = new List<Curve>();
             var list_LineExProj1 = new List<Curve>();
             var list_LineExProj2 = new List<Curve>();
             Utiltiy.GetCornerPoint(m.GetTwoInputData(0), m.GetTwoInputData(1), out list_LineExProj1, out list_LineExProj2);
@@ -206,12 +206,12 @@ namespace ValteNia
             {
                 secondAngle = Math.PI - secondAngle;
             }
-            double num_radius = m.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Radius];
-            XYZ xyz = null;
-            XYZ xyz2 = null;
+            double radius = m.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Radius];
+            XYZ innerTangent1 = null;
+            XYZ innerTangent2 = null;
 
-            xyz = startPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(0)).Multiply(Math.Tan(Math.PI / 2 - firstAngle) * num_radius));
-            xyz2 = startPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(1)).Multiply(Math.Tan(Math.PI / 2 - secondAngle) * num_radius));
+            innerTangent1 = startPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(0)).Multiply(Math.Tan(Math.PI / 2 - firstAngle) * radius));
+            innerTangent2 = startPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(1)).Multiply(Math.Tan(Math.PI / 2 - secondAngle) * radius));
 
             // The second projection curves are rebuilt as unbounded lines, so projections cannot
             // clamp to a segment end.
@@ -219,20 +219,20 @@ namespace ValteNia
             lineBase.MakeUnbound();
             var lineBase2 = Line.CreateBound(list_LineExProj2[1].GetEndPoint(0), list_LineExProj2[1].GetEndPoint(1));
             lineBase2.MakeUnbound();
-            var point1 = lineBase.Project(xyz);
+            var point1 = lineBase.Project(innerTangent1);
 
             p = point1.XYZPoint;
-            p2 = lineBase2.Project(xyz2).XYZPoint;
-            XYZ arcMidPoint = Utiltiy.GetLShapeToStylePoint(xyz, xyz2, num_radius, m.GetDriection(0), null, null);
+            p2 = lineBase2.Project(innerTangent2).XYZPoint;
+            XYZ arcMidPoint = Utiltiy.GetLShapeToStylePoint(innerTangent1, innerTangent2, radius, m.GetDriection(0), null, null);
 
-            o = xyz.Add(p).Divide(2.0);
-            ab = xyz2.Add(p2).Divide(2.0);
-            XYZ xyz5;
+            o = innerTangent1.Add(p).Divide(2.0);
+            ab = innerTangent2.Add(p2).Divide(2.0);
+            XYZ outerArcMidPoint;
             bool IsWidth1_Gt_Width2 = m.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Width] > m.GetTwoInputData(1).GetParameters(1)[UseParameterEnum.Width];
             if (IsWidth1_Gt_Width2)
             {
-                XYZ xyz3;
-                XYZ xyz4;
+                XYZ outerTangent1;
+                XYZ outerTangent2;
                 // The check tests whether the p→endPoint edge runs perpendicular to the first
                 // panel. That decides which panel's width is added to the radius for the outer arc
                 // about endPoint.
@@ -240,47 +240,47 @@ namespace ValteNia
                 {
                     // The outer radius is the inner radius plus a panel width. With r = 100 and
                     // width 30 the outer arc radius is 130.
-                    num_radius += m.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Width];
-                    xyz3 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(0)).Multiply(Math.Tan(Math.PI / 2 - firstAngle) * num_radius));
-                    xyz4 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(1)).Multiply(Math.Tan(Math.PI / 2 - secondAngle) * num_radius));
+                    radius += m.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Width];
+                    outerTangent1 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(0)).Multiply(Math.Tan(Math.PI / 2 - firstAngle) * radius));
+                    outerTangent2 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(1)).Multiply(Math.Tan(Math.PI / 2 - secondAngle) * radius));
                     
-                    xyz5 = Utiltiy.GetLShapeToStylePoint(xyz3, xyz4, num_radius, m.GetDriection(0), m.GetDriection(1), null);
-                    XYZ point2 = list_LineExProj1[0].Project(xyz3).XYZPoint;
-                    list.Add(Arc.Create(xyz, xyz2, arcMidPoint));
-                    list.Add(Line.CreateBound(xyz2, p2));
-                    list.Add(Line.CreateBound(p2, xyz4));
-                    list.Add(Arc.Create(xyz4, xyz3, xyz5));
-                    list.Add(Line.CreateBound(xyz3, point2));
-                    list.Add(Line.CreateBound(point2, xyz));
-                    // Recomputed because the first panel's closing edge now runs from xyz3 to
-                    // point2 instead of from xyz to p.
-                    o = point2.Add(xyz3).Divide(2.0);
-                    ab = xyz2.Add(p2).Divide(2.0);
-                    if (Utiltiy.IfIntersect(list))
+                    outerArcMidPoint = Utiltiy.GetLShapeToStylePoint(outerTangent1, outerTangent2, radius, m.GetDriection(0), m.GetDriection(1), null);
+                    XYZ point2 = list_LineExProj1[0].Project(outerTangent1).XYZPoint;
+                    curves.Add(Arc.Create(innerTangent1, innerTangent2, arcMidPoint));
+                    curves.Add(Line.CreateBound(innerTangent2, p2));
+                    curves.Add(Line.CreateBound(p2, outerTangent2));
+                    curves.Add(Arc.Create(outerTangent2, outerTangent1, outerArcMidPoint));
+                    curves.Add(Line.CreateBound(outerTangent1, point2));
+                    curves.Add(Line.CreateBound(point2, innerTangent1));
+                    // Recomputed because the first panel's closing edge now runs from outerTangent1
+                    // to point2 instead of from innerTangent1 to p.
+                    o = point2.Add(outerTangent1).Divide(2.0);
+                    ab = innerTangent2.Add(p2).Divide(2.0);
+                    if (Utiltiy.IfIntersect(curves))
                     {
                         throw new CornerMakerException(StaticRescource.StrError_cornerLineIntersection);
                     }
-                    return list;
+                    return curves;
                 }
-                num_radius += m.GetTwoInputData(1).GetParameters(1)[UseParameterEnum.Width];
-                xyz3 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(0)).Multiply(Math.Tan(Math.PI / 2 - firstAngle) * num_radius));
-                xyz4 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(1)).Multiply(Math.Tan(Math.PI / 2 - secondAngle) * num_radius));
+                radius += m.GetTwoInputData(1).GetParameters(1)[UseParameterEnum.Width];
+                outerTangent1 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(0)).Multiply(Math.Tan(Math.PI / 2 - firstAngle) * radius));
+                outerTangent2 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(1)).Multiply(Math.Tan(Math.PI / 2 - secondAngle) * radius));
                 
-                xyz5 = Utiltiy.GetLShapeToStylePoint(xyz3, xyz4, num_radius, m.GetDriection(0), m.GetDriection(1), null);
-                XYZ point3 = list_LineExProj1[0].Project(xyz3).XYZPoint;
-                list.Add(Arc.Create(xyz, xyz2, arcMidPoint));
-                list.Add(Line.CreateBound(xyz2, p2));
-                list.Add(Line.CreateBound(p2, xyz4));
-                list.Add(Arc.Create(xyz4, xyz3, xyz5));
-                list.Add(Line.CreateBound(xyz3, point3));
-                list.Add(Line.CreateBound(point3, xyz));
-                o = point3.Add(xyz3).Divide(2.0);
-                ab = xyz2.Add(p2).Divide(2.0);
-                if (Utiltiy.IfIntersect(list))
+                outerArcMidPoint = Utiltiy.GetLShapeToStylePoint(outerTangent1, outerTangent2, radius, m.GetDriection(0), m.GetDriection(1), null);
+                XYZ point3 = list_LineExProj1[0].Project(outerTangent1).XYZPoint;
+                curves.Add(Arc.Create(innerTangent1, innerTangent2, arcMidPoint));
+                curves.Add(Line.CreateBound(innerTangent2, p2));
+                curves.Add(Line.CreateBound(p2, outerTangent2));
+                curves.Add(Arc.Create(outerTangent2, outerTangent1, outerArcMidPoint));
+                curves.Add(Line.CreateBound(outerTangent1, point3));
+                curves.Add(Line.CreateBound(point3, innerTangent1));
+                o = point3.Add(outerTangent1).Divide(2.0);
+                ab = innerTangent2.Add(p2).Divide(2.0);
+                if (Utiltiy.IfIntersect(curves))
                 {
                     throw new CornerMakerException(StaticRescource.StrError_cornerLineIntersection);
                 }
-                return list;
+                return curves;
 
 
 
@@ -288,51 +288,51 @@ namespace ValteNia
             }
             else if(m.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Width] < m.GetTwoInputData(1).GetParameters(1)[UseParameterEnum.Width])
             {
-                XYZ xyz6;
-                XYZ xyz7;
+                XYZ outerTangent1;
+                XYZ outerTangent2;
                 if (Line.CreateBound(p2, endPoint).Direction.Normalize().IsAlmostEqualTo(Utiltiy.GetUnitXYZ(m.GetDriection(1))))
                 {
-                    num_radius += m.GetTwoInputData(1).GetParameters(1)[UseParameterEnum.Width];
-                    xyz6 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(0)).Multiply(Math.Tan(Math.PI / 2 - firstAngle) * num_radius));
-                    xyz7 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(1)).Multiply(Math.Tan(Math.PI / 2 - secondAngle) * num_radius));
+                    radius += m.GetTwoInputData(1).GetParameters(1)[UseParameterEnum.Width];
+                    outerTangent1 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(0)).Multiply(Math.Tan(Math.PI / 2 - firstAngle) * radius));
+                    outerTangent2 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(1)).Multiply(Math.Tan(Math.PI / 2 - secondAngle) * radius));
                     
-                    xyz5 = Utiltiy.GetLShapeToStylePoint(xyz6, xyz7, num_radius, m.GetDriection(0), m.GetDriection(1), null);
-                    XYZ point4 = list_LineExProj2[0].Project(xyz7).XYZPoint;
-                    // When the second panel is wider, the outline starts from xyz2 so it stays
-                    // consistent with the reversed order of the side edges.
-                    list.Add(Arc.Create(xyz2, xyz, arcMidPoint));
-                    list.Add(Line.CreateBound(xyz, p));
-                    list.Add(Line.CreateBound(p, xyz6));
-                    list.Add(Arc.Create(xyz6, xyz7, xyz5));
-                    list.Add(Line.CreateBound(xyz7, point4));
-                    list.Add(Line.CreateBound(point4, xyz2));
-                    o = xyz.Add(p).Divide(2.0);
-                    ab = point4.Add(xyz7).Divide(2.0);
-                    if (Utiltiy.IfIntersect(list))
+                    outerArcMidPoint = Utiltiy.GetLShapeToStylePoint(outerTangent1, outerTangent2, radius, m.GetDriection(0), m.GetDriection(1), null);
+                    XYZ point4 = list_LineExProj2[0].Project(outerTangent2).XYZPoint;
+                    // When the second panel is wider, the outline starts from innerTangent2 so it
+                    // stays consistent with the reversed order of the side edges.
+                    curves.Add(Arc.Create(innerTangent2, innerTangent1, arcMidPoint));
+                    curves.Add(Line.CreateBound(innerTangent1, p));
+                    curves.Add(Line.CreateBound(p, outerTangent1));
+                    curves.Add(Arc.Create(outerTangent1, outerTangent2, outerArcMidPoint));
+                    curves.Add(Line.CreateBound(outerTangent2, point4));
+                    curves.Add(Line.CreateBound(point4, innerTangent2));
+                    o = innerTangent1.Add(p).Divide(2.0);
+                    ab = point4.Add(outerTangent2).Divide(2.0);
+                    if (Utiltiy.IfIntersect(curves))
                     {
                         throw new CornerMakerException(StaticRescource.StrError_cornerLineIntersection);
                     }
-                    return list;
+                    return curves;
                 }
-                num_radius += m.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Width];
-                xyz6 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(0)).Multiply(Math.Tan(Math.PI / 2 - firstAngle) * num_radius));
-                xyz7 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(1)).Multiply(Math.Tan(Math.PI / 2 - secondAngle) * num_radius));
+                radius += m.GetTwoInputData(0).GetParameters(1)[UseParameterEnum.Width];
+                outerTangent1 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(0)).Multiply(Math.Tan(Math.PI / 2 - firstAngle) * radius));
+                outerTangent2 = endPoint.Add(Utiltiy.GetUnitXYZ(m.GetDriection(1)).Multiply(Math.Tan(Math.PI / 2 - secondAngle) * radius));
                 
-                xyz5 = Utiltiy.GetLShapeToStylePoint(xyz6, xyz7, num_radius, m.GetDriection(0), m.GetDriection(1), null);
-                XYZ point5 = list_LineExProj2[0].Project(xyz7).XYZPoint;
-                list.Add(Arc.Create(xyz2, xyz, arcMidPoint));
-                list.Add(Line.CreateBound(xyz, p));
-                list.Add(Line.CreateBound(p, xyz6));
-                list.Add(Arc.Create(xyz6, xyz7, xyz5));
-                list.Add(Line.CreateBound(xyz7, point5));
-                list.Add(Line.CreateBound(point5, xyz2));
-                o = xyz.Add(p).Divide(2.0);
-                ab = point5.Add(xyz7).Divide(2.0);
-                if (Utiltiy.IfIntersect(list))
+                outerArcMidPoint = Utiltiy.GetLShapeToStylePoint(outerTangent1, outerTangent2, radius, m.GetDriection(0), m.GetDriection(1), null);
+                XYZ point5 = list_LineExProj2[0].Project(outerTangent2).XYZPoint;
+                curves.Add(Arc.Create(innerTangent2, innerTangent1, arcMidPoint));
+                curves.Add(Line.CreateBound(innerTangent1, p));
+                curves.Add(Line.CreateBound(p, outerTangent1));
+                curves.Add(Arc.Create(outerTangent1, outerTangent2, outerArcMidPoint));
+                curves.Add(Line.CreateBound(outerTangent2, point5));
+                curves.Add(Line.CreateBound(point5, innerTangent2));
+                o = innerTangent1.Add(p).Divide(2.0);
+                ab = point5.Add(outerTangent2).Divide(2.0);
+                if (Utiltiy.IfIntersect(curves))
                 {
                     throw new CornerMakerException(StaticRescource.StrError_cornerLineIntersection);
                 }
-                return list;
+                return curves;
             }
             // Equal widths are not handled in the L-shaped case and always throw StrDontWantIf.
             throw new CornerMakerException(StaticRescource.StrDontWantIf);
