@@ -309,9 +309,10 @@ namespace LanviLia
             if (edgeInfo.IsArc)
             {
                 var center = edgeInfo.Center;
-                // A positive offset grows the radius for either bulge sign. The end points move
-                // along their radii, and the bulge is kept because the swept angle is unchanged.
-                var newRadius = edgeInfo.Radius + offset;
+                // A positive offset moves the arc to the left of start→end, as for a segment: toward
+                // the centre for a positive bulge, away from it for a negative one. The end points
+                // move along their radii, and the bulge is kept because the swept angle is unchanged.
+                var newRadius = edgeInfo.Radius + (edgeInfo.Bulge.LessThan(0) ? offset : -offset);
                 var s = (sp - center).Normalize() * newRadius;
                 var e = (ep - center).Normalize() * newRadius;
                 var s1 = center + s;

@@ -344,8 +344,7 @@ namespace LanviLia
                         }
 
                         List<SelAreaEdgeInfo> lstSelAreaEdgeInfo = new List<SelAreaEdgeInfo>();
-                        // The edge runs from the held start to the newly picked point. z below
-                        // zero is clamped to 0 later, in SetupLinePattern_BasicID.
+                        // The edge runs from the held start to the newly picked point.
                         SelAreaEdgeInfo info = new SelAreaEdgeInfo( end , start , 0 );
                         lstSelAreaEdgeInfo.Add( info );
                         DrawSelAreaBoundaries( lstSelAreaEdgeInfo );
@@ -1180,17 +1179,8 @@ namespace LanviLia
                 foreach( var item in m_linkCommonType )
                 {
                     XYZ pos = item.StartPoint;
-                    // A negative z is raised to 0. Other z values are passed through unchanged.
-                    if( Geometry.LessThan( pos.Z , 0 ) )
-                    {
-                        pos = new XYZ( pos.X , pos.Y , 0 );
-                    }
-
+                    // Points are kept as they are, so they stay on the view plane.
                     XYZ pos2 = item.EndPoint;
-                    if( Geometry.LessThan( pos2.Z , 0 ) )
-                    {
-                        pos2 = new XYZ( pos2.X , pos2.Y , 0 );
-                    }
 
                     // Zero-length edges are skipped, because Line.CreateBound cannot make them.
                     if( !Geometry.IsEqual( pos.DistanceTo( pos2 ) , 0.0 ) )

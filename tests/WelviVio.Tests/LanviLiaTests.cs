@@ -12,10 +12,10 @@ namespace WelviVio.Tests
     /// <summary>019_LanviLia: the area selection's operations on detail curves, and its edges with bulges.</summary>
     public class LanviLiaTests
     {
-        private static UIApplication Open(string elements)
+        private static UIApplication Open(string elements, int elevation = 0)
         {
             string path = Path.Combine(Path.GetTempPath(), "lanvilia-" + Guid.NewGuid().ToString("N") + ".xml");
-            File.WriteAllText(path, "<model title='Area' units='mm'><element id='11' class='Level' name='Level 1' elevation='0'/>"
+            File.WriteAllText(path, "<model title='Area' units='mm'><element id='11' class='Level' name='Level 1' elevation='" + elevation + "'/>"
                 + "<element id='301' class='ViewPlan' viewType='FloorPlan' level='11' scale='100' name='Level 1'/>" + elements + "<activeView id='301'/></model>");
             return RevitHost.CommandDataFactory.Create(path).Application;
         }
@@ -55,6 +55,31 @@ namespace WelviVio.Tests
             Assert.False(straight.IsArc);
             Assert.Null(straight.Center);
             Assert.Equal(2.0, straight.Length(), 9);
+        }
+
+        [Fact]
+        public void OffsettingALoopOfLinesAndAnArcKeepsItsEdgesJoined()
+        {
+            // Counter-clockwise: a bottom side, a half circle round (2,1) and the top side. Offset by 0.5 to the left
+            // (inward), the arc's ends must stay on the sides' ends.
+            var bottom = SelAreaEdgeInfo.Offset(new SelAreaEdgeInfo(XYZ.Zero, new XYZ(2, 0, 0), 0.0), 0.5);
+            var arc = SelAreaEdgeInfo.Offset(new SelAreaEdgeInfo(new XYZ(2, 0, 0), new XYZ(2, 2, 0), 1.0), 0.5);
+            var top = SelAreaEdgeInfo.Offset(new SelAreaEdgeInfo(new XYZ(2, 2, 0), new XYZ(0, 2, 0), 0.0), 0.5);
+            Assert.True(arc.StartPoint.IsAlmostEqualTo(bottom.EndPoint));
+            Assert.True(arc.EndPoint.IsAlmostEqualTo(top.StartPoint));
+        }
+
+        [Fact]
+        public void BoundaryLinesDrawnInAPlanBelowZeroStayOnItsLevel()
+        {
+            UIApplication app = Open("", -3000);
+            var manager = new SelectAreaManager(app);
+            double z = -3000 / 304.8;
+            typeof(SelectAreaManager).GetMethod("DrawSelAreaBoundaries", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(manager, new object[] { new List<SelAreaEdgeInfo> { new SelAreaEdgeInfo(new XYZ(0, 0, z), new XYZ(10, 0, z), 0.0) } });
+            var line = (DetailCurve)app.ActiveUIDocument.Document.GetElement(Assert.Single(manager.m_lstDetailCurveId));
+            Assert.Equal(z, line.GeometryCurve.GetEndPoint(0).Z, 9);
+            Assert.Equal(z, line.GeometryCurve.GetEndPoint(1).Z, 9);
         }
     }
 }
