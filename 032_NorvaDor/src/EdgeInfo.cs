@@ -305,10 +305,10 @@ namespace NorvaDor
 			XYZ endPoint = edgeInfo.EndPoint;
 			if (edgeInfo.IsArc)
 			{
-				// Arcs are offset radially, so a positive offset enlarges the radius; an offset of
-				// minus the radius collapses the edge to its center.
+				// Arcs are offset radially to the left of their run, as straight edges are: a positive
+				// offset shrinks a positive bulge's radius and enlarges a negative one's.
 				XYZ center = edgeInfo.Center;
-				double newRadius = edgeInfo.Radius + offset;
+				double newRadius = edgeInfo.Radius + (Geometry.LessThan(edgeInfo.Bulge, 0.0) ? offset : -offset);
 				XYZ vector = (startPoint - center).Normalize() * newRadius;
 				XYZ vector2 = (endPoint - center).Normalize() * newRadius;
 				XYZ startPoint2 = center + vector;

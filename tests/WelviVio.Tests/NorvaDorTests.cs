@@ -73,6 +73,17 @@ namespace WelviVio.Tests
             Assert.Null(new EdgeInfo(XYZ.Zero, new XYZ(3, 4, 0), 0.0).Center);
         }
 
+        [Fact]
+        public void OffsettingALoopOfLinesAndAnArcKeepsItsEdgesJoined()
+        {
+            // Counter-clockwise: a bottom side, a half circle round (2,1) and the top side, offset 0.5 to the left (inward).
+            EdgeInfo bottom = EdgeInfo.Offset(new EdgeInfo(XYZ.Zero, new XYZ(2, 0, 0), 0.0), 0.5);
+            EdgeInfo arc = EdgeInfo.Offset(new EdgeInfo(new XYZ(2, 0, 0), new XYZ(2, 2, 0), 1.0), 0.5);
+            EdgeInfo top = EdgeInfo.Offset(new EdgeInfo(new XYZ(2, 2, 0), new XYZ(0, 2, 0), 0.0), 0.5);
+            Assert.True(arc.StartPoint.IsAlmostEqualTo(bottom.EndPoint));
+            Assert.True(arc.EndPoint.IsAlmostEqualTo(top.StartPoint));
+        }
+
         // Curves against walls.
 
         [Fact]

@@ -178,6 +178,17 @@ namespace WelviVio.Tests
         }
 
         [Fact]
+        public void OffsettingALoopOfLinesAndAnArcKeepsItsEdgesJoined()
+        {
+            // Counter-clockwise: a bottom side, a half circle round (2,1) and the top side, offset 0.5 to the left (inward).
+            var bottom = VelbeNex.CurveUtility.EdgeInfo.Offset(new VelbeNex.CurveUtility.EdgeInfo(XYZ.Zero, new XYZ(2, 0, 0), 0.0), 0.5);
+            var arc = VelbeNex.CurveUtility.EdgeInfo.Offset(new VelbeNex.CurveUtility.EdgeInfo(new XYZ(2, 0, 0), new XYZ(2, 2, 0), 1.0), 0.5);
+            var top = VelbeNex.CurveUtility.EdgeInfo.Offset(new VelbeNex.CurveUtility.EdgeInfo(new XYZ(2, 2, 0), new XYZ(0, 2, 0), 0.0), 0.5);
+            Assert.True(arc.StartPoint.IsAlmostEqualTo(bottom.EndPoint));
+            Assert.True(arc.EndPoint.IsAlmostEqualTo(top.StartPoint));
+        }
+
+        [Fact]
         public void CurveGroupsJoinCurvesThatTouchOrCross()
         {
             List<Curve> curves = new List<Curve>

@@ -376,9 +376,10 @@ namespace VelbeNex.CurveUtility
             if (edgeInfo.IsArc)
             {
                 XYZ center = edgeInfo.Center;
-                // A positive offset moves the arc away from its centre and a negative one toward
-                // it. The bulge is kept, so the swept angle stays the same.
-                double radius = edgeInfo.Radius + offset;
+                // A positive offset moves the arc to the left of its run, as for a line: toward the
+                // centre for a positive bulge, away from it for a negative one. The bulge is kept,
+                // so the swept angle stays the same.
+                double radius = edgeInfo.Radius + (MathUtility.LessThan(edgeInfo.Bulge, 0) ? offset : -offset);
                 XYZ startVec = (startPt - center).Normalize() * radius;
                 XYZ endVec = (endPt - center).Normalize() * radius;
                 XYZ startPtNew = center + startVec;
