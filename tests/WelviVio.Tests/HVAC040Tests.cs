@@ -352,5 +352,25 @@ namespace WelviVio.Tests
             Assert.Equal(7.2, new MachiningData(ModelFile.Load(Path.Combine(Path.GetDirectoryName(Pipes), "hvac011-mep.xml")).GetElement(new ElementId(111))).Area);
             Assert.Equal("Hot Water Supply", new MachiningData(ModelFile.Load(Model040("numbering")).GetElement(new ElementId(501))).SytemType);
         }
+
+        /// <summary>A combo box of FrmMachiningDrawing (005's HYComboBox), its scales' list, a text typed into its box.</summary>
+        [Fact]
+        public void TheMachiningDrawingsComboKeepsTextTypedWithAParenthesisOrAmpersand()
+        {
+            using (var combo = new WelviVio.Controls.HYComboBox())
+            {
+                combo.AddItem("1:200");
+                combo.ComboBoxCtrl().SelectedIndex = 0;
+                combo.Text = "1:25 (A&B)";
+                var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                // '(' and '&' have the key codes of Down and Up: they opened the list and put its text in the box.
+                foreach (char typed in "(&")
+                    typeof(System.Windows.Forms.Control).GetMethod("OnKeyPress", flags).Invoke(combo.ComboTextCtrl(), new object[] { new System.Windows.Forms.KeyPressEventArgs(typed) });
+                Assert.Equal("1:25 (A&B)", combo.Text);
+                // The Down key still does.
+                typeof(System.Windows.Forms.Control).GetMethod("OnKeyDown", flags).Invoke(combo.ComboTextCtrl(), new object[] { new System.Windows.Forms.KeyEventArgs(System.Windows.Forms.Keys.Down) });
+                Assert.Equal("1:200", combo.Text);
+            }
+        }
     }
 }

@@ -427,14 +427,31 @@ namespace WelviVio.Controls {
                     textBox_Input.Text = s;
                     comboBox_Choice.DroppedDown = false;
                     break;
-                case (int)Keys.Up:
+                default:
+                    break;
+            }
+            // The key is passed on to this control's own OnKeyPress, so KeyPress handlers attached
+            // to the HYComboBox also see keys typed in the inner boxes.
+            base.OnKeyPress(e);
+        }
+
+        /// <summary>
+        /// 输入框的方向键事件
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void TextBox_KeyDown(object sender, KeyEventArgs e) {
+            // The arrow keys come as key codes here; KeyPress gets typed characters only, where
+            // '&' and '(' carry the codes of Up and Down.
+            switch (e.KeyCode) {
+                case Keys.Up:
                     // Up opens the list before moving focus; Down below does the same two steps in
                     // the opposite order.
                     comboBox_Choice.DroppedDown = true;
                     comboBox_Choice.Focus();
                     textBox_Input.Text = comboBox_Choice.Text;
                     break;
-                case (int)Keys.Down:
+                case Keys.Down:
                     comboBox_Choice.Focus();
                     comboBox_Choice.DroppedDown = true;
                     textBox_Input.Text = comboBox_Choice.Text;
@@ -442,9 +459,6 @@ namespace WelviVio.Controls {
                 default:
                     break;
             }
-            // The key is passed on to this control's own OnKeyPress, so KeyPress handlers attached
-            // to the HYComboBox also see keys typed in the inner boxes.
-            base.OnKeyPress(e);
         }
 
         /// <summary>
@@ -464,18 +478,30 @@ namespace WelviVio.Controls {
                     textBox_Input.Text = s;
                     comboBox_Choice.DroppedDown = false;
                     break;
-                case (int)Keys.Up:
+                default:
+                    break;
+            }
+            base.OnKeyPress(e);
+        }
+
+        /// <summary>
+        /// 下拉框的方向键事件
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void ComboBox_KeyDown(object sender, KeyEventArgs e) {
+            switch (e.KeyCode) {
+                case Keys.Up:
                     comboBox_Choice.DroppedDown = true;
                     textBox_Input.Text = comboBox_Choice.Text;
                     break;
-                case (int)Keys.Down:
+                case Keys.Down:
                     comboBox_Choice.DroppedDown = true;
                     textBox_Input.Text = comboBox_Choice.Text;
                     break;
                 default:
                     break;
             }
-            base.OnKeyPress(e);
         }
 
         /// <summary>
@@ -593,6 +619,7 @@ namespace WelviVio.Controls {
             this.comboBox_Choice.SelectedIndexChanged += new System.EventHandler(this.OnSelectedIndexChanged);
             this.comboBox_Choice.ForeColorChanged += new System.EventHandler(this.tmp_ForeColorChanged);
             this.comboBox_Choice.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.ComboBox_KeyPress);
+            this.comboBox_Choice.KeyDown += new System.Windows.Forms.KeyEventHandler(this.ComboBox_KeyDown);
             // 
             // textBox_Input
             // 
@@ -620,6 +647,7 @@ namespace WelviVio.Controls {
             this.textBox_Input.Text = "";
             this.textBox_Input.TextChanged += new System.EventHandler(this.TextBox_Input_TextChanged);
             this.textBox_Input.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.TextBox_KeyPress);
+            this.textBox_Input.KeyDown += new System.Windows.Forms.KeyEventHandler(this.TextBox_KeyDown);
             // 
             // HYComboBox
             // 
