@@ -4,6 +4,7 @@ using System.Linq;
 using System.Xml;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
+using Autodesk.Revit.UI;
 using WelviVio.BIM;
 using WelviVio.DataModel;
 using WelviVio.LIB;
@@ -99,6 +100,28 @@ namespace WelviVio.Tests
 
             Assert.Equal("3.5", setting.GetValue("MarkSetting", "FontHeight"));
             Assert.Equal("", setting.GetValue("MarkSetting", "FontName"));
+        }
+
+        // ---- shared parameters (006's BradaDor, which SpaceParameterOperate binds its room parameters by) ----
+
+        [Fact]
+        public void SharedParametersNotYetInTheFileAreMadeThereAndBound()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "shared-" + System.Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(file, "");
+            try
+            {
+                UIApplication uiApp = new UIApplication(Model("<element id=\"11\" class=\"Level\" name=\"Level 1\" elevation=\"0\"/>"));
+                // CreatSpaceShareParam's two names, new to the file: the definition made was dropped and the binding threw.
+                Assert.True(WelviVio.Revit.BradaDor.SetInstanceParameter(uiApp, file, "房间", new List<string> { "房间类型", "负荷房间名" }, BuiltInCategory.OST_MEPSpaces, false));
+                List<Definition> made = uiApp.Application.OpenSharedParameterFile().Groups.get_Item("房间").Definitions.ToList();
+                Assert.Equal(2, made.Count);
+                Assert.All(made, d => Assert.True(uiApp.ActiveUIDocument.Document.ParameterBindings.Contains(d)));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
 
         // ---- zones and walls ----

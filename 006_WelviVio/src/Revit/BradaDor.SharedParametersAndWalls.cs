@@ -222,7 +222,7 @@ namespace WelviVio.Revit
                 defFire = defineGroup.Definitions.get_Item(str);
                 if (defFire == null)
                 {
-                    UnifiedModified.GetDefinition(defineGroup, str, ParameterType.Text, visible, true);
+                    defFire = UnifiedModified.GetDefinition(defineGroup, str, ParameterType.Text, visible, true);
                 }
 
                 // A definition that is not yet bound is inserted; one already bound is reinserted,
@@ -286,7 +286,7 @@ namespace WelviVio.Revit
                 defFire = defineGroup.Definitions.get_Item(str);
                 if (defFire == null)
                 {
-                    UnifiedModified.GetDefinition(defineGroup, str, ParameterType.Text, visible, true);
+                    defFire = UnifiedModified.GetDefinition(defineGroup, str, ParameterType.Text, visible, true);
                 }
 
                 if (false == bindingMap.Contains(defFire))
@@ -343,7 +343,7 @@ namespace WelviVio.Revit
             defFire = defineGroup.Definitions.get_Item(paraName);
             if (defFire == null)
             {
-                UnifiedModified.GetDefinition(defineGroup, paraName, ParameterType.Text, visible, true);
+                defFire = UnifiedModified.GetDefinition(defineGroup, paraName, ParameterType.Text, visible, true);
             }
 
             BindingMap bindMap = uiApp.ActiveUIDocument.Document.ParameterBindings;
@@ -444,7 +444,7 @@ namespace WelviVio.Revit
                 pd = defGroup.Definitions.get_Item(item);
                 if (pd == null)
                 {
-                    UnifiedModified.GetDefinition(defGroup, item, ParameterType.Text, true, true);
+                    pd = UnifiedModified.GetDefinition(defGroup, item, ParameterType.Text, true, true);
                 }
                 // Plain Insert is used here, so definitions that are already bound are not
                 // rebound. Processing stops at the first failure.
