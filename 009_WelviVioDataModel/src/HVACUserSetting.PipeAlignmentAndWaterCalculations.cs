@@ -61,7 +61,7 @@ namespace WelviVio.DataModel
         /// <returns></returns>
         public string GetConnectTrapText()
         {
-            return XMLOperating.GetNodeText(xmlDocWrite, "HVAC", "TRPipeConnectStyle");
+            return XMLOperating.GetNodeText(xmlDocWrite, "HVAC", "ConnectTrapStyle");
         }
 
         /// <summary>
@@ -71,7 +71,7 @@ namespace WelviVio.DataModel
         /// <param name="index"></param>
         public void WriteConnectTrapText(int index)
         {
-            XMLOperating.EditNodeText(this.strWritePath, "HVAC", "TRPipeConnectStyle", index.ToString());
+            XMLOperating.EditNodeText(this.strWritePath, "HVAC", "ConnectTrapStyle", index.ToString());
         }
 
 

@@ -88,6 +88,18 @@ namespace WelviVio.Tests
             Assert.Equal("2", new HVACUserSetting().GetTerminalAlignType());
         }
 
+        [Fact]
+        public void TeePipeStyleAndSealPlugTypeAreKeptApart()
+        {
+            UserFile("HVACUserSetting.xml");
+            new HVACUserSetting().WriteTRPipeConnectText("Tee");
+            new HVACUserSetting().WriteConnectTrapText(2);
+
+            // Both were kept under one node, so the seal plug's type overwrote the tee style.
+            Assert.Equal("Tee", new HVACUserSetting().GetTRPipeConnectText());
+            Assert.Equal("2", new HVACUserSetting().GetConnectTrapText());
+        }
+
         // ---- global user settings (Config.xml) ----
 
         [Fact]
