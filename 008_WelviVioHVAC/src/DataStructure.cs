@@ -14,7 +14,7 @@ namespace WelviVio.HVAC
     {
         /// <summary>
         /// Orders by the projection of each PointPro onto secDim1's line made unbound: Y first,
-        /// then X, then Z, all with Geometry tolerance. It returns only -1 or 0, never 1.
+        /// then X, then Z, all with Geometry tolerance.
         /// </summary>
         public int Compare(SectionDimData secDim1,SectionDimData secDim2)
         {
@@ -48,7 +48,11 @@ namespace WelviVio.HVAC
                     }
                     
                 }
-                return 0;           
+                if (Geometry.IsEqual(XYZ1.Y, XYZ2.Y) && Geometry.IsEqual(XYZ1.X, XYZ2.X) && Geometry.IsEqual(XYZ1.Z, XYZ2.Z))
+                {
+                    return 0;
+                }
+                return 1;
         }
     }
 

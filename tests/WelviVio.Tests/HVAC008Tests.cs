@@ -196,5 +196,15 @@ namespace WelviVio.Tests
             Assert.Equal(new[] { "Axis Pipe Pipe Grid", "Grid Duct" }, runs.Select(r => string.Join(" ", r.Select(d => d.Type))));
             Assert.Empty((List<List<SectionDimData>>)split.Invoke(null, new object[] { datas.Take(1).ToList() }));
         }
+
+        [Fact]
+        public void QuickLocateSectionsSortAlongTheirCommonLine()
+        {
+            // Three references on one line along X, given last first (the sort never put a later one after an earlier one).
+            WelviVio.Revit.ObmeMex line = new WelviVio.Revit.ObmeMex(XYZ.Zero, new XYZ(10, 0, 0));
+            List<SectionDimData> datas = new[] { 5.0, 1.0, 3.0 }.Select(x => new SectionDimData { Line = line, PointPro = new XYZ(x, 0, 0) }).ToList();
+            datas.Sort(new SectionDimDataSort());
+            Assert.Equal(new[] { 1.0, 3.0, 5.0 }, datas.Select(d => d.PointPro.X));
+        }
     }
 }
