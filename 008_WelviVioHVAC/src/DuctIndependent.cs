@@ -997,7 +997,7 @@ namespace WelviVio.HVAC
                 XYZ dir = BradaDor.GetVectorByHorizontal((wallPoint.EndConnector.Origin - wallPoint.StartConnector.Origin).Normalize());
                 if (UiDoc.ActiveView.ViewType == ViewType.Section)
                 {
-                    UiDoc.ActiveView.get_Parameter(BuiltInParameter.PLAN_VIEW_LEVEL).AsInteger();
+                    UiDoc.ActiveView.get_Parameter(BuiltInParameter.PLAN_VIEW_LEVEL)?.AsInteger();
                     dir = new XYZ(0, 0, 1);
                     // Half the duct height or diameter plus the spacing, so the tag clears the
                     // duct edge. In section views the offset is always along world Z.

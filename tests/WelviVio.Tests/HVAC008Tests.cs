@@ -137,7 +137,8 @@ namespace WelviVio.Tests
         public void DuctMarkInASectionClearsTheDuctByHalfItsHeight()
         {
             // The 400 x 200 duct in a section: the mark sits half its height (100), not half its width (200), and the gap
-            // (60 + a quarter of the text's height + 10: 166) above its centre.
+            // (60 + a quarter of the text's height + 10: 166) above its centre. A section has no associated level (it read
+            // the view's PLAN_VIEW_LEVEL and threw).
             IndependentTag tag = MarkDuct(302, 111);
             Assert.InRange(Mm(tag).Z - 7000, 250, 300);
         }

@@ -65,6 +65,9 @@ namespace Autodesk.Revit.DB
 
 		public Level GenLevel => document?.GetElement(LevelId) as Level;
 
+		/// <summary>As in Revit, only a plan has an associated level (PLAN_VIEW_LEVEL).</summary>
+		internal override bool CanHave(BuiltInParameter parameterId) => parameterId != BuiltInParameter.PLAN_VIEW_LEVEL || this is ViewPlan;
+
 		/// <summary>VIEW_SCALE is the view's Scale and VIEW_NAME its Name, as in Revit (read and set).</summary>
 		protected override void RefreshComputed(Parameter parameter)
 		{
