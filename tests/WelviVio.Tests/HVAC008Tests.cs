@@ -137,7 +137,8 @@ namespace WelviVio.Tests
         public void DuctMarkInASectionClearsTheDuctByHalfItsHeight()
         {
             // The 400 x 200 duct in a section: the mark sits half its height (100), not half its width (200), and the gap
-            // (60 + a quarter of the text's height + 10: 166) above its centre.
+            // (60 + a quarter of the text's height + 10: 166) above its centre. A section has no associated level (it read
+            // the view's PLAN_VIEW_LEVEL and threw).
             IndependentTag tag = MarkDuct(302, 111);
             Assert.InRange(Mm(tag).Z - 7000, 250, 300);
         }
@@ -195,6 +196,16 @@ namespace WelviVio.Tests
             var runs = (List<List<SectionDimData>>)split.Invoke(null, new object[] { datas });
             Assert.Equal(new[] { "Axis Pipe Pipe Grid", "Grid Duct" }, runs.Select(r => string.Join(" ", r.Select(d => d.Type))));
             Assert.Empty((List<List<SectionDimData>>)split.Invoke(null, new object[] { datas.Take(1).ToList() }));
+        }
+
+        [Fact]
+        public void QuickLocateSectionsSortAlongTheirCommonLine()
+        {
+            // Three references on one line along X, given last first (the sort never put a later one after an earlier one).
+            WelviVio.Revit.ObmeMex line = new WelviVio.Revit.ObmeMex(XYZ.Zero, new XYZ(10, 0, 0));
+            List<SectionDimData> datas = new[] { 5.0, 1.0, 3.0 }.Select(x => new SectionDimData { Line = line, PointPro = new XYZ(x, 0, 0) }).ToList();
+            datas.Sort(new SectionDimDataSort());
+            Assert.Equal(new[] { 1.0, 3.0, 5.0 }, datas.Select(d => d.PointPro.X));
         }
     }
 }
