@@ -380,11 +380,11 @@ namespace DBService
                     RstId,
                     Location.X, Location.Y, Location.Z, Angle, Height, mProjectId);
                 db.ExecuteCommand(sql);
-                var rSql = string.Format("select max(Id) from Column");
+                var rSql = string.Format("select LAST_INSERT_ID()");
                 var result = db.ExecQuery(rSql);
-                // The new row's key is taken as the largest Id in the table right after the
-                // insert. Storing it in mId, together with mDatabase, is what lets UpdateToDb and
-                // RemoveFromDb find this row later.
+                // The new row's key is LAST_INSERT_ID, which is per connection, so it is read on
+                // the same open connection as the insert. Storing it in mId, together with
+                // mDatabase, is what lets UpdateToDb and RemoveFromDb find this row later.
                 mId = Convert.ToInt32(result.Rows[0][0]);
                 mDatabase = db;
                 if (db.Connection.State == ConnectionState.Open)

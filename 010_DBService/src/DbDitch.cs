@@ -289,9 +289,9 @@ namespace DBService
                     "values ({0}, {1}, {2}, {3}, {4}, {5}, {6}, {7}, {8}, {9}, {10});", m_ProjectId, (int)m_SectionParameter.SectionType, m_SectionParameter.Parameter1, m_SectionParameter.Parameter2,
                     m_StartPt.X, m_StartPt.Y, m_StartPt.Z, m_EndPt.X, m_EndPt.Y, m_EndPt.Z, m_RoomId);
                 db.ExecuteCommand(sql);
-                // The new Id is taken as the highest Id in the table, which is only the inserted
-                // row if no other insert lands between these two statements.
-                string sql2 = string.Format("select Id from ditch order by Id desc limit 1;");
+                // LAST_INSERT_ID is per connection, so it must run on the same open connection as
+                // the insert to return this row's Id.
+                string sql2 = string.Format("select LAST_INSERT_ID();");
                 DataTable dt = db.ExecQuery(sql2);
                 this.mId = Convert.ToInt32(dt.Rows[0][0]);
                 // Setting the database here is what lets UpdateToDb and RemoveFromDb work on this

@@ -116,9 +116,9 @@ namespace DBService
                 db.ExecuteCommand(sql);
                 this.mDatabase = db;
 
-                // The highest Id is assumed to be the row just inserted, which holds only when no
-                // other insert comes between.
-                string sql2 = string.Format("select Id from edge order by Id desc limit 1;");
+                // LAST_INSERT_ID is per connection, so it must run on the same open connection as
+                // the insert to return this row's Id.
+                string sql2 = string.Format("select LAST_INSERT_ID();");
                 DataTable dt = db.ExecQuery(sql2);
                 this.mId = Convert.ToInt32(dt.Rows[0][0]);
                 this.mDatabase = db;

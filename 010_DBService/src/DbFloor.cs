@@ -188,9 +188,9 @@ namespace DBService
                 db.ExecuteCommand(sql);
                 mDatabase = db;
 
-                // The new Id is taken as the largest Id in the table, which matches this insert
-                // only when no other row is added between the two statements.
-                string sql1 = string.Format("SELECT MAX(Id) AS Id FROM BimQuality_FloorTable");
+                // LAST_INSERT_ID is per connection, so it must run on the same open connection as
+                // the insert to return this row's Id.
+                string sql1 = string.Format("SELECT LAST_INSERT_ID() AS Id");
                 DataTable dataTable = db.ExecQuery(sql1);
                 mId = Convert.ToInt32(dataTable.Rows[0][0]);
                 mDatabase = db;

@@ -154,9 +154,9 @@ namespace DBService
                                            "VALUES({0},{1},{2},{3},{4})", mProjectId, mRacId, mModleId, mEdgeLoop.Id, (int)mOpeningType);
                 db.ExecuteCommand(sql);
 
-                // As in the floor code, the new Id is the table's maximum Id, which assumes no
-                // other insert comes between these two statements.
-                string sql1 = string.Format("SELECT MAX(Id) AS Id FROM BimQuality_OpeningTable");
+                // As in the floor code, LAST_INSERT_ID on this same open connection gives this
+                // row's Id.
+                string sql1 = string.Format("SELECT LAST_INSERT_ID() AS Id");
                 DataTable dataTable = db.ExecQuery(sql1);
                 mId = Convert.ToInt32(dataTable.Rows[0][0]);
                 mDatabase = db;

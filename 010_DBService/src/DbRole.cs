@@ -98,10 +98,9 @@ namespace DBService
                     MySqlHelper.EscapeString(mDesc ?? string.Empty),
                     MySqlHelper.EscapeString(mGroup ?? string.Empty));
                 db.ExecuteCommand(request);
-                // The new Id is taken as the largest ID in dbrl after the insert. That matches
-                // this row only while no other insert happens in between. For example, if two
-                // clients insert at the same time, both may read the same later row.
-                request = string.Format("SELECT MAX(ID) FROM dbrl;");
+                // LAST_INSERT_ID is per connection, so it must run on the same open connection as
+                // the insert to return this row's ID.
+                request = string.Format("SELECT LAST_INSERT_ID();");
                 DataTable dt = db.ExecQuery(request);
                 // This throws if the query gives no row, and the catch then closes the connection.
                 mId = System.Convert.ToInt32(dt.Rows[0][0]);

@@ -379,7 +379,7 @@ namespace DBService
                 db.ExecuteCommand(sql);
 
 
-                sql = $"select * from user where Id=(SELECT MAX(Id) FROM user)";
+                sql = $"select * from user where Id=LAST_INSERT_ID()";
                 DataTable dt = db.ExecQuery(sql);
                 if (db.Connection.State == ConnectionState.Open)
                 {

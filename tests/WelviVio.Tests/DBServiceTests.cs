@@ -148,6 +148,63 @@ namespace WelviVio.Tests
         }
 
         [Fact]
+        public void RowsKeepTheirOwnIdsWhenAnotherClientAddsOneRightAfter()
+        {
+            string name = "i" + Guid.NewGuid().ToString("N").Substring(0, 10);
+            var rows = new Dictionary<string, DbObject>
+            {
+                ["ditch"] = new DbDitch(0, 0, XYZ.Zero, XYZ.BasisX, new SectionParameter(1)),
+                ["edge"] = new DbEdge(XYZ.Zero, XYZ.BasisX, 0),
+                ["dbrl"] = new DbRole(name, "", ""),
+                ["user"] = new DbUser(name, "", DbUser.ToMd5("pw"), ""),
+            };
+            foreach (var row in rows)
+            {
+                var db = new OtherClientInsertsToo();
+                row.Value.AddToDb(db);
+                db.RemoveOthers(row.Key);
+                row.Value.RemoveFromDb();
+                Assert.NotEqual(db.Ids.Single(), row.Value.Id);
+            }
+        }
+
+        /// <summary>
+        /// The server while another client, on its own connection, adds the same row right after
+        /// each insert; Ids holds that client's new keys.
+        /// </summary>
+        private class OtherClientInsertsToo : BimServerDB, DataBase.IDatabase
+        {
+            public readonly List<int> Ids = new List<int>();
+
+            public OtherClientInsertsToo()
+            {
+                Connection = Default.Connection;
+            }
+
+            public new bool ExecuteCommand(string sql)
+            {
+                base.ExecuteCommand(sql);
+                if (sql.StartsWith("insert", StringComparison.OrdinalIgnoreCase))
+                {
+                    BimServerDB other = Default;
+                    other.Open();
+                    other.ExecuteCommand(sql);
+                    Ids.Add(Convert.ToInt32(other.ExecQuery("SELECT LAST_INSERT_ID()").Rows[0][0]));
+                    other.Close();
+                }
+                return true;
+            }
+
+            public void RemoveOthers(string table)
+            {
+                BimServerDB other = Default;
+                other.Open();
+                Ids.ForEach(id => other.ExecuteCommand($"DELETE FROM {table} WHERE Id={id}"));
+                other.Close();
+            }
+        }
+
+        [Fact]
         public void OpeningReadBackHasItsOutlineOnce()
         {
             BimServerDB db = BimServerDB.Default;
