@@ -154,7 +154,7 @@ namespace DBService
                     db.Connection.Open();
                 }
 
-                var sql = string.Format("select * from Column where Id={0}", id);
+                var sql = string.Format("select * from `Column` where Id={0}", id);
                 var result = db.ExecQuery(sql);
                 // The connection is closed as soon as the query returns. The rows below are read
                 // from the returned result, not from the open connection.
@@ -224,7 +224,7 @@ namespace DBService
                     db.Connection.Open();
                 }
                 var list = new List<DbColumn>();
-                var sql = string.Format("select * from Column");
+                var sql = string.Format("select * from `Column`");
                 var result = db.ExecQuery(sql);
                 if (db.Connection.State == ConnectionState.Open)
                 {
@@ -305,7 +305,7 @@ namespace DBService
                     project.Database.Connection.Open();
                 }
                 var list = new List<DbColumn>();
-                var sql = string.Format("select * from Column where ProjectId={0}", project.Id);
+                var sql = string.Format("select * from `Column` where ProjectId={0}", project.Id);
                 var result = project.Database.ExecQuery(sql);
                 if (project.Database.Connection.State == ConnectionState.Open)
                 {
@@ -375,7 +375,7 @@ namespace DBService
                 // Values are written into the SQL text in the same order as the column list. Para2
                 // is written for every section type, and the key is not part of the insert.
                 var sql = string.Format(CultureInfo.InvariantCulture,
-                    "insert into Column(SectionType,Para1,Para2,RacId,RstId,ORGX,ORGY,ORGZ,Angle,Height,ProjectId) values ({0},{1},{2},{3},{4},{5},{6},{7},{8},{9},{10})",
+                    "insert into `Column`(SectionType,Para1,Para2,RacId,RstId,ORGX,ORGY,ORGZ,Angle,Height,ProjectId) values ({0},{1},{2},{3},{4},{5},{6},{7},{8},{9},{10})",
                     (int)SectionParameter.SectionType, SectionParameter.Parameter1, SectionParameter.Parameter2, RacId,
                     RstId,
                     Location.X, Location.Y, Location.Z, Angle, Height, mProjectId);
@@ -417,7 +417,7 @@ namespace DBService
                 // matched by Id. The object must already carry a key and a database from a load or
                 // an insert.
                 var sql = string.Format(CultureInfo.InvariantCulture,
-                    "update Column set SectionType={0},Para1={1},Para2={2},RacId={3},RstId={4},ORGX={5},ORGY={6},ORGZ={7},Angle={8},Height={9},ProjectId={10} where Id={11}",
+                    "update `Column` set SectionType={0},Para1={1},Para2={2},RacId={3},RstId={4},ORGX={5},ORGY={6},ORGZ={7},Angle={8},Height={9},ProjectId={10} where Id={11}",
                     (int)SectionParameter.SectionType, SectionParameter.Parameter1, SectionParameter.Parameter2, RacId, RstId,
                     Location.X,
                     Location.Y, Location.Z, Angle, Height, mProjectId, Id);
@@ -450,7 +450,7 @@ namespace DBService
                 }
                 // Only the row with this object's Id is removed. The object itself keeps its Id
                 // and database afterwards.
-                var sql = string.Format("delete from Column where Id={0}", Id);
+                var sql = string.Format("delete from `Column` where Id={0}", Id);
                 Database.ExecuteCommand(sql);
                 if (Database.Connection.State == ConnectionState.Open)
                 {

@@ -155,6 +155,8 @@ namespace WelviVio.Tests
             {
                 ["ditch"] = new DbDitch(0, 0, XYZ.Zero, XYZ.BasisX, new SectionParameter(1)),
                 ["edge"] = new DbEdge(XYZ.Zero, XYZ.BasisX, 0),
+                // COLUMN is a reserved word: every statement on the bare table name failed.
+                ["`column`"] = new DBService.DbColumn(0, 0, 0, XYZ.Zero, 3, 0, new SectionParameter(1)),
                 ["dbrl"] = new DbRole(name, "", ""),
                 ["user"] = new DbUser(name, "", DbUser.ToMd5("pw"), ""),
             };
