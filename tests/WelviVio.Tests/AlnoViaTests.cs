@@ -116,6 +116,42 @@ namespace WelviVio.Tests
         }
 
         [Fact]
+        public void APositiveLoopOffsetMovesTheEdgesOutwardEitherWayRound()
+        {
+            // A 10 × 10 square offset by 1: its first corner moves 1 outside, walked anticlockwise or clockwise.
+            var corners = new List<XYZ> { XYZ.Zero, new XYZ(10, 0, 0), new XYZ(10, 10, 0), new XYZ(0, 10, 0) };
+            foreach (var loopCorners in new[] { corners, Enumerable.Reverse(corners).ToList() })
+            {
+                var loop = loopCorners.Select((p, i) => new AlnoVia.Common.LoopEdge(p, loopCorners[(i + 1) % 4], 0.0, null, AlnoVia.Common.LoopEdge.EdgeType.ET_Extensible)).ToList();
+                var result = new AlnoVia.Common.EdgeLoopOffsetEditor(null).OffsetEdgeLoop(loop, 1.0);
+                Assert.Equal(4, result.Count);
+                XYZ outside = loopCorners[0] + (loopCorners[0] - new XYZ(5, 5, 0)) / 5;
+                Assert.True(outside.IsAlmostEqualTo(result[0].StartPoint), result[0].StartPoint.ToString());
+            }
+        }
+
+        [Fact]
+        public void ZoomedRepaintsLeaveTheLineWidthsAsSet()
+        {
+            using (var form = new System.Windows.Forms.Form())
+            {
+                var previewer = new AlnoVia.Previewer.FormPreviewer(form, 0, 0, 400, 300, 0);
+                var curves = new List<AlnoVia.Previewer.FormCurveInfo> { new AlnoVia.Previewer.FormCurveInfo(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0)), AlnoVia.Previewer.PenColor.PC_Red, 2f, true) };
+                previewer.Curves = curves;
+                form.Show();
+                previewer.PictureBoxView.Focus();
+                // Four wheel steps in (scale 1.2), each repainting the view.
+                for (int step = 0; step < 4; step++)
+                {
+                    previewer.MouseWheel(previewer.PictureBoxView, new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.None, 0, 200, 150, 120));
+                }
+                previewer.PictureBoxView.Refresh();
+                previewer.PictureBoxView.Refresh();
+                Assert.Equal(2f, curves[0].LineWidth);
+            }
+        }
+
+        [Fact]
         public void APointNearASideIsOnThePolygonNeitherInsideNorOutside()
         {
             var square = new List<XYZ> { XYZ.Zero, new XYZ(10, 0, 0), new XYZ(10, 10, 0), new XYZ(0, 10, 0) };

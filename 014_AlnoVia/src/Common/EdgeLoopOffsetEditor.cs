@@ -48,10 +48,11 @@ namespace AlnoVia.Common
                 return result;
             }
             // 如果是右手螺旋顺时针，则应该是包含，外圈偏移
-            if (direction == EdgeLoopAnalyser.RightHandwise._Clockwise)
+            if (direction == EdgeLoopAnalyser.RightHandwise._AntiClockwise)
             {
-                // The sign is flipped here for _Clockwise, while the Curve-based GetOffsetCurves
-                // flips it for _AntiClockwise, because each uses its own offset-side convention.
+                // OffsetEdges moves a positive offset to the left of each edge, which is inward on
+                // an anticlockwise loop, so the sign flips there, as in the Curve-based
+                // GetOffsetCurves.
                 offset = -offset;
             }
             result = OffsetEdges(loop, offset);

@@ -226,18 +226,18 @@ namespace AlnoVia.Previewer
             //画外部图形
             SendMessage(PictureBoxView.Parent.Handle, WM_FICBOX_PAINT, new IntPtr(m_MessageFlag), IntPtr.Zero);
 
-            // Dividing by actScale keeps the on-screen pen width constant under zoom. The stored
-            // list is overwritten, so widths keep dividing on every repaint unless the caller
-            // resets Curves.
+            // Dividing by actScale keeps the on-screen pen width constant under zoom. The divided
+            // widths go to a copy, so the stored widths stay as set on every repaint.
+            List<FormCurveInfo> drawCurves = new List<FormCurveInfo>();
             for (int i = 0; i < m_Curves.Count; ++i)
             {
                 FormCurveInfo item = m_Curves[i];
                 // The entry is rebuilt rather than edited in place. This may indicate
                 // FormCurveInfo is a value type with fields that cannot be changed.
-                m_Curves[i] = new FormCurveInfo(item.CurveObj, item.Color, item.LineWidth / actScale, item.Scaled);
+                drawCurves.Add(new FormCurveInfo(item.CurveObj, item.Color, item.LineWidth / actScale, item.Scaled));
             }
 
-            FormDrawingPlotter plotter = new FormDrawingPlotter(PictureBoxView, e.Graphics, m_Curves, m_TextNotes);
+            FormDrawingPlotter plotter = new FormDrawingPlotter(PictureBoxView, e.Graphics, drawCurves, m_TextNotes);
             plotter.Draw();
         }
 
