@@ -226,6 +226,26 @@ namespace WelviVio.Tests
             Assert.Empty(all);
         }
 
+        /// <summary>Two many-to-many bags between the same two types: only the attribute tells which of them owns its link.</summary>
+        public class Shelf : BaseEntity
+        {
+            [Property(IfIsManyToMany = true, IfIsManyToManyControl = true)]
+            public virtual IEnumerable<Note> Kept { get; set; }
+
+            [Property(IfIsManyToMany = true, IfIsManyToManyControl = false)]
+            public virtual IEnumerable<Note> Lent { get; set; }
+        }
+
+        [Fact]
+        public void AManyToManyBagIsInverseExactlyWhenMarkedNotControlling()
+        {
+            var mapping = (NHibernate.Cfg.MappingSchema.HbmMapping)typeof(ORMManger).GetMethod("BuildMapping", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                .Invoke(null, new object[] { new[] { typeof(Shelf), typeof(Note) } });
+            var bags = mapping.RootClasses.Single(c => c.Name.Contains("Shelf")).Properties.OfType<NHibernate.Cfg.MappingSchema.HbmBag>().ToList();
+            Assert.False(bags.Single(b => b.Name == "Kept").Inverse);
+            Assert.True(bags.Single(b => b.Name == "Lent").Inverse);
+        }
+
         // Form memory (031 ControlInfoManager)
 
         class UpperText : ICustomControlInfoTransform

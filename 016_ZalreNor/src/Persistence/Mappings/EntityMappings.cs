@@ -170,18 +170,8 @@ namespace Persistence.Mappings
         {
             var tmpXType = typeof(X);
             var tmpRType = typeof(T);
+            // The inverse side is the one the attribute marks as not controlling.
             bool tmpNewIfInVerse = ifInVerse;
-            // The inverse side is chosen by comparing the two types' hash codes, and the attribute
-            // flag is ignored whenever they differ. The flag is used only when the hash codes are
-            // equal.
-            if (tmpXType.GetHashCode() < tmpRType.GetHashCode())
-            {
-                tmpNewIfInVerse = false;
-            }
-            else if (tmpXType.GetHashCode() > tmpRType.GetHashCode())
-            {
-                tmpNewIfInVerse = true;
-            }
 
             inputValue.Bag(inputBag, (NHibernate.Mapping.ByCode.IBagPropertiesMapper<X, T> BPP_Ins) =>
             {
