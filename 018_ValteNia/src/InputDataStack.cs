@@ -194,6 +194,9 @@ public void SetEnd(bool ifEnd) {
         ;
       } else {
         threePackers[this.threePackers.Count - 1].SetIfEnd(ifEnd);
+        // The last triple's outline is taken down first, so the refresh replaces it instead of
+        // drawing a second one beside it.
+        DeleteDetailCurves(false);
         RefreshCurves();
       }
     }

@@ -317,19 +317,22 @@ namespace ValteNia
 
         private static string strInfo = StringTable.Get(4124);
         /// <summary>
-        /// Returns the first id found and reuses it on every later call, even for a different
-        /// document. The lookup is tried again only while the cached value is still null.
+        /// Returns the first id found and reuses it on later calls for the same document. The
+        /// lookup is tried again while the cached value is still null or the document differs.
         /// </summary>
         internal static Autodesk.Revit.DB.ElementId GetElementIdByNames(Autodesk.Revit.DB.Document m)
         {
-            if (null != cachedElementId) return cachedElementId;
+            if (null != cachedElementId && cachedDocument == m) return cachedElementId;
+            cachedDocument = m;
             cachedElementId = Utiltiy.FindNameMatchedElement(m, strArrayElementNames);
             return cachedElementId;
         }
         /// <summary>
-        /// Null means not yet found. It is shared by all documents for the life of the process.
+        /// Null means not yet found. It holds the id found in cachedDocument only.
         /// </summary>
         private static Autodesk.Revit.DB.ElementId cachedElementId = null;
+
+        private static Autodesk.Revit.DB.Document cachedDocument = null;
 
         private static string[] strArrayElementNames = new string[]
         {

@@ -85,6 +85,20 @@ namespace WelviVio.Tests
             Assert.Empty(new FilteredElementCollector(document).OfClass(typeof(DetailCurve)));
         }
 
+        [Fact]
+        public void EndingTheRunRedrawsTheLastCornersOutlineInPlaceOfTheOldOne()
+        {
+            Document document = Open().Application.ActiveUIDocument.Document;
+            var stack = new InputDataStack(document);
+            stack.AddOnePoint(Point(0, 0));
+            stack.AddOnePoint(Point(20, 0));
+            stack.AddOnePoint(Point(20, 15));
+            stack.SetEnd(true);
+            // The ended corner runs on to the last point, so its outline is all the view shows.
+            Assert.Equal(stack.GetResult()[0].GetLstBoundryCurvePacker().Sum(p => p.LstBoundryCurves.Count),
+                new FilteredElementCollector(document).OfClass(typeof(DetailCurve)).Count());
+        }
+
         /// <summary>Console output that ticks the form's slope tag box when a point is asked for, as a user does before the
         /// first pick (the stand-in's picks pump no messages, so no timer could; the first pick locks the box).</summary>
         private sealed class TicksTheSlopeTagBox : System.IO.StringWriter
@@ -110,6 +124,23 @@ namespace WelviVio.Tests
             Console.SetOut(new TicksTheSlopeTagBox());
             try { Run(new CmdDitchDrawWSD(), data); } finally { Console.SetOut(console); }
             Assert.Equal(2, new FilteredElementCollector(data.Application.ActiveUIDocument.Document).OfClass(typeof(TextNote)).Count());
+        }
+
+        /// <summary>A second document whose text type (4020) has another id than in the first: its slope tag takes that
+        /// type too.</summary>
+        [Fact]
+        public void ASlopeTagInASecondDocumentFindsThatDocumentsTextType()
+        {
+            string model = System.IO.File.ReadAllText(Model);
+            foreach (string xml in new[] { model, model.Replace("id=\"28\" class=\"TextNoteType\"", "id=\"29\" class=\"TextNoteType\"") })
+            {
+                Document document = new UIApplication(ModelFile.Parse(xml)).ActiveUIDocument.Document;
+                var stack = new InputDataStack(document);
+                stack.AddOnePoint(Point(0, 0));
+                stack.AddOnePoint(Point(0, 20));
+                new SlopeTagMaker(document, stack.GetTwoInputDataPacker(0)).DrawTag();
+                Assert.Single(new FilteredElementCollector(document).OfClass(typeof(TextNote)));
+            }
         }
 
         [Fact]
