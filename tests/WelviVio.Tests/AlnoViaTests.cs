@@ -116,6 +116,17 @@ namespace WelviVio.Tests
         }
 
         [Fact]
+        public void OffsettingALoopOfLinesAndAnArcKeepsItsEdgesJoined()
+        {
+            // Counter-clockwise: a bottom side, a half circle round (2,1) and the top side, offset 0.5 to the left (inward).
+            var bottom = AlnoVia.Utils.EdgeInfo.Offset(new AlnoVia.Utils.EdgeInfo(XYZ.Zero, new XYZ(2, 0, 0), 0.0), 0.5);
+            var arc = AlnoVia.Utils.EdgeInfo.Offset(new AlnoVia.Utils.EdgeInfo(new XYZ(2, 0, 0), new XYZ(2, 2, 0), 1.0), 0.5);
+            var top = AlnoVia.Utils.EdgeInfo.Offset(new AlnoVia.Utils.EdgeInfo(new XYZ(2, 2, 0), new XYZ(0, 2, 0), 0.0), 0.5);
+            Assert.True(arc.StartPoint.IsAlmostEqualTo(bottom.EndPoint));
+            Assert.True(arc.EndPoint.IsAlmostEqualTo(top.StartPoint));
+        }
+
+        [Fact]
         public void APositiveLoopOffsetMovesTheEdgesOutwardEitherWayRound()
         {
             // A 10 × 10 square offset by 1: its first corner moves 1 outside, walked anticlockwise or clockwise.

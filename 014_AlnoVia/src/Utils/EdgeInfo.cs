@@ -363,12 +363,13 @@ namespace AlnoVia.Utils
         {
             var start = edgeInfo.StartPoint;
             var end = edgeInfo.EndPoint;
-            // Arcs offset radially: a positive offset grows the radius. Radius 5 with offset -2
-            // puts both ends on radius 3 at the same angles, keeping the bulge.
+            // Arcs offset radially to the left of their run, as lines do: a positive offset shrinks
+            // a positive bulge's radius and grows a negative one's. Radius 5, bulge below zero,
+            // offset -2 puts both ends on radius 3 at the same angles, keeping the bulge.
             if (edgeInfo.IsArc)
             {
                 var center = edgeInfo.Center;
-                var radius = edgeInfo.Radius + offset;
+                var radius = edgeInfo.Radius + (Geometry.LessThan(edgeInfo.Bulge, 0) ? offset : -offset);
                 var startVector = (start - center).Normalize() * radius;
                 var endVector = (end - center).Normalize() * radius;
                 var newStart = center + startVector;
