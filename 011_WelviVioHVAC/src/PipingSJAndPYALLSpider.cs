@@ -190,7 +190,7 @@ namespace WelviVio.HVAC
                         }
                         RevitVersionFuncs.ClearSelection(selection);
                         transaction.Start();
-                        if (formRoundBeamUseHand.model == "AA" || formRoundBeamUseHand.model == "BB")
+                        if (formRoundBeamUseHand.model == "批量参数调整")
                         {
                             List<ElementId> listPiping_SelId = new List<ElementId>();
                             if (!SelectFilterPiping(uiDoc, formRoundBeamUseHand, ref listPiping_SelId))

@@ -358,14 +358,11 @@ namespace WelviVio.HVAC
                 }
                 if (threeJion)
                 {
-                    // Repeats the shape rules with a slightly different grouping of styles before
-                    // the routing preferences are searched.
+                    // Repeats the shape rules before the routing preferences are searched.
                     switch (typeCombox)
                     {
                         case ConnectDuctStyle.TwoW:
                         case ConnectDuctStyle.TwoRounded:
-                        case ConnectDuctStyle.FiveWW:
-                        case ConnectDuctStyle.FiveWS:
                         case ConnectDuctStyle.ThreeWS:
                         case ConnectDuctStyle.ThreeWW:
                         case ConnectDuctStyle.ThreeWRounded:
@@ -374,6 +371,8 @@ namespace WelviVio.HVAC
                                 return "warnDuctRectangularOrSwitch";
                             }
                             break;
+                        case ConnectDuctStyle.FiveWW:
+                        case ConnectDuctStyle.FiveWS:
                         case ConnectDuctStyle.Seven:
                         case ConnectDuctStyle.FourThreeW:
                         case ConnectDuctStyle.FourThreeS:
@@ -1031,8 +1030,6 @@ namespace WelviVio.HVAC
                     {
                         case ConnectDuctStyle.TwoW:
                         case ConnectDuctStyle.TwoRounded:
-                        case ConnectDuctStyle.FiveWW:
-                        case ConnectDuctStyle.FiveWS:
                         case ConnectDuctStyle.ThreeWS:
                         case ConnectDuctStyle.ThreeWW:
                         case ConnectDuctStyle.ThreeWRounded:
@@ -1041,6 +1038,8 @@ namespace WelviVio.HVAC
                                 return "warnDuctRectangularOrSwitch";
                             }
                             break;
+                        case ConnectDuctStyle.FiveWW:
+                        case ConnectDuctStyle.FiveWS:
                         case ConnectDuctStyle.Seven:
                         case ConnectDuctStyle.FourThreeW:
                         case ConnectDuctStyle.FourThreeS:

@@ -212,6 +212,48 @@ namespace WelviVio.Tests
         }
 
         /// <summary>
+        /// Behind BranchUpHillCommand's licence check: the runs beyond a straight coupling (201, on pipe 101's end) are
+        /// gathered through it, and the tee it meets (202), no straight fitting, stays in the model.
+        /// </summary>
+        [Fact]
+        public void GatheringTheRunsBeyondACouplingKeepsTheTeeItMeets()
+        {
+            Document doc = ModelFile.Parse(File.ReadAllText(Model).Replace("  <element id=\"301\"", "  <element id=\"36\" class=\"FamilySymbol\" category=\"OST_PipeFitting\" family=\"Pipe Coupling\" name=\"Standard\"><connector domain=\"DomainPiping\" shape=\"Round\" x=\"0\" y=\"0\" z=\"0\" dx=\"-1\" dy=\"0\" dz=\"0\" radius=\"25\"/><connector domain=\"DomainPiping\" shape=\"Round\" x=\"0\" y=\"0\" z=\"0\" dx=\"1\" dy=\"0\" dz=\"0\" radius=\"25\"/></element>"
+                + "<element id=\"201\" class=\"FamilyInstance\" type=\"36\" level=\"11\"><point x=\"6000\" y=\"0\" z=\"3000\"/></element><element id=\"202\" class=\"FamilyInstance\" type=\"32\" level=\"11\"><point x=\"6000\" y=\"0\" z=\"3000\"/></element>"
+                + "<connect from=\"101:1\" to=\"201:0\"/><connect from=\"201:1\" to=\"202:0\"/>\n  <element id=\"301\""));
+            using (var t = new Transaction(doc, "gather"))
+            {
+                t.Start();
+                ((FamilyInstance)doc.GetElement(new ElementId(201))).MEPModel.ConnectorManager.Connectors.Cast<Connector>().First().GetFamConnectMepConnectors(doc);
+                t.Commit();
+            }
+            Assert.NotNull(doc.GetElement(new ElementId(202)));
+        }
+
+        /// <summary>
+        /// Behind AutoRoundBeamSpider's licence check: pipe 101 raised 500 mm, already clear of pipe 102 below it by more
+        /// than the 100 mm asked, is refused with a message: the bend is not made and not committed.
+        /// </summary>
+        [Fact]
+        public void BendingARunAlreadyClearOfTheObstacleIsRefused()
+        {
+            Document doc = ModelFile.Parse(File.ReadAllText(Model).Replace("x1=\"0\" y1=\"0\" z1=\"3000\" x2=\"6000\" y2=\"0\" z2=\"3000\"", "x1=\"0\" y1=\"0\" z1=\"3500\" x2=\"6000\" y2=\"0\" z2=\"3500\""));
+            var manager = new WelviVio.HVAC.PreviewCreateModel.AutoRoungBeamManager(new[] { doc.GetElement(new ElementId(101)) }.ToList(), new[] { doc.GetElement(new ElementId(102)) }.ToList());
+            using (var trans = new Transaction(doc, "bend"))
+            using (var form = new WelviVio.HVAC.PreviewCreateModel.FormAutoRoungBeam(0, 10 / 304.8, "bend", false, false, manager, false, trans, null) { dOppositeVert = 100, dOppositeHori = 100 })
+            using (var timer = new System.Windows.Forms.Timer { Interval = 200 })
+            {
+                typeof(WelviVio.HVAC.PreviewCreateModel.FormAutoRoungBeam).GetField("m_IsUp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(form, true);
+                var shown = new System.Collections.Generic.List<string>();
+                timer.Tick += (sender, e) => System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f != form).ToList().ForEach(f => { shown.Add(f.Text); f.Close(); });
+                timer.Start();
+                Assert.False(manager.MakePreviewModel(form, false, trans, null, true));
+                Assert.Single(shown);
+                Assert.NotEqual(TransactionStatus.Committed, trans.GetStatus());
+            }
+        }
+
+        /// <summary>
         /// Behind BranchUpHillCommand's licence check: a rectangular duct's vertical size, half of which its bottom and top
         /// datums add or take off, is its height (duct 111, 400 × 200 mm: 200 mm; the width was read).
         /// </summary>

@@ -476,12 +476,11 @@ namespace WelviVio.HVAC.PreviewCreateModel
                         dDelte -= dSelfWidth + dObsWidth;
                     }
                     // When not checking interference, a gap already larger than the clearance
-                    // stops the loop. The method then goes on to commit or refresh and still
-                    // returns true.
+                    // fails the method, as the other refusals do.
                     if (dDelte > UnitUtility.MMToFeet(newForm.dOppositeVert) && !bInter)
                     {
                         BelbeTec.Show("避让距离不够!");
-                        break;
+                        return false;
                     }
                 }
 

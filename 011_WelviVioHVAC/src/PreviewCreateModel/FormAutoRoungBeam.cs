@@ -809,7 +809,7 @@ namespace WelviVio.HVAC.PreviewCreateModel
         {
             double value = -1d;
             double.TryParse(hyTextBoxOffset.Text, out value);
-            if (value < 1d)
+            if (Math.Abs(value) < 1d)
             {
                 hyTextBoxOffset.Text = MinValueText;
             }

@@ -239,15 +239,15 @@ namespace WelviVio.HVAC.SystemBranchUpDown
         {
             int intPar = 0;
 
-            // Acts only when item belongs to a pipe or duct fitting with exactly two connectors
+            // Acts only when itemSub belongs to a pipe or duct fitting with exactly two connectors
             // whose directions are parallel, that is, a straight inline fitting.
-            if (item.Owner.Category.Id.IntegerValue == (int)BuiltInCategory.OST_PipeFitting
-                || item.Owner.Category.Id.IntegerValue == (int)BuiltInCategory.OST_DuctFitting)
+            if (itemSub.Owner.Category.Id.IntegerValue == (int)BuiltInCategory.OST_PipeFitting
+                || itemSub.Owner.Category.Id.IntegerValue == (int)BuiltInCategory.OST_DuctFitting)
             {
                 // For any fitting other than a two-connector one the list comes back unchanged.
-                if ((item.Owner as FamilyInstance).MEPModel.ConnectorManager.Connectors.Size == 2)
+                if ((itemSub.Owner as FamilyInstance).MEPModel.ConnectorManager.Connectors.Size == 2)
                 {
-                    ConnectorSetIterator connIter = (item.Owner as FamilyInstance).MEPModel.ConnectorManager.Connectors.ForwardIterator();
+                    ConnectorSetIterator connIter = (itemSub.Owner as FamilyInstance).MEPModel.ConnectorManager.Connectors.ForwardIterator();
                     List<XYZ> lstDir = new List<XYZ>();
                     while (connIter.MoveNext())
                     {
@@ -258,8 +258,7 @@ namespace WelviVio.HVAC.SystemBranchUpDown
                     if (lstDir[0].IsParallelTo(lstDir[1]))
                     {
                         intPar = item.Owner.Id.IntegerValue;
-                        // itemSub must be owned by a FamilyInstance; its connected runs are
-                        // gathered before it is deleted below.
+                        // itemSub's connected runs are gathered before it is deleted below.
                         ConnectorSetIterator connSubIter = (itemSub.Owner as FamilyInstance).MEPModel.ConnectorManager.Connectors.ForwardIterator();
                         while (connSubIter.MoveNext())
                         {
