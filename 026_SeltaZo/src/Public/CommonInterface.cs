@@ -84,10 +84,9 @@ namespace SeltaZo.Public
                 }
                 catch (Exception)
                 {
-                    // On failure the transaction is committed rather than rolled back, so any
-                    // curves created before the exception stay in the model, while their ids may
-                    // not all be in lstElemId.
-                    transaction.Commit();
+                    // On failure the transaction is rolled back, so no curve created before the
+                    // exception stays in the model.
+                    transaction.RollBack();
                     return false;
                 }
             }
