@@ -189,6 +189,21 @@ namespace WelviVio.Tests
         }
 
         [Fact]
+        public void OffsetLinesWithLinkShiftsASlopedLineSidewaysInPlan()
+        {
+            Line sloped = Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 10));
+            Line copy = VelbeNex.CurveUtility.LineGroupSuite.LineGroupManger.OffsetLinesWithLink(new List<Line> { sloped }, 1.0).Single();
+            Assert.True(copy.GetEndPoint(0).IsAlmostEqualTo(new XYZ(0, 1, 0)) && copy.GetEndPoint(1).IsAlmostEqualTo(new XYZ(10, 1, 10)));
+        }
+
+        [Fact]
+        public void RotateToTurnsAPointAtTheOriginAboutTheGivenCentre()
+        {
+            XYZ turned = VelbeNex.XYZUtility.XYZUtilityMethod.RotateTo(XYZ.Zero, new XYZ(10, 0, 0), Math.PI / 2, XYZ.BasisZ);
+            Assert.True(turned.IsAlmostEqualTo(new XYZ(10, -10, 0)));
+        }
+
+        [Fact]
         public void CurveGroupsJoinCurvesThatTouchOrCross()
         {
             List<Curve> curves = new List<Curve>

@@ -17,7 +17,7 @@ namespace VelbeNex.XYZUtility
 	public static class XYZUtilityMethod
 	{
 		/// <summary>
-		/// Default distance tolerance for treating a point as zero in RotateTo.
+		/// Default distance tolerance for treating a point as the rotation centre in RotateTo.
 		/// </summary>
 		public const double _epsPoint = 0.0001;
 		/// <summary>
@@ -665,10 +665,10 @@ namespace VelbeNex.XYZUtility
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static XYZ RotateTo(this XYZ vt, XYZ origin, double angle, XYZ axis)
 		{
-			// A near-zero vector is returned unchanged, since rotating it about the origin changes
-			// nothing.
+			// A point at (or near) the rotation centre is returned unchanged, since rotating it about
+			// the centre changes nothing.
 			XYZ result;
-			if (XYZUtilityMethod.IsEqual(vt, XYZ.Zero, XYZUtilityMethod._epsPoint))
+			if (XYZUtilityMethod.IsEqual(vt, origin, XYZUtilityMethod._epsPoint))
 			{
 				result = vt;
 			}

@@ -46,11 +46,11 @@ namespace LineProviders
         internal Line OffsetLine(double distance)
         {
             XYZ direction = useLine.Direction;
-            // The vector rotates the direction 90 degrees anticlockwise about Z while keeping its
-            // Z part, so a positive distance shifts the line to its left. The original line is
-            // left unchanged.
+            // The vector turns the direction's plan part 90 degrees anticlockwise about Z, level and
+            // of unit length, so a positive distance shifts the line to its left. The original line
+            // is left unchanged.
             Transform translation = Transform.CreateTranslation(
-                new XYZ(-direction.Y, direction.X, direction.Z) * distance);
+                new XYZ(-direction.Y, direction.X, 0).Normalize() * distance);
             return useLine.CreateTransformed(translation) as Line;
         }
     }

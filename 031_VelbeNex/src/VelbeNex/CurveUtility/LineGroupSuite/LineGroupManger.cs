@@ -458,9 +458,9 @@ XYZ oMidPoint=toProject.Evaluate(0.5, true);
  if(ifLimitProjectDirection.HasValue)
 { XYZ normalize = (oProjectPoint - oMidPoint).Normalize();
 var fD= toProject.Direction;
-// Rotates the direction a quarter turn about Z to get the left-hand side in plan; the Z part is
-// kept as it is.
-var leftD=new XYZ(-(fD).Y, (fD).X, (fD).Z);
+// Rotates the direction's plan part a quarter turn about Z to get the left-hand side in plan,
+// level and of unit length.
+var leftD=new XYZ(-(fD).Y, (fD).X, 0).Normalize();
 
   if(ifLimitProjectDirection.Value == true && false==normalize.IsAlmostEqualTo( leftD))
 
