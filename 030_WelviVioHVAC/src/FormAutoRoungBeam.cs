@@ -276,13 +276,13 @@ namespace WelviVio.HVAC
             {
                 offSet = Convert.ToDouble(txtWidth.Text.Trim());
                 width = Convert.ToDouble(txtOffSet.Text.Trim());
-                // This scales the height by the sine of the chosen angle. The result is written
-                // back into the field itself.
-                _MaxHeight = _MaxHeight * Math.Sin(angle);
-                // _MaxHeight and _MaxWidth are compared in feet, with a 0.01 ft (about 3 mm)
+                // This scales the height by the sine of the chosen angle, each press from the
+                // height the form was given.
+                double maxHeight = _MaxHeight * Math.Sin(angle);
+                // maxHeight and _MaxWidth are compared in feet, with a 0.01 ft (about 3 mm)
                 // tolerance. For example, 2 ft at 30° gives 2 × sin(π/6) = 1 ft, so |offSet| must
                 // exceed 0.99 ft, about 301.8 mm.
-                if (Math.Abs(MmToFeet(offSet)) > _MaxHeight - 0.01)
+                if (Math.Abs(MmToFeet(offSet)) > maxHeight - 0.01)
                 {
                     if (MmToFeet(width) > _MaxWidth - 0.01)
                     {
@@ -302,7 +302,7 @@ namespace WelviVio.HVAC
                 {
                     // No DialogResult is set on this path, so the dialog stays open until OK is
                     // pressed again.
-                    txtWidth.Text = (_MaxHeight * 304.8).ToString();
+                    txtWidth.Text = (maxHeight * 304.8).ToString();
                 }
             }
         }

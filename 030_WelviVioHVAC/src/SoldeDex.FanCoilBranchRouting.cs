@@ -535,6 +535,7 @@ namespace WelviVio.HVAC
                         fittingList.Add(secondConnectingPipe);
                         fittingList.Add(p_pipe);
                         fittingList.Add(p_pipe);
+                        NewCrossFitting(ref fittingList, true);
                     }
                     else if (dis > (connDiameter + diameter) * 1.5)
                     {

@@ -549,9 +549,9 @@ namespace WelviVio.HVAC
 			}
 			IList<EquipmentCoilDouble> coilGroups = new List<EquipmentCoilDouble>();
 			// Each unit i is paired with at most one later unit j. An unpaired last unit is added
-			// only on the final step, and only when it was not already paired; a single unit never
-			// enters the loop.
-			for (int i = 0; i < familyInstances.Count - 1; i++)
+			// on the step before it, and only when it was not already paired; a single unit is
+			// added on its own step.
+			for (int i = 0; i < familyInstances.Count; i++)
 			{
 				bool isPaired = false;
 				for (int j = i + 1; j < familyInstances.Count; j++)

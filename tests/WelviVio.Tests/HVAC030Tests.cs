@@ -172,6 +172,83 @@ namespace WelviVio.Tests
             Assert.Equal(0, notJoined);
         }
 
+        /// <summary>
+        /// SoldeDex's ConnectBranchPipes (called directly) on tests/models/hvac030-coil.xml: the unit's two connections
+        /// meet the main at one point, so both connecting pipes and the main (split there) are joined by a cross (none was made).
+        /// </summary>
+        [Fact]
+        public void AUnitsTwoConnectionsMeetingTheMainAtOnePointGetACross()
+        {
+            Document document = ModelFile.Load(Model.Replace("joins", "coil"));
+            new Transaction(document, "c").Start();
+            XYZ meeting = new XYZ(1250 / 304.8, 0, 3000 / 304.8);
+            IList<WelviVio.Revit.FanCoilParameter> coils = ((FamilyInstance)document.GetElement(new ElementId(401))).MEPModel.ConnectorManager.Connectors.Cast<Connector>()
+                .Select(c => new WelviVio.Revit.FanCoilParameter { Connector = c, ConnPoint = c.Origin, ExtendPoint = meeting, PointOnFace = meeting, PointOnPipe = meeting, IndexOfElement = 1 }).ToList();
+            object[] args = { document, Pipe(document, 201), coils, 0, meeting, "" };
+            typeof(SoldeDex).GetMethod("ConnectBranchPipes", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(new SoldeDex(), args);
+            Assert.Equal(PartType.Cross, VelbeNexJobs.All<FamilyInstance>(document).Select(f => f.MEPModel).OfType<MechanicalFitting>().Single().PartType);
+        }
+
+        /// <summary>
+        /// The equipment join of a picked set of units (SoldeDex's ValveEquipmentConn, called directly) with one unit on
+        /// tests/models/hvac030-coil.xml: a stub from one of the unit's connectors toward pipe 201 is teed onto it (the unit was
+        /// left out, nothing joined).
+        /// </summary>
+        [Fact]
+        public void TheEquipmentJoinOfASetJoinsASingleUnit()
+        {
+            Document document = ModelFile.Load(Model.Replace("joins", "coil"));
+            new Transaction(document, "e").Start();
+            var setting = new WelviVio.DataModel.HVACUserSetting();
+            WelviVio.LIB.EquipmentCoilSetParam saved = setting.GetEquipmentCoilSetText();
+            // The supply stub 150 mm long (the setting ships 0).
+            setting.WriteEquipmentCoilSetText(new WelviVio.LIB.EquipmentCoilSetParam { SupplyWater = 150, ReturnWater = saved.ReturnWater, CoolWater = saved.CoolWater, DefaultValve = saved.DefaultValve });
+            try
+            {
+                Assert.True(new SoldeDex().ValveEquipmentConn(new List<FamilyInstance> { (FamilyInstance)document.GetElement(new ElementId(401)) }, document,
+                    new List<Pipe> { Pipe(document, 201) }, 100, new List<FamilySymbol> { null, null, null, null }));
+            }
+            finally
+            {
+                setting.WriteEquipmentCoilSetText(saved);
+            }
+            Assert.Equal(PartType.Tee, VelbeNexJobs.All<FamilyInstance>(document).Select(f => f.MEPModel).OfType<MechanicalFitting>().Single().PartType);
+        }
+
+        /// <summary>
+        /// 011's AutoRoundBeam's form in its band mode at 30° (offset floor 2 ft × sin 30°, 304.8 mm): a 200 mm offset is
+        /// warned of each time OK is pressed and the warning declined (the second press let it through, the floor
+        /// scaled by the sine again).
+        /// </summary>
+        [Fact]
+        public void TheBendAroundFormWarnsOfAnOffsetUnderItsFloorEachTime()
+        {
+            using (var form = new FormAutoRoungBeam(0, 2, "30°"))
+            using (var timer = new System.Windows.Forms.Timer { Interval = 200 })
+            {
+                System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                object Field(string name) => typeof(FormAutoRoungBeam).GetField(name, flags).GetValue(form);
+                ((System.Windows.Forms.RadioButton)Field("rdbWDTDAUP")).Checked = true;
+                ((System.Windows.Forms.RadioButton)Field("rdbThirty")).Checked = true;
+                // The boxes' number patterns are hidden strings (they answer their key), so they take the values as text.
+                foreach (var box in new[] { ("txtWidth", "200"), ("txtOffSet", "1000"), ("txtLowPlainAngle", "30") })
+                {
+                    ((WelviVio.Controls.HYTextBox)Field(box.Item1)).IsNumber = WelviVio.Controls.InputSelection.character;
+                    ((WelviVio.Controls.HYTextBox)Field(box.Item1)).Text = box.Item2;
+                }
+                // Each message box's text (Mono's keeps it in a field), the box then closed as declined.
+                List<string> shown = new List<string>();
+                timer.Tick += (sender, e) => System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f != form).ToList().ForEach(f => { shown.Add(string.Join(" ", f.GetType().GetFields(flags).Where(x => x.FieldType == typeof(string)).Select(x => x.GetValue(f)))); f.Close(); });
+                timer.Start();
+                for (int press = 0; press < 2; press++)
+                {
+                    typeof(FormAutoRoungBeam).GetMethod("BtnOkClick", flags).Invoke(form, new object[] { null, System.EventArgs.Empty });
+                }
+                Assert.Equal(2, shown.Count(text => text.Contains("带宽小于最小风管宽度")));
+                Assert.NotEqual(System.Windows.Forms.DialogResult.OK, form.DialogResult);
+            }
+        }
+
         /// <summary>GroupValueManage on tests/models/hvac030-valve.xml: a valve 500 mm in from the pipe's start; the far piece starts at its
         /// outlet. A valve 100 mm before the far end is refused (its slot is 300 mm at the view's scale 100).</summary>
         [Fact]
