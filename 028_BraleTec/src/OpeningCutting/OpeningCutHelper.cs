@@ -448,7 +448,7 @@ namespace OpeningCutting
                         return false;
                     }
                     string ductShape = duct.get_Parameter((BuiltInParameter)(-1002051)).AsValueString();
-                    if (ductShape == StringResources.StringTable.X0qFLcVKvb(566))
+                    if (ductShape != StringResources.StringTable.X0qFLcVKvb(566))
                     {
                         cutData.CutObjectType = ECutObject.eDuct;
                     }

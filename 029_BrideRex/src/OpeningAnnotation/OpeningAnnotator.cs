@@ -257,9 +257,8 @@ namespace OpeningAnnotation
                 Line linePlaneFir = Line.CreateBound(newLines[0].GetEndPoint(0), newPts[0]);
                 DrawDimension(newLines[0].GetEndPoint(0), newPts[0], -dirSecond, vp, linePlaneFir, false);
 
-                // The second edge reuses linePlaneFir as its placement line, not linePlaneTwo.
                 Line linePlaneTwo = Line.CreateBound(newLines[0].GetEndPoint(1), newPts[0]);
-                DrawDimension(newLines[0].GetEndPoint(1), newPts[0], -dirSecond, vp, linePlaneFir, false);
+                DrawDimension(newLines[0].GetEndPoint(1), newPts[0], -dirSecond, vp, linePlaneTwo, false);
 
             }
             // Four hits mean the opening crosses both grid lines. Only the edges through the

@@ -108,14 +108,14 @@ namespace BraleTec.Composite
                     }
                     if (NeedComposite(itr,data)) 
                     {
-                        isCurrentComposite = true;
-                        isIntersect = true;
-                        isOpeningComposite = true;                        
                         DbCompositeOpening compositeOpening = null;                                                                     
                         if (CreateCompositeOpening(itr, data, out compositeOpening))
                         {
                             if (compositeOpening != null&&compositeOpening.m_profile.m_position!=null)
                             {
+                                isCurrentComposite = true;
+                                isIntersect = true;
+                                isOpeningComposite = true;                        
                                 isComposite = true;
                                 lstTotal.AddLast(compositeOpening);                               
                                 l_lstComposite.AddLast(compositeOpening);
