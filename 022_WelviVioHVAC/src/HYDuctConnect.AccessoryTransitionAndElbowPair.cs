@@ -473,8 +473,8 @@ namespace WelviVio.HVAC
                 WelviVio.Revit.HYPiping<Duct> ductSetting = new WelviVio.Revit.HYPiping<Duct>(ducts[0]);
                 WelviVio.Revit.HYPiping<Duct> ductSetting2 = new WelviVio.Revit.HYPiping<Duct>(ducts[1]);
                 // A probe instance of the elbow symbol is placed at the origin only to read its
-                // connector shape. It is deleted in the finally block. It is created outside the
-                // sub-transaction, so the rollback does not remove it.
+                // connector shape. It is deleted in the finally block, after the rollback. It is
+                // created outside the sub-transaction, so the rollback does not remove it.
                 WelviVio.Revit.UnifiedModified.ActivateFamilySymbol(fs);
                 instance = documnet.Create.NewFamilyInstance(new XYZ(0.0, 0.0, 0.0), fs, StructuralType.NonStructural);
                 documnet.Regenerate();
@@ -533,10 +533,6 @@ namespace WelviVio.HVAC
             }
             finally
             {
-                if (instance != null)
-                {
-                    documnet.DeleteElement(instance);
-                }
                 //回滚
                 if (t != null)
                 {
@@ -547,6 +543,10 @@ namespace WelviVio.HVAC
                     {
                         t.RollBack();
                     }
+                }
+                if (instance != null)
+                {
+                    documnet.DeleteElement(instance);
                 }
             }
         }

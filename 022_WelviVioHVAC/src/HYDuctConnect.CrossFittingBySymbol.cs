@@ -213,9 +213,6 @@ namespace WelviVio.HVAC
             }
             finally
             {
-                // doc can only be null here if the ducts check threw first, in which case fi is
-                // also null.
-                if (fi != null) { doc.DeleteElement(fi); }
                 // Anything not committed, including the splits, is rolled back, so a failure
                 // leaves the ducts as they were.
                 if (subTransaction != null)
@@ -226,6 +223,9 @@ namespace WelviVio.HVAC
                         subTransaction.RollBack();
                     }
                 }
+                // doc can only be null here if the ducts check threw first, in which case fi is
+                // also null.
+                if (fi != null) { doc.DeleteElement(fi); }
             }
         }
 

@@ -430,8 +430,8 @@ namespace WelviVio.HVAC
                 HYPiping<Duct> pipingC = new HYPiping<Duct>(tempDucts[2], xyzs[2]);
                 HYPiping<Duct> pipingD = null;//创建第四条
                 UnifiedModified.ActivateFamilySymbol(fs);
-                // A test tee is placed only to compare connector shapes; finally deletes it
-                // whether the method succeeds or throws.
+                // A test tee is placed only to compare connector shapes; finally deletes it, after
+                // the rollback, whether the method succeeds or throws.
                 famTest = document.Create.NewFamilyInstance(new XYZ(0, 0, 0), fs, StructuralType.NonStructural);
                 document.Regenerate();
                 ConnectHelper helper = new ConnectHelper();
@@ -497,10 +497,6 @@ namespace WelviVio.HVAC
             }
             finally
             {
-                if (famTest != null)
-                {
-                    RevitDocumentExtension.DeleteElement(document, famTest);
-                }
                 if (subT != null)
                 {
                     TransactionStatus statut = new TransactionStatus();
@@ -509,6 +505,10 @@ namespace WelviVio.HVAC
                     {
                         subT.RollBack();
                     }
+                }
+                if (famTest != null)
+                {
+                    RevitDocumentExtension.DeleteElement(document, famTest);
                 }
             }
         }

@@ -140,7 +140,6 @@ namespace WelviVio.HVAC
 					// the outlet. It keeps whatever symbol was found or loaded above.
 					tkf.Symbol = takeOffFittingFamilySymbol;
 					doc.Regenerate();
-					AlignDuctHeight(hyDuct.Piping, lastDuct,alignType);
 					connected = true;
 				}
 				else

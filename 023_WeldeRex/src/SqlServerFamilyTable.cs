@@ -118,7 +118,7 @@ namespace WeldeRex
             }
             else
             {
-                commondString = string.Format("SELECT * FROM {0} WHERE Check='{1}'", parent.Guid.ToString(), 1);
+                commondString = string.Format("SELECT * FROM {0} WHERE [Check]='{1}'", parent.Guid.ToString(), 1);
             }
             // The count is taken by loading every matching row and counting them, so the cost
             // grows with the number of rows.
@@ -141,7 +141,7 @@ namespace WeldeRex
             }
             else
             {
-                commondString = string.Format("SELECT * FROM Families WHERE Check='{0}'", 1);
+                commondString = string.Format("SELECT * FROM Families WHERE [Check]='{0}'", 1);
             }
             return this.database.ExecQuery(commondString).Rows.Count;
         }
@@ -161,7 +161,7 @@ namespace WeldeRex
             {
                 // Date is written as "yyyy/MM/dd HH:mm:ss" and booleans as 0 or 1; the row is
                 // matched by Guid, so Guid itself is never changed.
-                cmd.CommandText = string.Format("UPDATE Families SET Name='{0}',ParentId='{1}',Limit='{2}',[Version]='{3}',Description='{4}',Image={5},KeyName='{6}',EID1='{7}',EID2='{8}',TAG1='{9}',TAG2='{10}',Date='{11}',Check='{12}',Count='{13}' WHERE Guid='{14}'",
+                cmd.CommandText = string.Format("UPDATE Families SET Name='{0}',ParentId='{1}',Limit='{2}',[Version]='{3}',Description='{4}',Image={5},KeyName='{6}',EID1='{7}',EID2='{8}',TAG1='{9}',TAG2='{10}',Date='{11}',[Check]='{12}',Count='{13}' WHERE Guid='{14}'",
                     EscapeSql(family.Name), family.ParentId.ToString(), limit, EscapeSql(family.Version), EscapeSql(family.Description), "@image", EscapeSql(family.KeyName), family.ExData.Eid1, family.ExData.Eid2, EscapeSql(family.ExData.Tag1), EscapeSql(family.ExData.Tag2), family.Date.ToString("yyyy/MM/dd HH:mm:ss"), check, family.Count, family.Guid.ToString());
                 SqlParameter param = new SqlParameter("@image", SqlDbType.VarBinary);
                 byte[] imgByte = null;
@@ -258,7 +258,7 @@ namespace WeldeRex
                 }
                 else
                 {
-                    commondString = string.Format("SELECT * FROM Families WHERE ParentId='{0}' AND Check='{1}'", parent.Guid.ToString(), 1);
+                    commondString = string.Format("SELECT * FROM Families WHERE ParentId='{0}' AND [Check]='{1}'", parent.Guid.ToString(), 1);
                 }
                 DataTable dt = this.database.ExecQuery(commondString);
                 return ToFamilys(dt);
@@ -419,7 +419,7 @@ namespace WeldeRex
                 }
                 else
                 {
-                    commondString = string.Format("SELECT * FROM Families WHERE ParentID='{0}' AND Check='{1}' AND ID>='{2}' AND ID<='{3}'", parent.Guid.ToString(), 1, start, end);
+                    commondString = string.Format("SELECT * FROM Families WHERE ParentID='{0}' AND [Check]='{1}' AND ID>='{2}' AND ID<='{3}'", parent.Guid.ToString(), 1, start, end);
                 }
                 DataTable dt = this.database.ExecQuery(commondString);
                 return ToFamilys(dt);

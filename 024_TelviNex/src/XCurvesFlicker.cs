@@ -102,8 +102,8 @@ namespace TelviNex
         }
 
         /// <summary>
-        /// Converts each line, bound arc and full circle into client-space shapes. Curves of other
-        /// types are skipped.
+        /// Converts each line, bound arc and full circle into client-space shapes and draws them on
+        /// the jig form with the pen colour and width. Curves of other types are skipped.
         /// </summary>
         private void MyFlickerFunc()
         {
@@ -154,6 +154,15 @@ namespace TelviNex
                     int r = XDrawable2D.GetDistance(pAPoint, pCenter);
                     XCircle2D circle2D = new XCircle2D(pCenter, r);
                     xdrawable2Ds.Add(circle2D);
+                }
+            }
+            using (Graphics g = CreateJigFormGraphics())
+            using (Pen pen = new Pen(_penColor, _penWidth))
+            {
+                XGraphics xGraphics = new XGraphics(g, pen);
+                foreach (var item in xdrawable2Ds)
+                {
+                    item.Draw(xGraphics);
                 }
             }
         }

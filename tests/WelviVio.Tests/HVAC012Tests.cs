@@ -375,5 +375,27 @@ namespace WelviVio.Tests
             Assert.Contains("changed Duct 103 (4000, 5000, 3000) - (500, 5000, 3000)", output);
             Assert.DoesNotContain("added", output);
         }
+
+        /// <summary>022's elbow pair (L-shape), tee and cross joins place a probe fitting at the origin to read its connectors; a join
+        /// failing after its sub-transaction started (here the two ducts of the pair one and the same; the tee's and cross's ducts
+        /// not meeting as such joins need) leaves none behind (deleted inside the sub-transaction, the rollback put it back).</summary>
+        [Fact]
+        public void FailedElbowPairTeeAndCrossJoinsLeaveNoProbeFitting()
+        {
+            var doc = VelbeNexJobs.Doc(Open("hvac012-elbow.xml"));
+            Duct run = (Duct)doc.GetElement(new ElementId(101)), branch = (Duct)doc.GetElement(new ElementId(102));
+            var elbow = (FamilySymbol)doc.GetElement(new ElementId(31));
+            var connect = new HYDuctConnect();
+            XYZ a = new XYZ(1, 0, 10), b = new XYZ(10, 5, 10);
+            using (var t = new Transaction(doc, "joins"))
+            {
+                t.Start();
+                Assert.ThrowsAny<System.Exception>(() => connect.NewLHWFitting(new List<Duct> { run, run }, true, elbow));
+                Assert.ThrowsAny<System.Exception>(() => connect.NewTeeFitting(new List<Duct> { run, branch, run }, new List<XYZ> { a, b, a }, elbow));
+                Assert.ThrowsAny<System.Exception>(() => connect.NewCrossFitting(new List<Duct> { run, branch, branch, run }, new List<XYZ> { a, b, b, a }, elbow));
+                Assert.Empty(Fittings(doc));
+                t.Commit();
+            }
+        }
     }
 }
