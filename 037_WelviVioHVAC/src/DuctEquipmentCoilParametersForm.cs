@@ -110,7 +110,8 @@ namespace WelviVio.HVAC
 
 		/// <summary>
 		/// Fills all 15 text boxes. Each assignment that changes a box's text raises TextChanged,
-		/// and TextBox_TextChanged counts those events to tell loading apart from user edits.
+		/// and TextBox_TextChanged counts those events to tell loading apart from user edits; the
+		/// count is set to its end once the boxes are filled, however many events they raised.
 		/// </summary>
 		private void PipeSysParametersForm_Load(object sender, EventArgs e)
 		{
@@ -129,6 +130,7 @@ namespace WelviVio.HVAC
             this.txt_DuctSupplyHigh.Text = equipmentCoilSetDetailParas.DuctSupplyHigh.ToString();
             this.txt_DuctReturnWidth.Text = equipmentCoilSetDetailParas.DuctReturnWidth.ToString();
             this.txt_DuctReturnHigh.Text = equipmentCoilSetDetailParas.DuctReturnHigh.ToString();
+            intInit = 16;
         }
 
 		/// <summary>
@@ -137,10 +139,9 @@ namespace WelviVio.HVAC
 		/// </summary>
 		private void TextBox_TextChanged(object sender, EventArgs e)
 		{
-			// intInit starts at 1 and the 15 Load assignments raise it to 16, so the first event
-			// that counts as a user edit is number 17. Adding or removing a bound box means
-			// changing 16 to match. If a Load assignment leaves a box's text unchanged, no event
-			// fires and the user's first edit is skipped.
+			// intInit starts at 1 and Load leaves it at 16, so the first event that counts as a
+			// user edit is number 17, also where a Load assignment left a box's text unchanged
+			// and raised no event.
 			intInit++;
 			if (intInit <= 16)
 			{

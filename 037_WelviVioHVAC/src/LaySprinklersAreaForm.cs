@@ -219,10 +219,10 @@ namespace WelviVio.HVAC
         /// </summary>
         private void ReadSetting()
         {
-            // This runs before the saved parameters are loaded, so it uses the danger text of the
-            // object built in the constructor.
-            this.cBox_Danger.Text = this.layAreaParameter.Danger;
             this.layAreaParameter = this.userSetting.GetLaySprinklersArea();
+            // Selecting the saved danger class fills every spacing box from it; the saved row,
+            // column and side values then overwrite theirs.
+            this.cBox_Danger.Text = this.layAreaParameter.Danger;
             this.tf_Row.Text = this.layAreaParameter.RowCount.ToString();
             this.tf_Col.Text = this.layAreaParameter.ColCount.ToString();
             this.tf_Ratio.Text = this.layAreaParameter.Ratio.ToString();
@@ -343,7 +343,7 @@ namespace WelviVio.HVAC
         /// </summary>
         private void LoadDanger()
         {
-            this.cBox_Danger.DisplayMember = "Text";
+            this.cBox_Danger.DisplayMember = "Name";
             this.cBox_Danger.ValueMember = "Value";
             // The arguments are passed in the order of the DangerItem constructor.
             // cBox_Danger_SelectIndexChanged reads them back as row/column spacing, less distance,

@@ -155,5 +155,33 @@ namespace WelviVio.Tests
             Assert.Equal(DialogResult.OK, Closing(() => new DuctFittingSetForm(doc).ShowDialog(), titles, form => ((Button)form.AcceptButton).PerformClick()));
             Assert.Single(titles);
         }
+
+        [Fact]
+        public void CoilParametersTakeTheFirstEditAfterLoading()
+        {
+            // The empty family name loads without a change event in its box.
+            var paras = new WelviVio.LIB.EquipmentCoilSetDetailParas();
+            using (var form = new DuctEquipmentCoilParametersForm(paras))
+            {
+                form.Show();
+                Field<WelviVio.Controls.HYTextBox>(form, "txt_FamilyName").Text = "FCU-1";
+                Assert.Equal("FCU-1", paras.Name);
+            }
+        }
+
+        [Fact]
+        public void SprinklerAreaDialogReopensOnTheSavedDangerClass()
+        {
+            new HVACUserSetting().WriteLaySprinklersArea(new WelviVio.LIB.LayAreaParameter { RowCount = 3, ColCount = 3, Ratio = 1, RowDistance = 3000, ColDistance = 3000, RowDistanceSide = 1500, ColDistanceSide = 1500, Danger = "Sprinkman_SprinklerAreaDanger_Medium", LimitFlag = 2 });
+            using (var form = new LaySprinklersAreaForm(null))
+            {
+                form.Show();
+                // The text OK saves, the class's radius, and the saved spacing over the class's own.
+                var danger = Field<System.Windows.Forms.ComboBox>(form, "cBox_Danger");
+                Assert.Equal("Sprinkman_SprinklerAreaDanger_Medium", danger.Text);
+                Assert.Equal(2500, ((DangerItem)danger.SelectedItem).Radius);
+                Assert.Equal("3000", Field<Control>(form, "tf_RRow").Text);
+            }
+        }
     }
 }

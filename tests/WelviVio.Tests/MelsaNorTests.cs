@@ -218,6 +218,28 @@ namespace WelviVio.Tests
         }
 
         [Fact]
+        public void ZoomedRepaintsLeaveThePreviewLineWidthsAsSet()
+        {
+            using (var form = new System.Windows.Forms.Form())
+            {
+                var previewer = new MelsaNor.PublicPreViewer.Previewer(form, 0, 0, 400, 300, 0);
+                var curves = new List<MelsaNor.PublicPreViewer.CurveInfo> { new MelsaNor.PublicPreViewer.CurveInfo(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0)), MelsaNor.PublicPreViewer.PenColor.PC_Red, 2f) };
+                previewer.Curves = curves;
+                form.Show();
+                System.Windows.Forms.Control box = form.Controls[0];
+                box.Focus();
+                // Four wheel steps in (scale 1.24), then two repaints.
+                for (int step = 0; step < 4; step++)
+                {
+                    previewer.MouseWheel(box, new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.None, 0, 200, 150, 120));
+                }
+                previewer.Refresh();
+                previewer.Refresh();
+                Assert.Equal(2f, curves[0].LineWidth);
+            }
+        }
+
+        [Fact]
         public void CmdExportNWCStopsWhereTheNavisworksExporterIsNotInstalled()
         {
             Assert.Equal(Result.Cancelled, VelbeNexJobs.Run(new MelsaNor.ExportNavisworks.CmdExportNWC(), Open(), out string output));

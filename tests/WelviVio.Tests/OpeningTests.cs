@@ -358,5 +358,19 @@ namespace WelviVio.Tests
             Assert.Empty(RevitOpeningTools.RevitOpeningUtils.GetWallIntersections(Across(5, 12), wall));
             Assert.Empty(RevitOpeningTools.RevitOpeningUtils.GetWallIntersections(Line.CreateBound(new XYZ(1, -1, 5), new XYZ(9, -1, 5)), wall));
         }
+
+        [Fact]
+        public void AProjectsFloorOpeningKeepsItsFourBoxMargins()
+        {
+            // The project's rows as the loader queries them, here in an SQLite file: a 400 × 200 opening, box margins 10, 20, 30, 40.
+            using (var db = new WeldeRex.SqliteDatabase(Path.Combine(Path.GetTempPath(), "openings_" + Guid.NewGuid().ToString("N") + ".db")))
+            {
+                db.ExecuteCommand("CREATE TABLE mydbproject (Id INT, MyName TEXT, MyInfomation TEXT, MyRacFilePath TEXT, MyRstFilePath TEXT, MyRmeFilePath TEXT); INSERT INTO mydbproject VALUES (1, 'P', '', '', '', '')");
+                db.ExecuteCommand("CREATE TABLE PrivoNoFloorAssistForRevit (HostId INT, Guid TEXT, PtX REAL, PtY REAL, PtZ REAL, SectionType INT, Par1 REAL, Par2 REAL, BoxType INT, Par3 REAL, Par4 REAL, Par5 REAL, Par6 REAL, CuttingType INT, HostType INT, Status INT, Date TEXT, Remark TEXT, Level TEXT, ProjectId INT, PipeId INT);"
+                    + $" INSERT INTO PrivoNoFloorAssistForRevit VALUES (7, '{Guid.NewGuid()}', 0, 0, 0, 0, 400, 200, 0, 10, 20, 30, 40, 0, 0, 0, '', '', 'Level 1', 1, 8)");
+                BoxParameter box = DbFloorToBeOpened.GetByProject(DBService.DbProject.GetFromDB(1, db)).Single().BoxParameter;
+                Assert.Equal(new[] { 10.0, 20.0, 30.0, 40.0 }, new[] { box.Parameter1, box.Parameter2, box.Parameter3, box.Parameter4 });
+            }
+        }
     }
 }

@@ -324,5 +324,26 @@ namespace WelviVio.Tests
             Assert.True(Geometry.GetPerpendicularVector(XYZ.BasisX).IsAlmostEqualTo(XYZ.BasisY));
             Assert.Null(Geometry.CreateLine(XYZ.Zero, new XYZ(1e-6, 0, 0)));
         }
+
+        [Fact]
+        public void ZoomedRepaintsLeaveTheLegendPreviewLineWidthsAsSet()
+        {
+            using (var form = new System.Windows.Forms.Form())
+            {
+                var previewer = new Previewer(form, 0, 0, 400, 300, 0);
+                var curves = new List<CurveInfo> { new CurveInfo(new EdgeInfo(XYZ.Zero, new XYZ(10, 0, 0), 0), PenColor.PC_Red, 0.5f) };
+                previewer.Curves = curves;
+                form.Show();
+                form.Controls[0].Focus();
+                // Four wheel steps in (zoom 1.24), then two repaints.
+                for (int step = 0; step < 4; step++)
+                {
+                    previewer.MouseWheel(form.Controls[0], new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.None, 0, 200, 150, 120));
+                }
+                form.Controls[0].Refresh();
+                form.Controls[0].Refresh();
+                Assert.Equal(0.5f, curves[0].LineWidth);
+            }
+        }
     }
 }

@@ -378,5 +378,26 @@ namespace WelviVio.Tests
             Assert.Equal("None", afterEdit);
             Assert.Equal("Cancel", afterEscape);
         }
+
+        [Fact]
+        public void ZoomedRepaintsLeaveThePreviewLineWidthsAsSet()
+        {
+            using (var form = new System.Windows.Forms.Form())
+            {
+                var previewer = new TableTools.Kits.Previewer(form, form, 0, 0, 400, 300, 1u);
+                var curves = new List<TableTools.Kits.CurveInfo> { new TableTools.Kits.CurveInfo(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0)), TableTools.Kits.PenColor.PC_Red, 2f) };
+                previewer.Curves = curves;
+                form.Show();
+                form.Controls[0].Focus();
+                // Four wheel steps in (scale 1.24), then two repaints.
+                for (int step = 0; step < 4; step++)
+                {
+                    previewer.MouseWheel(form.Controls[0], new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.None, 0, 200, 150, 120));
+                }
+                form.Controls[0].Refresh();
+                form.Controls[0].Refresh();
+                Assert.Equal(2f, curves[0].LineWidth);
+            }
+        }
     }
 }

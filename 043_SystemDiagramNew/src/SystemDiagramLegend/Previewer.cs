@@ -181,19 +181,20 @@ namespace SystemDiagramNew.SystemDiagramLegend
             // previewer sent it; this is a synchronous call.
             SendMessage(picBox.Parent.Handle, WM_FICBOX_PAINT, (IntPtr)messageFlag, IntPtr.Zero);
 
+            List<CurveInfo> drawCurves = new List<CurveInfo>();
             for (int i = 0; i < curvePaintList.Count; ++i)
             {
                 CurveInfo ps = curvePaintList[i];
                 // The pen width is divided by zoom so that the scaled stroke keeps its on-screen
-                // width, capped at 1. The stored list is overwritten on each paint, so widths are
-                // recomputed from the previous values.
+                // width, capped at 1. The divided widths go to a copy, so the stored widths stay
+                // as set on every paint.
                 float lineWidth = ps.LineWidth / zoom;
                 if (Geometry.GreaterThan(lineWidth, 1))
                     lineWidth = 1;
-                curvePaintList[i] = new CurveInfo(ps.CurveObj, ps.Color, lineWidth);
+                drawCurves.Add(new CurveInfo(ps.CurveObj, ps.Color, lineWidth));
             }
 
-            DrawingPlotter plotter = new DrawingPlotter(picBox, e.Graphics, curvePaintList, textNotes, fillRegions);
+            DrawingPlotter plotter = new DrawingPlotter(picBox, e.Graphics, drawCurves, textNotes, fillRegions);
             plotter.DrawReferenceBox = DrawReferenceBox;
 
             plotter.Draw();

@@ -237,20 +237,21 @@ namespace MelsaNor.PublicPreViewer
 
 
             // Divides line width by the scale so strokes keep a constant screen thickness; the
-            // result is written back, so widths shrink again on every paint, and dash styles
-            // become Solid.
+            // divided widths go to a copy, so the stored widths stay as set on every paint, and
+            // dash styles become Solid.
+            List<CurveInfo> drawCurves = new List<CurveInfo>();
             for (int i = 0; i < m_Curves.Count; i++)
             {
                 CurveInfo curveInfo = m_Curves[i];
                 //先绘制,再根据缩放调整线宽
                 //将自定义的线型改为Solid,以适应放大过程中的线宽控制
-                m_Curves[i] = new CurveInfo(curveInfo.CurveObj, curveInfo.Color, curveInfo.LineWidth / scale);
+                drawCurves.Add(new CurveInfo(curveInfo.CurveObj, curveInfo.Color, curveInfo.LineWidth / scale));
             }
 
             DrawingPlotter drawingPlotter = new DrawingPlotter(
                 this.m_pictureBox,
                 e.Graphics,
-                m_Curves,
+                drawCurves,
                 m_TextNotes);
 
 			drawingPlotter.Draw();

@@ -196,16 +196,17 @@ namespace TableTools.Kits
             // SendMessage is synchronous, so the owner handles WM_FICBOX_PAINT before any curves
             // are drawn.
             SendMessage(ownerForm.Handle, WM_FICBOX_PAINT, new IntPtr(unchecked((long)messageFlag)), IntPtr.Zero);
+            List<CurveInfo> drawCurves = new List<CurveInfo>();
             for (int i = 0; i < curves.Count; i++)
             {
                 CurveInfo curveInfo = curves[i];
                 // Line width is divided by scale so strokes keep their on-screen thickness under
-                // the transform. The stored value is overwritten, so each paint divides the
-                // previous result again.
-                curves[i] = new CurveInfo(curveInfo.CurveObj, curveInfo.Color, curveInfo.LineWidth / scale);
+                // the transform. The divided widths go to a copy, so the stored widths stay as
+                // set on every paint.
+                drawCurves.Add(new CurveInfo(curveInfo.CurveObj, curveInfo.Color, curveInfo.LineWidth / scale));
             }
 
-            DrawingPlotter drawingPlotter = new DrawingPlotter(pictureBox, e.Graphics, curves, textNotes, fontName, fontHeight);
+            DrawingPlotter drawingPlotter = new DrawingPlotter(pictureBox, e.Graphics, drawCurves, textNotes, fontName, fontHeight);
             drawingPlotter.Draw();
         }
 

@@ -108,9 +108,9 @@ namespace WelviVio.Revit.MEP.Opening
             {
                 FamilyInstance ins = (elm as FamilyInstance);
 
-                // A family name containing "发" gets the outgoing tag family and any other gets the
+                // A family name containing "出发" gets the outgoing tag family and any other gets the
                 // return one; a failed cast leaves the name empty.
-                if (ins.Symbol.Family.Name.Contains("发"))
+                if (ins.Symbol.Family.Name.Contains("出发"))
                 {
                     name = "开洞标签_出发：";
                 }

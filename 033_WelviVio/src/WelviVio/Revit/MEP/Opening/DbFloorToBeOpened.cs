@@ -179,12 +179,9 @@ namespace WelviVio.Revit.MEP.Opening
                     else if (bType == SectionType.Rect)
                     {
                         double p1 = Convert.ToDouble(table.Rows[i]["Par3"]);
-                        // Par3 is read into both the first and second box values, and Par6 is
-                        // selected but never read, so the third and fourth values come from Par4
-                        // and Par5.
-                        double p2 = Convert.ToDouble(table.Rows[i]["Par3"]);
-                        double p3 = Convert.ToDouble(table.Rows[i]["Par4"]);
-                        double p4 = Convert.ToDouble(table.Rows[i]["Par5"]);
+                        double p2 = Convert.ToDouble(table.Rows[i]["Par4"]);
+                        double p3 = Convert.ToDouble(table.Rows[i]["Par5"]);
+                        double p4 = Convert.ToDouble(table.Rows[i]["Par6"]);
                         bp = new BoxParameter(p1, p2, p3, p4);
                     }
 
@@ -642,11 +639,9 @@ namespace WelviVio.Revit.MEP.Opening
                 else if (bType == SectionType.Rect)
                 {
                     double p1 = Convert.ToDouble(table.Rows[0]["Par3"]);
-                    // Par3 is read into both the first and second box values, and Par6 is selected
-                    // but never read, so the third and fourth values come from Par4 and Par5.
-                    double p2 = Convert.ToDouble(table.Rows[0]["Par3"]);
-                    double p3 = Convert.ToDouble(table.Rows[0]["Par4"]);
-                    double p4 = Convert.ToDouble(table.Rows[0]["Par5"]);
+                    double p2 = Convert.ToDouble(table.Rows[0]["Par4"]);
+                    double p3 = Convert.ToDouble(table.Rows[0]["Par5"]);
+                    double p4 = Convert.ToDouble(table.Rows[0]["Par6"]);
                     bp = new BoxParameter(p1, p2, p3, p4);
                 }
 
