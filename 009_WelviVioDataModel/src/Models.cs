@@ -392,6 +392,10 @@ namespace WelviVio.DataModel
 					{
 						GLS.Max = maxValue.ToString();
 					}
+					else
+					{
+						GLS.Max = "∞";
+					}
 				}
 				catch (Exception)
 				{

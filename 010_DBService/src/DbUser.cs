@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Design;
 using System.Data;
+using System.Data.Common;
 using System.Security;
 using System.Text;
 
@@ -724,8 +725,10 @@ namespace DBService
 
                 foreach (DbRole role in roleList)
                 {
-                    sql = $"insert into user2role (UserId,RoleId)  values({mId},{role.Id}) ";
-                    mDatabase.ExecuteCommand(sql);
+                    DbCommand cmd = mDatabase.Connection.CreateCommand();
+                    cmd.CommandText = $"insert into user2role (UserId,RoleId,RoleGroup)  values({mId},{role.Id},@group) ";
+                    DbRoomInfo.AddParameter(cmd, "@group", group);
+                    cmd.ExecuteNonQuery();
                 }
 
                 if (mDatabase.Connection.State == ConnectionState.Open)

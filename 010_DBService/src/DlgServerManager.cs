@@ -502,11 +502,11 @@ namespace DBService
                         if (CurrentDepartment.Id != 1)
                         {
                             List<DbUser> userList = CurrentDepartment.GetAllUsers();
+                            CurrentDepartment.RemoveFromDb();
                             foreach (DbUser user in userList)  //删除该部门下所有的人员
                             {
                                 user.RemoveFromDb();
                             }
-                            CurrentDepartment.RemoveFromDb();
                             trDepartment.Nodes.Remove(trDepartment.SelectedNode);
                         }
                         else

@@ -103,6 +103,28 @@ namespace WelviVio.Tests
         }
 
         [Fact]
+        public void RolesSetTwiceInAGroupReplaceTheFirstOnes()
+        {
+            BimServerDB db = BimServerDB.Default;
+            string name = "g" + Guid.NewGuid().ToString("N").Substring(0, 10);
+            var user = new DbUser(name, "", DbUser.ToMd5("pw"), "");
+            user.AddToDb(db);
+            try
+            {
+                user.UpdateRole(new List<DbRole> { new DbRole(1, "a", "", db) }, "Owner");
+                user.UpdateRole(new List<DbRole> { new DbRole(2, "b", "", db) }, "Owner");
+                db.Open();
+                DataTable rows = db.ExecQuery("SELECT RoleId FROM user2role WHERE UserId=" + user.Id);
+                db.Close();
+                Assert.Equal(new[] { 2 }, rows.Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r[0])));
+            }
+            finally
+            {
+                user.RemoveFromDb();
+            }
+        }
+
+        [Fact]
         public void MessageIsReadByItsReceiverFromItsSender()
         {
             BimServerDB db = BimServerDB.Default;

@@ -114,6 +114,18 @@ namespace WelviVio.Tests
             Assert.Equal("", setting.GetValue("MarkSetting", "FontName"));
         }
 
+        // ---- garage line settings (导管综合线路设置.xml) ----
+
+        [Fact]
+        public void GarageLineWithNoMaximumIsUnboundedInBothLoaders()
+        {
+            File.WriteAllText(UserFile("导管综合线路设置.xml"), "<?xml version=\"1.0\" encoding=\"utf-8\"?><Root><线路灯安装设置 ID=\"5\" 最小=\"10\" 最大=\"0\" 灯的个数=\"2\"/></Root>");
+            GarageLineSetAuxiliary garage = new GarageLineSetAuxiliary();
+
+            Assert.Equal("∞", garage.LoadGarageLineData().Single().Max);
+            Assert.Equal("∞", garage.GetGarageLineInfosByLayStyle(true).Single().Max);
+        }
+
         // ---- shared parameters (006's BradaDor, which SpaceParameterOperate binds its room parameters by) ----
 
         [Fact]
