@@ -35,7 +35,7 @@ namespace ValteNia
 			string versionNumber = uiApp.Application.VersionNumber;
 			StaticRescource.SetStrUseFamilyPath(text + "\\Familys\\" + versionNumber + "\\Driver");
 			StaticRescource.SetStrPathFamilyTemplate(text + "\\Familys\\arx10");
-			StaticRescource.SetStrUsePipeFamilyPath(text + "\\Familys\\arx10" + versionNumber + "\\施工图");
+			StaticRescource.SetStrUsePipeFamilyPath(text + "\\Familys\\arx10\\" + versionNumber + "\\施工图");
 			StaticRescource.SetStrPathOutPut(Product.UserDataLocation + "\\Data\\OutPut");
 			IntPtr wDHandle = System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle;
 			TelviNex.ViewAssist.ViewValidating(uiDoc.Document, uiDoc.ActiveView);
@@ -71,7 +71,7 @@ namespace ValteNia
 				pTelviNexExtend.Dispose();
 				return Autodesk.Revit.UI.Result.Succeeded;
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
 				try
 				{
@@ -81,9 +81,10 @@ namespace ValteNia
 				catch (Exception)
 				{
 				}
-				// Failures still report success to Revit, after a best-effort cleanup whose own
-				// errors are swallowed.
-				return Autodesk.Revit.UI.Result.Succeeded;
+				// Failures are reported to Revit with their message, after a best-effort cleanup
+				// whose own errors are swallowed.
+				message = ex.Message;
+				return Autodesk.Revit.UI.Result.Failed;
 			}
 		}
 

@@ -209,12 +209,12 @@ namespace LanviLia
 
         /// <summary>
         /// Returns the elevation of the level above the given height. Levels are paired in
-        /// collector order as (i, i+1), and the first pair whose range [lower, upper) contains the
+        /// elevation order as (i, i+1), and the first pair whose range [lower, upper) contains the
         /// height wins. For example, with levels at 0 and 12 ft, a height of 0 returns 12.
         /// </summary>
         double GetHeight(double height)
         {
-            var lstLevel = new Autodesk.Revit.DB.FilteredElementCollector(_doc).OfClass(typeof(Autodesk.Revit.DB.Level)).ToElements();
+            var lstLevel = new Autodesk.Revit.DB.FilteredElementCollector(_doc).OfClass(typeof(Autodesk.Revit.DB.Level)).ToElements().OrderBy(e => (e as Autodesk.Revit.DB.Level).Elevation).ToList();
             double upLevelHeight = 0;
             double levelElevation = 0;
             for (int i = 0; i < lstLevel.Count; i++)

@@ -917,10 +917,12 @@ namespace LanviLia
                         // the rest or the commit.
                         try
                         {
-                            m_document.Delete( item.Id );
+                            ElementId id = item.Id;
+                            m_document.Delete( id );
                             // Keeps the boundary list in step with the document, so deleted ids
-                            // are not reported as boundaries.
-                            m_lstDetailCurveId.Remove( item.Id );
+                            // are not reported as boundaries (the id is read before the element
+                            // is deleted, as a deleted element can no longer be read).
+                            m_lstDetailCurveId.Remove( id );
                         }
                         catch( Exception exp )
                         {

@@ -69,6 +69,17 @@ namespace WelviVio.Tests
             Assert.True(arc.EndPoint.IsAlmostEqualTo(top.StartPoint));
         }
 
+        /// <summary>Levels made out of elevation order (0, 6000, then 3000): the search box of the plan at 0 reaches the
+        /// level next above it, 3000 (it took 6000, the next one made).</summary>
+        [Fact]
+        public void TheSearchBoxReachesTheNextLevelAboveByElevation()
+        {
+            UIApplication app = Open("<element id='12' class='Level' name='Level 3' elevation='6000'/><element id='13' class='Level' name='Level 2' elevation='3000'/>");
+            double top = (double)typeof(CollectSelAreaElement).GetMethod("GetHeight", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(new CollectSelAreaElement(app), new object[] { 0.0 });
+            Assert.Equal(3000 / 304.8, top, 6);
+        }
+
         [Fact]
         public void BoundaryLinesDrawnInAPlanBelowZeroStayOnItsLevel()
         {

@@ -60,6 +60,30 @@ namespace WelviVio.Tests
         [Fact]
         public void DitchDrawH_PlacesOneDitchPerSegmentInAGroup() => PlacesOneDitchPerSegmentInAGroup(new CmdDitchDrawH());
 
+        /// <summary>Console output that picks the form's second kind when a point is asked for.</summary>
+        private sealed class PicksTheSecondKind : System.IO.StringWriter
+        {
+            public override void WriteLine(string value) => System.Windows.Forms.Application.OpenForms.OfType<FormUse>().ToList()
+                .ForEach(form => ((System.Windows.Forms.ComboBox)typeof(FormUse).GetField("comboBoxMajor", System.Reflection.BindingFlags.NonPublic
+                    | System.Reflection.BindingFlags.Instance).GetValue(form)).SelectedIndex = 1);
+        }
+
+        /// <summary>H with its second kind asks for a family name past the six known: the command fails with the error's
+        /// message (it said Succeeded), nothing placed.</summary>
+        [Fact]
+        public void AFailureWhilePlacingIsReportedAsFailed()
+        {
+            ExternalCommandData data = Open();
+            string message = "";
+            System.IO.TextWriter console = Console.Out;
+            Console.SetOut(new PicksTheSecondKind());
+            Result result;
+            try { result = new CmdDitchDrawH().Execute(data, ref message, new ElementSet()); } finally { Console.SetOut(console); }
+            Assert.Equal(Result.Failed, result);
+            Assert.NotEmpty(message);
+            Assert.Empty(new FilteredElementCollector(data.Application.ActiveUIDocument.Document).OfClass(typeof(FamilyInstance)));
+        }
+
         /// <summary>A picked point with the form's parameters (feet; index 3, the slope, as typed).</summary>
         private static OneInputDataPacker Point(double x, double y)
         {
