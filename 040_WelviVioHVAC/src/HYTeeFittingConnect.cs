@@ -85,9 +85,9 @@ namespace WelviVio.HVAC
                         pointlistTemp.Add(refer.GlobalPoint);
 
                         string mstr = "";
-                        // The tee family name comes from ConnectPipeManage, not from the type
-                        // chosen in the form, and the fitting keeps that type.
-                        var s = new ConnectPipeManage().GetFamilySymbolName(ConnectPipeStyle.Tee);
+                        // The tee is built from the family of the type chosen in the form, and
+                        // given that type below.
+                        var s = pipeFittingType.Family.Name;
 
                         // Order matters: index 0 is the pipe picked as the main pipe; mstr
                         // receives the reason text when null is returned.
@@ -102,6 +102,8 @@ namespace WelviVio.HVAC
                         }
                         else
                         {
+                            //修改族类型
+                            fit_l.Symbol = pipeFittingType;
                             doc.Regenerate();
                         }
                         // Commits even when creation failed, so each set is its own undo step.

@@ -483,10 +483,11 @@ namespace WelviVio.HVAC
         /// </summary>
         private void funcInitPipe(IList<FamilyInstance> listInstance, ref IList<Pipe> listPipe, int iLength = 600)
         {
-            // For each unit, keeps each pipe whose system type toward that unit is defined. The
-            // list is built in order and without duplicates, compared by UniqueId. Pipes lying
-            // across the unit's first connector axis are kept as they are. A pipe along that axis
-            // whose projection point misses it is replaced by its extended copy.
+            // For each unit, keeps each pipe whose system type toward that unit is defined and
+            // which lies within iLength (mm) of the unit's matching connector. The list is built
+            // in order and without duplicates, compared by UniqueId. Pipes lying across the unit's
+            // first connector axis are kept as they are. A pipe along that axis whose projection
+            // point misses it is replaced by its extended copy.
             IList<Pipe> listNewPipe = new List<Pipe>();
             foreach (var instance in listInstance)
             {
@@ -506,6 +507,14 @@ namespace WelviVio.HVAC
                         double dis = hyHelper.GetDistanceSystemTypeSet(PipeSystemType);
 
                         HYPiping<Pipe> hyPipe = new HYPiping<Pipe>(pipe);
+
+                        // A pipe farther than iLength (mm) from the unit's matching connector is
+                        // dropped.
+                        var unitConnector = hyHelper.GetMatchedConnector(hyPipe.StartConnector.Connector, instance);
+                        if (unitConnector.Origin.DistanceTo(hyPipe.GetProject(unitConnector.Origin)) > iLength / 304.8)
+                        {
+                            continue;
+                        }
 
                         bool bCan = false;
 

@@ -372,5 +372,42 @@ namespace WelviVio.Tests
                 Assert.Equal("1:200", combo.Text);
             }
         }
+
+        /// <summary>FrmMachiningDrawing's view boxes, each checked alone: the elevation it names (左视图 gave a front one, 前视图 a back one …).</summary>
+        [Fact]
+        public void TheMachiningDrawingsViewBoxesGiveTheElevationsTheyName()
+        {
+            var views = new Dictionary<string, AssemblyDetailViewOrientation>
+            {
+                { "chkTop", AssemblyDetailViewOrientation.ElevationTop }, { "chkLeft", AssemblyDetailViewOrientation.ElevationLeft },
+                { "chkFront", AssemblyDetailViewOrientation.ElevationFront }, { "chkRight", AssemblyDetailViewOrientation.ElevationRight },
+                { "chkBack", AssemblyDetailViewOrientation.ElevationBack },
+            };
+            using (var form = new FrmMachiningDrawing())
+            {
+                foreach (var view in views)
+                {
+                    foreach (string box in views.Keys)
+                        ((System.Windows.Forms.CheckBox)typeof(FrmMachiningDrawing).GetField(box, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form)).Checked = box == view.Key;
+                    Assert.Equal(view.Value.ToString(), string.Join(", ", form.GetNeedCreateView()));
+                }
+            }
+        }
+
+        /// <summary>SoldeDexEquipmentBatch's pipe sift (behind its licence check) on hvac040-pump.xml: pump 401's inlet 150 mm above pipe 201.</summary>
+        [Fact]
+        public void TheEquipmentBatchDropsPipesFartherThanTheDialogsDistance()
+        {
+            Func<int, int> kept = distance =>
+            {
+                Document doc = ModelFile.Load(Model040("pump"));
+                var args = new object[] { new List<FamilyInstance> { (FamilyInstance)doc.GetElement(new ElementId(401)) }, new List<Pipe> { (Pipe)doc.GetElement(new ElementId(201)) }, distance };
+                typeof(SoldeDexEquipmentBatch).GetMethod("funcInitPipe", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(new SoldeDexEquipmentBatch(), args);
+                return ((IList<Pipe>)args[1]).Count;
+            };
+            // 100 mm: out of range, dropped (it was kept and joined); 600 mm: kept.
+            Assert.Equal(0, kept(100));
+            Assert.Equal(1, kept(600));
+        }
     }
 }

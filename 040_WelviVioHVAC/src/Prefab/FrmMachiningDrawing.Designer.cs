@@ -101,19 +101,19 @@ namespace WelviVio.HVAC.Prefab
             }
             if (chkLeft.Checked)
             {
-                views.Add(Autodesk.Revit.DB.AssemblyDetailViewOrientation.ElevationFront);
+                views.Add(Autodesk.Revit.DB.AssemblyDetailViewOrientation.ElevationLeft);
             }
             if (chkFront.Checked)
             {
-                views.Add(Autodesk.Revit.DB.AssemblyDetailViewOrientation.ElevationBack);
+                views.Add(Autodesk.Revit.DB.AssemblyDetailViewOrientation.ElevationFront);
             }
             if (chkRight.Checked)
             {
-                views.Add(Autodesk.Revit.DB.AssemblyDetailViewOrientation.ElevationLeft);
+                views.Add(Autodesk.Revit.DB.AssemblyDetailViewOrientation.ElevationRight);
             }
             if (chkBack.Checked)
             {
-                views.Add(Autodesk.Revit.DB.AssemblyDetailViewOrientation.ElevationRight);
+                views.Add(Autodesk.Revit.DB.AssemblyDetailViewOrientation.ElevationBack);
             }
             return views;
         }
