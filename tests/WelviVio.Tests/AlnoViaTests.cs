@@ -180,5 +180,15 @@ namespace WelviVio.Tests
             // The loop search's texts were not shipped: each answers with its key.
             Assert.Equal("LOOPSEARCH_TITLE", TopologySearch.LoopSearch.Common.GetDicString(TopologySearch.LoopSearch.Common.GetDictionary(), "LOOPSEARCH_TITLE"));
         }
+
+        [Fact]
+        public void TheNodesAngleOrderHoldsAPoleAndItsTwinEqual()
+        {
+            var comparer = new AlnoVia.Utils.AngleComparer(XYZ.Zero, 0.0);
+            var pole = AlnoVia.Utils.Pole.NewPole(new ElementId(0), XYZ.Zero, new XYZ(10, 0, 0), 0.1, 0.1);
+            var twin = AlnoVia.Utils.Pole.NewPole(new ElementId(1), XYZ.Zero, new XYZ(10, 0, 0), 0.1, 0.1);
+            Assert.Equal(0, comparer.Compare(pole, pole));
+            Assert.Equal(0, comparer.Compare(pole, twin));
+        }
     }
 }

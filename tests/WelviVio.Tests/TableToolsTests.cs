@@ -399,5 +399,47 @@ namespace WelviVio.Tests
                 Assert.Equal(2f, curves[0].LineWidth);
             }
         }
+
+        [Fact]
+        public void AFamilyTableWhoseLeftBorderIsDrawnInTwoOverlappingPiecesHasItsCell()
+        {
+            // A 10 × 4 box; its left border drawn as two pieces, the second starting inside the first.
+            string[] ends = { "0 0 0 3", "0 2 0 4", "10 0 10 4", "0 0 10 0", "0 4 10 4" };
+            Document doc = ModelFile.Parse("<model><element id=\"301\" class=\"ViewDrafting\" name=\"Head\"/>" + string.Concat(ends.Select(e => e.Split(' ')).Select(p =>
+                $"<element class=\"DetailLine\" view=\"301\"><curve x1=\"{p[0]}\" y1=\"{p[1]}\" z1=\"0\" x2=\"{p[2]}\" y2=\"{p[3]}\" z2=\"0\"/></element>")) + "</model>");
+            // The lines take the style of the category the analyser reads (id -2000150).
+            var style = new GraphicsStyle();
+            typeof(GraphicsStyle).GetProperty("GraphicsStyleCategory").SetValue(style, doc.Settings.Categories.get_Item((BuiltInCategory)(-2000150)));
+            typeof(Document).GetMethod("AddElement", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(doc, new object[] { style });
+            List<DetailLine> lines = new FilteredElementCollector(doc).OfClass(typeof(DetailLine)).Cast<DetailLine>().ToList();
+            lines.ForEach(line => line.LineStyle = style);
+            var analyser = new FamilyTableAnalyser(new ExternalCommandData(new UIApplication(doc)), doc);
+            string message = "";
+            Assert.True(analyser.Analyse(lines, new List<TextElement>(), ref message));
+            Assert.Single(analyser.TheTableHead.TableHeadInfos);
+        }
+
+        [Fact]
+        public void AScheduleWithAnEmptyBodyAndNoRowSpanIsExportedWithItsHeadOnly()
+        {
+            var cmdData = new ExternalCommandData(new UIApplication(ModelFile.Load(Model)));
+            TableInfos infos = new GraphPaperDirectoryCreator(cmdData).ReadTableSetting(Path.Combine(Path.GetDirectoryName(StartTests.BinDir), "Resource", "TableRes", "table_门窗明细表.TTS"));
+            infos.Body = new TableBody(new List<TableBodyRow>());
+            infos.Head.TableSourceInfo.BadyEndRowNumber = infos.Head.RowSize;
+            string book = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "Book1.xlsx");
+            File.Delete(book);
+            new TableTools.Kits.TableExportKit(infos, true, default(TableTools.Kits.TableExportKit.FontSetting)).ExportToExcel();
+            Assert.True(File.Exists(book));
+        }
+
+        [Fact]
+        public void TheLoopSearchAngleOrderHoldsAnEdgeAndItsTwinEqual()
+        {
+            var comparer = new TableTools.Utilities.AngleComparer(XYZ.Zero, 0.0);
+            var edge = TableTools.Utilities.MapEdge.NewEdge(new ElementId(0), XYZ.Zero, new XYZ(10, 0, 0), 0.0, 0.0);
+            var twin = TableTools.Utilities.MapEdge.NewEdge(new ElementId(1), XYZ.Zero, new XYZ(10, 0, 0), 0.0, 0.0);
+            Assert.Equal(0, comparer.Compare(edge, edge));
+            Assert.Equal(0, comparer.Compare(edge, twin));
+        }
     }
 }

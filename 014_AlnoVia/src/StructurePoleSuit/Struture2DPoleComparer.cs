@@ -46,6 +46,8 @@ namespace AlnoVia.StructurePoleSuit
 
                 if (wind1 == wind2)
                 {
+                    if (NorvaDor.Geometry.IsEqual(x.Radius, y.Radius))
+                        return 0;
                     if (wind1 == -1)
                     {
                         if (x.Radius > y.Radius)
@@ -63,8 +65,7 @@ namespace AlnoVia.StructurePoleSuit
             else if (angle1 < angle2)
                 return -1;
 
-            // Equal poles, including x compared with itself, return 1 and never 0, so the order is
-            // not symmetric and a sort may order ties either way.
+            // Equal poles, including x compared with itself, returned 0 above.
             return 1;
         }
     }

@@ -41,6 +41,10 @@ namespace AlnoVia.Utils
                 rhv.GetWinding(this.m_ptCurNode, ref rhsWinding);
                 if (lhsWinding == rhsWinding)
                 {
+                    if (Geometry.IsEqual(lhv.Radius, rhv.Radius))
+                    {
+                        return 0;
+                    }
                     // Winding -1 is clockwise. With equal angles, the clockwise edge with the
                     // larger radius sorts first; for other windings, the smaller radius does.
                     if (lhsWinding == -1)//顺时针，大半径临近边优先
@@ -68,8 +72,7 @@ namespace AlnoVia.Utils
                 return -1;
             }
 
-            // Every case not returning -1 ends here, so two edges with equal angle, winding and
-            // radius also get 1; this method never returns 0.
+            // Every case not returning -1 or 0 above ends here.
             return 1;
         }
     }

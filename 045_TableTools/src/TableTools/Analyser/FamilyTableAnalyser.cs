@@ -220,8 +220,8 @@ namespace TableTools.Analyser {
           return true;
         }
         if (Geometry.Is_Point_OnSegment(ptStart2, ptEnd2, ptEnd1)) {
-          mergedStart = ptEnd2;
-          mergedEnd = ptStart1;
+          mergedStart = ptStart1;
+          mergedEnd = ptEnd2;
           return true;
         }
       } else if (Geometry.Is_Point_OnSegment(ptStart1, ptEnd1, ptEnd2)) {

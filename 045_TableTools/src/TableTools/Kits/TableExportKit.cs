@@ -65,8 +65,9 @@ namespace TableTools.Kits
                 int currentRow = 0;
                 // Ceiling division: 25 rows with 10 per sheet gives 2 full sheets, then the
                 // remainder bumps the count to 3. A zero or negative row span is replaced by the
-                // full row count above, so the divisor is zero only when the body is empty.
-                int sheetCount = _headcolumn.Body.BodyData.Count / bodyRow;
+                // full row count above, so the divisor is zero only when the body is empty, and
+                // then no sheet is counted.
+                int sheetCount = bodyRow == 0 ? 0 : _headcolumn.Body.BodyData.Count / bodyRow;
                 if (sheetCount * bodyRow < _headcolumn.Body.BodyData.Count)
                 {
                     sheetCount++;

@@ -25,7 +25,8 @@ namespace TableTools.Utilities
 			rhv.GetAngle(this.ptCurNode, ref rhvAngle);
 			rhvAngle = Geometry.BetweenTheAngles(this.referenceStartAngle, rhvAngle, true);
 			// When angles tie, the lower winding comes first. When windings also tie, winding -1
-			// puts the larger radius first and otherwise the smaller radius comes first.
+			// puts the larger radius first and otherwise the smaller radius comes first; equal
+			// radii compare as equal.
 			if (Geometry.IsEqual(lhvAngle, rhvAngle))
 			{
 				int lhvWinding = 0;
@@ -34,6 +35,10 @@ namespace TableTools.Utilities
 				rhv.GetWinding(this.ptCurNode, ref rhvWinding);
 				if (lhvWinding == rhvWinding)
 				{
+					if (Geometry.IsEqual(lhv.Radius, rhv.Radius))
+					{
+						return 0;
+					}
 					if (lhvWinding == -1)
 					{
 						if (lhv.Radius > rhv.Radius)

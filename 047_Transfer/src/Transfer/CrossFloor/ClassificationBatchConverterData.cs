@@ -149,59 +149,35 @@ namespace Transfer.CrossFloor
         }
 
         /// <summary>
-        /// The finalizer runs on the garbage collector's thread at an unspecified time. It clears
-        /// and nulls every list, so any list handed out by GetGeneralElementsIdList is emptied as
-        /// well once this object is collected.
+        /// The finalizer runs on the garbage collector's thread at an unspecified time. It only
+        /// nulls this object's references, so lists handed out by GetGeneralElementsIdList keep
+        /// their ids.
         /// </summary>
         ~ClassificationBatchConverterData()
         {
-            this.RailingGeneralElementsIdList.Clear();
             this.RailingGeneralElementsIdList = null;
-            this.StairsGeneralElementsIdList.Clear();
             this.StairsGeneralElementsIdList = null;
-            this.GroupGeneralElementsIdList.Clear();
             this.GroupGeneralElementsIdList = null;
-            this.RevitLinkInstanceGeneralElementsIdList.Clear();
             this.RevitLinkInstanceGeneralElementsIdList = null;
-            this.OpeningGeneralElementsIdList.Clear();
             this.OpeningGeneralElementsIdList = null;
-            this.TextNoteGeneralElementsIdList.Clear();
             this.TextNoteGeneralElementsIdList = null;
-            this.WallGeneralElementsIdList.Clear();
             this.WallGeneralElementsIdList = null;
-            this.CeilingGeneralElementsIdList.Clear();
             this.CeilingGeneralElementsIdList = null;
-            this.FloorGeneralElementsIdList.Clear();
             this.FloorGeneralElementsIdList = null;
-            this.PipeGeneralElementsIdList.Clear();
             this.PipeGeneralElementsIdList = null;
-            this.FlexPipeGeneralElementsIdList.Clear();
             this.FlexPipeGeneralElementsIdList = null;
-            this.DuctGeneralElementsIdList.Clear();
             this.DuctGeneralElementsIdList = null;
-            this.FlexDuctGeneralElementsIdList.Clear();
             this.FlexDuctGeneralElementsIdList = null;
-            this.CableTrayGeneralElementsIdList.Clear();
             this.CableTrayGeneralElementsIdList = null;
-            this.ConduitGeneralElementsIdList.Clear();
             this.ConduitGeneralElementsIdList = null;
-            this.WiresList.Clear();
             this.WiresList = null;
-            this.GeneralFamilyInstancesId.Clear();
             this.GeneralFamilyInstancesId = null;
-            this.RoomsSpacesZonesAreasId.Clear();
             this.RoomsSpacesZonesAreasId = null;
-            this.TagId.Clear();
             this.TagId = null;
-            this.DoorsWindowsId.Clear();
             this.DoorsWindowsId = null;
-            this.AttachedToSurfaceOfFamilyInstances.Clear();
             this.AttachedToSurfaceOfFamilyInstances = null;
-            this.AttachedToWallOfFamilyInstances.Clear();
             this.AttachedToWallOfFamilyInstances = null;
-            this.AttachedToCeilingOfFamilyInstances.Clear();
             this.AttachedToCeilingOfFamilyInstances = null;
-            this.DimensionsId.Clear();
             this.DimensionsId = null;
         }
 
