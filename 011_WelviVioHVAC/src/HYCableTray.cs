@@ -506,8 +506,8 @@ namespace WelviVio.HVAC
             {
                 if (newCable.IsPointOnCableTrayCurve(c.Origin))
                 {
-                    // A tap that cannot be recreated is skipped, so one failure does not stop the
-                    // others or roll back the split.
+                    // A tap that cannot be recreated fails the split, which Separate then rolls
+                    // back, rather than deleting the old fitting and losing the branch.
                     try
                     {
                         Connector connnector = GetTheOtherConnector(c);
@@ -525,6 +525,7 @@ namespace WelviVio.HVAC
                     }
                     catch (Exception)
                     {
+                        throw;
                     }
 
                 }

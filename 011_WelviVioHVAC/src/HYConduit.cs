@@ -616,8 +616,8 @@ namespace WelviVio.HVAC
         {
             Document doc = e.Document;
             HYConduit ossConn = new HYConduit(e);
-            // Only taps whose point lies on this piece are recreated. A failure on one tap is
-            // skipped so the others still get built.
+            // Only taps whose point lies on this piece are recreated. A failure on one tap fails
+            // the split, which Separate then rolls back, rather than deleting the old fitting.
             foreach (Connector item in otherConnectors)
             {
                 if (ossConn.IsPointOnCableTrayCurve(item.Origin))
@@ -639,7 +639,7 @@ namespace WelviVio.HVAC
                     }
                     catch (Exception)
                     {
-                        continue;
+                        throw;
                     }
                 }
             }

@@ -274,6 +274,7 @@ namespace AlriNo.Cmd
             try
             {
                 Parameter paramDescription = RevitElementExtension.GetParameter(doc.GetElement(refs.ElementId), AlriNo.Properties.Resources.PublicDssParaStr);
+                if (paramDescription == null) { return false; }
                 Transaction transaction = new Transaction(doc, AlriNo.Properties.Resources.OPChangingWallFamilyStr);
                 transaction.Start();
                 // The text is height first, then width, joined by the resource separator, e.g.
@@ -295,6 +296,7 @@ namespace AlriNo.Cmd
             try
             {
                 Parameter paramDescription = RevitElementExtension.GetParameter(doc.GetElement(refs.ElementId), AlriNo.Properties.Resources.PublicDssParaStr);
+                if (paramDescription == null) { return false; }
                 Transaction transaction = new Transaction(doc, AlriNo.Properties.Resources.OPChangingWallFamilyStr);
                 transaction.Start();
                 // dRound is a radius, so the text carries the diameter. A radius of 100 gives the
@@ -383,6 +385,7 @@ namespace AlriNo.Cmd
                 Parameter paramHead = RevitElementExtension.GetParameter(elemHole, AlriNo.Properties.Resources.OPChangingHeadHoleStr);
                 Parameter paramMiddle = RevitElementExtension.GetParameter(elemHole, AlriNo.Properties.Resources.OPChangingMiddleHoleStr);
                 Parameter paramBottom = RevitElementExtension.GetParameter(elemHole, AlriNo.Properties.Resources.OPChangingBottomHoleStr);
+                if (paramHead == null || paramMiddle == null || paramBottom == null) { return; }
                 Transaction transaction = new Transaction(doc, AlriNo.Properties.Resources.OPChangingWallFamilyStr);
                 transaction.Start();
                 // Top = centre + half height and bottom = centre − half height, each rounded to 3
