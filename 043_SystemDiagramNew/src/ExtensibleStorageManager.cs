@@ -103,14 +103,12 @@ namespace SystemDiagramNew
             // stored by another writer is dropped.
             diameter = (int)doubleDiameter;
 
+            // The elevations were written from internal feet values with the inch unit, so the read
+            // with the same unit gives those feet back, and they are returned as read, like
+            // diameter and legendScale.
             startElevation = entity.Get<double>(schema.GetField("startElevation"), DisplayUnitType.DUT_DECIMAL_INCHES);
-            // The elevations were written from internal feet values with the inch unit, so the raw
-            // read is passed through LengthToInternal before being returned; startElevation and
-            // endElevation get this step, diameter and legendScale do not.
-            startElevation = UnitConvert.LengthToInternal(startElevation);
 
             endElevation = entity.Get<double>(schema.GetField("endElevation"), DisplayUnitType.DUT_DECIMAL_INCHES);
-            endElevation = UnitConvert.LengthToInternal(endElevation);
 
             legendScale = entity.Get<double>(schema.GetField("legendScale"), DisplayUnitType.DUT_DECIMAL_INCHES);
             return true;

@@ -339,10 +339,13 @@ namespace SystemDiagramNew
             Option.SelectionRange = DetailLayoutViewRadioButton.Checked
                 ? SelectionRange.All
                 : DraftingViewRadioButton.Checked ? SelectionRange.Floor : SelectionRange.Box;
-            // Whatever the radio buttons say, the selection method ends up as ByPickedElement
-            // here, so the BySystem branch below never fires and only this value reaches
-            // SaveOption.
-            Option.SelectionMothod = SelectionMothod.ByPickedElement;
+            // With no system chosen in the tree the selection method falls back to
+            // ByPickedElement, so the BySystem branch below never fires; a system chosen in the
+            // tree keeps the radio buttons' choice for SaveOption.
+            if (SystemTreeView.SelectedNode == null)
+            {
+                Option.SelectionMothod = SelectionMothod.ByPickedElement;
+            }
             TreeNode node = SystemTreeView.SelectedNode;
             if (Option.SelectionMothod == SelectionMothod.BySystem && node == null)
             {

@@ -289,6 +289,59 @@ namespace WelviVio.Tests
             }
         }
 
+        /// <summary>A diagram line's stored pipe data reads back the sloped pipe's offsets as written, in feet (they were
+        /// scaled once more, to 914.4 and 883.92).</summary>
+        [Fact]
+        public void APipeLinesStoredElevationsReadBackAsWritten()
+        {
+            Document document = VelbeNexJobs.Doc(Open("systemdiagram-firemain.xml"));
+            DetailCurve curve = document.Create.NewDetailCurve(document.ActiveView, Line.CreateBound(XYZ.Zero, XYZ.BasisX));
+            ExtensibleStorageManager.WritePipeExtensibleStorageToDetailCurve((Pipe)document.GetElement(new ElementId(102)), curve, 1);
+            int diameter = 0;
+            double start = 0, end = 0, scale = 0;
+            Assert.True(ExtensibleStorageManager.ReadPipeExtensibleStorageFromDetailCurve(curve, ref diameter, ref start, ref end, ref scale));
+            Assert.Equal(3000, VelbeNexJobs.Mm(start));
+            Assert.Equal(2900, VelbeNexJobs.Mm(end));
+        }
+
+        [Fact]
+        public void SupplyPipingIsPressurePipingAndSanitaryDrainageIsNot()
+        {
+            Assert.True(SystemDiagramNew.Utils.RevitUtils.IsPressurePiping(new PipingSystem { SystemType = PipeSystemType.SupplyHydronic }));
+            Assert.False(SystemDiagramNew.Utils.RevitUtils.IsPressurePiping(new PipingSystem { SystemType = PipeSystemType.Sanitary }));
+        }
+
+        /// <summary>The fire main's diagram by system, its system chosen in the dialog's tree and no pipe picked: the diagram is
+        /// drawn (the dialog forced picking a pipe, and the search by system started from no element).</summary>
+        [Fact]
+        public void CmdSystemDiagramDrawsTheSystemChosenInTheDialog()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "systemdiagram-" + System.Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(path, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(Path.Combine(Models, "systemdiagram-firemain.xml")), "<picks>.*</picks>", "<picks></picks>", System.Text.RegularExpressions.RegexOptions.Singleline));
+            ExternalCommandData data = new ExternalCommandData(new UIApplication(ModelFile.Load(path)));
+            File.Delete(path);
+            Document document = VelbeNexJobs.Doc(data);
+            MEPSystem system = ((MEPCurve)document.GetElement(new ElementId(101))).MEPSystem;
+            using (var timer = new System.Windows.Forms.Timer { Interval = 200 })
+            {
+                timer.Tick += (sender, e) => System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList().ForEach(form => form.BeginInvoke((System.Action)(() =>
+                {
+                    if (!(form is SystemDiagramForm)) { form.Close(); return; }
+                    ((System.Windows.Forms.RadioButton)form.Controls.Find("PipingSystemRadioButton", true).Single()).Checked = true;
+                    var tree = (System.Windows.Forms.TreeView)form.Controls.Find("systemTreeView", true).Single();
+                    tree.SelectedNode = tree.Nodes.Add(system.Name);
+                    tree.SelectedNode.Tag = system;
+                    ((System.Windows.Forms.Button)form.Controls.Find("OKButton", true).Single()).PerformClick();
+                })));
+                timer.Start();
+                string message = string.Empty;
+                new CmdSystemDiagram().Execute(data, ref message, new ElementSet());
+            }
+            ViewDrafting view = VelbeNexJobs.All<ViewDrafting>(document).Single();
+            Assert.Equal(SelectionMothod.BySystem, SystemDiagramOption.Instance.SelectionMothod);
+            Assert.NotEmpty(VelbeNexJobs.All<DetailLine>(document).Where(l => l.OwnerViewId == view.Id));
+        }
+
         /// <summary>A legend edge from (start, 0) to (1, 0) ft, a clockwise quarter arc.</summary>
         private static string ClockwiseArc(string node, int start = 0) =>
             "<" + node + "><StartPoint><X>" + start + "</X></StartPoint><EndPoint><X>1</X></EndPoint><Bulge>-0.41421356</Bulge></" + node + ">";

@@ -215,8 +215,9 @@ namespace SystemDiagramCommands
         {
             if (option.SelectionMothod == SelectionMothod.BySystem)
             {
-                // In system mode the system already comes from the dialog; only the current level
-                // is taken from the active view context.
+                // In system mode the system already comes from the dialog and the search starts
+                // from its first pipe; only the current level is taken from the active view context.
+                element = new SelectedElement { Element = GetAllElements().OfType<MEPCurve>().FirstOrDefault() };
                 this.level = RevitUtils.GetCurrentLevel(commandData);
                 return true;
             }
@@ -263,8 +264,8 @@ namespace SystemDiagramCommands
         internal virtual List<Element> SearchSystemElements()
         {
             var searchSystem = new SearchSystem(commandData.Application.ActiveUIDocument, SearchSystemFilter.None);
-            // The search starts from the element picked by pipe; in system mode no pipe is picked
-            // here, so it receives whatever element is still held. On failure null is returned,
+            // The search starts from the element picked by pipe, or in system mode from the
+            // system's first pipe (CheckoutLevelSystem sets both). On failure null is returned,
             // which LoadElements treats as nothing to draw.
             if (!searchSystem.RunAll(element))
             {

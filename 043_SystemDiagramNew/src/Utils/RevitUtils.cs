@@ -69,8 +69,8 @@ namespace SystemDiagramNew.Utils
         public static bool IsPressurePiping(this MEPSystem mepSystem)
         {
             // Every system that is not a piping system counts as pressure piping, duct systems
-            // included. Among piping systems only the Sanitary type counts.
-            return !(mepSystem is PipingSystem) || (mepSystem as PipingSystem).SystemType == PipeSystemType.Sanitary;
+            // included. Among piping systems every type but the gravity Sanitary type counts.
+            return !(mepSystem is PipingSystem) || (mepSystem as PipingSystem).SystemType != PipeSystemType.Sanitary;
         }
 
         /// <summary>
