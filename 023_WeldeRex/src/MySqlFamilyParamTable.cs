@@ -66,19 +66,19 @@ namespace WeldeRex
                     // 单位格式 is included.
                     if (item.ParamDefinitionType == ParamDefinitionType.CustomParam)
                     {
-                        database.ExecuteCommand(string.Format("insert into iscore_clfgl_fampara(整族GUID,参数名称,参数类型,中文名称, 参数排序, 参数单位, 是否限制参数, 参数值类型, 参数组类型, 单位格式, 参数说明) values('{0}','{1}','{2}','{3}',{4},'{5}',{6},{7},{8},'{9}','{10}')",
+                        database.ExecuteCommand(string.Format("insert into iscore_clfgl_fampara(整族GUID,参数名称,参数类型,中文名称, 参数排序, 参数单位, 是否限制参数, 参数值类型, 参数组类型, 单位格式, 参数说明) values('{0}','{1}','{2}','{3}',{4},'{5}',{6},'{7}','{8}','{9}','{10}')",
                                                 family.Guid.ToString(), Escape(item.Name), "族参数", Escape(item.CustomName), item.Order, Escape(item.Unit), limit, item.ParameterType, item.BuiltInParameterGroup, item.DisplayUnitType, Escape(item.Description)), tr);
                     }
                     else if (item.ParamDefinitionType == ParamDefinitionType.TypeParam)
                     {
-                        database.ExecuteCommand(string.Format("insert into iscore_clfgl_fampara(整族GUID,参数名称,参数类型,中文名称, 参数排序, 参数单位, 是否限制参数, 参数值类型, 参数组类型, 单位格式, 参数说明) values('{0}','{1}','{2}','{3}',{4},'{5}',{6},{7},{8},'{9}','{10}')",
+                        database.ExecuteCommand(string.Format("insert into iscore_clfgl_fampara(整族GUID,参数名称,参数类型,中文名称, 参数排序, 参数单位, 是否限制参数, 参数值类型, 参数组类型, 单位格式, 参数说明) values('{0}','{1}','{2}','{3}',{4},'{5}',{6},'{7}','{8}','{9}','{10}')",
                                                 family.Guid.ToString(), Escape(item.Name), "类型参数", Escape(item.CustomName), item.Order, Escape(item.Unit), limit, item.ParameterType, item.BuiltInParameterGroup, item.DisplayUnitType, Escape(item.Description)), tr);
                     }
                     else if (item.ParamDefinitionType == ParamDefinitionType.InstanceParam)
                     {
                         // This insert lists ten columns and leaves out 单位格式, so for instance
                         // parameters that column takes whatever the table supplies.
-                        database.ExecuteCommand(string.Format("insert into iscore_clfgl_fampara(整族GUID,参数名称,参数类型,中文名称, 参数排序, 参数单位, 是否限制参数, 参数值类型, 参数组类型, 参数说明) values('{0}','{1}','{2}','{3}',{4},'{5}',{6},{7},{8},'{9}')",
+                        database.ExecuteCommand(string.Format("insert into iscore_clfgl_fampara(整族GUID,参数名称,参数类型,中文名称, 参数排序, 参数单位, 是否限制参数, 参数值类型, 参数组类型, 参数说明) values('{0}','{1}','{2}','{3}',{4},'{5}',{6},'{7}','{8}','{9}')",
                                                 family.Guid.ToString(), Escape(item.Name), "实例参数", Escape(item.CustomName), item.Order, Escape(item.Unit), limit, item.ParameterType, item.BuiltInParameterGroup, Escape(item.Description)), tr);
                     }
                 }

@@ -57,21 +57,19 @@ namespace WeldeRex
                     // Add still returns true.
                     if (pd.ParamDefinitionType == ParamDefinitionType.CustomParam)
                     {
-                        // Enum values are written through string.Format without quotes. On read,
+                        // Enum values are written by their names as quoted text. On read,
                         // Enum.Parse accepts either a name or numeric text.
-                        _database.ExecuteCommand(string.Format("Insert Into T_FamilyParameterMap (bimFamilyGuid,paramName,paramDefinitionType,paramCustomName,paramOrder,paramUnit,paramLimit,paramType,paramBuiltInGroup,paramUnitType, paramDescription) Values('{0}','{1}',{2},'{3}',{4},'{5}',{6},{7},{8},{9},'{10}')", family.Guid.ToString(), EscapeSql(pd.Name), (int)ParamDefinitionType.CustomParam, EscapeSql(pd.CustomName), pd.Order, EscapeSql(pd.Unit), lim, pd.ParameterType, pd.BuiltInParameterGroup, pd.DisplayUnitType, EscapeSql(pd.Description)), tr);
+                        _database.ExecuteCommand(string.Format("Insert Into T_FamilyParameterMap (bimFamilyGuid,paramName,paramDefinitionType,paramCustomName,paramOrder,paramUnit,paramLimit,paramType,paramBuiltInGroup,paramUnitType, paramDescription) Values('{0}','{1}',{2},'{3}',{4},'{5}',{6},'{7}','{8}','{9}','{10}')", family.Guid.ToString(), EscapeSql(pd.Name), (int)ParamDefinitionType.CustomParam, EscapeSql(pd.CustomName), pd.Order, EscapeSql(pd.Unit), lim, pd.ParameterType, pd.BuiltInParameterGroup, pd.DisplayUnitType, EscapeSql(pd.Description)), tr);
                     }
                     else if (pd.ParamDefinitionType == ParamDefinitionType.TypeParam)
                     {
-                        _database.ExecuteCommand(string.Format("Insert Into T_FamilyParameterMap (bimFamilyGuid,paramName,paramDefinitionType,paramCustomName,paramOrder,paramUnit,paramLimit,paramType,paramBuiltInGroup,paramUnitType, paramDescription) Values('{0}','{1}',{2},'{3}',{4},'{5}',{6},{7},{8},{9},'{10}')", family.Guid.ToString(), EscapeSql(pd.Name), (int)ParamDefinitionType.TypeParam, EscapeSql(pd.CustomName), pd.Order, EscapeSql(pd.Unit), lim, pd.ParameterType, pd.BuiltInParameterGroup, pd.DisplayUnitType, EscapeSql(pd.Description)), tr);
+                        _database.ExecuteCommand(string.Format("Insert Into T_FamilyParameterMap (bimFamilyGuid,paramName,paramDefinitionType,paramCustomName,paramOrder,paramUnit,paramLimit,paramType,paramBuiltInGroup,paramUnitType, paramDescription) Values('{0}','{1}',{2},'{3}',{4},'{5}',{6},'{7}','{8}','{9}','{10}')", family.Guid.ToString(), EscapeSql(pd.Name), (int)ParamDefinitionType.TypeParam, EscapeSql(pd.CustomName), pd.Order, EscapeSql(pd.Unit), lim, pd.ParameterType, pd.BuiltInParameterGroup, pd.DisplayUnitType, EscapeSql(pd.Description)), tr);
                     }
                     else if (pd.ParamDefinitionType == ParamDefinitionType.InstanceParam)
                     {
-                        // Unlike the family and type inserts, this one leaves out paramUnitType,
-                        // so the row keeps whatever the table supplies for that column. The
-                        // readers below run Enum.Parse on that column and throw if it holds
-                        // nothing that parses.
-                        _database.ExecuteCommand(string.Format("Insert Into T_FamilyParameterMap (bimFamilyGuid,paramName,paramDefinitionType,paramCustomName,paramOrder,paramUnit,paramLimit,paramType,paramBuiltInGroup,paramDescription) Values('{0}','{1}',{2},'{3}',{4},'{5}',{6},{7},{8},'{9}')", family.Guid.ToString(), EscapeSql(pd.Name), (int)ParamDefinitionType.InstanceParam, EscapeSql(pd.CustomName), pd.Order, EscapeSql(pd.Unit), lim, pd.ParameterType, pd.BuiltInParameterGroup, EscapeSql(pd.Description)), tr);
+                        // Like the family and type inserts, this one writes paramUnitType, which
+                        // the readers below run Enum.Parse on.
+                        _database.ExecuteCommand(string.Format("Insert Into T_FamilyParameterMap (bimFamilyGuid,paramName,paramDefinitionType,paramCustomName,paramOrder,paramUnit,paramLimit,paramType,paramBuiltInGroup,paramUnitType, paramDescription) Values('{0}','{1}',{2},'{3}',{4},'{5}',{6},'{7}','{8}','{9}','{10}')", family.Guid.ToString(), EscapeSql(pd.Name), (int)ParamDefinitionType.InstanceParam, EscapeSql(pd.CustomName), pd.Order, EscapeSql(pd.Unit), lim, pd.ParameterType, pd.BuiltInParameterGroup, pd.DisplayUnitType, EscapeSql(pd.Description)), tr);
                     }
                 }
 

@@ -119,6 +119,24 @@ namespace WelviVio.Tests
         }
 
         [Fact]
+        public void FamilyParametersComeBackWithTheirTypeGroupAndUnit()
+        {
+            using (SqliteDatabase db = NewLibrary())
+            {
+                var family = new DbFamily("Pump", null, Guid.NewGuid());
+                var flow = new DbParamDefinition("Flow", ParameterType.PipingFlow, ParamDefinitionType.TypeParam, BuiltInParameterGroup.PG_MECHANICAL) { DisplayUnitType = DisplayUnitType.DUT_METERS };
+                var mark = new DbParamDefinition("Mark", ParameterType.Text, ParamDefinitionType.InstanceParam, BuiltInParameterGroup.PG_DATA);
+                DbTransaction tr = db.StartTransaction();
+                Assert.True(db.FamilyParamTable.Add(family, new List<DbParamDefinition> { flow, mark }, tr));
+                db.CommitTransaction(tr);
+                List<DbParamDefinition> read = db.FamilyParamTable[family];
+                Assert.Equal(new[] { ParameterType.PipingFlow, ParameterType.Text }, read.Select(p => p.ParameterType).ToArray());
+                Assert.Equal(BuiltInParameterGroup.PG_MECHANICAL, read[0].BuiltInParameterGroup);
+                Assert.Equal(DisplayUnitType.DUT_METERS, read[0].DisplayUnitType);
+            }
+        }
+
+        [Fact]
         public void RemovedFamilyFileLeavesNoRow()
         {
             using (SqliteDatabase db = NewLibrary())
