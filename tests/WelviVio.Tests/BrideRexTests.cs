@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Autodesk.Revit.DB;
 using BrideRex;
 using Xunit;
@@ -39,6 +40,24 @@ namespace WelviVio.Tests
             Assert.Contains(new FilteredElementCollector(data.Application.ActiveUIDocument.Document).OfClass(typeof(ViewPlan)).ToElements(), v => v.Name == "1134Level 11122");
             OpeningViewDataSetForm.BRadSelGrid = false;
             Assert.Contains(new FilteredElementCollector(data.Application.ActiveUIDocument.Document).OfClass(typeof(CurveElement)).Cast<CurveElement>(), l => l.GeometryCurve.GetEndPoint(0).IsAlmostEqualTo(new XYZ(0, 0, 2000 / 304.8)));
+        }
+
+        /// <summary>An opening whose family name has no size marker is labelled with its bottom level in millimetres (it was
+        /// given in feet, rounded: 6).</summary>
+        [Fact]
+        public void OpeningLabelGivesTheBottomLevelInMillimetres()
+        {
+            Document doc = ModelFile.Parse(File.ReadAllText(Model).Replace("</model>", "<element id=\"31\" class=\"FamilySymbol\" category=\"OST_GenericModel\" family=\"Opening\" name=\"Round\"/>"
+                + "<element id=\"301\" class=\"FamilyInstance\" type=\"31\" level=\"11\"><point x=\"1500\" y=\"0\" z=\"1900\"/><param name=\"254\" storage=\"Double\" value=\"1900\" length=\"true\"/></element></model>"));
+            System.Type type = typeof(CmdOpeningDetail).Assembly.GetType("OpeningAnnotation.OpeningAnnotator");
+            object annotator = System.Activator.CreateInstance(type);
+            BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+            type.GetField("docs", flags).SetValue(annotator, new List<Document> { doc });
+            object link = System.Activator.CreateInstance(typeof(CmdOpeningDetail).Assembly.GetType("ElementModels.HostElementLink"));
+            link.GetType().GetField("HostElement").SetValue(link, doc.GetElement(new ElementId(103)));
+            object[] args = { link, doc.GetElement(new ElementId(301)), 0, doc.GetElement(new ElementId(201)), null, null };
+            type.GetMethod("GetOpeningParValues", flags).Invoke(annotator, args);
+            Assert.Equal("3101900318", args[4]);
         }
 
         [Fact]

@@ -42,7 +42,7 @@ namespace SeltaZo.OpeningProfile
 				{
 					// A non-zero extend distance means the opening is the cut diameter plus that
 					// distance on both sides; otherwise the size stored in m_dPoleSize from an
-					// earlier call is reused.
+					// earlier call is reused, its insulation already in it.
 					if (m_dExtendDist != 0.0)
 					{
 						diameter = m_dCutDiameter + m_dExtendDist * 2.0;
@@ -63,7 +63,7 @@ namespace SeltaZo.OpeningProfile
 					// 252.4.
 					diameter = m_dCutDiameter * 304.8 + double.Parse(PublicPageData.poleAdd) * 2.0;
 				}
-				if (PublicPageData.checkWarm == 1)
+				if (PublicPageData.checkWarm == 1 && m_dExtendDist != 0.0)
 				{
 					double insulation = CalcInsulationThickness(m_cutElement);
 					diameter += insulation * 304.8;

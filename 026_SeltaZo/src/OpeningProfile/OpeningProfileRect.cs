@@ -51,8 +51,8 @@ namespace SeltaZo.OpeningProfile
 				height = double.Parse(m_dPoleSize.Split('X')[1]);
 			}
 			// Insulation is added once to each dimension, before the millimetre conversion, so it
-			// is taken to be in feet here.
-			if (PublicPageData.checkWarm == 1)
+			// is taken to be in feet here; a size read back from m_dPoleSize has it already.
+			if (PublicPageData.checkWarm == 1 && m_dExtendDist != 0.0)
 			{
 				double insulation = CalcInsulationThickness(m_cutElement);
 				width += insulation;

@@ -317,15 +317,14 @@ namespace OpeningAnnotation
             Parameter s4 = FindParameter(fi, ResourceStrings.StringLookup.GetString(26));
             Parameter s5 = FindParameter(fi, ResourceStrings.StringLookup.GetString(254));
             Parameter s6 = FindParameter(fi, ResourceStrings.StringLookup.GetString(262));
-            // dbl is never converted from feet to mm, unlike the other four values, so sBL is a
-            // rounded internal-unit value.
+            // dbl is converted from feet to mm, as the other four values are.
             if (s5 != null)
             {
-                dbl = s5.AsDouble();
+                dbl = NumbericTools.feetTomm(s5.AsDouble());
             }
             else if (s6 != null)
             {
-                dbl = s6.AsDouble();
+                dbl = NumbericTools.feetTomm(s6.AsDouble());
             }
             if (s1 != null)
             {

@@ -138,9 +138,14 @@ namespace AlriNo.Cmd
                 }
                 #endregion
             }
-            catch (Exception)
+            catch (Autodesk.Revit.Exceptions.OperationCanceledException)
             {
-
+                return Result.Cancelled;
+            }
+            catch (Exception ex)
+            {
+                messages = ex.Message;
+                return Result.Failed;
             }
             return Result.Succeeded;
         }

@@ -244,8 +244,8 @@ namespace AlriNo.Cmd
                     movedCount++;
                     double dRadius = 0;
                     // The stored size now matches the service, so this call writes nothing and
-                    // returns false. It still sets dRadius to the service's own size in mm,
-                    // without clearance.
+                    // returns false. It still sets dRadius to the opening's height in mm: the
+                    // service's size with its clearance (a round opening's diameter).
                     JudgeOnePipeSizeChange(refs, doc, ref dRadius);
                     // The texts are in metres, as the opening's creation writes them.
                     SetHoleHeightParameter(elem, doc, lstSidePoints[0].Z * feetToMm / 1000, dRadius / 1000);
@@ -921,8 +921,8 @@ namespace AlriNo.Cmd
 
         /// <summary>
         /// Returns true only when the opening's parameters were rewritten for a new service size.
-        /// dHoleHeightR always receives the service size in mm: a diameter, or a rectangle's
-        /// height. After a resize it receives the padded radius or padded height instead.
+        /// dHoleHeightR always receives the opening's height in mm, the service's size with its
+        /// clearance: a round opening's diameter, or a rectangle's height.
         /// </summary>
         public bool JudgeOnePipeSizeChange(Reference refs, Document doc, ref double dHoleHeightR)
         {
@@ -950,6 +950,8 @@ namespace AlriNo.Cmd
                     {
                         double dHoleHeight = pipe.Diameter * feetToMm;
                         dHoleHeightR = dHoleHeight;
+                        GetNewHoleSize(false, ref dHoleHeightR, openingProfileBase);
+                        dHoleHeightR *= 2;
                         string strDiameter = GetSchema(elem, strOPGuid, AlriNo.Properties.Resources.OPChangingPipeRadiusStr);
                         // Equal text means the stored size is still current, and nothing is
                         // written.
@@ -960,7 +962,7 @@ namespace AlriNo.Cmd
                             // reflects the service rather than the opening.
                             SetNewPipeSizeCircle(doc, elem, dHoleHeight);
                             GetNewHoleSize(false, ref dHoleHeight, openingProfileBase);
-                            dHoleHeightR = dHoleHeight;
+                            dHoleHeightR = dHoleHeight * 2;
                             lastHoleSize = dHoleHeight;
                             Parameter param = RevitElementExtension.GetParameter(elem, AlriNo.Properties.Resources.OPChangingDuctDiameterStr);
                             // Some opening families expose the diameter as read-only. The radius
@@ -998,6 +1000,8 @@ namespace AlriNo.Cmd
                         string strHeight = GetSchema(elem, strOPGuid, AlriNo.Properties.Resources.OPChangingPipeHeightStr);
                         string strWidth = GetSchema(elem, strOPGuid, AlriNo.Properties.Resources.OPChangingPipeWidthStr);
                         dHoleHeightR = dHoleHeight;
+                        double dHoleWidthR = dHoleWidth;
+                        GetNewHoleSize(ref dHoleHeightR, ref dHoleWidthR, openingProfileBase);
                         // A change in either height or width triggers a resize of both.
                         if (dHoleHeight.ToString() != strHeight || dHoleWidth.ToString() != strWidth)
                         {
@@ -1030,12 +1034,14 @@ namespace AlriNo.Cmd
                     double dHoleRadius = pipe.Diameter * feetToMm;
                     string strDiameter = GetSchema(elem, strOPGuid, AlriNo.Properties.Resources.OPChangingPipeRadiusStr);
                     dHoleHeightR = dHoleRadius;
+                    GetNewHoleSize(true, ref dHoleHeightR, openingProfileBase);
+                    dHoleHeightR *= 2;
                     if (dHoleRadius.ToString() != strDiameter)
                     {
                         #region 判断一致性并修改开洞图元尺寸的大小
                         SetNewPipeSizeCircle(doc, elem, dHoleRadius);
                         GetNewHoleSize(true, ref dHoleRadius, openingProfileBase);
-                        dHoleHeightR = dHoleRadius;
+                        dHoleHeightR = dHoleRadius * 2;
                         lastHoleSize = dHoleRadius;
                         Parameter param = RevitElementExtension.GetParameter(elem, AlriNo.Properties.Resources.OPChangingDuctDiameterStr);
                         if (param.IsReadOnly == false)
@@ -1071,6 +1077,8 @@ namespace AlriNo.Cmd
                     string strHeight = GetSchema(elem, strOPGuid, AlriNo.Properties.Resources.OPChangingPipeHeightStr);
                     string strWidth = GetSchema(elem, strOPGuid, AlriNo.Properties.Resources.OPChangingPipeWidthStr);
                     dHoleHeightR = dHoleHeight;
+                    double dHoleWidthR = dHoleWidth;
+                    GetNewHoleSize(ref dHoleHeightR, ref dHoleWidthR, openingProfileBase, openingProfileBase.CableTrayValue);
                     if (dHoleHeight.ToString() != strHeight || dHoleWidth.ToString() != strWidth)
                     {
                         #region 判断一致性并修改开洞图元尺寸的大小
