@@ -295,6 +295,10 @@ namespace WelviVio.HVAC
                     {
                         // This converts feet back to millimetres, e.g. 1.5 ft gives 457.2.
                         txtOffSet.Text = (_MaxWidth * 304.8).ToString();
+                        width = _MaxWidth * 304.8;
+                        userSetting.WriteValue("ParameterPath", "HYDuctAutoRoung", txtWidth.Text);
+                        userSetting.WriteValue("ParameterPath", "HYDuctAutoRoungPlainAngle", txtLowPlainAngle.Text);
+                        userSetting.WriteValue("ParameterPath", "HYDuctAutoRoungOffSet", txtOffSet.Text);
                         DialogResult = DialogResult.OK;
                     }
                 }

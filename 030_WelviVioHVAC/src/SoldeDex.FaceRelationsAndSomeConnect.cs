@@ -727,7 +727,7 @@ namespace WelviVio.HVAC
                                 if (firstPipe.IsIntersection(secondPipe.Piping))
                                 {
                                     beatchPipe.Add(secondPipe.Piping);
-                                    beatchPipe.Add(fourPipe.Piping);
+                                    beatchPipe.Add(thirdPipe.Piping);
                                     beatchPipe.Add(firstPipe.Piping);
                                     beatchPipe.Add(firstPipe.Piping);
                                     NewCrossFitting(ref beatchPipe, true);

@@ -332,7 +332,7 @@ namespace WelviVio.HVAC
 				var piece2 = doc.GetElementById(autoConnectParameter[index].ElementId);
 				ConnectHelper helper = new ConnectHelper();
 				List<AutoConnectParameter> pipeSet = new List<AutoConnectParameter>();
-				IList<Pipe> pipes = null;
+				IList<Pipe> pipes = new List<Pipe> { piece1 as Pipe, piece2 as Pipe };
 				Pipe pipe1 = pipes[0];
 				Pipe pipe2 = pipes[1];
 			}

@@ -189,6 +189,40 @@ namespace WelviVio.Tests
             Assert.Equal(PartType.Cross, VelbeNexJobs.All<FamilyInstance>(document).Select(f => f.MEPModel).OfType<MechanicalFitting>().Single().PartType);
         }
 
+        /// <summary>SoldeDex's ResolveConnectionPoint (called directly) with two entries of unit 401 on tests/models/hvac030-coil.xml:
+        /// the point given comes back (its pipe list was null when indexed).</summary>
+        [Fact]
+        public void ResolvingTwoEntriesOfOneUnitGivesBackThePoint()
+        {
+            Document document = ModelFile.Load(Model.Replace("joins", "coil"));
+            var entry = new WelviVio.Revit.AutoConnectParameter { ElementId = new ElementId(401), IndexOfElement = 1 };
+            XYZ point = new XYZ(1, 2, 3);
+            object[] args = { document, Pipe(document, 201), new List<WelviVio.Revit.AutoConnectParameter> { entry, entry }, point, 0, point, null };
+            Assert.Same(point, typeof(SoldeDex).GetMethod("ResolveConnectionPoint", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(new SoldeDex(), args));
+        }
+
+        /// <summary>
+        /// NewSomeConnect on four pipes made on tests/models/hvac030-coil.xml (its type names a cross): 80 and 50 mm on one line along X
+        /// across a gap, and two of 50 mm along Y, the far one 20 mm aside, made one; the cross joins that one and both along X
+        /// (it was handed the merged-away pipe for the 50 mm one, and made nothing).
+        /// </summary>
+        [Fact]
+        public void FourPipesWithTheCrossingPairMadeOneGetACross()
+        {
+            Document document = ModelFile.Load(Model.Replace("joins", "coil"));
+            new Transaction(document, "x").Start();
+            Pipe Make(double x1, double y1, double x2, double y2, double mm)
+            {
+                Pipe pipe = Autodesk.Revit.DB.Plumbing.Pipe.Create(document, new ElementId(22), new ElementId(21), new ElementId(11), new XYZ(x1, y1, 3000) / 304.8, new XYZ(x2, y2, 3000) / 304.8);
+                pipe.Diameter = mm / 304.8;
+                return pipe;
+            }
+            List<Pipe> pipes = new List<Pipe> { Make(10000, 7000, 10000, 9500, 50), Make(7000, 10000, 9500, 10000, 80), Make(10500, 10000, 13000, 10000, 50), Make(10020, 10500, 10020, 13000, 50) };
+            Assert.True(new SoldeDex().NewSomeConnect(pipes));
+            Assert.Equal(PartType.Cross, VelbeNexJobs.All<FamilyInstance>(document).Select(f => f.MEPModel).OfType<MechanicalFitting>().Single().PartType);
+            Assert.True(new WelviVio.Revit.HYPiping<Pipe>(pipes[2]).GetCloseConnector(new XYZ(10500, 10000, 3000) / 304.8).IsConnected);
+        }
+
         /// <summary>
         /// The equipment join of a picked set of units (SoldeDex's ValveEquipmentConn, called directly) with one unit on
         /// tests/models/hvac030-coil.xml: a stub from one of the unit's connectors toward pipe 201 is teed onto it (the unit was
@@ -246,6 +280,31 @@ namespace WelviVio.Tests
                 }
                 Assert.Equal(2, shown.Count(text => text.Contains("带宽小于最小风管宽度")));
                 Assert.NotEqual(System.Windows.Forms.DialogResult.OK, form.DialogResult);
+            }
+        }
+
+        /// <summary>The form's span (its offset box) under its floor of 2 ft, the correction accepted: the span handed back and saved is
+        /// the floor, 609.6 mm (the box was set, the typed 100 handed back, nothing saved).</summary>
+        [Fact]
+        public void TheBendAroundFormHandsBackTheSpanItCorrected()
+        {
+            using (var form = new FormAutoRoungBeam(2, 0, "30°"))
+            using (var timer = new System.Windows.Forms.Timer { Interval = 200 })
+            {
+                System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                object Field(string name) => typeof(FormAutoRoungBeam).GetField(name, flags).GetValue(form);
+                ((System.Windows.Forms.RadioButton)Field("rdbWDTDAUP")).Checked = true;
+                foreach (var box in new[] { ("txtWidth", "200"), ("txtOffSet", "100"), ("txtLowPlainAngle", "30") })
+                {
+                    ((WelviVio.Controls.HYTextBox)Field(box.Item1)).IsNumber = WelviVio.Controls.InputSelection.character;
+                    ((WelviVio.Controls.HYTextBox)Field(box.Item1)).Text = box.Item2;
+                }
+                timer.Tick += (sender, e) => System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f != form).ToList().ForEach(f => f.DialogResult = System.Windows.Forms.DialogResult.OK);
+                timer.Start();
+                typeof(FormAutoRoungBeam).GetMethod("BtnOkClick", flags).Invoke(form, new object[] { null, System.EventArgs.Empty });
+                Assert.Equal(System.Windows.Forms.DialogResult.OK, form.DialogResult);
+                Assert.Equal(609.6, form.width, 6);
+                Assert.Equal("609.6", new WelviVio.DataModel.UserSetting().GetValue("ParameterPath", "HYDuctAutoRoungOffSet"));
             }
         }
 
