@@ -29,10 +29,13 @@ namespace NorbeBex
 
         private RampArchStd(string sNodeName, string sFilepath)
         {
-            // The list is emptied before loading, so a failed load leaves only the rows read
-            // before the exception.
+            // The list is emptied before loading; a failed load throws, so the constructor fails
+            // and GetInstance returns nothing, as StairArchStd's does.
             m_RampArchStdDataList = new List<RampArchStdData>();
-            LoadFile(sNodeName, sFilepath);
+            if (!LoadFile(sNodeName, sFilepath))
+            {
+                throw new XmlException(sFilepath);
+            }
         }
 
         private int ConvertToInt(string strVal)

@@ -33,6 +33,13 @@ namespace WelviVio.Tests
             }
         }
 
+        [Fact]
+        public void ARampStandardsFileThatCannotBeReadFailsTheLoad()
+        {
+            // A missing file: the ramp standards were handed out without rows, and each check then threw.
+            Assert.Throws<System.Xml.XmlException>(() => RampArchStd.GetInstance("0", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml")));
+        }
+
         [Theory]
         [InlineData(3, true)]
         [InlineData(18, true)]

@@ -371,15 +371,15 @@ public class CmdDrivepipeAdd : IExternalCommand
 	private string QueryDncl(string sDrivepipeName, int nSize)
 	{
 		string dnclType = "Standard";
-		// The first test also matches "2DFS穿引管", so that branch is only reached by names without
-		// that substring; "Flex" column number is the settings enum plus one.
-		if (sDrivepipeName.Contains("DFS穿引管"))
-		{
-			dnclType = $"Flex{(int)m_offerData.FlexWPDrivePipeDimType + 1}";
-		}
-		else if (sDrivepipeName.Contains("2DFS穿引管"))
+		// "2DFS穿引管" is tested before "DFS穿引管", which it also contains; "Flex" column number
+		// is the settings enum plus one.
+		if (sDrivepipeName.Contains("2DFS穿引管"))
 		{
 			dnclType = $"Flex{(int)m_offerData.InFlexWPDrivePipeDimType + 1}";
+		}
+		else if (sDrivepipeName.Contains("DFS穿引管"))
+		{
+			dnclType = $"Flex{(int)m_offerData.FlexWPDrivePipeDimType + 1}";
 		}
 		else if (sDrivepipeName.Contains("GLF穿引管"))
 		{
