@@ -1634,20 +1634,16 @@ namespace WelviVio.HVAC
         /// <param name="fittingId">活接头类型</param>
         private void ResetUnionFitting(ElementType curveType, ElementId fittingId)
         {
-            // Removes the first union rule matching the fitting, or the first rule of any kind
-            // when the id is null or -1. When that empties the group, the fitting is put back as
-            // the only rule, so the group is never left empty.
+            // fittingId is the union rule that was first before SetSegmentFitting put the chosen
+            // fitting at the top. That top rule is removed unless the first rule already is the
+            // previous one (the fitting was first before, or an earlier piece of the same type
+            // restored it). When that empties the group, the fitting is put back as the only
+            // rule, so the group is never left empty.
             RoutingPreferenceManager routingPreferenceManager = ((MEPCurveType)curveType).RoutingPreferenceManager;
             RoutingPreferenceRuleGroupType groupType = RoutingPreferenceRuleGroupType.Unions;
-            // The rule count is read once, but the loop breaks straight after the one removal, so
-            // the shifted indices are never reached.
-            for (int ii = routingPreferenceManager.GetNumberOfRules(groupType), i = 0; i < ii; i++)
+            if (routingPreferenceManager.GetNumberOfRules(groupType) > 0 && fittingId != routingPreferenceManager.GetRule(groupType, 0).MEPPartId)
             {
-                if (fittingId == routingPreferenceManager.GetRule(groupType, i).MEPPartId || fittingId == null || fittingId.IntegerValue == -1)
-                {
-                    routingPreferenceManager.RemoveRule(groupType, i);
-                    break;
-                }
+                routingPreferenceManager.RemoveRule(groupType, 0);
             }
             if (routingPreferenceManager.GetNumberOfRules(groupType) == 0)
             {

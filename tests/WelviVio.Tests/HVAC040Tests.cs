@@ -323,6 +323,20 @@ namespace WelviVio.Tests
             Assert.Equal(61, tag.GetTypeId().IntegerValue);
         }
 
+        /// <summary>SplitPipeOperation's split (no command reaches it) of a 4 km pipe at the form's empty spacing (3 km: cut at its
+        /// middle) with the union the form finds: the pipe type's union rule is the coupling again (the coupling's was removed).</summary>
+        [Fact]
+        public void SplittingAPipeLeavesItsTypesUnionRuleAsItWas()
+        {
+            var data = new ExternalCommandData(new UIApplication(ModelFile.Load(Model040("split"))));
+            Document doc = data.Application.ActiveUIDocument.Document;
+            var frm = new FrmSplitPipe(doc) { SectionType = SectionType.Project };
+            new SplitPipeOperation(doc, data.Application.ActiveUIDocument, data.Application, data).SplitLinePipe(doc.GetElement(new ElementId(201)), frm, new Transaction(doc, "split"));
+            Assert.Equal(2, VelbeNexJobs.All<Pipe>(doc).Count);
+            RoutingPreferenceManager rules = ((PipeType)doc.GetElement(new ElementId(21))).RoutingPreferenceManager;
+            Assert.Equal(new[] { 33 }, Enumerable.Range(0, rules.GetNumberOfRules(RoutingPreferenceRuleGroupType.Unions)).Select(i => rules.GetRule(RoutingPreferenceRuleGroupType.Unions, i).MEPPartId.IntegerValue));
+        }
+
         /// <summary>Behind CmdMachiningCount's licence check: pipes 201 and 202 numbered L1-1 and L1-2 by statistics tags, the
         /// count window's pipe systems (all ticked) exported to its .xls: a row per number, with the pipe's length.</summary>
         [Fact]

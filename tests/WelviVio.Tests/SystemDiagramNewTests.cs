@@ -304,6 +304,16 @@ namespace WelviVio.Tests
             Assert.Equal(2900, VelbeNexJobs.Mm(end));
         }
 
+        /// <summary>A 400 x 200 duct's info keeps its width as the width (it took the height, 200).</summary>
+        [Fact]
+        public void ARectangularDuctsInfoHasItsWidthAndHeight()
+        {
+            Document document = VelbeNexJobs.Doc(Open("public-DetermineTwoDuctsAlignment.xml"));
+            PipeInfo info = PipeInfo.FromDuct((Autodesk.Revit.DB.Mechanical.Duct)document.GetElement(new ElementId(101)));
+            Assert.Equal(400, info.Width);
+            Assert.Equal(200, info.Height);
+        }
+
         [Fact]
         public void SupplyPipingIsPressurePipingAndSanitaryDrainageIsNot()
         {

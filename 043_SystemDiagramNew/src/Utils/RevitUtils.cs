@@ -139,9 +139,9 @@ namespace SystemDiagramNew.Utils
         {
             var widthParam = duct.get_Parameter(BuiltInParameter.RBS_CURVE_WIDTH_PARAM);
             var heightParam = duct.get_Parameter(BuiltInParameter.RBS_CURVE_HEIGHT_PARAM);
-            // The Size is built as (height, width), so Size.Width holds the duct height and
-            // Size.Height holds the duct width. A missing parameter gives 0.
-            return new Size(RevitUtils.GetParameterMMValue(heightParam), RevitUtils.GetParameterMMValue(widthParam));
+            // Size.Width holds the duct width and Size.Height the duct height. A missing
+            // parameter gives 0.
+            return new Size(RevitUtils.GetParameterMMValue(widthParam), RevitUtils.GetParameterMMValue(heightParam));
         }
 
         /// <summary>
