@@ -373,6 +373,22 @@ namespace WelviVio.Tests
             }
         }
 
+        /// <summary>005's HYComboBox bound by DataSource and DisplayMember, its drop-down button clicked with its box empty.</summary>
+        [Fact]
+        public void TheComboBoundToADataSourceShowsItsFirstItemsDisplayMember()
+        {
+            using (var combo = new WelviVio.Controls.HYComboBox())
+            {
+                combo.BindingContext = new System.Windows.Forms.BindingContext();
+                combo.DisplayMember = "Key";
+                combo.DataSource = new List<KeyValuePair<string, int>> { new KeyValuePair<string, int>("1:100", 100) };
+                combo.ComboTextCtrl().Text = "";
+                typeof(WelviVio.Controls.HYComboBox).GetMethod("TextBox_TextChanged", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(combo, new object[] { combo, EventArgs.Empty });
+                // It showed the item's type name, "[1:100, 100]".
+                Assert.Equal("1:100", combo.Text);
+            }
+        }
+
         /// <summary>FrmMachiningDrawing's view boxes, each checked alone: the elevation it names (左视图 gave a front one, 前视图 a back one …).</summary>
         [Fact]
         public void TheMachiningDrawingsViewBoxesGiveTheElevationsTheyName()

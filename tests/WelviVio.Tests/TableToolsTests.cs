@@ -260,8 +260,11 @@ namespace WelviVio.Tests
             }
         }
 
-        [Fact]
-        public void ATableWithAnExcelHeadFromASecondSheetIsExportedUnderThatHeadInTheCopyChosen()
+        [Theory]
+        [InlineData(36)]
+        // A print area ending above the head's last row: the span was negative and no row was written.
+        [InlineData(0)]
+        public void ATableWithAnExcelHeadFromASecondSheetIsExportedUnderThatHeadInTheCopyChosen(int bodyEndRow)
         {
             string source = Path.Combine(Path.GetTempPath(), "tabletools-" + Guid.NewGuid().ToString("N") + ".xlsx");
             string copy = Path.Combine(Path.GetTempPath(), "tabletools-copy-" + Guid.NewGuid().ToString("N") + ".xlsx");
@@ -276,6 +279,7 @@ namespace WelviVio.Tests
             TableHead head = null;
             analyser.ReadDoc(source, 1, ref head);
             analyser.Close();
+            head.TableSourceInfo.BadyEndRowNumber = bodyEndRow;
             var row = new TableBodyRow(new List<TableBodyCell> { new TableBodyCell(TableBodyCell._tagDataType._DT_TEXT, "M0921") });
             var infos = new TableInfos(head, new TableBody(new List<TableBodyRow> { row }), null, 1, 1.5, false);
 

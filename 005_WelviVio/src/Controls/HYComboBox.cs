@@ -385,7 +385,7 @@ namespace WelviVio.Controls {
                 if (comboBox_Choice.Items.Count > 0) {
                     comboBox_Choice.SelectedIndex = 0;
                     if (comboBox_Choice.SelectedItem != null) {
-                        textBox_Input.Text = comboBox_Choice.SelectedItem.ToString();
+                        textBox_Input.Text = comboBox_Choice.GetItemText(comboBox_Choice.SelectedItem);
                     }
                     textBox_Input.SelectionStart = 0;
                     textBox_Input.SelectionLength = textBox_Input.Text.Length;

@@ -146,14 +146,13 @@ namespace TableTools.Kits
             try
             {
                 int bodyRow = _bodyEndRowNumber - _bodyBeginRowNumber;
-                if (bodyRow == 0)
+                if (bodyRow <= 0)
                 {
                     bodyRow = _headcolumn.Body.BodyData.Count;
                 }
                 int currentRow = 0;
-                // Unlike the new-document path, only an exact zero span is replaced, so a negative
-                // span passes through; the guard here covers only a zero divisor, which happens
-                // when the span is zero and the body is empty.
+                // As in the new-document path, a zero or negative span is replaced by the full row
+                // count, so the divisor is zero only when the body is empty.
                 int sheetCount = bodyRow == 0 ? 0 : _headcolumn.Body.BodyData.Count / bodyRow;
                 if (sheetCount * bodyRow < _headcolumn.Body.BodyData.Count)
                 {

@@ -28,7 +28,7 @@ namespace Transfer.CrossDocument
 
         private List<Document> DocumentList2;
         private List<string> NameList;
-        private List<int> NodePosList;
+        private List<string> NodePosList;
 
         UIApplication mUiApp = null;
 
@@ -69,7 +69,7 @@ namespace Transfer.CrossDocument
 
             DocumentList2 = new List<Document>();
             NameList = new List<string>();
-            NodePosList = new List<int>();
+            NodePosList = new List<string>();
 
             InitializeComponent();
 
@@ -793,7 +793,7 @@ namespace Transfer.CrossDocument
             int weishu = 0;
             // The node's position key is built the same way ExpanTreeNode stored it, so FindIndex
             // can match it with NodePosList.
-            int dnumber = this.treeView1.SelectedNode.Index + 1;
+            string dnumber = (this.treeView1.SelectedNode.Index + 1).ToString();
             this.GetNodeInfo(this.treeView1.SelectedNode, ref weishu, ref dnumber);
 
             return NodePosList.FindIndex(num=>num.CompareTo(dnumber)==0);
@@ -827,7 +827,7 @@ namespace Transfer.CrossDocument
                 NameList.Add(Name);
 
                 int weishu = 0;
-                int dnumber = parentNode.Index + 1;
+                string dnumber = (parentNode.Index + 1).ToString();
                 this.GetNodeInfo(parentNode, ref weishu, ref dnumber);
 
                 NodePosList.Add(dnumber);
@@ -848,11 +848,12 @@ namespace Transfer.CrossDocument
         }
 
         /// <summary>
-        /// This adds each ancestor's 1-based index as one more decimal digit. For example, the
-        /// third child of the second child of the first root node starts at 3, becomes 3 + 2×10 =
-        /// 23, then 23 + 1×100 = 123. Top-level nodes add nothing further.
+        /// This puts each ancestor's 1-based index in front, separated by a dot. For example, the
+        /// third child of the second child of the first root node starts at "3", becomes "2.3",
+        /// then "1.2.3", so a folder of ten or more children still gives each its own key.
+        /// Top-level nodes add nothing further.
         /// </summary>
-        private void GetNodeInfo(TreeNode node, ref int weishu, ref int dnumber)
+        private void GetNodeInfo(TreeNode node, ref int weishu, ref string dnumber)
         { 
             if(node == null)
                 return;
@@ -863,7 +864,7 @@ namespace Transfer.CrossDocument
             }
 
             weishu += 1;
-            dnumber += (parentNode.Index + 1) * (int)Math.Pow(10, weishu);
+            dnumber = (parentNode.Index + 1) + "." + dnumber;
 
             GetNodeInfo(parentNode, ref weishu, ref dnumber);
         }
