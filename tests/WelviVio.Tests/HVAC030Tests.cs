@@ -261,15 +261,8 @@ namespace WelviVio.Tests
             using (var timer = new System.Windows.Forms.Timer { Interval = 200 })
             {
                 System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
-                object Field(string name) => typeof(FormAutoRoungBeam).GetField(name, flags).GetValue(form);
-                ((System.Windows.Forms.RadioButton)Field("rdbWDTDAUP")).Checked = true;
-                ((System.Windows.Forms.RadioButton)Field("rdbThirty")).Checked = true;
-                // The boxes' number patterns are hidden strings (they answer their key), so they take the values as text.
-                foreach (var box in new[] { ("txtWidth", "200"), ("txtOffSet", "1000"), ("txtLowPlainAngle", "30") })
-                {
-                    ((WelviVio.Controls.HYTextBox)Field(box.Item1)).IsNumber = WelviVio.Controls.InputSelection.character;
-                    ((WelviVio.Controls.HYTextBox)Field(box.Item1)).Text = box.Item2;
-                }
+                ((System.Windows.Forms.RadioButton)typeof(FormAutoRoungBeam).GetField("rdbThirty", flags).GetValue(form)).Checked = true;
+                SetBandBoxes(form, "200", "1000");
                 // Each message box's text (Mono's keeps it in a field), the box then closed as declined.
                 List<string> shown = new List<string>();
                 timer.Tick += (sender, e) => System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f != form).ToList().ForEach(f => { shown.Add(string.Join(" ", f.GetType().GetFields(flags).Where(x => x.FieldType == typeof(string)).Select(x => x.GetValue(f)))); f.Close(); });
@@ -292,19 +285,27 @@ namespace WelviVio.Tests
             using (var timer = new System.Windows.Forms.Timer { Interval = 200 })
             {
                 System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
-                object Field(string name) => typeof(FormAutoRoungBeam).GetField(name, flags).GetValue(form);
-                ((System.Windows.Forms.RadioButton)Field("rdbWDTDAUP")).Checked = true;
-                foreach (var box in new[] { ("txtWidth", "200"), ("txtOffSet", "100"), ("txtLowPlainAngle", "30") })
-                {
-                    ((WelviVio.Controls.HYTextBox)Field(box.Item1)).IsNumber = WelviVio.Controls.InputSelection.character;
-                    ((WelviVio.Controls.HYTextBox)Field(box.Item1)).Text = box.Item2;
-                }
+                SetBandBoxes(form, "200", "100");
                 timer.Tick += (sender, e) => System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f != form).ToList().ForEach(f => f.DialogResult = System.Windows.Forms.DialogResult.OK);
                 timer.Start();
                 typeof(FormAutoRoungBeam).GetMethod("BtnOkClick", flags).Invoke(form, new object[] { null, System.EventArgs.Empty });
                 Assert.Equal(System.Windows.Forms.DialogResult.OK, form.DialogResult);
                 Assert.Equal(609.6, form.width, 6);
                 Assert.Equal("609.6", new WelviVio.DataModel.UserSetting().GetValue("ParameterPath", "HYDuctAutoRoungOffSet"));
+            }
+        }
+
+        /// <summary>The bend-around form in its band mode at 30°, given its width and offset. The boxes' number patterns are hidden
+        /// strings (they answer their key), so they take the values as text.</summary>
+        private static void SetBandBoxes(FormAutoRoungBeam form, string width, string offSet)
+        {
+            System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            object Field(string name) => typeof(FormAutoRoungBeam).GetField(name, flags).GetValue(form);
+            ((System.Windows.Forms.RadioButton)Field("rdbWDTDAUP")).Checked = true;
+            foreach (var box in new[] { ("txtWidth", width), ("txtOffSet", offSet), ("txtLowPlainAngle", "30") })
+            {
+                ((WelviVio.Controls.HYTextBox)Field(box.Item1)).IsNumber = WelviVio.Controls.InputSelection.character;
+                ((WelviVio.Controls.HYTextBox)Field(box.Item1)).Text = box.Item2;
             }
         }
 
